@@ -1,0 +1,546 @@
+using System;
+using System.Threading.Tasks;
+using Dropbox.Api;
+using Dropbox.Api.Files;
+using Dropbox.Api.Users;
+using CloudLibrary;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Linq;
+using System.IO;
+
+namespace DropboxLibrary
+{
+	/// <summary>
+	/// Dropbox implementation of the cloud connection. Listings come from a cached flat tree of the
+	/// whole account.
+	/// </summary>
+	public abstract class DropboxCloudConnect : BaseCloudConnect, IDropboxConnect
+	{
+		protected DropboxClient dc = null;
+		protected IAuthorization auth;
+		private List<ServerFile> dropboxContent = null;
+		protected CloudLibrary.ConnectResult currentConnectingStatus { get; set; }
+
+		public abstract void InitAuthorization();
+
+		/// <summary>
+		/// Walks the folder tree recursively, calling the API once per folder. A failure at any
+		/// level yields an empty list for that branch.
+		/// </summary>
+		private async Task<List<ServerFile>> GetStructuredFolders(ServerFile parentFolder)
+		{
+			try
+			{
+				if (parentFolder == null)
+					parentFolder = new ServerFile() { Filename = "root", Id = "root", FilePath = "", FileType = SERVERFILETYPE.FOLDER, ParentId = null };
+				var listedFiles = new List<ServerFile>();
+				// Calls are made with recursive set to false, so each folder is listed on its own
+				// and the walk recurses here.
+				var folder = await dc.Files.ListFolderAsync(parentFolder.FilePath, false, false, false, false, true);
+				var items = folder.Entries;
+
+				// The API pages results; the cursor is followed until HasMore is false so no
+				// entries are lost.
+				while (folder.HasMore)
+				{
+					folder = await dc.Files.ListFolderContinueAsync(folder.Cursor);
+					foreach(var fm in folder.Entries)
+						items.Add(fm);
+				}
+
+				var folders = items.Where(i => i.IsFolder).ToList();
+				foreach (var fi in folders)
+				{
+					// For nested folders the path starts with "/", since the parent already does.
+					// Example: parent "/a", child "b" gives "/a/b".
+					var fo = new ServerFile() { Id = fi.AsFolder.Id, Filename = fi.AsFolder.Name, FileType = SERVERFILETYPE.FOLDER, ParentId = parentFolder.Id, FilePath = "/" + Path.Combine(parentFolder.FilePath, fi.AsFolder.Name) };
+					listedFiles.Add(fo);
+					listedFiles.AddRange(await GetStructuredFolders(fo));
+				}
+				var files = items.Where(i => i.IsFile).ToList();
+				foreach (var fi in files)
+				{
+					// Unlike folders, no "/" is prepended here. Root files get "x.txt" and files
+					// in "/a" get "/a/x.txt".
+					var fo = new ServerFile() { Id = fi.AsFile.Id, Filename = fi.AsFile.Name, FileType = SERVERFILETYPE.FILE, ParentId = parentFolder.Id, Size = (long)fi.AsFile.Size, FilePath = Path.Combine(parentFolder.FilePath, fi.AsFile.Name) };
+					listedFiles.Add(fo);
+				}
+				return listedFiles;
+			}
+			catch (Exception ex)
+			{
+				return new List<ServerFile>();
+			}
+		}
+
+		protected override async Task<List<ServerFile>> BuildStructure()
+		{
+			try
+			{
+				if (!IsConnected.IsSet)
+				{
+					await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					return null;
+				}
+				// A no-op wait, since the IsSet check above already returned when the event was
+				// not set.
+				IsConnected.Wait();
+				return await GetStructuredFolders(null);
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+				return null;
+			}
+		}
+
+		protected override async Task<bool> DoConnectWithRefreshToken()
+		{
+			try
+			{
+				if (auth == null)
+					InitAuthorization();
+				auth.SetOwner((IDropboxProgressManager)Owner);
+				dc = await auth.GetAuthorizedDropBoxClientAsync();
+				// Runs even when the auth call returned null, so the connection can be marked as
+				// connected while no client exists.
+				SetConnected(true);
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+				return false;
+			}
+			return true;
+		}
+
+		protected override CloudType GetCloudType()
+		{
+			return CloudType.DROPBOX;
+		}
+
+		protected override async Task<ConnectResult> DoConnect(bool onlyReconnect = false)
+		{
+			try
+			{
+				auth.SetOwner((IDropboxProgressManager)Owner);
+				dc = await auth.GetAuthorizedDropBoxClientAsync();
+				SetConnected(true);
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+				return ConnectResult.FAILED;
+			}
+			return ConnectResult.SUCCESS;
+		}
+
+		protected MemoryStream DownloadFileById(ServerFile sf, string localPath, string serverPath, int? transferId = null, ICloudProgressManager ipm = null)
+		{
+			try
+			{
+				if (!IsConnected.IsSet)
+				{
+					Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					return null;
+				}
+				IsConnected.Wait();
+				// Blocks on the async calls; failures arrive wrapped in AggregateException, which
+				// is caught below.
+				var file = dc.Files.DownloadAsync(sf.Id).Result.GetContentAsStreamAsync().Result;
+				var fs = new MemoryStream();
+				file.CopyTo(fs);
+				return fs;
+			}
+			catch (Exception ex)
+			{
+				// Only wrapped async failures are logged and turned into null; any other exception
+				// is passed on to the caller.
+				if (ex is AggregateException)
+					LogError(ex);
+				else
+					throw;
+			}
+			return null;
+		}
+
+		protected async override Task<List<ServerFile>> GetFiles(string filepath = null)
+		{
+			try
+			{
+				if (!IsConnected.IsSet)
+				{
+					await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					return null;
+				}
+				IsConnected.Wait();
+				// Every call rebuilds the whole tree from the server before filtering.
+				await DropboxContent(true);
+				// An empty path means files directly in the root, and "all" means every file at
+				// any depth.
+				if (string.IsNullOrEmpty(filepath))
+				{
+					var dc = await DropboxContent(false);
+					return (from x in dc where x.FileType == SERVERFILETYPE.FILE && x.ParentId == "root" select x).ToList();
+				}
+				if (filepath == "all")
+				{
+					var dc = await DropboxContent(false);
+					return (from x in dc where x.FileType == SERVERFILETYPE.FILE select x).ToList();
+				}
+				else
+				{
+					var dc = await DropboxContent(false);
+					// Matched exactly against the stored path, so folderPath has to start with "/"
+					// and use the same case.
+					var folder = (from x in dc where x.FilePath == filepath && x.FileType == SERVERFILETYPE.FOLDER select x).FirstOrDefault();
+					if (folder != null)
+					{
+						var dc1 = await DropboxContent(false);
+						return (from x in dc1 where x.FileType == SERVERFILETYPE.FILE && x.ParentId == folder.Id select x).ToList();
+					}
+				}
+				return new List<ServerFile>();
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+				return null;
+			}
+		}
+
+		public override async Task<ServerFile> CreateFolder(string folderPath)
+		{
+			//Pfad muss mit / starten
+			try
+			{
+				if (string.IsNullOrEmpty(folderPath))
+					return null;
+				// The parent is found, or created recursively, first; the ids collected here are
+				// not used afterwards.
+				var parentFolder = Path.GetDirectoryName(folderPath);
+				IsConnected.Wait();
+				var folder = await FindFolder(folderPath);
+				if (folder != null && !string.IsNullOrEmpty(folder.Id))
+					return folder;
+				var parentFolderID = await FindFolder(parentFolder);
+				if (parentFolderID != null)
+				{
+					var args = new List<string>();
+					args.Add(parentFolderID.Id);
+				}
+				else if (!string.IsNullOrEmpty(parentFolder))
+				{
+					parentFolderID = await CreateFolder(parentFolder);
+					if (parentFolderID != null)
+					{
+						var args = new List<string>();
+
+						args.Add(parentFolderID.Id);
+					}
+				}
+				try
+				{
+					if (!folderPath.StartsWith("/"))
+						folderPath = "/" + folderPath;
+					var arg = new CreateFolderArg(folderPath);
+					var newFolder = await dc.Files.CreateFolderV2Async(arg);
+					return new ServerFile() { Id = newFolder.Metadata.Id, Filename = newFolder.Metadata.PathLower };
+				}
+				catch (ApiException<CreateFolderError> ex)
+				{
+					LogError(ex);
+					// A folder that already exists gives null, not the existing folder.
+					if (ex.Message.StartsWith("path/conflict/folder"))
+						return null;
+					throw ex;
+				}
+			}
+			catch (Exception e)
+			{
+				LogError(e);
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Cached tree. Passing refresh as true forces a full rebuild and leaves null in the cache
+		/// if the build fails.
+		/// </summary>
+		public async Task<List<ServerFile>> DropboxContent(bool refresh = false)
+		{
+			if (refresh)
+				dropboxContent = null;
+			if (dropboxContent == null)
+				dropboxContent = await BuildStructure();
+			return dropboxContent;
+		}
+
+		public override async Task<bool> DownloadFile(string File, string destination, int? transferId = null, ICloudProgressManager ipm = null, bool overwrite = false)
+		{
+			try
+			{
+				if (!IsConnected.IsSet)
+				{
+					await Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000); 
+					return false;
+				}
+				IsConnected.Wait();
+				var id = await FindFile(File);
+				if (id != null)
+					return await DownloadFile(id, destination, transferId, ipm);
+				else
+					await Owner?.DisplayToastAsync("Datei konnte nicht gefunden werden.", 5000);
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The transfer is registered before the null check, so a null serverfile with a transferId
+		/// throws. That is caught, logged and gives false.
+		/// </summary>
+		public override async Task<bool> DownloadFile(ServerFile serverfile, string destination, int? transferId = null, ICloudProgressManager ipm = null, bool overwrite = false)
+		{
+			try
+			{
+				if (!IsConnected.IsSet)
+				{
+					await Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000);
+					return false;
+				}
+				IsConnected.Wait();
+				if (transferId != null)
+					Transfers.Add((int)transferId, new CloudTransferInfo() { Cpm = Owner, Upload = false, LocalPath = destination, ServerPath = serverfile.Filename });
+				if (serverfile != null)
+				{
+					using (Stream file = File.Create(destination))
+					using (var stream = DownloadFileById(serverfile, destination, serverfile.Filename, transferId, ipm))
+					{
+						// The copied stream is left at its end and has to be rewound before it is
+						// read.
+						stream.Position = 0;
+						CopyStream(stream, file);
+						file.Close();
+						stream.Close();
+						if (transferId != null)
+						{
+							var info = GetTransfer((int)transferId);
+							if (info.Cpm != null)
+								await info.Cpm.OnFinish(CloudType.DROPBOX, (int)transferId);
+							Transfers.Remove((int)transferId);
+						}
+						return true;
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+			}
+			return false;
+		}
+
+		public override async Task<bool> DownloadFolder(string folder, string destination, int? transferId = null, ICloudProgressManager ipm = null, bool subfolders = true, bool overwrite = false)
+		{
+			bool retval = true;
+			try
+			{
+				if (!IsConnected.IsSet)
+				{
+					await Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000); 
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					return false;
+				}
+				IsConnected.Wait();
+				var files = await GetFiles(folder);
+				var localfolder = folder;
+				if (folder.StartsWith("/"))
+					localfolder = localfolder.Substring(1);
+
+				var di = Directory.CreateDirectory(Path.Combine(destination, localfolder));
+				foreach (var file in files)
+				{
+					// Each file's result is ANDed in, so one failed file makes the whole folder
+					// return false while the rest still download.
+					retval &= await DownloadFile(file, Path.Combine(di.FullName, file.Filename), transferId, ipm, overwrite);
+				}
+				if (subfolders)
+				{
+					var folders = await GetFolders(folder);
+					foreach (var f in folders)
+					{
+						// Only the folder name is kept here, so the nested lookup uses "/name"
+						// rather than the full nested path.
+						f.FilePath = "/" + f.Filename;
+						retval &= await DownloadFolder(f.FilePath, di.FullName, transferId, ipm, subfolders, false);
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+				return false;
+			}
+			return retval;
+		}
+
+		public override async Task<ServerFile> FindFile(string filePath)
+		{
+			IsConnected.Wait();
+			// Lists the file's directory with a leading "/". Example: "docs/a.txt" lists "/docs".
+			var list = await GetFiles("/" + (string.IsNullOrEmpty(filePath) ? "" : Path.GetDirectoryName(filePath)));
+			if (list == null || filePath == null)
+				return null;
+			// Names are compared without regard to case, and the first match wins.
+			var context = (from x in list where x.Filename != null && Path.GetFileName(x.Filename).ToLower() == Path.GetFileName(filePath).ToLower() select x).FirstOrDefault();
+			if (context != null)
+				return context;
+			return null;
+		}
+
+		public override async Task<List<ServerFile>> GetFolders(string parentFolder)
+		{
+			try
+			{
+				if (!IsConnected.IsSet)
+				{
+					await Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000); 
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					return null;
+				}
+				IsConnected.Wait();
+				if (dc == null)
+					return null;
+				try
+				{
+					await DropboxContent(true);
+					if (string.IsNullOrEmpty(parentFolder))
+					{
+						var dc = await DropboxContent(false);
+						return (from x in dc where x.FileType == SERVERFILETYPE.FOLDER && x.ParentId == "root" select x).ToList();
+					}
+					else
+					{
+						var dc = await DropboxContent(false);
+						var folder = (from x in dc where x.FilePath == parentFolder && x.FileType == SERVERFILETYPE.FOLDER select x).FirstOrDefault();
+						if (folder != null)
+						{
+							var dc1 = await DropboxContent(false);
+							var retval = (from x in dc1 where x.FileType == SERVERFILETYPE.FOLDER && x.ParentId == folder.Id select x).ToList();
+							return retval;
+						}
+					}
+					return new List<ServerFile>();
+				}
+				catch (Exception ex)
+				{
+					return new List<ServerFile>();
+				}
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+				return null;
+			}
+		}
+
+		public override async Task<ServerFile> UploadFile(string localFilePath, string serverFilePath, int? transferId = null, ICloudProgressManager ipm = null, bool overwrite = true)
+		{
+			try
+			{
+				if (!IsConnected.IsSet)
+				{
+					await Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					return null;
+				}
+				IsConnected.Wait();
+				try
+				{
+					if (transferId != null)
+						Transfers.Add((int)transferId, new CloudTransferInfo() { Cpm = Owner, Upload = true, LocalPath = localFilePath, ServerPath = serverFilePath });
+					// Makes sure the target folder exists first. An "already exists" error is only
+					// logged, and the upload goes on.
+					CreateFolderArg arg1 = new CreateFolderArg(("/" + Path.GetDirectoryName(serverFilePath)).Replace("\\", "/"));
+					dc.Files.CreateFolderV2Async(arg1).Wait();
+				}
+				catch (Exception eu)
+				{
+					LogError(eu);
+				}
+				var dzielPath = "/" + serverFilePath.Replace("\\", "/");
+				var fs = new FileStream(localFilePath, FileMode.Open, FileAccess.Read);
+				try
+				{
+					// Always overwrites, whatever the overwrite argument says.
+					var task = dc.Files.UploadAsync(dzielPath, WriteMode.Overwrite.Instance, false, null, false, null, false, null, fs);
+					task.Wait();
+
+					var retval = new ServerFile() { Id = task.Result.Id, Filename = task.Result.Name, Size = Convert.ToInt64(task.Result.Size) };
+					// Success needs both an id and a content hash in the response; otherwise
+					// failure is reported with size 0.
+					if ((retval.Id != null) && !string.IsNullOrEmpty(task.Result.ContentHash))
+						ReportUploadProgress(new MyUploadProgress() { Status = Google.Apis.Upload.UploadStatus.Completed }, Convert.ToInt64(task.Result.Size), transferId);
+					else
+						ReportUploadProgress(new MyUploadProgress() { Status = Google.Apis.Upload.UploadStatus.Failed }, 0, transferId);
+					return retval;
+				}
+				catch (Exception ex)
+				{
+					LogError(ex);
+					fs?.Dispose();
+				}
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+			}
+			return null;
+		}
+
+		public async override Task<ConnectResult> Connect(bool onlyReconnect = false)
+		{
+			try
+			{
+				// A token file in SCPath chooses the refresh-token path first, and a failure there
+				// falls back to a full connect.
+				if (File.Exists(Path.Combine(SCPath, "tokenDropbox.json")))
+				{
+					var connected = await DoConnectWithRefreshToken();
+					if (connected == true)
+					{
+						currentConnectingStatus = ConnectResult.SUCCESS_WITH_REFRESHTOKEN;
+						return currentConnectingStatus;
+					}
+				}
+				var cs = await DoConnect();
+				currentConnectingStatus = cs;
+				return cs;
+			}
+			catch (Exception ex)
+			{
+				LogError(ex);
+				currentConnectingStatus = ConnectResult.FAILED;
+				return ConnectResult.FAILED;
+			}
+		}
+
+		public async Task<bool> Stage2Connect(string code)
+		{
+			return await auth.Stage2Flow(code);
+		}
+
+		public override string GetBaseDirectoryName()
+		{
+			return "";
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace MDSharedContent
+{
+   public enum RECORDCHOOSER
+   {
+      GETBEZEICHNUNGRAUCHFAENGE,
+      GETJAHRESOBJEKTE
+   }
+}

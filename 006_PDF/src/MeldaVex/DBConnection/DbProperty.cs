@@ -1,0 +1,23 @@
+using System;
+
+namespace MeldaVex.DBConnection
+{
+  /// <summary>
+  /// Marks a member with its database type. The parameterless form defaults to dbtString.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue)]
+  public class DbProperty : Attribute
+  {
+    public DataBaseTypes DbtType { get; set; }
+    public bool ReadOnly { get; set; }
+    public DbProperty(DataBaseTypes type)
+    {
+      DbtType = type;
+    }
+
+    public DbProperty()
+    {
+      DbtType = DataBaseTypes.dbtString;
+    }
+  }
+}

@@ -1,0 +1,40 @@
+using System;
+
+namespace PDF.Parser.Frm.Formfields
+{
+    [Serializable]
+    public class CheckBoxFormField : FormField
+    {
+        /// <summary>
+        /// A source that is not a checkbox control leaves both values null. ValueNullAllowed and
+        /// ValueNull are never taken from the source.
+        /// </summary>
+        public CheckBoxFormField(Interfaces.IParserField copy) : base(copy)
+        {
+            var test = copy as Interfaces.IParserCheckBoxControl;
+            ValueChecked = test?.ValueChecked;
+            ValueUnchecked = test?.ValueUnChecked;
+        }
+
+        public CheckBoxFormField()
+        {
+            
+        }
+
+        public string ValueChecked { get; set; }
+
+        public string ValueUnchecked { get; set; }
+
+        public bool ValueNullAllowed { get; set; }
+
+        public object ValueNull { get; set; }
+
+        public override Interfaces.FieldType FieldType
+        {
+            get
+            {
+                return Interfaces.FieldType.Checkbox;
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace QuaneNo.Records
+{
+    using QuaneNo.Records;
+
+    public class RecAuftrag: QuaneNo.Base.EAuftrag
+	{
+	}
+}

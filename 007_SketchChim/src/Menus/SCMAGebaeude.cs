@@ -1,0 +1,38 @@
+using Newtonsoft.Json;
+using SketchChim.Records;
+using SketchChim.SCViewModel;
+using System.Collections.Generic;
+using SketchChim.FileSync;
+
+namespace SketchChim.Menus
+{
+    public class SCMAGebaeude : SCMAction
+    {
+        /// <summary>
+        /// Built on the first InnerMenus read and reused after that; holds one SCMGebaeudeDelete
+        /// entry.
+        /// </summary>
+        protected List<ISCVisibleMenu> templates = null;
+        [JsonIgnore]
+        public override List<ISCVisibleMenu> InnerMenus
+        {
+            get
+            {
+                if (templates == null)
+                {
+                    var toDel = new SCMGebaeudeDelete(this);
+                    templates= new List<ISCVisibleMenu> ()
+                {
+                    toDel
+                };
+                }
+                return templates;
+            }
+        }
+
+        public SCMAGebaeude(ISCActionMenu parent, string Name, SCFileInfo File) : base(MENUACTIONID.ENTER, parent, Name, File)
+        {
+
+        }
+    }
+}

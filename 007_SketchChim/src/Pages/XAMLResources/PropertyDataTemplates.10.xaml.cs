@@ -1,0 +1,62 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+
+
+namespace SketchChim.Pages.XAMLResources
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PropertyDataTemplates : ResourceDictionary
+    {
+        private ViewCell LoadPropertyEntryTemplate()
+        {
+            var cell = new ViewCell();
+            var nameScope = new NameScope();
+            // Each cell gets its own name scope, so the names "sl" and "Focusable" stay unique per
+            // row.
+            NameScope.SetNameScope(cell, nameScope);
+
+            var sl = new StackLayout { StyleId = "sl" };
+            ((INameScope)nameScope).RegisterName("sl", sl);
+            sl.Style = (Style)FindResource("LayoutPropStyle");
+            sl.SetBinding(VisualElement.BackgroundColorProperty, new Binding("Background", BindingMode.TwoWay, (IValueConverter)FindResource("ColorConverter"))
+            {
+                UpdateSourceEventName = "PropertyChanged"
+            });
+
+            var titleLabel = new Label();
+            titleLabel.SetBinding(Label.TextProperty, new Binding("PropTitle"));
+            titleLabel.Style = (Style)FindResource("LabelPropStyle");
+            sl.Children.Add(titleLabel);
+
+            var focusable = new Entry { StyleId = "Focusable" };
+            ((INameScope)nameScope).RegisterName("Focusable", focusable);
+            // One-way only: typed text is not written back to Value by this binding. The editor is
+            // told through the Unfocused handler below.
+            focusable.SetBinding(Entry.TextProperty, new Binding("Value", BindingMode.OneWay)
+            {
+                UpdateSourceEventName = "PropertyChanged"
+            });
+            focusable.Unfocused += VisualElement_OnUnfocused;
+            focusable.Style = (Style)FindResource("EntryPropStyle");
+            sl.Children.Add(focusable);
+
+            cell.View = sl;
+            return cell;
+        }
+
+        /// <summary>
+        /// Looks in this dictionary first, then in the application resources, so a local key
+        /// shadows an app-wide one. Returns null when neither has the key.
+        /// </summary>
+        private object FindResource(string key)
+        {
+            if (TryGetValue(key, out var value))
+                return value;
+            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+                return value;
+            return null;
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using SharedChim.SCDrawables;
+using SketchChim.SCDrawables;
+using SketchChim.SCGlobals;
+using SketchChim.SCProperties;
+using SharedChim.SCLogging;
+using SharedChim.SCStates;
+using SharedChim.SCTypes;
+using SketchChim.PlaceableDummyRecords;
+using SharedChim.SCMeasures;
+using System.Collections.ObjectModel;
+using static SketchChim.SCProperties.SCPropertiesConfiguration;
+using SketchChim.SCProperties.InitValues;
+using SketchChim.SCProperties.DerivationRules;
+using static SharedChim.SCMagnetTypes;
+using SharedChim.SCCanvas;
+
+using SketchChim.SCProperties.PointManager;
+using static SketchChim.SCProperties.SCPropertiesConfiguration.Label;
+using SxDI = SharedChim.SCDebugInformation;
+using SxLOG = SharedChim.SCLogging;
+using SketchChim.SCViewData;
+using SketchChim.Interfaces.ISCRecords;
+
+namespace SketchChim.Records
+{
+    /// <summary>
+    /// Template for the sketch itself. All its properties are invisible, and it is offered in both
+    /// views.
+    /// </summary>
+    public class SCDummySketchRecord : Dummies.SCDummyBaseRecord, Dummies.ISCDummyRecord
+    {
+        public static String MEANINGFULNAME
+        {
+            get
+            {
+                return "Sketch";
+            }
+        }
+
+        public static StaticPropInfo STATICPROPINFO
+        {
+            get
+            {
+                return StaticPropInfo.DUMMY_SKETCH;
+            }
+        }
+        public static StaticPropInfo MENUID
+        {
+            get
+            {
+                return StaticPropInfo.MENU_SKETCH;
+            }
+        }
+        /// <summary>
+        /// Both views use the same flags. These flags differ from every other template in this set.
+        /// </summary>
+        public static readonly List<ViewProperty> VIEWPROPERTIES = new List<ViewProperty>()
+        {
+            new ViewProperty(ViewType.Grundriss, false, false, false, true),
+            new ViewProperty(ViewType.Aufriss, false, false, false, true)
+        };
+
+        public override String GetMeaningfulName()
+        {
+            return MEANINGFULNAME;
+        }
+        public override StaticPropInfo GetDummyPropInfoType()
+        {
+            return STATICPROPINFO;
+        }
+        public override StaticPropInfo GetMenuPropInfoType()
+        {
+            return MENUID;
+        }
+        
+        /// <summary>
+        /// The list is built once per instance by the initializer. All three entries are invisible,
+        /// so the property view shows nothing for a sketch.
+        /// </summary>
+        public override List<SCPropertyDescriptor> PropertyDescriptors { get; } = new List<SCPropertyDescriptor>()
+        {
+            new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_SKETCH, propName: "Id",
+                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
+                                scPropertyType: typeof(int?), dummyDefinition: null, backupPropertyIdFromToken: null),
+            new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_SKETCH, propName: new SCName("Aufriss", "Aufriss"),
+                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
+                                scPropertyType: typeof(byte[]), dummyDefinition: null, backupPropertyIdFromToken: null),
+            new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_SKETCH, propName: new SCName("Grundriss", "Grundriss"),
+                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
+                                scPropertyType: typeof(byte[]), dummyDefinition: null, backupPropertyIdFromToken: null),
+
+        };
+
+        public SCDummySketchRecord() : base()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,243 @@
+using MhGenerics;
+using BraneRa;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using PDF.Parser.Interfaces;
+using SCIO;
+using SCOVProperties;
+using SCRecords.EntityEnhanced;
+using ScriptEngine;
+using SharedChim;
+using SharedChim.Database;
+using SketchChim.Database;
+using SketchChim.Drawables;
+using SketchChim.Drawables.Interfaces;
+using SketchChim.DrawContainers;
+using SketchChim.Handler;
+using SketchChim.Htmls;
+using SketchChim.Interfaces.ISCDrawables;
+using SketchChim.Interfaces.IPlatformAdapters;
+using SketchChim.Menus;
+using SketchChim.NewToolsAndMenus;
+using SketchChim.Properties;
+using SketchChim.SCDrawables;
+using SketchChim.SCDrawables.Paths;
+using SketchChim.SCDrawables.Rectangle;
+using SketchChim.SCProperties;
+using SketchChim.SCViewData;
+using SkiaSharp;
+using System;
+using System.Collections.Concurrent;
+using System.ComponentModel;
+using System.Data;
+using System.Globalization;
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.PlatformConfiguration;
+
+namespace SketchChim.Records
+{
+    public class SCOVObjekt : SCObjekt, ISCOVRecord
+    {
+        string titelname;
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            // The handler is copied first, so an unsubscribe between the check and the call cannot
+            // lead to invoking null.
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+        public string Titelname { get => titelname; set => titelname = SetPropValue("Titelname", titelname, value, true); }
+        public SKMatrix Matrix { get; set; }
+        public bool HideSelection { get; set; }
+        public SKMatrix BaseMatrix { get; }
+        public SCPoint ClickedPoint { get; set; }
+        public bool Selected { get; set; }
+        public bool RotatesWithView { get; set; }
+        public bool DragAndDrop { get; set; }
+        public bool IsSubRecord { get; set; }
+        public ISCVisibleMenu MyMenu { get; set; }
+        public bool FixedInX { get; set; }
+        public bool FixedInY { get; set; }
+
+        public SCViewData.ViewProperty GrundrissVP { get; }
+
+        public SCViewData.ViewProperty AufrissVP { get; }
+
+        public bool GotRestored { get; set; }
+        public object FieldTag { get; set; }
+
+        Double? ISCOVRecord.Longitude => Longitude;
+
+        Double? ISCOVRecord.Latitude => Latitude;
+
+        SCPoint WorldToSKPoint(double lon, double lat, int zoom)
+        {
+            return new SCPoint((Single)lat,(Single)lon);
+        }
+
+        private async Task<LongLatPoint> GetGoogleCoords(string url)
+        {
+            LongLatPoint result;
+            try
+            {
+                string json = await GetJson(url);
+
+                dynamic googleMap = JsonConvert.DeserializeObject(json);
+
+                // A reply with no results yields null, so the caller leaves Latitude and Longitude
+                // unchanged.
+                if (googleMap.results.Count == 0) // Http response ok but no results returned
+                {
+                    return null;
+                }
+                String zipCode = googleMap.results[0].geometry.location.lat;
+                String city = googleMap.results[0].geometry.location.lng;
+                Regex isNumber = new Regex("[^\\d\\.\\,\\-]");
+                var ce = CultureInfo.CurrentCulture;
+                // Invariant culture makes "48.1371" parse as 48.1371 and not as 481371 under a
+                // comma-decimal locale.
+                CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+                result = new LongLatPoint
+                {
+                    longitude = Convert.ToDouble(city),
+                    latitude = Convert.ToDouble(zipCode)
+                };
+            }
+            catch (Exception ex)
+            {
+                // The exception is logged and not rethrown, so a failed lookup appears to the
+                // caller only as null.
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex);
+                result = null;
+            }
+            return result;
+        }
+        private async Task<LongLatPoint> GetNominatimCoords(String url)
+        {
+            LongLatPoint result;
+            try
+            {
+                var json = await GetJson(url);
+                JArray geoCodeInfo = JArray.Parse(json);
+                Regex isNumber = new Regex("[^\\d\\.\\,\\-]");
+                var ce = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+                // An empty array means no match. Returning null makes GetOpenStreetMapData try
+                // Google next.
+                if(geoCodeInfo.Count==0)
+                {
+                    return null;
+                }
+                // The pattern removes every character that is not a digit, '.', ',' or '-', so a
+                // value such as " 48.1371 " becomes "48.1371" before parsing.
+                String lat = isNumber.Replace(geoCodeInfo[0]["lat"].ToString(), "");
+                String lon = isNumber.Replace(geoCodeInfo[0]["lon"].ToString(), "");
+                result = new LongLatPoint
+                {
+                    longitude = Convert.ToDouble(lon),
+                    latitude = Convert.ToDouble(lat)
+                };
+            }
+            catch (Exception ex)
+            {
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex);
+                result = null;
+            }
+            return result;
+        }
+
+        private async Task<string> GetJson(string url)
+        {
+            IMyOwnNetService mns = DependencyService.Get<IMyOwnNetService>();
+            HttpClient myClient = new HttpClient(mns.GetHttpClientHandler());
+            myClient.DefaultRequestHeaders.Add("Accept", "application/json");
+            HttpResponseMessage response;
+            // GetAsync does not throw on a non-success status, so an error body is still returned.
+            // Any parse exception is caught by the calling method, which then returns null.
+            response = await myClient.GetAsync(url);
+            var message = response.Content.ReadAsStringAsync();
+
+            return message.Result;
+        }
+        public override bool LoadProperty(IDataReader reader, string propName, int index)
+        {
+            switch (CheckPrefix(propName))
+            {
+                case "TITELNAME":
+                    // This sets the field directly, bypassing SetPropValue. A database NULL
+                    // becomes a null title.
+                    titelname = reader.IsDBNull(index) ? null : reader.GetString(index);
+                    return true;
+                default:
+                    // Columns not handled here are passed to the base record.
+                    return base.LoadProperty(reader, propName, index);
+            }
+        }
+
+        public async Task<LongLatPoint> GetOpenStreetMapData()
+        {
+            // Spaces become '+' for the query string, so "Alte Gasse" becomes "Alte+Gasse". A null
+            // or empty part becomes "", and its ",+" separator is still kept.
+            String street = (Strasse == null || Strasse == string.Empty) ? "" : this.Strasse.Replace(' ', '+');
+            String housenr = Hnr==null ? "" : this.Hnr.ToString().Replace(' ', '+');
+            String village = (Ort == null || Ort == string.Empty) ? "" : this.Ort.Replace(' ', '+');
+            String zipcode = (Plz == null || Plz == string.Empty) ? "" : this.Plz.Replace(' ', '+');
+            string url = $@"https://nominatim.openstreetmap.org/search?q={street}" +
+                $@",+{housenr}" +
+                $@",+{village}" +
+                $@",+{zipcode}" +
+                $@"+&format=json&polygon_geojson=1&addressdetails=0&email=geocoding@service.example";
+            LongLatPoint result;
+            // Nominatim is asked first. Google is asked only when it returns null, whether from an
+            // exception or from no match. If both return null, the stored coordinates keep their
+            // old values and null is returned.
+            result = await GetNominatimCoords(url);
+            if (result != null)
+            {
+                Latitude = result.latitude;
+                Longitude = result.longitude;
+            }
+            else
+            {
+                url = $@"https://maps.googleapis.com/maps/api/geocode/json?address={street}" +
+                $@",+{housenr}" +
+                $@",+{village}" +
+                $@",+{zipcode}" +
+                $@"&key={HtmlHelper.GOOGLE_API_KEY}";
+                
+                result = await GetGoogleCoords(url);
+                if (result != null)
+                {
+                    Latitude = result.latitude;
+                    Longitude = result.longitude;
+                }
+            }
+            return result;
+        }
+
+        public string GetDummyName()
+        {
+            // GetName returns null only for an undefined enum value, and in that case
+            // "INVALID_DUMMY" is used.
+            return Enum.GetName(typeof(StaticPropInfo), StaticPropInfo.DUMMY_OVOBJEKT) ?? "INVALID_DUMMY";
+        }
+
+        public StaticPropInfo GetPropInfoType()
+        {
+            return StaticPropInfo.REC_OVOBJEKT;
+        }
+
+        public StaticPropInfo GetDummyPropInfoType()
+        {
+            return StaticPropInfo.DUMMY_OVOBJEKT;
+        }
+    }
+}

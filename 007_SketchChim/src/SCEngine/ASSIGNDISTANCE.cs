@@ -1,0 +1,13 @@
+using SketchChim.Records;
+
+namespace SketchChim.SCEngine
+{
+	/// <summary>
+	/// NEAREST is 0, so it is what an unset value reads as.
+	/// </summary>
+	public enum ASSIGNDISTANCE
+	{
+		NEAREST,
+		DIRECT
+	}
+}

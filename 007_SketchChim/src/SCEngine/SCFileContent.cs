@@ -1,0 +1,108 @@
+using MHApplication;
+using BraneRa;
+using PDF.Parser.Configs;
+using PDF.Parser.Interfaces;
+using SharedChim.SCMmain;
+using SketchChim.SCProperties;
+using SketchChim.SCViewData;
+using SketchChim.SCViewModel;
+using SketchChim.Records;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+
+namespace SketchChim.SCEngine
+{
+    /// <summary>
+    /// Holds the drawn records and the deleted records of one sketch and shows them to the parser
+    /// as two form tabs.
+    /// </summary>
+    public class SCFileContent : BaseDoc, IDocView, IParserFieldCollection, IParserField, IDocument, IConfigFilesHolder
+    {
+        private List<IParserContainerControl> tabs = null;
+        public List<ISCMainViewData> Views { get; set; }
+        protected List<ISCMainViewData> views;
+
+        public SynchronizedCollection<ISCDrawRecord> records = new SynchronizedCollection<ISCDrawRecord>();
+        public SynchronizedCollection<ISCDrawRecord> Records { get => records; set => records = value; }
+        public SynchronizedCollection<ISCDrawRecord> deletedRecords = new SynchronizedCollection<ISCDrawRecord>();
+        public SynchronizedCollection<ISCDrawRecord> DeletedRecords { get => deletedRecords; set => deletedRecords = value; }
+
+        public List<IParserContainerControl> Tabs
+        {
+            get 
+            {
+                // The tabs are built only on first access: tab 0 holds the records and tab 1 the
+                // deleted records, both filtered to ISCDBRecord. A collection assigned to Records
+                // or DeletedRecords later does not reach the existing tabs.
+                if (tabs == null)
+                {
+                    tabs = new List<IParserContainerControl>()
+                    {
+                        new Parser.SCTab(Records.OfType<ISCDBRecord>()),
+                        new Parser.SCTab(DeletedRecords.OfType<ISCDBRecord>()),
+                    };
+                }
+                return this.tabs; 
+            }
+        }
+
+        public object FieldTag { get; set; }
+        public IDocView DocView => this;
+
+
+        public SCFileContent(FileInfo fi, string folder)
+            : base(fi, folder)
+        {
+            DefineConfigFiles();
+        }
+
+        protected void DefineConfigFiles()
+        {
+            // Runs from the constructor. By default GetProperties gives "Test.xml" as the only
+            // config name.
+            this.configNames = GetSplittedStringProperty("/CONFIGFILES");
+
+            this.configHandler = new SCPropertiesConfiguration();
+        }
+
+        protected override LorleVel.PropertyList GetProperties()
+        {
+            var properties = new LorleVel.PropertyList();
+            properties.Add("/CONFIGFILES", "Test.xml");
+            this.Properties = properties;
+            return properties;
+        }
+
+        public override void RefreshConfig()
+        {
+            if (Tabs == null)
+                return;
+
+            var list = new System.ComponentModel.BindingList<TemplatePage>();
+            var page = new TemplatePage(0, "Standard Page");
+            for (int i = 0; i < Tabs.Count; i++)
+            {
+                // All tabs are merged into one page. A field whose template name matches an
+                // earlier one is skipped, so the records tab wins over the deleted tab.
+                foreach (var field in Tabs[i].GetAllControls())
+                {
+                    var temp = field.SavedTemplateField;
+                    // The match ignores case and outer spaces, so "Name " and "name" count as one
+                    // field.
+                    if (temp != null && page.TemplateFields.FirstOrDefault(x => x.TemplateName.ToUpper().Trim().Equals(temp.TemplateName.ToUpper().Trim())) == null)
+                        page.TemplateFields.Add(temp);
+                }
+            }
+
+            list.Add(page);
+
+            // Without a MainConfig the page is built but not stored.
+            if (MainConfig != null)
+                this.MainConfig.TemplatePages = list;
+        }
+    }
+
+
+}

@@ -1,0 +1,27 @@
+namespace SketchChim.SCProperties
+{
+	/// <summary>
+	/// Not a flags enum. The values are sequential, so OR-ing them gives another member: 1 | 2 = 3,
+	/// which is ON_GROUNDPLAN.
+	/// </summary>
+	public enum AppearanceEnum
+	{
+		ON_PROPERTYVIEW,
+		ON_PROPERTYVIEW_GROUNDPLAN,
+		ON_PROPERTYVIEW_FRONTVIEW,
+		ON_GROUNDPLAN,
+		ON_FRONTVIEW,
+		ON_OVERVIEW,
+		ON_PROPSKIA_AS_TEXT,
+		ON_PROPSKIA_AS_IMAGE,
+		ON_PROPSKIA_AS_IMAGEORTEXT,
+		PROPSKIA_IMAGE_SIZE,
+		INVISIBLE,
+		INVISIBLE_FOR_GROUNDPLAN,
+		INVISIBLE_FOR_FRONTVIEW,
+		ON_PERMPROPERTYVIEW,
+		ON_PERMPROPERTYVIEW_GROUNDPLAN,
+		ON_PERMPROPERTYVIEW_FRONTVIEW,
+		ON_PDF
+	}
+}

@@ -1,0 +1,6 @@
+using Newtonsoft.Json;
+using SketchChim.SCEngine;
+
+namespace SketchChim.SCProperties
+{
+}

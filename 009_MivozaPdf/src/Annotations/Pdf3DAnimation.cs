@@ -1,0 +1,117 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Represents a3D animation style.
+    /// </summary>
+    public class Pdf3DAnimation
+    {
+        /// <summary>
+        /// Backing dictionary; each property reads and writes it directly, with no cached copy.
+        /// </summary>
+        private PdfCosDictionary firstWindow;
+
+        /// <summary>
+        /// Creates new instance of Pdf3DAnimation class.
+        /// </summary>
+        public Pdf3DAnimation()
+        {
+            firstWindow = new PdfCosDictionaryContainer();
+            // A new style starts with no animation and a time multiplier of 1.
+            firstWindow[PdfNames.Type] = PdfNames._3DAnimationStyle;
+            firstWindow[PdfNames.Subtype] = PdfNames.None;
+            firstWindow[PdfNames.TM] = new PdfCosNumber(1);
+        }
+
+        internal Pdf3DAnimation(PdfCosDictionary firstWindow)
+        {
+            this.firstWindow = firstWindow;
+        }
+
+        internal PdfCosDictionary InsertPath
+        {
+            get
+            {
+                return firstWindow;
+            }
+            set
+            {
+                firstWindow = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets 3D animation style.
+        /// </summary>
+        public Pdf3DAnimationStyle Style
+        {
+            get
+            {
+                Pdf3DAnimationStyle style = Pdf3DAnimationStyle.None;
+
+                // A missing Subtype reads as None; unknown names also fall back to None.
+                string subtype = firstWindow.CleanPath("/Subtype", "/None");
+
+                if (subtype == "/None")
+                {
+                    style = Pdf3DAnimationStyle.None;
+                }
+                else if (subtype == "/Linear")
+                {
+                    style = Pdf3DAnimationStyle.Linear;
+                }
+                else if (subtype == "/Oscillating")
+                {
+                    style = Pdf3DAnimationStyle.Oscillating;
+                }
+
+                return style;
+            }
+            set
+            {
+                // The enum member name becomes the PDF name, for example Linear gives "/Linear",
+                // so renaming a member changes the output.
+                firstWindow[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets replay count.
+        /// </summary>
+        public int PlayCount
+        {
+            get
+            {
+                // Defaults to 0 when the entry is absent.
+                return firstWindow.EditMenu("/PC", 0);
+            }
+            set
+            {
+                firstWindow[PdfNames.PC] = new PdfCosNumber(value);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets time multiplier.
+        /// </summary>
+        public double TimeMultiplier
+        {
+            get
+            {
+                return firstWindow.AttachTemplate("/TM", 1);
+            }
+            set
+            {
+                // Zero and negative multipliers are replaced by 1. For example -2 is stored as 1.
+                if (value <= 0)
+                {
+                    value = 1;
+                }
+                firstWindow[PdfNames.TM] = new PdfCosNumber(value);
+            }
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Represents a 3D annotation.
+    /// </summary>
+    public class Pdf3DAnnotation : PdfAnnotation
+    {
+        /// <summary>
+        /// Cached wrappers; each setter also updates or removes the matching dictionary entry, so
+        /// the two stay in step.
+        /// </summary>
+        private Pdf3DStream childVariable;
+        private Pdf3DActivation addressCollection;
+
+        /// <summary>
+        /// Creates new instance of Pdf3DAnnotation class.
+        /// </summary>
+        public Pdf3DAnnotation()
+            : base()
+        {
+            DetachVector[PdfNames.Subtype] = PdfNames._3D;
+            annotationType = PdfAnnotationType._3D;
+        }
+
+        internal Pdf3DAnnotation(PdfCosDictionary firstWindow)
+            : base(firstWindow)
+        {
+            // Only built when the entry is a dictionary; otherwise the property stays null while
+            // the raw entry stays in place.
+            PdfCosDictionary _3dStreamDict = DetachVector[PdfNames._3DD] as PdfCosDictionary;
+
+            if (_3dStreamDict != null)
+            {
+                childVariable = new Pdf3DStream(_3dStreamDict);
+            }
+
+            PdfCosDictionary _3dActivationDict = DetachVector[PdfNames._3DA] as PdfCosDictionary;
+
+            if (_3dActivationDict != null)
+            {
+                addressCollection = new Pdf3DActivation(_3dActivationDict);
+            }
+
+            annotationType = PdfAnnotationType._3D;
+        }
+
+        /// <summary>
+        /// Gets or sets 3D stream.
+        /// </summary>
+        public Pdf3DStream Stream
+        {
+            get
+            {
+                return childVariable;
+            }
+            set
+            {
+                childVariable = value;
+                if (childVariable != null)
+                {
+                    DetachVector[PdfNames._3DD] = childVariable.ConnectPage;
+                }
+                else
+                {
+                    // Assigning null removes the 3DD link along with the cached wrapper.
+                    DetachVector[PdfNames._3DD] = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets 3D activation.
+        /// </summary>
+        public Pdf3DActivation Activation
+        {
+            get
+            {
+                return addressCollection;
+            }
+            set
+            {
+                addressCollection = value;
+                if (addressCollection != null)
+                {
+                    DetachVector[PdfNames._3DA] = addressCollection.InsertPath;
+                }
+                else
+                {
+                    // Assigning null removes the 3DA entry.
+                    DetachVector[PdfNames._3DA] = null;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Represents a 3D background color.
+    /// </summary>
+    public class Pdf3DBackground
+    {
+        private PdfCosDictionary firstWindow;
+
+        /// <summary>
+        /// Creates new instance of Pdf3DBackground class.
+        /// </summary>
+        public Pdf3DBackground()
+        {
+            firstWindow = new PdfCosDictionaryContainer();
+            // A new background is a single colour in DeviceRGB, white, with EA false.
+            firstWindow[PdfNames.Subtype] = PdfNames.SC;
+            firstWindow[PdfNames.Type] = PdfNames._3DBG;
+            firstWindow[PdfNames.CS] = PdfNames.DeviceRGB;
+            firstWindow[PdfNames.EA] = new PdfCosBoolean(false);
+            // The default array holds the colour-space name first, giving 4 entries. The Color
+            // getter only accepts 3 entries, so it returns null until Color is assigned.
+            PdfCosArray defaultColor = new PdfCosArray(new double[] { 1, 1, 1 });
+            defaultColor.Insert(0, PdfNames.DeviceRGB);
+            firstWindow[PdfNames.C] = defaultColor;
+        }
+
+        internal Pdf3DBackground(PdfCosDictionary firstWindow)
+        {
+            this.firstWindow = firstWindow;
+        }
+
+        internal PdfCosDictionary InsertPath
+        {
+            get
+            {
+                return firstWindow;
+            }
+            set
+            {
+                firstWindow = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets 3D background color.
+        /// </summary>
+        public PdfRgbColor Color
+        {
+            get
+            {
+                PdfRgbColor insertCache = null;
+
+                PdfCosArray insertUtil = firstWindow[PdfNames.C] as PdfCosArray;
+
+                if (insertUtil != null)
+                {
+                    if (insertUtil.Length == 3)
+                    {
+                        // Components in 0..1 scale to bytes, rounding to nearest. For example 0.5
+                        // gives 128.
+                        byte insertButton = (byte)((insertUtil.GetElementAsNumber(0) * 255) + 0.5);
+                        byte positionRtl = (byte)((insertUtil.GetElementAsNumber(1) * 255) + 0.5);
+                        byte insertInventory = (byte)((insertUtil.GetElementAsNumber(2) * 255) + 0.5);
+                        insertCache = new PdfRgbColor(insertButton, positionRtl, insertInventory);
+                    }
+                }
+
+                return insertCache;
+            }
+            set
+            {
+                if (value != null)
+                {
+                    // Stores 3 bare numbers without the colour-space name, unlike the
+                    // cross-section colours.
+                    PdfCosArray defaultColor = new PdfCosArray();
+                    defaultColor.Add(new PdfCosNumber(value.R / 255.0));
+                    defaultColor.Add(new PdfCosNumber(value.G / 255.0));
+                    defaultColor.Add(new PdfCosNumber(value.B / 255.0));
+                    firstWindow[PdfNames.C] = defaultColor;
+                }
+                else
+                {
+                    // Null removes the entry, after which the getter returns null.
+                    firstWindow[PdfNames.C] = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets extend rendering.
+        /// </summary>
+        public bool Extend
+        {
+            get
+            {
+                return firstWindow.InsertDisk("/EA", false);
+            }
+            set
+            {
+                firstWindow[PdfNames.EA] = new PdfCosBoolean(value);
+            }
+        }
+    }
+}

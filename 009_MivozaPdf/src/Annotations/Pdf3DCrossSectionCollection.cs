@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Represents a collection of Pdf3DCrossSection items.
+    /// </summary>
+    public class Pdf3DCrossSectionCollection : Collection<Pdf3DCrossSection>
+    {
+        /// <summary>
+        /// The owning dictionary's SA array mirrors this list and is updated in each override.
+        /// </summary>
+        private PdfCosDictionary firstWindow;
+
+        internal Pdf3DCrossSectionCollection(PdfCosDictionary firstWindow)
+        {
+            this.firstWindow = firstWindow;
+
+            // Non-dictionary entries in SA are skipped, so list indexes can drift from array
+            // indexes when SA holds other objects.
+            PdfCosArray array = firstWindow.CheckDirectory("/SA", null);
+
+            if (array != null)
+            {
+                for (int pr = 0; pr < array.Length; pr++)
+                {
+                    PdfCosDictionary insertUtil = array[pr] as PdfCosDictionary;
+                    if (insertUtil != null)
+                    {
+                        Pdf3DCrossSection insertButton = new Pdf3DCrossSection(insertUtil);
+                        Add(insertButton);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Inserts Pdf3DCrossSection to the collection.
+        /// </summary>
+        /// <param name="index"></param>
+        /// <param name="newItem"></param>
+        protected override void InsertItem(int index, Pdf3DCrossSection newItem)
+        {
+            PdfCosArray insertUtil = firstWindow.CheckDirectory("/SA", null);
+            if (insertUtil == null)
+            {
+                insertUtil = new PdfCosArray();
+                firstWindow[PdfNames.SA] = insertUtil;
+            }
+            // A plane whose dictionary is already in SA is silently ignored, so neither list gets
+            // a duplicate.
+            if (insertUtil.IndexOf(newItem.InsertPath) == -1)
+            {
+                base.InsertItem(index, newItem);
+                insertUtil.Insert(index, newItem.InsertPath);
+            }
+        }
+
+        /// <summary>
+        /// Changes the element in collection.
+        /// </summary>
+        /// <param name="index"></param>
+        /// <param name="newItem"></param>
+        protected override void SetItem(int index, Pdf3DCrossSection newItem)
+        {
+            PdfCosArray insertUtil = firstWindow.CheckDirectory("/SA", null);
+            if (insertUtil == null)
+            {
+                insertUtil = new PdfCosArray();
+                firstWindow[PdfNames.SA] = insertUtil;
+            }
+
+            // Replaces the array slot by index with no duplicate check, unlike InsertItem.
+            base.SetItem(index, newItem);
+
+            insertUtil[index] = newItem.InsertPath;
+        }
+
+        /// <summary>
+        /// Removes an element from the collection
+        /// </summary>
+        /// <param name="index"></param>
+        protected override void RemoveItem(int index)
+        {
+            Pdf3DCrossSection removedItem = this[index];
+            base.RemoveItem(index);
+            // Removal is by dictionary identity. An empty array is dropped so SA is not left empty
+            // in the file.
+            PdfCosArray insertUtil = firstWindow[PdfNames.SA] as PdfCosArray;
+            if (insertUtil != null)
+            {
+                insertUtil.Remove(removedItem.InsertPath);
+                if (insertUtil.Length == 0)
+                {
+                    firstWindow[PdfNames.SA] = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Removes all elements from the collection
+        /// </summary>
+        protected override void ClearItems()
+        {
+            base.ClearItems();
+            // Clears the whole SA entry instead of emptying the array.
+            firstWindow[PdfNames.SA] = null;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Represents a 3D entity.
+    /// </summary>
+    public abstract class Pdf3DEntity
+    {
+        /// <summary>
+        /// Base for 3D objects that keep all their state in one dictionary. The public constructor
+        /// starts with an empty one.
+        /// </summary>
+        private PdfCosDictionary firstWindow;
+
+        /// <summary>
+        /// Creates Pdf3DEntity instance.
+        /// </summary>
+        public Pdf3DEntity()
+        {
+            firstWindow = new PdfCosDictionaryContainer();
+        }
+
+        internal Pdf3DEntity(PdfCosDictionary firstWindow)
+        {
+            this.firstWindow = firstWindow;
+        }
+
+        internal PdfCosDictionary InsertPath
+        {
+            get
+            {
+                return firstWindow;
+            }
+            set
+            {
+                firstWindow = value;
+            }
+        }
+    }
+}

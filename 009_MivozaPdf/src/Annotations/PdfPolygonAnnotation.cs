@@ -1,0 +1,40 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+	/// <summary>
+	/// Represents a Polygon annotation that displays a polygon.
+	/// </summary>
+    public class PdfPolygonAnnotation : PdfPolylineAnnotation
+    {
+        /// <summary>
+		/// Initializes a new instance of the PdfPolygonAnnotation class.
+		/// </summary>
+		public PdfPolygonAnnotation()
+		{
+			//Create annotation dictionary.
+			DetachVector[PdfNames.Subtype] = PdfNames.Polygon;
+
+			//Initialize default property values.
+			DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0.0, 0.0, 1.0, 1.0 });
+			// The default colour is pure red in RGB.
+			DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
+
+			annotationType = PdfAnnotationType.Polygon;
+			// The appearance is built right away so the new annotation is visible without further
+			// setup.
+			FormatOutline();
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the PdfPolygonAnnotation class that represents existing annotation dictionary.
+		/// </summary>
+		/// <param name="cosDictionary"></param>
+		internal PdfPolygonAnnotation(PdfCosDictionary cosDictionary) : base(cosDictionary)
+		{
+			// The dictionary is used as it is; no defaults or appearance are applied.
+			annotationType = PdfAnnotationType.Polygon;
+		}
+    }
+}

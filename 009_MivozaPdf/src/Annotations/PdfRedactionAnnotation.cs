@@ -1,0 +1,434 @@
+namespace Mivoza.Pdf.Annotations;
+
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.NetStandard;
+
+/// <summary>
+/// Represents the redaction annotation.
+/// </summary>
+public class PdfRedactionAnnotation : PdfMarkupAnnotation
+{
+    /// <summary>
+    /// Form XObject loaded from the RO entry or assigned through OverlayAppearance; when set, the
+    /// overlay stream draws it scaled to the rectangle instead of a filled box.
+    /// </summary>
+    private PdfFormXObject overlayAppearance;
+
+    #region ==================================================== Constructors ====================================================
+
+    /// <summary>
+    /// Construct redaction annotation.
+    /// </summary>
+    public PdfRedactionAnnotation() : base()
+    {
+        DetachVector[PdfNames.Subtype] = PdfNames.Redact;
+        // A one-unit placeholder rectangle so the first FormatOutline call has a width and height
+        // to work with.
+        DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+        // Three zero components give black in RGB for both the border and the overlay fill.
+        DetachVector[PdfNames.C] = new PdfCosArray(new double[3]);
+        DetachVector[PdfNames.IC] = new PdfCosArray(new double[3]);
+        annotationType = PdfAnnotationType.Redaction;
+        FormatOutline();
+    }//PdfRedactionAnnotation()
+
+
+    internal PdfRedactionAnnotation(PdfCosDictionary annotationDictionary) : base(annotationDictionary)
+    {
+        annotationType = PdfAnnotationType.Redaction;
+
+        // RO is optional; when it is absent or not a stream the overlay falls back to the interior
+        // color fill.
+        PdfCosStream redactAp = annotationDictionary[PdfNames.RO] as PdfCosStream;
+        if (redactAp != null)
+        {
+            overlayAppearance = new PdfFormXObject(redactAp);
+        }
+    }//PdfRedactionAnnotation()
+
+    #endregion
+
+    #region ==================================================== Properties ==================================================
+
+    /// <summary>
+    /// Gets or sets overlay interior color.
+    /// </summary>
+    public PdfRgbColor OverlayInteriorColor
+    {
+        get
+        {
+            PdfRgbColor color = null;
+            PdfCosArray ic = DetachVector[PdfNames.IC] as PdfCosArray;
+            if (ic != null)
+            {
+                // Components run from 0 to 1. A single component is treated as gray and copied to
+                // all three channels, so 0.5 becomes 128 in each; the + 0.5 rounds to nearest
+                // before the byte cast.
+                double[] array = ic.CheckImage();
+                switch (array.Length)
+                {
+                    case 1:
+                        color = new PdfRgbColor((byte)(255 * array[0] + 0.5), (byte)(255 * array[0] + 0.5), (byte)(255 * array[0] + 0.5));
+                        break;
+
+                    case 3:
+                    // Four components are read as if the first three were RGB, and the fourth is
+                    // ignored; no CMYK conversion is done here.
+                    case 4:
+                        color = new PdfRgbColor((byte)(255 * array[0] + 0.5), (byte)(255 * array[1] + 0.5), (byte)(255 * array[2] + 0.5));
+                        break;
+                }
+            }
+
+            return color;
+        }
+        set
+        {
+            // Setting the same color again skips the appearance rebuild.
+            if (OverlayInteriorColor != value)
+            {
+                if (value != null)
+                {
+                    double[] c = value.ShowActivator;
+
+                    // Any change rebuilds both appearances, because the overlay stream fills with
+                    // this color.
+                    DetachVector[PdfNames.IC] = new PdfCosArray(c);
+                }
+                else
+                {
+                    DetachVector[PdfNames.IC] = null;
+                }
+
+                FormatOutline();
+            }
+        }
+    }//OverlayInteriorColor
+
+    /// <summary>
+    /// Gets or Sets border color.
+    /// </summary>
+    public PdfColor BorderColor
+    {
+        get
+        {
+            PdfColor color = null;
+            PdfCosArray c = DetachVector[PdfNames.C] as PdfCosArray;
+            if (c != null)
+            {
+                double[] array = c.CheckImage();
+                // The component count selects the color type: 1 is gray, 3 is RGB with channels
+                // rounded to bytes, and 4 is CMYK. Any other length returns null.
+                switch (array.Length)
+                {
+                    case 1:
+                        color = new PdfGrayColor(array[0]);
+                        break;
+
+                    case 3:
+                        color = new PdfRgbColor((byte)(255 * array[0] + 0.5), (byte)(255 * array[1] + 0.5), (byte)(255 * array[2] + 0.5));
+                        break;
+
+                    case 4:
+                        color = new PdfCmykColor(array[0], array[1], array[2], array[3]);
+                        break;
+                }
+            }
+
+            return color;
+        }
+        set
+        {
+            if (value != null)
+            {
+                // Only these three spaces map onto the 1, 3 or 4 component array that the getter
+                // reads back.
+                if ( (value.ColorSpace.Type != PdfColorSpaceType.Gray) && (value.ColorSpace.Type != PdfColorSpaceType.Rgb) && (value.ColorSpace.Type != PdfColorSpaceType.Cmyk))
+                {
+                    throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
+                }
+
+                double[] c = value.ShowActivator;
+
+                DetachVector[PdfNames.C] = new PdfCosArray(c);
+            }
+            else
+            {
+                DetachVector[PdfNames.C] = null;
+            }
+
+            FormatOutline();
+        }
+    }//BorderColor
+
+    /// <summary>
+    /// Gets or sets border width.
+    /// </summary>
+    public double BorderWidth
+    {
+        get
+        {
+            // When there is no BS dictionary or no W entry, the width defaults to 1.
+            double width = 1;
+            PdfCosDictionary borderStyle = DetachVector[PdfNames.BS] as PdfCosDictionary;
+            if (borderStyle != null)
+            {
+                width = borderStyle.AttachTemplate("/W", 1);
+            }
+
+            return width;
+        }
+        set
+        {
+            // A width of zero is allowed and means no border stroke is drawn.
+            if (value < 0)
+            {
+                throw new ArgumentOutOfRangeException("BorderWidth");
+            }
+
+            if (value != BorderWidth)
+            {
+                PdfCosDictionary borderStyle = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                // The BS dictionary is created lazily, and its style is set only when this code
+                // creates it.
+                if (borderStyle == null)
+                {
+                    borderStyle = new PdfCosDictionary();
+                    DetachVector[PdfNames.BS] = borderStyle;
+                    borderStyle[PdfNames.S] = PdfNames.S;
+                }
+
+                borderStyle[PdfNames.W] = new PdfCosNumber(value);
+                FormatOutline();
+            }
+        }
+    }//BorderWidth
+
+    /// <summary>
+    /// Gets or sets overlay appearance.
+    /// </summary>
+    public PdfFormXObject OverlayAppearance
+    {
+        get
+        {
+            return overlayAppearance;
+        }
+        set
+        {
+            // Changing the overlay does not rebuild the appearances here; the R and D streams pick
+            // it up on the next FormatOutline.
+            overlayAppearance = value;
+            if (overlayAppearance != null)
+            {
+                DetachVector[PdfNames.RO] = overlayAppearance.ContentStreamContainer;
+            }
+            else
+            {
+                DetachVector[PdfNames.RO] = null;
+            }
+        }
+    }//OverlayAppearance
+
+    internal override PdfStandardRectangle ExtractDatabase
+    {
+        get
+        {
+            return base.ExtractDatabase;
+        }
+        set
+        {
+            base.ExtractDatabase = value;
+            // Every rectangle change regenerates the appearance so the BBox and matrix follow the
+            // new size.
+            FormatOutline();
+        }
+    }//ExtractDatabase
+
+    #endregion
+
+    #region ======================================================= Methods ==================================================
+
+    internal override void FormatOutline()
+    {
+        PdfCosStream contentStream = new PdfCosStream();
+        contentStream[PdfNames.Type] = PdfNames.XObject;
+        contentStream[PdfNames.Subtype] = PdfNames.Form;
+        contentStream[PdfNames.FormType] = new PdfCosNumber(1);
+
+        var procsetArray = new PdfCosArray();
+        procsetArray.Add(PdfNames.PDF);
+
+        var resourcesDictionary = new PdfCosDictionary();
+        resourcesDictionary[PdfNames.ProcSet] = procsetArray;
+
+        string addy = "";
+
+        // An ExtGState is added only for partial opacity in the range 0 to just below 1. Full
+        // opacity and negative values leave the gs operator out.
+        if (Opacity < 1 && !(Opacity < 0))
+        {
+            var extGStateDic = new PdfCosDictionaryContainer();
+            extGStateDic[PdfNames.Type] = PdfNames.ExtGState;
+            extGStateDic[PdfNames.CA] = new PdfCosNumber(Opacity);
+            extGStateDic[PdfNames.ca] = new PdfCosNumber(Opacity);
+
+            var extGStateContainer = new PdfCosDictionary();
+            extGStateContainer["/Opacity"] = extGStateDic;
+
+            resourcesDictionary[PdfNames.ExtGState] = extGStateContainer;
+            addy = "/Opacity gs\r\n";
+        }
+
+        contentStream[PdfNames.Resources] = resourcesDictionary;
+
+        var rect = ExtractDatabase;
+
+        double w = rect.Width, h = rect.Height;
+
+        int rotation = Rotation;
+        // At quarter turns the form is laid out in unrotated space, so width and height swap. The
+        // matrix below then turns it back onto the rectangle.
+        if (rotation is 90 or -90 or 270 or -270)
+        {
+            w = rect.Height;
+            h = rect.Width;
+        }
+
+        double[] array = [0, 0, w, h];
+
+        contentStream[PdfNames.BBox] = new PdfCosArray(array);
+
+        double[] matrix = ContextType.InsertEditor(array, rotation);
+
+        contentStream[PdfNames.Matrix] = new PdfCosArray(matrix);
+
+        contentStream.InternalStream = new PdfBlockStream();
+        MenuInvoker.DeployAspect(contentStream.InternalStream, addy);
+
+        double bw = BorderWidth;
+        // The index into this table is built from flags: +1 fills and +2 strokes, so 0 means no
+        // paint, 1 is f, 2 is S and 3 is B. Only the stroke bit is set here, so the result is
+        // either no paint or S.
+        string[] operators = new string[] { "", "f", "S", "B" };
+        int pos = 0;
+
+        if ( (BorderColor != null) && (bw > 0))
+        {
+            int color = BorderColor.RegisterOptions(doubleBuffer, 0);
+            MenuInvoker.InsertEditor(contentStream.InternalStream, doubleBuffer, 0, color, true);
+            // The border color is set as a stroking color, which is the true argument, so the path
+            // is only outlined.
+            pos += 2;
+        }
+        if (bw > 0)
+        {
+            MenuInvoker.OrderCondition(contentStream.InternalStream, new double[] { bw });
+            MenuInvoker.DeployAspect(contentStream.InternalStream, "w\n");
+        }
+
+        // The rectangle is inset by half the line width so the stroke stays inside the BBox. For
+        // example, with w = 100, h = 50 and bw = 4, this gives 2 2 96 46.
+        MenuInvoker.OrderCondition(contentStream.InternalStream, new[] { bw / 2, bw / 2, w - bw, h - bw });
+        MenuInvoker.DeployAspect(contentStream.InternalStream, "re\n");
+
+        // When there is no visible border, an empty operator is written, so the path is built but
+        // not painted.
+        MenuInvoker.DeployAspect(contentStream.InternalStream, operators[pos] + "\n");
+
+        contentStream.InternalStream = AddinLoader.BatchBuildPlugin(contentStream.InternalStream);
+        contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
+
+        var apDic = new PdfCosDictionary();
+        apDic[PdfNames.N] = contentStream;
+
+        // One overlay stream object is shared by both the rollover and down appearances.
+        var rnd = CreateOverlayStream();
+        apDic[PdfNames.R] = rnd;
+        apDic[PdfNames.D] = rnd;
+
+        DetachVector[PdfNames.AP] = apDic;
+
+        appearance = new PdfAnnotationAppearance(contentStream);
+
+    }//FormatOutline()
+
+
+    internal PdfCosStream CreateOverlayStream()
+    {
+        PdfCosStream contentStream = new PdfCosStream();
+        contentStream[PdfNames.Type] = PdfNames.XObject;
+        contentStream[PdfNames.Subtype] = PdfNames.Form;
+        contentStream[PdfNames.FormType] = new PdfCosNumber(1);
+
+        var procsetArray = new PdfCosArray();
+        procsetArray.Add(PdfNames.PDF);
+
+        var resourcesDictionary = new PdfCosDictionary();
+        resourcesDictionary[PdfNames.ProcSet] = procsetArray;
+
+        contentStream[PdfNames.Resources] = resourcesDictionary;
+
+        var rect = ExtractDatabase;
+
+        double w = rect.Width, h = rect.Height;
+
+        int rotation = Rotation;
+        if (rotation is 90 or -90 or 270 or -270)
+        {
+            w = rect.Height;
+            h = rect.Width;
+        }
+
+        double[] array = [0, 0, w, h];
+
+        contentStream[PdfNames.BBox] = new PdfCosArray(array);
+
+        double[] matrix = ContextType.InsertEditor(array, rotation);
+
+        contentStream[PdfNames.Matrix] = new PdfCosArray(matrix);
+
+        contentStream.InternalStream = new PdfBlockStream();
+
+        if (overlayAppearance != null)
+        {
+            var xObject = new PdfCosDictionary();
+            resourcesDictionary[PdfNames.XObject] = xObject;
+            xObject["/OverlayAppearance"] = overlayAppearance.ContentStreamContainer;
+
+            // The overlay is scaled to fill the box. For example, a 200x100 overlay drawn into a
+            // 100x50 box gives a cm of 0.5 0 0 0.5 0 0.
+            MenuInvoker.OrderCondition(contentStream.InternalStream, new double[] { w / overlayAppearance.Width, 0, 0, h / overlayAppearance.Height, 0, 0 });
+            MenuInvoker.DeployAspect(contentStream.InternalStream, " cm\n/OverlayAppearance Do");
+        }
+        else
+        {
+            // The overlay has no border, so the rectangle covers the full box with no inset.
+            double bw = 0;
+            string[] op = new string[] { "", "f", "S", "B" };
+            int pos = 0;
+
+            if (OverlayInteriorColor != null)
+            {
+                int color = OverlayInteriorColor.RegisterOptions(doubleBuffer, 0);
+                // The false argument sets a non-stroking color, which sets the fill bit, so the
+                // operator becomes f.
+                MenuInvoker.InsertEditor(contentStream.InternalStream, doubleBuffer, 0, color, false);
+                pos++;
+            }
+
+            MenuInvoker.OrderCondition(contentStream.InternalStream, [bw / 2, bw / 2, w - bw, h - bw]);
+            MenuInvoker.DeployAspect(contentStream.InternalStream, "re\n");
+            MenuInvoker.DeployAspect(contentStream.InternalStream, op[pos] + "\n");
+        }
+
+        contentStream.InternalStream = AddinLoader.BatchBuildPlugin(contentStream.InternalStream);
+        contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
+
+        return contentStream;
+    }//CreateOverlayStream()
+
+    #endregion
+}//PdfRedactionAnnotation

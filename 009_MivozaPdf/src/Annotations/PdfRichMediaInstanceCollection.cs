@@ -1,0 +1,130 @@
+using System.Collections.ObjectModel;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// Represents a PdfRichMediaInstance collection.
+    /// </summary>
+    public class PdfRichMediaInstanceCollection : Collection<PdfRichMediaInstance>
+    {
+        private PdfRichMediaConfiguration configuration;
+
+        #region Constructors
+
+        /// <summary>
+        /// Mirrors the configuration's /Instances array. A missing array is created at once.
+        /// Entries that are not dictionaries are skipped, so after loading, list indexes can differ
+        /// from array indexes.
+        /// </summary>
+        internal PdfRichMediaInstanceCollection(PdfRichMediaConfiguration configuration, PdfRichMediaAssetCollection assets)
+        {
+            this.configuration = configuration;
+
+            PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
+
+            if (instancesArray == null)
+            {
+                instancesArray = new PdfCosArray();
+
+                configuration.InsertEditor[PdfNames.Instances] = instancesArray;
+            }
+
+            int index = 0;
+
+            for (int i = 0; i < instancesArray.Length; i++)
+            {
+                PdfCosDictionary instanceDictionary = instancesArray[i] as PdfCosDictionary;
+
+                if (instanceDictionary != null)
+                {
+                    PdfRichMediaInstance item = new PdfRichMediaInstance(instanceDictionary, assets);
+
+                    base.InsertItem(index, item);
+
+                    index++;
+                }
+            }
+        }
+
+        #endregion Constructors
+
+        #region Overridden Methods
+
+        /// <summary>
+        /// Inserts an item in to the collection at the index.
+        /// </summary>
+        /// <param name="index">The index.</param>
+        /// <param name="newItem">The new item.</param>
+        protected override void InsertItem(int index, PdfRichMediaInstance newItem)
+        {
+            // Adding an item that is already in the list is silently ignored. The new dictionary
+            // is always appended to the array, whatever index the list uses.
+            if (IndexOf(newItem) == -1)
+            {
+                PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
+
+                if (instancesArray == null)
+                {
+                    instancesArray = new PdfCosArray();
+
+                    configuration.InsertEditor[PdfNames.Instances] = instancesArray;
+                }
+
+                base.InsertItem(index, newItem);
+                instancesArray.Add(newItem.DeployAspect);
+            }
+        }
+
+        /// <summary>
+        /// Sets the item at the index.
+        /// </summary>
+        /// <param name="index">The index.</param>
+        /// <param name="newItem">The new item.</param>
+        protected override void SetItem(int index, PdfRichMediaInstance newItem)
+        {
+            base.SetItem(index, newItem);
+
+            PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
+
+            if (instancesArray == null)
+            {
+                instancesArray = new PdfCosArray();
+
+                configuration.InsertEditor[PdfNames.Instances] = instancesArray;
+            }
+
+            // This uses the list index as the array index, which assumes the two line up one to
+            // one.
+            instancesArray[index] = newItem.DeployAspect;
+        }
+
+        /// <summary>
+        /// Removes an item from the collection.
+        /// </summary>
+        /// <param name="index">The index.</param>
+        protected override void RemoveItem(int index)
+        {
+            base.RemoveItem(index);
+
+            PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
+            // Removes by the same index in the array. The array must still exist at this point,
+            // because the code does not check for a missing one.
+            instancesArray.RemoveAt(index);
+        }
+
+        /// <summary>
+        /// Clears all the items on the collection.
+        /// </summary>
+        protected override void ClearItems()
+        {
+            // Clearing removes the /Instances entry itself. The next insert creates a new array.
+            configuration.InsertEditor[PdfNames.Instances] = null;
+
+            base.ClearItems();
+        }
+
+        #endregion Overridden Methods
+    }
+}

@@ -1,0 +1,337 @@
+using System;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Annotations
+{
+    public class PdfScreenAnnotation : PdfAnnotation
+    {
+        private ToolboxScope renditionAction;
+
+        private PdfFormXObject placeholderForm;
+
+        /// <summary>
+        /// Builds the full chain of rendition objects up front. The movie properties below can then
+        /// reach through it without null checks on the intermediate links.
+        /// </summary>
+        public PdfScreenAnnotation() 
+        {
+            DetachVector[PdfNames.Subtype] = PdfNames.Screen;
+
+            annotationType = PdfAnnotationType.Screen;
+
+            renditionAction = new ToolboxScope();
+            renditionAction.ConnectCondition = this;
+
+            renditionAction.ConnectDatabase = new ToolbarProvider();
+            renditionAction.ConnectDatabase.ReplaceComponent = new ConditionType();
+            renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage = new VectorList();
+            renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage = new AssemblyTable();
+            renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect = new BookmarkSerializer();
+
+            // The action dictionary becomes the annotation's /A entry, so later changes made
+            // through the chain end up in this annotation.
+            DetachVector[PdfNames.A] = renditionAction.CosAction;
+        }
+
+        /// <summary>
+        /// A loaded annotation without /A leaves renditionAction null. The movie setters then do
+        /// nothing, and the getters return their defaults.
+        /// </summary>
+        internal PdfScreenAnnotation(PdfCosDictionary dictionary) : base(dictionary)
+        {
+            PdfCosDictionary actionDictionary = dictionary[PdfNames.A] as PdfCosDictionary;
+
+            if (actionDictionary != null)
+            {
+                renditionAction = new ToolboxScope(actionDictionary);
+
+                renditionAction.ConnectCondition = this;
+            }
+
+            PdfCosDictionary characteristics = dictionary[PdfNames.MK] as PdfCosDictionary;
+
+            if (characteristics != null)
+            {
+                PdfCosStream iconStream = characteristics[PdfNames.I] as PdfCosStream;
+
+                if (iconStream != null)
+                {
+
+                    placeholderForm = new PdfFormXObject(iconStream);
+                }
+            }
+
+            // An appearance already present in the file is kept. FormatOutline then only updates
+            // its Matrix and does not redraw it.
+            if (appearance != null)
+            {
+                isStandardAppearance = false;
+            }
+        }
+
+        public string Title
+        {
+
+            // A missing /T is read as an empty string, never null.
+            get { return DetachVector.CleanPath("/T", ""); }
+            set
+            {
+                if (value != null)
+                {
+                    DetachVector[PdfNames.T] = new PdfCosString(value);
+                }
+                else
+                {
+                    DetachVector[PdfNames.T] = null;
+                }
+            }
+
+        }
+
+        public byte[] MoviePayload
+        {
+
+            get
+            {
+                byte[] payload = null;
+
+                if (renditionAction != null)
+                {
+                    payload = renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect.InsertEditor;
+                }
+
+                return payload;
+            }
+            set
+            {
+                // The null check runs even when there is no rendition action, so null is always
+                // rejected.
+                if (value == null)
+                {
+                    throw new ArgumentNullException("MoviePayload", "MoviePayload cannot be null.");
+                }
+
+                if (renditionAction != null)
+                {
+                    renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect.InsertEditor = value;
+                }
+            }
+        }
+
+        // The MIME type of the embedded movie data.
+        public string MimeType
+        {
+
+            get
+            {
+                string mimeType = null;
+
+                if (renditionAction != null)
+                {
+                    mimeType = renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect.DeployAspect;
+                }
+
+                return mimeType;
+            }
+            set
+            {
+                if (string.IsNullOrEmpty(value))
+                {
+                    throw new ArgumentNullException("MimeType", "MimeType cannot be null or empty.");
+                }
+
+                if (renditionAction != null)
+                {
+                    // The MIME type is written to two levels of the chain so that both carry the
+                    // same value.
+                    renditionAction.ConnectDatabase.ReplaceComponent.ReplaceComponent = value;
+
+                    renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect.DeployAspect = value;
+                }
+            }
+        }
+
+        public PdfFormXObject Placeholder
+        {
+            get
+            {
+                return placeholderForm;
+            }
+            set
+            {
+                // Assigning the same instance does nothing and skips the redraw.
+                if (! ReferenceEquals(placeholderForm, value))
+                {
+                    placeholderForm = value;
+
+                    if (placeholderForm != null)
+                    {
+                        PdfCosDictionary characteristics = DetachVector[PdfNames.MK] as PdfCosDictionary;
+
+                        if (characteristics == null)
+                        {
+                            characteristics = new PdfCosDictionary();
+
+                            DetachVector[PdfNames.MK] = characteristics;
+                        }
+
+                        characteristics[PdfNames.I] = placeholderForm.ContentStreamContainer;
+                    }
+                    else
+                    {
+                        PdfCosDictionary characteristics = DetachVector[PdfNames.MK] as PdfCosDictionary;
+
+                        if (characteristics != null)
+                        {
+                            characteristics[PdfNames.I] = null;
+
+                            // An /MK dictionary left empty after removing /I is dropped
+                            // completely, rather than being kept as an empty entry.
+                            if (characteristics.Count == 0)
+                            {
+                                DetachVector[PdfNames.MK] = null;
+                            }
+                        }
+                    }
+
+                    // Setting a placeholder switches back to the generated appearance, even for
+                    // annotations loaded with their own appearance.
+                    isStandardAppearance = true;
+
+                    FormatOutline();
+                }
+            }
+        }
+
+        public bool ShowMoviePlayerUserInterface
+        {
+
+            get
+            {
+                bool showUserInterface = false;
+
+                if (renditionAction != null)
+                {
+                    showUserInterface = renditionAction.ConnectDatabase.ConnectPage;
+                }
+
+                return showUserInterface;
+            }
+            set
+            {
+                if (renditionAction != null)
+                {
+                    renditionAction.ConnectDatabase.ConnectPage = value;
+                }
+            }
+        }
+
+        public double Duration
+        {
+            get
+            {
+                // The duration reads as -1 when there is no rendition action.
+                double duration = -1.0;
+
+                if (renditionAction != null)
+                {
+                    duration = renditionAction.ConnectDatabase.OrderCondition;
+                }
+
+                return duration;
+            }
+            set
+            {
+                if (renditionAction != null)
+                {
+                    renditionAction.ConnectDatabase.OrderCondition = value;
+                }
+            }
+        }
+
+        internal override void FormatOutline()
+        {
+            if (isStandardAppearance)
+            {
+                if (placeholderForm != null)
+                {
+                    double width = 0.0;
+
+                    double height = 0.0;
+
+                    // The size comes from ExtractDatabase first and VisualRectangle second. If
+                    // both are null, the appearance is 0x0.
+                    if (ExtractDatabase != null)
+                    {
+                        width = ExtractDatabase.Width;
+                        height = ExtractDatabase.Height;
+                    }
+                    else if (VisualRectangle != null)
+                    {
+                        width = VisualRectangle.Width;
+                        height = VisualRectangle.Height;
+                    }
+
+                    PdfAnnotationAppearance normalAppearance = new PdfAnnotationAppearance(width, height);
+
+                    // The placeholder is stretched to fill the whole appearance, and its aspect
+                    // ratio is not preserved.
+                    normalAppearance.Graphics.DrawFormXObject(placeholderForm, 0, 0, normalAppearance.Width, normalAppearance.Height);
+
+                    NormalAppearance = normalAppearance;
+                }
+                else
+                {
+                    NormalAppearance = null;
+                }
+            }
+            else
+            {
+                PdfCosArray matrix = IncreaseResource();
+
+                appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
+            }
+        }
+
+        public string MovieFile
+        {
+            get
+            {
+                // The movie file reads as an empty string when there is no rendition action,
+                // whereas MimeType reads as null in that case.
+                string movieFile = "";
+
+                if (renditionAction != null)
+                {
+                    movieFile = renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.DeployAspect;
+                }
+
+                return movieFile;
+            }
+            set
+            {
+                if (string.IsNullOrEmpty(value))
+                {
+                    throw new ArgumentNullException("MovieFile", "MovieFile cannot be null or empty.");
+                }
+
+                if (renditionAction != null)
+                {
+                    string movieFile = value;
+
+                    // The same file name is written to three places in the chain so that all of
+                    // them stay consistent.
+                    renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.DeployAspect = movieFile;
+
+                    renditionAction.ConnectDatabase.DeployAspect = movieFile;
+
+                    renditionAction.ConnectDatabase.ReplaceComponent.DeployAspect = movieFile;
+                }
+            }
+        }
+    }
+}

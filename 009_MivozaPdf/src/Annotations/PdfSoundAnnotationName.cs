@@ -1,0 +1,24 @@
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// PdfSoundAnnotationName.
+    /// </summary>
+    public class PdfSoundAnnotationName
+    {
+        /// <summary>
+        ///  Speaker.
+        /// </summary>
+        public const string Speaker = "Speaker";
+
+        /// <summary>
+        /// Microphone.
+        /// </summary>
+        public const string Microphone = "Microphone";
+
+        internal static bool RegisterGroup(string v)
+        {
+            // Only the two exact, case-sensitive names count as standard.
+            return v == Speaker || v == Microphone;
+        }
+    }
+}

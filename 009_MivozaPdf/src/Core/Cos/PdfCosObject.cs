@@ -1,0 +1,52 @@
+using System;
+using Mivoza.Pdf.NetStandard;
+
+#pragma warning disable 1591
+namespace Mivoza.Pdf.Core.Cos
+{
+    // represents object in PDF file.
+    public abstract class PdfCosObject
+    {
+        /// <summary>
+        /// Object kind, set by each subclass constructor; the base class leaves it at the default
+        /// value.
+        /// </summary>
+        internal PdfCosObjectType messageHandle;
+
+        public PdfCosObject()
+        {
+        }
+
+        public PdfCosObjectType Type
+        {
+            get { return messageHandle; }
+        }
+
+        internal virtual void Save(DeploymentLayout saveContext, long objectNumber)
+        {
+        }
+
+        internal virtual void TestMenuItem()
+        {
+
+        }
+
+        /// <summary>
+        /// Default copy returns the same instance; types holding mutable state override it to
+        /// return a new object.
+        /// </summary>
+        internal virtual PdfCosObject GenerateOptions()
+        {
+            return this;           
+        }
+
+        /// <summary>
+        /// By default nothing matches, so subclasses without an override are never treated as
+        /// equal.
+        /// </summary>
+        protected internal virtual bool IsLogicalMatch(PdfCosObject objectToMatch)
+        {
+            return false;
+        }
+    }
+}

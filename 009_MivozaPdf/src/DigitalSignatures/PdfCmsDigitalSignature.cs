@@ -1,0 +1,37 @@
+using System;
+using System.Security.Cryptography;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.DigitalSignatures
+{
+	/// <summary>
+	/// Represents PDF CMS digital signature.
+	/// </summary>
+	public class PdfCmsDigitalSignature : PdfDigitalSignature
+	{
+		#region Constructors
+
+		public PdfCmsDigitalSignature()
+		{ }
+
+		#endregion
+
+		#region Internal methods
+
+		internal override Byte[] UncheckCommand(DeviceSite context)
+		{
+			// Passes the collected CRL and OCSP data and the timestamp callback to the signer. Run
+			// the revocation collection first, or those lists stay empty.
+			DirectoryLoader signer = new DirectoryLoader(context);
+			signer.ConnectCondition(certificate, digestAlgorithm, signaturePolicyIdentifier, crlInformation,
+										ocspInformation, timeStampDigestAlgorithm, OnSignatureTimestampNeeded);
+
+			// The include option decides which certificates are embedded in the signature.
+			Byte[] signature = signer.TestBitmap(certificateIncludeOption);
+			return signature;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,568 @@
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.DigitalSignatures
+{
+	/// <summary>
+	/// Represents PDF digital signature.
+	/// </summary>
+	public class PdfDigitalSignature : PdfCosObject
+	{
+		#region Fields
+
+		private ToolbarContext dictionary;
+
+		protected X509Certificate2 certificate;
+		protected PdfDigitalSignatureDigestAlgorithm digestAlgorithm;
+		protected PdfDigitalSignatureDigestAlgorithm timeStampDigestAlgorithm;
+		protected PdfDigitalSignatureDigestAlgorithm ocspDigestAlgorithm;
+		protected PdfX509CertificateIncludeOption certificateIncludeOption;
+		protected byte[] signaturePolicyIdentifier;
+
+		protected List<byte[]> ocspInformation;
+		protected List<byte[]> crlInformation;
+
+		public SignatureTimestampNeeded OnSignatureTimestampNeeded;
+
+		public OcspInformationNeeded OnOcspInformationNeeded;
+		public CrlInformationNeeded OnCrlInformationNeeded;
+
+		private int contentsLength = 4;
+
+		#endregion
+
+		#region Constructors
+
+		internal PdfDigitalSignature(PdfCosDictionary cosDictionary)
+		{
+			dictionary = new ToolbarContext(cosDictionary);
+			dictionary.CleanRegistry = false;
+		}
+
+		internal PdfDigitalSignature()
+		{
+			dictionary = new ToolbarContext(this);
+			// The ByteRange placeholder is padded with spaces so the real offsets can be written
+			// in place later without shifting the bytes that follow.
+			dictionary[PdfNames.ByteRange] = new PdfCosRawString("[                                ]");
+			dictionary[PdfNames.Type] = PdfNames.Sig;
+			dictionary[PdfNames.Filter] = new PdfCosName("/Adobe.PPKLite");
+			dictionary[PdfNames.SubFilter] = new PdfCosName("/adbe.pkcs7.detached");
+			dictionary[PdfNames.M] = new PdfCosString(ProjectHelper.ConnectPage(DateTime.Now));
+
+			// Contents starts as a placeholder sized from contentsLength; SearchResource resizes
+			// that length before signing.
+			string defaultContents = ProjectHelper.InsertEditor(new Byte[contentsLength]);
+			dictionary[PdfNames.Contents] = new PdfCosRawString(defaultContents);
+
+			digestAlgorithm = PdfDigitalSignatureDigestAlgorithm.Sha256;
+			timeStampDigestAlgorithm = PdfDigitalSignatureDigestAlgorithm.Sha256;
+			// OCSP certificate IDs default to SHA-1, while the signature and timestamp digests
+			// default to SHA-256.
+			ocspDigestAlgorithm = PdfDigitalSignatureDigestAlgorithm.Sha1;
+			certificateIncludeOption = PdfX509CertificateIncludeOption.EndCertOnly;
+
+			ocspInformation = new List<byte[]>();
+			crlInformation = new List<byte[]>();
+		}
+
+		#endregion
+
+		#region Internal properties
+
+		internal ToolbarContext EnableQueue
+		{
+			get { return dictionary; }
+		}
+
+		/// <summary>
+		/// Byte size reserved for the signature in Contents; SearchResource overwrites it.
+		/// </summary>
+		internal int QuotePlugin
+		{
+			get { return contentsLength; }
+			set { contentsLength = value; }
+		}
+
+		internal long RebuildWindow
+		{
+			get { return dictionary.RebuildWindow; }
+		}
+
+		internal long ReducePane
+		{
+			get { return dictionary.ReducePane; }
+		}
+
+		internal long DisconnectPackage
+		{
+			get { return dictionary.DisconnectPackage; }
+		}
+
+		#endregion
+
+		#region Public properties
+
+		/// <summary>
+		/// Gets or sets the physical location of signing.
+		/// </summary>
+		public string Location
+		{
+			get { return dictionary.GetKeyValueAsString(PdfNames.Location, String.Empty); }
+			set { dictionary[PdfNames.Location] = value == null ? null : new PdfCosString(value); }
+		}
+
+		/// <summary>
+		/// Gets or sets the reason of signing.
+		/// </summary>
+		public string Reason
+		{
+			get { return dictionary.GetKeyValueAsString(PdfNames.Reason, String.Empty); }
+			set { dictionary[PdfNames.Reason] = value == null ? null : new PdfCosString(value); }
+		}
+
+		/// <summary>
+		/// Gets or sets a name of the person signing.
+		/// </summary>
+		public string Name
+		{
+			get { return dictionary.GetKeyValueAsString(PdfNames.Name, String.Empty); }
+			set { dictionary[PdfNames.Name] = value == null ? null : new PdfCosString(value); }
+		}
+
+		/// <summary>
+		/// Gets or sets the contact information of the person signing.
+		/// </summary>
+		public string ContactInfo
+		{
+			get { return dictionary.GetKeyValueAsString(PdfNames.ContactInfo, String.Empty); }
+			set
+			{
+				dictionary[PdfNames.ContactInfo] = value == null ? null : new PdfCosString(value);
+			}
+		}
+
+		#endregion
+
+		#region Public properties(ReadWrite)
+
+		/// <summary>
+		/// Gets or sets a signing certificate.
+		/// </summary>
+		public X509Certificate2 Certificate
+		{
+			get { return certificate; }
+			set
+			{
+				certificate = value;
+
+				// Setting a certificate also overwrites Name with the certificate's email name.
+				// Setting null leaves Name unchanged.
+				if (certificate != null)
+					Name = certificate.GetNameInfo(X509NameType.EmailName, false);
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets a digest algorithm used to generate a hash value of the signature.
+		/// </summary>
+		/// <exception cref="ArgumentOutOfRangeException">Digest algorithm is unknown.</exception>
+		public PdfDigitalSignatureDigestAlgorithm SignatureDigestAlgorithm
+		{
+			get { return digestAlgorithm; }
+			set
+			{
+				if (value == PdfDigitalSignatureDigestAlgorithm.Unknown)
+					throw new ArgumentOutOfRangeException("SignatureDigestAlgorithm cannot be Unknown.");
+
+				digestAlgorithm = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets a digest algorithm used to generate a hash value of the timestamp.
+		/// </summary>
+		/// <exception cref="ArgumentOutOfRangeException">Timestamp digest algorithm is unknown.</exception>
+		public PdfDigitalSignatureDigestAlgorithm TimestampDigestAlgorithm
+		{
+			get { return timeStampDigestAlgorithm; }
+			set
+			{
+				if (value == PdfDigitalSignatureDigestAlgorithm.Unknown)
+					throw new ArgumentOutOfRangeException("TimestampDigestAlgorithm cannot be Unknown.");
+
+				timeStampDigestAlgorithm = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets a digest algorithm used to generate a hash value of the OCSP response.
+		/// </summary>
+		/// <exception cref="ArgumentOutOfRangeException">OCSP digest algorithm is unknown.</exception>
+		public PdfDigitalSignatureDigestAlgorithm OcspDigestAlgorithm
+		{
+			get { return ocspDigestAlgorithm; }
+			set
+			{
+				if (value == PdfDigitalSignatureDigestAlgorithm.Unknown)
+					throw new ArgumentOutOfRangeException("OcspDigestAlgorithm cannot be Unknown.");
+
+				ocspDigestAlgorithm = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets a option for including the signing certificate into the signature.
+		/// Default value is PdfX509CertificateIncludeOption.EndCertOnly.
+		/// </summary>
+		public PdfX509CertificateIncludeOption CertificateIncludeOption
+		{
+			get { return certificateIncludeOption; }
+			set { certificateIncludeOption = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets a policy identifier of the signature.
+		/// </summary>
+		public Byte[] SignaturePolicyIdentifier
+		{
+			get { return signaturePolicyIdentifier; }
+			set { signaturePolicyIdentifier = value; }
+		}
+
+		#endregion
+
+		#region Internal methods
+
+		/// <summary>
+		/// The base class produces no signature bytes; subclasses return the encoded signature for
+		/// the given context.
+		/// </summary>
+		internal virtual Byte[] UncheckCommand(DeviceSite context)
+		{
+			return null;
+		}
+
+		internal virtual List<AsnEncodedData> OrderStore()
+		{
+			return new List<AsnEncodedData>();
+		}
+
+		/// <summary>
+		/// Estimates the space to reserve for the signature: 8192 bytes base, 4096 more when a
+		/// timestamp callback is set, and each OCSP response or CRL plus 16 bytes. For example, one
+		/// 1500-byte OCSP response with a timestamp callback gives 8192 + 4096 + 1516 = 13804.
+		/// </summary>
+		internal virtual int SearchResource()
+		{
+			contentsLength = 8192;
+
+			if (OnSignatureTimestampNeeded != null)
+				contentsLength += 4096;
+
+			int x;
+
+			for (x = 0; x < ocspInformation.Count; x++)
+				contentsLength += ocspInformation[x].Length + 16;
+
+			for (int x1 = 0; x1 < crlInformation.Count; x1++)
+				contentsLength += crlInformation[x1].Length + 16;
+
+			return contentsLength;
+		}
+
+		/// <summary>
+		/// Adds a DocMDP signature reference whose permission value P comes from allowedChanges.
+		/// The digest method name is the upper-cased name of the signature digest algorithm.
+		/// </summary>
+		internal void FindConnection(PdfDigitalSignatureAllowedChanges allowedChanges)
+		{
+			PdfCosDictionary transformParams = new PdfCosDictionary();
+			transformParams[PdfNames.Type] = PdfNames.TransformParams;
+			transformParams[PdfNames.P] = new PdfCosNumber((int)allowedChanges);
+			transformParams[PdfNames.V] = new PdfCosName("/1.2");
+
+			PdfCosDictionaryContainer certSignRef = new PdfCosDictionaryContainer();
+			certSignRef[PdfNames.Type] = PdfNames.SigRef;
+			certSignRef[PdfNames.TransformMethod] = PdfNames.DocMDP;
+			certSignRef[PdfNames.TransformParams] = transformParams;
+			certSignRef[PdfNames.DigestMethod] = new PdfCosName("/" + digestAlgorithm.ToString().ToUpper());
+
+			PdfCosArray references = new PdfCosArray();
+			references.Add(certSignRef);
+
+			dictionary[PdfNames.Reference] = references;
+		}
+
+		/// <summary>
+		/// Asks the OCSP callback for one response per adjacent certificate pair in the chain. It
+		/// does nothing without a callback or a certificate.
+		/// </summary>
+		internal void FindPciture()
+		{
+			if (OnOcspInformationNeeded == null || certificate == null) return;
+
+			List<X509Certificate2> certificatePairs = new List<X509Certificate2>();
+			X509Chain chain = new X509Chain();
+			chain.Build(certificate);
+
+			Byte[] accessInfoData;
+
+			// The pairs are stored flat as subject then issuer. A chain of N elements gives N-1
+			// pairs, and a single self-contained element gives none.
+			for (Int32 x = 0; x < chain.ChainElements.Count - 1; x++)
+			{
+				certificatePairs.Add(chain.ChainElements[x].Certificate);
+				certificatePairs.Add(chain.ChainElements[x + 1].Certificate);
+			}
+
+			accessInfoData = null;
+
+			for (int x = 0; x < certificate.Extensions.Count; x++)
+			{
+				X509Extension extension = certificate.Extensions[x];
+
+				// Only the signing certificate's own extension is read, so the same OCSP URL is
+				// used for every pair in the chain.
+				if (extension.Oid.Value == RegistryManager.firstUrl)
+				{
+					accessInfoData = extension.RawData;
+					break;
+				}
+			}
+
+			// The URL stays empty when no OCSP access method is found; the callback is still
+			// raised with an empty URL.
+			string ocspUrl = "";
+
+			if (accessInfoData != null)
+			{
+				List<TreeNodeSerializer> nodes = DriveSettings.InsertEditor(accessInfoData);
+
+				if (nodes.Count > 0)
+				{
+					QueueConverter accessDescriptions = nodes[0] as QueueConverter;
+					if (accessDescriptions != null)
+					{
+						for (Int32 x = 0; x < accessDescriptions.TestBitmap.Count; x++)
+						{
+							Boolean isOcspMethod = false;
+
+							QueueConverter accessDescription = accessDescriptions.TestBitmap[x] as QueueConverter;
+
+							for (Int32 x1 = 0; x1 < accessDescription.TestBitmap.Count; x1++)
+							{
+								EditorList element = accessDescription.TestBitmap[x1] as EditorList;
+
+								if (element != null)
+								{
+									if (element.BatchBuildPlugin == AssemblyLayout.nameCollection)
+									{
+										Byte[] methodOid = element.ConnectDatabase();
+
+										// Compares the DER-encoded access method OID byte by byte;
+										// only an exact 8-byte match marks the following location
+										// as the OCSP one.
+										if (methodOid.Length == 8 &&
+											methodOid[0] == 0x2B &&
+											methodOid[1] == 0x6 &&
+											methodOid[2] == 0x1 &&
+											methodOid[3] == 0x5 &&
+											methodOid[4] == 0x5 &&
+											methodOid[5] == 0x7 &&
+											methodOid[6] == 0x30 && methodOid[7] == 0x1)
+											isOcspMethod = true;
+									}
+								}
+
+								if (element.BatchBuildPlugin == AssemblyLayout.addressCollection && isOcspMethod)
+								{
+									Byte[] location = element.ConnectDatabase();
+									ocspUrl = System.Text.Encoding.UTF8.GetString(location);
+
+									break;
+								}
+							}
+
+							if (ocspUrl != "")
+								break;
+						}
+					}
+				}
+			}
+
+			// Steps by two because certificatePairs holds subject and issuer entries in turn.
+			for (Int32 x = 0; x < certificatePairs.Count; x += 2)
+			{
+				QueueConverter request = CreateOcspRequest(certificatePairs[x], certificatePairs[x + 1]);
+
+				PdfOcspEventData eventData = new PdfOcspEventData(ocspUrl, request.ConnectCondition());
+
+				OnOcspInformationNeeded(eventData);
+				// A callback that leaves OcspResponse null adds nothing, and that response then
+				// takes no space in SearchResource.
+				if (eventData.OcspResponse != null)
+					ocspInformation.Add(eventData.OcspResponse);
+			}
+		}
+
+		/// <summary>
+		/// Builds a certificate ID from the OCSP digest algorithm, hashes of the issuer name and
+		/// issuer public key, and the subject serial number.
+		/// </summary>
+		private QueueConverter CreateOcspRequest(X509Certificate2 subjectCertificate, X509Certificate2 issuerCertificate)
+		{
+			QueueConverter sequence = new QueueConverter();
+
+			QueueConverter responseSequence = new QueueConverter();
+			sequence.TestBitmap.Add(responseSequence);
+
+			QueueConverter basicOcspResponse = new QueueConverter();
+			responseSequence.TestBitmap.Add(basicOcspResponse);
+
+			QueueConverter responseData = new QueueConverter();
+			basicOcspResponse.TestBitmap.Add(responseData);
+
+			QueueConverter singleResponses = new QueueConverter();
+			responseData.TestBitmap.Add(singleResponses);
+
+			QueueConverter certId = new QueueConverter();
+
+			certId.TestBitmap.Add(new OptionsDesigner(DirectoryLoader.ReplaceEditor(ocspDigestAlgorithm)));
+			certId.TestBitmap.Add(new PageLoader());
+
+			singleResponses.TestBitmap.Add(certId);
+
+			HashAlgorithm hashAlgorithm = DirectoryLoader.ListEmulator(ocspDigestAlgorithm);
+			// One hash instance is reused for both hashes and is disposed afterwards.
+			using (hashAlgorithm)
+			{
+				Byte[] hash = hashAlgorithm.ComputeHash(issuerCertificate.SubjectName.RawData);
+				certId.TestBitmap.Add(new CommandAttribute(hash));
+
+				hash = hashAlgorithm.ComputeHash(issuerCertificate.GetPublicKey());
+				certId.TestBitmap.Add(new CommandAttribute(hash));
+			}
+
+			certId.TestBitmap.Add(new VectorScope(subjectCertificate.SerialNumber));
+
+			return sequence;
+		}
+
+		/// <summary>
+		/// Asks the CRL callback for one CRL per selected certificate that has a distribution point
+		/// URL. Certificates without one are skipped.
+		/// </summary>
+		internal void EditDrive()
+		{
+			if (OnCrlInformationNeeded == null || certificate == null) return;
+
+			List<X509Certificate2> certificates = new List<X509Certificate2>();
+
+			switch (certificateIncludeOption)
+			{
+				case PdfX509CertificateIncludeOption.ExcludeRoot:
+				case PdfX509CertificateIncludeOption.WholeChain:
+					{
+						X509Chain chain = new X509Chain();
+						chain.Build(certificate);
+
+						for (Int32 x = 0; x < chain.ChainElements.Count; x++)
+							certificates.Add(chain.ChainElements[x].Certificate);
+
+						// ExcludeRoot drops the last chain element, but only when more than one is
+						// present, so a lone certificate is kept.
+						if (certificateIncludeOption == PdfX509CertificateIncludeOption.ExcludeRoot)
+						{
+							if (certificates.Count > 1)
+								certificates.RemoveAt(certificates.Count - 1);
+						}
+
+						break;
+					}
+				case PdfX509CertificateIncludeOption.EndCertOnly:
+					{
+						certificates.Add(certificate);
+						break;
+					}
+			}
+
+			for (Int32 x = 0; x < certificates.Count; x++)
+			{
+				Byte[] distributionPointsData = null;
+
+				for (int x1 = 0; x1 < certificates[x].Extensions.Count; x1++)
+				{
+					X509Extension extension = certificates[x].Extensions[x1];
+
+					if (extension.Oid.Value == RegistryManager.childVariable)
+					{
+						distributionPointsData = extension.RawData;
+						break;
+					}
+				}
+
+				string crlUrl = "";
+
+				if (distributionPointsData != null)
+				{
+					List<TreeNodeSerializer> nodes = DriveSettings.InsertEditor(distributionPointsData);
+
+					if (nodes.Count > 0)
+					{
+						QueueConverter distributionPoints = nodes[0] as QueueConverter;
+						if (distributionPoints != null)
+						{
+							for (Int32 x2 = 0; x2 < distributionPoints.TestBitmap.Count; x2++)
+							{
+								QueueConverter distributionPoint = distributionPoints.TestBitmap[x2] as QueueConverter;
+								if (distributionPoint != null)
+								{
+									ReferenceLayout pointName = distributionPoint.TestBitmap[x2] as ReferenceLayout;
+									for (Int32 x3 = 0; x3 < pointName.TestBitmap.Count; x3++)
+									{
+										ReferenceLayout fullName = pointName.TestBitmap[x3] as ReferenceLayout;
+
+										if (fullName != null)
+										{
+											for (Int32 x4 = 0; x4 < fullName.TestBitmap.Count; x4++)
+											{
+												EditorList generalName = fullName.TestBitmap[x4] as EditorList;
+
+												if (generalName.BatchBuildPlugin == AssemblyLayout.addressCollection)
+												{
+													Byte[] location = generalName.ConnectDatabase();
+													crlUrl = System.Text.Encoding.UTF8.GetString(location);
+													break;
+												}
+											}
+										}
+
+										// Only the first URL found for a certificate is used.
+										if (crlUrl != "") break;
+									}
+									if (crlUrl != "") break;
+								}
+							}
+						}
+					}
+				}
+
+				if (crlUrl != "")
+				{
+					PdfCrlEventData eventData = new PdfCrlEventData(crlUrl);
+					OnCrlInformationNeeded(eventData);
+					if (eventData.CrlResponse != null)
+						crlInformation.Add(eventData.CrlResponse);
+				}
+			}
+		}
+
+		#endregion
+	}
+}

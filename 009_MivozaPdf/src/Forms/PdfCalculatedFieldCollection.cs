@@ -1,0 +1,68 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using System.Collections.ObjectModel;
+
+namespace Mivoza.Pdf.Forms
+{
+    /// <summary>
+    /// Represents a calculated fields collection. 
+    /// </summary>
+    public class PdfCalculatedFieldCollection : Collection<PdfField>
+    {
+        internal PdfCalculatedFieldCollection(PdfForm baseForm)
+        {
+            this.baseForm = baseForm;
+            
+            if (baseForm != null)
+            {
+                PdfCosArray array = baseForm.PdfCosDictionary[PdfNames.CO] as PdfCosArray;
+                if (array == null)
+                {
+                    array = new PdfCosArray();
+                    baseForm.PdfCosDictionary[PdfNames.CO] = array;
+                }
+            }
+        }
+
+        protected override void InsertItem(int index, PdfField newItem)
+        {
+            if (IndexOf(newItem) == -1)
+            {
+                PdfCosArray array = baseForm.PdfCosDictionary[PdfNames.CO] as PdfCosArray;
+                if (array == null)
+                {
+                    array = new PdfCosArray();
+                    baseForm.PdfCosDictionary[PdfNames.CO] = array;
+                }
+                base.InsertItem(index, newItem);
+                array.Insert(index, newItem.PdfCosDictionary);
+            }
+        }
+
+        protected override void SetItem(int index, PdfField newItem)
+        {
+            base.SetItem(index, newItem);
+            PdfCosArray array = baseForm.PdfCosDictionary[PdfNames.CO] as PdfCosArray;
+            if (array == null)
+            {
+                array = new PdfCosArray();
+                baseForm.PdfCosDictionary[PdfNames.CO] = array;
+            }
+            array[index] = newItem.PdfCosDictionary;
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            base.RemoveItem(index);
+            (baseForm.PdfCosDictionary[PdfNames.CO] as PdfCosArray).RemoveAt(index);
+        }
+
+        protected override void ClearItems()
+        {
+            baseForm.PdfCosDictionary[PdfNames.CO] = null;
+            base.ClearItems();
+        }
+
+        private PdfForm baseForm;
+    }
+}

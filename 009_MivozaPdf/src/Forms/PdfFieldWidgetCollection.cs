@@ -1,0 +1,116 @@
+using System;
+using System.Collections.ObjectModel;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Forms;
+
+/// <summary>
+/// Widgets of one field; keeps Field, the field's Kids array and Parent links in step with the
+/// list.
+/// </summary>
+public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
+{
+    private PdfField firstWindow;
+
+    internal PdfFieldWidgetCollection(PdfField firstWindow)
+    {
+        this.firstWindow = firstWindow;
+    }
+
+    protected override void InsertItem(int index, PdfFieldWidget newItem)
+    {
+        // A widget may belong to one field only, and only once.
+        if (newItem.Field != null)
+        {
+            if (newItem.Field == firstWindow)
+            {
+                throw new ArgumentException("The field widget cannot be added twice to the same field");
+            }
+            throw new ArgumentException("The field widget already belongs to another field. First remove the widget from the first field and then add it to this field.");
+        }
+        // Each widget kind is accepted only by the field of its own type.
+        if (firstWindow.Type != PdfFieldType.Signature && newItem is PdfSignatureWidget)
+        {
+            throw new ArgumentException("A PdfSignatureWidget can be added only to a PdfSignatureField.");
+        }
+        if (firstWindow.Type != PdfFieldType.TextBox && newItem is PdfTextBoxWidget)
+        {
+            throw new ArgumentException("A PdfTextBoxWidget can be added only to a PdfTextBoxField.");
+        }
+        if (firstWindow.Type != PdfFieldType.PushButton && newItem is PdfPushButtonWidget)
+        {
+            throw new ArgumentException("A PdfPushButtonWidget can be added only to a PdfPushButtonField.");
+        }
+        if (firstWindow.Type != PdfFieldType.ComboBox && newItem is PdfComboBoxWidget)
+        {
+            throw new ArgumentException("A PdfDropDownListWidget can be added only to a PdfDropDownListField.");
+        }
+        if (firstWindow.Type != PdfFieldType.CheckBox && newItem is PdfCheckBoxWidget)
+        {
+            throw new ArgumentException("A PdfCheckBoxWidget can be added only to a PdfCheckBoxField.");
+        }
+        if (newItem is PdfRadioButtonWidget)
+        {
+            if (firstWindow.Type != PdfFieldType.RadioButton)
+            {
+                throw new ArgumentException("A PdfRadioButtonItem can be added only to a PdfRadioButtonListField.");
+            }
+            // Radio items are linked into Kids here when the field already has a Kids array.
+            if (firstWindow.UpdateBuilder[PdfNames.Kids] is PdfCosArray pdfCosArray && pdfCosArray.IndexOf(newItem.DetachVector) == -1)
+            {
+                pdfCosArray.Add(newItem.DetachVector);
+                newItem.DetachVector[PdfNames.Parent] = firstWindow.UpdateBuilder;
+            }
+        }
+        if (IndexOf(newItem) != -1)
+        {
+            return;
+        }
+        // A widget that is the field's own dictionary is merged and needs no Kids entry; otherwise
+        // the field is first split so Kids exists.
+        if (newItem.DetachVector != firstWindow.UpdateBuilder)
+        {
+            firstWindow.InsertStream();
+            if (((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).IndexOf(newItem.DetachVector) == -1)
+            {
+                ((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).Add(newItem.DetachVector);
+                newItem.DetachVector[PdfNames.Parent] = firstWindow.UpdateBuilder;
+            }
+        }
+        base.InsertItem(index, newItem);
+        newItem.Field = firstWindow;
+        // Reading NormalAppearance makes the appearance exist now that the field is set.
+        _ = newItem.NormalAppearance;
+    }
+
+    protected override void SetItem(int index, PdfFieldWidget newItem)
+    {
+        // The replaced widget is detached from the field first, but its Kids and Parent entries
+        // are left as they are.
+        Items[index].Field = null;
+        base.SetItem(index, newItem);
+        newItem.Field = firstWindow;
+    }
+
+    protected override void RemoveItem(int index)
+    {
+        PdfFieldWidget pdfFieldWidget = Items[index];
+        // The field is split into Kids form before the widget's dictionary is removed from Kids.
+        pdfFieldWidget.Field.InsertStream();
+        pdfFieldWidget.Field = null;
+        ((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).Remove(pdfFieldWidget.DetachVector);
+        pdfFieldWidget.DetachVector[PdfNames.Parent] = null;
+        // A removed widget also leaves its page's annotation list.
+        if (pdfFieldWidget.Page != null)
+        {
+            bool flag = pdfFieldWidget.Page.Annotations.Remove(pdfFieldWidget);
+        }
+        base.RemoveItem(index);
+    }
+
+    protected override void ClearItems()
+    {
+        base.ClearItems();
+    }
+}

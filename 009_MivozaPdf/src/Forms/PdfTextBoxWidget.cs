@@ -1,0 +1,406 @@
+namespace Mivoza.Pdf.Forms
+{
+  using System;
+  using System.Collections.Generic;
+  using Mivoza.Pdf.Annotations;
+  using Mivoza.Pdf.Core;
+  using Mivoza.Pdf.Core.Cos;
+  using Mivoza.Pdf.Graphics;
+  using Mivoza.Pdf.NetStandard;
+  #region PdfTextBoxWidget
+
+  /// <summary>
+  /// Represents a text box widget.
+  /// </summary>
+  public class PdfTextBoxWidget : PdfFieldWidget
+  {
+    #region Constructors
+
+    /// <summary>
+    /// Initializes new instance of the PdfTextBoxWidget.
+    /// </summary>
+    public PdfTextBoxWidget()
+    {
+    }
+
+    internal PdfTextBoxWidget(PdfCosDictionary dictionary): 
+      base(dictionary)
+    {
+    }
+
+    #endregion
+
+    #region Properties
+
+    internal PdfTextBoxField ResolvePciture
+    {
+      get
+      {
+        return this.Field as PdfTextBoxField;
+      }
+    }
+
+    /// <summary>
+    /// Gets or sets the alignment of text content inside the form text box widget.
+    /// </summary>
+    public PdfStringHorizontalAlign Align
+    {
+      get
+      {
+        // Alignment is inherited: the widget's own Q value wins, then each Parent dictionary is
+        // searched upward until one has Q; -1 marks "not set".
+        PdfCosDictionary test = this.DetachVector[PdfNames.Parent] as PdfCosDictionary;
+        int result = this.DetachVector.EditMenu(PdfNames.Q, -1);
+        while (result == -1 && test != null)
+        {
+          result = test.EditMenu(PdfNames.Q, -1);
+
+          test = test[PdfNames.Parent] as PdfCosDictionary;
+        }
+
+        // With no Q anywhere in the chain, alignment falls back to 0, which is cast to the first
+        // enum value.
+        if (result == -1)
+        {
+          result = 0;
+        }
+
+        return (PdfStringHorizontalAlign)result;
+      }
+
+      set
+      {
+        // Writing the same alignment again is ignored, so the appearance is rebuilt only on a real
+        // change.
+        if (value != this.Align)
+        {
+          this.DetachVector[PdfNames.Q] = new PdfCosNumber((int)value);
+          this.FormatOutline();
+        }
+      }
+    }
+
+    #endregion
+
+    #region Methods
+
+    internal override void FormatOutline()
+    {
+      // When the rectangle's DeployAspect flag is set, no appearance is generated and any existing
+      // one stays.
+      if (this.ExtractDatabase.DeployAspect == true)
+      {
+        return;
+      }
+
+      // The appearance box is built from the widget rectangle, with width and height swapped below
+      // when the widget is turned a quarter turn either way.
+      PdfStandardRectangle rect = this.ExtractDatabase;
+      int rotation = this.Rotation;
+      double width = rect.Width;
+      double height = rect.Height;
+
+      if (rotation == 90 || rotation == 270 || rotation == -90 || rotation == -270)
+      {
+        double temp = width;
+        width = height;
+        height = temp;
+      }
+
+      this.NormalAppearance = new PdfAnnotationAppearance(width, height);
+      this.NormalAppearance.Graphics.ReplaceComponent();
+      PdfCosArray matrix = this.IncreaseResource();
+      this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
+
+      this.CleanPath(this.appearance);
+      double[] borderwidths = this.InsertDisk(this.appearance, false);
+
+      ContextType.UncheckNode(this.appearance.Graphics.OrderCondition.InternalStream, borderwidths[0], borderwidths[1], width - borderwidths[0] - borderwidths[2], height - borderwidths[1] - borderwidths[3], 0);
+      ContextType.NavigateDockingPane(this.appearance.Graphics.OrderCondition.InternalStream);
+
+      double charsWidth = 0;
+      if (this.ResolvePciture.Comb == true)
+      {
+        // Comb cells split the full width evenly, e.g. width 100 and MaxLength 5 give 20-unit
+        // cells; a MaxLength of 0 gives an infinite cell width.
+        charsWidth = width / this.ResolvePciture.MaxLength;
+
+        if (this.ResolvePciture.UpdateBuilder["/XFld"] != null && borderwidths[0] > 0)
+        {
+          PdfPen pen = new PdfPen(this.BorderColor, 1);
+          // Divider lines go only between cells, so MaxLength cells need MaxLength - 1 lines.
+          for (int i = 1; i < this.ResolvePciture.MaxLength; i++)
+          {
+            this.appearance.Graphics.DrawLine(pen, i * charsWidth, 0, i * charsWidth, height);
+          }
+        }
+      }
+
+      // Without a font only the border, clip and comb lines are drawn, and the appearance stream
+      // is left unclosed.
+      if (this.Font == null)
+      {
+        return;
+      }
+      else
+      {
+        // select font
+        PdfCosDictionary dr = this.DetachVector[PdfNames.DR] as PdfCosDictionary;
+        if (dr == null)
+        {
+          dr = new PdfCosDictionary();
+          this.DetachVector[PdfNames.DR] = dr;
+        }
+
+        // The DR font dictionary is replaced each time, so it holds only the current field font.
+        PdfCosDictionary drdict = new PdfCosDictionary();
+        dr[PdfNames.Font] = drdict;
+        drdict[this.Font.TestMenuItem] = this.Font.SearchResource;
+
+        string daString = this.AttachTemplate(this.Font, this.TextColor);
+
+        this.DetachVector[PdfNames.DA] = new PdfCosString(daString);
+
+        string text = this.ResolvePciture.Text ?? "";
+
+        PdfFont textFont = this.appearanceFont;
+        if (textFont == null)
+        {
+          textFont = this.Font;
+          PdfTrueTypeFont ttf = textFont as PdfTrueTypeFont;
+          if (ttf != null)
+          {
+            bool isExtended = false;
+            for (int i = 0; i < text.Length; i++)
+            {
+              // Any character above 255 cannot be encoded in a single byte, so the TrueType font
+              // is swapped for the font returned by ReducePane.
+              if (text[i] > 255)
+              {
+                isExtended = true;
+                break;
+              }
+            }
+            if (isExtended == true || (ttf.OrderStore.ReplaceServer(text) == false))
+            {
+              textFont = ttf.ReducePane();
+              textFont.ListEmulator(text);
+            }
+          }
+        }
+        else
+        {
+          textFont.ListEmulator(text);
+        }
+
+        PdfCosDictionary resources = this.appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
+
+        if (resources == null)
+        {
+          resources = new PdfCosDictionary();
+          this.appearance.ContentStreamContainer[PdfNames.Resources] = resources;
+        }
+
+        PdfCosDictionary fontsArray = resources[PdfNames.Font] as PdfCosDictionary;
+
+        if (fontsArray == null)
+        {
+          fontsArray = new PdfCosDictionary();
+          resources[PdfNames.Font] = fontsArray;
+        }
+
+        fontsArray[textFont.TestMenuItem] = textFont.SearchResource;
+
+        PdfCosArray procset = new PdfCosArray();
+        procset.Add(PdfNames.PDF);
+        procset.Add(PdfNames.Text);
+        procset.Add(PdfNames.ImageC);
+        procset.Add(PdfNames.ImageB);
+        procset.Add(PdfNames.ImageI);
+
+        resources[PdfNames.ProcSet] = procset;
+
+        MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
+
+        string text1 = this.AttachTemplate(textFont, this.TextColor);
+
+        // A font size of 0 means auto-size: start at 10, then scale single-line text to fit.
+        bool zeroFontSize = this.Font.Size == 0;
+
+        if (zeroFontSize == true)
+        {
+          textFont.Size = 10;
+
+          if (!(this.ResolvePciture.Multiline == true))
+          {
+            if (text != "") // no shrink for empty text
+            {
+              double tw = textFont.DisconnectDrive(text);
+
+              // The usable width leaves 2 units on each side; e.g. width 104 with text measuring
+              // 50 at size 10 gives a factor of 2 and a size of 20.
+              double fsize = (width - 4) / tw;
+
+              textFont.Size = textFont.Size * fsize;
+
+              // minimal char size
+              if (textFont.Size < 4)
+              {
+                textFont.Size = 4;
+              }
+
+              // Bounding-box height is in 1/1000 text-space units; if the glyph height reaches the
+              // box height, the size is cut so glyphs fill 80% of it.
+              double bhb = (textFont.Metrics.BoundingBox.URY - textFont.Metrics.BoundingBox.LLY) * textFont.Size / 1000;
+
+              if (bhb >= height)
+              {
+                textFont.Size = textFont.Size * (0.8 * height) / bhb;
+              }
+            }
+          }
+
+          // The DA string is rebuilt so it carries the computed size instead of 0.
+          text1 = this.AttachTemplate(textFont, this.TextColor);
+        }
+
+        MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, text1);
+        MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "\n");
+
+        bool xfa = this.Field.Form != null && this.Field.Form.ConnectDatabase[PdfNames.XFA] != null;
+
+        List<string> lines = null;
+        double ytext = 0;
+        double linespace = 1.2f;
+
+        if (this.ResolvePciture.Multiline == true)
+        {
+          PdfStringLayoutOptions options = new PdfStringLayoutOptions();
+          options.Width = width - 4;
+          options.ForceLongWordsWrap = true;
+          lines = PageTree.ReplaceComponent(text, textFont, options);
+          if (xfa == false)
+          {
+            // Multiline text starts one line height (1.2 times the size) below the top, with a
+            // 2-unit margin; XFA forms use a 1-unit margin and the font's ShowActivator value
+            // instead.
+            ytext = (height - 2) - textFont.Size * linespace;
+          }
+          else
+          {
+            ytext = (height - 1) - textFont.ShowActivator;
+          }
+        }
+        else
+        {
+          lines = new List<string>();
+          lines.Add(text);
+          ytext = (height - textFont.ShowActivator) / 2;
+        }
+
+        // A negative baseline would put the text below the box, so it is clamped to 1.
+        if (ytext < 0)
+        {
+          ytext = 1;
+        }
+
+        double y = ytext;
+        double x = borderwidths[0] * 2;
+        double tx = 0;
+
+        if (this.ResolvePciture.Comb == false)
+        {
+          for (int i = 0; i < lines.Count; i++)
+          {
+            switch (this.Align)
+            {
+              case PdfStringHorizontalAlign.Left:
+              case PdfStringHorizontalAlign.Justified:
+              {
+                x = Math.Max((borderwidths[0] * 2), 2);
+                break;
+              }
+              case PdfStringHorizontalAlign.Center:
+              {
+                x = (width - textFont.DisconnectDrive(lines[i])) / 2;
+                break;
+              }
+              case PdfStringHorizontalAlign.Right:
+              {
+                x = width - (borderwidths[2] + 2) - textFont.DisconnectDrive(lines[i]);
+                break;
+              }
+            }
+
+            // Td moves relative to the previous line start, so the x offset is the difference from
+            // the last x, and y after the first line is one negative line step.
+            MenuInvoker.OrderCondition(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { x - tx, y });
+            MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+            byte[] bytes = textFont.UncheckRegistry(lines[i].TrimEnd(new char[] { '\r', '\n' }));
+
+            this.appearance.Graphics.OrderCondition.InternalStream.Write(bytes, 0, bytes.Length);
+            MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+            tx = x;
+            y = -textFont.Size * linespace;
+          }
+        }
+        else
+        {
+          int tstart = 0;
+          switch (this.Align)
+          {
+            case PdfStringHorizontalAlign.Left:
+            {
+              tstart = 0;
+              break;
+            }
+            case PdfStringHorizontalAlign.Right:
+            {
+              // Right-aligned comb text fills the last cells; text longer than MaxLength gives a
+              // negative start and begins left of the box.
+              tstart = this.ResolvePciture.MaxLength - text.Length;
+              break;
+            }
+          }
+
+          double prevCharX = 0;
+          for (int i = 0; i < text.Length; i++)
+          {
+            string chstr = this.ResolvePciture.Text.Substring(i, 1);
+            double charWidth = textFont.DisconnectDrive(chstr);
+            // Each character is centred in its cell, e.g. cell 20 and glyph 8 give an offset of 6
+            // within the cell; dx is taken from the previous character because Td is relative.
+            double charX = ((tstart + i) * charsWidth) + ((charsWidth - charWidth) / 2);
+            double dx = (charX - prevCharX);
+            MenuInvoker.OrderCondition(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { dx, y });
+            MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+
+            byte[] bytes = textFont.UncheckRegistry(text.Substring(i, 1));
+
+            this.appearance.Graphics.OrderCondition.InternalStream.Write(bytes, 0, bytes.Length);
+            MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+            prevCharX = charX;
+            y = 0;
+          }
+        }
+
+        if (zeroFontSize == true)
+        {
+          // The field font's size is set back to 0 so later rebuilds auto-size again; this applies
+          // only when the same font object was used for drawing.
+          if (this.Font == textFont)
+          {
+            this.Font.Size = 0;
+          }
+        }
+
+        MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+        this.appearance.Graphics.CompressAndClose();
+      }
+    }
+
+    #endregion
+  }
+
+  #endregion
+}

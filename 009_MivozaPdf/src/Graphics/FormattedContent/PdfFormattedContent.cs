@@ -1,0 +1,491 @@
+using System;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.FormattedContent
+{
+	/// <summary>
+	/// Holds paragraphs and their wrapped lines; a negative wrapWidth means no wrap has been done
+	/// yet.
+	/// </summary>
+	public class PdfFormattedContent
+	{
+		private PdfFormattedParagraphCollection paragraphs;
+
+		private ContextStack lines;
+
+		private double wrapWidth;
+
+		private bool isSplit;
+
+		public PdfFormattedParagraphCollection Paragraphs => paragraphs;
+
+		public double Height
+		{
+			get
+			{
+				// Heights need wrapped lines, so reading before Wrap throws.
+				if (wrapWidth < 0.0)
+				{
+					throw new InvalidOperationException("The Height property can be read after the Wrap method has been called with a specific width.");
+				}
+				double num = 0.0;
+				for (int i = 0; i < lines.Count; i++)
+				{
+					// Spacing before is added only on a paragraph's first line.
+					if (lines[i].RemoveSolution)
+					{
+						num += lines[i].CloneDevice.SpacingBefore;
+					}
+					// The very first line and each paragraph's first line use natural height
+					// regardless of line spacing mode; e.g. Multiple 1.5 on a 10 high line adds 15
+					// only from the second line on.
+					if (i == 0 || lines[i].RemoveSolution)
+					{
+						num += lines[i].ConnectDatabase;
+					}
+					else
+					{
+						switch (lines[i].CloneDevice.LineSpacingMode)
+						{
+						case PdfFormattedParagraphLineSpacing.Single:
+							num += lines[i].ConnectDatabase;
+							break;
+						case PdfFormattedParagraphLineSpacing.Exact:
+							num += lines[i].CloneDevice.LineSpacing;
+							break;
+						case PdfFormattedParagraphLineSpacing.Multiple:
+							num += lines[i].ConnectDatabase * lines[i].CloneDevice.LineSpacing;
+							break;
+						}
+					}
+					// Spacing after is added only on a paragraph's last line.
+					if (lines[i].ReplaceEditor)
+					{
+						num += lines[i].CloneDevice.SpacingAfter;
+					}
+				}
+				return num;
+			}
+		}
+
+		public double[] ParagraphHeights
+		{
+			get
+			{
+				if (wrapWidth < 0.0)
+				{
+					throw new InvalidOperationException("The ParagraphHeights property can be read after the Wrap method has been called with a specific width.");
+				}
+				double[] array = new double[paragraphs.Count];
+				// Starts at -1 so the first line advances the index to paragraph 0.
+				int num = -1;
+				for (int i = 0; i < lines.Count; i++)
+				{
+					// Line 0 also opens a new paragraph slot, which matters after a split when the
+					// first line is not a paragraph's first line.
+					if (lines[i].RemoveSolution || i == 0)
+					{
+						num++;
+						array[num] += lines[i].CloneDevice.SpacingBefore;
+					}
+					if (lines[i].RemoveSolution || i == 0)
+					{
+						array[num] += lines[i].ConnectDatabase;
+					}
+					else
+					{
+						switch (lines[i].CloneDevice.LineSpacingMode)
+						{
+						case PdfFormattedParagraphLineSpacing.Single:
+							array[num] += lines[i].ConnectDatabase;
+							break;
+						case PdfFormattedParagraphLineSpacing.Exact:
+							array[num] += lines[i].CloneDevice.LineSpacing;
+							break;
+						case PdfFormattedParagraphLineSpacing.Multiple:
+							array[num] += lines[i].ConnectDatabase * lines[i].CloneDevice.LineSpacing;
+							break;
+						}
+					}
+					if (lines[i].ReplaceEditor)
+					{
+						array[num] += lines[i].CloneDevice.SpacingAfter;
+					}
+				}
+				return array;
+			}
+		}
+
+		internal ContextStack ReplaceComponent => lines;
+
+		internal double ConnectPage => wrapWidth;
+
+		internal bool OrderCondition => isSplit;
+
+		public PdfFormattedContent()
+		{
+			paragraphs = new PdfFormattedParagraphCollection();
+			wrapWidth = -1.0;
+		}
+
+		public PdfFormattedContent(string text)
+			: this()
+		{
+			if (text == null)
+			{
+				throw new ArgumentNullException("text");
+			}
+			paragraphs.Add(new PdfFormattedParagraph(text));
+		}
+
+		public PdfFormattedContent(PdfFormattedContent source)
+		{
+			paragraphs = new PdfFormattedParagraphCollection();
+			for (int i = 0; i < source.paragraphs.Count; i++)
+			{
+				paragraphs.Add(new PdfFormattedParagraph(source.paragraphs[i]));
+			}
+			wrapWidth = -1.0;
+		}
+
+		public PdfFormattedContent SplitByBox(double width, double height)
+		{
+			return SplitByBox(width, height, updateParagraphs: false);
+		}
+
+		/// <summary>
+		/// Wraps to the width, moves the lines that fit into the height into a new content, and
+		/// leaves the rest here; returns null when there are no lines.
+		/// </summary>
+		public PdfFormattedContent SplitByBox(double width, double height, bool updateParagraphs)
+		{
+			lines = ConnectCondition(width);
+			if (lines.Count == 0)
+			{
+				return null;
+			}
+			ContextStack contextStack = new ContextStack();
+			int num = ReplaceServer(height);
+			for (int i = 0; i < num; i++)
+			{
+				// Always takes from the front, so the removed lines keep their order.
+				contextStack.Add(lines[0]);
+				lines.RemoveAt(0);
+			}
+			if (updateParagraphs)
+			{
+				// Rebuilds the remaining paragraphs so the leftover text can be rewrapped on its
+				// own.
+				UpdateParagraphs();
+			}
+			PdfFormattedContent pdfFormattedContent = new PdfFormattedContent();
+			pdfFormattedContent.BatchBuildPlugin(contextStack, width);
+			// Marks the result as a piece produced by a split.
+			pdfFormattedContent.isSplit = true;
+			return pdfFormattedContent;
+		}
+
+		public void Wrap(double width)
+		{
+			// Rewrapping is skipped when the width is unchanged.
+			if (wrapWidth != width)
+			{
+				lines = ConnectCondition(width);
+			}
+		}
+
+		public void ClearWordWrapState()
+		{
+			// Resetting to -1 forces the next wrap to recompute and makes height reads throw
+			// again.
+			wrapWidth = -1.0;
+			if (lines != null)
+			{
+				lines.Clear();
+			}
+		}
+
+		internal void BatchBuildPlugin(ContextStack wrappedLines, double width)
+		{
+			lines = wrappedLines;
+			wrapWidth = width;
+		}
+
+		/// <summary>
+		/// After a split drops leading paragraphs already placed and, if the first remaining line
+		/// is mid paragraph, replaces that paragraph with one built from its remaining blocks.
+		/// </summary>
+		private void UpdateParagraphs()
+		{
+			if (lines.Count == 0)
+			{
+				paragraphs.Clear();
+				return;
+			}
+			while (paragraphs.Count > 0 && paragraphs[0] != lines[0].CloneDevice)
+			{
+				paragraphs.RemoveAt(0);
+			}
+			// A remaining paragraph starting at its first line is intact and needs no rebuild.
+			if (lines[0].RemoveSolution)
+			{
+				return;
+			}
+			PdfFormattedParagraph pdfFormattedParagraph = new PdfFormattedParagraph();
+			PdfFormattedParagraph cloneDevice = lines[0].CloneDevice;
+			for (int i = 0; i < lines.Count; i++)
+			{
+				if (lines[i].CloneDevice != cloneDevice)
+				{
+					break;
+				}
+				lines[i].CloneDevice = pdfFormattedParagraph;
+				for (int j = 0; j < lines[i].BatchBuildPlugin.Count; j++)
+				{
+					pdfFormattedParagraph.Blocks.Add(lines[i].BatchBuildPlugin[j]);
+					// A trailing space is appended so words of adjacent lines do not run together
+					// when rewrapped.
+					if (lines[i].BatchBuildPlugin[j] is PdfFormattedTextBlock pdfFormattedTextBlock && !pdfFormattedTextBlock.Text.EndsWith(" "))
+					{
+						pdfFormattedTextBlock.Text += " ";
+					}
+				}
+			}
+			// The continuation has no first line indent, bullet or spacing before, since those
+			// belonged to the part already placed.
+			pdfFormattedParagraph.FirstLineIndent = 0.0;
+			pdfFormattedParagraph.Bullet = null;
+			pdfFormattedParagraph.SpacingBefore = 0.0;
+			pdfFormattedParagraph.LineSpacing = cloneDevice.LineSpacing;
+			pdfFormattedParagraph.LineSpacingMode = cloneDevice.LineSpacingMode;
+			pdfFormattedParagraph.SpacingAfter = cloneDevice.SpacingAfter;
+			pdfFormattedParagraph.LeftIndentation = cloneDevice.LeftIndentation;
+			pdfFormattedParagraph.RightIndentation = cloneDevice.RightIndentation;
+			pdfFormattedParagraph.HorizontalAlign = cloneDevice.HorizontalAlign;
+			// The bullet width is folded into the left indent so the continued text stays aligned
+			// under the bulleted text.
+			if (cloneDevice.Bullet != null)
+			{
+				pdfFormattedParagraph.LeftIndentation += cloneDevice.Bullet.ReplaceEditor;
+			}
+			paragraphs.RemoveAt(0);
+			paragraphs.Insert(0, pdfFormattedParagraph);
+		}
+
+		/// <summary>
+		/// Breaks paragraphs into lines for the width and computes each block's placement width; a
+		/// zero width reuses the previous width or falls back to 999999.
+		/// </summary>
+		internal ContextStack ConnectCondition(double width)
+		{
+			if (width == 0.0)
+			{
+				width = ((!(wrapWidth > 0.0)) ? 999999.0 : wrapWidth);
+			}
+			// Same width as last time returns the cached lines.
+			if (wrapWidth == width)
+			{
+				return lines;
+			}
+			wrapWidth = width;
+			int num = 0;
+			double num2 = width;
+			double num3 = num2;
+			lines = new ContextStack();
+			bool flag = true;
+			System.Collections.Generic.List<EditorSite> list = null;
+			EditorSite editorSite = null;
+			PdfStringLayoutOptions pdfStringLayoutOptions = new PdfStringLayoutOptions();
+			for (int i = 0; i < paragraphs.Count; i++)
+			{
+				lines.Add(new MethodType());
+				lines[lines.Count - 1].CloneDevice = paragraphs[i];
+				lines[lines.Count - 1].RemoveSolution = true;
+				num2 = width - paragraphs[i].LeftIndentation - paragraphs[i].RightIndentation;
+				if (paragraphs[i].Bullet != null)
+				{
+					num2 -= paragraphs[i].Bullet.RemoveSolution;
+					lines[lines.Count - 1].BatchBuildPlugin.Add(paragraphs[i].Bullet);
+				}
+				num3 = num2;
+				// A positive first line indent narrows only the first line; a negative one
+				// (hanging) instead widens later lines.
+				if (paragraphs[i].FirstLineIndent >= 0.0)
+				{
+					num3 -= paragraphs[i].FirstLineIndent;
+				}
+				lines[lines.Count - 1].ResolveDisk = num3;
+				flag = true;
+				pdfStringLayoutOptions.HorizontalAlign = paragraphs[i].HorizontalAlign;
+				list = paragraphs[i].RemoveSolution;
+				// An empty paragraph still gets a line holding a single space so it has a height.
+				if (list.Count == 0)
+				{
+					lines[lines.Count - 1].BatchBuildPlugin.Add(new PdfFormattedTextBlock(" "));
+					continue;
+				}
+				bool flag2 = false;
+				for (num = 0; num < list.Count; num++)
+				{
+					editorSite = list[num];
+					// A new line starts when the chunk does not fit, except as the first chunk on
+					// a line, or after a chunk ending in a line break.
+					if ((editorSite.RemoveSolution > num3 && num > 0) || flag2)
+					{
+						lines.Add(new MethodType());
+						lines[lines.Count - 1].CloneDevice = paragraphs[i];
+						num3 = num2;
+						if (paragraphs[i].FirstLineIndent < 0.0)
+						{
+							num3 += paragraphs[i].FirstLineIndent;
+						}
+						lines[lines.Count - 1].ResolveDisk = num3;
+					}
+					PdfFormattedTextBlock pdfFormattedTextBlock = editorSite.DisconnectDrive[0];
+					PdfFormattedTextBlock pdfFormattedTextBlock2 = editorSite.DisconnectDrive[editorSite.DisconnectDrive.Count - 1];
+					flag2 = pdfFormattedTextBlock2.Text.EndsWith("\n");
+					// Trailing whitespace and line breaks are stripped from the paragraph's last
+					// chunk, leading whitespace from its first.
+					if (num == list.Count - 1)
+					{
+						pdfFormattedTextBlock2.Text = pdfFormattedTextBlock2.Text.TrimEnd('\r', '\n', ' ', '\t');
+					}
+					if (flag)
+					{
+						pdfFormattedTextBlock.Text = pdfFormattedTextBlock.Text.TrimStart('\r', '\n', ' ', '\t');
+					}
+					num3 -= editorSite.RemoveSolution;
+					flag = false;
+					MethodType methodType = lines[lines.Count - 1];
+					methodType.CloneDevice = paragraphs[i];
+					for (int j = 0; j < editorSite.DisconnectDrive.Count; j++)
+					{
+						methodType.BatchBuildPlugin.Add(editorSite.DisconnectDrive[j]);
+					}
+					methodType.TestBitmap = flag2;
+				}
+				lines[lines.Count - 1].ReplaceEditor = true;
+			}
+			PdfFormattedBlockCollection pdfFormattedBlockCollection = null;
+			for (int k = 0; k < lines.Count; k++)
+			{
+				lines[k].ShowActivator();
+				lines[k].UpdateBuilder = MethodType.RegisterOptions(lines[k], width);
+				num3 = lines[k].ResolveDisk;
+				pdfFormattedBlockCollection = lines[k].BatchBuildPlugin;
+				((PdfFormattedTextBlock)pdfFormattedBlockCollection[pdfFormattedBlockCollection.Count - 1]).Text = ((PdfFormattedTextBlock)pdfFormattedBlockCollection[pdfFormattedBlockCollection.Count - 1]).Text.TrimEnd(Array.Empty<char>());
+				bool[] array = new bool[pdfFormattedBlockCollection.Count];
+				double num4 = 0.0;
+				int num5 = 0;
+				// A bullet on a first line keeps its own width and is excluded from stretching.
+				if (lines[k].RemoveSolution && lines[k].CloneDevice.Bullet != null)
+				{
+					num5 = 1;
+					lines[k].BatchBuildPlugin[0].ReplaceEditor = lines[k].BatchBuildPlugin[0].RemoveSolution;
+				}
+				for (int l = num5; l < pdfFormattedBlockCollection.Count; l++)
+				{
+					// Stretchable blocks share the leftover width in proportion to their size;
+					// e.g. leftover 30 with stretchable widths 10 and 20 gives 10 and 20.
+					array[l] = pdfFormattedBlockCollection[l].CloneDevice;
+					if (!array[l])
+					{
+						num3 -= pdfFormattedBlockCollection[l].RemoveSolution;
+					}
+					else
+					{
+						num4 += pdfFormattedBlockCollection[l].RemoveSolution;
+					}
+				}
+				for (int m = num5; m < pdfFormattedBlockCollection.Count; m++)
+				{
+					if (array[m])
+					{
+						pdfFormattedBlockCollection[m].ReplaceEditor = num3 * (pdfFormattedBlockCollection[m].RemoveSolution / num4);
+					}
+					else
+					{
+						pdfFormattedBlockCollection[m].ReplaceEditor = pdfFormattedBlockCollection[m].RemoveSolution;
+					}
+				}
+			}
+			return lines;
+		}
+
+		internal int ReplaceServer(double height)
+		{
+			double usedHeight = 0.0;
+			return ReplaceServer(height, out usedHeight);
+		}
+
+		/// <summary>
+		/// Counts how many leading lines fit the height and reports the height they use; spacing
+		/// after a line is counted only toward later lines.
+		/// </summary>
+		internal int ReplaceServer(double height, out double usedHeight)
+		{
+			int num = 0;
+			usedHeight = 0.0;
+			double num2 = 0.0;
+			double num3 = 0.0;
+			int num4 = 0;
+			while (num4 < lines.Count)
+			{
+				num2 = 0.0;
+				if (lines[num4].RemoveSolution)
+				{
+					num2 += lines[num4].CloneDevice.SpacingBefore;
+				}
+				if (num4 == 0 || lines[num4].RemoveSolution)
+				{
+					num2 += lines[num4].ConnectDatabase;
+				}
+				else
+				{
+					switch (lines[num4].CloneDevice.LineSpacingMode)
+					{
+					case PdfFormattedParagraphLineSpacing.Single:
+						num2 += lines[num4].ConnectDatabase;
+						break;
+					case PdfFormattedParagraphLineSpacing.Exact:
+						num2 += lines[num4].CloneDevice.LineSpacing;
+						break;
+					case PdfFormattedParagraphLineSpacing.Multiple:
+						num2 += lines[num4].ConnectDatabase * lines[num4].CloneDevice.LineSpacing;
+						break;
+					}
+				}
+				// Stops at the first line that does not fit, even if later lines would.
+				if (!(num3 + num2 <= height))
+				{
+					break;
+				}
+				usedHeight = num3 + num2;
+				num++;
+				if (lines[num4].ReplaceEditor)
+				{
+					num2 += lines[num4].CloneDevice.SpacingAfter;
+				}
+				num3 += num2;
+				num4++;
+			}
+			return num;
+		}
+
+		public override string ToString()
+		{
+			string text = "";
+			int num = 0;
+			while (num < paragraphs.Count)
+			{
+				if (num > 0)
+				{
+					text += "\r\n";
+				}
+				text += paragraphs[num].ToString();
+				num++;
+			}
+			return text;
+		}
+	}
+}

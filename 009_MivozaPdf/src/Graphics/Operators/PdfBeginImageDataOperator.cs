@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+    /// <summary>
+    /// Represents operator that begins an image object.
+    /// </summary>
+    public class PdfBeginImageDataOperator : PdfContentStreamOperator
+    {
+        private PdfCosDictionary m_imageDictionary;
+        private byte[] m_imageData;
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of PdfBeginImageData class.
+        /// </summary>
+        public PdfBeginImageDataOperator()
+            : base(PdfContentStreamOperatorType.BeginImageData)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of PdfBeginImageData class.
+        /// </summary>
+        /// <param name="imageDictionary">Image dictionary that describes image properties.</param>
+        /// <param name="imageData">Image data.</param>
+        public PdfBeginImageDataOperator(PdfCosDictionary imageDictionary, byte[] imageData)
+            : base(PdfContentStreamOperatorType.BeginImageData)
+        {
+            m_imageDictionary = imageDictionary;
+            m_imageData = imageData;
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Gets or sets image dictionary that describes image properties.
+        /// </summary>
+        public PdfCosDictionary ImageDictionary
+        {
+            get
+            {
+                return m_imageDictionary;
+            }
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("ImageDictionary");
+                }
+
+                m_imageDictionary = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets image data.
+        /// </summary>
+        public byte[] ImageData
+        {
+            get
+            {
+                return m_imageData;
+            }
+            set
+            {
+                m_imageData = value;
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Writes the inline image as BI, then one "key value" line for each dictionary entry, then
+        /// ID followed by the raw bytes, then EI. Nothing is written when there is no dictionary.
+        /// </summary>
+        internal override void ViewNetwork(Stream a_stream)
+        {
+            if (m_imageDictionary != null)
+            {
+                MenuInvoker.DeployAspect(a_stream, "BI\n");
+                DeploymentLayout saveSettings = new DeploymentLayout(0, a_stream, new ImageStack(), false);
+
+                foreach (var item in m_imageDictionary.QuoteIcon)
+                {
+                    MenuInvoker.DeployAspect(a_stream, item.Key.Value);
+                    a_stream.WriteByte((byte)' ');
+
+                    PdfCosDictionaryContainer cosDictMember = item.Value as PdfCosDictionaryContainer;
+                    // Indirect dictionaries are written as a reference, "N 0 R", using the object
+                    // number and a generation of 0; other values are serialized in place.
+                    if (cosDictMember != null)
+                    {
+                        MenuInvoker.BatchBuildPlugin(a_stream, new long[] { cosDictMember.DisconnectPage });
+                        MenuInvoker.DeployAspect(a_stream, "0 R");
+                    }
+                    else
+                    {
+                        item.Value.Save(saveSettings, 0);
+                    }
+
+                    a_stream.WriteByte((byte)'\n');
+                }
+
+                MenuInvoker.DeployAspect(a_stream, "ID\n");
+                // The image bytes are written unchanged. ImageData has no null check, so it must
+                // be set before the image is written.
+                a_stream.Write(m_imageData, 0, m_imageData.Length);
+                a_stream.WriteByte((byte)'\n');
+                MenuInvoker.DeployAspect(a_stream, "EI\n");
+            }
+        }
+    }
+}

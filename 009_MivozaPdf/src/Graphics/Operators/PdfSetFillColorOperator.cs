@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	/// <summary>
+	/// Writes the fill-color operator from a plain list of numeric components.
+	/// </summary>
+	public class PdfSetFillColorOperator : PdfContentStreamOperator
+	{
+		private double[] colorComponents;
+
+		public PdfSetFillColorOperator() : base(PdfContentStreamOperatorType.SetFillColor)
+		{
+		}
+
+		public PdfSetFillColorOperator(Double[] colorComponents) : base(PdfContentStreamOperatorType.SetFillColor)
+		{
+			this.colorComponents = colorComponents;
+		}
+
+		public double[] ColorComponents {
+			get {
+				return colorComponents;
+			}
+			// Null is rejected here because the writer passes the array on without a null check.
+			set {
+				if (value == null) {
+					throw new System.ArgumentNullException("ColorComponents");
+				}
+				colorComponents = value;
+			}
+		}
+
+		internal override void ViewNetwork(Stream output)
+		{
+			// Write the color operands
+			MenuInvoker.OrderCondition(output, colorComponents);
+
+			// Write this operator
+			base.ViewNetwork(output);
+		}
+	}
+}

@@ -1,0 +1,58 @@
+using System.IO;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	/// <summary>
+	/// Writes the stroke-color operator that takes an optional operand list followed by an optional
+	/// pattern name.
+	/// </summary>
+	public class PdfSetStrokeColorNOperator : PdfContentStreamOperator
+	{
+		private double[] colorComponents;
+		private PdfCosName patternID;
+
+		public PdfSetStrokeColorNOperator() : base(PdfContentStreamOperatorType.SetStrokeColorN)
+		{
+		}
+
+		public PdfSetStrokeColorNOperator(double[] colorComponents, PdfCosName patternID) : base(PdfContentStreamOperatorType.SetStrokeColorN)
+		{
+			ColorComponents = colorComponents;
+			PatternID = patternID;
+		}
+
+		public double[] ColorComponents {
+			get => colorComponents;
+			set => colorComponents = value;
+		}
+
+		public PdfCosName PatternID {
+			get => patternID;
+			set => patternID = value;
+		}
+
+		internal override void ViewNetwork(Stream output)
+		{
+			// Write the color operands
+			if (colorComponents != null)
+			{
+				// Components are skipped when null, so a pattern-only operator writes just the
+				// name.
+				MenuInvoker.OrderCondition(output, colorComponents);
+			}
+
+			// Check the pattern id
+			if (patternID != null)
+			{
+				MenuInvoker.DeployAspect(output, patternID.Value);
+				// Byte 32 is an ASCII space, separating the name from the operator keyword.
+				output.WriteByte(32);
+			}
+
+			// Write this operator
+			base.ViewNetwork(output);
+		}
+	}
+}

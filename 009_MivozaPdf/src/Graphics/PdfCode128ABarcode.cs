@@ -1,0 +1,196 @@
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents a Code 128 suite A symbology barcode.
+    /// </summary>
+    public class PdfCode128ABarcode : PdfCode128Barcode
+    {
+        /// <summary>
+        /// Marker character for the shift symbol, value 98, which makes the next character come
+        /// from the other of subsets A and B. The mixed encoder writes it into its output and looks
+        /// up its bar pattern in the subset A table.
+        /// </summary>
+        internal const char ShiftSymbol = 'ô';
+        /// <summary>
+        /// Marker character for the switch to subset C, value 99. The mixed encoder writes it once
+        /// four or more digits follow in a row.
+        /// </summary>
+        internal const char CodeCSymbol = 'ü';
+        /// <summary>
+        /// Marker character for the switch to subset B, value 100. The mixed encoder also reuses it
+        /// from the subset C state.
+        /// </summary>
+        internal const char CodeBSymbol = 'û';
+
+        /// <summary>
+        /// Creates a new instance of the barcode.
+        /// </summary>
+        public PdfCode128ABarcode()
+        {
+            // Turns off the mixed handling in the base class, so the checksum symbol is looked up
+            // with GetSymbolByValue and not by offset.
+            isMixedBarcode = false;
+        }
+
+        /// <summary>
+        /// Creates a new instance of the barcode, with specified data.
+        /// </summary>
+        /// <param name="data"> The text or data to encode. </param>
+        public PdfCode128ABarcode(string data)
+            : base(data)
+        {
+            // Runs after the base constructor has set Data, so the flag must be cleared again
+            // here.
+            isMixedBarcode = false;
+        }
+
+        /// <summary>
+        /// Initializes barcode members to default values.
+        /// </summary>
+        protected override void Initialize()
+        {
+            // The base sets the stop symbol, checksum flags and gap size. The subset A start
+            // symbol and alphabet below then replace the base values.
+            base.Initialize();
+
+            // Start code for subset A, symbol value 103. It is also the starting value of the
+            // checksum sum.
+            startSymbol = 'ù';
+            // Subset A alphabet: control characters 0 to 31, space through underscore, and the
+            // five marker characters for function codes and shift. Lowercase letters are left out,
+            // so data that uses them does not fit this alphabet.
+            allowedSymbols = "\0\u0001\u0002\u0003\u0004\u0005\u0006\u0007\u0008\t\n\u000B\u000C\r\u000E\u000F\u0010\u0011\u0012\u0013\u0014\u0015\u0016\u0017\u0018\u0019\u001A\u001B\u001C\u001D\u001E\u001F !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_ðñòóô";
+
+            // Each entry holds the character, its Code 128 symbol value, and six widths that
+            // alternate bar, space, bar and so on. Each row adds up to 11 modules. For example
+            // 1+1+1+4+2+2 = 11. Control characters get values 64 to 95, which is their character
+            // code plus 64.
+            wrapperList['\0'] = new Mivoza.Pdf.NetStandard.ImageService('\0', 64, new byte[] { 1, 1, 1, 4, 2, 2 });
+            wrapperList['\u0001'] = new Mivoza.Pdf.NetStandard.ImageService('\u0001', 65, new byte[] { 1, 2, 1, 1, 2, 4 });
+            wrapperList['\u0002'] = new Mivoza.Pdf.NetStandard.ImageService('\u0002', 66, new byte[] { 1, 2, 1, 4, 2, 1 });
+            wrapperList['\u0003'] = new Mivoza.Pdf.NetStandard.ImageService('\u0003', 67, new byte[] { 1, 4, 1, 1, 2, 2 });
+            wrapperList['\u0004'] = new Mivoza.Pdf.NetStandard.ImageService('\u0004', 68, new byte[] { 1, 4, 1, 2, 2, 1 });
+            wrapperList['\u0005'] = new Mivoza.Pdf.NetStandard.ImageService('\u0005', 69, new byte[] { 1, 1, 2, 2, 1, 4 });
+            wrapperList['\u0006'] = new Mivoza.Pdf.NetStandard.ImageService('\u0006', 70, new byte[] { 1, 1, 2, 4, 1, 2 });
+            wrapperList['\u0007'] = new Mivoza.Pdf.NetStandard.ImageService('\u0007', 71, new byte[] { 1, 2, 2, 1, 1, 4 });
+            wrapperList['\u0008'] = new Mivoza.Pdf.NetStandard.ImageService('\u0008', 72, new byte[] { 1, 2, 2, 4, 1, 1 });
+            wrapperList['\t'] = new Mivoza.Pdf.NetStandard.ImageService('\t', 73, new byte[] { 1, 4, 2, 1, 1, 2 });
+            wrapperList['\n'] = new Mivoza.Pdf.NetStandard.ImageService('\n', 74, new byte[] { 1, 4, 2, 2, 1, 1 });
+            wrapperList['\u000B'] = new Mivoza.Pdf.NetStandard.ImageService('\u000B', 75, new byte[] { 2, 4, 1, 2, 1, 1 });
+            wrapperList['\u000C'] = new Mivoza.Pdf.NetStandard.ImageService('\u000C', 76, new byte[] { 2, 2, 1, 1, 1, 4 });
+            wrapperList['\r'] = new Mivoza.Pdf.NetStandard.ImageService('\r', 77, new byte[] { 4, 1, 3, 1, 1, 1 });
+            wrapperList['\u000E'] = new Mivoza.Pdf.NetStandard.ImageService('\u000E', 78, new byte[] { 2, 4, 1, 1, 1, 2 });
+            wrapperList['\u000F'] = new Mivoza.Pdf.NetStandard.ImageService('\u000F', 79, new byte[] { 1, 3, 4, 1, 1, 1 });
+            wrapperList['\u0010'] = new Mivoza.Pdf.NetStandard.ImageService('\u0010', 80, new byte[] { 1, 1, 1, 2, 4, 2 });
+            wrapperList['\u0011'] = new Mivoza.Pdf.NetStandard.ImageService('\u0011', 81, new byte[] { 1, 2, 1, 1, 4, 2 });
+            wrapperList['\u0012'] = new Mivoza.Pdf.NetStandard.ImageService('\u0012', 82, new byte[] { 1, 2, 1, 2, 4, 1 });
+            wrapperList['\u0013'] = new Mivoza.Pdf.NetStandard.ImageService('\u0013', 83, new byte[] { 1, 1, 4, 2, 1, 2 });
+            wrapperList['\u0014'] = new Mivoza.Pdf.NetStandard.ImageService('\u0014', 84, new byte[] { 1, 2, 4, 1, 1, 2 });
+            wrapperList['\u0015'] = new Mivoza.Pdf.NetStandard.ImageService('\u0015', 85, new byte[] { 1, 2, 4, 2, 1, 1 });
+            wrapperList['\u0016'] = new Mivoza.Pdf.NetStandard.ImageService('\u0016', 86, new byte[] { 4, 1, 1, 2, 1, 2 });
+            wrapperList['\u0017'] = new Mivoza.Pdf.NetStandard.ImageService('\u0017', 87, new byte[] { 4, 2, 1, 1, 1, 2 });
+            wrapperList['\u0018'] = new Mivoza.Pdf.NetStandard.ImageService('\u0018', 88, new byte[] { 4, 2, 1, 2, 1, 1 });
+            wrapperList['\u0019'] = new Mivoza.Pdf.NetStandard.ImageService('\u0019', 89, new byte[] { 2, 1, 2, 1, 4, 1 });
+            wrapperList['\u001A'] = new Mivoza.Pdf.NetStandard.ImageService('\u001A', 90, new byte[] { 2, 1, 4, 1, 2, 1 });
+            wrapperList['\u001B'] = new Mivoza.Pdf.NetStandard.ImageService('\u001B', 91, new byte[] { 4, 1, 2, 1, 2, 1 });
+            wrapperList['\u001C'] = new Mivoza.Pdf.NetStandard.ImageService('\u001C', 92, new byte[] { 1, 1, 1, 1, 4, 3 });
+            wrapperList['\u001D'] = new Mivoza.Pdf.NetStandard.ImageService('\u001D', 93, new byte[] { 1, 1, 1, 3, 4, 1 });
+            wrapperList['\u001E'] = new Mivoza.Pdf.NetStandard.ImageService('\u001E', 94, new byte[] { 1, 3, 1, 1, 4, 1 });
+            wrapperList['\u001F'] = new Mivoza.Pdf.NetStandard.ImageService('\u001F', 95, new byte[] { 1, 1, 4, 1, 1, 3 });
+            // Space through underscore get values 0 to 63, which is the character code minus 32.
+            // For example 'A' (65) becomes 33.
+            wrapperList[' '] = new Mivoza.Pdf.NetStandard.ImageService(' ', 0, new byte[] { 2, 1, 2, 2, 2, 2 });
+            wrapperList['!'] = new Mivoza.Pdf.NetStandard.ImageService('!', 1, new byte[] { 2, 2, 2, 1, 2, 2 });
+            wrapperList['"'] = new Mivoza.Pdf.NetStandard.ImageService('"', 2, new byte[] { 2, 2, 2, 2, 2, 1 });
+            wrapperList['#'] = new Mivoza.Pdf.NetStandard.ImageService('#', 3, new byte[] { 1, 2, 1, 2, 2, 3 });
+            wrapperList['$'] = new Mivoza.Pdf.NetStandard.ImageService('$', 4, new byte[] { 1, 2, 1, 3, 2, 2 });
+            wrapperList['%'] = new Mivoza.Pdf.NetStandard.ImageService('%', 5, new byte[] { 1, 3, 1, 2, 2, 2 });
+            wrapperList['&'] = new Mivoza.Pdf.NetStandard.ImageService('&', 6, new byte[] { 1, 2, 2, 2, 1, 3 });
+            wrapperList['\''] = new Mivoza.Pdf.NetStandard.ImageService('\'', 7, new byte[] { 1, 2, 2, 3, 1, 2 });
+            wrapperList['('] = new Mivoza.Pdf.NetStandard.ImageService('(', 8, new byte[] { 1, 3, 2, 2, 1, 2 });
+            wrapperList[')'] = new Mivoza.Pdf.NetStandard.ImageService(')', 9, new byte[] { 2, 2, 1, 2, 1, 3 });
+            wrapperList['*'] = new Mivoza.Pdf.NetStandard.ImageService('*', 10, new byte[] { 2, 2, 1, 3, 1, 2 });
+            wrapperList['+'] = new Mivoza.Pdf.NetStandard.ImageService('+', 11, new byte[] { 2, 3, 1, 2, 1, 2 });
+            wrapperList[','] = new Mivoza.Pdf.NetStandard.ImageService(',', 12, new byte[] { 1, 1, 2, 2, 3, 2 });
+            wrapperList['-'] = new Mivoza.Pdf.NetStandard.ImageService('-', 13, new byte[] { 1, 2, 2, 1, 3, 2 });
+            wrapperList['.'] = new Mivoza.Pdf.NetStandard.ImageService('.', 14, new byte[] { 1, 2, 2, 2, 3, 1 });
+            wrapperList['/'] = new Mivoza.Pdf.NetStandard.ImageService('/', 15, new byte[] { 1, 1, 3, 2, 2, 2 });
+            wrapperList['0'] = new Mivoza.Pdf.NetStandard.ImageService('0', 16, new byte[] { 1, 2, 3, 1, 2, 2 });
+            wrapperList['1'] = new Mivoza.Pdf.NetStandard.ImageService('1', 17, new byte[] { 1, 2, 3, 2, 2, 1 });
+            wrapperList['2'] = new Mivoza.Pdf.NetStandard.ImageService('2', 18, new byte[] { 2, 2, 3, 2, 1, 1 });
+            wrapperList['3'] = new Mivoza.Pdf.NetStandard.ImageService('3', 19, new byte[] { 2, 2, 1, 1, 3, 2 });
+            wrapperList['4'] = new Mivoza.Pdf.NetStandard.ImageService('4', 20, new byte[] { 2, 2, 1, 2, 3, 1 });
+            wrapperList['5'] = new Mivoza.Pdf.NetStandard.ImageService('5', 21, new byte[] { 2, 1, 3, 2, 1, 2 });
+            wrapperList['6'] = new Mivoza.Pdf.NetStandard.ImageService('6', 22, new byte[] { 2, 2, 3, 1, 1, 2 });
+            wrapperList['7'] = new Mivoza.Pdf.NetStandard.ImageService('7', 23, new byte[] { 3, 1, 2, 1, 3, 1 });
+            wrapperList['8'] = new Mivoza.Pdf.NetStandard.ImageService('8', 24, new byte[] { 3, 1, 1, 2, 2, 2 });
+            wrapperList['9'] = new Mivoza.Pdf.NetStandard.ImageService('9', 25, new byte[] { 3, 2, 1, 1, 2, 2 });
+            wrapperList[':'] = new Mivoza.Pdf.NetStandard.ImageService(':', 26, new byte[] { 3, 2, 1, 2, 2, 1 });
+            wrapperList[';'] = new Mivoza.Pdf.NetStandard.ImageService(';', 27, new byte[] { 3, 1, 2, 2, 1, 2 });
+            wrapperList['<'] = new Mivoza.Pdf.NetStandard.ImageService('<', 28, new byte[] { 3, 2, 2, 1, 1, 2 });
+            wrapperList['='] = new Mivoza.Pdf.NetStandard.ImageService('=', 29, new byte[] { 3, 2, 2, 2, 1, 1 });
+            wrapperList['>'] = new Mivoza.Pdf.NetStandard.ImageService('>', 30, new byte[] { 2, 1, 2, 1, 2, 3 });
+            wrapperList['?'] = new Mivoza.Pdf.NetStandard.ImageService('?', 31, new byte[] { 2, 1, 2, 3, 2, 1 });
+            wrapperList['@'] = new Mivoza.Pdf.NetStandard.ImageService('@', 32, new byte[] { 2, 3, 2, 1, 2, 1 });
+            wrapperList['A'] = new Mivoza.Pdf.NetStandard.ImageService('A', 33, new byte[] { 1, 1, 1, 3, 2, 3 });
+            wrapperList['B'] = new Mivoza.Pdf.NetStandard.ImageService('B', 34, new byte[] { 1, 3, 1, 1, 2, 3 });
+            wrapperList['C'] = new Mivoza.Pdf.NetStandard.ImageService('C', 35, new byte[] { 1, 3, 1, 3, 2, 1 });
+            wrapperList['D'] = new Mivoza.Pdf.NetStandard.ImageService('D', 36, new byte[] { 1, 1, 2, 3, 1, 3 });
+            wrapperList['E'] = new Mivoza.Pdf.NetStandard.ImageService('E', 37, new byte[] { 1, 3, 2, 1, 1, 3 });
+            wrapperList['F'] = new Mivoza.Pdf.NetStandard.ImageService('F', 38, new byte[] { 1, 3, 2, 3, 1, 1 });
+            wrapperList['G'] = new Mivoza.Pdf.NetStandard.ImageService('G', 39, new byte[] { 2, 1, 1, 3, 1, 3 });
+            wrapperList['H'] = new Mivoza.Pdf.NetStandard.ImageService('H', 40, new byte[] { 2, 3, 1, 1, 1, 3 });
+            wrapperList['I'] = new Mivoza.Pdf.NetStandard.ImageService('I', 41, new byte[] { 2, 3, 1, 3, 1, 1 });
+            wrapperList['J'] = new Mivoza.Pdf.NetStandard.ImageService('J', 42, new byte[] { 1, 1, 2, 1, 3, 3 });
+            wrapperList['K'] = new Mivoza.Pdf.NetStandard.ImageService('K', 43, new byte[] { 1, 1, 2, 3, 3, 1 });
+            wrapperList['L'] = new Mivoza.Pdf.NetStandard.ImageService('L', 44, new byte[] { 1, 3, 2, 1, 3, 1 });
+            wrapperList['M'] = new Mivoza.Pdf.NetStandard.ImageService('M', 45, new byte[] { 1, 1, 3, 1, 2, 3 });
+            wrapperList['N'] = new Mivoza.Pdf.NetStandard.ImageService('N', 46, new byte[] { 1, 1, 3, 3, 2, 1 });
+            wrapperList['O'] = new Mivoza.Pdf.NetStandard.ImageService('O', 47, new byte[] { 1, 3, 3, 1, 2, 1 });
+            wrapperList['P'] = new Mivoza.Pdf.NetStandard.ImageService('P', 48, new byte[] { 3, 1, 3, 1, 2, 1 });
+            wrapperList['Q'] = new Mivoza.Pdf.NetStandard.ImageService('Q', 49, new byte[] { 2, 1, 1, 3, 3, 1 });
+            wrapperList['R'] = new Mivoza.Pdf.NetStandard.ImageService('R', 50, new byte[] { 2, 3, 1, 1, 3, 1 });
+            wrapperList['S'] = new Mivoza.Pdf.NetStandard.ImageService('S', 51, new byte[] { 2, 1, 3, 1, 1, 3 });
+            wrapperList['T'] = new Mivoza.Pdf.NetStandard.ImageService('T', 52, new byte[] { 2, 1, 3, 3, 1, 1 });
+            wrapperList['U'] = new Mivoza.Pdf.NetStandard.ImageService('U', 53, new byte[] { 2, 1, 3, 1, 3, 1 });
+            wrapperList['V'] = new Mivoza.Pdf.NetStandard.ImageService('V', 54, new byte[] { 3, 1, 1, 1, 2, 3 });
+            wrapperList['W'] = new Mivoza.Pdf.NetStandard.ImageService('W', 55, new byte[] { 3, 1, 1, 3, 2, 1 });
+            wrapperList['X'] = new Mivoza.Pdf.NetStandard.ImageService('X', 56, new byte[] { 3, 3, 1, 1, 2, 1 });
+            wrapperList['Y'] = new Mivoza.Pdf.NetStandard.ImageService('Y', 57, new byte[] { 3, 1, 2, 1, 1, 3 });
+            wrapperList['Z'] = new Mivoza.Pdf.NetStandard.ImageService('Z', 58, new byte[] { 3, 1, 2, 3, 1, 1 });
+            wrapperList['['] = new Mivoza.Pdf.NetStandard.ImageService('[', 59, new byte[] { 3, 3, 2, 1, 1, 1 });
+            wrapperList['\\'] = new Mivoza.Pdf.NetStandard.ImageService('\\', 60, new byte[] { 3, 1, 4, 1, 1, 1 });
+            wrapperList[']'] = new Mivoza.Pdf.NetStandard.ImageService(']', 61, new byte[] { 2, 2, 1, 4, 1, 1 });
+            wrapperList['^'] = new Mivoza.Pdf.NetStandard.ImageService('^', 62, new byte[] { 4, 3, 1, 1, 1, 1 });
+            wrapperList['_'] = new Mivoza.Pdf.NetStandard.ImageService('_', 63, new byte[] { 1, 1, 1, 2, 2, 4 });
+            // The marker characters here are not in code order: 'ð' is 102, 'ñ' is 97, 'ò' is 96
+            // and 'ó' is 101. A lookup by value must use this table and must not work it out from
+            // the character.
+            wrapperList['ð'] = new Mivoza.Pdf.NetStandard.ImageService('ð', 102, new byte[] { 4, 1, 1, 1, 3, 1 });
+            wrapperList['ñ'] = new Mivoza.Pdf.NetStandard.ImageService('ñ', 97, new byte[] { 4, 1, 1, 1, 1, 3 });
+            wrapperList['ò'] = new Mivoza.Pdf.NetStandard.ImageService('ò', 96, new byte[] { 1, 1, 4, 3, 1, 1 });
+            wrapperList['ó'] = new Mivoza.Pdf.NetStandard.ImageService('ó', 101, new byte[] { 3, 1, 1, 1, 4, 1 });
+            wrapperList[ShiftSymbol] = new Mivoza.Pdf.NetStandard.ImageService(ShiftSymbol, 98, new byte[] { 4, 1, 1, 3, 1, 1 });
+            wrapperList[CodeCSymbol] = new Mivoza.Pdf.NetStandard.ImageService(CodeCSymbol, 99, new byte[] { 1, 1, 3, 1, 4, 1 });
+            wrapperList[CodeBSymbol] = new Mivoza.Pdf.NetStandard.ImageService(CodeBSymbol, 100, new byte[] { 1, 1, 4, 1, 3, 1 });
+            // The start symbol has to be in the table, because GetCheckSumSymbols reads its value
+            // as the first term of the sum.
+            wrapperList['ù'] = new Mivoza.Pdf.NetStandard.ImageService('ù', 103, new byte[] { 2, 1, 1, 4, 1, 2 });
+            // The stop pattern has seven widths and 13 modules, the only entry that is not six
+            // widths. Its value -1 keeps it out of any value-based lookup.
+            wrapperList['ÿ'] = new Mivoza.Pdf.NetStandard.ImageService('ÿ', -1, new byte[] { 2, 3, 3, 1, 1, 1, 2 });
+        }
+
+        /// <summary>
+        /// Formats the barcode data.
+        /// </summary>
+        /// <param name="originalData"> Barcode data. </param>
+        /// <returns> Formatted data. </returns>
+        protected override string GetDataToEncode(string originalData)
+        {
+            // Subset A needs no switching or pair packing, so the data is returned unchanged. It
+            // is then both the drawn text and the input to the checksum.
+            return originalData;
+        }
+    }
+}

@@ -1,0 +1,188 @@
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+	/// <summary>
+	/// Replresents the barcode symbology Code 128 Character Set B.
+	/// </summary>
+	public class PdfCode128BBarcode : PdfCode128Barcode
+	{
+		/// <summary>
+		/// These constants are the keys used for shift and code switches in wrapperList, so
+		/// changing one changes which data character triggers the matching bar pattern.
+		/// </summary>
+		internal const char SHIFT_SYMBOL = 'ô';
+		internal const char CODE_C_SYMBOL = 'ü';
+		internal const char CODE_A_SYMBOL = 'ú';
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="PdfCode128BBarcode"/> class.
+		/// </summary>
+		public PdfCode128BBarcode()
+		{
+			// Set B alone is used, so no switching between character sets is planned for this
+			// barcode.
+			isMixedBarcode = false;
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="PdfCode128BBarcode"/> class.
+		/// </summary>
+		/// <param name="data">Data to encode.</param>
+		public PdfCode128BBarcode(string data)
+			: base(data)
+		{
+			isMixedBarcode = false;
+		}
+
+		#region Initialize
+
+		/// <summary>
+		/// Initializes the overridable properties.
+		/// </summary>
+		protected override void Initialize()
+		{
+			// The base setup runs first so that the table filled here overrides the one it
+			// prepares rather than being replaced by it.
+			base.Initialize();
+			// The start symbol carries value 104, so a checksum built from symbol values starts
+			// from 104 before any data character is added.
+			startSymbol = 'ý';
+			// Every character listed here needs a wrapperList entry below, because data is passed
+			// to the encoder unchanged and only these symbols are accepted as data; code switches
+			// and the start symbol are kept out of this string.
+			allowedSymbols = " !\"#$%&'()*+,-./0123456789:;<=>?@" +
+			                 "ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`" +
+			                 "abcdefghijklmnopqrstuvwxyz{|}~" +
+			                 "\u007Fðñòóô";
+
+			wrapperList[' '] = new ImageService(' ', 0, new byte[] { 2, 1, 2, 2, 2, 2 });
+			wrapperList['!'] = new ImageService('!', 1, new byte[] { 2, 2, 2, 1, 2, 2 });
+			wrapperList['"'] = new ImageService('\"', 2, new byte[] { 2, 2, 2, 2, 2, 1 });
+			wrapperList['#'] = new ImageService('#', 3, new byte[] { 1, 2, 1, 2, 2, 3 });
+			wrapperList['$'] = new ImageService('$', 4, new byte[] { 1, 2, 1, 3, 2, 2 });
+			wrapperList['%'] = new ImageService('%', 5, new byte[] { 1, 3, 1, 2, 2, 2 });
+			wrapperList['&'] = new ImageService('&', 6, new byte[] { 1, 2, 2, 2, 1, 3 });
+			wrapperList['\''] = new ImageService('\'', 7, new byte[] { 1, 2, 2, 3, 1, 2 });
+			wrapperList['('] = new ImageService('(', 8, new byte[] { 1, 3, 2, 2, 1, 2 });
+			wrapperList[')'] = new ImageService(')', 9, new byte[] { 2, 2, 1, 2, 1, 3 });
+			wrapperList['*'] = new ImageService('*', 10, new byte[] { 2, 2, 1, 3, 1, 2 });
+			wrapperList['+'] = new ImageService('+', 11, new byte[] { 2, 3, 1, 2, 1, 2 });
+			wrapperList[','] = new ImageService(',', 12, new byte[] { 1, 1, 2, 2, 3, 2 });
+			wrapperList['-'] = new ImageService('-', 13, new byte[] { 1, 2, 2, 1, 3, 2 });
+			wrapperList['.'] = new ImageService('.', 14, new byte[] { 1, 2, 2, 2, 3, 1 });
+			wrapperList['/'] = new ImageService('/', 15, new byte[] { 1, 1, 3, 2, 2, 2 });
+			wrapperList['0'] = new ImageService('0', 16, new byte[] { 1, 2, 3, 1, 2, 2 });
+			wrapperList['1'] = new ImageService('1', 17, new byte[] { 1, 2, 3, 2, 2, 1 });
+			wrapperList['2'] = new ImageService('2', 18, new byte[] { 2, 2, 3, 2, 1, 1 });
+			wrapperList['3'] = new ImageService('3', 19, new byte[] { 2, 2, 1, 1, 3, 2 });
+			wrapperList['4'] = new ImageService('4', 20, new byte[] { 2, 2, 1, 2, 3, 1 });
+			wrapperList['5'] = new ImageService('5', 21, new byte[] { 2, 1, 3, 2, 1, 2 });
+			wrapperList['6'] = new ImageService('6', 22, new byte[] { 2, 2, 3, 1, 1, 2 });
+			wrapperList['7'] = new ImageService('7', 23, new byte[] { 3, 1, 2, 1, 3, 1 });
+			wrapperList['8'] = new ImageService('8', 24, new byte[] { 3, 1, 1, 2, 2, 2 });
+			wrapperList['9'] = new ImageService('9', 25, new byte[] { 3, 2, 1, 1, 2, 2 });
+			wrapperList[':'] = new ImageService(':', 26, new byte[] { 3, 2, 1, 2, 2, 1 });
+			wrapperList[';'] = new ImageService(';', 27, new byte[] { 3, 1, 2, 2, 1, 2 });
+			wrapperList['<'] = new ImageService('<', 28, new byte[] { 3, 2, 2, 1, 1, 2 });
+			wrapperList['='] = new ImageService('=', 29, new byte[] { 3, 2, 2, 2, 1, 1 });
+			wrapperList['>'] = new ImageService('>', 30, new byte[] { 2, 1, 2, 1, 2, 3 });
+			wrapperList['?'] = new ImageService('?', 31, new byte[] { 2, 1, 2, 3, 2, 1 });
+			wrapperList['@'] = new ImageService('@', 32, new byte[] { 2, 3, 2, 1, 2, 1 });
+			wrapperList['A'] = new ImageService('A', 33, new byte[] { 1, 1, 1, 3, 2, 3 });
+			wrapperList['B'] = new ImageService('B', 34, new byte[] { 1, 3, 1, 1, 2, 3 });
+			wrapperList['C'] = new ImageService('C', 35, new byte[] { 1, 3, 1, 3, 2, 1 });
+			wrapperList['D'] = new ImageService('D', 36, new byte[] { 1, 1, 2, 3, 1, 3 });
+			wrapperList['E'] = new ImageService('E', 37, new byte[] { 1, 3, 2, 1, 1, 3 });
+			wrapperList['F'] = new ImageService('F', 38, new byte[] { 1, 3, 2, 3, 1, 1 });
+			wrapperList['G'] = new ImageService('G', 39, new byte[] { 2, 1, 1, 3, 1, 3 });
+			wrapperList['H'] = new ImageService('H', 40, new byte[] { 2, 3, 1, 1, 1, 3 });
+			wrapperList['I'] = new ImageService('I', 41, new byte[] { 2, 3, 1, 3, 1, 1 });
+			wrapperList['J'] = new ImageService('J', 42, new byte[] { 1, 1, 2, 1, 3, 3 });
+			wrapperList['K'] = new ImageService('K', 43, new byte[] { 1, 1, 2, 3, 3, 1 });
+			wrapperList['L'] = new ImageService('L', 44, new byte[] { 1, 3, 2, 1, 3, 1 });
+			wrapperList['M'] = new ImageService('M', 45, new byte[] { 1, 1, 3, 1, 2, 3 });
+			wrapperList['N'] = new ImageService('N', 46, new byte[] { 1, 1, 3, 3, 2, 1 });
+			wrapperList['O'] = new ImageService('O', 47, new byte[] { 1, 3, 3, 1, 2, 1 });
+			wrapperList['P'] = new ImageService('P', 48, new byte[] { 3, 1, 3, 1, 2, 1 });
+			wrapperList['Q'] = new ImageService('Q', 49, new byte[] { 2, 1, 1, 3, 3, 1 });
+			wrapperList['R'] = new ImageService('R', 50, new byte[] { 2, 3, 1, 1, 3, 1 });
+			wrapperList['S'] = new ImageService('S', 51, new byte[] { 2, 1, 3, 1, 1, 3 });
+			wrapperList['T'] = new ImageService('T', 52, new byte[] { 2, 1, 3, 3, 1, 1 });
+			wrapperList['U'] = new ImageService('U', 53, new byte[] { 2, 1, 3, 1, 3, 1 });
+			wrapperList['V'] = new ImageService('V', 54, new byte[] { 3, 1, 1, 1, 2, 3 });
+			wrapperList['W'] = new ImageService('W', 55, new byte[] { 3, 1, 1, 3, 2, 1 });
+			wrapperList['X'] = new ImageService('X', 56, new byte[] { 3, 3, 1, 1, 2, 1 });
+			wrapperList['Y'] = new ImageService('Y', 57, new byte[] { 3, 1, 2, 1, 1, 3 });
+			wrapperList['Z'] = new ImageService('Z', 58, new byte[] { 3, 1, 2, 3, 1, 1 });
+			wrapperList['['] = new ImageService('[', 59, new byte[] { 3, 3, 2, 1, 1, 1 });
+			wrapperList['\\'] = new ImageService('\\', 60, new byte[] { 3, 1, 4, 1, 1, 1 });
+			wrapperList[']'] = new ImageService(']', 61, new byte[] { 2, 2, 1, 4, 1, 1 });
+			wrapperList['^'] = new ImageService('^', 62, new byte[] { 4, 3, 1, 1, 1, 1 });
+			wrapperList['_'] = new ImageService('_', 63, new byte[] { 1, 1, 1, 2, 2, 4 });
+			wrapperList['`'] = new ImageService('`', 64, new byte[] { 1, 1, 1, 4, 2, 2 });
+			wrapperList['a'] = new ImageService('a', 65, new byte[] { 1, 2, 1, 1, 2, 4 });
+			wrapperList['b'] = new ImageService('b', 66, new byte[] { 1, 2, 1, 4, 2, 1 });
+			wrapperList['c'] = new ImageService('c', 67, new byte[] { 1, 4, 1, 1, 2, 2 });
+			wrapperList['d'] = new ImageService('d', 68, new byte[] { 1, 4, 1, 2, 2, 1 });
+			wrapperList['e'] = new ImageService('e', 69, new byte[] { 1, 1, 2, 2, 1, 4 });
+			wrapperList['f'] = new ImageService('f', 70, new byte[] { 1, 1, 2, 4, 1, 2 });
+			wrapperList['g'] = new ImageService('g', 71, new byte[] { 1, 2, 2, 1, 1, 4 });
+			wrapperList['h'] = new ImageService('h', 72, new byte[] { 1, 2, 2, 4, 1, 1 });
+			wrapperList['i'] = new ImageService('i', 73, new byte[] { 1, 4, 2, 1, 1, 2 });
+			wrapperList['j'] = new ImageService('j', 74, new byte[] { 1, 4, 2, 2, 1, 1 });
+			wrapperList['k'] = new ImageService('k', 75, new byte[] { 2, 4, 1, 2, 1, 1 });
+			wrapperList['l'] = new ImageService('l', 76, new byte[] { 2, 2, 1, 1, 1, 4 });
+			wrapperList['m'] = new ImageService('m', 77, new byte[] { 4, 1, 3, 1, 1, 1 });
+			wrapperList['n'] = new ImageService('n', 78, new byte[] { 2, 4, 1, 1, 1, 2 });
+			wrapperList['o'] = new ImageService('o', 79, new byte[] { 1, 3, 4, 1, 1, 1 });
+			wrapperList['p'] = new ImageService('p', 80, new byte[] { 1, 1, 1, 2, 4, 2 });
+			wrapperList['q'] = new ImageService('q', 81, new byte[] { 1, 2, 1, 1, 4, 2 });
+			wrapperList['r'] = new ImageService('r', 82, new byte[] { 1, 2, 1, 2, 4, 1 });
+			wrapperList['s'] = new ImageService('s', 83, new byte[] { 1, 1, 4, 2, 1, 2 });
+			wrapperList['t'] = new ImageService('t', 84, new byte[] { 1, 2, 4, 1, 1, 2 });
+			wrapperList['u'] = new ImageService('u', 85, new byte[] { 1, 2, 4, 2, 1, 1 });
+			wrapperList['v'] = new ImageService('v', 86, new byte[] { 4, 1, 1, 2, 1, 2 });
+			wrapperList['w'] = new ImageService('w', 87, new byte[] { 4, 2, 1, 1, 1, 2 });
+			wrapperList['x'] = new ImageService('x', 88, new byte[] { 4, 2, 1, 2, 1, 1 });
+			wrapperList['y'] = new ImageService('y', 89, new byte[] { 2, 1, 2, 1, 4, 1 });
+			wrapperList['z'] = new ImageService('z', 90, new byte[] { 2, 1, 4, 1, 2, 1 });
+			wrapperList['{'] = new ImageService('{', 91, new byte[] { 4, 1, 2, 1, 2, 1 });
+			wrapperList['|'] = new ImageService('|', 92, new byte[] { 1, 1, 1, 1, 4, 3 });
+			wrapperList['}'] = new ImageService('}', 93, new byte[] { 1, 1, 1, 3, 4, 1 });
+			wrapperList['~'] = new ImageService('~', 94, new byte[] { 1, 3, 1, 1, 4, 1 });
+			wrapperList['\u007F'] = new ImageService('\u007F', 95, new byte[] { 1, 1, 4, 1, 1, 3 });
+			// Values from 96 up do not follow the character order: 'ð' carries 102 while 'ñ'
+			// carries 97, so the value, not the position in allowedSymbols, is what must stay in
+			// step with the width pattern.
+			wrapperList['ð'] = new ImageService('ð', 102, new byte[] { 4, 1, 1, 1, 3, 1 });
+			wrapperList['ñ'] = new ImageService('ñ', 97, new byte[] { 4, 1, 1, 1, 1, 3 });
+			wrapperList['ò'] = new ImageService('ò', 96, new byte[] { 1, 1, 4, 3, 1, 1 });
+			wrapperList['ó'] = new ImageService('ó', 100, new byte[] { 1, 1, 4, 1, 3, 1 });
+			// The shift symbol is listed in allowedSymbols, so it may appear inside data; the code
+			// switch symbols are not listed there.
+			wrapperList[SHIFT_SYMBOL] = new ImageService(SHIFT_SYMBOL, 98, new byte[] { 4, 1, 1, 3, 1, 1 });
+			wrapperList[CODE_C_SYMBOL] = new ImageService(CODE_C_SYMBOL, 99, new byte[] { 1, 1, 3, 1, 4, 1 });
+			wrapperList[CODE_A_SYMBOL] = new ImageService(CODE_A_SYMBOL, 101, new byte[] { 3, 1, 1, 1, 4, 1 });
+			wrapperList['ý'] = new ImageService('ý', 104, new byte[] { 2, 1, 1, 2, 1, 4 });
+			// The stop pattern is the only entry with seven widths and no symbol value (-1), so it
+			// must never enter a checksum; every other entry has six widths summing to 11 modules,
+			// e.g. ' ' is 2+1+2+2+2+2 = 11.
+			wrapperList['ÿ'] = new ImageService('ÿ', -1, new byte[] { 2, 3, 3, 1, 1, 1, 2 });
+		}
+
+		#endregion
+
+		#region GetDataToEncode
+
+		/// <inheritdoc/>
+		protected override string GetDataToEncode(string originalData)
+		{
+			// Data goes to the encoder exactly as supplied; nothing is added, removed or mapped
+			// here.
+			return originalData;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,486 @@
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents a Code 128 barcode. This symbology is not tied to a paricular barcode alphabet. The Code 128 symbology supports subsets A, B and C that a selectable by data.
+    /// For more options that allow to generate barcodes with standard fixed subsets, please use the derived classes <see cref="Mivoza.Pdf.Graphics.PdfCode128ABarcode"/>, <see cref="Mivoza.Pdf.Graphics.PdfCode128BBarcode"/> and <see cref="Mivoza.Pdf.Graphics.PdfCode128CBarcode"/>.
+    /// </summary>
+    public class PdfCode128Barcode : Pdf1DBarcode
+    {
+        /// <summary>
+        /// Gets a boolean value that indicates whether the barcode is mixed sets.
+        /// </summary>
+        protected bool isMixedBarcode;
+
+        /// <summary>
+        /// The offset between the character used for the checksum symbol and the checksum value.
+        /// </summary>
+        private int checksumSymbolOffset = 0;
+
+        /// <summary>
+        /// Creates a new instance of the barcode.
+        /// </summary>
+        public PdfCode128Barcode()
+            : base()
+        {
+            // Sets ten-unit quiet zones on both sides. The constructor that takes data does not
+            // set them.
+            QuietZones.Left = QuietZones.Right = 10.0;
+            // Only the parameterless constructor sets the mixed flag. The constructor that takes
+            // data leaves it at its default until a derived class sets it.
+            isMixedBarcode = true;
+        }
+
+        /// <summary>
+        /// Creates a new instance of the barcode, with the specified data.
+        /// </summary>
+        /// <param name="data"> The text or data to encode. </param>
+        public PdfCode128Barcode(string data)
+            : base()
+        {
+            // Setting Data here can run encoding logic before a derived constructor body resets
+            // isMixedBarcode.
+            Data = data;
+        }
+
+        /// <summary>
+        /// Initializes barcode members to default values.
+        /// </summary>
+        protected override void Initialize()
+        {
+            // The stop symbol is shared by every subset, so it is set here. Derived classes set
+            // the start symbol.
+            stopSymbol = 'ÿ';
+            // The mixed alphabet covers all of ASCII 0 to 127 plus the marker characters.
+            // GetDataToEncode picks subset A or B for each character within it.
+            allowedSymbols = "\0\u0001\u0002\u0003\u0004\u0005\u0006\u0007\u0008\t\n\u000B\u000C\r\u000E\u000F\u0010\u0011\u0012\u0013\u0014\u0015\u0016\u0017\u0018\u0019\u001A\u001B\u001C\u001D\u001E\u001F !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~\u007Fðñòóô";
+
+            // Code 128 symbols sit directly next to each other, so there is no gap between
+            // characters.
+            intercharacterGapSize = 0.0;
+            // The check symbol is required, so it is always computed. It is added to the bars and
+            // kept out of the readable text.
+            enableCheckSum = true;
+            showCheckSum = false;
+        }
+
+        /// <summary>
+        /// Gets barcode checksum symbols.
+        /// </summary>
+        /// <returns> An array of checksum symbols. </returns>
+        protected internal override char[] GetCheckSumSymbols()
+        {
+            // Returns null when the checksum is turned off, so callers must handle a null array.
+            if (enableCheckSum)
+            {
+                // For the mixed type this call clears and rebuilds wrapperList and
+                // checksumSymbolOffset, so it must run before the lookups below.
+                string dataToEncode = GetDataToEncode(data);
+
+                Mivoza.Pdf.NetStandard.ImageService wrapper = wrapperList[startSymbol];
+
+                // The checksum starts with the start symbol's value, which has weight 1. Each data
+                // symbol is then weighted by its 1-based position. For example, start 103 with
+                // "AB" (33 and 34) gives 103 + 33·1 + 34·2 = 204, and 204 mod 103 = 101.
+                int value = wrapper.ConnectPage;
+
+                for (int index = 0; index < dataToEncode.Length; ++index)
+                {
+                    wrapper = wrapperList[dataToEncode[index]];
+                    // Characters missing from the table are skipped, but they still take up a
+                    // position, so the weights of later characters stay the same.
+                    if (wrapper != null)
+                        value += wrapper.ConnectPage * (index + 1);
+                }
+
+                // Result is in the range 0 to 102, the values a Code 128 check symbol can take.
+                value %= 103;
+
+                char symbol = '\0';
+
+                if (isMixedBarcode)
+                {
+                    // In mixed mode, the character for the check symbol is the unique key that
+                    // GetDataToEncode registered. Adding the stored offset gives back that key
+                    // from the value.
+                    symbol = (char)(value + checksumSymbolOffset);
+                }
+                else
+                    symbol = GetSymbolByValue(value);
+
+                return new char[] { symbol };
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Formats the barcode data.
+        /// </summary>
+        /// <param name="originalData"> Barcode data. </param>
+        /// <returns> Formatted data. </returns>
+        protected override string GetDataToEncode(string originalData)
+        {
+            int checksum = 0;
+            Mivoza.Pdf.NetStandard.ImageService wrapper = null;
+            // Builds fresh A, B and C instances only to read their start, stop and alphabet
+            // tables, then copies the needed entries into this instance's own table.
+            PdfCode128ABarcode barCodeA = new PdfCode128ABarcode();
+            PdfCode128BBarcode barCodeB = new PdfCode128BBarcode();
+            PdfCode128CBarcode barCodeC = new PdfCode128CBarcode();
+            // Clears the table so that unique keys from an earlier encoding cannot collide with
+            // this one or leave old patterns behind.
+            wrapperList.Clear();
+            if (string.IsNullOrEmpty(originalData))
+            {
+                // Empty or null data: only the subset A start, the stop and the '\0' entry are
+                // registered, and an empty string is returned.
+                startSymbol = barCodeA.sessionHeader;
+                wrapperList[barCodeA.sessionHeader] = barCodeA.FindActivity[barCodeA.sessionHeader];
+                stopSymbol = barCodeA.nameCollection;
+                wrapperList[barCodeA.nameCollection] = barCodeA.FindActivity[barCodeA.nameCollection];
+                wrapperList['\0'] = barCodeA.FindActivity['\0'];
+                return "";
+            }
+            if (originalData.Length == 1)
+            {
+                // A single character from the subset A alphabet uses start A. Any other single
+                // character uses start B. The check value is (start + value) mod 103, for example
+                // 103 + 33 for 'A' gives 136 mod 103 = 33.
+                if (barCodeA.ChangeActivity.IndexOf(originalData[0]) != -1)
+                {
+                    // This local sum is only used to register the pattern of the check symbol. The
+                    // checksum that is drawn is computed again in GetCheckSumSymbols.
+                    checksum = 103;
+                    startSymbol = barCodeA.sessionHeader;
+                    wrapperList[barCodeA.sessionHeader] = barCodeA.FindActivity[barCodeA.sessionHeader];
+                    stopSymbol = barCodeA.nameCollection;
+                    wrapperList[barCodeA.nameCollection] = barCodeA.FindActivity[barCodeA.nameCollection];
+                    wrapperList[originalData[0]] = barCodeA.FindActivity[originalData[0]];
+                    wrapper = barCodeA.FindActivity[originalData[0]];
+                    checksum = (checksum + wrapper.ConnectPage) % 103;
+                    char symbolByValue = barCodeA.GetSymbolByValue(checksum);
+                    wrapperList[symbolByValue] = barCodeA.FindActivity[symbolByValue];
+                    return originalData;
+                }
+                else
+                {
+                    checksum = 104;
+                    startSymbol = barCodeB.sessionHeader;
+                    wrapperList[barCodeB.sessionHeader] = barCodeB.FindActivity[barCodeB.sessionHeader];
+                    stopSymbol = barCodeB.nameCollection;
+                    wrapperList[barCodeB.nameCollection] = barCodeB.FindActivity[barCodeB.nameCollection];
+                    wrapperList[originalData[0]] = barCodeB.FindActivity[originalData[0]];
+                    wrapper = barCodeB.FindActivity[originalData[0]];
+                    checksum = (checksum + wrapper.ConnectPage) % 103;
+                    char symbolByValue = barCodeB.GetSymbolByValue(checksum);
+                    wrapperList[symbolByValue] = barCodeB.FindActivity[symbolByValue];
+                    return originalData;
+                }
+            }
+            else
+            {
+                string codeSet = "";
+                int startIndex = 0;
+                System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
+                // Checksum weights are 1-based and go up by one for every symbol written,
+                // including switch and shift symbols.
+                int position = 1;
+                while (startIndex < originalData.Length)
+                {
+                    if (startIndex == 0)
+                    {
+                        // Two leading digits select start C. This needs at least two characters,
+                        // which the length check above ensures.
+                        if (char.IsDigit(originalData[0]) && char.IsDigit(originalData[1]))
+                        {
+                            codeSet = "C";
+                            checksum = 105;
+                            startSymbol = barCodeC.sessionHeader;
+                            wrapperList[barCodeC.sessionHeader] = barCodeC.FindActivity[barCodeC.sessionHeader];
+                            // Packs two digit characters into one char holding their numeric
+                            // value, 0 to 99. For example "47" gives (52-48)·10 + (55-48) = 47.
+                            char digitPair = (char)((originalData[0] - 48) * 10 + (originalData[1] - 48));
+                            // GetUniqueSymbol moves the key up in steps of 256 until it is free. A
+                            // packed pair like 65 then cannot overwrite the entry for 'A' or
+                            // another subset's pattern under the same key.
+                            stringBuilder.Append(GetUniqueSymbol(digitPair));
+                            wrapperList[GetUniqueSymbol(digitPair)] = barCodeC.FindActivity[digitPair];
+                            startIndex += 2;
+                            wrapper = barCodeC.FindActivity[digitPair];
+                            checksum += wrapper.ConnectPage * position;
+                            ++position;
+                        }
+                        else if (barCodeB.ChangeActivity.IndexOf(originalData[0]) != -1 && barCodeB.ChangeActivity.IndexOf(originalData[1]) != -1)
+                        {
+                            codeSet = "B";
+                            checksum = 104;
+                            startSymbol = barCodeB.sessionHeader;
+                            wrapperList[barCodeB.sessionHeader] = barCodeB.FindActivity[barCodeB.sessionHeader];
+                            char symbol1 = GetUniqueSymbol(originalData[0]);
+                            stringBuilder.Append(symbol1);
+                            wrapperList[symbol1] = barCodeB.FindActivity[originalData[0]];
+                            char symbol2 = GetUniqueSymbol(originalData[1]);
+                            stringBuilder.Append(symbol2);
+                            wrapperList[symbol2] = barCodeB.FindActivity[originalData[1]];
+                            startIndex += 2;
+                            wrapper = barCodeB.FindActivity[originalData[0]];
+                            checksum += wrapper.ConnectPage * position;
+                            ++position;
+                            wrapper = barCodeB.FindActivity[originalData[1]];
+                            checksum += wrapper.ConnectPage * position;
+                            ++position;
+                        }
+                        else if (barCodeA.ChangeActivity.IndexOf(originalData[0]) != -1 && barCodeA.ChangeActivity.IndexOf(originalData[1]) != -1)
+                        {
+                            codeSet = "A";
+                            checksum = 103;
+                            startSymbol = barCodeA.sessionHeader;
+                            wrapperList[barCodeA.sessionHeader] = barCodeA.FindActivity[barCodeA.sessionHeader];
+                            char symbol1 = GetUniqueSymbol(originalData[0]);
+                            stringBuilder.Append(symbol1);
+                            wrapperList[symbol1] = barCodeA.FindActivity[originalData[0]];
+                            char symbol2 = GetUniqueSymbol(originalData[1]);
+                            stringBuilder.Append(symbol2);
+                            wrapperList[symbol2] = barCodeA.FindActivity[originalData[1]];
+                            startIndex += 2;
+                            wrapper = barCodeA.FindActivity[originalData[0]];
+                            checksum += wrapper.ConnectPage * position;
+                            ++position;
+                            wrapper = barCodeA.FindActivity[originalData[1]];
+                            checksum += wrapper.ConnectPage * position;
+                            ++position;
+                        }
+                        else if (barCodeB.ChangeActivity.IndexOf(originalData[0]) != -1)
+                        {
+                            codeSet = "B";
+                            checksum = 104;
+                            startSymbol = barCodeB.sessionHeader;
+                            wrapperList[barCodeB.sessionHeader] = barCodeB.FindActivity[barCodeB.sessionHeader];
+                            char symbol = GetUniqueSymbol(originalData[0]);
+                            stringBuilder.Append(symbol);
+                            wrapperList[symbol] = barCodeB.FindActivity[originalData[0]];
+                            ++startIndex;
+                            wrapper = barCodeB.FindActivity[originalData[0]];
+                            checksum += wrapper.ConnectPage * position;
+                            ++position;
+                        }
+                        else
+                        {
+                            codeSet = "A";
+                            checksum = 103;
+                            startSymbol = barCodeA.sessionHeader;
+                            wrapperList[barCodeA.sessionHeader] = barCodeA.FindActivity[barCodeA.sessionHeader];
+                            char symbol = GetUniqueSymbol(originalData[0]);
+                            stringBuilder.Append(symbol);
+                            wrapperList[symbol] = barCodeA.FindActivity[originalData[0]];
+                            ++startIndex;
+                            wrapper = barCodeA.FindActivity[originalData[0]];
+                            checksum += wrapper.ConnectPage * position;
+                            ++position;
+                        }
+                        // The first pass only picks the start code and takes one or two
+                        // characters. The switching logic below handles the rest.
+                        continue;
+                    }
+                    // Each pass of this loop runs the state branches in order, A, then B, then C.
+                    // A state change can fall through into the next branch within the same pass.
+                    // The break after a switch to C ends the pass so the digits are taken on the
+                    // next outer loop.
+                    while (!(codeSet == ""))
+                    {
+                        if (codeSet == "A")
+                        {
+                            int digitCount = 0;
+                            while (startIndex + digitCount < originalData.Length && char.IsDigit(originalData[startIndex + digitCount]))
+                                ++digitCount;
+                            // A run of four or more digits switches to subset C. Shorter runs stay
+                            // in the current subset, where they cost the same or less.
+                            if (digitCount >= 4)
+                            {
+                                codeSet = "C";
+                                stringBuilder.Append(PdfCode128ABarcode.CodeCSymbol);
+                                wrapperList[PdfCode128ABarcode.CodeCSymbol] = barCodeA.FindActivity[PdfCode128ABarcode.CodeCSymbol];
+                                wrapper = barCodeA.FindActivity[PdfCode128ABarcode.CodeCSymbol];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                                break;
+                            }
+                            if (barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            {
+                                char symbol = GetUniqueSymbol(originalData[startIndex]);
+                                stringBuilder.Append(symbol);
+                                wrapperList[symbol] = barCodeA.FindActivity[originalData[startIndex]];
+                                wrapper = barCodeA.FindActivity[originalData[startIndex]];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                                ++startIndex;
+                            }
+                            else if (barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            {
+                                // If the next character also needs subset B, a full switch is
+                                // used. A single character gets a shift instead, and the current
+                                // subset is kept.
+                                if (startIndex + 1 < originalData.Length && barCodeB.ChangeActivity.IndexOf(originalData[startIndex + 1]) != -1)
+                                {
+                                    codeSet = "B";
+                                    stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
+                                    wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeA.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                    wrapper = barCodeA.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                    checksum += wrapper.ConnectPage * position;
+                                    ++position;
+                                }
+                                else
+                                {
+                                    stringBuilder.Append(PdfCode128ABarcode.ShiftSymbol);
+                                    wrapperList[PdfCode128ABarcode.ShiftSymbol] = barCodeA.FindActivity[PdfCode128ABarcode.ShiftSymbol];
+                                    char symbol = GetUniqueSymbol(originalData[startIndex]);
+                                    stringBuilder.Append(symbol);
+                                    wrapperList[symbol] = barCodeB.FindActivity[originalData[startIndex]];
+                                    wrapper = barCodeA.FindActivity[PdfCode128ABarcode.ShiftSymbol];
+                                    checksum += wrapper.ConnectPage * position;
+                                    ++position;
+                                    wrapper = barCodeB.FindActivity[originalData[startIndex]];
+                                    checksum += wrapper.ConnectPage * position;
+                                    ++position;
+                                    ++startIndex;
+                                }
+                            }
+                        }
+                        if (codeSet == "B")
+                        {
+                            int digitCount = 0;
+                            while (startIndex + digitCount < originalData.Length && char.IsDigit(originalData[startIndex + digitCount]))
+                                ++digitCount;
+                            if (digitCount >= 4)
+                            {
+                                codeSet = "C";
+                                stringBuilder.Append(PdfCode128ABarcode.CodeCSymbol);
+                                wrapperList[PdfCode128ABarcode.CodeCSymbol] = barCodeB.FindActivity[PdfCode128ABarcode.CodeCSymbol];
+                                wrapper = barCodeB.FindActivity[PdfCode128ABarcode.CodeCSymbol];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                                break;
+                            }
+                            if (barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            {
+                                char symbol = GetUniqueSymbol(originalData[startIndex]);
+                                stringBuilder.Append(symbol);
+                                wrapperList[symbol] = barCodeB.FindActivity[originalData[startIndex]];
+                                wrapper = barCodeB.FindActivity[originalData[startIndex]];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                                ++startIndex;
+                            }
+                            else if (barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            {
+                                if (startIndex + 1 < originalData.Length && barCodeA.ChangeActivity.IndexOf(originalData[startIndex + 1]) != -1)
+                                {
+                                    codeSet = "A";
+                                    // 'ú' is the switch to subset A. It is read from the subset B
+                                    // and subset C tables, so it has no named constant here.
+                                    stringBuilder.Append('ú');
+                                    wrapperList['ú'] = barCodeB.FindActivity['ú'];
+                                    wrapper = barCodeB.FindActivity['ú'];
+                                    checksum += wrapper.ConnectPage * position;
+                                    ++position;
+                                }
+                                else
+                                {
+                                    stringBuilder.Append(PdfCode128ABarcode.ShiftSymbol);
+                                    wrapperList[PdfCode128ABarcode.ShiftSymbol] = barCodeB.FindActivity[PdfCode128ABarcode.ShiftSymbol];
+                                    char symbol = GetUniqueSymbol(originalData[startIndex]);
+                                    stringBuilder.Append(symbol);
+                                    wrapperList[symbol] = barCodeA.FindActivity[originalData[startIndex]];
+                                    wrapper = barCodeB.FindActivity[PdfCode128ABarcode.ShiftSymbol];
+                                    checksum += wrapper.ConnectPage * position;
+                                    ++position;
+                                    wrapper = barCodeA.FindActivity[originalData[startIndex]];
+                                    checksum += wrapper.ConnectPage * position;
+                                    ++position;
+                                    ++startIndex;
+                                }
+                            }
+                        }
+                        if (codeSet == "C")
+                        {
+                            // Subset C only takes whole digit pairs. A trailing single digit or a
+                            // non-digit makes it switch back to subset A or B.
+                            if (startIndex + 1 < originalData.Length && char.IsDigit(originalData[startIndex]) && char.IsDigit(originalData[startIndex + 1]))
+                            {
+                                char digitPair = (char)((originalData[startIndex] - 48) * 10 + (originalData[startIndex + 1] - 48));
+                                char symbol = GetUniqueSymbol(digitPair);
+                                wrapperList[symbol] = barCodeC.FindActivity[digitPair];
+                                stringBuilder.Append(symbol);
+                                startIndex += 2;
+                                wrapper = barCodeC.FindActivity[digitPair];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                            }
+                            else if (startIndex + 1 < originalData.Length && barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1 && barCodeB.ChangeActivity.IndexOf(originalData[startIndex + 1]) != -1)
+                            {
+                                codeSet = "B";
+                                stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
+                                wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                wrapper = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                            }
+                            else if (startIndex + 1 < originalData.Length && barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1 && barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            {
+                                codeSet = "A";
+                                stringBuilder.Append('ú');
+                                wrapperList['ú'] = barCodeC.FindActivity['ú'];
+                                wrapper = barCodeC.FindActivity['ú'];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                            }
+                            else if (barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            {
+                                codeSet = "B";
+                                stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
+                                wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                wrapper = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                            }
+                            else
+                            {
+                                codeSet = "A";
+                                stringBuilder.Append('ú');
+                                wrapperList['ú'] = barCodeC.FindActivity['ú'];
+                                wrapper = barCodeC.FindActivity['ú'];
+                                checksum += wrapper.ConnectPage * position;
+                                ++position;
+                            }
+                        }
+                        break;
+                    }
+                }
+                // Value of the check symbol from the sum built here, 0 to 102.
+                int symbolValue = checksum % 103;
+                char checksumValueSymbol = barCodeA.GetSymbolByValue(symbolValue);
+                char checksumSymbol = GetUniqueSymbol((char)symbolValue);
+                // The offset turns a check value into the unique key it was stored under.
+                // GetCheckSumSymbols adds it back to its own recomputed value.
+                checksumSymbolOffset = checksumSymbol - symbolValue;
+                // The pattern always comes from the subset A table, since check values are drawn
+                // the same way whatever subset is in use.
+                wrapperList[checksumSymbol] = barCodeA.FindActivity[checksumValueSymbol];
+                stopSymbol = barCodeA.nameCollection;
+                wrapperList[barCodeA.nameCollection] = barCodeA.FindActivity[barCodeA.nameCollection];
+                return stringBuilder.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Returns the first free key of the form symbol + n·256. This lets the same character or
+        /// value appear with different patterns under different subsets in one table.
+        /// </summary>
+        private char GetUniqueSymbol(char symbol)
+        {
+            while (wrapperList[symbol] != null)
+                symbol += (char)256;
+            return symbol;
+        }
+    }
+}

@@ -1,0 +1,250 @@
+using System.Text;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Code 128 set C encoder: data digits are packed two at a time into symbols whose values are 0
+    /// to 99.
+    /// </summary>
+    public class PdfCode128CBarcode : PdfCode128Barcode
+    {
+        /// <summary>
+        /// Key for the set C symbol whose value is 101.
+        /// </summary>
+        internal const char filterAvailable = (char)250;
+        /// <summary>
+        /// Key for the set C symbol whose value is 100.
+        /// </summary>
+        internal const char firstVersion = (char)251;
+
+        public PdfCode128CBarcode()
+            : base()
+        {
+        }
+
+        public PdfCode128CBarcode(string data)
+            : base(data)
+        {
+        }
+       
+        /// <summary>
+        /// Rebuilds the symbol table after the base class fills it, so every key set below replaces
+        /// whatever the base put there.
+        /// </summary>
+        protected override void Initialize()
+        {
+            base.Initialize();
+
+            // The start symbol uses key 254 with value 105. The checksum starts from that value,
+            // so both must change together.
+            startSymbol = (char)254;
+            allowedSymbols = "0123456789\u00f0";
+
+            // Each key from char 0 to char 99 has a value equal to its own code. This lets the
+            // checksum and GetDataToEncode turn a two-digit pair straight into a key with
+            // (char)pair.
+            wrapperList['\0'] = new NetStandard.ImageService('\0', 0, new byte[] { 0x2, 0x1, 0x2, 0x2, 0x2, 0x2 });
+            wrapperList[(char)1] = new NetStandard.ImageService((char)1, 1, new byte[] { 0x2, 0x2, 0x2, 0x1, 0x2, 0x2 });
+            wrapperList[(char)2] = new NetStandard.ImageService((char)2, 2, new byte[] { 0x2, 0x2, 0x2, 0x2, 0x2, 0x1 });
+            wrapperList[(char)3] = new NetStandard.ImageService((char)3, 3, new byte[] { 0x1, 0x2, 0x1, 0x2, 0x2, 0x3 });
+            wrapperList[(char)4] = new NetStandard.ImageService((char)4, 4, new byte[] { 0x1, 0x2, 0x1, 0x3, 0x2, 0x2 });
+            wrapperList[(char)5] = new NetStandard.ImageService((char)5, 5, new byte[] { 0x1, 0x3, 0x1, 0x2, 0x2, 0x2 });
+            wrapperList[(char)6] = new NetStandard.ImageService((char)6, 6, new byte[] { 0x1, 0x2, 0x2, 0x2, 0x1, 0x3 });
+            wrapperList[(char)7] = new NetStandard.ImageService((char)7, 7, new byte[] { 0x1, 0x2, 0x2, 0x3, 0x1, 0x2 });
+            wrapperList[(char)8] = new NetStandard.ImageService((char)8, 8, new byte[] { 0x1, 0x3, 0x2, 0x2, 0x1, 0x2 });
+            wrapperList[(char)9] = new NetStandard.ImageService((char)9, 9, new byte[] { 0x2, 0x2, 0x1, 0x2, 0x1, 0x3 });
+            wrapperList[(char)10] = new NetStandard.ImageService((char)10, 10, new byte[] { 0x2, 0x2, 0x1, 0x3, 0x1, 0x2 });
+            wrapperList[(char)11] = new NetStandard.ImageService((char)11, 11, new byte[] { 0x2, 0x3, 0x1, 0x2, 0x1, 0x2 });
+            wrapperList[(char)12] = new NetStandard.ImageService((char)12, 12, new byte[] { 0x1, 0x1, 0x2, 0x2, 0x3, 0x2 });
+            wrapperList[(char)13] = new NetStandard.ImageService((char)13, 13, new byte[] { 0x1, 0x2, 0x2, 0x1, 0x3, 0x2 });
+            wrapperList[(char)14] = new NetStandard.ImageService((char)14, 14, new byte[] { 0x1, 0x2, 0x2, 0x2, 0x3, 0x1 });
+            wrapperList[(char)15] = new NetStandard.ImageService((char)15, 15, new byte[] { 0x1, 0x1, 0x3, 0x2, 0x2, 0x2 });
+            wrapperList[(char)16] = new NetStandard.ImageService((char)16, 16, new byte[] { 0x1, 0x2, 0x3, 0x1, 0x2, 0x2 });
+            wrapperList[(char)17] = new NetStandard.ImageService((char)17, 17, new byte[] { 0x1, 0x2, 0x3, 0x2, 0x2, 0x1 });
+            wrapperList[(char)18] = new NetStandard.ImageService((char)18, 18, new byte[] { 0x2, 0x2, 0x3, 0x2, 0x1, 0x1 });
+            wrapperList[(char)19] = new NetStandard.ImageService((char)19, 19, new byte[] { 0x2, 0x2, 0x1, 0x1, 0x3, 0x2 });
+            wrapperList[(char)20] = new NetStandard.ImageService((char)20, 20, new byte[] { 0x2, 0x2, 0x1, 0x2, 0x3, 0x1 });
+            wrapperList[(char)21] = new NetStandard.ImageService((char)21, 21, new byte[] { 0x2, 0x1, 0x3, 0x2, 0x1, 0x2 });
+            wrapperList[(char)22] = new NetStandard.ImageService((char)22, 22, new byte[] { 0x2, 0x2, 0x3, 0x1, 0x1, 0x2 });
+            wrapperList[(char)23] = new NetStandard.ImageService((char)23, 23, new byte[] { 0x3, 0x1, 0x2, 0x1, 0x3, 0x1 });
+            wrapperList[(char)24] = new NetStandard.ImageService((char)24, 24, new byte[] { 0x3, 0x1, 0x1, 0x2, 0x2, 0x2 });
+            wrapperList[(char)25] = new NetStandard.ImageService((char)25, 25, new byte[] { 0x3, 0x2, 0x1, 0x1, 0x2, 0x2 });
+            wrapperList[(char)26] = new NetStandard.ImageService((char)26, 26, new byte[] { 0x3, 0x2, 0x1, 0x2, 0x2, 0x1 });
+            wrapperList[(char)27] = new NetStandard.ImageService((char)27, 27, new byte[] { 0x3, 0x1, 0x2, 0x2, 0x1, 0x2 });
+            wrapperList[(char)28] = new NetStandard.ImageService((char)28, 28, new byte[] { 0x3, 0x2, 0x2, 0x1, 0x1, 0x2 });
+            wrapperList[(char)29] = new NetStandard.ImageService((char)29, 29, new byte[] { 0x3, 0x2, 0x2, 0x2, 0x1, 0x1 });
+            wrapperList[(char)30] = new NetStandard.ImageService((char)30, 30, new byte[] { 0x2, 0x1, 0x2, 0x1, 0x2, 0x3 });
+            wrapperList[(char)31] = new NetStandard.ImageService((char)31, 31, new byte[] { 0x2, 0x1, 0x2, 0x3, 0x2, 0x1 });
+            // From here on the keys are written as printable characters, but the code and value
+            // are still the same number, for example ' ' is 32.
+            wrapperList[' '] = new NetStandard.ImageService((char)32, 32, new byte[] { 0x2, 0x3, 0x2, 0x1, 0x2, 0x1 });
+            wrapperList['!'] = new NetStandard.ImageService((char)33, 33, new byte[] { 0x1, 0x1, 0x1, 0x3, 0x2, 0x3 });
+            wrapperList['"'] = new NetStandard.ImageService((char)34, 34, new byte[] { 0x1, 0x3, 0x1, 0x1, 0x2, 0x3 });
+            wrapperList['#'] = new NetStandard.ImageService((char)35, 35, new byte[] { 0x1, 0x3, 0x1, 0x3, 0x2, 0x1 });
+            wrapperList['$'] = new NetStandard.ImageService((char)36, 36, new byte[] { 0x1, 0x1, 0x2, 0x3, 0x1, 0x3 });
+            wrapperList['%'] = new NetStandard.ImageService((char)37, 37, new byte[] { 0x1, 0x3, 0x2, 0x1, 0x1, 0x3 });
+            wrapperList['&'] = new NetStandard.ImageService((char)38, 38, new byte[] { 0x1, 0x3, 0x2, 0x3, 0x1, 0x1 });
+            wrapperList['\''] = new NetStandard.ImageService((char)39, 39, new byte[] { 0x2, 0x1, 0x1, 0x3, 0x1, 0x3 });
+            wrapperList['('] = new NetStandard.ImageService((char)40, 40, new byte[] { 0x2, 0x3, 0x1, 0x1, 0x1, 0x3 });
+            wrapperList[')'] = new NetStandard.ImageService((char)41, 41, new byte[] { 0x2, 0x3, 0x1, 0x3, 0x1, 0x1 });
+            wrapperList['*'] = new NetStandard.ImageService((char)42, 42, new byte[] { 0x1, 0x1, 0x2, 0x1, 0x3, 0x3 });
+            wrapperList['+'] = new NetStandard.ImageService((char)43, 43, new byte[] { 0x1, 0x1, 0x2, 0x3, 0x3, 0x1 });
+            wrapperList[','] = new NetStandard.ImageService((char)44, 44, new byte[] { 0x1, 0x3, 0x2, 0x1, 0x3, 0x1 });
+            wrapperList['-'] = new NetStandard.ImageService((char)45, 45, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x2, 0x3 });
+            wrapperList['.'] = new NetStandard.ImageService((char)46, 46, new byte[] { 0x1, 0x1, 0x3, 0x3, 0x2, 0x1 });
+            wrapperList['/'] = new NetStandard.ImageService((char)47, 47, new byte[] { 0x1, 0x3, 0x3, 0x1, 0x2, 0x1 });
+            wrapperList['0'] = new NetStandard.ImageService((char)48, 48, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x2, 0x1 });
+            wrapperList['1'] = new NetStandard.ImageService((char)49, 49, new byte[] { 0x2, 0x1, 0x1, 0x3, 0x3, 0x1 });
+            wrapperList['2'] = new NetStandard.ImageService((char)50, 50, new byte[] { 0x2, 0x3, 0x1, 0x1, 0x3, 0x1 });
+            wrapperList['3'] = new NetStandard.ImageService((char)51, 51, new byte[] { 0x2, 0x1, 0x3, 0x1, 0x1, 0x3 });
+            wrapperList['4'] = new NetStandard.ImageService((char)52, 52, new byte[] { 0x2, 0x1, 0x3, 0x3, 0x1, 0x1 });
+            wrapperList['5'] = new NetStandard.ImageService((char)53, 53, new byte[] { 0x2, 0x1, 0x3, 0x1, 0x3, 0x1 });
+            wrapperList['6'] = new NetStandard.ImageService((char)54, 54, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x2, 0x3 });
+            wrapperList['7'] = new NetStandard.ImageService((char)55, 55, new byte[] { 0x3, 0x1, 0x1, 0x3, 0x2, 0x1 });
+            wrapperList['8'] = new NetStandard.ImageService((char)56, 56, new byte[] { 0x3, 0x3, 0x1, 0x1, 0x2, 0x1 });
+            wrapperList['9'] = new NetStandard.ImageService((char)57, 57, new byte[] { 0x3, 0x1, 0x2, 0x1, 0x1, 0x3 });
+            wrapperList[':'] = new NetStandard.ImageService((char)58, 58, new byte[] { 0x3, 0x1, 0x2, 0x3, 0x1, 0x1 });
+            wrapperList[';'] = new NetStandard.ImageService((char)59, 59, new byte[] { 0x3, 0x3, 0x2, 0x1, 0x1, 0x1 });
+            wrapperList['<'] = new NetStandard.ImageService((char)60, 60, new byte[] { 0x3, 0x1, 0x4, 0x1, 0x1, 0x1 });
+            wrapperList['='] = new NetStandard.ImageService((char)61, 61, new byte[] { 0x2, 0x2, 0x1, 0x4, 0x1, 0x1 });
+            wrapperList['>'] = new NetStandard.ImageService((char)62, 62, new byte[] { 0x4, 0x3, 0x1, 0x1, 0x1, 0x1 });
+            wrapperList['?'] = new NetStandard.ImageService((char)63, 63, new byte[] { 0x1, 0x1, 0x1, 0x2, 0x2, 0x4 });
+            wrapperList['@'] = new NetStandard.ImageService((char)64, 64, new byte[] { 0x1, 0x1, 0x1, 0x4, 0x2, 0x2 });
+            wrapperList['A'] = new NetStandard.ImageService((char)65, 65, new byte[] { 0x1, 0x2, 0x1, 0x1, 0x2, 0x4 });
+            wrapperList['B'] = new NetStandard.ImageService((char)66, 66, new byte[] { 0x1, 0x2, 0x1, 0x4, 0x2, 0x1 });
+            wrapperList['C'] = new NetStandard.ImageService((char)67, 67, new byte[] { 0x1, 0x4, 0x1, 0x1, 0x2, 0x2 });
+            wrapperList['D'] = new NetStandard.ImageService((char)68, 68, new byte[] { 0x1, 0x4, 0x1, 0x2, 0x2, 0x1 });
+            wrapperList['E'] = new NetStandard.ImageService((char)69, 69, new byte[] { 0x1, 0x1, 0x2, 0x2, 0x1, 0x4 });
+            wrapperList['F'] = new NetStandard.ImageService((char)70, 70, new byte[] { 0x1, 0x1, 0x2, 0x4, 0x1, 0x2 });
+            wrapperList['G'] = new NetStandard.ImageService((char)71, 71, new byte[] { 0x1, 0x2, 0x2, 0x1, 0x1, 0x4 });
+            wrapperList['H'] = new NetStandard.ImageService((char)72, 72, new byte[] { 0x1, 0x2, 0x2, 0x4, 0x1, 0x1 });
+            wrapperList['I'] = new NetStandard.ImageService((char)73, 73, new byte[] { 0x1, 0x4, 0x2, 0x1, 0x1, 0x2 });
+            wrapperList['J'] = new NetStandard.ImageService((char)74, 74, new byte[] { 0x1, 0x4, 0x2, 0x2, 0x1, 0x1 });
+            wrapperList['K'] = new NetStandard.ImageService((char)75, 75, new byte[] { 0x2, 0x4, 0x1, 0x2, 0x1, 0x1 });
+            wrapperList['L'] = new NetStandard.ImageService((char)76, 76, new byte[] { 0x2, 0x2, 0x1, 0x1, 0x1, 0x4 });
+            wrapperList['M'] = new NetStandard.ImageService((char)77, 77, new byte[] { 0x4, 0x1, 0x3, 0x1, 0x1, 0x1 });
+            wrapperList['N'] = new NetStandard.ImageService((char)78, 78, new byte[] { 0x2, 0x4, 0x1, 0x1, 0x1, 0x2 });
+            wrapperList['O'] = new NetStandard.ImageService((char)79, 79, new byte[] { 0x1, 0x3, 0x4, 0x1, 0x1, 0x1 });
+            wrapperList['P'] = new NetStandard.ImageService((char)80, 80, new byte[] { 0x1, 0x1, 0x1, 0x2, 0x4, 0x2 });
+            wrapperList['Q'] = new NetStandard.ImageService((char)81, 81, new byte[] { 0x1, 0x2, 0x1, 0x1, 0x4, 0x2 });
+            wrapperList['R'] = new NetStandard.ImageService((char)82, 82, new byte[] { 0x1, 0x2, 0x1, 0x2, 0x4, 0x1 });
+            wrapperList['S'] = new NetStandard.ImageService((char)83, 83, new byte[] { 0x1, 0x1, 0x4, 0x2, 0x1, 0x2 });
+            wrapperList['T'] = new NetStandard.ImageService((char)84, 84, new byte[] { 0x1, 0x2, 0x4, 0x1, 0x1, 0x2 });
+            wrapperList['U'] = new NetStandard.ImageService((char)85, 85, new byte[] { 0x1, 0x2, 0x4, 0x2, 0x1, 0x1 });
+            wrapperList['V'] = new NetStandard.ImageService((char)86, 86, new byte[] { 0x4, 0x1, 0x1, 0x2, 0x1, 0x2 });
+            wrapperList['W'] = new NetStandard.ImageService((char)87, 87, new byte[] { 0x4, 0x2, 0x1, 0x1, 0x1, 0x2 });
+            wrapperList['X'] = new NetStandard.ImageService((char)88, 88, new byte[] { 0x4, 0x2, 0x1, 0x2, 0x1, 0x1 });
+            wrapperList['Y'] = new NetStandard.ImageService((char)89, 89, new byte[] { 0x2, 0x1, 0x2, 0x1, 0x4, 0x1 });
+            wrapperList['Z'] = new NetStandard.ImageService((char)90, 90, new byte[] { 0x2, 0x1, 0x4, 0x1, 0x2, 0x1 });
+            wrapperList['['] = new NetStandard.ImageService((char)91, 91, new byte[] { 0x4, 0x1, 0x2, 0x1, 0x2, 0x1 });
+            wrapperList['\\'] = new NetStandard.ImageService((char)92, 92, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x4, 0x3 });
+            wrapperList[']'] = new NetStandard.ImageService((char)93, 93, new byte[] { 0x1, 0x1, 0x1, 0x3, 0x4, 0x1 });
+            wrapperList['^'] = new NetStandard.ImageService((char)94, 94, new byte[] { 0x1, 0x3, 0x1, 0x1, 0x4, 0x1 });
+            wrapperList['_'] = new NetStandard.ImageService((char)95, 95, new byte[] { 0x1, 0x1, 0x4, 0x1, 0x1, 0x3 });
+            wrapperList['`'] = new NetStandard.ImageService((char)96, 96, new byte[] { 0x1, 0x1, 0x4, 0x3, 0x1, 0x1 });
+
+            wrapperList['a'] = new NetStandard.ImageService((char)97, 97, new byte[] { 0x4, 0x1, 0x1, 0x1, 0x1, 0x3 });
+            wrapperList['b'] = new NetStandard.ImageService((char)98, 98, new byte[] { 0x4, 0x1, 0x1, 0x3, 0x1, 0x1 });
+            wrapperList['c'] = new NetStandard.ImageService((char)99, 99, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x4, 0x1 });
+        
+            // Key 240 has value 102, so its value does not match its key. Look it up by key, never
+            // by value.
+            wrapperList[(char)240] = new NetStandard.ImageService((char)240, 102, new byte[] { 0x4, 0x1, 0x1, 0x1, 0x3, 0x1 });
+            wrapperList[filterAvailable] = new NetStandard.ImageService(filterAvailable, 101, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x4, 0x1 });
+            wrapperList[firstVersion] = new NetStandard.ImageService(firstVersion, 100, new byte[] { 0x1, 0x1, 0x4, 0x1, 0x3, 0x1 });
+            wrapperList[startSymbol] = new NetStandard.ImageService(startSymbol, 105, new byte[] { 0x2, 0x1, 0x1, 0x2, 0x3, 0x2 });
+            // The stop pattern has seven elements instead of six. Its value is -1, so it has no
+            // value that GetSymbolByValue could match.
+            wrapperList[(char)255] = new NetStandard.ImageService((char)255, -1, new byte[] { 0x2, 0x3, 0x3, 0x1, 0x1, 0x1, 0x2 });
+        }
+
+        /// <summary>
+        /// Returns one check symbol, or null when the checksum is turned off. The start value is
+        /// 105 and each digit pair is weighted by its position, starting at 1. For "1234" that is
+        /// 105 + 12*1 + 34*2 = 185, and 185 % 103 = 82.
+        /// </summary>
+        internal protected override char[] GetCheckSumSymbols()
+        {
+            if (enableCheckSum)
+            {
+                NetStandard.ImageService wrapper = wrapperList[startSymbol];
+               
+                // Adds the start symbol's value with weight 1 before any data, as the modulo-103
+                // sum requires.
+                int sum = wrapper.ConnectPage;
+
+                // Subclasses can override GetDataForChecksum to change which digits count toward
+                // the sum without changing what gets encoded.
+                string d = GetDataForChecksum();
+
+                // An odd length gets a leading zero, the same way GetDataToEncode pads it. For
+                // "123" the pairs are 01 and 23. If the two paddings differed, the check symbol
+                // would not match the symbols drawn.
+                if (d.Length % 2 == 1)
+                {
+                    d = "0" + d;
+                }
+
+                for (int ctr = 0; ctr < d.Length; ctr += 2)
+                {
+                    // int.Parse throws on any pair that is not two decimal digits.
+                    int v = int.Parse(d.Substring(ctr, 2));
+                    wrapper = wrapperList[(char)v];
+                    if (wrapper != null)
+                    {
+                        // The weight is the 1-based pair index. ctr moves in steps of 2, so ctr /
+                        // 2 + 1 gives 1, 2, 3 and so on.
+                        sum += wrapper.ConnectPage * (ctr / 2 + 1);
+                    }
+                }
+                
+
+                // The result is 0 to 102, which is also the range of values in the table that
+                // GetSymbolByValue searches.
+                sum = sum % 103;
+
+
+                char symbol = GetSymbolByValue(sum);
+                char[] checksum = { symbol };
+                return checksum;
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Returns the raw data by default. An override must return a digit string.
+        /// </summary>
+        protected internal virtual string GetDataForChecksum()
+        {
+            return data;
+        }
+
+        /// <summary>
+        /// Packs each pair of digits into one char whose code is the pair's value, so "1234"
+        /// becomes chars 12 and 34. These chars are the same keys used in wrapperList.
+        /// </summary>
+        protected override string GetDataToEncode(string originalData)
+        {
+            StringBuilder builder = new StringBuilder();
+            string d = originalData;
+
+            // A leading zero keeps the value the same while making the length even, so "5" is
+            // encoded as the pair 05.
+            if (originalData.Length % 2 == 1)
+            {
+                d = "0" + d;
+            }
+
+            for (int ctr = 0; ctr < d.Length; ctr += 2)
+            {
+                char ch = (char)(int.Parse(d.Substring(ctr, 2)));
+                builder = builder.Append(ch);
+            }
+            return builder.ToString();
+        }
+
+    }
+}

@@ -1,0 +1,211 @@
+using System;
+using System.Linq;
+using System.Text;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents a 2-of-5 interleaved barcode symbology.
+    /// </summary>
+    public class PdfCode25InterleavedBarcode : PdfCode25Barcode
+    {
+        /// <summary>
+        /// Creates new instance of PdfCode25InterleavedBarcode.
+        /// </summary>
+        public PdfCode25InterleavedBarcode() { }
+
+        /// <summary>
+        /// Creates new instance of PdfCode25InterleavedBarcode.
+        /// </summary>
+        /// <param name="data">String to encode.</param>
+        public PdfCode25InterleavedBarcode(String data) : base(data) { }
+
+        /// <summary>
+        /// Initialize barcode symbology.
+        /// </summary>
+        protected override void Initialize()
+        {
+            // The 'þ' and 'ÿ' codes sit above 99, so the start and stop keys never collide with a
+            // digit-pair key from 0 to 99.
+            startSymbol = 'þ';
+            stopSymbol = 'ÿ';
+            allowedSymbols = "0123456789";
+            // The gap is zero because each pattern already carries its own spacing; a gap would
+            // break the interleaving of bars and spaces.
+            intercharacterGapSize = 0;
+            // Wide elements are drawn three times the narrow width; the 2s in the tables mark wide
+            // elements and the 1s narrow ones.
+            wideToNarrowRatio = 3;
+
+            wrapperList['\u0000'] = new ImageService('\u0000', (byte)0, new byte[] { 1, 1, 1, 1, 2, 2, 2, 2, 1, 1 });
+            wrapperList['\u0001'] = new ImageService('\u0001', (byte)1, new byte[] { 1, 2, 1, 1, 2, 1, 2, 1, 1, 2 });
+            wrapperList['\u0002'] = new ImageService('\u0002', (byte)2, new byte[] { 1, 1, 1, 2, 2, 1, 2, 1, 1, 2 });
+            wrapperList['\u0003'] = new ImageService('\u0003', (byte)3, new byte[] { 1, 2, 1, 2, 2, 1, 2, 1, 1, 1 });
+            wrapperList['\u0004'] = new ImageService('\u0004', (byte)4, new byte[] { 1, 1, 1, 1, 2, 2, 2, 1, 1, 2 });
+            wrapperList['\u0005'] = new ImageService('\u0005', (byte)5, new byte[] { 1, 2, 1, 1, 2, 2, 2, 1, 1, 1 });
+            wrapperList['\u0006'] = new ImageService('\u0006', (byte)6, new byte[] { 1, 1, 1, 2, 2, 2, 2, 1, 1, 1 });
+            wrapperList['\u0007'] = new ImageService('\u0007', (byte)7, new byte[] { 1, 1, 1, 1, 2, 1, 2, 2, 1, 2 });
+            wrapperList['\u0008'] = new ImageService('\u0008', (byte)8, new byte[] { 1, 2, 1, 1, 2, 1, 2, 2, 1, 1 });
+            wrapperList['\u0009'] = new ImageService('\u0009', (byte)9, new byte[] { 1, 1, 1, 2, 2, 1, 2, 2, 1, 1 });
+            wrapperList['\u000A'] = new ImageService('\u000A', (byte)10, new byte[] { 2, 1, 1, 1, 1, 2, 1, 2, 2, 1 });
+            wrapperList['\u000B'] = new ImageService('\u000B', (byte)11, new byte[] { 2, 2, 1, 1, 1, 1, 1, 1, 2, 2 });
+            wrapperList['\u000C'] = new ImageService('\u000C', (byte)12, new byte[] { 2, 1, 1, 2, 1, 1, 1, 1, 2, 2 });
+            wrapperList['\u000D'] = new ImageService('\u000D', (byte)13, new byte[] { 2, 2, 1, 2, 1, 1, 1, 1, 2, 1 });
+            wrapperList['\u000E'] = new ImageService('\u000E', (byte)14, new byte[] { 2, 1, 1, 1, 1, 2, 1, 1, 2, 2 });
+            wrapperList['\u000F'] = new ImageService('\u000F', (byte)15, new byte[] { 2, 2, 1, 1, 1, 2, 1, 1, 2, 1 });
+            wrapperList['\u0010'] = new ImageService('\u0010', (byte)16, new byte[] { 2, 1, 1, 2, 1, 2, 1, 1, 2, 1 });
+            wrapperList['\u0011'] = new ImageService('\u0011', (byte)17, new byte[] { 2, 1, 1, 1, 1, 1, 1, 2, 2, 2 });
+            wrapperList['\u0012'] = new ImageService('\u0012', (byte)18, new byte[] { 2, 2, 1, 1, 1, 1, 1, 2, 2, 1 });
+            wrapperList['\u0013'] = new ImageService('\u0013', (byte)19, new byte[] { 2, 1, 1, 2, 1, 1, 1, 2, 2, 1 });
+            wrapperList['\u0014'] = new ImageService('\u0014', (byte)20, new byte[] { 1, 1, 2, 1, 1, 2, 1, 2, 2, 1 });
+            wrapperList['\u0015'] = new ImageService('\u0015', (byte)21, new byte[] { 1, 2, 2, 1, 1, 1, 1, 1, 2, 2 });
+            wrapperList['\u0016'] = new ImageService('\u0016', (byte)22, new byte[] { 1, 1, 2, 2, 1, 1, 1, 1, 2, 2 });
+            wrapperList['\u0017'] = new ImageService('\u0017', (byte)23, new byte[] { 1, 2, 2, 2, 1, 1, 1, 1, 2, 1 });
+            wrapperList['\u0018'] = new ImageService('\u0018', (byte)24, new byte[] { 1, 1, 2, 1, 1, 2, 1, 1, 2, 2 });
+            wrapperList['\u0019'] = new ImageService('\u0019', (byte)25, new byte[] { 1, 2, 2, 1, 1, 2, 1, 1, 2, 1 });
+            wrapperList['\u001A'] = new ImageService('\u001A', (byte)26, new byte[] { 1, 1, 2, 2, 1, 2, 1, 1, 2, 1 });
+            wrapperList['\u001B'] = new ImageService('\u001B', (byte)27, new byte[] { 1, 1, 2, 1, 1, 1, 1, 2, 2, 2 });
+            wrapperList['\u001C'] = new ImageService('\u001C', (byte)28, new byte[] { 1, 2, 2, 1, 1, 1, 1, 2, 2, 1 });
+            wrapperList['\u001D'] = new ImageService('\u001D', (byte)29, new byte[] { 1, 1, 2, 2, 1, 1, 1, 2, 2, 1 });
+            wrapperList['\u001E'] = new ImageService('\u001E', (byte)30, new byte[] { 2, 1, 2, 1, 1, 2, 1, 2, 1, 1 });
+            wrapperList['\u001F'] = new ImageService('\u001F', (byte)31, new byte[] { 2, 2, 2, 1, 1, 1, 1, 1, 1, 2 });
+            wrapperList['\u0020'] = new ImageService('\u0020', (byte)32, new byte[] { 2, 1, 2, 2, 1, 1, 1, 1, 1, 2 });
+            wrapperList['\u0021'] = new ImageService('\u0021', (byte)33, new byte[] { 2, 2, 2, 2, 1, 1, 1, 1, 1, 1 });
+            wrapperList['\u0022'] = new ImageService('\u0022', (byte)34, new byte[] { 2, 1, 2, 1, 1, 2, 1, 1, 1, 2 });
+            wrapperList['\u0023'] = new ImageService('\u0023', (byte)35, new byte[] { 2, 2, 2, 1, 1, 2, 1, 1, 1, 1 });
+            wrapperList['\u0024'] = new ImageService('\u0024', (byte)36, new byte[] { 2, 1, 2, 2, 1, 2, 1, 1, 1, 1 });
+            wrapperList['\u0025'] = new ImageService('\u0025', (byte)37, new byte[] { 2, 1, 2, 1, 1, 1, 1, 2, 1, 2 });
+            wrapperList['\u0026'] = new ImageService('\u0026', (byte)38, new byte[] { 2, 2, 2, 1, 1, 1, 1, 2, 1, 1 });
+            wrapperList['\u0027'] = new ImageService('\u0027', (byte)39, new byte[] { 2, 1, 2, 2, 1, 1, 1, 2, 1, 1 });
+            wrapperList['\u0028'] = new ImageService('\u0028', (byte)40, new byte[] { 1, 1, 1, 1, 2, 2, 1, 2, 2, 1 });
+            wrapperList['\u0029'] = new ImageService('\u0029', (byte)41, new byte[] { 1, 2, 1, 1, 2, 1, 1, 1, 2, 2 });
+            wrapperList['\u002A'] = new ImageService('\u002A', (byte)42, new byte[] { 1, 1, 1, 2, 2, 1, 1, 1, 2, 2 });
+            wrapperList['\u002B'] = new ImageService('\u002B', (byte)43, new byte[] { 1, 2, 1, 2, 2, 1, 1, 1, 2, 1 });
+            wrapperList['\u002C'] = new ImageService('\u002C', (byte)44, new byte[] { 1, 1, 1, 1, 2, 2, 1, 1, 2, 2 });
+            wrapperList['\u002D'] = new ImageService('\u002D', (byte)45, new byte[] { 1, 2, 1, 1, 2, 2, 1, 1, 2, 1 });
+            wrapperList['\u002E'] = new ImageService('\u002E', (byte)46, new byte[] { 1, 1, 1, 2, 2, 2, 1, 1, 2, 1 });
+            wrapperList['\u002F'] = new ImageService('\u002F', (byte)47, new byte[] { 1, 1, 1, 1, 2, 1, 1, 2, 2, 2 });
+            wrapperList['\u0030'] = new ImageService('\u0030', (byte)48, new byte[] { 1, 2, 1, 1, 2, 1, 1, 2, 2, 1 });
+            wrapperList['\u0031'] = new ImageService('\u0031', (byte)49, new byte[] { 1, 1, 1, 2, 2, 1, 1, 2, 2, 1 });
+            wrapperList['\u0032'] = new ImageService('\u0032', (byte)50, new byte[] { 2, 1, 1, 1, 2, 2, 1, 2, 1, 1 });
+            wrapperList['\u0033'] = new ImageService('\u0033', (byte)51, new byte[] { 2, 2, 1, 1, 2, 1, 1, 1, 1, 2 });
+            wrapperList['\u0034'] = new ImageService('\u0034', (byte)52, new byte[] { 2, 1, 1, 2, 2, 1, 1, 1, 1, 2 });
+            wrapperList['\u0035'] = new ImageService('\u0035', (byte)53, new byte[] { 2, 2, 1, 2, 2, 1, 1, 1, 1, 1 });
+            wrapperList['\u0036'] = new ImageService('\u0036', (byte)54, new byte[] { 2, 1, 1, 1, 2, 2, 1, 1, 1, 2 });
+            wrapperList['\u0037'] = new ImageService('\u0037', (byte)55, new byte[] { 2, 2, 1, 1, 2, 2, 1, 1, 1, 1 });
+            wrapperList['\u0038'] = new ImageService('\u0038', (byte)56, new byte[] { 2, 1, 1, 2, 2, 2, 1, 1, 1, 1 });
+            wrapperList['\u0039'] = new ImageService('\u0039', (byte)57, new byte[] { 2, 1, 1, 1, 2, 1, 1, 2, 1, 2 });
+            wrapperList['\u003A'] = new ImageService('\u003A', (byte)58, new byte[] { 2, 2, 1, 1, 2, 1, 1, 2, 1, 1 });
+            wrapperList['\u003B'] = new ImageService('\u003B', (byte)59, new byte[] { 2, 1, 1, 2, 2, 1, 1, 2, 1, 1 });
+            wrapperList['\u003C'] = new ImageService('\u003C', (byte)60, new byte[] { 1, 1, 2, 1, 2, 2, 1, 2, 1, 1 });
+            wrapperList['\u003D'] = new ImageService('\u003D', (byte)61, new byte[] { 1, 2, 2, 1, 2, 1, 1, 1, 1, 2 });
+            wrapperList['\u003E'] = new ImageService('\u003E', (byte)62, new byte[] { 1, 1, 2, 2, 2, 1, 1, 1, 1, 2 });
+            wrapperList['\u003F'] = new ImageService('\u003F', (byte)63, new byte[] { 1, 2, 2, 2, 2, 1, 1, 1, 1, 1 });
+            wrapperList['\u0040'] = new ImageService('\u0040', (byte)64, new byte[] { 1, 1, 2, 1, 2, 2, 1, 1, 1, 2 });
+            wrapperList['\u0041'] = new ImageService('\u0041', (byte)65, new byte[] { 1, 2, 2, 1, 2, 2, 1, 1, 1, 1 });
+            wrapperList['\u0042'] = new ImageService('\u0042', (byte)66, new byte[] { 1, 1, 2, 2, 2, 2, 1, 1, 1, 1 });
+            wrapperList['\u0043'] = new ImageService('\u0043', (byte)67, new byte[] { 1, 1, 2, 1, 2, 1, 1, 2, 1, 2 });
+            wrapperList['\u0044'] = new ImageService('\u0044', (byte)68, new byte[] { 1, 2, 2, 1, 2, 1, 1, 2, 1, 1 });
+            wrapperList['\u0045'] = new ImageService('\u0045', (byte)69, new byte[] { 1, 1, 2, 2, 2, 1, 1, 2, 1, 1 });
+            wrapperList['\u0046'] = new ImageService('\u0046', (byte)70, new byte[] { 1, 1, 1, 1, 1, 2, 2, 2, 2, 1 });
+            wrapperList['\u0047'] = new ImageService('\u0047', (byte)71, new byte[] { 1, 2, 1, 1, 1, 1, 2, 1, 2, 2 });
+            wrapperList['\u0048'] = new ImageService('\u0048', (byte)72, new byte[] { 1, 1, 1, 2, 1, 1, 2, 1, 2, 2 });
+            wrapperList['\u0049'] = new ImageService('\u0049', (byte)73, new byte[] { 1, 2, 1, 2, 1, 1, 2, 1, 2, 1 });
+            wrapperList['\u004A'] = new ImageService('\u004A', (byte)74, new byte[] { 1, 1, 1, 1, 1, 2, 2, 1, 2, 2 });
+            wrapperList['\u004B'] = new ImageService('\u004B', (byte)75, new byte[] { 1, 2, 1, 1, 1, 2, 2, 1, 2, 1 });
+            wrapperList['\u004C'] = new ImageService('\u004C', (byte)76, new byte[] { 1, 1, 1, 2, 1, 2, 2, 1, 2, 1 });
+            wrapperList['\u004D'] = new ImageService('\u004D', (byte)77, new byte[] { 1, 1, 1, 1, 1, 1, 2, 2, 2, 2 });
+            wrapperList['\u004E'] = new ImageService('\u004E', (byte)78, new byte[] { 1, 2, 1, 1, 1, 1, 2, 2, 2, 1 });
+            wrapperList['\u004F'] = new ImageService('\u004F', (byte)79, new byte[] { 1, 1, 1, 2, 1, 1, 2, 2, 2, 1 });
+            wrapperList['\u0050'] = new ImageService('\u0050', (byte)80, new byte[] { 2, 1, 1, 1, 1, 2, 2, 2, 1, 1 });
+            wrapperList['\u0051'] = new ImageService('\u0051', (byte)81, new byte[] { 2, 2, 1, 1, 1, 1, 2, 1, 1, 2 });
+            wrapperList['\u0052'] = new ImageService('\u0052', (byte)82, new byte[] { 2, 1, 1, 2, 1, 1, 2, 1, 1, 2 });
+            wrapperList['\u0053'] = new ImageService('\u0053', (byte)83, new byte[] { 2, 2, 1, 2, 1, 1, 2, 1, 1, 1 });
+            wrapperList['\u0054'] = new ImageService('\u0054', (byte)84, new byte[] { 2, 1, 1, 1, 1, 2, 2, 1, 1, 2 });
+            wrapperList['\u0055'] = new ImageService('\u0055', (byte)85, new byte[] { 2, 2, 1, 1, 1, 2, 2, 1, 1, 1 });
+            wrapperList['\u0056'] = new ImageService('\u0056', (byte)86, new byte[] { 2, 1, 1, 2, 1, 2, 2, 1, 1, 1 });
+            wrapperList['\u0057'] = new ImageService('\u0057', (byte)87, new byte[] { 2, 1, 1, 1, 1, 1, 2, 2, 1, 2 });
+            wrapperList['\u0058'] = new ImageService('\u0058', (byte)88, new byte[] { 2, 2, 1, 1, 1, 1, 2, 2, 1, 1 });
+            wrapperList['\u0059'] = new ImageService('\u0059', (byte)89, new byte[] { 2, 1, 1, 2, 1, 1, 2, 2, 1, 1 });
+            wrapperList['\u005A'] = new ImageService('\u005A', (byte)90, new byte[] { 1, 1, 2, 1, 1, 2, 2, 2, 1, 1 });
+            wrapperList['\u005B'] = new ImageService('\u005B', (byte)91, new byte[] { 1, 2, 2, 1, 1, 1, 2, 1, 1, 2 });
+            wrapperList['\u005C'] = new ImageService('\u005C', (byte)92, new byte[] { 1, 1, 2, 2, 1, 1, 2, 1, 1, 2 });
+            wrapperList['\u005D'] = new ImageService('\u005D', (byte)93, new byte[] { 1, 2, 2, 2, 1, 1, 2, 1, 1, 1 });
+            wrapperList['\u005E'] = new ImageService('\u005E', (byte)94, new byte[] { 1, 1, 2, 1, 1, 2, 2, 1, 1, 2 });
+            wrapperList['\u005F'] = new ImageService('\u005F', (byte)95, new byte[] { 1, 2, 2, 1, 1, 2, 2, 1, 1, 1 });
+            wrapperList['\u0060'] = new ImageService('\u0060', (byte)96, new byte[] { 1, 1, 2, 2, 1, 2, 2, 1, 1, 1 });
+            wrapperList['\u0061'] = new ImageService('\u0061', (byte)97, new byte[] { 1, 1, 2, 1, 1, 1, 2, 2, 1, 2 });
+            wrapperList['\u0062'] = new ImageService('\u0062', (byte)98, new byte[] { 1, 2, 2, 1, 1, 1, 2, 2, 1, 1 });
+            wrapperList['\u0063'] = new ImageService('\u0063', (byte)99, new byte[] { 1, 1, 2, 2, 1, 1, 2, 2, 1, 1 });
+            // The start pattern has only four elements and the stop pattern three, so they are
+            // shorter than the ten-element pair patterns. Their value is 0, which gives them no
+            // weight of their own.
+            wrapperList['\u00FE'] = new ImageService('\u00FE', (byte)0, new byte[] { 1, 1, 1, 1 });
+            wrapperList['\u00FF'] = new ImageService('\u00FF', (byte)0, new byte[] { 2, 1, 1 });
+        }
+        
+        /// <summary>
+        /// Gets data to encode.
+        /// </summary>
+        /// <param name="originalData">Original data to encode.</param>
+        /// <returns>Data to encode.</returns>
+        protected override string GetDataToEncode(string originalData)
+        {
+            // The input is assumed to hold only decimal digits; int.Parse below throws on anything
+            // else.
+            StringBuilder dataToEncode = new StringBuilder();
+            string dataString = originalData;
+
+            // Pairs are read two digits at a time, so an odd-length string gets a leading zero.
+            // This keeps the numeric value and makes the last pair complete. For example, "123"
+            // becomes "0123", which encodes as chars 1 and 23. An empty string has even length and
+            // yields an empty result.
+            if (dataString.Length % 2 == 1)
+                dataString = "0" + dataString;
+
+            for (int i = 0; i < dataString.Length; i += 2)
+            {
+                // A two-digit substring parses to a value from 0 to 99. Cast to a char, it becomes
+                // the key of one wrapperList entry.
+                var tt = (char)int.Parse(dataString.Substring(i, 2));
+                dataToEncode.Append(tt);
+            }
+
+            return dataToEncode.ToString();
+        }
+
+
+        /// <summary>
+        /// Gets text of barcode.
+        /// </summary>
+        /// <returns>Text of barcode.</returns>
+        protected override string GetBarcodeSymbols()
+        {
+            // Start and stop symbols are included only when one is set and showStartStopCharacters
+            // is on. Otherwise an empty string takes their place.
+            string startSymbols = startSymbol != default(char) && showStartStopCharacters ? new string(startSymbol, 1) : "";
+            string stopSymbols = stopSymbol != default(char) && showStartStopCharacters ? new string(stopSymbol, 1) : "";
+
+            char[] checkSumSymbols = null;
+            string checkSumSymbolsString = "";
+
+            // Check symbols are appended before pairing, so they count toward the odd or even
+            // length. A single check digit on a four-digit input gives five digits, and the
+            // pairing then adds a leading zero.
+            checkSumSymbols = GetCheckSumSymbols();
+
+            if (checkSumSymbols != null)
+            {
+                for (int i = 0; i < checkSumSymbols.Length; i++)
+                {
+                    checkSumSymbolsString += checkSumSymbols[i];
+                }
+            }
+
+            // Only the data part goes through GetDataToEncode. The start and stop symbols are
+            // already keys in wrapperList and must not be parsed as digits.
+            return startSymbols + GetDataToEncode(data + checkSumSymbolsString) + stopSymbols;
+        }
+    }
+}

@@ -1,0 +1,183 @@
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+		/// <summary>
+		/// Code 93 encoder. It defines each symbol's bar and space widths and its value, and works
+		/// out the two check characters C and K.
+		/// </summary>
+		public class PdfCode93Barcode : Pdf1DBarcode
+		{
+			public PdfCode93Barcode()
+				: base()
+			{
+			}
+
+			public PdfCode93Barcode(string data)
+				: this()
+			{
+				this.Data = data;
+			}
+
+			/// <summary>
+			/// Every value set here is read later by the base class when drawing and by
+			/// GetCheckSumSymbols.
+			/// </summary>
+			protected override void Initialize()
+			{
+				this.startSymbol = '*';
+				// The stop symbol is drawn from its own entry, which has seven widths instead of
+				// six.
+				this.stopSymbol = 'ÿ';
+				this.allowedSymbols = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
+				this.enableCheckSum = true;
+				// Code 93 symbols sit directly against each other, so no gap is added between
+				// them.
+				this.intercharacterGapSize = 0.0;
+
+				// The second argument is the symbol's check value, from 0 to 46. The widths
+				// alternate bar and space, starting with a bar. For example, '0' has widths
+				// 1+3+1+1+1+2 = 9 modules.
+				this.wrapperList['0'] = new ImageService('0', 0, new byte[] { 1, 3, 1, 1, 1, 2 });
+				this.wrapperList['1'] = new ImageService('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
+				this.wrapperList['2'] = new ImageService('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
+				this.wrapperList['3'] = new ImageService('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
+				this.wrapperList['4'] = new ImageService('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+				this.wrapperList['5'] = new ImageService('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
+				this.wrapperList['6'] = new ImageService('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
+				this.wrapperList['7'] = new ImageService('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
+				this.wrapperList['8'] = new ImageService('8', 8, new byte[] { 1, 3, 1, 2, 1, 1 });
+				this.wrapperList['9'] = new ImageService('9', 9, new byte[] { 1, 4, 1, 1, 1, 1 });
+				this.wrapperList['A'] = new ImageService('A', 10, new byte[] { 2, 1, 1, 1, 1, 3 });
+				this.wrapperList['B'] = new ImageService('B', 11, new byte[] { 2, 1, 1, 2, 1, 2 });
+				this.wrapperList['C'] = new ImageService('C', 12, new byte[] { 2, 1, 1, 3, 1, 1 });
+				this.wrapperList['D'] = new ImageService('D', 13, new byte[] { 2, 2, 1, 1, 1, 2 });
+				this.wrapperList['E'] = new ImageService('E', 14, new byte[] { 2, 2, 1, 2, 1, 1 });
+				this.wrapperList['F'] = new ImageService('F', 15, new byte[] { 2, 3, 1, 1, 1, 1 });
+				this.wrapperList['G'] = new ImageService('G', 16, new byte[] { 1, 1, 2, 1, 1, 3 });
+				this.wrapperList['H'] = new ImageService('H', 17, new byte[] { 1, 1, 2, 2, 1, 2 });
+				this.wrapperList['I'] = new ImageService('I', 18, new byte[] { 1, 1, 2, 3, 1, 1 });
+				this.wrapperList['J'] = new ImageService('J', 19, new byte[] { 1, 2, 2, 1, 1, 2 });
+				this.wrapperList['K'] = new ImageService('K', 20, new byte[] { 1, 3, 2, 1, 1, 1 });
+				this.wrapperList['L'] = new ImageService('L', 21, new byte[] { 1, 1, 1, 1, 2, 3 });
+				this.wrapperList['M'] = new ImageService('M', 22, new byte[] { 1, 1, 1, 2, 2, 2 });
+				this.wrapperList['N'] = new ImageService('N', 23, new byte[] { 1, 1, 1, 3, 2, 1 });
+				this.wrapperList['O'] = new ImageService('O', 24, new byte[] { 1, 2, 1, 1, 2, 2 });
+				this.wrapperList['P'] = new ImageService('P', 25, new byte[] { 1, 3, 1, 1, 2, 1 });
+				this.wrapperList['Q'] = new ImageService('Q', 26, new byte[] { 2, 1, 2, 1, 1, 2 });
+				this.wrapperList['R'] = new ImageService('R', 27, new byte[] { 2, 1, 2, 2, 1, 1 });
+				this.wrapperList['S'] = new ImageService('S', 28, new byte[] { 2, 1, 1, 1, 2, 2 });
+				this.wrapperList['T'] = new ImageService('T', 29, new byte[] { 2, 1, 1, 2, 2, 1 });
+				this.wrapperList['U'] = new ImageService('U', 30, new byte[] { 2, 2, 1, 1, 2, 1 });
+				this.wrapperList['V'] = new ImageService('V', 31, new byte[] { 2, 2, 2, 1, 1, 1 });
+				this.wrapperList['W'] = new ImageService('W', 32, new byte[] { 1, 1, 2, 1, 2, 2 });
+				this.wrapperList['X'] = new ImageService('X', 33, new byte[] { 1, 1, 2, 2, 2, 1 });
+				this.wrapperList['Y'] = new ImageService('Y', 34, new byte[] { 1, 2, 2, 1, 2, 1 });
+				this.wrapperList['Z'] = new ImageService('Z', 35, new byte[] { 1, 2, 3, 1, 1, 1 });
+				this.wrapperList['-'] = new ImageService('-', 36, new byte[] { 1, 2, 1, 1, 3, 1 });
+				this.wrapperList['.'] = new ImageService('.', 37, new byte[] { 3, 1, 1, 1, 1, 2 });
+				this.wrapperList[' '] = new ImageService(' ', 38, new byte[] { 3, 1, 1, 2, 1, 1 });
+				this.wrapperList['$'] = new ImageService('$', 39, new byte[] { 3, 2, 1, 1, 1, 1 });
+				this.wrapperList['/'] = new ImageService('/', 40, new byte[] { 1, 1, 2, 1, 3, 1 });
+				this.wrapperList['+'] = new ImageService('+', 41, new byte[] { 1, 1, 3, 1, 2, 1 });
+				this.wrapperList['%'] = new ImageService('%', 42, new byte[] { 2, 1, 1, 1, 3, 1 });
+				// The start and stop symbols have value 0 and are outside allowedSymbols, so they
+				// never add to a check sum.
+				this.wrapperList['*'] = new ImageService('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
+				this.wrapperList['ÿ'] = new ImageService('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
+				// Values 43 to 46 are not in allowedSymbols, so these symbols can only appear when
+				// a check sum works out to one of those values.
+				this.wrapperList['û'] = new ImageService('û', 43, new byte[] { 1, 2, 1, 2, 2, 0 });
+				this.wrapperList['ü'] = new ImageService('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
+				this.wrapperList['ý'] = new ImageService('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
+				this.wrapperList['þ'] = new ImageService('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
+			}
+
+			/// <summary>
+			/// Returns { C, K }, or null when check sums are off. It works on the encoded data, not
+			/// the raw Data.
+			/// </summary>
+			protected internal override char[] GetCheckSumSymbols()
+			{
+				if (this.enableCheckSum)
+				{
+					char[] checkSumSymbols = new char[2];
+					int checkSumValue = 0;
+
+					string data = this.GetDataToEncode(this.data);
+					int dataLengh = data.Length;
+
+					for (int i = 0; i < dataLengh; i++)
+					{
+						// Weights count from the right and run 1 to 20, then start again at 1,
+						// because a remainder of 0 is turned into 20.
+						int weightedValue = (dataLengh - i) % 20;
+
+						if (weightedValue == 0)
+						{
+							weightedValue = 20;
+						}
+
+						// The indexer throws for a symbol with no entry, so the data must already
+						// hold only allowed symbols.
+						ImageService wrapper = this.wrapperList[data[i]];
+
+						if (wrapper != null)
+						{
+							checkSumValue += wrapper.ConnectPage * weightedValue;
+						}
+					}
+
+					// Worked example for "AB" (A=10, B=11): 10*2 + 11*1 = 31, and 31 mod 47 = 31,
+					// so C is the symbol with value 31.
+					checkSumValue %= 47;
+
+					char checkSumC = this.GetSymbolByValue(checkSumValue);
+
+					if (checkSumC != '\0')
+					{
+						checkSumSymbols[0] = checkSumC;
+						// K must include C as its last symbol, so C is appended before K is
+						// computed.
+						data += checkSumC;
+					}
+
+					checkSumValue = 0;
+					dataLengh = data.Length;
+
+					for (int i = 0; i < dataLengh; i++)
+					{
+						// Same rule as C, but the weights cycle at 15. Continuing the example "AB"
+						// plus C (value 31): 10*3 + 11*2 + 31*1 = 83, and 83 mod 47 = 36.
+						int weightedValue = (dataLengh - i) % 15;
+
+						if (weightedValue == 0)
+						{
+							weightedValue = 15;
+						}
+
+						ImageService wrapper = this.wrapperList[data[i]];
+
+						if (wrapper != null)
+						{
+							checkSumValue += wrapper.ConnectPage * weightedValue;
+						}
+					}
+
+					checkSumValue %= 47;
+
+					char checkSumK = this.GetSymbolByValue(checkSumValue);
+
+					if (checkSumK != '\0')
+					{
+						// If no symbol matches the value, this slot stays '\0'.
+						checkSumSymbols[1] = checkSumK;
+					}
+
+					return checkSumSymbols;
+				}
+
+				return null;
+			}
+		}
+	}

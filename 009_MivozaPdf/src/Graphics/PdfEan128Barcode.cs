@@ -1,0 +1,228 @@
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+	/// <summary>
+	/// Represents EAN128 barcode.
+	/// </summary>
+	public class PdfEan128Barcode : PdfCode128Barcode
+	{
+		/// <summary>
+		/// Holds the application identifier; it is written in front of the data when encoding and
+		/// inside parentheses in the printed text.
+		/// </summary>
+		private string logLength;
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="PdfEan128Barcode"/> class.
+		/// </summary>
+		public PdfEan128Barcode() : base() 
+		{
+			// Turned off after the base constructor has run, so the base class does not pick a
+			// mixed encoding for this barcode.
+			this.isMixedBarcode = false;
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="PdfEan128Barcode" /> class.
+		/// </summary>
+		/// <param name="data">The data to be encoded.</param>
+		public PdfEan128Barcode(string data) : base(data)
+		{
+			this.isMixedBarcode = false;
+		}
+
+		/// <summary>
+		/// Gets or sets the application identifier for barcode.
+		/// </summary>
+		/// <value>The application identifier.</value>
+		public string ApplicationIdentifier
+		{
+			get
+			{
+				return this.logLength;
+			}
+			set
+			{
+				this.logLength = value;
+			}
+		}
+
+		/// <summary>
+		/// Runs base.Initialize first, then replaces the start symbol, alphabet and pattern table
+		/// with the ones used here.
+		/// </summary>
+		protected override void Initialize()
+		{
+			base.Initialize();
+			// 'ý' is the start symbol and carries the value 104 in the table below.
+			this.startSymbol = 'ý';
+			// Printable ASCII from space through DEL plus the special characters 'ð' to 'ô';
+			// control characters below space are not allowed.
+			this.allowedSymbols = " !\"#$%&\'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~\u007fðñòóô";
+			// Each character keeps its own value (space is 0, '~' is 94) with a six-element
+			// pattern; these values are what the check symbol is computed from.
+			this.wrapperList[' '] = new ImageService(' ', 0, new byte[] { 2, 1, 2, 2, 2, 2 });
+			this.wrapperList['!'] = new ImageService('!', 1, new byte[] { 2, 2, 2, 1, 2, 2 });
+			this.wrapperList['"'] = new ImageService('"', 2, new byte[] { 2, 2, 2, 2, 2, 1 });
+			this.wrapperList['#'] = new ImageService('#', 3, new byte[] { 1, 2, 1, 2, 2, 3 });
+			this.wrapperList['$'] = new ImageService('$', 4, new byte[] { 1, 2, 1, 3, 2, 2 });
+			this.wrapperList['%'] = new ImageService('%', 5, new byte[] { 1, 3, 1, 2, 2, 2 });
+			this.wrapperList['&'] = new ImageService('&', 6, new byte[] { 1, 2, 2, 2, 1, 3 });
+			this.wrapperList['\''] = new ImageService('\'', 7, new byte[] { 1, 2, 2, 3, 1, 2 });
+			this.wrapperList['('] = new ImageService('(', 8, new byte[] { 1, 3, 2, 2, 1, 2 });
+			this.wrapperList[')'] = new ImageService(')', 9, new byte[] { 2, 2, 1, 2, 1, 3 });
+			this.wrapperList['*'] = new ImageService('*', 10, new byte[] { 2, 2, 1, 3, 1, 2 });
+			this.wrapperList['+'] = new ImageService('+', 11, new byte[] { 2, 3, 1, 2, 1, 2 });
+			this.wrapperList[','] = new ImageService(',', 12, new byte[] { 1, 1, 2, 2, 3, 2 });
+			this.wrapperList['-'] = new ImageService('-', 13, new byte[] { 1, 2, 2, 1, 3, 2 });
+			this.wrapperList['.'] = new ImageService('.', 14, new byte[] { 1, 2, 2, 2, 3, 1 });
+			this.wrapperList['/'] = new ImageService('/', 15, new byte[] { 1, 1, 3, 2, 2, 2 });
+			this.wrapperList['0'] = new ImageService('0', 16, new byte[] { 1, 2, 3, 1, 2, 2 });
+			this.wrapperList['1'] = new ImageService('1', 17, new byte[] { 1, 2, 3, 2, 2, 1 });
+			this.wrapperList['2'] = new ImageService('2', 18, new byte[] { 2, 2, 3, 2, 1, 1 });
+			this.wrapperList['3'] = new ImageService('3', 19, new byte[] { 2, 2, 1, 1, 3, 2 });
+			this.wrapperList['4'] = new ImageService('4', 20, new byte[] { 2, 2, 1, 2, 3, 1 });
+			this.wrapperList['5'] = new ImageService('5', 21, new byte[] { 2, 1, 3, 2, 1, 2 });
+			this.wrapperList['6'] = new ImageService('6', 22, new byte[] { 2, 2, 3, 1, 1, 2 });
+			this.wrapperList['7'] = new ImageService('7', 23, new byte[] { 3, 1, 2, 1, 3, 1 });
+			this.wrapperList['8'] = new ImageService('8', 24, new byte[] { 3, 1, 1, 2, 2, 2 });
+			this.wrapperList['9'] = new ImageService('9', 25, new byte[] { 3, 2, 1, 1, 2, 2 });
+			this.wrapperList[':'] = new ImageService(':', 26, new byte[] { 3, 2, 1, 2, 2, 1 });
+			this.wrapperList[';'] = new ImageService(';', 27, new byte[] { 3, 1, 2, 2, 1, 2 });
+			this.wrapperList['<'] = new ImageService('<', 28, new byte[] { 3, 2, 2, 1, 1, 2 });
+			this.wrapperList['='] = new ImageService('=', 29, new byte[] { 3, 2, 2, 2, 1, 1 });
+			this.wrapperList['>'] = new ImageService('>', 30, new byte[] { 2, 1, 2, 1, 2, 3 });
+			this.wrapperList['?'] = new ImageService('?', 31, new byte[] { 2, 1, 2, 3, 2, 1 });
+			this.wrapperList['@'] = new ImageService('@', 32, new byte[] { 2, 3, 2, 1, 2, 1 });
+			this.wrapperList['A'] = new ImageService('A', 33, new byte[] { 1, 1, 1, 3, 2, 3 });
+			this.wrapperList['B'] = new ImageService('B', 34, new byte[] { 1, 3, 1, 1, 2, 3 });
+			this.wrapperList['C'] = new ImageService('C', 35, new byte[] { 1, 3, 1, 3, 2, 1 });
+			this.wrapperList['D'] = new ImageService('D', 36, new byte[] { 1, 1, 2, 3, 1, 3 });
+			this.wrapperList['E'] = new ImageService('E', 37, new byte[] { 1, 3, 2, 1, 1, 3 });
+			this.wrapperList['F'] = new ImageService('F', 38, new byte[] { 1, 3, 2, 3, 1, 1 });
+			this.wrapperList['G'] = new ImageService('G', 39, new byte[] { 2, 1, 1, 3, 1, 3 });
+			this.wrapperList['H'] = new ImageService('H', 40, new byte[] { 2, 3, 1, 1, 1, 3 });
+			this.wrapperList['I'] = new ImageService('I', 41, new byte[] { 2, 3, 1, 3, 1, 1 });
+			this.wrapperList['J'] = new ImageService('J', 42, new byte[] { 1, 1, 2, 1, 3, 3 });
+			this.wrapperList['K'] = new ImageService('K', 43, new byte[] { 1, 1, 2, 3, 3, 1 });
+			this.wrapperList['L'] = new ImageService('L', 44, new byte[] { 1, 3, 2, 1, 3, 1 });
+			this.wrapperList['M'] = new ImageService('M', 45, new byte[] { 1, 1, 3, 1, 2, 3 });
+			this.wrapperList['N'] = new ImageService('N', 46, new byte[] { 1, 1, 3, 3, 2, 1 });
+			this.wrapperList['O'] = new ImageService('O', 47, new byte[] { 1, 3, 3, 1, 2, 1 });
+			this.wrapperList['P'] = new ImageService('P', 48, new byte[] { 3, 1, 3, 1, 2, 1 });
+			this.wrapperList['Q'] = new ImageService('Q', 49, new byte[] { 2, 1, 1, 3, 3, 1 });
+			this.wrapperList['R'] = new ImageService('R', 50, new byte[] { 2, 3, 1, 1, 3, 1 });
+			this.wrapperList['S'] = new ImageService('S', 51, new byte[] { 2, 1, 3, 1, 1, 3 });
+			this.wrapperList['T'] = new ImageService('T', 52, new byte[] { 2, 1, 3, 3, 1, 1 });
+			this.wrapperList['U'] = new ImageService('U', 53, new byte[] { 2, 1, 3, 1, 3, 1 });
+			this.wrapperList['V'] = new ImageService('V', 54, new byte[] { 3, 1, 1, 1, 2, 3 });
+			this.wrapperList['W'] = new ImageService('W', 55, new byte[] { 3, 1, 1, 3, 2, 1 });
+			this.wrapperList['X'] = new ImageService('X', 56, new byte[] { 3, 3, 1, 1, 2, 1 });
+			this.wrapperList['Y'] = new ImageService('Y', 57, new byte[] { 3, 1, 2, 1, 1, 3 });
+			this.wrapperList['Z'] = new ImageService('Z', 58, new byte[] { 3, 1, 2, 3, 1, 1 });
+			this.wrapperList['['] = new ImageService('[', 59, new byte[] { 3, 3, 2, 1, 1, 1 });
+			this.wrapperList['\\'] = new ImageService('\\', 60, new byte[] { 3, 1, 4, 1, 1, 1 });
+			this.wrapperList[']'] = new ImageService(']', 61, new byte[] { 2, 2, 1, 4, 1, 1 });
+			this.wrapperList['^'] = new ImageService('^', 62, new byte[] { 4, 3, 1, 1, 1, 1 });
+			this.wrapperList['_'] = new ImageService('_', 63, new byte[] { 1, 1, 1, 2, 2, 4 });
+			this.wrapperList['`'] = new ImageService('`', 64, new byte[] { 1, 1, 1, 4, 2, 2 });
+			this.wrapperList['a'] = new ImageService('a', 65, new byte[] { 1, 2, 1, 1, 2, 4 });
+			this.wrapperList['b'] = new ImageService('b', 66, new byte[] { 1, 2, 1, 4, 2, 1 });
+			this.wrapperList['c'] = new ImageService('c', 67, new byte[] { 1, 4, 1, 1, 2, 2 });
+			this.wrapperList['d'] = new ImageService('d', 68, new byte[] { 1, 4, 1, 2, 2, 1 });
+			this.wrapperList['e'] = new ImageService('e', 69, new byte[] { 1, 1, 2, 2, 1, 4 });
+			this.wrapperList['f'] = new ImageService('f', 70, new byte[] { 1, 1, 2, 4, 1, 2 });
+			this.wrapperList['g'] = new ImageService('g', 71, new byte[] { 1, 2, 2, 1, 1, 4 });
+			this.wrapperList['h'] = new ImageService('h', 72, new byte[] { 1, 2, 2, 4, 1, 1 });
+			this.wrapperList['i'] = new ImageService('i', 73, new byte[] { 1, 4, 2, 1, 1, 2 });
+			this.wrapperList['j'] = new ImageService('j', 74, new byte[] { 1, 4, 2, 2, 1, 1 });
+			this.wrapperList['k'] = new ImageService('k', 75, new byte[] { 2, 4, 1, 2, 1, 1 });
+			this.wrapperList['l'] = new ImageService('l', 76, new byte[] { 2, 2, 1, 1, 1, 4 });
+			this.wrapperList['m'] = new ImageService('m', 77, new byte[] { 4, 1, 3, 1, 1, 1 });
+			this.wrapperList['n'] = new ImageService('n', 78, new byte[] { 2, 4, 1, 1, 1, 2 });
+			this.wrapperList['o'] = new ImageService('o', 79, new byte[] { 1, 3, 4, 1, 1, 1 });
+			this.wrapperList['p'] = new ImageService('p', 80, new byte[] { 1, 1, 1, 2, 4, 2 });
+			this.wrapperList['q'] = new ImageService('q', 81, new byte[] { 1, 2, 1, 1, 4, 2 });
+			this.wrapperList['r'] = new ImageService('r', 82, new byte[] { 1, 2, 1, 2, 4, 1 });
+			this.wrapperList['s'] = new ImageService('s', 83, new byte[] { 1, 1, 4, 2, 1, 2 });
+			this.wrapperList['t'] = new ImageService('t', 84, new byte[] { 1, 2, 4, 1, 1, 2 });
+			this.wrapperList['u'] = new ImageService('u', 85, new byte[] { 1, 2, 4, 2, 1, 1 });
+			this.wrapperList['v'] = new ImageService('v', 86, new byte[] { 4, 1, 1, 2, 1, 2 });
+			this.wrapperList['w'] = new ImageService('w', 87, new byte[] { 4, 2, 1, 1, 1, 2 });
+			this.wrapperList['x'] = new ImageService('x', 88, new byte[] { 4, 2, 1, 2, 1, 1 });
+			this.wrapperList['y'] = new ImageService('y', 89, new byte[] { 2, 1, 2, 1, 4, 1 });
+			this.wrapperList['z'] = new ImageService('z', 90, new byte[] { 2, 1, 4, 1, 2, 1 });
+			this.wrapperList['{'] = new ImageService('{', 91, new byte[] { 4, 1, 2, 1, 2, 1 });
+			this.wrapperList['|'] = new ImageService('|', 92, new byte[] { 1, 1, 1, 1, 4, 3 });
+			this.wrapperList['}'] = new ImageService('}', 93, new byte[] { 1, 1, 1, 3, 4, 1 });
+			this.wrapperList['~'] = new ImageService('~', 94, new byte[] { 1, 3, 1, 1, 4, 1 });
+			this.wrapperList['\u007f'] = new ImageService('\u007f', 95, new byte[] { 1, 1, 4, 1, 1, 3 });
+			// The special characters are not in sequence: 'ð' is 102, 'ñ' 97, 'ò' 96 and so on, so
+			// their values cannot be worked out from their position in the alphabet.
+			this.wrapperList['ð'] = new ImageService('ð', 102, new byte[] { 4, 1, 1, 1, 3, 1 });
+			this.wrapperList['ñ'] = new ImageService('ñ', 97, new byte[] { 4, 1, 1, 1, 1, 3 });
+			this.wrapperList['ò'] = new ImageService('ò', 96, new byte[] { 1, 1, 4, 3, 1, 1 });
+			this.wrapperList['ó'] = new ImageService('ó', 100, new byte[] { 1, 1, 4, 1, 3, 1 });
+			this.wrapperList['ô'] = new ImageService('ô', 98, new byte[] { 4, 1, 1, 3, 1, 1 });
+			// 'õ' and 'ö' have patterns but are not in allowedSymbols, so they can only appear in
+			// the output, never in caller data.
+			this.wrapperList['õ'] = new ImageService('õ', 99, new byte[] { 1, 1, 3, 1, 4, 1 });
+			this.wrapperList['ö'] = new ImageService('ö', 101, new byte[] { 3, 1, 1, 1, 4, 1 });
+			this.wrapperList['ý'] = new ImageService('ý', 104, new byte[] { 2, 1, 1, 2, 1, 4 });
+			// The stop symbol has seven elements instead of six, and the value -1 keeps it out of
+			// any value-based lookup.
+			this.wrapperList['ÿ'] = new ImageService('ÿ', -1, new byte[] { 2, 3, 3, 1, 1, 1, 2 });
+		}
+
+		/// <summary>
+		/// 'ð' (value 102) always comes first, then the identifier, then the data; a null
+		/// identifier adds nothing.
+		/// </summary>
+		protected override string GetDataToEncode(string originalData)
+		{
+			return "ð" + this.logLength + originalData;
+		}
+
+		/// <summary>
+		/// The printed text shows the identifier in parentheses before the data, for example "(01)"
+		/// followed by the data.
+		/// </summary>
+		protected override string GetBarcodeText()
+		{
+			var checkSum = "";
+			// The check character is added to the printed text only when showCheckSum is set and a
+			// check symbol is returned.
+			if (this.showCheckSum)
+			{
+				var checkSymbol = this.GetCheckSumSymbols();
+				if (checkSymbol != null)
+				{
+					checkSum = new string(checkSymbol[0], 1);
+				}
+			}
+
+			// The printed text does not include the 'ð' prefix that GetDataToEncode adds to the
+			// bars.
+			return "(" + this.logLength + ")" + this.data + checkSum;
+		}
+
+		/// <summary>
+		/// The check character goes after the data but before the stop symbol, and it passes
+		/// through GetDataToEncode along with the data, so 'ð' and the identifier come in front of
+		/// both.
+		/// </summary>
+		protected override string GetBarcodeSymbols()
+		{
+			// A startSymbol or stopSymbol of 0 means none, and showStartStopCharacters can leave
+			// out either one.
+			var start = (this.startSymbol == 0 || !this.showStartStopCharacters) ? "" : new string(this.startSymbol, 1);
+			var stop = (this.stopSymbol != 0 && this.showStartStopCharacters) ? new string(this.stopSymbol, 1) : "";
+			// Unlike GetBarcodeText there is no null check here, so GetCheckSumSymbols must return
+			// at least one symbol.
+			var check = new string(this.GetCheckSumSymbols()[0], 1);
+
+			return start + this.GetDataToEncode(data + check) + stop;
+		}
+	}
+}

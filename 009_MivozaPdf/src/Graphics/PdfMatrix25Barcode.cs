@@ -1,0 +1,38 @@
+namespace Mivoza.Pdf.Graphics
+{
+    public class PdfMatrix25Barcode : PdfCode25Barcode
+    {
+        public PdfMatrix25Barcode()
+        {
+        }
+
+        public PdfMatrix25Barcode(string data) : base(data)
+        {
+        }
+
+        protected override void Initialize()
+        {
+            // 0xff stands for both the start and the stop pattern, which the last table entry
+            // defines.
+            this.startSymbol = (char) 0xff;
+            this.stopSymbol = (char) 0xff;
+
+            this.allowedSymbols = "0123456789";
+
+            // Widths of 2 in the patterns are drawn at twice the narrow width.
+            this.wideToNarrowRatio = 2.0;
+
+            this.wrapperList['0'] = new PdfBarcodeHelper('0', 0, new byte[] { 1, 1, 2, 2, 1 }); // 00110
+            this.wrapperList['1'] = new PdfBarcodeHelper('1', 1, new byte[] { 2, 1, 1, 1, 2 }); // 10001
+            this.wrapperList['2'] = new PdfBarcodeHelper('2', 2, new byte[] { 1, 2, 1, 1, 2 }); // 01001
+            this.wrapperList['3'] = new PdfBarcodeHelper('3', 3, new byte[] { 2, 2, 1, 1, 1 }); // 11000
+            this.wrapperList['4'] = new PdfBarcodeHelper('4', 4, new byte[] { 1, 1, 2, 1, 2 }); // 00101
+            this.wrapperList['5'] = new PdfBarcodeHelper('5', 5, new byte[] { 2, 1, 2, 1, 1 }); // 10100
+            this.wrapperList['6'] = new PdfBarcodeHelper('6', 6, new byte[] { 1, 2, 2, 1, 1 }); // 01100
+            this.wrapperList['7'] = new PdfBarcodeHelper('7', 7, new byte[] { 1, 1, 1, 2, 2 }); // 00011
+            this.wrapperList['8'] = new PdfBarcodeHelper('8', 8, new byte[] { 2, 1, 1, 2, 1 }); // 10010
+            this.wrapperList['9'] = new PdfBarcodeHelper('9', 9, new byte[] { 1, 2, 1, 2, 1 }); // 01010
+            this.wrapperList['\xff'] = new PdfBarcodeHelper('\xff', 0, new byte[] { 2, 1, 1, 1, 1 }); // 10000, start/stop
+        }
+    }
+}

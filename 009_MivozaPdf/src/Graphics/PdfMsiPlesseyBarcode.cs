@@ -1,0 +1,77 @@
+namespace Mivoza.Pdf.Graphics
+{
+	public class PdfMsiPlesseyBarcode : Pdf1DBarcode
+	{
+		public PdfMsiPlesseyBarcode()
+		{
+		}
+
+		public PdfMsiPlesseyBarcode(string data) : base(data)
+		{
+		}
+
+		protected override void Initialize()
+		{
+			this.startSymbol = (char)0xfe; // Start
+			this.stopSymbol = (char)0xff; // Stop
+			
+			this.enableCheckSum = true;
+			this.allowedSymbols = "0123456789";
+
+            // A gap of zero lets the element widths of each symbol run straight into the next one.
+            this.intercharacterGapSize = 0.0;
+
+			this.wrapperList['0'] = new PdfBarcodeHelper('0', 0, new byte[] { 1, 2, 1, 2, 1, 2, 1, 2 });
+			this.wrapperList['1'] = new PdfBarcodeHelper('1', 1, new byte[] { 1, 2, 1, 2, 1, 2, 2, 1 });
+			this.wrapperList['2'] = new PdfBarcodeHelper('2', 2, new byte[] { 1, 2, 1, 2, 2, 1, 1, 2 });
+			this.wrapperList['3'] = new PdfBarcodeHelper('3', 3, new byte[] { 1, 2, 1, 2, 2, 1, 2, 1 });
+			this.wrapperList['4'] = new PdfBarcodeHelper('4', 4, new byte[] { 1, 2, 2, 1, 1, 2, 1, 2 });
+			this.wrapperList['5'] = new PdfBarcodeHelper('5', 5, new byte[] { 1, 2, 2, 1, 1, 2, 2, 1 });
+			this.wrapperList['6'] = new PdfBarcodeHelper('6', 6, new byte[] { 1, 2, 2, 1, 2, 1, 1, 2 });
+			this.wrapperList['7'] = new PdfBarcodeHelper('7', 7, new byte[] { 1, 2, 2, 1, 2, 1, 2, 1 });
+			this.wrapperList['8'] = new PdfBarcodeHelper('8', 8, new byte[] { 2, 1, 1, 2, 1, 2, 1, 2 });
+			this.wrapperList['9'] = new PdfBarcodeHelper('9', 9, new byte[] { 2, 1, 1, 2, 1, 2, 2, 1 });
+
+			this.wrapperList['\xfe'] = new PdfBarcodeHelper('\xfe', 0, new byte[] { 2, 1 }); // start
+			this.wrapperList['\xff'] = new PdfBarcodeHelper('\xff', 0, new byte[] { 1, 2, 1 }); // stop
+		}
+
+		protected internal override char[] GetCheckSumSymbols()
+		{
+			if (this.enableCheckSum)
+			{
+				char[] ds = new char[1];
+
+				int odd = 0;
+				int mod = 2;
+				// The weights run 2 to 7 from the rightmost digit and then repeat, so digit
+				// position from the right decides the weight.
+				for (int i = this.data.Length - 1; i >= 0; i--)
+				{
+					int k = this.data[i] - 48;
+					odd += k*mod;
+
+					mod++;
+
+					if (mod > 7)
+					{
+						mod = 2;
+					}
+				}
+
+				if (odd % 11 == 0)
+				{
+					ds[0] = (char) 48;
+				}
+				else
+				{
+					// A remainder of 1 gives 48 + 10, which is ':' rather than a digit. Example:
+					// sum 23, 23 % 11 = 1, so the result is ':'.
+					ds[0] = (char) (48 + (11 - (odd % 11)));
+				}
+				return ds;
+			}
+			return null;
+		}
+	}
+}

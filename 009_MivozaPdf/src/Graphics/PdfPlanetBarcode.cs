@@ -1,0 +1,69 @@
+namespace Mivoza.Pdf.Graphics
+{
+	public class PdfPlanetBarcode : PdfPostalBarcode
+	{
+		public PdfPlanetBarcode()
+		{
+		}
+
+		public PdfPlanetBarcode(string data) : base(data)
+		{
+		}
+
+		protected override void Initialize()
+		{
+			base.Initialize();
+
+			this.startSymbol = (char)0x2a;
+			this.stopSymbol = (char)0x2a;
+			this.enableCheckSum = true;
+
+			this.allowedSymbols = "0123456789";
+            // Eleven or thirteen digits plus the check digit give twelve or fourteen. Both lengths
+            // are accepted as they stand.
+            this.requiredLength = new int[] { 12, 14 };
+
+			this.wrapperList['0'] = new PdfPostalBarcodeHelper('0', 0, new byte[] { 2, 2, 1, 1, 1 }); // 11000
+			this.wrapperList['1'] = new PdfPostalBarcodeHelper('1', 1, new byte[] { 1, 1, 1, 2, 2 }); // 00011
+			this.wrapperList['2'] = new PdfPostalBarcodeHelper('2', 2, new byte[] { 1, 1, 2, 1, 2 }); // 00101
+			this.wrapperList['3'] = new PdfPostalBarcodeHelper('3', 3, new byte[] { 1, 1, 2, 2, 1 }); // 00110
+			this.wrapperList['4'] = new PdfPostalBarcodeHelper('4', 4, new byte[] { 1, 2, 1, 1, 2 }); // 01001
+			this.wrapperList['5'] = new PdfPostalBarcodeHelper('5', 5, new byte[] { 1, 2, 1, 2, 1 }); // 01010
+			this.wrapperList['6'] = new PdfPostalBarcodeHelper('6', 6, new byte[] { 1, 2, 2, 1, 1 }); // 01100
+			this.wrapperList['7'] = new PdfPostalBarcodeHelper('7', 7, new byte[] { 2, 1, 1, 1, 2 }); // 10001
+			this.wrapperList['8'] = new PdfPostalBarcodeHelper('8', 8, new byte[] { 2, 1, 1, 2, 1 }); // 10010
+			this.wrapperList['9'] = new PdfPostalBarcodeHelper('9', 9, new byte[] { 2, 1, 2, 1, 1 }); // 10100
+
+			// A single full-height bar frames the data at both ends.
+			this.wrapperList['*'] = new PdfPostalBarcodeHelper('*', 0, new byte[] { 2 });
+		}
+
+		protected internal override char[] GetCheckSumSymbols()
+		{
+			if (this.enableCheckSum)
+			{
+				char[] ds = new char[1];
+				int k = 0;
+
+				for (int i = this.data.Length - 1; i >= 0; i--)
+				{
+					int num = this.data[i] - 48;
+					k += num;
+				}
+
+				if (k % 10 == 0)
+				{
+					ds[0] = (char) 48;
+				}
+				else
+				{
+					// The check digit makes the digit sum a multiple of 10. Example: digits
+					// summing to 27 give check digit 3.
+					ds[0] = (char) (48 + (10 - (k%10)));
+				}
+				return ds;
+			}
+			return null;
+		}
+	}
+}

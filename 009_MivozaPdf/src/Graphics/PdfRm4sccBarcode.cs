@@ -1,0 +1,113 @@
+namespace Mivoza.Pdf.Graphics
+{
+    public class PdfRm4sccBarcode : PdfPostalBarcode
+    {
+		/// <summary>
+		/// The row is chosen by the sum of the high bytes of the values mod 6. The column is chosen
+		/// by the sum of the low bytes mod 6.
+		/// </summary>
+		private char[][] checkSumTable;
+
+		public PdfRm4sccBarcode()
+        {
+        }
+
+        public PdfRm4sccBarcode(string data) : base(data)
+        {
+        }
+
+        protected override void Initialize()
+        {
+            base.Initialize();
+
+            // '(' and ')' are the start and stop symbols. Each is a single bar, defined at the end
+            // of the table.
+            this.startSymbol = (char)0x28;
+            this.stopSymbol = (char)0x29;
+            this.enableCheckSum = true;
+
+            this.allowedSymbols = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+
+            this.checkSumTable = new char[][]
+            {
+                new char[] {'Z','U','V','W','X','Y'}, // 000
+                new char[] {'5','0','1','2','3','4'}, // 001
+                new char[] {'B','6','7','8','9','A'}, // 010
+                new char[] {'H','C','D','E','F','G'}, // 011
+                new char[] {'N','I','J','K','L','M'}, // 100
+                new char[] {'T','O','P','Q','R','S'}  // 101
+            };
+
+            // Value packs two digits as high * 256 + low, both in the range 0 to 5. Example: 258 =
+            // 1 * 256 + 2, so row 1 and column 2. For 'U' to 'Z' the high part is 0.
+            this.wrapperList['0'] = new PdfPostalBarcodeHelper('0', 257, new byte[] { 0, 0, 2, 2 });
+            this.wrapperList['1'] = new PdfPostalBarcodeHelper('1', 258, new byte[] { 0, 6, 3, 2 });
+            this.wrapperList['2'] = new PdfPostalBarcodeHelper('2', 259, new byte[] { 0, 6, 2, 3 });
+            this.wrapperList['3'] = new PdfPostalBarcodeHelper('3', 260, new byte[] { 6, 0, 3, 2 });
+            this.wrapperList['4'] = new PdfPostalBarcodeHelper('4', 261, new byte[] { 6, 0, 2, 3 });
+            this.wrapperList['5'] = new PdfPostalBarcodeHelper('5', 256, new byte[] { 6, 6, 3, 3 });
+            this.wrapperList['6'] = new PdfPostalBarcodeHelper('6', 513, new byte[] { 0, 3, 6, 2 });
+            this.wrapperList['7'] = new PdfPostalBarcodeHelper('7', 514, new byte[] { 0, 2, 0, 2 });
+            this.wrapperList['8'] = new PdfPostalBarcodeHelper('8', 515, new byte[] { 0, 2, 6, 3 });
+            this.wrapperList['9'] = new PdfPostalBarcodeHelper('9', 516, new byte[] { 6, 3, 0, 2 });
+            this.wrapperList['A'] = new PdfPostalBarcodeHelper('A', 517, new byte[] { 6, 3, 6, 3 });
+            this.wrapperList['B'] = new PdfPostalBarcodeHelper('B', 512, new byte[] { 6, 2, 0, 3 });
+            this.wrapperList['C'] = new PdfPostalBarcodeHelper('C', 769, new byte[] { 0, 3, 2, 6 });
+            this.wrapperList['D'] = new PdfPostalBarcodeHelper('D', 770, new byte[] { 0, 2, 3, 6 });
+            this.wrapperList['E'] = new PdfPostalBarcodeHelper('E', 771, new byte[] { 0, 2, 2, 0 });
+            this.wrapperList['F'] = new PdfPostalBarcodeHelper('F', 772, new byte[] { 6, 3, 3, 6 });
+            this.wrapperList['G'] = new PdfPostalBarcodeHelper('G', 773, new byte[] { 6, 3, 2, 0 });
+            this.wrapperList['H'] = new PdfPostalBarcodeHelper('H', 768, new byte[] { 6, 2, 3, 0 });
+            this.wrapperList['I'] = new PdfPostalBarcodeHelper('I', 1025, new byte[] { 3, 0, 6, 2 });
+            this.wrapperList['J'] = new PdfPostalBarcodeHelper('J', 1026, new byte[] { 3, 6, 0, 2 });
+            this.wrapperList['K'] = new PdfPostalBarcodeHelper('K', 1027, new byte[] { 3, 6, 6, 3 });
+            this.wrapperList['L'] = new PdfPostalBarcodeHelper('L', 1028, new byte[] { 2, 0, 0, 2 });
+            this.wrapperList['M'] = new PdfPostalBarcodeHelper('M', 1029, new byte[] { 2, 0, 6, 3 });
+            this.wrapperList['N'] = new PdfPostalBarcodeHelper('N', 1024, new byte[] { 2, 6, 0, 3 });
+            this.wrapperList['O'] = new PdfPostalBarcodeHelper('O', 1281, new byte[] { 3, 0, 2, 6 });
+            this.wrapperList['P'] = new PdfPostalBarcodeHelper('P', 1282, new byte[] { 3, 6, 3, 6 });
+            this.wrapperList['Q'] = new PdfPostalBarcodeHelper('Q', 1283, new byte[] { 3, 6, 2, 0 });
+            this.wrapperList['R'] = new PdfPostalBarcodeHelper('R', 1284, new byte[] { 2, 0, 3, 6 });
+            this.wrapperList['S'] = new PdfPostalBarcodeHelper('S', 1285, new byte[] { 2, 0, 2, 0 });
+            this.wrapperList['T'] = new PdfPostalBarcodeHelper('T', 1280, new byte[] { 2, 6, 3, 0 });
+            this.wrapperList['U'] = new PdfPostalBarcodeHelper('U', 1, new byte[] { 3, 3, 6, 6 });
+            this.wrapperList['V'] = new PdfPostalBarcodeHelper('V', 2, new byte[] { 3, 2, 0, 6 });
+            this.wrapperList['W'] = new PdfPostalBarcodeHelper('W', 3, new byte[] { 3, 2, 6, 0 });
+            this.wrapperList['X'] = new PdfPostalBarcodeHelper('X', 4, new byte[] { 2, 3, 0, 6 });
+            this.wrapperList['Y'] = new PdfPostalBarcodeHelper('Y', 5, new byte[] { 2, 3, 6, 0 });
+            this.wrapperList['Z'] = new PdfPostalBarcodeHelper('Z', 0, new byte[] { 2, 2, 0, 0 });
+            this.wrapperList['('] = new PdfPostalBarcodeHelper('(', 0, new byte[] { 3 });
+            this.wrapperList[')'] = new PdfPostalBarcodeHelper(')', 0, new byte[] { 2 });
+		}
+
+		protected internal override char[] GetCheckSumSymbols()
+		{
+			if (this.enableCheckSum)
+			{
+				char[] ds = new char[1];
+				int k1 = 0;
+				int k2 = 0;
+
+				for (int i = 0; i < this.data.Length; i++)
+				{
+                    PdfPostalBarcodeHelper presentationClass = (PdfPostalBarcodeHelper) this.wrapperList[this.data[i]];
+                    // Both sums are kept separately and reduced only after the loop. Example: "0A"
+                    // gives high parts 1 + 2 = 3 and low parts 1 + 5 = 6, so the check character
+                    // is checkSumTable[3][0] = 'H'.
+                    k1 += presentationClass.Value >> 8;
+					k2 += presentationClass.Value & 0xff;
+				}
+
+				k1 %= 6;
+				k2 %= 6;
+
+				// Because both indices are reduced mod 6, they always fall inside the six-by-six
+				// table.
+				ds[0] = checkSumTable[k1][k2];
+
+				return ds;
+			}
+			return null;
+		}
+	}
+}

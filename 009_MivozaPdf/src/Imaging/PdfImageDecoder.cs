@@ -1,0 +1,450 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Filters;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Imaging
+{
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public class PdfImageDecoder
+	{
+		internal static PdfVisualImage RegisterGroup(PdfCosStream firstWindow, bool variableMap)
+		{
+			return Decode(firstWindow, variableMap, decodeMask: false, null);
+		}
+
+		/// <summary>
+		/// Decodes PdfCosStream image to PdfVisualImage.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public static PdfVisualImage Decode(PdfCosStream imageObject, bool forceJpegDecoding, bool decodeMask, PdfImageDecoderContext context)
+		{
+			int num = imageObject.EditMenu(PdfNames.Width, 0);
+			int num2 = imageObject.EditMenu(PdfNames.Height, 0);
+			int num3 = imageObject.EditMenu(PdfNames.BitsPerComponent, 8);
+			if (num < 0 || num2 < 0 || num3 < 0)
+			{
+				throw new InvalidDataException("Image dimensions or bit depth are out of range.");
+			}
+
+			int num4 = 1;
+			bool keyValueAsBool = imageObject.GetKeyValueAsBool(PdfNames.ImageMask, false);
+			if (keyValueAsBool)
+			{
+				num3 = 1;
+			}
+
+			PdfColorSpace pdfColorSpace = null;
+			if ((imageObject[PdfNames.ColorSpace] != null) && !keyValueAsBool)
+			{
+				pdfColorSpace = PdfColorSpace.CreateFromCosColorSpace(imageObject[PdfNames.ColorSpace]);
+				num4 = pdfColorSpace.ColorComponentCount;
+			}
+
+			double[] decodeArray = InsertEditor(imageObject, pdfColorSpace, num4, num3);
+			int[] array = DeployAspect(imageObject, num4);
+			PdfVisualImageFormat imageFormat = PdfVisualImageFormat.Raw;
+			PdfBlockStream pdfBlockStream = null;
+			PdfArgbStream imageStream = null;
+			if (context != null && context.DecodeForRendering && BatchBuildPlugin(imageObject))
+			{
+				imageStream = OrderCondition(imageObject, num, num2);
+			}
+			else
+			{
+				int num5 = checked((num * num4 * num3 + 7) / 8);
+				int num7 = checked(num2 * num5);
+				pdfBlockStream = (forceJpegDecoding ? (imageObject.DecodedStream as PdfBlockStream) : InsertPath(imageObject, ref imageFormat));
+				if (pdfBlockStream != null && pdfBlockStream.Length == 0L)
+				{
+					pdfBlockStream = null;
+				}
+
+				if (imageObject.CleanPath("/Filter", "").IndexOf("/JPX") != -1 && (pdfColorSpace == null || pdfColorSpace.Type == PdfColorSpaceType.Indexed))
+				{
+					if (pdfBlockStream.Length == (long)num * num2 * 3)
+					{
+						pdfColorSpace = new PdfRgbColorSpace();
+					}
+
+					if (pdfBlockStream.Length == (long)num * num2 * 4)
+					{
+						pdfColorSpace = new PdfCmykColorSpace();
+					}
+
+					decodeArray = InsertEditor(imageObject, pdfColorSpace, num4, num3);
+				}
+
+				if (imageFormat == PdfVisualImageFormat.Raw && pdfBlockStream != null)
+				{
+					if (pdfBlockStream.UpdateBuilder == (imageObject.InternalStream as PdfBlockStream).UpdateBuilder)
+					{
+						PdfBlockStream pdfBlockStream2 = new PdfBlockStream();
+						byte[] array2 = new byte[num7];
+						int num6 = pdfBlockStream.Read(array2, 0, array2.Length);
+						pdfBlockStream2.Write(array2, 0, array2.Length);
+						pdfBlockStream = pdfBlockStream2;
+						pdfBlockStream.Position = 0L;
+					}
+
+					if (pdfBlockStream.Length < num7)
+					{
+						pdfBlockStream.SetLength(num7);
+					}
+
+					if (keyValueAsBool)
+					{
+						for (int i = 0; i < pdfBlockStream.UpdateBuilder.Count; i++)
+						{
+							for (int j = 0; j < pdfBlockStream.UpdateBuilder[i].Length; j++)
+							{
+								pdfBlockStream.UpdateBuilder[i][j] = (byte)(~pdfBlockStream.UpdateBuilder[i][j]);
+							}
+						}
+					}
+
+					if (pdfColorSpace != null && pdfColorSpace.Type == PdfColorSpaceType.Indexed)
+					{
+						ReplaceComponent(pdfBlockStream, decodeArray, (1 << num3) - 1);
+					}
+					else
+					{
+						ConnectPage(pdfBlockStream, decodeArray, num4);
+					}
+				}
+			}
+
+			PdfVisualImage pdfVisualImage = new PdfVisualImage();
+			pdfVisualImage.ResolveDisk = imageObject;
+			pdfVisualImage.ImageFormat = imageFormat;
+			if (pdfBlockStream != null)
+			{
+				bool flag = context != null && context.UseBuffer;
+				byte[] array3 = (flag ? context.Buffer : pdfBlockStream.ResolveDisk());
+				if (array3.Length < pdfBlockStream.Length)
+				{
+					array3 = pdfBlockStream.ResolveDisk();
+					context.Buffer = array3;
+				}
+				else if (flag)
+				{
+					pdfBlockStream.RegisterOptions(array3);
+				}
+
+				pdfVisualImage.ImageStream = new PdfMemoryStream(array3);
+			}
+
+			pdfVisualImage.BitsPerComponent = num3;
+			pdfVisualImage.ColorSpace = pdfColorSpace;
+			pdfVisualImage.Width = num;
+			pdfVisualImage.Height = num2;
+			pdfVisualImage.IsImageMask = keyValueAsBool;
+			pdfVisualImage.ChromaKeyMask = array;
+			if (imageStream != null)
+			{
+				pdfVisualImage.ImageStream = imageStream;
+				pdfVisualImage.ColorSpace = new PdfRgbColorSpace();
+			}
+
+			if (decodeMask)
+			{
+				PdfCosStream pdfCosStream = imageObject[PdfNames.Mask] as PdfCosStream;
+				if (pdfCosStream == null)
+				{
+					pdfCosStream = imageObject[PdfNames.SMask] as PdfCosStream;
+				}
+
+				if (pdfCosStream != null)
+				{
+					pdfVisualImage.Mask = Decode(pdfCosStream, forceJpegDecoding: true, decodeMask: false, null);
+				}
+			}
+
+			return pdfVisualImage;
+		}
+
+        /// <summary>
+        /// Apply any stream filters specified in the dictionary.
+        /// </summary>
+        /// <param name="firstWindow"></param>
+        /// <param name="variableMap"></param>
+        /// <returns></returns>
+        private static PdfBlockStream InsertPath(PdfCosStream firstWindow, ref PdfVisualImageFormat variableMap)
+        {
+            bool useNew = false;
+            PdfCosArray pdfCosArray = firstWindow[PdfNames.Filter] as PdfCosArray;
+            if (pdfCosArray == null)
+            {
+                pdfCosArray = new PdfCosArray();
+                PdfCosName pdfCosName = firstWindow[PdfNames.Filter] as PdfCosName;
+                if (pdfCosName != null)
+                {
+                    pdfCosArray.Add(pdfCosName);
+                }
+            }
+
+            PdfCosArray pdfCosArray2 = firstWindow[PdfNames.DecodeParms] as PdfCosArray;
+            if (pdfCosArray2 == null)
+            {
+                PdfCosDictionary pdfCosDictionary = firstWindow[PdfNames.DecodeParms] as PdfCosDictionary;
+                if (pdfCosDictionary != null)
+                {
+                    pdfCosArray2 = new PdfCosArray();
+                    pdfCosArray2.Add(pdfCosDictionary);
+                }
+            }
+
+            if (pdfCosArray2 == null)
+            {
+                pdfCosArray2 = new PdfCosArray();
+                for (int i = 0; i < pdfCosArray.Length; i++)
+                {
+                    pdfCosArray2.Add(PdfCosNull.RebuildForm);
+                }
+            }
+
+            PdfStream pdfStream = firstWindow.InternalStream;
+            pdfStream.Position = 0L;
+            PdfBlockStream pdfBlockStream = pdfStream as PdfBlockStream;
+            PdfBlockStream pdfBlockStream2 = new PdfBlockStream();
+            for (int j = 0; j < pdfCosArray.Length; j++)
+            {
+                if (j > 0)
+                {
+                    if (useNew)
+                    {
+                        if (pdfBlockStream == pdfStream)
+                        {
+                            pdfBlockStream = new PdfBlockStream();
+                        }
+
+                        PdfBlockStream pdfBlockStream3 = pdfBlockStream;
+                        pdfBlockStream = pdfBlockStream2;
+                        pdfBlockStream2 = pdfBlockStream3;
+                        pdfBlockStream2.SetLength(0L, false);
+                    }
+                }
+
+                useNew = true;
+                switch (pdfCosArray[j].ToString())
+                {
+                    default:
+                        useNew = false;
+                        break;
+                    case "/Fl":
+                    case "/FlateDecode":
+                        {
+                            AddinLoader.OrderCondition((Stream)pdfBlockStream, pdfBlockStream2);
+                            if (!(pdfCosArray2[j] is PdfCosDictionary decodeParms))
+                            {
+                                break;
+                            }
+
+                            PdfBlockStream pdfBlockStream4 = pdfBlockStream;
+                            pdfBlockStream = pdfBlockStream2;
+                            pdfBlockStream2 = pdfBlockStream4;
+                            pdfBlockStream2.SetLength(0L, false);
+                            AddinLoader.ConnectDatabase(pdfBlockStream, decodeParms, pdfBlockStream2);
+                            break;
+                        }
+                    case "/AHx":
+                    case "/ASCIIHexDecode":
+                        {
+                            AddinLoader.InsertEditor(pdfBlockStream, pdfBlockStream2);
+                            break;
+                        }
+                    case "/A85":
+                    case "/ASCII85Decode":
+                        {
+                            AddinLoader.DeployAspect(pdfBlockStream, pdfBlockStream2);
+                            break;
+                        }
+                    case "/RL":
+                    case "/RunLengthDecode":
+                        {
+                            AddinLoader.InsertPath(pdfBlockStream, pdfBlockStream2);
+                            break;
+                        }
+                    case "/CCF":
+                    case "/CCITTFaxDecode":
+                        {
+                            DeploymentHelper deploymentHelper = new DeploymentHelper(pdfCosArray2[j] as PdfCosDictionary);
+                            deploymentHelper.ShowClient(pdfBlockStream, pdfBlockStream2);
+                            break;
+                        }
+                    case "/JBIG2":
+                    case "/JBIG2Decode":
+                        {
+                            WindowLoader windowLoader = new WindowLoader(pdfCosArray2[j] as PdfCosDictionary);
+                            windowLoader.InsertPath(pdfBlockStream, pdfBlockStream2);
+                            break;
+                        }
+                    case "/DCT":
+                    case "/DCTDecode":
+                        pdfBlockStream2 = pdfBlockStream;
+                        variableMap = PdfVisualImageFormat.Jpeg;
+                        break;
+                    case "/JPX":
+                    case "/JPXDecode":
+                        pdfBlockStream2 = pdfBlockStream;
+                        variableMap = PdfVisualImageFormat.Jpeg2000;
+                        break;
+                    case "/LZW":
+                    case "/LZWDecode":
+                        {
+                            DirectoryResolver directoryResolver = new DirectoryResolver(pdfCosArray2[j] as PdfCosDictionary);
+                            directoryResolver.ConnectCondition();
+                            directoryResolver.ReplaceServer((Stream)pdfBlockStream, (Stream)pdfBlockStream2);
+                            break;
+                        }
+                }
+            }
+
+            if (pdfBlockStream != pdfStream || pdfCosArray.Length == 1)
+            {
+                pdfStream = pdfBlockStream2;
+            }
+
+            pdfStream.Position = 0L;
+            return pdfStream as PdfBlockStream;
+        }
+
+        private static double[] InsertEditor(PdfCosStream firstWindow, PdfColorSpace variableMap, int idInitialized, int propStoreSet)
+        {
+            double[] array = new double[64];
+            PdfCosArray pdfCosArray = firstWindow[PdfNames.Decode] as PdfCosArray;
+            if (pdfCosArray != null)
+            {
+                double[] array2 = pdfCosArray.CheckImage();
+                int num = Math.Min(idInitialized * 2, array2.Length);
+                for (int i = 0; i < num; i++)
+                {
+                    array[i] = array2[i];
+                }
+            }
+            else
+            {
+                double num2 ;
+                if (variableMap == null || variableMap.Type != PdfColorSpaceType.Indexed)
+                {
+                    num2 = 1.0;
+                }
+                else
+                {
+                    num2 = (1 << propStoreSet) - 1;
+                }
+
+                for (int j = 0; j < idInitialized * 2; j++)
+                {
+                    array[j] = ((j & 1) == 1) ? num2 : 0.0;
+                }
+            }
+
+            return array;
+        }
+
+        private static int[] DeployAspect(PdfCosStream firstWindow, int variableMap)
+        {
+            int[] array = null;
+            PdfCosArray pdfCosArray = firstWindow[PdfNames.Mask] as PdfCosArray;
+            if (pdfCosArray != null)
+            {
+                int[] array2 = pdfCosArray.ChangeImage();
+                int num = Math.Min(array2.Length, variableMap * 2);
+                array = new int[variableMap * 2];
+                for (int i = 0; i < num; i++)
+                {
+                    array[i] = array2[i];
+                }
+            }
+
+            return array;
+        }
+
+        private static void ReplaceComponent(PdfBlockStream firstWindow, double[] variableMap, int idInitialized)
+        {
+            int num = 0;
+            int num2 = 0;
+            int num3 = (int)variableMap[0] * 256;
+            int num4 = (int)variableMap[1] * 256;
+            num = num3;
+            num2 = (num4 - num3) / idInitialized;
+            if (num3 != 0 || num4 != idInitialized * 256)
+            {
+                for (int i = 0; i < firstWindow.UpdateBuilder.Count; i++)
+                {
+                    for (int j = 0; j < firstWindow.UpdateBuilder[i].Length; j++)
+                    {
+                        firstWindow.UpdateBuilder[i][j] = (byte)(num + ((firstWindow.UpdateBuilder[i][j] << 8) * num2 >> 8) >> 8);
+                    }
+                }
+            }
+        }
+
+        private static void ConnectPage(PdfBlockStream firstWindow, double[] variableMap, int idInitialized)
+        {
+            int[] array = new int[32];
+            int[] array2 = new int[32];
+            bool flag = false;
+            for (int i = 0; i < idInitialized; i++)
+            {
+                int num = (int)(variableMap[i * 2] *  255.0);
+                int num2 = (int)(variableMap[i * 2 + 1] *  255.0);
+                array[i] = num;
+                array2[i] = num2 - num;
+                flag = (flag || num != 0 || num2 != 255);
+            }
+
+            if (flag)
+            {
+                int num3 = 0;
+                long position = firstWindow.Position;
+                while (firstWindow.Peek() != -1)
+                {
+                    for (int j = 0; j < idInitialized; j++)
+                    {
+                        num3 = firstWindow.Peek();
+                        num3 = array[j] + ProcessSettings.RegisterGroup(num3, array2[j]);
+                        firstWindow.WriteByte((byte)num3);
+                    }
+                }
+
+                firstWindow.Position = position;
+            }
+        }
+
+        private static PdfArgbStream OrderCondition(PdfCosStream firstWindow, int variableMap, int idInitialized)
+        {
+            PdfArgbStream pdfArgbStream = new PdfArgbStream(checked(variableMap * idInitialized));
+            (firstWindow.InternalStream as PdfStream).Position = 0L;
+
+            NodeAttribute nodeAttribute = new NodeAttribute(firstWindow) { DeployAspect = false };
+            nodeAttribute.ConnectPage(firstWindow.InternalStream, pdfArgbStream, true);
+            return pdfArgbStream;
+        }
+
+        private static bool BatchBuildPlugin(PdfCosStream firstWindow)
+        {
+            int num = firstWindow.EditMenu(PdfNames.BitsPerComponent, 0);
+            string keyValueAsString = firstWindow.GetKeyValueAsString(PdfNames.ColorSpace, "");
+            PdfCosArray pdfCosArray = firstWindow[PdfNames.Filter] as PdfCosArray;
+            bool flag = false;
+            if (pdfCosArray == null && firstWindow[PdfNames.Filter] is PdfCosName pdfCosName)
+            {
+                pdfCosArray = new PdfCosArray { pdfCosName };
+            }
+
+            if (pdfCosArray != null && pdfCosArray.Length == 1)
+            {
+                flag = ((pdfCosArray[0] as PdfCosName).Value == "/DCTDecode");
+            }
+
+            return num == 8 && (keyValueAsString == "/DeviceRGB" || keyValueAsString == "/DeviceCMYK") && flag;
+        }
+    }
+}

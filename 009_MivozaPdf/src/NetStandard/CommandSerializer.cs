@@ -1,0 +1,92 @@
+namespace Mivoza.Pdf.NetStandard
+{
+	using System.IO;
+	using System.Collections.Generic;
+
+	internal class CommandSerializer : Dictionary<object, object>
+	{
+		private static readonly int firstWindow;
+		
+		private static readonly int variableMap;
+		
+		private readonly int idInitialized;
+		
+		static CommandSerializer()
+		{
+			firstWindow = ActionContext.filterAvailable;
+			variableMap = firstWindow + 4;
+		}
+		
+		private readonly List<object> propStoreSet = new List<object>(10);
+		
+		protected internal CommandSerializer(byte[] data)
+		{
+			this.idInitialized = MethodConverter.CheckDirectory(data, CommandSerializer.firstWindow);
+			int position = CommandSerializer.variableMap;
+			for (int i = 0; i < this.idInitialized; i++)
+			{
+				int tag = MethodConverter.CheckDirectory(data, position);
+				int offset = MethodConverter.CheckDirectory(data, position + 4);
+				int size = MethodConverter.CheckDirectory(data, position + 8);
+				this.propStoreSet.Add(new ActivatorType(tag, offset, size));
+				position += 12;
+			}
+			foreach (ActivatorType entry in this.propStoreSet)
+			{
+				ViewInfo item = ViewInfo.DisposeBitmap(entry.propStoreSet, data, entry.idInitialized, entry.variableMap);
+				this[item.currentQuery] = item;
+			}
+		}
+		
+		internal static CommandSerializer ConnectPage(byte[] data)
+		{
+			return new CommandSerializer(data);
+		}
+		
+		internal virtual void ReplaceComponent(Stream stream)
+		{
+			int count = this.propStoreSet.Count;
+			int start = ActionContext.filterAvailable;
+			int tableStart = (start + 4);
+			int dataStart = (tableStart + (3 * count) * 4);
+			long headerPosition = stream.Seek((long)start, SeekOrigin.Begin);
+			new BinaryWriter(stream).Write(count);
+			int entryOffset = tableStart;
+			int dataOffset = dataStart;
+			foreach (ActivatorType entry in this.propStoreSet)
+			{
+				ViewInfo item = (ViewInfo)this[entry.propStoreSet];
+				long entryPosition = stream.Seek((long)entryOffset, SeekOrigin.Begin);
+				new BinaryWriter(stream).Write(item.currentQuery);
+				new BinaryWriter(stream).Write(dataOffset);
+				new BinaryWriter(stream).Write(item.idHeader);
+				entryOffset += ActivatorType.firstWindow;
+				stream.Seek((long)dataOffset, SeekOrigin.Begin);
+				stream.Write(item.parentWindow, item.propStoreHandle, item.idHeader);
+				dataOffset += item.idHeader;
+			}
+		}
+		private class ActivatorType
+		{
+			internal static readonly int firstWindow;
+
+			internal readonly int variableMap;
+			
+			internal readonly int idInitialized;
+			
+			internal readonly int propStoreSet;
+			
+			static ActivatorType()
+			{
+				firstWindow = 12;
+			}
+			
+			internal ActivatorType(int tag, int offset, int size)
+			{
+				this.propStoreSet = tag;
+				this.idInitialized = offset;
+				this.variableMap = size;
+			}
+		}
+	}
+}

@@ -1,0 +1,1006 @@
+using System.Collections.Generic;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Security;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class ComponentScope
+    {
+        private PdfStream firstWindow;
+
+        private ToolboxCollection variableMap;
+
+        private PdfSecurityHandler idInitialized;
+
+        internal ComponentScope(PdfStream firstWindow)
+        {
+            this.firstWindow = firstWindow;
+
+            variableMap = new ToolboxCollection(firstWindow);
+            // A default handler is set up so strings and streams can be processed before the
+            // document's real security handler is assigned through ConnectPage.
+            idInitialized = (PdfSecurityHandler)new ImageStack();
+        }
+
+        internal PdfStream DeployAspect =>
+            firstWindow;
+
+        internal ToolboxCollection ReplaceComponent =>
+            variableMap;
+
+        internal PdfSecurityHandler ConnectPage
+        {
+            set
+            {
+                idInitialized = value;
+            }
+
+            get
+            {
+                return idInitialized;
+            }
+        }
+
+        /// <summary>
+        /// Parses array items up to the closing token. Up to two integer tokens are held back,
+        /// because "n g R" must become a PluginSet and not two numbers. The counter recoverBoundary
+        /// is always 0, 1 or 2 and gives how many are held. Returns null on any read error, bad
+        /// token or unterminated reference.
+        /// </summary>
+        internal PdfCosArray
+        OrderCondition(byte[]  firstWindow, long variableMap, int idInitialized)
+        {
+            int dataContractSerializer = 0;
+            int maxArrayLength = 0;
+
+            int recoverBoundary = 0;
+
+            SelectionService BXmlCommandState_1;
+            int idInitialized1;
+
+            var variableMap1 = new PdfCosArray();
+
+            while (true)
+            {
+                // ReplaceServer writes the token bytes into the buffer and returns their length. A
+                // negative length means the read failed, and every caller gives up with null.
+                idInitialized1 =
+                    this.variableMap.ReplaceServer(firstWindow, out BXmlCommandState_1);
+
+                if (idInitialized1 < 0)
+                {
+                    return null;
+                }
+
+                switch (BXmlCommandState_1)
+                {
+                    case SelectionService.firstWindow:
+                    case SelectionService.idInitialized:
+                        break;
+                    default:
+                    {
+                        // Any token other than the two reference-building kinds flushes the held
+                        // integers as plain numbers, in their original order, before that token is
+                        // handled.
+                        if (recoverBoundary > 0)
+                        {
+                            variableMap1.Add(
+                                new PdfCosNumber(dataContractSerializer));
+                        }
+
+                        if (recoverBoundary > 1)
+                        {
+                            variableMap1.Add(
+                                new PdfCosNumber(maxArrayLength));
+                        }
+
+                        recoverBoundary = 0;
+                        break;
+                    }
+                }
+
+                // Three integers in a row cannot all belong to one reference, so the oldest
+                // pending one is flushed as a plain number. The second one then moves into the
+                // first slot and the count drops to 1. For example, with tokens 1 2 3 R: the 1 is
+                // emitted here, and 2 3 R becomes the reference.
+                if (BXmlCommandState_1 == SelectionService.firstWindow
+                    && recoverBoundary == 2)
+                {
+                    variableMap1.Add(
+                        new PdfCosNumber(dataContractSerializer));
+
+                    dataContractSerializer = maxArrayLength;
+
+                    recoverBoundary--;
+                }
+
+                switch (BXmlCommandState_1)
+                {
+                    // These token kinds are skipped without adding anything to the array.
+                    case SelectionService.sessionHeader:
+                    case SelectionService.nameCollection:
+                    case SelectionService.propStoreHeader:
+                    case SelectionService.firstVersion:
+                    case SelectionService.pathCollection:
+                    case SelectionService.activeOutput:
+                        break;
+                    case SelectionService.syncObjectID:
+                    {
+                        // Reaching the closing token ends the array normally. Any integers still
+                        // held were already flushed by the default branch above.
+                        variableMap1.CleanRegistry = false;
+
+                        return variableMap1;
+                    }
+                    case SelectionService.firstWindow:
+                    {
+                        if (recoverBoundary == 0)
+                        {
+                            dataContractSerializer =
+                                (int)ProjectHelper.DeployAspect(firstWindow, 0, idInitialized1);
+                        }
+
+                        if (recoverBoundary == 1)
+                        {
+                            maxArrayLength =
+                                (int)ProjectHelper.DeployAspect(firstWindow, 0, idInitialized1);
+                        }
+
+                        // The integer is only held here. Whether it becomes a number or part of a
+                        // reference is decided by the tokens that follow.
+                        recoverBoundary++;
+
+                        continue;
+                    }
+                    case SelectionService.idInitialized:
+                    {
+                        // A reference marker is only valid straight after exactly two held
+                        // integers; anything else makes the whole array invalid.
+                        if (recoverBoundary != 2)
+                        {
+                            return null;
+                        }
+
+                        variableMap1.Add(
+                            new PluginSet(dataContractSerializer,
+                                maxArrayLength));
+
+                        recoverBoundary = 0;
+
+                        continue;
+                    }
+                    case SelectionService.filterAvailable
+                        : //[ (start array)
+                    {
+                        // Nested arrays recurse with the same object and generation numbers, so
+                        // their strings decrypt with the same key.
+                        var registryBackend =
+                            OrderCondition(firstWindow,
+                                variableMap, idInitialized);
+
+                        if (registryBackend == null)
+                        {
+                            return null;
+                        }
+
+                        variableMap1.Add(registryBackend);
+
+                        continue;
+                    }
+                    case SelectionService.addressCollection
+                        : //< (dictionary " << ")
+                    {
+                        var engine =
+                            BatchBuildPlugin(firstWindow, variableMap,
+                                idInitialized);
+
+                        if (engine == null)
+                        {
+                            return null;
+                        }
+
+                        variableMap1.Add(engine);
+
+                        continue;
+                    }
+                    case SelectionService
+                        .previousId: // / (name(with leading /) e.g. /FontFile3)
+                    {
+                        variableMap1.Add(
+                            PdfNames.GetMatchingName(
+                                "/" + LineStream.TestBitmap.ConnectDatabase(firstWindow, 0,
+                                    idInitialized1)));
+
+                        continue;
+                    }
+                    case SelectionService.variableMap: // number
+                    {
+                        variableMap1.Add(
+                            new PdfCosNumber(
+                                ProjectHelper.DeployAspect(firstWindow, 0, idInitialized1)));
+
+                        continue;
+                    }
+                    case SelectionService.messageHandle: // (string)
+                    {
+                        var idInitialized2 =
+                            new byte[idInitialized1];
+
+                        System.Array.Copy(firstWindow, idInitialized2,
+                            idInitialized1);
+
+                        // Strings are decrypted with the owning object's number and generation. A
+                        // null result is stored as an empty string and not dropped, so item
+                        // positions in the array stay the same.
+                        idInitialized2 =
+                            this.idInitialized.ToggleEmulator(
+                                idInitialized2, (int)variableMap, idInitialized);
+
+                        if (idInitialized2 == null)
+                        {
+                            idInitialized2 = new byte[0];
+                        }
+
+                        // The raw decrypted bytes are kept as BinaryValue next to the converted
+                        // text, so binary string content is not lost.
+                        var pdfCosNumber =
+                            new PdfCosString(
+                                ProjectHelper.InsertPath(idInitialized2, 0,
+                                    idInitialized2.Length))
+                            {
+                                BinaryValue = idInitialized2
+                            };
+
+                        variableMap1.Add(pdfCosNumber);
+                        continue;
+                    }
+                    case SelectionService.propStoreSet: // true
+                    {
+                        variableMap1.Add(new PdfCosBoolean(true));
+                        continue;
+                    }
+                    case SelectionService.windowDisposed: // false
+                    {
+                        variableMap1.Add(new PdfCosBoolean(false));
+                        continue;
+                    }
+                    case SelectionService.activeWrapper: // null
+                    {
+                        variableMap1.Add(PdfCosNull.RebuildForm);
+                        continue;
+                    }
+                    default:
+                    {
+                        return null;
+                    }
+                }
+
+                break;
+            }
+
+            return null;
+        }
+
+        internal PdfCosDictionary
+        BatchBuildPlugin(byte[] firstWindow, long variableMap, int idInitialized)
+        {
+            return new PdfCosDictionary(
+                ConnectDatabase(firstWindow, variableMap, idInitialized));
+        }
+
+        /// <summary>
+        /// Reads key/value pairs up to the closing token and returns null on any parse error. A key
+        /// whose value is a lone integer needs one token of lookahead. The token read for that
+        /// lookahead is handed back to the loop through atom, so it is treated as the next key or
+        /// the end of the dictionary.
+        /// </summary>
+        internal
+            Dictionary<PdfCosName, PdfCosObject>
+            ConnectDatabase(byte[] firstWindow, long variableMap, int idInitialized)
+        {
+            SelectionService BXmlCommandState_1;
+
+            string dsAccess = null;
+            PdfCosObject registryBackend = null;
+
+            int transformList;
+
+            var atom = true;
+
+            var engine =
+                new Dictionary<PdfCosName, PdfCosObject>();
+
+            while (true)
+            {
+                transformList =
+                    this.variableMap.ReplaceServer(firstWindow, out BXmlCommandState_1);
+
+                if (transformList < 0)
+                {
+                    return null;
+                }
+
+                atom = true;
+
+                while (atom)
+                {
+                    atom = false;
+
+                    if (BXmlCommandState_1 == SelectionService.firstVersion)
+                    {
+                        return engine;
+                    }
+
+                    // A two-byte token made of the bytes 73 and 68 also ends the dictionary. This
+                    // lets parsing stop there when no closing token comes first.
+                    if (BXmlCommandState_1 == SelectionService.currentManager &&
+                        transformList == 2 &&
+                        firstWindow[0] == 73 && firstWindow[1] == 68)
+                    {
+                        return engine;
+                    }
+
+                    // Every pair must start with a name. Any other token makes the whole
+                    // dictionary invalid.
+                    if (BXmlCommandState_1 !=
+                        SelectionService.previousId)
+                    {
+                        return null;
+                    }
+
+                    dsAccess =
+                        LineStream.TestBitmap.ConnectDatabase(firstWindow, 0, transformList);
+
+                    transformList =
+                        this.variableMap.ReplaceServer(firstWindow, out BXmlCommandState_1);
+
+                    if (transformList < 0)
+                    {
+                        return null;
+                    }
+
+                    switch (BXmlCommandState_1)
+                    {
+                        case SelectionService.filterAvailable:
+                            registryBackend =
+                                OrderCondition(firstWindow,
+                                    variableMap, idInitialized);
+
+                            if (registryBackend == null)
+                            {
+                                return null;
+                            }
+
+                            break;
+                        case SelectionService.addressCollection:
+
+                            registryBackend =
+                                BatchBuildPlugin(firstWindow, variableMap, idInitialized);
+
+                            if (registryBackend == null)
+                            {
+                                return null;
+                            }
+
+                            break;
+                        case SelectionService.previousId:
+                            registryBackend =
+                                PdfNames.GetMatchingName(
+                                    "/" + LineStream.TestBitmap.ConnectDatabase(firstWindow, 0, transformList));
+
+                            break;
+                        case SelectionService.variableMap
+                            : // number
+                        {
+                            registryBackend =
+                                new PdfCosNumber(
+                                    ProjectHelper.DeployAspect(firstWindow, 0, transformList));
+
+                            break;
+                        }
+                        case SelectionService.messageHandle
+                            : // (string)
+                        {
+                            var idInitialized2
+                                = new byte[transformList];
+
+                            System.Array.Copy(firstWindow, idInitialized2,
+                                transformList);
+
+                            idInitialized2 =
+                                this.idInitialized.ToggleEmulator(
+                                    idInitialized2, (int)variableMap,
+                                    idInitialized);
+
+                            // A failed decryption gives an empty string here, while the top-level
+                            // reader in ReplaceServer stores null in that case.
+                            if (idInitialized2 != null)
+                            {
+                                registryBackend =
+                                    new PdfCosString(
+                                        ProjectHelper.InsertPath(idInitialized2, 0,
+                                            idInitialized2.Length));
+
+                                ((PdfCosString)registryBackend)
+                                    .BinaryValue = idInitialized2;
+                            }
+                            else
+                            {
+                                registryBackend = new PdfCosString();
+                            }
+
+                            break;
+                        }
+                        case SelectionService.propStoreSet: // true
+                        {
+                            registryBackend = new PdfCosBoolean(true);
+                            break;
+                        }
+                        case SelectionService.windowDisposed: // false
+                        {
+                            registryBackend = new PdfCosBoolean(false);
+                            break;
+                        }
+                        case SelectionService.activeWrapper: // null
+                        {
+                            registryBackend = PdfCosNull.RebuildForm;
+                            break;
+                        }
+                        // An integer value is ambiguous: it is either a plain number or the start
+                        // of "n g R". The next token decides which.
+                        case SelectionService.firstWindow:
+                        {
+                            var engine1 =
+                                (long)ProjectHelper.DeployAspect(firstWindow, 0, transformList);
+
+                            transformList =
+                                this.variableMap.ReplaceServer(firstWindow,
+                                    out BXmlCommandState_1);
+
+                            if (transformList < 0)
+                            {
+                                return null;
+                            }
+
+                            // If the next token ends the dictionary or begins another key, the
+                            // integer was a plain number. It is stored now, and atom replays the
+                            // loop with that token already read, so it is not read a second time.
+                            if (BXmlCommandState_1 == SelectionService.firstVersion ||
+                                BXmlCommandState_1 == SelectionService.previousId ||
+                                (BXmlCommandState_1 == SelectionService.currentManager &&
+                                 transformList == 2 &&
+                                 firstWindow[0] == 73 &&
+                                 firstWindow[1] == 68))
+                            {
+                                var pdfCosName =
+                                    PdfNames.GetMatchingName("/" + dsAccess);
+
+                                engine[pdfCosName]
+                                    = new PdfCosNumber(engine1);
+
+                                atom = true;
+                                continue;
+                            }
+
+                            // Otherwise the value must be a full reference: two integers followed
+                            // by the reference marker.
+                            if (BXmlCommandState_1 != SelectionService.firstWindow)
+                            {
+                                return null;
+                            }
+
+                            var dataContractSerializer = (int)ProjectHelper
+                                .DeployAspect(firstWindow, 0, transformList);
+
+                            transformList =
+                                this.variableMap.ReplaceServer(firstWindow,
+                                    out BXmlCommandState_1);
+
+                            if (transformList < 0)
+                            {
+                                return null;
+                            }
+
+                            if (BXmlCommandState_1 !=
+                                SelectionService.idInitialized)
+                            {
+                                return null;
+                            }
+
+                            registryBackend =
+                                new PluginSet(
+                                    (int)engine1,
+                                    dataContractSerializer);
+
+                            break;
+                        }
+                        default:
+                            return null;
+                    }
+
+                    // Pairs with an empty key are read but not stored. Later duplicate keys
+                    // overwrite earlier ones.
+                    if (dsAccess != null)
+                    {
+                        if (dsAccess.Length > 0)
+                        {
+                            var variableMap1 =
+                                PdfNames.GetMatchingName("/" + dsAccess);
+
+                            engine[variableMap1] = registryBackend;
+                        }
+                    }
+
+                    // Both are cleared so that nothing from this pair carries into the next one.
+                    dsAccess = null;
+                    registryBackend = null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads a single value with no decryption, since 0 is passed as object and generation. A
+        /// dictionary is wrapped in a container stamped with the given object number.
+        /// </summary>
+        internal PdfCosObject
+        ConnectCondition(byte[] firstWindow, int variableMap)
+        {
+            SelectionService idInitialized;
+            PdfCosObject propStoreSet = null;
+
+            int defineItem =
+                this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+
+            if (defineItem < 0)
+            {
+                return null;
+            }
+
+            switch (idInitialized)
+            {
+                case SelectionService.filterAvailable: // [ (start array)
+                {
+                    propStoreSet = OrderCondition(firstWindow, 0, 0);
+
+                    if (propStoreSet == null)
+                    {
+                        return null;
+                    }
+
+                    break;
+                }
+                case SelectionService
+                    .addressCollection: // < (dictionary " << ")
+                {
+                    var windowDisposed =
+                        ConnectDatabase(firstWindow, 0, 0);
+
+                    if (windowDisposed == null)
+                    {
+                        return null;
+                    }
+
+                    propStoreSet =
+                        new PdfCosDictionaryContainer(windowDisposed)
+                        {
+                            DeletePackage = variableMap,
+                            OriginalObjectNumber = variableMap
+                        };
+
+                    break;
+                }
+                case SelectionService
+                    .previousId: // / (name(with leading /) e.g. /FontFile3)
+                {
+                    propStoreSet =
+                        PdfNames.GetMatchingName(
+                            "/" + LineStream.TestBitmap.ConnectDatabase(firstWindow, 0, defineItem));
+
+                    break;
+                }
+                // Here both number token kinds become plain numbers, because no reference
+                // lookahead is done.
+                case SelectionService.firstWindow: // number
+                case SelectionService.variableMap: // number
+                {
+                    propStoreSet =
+                        new PdfCosNumber(
+                            ProjectHelper.DeployAspect(firstWindow, 0, defineItem));
+
+                    break;
+                }
+                case SelectionService.messageHandle: // (string)
+                {
+                    propStoreSet =
+                        new PdfCosString(
+                            ProjectHelper.InsertPath(firstWindow, 0, defineItem));
+
+                    break;
+                }
+                case SelectionService.propStoreSet: // true
+                {
+                    propStoreSet = new PdfCosBoolean(true);
+                    break;
+                }
+                case SelectionService.windowDisposed: // false
+                {
+                    propStoreSet = new PdfCosBoolean(false);
+                    break;
+                }
+                case SelectionService.activeWrapper: // null
+                {
+                    propStoreSet = new PdfCosNull();
+                    break;
+                }
+                default:
+                {
+                    return null;
+                }
+            }
+
+            return propStoreSet;
+        }
+
+        /// <summary>
+        /// Reads an indirect object of the form "num gen obj value", and optionally a stream. The
+        /// first two tokens must be integers and the third the obj keyword, or null is returned.
+        /// These two numbers are the key used to decrypt every string and stream inside the object.
+        /// </summary>
+        internal PdfCosObject
+        ReplaceServer(byte[] firstWindow)
+        {
+            PdfCosObject propStoreSet = null;
+
+            long variableMap1 = 0;
+            int reference1 = 0;
+
+            long reserveList = 0;
+
+            SelectionService idInitialized;
+
+            int defineItem;
+
+            PdfBlockStream recoverTransformation = null;
+
+            defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+
+            if (defineItem < 0)
+            {
+                return null;
+            }
+
+            if (idInitialized != SelectionService.firstWindow)
+            {
+                return null;
+            }
+            else
+            {
+                // The object number is cast through int, so numbers beyond the int range wrap
+                // before they are widened back to long.
+                variableMap1 =
+                    (int)ProjectHelper.DeployAspect(firstWindow, 0, defineItem);
+            }
+
+            defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+
+            if (defineItem < 0)
+            {
+                return null;
+            }
+
+            if (idInitialized != SelectionService.firstWindow)
+            {
+                return null;
+            }
+            else
+            {
+                reference1 =
+                    (int)ProjectHelper.DeployAspect(firstWindow, 0, defineItem);
+            }
+
+            defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+
+            if (defineItem < 0)
+            {
+                return null;
+            }
+
+            if (idInitialized != SelectionService.nameCollection
+            ) //obj
+            {
+                return null;
+            }
+
+            defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+
+            if (defineItem < 0)
+            {
+                return null;
+            }
+
+            bool done = false;
+
+            switch (idInitialized)
+            {
+                case SelectionService.filterAvailable: // [ (start array)
+                {
+                    propStoreSet =
+                        OrderCondition(firstWindow, variableMap1, reference1);
+
+                    if (propStoreSet == null)
+                    {
+                        return null;
+                    }
+
+                    break;
+                }
+                case SelectionService.addressCollection: // < (dictionary " << ")
+                {
+                    propStoreSet =
+                        BatchBuildPlugin(firstWindow, variableMap1, reference1);
+
+                    if (propStoreSet == null)
+                    {
+                        return null;
+                    }
+
+                    break;
+                }
+                case SelectionService
+                    .previousId: // / (name(with leading /) e.g. /FontFile3
+                {
+                    propStoreSet =
+                        PdfNames.GetMatchingName(
+                            "/" + LineStream.TestBitmap.ConnectDatabase(firstWindow, 0, defineItem));
+
+                    break;
+                }
+                case SelectionService.variableMap: // number
+                {
+                    propStoreSet =
+                        new PdfCosNumber(
+                            ProjectHelper.DeployAspect(firstWindow,
+                                0, defineItem));
+
+                    break;
+                }
+                case SelectionService.messageHandle: // (string)
+                {
+                    var idInitialized2 = new byte[defineItem];
+
+                    System.Array.Copy(firstWindow, idInitialized2, defineItem);
+
+                    idInitialized2 =
+                        this.idInitialized.ToggleEmulator(
+                            idInitialized2, (int)variableMap1,
+                            reference1);
+
+                    if (idInitialized2 != null)
+                    {
+                        propStoreSet =
+                            new PdfCosString(
+                                ProjectHelper.InsertPath(idInitialized2, 0,
+                                    idInitialized2.Length));
+                    }
+                    else
+                    {
+                        propStoreSet = PdfCosNull.RebuildForm;
+                    }
+
+                    break;
+                }
+                case SelectionService.propStoreSet: // true
+                {
+                    propStoreSet = new PdfCosBoolean(true);
+                    break;
+                }
+                case SelectionService.windowDisposed: // false
+                {
+                    propStoreSet = new PdfCosBoolean(false);
+                    break;
+                }
+                case SelectionService.activeWrapper: // null
+                {
+                    propStoreSet = PdfCosNull.RebuildForm;
+                    break;
+                }
+                // A top-level integer needs lookahead. It stays a number if the object ends or a
+                // stream keyword follows, and becomes a reference if another integer and the
+                // marker follow. Anything else is invalid.
+                case SelectionService.firstWindow:
+                {
+                    int engine = (int)
+                        ProjectHelper.DeployAspect(firstWindow, 0, defineItem);
+
+                    defineItem =
+                        this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+
+                    if (defineItem < 0)
+                    {
+                        return null;
+                    }
+
+                    if (idInitialized == SelectionService.rootCancel ||
+                        idInitialized == SelectionService.propStoreHeader)
+                    {
+                        propStoreSet = new PdfCosNumber(engine);
+                        // done records that the token after the value was already read by the
+                        // lookahead, so it must not be read again below.
+                        done = true;
+                    }
+                    else if (idInitialized == SelectionService.firstWindow)
+                    {
+                        var reference = (int)
+                            ProjectHelper.DeployAspect(firstWindow, 0, defineItem);
+
+                        defineItem =
+                            this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+
+                        if (defineItem < 0)
+                        {
+                            return null;
+                        }
+
+                        if (idInitialized != SelectionService.idInitialized)
+                        {
+                            return null;
+                        }
+
+                        propStoreSet =
+                            new PluginSet(engine, reference);
+                    }
+                    else
+                    {
+                        return null;
+                    }
+
+                    break;
+                }
+                // An empty object body is read as null.
+                case SelectionService.propStoreHeader:
+                {
+                    propStoreSet = PdfCosNull.RebuildForm;
+                    done = true;
+                    break;
+                }
+                default:
+                {
+                    return null;
+                }
+            }
+
+            if (!done)
+            {
+                defineItem =
+                    this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+
+                if (defineItem < 0)
+                {
+                    return null;
+                }
+            }
+
+            // Stream data begins after the keyword. Spaces are skipped and a single CR or CR LF is
+            // consumed, so the recorded position points at the first data byte.
+            if (idInitialized == SelectionService.rootCancel)
+            {
+                int caption = this.firstWindow.ReadByte();
+
+                while (caption == (int)' ')
+                {
+                    caption = this.firstWindow.ReadByte();
+                }
+
+                // Peek is used so that a lone CR does not swallow the first data byte.
+                if (caption == (int)'\r')
+                {
+                    caption = this.firstWindow.Peek();
+
+                    if (caption == '\n')
+                    {
+                        caption = this.firstWindow.ReadByte();
+                    }
+                }
+
+                reserveList = this.firstWindow.Position;
+
+                // The stream value is cast to a dictionary here. A non-dictionary value followed
+                // by the stream keyword would make this cast throw. If Length is missing (-1),
+                // only the data offset is recorded and nothing is read.
+                int parameterList =
+                    ((PdfCosDictionary)propStoreSet).EditMenu("/Length", -1);
+
+                if (parameterList >= 0)
+                {
+                    recoverTransformation =
+                        TestBitmap(parameterList, (int)variableMap1, reference1, this.idInitialized,
+                            firstWindow);
+                }
+            }
+            else if (idInitialized == SelectionService.propStoreHeader)
+            {
+                reserveList = 0;
+            }
+            else
+            {
+                reserveList = 0;
+            }
+
+            // Dictionaries are always turned into containers carrying the object and generation
+            // numbers. A positive data offset turns them into a stream object with the decrypted
+            // data and that offset.
+            if (propStoreSet.Type == PdfCosObjectType.Dictionary)
+            {
+                PdfCosDictionaryContainer variableMap2 = null;
+
+                if (reserveList > 0)
+                {
+                    variableMap2 =
+                        ((PdfCosDictionary)propStoreSet).HideTreeNode();
+
+                    ((PdfCosStream)variableMap2).InternalStream =
+                        recoverTransformation;
+
+                    ((PdfCosStream)variableMap2).DisposeBitmap = reserveList;
+                }
+                else
+                {
+                    variableMap2 =
+                        ((PdfCosDictionary)propStoreSet).BatchBuildImage();
+                }
+
+                variableMap2.DeletePackage = variableMap1;
+
+                variableMap2.OriginalObjectNumber = variableMap1;
+
+                variableMap2.DisableReference = reference1;
+
+                propStoreSet = variableMap2;
+            }
+
+            return propStoreSet;
+        }
+
+        /// <summary>
+        /// Copies up to firstWindow bytes from the underlying stream, using the buffer
+        /// windowDisposed as scratch space, then decrypts the whole copy. For example, with Length
+        /// 10000 and a 4096-byte buffer the reads are 4096, 4096 and 1808.
+        /// </summary>
+        internal PdfBlockStream TestBitmap(int firstWindow, int variableMap, int idInitialized,
+            PdfSecurityHandler propStoreSet, byte[] windowDisposed)
+        {
+            int activeOutput,
+                syncObjectID;
+            var buildForm =
+                new PdfBlockStream();
+
+            do
+            {
+                activeOutput =
+                    windowDisposed.Length < firstWindow
+                        ? windowDisposed.Length
+                        : firstWindow;
+
+                syncObjectID =
+                    this.firstWindow.Read(windowDisposed, 0, activeOutput)
+                    ;
+
+                buildForm.Write(windowDisposed, 0,
+                    syncObjectID);
+
+                firstWindow -= syncObjectID;
+            } while (firstWindow > 0 && activeOutput == syncObjectID);
+
+            // The position is rewound so decryption reads from the start. The result is cast with
+            // as, so it is null if the handler returns a different stream type.
+            buildForm.Position = 0;
+
+            buildForm =
+                propStoreSet.ToggleEmulator(buildForm, variableMap, idInitialized) as
+                    PdfBlockStream;
+
+            return buildForm;
+        }
+    }
+}

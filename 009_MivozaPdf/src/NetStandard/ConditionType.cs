@@ -1,0 +1,91 @@
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core;
+
+#pragma warning disable 1591
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Wraps a media clip data dictionary; /S is fixed to /MCD and the /P permissions entry is
+    /// created up front with /TF set to TEMPACCESS.
+    /// </summary>
+    internal class ConditionType
+    {
+        private PdfCosDictionaryContainer cosDictionaryContainer;
+        private VectorList associatedNumberList;
+
+        internal ConditionType()
+        {
+            cosDictionaryContainer = new PdfCosDictionaryContainer();
+            cosDictionaryContainer[PdfNames.S] = PdfNames.MCD;
+
+            PdfCosDictionary pdfCosDictionary = new PdfCosDictionary();
+            pdfCosDictionary[PdfNames.TF] = new PdfCosString("TEMPACCESS");
+            cosDictionaryContainer[PdfNames.P] = pdfCosDictionary;
+        }
+
+        internal PdfCosDictionaryContainer InsertEditor
+        {
+            get
+            {
+                return cosDictionaryContainer;
+            }
+            set
+            {
+                cosDictionaryContainer = value;
+            }
+        }
+
+        internal string DeployAspect
+        {
+            get
+            {
+                // Returns an empty string when /N is absent.
+                return cosDictionaryContainer.CleanPath("/N", "");
+            }
+            set
+            {
+                // Unlike the rendition name setter, a null value is not turned into removal of the
+                // key here.
+                cosDictionaryContainer[PdfNames.N] = new PdfCosString(value);
+            }
+        }
+
+        public string ReplaceComponent
+        {
+            get
+            {
+                return cosDictionaryContainer.CleanPath("/CT", "");
+            }
+            set
+            {
+                cosDictionaryContainer[PdfNames.CT] = new PdfCosString(value);
+            }
+        }
+
+        /// <summary>
+        /// The list object and the /D entry are kept in step: assigning null clears /D as well as
+        /// the field.
+        /// </summary>
+        internal VectorList ConnectPage
+        {
+            get
+            {
+                return associatedNumberList;
+            }
+            set
+            {
+                associatedNumberList = value;
+                if (associatedNumberList != null)
+                {
+                    cosDictionaryContainer[PdfNames.D] = associatedNumberList.InsertEditor;
+                }
+                else
+                {
+                    cosDictionaryContainer[PdfNames.D] = null;
+                }
+            }
+        }
+    }
+}
+#pragma warning restore 1591

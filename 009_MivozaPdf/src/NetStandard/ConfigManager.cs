@@ -1,0 +1,51 @@
+namespace Mivoza.Pdf.NetStandard
+{
+	using System;
+
+	internal class ConfigManager : ViewInfo
+	{
+		internal int[] firstWindow;
+		
+		internal int variableMap;
+
+		internal int idInitialized;
+
+		internal int propStoreSet;
+
+		protected internal ConfigManager(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
+		{
+			this.propStoreSet = MethodConverter.CheckDirectory(data, offset);
+			this.idInitialized = MethodConverter.CheckDirectory(data, offset + 4);
+			this.variableMap = MethodConverter.CheckDirectory(data, offset + 8);
+			if (this.variableMap < 0 || this.variableMap > (data.Length - offset - 12) / 2)
+			{
+				throw new ArgumentOutOfRangeException("data", "Curve entry count exceeds the tag data.");
+			}
+			this.firstWindow = new int[this.variableMap];
+			for (int index = 0; index < this.variableMap; index++)
+			{
+				this.firstWindow[(this.variableMap - 1) - index] = ((int)(MethodConverter.AllocateClient(data, offset + 12 + (index * 2)) & 0xFFFF));
+			}
+		}
+		
+		internal static double DeletePackage(int value)
+		{
+			return TreeNodeType.DeletePackage(value);
+		}
+		
+		internal static short ViewNetwork(int value)
+		{
+			return TreeNodeType.ViewNetwork(value);
+		}
+		
+		internal static double HideEditor(int value)
+		{
+			return TreeNodeType.HideEditor(value);
+		}
+		
+		internal int RebuildForm(int index)
+		{
+			return this.firstWindow[index];
+		}
+	}
+}

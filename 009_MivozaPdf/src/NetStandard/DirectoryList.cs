@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Mivoza.Pdf.Imaging.Tiff;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class DirectoryList
+    {
+        private List<SelectionInvoker> m_InsertPath;
+        internal DirectoryList()
+        {
+            this.m_InsertPath = new List<SelectionInvoker>();
+            
+        }
+
+        internal List<SelectionInvoker> InsertPath { get { return this.m_InsertPath; } }
+
+        internal void InsertEditor(Stream stream)
+        {
+            InsertEditor(stream, 0L, true, true);
+        }
+
+        internal void InsertEditor(Stream stream, long offset, bool parseIFD, bool populateData)
+        {
+            ActionService handler = null;
+            int first = stream.ReadByte();
+            int second = stream.ReadByte();
+            if (first == 73 && second == 73)
+            {
+                handler = new TemplateTable(stream);
+            }
+            else
+            {
+                if (first != 77 || second != 77)
+                {
+                    throw new TiffDecodeException("Invalid TIFF marker, unknown byte order");
+                }
+                handler = new MenuSettings(stream);
+            }
+            second = handler.InsertEditor();
+            if (second != 42)
+            {
+                throw new TiffDecodeException(string.Format("Invalid TIFF marker, expected value 42, actual value: {0}", second));
+            }
+            while (true)
+            {
+                uint ifdOffset = handler.ConnectPage();
+                if (ifdOffset <= 0L || offset + (long)((ulong)ifdOffset) >= stream.Length)
+                {
+                    break;
+                }
+                long position = stream.Seek(offset + (long)((ulong)ifdOffset), SeekOrigin.Begin);
+                short entryCount = handler.InsertEditor();
+                if (entryCount < 0)
+                {
+                    break;
+                }
+                SelectionInvoker tiffFileDirectory = new SelectionInvoker(handler, !parseIFD);
+                this.m_InsertPath.Add(tiffFileDirectory);
+                while (entryCount > 0)
+                {
+                    IconDesigner entry = this.DeployAspect(handler);
+                    if (entry == null)
+                    {
+                        break;
+                    }
+                    tiffFileDirectory.ReplaceEditor[entry.ReplaceComponent] = entry;
+                    entryCount -= 1;
+                }
+            }
+            int i;
+            for (i = 0; i < this.m_InsertPath.Count; i++)
+            {
+                this.m_InsertPath[i].InsertStub();
+            }
+            for (i = 0; i < this.m_InsertPath.Count; i++)
+            {
+                this.m_InsertPath[i].UncheckCommand();
+            }
+            if (parseIFD)
+            {
+                for (i = 0; i < this.m_InsertPath.Count; i++)
+                {
+                    this.m_InsertPath[i].NavigateDockingPane();
+                }
+            }
+            if (populateData)
+            {
+                for (i = 0; i < this.m_InsertPath.Count; i++)
+                {
+                    this.m_InsertPath[i].GenerateContext();
+                }
+            }
+        }
+
+        private IconDesigner DeployAspect(ActionService handler)
+        {
+            ushort tag = handler.DeployAspect();
+            if (tag <= 0)
+            {
+                return null;
+            }
+            ComponentTable componentTable = (ComponentTable)handler.InsertEditor();
+            int count = handler.ReplaceComponent();
+            uint value = 0u;
+            if (componentTable == ComponentTable.Byte && count == 1)
+            {
+                value = handler.DeployAspect();
+                short padding = handler.InsertEditor();
+            }
+            else
+            {
+                value = handler.ConnectPage();
+            }
+            return new IconDesigner
+            {
+                ReplaceComponent = (ToolbarToken)tag,
+                ConnectPage = componentTable,
+                OrderCondition = value,
+                BatchBuildPlugin = count
+            };
+        }
+    }
+}

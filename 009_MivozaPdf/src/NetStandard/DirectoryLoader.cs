@@ -1,0 +1,651 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using Mivoza.Pdf.DigitalSignatures;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Generates PKCS#7 detached signature.
+    /// </summary>
+    internal class DirectoryLoader
+	{
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		/// <param name="stream">Stream to generate signature for.</param>
+		internal DirectoryLoader(DeviceSite stream)
+		{
+			this.stream = stream;
+		}
+
+		#region Methods
+
+		/// <summary>
+		/// Prepare cms signed data.
+		/// </summary>
+		internal void ConnectCondition(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm, byte[] signaturePolicy, List<byte[]> crls, List<byte[]> ocspResponses, PdfDigitalSignatureDigestAlgorithm timestampDigestAlgorithm, SignatureTimestampNeeded timestampNeeded)
+		{
+            this.certificate = certificate;
+            this.digestAlgorithm = digestAlgorithm;
+            this.signaturePolicy = signaturePolicy;
+            this.ocspResponses = ocspResponses;
+            this.crls = crls;
+			// Reads the stream to its end. The stream is not rewound here, so a second read needs
+			// a fresh position.
+			this.contentHash = this.ComputeStreamHash(this.stream, digestAlgorithm);
+
+            ReferenceLayout authAttr = this.CreateAuthenticatedAttributes(this.contentHash, crls, ocspResponses, signaturePolicy);
+            // The signed attributes are re-encoded inside a BuilderTable before hashing, because
+            // the signature is computed over their encoding as a set.
+            BuilderTable authAttrSet = new BuilderTable();
+
+            for (int i = 0; i < authAttr.TestBitmap.Count; i++)
+            {
+                authAttrSet.TestBitmap.Add(authAttr.TestBitmap[i]);
+            }
+
+            byte[] authAttrRaw = authAttrSet.ConnectCondition();
+
+			using (var authAttrHash = ListEmulator(digestAlgorithm))
+			{
+				var authAttrHashBytes = authAttrHash.ComputeHash(authAttrRaw);
+
+				var hashAlgOid = ReplaceEditor(digestAlgorithm);
+
+				AsymmetricAlgorithm privateKey = certificate.PrivateKey;
+				bool signatureCreated = false;
+
+				if (privateKey is RSACryptoServiceProvider)
+				{
+					var rsacsp = (RSACryptoServiceProvider)privateKey;
+
+					// An exportable CSP key is copied into a temporary provider that is not
+					// persisted, and signing happens on that copy.
+					if (rsacsp.CspKeyContainerInfo.Exportable)
+					{
+						using (var newRsacsp = new RSACryptoServiceProvider())
+						{
+							newRsacsp.PersistKeyInCsp = false;
+							newRsacsp.ImportParameters(rsacsp.ExportParameters(true));
+
+							this.signatureValue = newRsacsp.SignHash(authAttrHashBytes, hashAlgOid);
+
+							signatureCreated = true;
+						}
+					}
+				}
+				else if (privateKey is DSACryptoServiceProvider)
+				{
+					var dsacsp = (DSACryptoServiceProvider)privateKey;
+
+					if (dsacsp.CspKeyContainerInfo.Exportable)
+					{
+						using (var newDsacsp = new DSACryptoServiceProvider())
+						{
+							newDsacsp.PersistKeyInCsp = false;
+							newDsacsp.ImportParameters(dsacsp.ExportParameters(true));
+
+							this.signatureValue = newDsacsp.SignHash(authAttrHashBytes, hashAlgOid);
+
+							signatureCreated = true;
+						}
+					}
+				}
+
+				// Any other key, or a key that cannot be exported, is signed through
+				// RSAPKCS1SignatureFormatter with the hash name that matches the digest.
+				if (!signatureCreated)
+				{
+					var mauthAttrHashFormatter = new RSAPKCS1SignatureFormatter(privateKey);
+
+					switch (digestAlgorithm)
+					{
+						case PdfDigitalSignatureDigestAlgorithm.Sha1:
+							mauthAttrHashFormatter.SetHashAlgorithm("SHA1");
+							break;
+						case PdfDigitalSignatureDigestAlgorithm.Sha256:
+							mauthAttrHashFormatter.SetHashAlgorithm("SHA256");
+							break;
+						case PdfDigitalSignatureDigestAlgorithm.Sha384:
+							mauthAttrHashFormatter.SetHashAlgorithm("SHA384");
+							break;
+						case PdfDigitalSignatureDigestAlgorithm.Sha512:
+							mauthAttrHashFormatter.SetHashAlgorithm("SHA512");
+							break;
+					}
+
+					this.signatureValue = mauthAttrHashFormatter.CreateSignature(authAttrHashBytes);
+				}
+			}
+
+			if (timestampNeeded != null)
+			{
+				// The timestamp request covers the hash of the signature value, so computeHash is
+				// true here.
+				var eventArgs = this.DisconnectDrive(this.signatureValue, timestampDigestAlgorithm, true);
+
+				timestampNeeded(eventArgs);
+
+				if (eventArgs.TimeStampResponse != null)
+				{
+					// If the response cannot be parsed, the result is null and no timestamp token
+					// is kept.
+					this.timestampToken = this.ToggleEmulator(eventArgs.TimeStampResponse);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Requests a timestamp token for the stream content.
+		/// </summary>
+		internal byte[] ReplaceServer(PdfDigitalSignatureDigestAlgorithm digestAlgorithm, SignatureTimestampNeeded timestampNeeded)
+		{
+			if (timestampNeeded != null) //if timestamping is enabled.
+			{
+				// This is a document timestamp. The stream hash itself goes into the request, so
+				// no second hash is taken.
+				this.contentHash = this.ComputeStreamHash(this.stream, digestAlgorithm);
+
+				var te = this.DisconnectDrive(this.contentHash, digestAlgorithm, false);
+
+				timestampNeeded(te);
+
+				if (te.TimeStampResponse != null)
+				{
+					this.timestampToken = this.ToggleEmulator(te.TimeStampResponse);
+				}
+			}
+
+			return this.timestampToken;
+		}
+
+		/// <summary>
+		/// Assembles the ContentInfo. ConnectCondition must run first, because signatureValue,
+		/// contentHash and certificate are set there.
+		/// </summary>
+		internal byte[] TestBitmap(PdfX509CertificateIncludeOption includeOption)
+		{
+			QueueConverter contentInfo = new QueueConverter();
+
+			contentInfo.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.7.2"));
+
+			ReferenceLayout content = new ReferenceLayout(0);
+			contentInfo.TestBitmap.Add(content);
+
+			QueueConverter signedData = new QueueConverter();
+			content.TestBitmap.Add(signedData);
+
+			signedData.TestBitmap.Add(new VectorScope(1));
+			signedData.TestBitmap.Add(this.CreateDigestAlgorithmsSet());
+
+			QueueConverter encapContentInfo = new QueueConverter();
+			encapContentInfo.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.7.1"));
+
+			signedData.TestBitmap.Add(encapContentInfo);
+
+			ReferenceLayout certificates = new ReferenceLayout(0);
+			signedData.TestBitmap.Add(certificates);
+
+			if (includeOption == PdfX509CertificateIncludeOption.None)
+			{ }
+			else if (includeOption == PdfX509CertificateIncludeOption.IncludeWholeChain || includeOption == PdfX509CertificateIncludeOption.ExcludeRoot)
+			{
+				var certificateChain = new X509Chain();
+
+				// The result of the chain build is not checked. Whatever elements the chain holds
+				// are embedded, in order, with the end certificate first.
+				var certificateChainBuildResult = certificateChain.Build(this.certificate);
+
+				for (int i = 0; i < certificateChain.ChainElements.Count; i++)
+				{
+					certificates.TestBitmap.Add(new EditorList(certificateChain.ChainElements[i].Certificate.RawData));
+				}
+
+				if (includeOption == PdfX509CertificateIncludeOption.ExcludeRoot)
+				{
+					// The root is the last chain element. It is removed only if at least one other
+					// certificate remains.
+					if (certificates.TestBitmap.Count > 1)
+					{
+						certificates.TestBitmap.RemoveAt(certificates.TestBitmap.Count - 1);
+					}
+				}
+			}
+			else if (includeOption == PdfX509CertificateIncludeOption.EndCertOnly)
+			{
+				certificates.TestBitmap.Add(new EditorList(this.certificate.RawData));
+			}
+
+			BuilderTable signerInfos = new BuilderTable();
+			signedData.TestBitmap.Add(signerInfos);
+
+			signerInfos.TestBitmap.Add(this.CreateSignerInfo());
+
+			return contentInfo.ConnectCondition();
+		}
+
+		private BuilderTable CreateDigestAlgorithmsSet()
+		{
+			BuilderTable builderTable = new BuilderTable();
+
+			//1 - signeddata
+			QueueConverter signeddataSeq = new QueueConverter();
+
+			var digestOid = ReplaceEditor(this.digestAlgorithm);
+
+			signeddataSeq.TestBitmap.Add(new OptionsDesigner(digestOid));
+			signeddataSeq.TestBitmap.Add(new PageLoader());
+
+			builderTable.TestBitmap.Add(signeddataSeq);
+
+			return builderTable;
+		}
+
+		/// <summary>
+		/// Returns an empty string for an unlisted algorithm.
+		/// </summary>
+		internal static string ReplaceEditor(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		{
+			string digestOid = "";
+
+			switch (digestAlgorithm)
+			{
+				case PdfDigitalSignatureDigestAlgorithm.Sha1:
+					digestOid = "1.3.14.3.2.26";
+					break;
+				case PdfDigitalSignatureDigestAlgorithm.Sha256:
+					digestOid = "2.16.840.1.101.3.4.2.1";
+					break;
+				case PdfDigitalSignatureDigestAlgorithm.Sha384:
+					digestOid = "2.16.840.1.101.3.4.2.2";
+					break;
+				case PdfDigitalSignatureDigestAlgorithm.Sha512:
+					digestOid = "2.16.840.1.101.3.4.2.3";
+					break;
+			}
+
+			return digestOid;
+		}
+
+		private QueueConverter CreateSignerInfo()
+		{
+			//1
+			QueueConverter signerInfoSeq = new QueueConverter();
+
+			//1.1
+			signerInfoSeq.TestBitmap.Add(new VectorScope(1));
+
+			//1.2
+			QueueConverter issuerSerialSeq = new QueueConverter();
+			signerInfoSeq.TestBitmap.Add(issuerSerialSeq);
+
+			// IssuerName.RawData is already DER-encoded, so it is added as raw bytes.
+			issuerSerialSeq.TestBitmap.Add(new EditorList(this.certificate.IssuerName.RawData));
+			issuerSerialSeq.TestBitmap.Add(new VectorScope(this.certificate.SerialNumber));
+
+			//1.3
+			BuilderTable nullDigestOid = this.CreateDigestAlgorithmsSet();
+			signerInfoSeq.TestBitmap.Add(nullDigestOid.TestBitmap[0]);
+
+			//1.4
+			signerInfoSeq.TestBitmap.Add(this.CreateAuthenticatedAttributes(this.contentHash, this.crls, this.ocspResponses, this.signaturePolicy));
+
+			//1.5
+			QueueConverter signatureAlgOidSeq = new QueueConverter();
+			signatureAlgOidSeq.TestBitmap.Add(new OptionsDesigner(this.certificate.PublicKey.Oid.Value));
+			signatureAlgOidSeq.TestBitmap.Add(new PageLoader());
+
+			signerInfoSeq.TestBitmap.Add(signatureAlgOidSeq);
+
+			//1.6
+			signerInfoSeq.TestBitmap.Add(new CommandAttribute(this.signatureValue));
+
+			//1.7
+			if (this.timestampToken != null)
+			{
+				signerInfoSeq.TestBitmap.Add(this.CreateUnauthenticatedAttributes());
+			}
+
+			return signerInfoSeq;
+		}
+
+		private ReferenceLayout CreateAuthenticatedAttributes(byte[] messageDigest, List<byte[]> crls, List<byte[]> ocspResponses, byte[] signaturePolicy)
+        {
+            ReferenceLayout igArr = new ReferenceLayout(0);
+            igArr.TestBitmap.Add(this.CreateContentTypeAttribute());
+            igArr.TestBitmap.Add(this.CreateMessageDigestAttribute(messageDigest));
+            igArr.TestBitmap.Add(this.ShowActivator(this.certificate, this.digestAlgorithm));
+
+            if (signaturePolicy != null)
+            {
+                igArr.TestBitmap.Add(this.CreateSignaturePolicyAttribute(signaturePolicy));
+            }
+
+            // Both lists must be non-null here. The revocation attribute is added only when at
+            // least one of them is non-empty.
+            if (crls.Count > 0 || ocspResponses.Count > 0)
+            {
+                igArr.TestBitmap.Add(this.InsertStream(crls, ocspResponses));
+            }
+
+            return igArr;
+        }
+
+		private QueueConverter CreateContentTypeAttribute()
+		{
+			QueueConverter contentTypeAttrSeq = new QueueConverter();
+			contentTypeAttrSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.3"));
+
+			BuilderTable contentTypeAttrSet = new BuilderTable();
+
+			contentTypeAttrSet.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.7.1"));
+
+			contentTypeAttrSeq.TestBitmap.Add(contentTypeAttrSet);
+
+			return contentTypeAttrSeq;
+		}
+
+		private QueueConverter CreateMessageDigestAttribute(byte[] messageDigest)
+		{
+			QueueConverter authAttrSignAttrSeq = new QueueConverter();
+			authAttrSignAttrSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.4"));
+
+			BuilderTable cmsAttrSignSet = new BuilderTable();
+			cmsAttrSignSet.TestBitmap.Add(new CommandAttribute(messageDigest));
+
+			authAttrSignAttrSeq.TestBitmap.Add(cmsAttrSignSet);
+
+			return authAttrSignAttrSeq;
+		}
+
+		internal QueueConverter ShowActivator(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		{
+			byte[] certificateHash = null;
+			using (var hashAlgorithm = ListEmulator(digestAlgorithm))
+			{
+				certificateHash = hashAlgorithm.ComputeHash(certificate.RawData);
+			}
+
+			//1
+			QueueConverter boundCertSeq = new QueueConverter();
+			boundCertSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.16.2.47"));
+
+			//1.1
+			BuilderTable signingCertSet = new BuilderTable();
+			boundCertSeq.TestBitmap.Add(signingCertSet);
+
+			//1.1.1
+			QueueConverter signingCertSeq = new QueueConverter();
+			signingCertSet.TestBitmap.Add(signingCertSeq);
+
+			QueueConverter certsSeq = new QueueConverter();
+			signingCertSeq.TestBitmap.Add(certsSeq);
+
+			QueueConverter essCertIdV2Seq = new QueueConverter();
+			certsSeq.TestBitmap.Add(essCertIdV2Seq);
+
+			QueueConverter hashAlgSeq = new QueueConverter();
+			hashAlgSeq.TestBitmap.Add(new OptionsDesigner(ReplaceEditor(digestAlgorithm)));
+			essCertIdV2Seq.TestBitmap.Add(hashAlgSeq);
+
+			essCertIdV2Seq.TestBitmap.Add(new CommandAttribute(certificateHash));
+
+			return boundCertSeq;
+		}
+
+		private QueueConverter CreateSignaturePolicyAttribute(byte[] signaturePolicy)
+		{
+			QueueConverter signaturePolicySeq = new QueueConverter();
+			signaturePolicySeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.16.2.15"));
+
+			BuilderTable signaturePolicyValue = new BuilderTable();
+			signaturePolicyValue.TestBitmap.Add(new EditorList(signaturePolicy));
+
+			signaturePolicySeq.TestBitmap.Add(signaturePolicyValue);
+
+			return signaturePolicySeq;
+		}
+
+		internal QueueConverter InsertStream(List<byte[]> crls, List<byte[]> ocspResponses)
+		{
+			QueueConverter revocationAttrSeq = new QueueConverter();
+			revocationAttrSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113583.1.1.8"));
+
+			BuilderTable revocationAttrSet = new BuilderTable();
+			revocationAttrSeq.TestBitmap.Add(revocationAttrSet);
+
+			QueueConverter revocationInfoSeq = new QueueConverter();
+			revocationAttrSet.TestBitmap.Add(revocationInfoSeq);
+
+			if (crls.Count > 0)
+			{
+				ReferenceLayout crlsObj = new ReferenceLayout(0);
+
+				revocationInfoSeq.TestBitmap.Add(crlsObj);
+
+				QueueConverter crlsObjSeq = new QueueConverter();
+
+				crlsObj.TestBitmap.Add(crlsObjSeq);
+
+				for (int i = 0; i < crls.Count; i++)
+				{
+					crlsObjSeq.TestBitmap.Add(new EditorList(crls[i]));
+				}
+			}
+
+			if (ocspResponses.Count > 0)
+			{
+				// The CRLs go under tag 0 and the OCSP responses under tag 1. Each list is wrapped
+				// in its own sequence.
+				ReferenceLayout ocspsObj = new ReferenceLayout(1);
+
+				revocationInfoSeq.TestBitmap.Add(ocspsObj);
+
+				QueueConverter ocspsObjSeq = new QueueConverter();
+
+				ocspsObj.TestBitmap.Add(ocspsObjSeq);
+
+				for (int i = 0; i < ocspResponses.Count; i++)
+				{
+					ocspsObjSeq.TestBitmap.Add(new EditorList(ocspResponses[i]));
+				}
+			}
+
+			return revocationAttrSeq;
+		}
+
+		private ReferenceLayout CreateUnauthenticatedAttributes()
+		{
+			return new ReferenceLayout(1) { TestBitmap = { this.DisposeDockingPane(this.timestampToken) } };
+		}
+
+		internal QueueConverter DisposeDockingPane(byte[] timestampToken)
+		{
+			QueueConverter timestampTokenSeq = new QueueConverter();
+			timestampTokenSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.16.2.14"));
+
+			BuilderTable timestampTokenSet = new BuilderTable();
+			timestampTokenSet.TestBitmap.Add(new EditorList(timestampToken));
+
+			timestampTokenSeq.TestBitmap.Add(timestampTokenSet);
+
+			return timestampTokenSeq;
+		}
+
+		#region other private methods
+
+		private byte[] ComputeStreamHash(DeviceSite stream, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		{
+			byte[] result;
+
+			using (HashAlgorithm hashAlg = ListEmulator(digestAlgorithm))
+			{
+				// A read shorter than the buffer is counted. The second short read is hashed with
+				// TransformFinalBlock.
+				byte[] buffer = new byte[16384];
+				int bytesRead;
+				int zeroBytesReadCounter = 0;
+
+				while ((bytesRead = stream.ReplaceComponent(buffer, 0, buffer.Length)) > 0)
+				{
+					if (bytesRead < buffer.Length)
+						zeroBytesReadCounter++;
+
+					if (zeroBytesReadCounter == 2)
+					{
+						byte[] outputBytes = hashAlg.TransformFinalBlock(buffer, 0, bytesRead);
+					}
+					else
+					{
+						int bytesTransformed = hashAlg.TransformBlock(buffer, 0, bytesRead, buffer, 0);
+					}
+				}
+
+				// Hash is read only after the final block has been transformed.
+				result = hashAlg.Hash;
+			}
+
+			return result;
+		}
+
+		/// <summary>
+		/// Returns null for an unlisted algorithm, and callers that wrap the result in using would
+		/// then fail.
+		/// </summary>
+		internal static HashAlgorithm ListEmulator(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		{
+			HashAlgorithm hashAlgorithmProvider = null;
+
+			switch (digestAlgorithm)
+			{
+				case PdfDigitalSignatureDigestAlgorithm.Sha1:
+					hashAlgorithmProvider = new SHA1CryptoServiceProvider();
+					break;
+				case PdfDigitalSignatureDigestAlgorithm.Sha256:
+					hashAlgorithmProvider = new SHA256CryptoServiceProvider();
+					break;
+				case PdfDigitalSignatureDigestAlgorithm.Sha384:
+					hashAlgorithmProvider = new SHA384CryptoServiceProvider();
+					break;
+				case PdfDigitalSignatureDigestAlgorithm.Sha512:
+					hashAlgorithmProvider = new SHA512CryptoServiceProvider();
+					break;
+			}
+
+			return hashAlgorithmProvider;
+		}
+
+		internal PdfTimeStampEventData DisconnectDrive(byte[] data, PdfDigitalSignatureDigestAlgorithm digestAlgorithm, bool computeHash)
+		{
+			byte[] dataHash = data;
+
+			if (computeHash)
+			{
+				using (var hashAlg = ListEmulator(digestAlgorithm))
+				{
+					dataHash = hashAlg.ComputeHash(data);
+				}
+			}
+
+			//1
+			QueueConverter tstambreqSeq = new QueueConverter();
+
+			//1.1
+			QueueConverter messageImprintSeq = new QueueConverter();
+
+			//1.1.1
+			QueueConverter hashAlgSeq = new QueueConverter();
+
+			var digestOidStr = ReplaceEditor(digestAlgorithm);
+
+			hashAlgSeq.TestBitmap.Add(new OptionsDesigner(digestOidStr));
+			hashAlgSeq.TestBitmap.Add(new PageLoader());
+
+			messageImprintSeq.TestBitmap.Add(hashAlgSeq);
+
+			//1.1.2
+			messageImprintSeq.TestBitmap.Add(new CommandAttribute(dataHash));
+
+			//1
+			tstambreqSeq.TestBitmap.Add(new VectorScope(1));
+			tstambreqSeq.TestBitmap.Add(messageImprintSeq);
+
+			int nonce;
+			using (var rng = RandomNumberGenerator.Create())
+			{
+				byte[] nonceBytes = new byte[4];
+				rng.GetBytes(nonceBytes);
+				// The sign bit is masked off so the nonce stays non-negative in the encoded
+				// INTEGER.
+				nonce = BitConverter.ToInt32(nonceBytes, 0) & int.MaxValue;
+			}
+			tstambreqSeq.TestBitmap.Add(new VectorScope(nonce));
+
+			// The true flag asks the server to include its certificate in the response.
+			tstambreqSeq.TestBitmap.Add(new PartitionCollection(true));
+
+			return new PdfTimeStampEventData(dataHash, tstambreqSeq.ConnectCondition());
+		}
+
+		internal byte[] ToggleEmulator(byte[] timeStampResponse)
+		{
+			byte[] timestampTokenOut = null;
+
+			try
+			{
+				var cd20 = DriveSettings.RegisterGroup(timeStampResponse, 2);
+				var container110 = DriveSettings.RegisterGroup(cd20[0].ConnectDatabase[0].BatchBuildPlugin, 1);
+
+				// The token is returned only when the status field has the expected form and the
+				// status value is 0. Any other case, or any parse error, gives null.
+				if (container110[0].ConnectPage == 2)
+				{
+					if (container110[0].OrderCondition[2] == 0)
+					{
+						timestampTokenOut = cd20[0].ConnectDatabase[1].OrderCondition;
+					}
+				}
+			}
+			catch { }
+
+			return timestampTokenOut;
+		}
+
+		private int ReadInt32BigEndian(byte[] data, int offset, int length)
+		{
+			int result = 0;
+
+			for (int i = 0; i < length; i++)
+			{
+				// This reads big-endian bytes into an int. For example, the bytes 01 00 give 256,
+				// and more than 4 bytes overflow.
+				result = (result << 8) | data[offset + i];
+			}
+
+			return result;
+		}
+
+		#endregion methods
+
+		#endregion Methods
+
+		#region fields
+
+		private DeviceSite stream;
+
+		private X509Certificate2 certificate;
+		private PdfDigitalSignatureDigestAlgorithm digestAlgorithm;
+		private byte[] contentHash;
+		private byte[] signatureValue;
+		private byte[] signaturePolicy;
+		private List<byte[]> ocspResponses;
+		private List<byte[]> crls;
+		private byte[] timestampToken;
+
+		#endregion fields
+	}
+}

@@ -1,0 +1,223 @@
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.NetStandard {
+	internal class DirectoryResolver
+	{
+		private AspectQueue decoderState;
+		private BitStreamReader bitReader;
+
+		private int codeLength;
+
+		private int code;
+
+		private int previousCode;
+
+		private int nextCode;
+		private int sequenceLength;
+
+		internal DirectoryResolver(PdfCosDictionary decodeParms) : this(decodeParms, false)
+		{
+		}
+
+		internal DirectoryResolver(PdfCosDictionary decodeParms, bool useAlternateReader)
+		{
+			BatchBuildPlugin(decodeParms, useAlternateReader);
+		}
+
+		internal void BatchBuildPlugin(PdfCosDictionary decodeParms, bool useAlternateReader)
+		{
+			if (this.decoderState == null) this.decoderState = new AspectQueue();
+
+			this.decoderState.ReplaceServer = false;
+			this.decoderState.TestBitmap = decodeParms?.EditMenu("/EarlyChange", 1) ?? 1;
+
+			for (var i = 0; i < 256; i++)
+			{
+				this.decoderState.ResolveDisk[i].OrderCondition = (byte)i;
+				this.decoderState.ResolveDisk[i].BatchBuildPlugin = (byte)i;
+				this.decoderState.ResolveDisk[i].ConnectPage = 1;
+				this.decoderState.ResolveDisk[i].ReplaceComponent = -1;
+			}
+
+			for (var i = 256; i < this.decoderState.ResolveDisk.Length; i++)
+			{
+				this.decoderState.ResolveDisk[i].OrderCondition = 0;
+				this.decoderState.ResolveDisk[i].BatchBuildPlugin = 0;
+				this.decoderState.ResolveDisk[i].ConnectPage = 0;
+				this.decoderState.ResolveDisk[i].ReplaceComponent = -1;
+			}
+
+			this.decoderState.RemoveSolution = 9;
+			this.decoderState.ReplaceEditor = -1;
+			this.decoderState.UpdateBuilder = 258;
+			this.decoderState.CloneDevice = -1;
+
+			if (useAlternateReader)
+			{
+				this.bitReader = new ToolbarResolver();
+			}
+			else
+			{
+				this.bitReader = new BitStreamReader();
+			}
+		}
+
+		internal void ConnectDatabase()
+		{
+			decoderState.ReplaceServer = false;
+		}
+
+		internal void ConnectCondition()
+		{
+			codeLength = decoderState.RemoveSolution;
+			code = decoderState.ReplaceEditor;
+			previousCode = decoderState.CloneDevice;
+			nextCode = decoderState.UpdateBuilder;
+			sequenceLength = 0;
+		}
+
+		internal PdfBlockStream ReplaceServer(Stream input)
+		{
+			ConnectCondition();
+			var output = new PdfBlockStream();
+			ReplaceServer(input, output);
+			// Rewound so the caller reads the decoded bytes from the start.
+			output.Position = 0;
+			return output;
+		}
+
+		internal void ReplaceServer(Stream input, Stream output)
+		{
+			this.bitReader.DeployAspect(input);
+
+			while (true)
+			{
+				if (this.decoderState.ReplaceServer)
+				{
+					break;
+				}
+
+				code = this.bitReader.ReadBits(codeLength);
+				if (code == -1)
+				{
+					break;
+				}
+
+				if (input.Length == input.Position)
+				{
+					if (this.bitReader.NoMoreData)
+					{
+						this.decoderState.ReplaceServer = true;
+						return;
+					}
+				}
+
+				if (code == 257)
+				{
+					this.decoderState.ReplaceServer = true;
+					return;
+				}
+
+				if (code == 256)
+				{
+					codeLength = 9;
+					nextCode = 258;
+					previousCode = -1;
+					continue;
+				}
+
+				// A code may equal nextCode but not exceed it, and the first code after a reset
+				// must be a single byte.
+				if (code < 0 || code > nextCode || code >= this.decoderState.ResolveDisk.Length || (previousCode == -1 && code > 255))
+				{
+					break;
+				}
+
+				// The first code after a reset or at start adds no table entry.
+				if (previousCode == -1)
+				{
+					previousCode = code;
+				}
+				else
+				{
+					if (nextCode >= this.decoderState.ResolveDisk.Length)
+					{
+						break;
+					}
+
+					// Each new entry is the previous sequence plus one byte, stored as a link to
+					// the previous entry with its first byte and length carried over.
+					this.decoderState.ResolveDisk[nextCode].ReplaceComponent = previousCode;
+					this.decoderState.ResolveDisk[nextCode].BatchBuildPlugin = this.decoderState.ResolveDisk[previousCode].BatchBuildPlugin;
+					this.decoderState.ResolveDisk[nextCode].ConnectPage = (ushort)(this.decoderState.ResolveDisk[previousCode].ConnectPage + 1);
+
+					if (code < nextCode)
+					{
+						this.decoderState.ResolveDisk[nextCode].OrderCondition = this.decoderState.ResolveDisk[code].BatchBuildPlugin;
+					}
+					else if (code == nextCode)
+					{
+						// The code refers to the entry just built, so its last byte is the first
+						// byte of the previous sequence, copied in just above.
+						this.decoderState.ResolveDisk[nextCode].OrderCondition = this.decoderState.ResolveDisk[nextCode].BatchBuildPlugin;
+					}
+
+					nextCode++;
+
+					// Width grows one step early when EarlyChange is 1: at 9 bits the limit is 512
+					// - 1 - 1 = 510, so the next code is read at 10 bits once nextCode reaches 511
+					// (512 when EarlyChange is 0).
+					if (nextCode > (1 << codeLength) - this.decoderState.TestBitmap - 1)
+					{
+						codeLength++;
+						// Width is capped at 12 bits, the largest PDF LZW allows.
+						if (codeLength > 12)
+						{
+							codeLength = 12;
+						}
+					}
+
+					previousCode = code;
+				}
+
+				if (code > 255)
+				{
+					int i;
+					sequenceLength = this.decoderState.ResolveDisk[code].ConnectPage;
+					this.decoderState.ShowActivator = 0;
+					this.decoderState.SelectAssembly = sequenceLength;
+					i = this.decoderState.SelectAssembly;
+
+					do
+					{
+						// Walks the link chain from the last byte back, so the buffer is filled
+						// from the end toward index 0.
+						this.decoderState.RegisterOptions[--i] = this.decoderState.ResolveDisk[code].OrderCondition;
+						if ((code = this.decoderState.ResolveDisk[code].ReplaceComponent) < 0)
+						{
+							break;
+						}
+					} while (i > 0);
+
+					while (this.decoderState.ShowActivator < this.decoderState.SelectAssembly)
+					{
+						output.WriteByte(this.decoderState.RegisterOptions[this.decoderState.ShowActivator++]);
+					}
+				}
+				else
+				{
+					this.decoderState.RegisterOptions[0] = (byte)code;
+					this.decoderState.ShowActivator = 0;
+					this.decoderState.SelectAssembly = 1;
+
+					while (this.decoderState.ShowActivator < this.decoderState.SelectAssembly)
+					{
+						output.WriteByte(this.decoderState.RegisterOptions[this.decoderState.ShowActivator++]);
+					}
+				}
+			}
+		}
+	}
+}

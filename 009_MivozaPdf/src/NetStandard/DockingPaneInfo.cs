@@ -1,0 +1,48 @@
+using System;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// A proxy object that holds a value and is saved as the PDF null object.
+    /// </summary>
+    internal class DockingPaneInfo : PdfCosObject
+    {
+        private object m_value;
+
+        internal DockingPaneInfo() { }
+
+
+
+        internal DockingPaneInfo(object value)
+        {
+            m_value = value;
+        }
+
+        internal object Value
+        {
+            get { return this.m_value; }
+            set { this.m_value = value; }
+        }
+
+
+
+        /// <summary>
+        /// This always returns "null", regardless of the stored value.
+        /// </summary>
+        public virtual String GetAlias()
+        {
+            return "null";
+        }
+
+
+
+        /// <summary>
+        /// The held value is never written; the PDF null keyword is always emitted.
+        /// </summary>
+        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        {
+            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "null");
+        }
+    }
+}

@@ -1,0 +1,70 @@
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// It repeats many IDataSource member names without deriving from it, so neither interface can
+    /// be passed where the other is expected.
+    /// </summary>
+    internal interface IComputationSource
+    {
+        int FirstValue { get; }
+
+        int SecondValue { get; }
+
+        int ThirdValue { get; }
+
+        int FourthValue { get; }
+
+        int FifthValue { get; }
+
+        int SixthValue { get; }
+
+        int SeventhValue { get; }
+
+        int EighthValue { get; }
+
+        int NinthValue { get; }
+
+        int TenthValue { get; }
+
+        int EleventhValue { get; }
+
+        int TwelfthValue { get; }
+
+        int MapFirst(int value);
+
+        int MapSecond(int value);
+
+        int PairFirst(int first, int second);
+
+        int PairSecond(int first, int second);
+
+        int MapThird(int value);
+
+        int MapFourth(int value);
+
+        int MapFifth(int value);
+
+        void Apply(int first, int second);
+
+        void Reset();
+
+        GroupSite TransformFirst(GroupSite value);
+
+        int MapSixth(int value);
+
+        int MapSeventh(int value);
+
+        /// <summary>
+        /// Evaluate is overloaded by parameter, and the parameterless form returns int.
+        /// </summary>
+        GroupSite Evaluate(GroupSite value);
+
+        int Evaluate();
+
+        int MapEighth(int value);
+
+        ReferenceFactory ShiftFirst(ReferenceFactory reference, int amount);
+
+        ReferenceFactory ShiftSecond(ReferenceFactory reference, int amount);
+    }
+}

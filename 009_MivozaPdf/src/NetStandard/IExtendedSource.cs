@@ -1,0 +1,19 @@
+namespace Mivoza.Pdf.NetStandard
+{
+    internal interface IExtendedSource : IDataSource
+    {
+        int ExtraFirstValue { get; }
+
+        int ExtraSecondValue { get; }
+
+        /// <summary>
+        /// This hides IDataSource.GetList, and explicit implementations may give the two members
+        /// different bodies.
+        /// </summary>
+        new ConnectionList GetList(int first, int second);
+
+        ReferenceFactory BuildFirst(int first, int second, int third, ConnectionList list, ReferenceFactory reference);
+
+        ReferenceFactory BuildSecond(int first, int second, int third, ConnectionList list, ReferenceFactory reference);
+    }
+}

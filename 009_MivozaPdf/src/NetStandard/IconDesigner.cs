@@ -1,0 +1,35 @@
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class IconDesigner
+    {
+        private ToolbarToken token;
+        private ComponentTable table;
+        private uint unsignedValue;
+        private int signedValue;
+
+        internal IconDesigner()
+        {
+        }
+
+        internal ToolbarToken ReplaceComponent
+        {
+            get { return token; }
+            set { token = value; }
+        }
+        internal ComponentTable ConnectPage
+        {
+            get { return table; }
+            set { table = value; }
+        }
+        internal uint OrderCondition
+        {
+            get { return unsignedValue; }
+            set { unsignedValue = value; }
+        }
+        internal int BatchBuildPlugin
+        {
+            get { return signedValue; }
+            set { signedValue = value; }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class LineHelper
+    {
+        private Stream output;
+        private PcitureSettings compressor;
+        byte[] buffer = new byte[0x4000];
+
+        internal LineHelper(Stream output)
+        {
+            this.output = output;
+            compressor = new PcitureSettings(output, ActivityManager.firstWindow, ClientStack.activeWrapper);
+        }
+
+        internal void DeployAspect(Stream input)
+        {
+            {
+                int count = input.Read(buffer, 0, buffer.Length);
+                while (count > 0)
+                {
+                    int result = compressor.RemoveSolution(buffer, 0, count);
+                    count = input.Read(buffer, 0, buffer.Length);
+                }
+            }
+        }
+
+        internal void ReplaceComponent()
+        {
+            compressor.ReplaceEditor();
+            compressor.CloneDevice();
+            output.Position = 0;
+        }
+    }
+}

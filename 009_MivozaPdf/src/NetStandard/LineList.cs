@@ -1,0 +1,39 @@
+namespace Mivoza.Pdf.NetStandard
+{
+	using System;
+	
+	internal class LineList : StreamSerializer
+	{
+		internal LineList(TreeNodeType source, int count, int scale) : base(source, count, scale)
+		{
+			int lower, upper;
+			
+			double value;
+			
+			double floor, position;
+			
+			double step = (float)(source.idHeader - 1) / (float)(count - 1);
+
+			double lowerValue, upperValue;
+
+			for (int i = 0; i < count; i++)
+			{
+				position = i * step;
+				floor = Math.Floor(position);
+				lower = (int)floor;
+				upper = (int)Math.Ceiling(position);
+				if (lower == upper)
+				{
+					value = TreeNodeType.DeletePackage(source.RebuildForm(lower));
+				}
+				else
+				{
+					lowerValue = TreeNodeType.DeletePackage(source.RebuildForm(lower));
+					upperValue = TreeNodeType.DeletePackage(source.RebuildForm(upper));
+					value = lowerValue + ((upperValue - lowerValue) * (position - floor));
+				}
+				windowDisposed[i] = (int)Math.Floor(value * scale + 0.5d);
+			}
+		}
+	}
+}

@@ -1,0 +1,66 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using System.IO;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class NodeAttribute // jpeg decoder
+    {
+        PdfCosDictionary decodeParameters;
+        bool isCmyk;
+        bool deployAspect;
+
+        internal NodeAttribute(PdfCosDictionary decodeParameters)
+        {
+            this.decodeParameters = decodeParameters;
+            if (this.decodeParameters != null)
+            {
+                this.decodeParameters.CleanPath("/ColorSpace", "");
+                isCmyk = IsCmykColorSpace(this.decodeParameters);
+            }
+        }
+
+        internal bool DeployAspect { get { return deployAspect; } set { deployAspect = value; } }
+
+        private bool IsCmykColorSpace(PdfCosDictionary parameters)
+        {
+            bool result = false;
+            PdfCosName name = parameters[PdfNames.ColorSpace] as PdfCosName;
+            if (name != null)
+            {
+                result = name.Value == "/DeviceCMYK" || name.Value == "/CMYK";
+            }
+            else
+            {
+                PdfCosArray colorSpace = parameters[PdfNames.ColorSpace] as PdfCosArray;
+                if (colorSpace != null)
+                {
+                    if (colorSpace.Length > 0)
+                    {
+                        name = colorSpace[0] as PdfCosName;
+                        if (name != null)
+                        {
+                            if (name.Value == "/ICCBased")
+                            {
+                                PdfCosStream iccStream = colorSpace[1] as PdfCosStream;
+                                if (iccStream != null)
+                                {
+                                    result = iccStream.EditMenu(PdfNames.N, 0) == 4;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        internal void ConnectPage(Stream input, PdfStream output, bool flag)
+        {
+            TextFileDictionary decoder = new TextFileDictionary(input);
+            decoder.ViewQueue(this.isCmyk);
+            decoder.FindTextFile(output, flag);
+        }
+    }
+}

@@ -1,0 +1,201 @@
+using System;
+using System.IO;
+using System.Text;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class NodeContext
+    {
+        // 注释：实现AFM字库载入机制
+
+        internal static PcitureSerializer RegisterGroup(Stream metricsStream)
+        {
+            var reader = new StreamReader(metricsStream, Encoding.UTF8);
+            String line = reader.ReadLine();
+            if (line == null)
+            {
+                throw new Exception("The AFM stream is empty.");
+            }
+
+            if (!line.StartsWith("StartFontMetrics"))
+            {
+                throw new Exception("The AFM Stream is not valid because it does not starts with StartFontMetrics tag.");
+            }
+
+            PcitureSerializer afm = new PcitureSerializer();
+            bool startCharMetricsAvailable = false;
+            string[] strs;
+            string tag;
+
+            do
+            {
+                line = reader.ReadLine();
+                if (line == null)
+                {
+                    break;
+                }
+                strs = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (strs.Length > 1)
+                {
+                    tag = strs[0];
+                    switch (tag)
+                    {
+                        case "FontName":
+                            afm.DisposeDockingPane = strs[1];
+                            break;
+                        case "FullName":
+                            afm.NavigateDockingPane = strs[1];
+                            break;
+                        case "FamilyName":
+                            afm.ListEmulator = strs[1];
+                            break;
+                        case "Weight":
+                            afm.DisconnectDrive = strs[1];
+                            break;
+                        case "FontBBox":
+                            afm.UncheckCommand = new[] { double.Parse(strs[1]), double.Parse(strs[2]), double.Parse(strs[3]), double.Parse(strs[4]) };
+                            break;
+                        case "EncodingScheme":
+                            afm.TestMenuItem = strs[1];
+                            break;
+                        case "CharacterSet":
+                            afm.InsertStub = strs[1];
+                            break;
+                        case "CapHeight":
+                            afm.GenerateOptions = double.Parse(strs[1]);
+                            break;
+                        case "Ascender":
+                            afm.ChangeForm = double.Parse(strs[1]);
+                            break;
+                        case "Descender":
+                            afm.EnableQueue = double.Parse(strs[1]);
+                            break;
+                        case "StdVW":
+                            afm.RebuildWindow = double.Parse(strs[1]);
+                            break;
+                        case "UnderlinePosition":
+                            afm.OrderStore = double.Parse(strs[1]);
+                            break;
+                        case "UnderlineThickness":
+                            afm.SearchResource = double.Parse(strs[1]);
+                            break;
+                        case "ItalicAngle":
+                            afm.ToggleEmulator = double.Parse(strs[1]);
+                            break;
+                        case "XHeight":
+                            afm.ConnectEditor = double.Parse(strs[1]);
+                            break;
+                        case "IsFixedPitch":
+                            afm.GenerateContext = strs[1] == "true";
+                            break;
+                        case "StartCharMetrics":
+                            startCharMetricsAvailable = true;
+                            break;
+                        case "StdHW":
+                            afm.QuotePlugin = double.Parse(strs[1]);
+                            break;
+                        default:
+                            break;
+                    }
+                }
+            } while (!startCharMetricsAvailable);
+
+            if (!startCharMetricsAvailable)
+            {
+                throw new Exception("The StartCharMetrics section is missing in AFM stream.");
+            }
+
+            bool endCharMetricsAvailable = false;
+            double spaceGlyphWidth = 0;
+            double maxWidth = 0;
+            int minCharCode = 999;
+            int maxCharCode = 0;
+            while (true)
+            {
+                line = reader.ReadLine();
+                if (line == null)
+                {
+                    break;
+                }
+
+                if (line.StartsWith("EndCharMetrics"))
+                {
+                    endCharMetricsAvailable = true;
+                    break;
+                }
+                string[] parts = line.Split(new[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
+                int charCode = 0;
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    var exitFor = false;
+                    tag = parts[i];
+                    switch (tag)
+                    {
+                        case "C":
+                            charCode = int.Parse(parts[i + 1]);
+                            break;
+                        case "WX":
+                            afm.ReducePane[charCode] = double.Parse(parts[i + 1]);
+                            exitFor = true;
+                            break;
+                    }
+                    if (exitFor)
+                    {
+                        break;
+                    }
+                }
+                if (charCode != -1)
+                {
+                    if (charCode == 32)
+                    {
+                        spaceGlyphWidth = afm.ReducePane[charCode];
+                    }
+
+                    if (charCode < minCharCode)
+                    {
+                        minCharCode = charCode;
+                    }
+
+                    if (charCode > maxCharCode)
+                    {
+                        maxCharCode = charCode;
+                    }
+
+                    if (afm.ReducePane[charCode] > maxWidth)
+                    {
+                        maxWidth = afm.ReducePane[charCode];
+                    }
+                }
+            }
+
+            afm.FindConnection = spaceGlyphWidth;
+            afm.CopyConnection = minCharCode;
+            afm.EditDrive = maxCharCode;
+            afm.FindPciture = maxWidth;
+
+            if (!endCharMetricsAvailable)
+            {
+                throw new Exception("The EndCharMetrics section is missing in AFM stream.");
+            }
+
+            bool endFontMetricsAvailable = false;
+            do
+            {
+                line = reader.ReadLine();
+                if (line == null)
+                {
+                    break;
+                }
+
+                endFontMetricsAvailable = line.StartsWith("EndFontMetrics");
+            } while (!endFontMetricsAvailable);
+
+            if (endFontMetricsAvailable == false)
+            {
+                throw new Exception("The EndFontMetrics section is missing in AFM stream.");
+            }
+
+            return afm;
+        }
+    }
+}

@@ -1,0 +1,197 @@
+using Mivoza.Pdf.Core.Cos;
+using System;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Wraps a file specification dictionary; the embedded stream is kept under /F.
+    /// </summary>
+    internal class AssemblyTable
+    {
+        internal AssemblyTable()
+        {
+            dictionary = new PdfCosDictionary();
+        }
+
+        internal AssemblyTable(PdfCosDictionary fileSpec)
+        {
+            this.dictionary = fileSpec;
+            PdfCosStream theFile = fileSpec[Mivoza.Pdf.Core.PdfNames.F] as PdfCosStream;
+            if (theFile != null)
+            {
+                embeddedFile = new BookmarkSerializer(theFile);
+            }
+        }
+
+        internal PdfCosDictionary InsertEditor
+        {
+            get
+            {
+                return dictionary;
+            }
+        }
+
+        internal BookmarkSerializer DeployAspect
+        {
+            get
+            {
+                return embeddedFile;
+            }
+            // Keeps /F in step with the wrapped stream; setting null removes it.
+            set
+            {
+                embeddedFile = value;
+                if (embeddedFile != null)
+                {
+                    dictionary[Mivoza.Pdf.Core.PdfNames.F] = embeddedFile.InsertPath;
+                }
+                else
+                {
+                    dictionary[Mivoza.Pdf.Core.PdfNames.F] = null;
+                }
+            }
+        }
+
+        private PdfCosDictionary dictionary;
+
+        private BookmarkSerializer embeddedFile;
+
+    }
+    internal class BookmarkSerializer
+    {
+        internal BookmarkSerializer()
+        {
+            stream = new PdfCosStream();
+        }
+
+        internal BookmarkSerializer(PdfCosStream fileStream)
+        {
+            this.stream = fileStream;
+        }
+
+        internal PdfCosStream InsertPath
+        {
+            get
+            {
+                return stream;
+            }
+        }
+
+        internal byte[] InsertEditor
+        {
+            get
+            {
+                // Assumes the decoded stream is a PdfBlockStream; any other kind throws
+                // NullReferenceException here.
+                return ((stream.DecodedStream as Mivoza.Pdf.Core.PdfBlockStream).ResolveDisk());
+            }
+            set
+            {
+                if (value == null)
+                {
+                    throw new ArgumentNullException("fileData", "fileData cannot be null.");
+                }
+                else
+                {
+                    // Stores the data Flate-compressed. /DL and /Params /Size hold the
+                    // uncompressed length, for example 1000 for a 1000-byte input.
+                    byte[] compressedData = AddinLoader.BatchBuildPlugin(new System.IO.MemoryStream(value));
+                    stream.InternalStream = compressedData;
+                    stream[Mivoza.Pdf.Core.PdfNames.Filter] = Mivoza.Pdf.Core.PdfNames.FlateDecode;
+                    stream[Mivoza.Pdf.Core.PdfNames.DL] = new PdfCosNumber(value.Length);
+                    PdfCosDictionary entryMap = stream[Mivoza.Pdf.Core.PdfNames.Params] as PdfCosDictionary;
+                    if (entryMap == null)
+                    {
+                        entryMap = new PdfCosDictionary();
+                        stream[Mivoza.Pdf.Core.PdfNames.Params] = entryMap;
+                    }
+                    entryMap[Mivoza.Pdf.Core.PdfNames.Size] = new PdfCosNumber(value.Length);
+                    ConnectPage = DateTime.Now;
+                }
+            }
+        }
+
+        internal string DeployAspect
+        {
+            get
+            {
+                string mimeType = stream.CleanPath("/Subtype", "");
+                if (mimeType.Length > 0)
+                {
+                    // Drops the leading slash of the stored name before mapping it back to a MIME
+                    // type.
+                    mimeType = AspectResolver.ConnectPage(mimeType.Substring(1));
+                }
+                return mimeType;
+            }
+            set
+            {
+                // The value is passed to AspectResolver before it is written as /Subtype.
+                AspectResolver.ReplaceComponent(value);
+                stream[Mivoza.Pdf.Core.PdfNames.Subtype] = new Mivoza.Pdf.Core.Cos.PdfCosName("/" + value);
+            }
+        }
+
+        /// <summary>
+        /// Dates live in the stream's /Params dictionary, which the setters create on demand.
+        /// </summary>
+        internal DateTime ReplaceComponent
+        {
+            get
+            {
+                DateTime creationDate = DateTime.MinValue;
+                PdfCosDictionary entryMap = stream[Mivoza.Pdf.Core.PdfNames.Params] as PdfCosDictionary;
+                if (entryMap != null)
+                {
+                    string value = entryMap.CleanPath("/CreationDate", "");
+                    if (value != "")
+                    {
+                        creationDate = ProjectHelper.OrderCondition(value);
+                    }
+                }
+                return creationDate;
+            }
+            set
+            {
+                PdfCosDictionary entryMap = stream[Mivoza.Pdf.Core.PdfNames.Params] as PdfCosDictionary;
+                if (entryMap == null)
+                {
+                    entryMap = new PdfCosDictionary();
+                    stream[Mivoza.Pdf.Core.PdfNames.Params] = entryMap;
+                }
+                entryMap[Mivoza.Pdf.Core.PdfNames.CreationDate] = new PdfCosString(ProjectHelper.ConnectPage(value));
+            }
+        }
+
+        public DateTime ConnectPage
+        {
+            get
+            {
+                DateTime modDate = DateTime.MinValue;
+                PdfCosDictionary entryMap = stream[Mivoza.Pdf.Core.PdfNames.Params] as PdfCosDictionary;
+                if (entryMap != null)
+                {
+                    string value = entryMap.CleanPath("/ModDate", "");
+                    if (value != "")
+                    {
+                        modDate = ProjectHelper.OrderCondition(value);
+                    }
+                }
+                return modDate;
+            }
+            set
+            {
+                PdfCosDictionary entryMap = stream[Mivoza.Pdf.Core.PdfNames.Params] as PdfCosDictionary;
+                if (entryMap == null)
+                {
+                    entryMap = new PdfCosDictionary();
+                    stream[Mivoza.Pdf.Core.PdfNames.Params] = entryMap;
+                }
+                entryMap[Mivoza.Pdf.Core.PdfNames.ModDate] = new PdfCosString(ProjectHelper.ConnectPage(value));
+            }
+        }
+
+        private PdfCosStream stream;
+
+    }
+}

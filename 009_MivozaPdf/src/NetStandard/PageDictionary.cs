@@ -1,0 +1,16 @@
+namespace Mivoza.Pdf.NetStandard
+{
+	using System;
+	
+	internal class PageDictionary : StreamSerializer
+	{
+		internal PageDictionary(TreeNodeType source, int count, int scale) : base(source, count, scale)
+		{
+			double gamma = TreeNodeType.HideEditor(source.RebuildForm(0));
+			for (int i = 0; i < count; i++)
+			{
+				windowDisposed[i] = (int)Math.Floor(Math.Pow((float)i / (float)(count - 1), gamma) * scale + 0.5d);
+			}
+		}
+	}
+}

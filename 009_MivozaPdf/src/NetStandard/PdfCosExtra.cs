@@ -1,0 +1,233 @@
+using System;
+using System.IO;
+using System.ComponentModel;
+using System.Globalization;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Encapsulates an indirectly referenced COS object.
+    /// </summary>
+    internal class StreamInfo : PdfCosObject, BitmapDesigner
+    {
+        /// <summary>
+        /// Wrapped object, written between the obj and endobj lines under this object's number.
+        /// </summary>
+        PdfCosObject m_uncheckNode;
+        long m_objectNumber;
+        long m_generation;
+        /// <summary>
+        /// Data context identifier.
+        /// </summary>
+        protected int sessionHeader;
+        /// <summary>
+        /// Data context identifier.
+        /// </summary>
+        protected int nameCollection;
+
+        internal StreamInfo(PdfCosObject uncheckNode)
+        {
+            messageHandle = PdfCosObjectType.CosContainer;
+            m_uncheckNode = uncheckNode;
+        }
+
+        internal PdfCosObject UncheckNode
+        {
+            get
+            {
+                return m_uncheckNode;
+            }
+        }
+
+        /// <summary>
+        /// [Not supported] Gets or sets object number.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public long Number
+        {
+            // Assignments are ignored. The number is set through DisconnectPage or ChangeForm.
+            get
+            {
+                return DisconnectPage;
+            }
+            set
+            {
+            }
+        }
+
+        internal long DisconnectPage
+        {
+            get
+            {
+                return m_objectNumber;
+            }
+            set
+            {
+                m_objectNumber = value;
+            }
+        }
+
+        internal long DisableReference
+        {
+            get
+            {
+                return m_generation;
+            }
+            set
+            {
+                m_generation = value;
+            }
+        }
+
+        internal long ChangeForm(DeploymentLayout saveContext, long objectNumber)
+        {
+            // A number is taken once per save context. The first call with 5 assigns 5 and returns
+            // 6. A later call in the same context returns its argument unchanged, so the result is
+            // always the next free number.
+            if (saveContext.OrderCondition != sessionHeader)
+            {
+                sessionHeader = saveContext.OrderCondition;
+                m_objectNumber = objectNumber;
+                objectNumber++;
+            }
+            return objectNumber;
+        }
+
+        /// <summary>
+        /// [Not Supported] Assigns object number.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public long AssignObjectNumber(object saveContext, long objectNumber)
+        {
+            return ChangeForm(saveContext as DeploymentLayout, objectNumber);
+        }
+
+        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        {
+            // This guard is kept separate from sessionHeader, so numbering and writing each happen
+            // at most once per context.
+            if (saveContext.OrderCondition != nameCollection)
+            {
+                nameCollection = saveContext.OrderCondition;
+
+                // The offset is recorded before the header is written, so the entry points at the
+                // start of the object. The header always carries generation 0.
+                saveContext.ConnectCondition[m_objectNumber] = saveContext.BatchBuildPlugin.Position;
+                MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, new long[] { m_objectNumber });
+                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 obj\n");
+
+                UncheckNode.Save(saveContext, m_objectNumber);
+
+                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendobj\n");
+            }
+        }
+
+        /// <summary>
+        /// [Not Supported] Writes object value the specified stream and applies encryption if required.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public void Write(object saveContext, long objectNumber)
+        {
+            Save(saveContext as DeploymentLayout, objectNumber);
+        }
+    }
+
+    /// <summary>
+    /// Encapsulates PDF COS stream object.
+    /// </summary>
+    internal class PartitionProvider : PdfCosStream
+    {
+        /// <summary>
+        /// Source data. After saving it is disposed only when this object owns it.
+        /// </summary>
+        protected Stream propStoreHeader;
+        private bool m_isOwner;
+        internal MethodScope rootCancel;
+
+        internal PartitionProvider(Stream source, bool isOwner) 
+            : base()
+        {
+            propStoreHeader = source;
+            m_isOwner = isOwner;
+            // Length is an indirect number, so its value can be filled in after the data is
+            // written.
+            StreamInfo length = new StreamInfo(new PdfCosNumber());
+            this[PdfNames.Length] = length;
+
+        }
+
+        /// <summary>
+        /// Gets or sets content stream file ownership.
+        /// </summary>
+        internal bool ShowClient
+        {
+            get
+            {
+                return m_isOwner;
+            }
+            set
+            {
+                m_isOwner = value;
+            }
+        }
+
+        /// <summary>
+        /// Returns a System.String that represents the current data source.
+        /// </summary>
+        public override string ToString()
+        {
+            // Stream data is shown as "..." rather than read.
+            return String.Format(CultureInfo.InvariantCulture, "{0} {1} obj\r\n{2}\r\nstream\r\n...\r\nendstream\r\nendobj", 
+                DisconnectPage, 
+                DisableReference, 
+                base.ToString());
+        }
+
+        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        {
+            if (CleanRegistry || !saveContext.TestBitmap)
+            {
+                // Writes at most once per save context.
+                if (saveContext.OrderCondition != saveContextID)
+                {
+                    saveContextID = saveContext.OrderCondition;
+
+                    saveContext.ConnectCondition[DisconnectPage] = saveContext.BatchBuildPlugin.Position;
+                    MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, new long[] { DisconnectPage });
+                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 obj\n");
+
+                    SearchDockingPane(saveContext, DisconnectPage);
+
+                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nstream\n");
+                    // Measuring starts after "\nstream\n", so Length counts only data bytes. For
+                    // example, beginning 1000 and end 1250 give 250.
+                    long beginning = saveContext.BatchBuildPlugin.Position;
+
+                    // Without a writer no data is written and Length becomes 0.
+                    if (rootCancel != null)
+                    {
+                        rootCancel(propStoreHeader, saveContext, DisconnectPage);
+                    }
+
+                    // The end is taken before the closing keywords, so they stay out of Length.
+                    long end = saveContext.BatchBuildPlugin.Position;
+
+                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendstream");
+                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendobj\n");
+
+                    ((this[PdfNames.Length] as StreamInfo).UncheckNode as PdfCosNumber).Value = end - beginning;
+
+                    // Streams the caller owns stay open. An owned source is disposed only after
+                    // its data has been copied.
+                    if (m_isOwner)
+                    {
+                        propStoreHeader.Dispose();
+                    }
+                }
+            }
+        }
+    }
+}

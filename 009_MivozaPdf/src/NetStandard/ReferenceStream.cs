@@ -1,0 +1,50 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Encodings;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Encapsulates a Reference CMap.
+    /// </summary>
+    internal class ReferenceStream : PdfEncoding
+    {
+        public ReferenceStream()
+        {
+        }
+
+        /// <summary>
+        /// Every member is a no-op or returns -1, null or 0. The CMap classes derive from this and
+        /// override what they support.
+        /// </summary>
+        internal override void ConnectCondition(int range, string value)
+        {
+        }
+
+        internal override int ConnectPage(char value)
+        {
+            return -1;
+        }
+
+        internal override char[] OrderCondition(int value)
+        {
+            return null;
+        }
+
+        internal override Byte[] BatchBuildPlugin(string toBytes)
+        {
+            return null;
+        }
+
+        internal override int BatchBuildPlugin(string toBytes, Byte[] checkType)
+        {
+            return 0;
+        }
+
+        internal override string ConnectDatabase(Byte[] buffer, int offset, int length)
+        {
+            return null;
+        }
+    }
+}

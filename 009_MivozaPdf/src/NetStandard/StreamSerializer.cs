@@ -1,0 +1,35 @@
+namespace Mivoza.Pdf.NetStandard
+{
+	internal abstract class StreamSerializer : PackageOptions
+	{
+		internal int propStoreSet;
+
+		internal int[] windowDisposed;
+		
+		protected internal StreamSerializer(int count, int scale) : base(null, count)
+		{
+			this.windowDisposed = new int[count];
+			this.propStoreSet = scale;
+		}
+		
+		protected internal StreamSerializer(TreeNodeType source, int count, int scale) : base(source, count)
+		{
+			this.propStoreSet = scale;
+			this.windowDisposed = new int[count];
+		}
+		
+		internal static StreamSerializer OrderCondition(TreeNodeType source, int count, int scale)
+		{
+			if (source.idHeader == 1)
+			{
+				return new PageDictionary(source, count, scale);
+			}
+			return new LineList(source, count, scale);
+		}
+		
+		internal int BatchBuildPlugin(int index)
+		{
+			return this.windowDisposed[index];
+		}
+	}
+}

@@ -1,0 +1,18 @@
+namespace Mivoza.Pdf.NetStandard
+{
+	internal class TextFileFactory : ViewInfo
+	{
+		internal int idInitialized;
+
+		internal int currentQuery;
+		
+		internal int propStoreSet;
+
+		protected internal TextFileFactory(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
+		{
+			this.propStoreSet = MethodConverter.CheckDirectory(data, offset);
+			this.idInitialized = MethodConverter.CheckDirectory(data, offset + 4);
+			this.currentQuery = MethodConverter.CheckDirectory(data, offset + 4);
+		}
+	}
+}

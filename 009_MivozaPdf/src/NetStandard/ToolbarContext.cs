@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.DigitalSignatures;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Represents a signature dictionary with placeholders for the /Contents and /ByteRange entries.
+    /// </summary>
+    internal class ToolbarContext : PdfCosDictionaryContainer
+    {
+
+        #region Fields
+
+        private PdfDigitalSignature m_signature;
+        private long m_contents = 0;
+        private long m_fileLenght;
+        private long m_byteRange;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// m_signature is needed by Save. An instance built from a dictionary leaves it null.
+        /// </summary>
+        internal ToolbarContext(PdfDigitalSignature signature)
+        {
+            m_signature = signature;
+        }
+
+
+
+        /// <summary>
+        /// Converts <see cref="PdfCosDictionary"/> to <see cref="ToolbarContext"/>, every <see cref="PdfCosObject"/> is copied
+        /// and the /Contents object is re-created as a placeholder.
+        /// </summary>
+        internal ToolbarContext(PdfCosDictionary trailer)
+        {
+            foreach (string key in trailer.Keys)
+            {
+                // Every value is deep copied, so changes made to the signature dictionary never
+                // reach the source dictionary.
+                this[key] = trailer[key].GenerateOptions();
+            }
+
+            PdfCosString content = trailer[PdfNames.Contents] as PdfCosString;
+
+            if (content != null)
+            {
+                //create a new instance
+                String cms = ProjectHelper.InsertEditor(content.BinaryValue); //create placeholder
+                this[PdfNames.Contents] = new PdfCosRawString(cms);
+            }
+
+            //create place-holder for the byte range.
+            this[PdfNames.ByteRange] = new PdfCosRawString("[                                ]");
+        }
+
+        #endregion Constructors
+
+        #region Properties
+
+        internal long RebuildWindow
+        {
+            get { return this.m_contents; }
+            set { this.m_contents = value; }
+        }
+
+
+
+        internal long ReducePane
+        {
+            get { return this.m_fileLenght; }
+            set { this.m_fileLenght = value; }
+        }
+
+
+
+        internal long DisconnectPackage
+        {
+            get { return this.m_byteRange; }
+            set { this.m_byteRange = value; }
+        }
+
+        #endregion
+
+        #region Implementation
+
+        #region Implementation
+
+        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        {
+
+            // /Contents is rebuilt on every save from a zero-filled buffer sized by
+            // SearchResource. The placeholder always has the same length, so the recorded offsets
+            // stay valid.
+            String cms = ProjectHelper.InsertEditor(new Byte[m_signature.SearchResource()]);
+            this[PdfNames.Contents] = new PdfCosRawString(cms);
+
+            //record the offset of this object.
+            saveContext.ConnectCondition[this.DisconnectPage] = saveContext.BatchBuildPlugin.Position;
+
+            MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, DisconnectPage);
+            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 obj\n");
+
+            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "<<\n");
+
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in Items)
+            {
+                PdfCosDictionaryContainer container = entry.Value as PdfCosDictionaryContainer;
+
+                if (container != null)
+                {
+                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, entry.Key.Value + " ");
+                    MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, container.DisconnectPage);
+                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 R\n");
+                    continue;
+                }
+
+                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, entry.Key.Value + " ");
+
+                if (entry.Key.Equals(PdfNames.ByteRange))
+                {
+                    // This is the position where the /ByteRange value starts, recorded before the
+                    // value is written.
+                    m_byteRange = saveContext.BatchBuildPlugin.Position;
+                }
+
+                if (entry.Key.Equals(PdfNames.Contents))
+                {
+                    // The start and end of /Contents are recorded around the write. Together they
+                    // mark the gap that the byte range excludes.
+                    m_contents = saveContext.BatchBuildPlugin.Position;
+                }
+
+                entry.Value.Save(saveContext, objectNumber);
+
+                if (entry.Key.Equals(PdfNames.Contents))
+                {
+                    m_fileLenght = saveContext.BatchBuildPlugin.Position;
+                }
+            }
+
+            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, ">>");
+            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendobj\r\n");
+        }
+
+        #endregion Implementation
+
+        #endregion
+    }
+}

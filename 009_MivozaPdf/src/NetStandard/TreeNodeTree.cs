@@ -1,0 +1,176 @@
+using System;
+using System.IO;
+namespace Mivoza.Pdf.NetStandard
+{
+	/// <summary>
+	/// Reads a printer font metric file and turns its header, extension table, face name and width
+	/// table into a font description.
+	/// </summary>
+	internal class TreeNodeTree
+	{
+		internal TreeNodeTree(string fileName)
+		{
+			this.fileName = fileName;
+		}
+
+		protected string fileName;
+
+		/// <summary>
+		/// The header is read first because it holds the offsets that the extension, face name and
+		/// width reads seek to; each later read repositions the stream itself, so their order does
+		/// not depend on the previous read ending in the right place.
+		/// </summary>
+		internal PcitureSerializer InsertPath(Stream buffer)
+		{
+			TemplateTable bufferCopy = new TemplateTable(buffer);
+			StoreDesigner header = ReadHeader(bufferCopy);
+			DatabaseManager extension = ReadExtension(bufferCopy, header.versionEnabled);
+			string name = ReadFaceName(bufferCopy, header.containerInitialized);
+			int[] offsets;
+			// With no face name in the file, the name falls back to the file name without its
+			// directory and extension, e.g. "C:\\fonts\\abc.pfm" gives "abc".
+			if (name == "")
+			{
+				int dotPos = fileName.LastIndexOf("\\");
+				// With no backslash, LastIndexOf returns -1 and the name starts at 0; otherwise it
+				// starts just after the separator.
+				dotPos = (dotPos == -1) ? 0 : (dotPos + 1);
+				int dotPosEx = fileName.LastIndexOf(".");
+				// With no dot, the name runs to the end of the file name.
+				dotPosEx = (dotPosEx == -1) ? fileName.Length : dotPosEx;
+				name = fileName.Substring(dotPos, dotPosEx - dotPos);
+			}
+			offsets = ReadWidths(bufferCopy, header.activeManager, header.pathCollection, header.activeOutput);
+			PcitureSerializer immage = new PcitureSerializer();
+			immage.DisposeDockingPane = name;
+			immage.GenerateContext = ((header.firstVersion & 1) == 1 || header.filterAvailable == header.syncObjectID);
+			immage.ChangeForm = header.propStoreHeader;
+			immage.GenerateOptions = extension.idInitialized;
+			immage.EnableQueue = extension.sessionHeader;
+			// The bounding box is derived from header and extension values, e.g. an extension
+			// value of 700 gives a second entry of -705.
+			immage.UncheckCommand = new double[] { (immage.GenerateContext ? -20 : -100), -(extension.sessionHeader + 5), header.syncObjectID + 10, header.propStoreHeader + 5 };
+			immage.ToggleEmulator = extension.nameCollection / 10f;
+			immage.RebuildWindow = 80;
+			immage.ConnectEditor = extension.propStoreSet;
+			immage.CopyConnection = header.pathCollection;
+			immage.EditDrive = header.activeOutput;
+			double replyServer = 0;
+			// The width table covers codes from the first to the last character inclusive, so
+			// offsets index from zero at the first character.
+			for (int index = header.pathCollection; index <= header.activeOutput; index++)
+			{
+				immage.ReducePane[index] = (double)offsets[index - header.pathCollection];
+				// The width of code 32 is kept separately; it stays 0 when 32 lies outside the
+				// character range.
+				if (index == 32)
+					replyServer = offsets[index - header.pathCollection];
+			}
+			immage.FindConnection = replyServer;
+			return immage;
+		}
+
+		/// <summary>
+		/// Field order must match the byte layout of the file header exactly, since each call
+		/// consumes the next value from the stream.
+		/// </summary>
+		private StoreDesigner ReadHeader(ActionService reader)
+		{
+			return new StoreDesigner()
+			{
+				firstWindow = reader.DeployAspect(),
+				variableMap = reader.ConnectPage(),
+				idInitialized = reader.ConnectDatabase(60),
+				propStoreSet = reader.DeployAspect(),
+				windowDisposed = reader.DeployAspect(),
+				sessionHeader = reader.DeployAspect(),
+				nameCollection = reader.DeployAspect(),
+				propStoreHeader = reader.DeployAspect(),
+				activeWrapper = reader.DeployAspect(),
+				rootCancel = reader.DeployAspect(),
+				currentQuery = (byte)reader.OrderCondition(),
+				containerInstance = (byte)reader.OrderCondition(),
+				managerDisposed = (byte)reader.OrderCondition(),
+				currentManager = reader.DeployAspect(),
+				firstUrl = (byte)reader.OrderCondition(),
+				childVariable = reader.DeployAspect(),
+				addressCollection = reader.DeployAspect(),
+				firstVersion = (byte)reader.OrderCondition(),
+				filterAvailable = reader.DeployAspect(),
+				syncObjectID = reader.DeployAspect(),
+				pathCollection = (byte)reader.OrderCondition(),
+				activeOutput = (byte)reader.OrderCondition(),
+				previousId = (byte)reader.OrderCondition(),
+				messageHandle = (byte)reader.OrderCondition(),
+				firstLog = reader.DeployAspect(),
+				variableDisposed = reader.ConnectPage(),
+				outputEnabled = reader.ConnectPage(),
+				colorAvailable = reader.ConnectPage(),
+				reasonHandle = reader.ConnectPage(),
+				firstAddress = reader.DeployAspect(),
+				versionEnabled = reader.ConnectPage(),
+				activeManager = reader.ConnectPage(),
+				firstLock = reader.ConnectPage(),
+				parentData = reader.ConnectPage(),
+				idToken = reader.ConnectPage(),
+				containerInitialized = reader.ConnectPage(),
+			};
+		}
+
+		/// <summary>
+		/// Seeks to the extension offset named in the header; fields are then read in file order.
+		/// </summary>
+		private DatabaseManager ReadExtension(ActionService reader, long offset)
+		{
+			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);
+			var extension = new DatabaseManager
+			{
+				firstWindow = reader.DeployAspect(),
+				variableMap = reader.ConnectDatabase(12),
+				idInitialized = reader.DeployAspect(),
+				propStoreSet = reader.DeployAspect(),
+				windowDisposed = reader.DeployAspect(),
+				sessionHeader = reader.DeployAspect(),
+				nameCollection = reader.InsertEditor(),
+				propStoreHeader = reader.InsertEditor(),
+				activeWrapper = reader.InsertEditor(),
+				rootCancel = reader.InsertEditor(),
+				currentQuery = reader.InsertEditor(),
+				containerInstance = reader.InsertEditor(),
+				managerDisposed = reader.InsertEditor(),
+			};
+			return extension;
+		}
+
+		/// <summary>
+		/// Reads a fixed 256-byte block and keeps the bytes before the first zero; with no zero,
+		/// all 256 bytes are used.
+		/// </summary>
+		private string ReadFaceName(ActionService reader, long offset)
+		{
+			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);
+			byte[] bytes = reader.ConnectDatabase(256);
+			int len = 0;
+			while (len < 256)
+			{
+				if (bytes[len] == 0)
+					break;
+				len++;
+			}
+			return LineStream.TestBitmap.ConnectDatabase(bytes, 0, len);
+		}
+
+		/// <summary>
+		/// Holds one width per code from start to end inclusive, e.g. start 32 and end 255 gives
+		/// 224 entries; an end below start throws on the negative length.
+		/// </summary>
+		private int[] ReadWidths(ActionService reader, long offset, byte start, byte end)
+		{
+			var widths = new int[end - start + 1];
+			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);
+			for (int i = 0; i < widths.Length; i++)
+				widths[i] = reader.DeployAspect();
+			return widths;
+		}
+	}
+}

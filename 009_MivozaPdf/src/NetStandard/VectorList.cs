@@ -1,0 +1,112 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Wraps a file specification dictionary.
+    /// </summary>
+    internal class VectorList
+    {
+        private PdfCosDictionary dictionary;
+        private AssemblyTable embeddedFiles;
+
+        /// <summary>
+        /// A new file specification gets its /Type set here; the wrapping constructor leaves an
+        /// existing dictionary's /Type untouched.
+        /// </summary>
+        internal VectorList() : this(new PdfCosDictionaryContainer())
+        {
+            dictionary[PdfNames.Type] = PdfNames.Filespec;
+        }
+
+        internal VectorList(PdfCosDictionary dictionary)
+        {
+            this.dictionary = dictionary;
+
+            // The /EF entry is optional, so embedded files stay null until this dictionary carries
+            // one or ConnectPage is set.
+            PdfCosDictionary embeddedFilesDictionary = dictionary[PdfNames.EF] as PdfCosDictionary;
+
+            if (embeddedFilesDictionary != null)
+            {
+                embeddedFiles = new AssemblyTable(embeddedFilesDictionary);
+            }
+        }
+
+        internal PdfCosDictionary InsertEditor { get { return dictionary; } }
+
+        internal string DeployAspect
+        {
+            get
+            {
+                // /UF is read first and /F is the fallback, so a dictionary with only /F still
+                // yields a name; with neither the result is an empty string.
+                string fileName = dictionary.CleanPath("/UF", null);
+
+                if (fileName == null)
+                {
+                    fileName = dictionary.CleanPath("/F", "");
+                }
+
+                return fileName;
+            }
+            set
+            {
+                // Both null and empty names are rejected, and the setter writes /F and /UF
+                // together so the two never disagree.
+                if (string.IsNullOrEmpty(value))
+                {
+                    throw new System.ArgumentNullException("FileName");
+                }
+
+                dictionary[PdfNames.F] = new PdfCosString(value);
+                dictionary[PdfNames.UF] = new PdfCosString(value);
+            }
+        }
+
+        internal string ReplaceComponent
+        {
+            get
+            {
+                return dictionary.CleanPath("/Desc", "");
+            }
+            set
+            {
+                if (value != null)
+                {
+                    dictionary[PdfNames.Desc] = new PdfCosString(value);
+                }
+                else
+                {
+                    // Assigning null clears /Desc, after which the getter returns an empty string
+                    // rather than null.
+                    dictionary[PdfNames.Desc] = null;
+                }
+            }
+        }
+
+        internal AssemblyTable ConnectPage
+        {
+            get
+            {
+                return embeddedFiles;
+            }
+            set
+            {
+                // The wrapper and the /EF entry are replaced together, and null removes /EF so the
+                // dictionary never points at a table that is no longer held.
+                embeddedFiles = value;
+
+                if (embeddedFiles != null)
+                {
+                    dictionary[PdfNames.EF] = embeddedFiles.InsertEditor;
+                }
+                else
+                {
+                    dictionary[PdfNames.EF] = null;
+                }
+            }
+        }
+    }
+}

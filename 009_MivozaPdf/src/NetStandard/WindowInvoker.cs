@@ -1,0 +1,89 @@
+using System;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Encodings;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Encapsulates CID based fonts.
+    /// </summary>
+    internal class WindowInvoker : ReferenceStream
+    {
+        /// <summary>
+        /// Shared instance, exposed through TestBitmap.
+        /// </summary>
+        static WindowInvoker s_default = new WindowInvoker();
+
+        public WindowInvoker()
+        {
+        }
+
+        /// <summary>
+        /// Encoding a single character to an index is not supported here.
+        /// </summary>
+        internal override int ConnectPage(char value)
+        {
+            return -1;
+        }
+
+        /// <summary>
+        /// Identity mapping: code n decodes to the character n.
+        /// </summary>
+        internal override char[] OrderCondition(int value)
+        {
+            return new char[] {(char)value};
+
+        }
+
+        internal override byte[] BatchBuildPlugin(string toBytes)
+        {
+            byte[] result = null;
+
+            if (toBytes != null)
+            {
+                // Two bytes per character.
+                result = new byte[toBytes.Length * 2];
+                BatchBuildPlugin(toBytes, result);
+            }
+
+            return result;
+        }
+
+        internal override int BatchBuildPlugin(string toBytes, byte[] buffer)
+        {
+            int length = 0;
+
+            if (toBytes != null)
+            {
+                for (int i = 0; i < toBytes.Length; i++)
+                {
+                    Int32 code = toBytes[i];
+
+                    // Big-endian, high byte first, so 'A' (0x41) becomes 00 41. The buffer must
+                    // hold at least twice the string's length.
+                    buffer[2 * i] = (byte)((code >> 8) & 0xFF);
+                    buffer[2 * i + 1] = (byte)(code & 0xFF);
+                }
+
+                length = toBytes.Length * 2;
+            }
+
+            return length;
+        }
+
+        internal override string ConnectDatabase(byte[] buffer, int offset, int length)
+        {
+            return null;
+        }
+
+        internal static WindowInvoker TestBitmap
+        {
+            get
+            {
+                return s_default;
+            }
+        }
+    }
+}

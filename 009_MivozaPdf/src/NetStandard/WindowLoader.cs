@@ -1,0 +1,48 @@
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class WindowLoader
+    {
+        private DeviceService globals;
+        /// <summary>
+        /// The JBIG2Globals stream is decoded once here, so every page decoded by InsertPath shares
+        /// the same global segments.
+        /// </summary>
+        internal WindowLoader(PdfCosDictionary decodeParameters)
+        {
+            this.globals = null;
+
+            if (decodeParameters != null)
+            {
+                var globalsStream = decodeParameters[PdfNames.JBIG2Globals] as PdfCosStream;
+                if (globalsStream != null)
+                {
+                    byte[] inputBuffer = (globalsStream.DecodedStream as PdfBlockStream).ResolveDisk();
+                    this.globals = NetworkFactory.RegisterGroup(ControlService.firstWindow, null);
+                    int result = NetworkFactory.DeployAspect(this.globals, inputBuffer);
+                }
+            }
+        }
+
+        internal void InsertPath(Stream input, PdfBlockStream output)
+        {
+            // Input is read in one call sized by Length, so the stream must be seekable and report
+            // its length.
+            byte[] data = new byte[input.Length];
+            int bytesRead = input.Read(data, 0, data.Length);
+            DeviceService context = NetworkFactory.RegisterGroup(ControlService.firstWindow, this.globals);
+            int decodeResult = NetworkFactory.DeployAspect(context, data);
+            int pageResult = DirectoryAttribute.ReplaceEditor(context);
+            ActivatorResolver image = DirectoryAttribute.ResolveDisk(context);
+            for (int i = 0; i < image.propStoreSet.Length; i++)
+            {
+                image.propStoreSet[i] = (byte)(image.propStoreSet[i] ^ 0xff);
+            }
+
+            output.Write(image.propStoreSet, 0, image.propStoreSet.Length);
+        }
+    }
+}

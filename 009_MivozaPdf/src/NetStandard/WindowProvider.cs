@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+
+namespace Mivoza.Pdf.NetStandard
+{
+	internal class WindowProvider
+	{
+		public WindowProvider()
+		{
+		}
+
+		internal static PdfCosDictionary RegisterGroup(PdfCosDictionary firstWindow)
+		{
+			// Works on a shallow copy: top-level entries are copied and nested objects are shared
+			// with the source.
+			firstWindow = InsertPath(firstWindow);
+
+			// The annotation array and inline annotation dictionaries are replaced, so edits to
+			// the copy leave the source's annotations alone.
+			InsertEditor(firstWindow);
+
+			// Only the contents array is replaced; the streams inside are shared.
+			DeployAspect(firstWindow);
+
+			return firstWindow;
+		}
+
+		internal static PdfCosDictionary InsertPath(PdfCosDictionary firstWindow)
+		{
+			PdfCosDictionary newPage;
+
+			// Keeps the source's dictionary subtype in the copy.
+			if (firstWindow is PdfCosDictionaryContainer)
+				newPage = new PdfCosDictionaryContainer();
+			else
+				newPage = new PdfCosDictionary();
+
+			foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in firstWindow.QuoteIcon)
+			{
+				newPage[pair.Key] = pair.Value;
+			}
+
+			return newPage;
+		}
+
+		internal static void InsertEditor(PdfCosDictionary firstWindow)
+		{
+			PdfCosArray annots = firstWindow[PdfNames.Annots] as PdfCosArray;
+
+			if (annots != null)
+			{
+				PdfCosArray newAnnots = new PdfCosArray();
+
+				for (int i = 0; i < annots.Length; i++)
+				{
+					PdfCosDictionary annot = annots[i] as PdfCosDictionary;
+
+					// Inline annotations are shallow-copied; references are kept as they are.
+					if (annot != null)
+					{
+						annot = InsertPath(annot);
+
+						newAnnots.Add(annot);
+					}
+					else
+					{
+						// Entries that are neither dictionaries nor references are dropped from
+						// the copied array.
+						PluginSet reference = annots[i] as PluginSet;
+
+						if (reference != null)
+						{
+							newAnnots.Add(reference);
+						}
+					}
+				}
+
+				firstWindow[PdfNames.Annots] = newAnnots;
+			}
+		}
+
+		internal static void DeployAspect(PdfCosDictionary firstWindow)
+		{
+			PdfCosArray contents = firstWindow[PdfNames.Contents] as PdfCosArray;
+
+			// A single content stream that is not an array is left shared.
+			if (contents != null)
+			{
+				PdfCosArray newContents = new PdfCosArray();
+
+				for (int i = 0; i < contents.Length; i++)
+				{
+					newContents.Add(contents[i]);
+				}
+
+				firstWindow[PdfNames.Contents] = newContents;
+			}
+		}
+
+	}
+}

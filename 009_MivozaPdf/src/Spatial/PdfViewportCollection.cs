@@ -1,0 +1,116 @@
+using Mivoza.Pdf.Core.Cos;
+using System;
+using System.Collections.ObjectModel;
+
+namespace Mivoza.Pdf.Spatial
+{
+	/// <summary>
+	/// Viewport collection.
+	/// </summary>
+	public class PdfViewportCollection : Collection<PdfViewport>
+	{
+		#region Internal Fields
+
+		private PdfCosArray _viewportArray;
+
+		#endregion
+
+		#region Constructors    
+
+		/// <summary>
+		/// Initializes new instance of PdfViewportCollection class.
+		/// </summary>
+		public PdfViewportCollection() : base()
+		{        
+			// A new collection starts with an empty array of its own; viewports added later are
+			// inserted into it.
+			_viewportArray = new PdfCosArray();
+		}
+
+		internal PdfViewportCollection(PdfCosArray root)
+		{
+			_viewportArray = root;
+
+			// Entries that are not dictionaries are skipped. Items use the array's index, so after
+			// a skip a later index can be past the end of the list and throw.
+			for (int index = 0; index < root.Length; index++)
+			{
+				PdfCosDictionary viewportDictionary = root[index] as PdfCosDictionary;
+
+				if (viewportDictionary != null)
+				{
+					PdfViewport viewport = new PdfViewport(viewportDictionary);
+					// The base insert is called directly, because the override would add the
+					// dictionary to the array a second time.
+					base.InsertItem(index, viewport); 
+				}
+			}
+		}
+
+		internal PdfCosArray InsertPath
+		{
+			get
+			{
+				return _viewportArray;
+			}
+		}
+		#endregion
+
+		#region Protected Methods
+
+		/// <summary>
+		/// Inserts new item at specified position.
+		/// </summary>
+		/// <param name="index">A position.</param>
+		/// <param name="newViewport">A viewport to insert.</param>
+		protected override void InsertItem(int index, PdfViewport newViewport)
+		{
+			base.InsertItem(index, newViewport);
+
+			// Skips the array insert when the dictionary is already there, so a viewport added
+			// twice appears twice in the list but once in the array.
+			if (_viewportArray.IndexOf(newViewport.ReplaceComponent) == -1)
+			{
+				_viewportArray.Insert(index, newViewport.ReplaceComponent);
+			}
+		}
+
+		/// <summary>
+		/// Sets item at specified position.
+		/// </summary>
+		/// <param name="index">A position.</param>
+		/// <param name="viewport">A viewport.</param>
+		protected override void SetItem(int index, PdfViewport viewport)
+		{
+			// Only the list is replaced; the array still holds the old viewport's dictionary.
+			base.SetItem(index, viewport);
+		}
+
+		/// <summary>
+		/// Removes item at specified position.
+		/// </summary>
+		/// <param name="index">A position.</param>
+		protected override void RemoveItem(int index)
+		{
+			// The item is read before removal because its dictionary is needed to find the array
+			// entry.
+			PdfViewport viewport = this[index];
+
+			base.RemoveItem(index);
+
+			// Removes by value, not by index, so the list and the array can differ in order.
+			_viewportArray.Remove(viewport.ReplaceComponent);
+		}
+
+		/// <summary>
+		/// Clears viewport collection.
+		/// </summary>
+		protected override void ClearItems()
+		{
+			base.ClearItems();
+
+			_viewportArray.Clear();
+		}
+		#endregion
+	}
+}

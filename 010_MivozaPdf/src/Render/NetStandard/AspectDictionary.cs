@@ -1,0 +1,841 @@
+using System;
+using System.IO;
+using System.Text;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Encodings;
+using Mivoza.Pdf.Graphics.Fonts.CCF.Charsets;
+using Mivoza.Pdf.Graphics.Fonts.CFF;
+using Mivoza.Pdf.Graphics.Fonts.CFF.Charstrings;
+using Mivoza.Pdf.Graphics.Fonts.TrueType;
+using Mivoza.Pdf.Rendering;
+using Mivoza.Pdf.Rendering.Core.Fonts.CFF.Charstrings;
+using Mivoza.Pdf.Rendering.Fonts.CFF;
+using Mivoza.Pdf.Rendering.Fonts.CFF.Charstrings.Type2;
+using Mivoza.Pdf.Rendering.Fonts.TrueType;
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+using Mivoza.Pdf.Rendering.Services;
+using Mivoza.Pdf.Rendering.Services.Graphics.Rendering;
+using Mivoza.Pdf.Rendering.Services.Graphics.State;
+using Mivoza.Pdf.Rendering.Services.Paths;
+using Mivoza.Pdf.Services;
+using Mivoza.Pdf.Services.Graphics.Paths;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+	/// <summary>
+	/// Builds font entities for simple, composite (CID) and Type 3 fonts from PDF font
+	/// dictionaries; each entry point returns null when no usable font program could be attached.
+	/// </summary>
+	class AspectDictionary
+	{
+		#region PROTECTED_AREA METHODS
+
+		/// <summary>
+		/// Simple fonts: a FontDescriptor routes through embedded or substituted programs,
+		/// otherwise the base name is treated as a standard font. Encoding must be loaded before
+		/// widths, because the AFM width fallback reads the glyph names set by LoadEncoding.
+		/// </summary>
+		internal static ConfigService RegisterGroup (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
+		{
+			string baseFontName = fontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "");
+
+			ConfigService RenFontEntity = new ConfigService ();
+
+			PdfCosDictionary fontDescriptor;
+
+			if ((fontDescriptor = fontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary) != null) {
+
+				LoadFontDescriptor (RenFontEntity, fontDescriptor, null, baseFontName, "", false, substitution);
+
+			} else {
+
+				LoadStandardFont (RenFontEntity, baseFontName, false);
+
+			}
+
+			// Without a loaded program there are no glyphs or encoding tables to map into, so the
+			// font is dropped instead of half-built.
+			if (RenFontEntity.ListEmulator.ConnectDatabase == null) {
+				return null;
+			}
+
+			LoadEncoding (RenFontEntity, fontDictionary);
+
+			LoadWidths (RenFontEntity, fontDictionary);
+
+			return RenFontEntity;
+		}
+
+		/// <summary>
+		/// Composite fonts: only the first DescendantFonts entry is used, and only CIDFontType0 or
+		/// CIDFontType2 subtypes are accepted; anything else yields null.
+		/// </summary>
+		internal static ConfigService InsertPath (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
+		{
+			PdfCosArray descendantFonts = fontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
+
+			if (descendantFonts == null || descendantFonts.Length == 0) {
+				return null;
+			}
+
+			PdfCosDictionary cidFontDictionary = descendantFonts[0] as PdfCosDictionary;
+
+			if (cidFontDictionary == null) {
+				return null;
+			}
+
+			string subtype = cidFontDictionary.GetKeyValueAsString (PdfNames.Subtype, "");
+
+			if (subtype != "/CIDFontType0" && subtype != "/CIDFontType2") {
+				return null;
+			}
+
+			PdfCosObject encoding = fontDictionary[PdfNames.Encoding];
+
+			PdfCosStream toUnicode = fontDictionary[PdfNames.ToUnicode] as PdfCosStream;
+
+			return LoadCidFont (cidFontDictionary, encoding, toUnicode, substitution);
+		}
+
+		/// <summary>
+		/// Font program precedence: embedded FontFile, then FontFile2, then FontFile3; then a
+		/// substitution mapped for this base name, then the "/Default" mapping, then a standard
+		/// font (non-CID only), and finally a generic substitute.
+		/// </summary>
+		static void LoadFontDescriptor (ConfigService renFont, PdfCosDictionary fontDescriptor, string fontFileName, string baseFontName, string fontSubtype, bool isCidFont, PdfFontSubstitution substitution)
+		{
+			string name = baseFontName;
+			if (name == "") {
+				name = fontDescriptor.GetKeyValueAsString (PdfNames.FontName, "");
+			}
+
+			renFont.RegisterOptions = (int)fontDescriptor.GetKeyValueAsNumber(PdfNames.Flags, 0);
+			renFont.ShowActivator = fontDescriptor.GetKeyValueAsNumber (PdfNames.ItalicAngle, 0);
+			renFont.SelectAssembly = fontDescriptor.GetKeyValueAsNumber (PdfNames.Ascent, 0);
+			renFont.InsertStream = fontDescriptor.GetKeyValueAsNumber (PdfNames.Descent, 0);
+			renFont.UncheckRegistry = fontDescriptor.GetKeyValueAsNumber (PdfNames.CapHeight, 0);
+			renFont.DisposeDockingPane = fontDescriptor.GetKeyValueAsNumber (PdfNames.XHeight, 0);
+			renFont.NavigateDockingPane = fontDescriptor.GetKeyValueAsNumber (PdfNames.MissingWidth, 0);
+
+			PdfCosStream font1 = fontDescriptor[PdfNames.FontFile] as PdfCosStream;
+			PdfCosStream font2 = fontDescriptor[PdfNames.FontFile2] as PdfCosStream;
+			PdfCosStream font3 = fontDescriptor[PdfNames.FontFile3] as PdfCosStream;
+
+			PdfCosStream font = font1 != null ? font1 : font2 != null ? font2 : font3;
+
+			if (font != null) {
+
+				LoadFontProgram (renFont, name, fontSubtype, font, isCidFont);
+
+				return;
+			}
+
+			if (substitution != null) {
+
+				if (substitution.Mappings.ContainsKey (baseFontName)) {
+
+					// A substituted program is loaded once per key and cached in InsertEditor;
+					// later fonts share its ListEmulator and are marked as not embedded.
+					if (substitution.InsertEditor.ContainsKey (baseFontName)) {
+
+						renFont.ListEmulator = substitution.InsertEditor [baseFontName].ListEmulator;
+
+						renFont.DisconnectDrive = false;
+
+						return;
+					}
+
+					LoadFontProgram (renFont, name, fontSubtype, substitution.Mappings [baseFontName], false, isCidFont);
+
+					// The first font to load a mapping becomes the cache entry, so its
+					// ListEmulator is the one reused for every later font with the same key.
+					substitution.InsertEditor [baseFontName] = renFont;
+
+					return;
+				}
+			}
+
+			if (substitution != null) {
+
+				if (substitution.Mappings.ContainsKey ("/Default")) {
+
+					if (substitution.InsertEditor.ContainsKey ("/Default")) {
+
+						renFont.ListEmulator = substitution.InsertEditor ["/Default"].ListEmulator;
+
+						renFont.DisconnectDrive = false;
+
+						return;
+					}
+
+					LoadFontProgram (renFont, name, fontSubtype, substitution.Mappings ["/Default"], false, isCidFont);
+
+					substitution.InsertEditor ["/Default"] = renFont;
+
+					return;
+				}
+			}
+
+			if (!isCidFont && PaneQueue.CopyAction (name)) {
+
+				LoadStandardFont (renFont, baseFontName, true);
+
+				return;
+			}
+
+			LoadSubstituteFont (renFont, baseFontName, true, isCidFont);
+		}
+
+		static void LoadStandardFont (ConfigService renFont, string fontName, bool isSubstitute)
+		{
+			renFont.DisconnectDrive = false;
+
+			renFont.ListEmulator = DiskTree.RegisterOptions (null, "", fontName, 0, true, false);
+
+			// Standard fonts overwrite the descriptor Flags with the loaded program's own value,
+			// which changes the symbolic test in LoadEncoding.
+			renFont.RegisterOptions = renFont.ListEmulator.ConnectDatabase.DisableServer;
+		}
+
+		static void LoadSubstituteFont (ConfigService renFont, string fontName, bool isSubstitute, bool isCidFont)
+		{
+			renFont.DisconnectDrive = false;
+
+			renFont.ListEmulator = DiskTree.RegisterOptions (null, "", fontName, 0, true, isCidFont);
+		}
+
+		static bool LoadFontProgram (ConfigService renFont, string fontName, string subtype, PdfCosStream fontFile, bool isCidFont)
+		{
+			subtype = fontFile.GetKeyValueAsString (PdfNames.Subtype, subtype);
+
+			Stream fontStream = fontFile.DecodedStream;
+
+			return LoadFontProgram (renFont, fontName, subtype, fontStream, true, isCidFont);
+		}
+
+		/// <summary>
+		/// Restores the stream position after parsing, so the same stream, such as a shared
+		/// substitution stream, can be parsed again from the same offset.
+		/// </summary>
+		static bool LoadFontProgram (ConfigService renFont, string fontName, string subtype, Stream fontStream, bool isEmbedded, bool isCidFont)
+		{
+			long position = fontStream.Position;
+
+			renFont.DisconnectDrive = isEmbedded;
+
+			renFont.ListEmulator = DiskTree.RegisterOptions (fontStream, subtype, fontName, 0, true, isCidFont);
+
+			fontStream.Position = position;
+
+			return renFont.ListEmulator != null;
+		}
+
+		/// <summary>
+		/// Chooses a cmap record and builds the 256-entry code-to-glyph table in OrderStore. Glyph
+		/// names come from the Encoding name, from BaseEncoding plus Differences, or from a
+		/// built-in fallback.
+		/// </summary>
+		static void LoadEncoding (ConfigService renFont, PdfCosDictionary fontDictionary)
+		{
+			EmulatorFactory fontLoader = renFont.ListEmulator.ConnectDatabase;
+
+			int i = 0;
+
+			// Bit 3 of Flags (value 4) is the symbolic flag; symbolic fonts skip StandardEncoding
+			// defaults.
+			bool isSymbolic = (renFont.RegisterOptions & 0x04) == 0x04;
+
+			EncodingRecord encoding = null;
+
+			if (fontLoader.RebuildResource != null) {
+				encoding = fontLoader.RebuildResource [0];
+			}
+
+			NodeLayout fontType = fontLoader.SortProject;
+
+			// Later matches override earlier ones, so the last qualifying record wins, not the
+			// first.
+			for (i = 0; i < fontLoader.RebuildResource.Length; i++) {
+
+				EncodingRecord record = fontLoader.RebuildResource [i];
+
+				if (fontType == NodeLayout.variableMap) {
+					if (record.PlatformID == 7) {
+						encoding = record;
+					}
+				} else if (fontType == 0) {
+					if (record.PlatformID == 1 && record.EncodingID == 0) {
+						encoding = record;
+					} else if (record.PlatformID == 3 && record.EncodingID == 1) {
+						encoding = record;
+					} else if (isSymbolic && record.PlatformID == 3 && record.EncodingID == 0) {
+						encoding = record;
+					}
+				}
+			}
+
+			if (encoding != null) {
+				fontLoader.PrintAddin = encoding;
+			}
+
+			int lsb = 0;
+
+			ushort[] indexes = new ushort[256];
+
+			string[] names = new string[256];
+
+			PdfCosName encodingNameObj = fontDictionary [PdfNames.Encoding] as PdfCosName;
+
+			if (encodingNameObj != null) {
+
+				names = PartitionTable.OrderCondition (encodingNameObj.Value);
+
+			} else {
+
+				PdfCosDictionary encodingDict = fontDictionary [PdfNames.Encoding] as PdfCosDictionary;
+
+				if (encodingDict != null) {
+
+					PdfCosName baseEncodingName = encodingDict [PdfNames.BaseEncoding] as PdfCosName;
+
+					if (baseEncodingName != null) {
+
+						names = PartitionTable.OrderCondition (baseEncodingName.Value);
+
+					} else if (!renFont.DisconnectDrive && !isSymbolic) {
+
+						names = PartitionTable.OrderCondition ("/StandardEncoding");
+					}
+
+					PdfCosArray differences = encodingDict [PdfNames.Differences] as PdfCosArray;
+
+					if (differences != null) {
+
+						// Differences is a flat list where a number sets the current code and each
+						// following name fills successive codes. For example [32 /a /b] sets codes
+						// 32 and 33.
+						for (i = 0; i < differences.Length; i++) {
+
+							PdfCosNumber charCode = differences [i] as PdfCosNumber;
+
+							if (charCode != null) {
+								lsb = (int)charCode.Value;
+							}
+
+							PdfCosName glyphName = differences [i] as PdfCosName;
+
+							// Names outside 0..255 are ignored; the leading '/' is stripped and a
+							// bare "/" is skipped.
+							if (glyphName != null && lsb >= 0 && lsb < names.Length) {
+
+								if (glyphName.Value.Length > 1) {
+									names [lsb++] = glyphName.Value.Substring (1);
+								}
+							}
+						}
+					}
+
+				} else {
+
+					if (renFont.DisconnectDrive && renFont.ListEmulator.ConnectDatabase.SortProject == NodeLayout.variableMap) {
+
+						names = (renFont.ListEmulator.ConnectDatabase as SolutionDesigner).FreeMenuItem;
+
+					} else if (!renFont.DisconnectDrive && !isSymbolic) {
+
+						names = PartitionTable.OrderCondition ("/StandardEncoding");
+
+					} else {
+
+						if (renFont.ListEmulator.ConnectDatabase.FormatSelection == "Symbol") {
+
+							names = PartitionTable.OrderCondition ("/Symbol");
+
+						} else if (renFont.ListEmulator.ConnectDatabase.FormatSelection == "ZapfDingbats") {
+
+							names = PartitionTable.OrderCondition ("/ZapfDingbats");
+						}
+					}
+				}
+			}
+
+			fontLoader.FreeMenuItem = names;
+
+			// Starting values map codes straight through the loaded program; the name-based passes
+			// below may replace them.
+			for (i = 0; i < 256; i++) {
+				indexes [i] = (ushort)fontLoader.UnregisterOptions (i);
+			}
+
+			string subtype = fontDictionary.GetKeyValueAsString (PdfNames.Subtype, "");
+
+			switch (subtype) {
+			case "/Type1":
+
+				fontType = NodeLayout.variableMap;
+
+				if (fontLoader is AssemblySettings) {
+					fontType = ((AssemblySettings)fontLoader).DisableDisk;
+				}
+
+				break;
+			case "/MMType1":
+
+				fontType = NodeLayout.variableMap;
+
+				break;
+			case "/TrueType":
+
+				if (fontLoader is PaneQueue || fontLoader is StreamResolver) {
+
+					fontType = NodeLayout.variableMap;
+
+				} else {
+
+					fontType = NodeLayout.firstWindow;
+				}
+
+				break;
+			case "/CIDFontType0":
+
+				fontType = NodeLayout.variableMap;
+
+				break;
+			case "/CIDFontType2":
+
+				fontType = NodeLayout.firstWindow;
+
+				break;
+			}
+
+			// Name-keyed programs resolve every named code by glyph name.
+			if (fontType == NodeLayout.variableMap) {
+
+				for (i = 0; i < 256; i++) {
+
+					if (names [i] != null) {
+
+						indexes[i] = (ushort)fontLoader.DisconnectFile (names [i]);
+					}
+				}
+
+			} else if (fontType == 0) {
+
+				// For a (3,1)-style cmap, names go through the Adobe Glyph List to Unicode;
+				// unknown names map to glyph 0.
+				if (!isSymbolic && fontLoader.PrintAddin != null && fontLoader.PrintAddin.PlatformID == 3) {
+					
+					for (i = 0; i < 256; i++) {
+						if (names [i] != null) {
+
+							int glyphCode = PdfAdobeGlyphList.LookupGlyphCode (names [i]);
+
+							if (glyphCode == 0) {
+								indexes [i] = 0;
+							} else {
+
+								indexes [i] = (ushort)fontLoader.UnregisterOptions (glyphCode);
+							}
+						}
+					}
+
+				} else if (!isSymbolic && fontLoader.PrintAddin != null && fontLoader.PrintAddin.PlatformID == 1) {
+
+					for (i = 0; i < 256; i++) {
+
+						if (names [i] != null) {
+
+							// An index of 0 or less (not found, or the first table entry) falls
+							// back to a name lookup; otherwise the Mac table position is used as
+							// the character code.
+							lsb = Array.IndexOf (PartitionTable.variableMap, names [i]);
+
+							if (lsb <= 0) {
+								
+								indexes [i] = (ushort)fontLoader.DisconnectFile (names [i]);
+
+							} else {
+
+								indexes [i] = (ushort)fontLoader.UnregisterOptions (lsb);
+							}
+						}
+					}
+
+				} else if (fontLoader.PrintAddin == null || fontLoader.PrintAddin.Encoding != PdfFontEncoding.Macintosh) {
+
+					for (i = 0; i < 256; i++) {
+
+						if (names [i] != null) {
+							
+							indexes [i] = (ushort)fontLoader.DisconnectFile (names [i]);
+
+							// If the name lookup finds nothing, the raw byte code is tried as a
+							// character code.
+							if (indexes [i] == 0) {
+								indexes [i] = (ushort)fontLoader.UnregisterOptions (i);
+							}
+						}
+					}
+				}
+			}
+
+			// Codes that resolved to a glyph but have no name get a default name, so later
+			// name-based consumers still see one.
+			for (i = 0; i < 256; i++) {
+
+				if (indexes [i] != 0 && names [i] == null) {
+					names [i] = PartitionTable.propStoreSet [i];
+				}
+			}
+
+			fontLoader.FreeMenuItem = names;
+
+			renFont.OrderStore = indexes;
+
+			renFont.GenerateContext = GroupScope.SelectAssembly (true, 1);
+
+			if (encodingNameObj != null) {
+				renFont.GenerateContext.OrderCondition = encodingNameObj.Value;
+			}
+		}
+
+		static void LoadWidths (ConfigService renFont, PdfCosDictionary fontDictionary)
+		{
+			LoadWidths (renFont, fontDictionary, 1);
+		}
+
+		/// <summary>
+		/// Widths become triples (first code, last code, width), one triple per code. widthScale
+		/// lets Type 3 convert glyph-space widths into thousandths.
+		/// </summary>
+		static void LoadWidths (ConfigService renFont, PdfCosDictionary fontDictionary, double widthScale)
+		{
+			// The MissingWidth slot is written before TestMenuItem may be replaced below, so it is
+			// lost on the no-Widths path.
+			renFont.TestMenuItem[2] = (ushort)renFont.NavigateDockingPane;
+
+			PdfCosArray widthArray = fontDictionary [PdfNames.Widths] as PdfCosArray;
+
+			if (widthArray != null) {
+
+				int firstChar = (int)fontDictionary.GetKeyValueAsNumber (PdfNames.FirstChar, 0);
+
+				int lastChar = (int)fontDictionary.GetKeyValueAsNumber (PdfNames.LastChar, 0);
+
+				//if first char or last char are out of range, fall back to a single entry range.
+
+				if (firstChar < 0 || lastChar > 255 || firstChar > lastChar) {
+					// With a bad range only code 0 receives a width taken from Widths[0].
+					firstChar = lastChar = 0;
+				}
+
+				ushort width = 0;
+
+				renFont.GenerateOptions = new ushort[3 * (lastChar - firstChar + 1)];
+
+				int len = lastChar - firstChar + 1;
+
+				// A short Widths array leaves the trailing triples as zeros.
+				if (len > widthArray.Length) {
+					len = widthArray.Length;
+				}
+
+				for (int i = 0; i < len; i++) {
+
+					width = (ushort)(widthArray.GetElementAsNumber (i) * widthScale);
+
+					renFont.GenerateOptions [3 * i] = (ushort)(i + firstChar);
+					renFont.GenerateOptions [3 * i + 1] = (ushort)(i + firstChar);
+					renFont.GenerateOptions [3 * i + 2] = (ushort)width;
+				}
+
+			} else { //no widths in the PDF, use AFM widths.
+
+				renFont.TestMenuItem = new ushort[3] { 0, 65535, 1000 };
+
+				string baseFontNameObj = fontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "");
+
+				renFont.GenerateOptions = PaneQueue.CloneControl (baseFontNameObj, renFont.ListEmulator.ConnectDatabase.FreeMenuItem);
+			}
+		}
+
+		/// <summary>
+		/// Builds a CID font: CMap selection, descriptor/program loading, CIDToGIDMap, and DW/W
+		/// widths. Returns null when FontDescriptor is missing or no program loads.
+		/// </summary>
+		static ConfigService LoadCidFont (PdfCosDictionary cidFontDictionary, PdfCosObject encoding, PdfCosStream toUnicode, PdfFontSubstitution substitution)
+		{
+			ConfigService RenFont = new ConfigService ();
+
+			PdfCosDictionary fontDescriptor;
+			if ((fontDescriptor = cidFontDictionary [PdfNames.FontDescriptor] as PdfCosDictionary) == null) {
+				//FontDescriptor is required
+				return null;
+			}
+
+			string ordering = "";
+
+			PdfCosDictionary cidSystemInfo = cidFontDictionary [PdfNames.CIDSystemInfo] as PdfCosDictionary;
+
+			if (cidSystemInfo != null) {
+
+				string registry = cidSystemInfo.GetKeyValueAsString (PdfNames.Registry, "");
+
+				string orderingX = cidSystemInfo.GetKeyValueAsString (PdfNames.Ordering, "");
+
+				// Produces keys like "Adobe-Japan1", which are used below to pick a UCS2 CMap.
+				ordering = registry + "-" + orderingX;
+			}
+
+			PdfCosName encodingName = encoding as PdfCosName;
+
+			if(encodingName != null) {
+
+				if (encodingName.Value == "/Identity-H") {
+
+					RenFont.GenerateContext = GroupScope.SelectAssembly (true, 2);
+
+				} else if (encodingName.Value == "/Identity-V") {
+
+					RenFont.GenerateContext = GroupScope.SelectAssembly (false, 2);
+
+				} else {
+
+					RenFont.GenerateContext = GroupScope.ListEmulator (encodingName.Value);
+				}
+
+			} else if (encoding is PdfCosStream) {
+
+				PdfCosName cmapName = ((PdfCosStream)encoding) [PdfNames.CMapName] as PdfCosName;
+
+				if (cmapName != null) {
+
+					// GB-EUC-H is served by the GBK-EUC-H CMap, and DLIdent-H is handled like
+					// Identity-H.
+					if (cmapName.Value == "/GB-EUC-H") {
+
+						RenFont.GenerateContext = GroupScope.ListEmulator ("/GBK-EUC-H");
+
+					} else if (cmapName.Value == "/DLIdent-H") {
+
+						RenFont.GenerateContext = GroupScope.SelectAssembly (true, 2);
+
+					} else {
+
+						RenFont.GenerateContext = GroupScope.InsertStream (encoding as PdfCosStream);
+					}
+				}
+			}
+
+			string subtype = cidFontDictionary.GetKeyValueAsString (PdfNames.Subtype, "");
+
+			AspectDictionary.LoadFontDescriptor (RenFont, fontDescriptor, "", cidFontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "") , subtype, true, substitution);
+
+			EmulatorFactory loader = RenFont.ListEmulator.ConnectDatabase;
+
+			if(loader == null) {
+				return null;
+			}
+
+			NodeLayout fontType = loader.SortProject;
+
+			PdfCosStream cidMapStrm;
+			if ((cidMapStrm = cidFontDictionary [PdfNames.CIDToGIDMap] as PdfCosStream) != null) {
+
+				PdfStream stream = cidMapStrm.DecodedStream;
+
+				// CIDToGIDMap stores big-endian 16-bit glyph ids indexed by CID; an odd trailing
+				// byte is ignored.
+				RenFont.OrderStore = new ushort[stream.Length / 2];
+
+				for (int i = 0; i < RenFont.OrderStore.Length; i++) {
+					RenFont.OrderStore [i] = (ushort)((stream.ReadByte () << 8) + stream.ReadByte ());
+				}
+
+			} else if (!RenFont.DisconnectDrive) {
+				 
+				// Only when not embedded and no explicit map exists, a Unicode CMap for the
+				// ordering is attached for the substitute font.
+				loader.JoinToolbar ();
+
+				switch (ordering) {
+				case "Adobe-CNS1":
+
+					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-CNS1-UCS2");
+					break;
+
+				case "Adobe-GB1":
+
+					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-GB1-UCS2");
+					break;
+
+				case "Adobe-Japan1":
+
+					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-Japan1-UCS2");
+					break;
+
+				case "Adobe-Japan2":
+
+					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-Japan2-UCS2");
+					break;
+
+				case "Adobe-Korea1":
+
+					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-Korea1-UCS2");
+					break;
+				}
+			}
+
+			// Assumes GenerateContext was set above; an encoding that is neither a name nor a
+			// stream with CMapName leaves it null.
+			RenFont.ToggleEmulator = RenFont.GenerateContext.ConnectDatabase;
+
+			if (fontType == 0 || fontType == NodeLayout.idInitialized) {
+
+				//Optional character names (CIDs) correspondance
+				PdfCosStream cidMap;
+				if ((cidMap = cidFontDictionary [PdfNames.CIDToGIDMap] as PdfCosStream) != null) {
+
+					byte[] buffer = new byte[64];
+
+					PdfStream stream = cidMap.DecodedStream;
+
+					RenFont.OrderStore = new ushort[stream.Length / 2];
+
+					for (int i = 0; i < RenFont.OrderStore.Length; i++) {
+						RenFont.OrderStore [i] = PdfNumberReader.ReadUShort (stream, buffer);
+					}
+				}
+			}
+
+			// DW defaults to 1000 when absent.
+			ushort defaultWidth = (ushort)cidFontDictionary.GetKeyValueAsNumber (PdfNames.DW, 1000);
+
+			RenFont.TestMenuItem = new ushort[3] { 0, 65535, defaultWidth };
+
+			PdfCosArray widthArray;
+
+			if ((widthArray = cidFontDictionary [PdfNames.W] as PdfCosArray) != null) {
+
+				ushort indexStart, index, width;
+				int k;
+
+				PdfCosArray arr = null;
+
+				System.Collections.Generic.List<ushort> wa = new System.Collections.Generic.List<ushort> ();
+				int pos = 0;
+
+				int len = widthArray.Length;
+
+				// W entries come in two forms: "c [w1 w2 …]" for consecutive CIDs, or "cfirst
+				// clast w" for a range. Both are stored as (first, last, width) triples.
+				for (int i = 0; i + 1 < len; ) {
+
+					indexStart = (ushort)widthArray.GetElementAsNumber (i);
+
+					arr = widthArray [i + 1] as PdfCosArray;
+
+					pos = wa.Count;
+					// Scans back over triples to keep wa ordered by start CID, so out-of-order W
+					// groups are inserted before later ranges.
+					for (k = wa.Count - 3; k >= 0; k -= 3) {
+						if (indexStart >= wa [k])
+							break;
+						pos = k;
+					}
+
+					if (arr != null) {
+
+						int cnt = arr.Length;
+
+						for (int j = 0; j < cnt; j++) {
+
+							width = (ushort)arr.GetElementAsNumber (j);
+
+							wa.Insert (pos++, (ushort)(indexStart + j));
+							wa.Insert (pos++, (ushort)(indexStart + j));
+							wa.Insert (pos++, width);
+						}
+
+						i += 2;
+
+					} else {
+
+						if (i + 2 >= len) {
+							break;
+						}
+
+						index = (ushort)widthArray.GetElementAsNumber (i + 1);
+						width = (ushort)widthArray.GetElementAsNumber (i + 2);
+
+						wa.Insert (pos++, indexStart);
+						wa.Insert (pos++, index);
+						wa.Insert (pos++, width);
+
+						i += 3;
+					}
+				}
+
+				if (wa.Count > 0) {
+					// A leading (0,0,0) triple guarantees a range exists below any CID.
+					if (wa [0] != 0) {
+						//always insert an empty range entry at start to simplify width lookup.
+						wa.InsertRange (0, new ushort[] { 0, 0, 0 });
+					}
+				}
+
+				RenFont.GenerateOptions = wa.ToArray ();
+			}
+
+			return RenFont;
+		}
+
+		/// <summary>
+		/// Type 3 fonts: glyphs come from CharProcs streams. Widths are scaled by FontMatrix
+		/// a·1000; for example a = 0.001 gives scale 1, so widths stay as written.
+		/// </summary>
+		internal static ConfigService ConnectCondition (PdfCosDictionary fontDictionary)
+		{
+			ConfigService RenFont = new ConfigService () { ListEmulator = DiskTree.RegisterOptions (null, "/Type3", "", 0, false, false) };
+
+			CommandEventArgs cff = RenFont.ListEmulator.ConnectDatabase as CommandEventArgs;
+
+			PdfCosArray fontMatrixArray;
+			if ((fontMatrixArray = fontDictionary [PdfNames.FontMatrix] as PdfCosArray) != null) {
+
+				if (fontMatrixArray.Length == 6) {
+
+					double[] matrix = NodeHelper.InsertPath (fontMatrixArray);
+
+					cff.FindTemplate = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
+				}
+			}
+
+			PdfCosArray fontBBoxArray;
+			if ((fontBBoxArray = fontDictionary [PdfNames.FontBBox] as PdfCosArray) != null) {
+
+				if (fontBBoxArray.Length == 4) {
+					cff.UncheckDisk = NodeHelper.InsertPath (fontBBoxArray);
+				}
+			}
+
+			// FontBBox is taken into text space via FontMatrix; this runs even when FontBBox is
+			// absent, using whatever UncheckDisk already holds.
+			cff.UncheckDisk = cff.FindTemplate.TransformRectangle (cff.UncheckDisk [0], cff.UncheckDisk [1], cff.UncheckDisk [2], cff.UncheckDisk [3]);
+
+			LoadEncoding (RenFont, fontDictionary);
+
+			LoadWidths (RenFont, fontDictionary, cff.FindTemplate.M11 * 1000);
+
+			PdfCosDictionary charProcsObj;
+			if ((charProcsObj = fontDictionary [PdfNames.CharProcs] as PdfCosDictionary) != null) {
+				cff.SortLine (charProcsObj);
+			}
+
+			return RenFont;
+		}
+
+		#endregion
+	}
+}

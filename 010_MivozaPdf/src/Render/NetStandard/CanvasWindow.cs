@@ -1,0 +1,952 @@
+using System.Collections.Generic;
+
+using Mivoza.Pdf.Rendering.Core;
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+	internal class WindowEditor
+	{
+		internal WindowEditor() : base()
+		{
+		}
+
+		internal BoundingBox TestBitmap
+		{
+			get => this.firstWindow;
+			set => this.firstWindow = value;
+		}
+
+		internal PdfRenderingSurface RemoveSolution
+		{
+			get => this.variableMap;
+			set => this.variableMap = value;
+		}
+
+		internal PdfRenderingSurface ReplaceEditor
+		{
+			get => this.idInitialized;
+			set => this.idInitialized = value;
+		}
+
+		internal Mivoza.Pdf.Graphics.PdfBlendMode CloneDevice
+		{
+			get => this.propStoreSet;
+			set => this.propStoreSet = value;
+		}
+
+		internal int UpdateBuilder
+		{
+			get => this.windowDisposed;
+			set => this.windowDisposed = value;
+		}
+
+		internal double ResolveDisk
+		{
+			get => this.sessionHeader;
+			set => this.sessionHeader = value;
+		}
+
+		internal Mivoza.Pdf.Graphics.PdfMatrix RegisterOptions
+		{
+			get => this.nameCollection;
+			set => this.nameCollection = value;
+		}
+
+		internal double ShowActivator
+		{
+			get => this.propStoreHeader;
+			set => this.propStoreHeader = value;
+		}
+
+		internal double SelectAssembly
+		{
+			get => this.activeWrapper;
+			set => this.activeWrapper = value;
+		}
+
+		internal int InsertStream
+		{
+			get => this.rootCancel;
+			set => this.rootCancel = value;
+		}
+
+		internal object UncheckRegistry
+		{
+			get => this.currentQuery;
+			set => this.currentQuery = value;
+		}
+
+		private BoundingBox firstWindow;
+
+		private PdfRenderingSurface variableMap;
+
+		private PdfRenderingSurface idInitialized;
+
+		private Mivoza.Pdf.Graphics.PdfBlendMode propStoreSet;
+
+		private int windowDisposed;
+
+		private double sessionHeader;
+
+		private Mivoza.Pdf.Graphics.PdfMatrix nameCollection;
+
+		private double propStoreHeader;
+
+		private double activeWrapper;
+
+		private int rootCancel;
+
+		private object currentQuery;
+	}
+
+	/// <summary>
+	/// Stack of saved drawing states; the most recently saved state is restored first.
+	/// </summary>
+	internal class SymbolDesigner
+	{
+		internal SymbolDesigner() : base()
+		{
+			firstWindow = new Stack<WindowEditor>();
+		}
+
+		internal int InsertPath => firstWindow.Count;
+
+		internal void InsertEditor(WindowEditor firstWindow)
+		{
+			this.firstWindow.Push(firstWindow);
+		}
+
+		internal WindowEditor DeployAspect()
+		{
+			// Stack.Pop and Peek throw InvalidOperationException when nothing has been saved.
+			return firstWindow.Pop();
+		}
+
+		internal WindowEditor ReplaceComponent()
+		{
+			return firstWindow.Peek();
+		}
+
+		private Stack<WindowEditor> firstWindow;
+	}
+
+	internal class StreamSite
+	{
+		public StreamSite() : base()
+		{
+		}
+
+		/// <summary>
+		/// Fits a source surface to a transform. An axis-aligned matrix (only M11 and M22 non-zero)
+		/// scales directly, and a swapped matrix (only M12 and M21 non-zero) scales with the axes
+		/// exchanged. Any other matrix falls back to a plain scale to windowDisposed by
+		/// sessionHeader. Returns null when that size is not positive or when filtering fails.
+		/// </summary>
+		internal static PdfRenderingSurface RegisterGroup(PdfRenderingSurface firstWindow, Mivoza.Pdf.Graphics.PdfMatrix variableMap, int idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
+		{
+			PdfRenderingSurface toInsert = null;
+			// Entries below 1e-8 count as zero, so rounding noise in the matrix does not block the
+			// axis-aligned paths.
+			bool flag1 = System.Math.Abs(variableMap.M11) < 0.00000001;
+			bool flag2 = System.Math.Abs(variableMap.M12) < 0.00000001;
+			bool flag3 = System.Math.Abs(variableMap.M21) < 0.00000001;
+			bool flag4 = System.Math.Abs(variableMap.M22) < 0.00000001;
+			if (!flag1 & flag2 & flag3)
+			{
+				if (!flag4)
+				{
+					toInsert = InsertPath(firstWindow, variableMap.TX, variableMap.TY, variableMap.M11, variableMap.M22, nameCollection);
+					if (toInsert == null)
+					{
+						return null;
+					}
+					// After a scale, the matrix entries are overwritten with the result's integer
+					// size and origin.
+					variableMap.M11 = toInsert.Width;
+					variableMap.M22 = toInsert.Height;
+					variableMap.TX = toInsert.X;
+					variableMap.TY = toInsert.Y;
+					return toInsert;
+				}
+			}
+			if (flag1 & flag4 & !flag2 & !flag3)
+			{
+				// Swapped case: TY feeds the horizontal offset and TX the vertical one. The
+				// results are written back to the swapped entries the same way.
+				toInsert = InsertPath(firstWindow, variableMap.TY, variableMap.TX, variableMap.M12, variableMap.M21, nameCollection);
+				if (toInsert == null)
+				{
+					return null;
+				}
+				variableMap.M12 = toInsert.Width;
+				variableMap.M21 = toInsert.Height;
+				variableMap.TY = toInsert.X;
+				variableMap.TX = toInsert.Y;
+				return toInsert;
+			}
+			// Either bound zero or negative means there is nothing to render, and toInsert is
+			// still null here.
+			if (windowDisposed <= 0 | sessionHeader <= 0)
+			{
+				return toInsert;
+			}
+			toInsert = InsertPath(firstWindow, 0.0, 0.0, windowDisposed, sessionHeader, nameCollection);
+			return toInsert;
+		}
+
+		/// <summary>
+		/// Scales the source to a destination extent starting at (variableMap, idInitialized),
+		/// sized propStoreSet by windowDisposed in destination units. A negative extent mirrors
+		/// that axis. The result covers the whole pixels touched, from floor(start) to ceil(end).
+		/// </summary>
+		internal static PdfRenderingSurface InsertPath(PdfRenderingSurface firstWindow, double variableMap, double idInitialized, double propStoreSet, double windowDisposed, bool sessionHeader)
+		{
+			CommandLoader commandLoader = CommandLoader.RemoveSolution;
+			RegistryLoader registryLoader1 = null;
+			RegistryLoader registryLoader2 = null;
+			PdfRenderingSurface toInsert = null;
+			double v;
+			int[] numArray1 = null;
+			int num1;
+			int num2;
+			int num3;
+			int num4;
+			int num5;
+			int num6;
+			int num7;
+			int num8;
+			bool flag1 = propStoreSet < 0.0;
+			// Mirrored axis: the covered span runs from start minus extent up to start. The
+			// sub-pixel phase passed on is measured from the right edge, ceil(start) - start.
+			// Example: start 10.2, extent -4 gives num1 = floor(6.2) = 6, v = 11, phase 0.8 and
+			// width 11 - 6 = 5.
+			if (flag1)
+			{
+				propStoreSet = -propStoreSet;
+				num1 = (int)System.Math.Floor(variableMap - propStoreSet);
+				v = System.Math.Ceiling(variableMap);
+				num4 = (int)v;
+				variableMap = v - variableMap;
+				num4 -= num1;
+			}
+			else
+			{
+				num1 = (int)System.Math.Floor(variableMap);
+				variableMap -= num1;
+				num4 = (int)System.Math.Ceiling(variableMap + propStoreSet);
+			}
+			bool flag2 = windowDisposed < 0.0;
+			if (flag2)
+			{
+				windowDisposed = -windowDisposed;
+				num2 = (int)System.Math.Floor(idInitialized - windowDisposed);
+				num5 = (int)System.Math.Ceiling(idInitialized) - num2;
+			}
+			else
+			{
+				num2 = (int)System.Math.Floor(idInitialized);
+				idInitialized += windowDisposed;
+				num5 = (int)System.Math.Ceiling(idInitialized) - num2;
+			}
+			// Vertical phase is measured from the ceiling of the bottom edge in the unmirrored
+			// case, or of the start in the mirrored case.
+			idInitialized = System.Math.Ceiling(idInitialized) - idInitialized;
+			// A single-pixel source has nothing to interpolate along that axis. No filter is
+			// built, and the pixel is replicated instead.
+			if (firstWindow.Width == 1)
+			{
+				registryLoader2 = null;
+			}
+			else
+			{
+				registryLoader2 = RegistryLoader.RegisterOptions(firstWindow.Width, variableMap, propStoreSet, commandLoader, 0, num4, firstWindow.RegisterOptions, flag1);
+				if (registryLoader2 == null)
+				{
+					return null;
+				}
+			}
+			if (firstWindow.Height == 1)
+			{
+				registryLoader1 = null;
+			}
+			else
+			{
+				registryLoader1 = RegistryLoader.RegisterOptions(firstWindow.Height, idInitialized, windowDisposed, commandLoader, 1, num5, firstWindow.RegisterOptions, flag2);
+				if (registryLoader1 == null)
+				{
+					return null;
+				}
+			}
+			// Destination surface placed at the integer origin with the covered pixel size.
+			toInsert = firstWindow.CreateCompatibleSurface(num1, num2, num4, num5);
+			// Four cases: a 1x1 source is a flat fill, and filtering along only one axis uses a
+			// single pass. Filtering along both axes needs the intermediate int buffer.
+			if (registryLoader1 == null)
+			{
+				if (registryLoader2 == null)
+				{
+					InsertEditor(toInsert, firstWindow, num4, num5);
+				}
+				else
+				{
+					DeployAspect(toInsert, firstWindow, registryLoader2, firstWindow.Width, num5);
+				}
+			}
+			else if (registryLoader2 == null)
+			{
+				ReplaceComponent(toInsert, firstWindow, registryLoader1, firstWindow.Height, num4, flag2);
+			}
+			else
+			{
+				ToolbarEventArgs toolbarEventArgs = null;
+				// num6 is the int count of one horizontally filtered row. num7 is the number of
+				// rows the buffer keeps; rows are stored cyclically (row index modulo num7).
+				num6 = registryLoader2.OrderCondition * firstWindow.RegisterOptions;
+				num7 = registryLoader1.BatchBuildPlugin;
+				if (num6 > 0)
+				{
+					// Guards num6 * num7 against int overflow. When the product would overflow,
+					// nothing is filtered and the surface comes back unfilled.
+					if (num7 < int.MaxValue / num6)
+					{
+						numArray1 = new int[num6 * num7];
+						// Specialised horizontal passes for 1, 2 and 4 bytes per pixel. Any other
+						// pixel size uses the generic per-byte pass.
+						switch (firstWindow.RegisterOptions)
+						{
+							case 1:
+							toolbarEventArgs = new ToolbarEventArgs(OrderCondition);
+							break;
+							case 2:
+							toolbarEventArgs = new ToolbarEventArgs(BatchBuildPlugin);
+							break;
+							case 4:
+							toolbarEventArgs = new ToolbarEventArgs(ConnectDatabase);
+							break;
+							default:
+							toolbarEventArgs = new ToolbarEventArgs(ConnectPage);
+							break;
+						}
+						num3 = 0;
+						num8 = 0;
+						// For each destination row, source rows are filtered horizontally up to
+						// the last one its vertical taps reach. num3 carries over, so a source row
+						// shared by neighbouring destination rows is filtered only once.
+						while (num8 < registryLoader1.OrderCondition)
+						{
+							int num9 = registryLoader1.TestBitmap[num8];
+							int num10 = registryLoader1.TestBitmap[num9++];
+							int num11 = registryLoader1.TestBitmap[num9++];
+							for (; num3 < num10 + num11; num3++)
+							{
+								// With a vertical mirror, source rows are read from the bottom up.
+								toolbarEventArgs.Invoke(numArray1, num6 * (num3 % num7), firstWindow, (flag2 ? firstWindow.Height - 1 - num3 : num3) * firstWindow.Width, registryLoader2);
+							}
+							ConnectCondition(toInsert, num8 * toInsert.Width, numArray1, registryLoader1, num6, num8, sessionHeader);
+							num8++;
+						}
+					}
+				}
+			}
+			return toInsert;
+		}
+
+		/// <summary>
+		/// Fills the whole idInitialized by propStoreSet destination area with pixel (0,0) of the
+		/// source. This is only reached for a 1x1 source.
+		/// </summary>
+		private static void InsertEditor(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, int propStoreSet)
+		{
+			byte[] dibBitsDestOffs = new byte[variableMap.RegisterOptions];
+			int num1 = variableMap.GetPixel(0, 0, dibBitsDestOffs, 0);
+			int num2 = 0;
+			for (; num2 < propStoreSet; num2++)
+			{
+				int left = 0;
+				for (; left < idInitialized; left++)
+				{
+					firstWindow.SetPixel(left, num2, dibBitsDestOffs, 0);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Horizontal-only filtering. Only row 0 is filtered from the source, and it is then copied
+		/// into every other row. This relies on the source being one pixel high.
+		/// </summary>
+		private static void DeployAspect(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, RegistryLoader idInitialized, int propStoreSet, int windowDisposed)
+		{
+			// Filter table layout: entry 0 is the index where the records begin. Each destination
+			// pixel has a record made of a first source index, a tap count and that many weights.
+			int[] numArray = idInitialized.TestBitmap;
+			int num1 = idInitialized.TestBitmap[0];
+			int num2;
+			int num3;
+			int num4;
+			int index;
+			int num5;
+			// Per-byte accumulators; a pixel may be at most 32 bytes.
+			int[] numArray2 = new int[32];
+			int num7 = idInitialized.ConnectDatabase;
+			byte[] dibBitsSrcOffs = new byte[num7];
+			int num8 = 0;
+			// Mirrored: destination pixels are written from the last index down to 0, so the first
+			// record lands rightmost.
+			if (idInitialized.ConnectCondition)
+			{
+				num8 += idInitialized.OrderCondition - 1;
+				num4 = idInitialized.OrderCondition;
+				for (; num4 > 0; num4--)
+				{
+					num2 = numArray[num1];
+					num1 += 1;
+					num3 = numArray[num1];
+					num1 += 1;
+					index = 0;
+					for (; index < num7; index++)
+					{
+						numArray2[index] = 0;
+					}
+					while (num3-- > 0)
+					{
+						int pixel = variableMap.GetNthPixel(num2, dibBitsSrcOffs, 0);
+						index = 0;
+						for (; index < num7; index++)
+						{
+							numArray2[index] += (int)dibBitsSrcOffs[index] * numArray[num1];
+						}
+						num2++;
+						num1++;
+					}
+					index = 0;
+					for (; index < num7; index++)
+					{
+						// Weights are fixed point with 8 fractional bits. Adding 128 before the
+						// shift rounds to nearest, and the clamp absorbs over- and undershoot from
+						// negative taps.
+						num5 = numArray2[index] + 128 >> 8;
+						if (num5 < 0)
+						{
+							num5 = 0;
+						}
+						else if (num5 > 255)
+						{
+							num5 = 255;
+						}
+						dibBitsSrcOffs[index] = (byte)num5;
+					}
+					firstWindow.SetNthPixel(num8, dibBitsSrcOffs, 0);
+					num8--;
+				}
+				num8++;
+			}
+			else
+			{
+				num4 = idInitialized.OrderCondition;
+				for (; num4 > 0; num4--)
+				{
+					num2 = numArray[num1];
+					num1 += 1;
+					num3 = numArray[num1];
+					num1 += 1;
+					index = 0;
+					for (; index < num7; index++)
+					{
+						numArray2[index] = 0;
+					}
+					while (num3-- > 0)
+					{
+						int pixel = variableMap.GetNthPixel(num2, dibBitsSrcOffs, 0);
+						index = 0;
+						for (; index < num7; index++)
+						{
+							numArray2[index] += (int)dibBitsSrcOffs[index] * numArray[num1];
+						}
+						num2++;
+						num1++;
+					}
+					index = 0;
+					for (; index < num7; index++)
+					{
+						num5 = numArray2[index] + 128 >> 8;
+						if (num5 < 0)
+						{
+							num5 = 0;
+						}
+						else if (num5 > 255)
+						{
+							num5 = 255;
+						}
+						dibBitsSrcOffs[index] = (byte)num5;
+					}
+					firstWindow.SetNthPixel(num8, dibBitsSrcOffs, 0);
+					num8++;
+				}
+			}
+			byte[] dibBitsDestOffs = new byte[firstWindow.Width * firstWindow.RegisterOptions];
+			firstWindow.GetSpan(0, 0, firstWindow.Width, dibBitsDestOffs, 0);
+			// Copies the filtered row 0 into rows windowDisposed-1 down to 1. A height of 1 copies
+			// nothing.
+			while ((windowDisposed -= 1) > 0)
+			{
+				firstWindow.SetSpan(0, windowDisposed, firstWindow.Width, dibBitsDestOffs, 0);
+			}
+		}
+
+		/// <summary>
+		/// Vertical-only filtering of a one-pixel-wide source. Each filtered pixel is then
+		/// replicated across the destination row, windowDisposed - 1 more times.
+		/// </summary>
+		private static void ReplaceComponent(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, RegistryLoader idInitialized, int propStoreSet, int windowDisposed, bool sessionHeader)
+		{
+			int[] numArray1 = idInitialized.TestBitmap;
+			int num1 = idInitialized.TestBitmap[0];
+			int num2;
+			int num3;
+			int num4;
+			int index;
+			int num5;
+			int[] numArray2 = new int[32];
+			int numBytes = variableMap.RegisterOptions;
+			byte[] dibBitsSrcOffs = new byte[numBytes];
+			int num6 = 0;
+			if (sessionHeader)
+			{
+				// Mirrored case: the record's start index is reflected about the last source row,
+				// propStoreSet - 1.
+				propStoreSet -= 1;
+				windowDisposed -= 1;
+				num4 = idInitialized.OrderCondition;
+				for (; num4 > 0; num4--)
+				{
+					num2 = numArray1[num1];
+					num1 += 1;
+					num3 = numArray1[num1];
+					num1 += 1;
+					num2 = propStoreSet - num2;
+					index = 0;
+					for (; index < numBytes; index++)
+					{
+						numArray2[index] = 0;
+					}
+					while (num3-- > 0)
+					{
+						int pixel = variableMap.GetNthPixel(propStoreSet - num2, dibBitsSrcOffs, 0);
+						index = 0;
+						for (; index < numBytes; index++)
+						{
+							numArray2[index] += (int)dibBitsSrcOffs[index] * numArray1[num1];
+						}
+						num1++;
+					}
+					index = 0;
+					for (; index < numBytes; index++)
+					{
+						num5 = numArray2[index] + 128 >> 8;
+						if (num5 < 0)
+						{
+							num5 = 0;
+						}
+						else if (num5 > 255)
+						{
+							num5 = 255;
+						}
+						dibBitsSrcOffs[index] = (byte)num5;
+					}
+					firstWindow.SetNthPixel(num6, dibBitsSrcOffs, 0);
+					num6++;
+					index = windowDisposed;
+					for (; index > 0; index--)
+					{
+						// Copies the pixel just written into the next slot, so each row ends up a
+						// single repeated colour.
+						int num7 = firstWindow.GetNthPixel(num6 - 1, dibBitsSrcOffs, 0);
+						firstWindow.SetNthPixel(num6, dibBitsSrcOffs, 0);
+						num6++;
+					}
+				}
+			}
+			else
+			{
+				windowDisposed -= 1;
+				num4 = idInitialized.OrderCondition;
+				for (; num4 > 0; num4--)
+				{
+					num2 = numArray1[num1];
+					num1 += 1;
+					num3 = numArray1[num1];
+					num1 += 1;
+					index = 0;
+					for (; index < numBytes; index++)
+					{
+						numArray2[index] = 0;
+					}
+					while (num3-- > 0)
+					{
+						int pixel = variableMap.GetNthPixel(num2, dibBitsSrcOffs, 0);
+						index = 0;
+						for (; index < numBytes; index++)
+						{
+							numArray2[index] += (int)dibBitsSrcOffs[index] * numArray1[num1];
+						}
+						num2++;
+						num1++;
+					}
+					index = 0;
+					for (; index < numBytes; index++)
+					{
+						num5 = numArray2[index] + 128 >> 8;
+						if (num5 < 0)
+						{
+							num5 = 0;
+						}
+						else if (num5 > 255)
+						{
+							num5 = 255;
+						}
+						dibBitsSrcOffs[index] = (byte)num5;
+					}
+					firstWindow.SetNthPixel(num6, dibBitsSrcOffs, 0);
+					num6++;
+					index = windowDisposed;
+					for (; index > 0; index--)
+					{
+						int num8 = firstWindow.GetNthPixel(num6 - 1, dibBitsSrcOffs, 0);
+						firstWindow.SetNthPixel(num6, dibBitsSrcOffs, 0);
+						num6++;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Generic horizontal pass for any pixel size. It writes unnormalised per-byte sums, still
+		/// scaled by the weights, into firstWindow starting at variableMap. Mirroring writes pixels
+		/// from the row end backwards.
+		/// </summary>
+		private static void ConnectPage(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
+		{
+			int[] numArray = windowDisposed.TestBitmap;
+			int num1 = windowDisposed.TestBitmap[0];
+			int num2;
+			int num3;
+			int num4;
+			int numBytes = windowDisposed.ConnectDatabase;
+			int num5;
+			byte[] dibBitsSrcOffs = new byte[numBytes];
+			if (windowDisposed.ConnectCondition)
+			{
+				variableMap += (windowDisposed.OrderCondition - 1) * numBytes;
+				num3 = windowDisposed.OrderCondition;
+				for (; num3 > 0; num3--)
+				{
+					num5 = numArray[num1++];
+					num2 = numArray[num1++];
+					num4 = 0;
+					for (; num4 < numBytes; num4++)
+					{
+						firstWindow[variableMap + num4] = 0;
+					}
+					while (num2-- > 0)
+					{
+						int pixel = idInitialized.GetNthPixel(num5, dibBitsSrcOffs, 0);
+						num4 = numBytes;
+						for (; num4 > 0; num4--)
+						{
+							// The write index walks forward through the pixel's bytes. It is
+							// stepped back after each tap so that every tap adds into the same
+							// pixel.
+							firstWindow[variableMap++] += (int)dibBitsSrcOffs[numBytes - num4] * numArray[num1];
+						}
+						num5++;
+						variableMap -= numBytes;
+						num1++;
+					}
+					variableMap -= numBytes;
+				}
+			}
+			else
+			{
+				num3 = windowDisposed.OrderCondition;
+				for (; num3 > 0; num3--)
+				{
+					num5 = numArray[num1++];
+					num2 = numArray[num1++];
+					num4 = 0;
+					for (; num4 < numBytes; num4++)
+					{
+						firstWindow[variableMap + num4] = 0;
+					}
+					while (num2-- > 0)
+					{
+						int pixel = idInitialized.GetNthPixel(num5, dibBitsSrcOffs, 0);
+						num4 = numBytes;
+						for (; num4 > 0; num4--)
+						{
+							firstWindow[variableMap++] += (int)dibBitsSrcOffs[numBytes - num4] * numArray[num1];
+						}
+						num5++;
+						variableMap -= numBytes;
+						num1++;
+					}
+					variableMap += numBytes;
+				}
+			}
+		}
+
+		/// <summary>
+		/// One byte per pixel. The source run is read with GetNthPixels into a buffer sized for
+		/// 1024 pixels, so a record's tap count must stay within that.
+		/// </summary>
+		private static void OrderCondition(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
+		{
+			int[] numArray = windowDisposed.TestBitmap;
+			int num1 = windowDisposed.TestBitmap[0];
+			int num2;
+			int num3;
+			int num4;
+			int num5;
+			byte[] dibSrcOffs = new byte[windowDisposed.ConnectDatabase];
+			int num6;
+			byte[] dibBitsSrcOffs = new byte[windowDisposed.ConnectDatabase * 1024];
+			if (windowDisposed.ConnectCondition)
+			{
+				variableMap += windowDisposed.OrderCondition;
+				num3 = windowDisposed.OrderCondition;
+				for (; num3 > 0; num3--)
+				{
+					num6 = 0;
+					num4 = 0;
+					num5 = numArray[num1++];
+					num2 = numArray[num1++];
+					idInitialized.GetNthPixels(propStoreSet + num5, num2, dibBitsSrcOffs, 0);
+					for (; num4 < num2; num4++)
+					{
+						num6 += (int)dibBitsSrcOffs[num4] * numArray[num1++];
+					}
+					variableMap--;
+					firstWindow[variableMap] = num6;
+				}
+			}
+			else
+			{
+				num3 = windowDisposed.OrderCondition;
+				for (; num3 > 0; num3--)
+				{
+					num6 = 0;
+					num4 = 0;
+					num5 = numArray[num1++];
+					num2 = numArray[num1++];
+					idInitialized.GetNthPixels(propStoreSet + num5, num2, dibBitsSrcOffs, 0);
+					while (num2-- > 0)
+					{
+						num6 += (int)dibBitsSrcOffs[num4] * numArray[num1++];
+						num4++;
+					}
+					firstWindow[variableMap++] = num6;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Two bytes per pixel, accumulated as two separate channel sums. The read buffer holds one
+		/// full source row.
+		/// </summary>
+		private static void BatchBuildPlugin(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
+		{
+			int[] numArray = windowDisposed.TestBitmap;
+			int num1 = windowDisposed.TestBitmap[0];
+			int num2;
+			int num3;
+			int num4;
+			int num5;
+			byte[] dibSrcOffs = new byte[windowDisposed.ConnectDatabase];
+			int num6;
+			int num7;
+			byte[] dibBitsSrcOffs = new byte[idInitialized.RegisterOptions * idInitialized.Width];
+			if (windowDisposed.ConnectCondition)
+			{
+				// Mirrored: the output starts past the row end and moves backwards, two ints per
+				// pixel, with the second channel stored first.
+				variableMap += 2 * windowDisposed.OrderCondition;
+				num3 = windowDisposed.OrderCondition;
+				for (; num3 > 0; num3--)
+				{
+					num6 = 0;
+					num7 = 0;
+					num4 = 0;
+					num5 = numArray[num1++];
+					num2 = numArray[num1++];
+					idInitialized.GetNthPixels(propStoreSet + num5, num2, dibBitsSrcOffs, 0);
+					for (; num4 < num2; num4++)
+					{
+						num6 += (int)dibBitsSrcOffs[2 * num4] * numArray[num1];
+						num7 += (int)dibBitsSrcOffs[(2 * num4) + 1] * numArray[num1];
+						num1++;
+					}
+					variableMap--;
+					firstWindow[variableMap] = num7;
+					variableMap--;
+					firstWindow[variableMap] = num6;
+				}
+			}
+			else
+			{
+				num3 = windowDisposed.OrderCondition;
+				for (; num3 > 0; num3--)
+				{
+					num6 = 0;
+					num7 = 0;
+					num4 = 0;
+					num5 = numArray[num1++];
+					num2 = numArray[num1++];
+					idInitialized.GetNthPixels(propStoreSet + num5, num2, dibBitsSrcOffs, 0);
+					while (num2-- > 0)
+					{
+						num6 += (int)dibBitsSrcOffs[2 * num4] * numArray[num1];
+						num7 += (int)dibBitsSrcOffs[(2 * num4) + 1] * numArray[num1];
+						num1++;
+						num4++;
+					}
+					firstWindow[variableMap++] = num6;
+					firstWindow[variableMap++] = num7;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Four bytes per pixel with four channel sums. The read buffer holds up to 2048 pixels per
+		/// record.
+		/// </summary>
+		private static void ConnectDatabase(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
+		{
+			int[] numArray = windowDisposed.TestBitmap;
+			int num1 = windowDisposed.TestBitmap[0];
+			int num2;
+			int num3;
+			int num4;
+			int num5;
+			int num6;
+			int num7;
+			int num8;
+			int num9;
+			int numBytes = windowDisposed.ConnectDatabase;
+			int num10;
+			byte[] dibSrcOffs = new byte[numBytes];
+			byte[] dibBitsSrcOffs = new byte[numBytes * 2048];
+			if (windowDisposed.ConnectCondition)
+			{
+				variableMap += 4 * windowDisposed.OrderCondition;
+				num3 = windowDisposed.OrderCondition;
+				for (; num3 > 0; num3--)
+				{
+					num9 = 0;
+					num8 = num9;
+					num7 = num9;
+					num6 = num9;
+					num4 = 0;
+					num10 = numArray[num1++];
+					num2 = numArray[num1++];
+					idInitialized.GetNthPixels(propStoreSet + num10, num2, dibBitsSrcOffs, 0);
+					for (; num4 < num2; num4++)
+					{
+						num6 += (int)dibBitsSrcOffs[num4 * numBytes] * numArray[num1];
+						num7 += (int)dibBitsSrcOffs[(num4 * numBytes) + 1] * numArray[num1];
+						num8 += (int)dibBitsSrcOffs[(num4 * numBytes) + 2] * numArray[num1];
+						num9 += (int)dibBitsSrcOffs[(num4 * numBytes) + 3] * numArray[num1];
+						num1++;
+					}
+					variableMap--;
+					firstWindow[variableMap] = num9;
+					variableMap--;
+					firstWindow[variableMap] = num8;
+					variableMap--;
+					firstWindow[variableMap] = num7;
+					variableMap--;
+					firstWindow[variableMap] = num6;
+				}
+			}
+			else
+			{
+				num3 = windowDisposed.OrderCondition;
+				for (; num3 > 0; num3--)
+				{
+					num9 = 0;
+					num8 = num9;
+					num7 = num9;
+					num6 = num9;
+					num4 = 0;
+					num10 = numArray[num1++];
+					num2 = numArray[num1++];
+					idInitialized.GetNthPixels(propStoreSet + num10, num2, dibBitsSrcOffs, 0);
+					for (; num4 < num2; num4++)
+					{
+						num6 += (int)dibBitsSrcOffs[num4 * numBytes] * numArray[num1];
+						num7 += (int)dibBitsSrcOffs[(num4 * numBytes) + 1] * numArray[num1];
+						num8 += (int)dibBitsSrcOffs[(num4 * numBytes) + 2] * numArray[num1];
+						num9 += (int)dibBitsSrcOffs[(num4 * numBytes) + 3] * numArray[num1];
+						num1++;
+					}
+					firstWindow[variableMap++] = num6;
+					firstWindow[variableMap++] = num7;
+					firstWindow[variableMap++] = num8;
+					firstWindow[variableMap++] = num9;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Vertical pass over the buffered horizontal sums, producing destination row
+		/// sessionHeader. windowDisposed is the int count of one row. Each output byte combines the
+		/// same column from the tap rows, which lie windowDisposed ints apart.
+		/// </summary>
+		private static void ConnectCondition(PdfRenderingSurface firstWindow, int variableMap, int[] idInitialized, RegistryLoader propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
+		{
+			int[] numArray = propStoreSet.TestBitmap;
+			int switchCommand = propStoreSet.TestBitmap[sessionHeader];
+			int num1 = 0;
+			int length;
+			int num2;
+			byte[] dibBitsDestOffs = new byte[windowDisposed];
+			int num3 = 0;
+			// Skips the record's start index (the rows are already addressed through the row
+			// buffer) and reads the tap count; switchCommand then points at the first weight.
+			switchCommand++;
+			length = numArray[switchCommand];
+			switchCommand++;
+			for (num2 = windowDisposed; num2 > 0; num2--)
+			{
+				int[] numArray2 = idInitialized;
+				int num4 = num1;
+				int num5 = 0;
+				int num6 = length;
+				int[] numArray3 = numArray;
+				int num7 = switchCommand;
+				while (num6-- > 0)
+				{
+					num5 += numArray2[num4] * numArray3[num7];
+					num7++;
+					num4 += windowDisposed;
+				}
+				// Both passes multiply by 8-bit fixed weights, so the sum carries 16 fractional
+				// bits. Adding 32768 before shifting by 16 rounds to nearest before the clamp to
+				// 0..255.
+				num5 = num5 + 32768 >> 16;
+				if (num5 < 0)
+				{
+					num5 = 0;
+				}
+				else if (num5 > 255)
+				{
+					num5 = 255;
+				}
+				dibBitsDestOffs[num3] = (byte)num5;
+				num3++;
+				num1++;
+			}
+			// The byte count is divided by bytes per pixel to give the number of pixels written.
+			firstWindow.SetNthPixels(variableMap, windowDisposed / firstWindow.RegisterOptions, dibBitsDestOffs, 0);
+		}
+	}
+}

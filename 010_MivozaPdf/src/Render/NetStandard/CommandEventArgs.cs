@@ -1,0 +1,96 @@
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.Fonts.TrueType;
+using Mivoza.Pdf.Rendering.Core.Fonts;
+using System.Collections.Generic;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// Resource context for drawing a form. It caches the decoded XObject streams by slot index and
+    /// carries the form matrix and bounding box.
+    /// </summary>
+    internal class CommandEventArgs : EmulatorFactory
+    {     
+        private Dictionary<int, Core.PdfStream> xObjectCache;
+        private PdfMatrix initialMatrix;
+        private double[] bBox;
+        private EncodingRecord[] effectiveResources;
+
+        internal CommandEventArgs()
+        {
+            this.filterAvailable = NodeLayout.windowDisposed;
+            this.initialMatrix = new PdfMatrix();
+            // Unit square until a caller sets VisibleRegion.
+            this.bBox = new double[] { 0, 0, 1 , 1};
+            this.xObjectCache = new Dictionary<int, Core.PdfStream>();
+            this.effectiveResources = new EncodingRecord[1];           
+        }
+    
+        internal PdfMatrix RenderPage
+        {
+            get { return this.initialMatrix; }
+            set { this.initialMatrix = value; }
+        }
+
+        internal double[] VisibleRegion
+        {
+            get { return this.bBox; }
+            set { this.bBox = value; }
+        }
+
+        internal override EncodingRecord[] RebuildResource
+        {
+            get { return this.effectiveResources; }
+        }
+
+        /// <summary>
+        /// Returns null when RenamePath stored nothing for the slot.
+        /// </summary>
+        internal Core.PdfStream GetXObject(int index)
+        {
+            Core.PdfStream XObjectStream = null;
+            if (this.xObjectCache.ContainsKey(index))
+            {
+                XObjectStream = this.xObjectCache[index];
+            }
+            return XObjectStream;
+        }
+
+        internal override int UnregisterStub(int index)
+        {
+            return index;
+        }     
+
+
+        protected override GlyphDefinition AllocateToolbox(int index)
+        {
+            return null;    
+        }
+
+        internal override int DisconnectFile(string name)
+        { 
+            return -1;                               
+        }
+
+        /// <summary>
+        /// For each non-null entry of reasonHandle, looks up "/" plus that name in the dictionary.
+        /// Only entries that are streams are cached, under the same index. Slots that don't match
+        /// keep any older value.
+        /// </summary>
+        internal void RenamePath(PdfCosDictionary dictionary)
+        {      
+            for (int i = 0; i < this.reasonHandle.Length; i++)
+            {
+                if (this.reasonHandle[i] != null)
+                {
+                    PdfCosStream XObjectStream = dictionary["/" + this.reasonHandle[i]] as PdfCosStream;
+                    if (XObjectStream != null)
+                    {
+                        this.xObjectCache[i] = XObjectStream.DecodedStream;
+                    }
+                }
+            }
+        }       
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// Streams a packed-int RGBA surface as bytes, keeping the byte and pixel cursors across calls.
+    /// </summary>
+    internal class ConditionCollection : ContextFactory
+    {
+        private byte[] shifts;
+        private int byteIndex;
+        private int pixelIndex;
+
+        internal ConditionCollection(PdfRgbaIntRenderingSurface surface)
+            : base(surface)
+        {
+            byteIndex = pixelIndex = 0;
+            // Shifts 0, 8, 16, 24 take the least significant byte first, so the int is held as
+            // 0xAABBGGRR.
+            shifts = new byte[] { 0, 8, 16, 24 };
+        }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            if (sessionHeader == 0 || idInitialized == sessionHeader)
+                return 0;
+
+            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            count = availableBytes;
+
+            PdfRgbaIntRenderingSurface surface = firstUrl as PdfRgbaIntRenderingSurface;
+
+            while (count > 0)
+            {
+                // Example: 0x80332211 gives 0x11, 0x22, 0x33, 0x80.
+                buffer[offset] = (byte)((surface.Bitmap[pixelIndex] >> shifts[byteIndex]) & 0xFF);
+
+                byteIndex++;
+
+                if (byteIndex == 4)
+                {
+                    byteIndex = 0;
+                    pixelIndex++;
+                }
+
+                count--;
+                offset++;
+            }
+
+            idInitialized += availableBytes;
+
+            return availableBytes;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// Base class for streams that output four bytes per pixel; the length is width times height
+    /// times 4.
+    /// </summary>
+    internal abstract class ContextFactory : VectorConverter
+    {
+        internal ContextFactory(PdfRenderingSurface surface)
+            : base(surface)
+        {
+            sessionHeader = surface.sessionHeader * surface.nameCollection * 4;
+        }
+
+        public override void WriteTo(System.IO.Stream stream)
+        {
+            byte[] rowBuffer = new byte[firstUrl.sessionHeader * 4];
+
+            int rows = firstUrl.nameCollection;
+            long savedPosition = Position;
+
+            // Writes one full row per pass, so every Read call here is aligned to a whole pixel.
+            while (rows-- > 0)
+            {
+                Read(rowBuffer, 0, rowBuffer.Length);
+                stream.Write(rowBuffer, 0, rowBuffer.Length);
+            }
+
+            // The saved position is restored so a later read starts at the same place.
+            Position = savedPosition;
+        }
+    }
+}

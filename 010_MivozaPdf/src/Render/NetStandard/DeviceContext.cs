@@ -1,0 +1,56 @@
+using System;
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// Streams a packed-int ARGB surface as RGBA bytes, keeping the byte and pixel cursors across
+    /// calls so a read may stop mid-pixel.
+    /// </summary>
+    internal class DeviceContext : ContextFactory
+    {
+        private byte[] shifts;
+        private int byteIndex;
+        private int pixelIndex;
+
+        internal DeviceContext(PdfArgbIntRenderingSurface surface)
+            : base(surface)
+        {
+            byteIndex = pixelIndex = 0;
+            // Shift order 16, 8, 0, 24 pulls R, G, B, then A out of an int laid out as 0xAARRGGBB.
+            shifts = new byte[] { 16, 8, 0, 24 };
+        }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            if (sessionHeader == 0 || idInitialized == sessionHeader)
+                return 0;
+
+            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            count = availableBytes;
+
+            PdfArgbIntRenderingSurface surface = firstUrl as PdfArgbIntRenderingSurface;
+
+            while (count > 0)
+            {
+                // Example: 0x80112233 gives 0x11, 0x22, 0x33, 0x80.
+                buffer[offset] = (byte)((surface.Bitmap[pixelIndex] >> shifts[byteIndex]) & 0xFF);
+
+                byteIndex ++;
+
+                if (byteIndex == 4)
+                {
+                    byteIndex = 0;
+                    pixelIndex ++;
+                }
+
+                count --;
+                offset ++;
+            }
+
+            idInitialized += availableBytes;
+
+            return availableBytes;
+        }
+    }
+}

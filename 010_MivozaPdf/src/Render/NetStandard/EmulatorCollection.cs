@@ -1,0 +1,56 @@
+using System;
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// Streams a packed-int BGRA surface as RGBA bytes, one byte per pass with cursors kept between
+    /// calls.
+    /// </summary>
+    internal class EmulatorCollection : ContextFactory
+    {
+        private byte[] shifts;
+        private int byteIndex;
+        private int pixelIndex;
+
+        internal EmulatorCollection(PdfBgraIntRenderingSurface surface)
+            : base(surface)
+        {
+            byteIndex = pixelIndex = 0;
+            // Shifts 8, 16, 24, 0 read an int held as 0xBBGGRRAA, giving R, G, B, then A.
+            shifts = new byte[] { 8, 16, 24, 0 };
+        }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            if (sessionHeader == 0 || idInitialized == sessionHeader)
+                return 0;
+
+            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            count = availableBytes;
+
+            PdfBgraIntRenderingSurface surface = firstUrl as PdfBgraIntRenderingSurface;
+
+            while (count > 0)
+            {
+                // Example: 0x33221180 gives 0x11, 0x22, 0x33, 0x80.
+                buffer[offset] = (byte)((surface.Bitmap[pixelIndex] >> shifts[byteIndex]) & 0xFF);
+
+                byteIndex++;
+
+                if (byteIndex == 4)
+                {
+                    byteIndex = 0;
+                    pixelIndex++;
+                }
+
+                count--;
+                offset++;
+            }
+
+            idInitialized += availableBytes;
+
+            return availableBytes;
+        }
+    }
+}

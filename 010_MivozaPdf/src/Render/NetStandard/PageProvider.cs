@@ -1,0 +1,49 @@
+using System;
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// Expands a BGR byte surface to RGBA with an opaque alpha of 255.
+    /// </summary>
+    internal class PageProvider : ContextFactory
+    {
+        internal PageProvider(PdfBgrByteRenderingSurface surface)
+            : base(surface)
+        { 
+            
+        }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            if (sessionHeader == 0 || idInitialized == sessionHeader)
+                return 0;
+
+            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            count = availableBytes;
+
+            PdfBgrByteRenderingSurface surface = firstUrl as PdfBgrByteRenderingSurface;
+            // Maps the output byte position to the source: every 4 output bytes cover 3 source
+            // bytes, so output 8 starts at source 6.
+            int sourceIndex = (int)(idInitialized / 4) * 3;
+
+            while (count > 0)
+            {
+                buffer[offset] = surface.Bitmap[sourceIndex + 2];
+                buffer[offset + 1] = surface.Bitmap[sourceIndex + 1];
+                buffer[offset + 2] = surface.Bitmap[sourceIndex];                
+                // The source has no alpha, so every pixel is written fully opaque.
+                buffer[offset + 3] = 255;
+
+                sourceIndex += 3;
+
+                count -= 4;
+                offset += 4;
+            }
+
+            idInitialized += availableBytes;
+
+            return availableBytes;
+        }
+    }
+}

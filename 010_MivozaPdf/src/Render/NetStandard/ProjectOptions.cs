@@ -1,0 +1,247 @@
+using System;
+using System.Linq;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    internal class ProjectOptions
+    {
+        private ProjectOptions()
+        { }
+
+        internal static void RegisterGroup(PathSite path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
+        {
+            InsertPath(path, fillMode, clip, surface, mask, fillSolid);
+        }
+
+        internal static void InsertPath(PathSite path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
+        {
+            int i; // current reference Y coordinate
+            int temp2;
+            byte[] row2 = new byte[65536];
+
+            // Floor division by 17, the horizontal subsample count per pixel: plain C# division
+            // truncates toward zero, so -1 would give 0; here it gives -1. E.g. X1 = -20 gives
+            // (-20-16)/17 = -2.
+            var begmget = path.variableMap.X1 < 0 ? (path.variableMap.X1 - (17) + 1) / (17) : path.variableMap.X1 / (17);
+            // One past the floor column of X2, so the accumulator has a slot for the delta written
+            // just right of the last span.
+            var endmget = (path.variableMap.X2 < 0 ? (path.variableMap.X2 - (17) + 1) / (17) : path.variableMap.X2 / (17)) + 1;
+
+            var bl_offset = (begmget * 17);
+
+            // Column of the clip's left edge inside the accumulation arrays, counted from begmget.
+            var bl_topgap = clip.X1 - begmget; // offset in accumulation array
+            var bl_width = clip.X2 - clip.X1;
+
+            // Nothing to scan; return before allocating the row buffers.
+            if (path.idInitialized.Count == 0)
+            {
+                return;
+            }
+
+            byte[] bl_data = new byte[endmget - begmget + 1];
+            int[] dataacm = new int[endmget - begmget + 1];
+
+            var i2 = 0;
+
+            temp2 = path.idInitialized[0].variableMap;
+            // Rows are subsampled 15 times per pixel; the same floor division maps a subsample Y
+            // to its pixel row.
+            i = temp2 < 0 ? (temp2 - (15) + 1) / (15) : temp2 / (15);
+
+            // Runs while edges are active or edges remain to be activated; temp2 steps one
+            // subsample row at a time.
+            while (path.propStoreSet.Count > 0 || i2 < path.idInitialized.Count)
+            {
+                int y2 = temp2 < 0 ? (temp2 - (15) + 1) / (15) : temp2 / (15);
+                // A pixel row is emitted only when the scan has left it and it lies inside the
+                // clip, so every subsample row of that pixel is summed first.
+                if (y2 != i
+                    && i >= clip.Y1
+                    && i < clip.Y2)
+                {
+                    ReplaceComponent(bl_data, dataacm, bl_topgap + bl_width, fillSolid);
+                    ConnectPage(surface, (begmget) + bl_topgap, i, bl_data, bl_topgap, bl_width, mask, row2);
+                    // Only the used prefix is cleared; the next pixel row starts its deltas from
+                    // zero.
+                    System.Array.Clear(dataacm, 0, bl_topgap + bl_width);
+                }
+
+                i = y2;
+
+                path.ReplaceServer(temp2, ref i2);
+
+                if (i >= clip.Y1 && i < clip.Y2)
+                {
+                    if (fillMode == Mivoza.Pdf.Graphics.PdfFillMode.Alternate)
+                    {
+                        DeployAspect(path, dataacm, bl_offset);
+                    }
+                    else
+                    {
+                        InsertEditor(path, dataacm, bl_offset);
+                    }
+                }
+
+                path.RemoveSolution();
+
+                if (path.propStoreSet.Count > 0)
+                {
+                    // Active edges remain, so advance to the next subsample row; otherwise jump
+                    // straight to the next edge's start row.
+                    temp2++;
+                }
+                else if (i2 < path.idInitialized.Count)
+                {
+                    temp2 = path.idInitialized[i2].variableMap;
+                }
+            }
+
+            // The last pixel row is never followed by a row change inside the loop, so it is
+            // flushed here.
+            if (i >= clip.Y1 && i < clip.Y2)
+            {
+                ReplaceComponent(bl_data, dataacm, bl_topgap + bl_width, fillSolid);
+                ConnectPage(surface, (begmget) + bl_topgap, i, bl_data, bl_topgap, bl_width, mask, row2);
+            }
+        }
+
+        /// <summary>
+        /// Nonzero rule: a span opens when the winding sum leaves zero and closes when it returns
+        /// to zero.
+        /// </summary>
+        internal static void InsertEditor(PathSite path, int[] accumulator, int offset)
+        {
+            int lv_ti;
+            int e1x = 0;
+            var flag1 = 0;
+            int i, j, k, w;
+
+            for (lv_ti = 0; lv_ti < path.propStoreSet.Count; lv_ti++)
+            {
+                if (flag1 == 0)
+                {
+                    if (flag1 + path.propStoreSet[lv_ti].activeWrapper != 0)
+                    {
+                        e1x = path.propStoreSet[lv_ti].firstWindow;
+                    }
+                }
+                if (flag1 != 0)
+                {
+                    if (flag1 + path.propStoreSet[lv_ti].activeWrapper == 0)
+                    {
+                        var y1 = e1x - offset;
+                        var y2 = path.propStoreSet[lv_ti].firstWindow - offset;
+                        if (y1 != y2)
+                        {
+                            // Split each end into pixel column and subsample within it. E.g. y1 =
+                            // 20 gives column 1, subsample 3.
+                            i = y1 / 17;
+                            j = y1 % 17;
+                            k = y2 / 17;
+                            w = y2 % 17;
+                            // Both ends in one pixel: it gains w - j coverage, undone in the next
+                            // column so the running sum stays local.
+                            if (i == k)
+                            {
+                                accumulator[i] += (w - j);
+                                accumulator[i + 1] += (j - w);
+                            }
+                            else
+                            {
+                                // Start pixel gets 17 - j, full pixels between add 17 via the sum,
+                                // and the end pixel keeps only w.
+                                accumulator[i] += (17 - j);
+                                accumulator[i + 1] += j;
+                                accumulator[k] += (w - 17);
+                                accumulator[k + 1] += -w;
+                            }
+                        }
+                    }
+                }
+                flag1 += path.propStoreSet[lv_ti].activeWrapper;
+            }
+        }
+
+        /// <summary>
+        /// Even-odd rule: edges pair up in order, each pair bounding one filled span; crossing
+        /// direction is ignored.
+        /// </summary>
+        internal static void DeployAspect(PathSite path, int[] accumulator, int offset)
+        {
+            int lv_ti;
+            int e1x = 0;
+            bool flag1 = false;
+            int i, j, k, w;
+
+            for (lv_ti = 0; lv_ti < path.propStoreSet.Count; lv_ti++)
+            {
+                if (flag1 == false)
+                {
+                    e1x = path.propStoreSet[lv_ti].firstWindow;
+                }
+                else
+                {
+                    var y1 = e1x - offset;
+                    var y2 = path.propStoreSet[lv_ti].firstWindow - offset;
+                    if (y1 != y2)
+                    {
+                        i = y1 / 17;
+                        j = y1 % 17;
+                        k = y2 / 17;
+                        w = y2 % 17;
+                        if (i == k)
+                        {
+                            accumulator[i] += (w - j);
+                            accumulator[i + 1] += (j - w);
+                        }
+                        else
+                        {
+                            accumulator[i] += (17 - j);
+                            accumulator[i + 1] += j;
+                            accumulator[k] += (w - 17);
+                            accumulator[k + 1] += -w;
+                        }
+                    }
+                }
+                flag1 = !flag1;
+            }
+        }
+
+        /// <summary>
+        /// Prefix-sums the deltas into per-pixel coverage; the cast keeps only the low byte of the
+        /// sum. fillSolid skips the sum and writes 255 to every pixel.
+        /// </summary>
+        internal static void ReplaceComponent(byte[] row, int[] accumulator, int width, bool fillSolid)
+        {
+            int t_total = 0, t_indexer = 0, t_shifter = 0;
+            if (fillSolid)
+            {
+                while ((width--) > 0) { row[t_shifter++] = 255; }
+                return;
+            }
+
+            while ((width--) > 0)
+            {
+                t_total += accumulator[t_indexer++];
+                row[t_shifter++] = unchecked((byte)t_total);
+            }
+        }
+
+        /// <summary>
+        /// With a mask the row goes through the masked path; otherwise it is drawn with a fixed
+        /// alpha of 255 using the scratch buffer.
+        /// </summary>
+        internal static void ConnectPage(Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, int x, int y, byte[] row, int rowOffset, int width, byte[] mask, byte[] buffer)
+        {
+            if (mask != null)
+            {
+                ProcessInfo.DeployAspect(surface, x, y, row, rowOffset, surface.RegisterOptions, width, mask);
+            }
+            else
+            {
+                ProcessInfo.OrderCondition(surface, x, y, row, rowOffset, 1, width, 255, buffer);
+            }
+        }
+    }
+}

@@ -1,0 +1,1189 @@
+using System;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Rendering.Core;
+using Mivoza.Pdf.Rendering.Core.Fonts;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    internal class TemplateEventArgs
+    {
+        /// <summary>
+        /// Instance state, so one instance must not decode glyphs on several threads at once. The
+        /// transient array and the nesting depth are shared across calls.
+        /// </summary>
+        byte[] workBuffer;
+
+        StreamResolver fontProgram;
+
+        /// <summary>
+        /// Transient array for put/get. It keeps values between glyphs because it is never cleared,
+        /// and it holds 64 entries; indices outside that range are ignored.
+        /// </summary>
+        double[] transientArray;
+
+        /// <summary>
+        /// Shared limit on nested subroutine calls and accent composition. It prevents unbounded
+        /// recursion from cyclic or malicious charstrings.
+        /// </summary>
+        const int MaxSubrNesting = 10;
+
+        int nestingDepth;
+
+        internal TemplateEventArgs(StreamResolver fontProgram)
+        {
+            this.fontProgram = fontProgram;
+            this.workBuffer = new byte[32];
+            transientArray = new double[64];
+        }
+
+        /// <summary>
+        /// Builds the outline for one glyph index. It returns an empty definition when the index
+        /// maps to nothing, is out of range, or has no charstring.
+        /// </summary>
+        internal GlyphDefinition DeployAspect(int glyphIndex)
+        {
+            var glyph = new GlyphDefinition();
+            // When the font has a charset mapping and the flag is not 65535, a nonzero incoming
+            // index is remapped first, and a remap to 0 yields an empty glyph. Otherwise the index
+            // is bounds-checked against the glyph count, and an index past the end also yields an
+            // empty glyph.
+            if (this.fontProgram.ConnectMenuItem.outputEnabled != 65535 && this.fontProgram.FormatConnection.idInitialized != null)
+            {
+                if (glyphIndex != 0)
+                {
+                    glyphIndex = this.fontProgram.FormatConnection.ReplaceComponent((ushort)glyphIndex);
+                    if (glyphIndex == 0)
+                    {
+                        return glyph;
+                    }
+                }
+            }
+            else if (glyphIndex >= this.fontProgram.DeleteIcon)
+            {
+                return glyph;
+            }
+
+            var charString = this.fontProgram.DeployCommand(glyphIndex);
+            if (charString != null)
+            {
+                var fontDictIndex = this.fontProgram.AllocateDialog(glyphIndex);
+                var stemCount = 0;
+                // The path starts with a move to the origin, because every charstring coordinate
+                // is relative to the current point.
+                var startItem = new GraphicPathItem();
+                startItem.ItemCommand = 1;
+                startItem.Points = new double[2];
+                var path = new GraphicPath(startItem);
+                var stack = new ProjectInfo();
+                Execute(charString, fontDictIndex, stack, ref stemCount, path);
+                PdfMatrix matrix = this.fontProgram.ConnectMenuItem.managerDisposed;
+                // The first font dictionary's matrix replaces the top-level one only when it
+                // actually scales, meaning M11 or M22 differs from 1. An identity-scale dictionary
+                // matrix leaves the top matrix in force.
+                if (this.fontProgram.PrintQueue != null)
+                {
+                    if (this.fontProgram.PrintQueue.Count > 0)
+                    {
+                        FunctionHelper fontDict = this.fontProgram.PrintQueue[0];
+                        if (fontDict != null)
+                        {
+                            if ((Object)(fontDict.managerDisposed) != null)
+                            {
+                                if (fontDict.managerDisposed.M11 != 1 || fontDict.managerDisposed.M22 != 1)
+                                {
+                                    matrix = fontDict.managerDisposed;
+                                }
+                            }
+                        }
+                    }
+                }
+
+                // The matrix is copied before it is applied, so the transform of the shared font
+                // object is not handed to the path directly.
+                PdfMatrix glyphMatrix = new PdfMatrix(matrix);
+                path.NavigateDockingPane(glyphMatrix);
+                glyph.InsertPath.Add(path);
+            }
+
+            return glyph;
+        }
+
+        /// <summary>
+        /// Runs one charstring against the shared stack and path. Subroutines and accent parts
+        /// reenter this method with the same stack, so the values they leave stay visible to the
+        /// caller.
+        /// </summary>
+        void Execute(byte[] code, int fontDictIndex, ProjectInfo stack, ref int stemCount, GraphicPath path)
+        {
+            // True until a stem, move or hint operator has had the chance to consume the optional
+            // width. It is local to each run, so subroutines and accent parts start with it set
+            // again.
+            var widthPending = true;
+            var op = 0;
+            double value = 0;
+            for (int i = 0; i < code.Length; i++)
+            {
+                op = code[i];
+                if (op >= 32 && op <= 246)
+                {
+                    // One-byte integer, biased by 139: byte 139 pushes 0, byte 32 pushes -107 and
+                    // byte 246 pushes 107.
+                    value = op - 139;
+                    stack.ConnectPage(value);
+                    continue;
+                }
+
+                if (op >= 247 && op <= 250)
+                {
+                    // A truncated operand ends the whole run. Execution stops here rather than
+                    // reading past the end of the buffer.
+                    if (i + 1 >= code.Length)
+                    {
+                        return;
+                    }
+
+                    var next = code[i + 1];
+                    // Two-byte positive integer: (op - 247) * 256 + next + 108, so 247,0 gives 108
+                    // and 250,255 gives 1131. The operand byte is consumed by the i++ below.
+                    value = (op - 247) * 256 + next + 108;
+                    stack.ConnectPage(value);
+                    i++;
+                    continue;
+                }
+
+                if (op >= 251 && op <= 254)
+                {
+                    if (i + 1 >= code.Length)
+                    {
+                        return;
+                    }
+
+                    var next = code[i + 1];
+                    // Two-byte negative integer, mirroring the positive form: 251,0 gives -108 and
+                    // 254,255 gives -1131.
+                    value = -(op - 251) * 256 - next - 108;
+                    stack.ConnectPage(value);
+                    i++;
+                    continue;
+                }
+
+                switch (op)
+                {
+                    // Reserved operators, and ones not used for outline drawing, are skipped
+                    // without touching the stack.
+                    case 2:
+                    case 9:
+                    case 11:
+                    case 13:
+                    case 15:
+                    case 16:
+                    case 17:
+                        continue;
+
+                    case 255:
+                        // Needs four operand bytes after the operator. Any fewer stops execution.
+                        if (i + 4 >= code.Length)
+                        {
+                            return;
+                        }
+
+                        // 16.16 fixed-point value. The high word is read as signed and the low
+                        // word as an unsigned fraction, so bytes 00 01 80 00 give 1 + 32768/65536
+                        // = 1.5.
+                        var integerPart = (short)((code[i + 1] << 8) + code[i + 2]);
+                        var decimalPart = (code[i + 3] << 8) + code[i + 4];
+                        value = integerPart + decimalPart / 65536f;
+                        stack.ConnectPage(value);
+                        i += 4;
+                        continue;
+
+                    case 28:
+                        if (i + 2 >= code.Length)
+                        {
+                            return;
+                        }
+
+                        // Big-endian signed 16-bit integer: bytes 01 00 push 256, and FF FF push
+                        // -1 because of the short cast.
+                        value = (short)((code[i + 1] << 8) + code[i + 2]);
+                        stack.ConnectPage(value);
+                        i += 2;
+                        continue;
+
+                    case 1:
+                        HorizontalStems(stack, ref stemCount, ref widthPending);
+                        continue;
+
+                    case 3:
+                        VerticalStems(stack, ref stemCount, ref widthPending);
+                        continue;
+
+                    case 4:
+                        VMoveTo(stack, path, ref widthPending);
+                        continue;
+
+                    case 5:
+                        RLineTo(stack, path);
+                        continue;
+
+                    case 6:
+                        HLineTo(stack, path);
+                        continue;
+
+                    case 7:
+                        VLineTo(stack, path);
+                        continue;
+
+                    case 8:
+                        RRCurveTo(stack, path);
+                        continue;
+
+                    case 10:
+                        CallSubr(fontDictIndex, stack, ref stemCount, path);
+                        continue;
+
+                    case 12:
+                        if (i + 1 >= code.Length)
+                        {
+                            return;
+                        }
+
+                        switch (code[i + 1])
+                        {
+                            case 3:
+                                And(stack);
+                                break;
+
+                            case 4:
+                                Or(stack);
+                                break;
+
+                            case 5:
+                                Not(stack);
+                                break;
+
+                            case 9:
+                                Abs(stack);
+                                break;
+
+                            case 10:
+                                Add(stack);
+                                break;
+
+                            case 11:
+                                Sub(stack);
+                                break;
+
+                            case 12:
+                                Div(stack);
+                                break;
+
+                            case 14:
+                                Neg(stack);
+                                break;
+
+                            case 15:
+                                Eq(stack);
+                                break;
+
+                            case 18:
+                                Drop(stack);
+                                break;
+
+                            case 20:
+                                Put(stack);
+                                break;
+
+                            case 21:
+                                Get(stack);
+                                break;
+
+                            case 22:
+                                IfElse(stack);
+                                break;
+
+                            case 23:
+                                PushRandom(stack);
+                                break;
+
+                            case 24:
+                                Mul(stack);
+                                break;
+
+                            case 26:
+                                Sqrt(stack);
+                                break;
+
+                            case 27:
+                                Dup(stack);
+                                break;
+
+                            case 28:
+                                Exch(stack);
+                                break;
+
+                            case 29:
+                                Index(stack);
+                                break;
+
+                            case 30:
+                                Roll(stack);
+                                break;
+
+                            case 34:
+                                HFlex(stack, path);
+                                break;
+
+                            case 35:
+                                Flex(stack, path);
+                                break;
+
+                            case 36:
+                                HFlex1(stack, path);
+                                break;
+
+                            case 37:
+                                Flex1(stack, path);
+                                break;
+                        }
+
+                        i++;
+                        continue;
+
+                    case 14:
+                        // endchar does not stop the loop here. Trailing bytes after it would still
+                        // be executed.
+                        EndChar(fontDictIndex, stack, ref stemCount, path);
+                        continue;
+
+                    case 18:
+                        HorizontalStems(stack, ref stemCount, ref widthPending);
+                        continue;
+
+                    case 19:
+                        // The hint mask bytes follow the operator inline. Their count is added to
+                        // i so the loop skips them instead of decoding them as operators.
+                        i += HintMask(stack, ref stemCount, ref widthPending);
+                        continue;
+
+                    case 20:
+                        i += CounterMask(stack, ref stemCount, ref widthPending);
+                        continue;
+
+                    case 21:
+                        RMoveTo(stack, path, ref widthPending);
+                        continue;
+
+                    case 22:
+                        HMoveTo(stack, path, ref widthPending);
+                        continue;
+
+                    case 23:
+                        VerticalStems(stack, ref stemCount, ref widthPending);
+                        continue;
+
+                    case 24:
+                        RCurveLine(stack, path);
+                        continue;
+
+                    case 25:
+                        RLineCurve(stack, path);
+                        continue;
+
+                    case 26:
+                        VVCurveTo(stack, path);
+                        continue;
+
+                    case 27:
+                        HHCurveTo(stack, path);
+                        continue;
+
+                    case 30:
+                        VHCurveTo(stack, path);
+                        continue;
+
+                    case 29:
+                        CallGSubr(fontDictIndex, stack, ref stemCount, path);
+                        continue;
+
+                    case 31:
+                        HVCurveTo(stack, path);
+                        continue;
+                }
+            }
+        }
+
+        void HorizontalStems(ProjectInfo stack, ref int stemCount, ref bool widthPending)
+        {
+            // An odd operand count before the first stem operator means an extra leading value,
+            // the advance width. That value is taken off and ignored, and the flag is cleared so
+            // the width is looked for only once per glyph.
+            if (widthPending && stack.ReplaceComponent % 2 == 1)
+            {
+                double x = stack.ConnectDatabase();
+                widthPending = false;
+            }
+
+            // Each stem is a pair of values: an edge and a width. Only the count matters here
+            // because hints do not change the outline.
+            while (stack.ReplaceComponent > 0)
+            {
+                stemCount = stemCount + 1;
+                double y = stack.BatchBuildPlugin();
+                double x = stack.BatchBuildPlugin();
+            }
+        }
+
+        void VerticalStems(ProjectInfo stack, ref int stemCount, ref bool widthPending)
+        {
+            if (widthPending && stack.ReplaceComponent % 2 == 1)
+            {
+                double x = stack.ConnectDatabase();
+                widthPending = false;
+            }
+
+            while (stack.ReplaceComponent > 0)
+            {
+                stemCount = stemCount + 1;
+                double y = stack.BatchBuildPlugin();
+
+                double x = stack.BatchBuildPlugin();
+            }
+        }
+
+        int HintMask(ProjectInfo stack, ref int stemCount, ref bool widthPending)
+        {
+            int maskBytes = 0;
+            // Stem pairs still on the stack before the first hintmask are implicit vertical stems.
+            // They must be counted before the mask length is worked out, or the wrong number of
+            // bytes would be skipped.
+            if (stack.ReplaceComponent > 0)
+            {
+                VerticalStems(stack, ref stemCount, ref widthPending);
+            }
+
+            if (stemCount > 0)
+            {
+                // One mask bit per stem, rounded up to whole bytes: 8 stems need 1 byte and 9
+                // stems need 2. With no stems, no bytes are skipped.
+                maskBytes = (stemCount - 1) / 8 + 1;
+            }
+
+            stack.ConnectCondition();
+
+            return maskBytes;
+        }
+
+        int CounterMask(ProjectInfo stack, ref int stemCount, ref bool widthPending)
+        {
+            int maskBytes = 0;
+            if (stack.ReplaceComponent > 0)
+            {
+                VerticalStems(stack, ref stemCount, ref widthPending);
+            }
+
+            if (stemCount > 0)
+            {
+                maskBytes = (stemCount - 1) / 8 + 1;
+            }
+
+            stack.ConnectCondition();
+
+            return maskBytes;
+        }
+
+        void RMoveTo(ProjectInfo stack, GraphicPath path, ref bool widthPending)
+        {
+            if (widthPending)
+            {
+                if (stack.ReplaceComponent % 2 == 1)
+                {
+                    double y = stack.ConnectDatabase();
+                    widthPending = false;
+                }
+            }
+
+            double x = stack.ConnectDatabase();
+            double x2 = stack.ConnectDatabase();
+            path.RegisterOptions(x, x2);
+            stack.ConnectCondition();
+        }
+
+        void HMoveTo(ProjectInfo stack, GraphicPath path, ref bool widthPending)
+        {
+            if (widthPending)
+            {
+                // hmoveto takes one argument, so an even count while the width is still pending
+                // means a width precedes it. rmoveto uses the opposite parity because it takes two
+                // arguments.
+                if (stack.ReplaceComponent % 2 == 0)
+                {
+                    double x = stack.ConnectDatabase();
+                    widthPending = false;
+                }
+            }
+
+            double x2 = stack.ConnectDatabase();
+            path.RegisterOptions(x2, 0);
+            stack.ConnectCondition();
+        }
+
+        void VMoveTo(ProjectInfo stack, GraphicPath path, ref bool widthPending)
+        {
+            if (widthPending)
+            {
+                if (stack.ReplaceComponent % 2 == 0)
+                {
+                    stack.ConnectDatabase();
+                    widthPending = false;
+                }
+            }
+
+            double y = stack.ConnectDatabase();
+            path.RegisterOptions(0, y);
+            stack.ConnectCondition();
+        }
+
+        void RLineTo(ProjectInfo stack, GraphicPath path)
+        {
+            // Draws one relative line per pair of values. A leftover odd value is discarded when
+            // the stack is cleared.
+            while (stack.ReplaceComponent >= 2)
+            {
+                double x = stack.ConnectDatabase();
+                double y = stack.ConnectDatabase();
+                path.SelectAssembly(x, y);
+            }
+
+            stack.ConnectCondition();
+        }
+
+        void HLineTo(ProjectInfo stack, GraphicPath path)
+        {
+            // An odd count starts with a horizontal segment and then alternates. An even count
+            // alternates starting horizontal for each pair.
+            if (stack.ReplaceComponent % 2 == 1)
+            {
+                double x = stack.ConnectDatabase();
+                path.SelectAssembly(x, 0);
+                while (stack.ReplaceComponent > 0)
+                {
+                    double y = stack.ConnectDatabase();
+                    path.SelectAssembly(0, y);
+                    x = stack.ConnectDatabase();
+                    path.SelectAssembly(x, 0);
+                }
+            }
+            else
+            {
+                while (stack.ReplaceComponent > 0)
+                {
+                    double x = stack.ConnectDatabase();
+                    path.SelectAssembly(x, 0);
+                    double y = stack.ConnectDatabase();
+                    path.SelectAssembly(0, y);
+                }
+            }
+        }
+
+        void VLineTo(ProjectInfo stack, GraphicPath path)
+        {
+            if (stack.ReplaceComponent % 2 == 1)
+            {
+                double y = stack.ConnectDatabase();
+                path.SelectAssembly(0, y);
+                while (stack.ReplaceComponent > 0)
+                {
+                    double x = stack.ConnectDatabase();
+                    path.SelectAssembly(x, 0);
+                    y = stack.ConnectDatabase();
+                    path.SelectAssembly(0, y);
+                }
+            }
+            else
+            {
+                while (stack.ReplaceComponent > 0)
+                {
+                    double x = stack.ConnectDatabase();
+                    path.SelectAssembly(0, x);
+                    double y = stack.ConnectDatabase();
+                    path.SelectAssembly(y, 0);
+                }
+            }
+        }
+
+        void RRCurveTo(ProjectInfo stack, GraphicPath path)
+        {
+            while (stack.ReplaceComponent >= 6)
+            {
+                double x = stack.ConnectDatabase();
+                double v = stack.ConnectDatabase();
+                double u = stack.ConnectDatabase();
+                double t = stack.ConnectDatabase();
+                double x2 = stack.ConnectDatabase();
+                double y = stack.ConnectDatabase();
+                path.UncheckRegistry(x, v, u, t, x2, y);
+            }
+
+            stack.ConnectCondition();
+        }
+
+        void RCurveLine(ProjectInfo stack, GraphicPath path)
+        {
+            while (stack.ReplaceComponent >= 8)
+            {
+                double s = stack.ConnectDatabase();
+                double r = stack.ConnectDatabase();
+                double s2 = stack.ConnectDatabase();
+                double r1 = stack.ConnectDatabase();
+                double x = stack.ConnectDatabase();
+                double y = stack.ConnectDatabase();
+                path.UncheckRegistry(s, r, s2, r1, x, y);
+            }
+
+            // The final line segment uses the last two values after all complete curves. The loop
+            // condition of 8 leaves exactly those six curve values plus two.
+            double q = stack.ConnectDatabase();
+            double q1 = stack.ConnectDatabase();
+            path.SelectAssembly(q, q1);
+            stack.ConnectCondition();
+        }
+
+        void RLineCurve(ProjectInfo stack, GraphicPath path)
+        {
+            while (stack.ReplaceComponent >= 8)
+            {
+                double x = stack.ConnectDatabase();
+                double y = stack.ConnectDatabase();
+                path.SelectAssembly(x, y);
+            }
+
+            // Lines are drawn until only the six values of the final curve remain.
+            double p = stack.ConnectDatabase();
+            double p1 = stack.ConnectDatabase();
+            double p2 = stack.ConnectDatabase();
+            double p3 = stack.ConnectDatabase();
+            double o = stack.ConnectDatabase();
+            double o1 = stack.ConnectDatabase();
+            path.UncheckRegistry(p, p1, p2, p3, o, o1);
+            stack.ConnectCondition();
+        }
+
+        void VVCurveTo(ProjectInfo stack, GraphicPath path)
+        {
+            double x = 0;
+            // An odd count carries a leading delta for the first curve only. It is zeroed after
+            // the first iteration so later curves start tangent to the axis.
+            if (stack.ReplaceComponent % 2 == 1)
+            {
+                x = stack.ConnectDatabase();
+            }
+
+            while (stack.ReplaceComponent >= 4)
+            {
+                double y = stack.ConnectDatabase();
+                double a = stack.ConnectDatabase();
+                double b = stack.ConnectDatabase();
+                double c = stack.ConnectDatabase();
+                path.UncheckRegistry(x, y, a, b, 0, c);
+                x = 0;
+            }
+
+            stack.ConnectCondition();
+        }
+
+        void HHCurveTo(ProjectInfo stack, GraphicPath path)
+        {
+            double x = 0;
+            if (stack.ReplaceComponent % 2 == 1)
+            {
+                x = stack.ConnectDatabase();
+            }
+
+            while (stack.ReplaceComponent >= 4)
+            {
+                double y = stack.ConnectDatabase();
+                double a = stack.ConnectDatabase();
+                double b = stack.ConnectDatabase();
+                double c = stack.ConnectDatabase();
+                path.UncheckRegistry(y, x, a, b, c, 0);
+                x = 0;
+            }
+
+            stack.ConnectCondition();
+        }
+
+        void VHCurveTo(ProjectInfo stack, GraphicPath path)
+        {
+            var count = stack.ReplaceComponent;
+            // The operator alternates starting directions. Counts of 4 or 5 plus multiples of 8
+            // start with one curve that begins vertical. Counts of 8 or 9 plus multiples of 8
+            // start with pairs. The odd fifth value, when present, is the final curve's extra
+            // delta. Any other count draws nothing, but the stack is still cleared.
+            if ((count - 4) % 8 == 0 || (count - 4) % 8 == 1)
+            {
+                double J = 0;
+                // With exactly five values, the odd one sits at the top of the stack and belongs
+                // to the last curve. It must be removed before the four leading values are read.
+                if (count == 5)
+                {
+                    J = stack.BatchBuildPlugin();
+                }
+
+                path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), J);
+                while (stack.ReplaceComponent >= 8)
+                {
+                    path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), 0, stack.ConnectDatabase());
+                    // Inside the loop, five remaining values mark the last segment. Its trailing
+                    // extra delta is taken from the top first.
+                    J = stack.ReplaceComponent == 5 ? stack.BatchBuildPlugin() : 0;
+                    path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), J);
+                }
+            }
+            else
+            {
+                if (count % 8 == 0 || count % 8 == 1)
+                {
+                    while (stack.ReplaceComponent >= 8)
+                    {
+                        path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), 0);
+                        double J = stack.ReplaceComponent == 5 ? stack.BatchBuildPlugin() : 0;
+                        path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), J, stack.ConnectDatabase());
+                    }
+                }
+            }
+
+            stack.ConnectCondition();
+        }
+
+        void HVCurveTo(ProjectInfo stack, GraphicPath path)
+        {
+            var count = stack.ReplaceComponent;
+            if ((count - 4) % 8 == 0 || (count - 4) % 8 == 1)
+            {
+                double J = 0;
+                if (count == 5)
+                {
+                    J = stack.BatchBuildPlugin();
+                }
+
+                path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), J, stack.ConnectDatabase());
+                while (stack.ReplaceComponent >= 8)
+                {
+                    path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), 0);
+                    J = stack.ReplaceComponent == 5 ? stack.BatchBuildPlugin() : 0;
+                    path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), J, stack.ConnectDatabase());
+                }
+            }
+            else
+            {
+                if (count % 8 == 0 || count % 8 == 1)
+                {
+                    while (stack.ReplaceComponent >= 8)
+                    {
+                        path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), 0, stack.ConnectDatabase());
+                        double J = stack.ReplaceComponent == 5 ? stack.BatchBuildPlugin() : 0;
+                        path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), J);
+                    }
+                }
+            }
+
+            stack.ConnectCondition();
+        }
+
+        void Flex(ProjectInfo stack, GraphicPath path)
+        {
+            double p = stack.ConnectDatabase();
+            double p1 = stack.ConnectDatabase();
+            double p2 = stack.ConnectDatabase();
+            double p3 = stack.ConnectDatabase();
+            double o = stack.ConnectDatabase();
+            double o1 = stack.ConnectDatabase();
+            path.UncheckRegistry(p, p1, p2, p3, o, o1);
+            p = stack.ConnectDatabase();
+            p1 = stack.ConnectDatabase();
+            p2 = stack.ConnectDatabase();
+            p3 = stack.ConnectDatabase();
+            o = stack.ConnectDatabase();
+            o1 = stack.ConnectDatabase();
+            path.UncheckRegistry(p, p1, p2, p3, o, o1);
+            stack.ConnectCondition();
+        }
+
+        void HFlex(ProjectInfo stack, GraphicPath path)
+        {
+            double v = stack.ConnectDatabase();
+            double u = stack.ConnectDatabase();
+            double t = stack.ConnectDatabase();
+            double s = stack.ConnectDatabase();
+            double r = stack.ConnectDatabase();
+            double v2 = stack.ConnectDatabase();
+            double u2 = stack.ConnectDatabase();
+            // hflex keeps both curves horizontal at their ends. Only the middle joint has a
+            // vertical offset, and the second curve cancels that offset with its own dy.
+            path.UncheckRegistry(v, 0, u, t, s, 0);
+            path.UncheckRegistry(r, 0, v2, 0, u2, 0);
+            stack.ConnectCondition();
+        }
+
+        void Flex1(ProjectInfo stack, GraphicPath path)
+        {
+            var t1 = stack.ConnectDatabase();
+            var x = stack.ConnectDatabase();
+            var t2 = stack.ConnectDatabase();
+            var y = stack.ConnectDatabase();
+            var t3 = stack.ConnectDatabase();
+            var x2 = stack.ConnectDatabase();
+            var t4 = stack.ConnectDatabase();
+            var y2 = stack.ConnectDatabase();
+            var t5 = stack.ConnectDatabase();
+            var t = stack.ConnectDatabase();
+            var tx = t1 + t2 + t3 + t4 + t5;
+            var ty = x + y + x2 + y2 + t;
+            var s = stack.ConnectDatabase();
+            var x1 = 0d;
+            var y1 = 0d;
+            // The final point of flex1 moves along only one axis. It is the axis on which the
+            // summed deltas travel farther, and the other coordinate returns to the start level.
+            // With equal sums, the y axis is chosen.
+            if (Math.Abs(tx) > Math.Abs(ty))
+            {
+                x1 = s;
+            }
+            else
+            {
+                y1 = s;
+            }
+
+            // Both curves are emitted as relative curves. The sixth argument of the second curve
+            // is the single-axis end point chosen above.
+            path.UncheckRegistry(t1, x, t2, y, t3, x2);
+            path.UncheckRegistry(t4, y2, t5, t, x1, y1);
+            stack.ConnectCondition();
+        }
+
+        void HFlex1(ProjectInfo stack, GraphicPath path)
+        {
+            double s = stack.ConnectDatabase();
+            double r = stack.ConnectDatabase();
+            double s2 = stack.ConnectDatabase();
+            double r1 = stack.ConnectDatabase();
+            double x = stack.ConnectDatabase();
+            double y = stack.ConnectDatabase();
+            double y2 = stack.ConnectDatabase();
+            double x2 = stack.ConnectDatabase();
+            double t = stack.ConnectDatabase();
+            path.UncheckRegistry(s, r, s2, r1, x, 0);
+            path.UncheckRegistry(y, 0, y2, x2, t, 0);
+            stack.ConnectCondition();
+        }
+
+        void EndChar(int fontDictIndex, ProjectInfo stack, ref int stemCount, GraphicPath path)
+        {
+            byte[] accentCode, baseCode;
+            double offsetX, offsetY;
+            ReadAccentedChar(stack, out accentCode, out baseCode, out offsetX, out offsetY);
+            // seac-style accented endchar. The base glyph runs first, the pen is shifted by the
+            // accent offset, and then the accent runs. The stem count is reset between them,
+            // because the accent has its own hints and its mask lengths depend on its own count.
+            if (accentCode != null && baseCode != null && nestingDepth < MaxSubrNesting)
+            {
+                // Accented glyphs share the nesting depth counter with subroutine calls. This
+                // bounds recursion from glyphs that reference themselves to MaxSubrNesting levels.
+                nestingDepth++;
+                try
+                {
+                    Execute(baseCode, fontDictIndex, stack, ref stemCount, path);
+                    path.ResolveDisk(offsetX, offsetY);
+                    stemCount = 0;
+                    Execute(accentCode, fontDictIndex, stack, ref stemCount, path);
+                }
+                finally
+                {
+                    nestingDepth--;
+                }
+            }
+        }
+
+        void ReadAccentedChar(ProjectInfo stack, out byte[] accentCode, out byte[] baseCode, out double offsetX, out double offsetY)
+        {
+            var accentChar = 0;
+            var baseChar = 0;
+            accentCode = null;
+            baseCode = null;
+            offsetX = offsetY = 0;
+            // Only the last four values matter: offset x, offset y, base code and accent code. Any
+            // value below them, such as a width, is discarded first. With fewer than four values
+            // this is a plain endchar and nothing is composed.
+            if (stack.ReplaceComponent >= 4)
+            {
+                while (stack.ReplaceComponent >= 5)
+                {
+                    var q = stack.ConnectDatabase();
+                }
+
+                offsetX = stack.ConnectDatabase();
+                offsetY = stack.ConnectDatabase();
+                baseChar = (int)stack.ConnectDatabase();
+                accentChar = (int)stack.ConnectDatabase();
+                accentChar = this.fontProgram.PublishPackage(accentChar);
+                accentCode = this.fontProgram.DeployCommand(accentChar);
+                baseChar = this.fontProgram.PublishPackage(baseChar);
+                baseCode = this.fontProgram.DeployCommand(baseChar);
+            }
+        }
+
+        void CallSubr(int fontDictIndex, ProjectInfo stack, ref int stemCount, GraphicPath path)
+        {
+            var subrIndex = (int)stack.BatchBuildPlugin();
+            var subrCode = this.fontProgram.CheckGroup(fontDictIndex, subrIndex, true);
+            // A missing subroutine or the depth limit makes the call a no-op. The index has
+            // already been consumed, and execution continues with the caller's stack.
+            if (subrCode != null && nestingDepth < MaxSubrNesting)
+            {
+                nestingDepth++;
+                // The finally block restores the depth even when a nested run throws, so one bad
+                // glyph cannot leave the counter raised for later glyphs that share this instance.
+                try
+                {
+                    Execute(subrCode, fontDictIndex, stack, ref stemCount, path);
+                }
+                finally
+                {
+                    nestingDepth--;
+                }
+            }
+        }
+
+        void CallGSubr(int fontDictIndex, ProjectInfo stack, ref int stemCount, GraphicPath path)
+        {
+            var subrIndex = (int)stack.BatchBuildPlugin();
+            var subrCode = this.fontProgram.CloseEditor(subrIndex, true);
+            if (subrCode != null && nestingDepth < MaxSubrNesting)
+            {
+                nestingDepth++;
+                try
+                {
+                    Execute(subrCode, fontDictIndex, stack, ref stemCount, path);
+                }
+                finally
+                {
+                    nestingDepth--;
+                }
+            }
+        }
+
+        void And(ProjectInfo stack)
+        {
+            var x = stack.BatchBuildPlugin();
+            if (stack.BatchBuildPlugin() != 0 && x != 0)
+            {
+                stack.ConnectPage(1);
+            }
+            else
+            {
+                stack.ConnectPage(0);
+            }
+        }
+
+        void Or(ProjectInfo stack)
+        {
+            var x = stack.BatchBuildPlugin();
+            if ((stack.BatchBuildPlugin() != 0) || (x != 0))
+            {
+                stack.ConnectPage(1);
+            }
+            else
+            {
+                stack.ConnectPage(0);
+            }
+        }
+
+        void Not(ProjectInfo stack)
+        {
+            if (stack.BatchBuildPlugin() != 0)
+            {
+                stack.ConnectPage(0);
+            }
+            else
+            {
+                stack.ConnectPage(1);
+            }
+        }
+
+        void Eq(ProjectInfo stack)
+        {
+            var x = stack.BatchBuildPlugin();
+            if (stack.BatchBuildPlugin() == x)
+            {
+                stack.ConnectPage(1);
+            }
+            else
+            {
+                stack.ConnectPage(0);
+            }
+        }
+
+        void IfElse(ProjectInfo stack)
+        {
+            var s1 = stack.BatchBuildPlugin();
+            var s2 = stack.BatchBuildPlugin();
+            var s3 = stack.BatchBuildPlugin();
+            var s4 = stack.BatchBuildPlugin();
+            // ifelse: the first two values read (the top two) are compared. If the second is not
+            // greater than the first, the fourth value is pushed; otherwise the third is.
+            if (s2 <= s1)
+            {
+                stack.ConnectPage(s4);
+            }
+            else
+            {
+                stack.ConnectPage(s3);
+            }
+        }
+
+        void Put(ProjectInfo stack)
+        {
+            int memory = (int)stack.BatchBuildPlugin();
+            double x = stack.BatchBuildPlugin();
+            // Out-of-range store indices are dropped silently, but both operands are still
+            // consumed.
+            if (memory >= 0 && memory < transientArray.Length)
+            {
+                transientArray[memory] = x;
+            }
+        }
+
+        void Get(ProjectInfo stack)
+        {
+            int memory = (int)stack.BatchBuildPlugin();
+            // An out-of-range index pushes nothing, so the stack ends one value shorter than the
+            // operator normally leaves it.
+            if (memory >= 0 && memory < transientArray.Length)
+            {
+                stack.ConnectPage(transientArray[memory]);
+            }
+        }
+
+        void Abs(ProjectInfo stack)
+        {
+            double x = stack.BatchBuildPlugin();
+            stack.ConnectPage(Math.Abs(x));
+        }
+
+        void Add(ProjectInfo stack)
+        {
+            double x = stack.BatchBuildPlugin();
+            double x2 = stack.BatchBuildPlugin();
+            stack.ConnectPage(x2 + x);
+        }
+
+        void Sub(ProjectInfo stack)
+        {
+            double x = stack.BatchBuildPlugin();
+            double x2 = stack.BatchBuildPlugin();
+            // Operand order matters: the value popped first is the subtrahend, so pushing a then b
+            // gives a - b.
+            stack.ConnectPage(x2 - x);
+        }
+
+        void Div(ProjectInfo stack)
+        {
+            double x = stack.BatchBuildPlugin();
+            double x2 = stack.BatchBuildPlugin();
+            // Division by zero pushes 0 instead of infinity or NaN, which would corrupt every
+            // later coordinate.
+            if (x == 0)
+            {
+                stack.ConnectPage(0);
+            }
+            else
+            {
+                stack.ConnectPage(x2 / x);
+            }
+        }
+
+        void Neg(ProjectInfo stack)
+        {
+            double x = stack.BatchBuildPlugin();
+            stack.ConnectPage(-x);
+        }
+
+        void PushRandom(ProjectInfo stack)
+        {
+            Random randomValue = new Random();
+            // Rounded through float to match single-precision results.
+            double randomResult = (float)randomValue.NextDouble();
+            // A random value of zero is replaced by 1, so the result lies in (0, 1].
+            if (randomResult == 0)
+            {
+                randomResult = 1;
+            }
+
+            stack.ConnectPage(randomResult);
+        }
+
+        void Mul(ProjectInfo stack)
+        {
+            double x = stack.BatchBuildPlugin();
+            double x2 = stack.BatchBuildPlugin();
+            stack.ConnectPage(x2 * x);
+        }
+
+        void Sqrt(ProjectInfo stack)
+        {
+            double x = stack.BatchBuildPlugin();
+            // Negative input is clamped to 0 so the square root never yields NaN.
+            if (x < 0)
+            {
+                x = 0;
+            }
+
+            // The result is rounded to float precision before it is pushed.
+            stack.ConnectPage((float)Math.Sqrt(x));
+        }
+
+        void Drop(ProjectInfo stack)
+        {
+            stack.BatchBuildPlugin();
+        }
+
+        void Exch(ProjectInfo stack)
+        {
+            double x = stack.BatchBuildPlugin();
+            double x2 = stack.BatchBuildPlugin();
+            stack.ConnectPage(x);
+            stack.ConnectPage(x2);
+        }
+
+        void Index(ProjectInfo stack)
+        {
+            var memoryIndex = (int)stack.BatchBuildPlugin();
+            // An index that is out of range falls back to 0, which duplicates the top value
+            // instead of reading outside the stack.
+            if (memoryIndex < 0 || memoryIndex >= stack.ReplaceComponent)
+            {
+                memoryIndex = 0;
+            }
+
+            stack.ConnectPage(stack[stack.ReplaceComponent - memoryIndex - 1]);
+        }
+
+        void Roll(ProjectInfo stack)
+        {
+            var memory = (int)stack.BatchBuildPlugin();
+            var n = (int)stack.BatchBuildPlugin();
+            // A non-positive element count makes roll a no-op. Both operands have already been
+            // removed.
+            if (n > 0)
+            {
+                stack.TestBitmap(n, memory);
+            }
+        }
+
+        void Dup(ProjectInfo stack)
+        {
+            stack.ConnectPage(stack.OrderCondition());
+        }
+    }
+}
