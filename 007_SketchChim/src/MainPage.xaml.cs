@@ -147,7 +147,7 @@ namespace SketchChim
                         await vm.SelectMenu(scmep);
                     }
 
-                    if(scmep.goTo != SCViewData.MENUSWITCHER.NONE)
+                    if(scmep.goTo != SCViewData.MENUSWITCHER.DO_NOTHING)
                     { 
                         // Switching to the top menu or the first menu of the view ends the current
                         // painting first.
@@ -541,7 +541,7 @@ namespace SketchChim
                                             // VMViewBase.Selection, not from vm.SelectedMenu.
                                             scmep.PreviousSelected = VMViewBase.Selection.SelectedMenu;
                                             vm.ClickWithActiveMenu(skp, scmep);
-                                            if(scmep.goTo != SCViewData.MENUSWITCHER.NONE)
+                                            if(scmep.goTo != SCViewData.MENUSWITCHER.DO_NOTHING)
                                             {
                                                 vm.SelectNextMenu(scmep.goTo); //SwitchToNextMenu() from ClickWithActiveMenu with Parameter
                                                 Console.WriteLine("TouchEffect5");
@@ -623,7 +623,7 @@ namespace SketchChim
                                                 SCMenuEventParams scmep = new SCMenuEventParams();
                                                 vm.MouseUpWithActiveMenu(skp, scmep);
                                                 Console.WriteLine("TouchEffect13");
-                                                if(scmep.goTo != SCViewData.MENUSWITCHER.NONE)
+                                                if(scmep.goTo != SCViewData.MENUSWITCHER.DO_NOTHING)
                                                 {
                                                     FinishPaint();
                                                 }

@@ -6,16 +6,12 @@ using CloudLibrary;
 using Xamarin.Forms;
 using BraneRa;
 using SketchChim.Annotations;
-using SketchChim.DataAccessLayer.Database.InformationData;
 using SketchChim.FileSync;
 using SketchChim.PlatformAdapter;
 using SketchChim.Records.Dummies;
-using SketchChim.SCBase;
 using SketchChim.SCDrawables.Images;
-using SketchChim.SCInfoData;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.Color;
-using SketchChim.SCStartupData;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 

@@ -1,9 +1,7 @@
 using MDPlattformAdapter;
-using MHViewHelper.Abstraction;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using SketchChim.Helpers;
 using BraneRa;
 using Xamarin.Forms;
 using SketchChim.PlatformAdapter;
@@ -13,13 +11,9 @@ using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Images;
-using ComponentPro.IO.Compression;
 using Newtonsoft.Json;
-using MHSharedDataLib.Format;
 using System.Runtime.CompilerServices;
 using SketchChim.SCProperties;
-using ComponentPro.Zip;
-using Xamarin.CommunityToolkit.ObjectModel;
 
 namespace SketchChim.Menus
 {

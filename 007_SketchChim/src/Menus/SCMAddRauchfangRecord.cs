@@ -8,7 +8,6 @@ using SketchChim.Records.Dummies;
 using SketchChim.SCDrawables;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.Statics;
 using Xamarin.Forms;
 
 //Add a record without getting a path as an argument

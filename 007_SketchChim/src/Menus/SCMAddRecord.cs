@@ -12,7 +12,6 @@ using SketchChim.SCDrawables.Paths;
 using SketchChim.SCEngine;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.Statics;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Paths;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.Statics;
 using SkiaSharp;
 
 //Add a record while gettings a path as a mandatory argument.

@@ -7,7 +7,6 @@ using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Paths;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.Statics;
 using SkiaSharp;
 using System;
 using System.Threading.Tasks;

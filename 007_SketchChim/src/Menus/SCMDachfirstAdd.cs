@@ -14,7 +14,6 @@ using SketchChim.SCEngine;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
 using SkiaSharp;
 using Xamarin.Forms;
 

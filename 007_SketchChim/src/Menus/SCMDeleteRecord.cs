@@ -8,7 +8,6 @@ using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Paths;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.Statics;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;

@@ -1,30 +1,19 @@
 using MDPlattformAdapter;
-using MHViewHelper.Abstraction;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using SketchChim.FileSync;
-using MHImageEditor;
 using SketchChim.SCViewModel;
 using SketchChim.SCDrawables;
 using Xamarin.Essentials;
 using SketchChim.PlatformAdapter;
 using SketchChim.Records;
 using SketchChim.SCDrawables.Images;
-using SketchChim.Properties;
 using SketchChim.SCViewData;
-using SketchChim.Helpers;
 using System.IO;
-using SketchChim.SCViewModel.ModelObjects;
 using SketchChim.SCProperties;
-using SketchChim.SCDrawables.Essentials;
-using SketchChim.SCDrawables.Elements;
-using SketchChim.SCDrawables.Elements.Properties;
-using SCFotowallLib;
 using System.IO.Compression;
-using MHSharedDataLib.Format;
-using ComponentPro.Zip;
 
 namespace SketchChim.Menus
 {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using MDPlattformAdapter;
 using SketchChim.Records;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
 
 namespace SketchChim.Menus
 {

@@ -13,8 +13,6 @@ using SketchChim.SCDrawables.Paths;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
-using SketchChim.SCViewModel.Variations;
 using SkiaSharp;
 using Xamarin.Forms;
 

@@ -4,7 +4,6 @@ using SketchChim.Records;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Paths;
 using SketchChim.SCEngine;
-using SketchChim.SCEngine.OpenStreetMaps;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using BraneRa;
@@ -16,7 +15,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Mivoza.Pdf.GraphicsModel.ColorSpaces;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using SketchChim.SCEngine;
-using SketchChim.SCEngine.OpenStreetMaps;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using BraneRa;

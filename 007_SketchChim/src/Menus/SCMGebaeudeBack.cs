@@ -11,7 +11,6 @@ using SketchChim.SCDrawables.Paths;
 using SketchChim.SCEngine;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
 
 namespace SketchChim.Menus
 { 

@@ -5,7 +5,6 @@ using BraneRa;
 using Newtonsoft.Json;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
 using SkiaSharp;
 
 namespace SketchChim.Menus

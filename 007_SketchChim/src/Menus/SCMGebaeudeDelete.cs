@@ -7,7 +7,6 @@ using SketchChim.PlatformAdapter;
 using SketchChim.Records;
 using SketchChim.SCDrawables.Paths;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
 using Xamarin.Forms;
 
 namespace SketchChim.Menus

@@ -1,7 +1,6 @@
 using Microsoft.CSharp.RuntimeBinder;
 using BraneRa;
 using Newtonsoft.Json;
-using SharedGeometry;
 using SketchChim.Records;
 using SketchChim.SCViewModel;
 using System;

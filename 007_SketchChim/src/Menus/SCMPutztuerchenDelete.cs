@@ -5,7 +5,6 @@ using SketchChim.FileSync;
 using SketchChim.PlatformAdapter;
 using SketchChim.Records;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
 using Xamarin.Forms;
 
 namespace SketchChim.Menus

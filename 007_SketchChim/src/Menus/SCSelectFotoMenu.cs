@@ -4,7 +4,6 @@ using System.IO;
 using Xamarin.Forms;
 using BraneRa;
 using MDPlattformAdapter;
-using MHViewHelper.Abstraction;
 using SketchChim.PlatformAdapter;
 using System.Threading.Tasks;
 using SketchChim.FileSync;
@@ -12,7 +11,6 @@ using System.Dynamic;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using SketchChim.SCDrawables.Images;
-using SketchChim.SCDrawables.Elements;
 using Xamarin.Essentials;
 using SketchChim.SCDrawables;
 

@@ -4,7 +4,6 @@ using System.IO;
 using Xamarin.Forms;
 using BraneRa;
 using MDPlattformAdapter;
-using MHViewHelper.Abstraction;
 using System.Threading.Tasks;
 using SketchChim.FileSync;
 using System.Dynamic;
@@ -12,11 +11,8 @@ using SketchChim.SCViewData;
 using SketchChim.PlatformAdapter;
 using Xamarin.Essentials;
 using SketchChim.SCViewModel;
-using SketchChim.Helpers;
-using MHSharedDataLib.Format;
 using SketchChim.Records;
 using SketchChim.SCDrawables;
-using SketchChim.SCDrawables.Elements;
 using SketchChim.SCDrawables.Images;
 
 namespace SketchChim.Menus

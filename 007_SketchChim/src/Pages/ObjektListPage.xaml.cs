@@ -2,7 +2,6 @@ using BraneRa;
 using System;
 using System.Linq;
 using LorleVel;
-using WNDataAccess;
 using Xamarin.Forms;
 using SketchChim.PlatformAdapter;
 using SketchChim.SCDrawables;

@@ -5,14 +5,12 @@ using Xamarin.Forms.Xaml;
 using SketchChim;
 using SketchChim.SCViewModel;
 using SketchChim.SCDrawables;
-using ManuHelper;
 using LorleVel;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using TouchTracking;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using static SketchChim.SCViewModel.VMOverview;
 
 namespace SketchChim.Pages

@@ -1,9 +1,5 @@
-using ISharedChim.Plugins.Databases.Extensions;
-using ISharedChim.Plugins.DBConnection;
-using ISharedChim.Xamarin.Forms.DBConnection.FormControls;
 using MhEntityFramework;
 using PDF.Parser.Interfaces;
-using PDF.Parser.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -11,7 +7,6 @@ using System.Xml.Serialization;
 using SketchChim.Menus;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Rectangle;
-using SketchChim.SCMenu;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SkiaSharp;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PDF.Parser.Enums;
 using SketchChim.Menus;
 using SketchChim.SCDrawables;
 namespace SketchChim.Records

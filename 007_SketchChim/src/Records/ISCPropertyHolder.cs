@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SketchChim.SCDrawables;
-using ISharedChim.Xamarin.Forms.DBConnection.FormControls;
 using SketchChim.SCProperties;
 using System.ComponentModel;
 

@@ -81,7 +81,7 @@ namespace SketchChim.Records {
 		/// </summary>
 		public override object GotClicked(IAlertReceiver iar) {
 			ISCActionMenu menu = null;
-			var viewData = SCModelBase.SketchDataObjekt.Dbrh?.Views?.FirstOrDefault(x => x is SCAufrissViewData);
+			var viewData = SCViewModel.SketchDataObjekt.Dbrh?.Views?.FirstOrDefault(x => x is SCAufrissViewData);
 			if (viewData != null && viewData != VMViewBase.Selection.SelectedMenu) {
 				menu = VMMain.TemplView.SwitchToMenu(MENUSWITCHER.SHOW_SUBMENUS, viewData);
 				if (menu != null) {

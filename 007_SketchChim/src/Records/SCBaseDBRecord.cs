@@ -2,7 +2,6 @@ using BraneRa;
 using Newtonsoft.Json;
 using PDF.Parser.Interfaces;
 using ScriptEngine;
-using SketchChim.Helpers;
 using SketchChim.SCDrawables;
 using SketchChim.SCProperties;
 using SketchChim.SCViewModel;

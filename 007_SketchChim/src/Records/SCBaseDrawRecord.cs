@@ -1,6 +1,5 @@
 using MDPlattformAdapter;
 using BraneRa;
-using MHXamarinFormsDisplay;
 using Newtonsoft.Json;
 using SkiaSharp;
 using SketchChim.Interfaces.ISCDrawables;

@@ -1,4 +1,3 @@
-using MHDrawables;
 using BraneRa;
 using Newtonsoft.Json;
 using SharedChim;

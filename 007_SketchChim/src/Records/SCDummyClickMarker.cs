@@ -1,12 +1,9 @@
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.InitValues;
 using System.Collections.Generic;
-using MhEntityFramework.EFModels;
 using SketchChim.SCViewData;
-using MhEntityFramework.EFEnums;
 using SketchChim.SCDrawables;
 using SketchChim.Records.Dummies;
-using FormsVideoLibrary;
 using MhEntityFramework;
 
 namespace SketchChim.Records

@@ -5,12 +5,9 @@ using System.Collections.ObjectModel;
 
 using SketchChim.Interfaces;
 using SketchChim.Records;
-using SketchChim.SCData;
 using SketchChim.SCDrawables;
-using SketchChim.SCLocalizedString;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.InitValues;
-using SketchChim.SCTools.SCPdfCreator.PdfProperties;
 using SketchChim.SCViewData;
 
 namespace SketchChim.Records

@@ -1,7 +1,5 @@
-using SketchChim.Data;
 using SketchChim.FileSync;
 using SketchChim.Interfaces;
-using SketchChim.Messages;
 using SketchChim.SCDrawables;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.Appearances;

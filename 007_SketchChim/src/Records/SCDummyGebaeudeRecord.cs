@@ -1,6 +1,3 @@
-using SketchChim.Data;
-using SketchChim.GlobalValues;
-using SketchChim.Messages;
 using SketchChim.SCDrawables;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.InitValues;

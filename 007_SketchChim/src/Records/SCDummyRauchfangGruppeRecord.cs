@@ -1,17 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using SketchChim.Enums;
-using SketchChim.Exceptions;
-using SketchChim.Globals;
 using SketchChim.Interfaces.ISCRecords;
-using SketchChim.Interfaces.ISCRules;
 using SketchChim.Records.Dummies;
-using SketchChim.Misc;
-using SketchChim.MyMath;
-using SketchChim.Rules;
 using SketchChim.SCDrawables;
-using SketchChim.SCDrawings;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SharedChim;

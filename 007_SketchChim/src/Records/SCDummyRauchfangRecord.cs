@@ -5,11 +5,8 @@ using SketchChim.Interfaces.ISCRecords;
 
 using SketchChim.FileSync;
 using SketchChim.Records.Dummies;
-using SketchChim.Resx;
 using SketchChim.SCDrawables;
-using SketchChim.Support;
 using SketchChim.SCProperties.Appearances;
-using SketchChim.SCProperties.Positionings;
 using SketchChim.SCProperties.InitValues;
 using SketchChim.SCViewData;
 using static SketchChim.SCProperties.ALIGNMENTX;

@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SketchChim.SCGlobals;
 using SketchChim.SCProperties;
-using SharedChim.SCLogging;
-using SharedChim.SCStates;
-using SharedChim.SCTypes;
-using SharedChim.SCMeasures;
 using SketchChim.SCDrawables;
 using SketchChim.SCViewData;
 

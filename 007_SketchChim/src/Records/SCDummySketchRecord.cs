@@ -1,22 +1,12 @@
 using System;
 using System.Collections.Generic;
-using SharedChim.SCDrawables;
 using SketchChim.SCDrawables;
-using SketchChim.SCGlobals;
 using SketchChim.SCProperties;
-using SharedChim.SCLogging;
-using SharedChim.SCStates;
-using SharedChim.SCTypes;
-using SketchChim.PlaceableDummyRecords;
-using SharedChim.SCMeasures;
 using System.Collections.ObjectModel;
 using static SketchChim.SCProperties.SCPropertiesConfiguration;
 using SketchChim.SCProperties.InitValues;
-using SketchChim.SCProperties.DerivationRules;
 using static SharedChim.SCMagnetTypes;
-using SharedChim.SCCanvas;
 
-using SketchChim.SCProperties.PointManager;
 using static SketchChim.SCProperties.SCPropertiesConfiguration.Label;
 using SxDI = SharedChim.SCDebugInformation;
 using SxLOG = SharedChim.SCLogging;

@@ -7,20 +7,17 @@ using Xamarin.Forms.Internals;
 using SketchChim;
 using BraneRa;
 using Newtonsoft.Json;
-using Mivoza.Pdf.Graphics.DiscreteOptionalContent;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Images;
 using SketchChim.SCEngine;
 using SketchChim.SCViewData;
 using Mivoza.Pdf.Annotations;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using SketchChim.Transformations;
 using System.Reflection;
 using SketchChim.FileSync;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using SketchChim.SCProperties;
-using SketchChim.Menus.DrawMenus;
 using SketchChim.Menus;
 
 namespace SketchChim.Records

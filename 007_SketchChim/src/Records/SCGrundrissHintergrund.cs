@@ -98,7 +98,7 @@ namespace SketchChim.Records {
 					} else {
 						ChangeBackground(false);
 					}
-					SCModelBase.SketchDataObjekt.Dbrh.Redraw = true;
+					SCViewModel.SketchDataObjekt.Dbrh.Redraw = true;
 				}
 			}
 			catch (System.Exception e) {
@@ -128,7 +128,7 @@ namespace SketchChim.Records {
 
 		public override object GotClicked(MDPlattformAdapter.IAlertReceiver iar) {
 			ISCActionMenu menu = null;
-			var viewData = SCModelBase.SketchDataObjekt.Dbrh?.Views?.FirstOrDefault(x => x is SCGrundrissViewData);
+			var viewData = SCViewModel.SketchDataObjekt.Dbrh?.Views?.FirstOrDefault(x => x is SCGrundrissViewData);
 			if (viewData != null && viewData != VMViewBase.Selection.SelectedMenu) {
 				menu = VMMain.TemplView.SwitchToMenu(MENUSWITCHER.SHOW_SUBMENUS, viewData);
 				if (menu != null) {

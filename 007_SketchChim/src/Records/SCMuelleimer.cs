@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Images;
-using SketchChim.SCDrawables.PDF;
 using SketchChim.SCDrawables.Text;
 using SketchChim.Records.Dummies;
 using SketchChim.SCProperties;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Circle;
 using SketchChim.SCDrawables.Images;
-using SketchChim.SCDrawables.PDF;
 using SketchChim.SCDrawables.Rectangle;
 using SketchChim.SCDrawables.Text;
 using SketchChim.Records.Dummies;

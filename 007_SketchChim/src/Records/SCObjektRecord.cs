@@ -156,7 +156,7 @@ namespace SketchChim.Records
         public SCGebaeudeRecord GetLastGebaeude()
         {
             // The last building owned by this record, or null if it owns none.
-            return SCModelBase.SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>()?.LastOrDefault(x => x.GetDBOwner() == this);
+            return SCViewModel.SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>()?.LastOrDefault(x => x.GetDBOwner() == this);
         }
 
         public string GetGoogleUrl()

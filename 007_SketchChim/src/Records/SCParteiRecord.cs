@@ -1,4 +1,3 @@
-using MHDrawables;
 using BraneRa;
 using Newtonsoft.Json;
 using Xamarin.Forms;
@@ -7,7 +6,6 @@ using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using SketchChim.SCDrawables.Paths;
-using SketchChim.SCDrawables.GeometrieProcessor;
 
 namespace SketchChim.Records
 {

@@ -1,6 +1,5 @@
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Images;
-using SketchChim.SCDrawables.PDF;
 using SketchChim.SCDrawables.Text;
 using SketchChim.Records.Dummies;
 using SketchChim.SCProperties;

@@ -1,7 +1,5 @@
 using BraneRa;
 using Newtonsoft.Json;
-using SketchChim.DataBaseHandling;
-using SketchChim.Infos;
 using SketchChim.Menus;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Rectangle;

@@ -1,4 +1,3 @@
-using MhDbDataAccess.ViewModels;
 using MhEntityFramework;
 using SketchChim.Menus;
 using SketchChim.SCDrawables;
@@ -15,12 +14,10 @@ using Xamarin.Forms;
 using Newtonsoft.Json.Linq;
 using SketchChim.Records.Dummies;
 using SketchChim.Interfaces.IPlatformAdapters;
-using FormsVideoLibrary;
 using Newtonsoft.Json;
 using System.Linq;
 using System.Globalization;
 using System.Text.RegularExpressions;
-using SharedChim.Geometry;
 
 namespace SketchChim.Records
 {

@@ -6,7 +6,6 @@ using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SharedChim;
 using System.Collections.Generic;
-using SharedChim.Geometry;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using SketchChim.Records.Dummies;

@@ -1,8 +1,4 @@
 using BraneRa;
-using SketchChim.Control;
-using SketchChim.Presenters;
-using SketchChim.Presenters.Control;
-using SketchChim.Presenters.Views;
 using SketchChim.Records.SCVisualizations;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.InitValues;
@@ -17,8 +13,6 @@ using System.Linq;
 using MeldaVex.DBConnection;
 using Newtonsoft.Json;
 using SkiaSharp;
-using SketchChim.Records.SCViews;
-using SketchChim.Records.SCV;
 
 namespace SketchChim.Records
 {

@@ -2,7 +2,6 @@ using SketchChim.SCDrawables;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using System.Collections.Generic;
-using SharedChim.Geometry;
 using SketchChim.Menus;
 using SketchChim.SCDrawables.Paths;
 using Newtonsoft.Json;

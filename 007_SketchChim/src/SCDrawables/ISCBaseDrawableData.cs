@@ -2,7 +2,6 @@ using System;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SkiaSharp;
-using MeldaVex.Extensions;
 
 namespace SketchChim.SCDrawables
 {

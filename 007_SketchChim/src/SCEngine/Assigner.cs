@@ -5,7 +5,6 @@ using SketchChim.SCProperties;
 using SketchChim.SCProperties.Comparer;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SharedChim.SCMmain;
 using System;
 using System.Linq;
 

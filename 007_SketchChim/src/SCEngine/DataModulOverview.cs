@@ -1,14 +1,8 @@
 using BraneRa;
 using PDF.Parser.Interfaces;
-using PDF.Parser.SCParser;
 using SCRecords.EntityEnhanced;
-using SketchChim.FileContent;
-using SketchChim.Helpers;
-using SketchChim.Parser;
 using SketchChim.Records;
-using SketchChim.Records.Bezier;
 using SketchChim.Records.Dummies;
-using SketchChim.Records.Lines;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using System;
@@ -19,7 +13,6 @@ using QuaneNo.Base;
 using QuaneNo.Records;
 using MeldaVex.DBConnection;
 using MeldaVex.DBLoader;
-using MeldaVex.Enums;
 using Xamarin.Forms;
 
 namespace SketchChim.SCEngine

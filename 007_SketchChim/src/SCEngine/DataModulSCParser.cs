@@ -1,9 +1,6 @@
 using PDF.Parser.Interfaces;
 using SketchChim.Records;
-using SketchChim.Records.Bezier;
 using SketchChim.Records.Dummies;
-using SketchChim.Records.Lines;
-using SketchChim.Records.Symbols;
 using QuaneNo.Base;
 using LorleVel;
 using MeldaVex.DBConnection;
@@ -12,29 +9,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using MhEntityFramework;
-using k8055;
 using BraneRa;
-using SOLTEBEXGas.Base;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 using MeldaVex.DBLoader;
-using WNEntity;
-using ComponentPro.Compression;
 using System.Linq;
 using Newtonsoft.Json;
-using MeldaVex.DBConnection.JoinFields;
 using QuaneNo.Records;
 using Task = System.Threading.Tasks.Task;
 using SCRecords.EntityEnhanced;
-using PDF.Parser.SCParser;
 using SketchChim.SCViewData;
-using mh.File.Copy;
-using SketchChim.Parser;
 using SketchChim.SCProperties;
-using SketchChim.FileContent;
-using SketchChim.Helpers;
-using MeldaVex.Enums;
-using MeldaVex.SaveFlags;
 
 namespace SketchChim.SCEngine
 {

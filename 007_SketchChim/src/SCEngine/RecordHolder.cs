@@ -1,32 +1,19 @@
-using Rg.Plugins.Popup.Animations;
 using SketchChim.Records;
-using SketchChim.Records.Bezier;
 using SketchChim.Records.Dummies;
-using SketchChim.Records.Lines;
-using SketchChim.Records.Symbols;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ComponentPro.Compression;
-using ComponentPro.IO;
 using Exception = System.Exception;
 using Newtonsoft.Json;
 using ICSharpCode.SharpZipLib.Zip;
 using PDF.Parser.Interfaces;
-using PDF.Parser.SCParser;
-using mh.File.Copy;
 using BraneRa;
-using SketchChim.Parser;
-using SketchChim.Records.Symbols.Pager;
-using SketchChim.FileContent;
 using static PDF.Parser.Interfaces.Enumerations;
 using QuaneNo.Records;
-using DriveLibrary.DriveRestAPI;
 using MhEntityFramework;
-using SketchChim.Helpers;
 using QuaneNo.Base;
 
 namespace SketchChim.SCEngine

@@ -1,16 +1,9 @@
 using SketchChim.Records;
-using SketchChim.Records.Bezier;
 using SketchChim.Records.Dummies;
-using SketchChim.Records.Lines;
-using SketchChim.Records.Symbols;
-using SketchChim.Records.Symbols.Buildings;
-using SketchChim.Records.Symbols.Gebaeude;
-using SketchChim.Records.Symbols.Markers;
 using SketchChim.SCViewData;
 using System.Collections.Generic;
 using System.Linq;
 using QuaneNo.Records;
-using SketchChim.FileContent;
 using QuaneNo.Base;
 
 namespace SketchChim.SCEngine

@@ -1,8 +1,6 @@
-using MHApplication;
 using BraneRa;
 using PDF.Parser.Configs;
 using PDF.Parser.Interfaces;
-using SharedChim.SCMmain;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;

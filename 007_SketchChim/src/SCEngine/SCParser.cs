@@ -1,12 +1,9 @@
-using MHApplication;
 using BraneRa;
 using PDF.Parser.Configs;
 using PDF.Parser.Interfaces;
 using PDF.Parser.Parser;
 using ScriptEngine;
 using ScriptEngine.FunctionHandlers;
-using SharedChim.SCMmain;
-using SharedChim.SPParser.FunctionHandlers;
 using LorleVel;
 using MeldaVex.DBConnection;
 using System;

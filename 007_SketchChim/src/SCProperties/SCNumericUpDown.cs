@@ -3,7 +3,6 @@ using SketchChim.SCProperties.InitValues;
 using SketchChim.SCViewModel;
 using System;
 using MeldaVex.DBConnection;
-using MeldaVex.Interfaces;
 
 namespace SketchChim.SCProperties
 {

@@ -7,7 +7,6 @@ using SketchChim.SCEngine;
 using SketchChim.SCProperties.Color;
 using SketchChim.SCProperties.Comparer;
 using SketchChim.SCProperties.InitValues;
-using SketchChim.SCValues.SCGeometry;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using System;
@@ -22,10 +21,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using LorleVel;
 using MeldaVex;
-using MeldaVex.Comparer;
 using MeldaVex.DBConnection;
-using MeldaVex.Events;
-using MeldaVex.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 

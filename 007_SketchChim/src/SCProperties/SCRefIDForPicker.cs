@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using BraneRa;
 using SketchChim.Annotations;
 using SketchChim.Records;
-using SketchChim.Records.HolderRecords;
 using SketchChim.SCEngine;
 using MeldaVex.DBConnection;
 using static System.Linq.Enumerable;

@@ -5,7 +5,6 @@ using SketchChim.Records.Dummies;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Paths;
 using SketchChim.SCViewModel;
-using SharedChim.FileType;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using SketchChim.Menus;
-using SketchChim.Menus.ActionMenu;
 using SketchChim.Menus.RecordMenus.Grundriss;
 using SketchChim.Records;
 using SketchChim.SCDrawables;
@@ -10,7 +9,6 @@ using SketchChim.SCProperties;
 using SketchChim.Transformations;
 using System.Collections.Generic;
 using SkiaSharp;
-using SketchChim.Conversions;
 
 namespace SketchChim.SCViewData
 {

@@ -10,7 +10,6 @@ using MDPlattformAdapter;
 using BraneRa;
 using Newtonsoft.Json;
 using Plugin.FilePicker;
-using PreLibrary;
 using SketchChim.FileSync;
 using SketchChim.Menus;
 using SketchChim.PlatformAdapter;

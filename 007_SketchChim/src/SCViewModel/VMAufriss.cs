@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using SharedChim;
 
 using SketchChim;
-using SketchChim.Georef;
 using SketchChim.Menus;
 using SketchChim.Records;
 using SketchChim.SCDrawables;

@@ -4,7 +4,6 @@ using Google.Apis.Auth.OAuth2;
 using MDPlattformAdapter;
 using BraneRa;
 using SketchChim.Annotations;
-using SketchChim.CloudViews;
 using SketchChim.Menus;
 using SketchChim.PlatformAdapter;
 using SketchChim.Pages;

@@ -3,16 +3,12 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using SketchChim.SCDrawables;
-using SketchChim.SCDrawables.PointList;
 using SketchChim.Records;
 using SketchChim.SCViewData;
 using SketchChim.SCProperties;
-using Rg.Plugins.Popup.Extensions;
 using static SketchChim.SCProperties.StaticPropInfo;
-using SketchChim.Logic;
 using System.Diagnostics;
 using SketchChim.Menus;
-using SketchChim.Popups.Forms;
 
 namespace SketchChim.SCViewModel
 {

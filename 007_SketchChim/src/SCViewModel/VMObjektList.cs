@@ -9,7 +9,6 @@ using SketchChim.PlatformAdapter;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Images;
 using SketchChim.Settings;
-using SketchChim.Views;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

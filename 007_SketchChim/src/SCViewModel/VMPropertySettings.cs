@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using SketchChim.Properties;
 using BraneRa;
 using Xamarin.Forms;
 using SketchChim.SCProperties;

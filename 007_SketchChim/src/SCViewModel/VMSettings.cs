@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using BraneRa;
-using Amporis.Xamarin.Forms.ColorPickerControl;
 using Xamarin.Forms;
 using System.IO;
 using SketchChim.SCProperties;
-using Xamarin.CommunityToolkit.Extensions;
 using LorleVel;
 using Newtonsoft.Json;
 

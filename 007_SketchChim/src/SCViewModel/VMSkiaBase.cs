@@ -11,8 +11,6 @@ using SketchChim.SCDrawables.Text;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.Appearances;
 using SketchChim.SCViewData;
-using SketchChim.SCViewModel._VMBase;
-using SketchChim.Services;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
@@ -21,7 +19,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using LorleVel;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 

@@ -1,16 +1,12 @@
 using BraneRa;
-using SharedChim.SCProject;
-using SharedChim.SCProject.SCProcessDocument;
 using SketchChim.Records;
 using SketchChim.SCDrawables;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
-using SketchChim.SCViewModel.SCCommands;
 using SketchChim.Transformations;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using SharedChim.Menu;
 
 namespace SketchChim.SCViewModel
 {

@@ -1,7 +1,4 @@
-using Foundation;
 using SharedChim;
-using UIKit;
-using SharedChim.Model;
 
 #pragma warning disable 1591
 namespace SketchChim.iOS

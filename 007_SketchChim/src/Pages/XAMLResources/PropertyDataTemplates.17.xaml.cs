@@ -5,11 +5,7 @@ using Amporis.Xamarin.Forms.ColorPicker;
 
 namespace SketchChim.Pages.XAMLResources
 {
-    using SketchChim.DrawResources;
     using SketchChim.SCDrawables;
-    using SketchChim.SCEditor;
-    using SketchChim.SCModels;
-    using SharedChim.SCSpecial;
     using SkiaSharp;
     using SkiaSharp.Views.Forms;
 

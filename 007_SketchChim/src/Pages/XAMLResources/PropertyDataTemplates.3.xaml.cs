@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-using SketchChim.StructureClasses;
 
 namespace SketchChim.Pages.XAMLResources
 {

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using Amporis.Xamarin.Forms.ColorPicker;
 
-using SketchChim.Pages.SCContentPages;
 
 namespace SketchChim.Pages.XAMLResources
   {

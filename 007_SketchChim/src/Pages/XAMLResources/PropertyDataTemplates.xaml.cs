@@ -1,6 +1,5 @@
 using System;
 using BraneRa;
-using MHShapes;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SketchChim.Records.SCVisualizations;
-using SketchChim.SCDrawables.Symbols;
 using SketchChim.SCProperties;
 
 namespace SketchChim.Records.Dummies

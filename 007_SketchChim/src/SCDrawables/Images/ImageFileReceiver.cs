@@ -1,6 +1,4 @@
-using Dropbox.Api.Sharing;
 using BraneRa;
-using SharedChim.Interfaces.ISketchChim;
 using SketchChim.Menus;
 using SketchChim.SCProperties;
 using SketchChim.SCViewModel;

@@ -1,6 +1,5 @@
 using BraneRa;
 using Newtonsoft.Json;
-using SharedChim.Interfaces.ISketchChim;
 using SketchChim.Interfaces.ISCDrawables;
 using SketchChim.FileSync;
 using SketchChim.Menus;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using SharedChim;
-using SharedChim.Common_Classes;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SkiaSharp;

@@ -1,6 +1,5 @@
 using BraneRa;
 using Newtonsoft.Json;
-using SketchChim.EditorViews;
 using SketchChim.Records;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;

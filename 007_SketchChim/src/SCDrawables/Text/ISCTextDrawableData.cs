@@ -1,5 +1,4 @@
 using System;
-using SharedChim.ExtensionsAndHelpers;
 
 namespace SketchChim.SCDrawables.Text
 {

@@ -7,7 +7,6 @@ using SketchChim.SCDrawables;
 
 using Xamarin.Forms;
 
-using File = SketchChim.FileSync.File;
 
 namespace SketchChim.SCProperties.Appearances
 {

@@ -3,8 +3,6 @@ using System.Linq;
 
 using BraneRa;
 
-using SketchChim.Exceptions;
-using SketchChim.Language;
 using SketchChim.Records;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;

@@ -1,10 +1,8 @@
 using SketchChim.FileSync;
 using SketchChim.SCViewModel;
 using SketchChim.SCDrawables;
-using SketchChim.Menus.Buttons;
 using SketchChim.Records;
 using SketchChim.Records.Dummies;
-using SketchChim.SCDrawables.Annotations;
 using BraneRa;
 using SketchChim.Interfaces.ISCRecords;
 

@@ -1,8 +1,4 @@
 using Newtonsoft.Json;
-using SharedVellefen;
-using SketchVellefen.SCDrawables.Paths;
-using SketchVellefen.SCProperties;
-using SketchVellefen.SCViewData;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using SketchVellefen.SCProperties;
-using SketchVellefen.SCViewData;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;

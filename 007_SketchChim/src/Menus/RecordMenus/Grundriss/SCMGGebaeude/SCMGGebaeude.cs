@@ -2,15 +2,11 @@ using System.Collections.Generic;
 using SketchChim.Annotations;
 using SketchChim.FileSync;
 using SketchChim.Interfaces.ISCRecords;
-using SketchChim.Menus.RecordMenus.Unknown;
 using SketchChim.SCDrawables;
-using SketchChim.SCDrawables.Annotations;
-using SketchChim.SCPopup;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using SketchChim.Records;
 using SketchChim.Records.Dummies;
-using SketchChim.Records.SCPicker;
 using SketchChim.SCProperties;
 using BraneRa;
 

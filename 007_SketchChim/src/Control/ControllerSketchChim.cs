@@ -1,0 +1,6 @@
+namespace SketchChim
+{
+	public class ControllerSketchChim
+	{
+	}
+}

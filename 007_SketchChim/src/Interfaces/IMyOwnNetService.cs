@@ -1,0 +1,6 @@
+namespace SketchChim.Interfaces.IPlatformAdapters
+{
+	public interface IMyOwnNetService
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SketchChim.Interfaces.ISCRecords
+{
+	public interface ISCPlaceableDummyRecord
+	{
+	}
+}

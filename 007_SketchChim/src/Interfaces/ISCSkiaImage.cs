@@ -1,0 +1,6 @@
+namespace SketchChim.Interfaces.ISCDrawables
+{
+	public interface ISCSkiaImage
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace SketchChim.Menus
+{
+	/// <summary>
+	/// Marks a menu that holds inner menus.
+	/// </summary>
+	public interface ISCMenusHolder
+	{
+	}
+}

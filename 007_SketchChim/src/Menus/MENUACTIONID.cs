@@ -1,0 +1,34 @@
+namespace SketchChim.Menus
+{
+	/// <summary>
+	/// Names the action a menu entry runs.
+	/// </summary>
+	public enum MENUACTIONID
+	{
+		ENTER,
+		BACK,
+		CANCEL,
+		FINISH,
+		DELETE,
+		INFO,
+		ADD_GEBAEUDE,
+		REDRAW_GEBAUEDE,
+		ALIGN,
+		DOWNLOAD_GEBAEUDE,
+		ADD_DACHFIRST,
+		ADD_TUER,
+		ADD_RAUCHFANGGRUPPE,
+		ADD_RAUCHFANG,
+		ORIENTATE,
+		ADD_FOTO,
+		USE_CAMERA,
+		SELECT_FOTO,
+		EXPAND_FOTO,
+		ADD_NOTIZ,
+		ADD_ZEICHNUNG,
+		ADD_STOCKWERK,
+		ADD_FEUER,
+		SWITCH_HEATMAP,
+		SWITCH_SYMBOLMAP
+	}
+}

@@ -1,0 +1,6 @@
+namespace SketchChim.Pages
+{
+	public interface ISCViewBase
+	{
+	}
+}

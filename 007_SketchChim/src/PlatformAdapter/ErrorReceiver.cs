@@ -1,0 +1,6 @@
+namespace MDPlattformAdapter
+{
+	public class ErrorReceiver
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SketchChim.Records
+{
+	public interface ISCBaseRecord
+	{
+	}
+}

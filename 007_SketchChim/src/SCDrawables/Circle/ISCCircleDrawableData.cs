@@ -1,0 +1,6 @@
+namespace SketchChim.SCDrawables.Circle
+{
+	public interface ISCCircleDrawableData
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SketchChim.SCDrawables.Containers
+{
+	public enum DATALOADTYPE
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SketchChim.SCDrawables
+{
+	public interface ISCPaintableDrawableData
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SketchChim.SCDrawables.Images
+{
+	public interface IImageFileWatcher
+	{
+	}
+}

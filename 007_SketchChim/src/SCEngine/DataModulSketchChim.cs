@@ -1,0 +1,6 @@
+namespace SketchChim.SCEngine
+{
+	public class DataModulSketchChim
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace MhEntityFramework
+{
+	public class SimpleSCObjekt
+	{
+	}
+}

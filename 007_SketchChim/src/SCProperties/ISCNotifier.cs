@@ -1,0 +1,6 @@
+namespace SketchChim.SCProperties
+{
+	public interface ISCNotifier
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SketchChim.SCViewData
+{
+	public class SCBaseViewData
+	{
+	}
+}

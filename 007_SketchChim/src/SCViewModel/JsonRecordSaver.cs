@@ -1,0 +1,6 @@
+namespace SketchChim.SCViewModel
+{
+	public class JsonRecordSaver
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace SketchChim.Settings
+{
+	public class PrintSettings
+	{
+	}
+}

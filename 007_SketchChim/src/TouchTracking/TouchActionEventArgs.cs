@@ -1,0 +1,6 @@
+namespace TouchTracking
+{
+	public class TouchActionEventArgs
+	{
+	}
+}

@@ -1,0 +1,51 @@
+// Stand-in for SkiaSharp.Views.Forms' SKCanvasView (the package is not served here): a Xamarin.Forms
+// view that, when invalidated, paints offscreen on a real SKSurface of its requested size and raises
+// PaintSurface with it, so that the drawing code runs and its pixels can be read.
+using System;
+using SkiaSharp;
+using Xamarin.Forms;
+
+namespace SkiaSharp.Views.Forms
+{
+    public class SKCanvasView : View
+    {
+        public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
+
+        public event EventHandler<SKTouchEventArgs> Touch;
+
+        public bool EnableTouchEvents { get; set; }
+
+        public bool IgnorePixelScaling { get; set; }
+
+        public SKSize CanvasSize { get; private set; }
+
+        /// <summary>
+        /// Paints once: the size is the laid-out size, else the requested size; a view with no size
+        /// paints nothing.
+        /// </summary>
+        public void InvalidateSurface()
+        {
+            int width = (int)(Width > 0 ? Width : WidthRequest);
+            int height = (int)(Height > 0 ? Height : HeightRequest);
+            if (width <= 0 || height <= 0)
+                return;
+            var info = new SKImageInfo(width, height);
+            using (var surface = SKSurface.Create(info))
+            {
+                CanvasSize = new SKSize(width, height);
+                OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
+            }
+        }
+
+        protected virtual void OnPaintSurface(SKPaintSurfaceEventArgs e)
+        {
+            PaintSurface?.Invoke(this, e);
+        }
+
+        protected virtual void OnTouch(SKTouchEventArgs e)
+        {
+            if (EnableTouchEvents)
+                Touch?.Invoke(this, e);
+        }
+    }
+}
