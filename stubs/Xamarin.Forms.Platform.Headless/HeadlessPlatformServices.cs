@@ -1,6 +1,7 @@
 // Stand-in for a Xamarin.Forms platform (the WPF platform is not served here): the platform
-// services of a headless run. The main thread is the caller's thread, timers run on the thread
-// pool, named sizes and colours take fixed desktop values, and streams come from local files.
+// services of a headless run of the WPF host (RuntimePlatform is WPF). The main thread is the
+// caller's thread, timers run on the thread pool, named sizes and colours take fixed desktop
+// values, and streams come from local files.
 using System;
 using System.IO;
 using System.Reflection;
@@ -17,7 +18,7 @@ namespace Xamarin.Forms.Platform.Headless
     {
         public bool IsInvokeRequired => false;
 
-        public string RuntimePlatform => "Headless";
+        public string RuntimePlatform => Device.WPF;
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 

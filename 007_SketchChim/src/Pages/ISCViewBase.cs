@@ -1,6 +1,14 @@
+using LorleVel;
+using SketchChim.SCDrawables;
+
 namespace SketchChim.Pages
 {
-	public interface ISCViewBase
+	/// <summary>
+	/// A view (page or window) the controller shows, with its title and size.
+	/// </summary>
+	public interface ISCViewBase : IViewBase
 	{
+		string Title { get; }
+		SCSize Size { get; }
 	}
 }

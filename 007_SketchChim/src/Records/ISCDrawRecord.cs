@@ -107,12 +107,12 @@ namespace SketchChim.Records
 		/// The view type comes first here. ISCPathRecord adds an overload with the out parameter
 		/// first and an optional view type.
 		/// </summary>
-		List<SCPoint> GetPath(ViewType vp, out Paths.ISCPathTraceable drawable);
+		List<SCPoint> GetPath(ViewType vp, out SCDrawables.Paths.ISCPathTraceable drawable);
 		/// <summary>
 		/// T must be an ISCPathTraceable. The matching drawable comes back typed through the out
 		/// parameter.
 		/// </summary>
-		List<SCPoint> GetPath<T>(ViewType vp, out T ipath) where T : Paths.ISCPathTraceable;
+		List<SCPoint> GetPath<T>(ViewType vp, out T ipath) where T : SCDrawables.Paths.ISCPathTraceable;
 
 		Transformations.ISCTransformation GetTransformation(ViewType? vt = null);
 

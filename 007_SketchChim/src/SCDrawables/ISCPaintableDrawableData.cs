@@ -1,6 +1,10 @@
 namespace SketchChim.SCDrawables
 {
-	public interface ISCPaintableDrawableData
+	/// <summary>
+	/// Drawable data of a drawable that paints itself (a text), with the paints and position of
+	/// ISCBaseDrawableData.
+	/// </summary>
+	public interface ISCPaintableDrawableData : ISCBaseDrawableData
 	{
 	}
 }

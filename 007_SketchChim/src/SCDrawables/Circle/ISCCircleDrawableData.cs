@@ -1,6 +1,9 @@
 namespace SketchChim.SCDrawables.Circle
 {
-	public interface ISCCircleDrawableData
+	/// <summary>
+	/// Drawable data of a circle: the centre is its starting position.
+	/// </summary>
+	public interface ISCCircleDrawableData : ISCBaseDrawableData
 	{
 	}
 }

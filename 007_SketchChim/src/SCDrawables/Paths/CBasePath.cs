@@ -9,10 +9,8 @@ using SketchChim.Records;
 
 namespace SketchChim.SCDrawables.Paths
 {
-    public interface ISCPathDrawableData : ISCBaseDrawableData
+    public partial interface ISCPathDrawableData : ISCBaseDrawableData
     {
-        bool GetClosed();
-        void SetClosed(bool closed);
     }
 
     /// <summary>

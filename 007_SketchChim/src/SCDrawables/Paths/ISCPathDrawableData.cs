@@ -5,7 +5,7 @@ namespace SketchChim.SCDrawables.Paths
 	/// <summary>
 	/// Path-specific drawable data: line width and whether the path is closed.
 	/// </summary>
-	public interface ISCPathDrawableData : ISCBaseDrawableData
+	public partial interface ISCPathDrawableData : ISCBaseDrawableData
 	{
 		void SetLineWidth (Single size);
 		void SetClosed(Boolean closed);

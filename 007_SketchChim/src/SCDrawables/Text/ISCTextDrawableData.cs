@@ -5,7 +5,7 @@ namespace SketchChim.SCDrawables.Text
 	/// <summary>
 	/// Text drawable data with a settable horizontalize flag.
 	/// </summary>
-	public interface ISCTextDrawableData : ISCBaseDrawableData
+	public partial interface ISCTextDrawableData : ISCBaseDrawableData
 	{
 		void SetHorizontalize(Boolean val);
 		Boolean GetHorizontalize();

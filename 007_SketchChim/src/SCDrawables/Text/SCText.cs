@@ -13,7 +13,7 @@ using Xamarin.Forms;
 
 namespace SketchChim.SCDrawables.Text
 {
-    public interface ISCTextDrawableData : ISCPaintableDrawableData
+    public partial interface ISCTextDrawableData : ISCPaintableDrawableData
     {
         void InitWHXY(float wei, float hoe, float xx, float yy);
     }

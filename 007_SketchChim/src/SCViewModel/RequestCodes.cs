@@ -1,6 +1,0 @@
-namespace SketchChim.SCViewModel
-{
-	public class RequestCodes
-	{
-	}
-}
