@@ -35,8 +35,8 @@ if [ "$1" = "--reset" ] || [ ! -f "$DB_FILE" ]; then
 fi
 
 mkdir -p "$CONFIG_DIR/DATA"
-cp Beldadex.ini jalvoro.xml "$CONFIG_DIR/"
-for f in MEISTER.xml ftp.xml; do [ -f "$CONFIG_DIR/$f" ] || cp "$f" "$CONFIG_DIR/"; done
+cp Beldadex.ini jalvoro.xml MEISTER.xml "$CONFIG_DIR/"
+for f in ftp.xml; do [ -f "$CONFIG_DIR/$f" ] || cp "$f" "$CONFIG_DIR/"; done
 
 # The registry (Mono keeps it under /etc/mono/registry). The configuration opens the 32-bit view,
 # which a 64-bit process finds under Wow6432Node. No key names a licence file.

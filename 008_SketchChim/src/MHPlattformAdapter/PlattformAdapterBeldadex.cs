@@ -3,7 +3,7 @@ using MHPlattformAdapter;
 using BraneRa;
 
 using LorleVel;
-using LorleVel.UnitTypeDefs;
+using static LorleVel.UnitTypeDefs;
 using MeldaVex.DBConnection;
 using MeldaVex.DBLoader;
 
@@ -64,6 +64,32 @@ namespace MHPlattformAdapter
       // The loader gets the configuration cast to IBeldadexConfiguration. If CreateConfiguration
       // returned any other type, the loader would receive null.
       return new DbLoaderBeldadex(Configuration as IBeldadexConfiguration);
+    }
+
+    /// <summary>
+    /// Checks whether a process of this name runs and acts on it as the option says: starts the
+    /// program at path when none runs, kills the running ones, or only reports.
+    /// </summary>
+    /// <returns>true when a process of this name ran</returns>
+    public bool CheckRunningProcess(string processName, StartingOption option, string path)
+    {
+      var running = System.Diagnostics.Process.GetProcessesByName(processName);
+      if (option == StartingOption.KillProcess)
+      {
+        foreach (var process in running)
+          process.Kill();
+      }
+      else if (running.Length == 0 && !string.IsNullOrEmpty(path) &&
+               (option == StartingOption.StartIfNotRunning || option == StartingOption.StartOrShowProcess))
+      {
+        System.Diagnostics.Process.Start(path);
+      }
+      return running.Length > 0;
+    }
+
+    public bool CheckRunningProcess(string processName, StartingOption option)
+    {
+      return CheckRunningProcess(processName, option, null);
     }
   }
 }

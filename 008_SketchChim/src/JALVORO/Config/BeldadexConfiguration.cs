@@ -237,7 +237,7 @@ namespace JALVORO.Config
         SetApplicationName("BeldadexRemoteService");
 
         //lädt username und password
-        var xml = new AccountBase(Path.Combine(IniPath, "MEISTER.xml"), UnitLogin.GetPw());
+        var xml = new AccountBase(Path.Combine(IniPath, "MEISTER.xml"), UnitLogin.GetPw(""));
         if (!string.IsNullOrEmpty(xml.Account?.Username))
         {
           DbParams.Username = xml.Account.Username;
@@ -493,5 +493,17 @@ namespace JALVORO.Config
     /// Wartezeit der Synchronisation für Google
     /// </summary>
     public int GoogleTimeIntervall { get; set; }
+
+    /// <summary>
+    /// The file the settings were read from and are stored to
+    /// </summary>
+    [XmlIgnore]
+    public string XmlFileName { get; set; }
+
+    public override void StoreSettings()
+    {
+      using (StreamWriter sw = new StreamWriter(XmlFileName))
+        new XmlSerializer(typeof(JalvoroSettings)).Serialize(sw, this);
+    }
   }
 }

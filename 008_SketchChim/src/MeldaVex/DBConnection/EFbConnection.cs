@@ -69,7 +69,7 @@ namespace MeldaVex.DBConnection
 
         public DataTable GetSchema(string collectionName)
         {
-            return ((IDbConnection)connection).GetSchema(collectionName);
+            return connection.GetSchema(collectionName);
         }
 
         public void Open()

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LorleVel;
-using LorleVel.UnitTypeDefs;
+using static LorleVel.UnitTypeDefs;
 using MeldaVex.PlattformExtensions;
 
 namespace MeldaVex.PlattformExtensions
@@ -58,6 +58,13 @@ namespace MeldaVex.PlattformExtensions
             // GetDirectoryName returns null for a root path, and that null is passed on to the
             // caller.
             return directory == null ? null : MhFunctions.EnsureDelimiter(directory, "\\");
+        }
+        /// <summary>
+        /// Hängt das Pfad-Trennzeichen dieses Systems an, wenn es fehlt
+        /// </summary>
+        public static string EnsureDelimiter(this string path)
+        {
+            return MhFunctions.EnsureDelimiter(path, System.IO.Path.DirectorySeparatorChar.ToString());
         }
         /// <summary>
         /// Holt den Pfad zu Beldadex, wenn vorhanden, sonst irgendeinen Pfad
@@ -139,7 +146,7 @@ namespace MeldaVex.PlattformExtensions
             System.Windows.Forms.DialogResult dr;
             if (mTyp == MessageTyp.Warning)
                 dr = System.Windows.Forms.MessageBox.Show(message, caption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning, System.Windows.Forms.MessageBoxDefaultButton.Button1);
-            else if (mTyp == MessageTyp.Fatal)
+            else if (mTyp == MessageTyp.Error)
                 dr = System.Windows.Forms.MessageBox.Show(message, caption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop, System.Windows.Forms.MessageBoxDefaultButton.Button1);
             else if (mTyp == MessageTyp.Info)
                 dr = System.Windows.Forms.MessageBox.Show(message, caption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.None, System.Windows.Forms.MessageBoxDefaultButton.Button1);
@@ -149,9 +156,9 @@ namespace MeldaVex.PlattformExtensions
                 dr = System.Windows.Forms.MessageBox.Show(message, caption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning, System.Windows.Forms.MessageBoxDefaultButton.Button1);
             
             // Maps the Windows Forms result onto DlgResult; any other result, such as Abort, gives
-            // Undefined.
+            // None.
             if (dr == System.Windows.Forms.DialogResult.OK)
-                return DlgResult.OK;
+                return DlgResult.Ok;
             else if (dr == System.Windows.Forms.DialogResult.Cancel)
                 return DlgResult.Cancel;
             else if (dr == System.Windows.Forms.DialogResult.Yes)
@@ -159,7 +166,7 @@ namespace MeldaVex.PlattformExtensions
             else if (dr == System.Windows.Forms.DialogResult.No)
                 return DlgResult.No;
 
-            return DlgResult.Undefined;
+            return DlgResult.None;
         }
         /// <summary>
         /// Liest einen Schlüssel aus der Registry
