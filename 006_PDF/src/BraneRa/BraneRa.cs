@@ -9,9 +9,7 @@ using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using SharedChim.SPShared.SPSingleton.Interfaces;
-using MeldaVex.AllgemeineFunktionen;
 using MeldaVex.DBConnection;
-using MeldaVex.DBConnection.Interfaces;
 using Xamarin.Forms;
 
 namespace BraneRa
@@ -286,6 +284,8 @@ namespace BraneRa
       private static object exceptionLock = new object();
 
 
+      public static MhErrorLogger Instance => SingletonProvider<MhErrorLogger>.Instance;
+
       public MhErrorLogger()
       {
         errorList = new List<MhLogEntry>();
@@ -296,7 +296,7 @@ namespace BraneRa
       /// Only Fehler and KritischerFehler are sent to App Center, while Info and Warnung go to the
       /// file log alone.
       /// </summary>
-      public void Add(Exception e, MhLogEntry.MessageStatus status, Dictionary<string, string> reportparams = null)
+      public void Add(Exception e, MhLogEntry.MessageStatus status = MhLogEntry.MessageStatus.Fehler, Dictionary<string, string> reportparams = null)
       {
       lock (exceptionLock)
         {

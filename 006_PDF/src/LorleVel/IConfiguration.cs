@@ -1,4 +1,3 @@
-using LorleVel.Model.Architectur;
 using MeldaVex.DBConnection;
 
 

@@ -1,4 +1,3 @@
-using LorleVel.Gui;
 
 namespace LorleVel
 {

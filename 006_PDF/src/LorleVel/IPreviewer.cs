@@ -4,7 +4,6 @@ namespace LorleVel
 {
     public delegate void DataChangeEventHandler(object sender, DataChangeEventArgs e);
     public delegate void FileTransferCompletedEventHandler(object sender, FileTransferCompletedEventArgs e);
-    public delegate void GetObjectEventHandler(object sender, GetObjectEventArgs e);
     public interface IPreviewer
     {
         List<IPreview> Previews { get; }

@@ -1,4 +1,4 @@
-using LorleVel.UnitTypeDefs;
+using static LorleVel.UnitTypeDefs;
 
 namespace LorleVel
 {

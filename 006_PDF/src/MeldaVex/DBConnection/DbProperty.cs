@@ -6,16 +6,16 @@ namespace MeldaVex.DBConnection
   /// Marks a member with its database type. The parameterless form defaults to dbtString.
   /// </summary>
   [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.ReturnValue)]
-  public class DbProperty : Attribute
+  public class DbPropertyAttribute : Attribute
   {
     public DataBaseTypes DbtType { get; set; }
     public bool ReadOnly { get; set; }
-    public DbProperty(DataBaseTypes type)
+    public DbPropertyAttribute(DataBaseTypes type)
     {
       DbtType = type;
     }
 
-    public DbProperty()
+    public DbPropertyAttribute()
     {
       DbtType = DataBaseTypes.dbtString;
     }

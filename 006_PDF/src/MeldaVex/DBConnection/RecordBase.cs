@@ -684,7 +684,7 @@ namespace MeldaVex.DBConnection
     /// Each overload returns the value for the backing field: the old one when the values are equal
     /// or a change is vetoed, otherwise the new one.
     /// </summary>
-    protected virtual short? SetPropValue(string propName, short? oldValue, short? newValue, bool changeState)
+    protected virtual short? SetPropValue(string propName, short? oldValue, short? newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -692,7 +692,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual short SetPropValue(string propName, short oldValue, short newValue, bool changeState)
+    protected virtual short SetPropValue(string propName, short oldValue, short newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -700,7 +700,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual int? SetPropValue(string propName, int? oldValue, int? newValue, bool changeState)
+    protected virtual int? SetPropValue(string propName, int? oldValue, int? newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -708,7 +708,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual int SetPropValue(string propName, int oldValue, int newValue, bool changeState)
+    protected virtual int SetPropValue(string propName, int oldValue, int newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -716,7 +716,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual string SetPropValue(string propName, string oldValue, string newValue, bool changeState)
+    protected virtual string SetPropValue(string propName, string oldValue, string newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -724,7 +724,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual float? SetPropValue(string propName, float? oldValue, float? newValue, bool changeState)
+    protected virtual float? SetPropValue(string propName, float? oldValue, float? newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -732,7 +732,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual float SetPropValue(string propName, float oldValue, float newValue, bool changeState)
+    protected virtual float SetPropValue(string propName, float oldValue, float newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -740,7 +740,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual double SetPropValue(string propName, double oldValue, double newValue, bool changeState)
+    protected virtual double SetPropValue(string propName, double oldValue, double newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -748,7 +748,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual double? SetPropValue(string propName, double? oldValue, double? newValue, bool changeState)
+    protected virtual double? SetPropValue(string propName, double? oldValue, double? newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -756,7 +756,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual bool SetPropValue(string propName, bool oldValue, bool newValue, bool changeState)
+    protected virtual bool SetPropValue(string propName, bool oldValue, bool newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -767,7 +767,7 @@ namespace MeldaVex.DBConnection
     protected virtual DateTime? SetPropValue(
       string propName,
       DateTime? oldValue,
-      DateTime? newValue, bool changeState)
+      DateTime? newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -778,7 +778,7 @@ namespace MeldaVex.DBConnection
     protected virtual DateTime SetPropValue(
       string propName,
       DateTime oldValue,
-      DateTime newValue, bool changeState)
+      DateTime newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue))
         return oldValue;
@@ -787,7 +787,7 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual byte[] SetPropValue(string propName, byte[] oldValue, byte[] newValue, bool changeState)
+    protected virtual byte[] SetPropValue(string propName, byte[] oldValue, byte[] newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))
@@ -795,7 +795,15 @@ namespace MeldaVex.DBConnection
       return oldValue;
       }
 
-    protected virtual byte SetPropValue(string propName, byte oldValue, byte newValue, bool changeState)
+    protected virtual T SetPropValue<T>(string propName, T oldValue, T newValue, bool changeState = true)
+      {
+      if (oldValue.IsEqual(newValue)) return oldValue;
+      if (Changed(propName, newValue, changeState))
+        return newValue;
+      return oldValue;
+      }
+
+    protected virtual byte SetPropValue(string propName, byte oldValue, byte newValue, bool changeState = true)
       {
       if (oldValue.IsEqual(newValue)) return oldValue;
       if (Changed(propName, newValue, changeState))

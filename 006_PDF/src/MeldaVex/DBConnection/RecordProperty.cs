@@ -9,8 +9,8 @@ namespace MeldaVex.DBConnection {
   public class RecordProperty {
     private object fDefaultValue;
 
-    public RecordProperty(string sqlFieldName, string sqlDataType, int size, string domainName, bool isPrimary, bool isNullable,
-                          bool isReadonly, string defaultValue = null) {
+    public RecordProperty(string sqlFieldName, string sqlDataType, int size, string domainName = "", bool isPrimary = false, bool isNullable = true,
+                          bool isReadonly = false, string defaultValue = null) {
       SqlFieldName = sqlFieldName;
       // PublicName is built from this lower-cased copy of the field name.
       PrivateName = sqlFieldName.ToLower();

@@ -1,5 +1,4 @@
 using LorleVel;
-using LorleVel.Threads;
 using MeldaVex.GZip;
 
 namespace MeldaVex.DBLoader

@@ -4,7 +4,6 @@ using System.Linq;
 using ZenveDex;
 using BraneRa;
 using LorleVel;
-using LorleVel.Threads;
 using QuaneNo.Base;
 using ElreFen;
 using MeldaVex.DBConnection;

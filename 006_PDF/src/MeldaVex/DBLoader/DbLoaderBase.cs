@@ -1,5 +1,4 @@
 using LorleVel;
-using LorleVel.Threads;
 using MeldaVex.DBConnection;
 
 namespace MeldaVex.DBLoader

@@ -1,6 +1,5 @@
 using System.Data;
 using MeldaVex.DBConnection;
-using MeldaVex.Utils;
 
 namespace QuaneNo.Base
 {

@@ -1,6 +1,5 @@
 using System;
 using MeldaVex.DBConnection;
-using MeldaVex.Interfaces;
 using LorleVel;
 
 namespace QuaneNo.Base

@@ -1,7 +1,5 @@
 using System.Data.SqlTypes;
 using LorleVel;
-using LorleVel.Codeattribute;
-using LorleVel.ExtensionMethodsFramework;
 using MeldaVex.DBConnection;
 
 namespace QuaneNo.Base

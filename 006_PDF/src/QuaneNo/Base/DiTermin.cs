@@ -1,9 +1,6 @@
 using System;
 using MeldaVex.DBConnection;
-using SharedChim.Extensions;
 using QuaneNo.Base;
-using QuaneNo.MetaBase;
-using MeldaVex.S2Extensions;
 
 namespace QuaneNo.Base
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Data.Common;
-using SharedChim.ViewHelper;
 using MeldaVex.DBConnection;
 
 namespace QuaneNo.Base

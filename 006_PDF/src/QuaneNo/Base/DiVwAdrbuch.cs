@@ -1,4 +1,3 @@
-using MeldaVex.Classes;
 using MeldaVex.DBConnection;
 
 namespace QuaneNo.Base

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlTypes;
 using LorleVel;
-using LorleVel.Codeattribute;
-using LorleVel.ExtensionMethodsFramework;
 using MeldaVex.DBConnection;
 
 namespace QuaneNo.Base

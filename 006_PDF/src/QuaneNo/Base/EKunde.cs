@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using LorleVel;
-using LorleVel.BaseSettings;
 using MeldaVex.DBConnection;
 
 namespace QuaneNo.Base

@@ -1,5 +1,4 @@
 using System.Data;
-using WNEntity.Extension;
 using MeldaVex;
 using MeldaVex.DBConnection;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using WNEntity.Extension;
 using MeldaVex;
 using MeldaVex.DBConnection;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using MeldaVex.DBConnection;
-using MeldaVex.Wndb4;
 
 namespace QuaneNo.Base
 {

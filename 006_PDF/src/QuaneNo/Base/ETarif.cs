@@ -1,7 +1,6 @@
 namespace QuaneNo.Base
 {
     using MeldaVex.DBConnection;
-    using MeldaVex.Interfaces;
     /// <summary>
     /// Tariff record that wraps a DiTarif data item. Every public property reads from that item and
     /// writes to it through SetPropValue. Range rules for Jahresmodus, Extra and Routenindex live

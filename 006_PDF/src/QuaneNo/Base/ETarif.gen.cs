@@ -1,6 +1,5 @@
 using System;
 using MeldaVex.DBConnection;
-using MeldaVex.Wndb4;
 
 namespace QuaneNo.Base
 {

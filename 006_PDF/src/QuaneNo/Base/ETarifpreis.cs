@@ -1,10 +1,7 @@
 using System;
 using System.Data;
 using MeldaVex.DBConnection;
-using MeldaVex.S2Extensions;
-using SharedChim.Extensions;
 using QuaneNo.Base;
-using QuaneNo.MetaBase;
 
 namespace QuaneNo.Base
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Data.Common;
-using WNEntity.Helper;
 using MeldaVex.DBConnection;
-using MeldaVex.Util;
 
 namespace QuaneNo.Base
 {

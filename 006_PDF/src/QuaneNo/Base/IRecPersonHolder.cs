@@ -1,6 +1,5 @@
 using LorleVel;
 using MeldaVex.DBConnection;
-using WNState.WNEntity.Base;
 
 namespace QuaneNo.Base
 {

@@ -7,7 +7,7 @@ namespace QuaneNo.Base
     /// Holds the table descriptions used for reading and writing the OBJEKT table: the select,
     /// insert, update and delete statements together with one typed parameter per column.
     /// </summary>
-    public class TableFactory
+    public partial class TableFactory
     {
         /// <summary>
         /// Builds a new description on every call, so a caller can change the one it receives

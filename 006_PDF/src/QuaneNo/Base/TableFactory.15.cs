@@ -1,6 +1,5 @@
 using System.Data;
 using MeldaVex.DBConnection;
-using QuaneNo.Base.DboStructure;
 using QuaneNo.Base.TablesEnhanced;
 
 namespace QuaneNo.Base

@@ -9,7 +9,7 @@ namespace QuaneNo.Base
 	/// and as per-column metadata. Both lists keep the select's column order, so a column added or
 	/// dropped has to be changed in both methods.
 	/// </summary>
-	public class TableFactory
+	public partial class TableFactory
 	{
 		public static TableDescription GetTableVwLeistungFix()
 		{

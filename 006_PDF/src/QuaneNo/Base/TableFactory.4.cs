@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 
-using WNData.Sqlite;
 using MeldaVex.DBConnection;
 
 namespace QuaneNo.Base

@@ -1,4 +1,3 @@
-using WNAppKit.GenericServices;
 using MeldaVex.DBConnection;
 using QuaneNo.Base.TablesEnhanced;
 

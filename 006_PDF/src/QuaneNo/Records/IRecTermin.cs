@@ -1,7 +1,6 @@
 using System;
 using LorleVel;
 using System.ComponentModel.DataAnnotations;
-using MeldaVex.AnyEntity;
 using MeldaVex.DBConnection;
 
 namespace QuaneNo.Records

@@ -3,7 +3,6 @@ using LorleVel;
 using MeldaVex.DBConnection;
 using System.Data;
 using QuaneNo.Records;
-using MeldaVex.ViewModels;
 
 namespace QuaneNo.Records {
   [Records.TableDescr("PARTEI")]

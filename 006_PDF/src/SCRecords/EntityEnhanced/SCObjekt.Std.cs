@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Text;
-using MeldaVex.DBConnection.Interfaces;
-using MeldaVex.AllgemeineFunktionen;
 using MeldaVex.DBConnection;
 using SCRecords;
 

@@ -1,5 +1,3 @@
-using MeldaVex.DBConnection.Interfaces;
-using MeldaVex.AllgemeineFunktionen;
 using MeldaVex.DBConnection;
 using SCRecords;
 using PDF.Records.EntityEnhanced;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuaneNo.Base;
-using WNEntity.ChimKomm;
 using QuaneNo.Records;
 using MeldaVex.DBConnection;
 using MeldaVex.DBLoader;

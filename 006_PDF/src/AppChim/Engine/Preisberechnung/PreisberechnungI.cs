@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using LorleVel;
 using QuaneNo.Records;
-using QuaneNo.Records.Flogging;
 using MeldaVex.DBConnection;
 
 namespace AppChim.Engine.Preisberechnung

@@ -1,5 +1,4 @@
 using BraneRa;
-using PDF.Engine.Codes;
 using PDF.Engine.FunctionHandler;
 using PDF.Engine.Interfaces;
 using PDF.Parser.Interfaces;
@@ -15,9 +14,7 @@ using System.Text;
 using System.Threading.Tasks;
 using LorleVel;
 using MeldaVex.DBConnection;
-using MeldaVex.DBConnectionDatabaseProvider;
 using MeldaVex.DBLoader;
-using MeldaVex.Documents;
 using MeldaVex.GZip;
 
 namespace PDF.Engine.DataModuls

@@ -4,7 +4,6 @@ using System.Reflection;
 using PDF.Parser.Interfaces;
 using ScriptEngine;
 using ScriptEngine.FunctionHandlers;
-using ScriptEngine.Tokens;
 using LorleVel;
 using MeldaVex.DBConnection;
 using MeldaVex.DBLoader;

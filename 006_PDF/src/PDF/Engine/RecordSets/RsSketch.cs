@@ -1,5 +1,4 @@
 using System;
-using PDF.Ablauf.Klasses;
 using PDF.Parser.Interfaces;
 using PDF.Records.EntityEnhanced;
 using PDF.Records.TableEnhanced;

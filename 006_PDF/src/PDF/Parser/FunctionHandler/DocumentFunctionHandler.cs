@@ -12,7 +12,7 @@ using PDF.Parser.Parser;
 using ScriptEngine;
 using ScriptEngine.FunctionHandlers;
 using LorleVel;
-using LorleVel.UnitTypeDefs;
+using static LorleVel.UnitTypeDefs;
 using MeldaVex.DBConnection;
 using MeldaVex.GZip;
 using MeldaVex.PlattformExtensions;

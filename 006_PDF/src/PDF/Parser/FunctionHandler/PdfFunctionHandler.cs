@@ -1,8 +1,6 @@
 using System.Linq;
-using PDF.Parser.Functions;
 using PDF.Parser.Interfaces;
 using PDF.Parser.ParserControls;
-using PDF.Parser.WidgetBase;
 using ScriptEngine;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Actions;

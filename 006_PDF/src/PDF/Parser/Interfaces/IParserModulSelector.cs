@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using LorleVel;
-using LorleVel.UnitTypeDefs;
+using static LorleVel.UnitTypeDefs;
 
 namespace PDF.Parser.Interfaces
 {

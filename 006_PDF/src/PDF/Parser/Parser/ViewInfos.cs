@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using BraneRa;
 using PDF.Parser.Configs;
-using WNFormControls.ImageClass;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Forms;

@@ -2,7 +2,6 @@ namespace PDF.Parser.ParserControls
 {
 	using System;
 	using System.Collections.Generic;
-	using Interfaces;
 	using LorleVel;
 	using MeldaVex.DBConnection;
 	using ControlObject = System.Object;

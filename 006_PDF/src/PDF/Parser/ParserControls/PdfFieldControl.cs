@@ -1,7 +1,6 @@
 namespace PDF.Parser.ParserControls
 {
 	using System.Collections.Generic;
-	using Interfaces;
 	using ScriptEngine;
 	using LorleVel;
 	using MeldaVex.DBConnection;

@@ -1,11 +1,9 @@
 using System;
 using System.Data;
 using QuaneNo.Base;
-using QuaneNo.Records.Anlage.Base;
 using QuaneNo.Records.Anlage.TableEnhanced;
 using PDF.Records.EntityEnhanced;
 using MeldaVex.DBConnection;
-using MeldaVex.EditorPosition.Records;
 
 namespace PDF.Records.TableEnhanced
 {

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Linq;
 using QuaneNo.Base;
-using WNInterface.DataAccess;
 using MeldaVex.DBConnection;
 
 

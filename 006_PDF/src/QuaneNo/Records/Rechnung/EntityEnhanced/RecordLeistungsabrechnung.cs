@@ -1,7 +1,6 @@
 using System;
 using LorleVel;
 using QuaneNo.Base;
-using WNEntity.EntityDataInterface;
 using MeldaVex.DBConnection;
 using System.Data;
 

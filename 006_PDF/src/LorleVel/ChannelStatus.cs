@@ -1,0 +1,11 @@
+namespace LorleVel
+{
+    /// <summary>
+    /// State of a transfer channel.
+    /// </summary>
+    public enum ChannelStatus
+    {
+        Disconnected,
+        Connected
+    }
+}

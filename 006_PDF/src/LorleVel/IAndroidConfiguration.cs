@@ -1,0 +1,10 @@
+namespace LorleVel
+{
+    /// <summary>
+    /// A mobile device's configuration with its own settings.
+    /// </summary>
+    public interface IAndroidConfiguration : IConfiguration
+    {
+        ISettings AndroidSettings { get; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using MeldaVex.DBConnection;
+using LorleVel;
+
+namespace MeldaVex.DBLoader
+{
+    /// <summary>
+    /// Loads the database's settings and users and takes part in posting and committing.
+    /// </summary>
+    public interface IDbLoader
+    {
+        DbInfo DbVersion { get; }
+        void LoadDbConfiguration(IDbConnectionModul dbConn, IDbConfiguration config);
+        void InitializeNewDatabase(IDataTransaction trans);
+        bool DoAfterPost(TableDescription tableDescription, IRecBase record, IDataTransaction transaction);
+        bool DoBeforeCommit(IDataTransaction transaction);
+        void DoBeforeCloseConnection(IDbConnectionModul dbConnectionModul);
+        int GetNextId(IDataTransaction trans);
+        int HandlePostError(IDataTransaction trans, IRecBase record, Exception exception, int loopCounter);
+    }
+}
