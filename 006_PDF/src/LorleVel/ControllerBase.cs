@@ -137,6 +137,11 @@ namespace LorleVel
          return InternalHandleAction(actionId, actionParam);
       }
 
+      public bool HandleAction(ControllerActions.Action actionId, object actionParam)
+      {
+         return InternalHandleAction((int)actionId, actionParam);
+      }
+
       public bool HandleAction(int viewId, int actionId, object actionParam)
       {
          if (viewId.Equals(actionId))

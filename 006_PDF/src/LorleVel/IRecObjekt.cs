@@ -1,12 +1,10 @@
 namespace LorleVel
 {
     /// <summary>
-    /// A record shown in lists of an object: id, short and long text.
+    /// A record that belongs to an object, named by its object number.
     /// </summary>
     public interface IRecObjekt
     {
-        int RecId();
-        string Kurz();
-        string Lang();
+        string Objekt { get; }
     }
 }

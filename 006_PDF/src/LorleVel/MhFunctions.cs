@@ -126,6 +126,43 @@ namespace LorleVel
         }
 
         /// <summary>
+        /// Splits a house number into its leading number and the rest, e.g. "12a" gives 12 and "a".
+        /// Without a leading number, nr is null and unit is the whole text.
+        /// </summary>
+        public static void Str2NrUnit(string value, out int? nr, out string unit)
+        {
+            var str = (value ?? "").Trim();
+            var i = 0;
+            while (i < str.Length && char.IsDigit(str[i]))
+                i++;
+            nr = i > 0 && int.TryParse(str.Substring(0, i), out var n) ? n : (int?)null;
+            unit = str.Substring(i).Trim();
+        }
+
+        /// <summary>
+        /// Entry number index (from 1) of a text of entries separated by ';', e.g. a Kehrtag per
+        /// month. A missing entry gives "".
+        /// </summary>
+        public static string GetIndexString(this string str, int index)
+        {
+            var parts = (str ?? "").Split(';');
+            return index >= 1 && index <= parts.Length ? parts[index - 1] : "";
+        }
+
+        /// <summary>
+        /// Sets entry number index (from 1), adding empty entries up to it.
+        /// </summary>
+        public static string SetIndexString(this string str, string value, int index)
+        {
+            var parts = string.IsNullOrEmpty(str) ? new List<string>() : str.Split(';').ToList();
+            while (parts.Count < index)
+                parts.Add("");
+            if (index >= 1)
+                parts[index - 1] = value ?? "";
+            return string.Join(";", parts);
+        }
+
+        /// <summary>
         /// The digits of a version text as one number, e.g. "2.23.05" gives 22305. No digits give 0.
         /// </summary>
         public static int GetVersionNumber(string version)

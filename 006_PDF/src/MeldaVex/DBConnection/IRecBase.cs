@@ -7,7 +7,7 @@ namespace MeldaVex.DBConnection
   /// <summary>
   /// One database record with change tracking, as RecordBase implements it.
   /// </summary>
-  public interface IRecBase
+  public interface IRecBase : IRec
     {
     event GetObjectEventHandler OnGetExternalObject;
     TableDescription Table { get; set; }
@@ -28,11 +28,8 @@ namespace MeldaVex.DBConnection
     void LoadProperties();
     bool LoadProperty(IDataReader reader, string propName, int index);
     object GetValue(string paramName);
-    object GetValueIC(string paramName);
-    object GetValidValue(string paramName);
     bool UpdateSubValue<T>(string paramName, List<string> subtables, T value);
     string HandleEntityError(string constraint, System.Exception exception);
-    bool SetValueIC<T>(T value, string paramName);
     object GetValue(List<string> properties);
     void SetValue(string paramName, object value);
     void CopyFrom(IRecBase rec);

@@ -816,7 +816,7 @@ namespace MeldaVex.DBConnection
     /// changeState false, or while changing is disabled, the value is accepted but not tracked.
     /// Only a None record becomes Updated, so Inserted and Deleted records keep their state.
     /// </summary>
-    protected bool Changed(string propName, object propValue, bool changeState)
+    protected bool Changed(string propName, object propValue, bool changeState = true)
       {
       if (OnRecordChanged(propName, propValue))
         {

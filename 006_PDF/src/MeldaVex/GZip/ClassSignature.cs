@@ -25,7 +25,7 @@ namespace MeldaVex.GZip
          }
       }
 
-      public static MemoryStream GetBitmapFromData(byte[] unterschrift, DateTime datum)
+      public static MemoryStream GetBitmapFromData(this byte[] unterschrift, DateTime datum)
       {
          MemoryStream signature = new MemoryStream();
          try

@@ -5,11 +5,11 @@ namespace MeldaVex.PlattformExtensions
 {
    public static class BitmapHelpers
    {
-      public static MemoryStream GetPngStream(FileInfo fileInfo)
+      public static MemoryStream GetPngStream(this FileInfo fileInfo)
       {
          try
          {
-            return null;
+            return new MemoryStream(File.ReadAllBytes(fileInfo.FullName));
          }
          catch (Exception)
          {

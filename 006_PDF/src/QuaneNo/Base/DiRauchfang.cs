@@ -1,5 +1,4 @@
 using MeldaVex.DBConnection;
-using static MeldaVex.DBConnection.DbFunctions;
 
 namespace QuaneNo.Base
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using MeldaVex.DBConnection;
-using static MeldaVex.DBConnection.DbFunctions;
 
 namespace QuaneNo.Base
 {

@@ -5,6 +5,9 @@ namespace QuaneNo.Base
     /// </summary>
     public interface IRecAnschrift
     {
+        string Anrede { get; }
+        string Titel { get; }
+        string Vorname { get; }
         string Name1 { get; }
         string Name2 { get; }
         string Name3 { get; }

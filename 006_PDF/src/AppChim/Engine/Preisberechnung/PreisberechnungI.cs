@@ -12,7 +12,8 @@ namespace AppChim.Engine.Preisberechnung
       Sonderarbeit,
       KehrenUndSonderarbeit,
       Objektgebuehr,
-      Gratis
+      Gratis,
+      Verweigerung
    }
 
    public interface IPreisberechnung : IPreise

@@ -125,9 +125,9 @@ namespace PDF.Parser.Configs
             foreach (var p in fso)
             {
                 // Only the main config (position 0) is consulted, and only types that are still
-                // Unknown are filled in.
+                // Undefined are filled in.
                 var tpf = GetTemplateField(p.Name);
-                if (tpf != null && tpf.Fieldtype == FieldType.Unknown)
+                if (tpf != null && tpf.Fieldtype == FieldType.Undefined)
                     tpf.Fieldtype = p.FieldType;
             }
         }

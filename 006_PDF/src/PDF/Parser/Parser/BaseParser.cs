@@ -150,7 +150,7 @@ namespace PDF.Parser.Parser
                 if (progressHandler?.CheckProgress("Erstelle Ergebnis..") == -1)
                     return null;
 
-                DestinationInfo.Success = Save() ? ParserSucess.Filled : Error;
+                DestinationInfo.Success = Save() ? ParserSucess.Created : Error;
 
                 DestinationInfo.Properties = Data.Properties;
             }

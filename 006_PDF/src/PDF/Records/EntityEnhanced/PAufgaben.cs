@@ -126,7 +126,7 @@ namespace PDF.Records.EntityEnhanced
         {
             // A change in any child marks an unchanged task as updated. Any other state is left as
             // it is.
-            if (UpdateState == UpdateStates.Unchanged)
+            if (UpdateState == UpdateStates.None)
             {
                 UpdateState = UpdateStates.Updated;
             }

@@ -330,7 +330,7 @@ namespace QuaneNo.Records.Anlage.EntityEnhanced
         private void MessungRecordChanged(object sender, ChangedEventArgs<IRecBase> e)
         {
             // Any measurement change marks an unchanged record as Updated; other states are kept.
-            if (UpdateState == UpdateStates.Unchanged)
+            if (UpdateState == UpdateStates.None)
                 UpdateState = UpdateStates.Updated;
             var mess = e.Record as RecordMessung;
             if (mess == null)

@@ -1,0 +1,9 @@
+namespace LorleVel
+{
+    /// <summary>
+    /// A fireplace (Feuerstaette) record.
+    /// </summary>
+    public interface IFeuerstaette
+    {
+    }
+}

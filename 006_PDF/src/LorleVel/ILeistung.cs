@@ -1,0 +1,9 @@
+namespace LorleVel
+{
+    /// <summary>
+    /// A service (Leistung) record.
+    /// </summary>
+    public interface ILeistung
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LorleVel
+{
+    /// <summary>
+    /// A chimney (Rauchfang) record.
+    /// </summary>
+    public interface IRauchfang
+    {
+    }
+}

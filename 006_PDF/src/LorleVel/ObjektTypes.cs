@@ -1,0 +1,10 @@
+namespace LorleVel
+{
+    /// <summary>
+    /// Kinds of object a data module hands out through GetObject.
+    /// </summary>
+    public enum ObjektTypes
+    {
+        Bitmap = 1
+    }
+}

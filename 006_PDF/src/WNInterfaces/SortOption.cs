@@ -1,0 +1,12 @@
+namespace WNInterfaces
+{
+    /// <summary>
+    /// Sort order of the object list.
+    /// </summary>
+    public enum SortOption
+    {
+        Objekt,
+        Kehrbuch,
+        Adresse
+    }
+}
