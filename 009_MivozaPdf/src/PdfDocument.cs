@@ -30,7 +30,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return pdfFile.TestBitmap;
+                return pdfFile.DocumentCatalog;
             }
         }
 
@@ -63,11 +63,11 @@ namespace Mivoza.Pdf
                 documentSecurityStore = value;
                 if (documentSecurityStore == null)
                 {
-                    pdfFile.TestBitmap[PdfNames.DSS] = null;
+                    pdfFile.DocumentCatalog[PdfNames.DSS] = null;
                 }
                 else
                 {
-                    pdfFile.TestBitmap[PdfNames.DSS] = documentSecurityStore.ReplaceComponent;
+                    pdfFile.DocumentCatalog[PdfNames.DSS] = documentSecurityStore.ReplaceComponent;
                 }
             }
         }
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf
         /// </summary>
         public virtual void Save(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
         {
-            pdfFile.SelectAssembly(stream, id, securityHandler, enableObjectCompression);
+            pdfFile.SaveDocument(stream, id, securityHandler, enableObjectCompression);
         }
 
         protected PdfFile pdfFile;

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf
 
             if (parentItem == null)
             {
-                PdfCosDictionary documentOutlines = document.QuotePlugin.TestBitmap[PdfNames.Outlines] as PdfCosDictionary;
+                PdfCosDictionary documentOutlines = document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
 
                 if (documentOutlines != null)
                 {
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                container = document.QuotePlugin.TestBitmap[PdfNames.Outlines] as PdfCosDictionary;
+                container = document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             if (!suppressCountUpdate)
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                container = document.QuotePlugin.TestBitmap[PdfNames.Outlines] as PdfCosDictionary;
+                container = document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             // Count here is the count after removal, so index == Count means the last item was
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                container = document.QuotePlugin.TestBitmap[PdfNames.Outlines] as PdfCosDictionary;
+                container = document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
             }
 
             container[PdfNames.First] = null;
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    container = this.document.QuotePlugin.TestBitmap[PdfNames.Outlines] as PdfCosDictionary;
+                    container = this.document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
                 }
                 container[PdfNames.First] = item.ConnectPage;
             }
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    container = this.document.QuotePlugin.TestBitmap[PdfNames.Outlines] as PdfCosDictionary;
+                    container = this.document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
                 }
                 container[PdfNames.Last] = item.ConnectPage;
             }

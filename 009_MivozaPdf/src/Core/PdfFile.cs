@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Core
 
 		private long m_OriginalTrailerReference;
 
-		private PdfDictionary m_CatalogDictionary;
+		private AspectInfo m_CatalogDictionary;
 
 		private PdfCosDictionaryContainer m_DocumentInformationDictionary;
 
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Core
 			pagesDictionary[PdfNames.Type] = PdfNames.Pages;
 			pagesDictionary[PdfNames.Count] = new PdfCosNumber(0);
 
-			m_CatalogDictionary = new PdfDictionary();
+			m_CatalogDictionary = new AspectInfo();
 			m_CatalogDictionary[PdfNames.Type] = PdfNames.Catalog;
 			m_CatalogDictionary[PdfNames.Version] = new PdfCosName("/1.4");
 			m_CatalogDictionary[PdfNames.Pages] = pagesDictionary;
@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		internal PdfDictionary DocumentCatalog
+		internal AspectInfo DocumentCatalog
 		{
 			get
 			{
@@ -844,7 +844,7 @@ namespace Mivoza.Pdf.Core
 		{
 			SaveFileHeader(stream);
 
-			PdfDocumentEditor documentEditor = BuildPdfFileFromPdfObjects(stream, securityHandler, useObjectStreams);
+			DeploymentLayout documentEditor = BuildPdfFileFromPdfObjects(stream, securityHandler, useObjectStreams);
 
 			long xrefSectionStartReference = 0;
 
@@ -865,7 +865,7 @@ namespace Mivoza.Pdf.Core
 			FileWriter.WriteFileHeader(stream, fileVersion);
 		}
 
-		private PdfDocumentEditor BuildPdfFileFromPdfObjects(Stream stream, PdfSecurityHandler securityHandler, bool useObjectStreams)
+		private DeploymentLayout BuildPdfFileFromPdfObjects(Stream stream, PdfSecurityHandler securityHandler, bool useObjectStreams)
 		{
 			PdfSecurityHandler securityHandlerLocal = securityHandler;
 			if (securityHandler == null)
@@ -873,10 +873,10 @@ namespace Mivoza.Pdf.Core
 				securityHandlerLocal = new PdfNullSecurityHandler();
 			}
 
-			PdfDocumentEditor documentEditor = new PdfDocumentEditor(m_Random.Next(), stream, securityHandlerLocal, false);
+			DeploymentLayout documentEditor = new DeploymentLayout(m_Random.Next(), stream, securityHandlerLocal, false);
 			long referenceHighNumber = 1; // from object 1       
 
-			documentEditor.StartReference = referenceHighNumber;
+			documentEditor.ReplaceServer = referenceHighNumber;
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -889,16 +889,16 @@ namespace Mivoza.Pdf.Core
 				referenceHighNumber = m_EncryptDictionary.AssignIndirectObjectNumber(documentEditor, referenceHighNumber);
 			}
 
-			Dictionary<PdfIndirectObject, bool> indirectObjects = m_CatalogDictionary.CollectIndirectObjects();
+			Dictionary<BitmapDesigner, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
 
-			foreach (PdfIndirectObject indirectObject in indirectObjects.Keys)
+			foreach (BitmapDesigner indirectObject in indirectObjects.Keys)
 			{
 				referenceHighNumber = indirectObject.AssignObjectNumber(documentEditor, referenceHighNumber);
 			}
 
 			// The map covers object numbers StartReference through the highest assigned, plus slot
 			// 0.
-			documentEditor.ReferenceMap = new long[referenceHighNumber - documentEditor.StartReference + 1];
+			documentEditor.ConnectCondition = new long[referenceHighNumber - documentEditor.ReplaceServer + 1];
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -910,27 +910,27 @@ namespace Mivoza.Pdf.Core
 				// The encryption dictionary is always saved with a null handler and the real
 				// handler is restored afterwards. Encrypting it would make it unreadable for the
 				// reader, which needs it to decrypt.
-				securityHandlerLocal = documentEditor.SecurityHandler;
-				documentEditor.SecurityHandler = new PdfNullSecurityHandler();
+				securityHandlerLocal = documentEditor.ConnectDatabase;
+				documentEditor.ConnectDatabase = new PdfNullSecurityHandler();
 
 				m_EncryptDictionary.Save(documentEditor, m_EncryptDictionary.ObjectNumber);
 
-				documentEditor.SecurityHandler = securityHandlerLocal;
+				documentEditor.ConnectDatabase = securityHandlerLocal;
 			}
 
 			if (useObjectStreams)
 			{
-				List<PdfIndirectObject> packedObjects = new List<PdfIndirectObject>();
-				List<PdfIndirectObject> streamObjects = new List<PdfIndirectObject>();
+				List<BitmapDesigner> packedObjects = new List<BitmapDesigner>();
+				List<BitmapDesigner> streamObjects = new List<BitmapDesigner>();
 
 				// Streams cannot be packed into object streams, so they are written as top-level
 				// objects.
-				foreach(KeyValuePair<PdfIndirectObject, bool> p in indirectObjects)
+				foreach(KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
 				{
 					PdfCosStream cosStream = (p.Key as PdfCosStream);
 					if (cosStream != null)
 					{
-						streamObjects.Add((PdfIndirectObject)cosStream);
+						streamObjects.Add((BitmapDesigner)cosStream);
 					}
 					else
 					{
@@ -942,8 +942,8 @@ namespace Mivoza.Pdf.Core
 
 				// The map grows to cover the object stream numbers reserved by WriteObjectStreams.
 				// Plain streams and object streams are written after this step.
-				documentEditor.ResizeReferenceMap(referenceHighNumber);
-				documentEditor.StartReference = referenceHighNumber;
+				documentEditor.RemoveSolution(referenceHighNumber);
+				documentEditor.ReplaceServer = referenceHighNumber;
 
 				for(int i = 0; i < streamObjects.Count; i++)
 				{
@@ -957,7 +957,7 @@ namespace Mivoza.Pdf.Core
 			}
 			else
 			{
-				foreach (KeyValuePair<PdfIndirectObject, bool> p in indirectObjects)
+				foreach (KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
 				{
 					p.Key.Write(documentEditor, p.Key.Number);
 				}
@@ -966,24 +966,24 @@ namespace Mivoza.Pdf.Core
 			return documentEditor;
 		}
 
-		private long SaveXRefSection(PdfDocumentEditor documentEditor)
+		private long SaveXRefSection(DeploymentLayout documentEditor)
 		{
-			long xrefSectionStartReference = documentEditor.OutputStream.Position;
-			string xrefInitializeLine = string.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", documentEditor.ReferenceMap.Length);
+			long xrefSectionStartReference = documentEditor.BatchBuildPlugin.Position;
+			string xrefInitializeLine = string.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", documentEditor.ConnectCondition.Length);
 		
-			FileWriter.WriteString(documentEditor.OutputStream, xrefInitializeLine);
-			FileWriter.WriteString(documentEditor.OutputStream, "0000000000 65535 f\r\n");
+			FileWriter.WriteString(documentEditor.BatchBuildPlugin, xrefInitializeLine);
+			FileWriter.WriteString(documentEditor.BatchBuildPlugin, "0000000000 65535 f\r\n");
 
-			for (int i = 1; i < documentEditor.ReferenceMap.Length; i++)
+			for (int i = 1; i < documentEditor.ConnectCondition.Length; i++)
 			{
-				string s = string.Format(CultureInfo.InvariantCulture,"{0:0000000000} 00000 n\r\n", documentEditor.ReferenceMap[i]);
-				FileWriter.WriteString(documentEditor.OutputStream, s);
+				string s = string.Format(CultureInfo.InvariantCulture,"{0:0000000000} 00000 n\r\n", documentEditor.ConnectCondition[i]);
+				FileWriter.WriteString(documentEditor.BatchBuildPlugin, s);
 			}
 
 			return xrefSectionStartReference; 
 		}
 
-		private void SaveTrailerDictionary(PdfDocumentEditor documentEditor, long xrefSectionStartReference, long trailerPrev, byte[] trailerSequence, bool useObjectStreams)
+		private void SaveTrailerDictionary(DeploymentLayout documentEditor, long xrefSectionStartReference, long trailerPrev, byte[] trailerSequence, bool useObjectStreams)
 		{
 			string idString = string.Format
 			(
@@ -1000,10 +1000,10 @@ namespace Mivoza.Pdf.Core
 			// stream itself carries Root, Size and ID.
 			if ((trailerPrev >= 0) && !useObjectStreams)
 			{
-				FileWriter.WriteString(documentEditor.OutputStream, "trailer\r\n");
+				FileWriter.WriteString(documentEditor.BatchBuildPlugin, "trailer\r\n");
 
 				PdfCosDictionary trailerDictionary = new PdfCosDictionary();
-				trailerDictionary[PdfNames.Size] = new PdfCosNumber(documentEditor.ReferenceMap.Length);
+				trailerDictionary[PdfNames.Size] = new PdfCosNumber(documentEditor.ConnectCondition.Length);
 				trailerDictionary[PdfNames.Root] = m_CatalogDictionary;
 				
 				if (m_DocumentInformationDictionary != null)
@@ -1030,7 +1030,7 @@ namespace Mivoza.Pdf.Core
 
 				if (useObjectStreams)
 				{
-					xrefSectionStartReference = documentEditor.OutputStream.Position;
+					xrefSectionStartReference = documentEditor.BatchBuildPlugin.Position;
 					streamTrailer = CreateObjectStreamsMap(documentEditor, xrefSectionStartReference);
 
 					if (m_EncryptDictionary != null)
@@ -1044,7 +1044,7 @@ namespace Mivoza.Pdf.Core
 				}
 
 				streamTrailer[PdfNames.Root] = m_CatalogDictionary;
-				streamTrailer[PdfNames.Size] = new PdfCosNumber(documentEditor.ReferenceMap.Length);
+				streamTrailer[PdfNames.Size] = new PdfCosNumber(documentEditor.ConnectCondition.Length);
 
 				if (trailerPrev != 0)
 				{
@@ -1054,17 +1054,17 @@ namespace Mivoza.Pdf.Core
 				streamTrailer[PdfNames.ID] = idArray;
 				// The cross-reference stream is written without encryption, and the handler stays
 				// replaced after this.
-				documentEditor.SecurityHandler = new PdfNullSecurityHandler();
+				documentEditor.ConnectDatabase = new PdfNullSecurityHandler();
 
 				streamTrailer.Save(documentEditor, 0);
 			}
 
-			FileWriter.WriteString(documentEditor.OutputStream, "\r\nstartxref\r\n");
-			FileWriter.WriteNumbers(documentEditor.OutputStream, new double [] {xrefSectionStartReference});
-			FileWriter.WriteString(documentEditor.OutputStream, "\r\n%%EOF\r\n");
+			FileWriter.WriteString(documentEditor.BatchBuildPlugin, "\r\nstartxref\r\n");
+			FileWriter.WriteNumbers(documentEditor.BatchBuildPlugin, new double [] {xrefSectionStartReference});
+			FileWriter.WriteString(documentEditor.BatchBuildPlugin, "\r\n%%EOF\r\n");
 		}
 	
-		internal PdfDocumentEditor CreatePdfDocumentEditor(Stream outputStream, PdfSecurityHandler securityHandler, long startReference)
+		internal DeploymentLayout CreatePdfDocumentEditor(Stream outputStream, PdfSecurityHandler securityHandler, long startReference)
 		{
 			bool enableXref = true;
 
@@ -1089,19 +1089,19 @@ namespace Mivoza.Pdf.Core
 				securityHandlerLocal = new PdfNullSecurityHandler();
 			}
 
-			PdfDocumentEditor documentEditor = new PdfDocumentEditor(random.Next(), outputStream, securityHandlerLocal, enableXref);
+			DeploymentLayout documentEditor = new DeploymentLayout(random.Next(), outputStream, securityHandlerLocal, enableXref);
 			// The pages tree is numbered first, so it gets the lowest object number from
 			// startReference.
 			startReference = (m_CatalogDictionary[PdfNames.Pages] as PdfCosDictionaryContainer).AssignIndirectObjectNumber(documentEditor, startReference);
 
-			documentEditor.StartReference = startReference;
+			documentEditor.ReplaceServer = startReference;
 
 			return documentEditor;
 		}
 
-		internal void EndPdfDocumentEditor(PdfDocumentEditor documentEditor, byte[] trailerSequence)
+		internal void EndPdfDocumentEditor(DeploymentLayout documentEditor, byte[] trailerSequence)
 		{
-			long startReference = documentEditor.StartReference;
+			long startReference = documentEditor.ReplaceServer;
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -1113,16 +1113,16 @@ namespace Mivoza.Pdf.Core
 				startReference = m_EncryptDictionary.AssignIndirectObjectNumber(documentEditor, startReference);
 			}
 
-			Dictionary<PdfIndirectObject, bool> indirectObjects = m_CatalogDictionary.CollectIndirectObjects();
+			Dictionary<BitmapDesigner, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
 
-			foreach (PdfIndirectObject indirectObject in indirectObjects.Keys)
+			foreach (BitmapDesigner indirectObject in indirectObjects.Keys)
 			{
 				startReference = indirectObject.AssignObjectNumber(documentEditor, startReference);
 			}
 
 			// The numbers assigned so far end at startReference - 1, so the map is sized to the
 			// last object number.
-			documentEditor.ResizeReferenceMap(startReference - 1);
+			documentEditor.RemoveSolution(startReference - 1);
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -1131,22 +1131,22 @@ namespace Mivoza.Pdf.Core
 
 			if (m_EncryptDictionary != null)
 			{
-				PdfSecurityHandler securityHandlerLocal = documentEditor.SecurityHandler;
-				documentEditor.SecurityHandler = new PdfNullSecurityHandler();
+				PdfSecurityHandler securityHandlerLocal = documentEditor.ConnectDatabase;
+				documentEditor.ConnectDatabase = new PdfNullSecurityHandler();
 
 				m_EncryptDictionary.Save(documentEditor, m_EncryptDictionary.ObjectNumber);
 
-				documentEditor.SecurityHandler = securityHandlerLocal;
+				documentEditor.ConnectDatabase = securityHandlerLocal;
 			}
 
-			foreach (KeyValuePair<PdfIndirectObject, bool> p in indirectObjects)
+			foreach (KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
 			{
 				p.Key.Write(documentEditor, p.Key.Number);
 			}
 
 			long xrefSectionStartReference = 0;
 
-			if (documentEditor.PdfFileXrefGenerationMode)
+			if (documentEditor.TestBitmap)
 			{
 				xrefSectionStartReference = SaveIncrementalXRefSection(documentEditor, m_OriginalTrailerReference < 0);
 			}
@@ -1165,14 +1165,14 @@ namespace Mivoza.Pdf.Core
 			stream.Seek(0, SeekOrigin.End);
 			stream.WriteByte(0x0A);
 
-			PdfDocumentEditor documentEditor = CreatePdfDocumentRevisionEditor(stream, securityHandler, startReference);
+			DeploymentLayout documentEditor = CreatePdfDocumentRevisionEditor(stream, securityHandler, startReference);
 
 			long xrefSectionStartReference = SaveIncrementalXRefSection(documentEditor, (m_OriginalTrailerReference < 0));
 
 			SaveTrailerDictionary(documentEditor, xrefSectionStartReference, m_OriginalTrailerReference, trailerSequence, false);
 		}
 
-		private PdfDocumentEditor CreatePdfDocumentRevisionEditor(Stream stream, PdfSecurityHandler securityHandler, long reference)
+		private DeploymentLayout CreatePdfDocumentRevisionEditor(Stream stream, PdfSecurityHandler securityHandler, long reference)
 		{
 			Random random = new Random();
 
@@ -1182,23 +1182,23 @@ namespace Mivoza.Pdf.Core
 				securityHandlerLocal = new PdfNullSecurityHandler();
 			}
 
-			PdfDocumentEditor documentEditor = new PdfDocumentEditor(random.Next(), stream, securityHandlerLocal, true);
+			DeploymentLayout documentEditor = new DeploymentLayout(random.Next(), stream, securityHandlerLocal, true);
 			
-			documentEditor.StartReference = reference;
+			documentEditor.ReplaceServer = reference;
 
 			if (m_DocumentInformationDictionary != null)
 			{
 				reference = m_DocumentInformationDictionary.AssignIndirectObjectNumber(documentEditor, reference);
 			}
 
-			Dictionary<PdfIndirectObject, bool> indirectObjects = m_CatalogDictionary.CollectIndirectObjects();
+			Dictionary<BitmapDesigner, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
 
-			foreach (PdfIndirectObject indirectObject in indirectObjects.Keys)
+			foreach (BitmapDesigner indirectObject in indirectObjects.Keys)
 			{
 				reference = indirectObject.AssignObjectNumber(documentEditor, reference);
 			}
 
-			documentEditor.StartReference = reference;
+			documentEditor.ReplaceServer = reference;
 
 			// A stored trailer offset that is negative means the source used a cross-reference
 			// stream. One extra slot is reserved for that stream in the new revision.
@@ -1208,14 +1208,14 @@ namespace Mivoza.Pdf.Core
 			}
 
 			// The map is sized by object number, so index 0 stays unused.
-			documentEditor.ReferenceMap = new long[reference];
+			documentEditor.ConnectCondition = new long[reference];
 
 			if (m_DocumentInformationDictionary != null)
 			{
 				m_DocumentInformationDictionary.Save(documentEditor, m_DocumentInformationDictionary.ObjectNumber);
 			}
 
-			foreach (KeyValuePair<PdfIndirectObject, bool> p in indirectObjects)
+			foreach (KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
 			{
 				p.Key.Write(documentEditor, p.Key.Number);
 			}
@@ -1227,35 +1227,35 @@ namespace Mivoza.Pdf.Core
 		/// Writes one subsection per run of nonzero offsets. When useXRefStream is true, nothing is
 		/// written here, and the trailer path builds a cross-reference stream instead.
 		/// </summary>
-		private long SaveIncrementalXRefSection(PdfDocumentEditor documentEditor, bool useXRefStream)
+		private long SaveIncrementalXRefSection(DeploymentLayout documentEditor, bool useXRefStream)
 		{
-			long xrefSectionStartReference = documentEditor.OutputStream.Position;
+			long xrefSectionStartReference = documentEditor.BatchBuildPlugin.Position;
 
 			if (!useXRefStream)
 			{
-				FileWriter.WriteString(documentEditor.OutputStream, "xref\n");
+				FileWriter.WriteString(documentEditor.BatchBuildPlugin, "xref\n");
 
 				int i = 1;
-				while (i < documentEditor.ReferenceMap.Length)
+				while (i < documentEditor.ConnectCondition.Length)
 				{
-					if (documentEditor.ReferenceMap[i] != 0)
+					if (documentEditor.ConnectCondition[i] != 0)
 					{
 						int n = 0;
 						int j = i;
-						while ((j < documentEditor.ReferenceMap.Length) && documentEditor.ReferenceMap[j] != 0)
+						while ((j < documentEditor.ConnectCondition.Length) && documentEditor.ConnectCondition[j] != 0)
 						{
 							n++;
 							j++;
 						}
 
 						string s = string.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, n);
-						FileWriter.WriteString(documentEditor.OutputStream, s);
+						FileWriter.WriteString(documentEditor.BatchBuildPlugin, s);
 
 						j = i;
 						while (j < (i + n))
 						{
-							s = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", documentEditor.ReferenceMap[j]);
-							FileWriter.WriteString(documentEditor.OutputStream, s);
+							s = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", documentEditor.ConnectCondition[j]);
+							FileWriter.WriteString(documentEditor.BatchBuildPlugin, s);
 							j++;
 						}
 						// This skips the run. The i++ below also passes the zero entry that ended
@@ -1267,9 +1267,9 @@ namespace Mivoza.Pdf.Core
 
 				// If no subsection was written (only "xref\n", 5 bytes), an empty "0 0" subsection
 				// is added so the section is not left bare.
-				if ((documentEditor.OutputStream.Position - xrefSectionStartReference) <= 5)
+				if ((documentEditor.BatchBuildPlugin.Position - xrefSectionStartReference) <= 5)
 				{
-					FileWriter.WriteString(documentEditor.OutputStream, "0 0\n");
+					FileWriter.WriteString(documentEditor.BatchBuildPlugin, "0 0\n");
 				}
 			}
 
@@ -1292,15 +1292,15 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		private PdfCosStream CreateObjectStreamsMap(PdfDocumentEditor documentEditor, long xrefStreamReference)
+		private PdfCosStream CreateObjectStreamsMap(DeploymentLayout documentEditor, long xrefStreamReference)
 		{
 			// The last map slot is kept for the cross-reference stream itself and holds its own
 			// byte offset. Its width also fixes how many bytes each offset field needs.
-			documentEditor.ReferenceMap[documentEditor.ReferenceMap.Length - 1] = xrefStreamReference;
+			documentEditor.ConnectCondition[documentEditor.ConnectCondition.Length - 1] = xrefStreamReference;
 
 			// The field width is the number of bytes needed for this largest value. For example,
 			// offset 70000 (0x11170) needs 3 bytes. An offset of 0 would give a width of 0.
-			long limit = documentEditor.ReferenceMap[documentEditor.ReferenceMap.Length - 1];
+			long limit = documentEditor.ConnectCondition[documentEditor.ConnectCondition.Length - 1];
 			int blocks = 0;
 			while (limit > 0)
 			{
@@ -1324,12 +1324,12 @@ namespace Mivoza.Pdf.Core
 			byte type = 0;
 			byte entryByte;
 
-			for(int i = 1; i < documentEditor.ReferenceMap.Length; i++)
+			for(int i = 1; i < documentEditor.ConnectCondition.Length; i++)
 			{
 				type = 1;
 				entryByte = 0;
 
-				long address = documentEditor.ReferenceMap[i];
+				long address = documentEditor.ConnectCondition[i];
 				// A negative address marks an object inside an object stream. The low byte is its
 				// index, and the remaining bits are the number of the containing stream.
 				if (address < 0)
@@ -1349,7 +1349,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosStream objectStream = new PdfCosStream();
 
-			documentEditor.StartReference = objectStream.AssignIndirectObjectNumber(documentEditor, documentEditor.StartReference);
+			documentEditor.ReplaceServer = objectStream.AssignIndirectObjectNumber(documentEditor, documentEditor.ReplaceServer);
 
 			objectStream.InternalStream = FlateEncoder.Encode(streamData);
 			objectStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -1359,7 +1359,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosArray indexArray = new PdfCosArray();
 			indexArray.Add(new PdfCosNumber(0));
-			indexArray.Add(new PdfCosNumber(documentEditor.ReferenceMap.Length));
+			indexArray.Add(new PdfCosNumber(documentEditor.ConnectCondition.Length));
 			objectStream[PdfNames.Index] = indexArray;
 
 			if (m_DocumentInformationDictionary != null)
@@ -1370,11 +1370,11 @@ namespace Mivoza.Pdf.Core
 			return objectStream;
 		}
 
-		private PdfCosStream CreateRefStreamsMap(PdfDocumentEditor documentEditor)
+		private PdfCosStream CreateRefStreamsMap(DeploymentLayout documentEditor)
 		{
 			// The width is taken from the second-last map entry, so that slot is assumed to hold
 			// the largest offset in this map.
-			long limit = documentEditor.ReferenceMap[documentEditor.ReferenceMap.Length - 2];
+			long limit = documentEditor.ConnectCondition[documentEditor.ConnectCondition.Length - 2];
 			int blocks = 0;
 			while (limit > 0)
 			{
@@ -1390,13 +1390,13 @@ namespace Mivoza.Pdf.Core
 			int i = 1;
 			// Only runs of nonzero map entries are listed. Each run becomes an "i n" pair in
 			// Index, so objects that are not written leave gaps instead of entries.
-			while (i < documentEditor.ReferenceMap.Length)
+			while (i < documentEditor.ConnectCondition.Length)
 			{
-				if (documentEditor.ReferenceMap[i] != 0)
+				if (documentEditor.ConnectCondition[i] != 0)
 				{
 					int n = 0;
 					int j = i;
-					while ((j < documentEditor.ReferenceMap.Length) && documentEditor.ReferenceMap[j] != 0)
+					while ((j < documentEditor.ConnectCondition.Length) && documentEditor.ConnectCondition[j] != 0)
 					{
 						n++;
 						j++;
@@ -1410,7 +1410,7 @@ namespace Mivoza.Pdf.Core
 					{
 						streamData.WriteByte(1);
 
-						long address = documentEditor.ReferenceMap[j];
+						long address = documentEditor.ConnectCondition[j];
 						AssignByteSequence(address, sequence);
 						streamData.Write(sequence, 0, blocks);
 
@@ -1425,7 +1425,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosStream refStream = new PdfCosStream();
 
-			documentEditor.StartReference = refStream.AssignIndirectObjectNumber(documentEditor, documentEditor.StartReference);
+			documentEditor.ReplaceServer = refStream.AssignIndirectObjectNumber(documentEditor, documentEditor.ReplaceServer);
 
 			refStream.InternalStream = FlateEncoder.Encode(streamData);
 			refStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -1442,13 +1442,13 @@ namespace Mivoza.Pdf.Core
 			return refStream;
 		}
 
-		private List<PdfCosStream> WriteObjectStreams(PdfDocumentEditor documentEditor, List<PdfIndirectObject> designators, ref long startReference)
+		private List<PdfCosStream> WriteObjectStreams(DeploymentLayout documentEditor, List<BitmapDesigner> designators, ref long startReference)
 		{
 			List<PdfCosStream> objectStreams = new List<PdfCosStream>();
 
 			int index = 0;
 			PdfBlockStream objectsStreamData = new PdfBlockStream();
-			PdfDocumentEditor tempDocumentEditor = new PdfDocumentEditor(m_Random.Next(), objectsStreamData, new PdfNullSecurityHandler(), false);
+			DeploymentLayout tempDocumentEditor = new DeploymentLayout(m_Random.Next(), objectsStreamData, new PdfNullSecurityHandler(), false);
 
 			StringBuilder packObjects = new StringBuilder();
 
@@ -1464,7 +1464,7 @@ namespace Mivoza.Pdf.Core
 				// + index within that stream. For example, stream 12 with index 3 gives
 				// -(12*256+3) = -3075. CreateObjectStreamsMap splits this back into a type 2
 				// entry.
-				documentEditor.ReferenceMap[designators[i].Number] = -((startReference << 8) + index);
+				documentEditor.ConnectCondition[designators[i].Number] = -((startReference << 8) + index);
 				index++;
 
 				// The index is kept to one byte because the cross-reference stream writes it as a

@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Forms
             _form[PdfNames.Fields] = new PdfCosArray();
             // Replaces the form dictionary in the catalog with an empty one, dropping every field
             // from the document.
-            _document.QuotePlugin.TestBitmap[PdfNames.AcroForm] = _form;
+            _document.QuotePlugin.DocumentCatalog[PdfNames.AcroForm] = _form;
         }
 
         /// <summary>

@@ -153,13 +153,13 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType ColorSolution
+		internal override PdfColorSpaceType RemoveSolution
 		{
 			get
 			{
 				// Uses the alternate space, so it fails when /N was not 1, 3 or 4 and no
 				// /Alternate was given.
-				return _alternateColorSpace.ColorSolution;
+				return _alternateColorSpace.RemoveSolution;
 			}
 		}
 
@@ -170,12 +170,12 @@ namespace Mivoza.Pdf.Graphics
 			_alternateColorSpace.ConvertToRgb(color, colorOffset, rgb, rgbOffset);
 		}
 
-		internal override void ConvertListToPdf(double[] color, int colorOffset, double[] processColor, int processColorOffset)
+		internal override void ReplaceEditor(double[] color, int colorOffset, double[] processColor, int processColorOffset)
 		{
-			_alternateColorSpace.ConvertListToPdf(color, colorOffset, processColor, processColorOffset);
+			_alternateColorSpace.ReplaceEditor(color, colorOffset, processColor, processColorOffset);
 		}
 
-		internal override PdfColor SetValues(double[] values)
+		internal override PdfColor CloneDevice(double[] values)
 		{
 			PdfIccColor color = new PdfIccColor(this);
 			// Only the first ColorComponents values are copied; values shorter than that throws,

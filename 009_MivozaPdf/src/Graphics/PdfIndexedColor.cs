@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics
 			return new PdfIndexedColor(ColorSpace as PdfIndexedColorSpace) { ColorIndex = this.ColorIndex };
 		}
 
-		internal override int SetValues(double[] values, int offset)
+		internal override int RegisterOptions(double[] values, int offset)
 		{
 			values[offset] = _colorIndex;
 			// An indexed colour always writes a single value, the index.

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Portfolios
         PdfVersion pdfVersion = PdfVersion.Unknown;
 
         // Any /Version value not listed below, or a missing one, gives PdfVersion.Unknown.
-        string text3 =  QuotePlugin.TestBitmap.CleanPath("/Version", "");
+        string text3 =  QuotePlugin.DocumentCatalog.CleanPath("/Version", "");
         switch (text3)
         {
           case "/1.0":
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Portfolios
             }
             break;
         }
-        QuotePlugin.TestBitmap[PdfNames.Version] = new PdfCosName(text2);
+        QuotePlugin.DocumentCatalog[PdfNames.Version] = new PdfCosName(text2);
       }
     }
 
@@ -165,11 +165,11 @@ namespace Mivoza.Pdf.Portfolios
           if (versionExtension != null)
           {
 
-            PdfCosDictionary pdfCosDictionary = QuotePlugin.TestBitmap[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary pdfCosDictionary = QuotePlugin.DocumentCatalog[PdfNames.Extensions] as PdfCosDictionary;
             if (pdfCosDictionary == null)
             {
               pdfCosDictionary = new PdfCosDictionary();
-              QuotePlugin.TestBitmap[PdfNames.Extensions] = pdfCosDictionary;
+              QuotePlugin.DocumentCatalog[PdfNames.Extensions] = pdfCosDictionary;
             }
             PdfCosDictionary pdfCosDictionary2 = pdfCosDictionary[PdfNames.ADBE] as PdfCosDictionary;
             if (pdfCosDictionary2 == null)
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Portfolios
           else
           {
 
-            PdfCosDictionary pdfCosDictionary3 = QuotePlugin.TestBitmap[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary pdfCosDictionary3 = QuotePlugin.DocumentCatalog[PdfNames.Extensions] as PdfCosDictionary;
             if (pdfCosDictionary3 != null)
             {
 
@@ -294,12 +294,12 @@ namespace Mivoza.Pdf.Portfolios
         if (items.Count > 0)
         {
 
-          PdfCosDictionary pdfCosDictionary = QuotePlugin.TestBitmap[PdfNames.Names] as PdfCosDictionary;
+          PdfCosDictionary pdfCosDictionary = QuotePlugin.DocumentCatalog[PdfNames.Names] as PdfCosDictionary;
           if (pdfCosDictionary == null)
           {
 
             pdfCosDictionary = new PdfCosDictionary();
-            QuotePlugin.TestBitmap[PdfNames.Names] = pdfCosDictionary;
+            QuotePlugin.DocumentCatalog[PdfNames.Names] = pdfCosDictionary;
           }
           PdfCosDictionary pdfCosDictionary2 = pdfCosDictionary[PdfNames.EmbeddedFiles] as PdfCosDictionary;
           if (pdfCosDictionary2 == null)
@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.Portfolios
       // The attachment name tree and folder IDs are rebuilt just before writing, so edits to items
       // and folders show up in the saved file.
       UpdateFileAttachments();
-      pdfFile.SelectAssembly(stream, id, securityHandler, enableObjectCompression);
+      pdfFile.SaveDocument(stream, id, securityHandler, enableObjectCompression);
     }
 
     protected override void InitDocument(PdfFile file)
@@ -389,19 +389,19 @@ namespace Mivoza.Pdf.Portfolios
       file.TestBitmap[PdfNames.Perms] = null;
       EnsurePageTree();
       LoadCollection();
-      pdfFile.CloneDevice = null;
+      pdfFile.DocumentInformationDictionary = null;
     }
 
     private void EnsurePageTree()
     {
 
-      PdfCosDictionary pdfCosDictionary = pdfFile.TestBitmap[PdfNames.Pages] as PdfCosDictionary;
+      PdfCosDictionary pdfCosDictionary = pdfFile.DocumentCatalog[PdfNames.Pages] as PdfCosDictionary;
       if (pdfCosDictionary == null)
       {
 
         pdfCosDictionary = new PdfCosDictionaryContainer();
         pdfCosDictionary[PdfNames.Type] = PdfNames.Pages;
-        pdfFile.TestBitmap[PdfNames.Pages] = pdfCosDictionary;
+        pdfFile.DocumentCatalog[PdfNames.Pages] = pdfCosDictionary;
       }
 
       // A missing or zero /Count gets one blank page of 612 x 792 points, with its /Parent
@@ -424,8 +424,8 @@ namespace Mivoza.Pdf.Portfolios
     private void LoadCollection()
     {
 
-      items = new PdfPortfolioItemCollection(pdfFile.TestBitmap);
-      if (pdfFile.TestBitmap[PdfNames.Collection] is PdfCosDictionary pdfCosDictionary)
+      items = new PdfPortfolioItemCollection(pdfFile.DocumentCatalog);
+      if (pdfFile.DocumentCatalog[PdfNames.Collection] is PdfCosDictionary pdfCosDictionary)
       {
 
         collectionDictionary = new DockingPaneDictionary(pdfCosDictionary);
@@ -490,7 +490,7 @@ namespace Mivoza.Pdf.Portfolios
         // the catalog at once, so later setters write straight into the saved structure.
         collectionDictionary = new DockingPaneDictionary();
         collectionDictionary.OrderCondition = PdfPortfolioDisplayMode.Details;
-        pdfFile.TestBitmap[PdfNames.Collection] = collectionDictionary.ConnectPage;
+        pdfFile.DocumentCatalog[PdfNames.Collection] = collectionDictionary.ConnectPage;
       }
     }
   }

@@ -210,6 +210,30 @@ namespace Mivoza.Pdf.Core.Cos
             return defaultValue;
         }
 
+        // Names under which the callers read the same entries.
+        internal string CleanPath(string key, string defaultValue) { return GetString(key, defaultValue); }
+        internal string GetStringValue(string key, string defaultValue) { return GetString(key, defaultValue); }
+        internal string GetNameValue(string key, string defaultValue) { return GetString(key, defaultValue); }
+        internal int EditMenu(string key, int defaultValue) { return GetInteger(key, defaultValue); }
+        internal int EditMenu(PdfCosName key, int defaultValue) { return GetInteger(key, defaultValue); }
+        internal int GetIntValue(string key, int defaultValue) { return GetInteger(key, defaultValue); }
+        internal int GetValue(string key, int defaultValue) { return GetInteger(key, defaultValue); }
+        internal int GetKeyValueAsInteger(string key, int defaultValue) { return GetInteger(key, defaultValue); }
+        internal int GetKeyValueAsInteger(PdfCosName key, int defaultValue) { return GetInteger(key, defaultValue); }
+        internal double AttachTemplate(string key, double defaultValue) { return GetNumber(key, defaultValue); }
+        internal double GetNumberValue(string key, double defaultValue) { return GetNumber(key, defaultValue); }
+        internal bool InsertDisk(string key, bool defaultValue) { return GetBool(key, defaultValue); }
+        internal bool GetBoolValue(string key, bool defaultValue) { return GetBool(key, defaultValue); }
+        internal byte[] GetBytesValue(string key, byte[] defaultValue) { return GetBinaryString(key, defaultValue); }
+        internal PdfCosArray CheckDirectory(string key, PdfCosArray defaultValue) { return GetCosArray(key, defaultValue); }
+        internal void ExtractDatabase(string key) { RemoveKey(key); }
+        internal void RemoveResource(string key) { RemoveKey(key); }
+        internal PdfCosStream HideTreeNode() { return ToCosStream(); }
+        internal PdfCosDictionaryContainer BatchBuildImage() { return ToCosDictionary(); }
+        internal PdfCosDictionaryContainer OrderCondition() { return ToCosDictionary(); }
+        internal Dictionary<PdfCosName, PdfCosObject> QuoteIcon { get { return Items; } }
+        internal void Clear() { TestMenuItem(); }
+
         #endregion internal methods
 
         #region public methods
@@ -544,6 +568,11 @@ namespace Mivoza.Pdf.Core.Cos
 
 
 
+        // Name under which stream objects write their dictionary.
+        internal void SearchDockingPane(DeploymentLayout saveContext, long objectNumber) { SaveDictionary(saveContext, objectNumber); }
+
+
+
         /// <summary>
         /// Writes the dictionary pair to the output stream, keys are written as they are (after normalization) and do not get indirect references.
         /// </summary>
@@ -737,6 +766,12 @@ namespace Mivoza.Pdf.Core.Cos
 
             return objectNumber;
         }
+
+        // Names under which the writer numbers and saves the container.
+        internal long AssignIndirectObjectNumber(DeploymentLayout saveContext, long objectNumber) { return ChangeForm(saveContext, objectNumber); }
+        internal long AssignStreamObjectNumber(DeploymentLayout saveContext, long objectNumber) { return ChangeForm(saveContext, objectNumber); }
+        internal long ObjectNumber { get { return m_object; } }
+        internal long ReferenceNumber { get { return m_object; } }
 
         #endregion Implementation
 

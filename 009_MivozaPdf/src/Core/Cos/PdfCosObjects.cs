@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// The parameterless constructor runs first and creates the empty list that the loop below
         /// appends to.
         /// </summary>
-        internal PdfCosArray(double[] items) : this()
+        internal PdfCosArray(params double[] items) : this()
         {
             if (items == null)
             {
@@ -410,6 +410,14 @@ namespace Mivoza.Pdf.Core.Cos
         /// Every element must be a PdfCosNumber. Any other element gives a null cast and throws
         /// NullReferenceException.
         /// </summary>
+        // Names under which the callers read the same elements.
+        internal PdfCosObject ReduceTemplate(int index) { return GetElement(index); }
+        internal PdfCosObject GetItem(int index) { return GetElement(index); }
+        internal int CopyBookmark(int index) { return GetElementAsInt(index); }
+        internal int GetIntValue(int index) { return GetElementAsInt(index); }
+        internal double[] CheckImage() { return ToDoubleArray(); }
+        internal int[] ChangeImage() { return ToIntArray(); }
+
         internal int[] ToIntArray()
         {
             int[] vector = new Int32[this.m_containerItems.Count];

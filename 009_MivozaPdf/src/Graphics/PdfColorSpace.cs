@@ -1,0 +1,98 @@
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Base of all colour spaces: a device space is written as its name, the others as an array.
+    /// </summary>
+    public abstract class PdfColorSpace
+    {
+        internal PdfCosObject _cosObject;
+        protected PdfColorSpaceType type;
+
+        internal PdfColorSpace(PdfCosName name)
+        {
+            _cosObject = name;
+        }
+
+        internal PdfColorSpace(PdfCosArray array)
+        {
+            _cosObject = array;
+        }
+
+        /// <summary>
+        /// Gets the type of the colour space.
+        /// </summary>
+        public PdfColorSpaceType Type
+        {
+            get { return type; }
+        }
+
+        /// <summary>
+        /// The PDF object written for the colour space (name or array).
+        /// </summary>
+        internal PdfCosObject UncheckRegistry
+        {
+            get { return _cosObject; }
+        }
+
+        /// <summary>
+        /// The device space name written directly in a content stream, or null when the space must
+        /// be named in the resources.
+        /// </summary>
+        internal virtual string UpdateBuilder
+        {
+            get { return null; }
+        }
+
+        internal virtual PdfColorSpaceType RemoveSolution
+        {
+            get { return type; }
+        }
+
+        /// <summary>
+        /// The operator that sets a stroking colour of this space.
+        /// </summary>
+        internal virtual string SelectAssembly
+        {
+            get
+            {
+                switch (type)
+                {
+                    case PdfColorSpaceType.Rgb: return "RG";
+                    case PdfColorSpaceType.Gray: return "G";
+                    case PdfColorSpaceType.Cmyk: return "K";
+                    default: return "SC";
+                }
+            }
+        }
+
+        /// <summary>
+        /// The operator that sets a non-stroking (fill) colour of this space.
+        /// </summary>
+        internal virtual string InsertStream
+        {
+            get { return SelectAssembly.ToLowerInvariant(); }
+        }
+
+        /// <summary>
+        /// Gets the number of colour components.
+        /// </summary>
+        public abstract int ColorComponentCount { get; }
+
+        /// <summary>
+        /// Converts the components at colorOffset to 8-bit RGB at rgbOffset.
+        /// </summary>
+        public abstract void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset);
+
+        /// <summary>
+        /// Converts the components at colorOffset to the components of the base (device) space.
+        /// </summary>
+        internal abstract void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset);
+
+        /// <summary>
+        /// Creates a colour of this space from its components.
+        /// </summary>
+        internal abstract PdfColor CloneDevice(double[] components);
+    }
+}

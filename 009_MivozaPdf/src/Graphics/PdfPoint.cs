@@ -1,0 +1,33 @@
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// A point in PDF space (points, y up) or in visual space (y down), depending on its use.
+    /// </summary>
+    public class PdfPoint
+    {
+        public PdfPoint()
+        {
+        }
+
+        public PdfPoint(double x, double y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        /// <summary>
+        /// Gets or sets the X coordinate.
+        /// </summary>
+        public double X { get; set; }
+
+        /// <summary>
+        /// Gets or sets the Y coordinate.
+        /// </summary>
+        public double Y { get; set; }
+
+        public override string ToString()
+        {
+            return "(" + X + ", " + Y + ")";
+        }
+    }
+}

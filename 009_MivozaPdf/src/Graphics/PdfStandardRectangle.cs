@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// A rectangle in PDF coordinates: lower left and upper right corners, y going up.
+    /// </summary>
+    public class PdfStandardRectangle
+    {
+        public PdfStandardRectangle()
+        {
+        }
+
+        public PdfStandardRectangle(double llx, double lly, double urx, double ury)
+        {
+            LLX = llx;
+            LLY = lly;
+            URX = urx;
+            URY = ury;
+        }
+
+        public PdfStandardRectangle(PdfPoint lowerLeft, PdfPoint upperRight)
+            : this(lowerLeft.X, lowerLeft.Y, upperRight.X, upperRight.Y)
+        {
+        }
+
+        /// <summary>
+        /// Reads the rectangle from a PDF array [llx lly urx ury]; the corners are normalized.
+        /// </summary>
+        internal PdfStandardRectangle(PdfCosArray array)
+            : this(array.ToDoubleArray())
+        {
+        }
+
+        internal PdfStandardRectangle(double[] values)
+        {
+            LLX = Math.Min(values[0], values[2]);
+            LLY = Math.Min(values[1], values[3]);
+            URX = Math.Max(values[0], values[2]);
+            URY = Math.Max(values[1], values[3]);
+        }
+
+        public double LLX { get; set; }
+
+        public double LLY { get; set; }
+
+        public double URX { get; set; }
+
+        public double URY { get; set; }
+
+        public double Width
+        {
+            get { return URX - LLX; }
+        }
+
+        public double Height
+        {
+            get { return URY - LLY; }
+        }
+
+        public PdfPoint LowerLeft
+        {
+            get { return new PdfPoint(LLX, LLY); }
+        }
+
+        public PdfPoint UpperRight
+        {
+            get { return new PdfPoint(URX, URY); }
+        }
+
+        /// <summary>
+        /// Clips the polygon to this rectangle (each side in turn) and returns the points left.
+        /// </summary>
+        internal PdfPoint[] ReplaceComponent(PdfPoint[] polygon)
+        {
+            List<PdfPoint> points = new List<PdfPoint>(polygon);
+            for (int side = 0; side < 4 && points.Count > 0; side++)
+            {
+                List<PdfPoint> input = points;
+                points = new List<PdfPoint>();
+                for (int i = 0; i < input.Count; i++)
+                {
+                    PdfPoint current = input[i];
+                    PdfPoint previous = input[(i + input.Count - 1) % input.Count];
+                    bool currentIn = Inside(current, side);
+                    bool previousIn = Inside(previous, side);
+                    if (currentIn != previousIn)
+                    {
+                        points.Add(Intersect(previous, current, side));
+                    }
+                    if (currentIn)
+                    {
+                        points.Add(current);
+                    }
+                }
+            }
+            return points.ToArray();
+        }
+
+        private bool Inside(PdfPoint point, int side)
+        {
+            switch (side)
+            {
+                case 0: return point.X >= LLX;
+                case 1: return point.X <= URX;
+                case 2: return point.Y >= LLY;
+                default: return point.Y <= URY;
+            }
+        }
+
+        private PdfPoint Intersect(PdfPoint a, PdfPoint b, int side)
+        {
+            double edge = side == 0 ? LLX : side == 1 ? URX : side == 2 ? LLY : URY;
+            if (side < 2)
+            {
+                double t = (edge - a.X) / (b.X - a.X);
+                return new PdfPoint(edge, a.Y + t * (b.Y - a.Y));
+            }
+            double s = (edge - a.Y) / (b.Y - a.Y);
+            return new PdfPoint(a.X + s * (b.X - a.X), edge);
+        }
+
+        internal PdfCosArray ToCosArray()
+        {
+            return new PdfCosArray(LLX, LLY, URX, URY);
+        }
+
+        internal double[] ToArray()
+        {
+            return new double[] { LLX, LLY, URX, URY };
+        }
+
+        public override string ToString()
+        {
+            return "[" + LLX + " " + LLY + " " + URX + " " + URY + "]";
+        }
+    }
+}

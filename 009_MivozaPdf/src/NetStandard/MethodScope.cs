@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Writes the data of a stream object from its source while the object is saved.
+    /// </summary>
+    internal delegate void MethodScope(Stream source, DeploymentLayout saveContext, long objectNumber);
+}
