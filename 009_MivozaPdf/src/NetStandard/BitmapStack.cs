@@ -1,0 +1,10 @@
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Strategy of the flate encoder; the default value is the default strategy.
+    /// </summary>
+    internal enum BitmapStack
+    {
+        firstWindow = 0,
+    }
+}
