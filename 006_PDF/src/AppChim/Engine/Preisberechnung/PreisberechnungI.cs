@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using LorleVel;
 using QuaneNo.Records;
-using QuaneNo.Records.Flogging;
 using MeldaVex.DBConnection;
 
 namespace AppChim.Engine.Preisberechnung
@@ -13,7 +12,8 @@ namespace AppChim.Engine.Preisberechnung
       Sonderarbeit,
       KehrenUndSonderarbeit,
       Objektgebuehr,
-      Gratis
+      Gratis,
+      Verweigerung
    }
 
    public interface IPreisberechnung : IPreise
