@@ -11,23 +11,15 @@ namespace SketchChim.SCEngine
 	/// <summary>
 	/// Owns the records and view data of one SimpleSCObjekt.
 	/// </summary>
-	public interface IRecordHolder
+	public partial interface IRecordHolder
 	{
-		void SetObjekt(SimpleSCObjekt objekt);
-		SimpleSCObjekt Objekt { get; }
-		void LoadRecordsIntoViews ();
-		void Clear();
-        bool AddRecord (ISCDrawRecord rec);
-        bool DeleteRecord (ISCDrawRecord rec);
         int RemoveAll<T> ();
 
-        bool ReplaceFirstFoundRecord (ISCDrawRecord rec);
         List<ISCMainViewData> ViewDatas { get; set; }
         /// <summary>
         /// SynchronizedCollection locks each single call but not enumeration. Lock SyncRoot while
         /// iterating, or copy the items first.
         /// </summary>
         SynchronizedCollection<ISCDrawRecord> Records { get; set; }
-        IDocument Document { get; }
 	}
 }

@@ -18,7 +18,7 @@ using QuaneNo.Base;
 
 namespace SketchChim.SCEngine
 {
-    public interface IRecordHolder : IDocument
+    public partial interface IRecordHolder : IDocument
     {
         MhEntityFramework.SimpleSCObjekt Objekt { get; }
         void SetObjekt(MhEntityFramework.SimpleSCObjekt sscobjekt);

@@ -2,7 +2,10 @@ using Newtonsoft.Json;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
-namespace SketchVellefen.SCDrawables.Rectangle
+using SketchChim.SCDrawables.Paths;
+using SketchChim.SCProperties;
+using SketchChim.SCViewData;
+namespace SketchChim.SCDrawables.Rectangle
 {
     /// <summary>
     /// Geometry is kept in local space at the origin; callers map touch points through the inverse

@@ -5,8 +5,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using LorleVel;
+using SketchChim.SCProperties;
+using SketchChim.SCViewData;
 
-namespace SketchVellefen.SCDrawables.Text
+namespace SketchChim.SCDrawables.Text
 {
     public class SCMultiLineText : SCText
     {
