@@ -10,6 +10,6 @@ namespace SketchChim.Records
 		/// The view type is optional here. A call like GetPath(out d) binds to this overload, not
 		/// to the inherited GetPath(ViewType, out ...).
 		/// </summary>
-		List<SCPoint> GetPath(out Paths.ISCPathTraceable drawable, ViewType? vt = null);
+		List<SCPoint> GetPath(out SCDrawables.Paths.ISCPathTraceable drawable, ViewType? vt = null);
 	}
 }

@@ -54,7 +54,7 @@ namespace SketchChim.Records
         /// <summary>
         /// The FieldType of this record
         /// </summary>
-        public FieldType FieldType => FieldType.Label;
+        public FieldType FieldType => FieldType.Text;
         #endregion
 
         /// <summary>

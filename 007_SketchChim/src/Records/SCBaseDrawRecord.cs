@@ -74,7 +74,7 @@ namespace SketchChim.Records
 		/// <param name="dummyViewProperties">The view properties.</param>
 		/// <param name="table">The table.</param>
 		/// <param name="id">The identifier.</param>
-		protected SCBaseDrawRecord(List<ViewProperty> dummyViewProperties, StaticPropInfo? table, int? id)
+		protected SCBaseDrawRecord(List<ViewProperty> dummyViewProperties, StaticPropInfo? table = null, int? id = null)
 			: base(dummyViewProperties, table, id)
 		{
 		}
@@ -910,7 +910,7 @@ namespace SketchChim.Records
             var store = ViewProperties?.FirstOrDefault(x => x.VType == vp);
             if (store?.GetContainer() != null)
             {
-                var drawable = (ISCPathTraceable)this.GetDrawables<T>(vp)?.FirstOrDefault(x => !x.GetInvisible(vp));
+                var drawable = this.GetDrawables<T>(vp)?.OfType<ISCPathTraceable>().FirstOrDefault(x => !x.GetInvisible(vp));
                 if (drawable == null)
                     return null;
                 // ToList returns a new list, not the drawable's own.
@@ -1405,7 +1405,7 @@ namespace SketchChim.Records
             // When the innermost load type is Load, the record only restores its Aufriss and
             // Grundriss containers from file. In every other case it is added to the record
             // holder. Dbrh must not be null here.
-            if (SketchDataObjekt.Dbrh.LoadTypeStack.Count > 0 && SketchDataObjekt.Dbrh.LoadTypeStack[SketchDataObjekt.Dbrh.LoadTypeStack.Count - 1] == DATALOADTYPE.Load)
+            if (SketchDataObjekt.Dbrh.LoadTypeStack.Count > 0 && SketchDataObjekt.Dbrh.LoadTypeStack[SketchDataObjekt.Dbrh.LoadTypeStack.Count - 1] == DataBaseRecordHolder.LoadingType.FROMFILE)
             {
                 this.AufrissVP?.GetContainer()?.LoadAfterFile();
                 this.GrundrissVP?.GetContainer()?.LoadAfterFile();

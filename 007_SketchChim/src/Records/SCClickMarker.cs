@@ -121,7 +121,7 @@ namespace SketchChim.Records
                 return null;
             }
             int? corner;
-            ISCPathTraceable path = rec.GetPath(ViewType.Grundriss, out _);
+            List<SCPoint> path = rec.GetPath(ViewType.Grundriss, out _);
             double? distance = GeometryHelper.GetNearestPointDistance(infPoint, path, out corner);
             if (distance == null || distance > range)
                 return null;

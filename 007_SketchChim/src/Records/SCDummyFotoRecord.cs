@@ -7,7 +7,6 @@ using SketchChim.SCProperties.InitValues;
 using SketchChim.SCViewData;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using static SketchChim.GlobalValues.Numbers;
 
 namespace SketchChim.Records
 {

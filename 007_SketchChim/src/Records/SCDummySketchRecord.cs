@@ -5,9 +5,7 @@ using SketchChim.SCProperties;
 using System.Collections.ObjectModel;
 using static SketchChim.SCProperties.SCPropertiesConfiguration;
 using SketchChim.SCProperties.InitValues;
-using static SharedChim.SCMagnetTypes;
 
-using static SketchChim.SCProperties.SCPropertiesConfiguration.Label;
 using SxDI = SharedChim.SCDebugInformation;
 using SxLOG = SharedChim.SCLogging;
 using SketchChim.SCViewData;

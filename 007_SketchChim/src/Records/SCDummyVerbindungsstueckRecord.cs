@@ -32,13 +32,13 @@ namespace SketchChim.Records
         /// </summary>
         public override List<SCPropertyDescriptor> PropertyDescriptors { get; } = new List<SCPropertyDescriptor>
         {
-            new SCPropertyDescriptor(StaticPropInfo.REC_VERBINDUNGSSTUECK, "Id", new ObservableCollection<Appearance>{ new Appearance(AppearanceEnum.INVISIBLE) },
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_VERBINDUNGSSTUECK, "Id", new ObservableCollection<Appearance>{ new Appearance(AppearanceEnum.INVISIBLE) },
                 typeof(int?), null),
 
-            new SCPropertyDescriptor(StaticPropInfo.REC_VERBINDUNGSSTUECK, "IsNew", new ObservableCollection<Appearance>{new Appearance(AppearanceEnum.INVISIBLE) },
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_VERBINDUNGSSTUECK, "IsNew", new ObservableCollection<Appearance>{new Appearance(AppearanceEnum.INVISIBLE) },
                 typeof(bool?), new SCBoolPropertyDummy(false)),
 
-            new SCPropertyDescriptor(StaticPropInfo.REC_VERBINDUNGSSTUECK, "Feuerstätte",
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_VERBINDUNGSSTUECK, "Feuerstätte",
                 new ObservableCollection<Appearance>{new Appearance(AppearanceEnum.INVISIBLE)}, typeof(SCPicker),
                 new SCPickerDummy(new StandardInitValue(""))
                 {
@@ -53,7 +53,7 @@ namespace SketchChim.Records
                     },
                     AllowEmpty = false
                 }),
-            new SCPropertyDescriptor(StaticPropInfo.REC_VERBINDUNGSSTUECK, "Brennstoffart",
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_VERBINDUNGSSTUECK, "Brennstoffart",
                 new ObservableCollection<Appearance>{new Appearance(AppearanceEnum.INVISIBLE)}, typeof(SCSharedProperty),
                 new SCSharedPropertyDummy(new StandardInitValue(""))
             ),

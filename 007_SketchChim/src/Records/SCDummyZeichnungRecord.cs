@@ -34,9 +34,9 @@ namespace SketchChim.Records
         /// </summary>
         public override List<SCPropertyDescriptor> PropertyDescriptors { get; } = new List<SCPropertyDescriptor>
         {
-            new SCPropertyDescriptor(StaticPropInfo.REC_ZEICHNUNG, "Linienstärke", new ObservableCollection<Appearance>{ new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_ZEICHNUNG, "Linienstärke", new ObservableCollection<Appearance>{ new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
                 typeof(SCSlideable), new SCSlideableDummy(2,60,2, new StandardInitValue(15))),
-            new SCPropertyDescriptor(StaticPropInfo.REC_ZEICHNUNG, "Linienfarbe", new ObservableCollection<Appearance>{new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_ZEICHNUNG, "Linienfarbe", new ObservableCollection<Appearance>{new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
                 typeof(SCColorProperty), new SCColorPropertyDummy(new StandardInitValue(new SCColor("#000000")))),
         };
         public override StaticPropInfo GetDummyPropInfoType() { return STATICPROPINFO; }

@@ -31,9 +31,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using LorleVel;
 using Xamarin.Forms;
-using static SketchChim.Settings.SketchChimSettings;
 using static Xamarin.Forms.VisualMarker;
-using static SharedChim.HelperClasses.GraphicEnums;
 using Size = SketchChim.SCDrawables.SCSize;
 
 #pragma warning disable 1591

@@ -98,7 +98,7 @@ namespace SketchChim.Records
             {
                 // First floor-plan background among the sketch records, or null if the sketch has
                 // none.
-                return SCViewModel.SCViewModel.SketchDataObjekt.GetRecordsAsList().OfType<SCGrundrissHintergrund>().FirstOrDefault();
+                return SCViewModel.SketchDataObjekt.GetRecordsAsList().OfType<SCGrundrissHintergrund>().FirstOrDefault();
             }
         }
 
@@ -112,12 +112,12 @@ namespace SketchChim.Records
                 base.Initialize();
                 try
                 {
-                    var gebde = SCViewModel.SCViewModel.SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>()?.FirstOrDefault();
+                    var gebde = SCViewModel.SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>()?.FirstOrDefault();
                     if (gebde == null)
                     {
-                        SCViewModel.SCViewModel.SketchDataObjekt.Dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB); // Darf nicht neue ID kriegen wenn geladen wird
+                        SCViewModel.SketchDataObjekt.Dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB); // Darf nicht neue ID kriegen wenn geladen wird
                         var obj1 = new SCGebaeudeRecord(null);
-                        SCViewModel.SCViewModel.SketchDataObjekt.Dbrh.PopLoadType();
+                        SCViewModel.SketchDataObjekt.Dbrh.PopLoadType();
                         obj1.InitRecord();
                         // A 200 x 200 square centred on the origin. The fifth point repeats the
                         // first to close the outline.

@@ -286,10 +286,10 @@ namespace SketchChim.Records
         protected virtual void InitDrawnText(ISCTextDrawableData textHandler = null)
         {
              // && binds tighter than ||: skip when there are no properties, or when the innermost
-             // load on LoadTypeStack is Visualise.
+             // load on LoadTypeStack is FROMFILE, whose texts come from the file.
              if (Properties == null ||
                  SCViewModel.SketchDataObjekt.Dbrh.LoadTypeStack.Count > 0 &&
-                 SCViewModel.SketchDataObjekt.Dbrh.LoadTypeStack[SCViewModel.SketchDataObjekt.Dbrh.LoadTypeStack.Count - 1] == LoadEnum.Visualise) return;
+                 SCViewModel.SketchDataObjekt.Dbrh.LoadTypeStack[SCViewModel.SketchDataObjekt.Dbrh.LoadTypeStack.Count - 1] == SCEngine.DataBaseRecordHolder.LoadingType.FROMFILE) return;
 
             foreach (SCProperty prop in this.Properties)
             {

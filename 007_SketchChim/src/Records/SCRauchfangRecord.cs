@@ -557,8 +557,8 @@ namespace SketchChim.Records
                 fsRec.OnZoom((SCViewModel.SketchDataObjekt.Dbrh?.AufrissView)?.Zoom);
             }
 
-            SCViewModel.SketchDataObjekt.Dbrh.DeleteRecord((SCBaseDBRecord) Kehrtuerchen);
-            SCViewModel.SketchDataObjekt.Dbrh.DeleteRecord((SCBaseDBRecord) Putztuerchen);
+            SCViewModel.SketchDataObjekt.Dbrh.DeleteRecord(Kehrtuerchen);
+            SCViewModel.SketchDataObjekt.Dbrh.DeleteRecord(Putztuerchen);
         }
 
         public int? GetIndexInGroup()

@@ -56,7 +56,9 @@ namespace SketchChim.SCDrawables
 		TEXT,
 		FILL_TEXT,
 		BIGGER_TEXT,
-		GEBAEUDE_BORDER_GRUNDRISSEXPORT
+		GEBAEUDE_BORDER_GRUNDRISSEXPORT,
+		// A paint object handed in directly (SpecialSKPaint), not looked up by name.
+		TEMP
 
 	}
 }

@@ -1511,7 +1511,7 @@ namespace SketchChim.SCEngine
             DoAfterMove = AfterMove;
             ParserFileInfo scp = ((SCParser)Parser).MoveData((IProgressHandler)progresshandler, null);
             DoAfterMove?.Invoke(DoAfterMoveParam, scp);
-            return scp.Success == ParserSucess.OK_LOADED;
+            return scp.Success == ParserSucess.MovedBack;
         }
 
 

@@ -11,7 +11,6 @@ using Newtonsoft.Json;
 using ICSharpCode.SharpZipLib.Zip;
 using PDF.Parser.Interfaces;
 using BraneRa;
-using static PDF.Parser.Interfaces.Enumerations;
 using QuaneNo.Records;
 using MhEntityFramework;
 using QuaneNo.Base;
@@ -409,6 +408,42 @@ namespace SketchChim.SCEngine
 
 
         #region IDocument methods
+        // The document's properties, configuration and template come from the SCFileContent.
+        [JsonIgnore]
+        public LorleVel.PropertyList Properties => Document.Properties;
+        [JsonIgnore]
+        List<IParserPage> IDocument.Tabs => ((IDocument)Document).Tabs;
+        [JsonIgnore]
+        public FileInfo FileInfo => Document.FileInfo;
+        [JsonIgnore]
+        public string TemplateFilename => Document.TemplateFilename;
+        [JsonIgnore]
+        public IParserConfig MainConfig => Document.MainConfig;
+        [JsonIgnore]
+        public List<IParserConfig> Configs => Document.Configs;
+        [JsonIgnore]
+        public bool InConfigMode
+        {
+            get => Document.InConfigMode;
+            set => Document.InConfigMode = value;
+        }
+
+        public void PresetTypes() => Document.PresetTypes();
+
+        public void RefreshConfig() => Document.RefreshConfig();
+
+        public LorleVel.PropertyItem GetProperty(string key) => Document.GetProperty(key);
+
+        public List<string> GetSplittedStringProperty(string propertyname) => Document.GetSplittedStringProperty(propertyname);
+
+        public void ChangeProperty(string propertyName, string propertyValue) => Document.ChangeProperty(propertyName, propertyValue);
+
+        public void ChangeOrDeleteTemplateField(string oldname, string newname) => Document.ChangeOrDeleteTemplateField(oldname, newname);
+
+        public void SaveConfig() => Document.SaveConfig();
+
+        public TemplateField GetTemplateField(string name, int pos = 0) => Document.GetTemplateField(name, pos);
+
         public IEnumerable<string> GetRequiredFiles()
         {
             throw new NotSupportedException();
@@ -424,12 +459,12 @@ namespace SketchChim.SCEngine
             throw new NotSupportedException();
         }
 
-        public object AddTab(SCTab tabName)
+        public object AddTab(PDF.Parser.Frm.Formfields.FormTab tabName)
         {
             throw new NotSupportedException();
         }
 
-        public IParserControl AddControl(object father, SCField field)
+        public IParserControl AddControl(object father, PDF.Parser.Frm.Formfields.FormField field)
         {
             throw new NotSupportedException();
         }

@@ -38,8 +38,8 @@ namespace SketchChim.SCEngine
                 {
                     tabs = new List<IParserContainerControl>()
                     {
-                        new Parser.SCTab(Records.OfType<ISCDBRecord>()),
-                        new Parser.SCTab(DeletedRecords.OfType<ISCDBRecord>()),
+                        new SketchChim.Parser.SCTab(Records.OfType<ISCDBRecord>()),
+                        new SketchChim.Parser.SCTab(DeletedRecords.OfType<ISCDBRecord>()),
                     };
                 }
                 return this.tabs; 
@@ -48,6 +48,43 @@ namespace SketchChim.SCEngine
 
         public object FieldTag { get; set; }
         public IDocView DocView => this;
+
+        public string Name { get; set; }
+        public string FieldName => Name;
+        public bool Mandatory { get; set; }
+        public int RowConfig { get; set; }
+        public FieldType FieldType => FieldType.Config;
+        public bool ReadOnly { get; set; }
+        public int FieldWidth { get; set; }
+        public bool Visible { get; set; } = true;
+
+        /// <summary>
+        /// All fields of both tabs: the records and their properties.
+        /// </summary>
+        public List<IParserField> GetAllFields() => Tabs.SelectMany(x => x.GetAllFields()).ToList();
+
+        public List<IParserField> GetNextLevelFields() => Tabs.Cast<IParserField>().ToList();
+
+        /// <summary>
+        /// The document is its own template: its tabs hold the fields.
+        /// </summary>
+        protected override IParserFieldCollection GetTemplate() => this;
+
+        /// <summary>
+        /// The properties are built in GetProperties and not stored anywhere else.
+        /// </summary>
+        protected override void SaveProperties()
+        {
+        }
+
+        public void SaveTemplate(string file = null)
+        {
+        }
+
+        /// <summary>
+        /// A sketch needs no files besides its own.
+        /// </summary>
+        public IEnumerable<string> GetRequiredFiles() => Enumerable.Empty<string>();
 
 
         public SCFileContent(FileInfo fi, string folder)

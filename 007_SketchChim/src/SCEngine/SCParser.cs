@@ -9,6 +9,7 @@ using MeldaVex.DBConnection;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using SharedChim.SPParser.FunctionHandlers;
 
 namespace SketchChim.SCEngine
 {
@@ -53,7 +54,7 @@ namespace SketchChim.SCEngine
         {
             try
             {
-                DestinationInfo.IsFormular = PDF.Parser.Interfaces.ParserFileInfoType.NONE;
+                DestinationInfo.IsFormular = PDF.Parser.Interfaces.ParserFileInfoType.SC;
 
                 DestinationInfo.Destination = destination;
                 DestinationInfo.FormularName = this.Doc.GetProperty("/FORMULARNAME")?.Value;
@@ -82,7 +83,7 @@ namespace SketchChim.SCEngine
                 // Tables that cannot be opened end the run as Cancel.
                 if (!OpenTables(masterRec))
                 {
-                    DestinationInfo.Success = ParserSucess.Cancel;
+                    DestinationInfo.Success = ParserSucess.Error;
                     return DestinationInfo;
                 }
 
@@ -110,7 +111,7 @@ namespace SketchChim.SCEngine
                     if (progressHandler.CheckProgress("Bereite Werte vor .. ") == -1)
                         return DestinationInfo;
                 }
-                PrepareFields(Scripttype.POSTPROCESS);
+                PrepareFields(Scripttype.Writeback);
 
                 if (progressHandler != null)
                 {
@@ -120,7 +121,7 @@ namespace SketchChim.SCEngine
                 // With PostIndividually, which is true by default, recordsToRefresh is not passed
                 // on. Success is set to Ok only when posting reports true.
                 if (PostIndividually ? Data.PostAllSeperately(DestinationInfo) : Data.PostAll(DestinationInfo, recordsToRefresh))
-                    DestinationInfo.Success = ParserSucess.Ok;
+                    DestinationInfo.Success = ParserSucess.MovedBack;
             }
             catch (Exception e)
             {

@@ -101,7 +101,7 @@ namespace SketchChim.SCProperties
                                     {
                                         Defaults = new List<TemplateField>()
                                         {
-                                            new TemplateField("OBJEKTNR", FieldType.String) {WritebackScript = "Value = [MASTER.Nummer];"}
+                                            new TemplateField("OBJEKTNR", FieldType.Text) {WritebackScript = "Value = [MASTER.Nummer];"}
                                         }
                                     }
                                 } },
@@ -123,7 +123,7 @@ namespace SketchChim.SCProperties
                                     {
                                         Defaults = new List<TemplateField>()
                                         {
-                                            new TemplateField("GEBAEUDEID", FieldType.String) {WritebackScript = "Value = GETRECORDID('GEBAEUDE','GEBAEUDE', 'BEZEICHNUNG = ');"}
+                                            new TemplateField("GEBAEUDEID", FieldType.Text) {WritebackScript = "Value = GETRECORDID('GEBAEUDE','GEBAEUDE', 'BEZEICHNUNG = ');"}
                                         }
                                     }
                                 } },
@@ -143,7 +143,7 @@ namespace SketchChim.SCProperties
                                     {
                                         Defaults = new List<TemplateField>()
                                         {
-                                            new TemplateField("GEBAEUDEID", FieldType.String) {WritebackScript = "Value = GETRECORDID('GEBAEUDE','GEBAEUDE', 'BEZEICHNUNG = ');"}
+                                            new TemplateField("GEBAEUDEID", FieldType.Text) {WritebackScript = "Value = GETRECORDID('GEBAEUDE','GEBAEUDE', 'BEZEICHNUNG = ');"}
                                         }
                                     }
                                 } },
@@ -163,7 +163,7 @@ namespace SketchChim.SCProperties
                                     {
                                         Defaults = new List<TemplateField>()
                                         {
-                                            new TemplateField("OBJEKTNR", FieldType.String) {WritebackScript = "Value = [MASTER.Nummer];"}
+                                            new TemplateField("OBJEKTNR", FieldType.Text) {WritebackScript = "Value = [MASTER.Nummer];"}
                                         }
                                     }
                                 } },

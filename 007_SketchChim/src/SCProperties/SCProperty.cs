@@ -116,7 +116,7 @@ namespace SketchChim.SCProperties
         {
             get
             {
-                return PDF.Parser.Interfaces.FieldType.TEXT;
+                return PDF.Parser.Interfaces.FieldType.Text;
             }
         }
 
@@ -450,7 +450,7 @@ namespace SketchChim.SCProperties
             }
         }
 
-        public PDF.Parser.Interfaces.FieldType FieldType => PDF.Parser.Interfaces.FieldType.TEXT;
+        public PDF.Parser.Interfaces.FieldType FieldType => PDF.Parser.Interfaces.FieldType.Text;
 
         public object FieldTag { get; set; }
 
@@ -501,7 +501,7 @@ namespace SketchChim.SCProperties
             SavedTemplateField = new PDF.Parser.Interfaces.TemplateField
             {
                 TemplateName = tablename,
-                Fieldtype = PDF.Parser.Interfaces.FieldType.TEXT,
+                Fieldtype = PDF.Parser.Interfaces.FieldType.Text,
                 WritebackScript = "Reference = '[" + tablename + "]';"
             };
         }
@@ -541,7 +541,7 @@ namespace SketchChim.SCProperties
             SavedTemplateField = new PDF.Parser.Interfaces.TemplateField
             {
                 TemplateName = FullName,
-                Fieldtype = PDF.Parser.Interfaces.FieldType.TEXT,
+                Fieldtype = PDF.Parser.Interfaces.FieldType.Text,
                 WritebackScript = "Reference = '[" + FullName + "]';"
             };
         }

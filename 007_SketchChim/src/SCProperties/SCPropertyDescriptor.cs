@@ -221,7 +221,7 @@ namespace SketchChim.SCProperties
             // The volatile view checks the ON_PROPERTYVIEW group and the permanent view the
             // ON_PERMPROPERTYVIEW group. Each group's ground plan and front view entries count
             // only for their own view, and any other view id gives false.
-            if (pvi == PropViewId.PROPERTIES_VOLATILE)
+            if (pvi == PropViewId.PROPERTIES_GENERAL)
             {
                 return this.Appearances.Any(x => (x.Type?.appearance == AppearanceEnum.ON_PROPERTYVIEW)
                                                  || ((x.Type?.appearance == AppearanceEnum.ON_PROPERTYVIEW_GROUNDPLAN) &&

@@ -1,5 +1,6 @@
 using System;
 using MeldaVex.DBConnection;
+using SketchChim.Records;
 
 namespace SketchChim.SCProperties
 {

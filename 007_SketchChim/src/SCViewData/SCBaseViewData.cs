@@ -421,7 +421,7 @@ namespace SketchChim.SCViewData {
         /// </summary>
         /// <param name="vt">main view type</param>
         /// <param name="name">name of view</param>
-        public SCBaseViewData(ViewType vt, string name) : base(MENUACTIONID.ENTER, null, name) {
+        public SCBaseViewData(ViewType vt, string name) : base(MENUACTIONID.ENTER, null, name, null) {
             viewType = vt;
         }
 

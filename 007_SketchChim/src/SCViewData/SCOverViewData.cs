@@ -17,7 +17,6 @@ using MeldaVex.DBConnection;
 using Xamarin.Forms.Internals;
 using static SketchChim.Records.SCVisualizations.SCOVRecordFields;
 
-using static SketchChim.SCWebViewHtml;
 
 namespace SketchChim.SCViewData
 {

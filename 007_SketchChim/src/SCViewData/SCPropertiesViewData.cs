@@ -106,7 +106,7 @@ namespace SketchChim.SCViewData
                         // Only the main view drives the secondary panel. The first picker flagged
                         // SetsSecondaryRecord shows its record; otherwise the permanent panel is
                         // cleared.
-                        if (pvi == PropViewId.MainView)
+                        if (pvi == PropViewId.PROPERTIES_GENERAL)
                         {
                             SCPicker? whichRec =
                                 selectedRecord.PropertyList()

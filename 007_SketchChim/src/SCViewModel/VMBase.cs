@@ -12,7 +12,6 @@ using SketchChim.SCViewData;
 using System.Linq;
 using MDPlattformAdapter;
 using System.Windows.Input;
-using static SketchChim.SCProperties.SCPropInfoHelper;
 using SketchChim.SCProperties;
 using LorleVel;
 using SketchChim.PlatformAdapter;

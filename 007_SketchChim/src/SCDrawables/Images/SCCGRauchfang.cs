@@ -25,7 +25,7 @@ namespace SketchChim.SCDrawables.Images
         [JsonConstructor]
         public SCCGRauchfang() { }
 
-        public SCCGRauchfang(SCViewData.ViewType vt, ISCBaseDrawableData handler, bool centered) : base(vt, handler, centered)
+        public SCCGRauchfang(SCViewData.ViewType vt, ISCBaseDrawableData handler, bool centered = true) : base(vt, handler, centered)
         {
             ClickMarkerContainer = true;
         }

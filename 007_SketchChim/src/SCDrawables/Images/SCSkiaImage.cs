@@ -108,7 +108,7 @@ namespace SketchChim.SCDrawables.Images
         }
         protected override void DrawThis(SKCanvas canvas)
         {
-            CanvasAction(canvas);
+            CanvasAction(canvas, null);
         }
         /// <summary>
         /// Size follows a new bitmap; passing null clears the image but keeps the previous Size.
@@ -341,7 +341,7 @@ namespace SketchChim.SCDrawables.Images
         public override bool GetsClicked(SCPoint point, SELECTIONTYPE sel = SELECTIONTYPE.Click)
         {
             // Images without a selection area are never hit and keep their selection state.
-            if (handler.GetSelectionArea() == SelectionArea.Nonexistent)
+            if (handler.GetSelectionArea() == CLICKTYPE.None)
                 return false;
             ClickedPoint = null;
             SKPoint nn = GetInversePoint(point, MATRIXTYPE.FINAL).GetSKP();

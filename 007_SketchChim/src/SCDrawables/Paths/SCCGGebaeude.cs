@@ -87,7 +87,7 @@ namespace SketchChim.SCDrawables.Paths
 
         public void SetTransparentColor(bool transparent)
         {
-            handler.SetFillPaint(transparent ? PAINT.GREY_OUT : PAINT.GEBAEUDE_WHITE_FILL);
+            handler.SetFillPaint(transparent ? PAINT.GEBAEUDE_TRANSPARENT_FILL_GRUNDRISS : PAINT.GEBAEUDE_WHITE_FILL_GRUNDRISS);
         }
 
         public void SetBorderPaint(PAINT paint)

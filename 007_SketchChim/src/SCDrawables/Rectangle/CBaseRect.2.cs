@@ -15,7 +15,7 @@ namespace SketchChim.SCDrawables.Rectangle
         [JsonProperty]
         protected SCRectangle rectangle { get; set; }
         [JsonConstructor]public CBaseRect() : base() { }
-        public CBaseRect(SCViewData.ViewType vt, ISCBaseDrawableData handler, bool centered)
+        public CBaseRect(SCViewData.ViewType vt, ISCBaseDrawableData handler, bool centered = true)
             : base(vt, handler, centered) { }        
     }
 }

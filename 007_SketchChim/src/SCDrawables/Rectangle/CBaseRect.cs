@@ -59,7 +59,7 @@ namespace SketchChim.SCDrawables.Rectangle
         }
         [JsonConstructor] public SCCLuft() { }
         public SCCLuft(SCViewData.ViewType vt, ISCBaseDrawableData handler,
-           bool centered)
+           bool centered = false)
              : base(vt, handler, centered)
         { }
         /// <summary>

@@ -14,7 +14,7 @@ namespace SketchChim.SCDrawables.Rectangle
         }
         [JsonConstructor] public SCCBoden() { }
         public SCCBoden(SCViewData.ViewType vt, ISCBaseDrawableData handler,
-           bool centered)
+           bool centered = false)
              : base(vt, handler, centered)
         { }
         /// <summary>

@@ -3,6 +3,7 @@ using SkiaSharp;
 using SketchChim.Records;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
+using SketchChim.SCDrawables.Rectangle;
 
 namespace SketchChim.SCDrawables.Text
 {

@@ -178,7 +178,7 @@ namespace SketchChim.SCDrawables.Text
             return "TEXT";
         }
 
-        public void RefreshSize(float? textsize, Zoom zoom)
+        public void RefreshSize(float? textsize = null, Zoom zoom = null)
         {
 			// Only the SCText children are resized; the position is refreshed afterwards to match
 			// the new size.

@@ -104,7 +104,7 @@ namespace SketchChim.SCDrawables.Text
             }
         }
 
-        public virtual void RefreshSize(float? textsize, Zoom zoom)
+        public virtual void RefreshSize(float? textsize, Zoom zoom = null)
         {
             if (handler.GetBorderPaint() != null && textsize != null)
             {
@@ -129,12 +129,12 @@ namespace SketchChim.SCDrawables.Text
             handler.SetWidth(textbounds.Width);
             handler.SetHeight(textbounds.Height);
 
-            if (!handler.GetHeight().NearlyEquals(textbounds.Height, 0.01f))
+            if (!MhFunctions.NearlyEquals(handler.GetHeight(), textbounds.Height, 0.01f))
             {
                 handler.SetHeight(textbounds.Height);
             }
 
-            if (!handler.GetWidth().NearlyEquals(textbounds.Width, 0.01f))
+            if (!MhFunctions.NearlyEquals(handler.GetWidth(), textbounds.Width, 0.01f))
             {
                 handler.SetWidth(textbounds.Width);
             }

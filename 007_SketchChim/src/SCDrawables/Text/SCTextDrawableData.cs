@@ -12,6 +12,17 @@ namespace SketchChim.SCDrawables.Text
 		public bool GetHorizontalize() => horizontalize;
 
 		/// <summary>
+		/// Sets size and starting position in one call.
+		/// </summary>
+		public void InitWHXY(float wei, float hoe, float xx, float yy)
+		{
+			SetWidth(wei);
+			SetHeight(hoe);
+			SetStartingX(xx);
+			SetStartingY(yy);
+		}
+
+		/// <summary>
 		/// Changed is set only on a real change, so writing the same value does not mark the data
 		/// as changed.
 		/// </summary>
