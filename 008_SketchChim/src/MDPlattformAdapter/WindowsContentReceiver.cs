@@ -1,5 +1,4 @@
 using MDSharedContent;
-using MDSharedDevice;
 using BraneRa;
 using Microsoft.Win32;
 using SketchChim.SCViewModel;
@@ -91,7 +90,7 @@ namespace MDPlattformAdapter
             catch (Exception e)
             {
                 SharedFiles[file]?.ReceivingData?.Successful?.TrySetResult(false);
-                SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Error);
+                SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Fehler);
             }
         }
 
@@ -118,7 +117,7 @@ namespace MDPlattformAdapter
             }
             catch (Exception e)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Error);
+                SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Fehler);
             }
         }
 
@@ -149,7 +148,7 @@ namespace MDPlattformAdapter
                     catch (Exception e)
                     {
                         SharedFiles[filename]?.ReceivingData?.Successful?.TrySetResult(false);
-                        SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Error);
+                        SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Fehler);
                     }
                 }, cts.Token).Wait(1000))
                 {
@@ -165,7 +164,7 @@ namespace MDPlattformAdapter
             }
             catch (Exception e)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Error);
+                SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Fehler);
             }
 
         }
@@ -199,7 +198,7 @@ namespace MDPlattformAdapter
             }
             catch (Exception e)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Error);
+                SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Fehler);
             }
             return false;
         }
@@ -230,6 +229,16 @@ namespace MDPlattformAdapter
         public string CheckDB()
         {
             return null;
+        }
+
+        public System.Collections.Generic.List<string> GetConfigFile()
+        {
+            return null;
+        }
+
+        public Task GetDataList()
+        {
+            return Task.CompletedTask;
         }
 
         public void ToastMessage(string msg)

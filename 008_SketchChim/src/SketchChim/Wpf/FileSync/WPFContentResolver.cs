@@ -1,7 +1,5 @@
 using BraneRa;
-using Nodester;
 using SketchChim.FileSync;
-using SketchChim.Models;
 using System;
 using System.IO;
 using System.Threading.Tasks;
