@@ -28,9 +28,6 @@ namespace SketchChim.Wpf.PlattformAdapter
     public class XamarinWindowsContentReceiver : MDPlattformAdapter.WindowsContentReceiver
     {
     }
-    public class XamarinWindowsViewDependency : WindowsViewDependency
-    {
-    }
     public class XamarinWindowsMyOwnNetService : WindowsMyOwnNetService
     {
     }

@@ -1,0 +1,6 @@
+namespace SketchChim.Wpf.PlattformAdapter
+{
+    public class XamarinWindowsViewDependency : WindowsViewDependency
+    {
+    }
+}
