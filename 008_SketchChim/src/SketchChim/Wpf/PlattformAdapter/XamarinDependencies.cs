@@ -3,4 +3,3 @@ using Xamarin.Forms;
 
 [assembly: Dependency(typeof(SketchChim.Wpf.PlattformAdapter.XamarinWindowsUnitSdkHelper))]
 [assembly: Dependency(typeof(SketchChim.Wpf.FileSync.WPFContentResolver))]
-[assembly: Dependency(typeof(SketchChim.Wpf.PlattformAdapter.XamarinWindowsAssetLoader))]
