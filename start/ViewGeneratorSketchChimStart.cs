@@ -1,21 +1,31 @@
 using System.Collections.Generic;
 using LorleVel;
 using SketchChim.Pages;
+using SketchChim.SCViewModel;
 using Xamarin.Forms;
 
 namespace SketchChim.Start
 {
     /// <summary>
-    /// Creates the program's Xamarin pages where the WPF host (ViewGeneratorSketchChimWPF) creates
-    /// its windows: the object list, the sketch, the overview, the settings and the property
-    /// settings.
+    /// Creates the program's views where the WPF host (ViewGeneratorSketchChimWPF) creates its
+    /// windows: the object list on the console, and the Xamarin pages of the sketch, the overview,
+    /// the settings and the property settings.
     /// </summary>
-    public class ViewGeneratorSketchChimStart : ViewGeneratorBase
+    public class ViewGeneratorSketchChimStart : ViewGeneratorBase, ISCViewGenerator
     {
         private readonly List<IViewBase> views = new List<IViewBase>();
-        private ObjektListPage objektList;
 
-        public NavigationPage NavPage { get; private set; }
+        public NavigationPage NavPage { get; set; }
+
+        /// <summary>
+        /// The view model the views show.
+        /// </summary>
+        public SketchDataObjekt Data { get; set; }
+
+        /// <summary>
+        /// The first screen, once shown.
+        /// </summary>
+        public ObjektListConsoleView ObjektList { get; private set; }
 
         /// <summary>
         /// The views created so far, the newest last.
@@ -24,8 +34,17 @@ namespace SketchChim.Start
 
         public override void RunApplication(object dm)
         {
-            objektList = new ObjektListPage(Ctrl);
-            NavPage = new NavigationPage(objektList);
+            NavPage = new NavigationPage(new ObjektListPage(Ctrl));
+        }
+
+        public ISCMainWindow GetMainWindow()
+        {
+            return ObjektList;
+        }
+
+        public void PopPage()
+        {
+            NavPage.Navigation.PopModalAsync();
         }
 
         protected override IViewBase InternalCreateView(ControllerBase contr, int viewType)
@@ -34,9 +53,9 @@ namespace SketchChim.Start
             switch (viewType)
             {
                 case ConstSCViewType.OBJEKTLIST:
-                    if (objektList == null)
-                        objektList = new ObjektListPage(contr);
-                    view = objektList;
+                    if (ObjektList == null)
+                        ObjektList = new ObjektListConsoleView(Data);
+                    view = ObjektList;
                     break;
                 case ConstSCViewType.SKETCH:
                     view = new MainPage(contr);
