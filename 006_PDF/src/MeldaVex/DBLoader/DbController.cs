@@ -30,5 +30,13 @@ namespace MeldaVex.DBLoader
         public IDbConnectionModul DbConnection => PlattformAdapter.DbConn;
 
         public string Objekt { get; set; }
+
+        /// <summary>
+        /// Data modules are created by name (DataModulProvider).
+        /// </summary>
+        protected override IDataModulProvider CreateDataProvider(ControllerBase controllerBase)
+        {
+            return new DataModulProvider(this);
+        }
     }
 }
