@@ -495,6 +495,14 @@ namespace PDF.Parser.FunctionHandler
 		/// <summary>
 		/// Failures are logged and give null instead of reaching the script.
 		/// </summary>
+		/// <summary>
+		/// The kind of document the script runs on; a form template unless a subclass says otherwise.
+		/// </summary>
+		protected virtual UnitTypeDefs.Doctype GetDocType()
+		{
+			return UnitTypeDefs.Doctype.FRM;
+		}
+
 		private MemoryStream SignatureFunction(object[] parameter)
 		{
 			try

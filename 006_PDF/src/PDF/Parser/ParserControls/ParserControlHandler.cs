@@ -2,6 +2,7 @@ namespace PDF.Parser.ParserControls
 {
 	using System;
 	using System.Collections.Generic;
+	using Interfaces;
 	using LorleVel;
 	using MeldaVex.DBConnection;
 	using ControlObject = System.Object;
@@ -177,7 +178,7 @@ namespace PDF.Parser.ParserControls
 			// shows.
 			if( control.SelectedIndex == -1 && control.Value != null )
 			{
-				control.AddItem( new DataItem( control.Value.ToString(), control.Value ) );
+				control.AddItem( new DataItem( control.Value.ToString(), control.Value, null ) );
 				control.SelectedIndex = control.Items.Count - 1;
 			}
 		}

@@ -1,6 +1,7 @@
 namespace PDF.Parser.ParserControls
 {
 	using System.Collections.Generic;
+	using Interfaces;
 	using ScriptEngine;
 	using LorleVel;
 	using MeldaVex.DBConnection;
