@@ -95,7 +95,10 @@ namespace MeldaVex.DBConnection
 
         public DataTable GetSchema(IDbConnection dbConn, string collectionName)
         {
-            return (dbConn as DbConnection)?.GetSchema(collectionName);
+            // Connections that wrap the provider's connection offer GetSchema themselves.
+            if (dbConn is DbConnection connection)
+                return connection.GetSchema(collectionName);
+            return dbConn?.GetType().GetMethod("GetSchema", new[] { typeof(string) })?.Invoke(dbConn, new object[] { collectionName }) as DataTable;
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace MeldaVex.DBLoader
     /// Loads the database version, country and users from Options and Anwender, picks this device's
     /// user, and hands out record IDs within that user's range.
     /// </summary>
-    public class DbLoader : DbLoaderBase, IDbLoader
+    public class DbLoader : DbLoaderBase, IDbLoaderAnwender
     {
         private const string SQL_DBVERSION_PC = "SELECT Wert FROM Options where name='DB_VERSION'";
         private const string SQL_DBVERSION_MOBILE = "SELECT Wert FROM Options where name='DB_PCHIM'";

@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using System.Linq;
+using BraneRa;
+using SharedChim.SPShared.SPSingleton;
+using SharedChim.SPShared.SPSingleton.Interfaces;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SketchChim.Tests.Part006
+{
+   public class ErrorLoggerTests
+   {
+      [Fact]
+      public void AnErrorIsKeptOnceCountedAndWrittenToTheLogFile()
+      {
+         Xamarin.Forms.Platform.Headless.Forms.Init();
+         DependencyService.RegisterSingleton<IXamarinUnitSdkHelper>(new XamarinUnitSdkHelper());
+         var folder = Path.Combine(Part006Host.TempDir, "Log");
+         ErrorLogger.StartCrashReporter(folder);
+         var message = "Rauchfang nicht gefunden " + Guid.NewGuid();
+
+         MhErrorLogger.Instance.Add(new Exception(message));
+         MhErrorLogger.Instance.Add(new Exception(message), MhLogEntry.MessageStatus.Warnung);
+
+         var logText = string.Join("\n", Directory.GetFiles(Path.Combine(folder, "ERR"), "Log_*.txt").Select(File.ReadAllText));
+         Assert.Single(logText.Split('\n'), l => l.Contains(message));
+         Assert.Contains("2 Fehler des Typs: " + message, MhErrorLogger.Instance.GetErrorsAsString());
+      }
+   }
+}
