@@ -57,7 +57,7 @@ namespace SketchChim.Tests.Part006
          protected override IDbLoader CreateDbLoader() => new DbLoader();
       }
 
-      private class HostViewGenerator : ViewGeneratorBase
+      internal class HostViewGenerator : ViewGeneratorBase
       {
          protected override IViewBase InternalCreateView(ControllerBase contr, int viewType) => null;
 
