@@ -122,8 +122,7 @@ namespace MeldaVex.DBConnection
         public virtual void HandleSqlError(Exception e)
         {
             var msg = e?.Message ?? "";
-            if (msg.IndexOf("lock", StringComparison.InvariantCultureIgnoreCase) < 0 &&
-                msg.IndexOf("used by another process", StringComparison.InvariantCultureIgnoreCase) < 0)
+            if (msg.IndexOf("used by another process", StringComparison.InvariantCultureIgnoreCase) < 0)
                 return;
             DataBaseLocked = true;
             OnChangeDbFileRequest?.Invoke(this, new ChangeDbFileRequestEventArgs(Configuration?.DbParams?.DbFile));
