@@ -17,11 +17,34 @@ namespace Mivoza.Pdf.Core
         /// <summary>
         /// Writes the whole content of this stream to the given stream.
         /// </summary>
-        public abstract void WriteTo(Stream stream);
+        public virtual void WriteTo(Stream stream)
+        {
+            long position = Position;
+            Position = 0;
+            CopyTo(stream);
+            Position = position;
+        }
 
         /// <summary>
         /// Returns a copy of this stream with its own position.
         /// </summary>
-        public abstract PdfStream Clone();
+        public virtual PdfStream Clone()
+        {
+            byte[] data = new byte[Length];
+            long position = Position;
+            Position = 0;
+            int read = 0;
+            while (read < data.Length)
+            {
+                int count = Read(data, read, data.Length - read);
+                if (count <= 0)
+                {
+                    break;
+                }
+                read += count;
+            }
+            Position = position;
+            return new PdfMemoryStream(data);
+        }
     }
 }

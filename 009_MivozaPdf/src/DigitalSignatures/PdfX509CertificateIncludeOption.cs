@@ -9,6 +9,7 @@ namespace Mivoza.Pdf.DigitalSignatures
     {
         EndCertOnly,
         ExcludeRoot,
-        WholeChain
+        WholeChain,
+        None
     }
 }

@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (includeOption == PdfX509CertificateIncludeOption.None)
 			{ }
-			else if (includeOption == PdfX509CertificateIncludeOption.IncludeWholeChain || includeOption == PdfX509CertificateIncludeOption.ExcludeRoot)
+			else if (includeOption == PdfX509CertificateIncludeOption.WholeChain || includeOption == PdfX509CertificateIncludeOption.ExcludeRoot)
 			{
 				var certificateChain = new X509Chain();
 

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// An element read from DER (tag, whole encoding, value and, when constructed, its elements),
+    /// and the readers of DER data.
+    /// </summary>
+    internal class DriveSettings
+    {
+        /// <summary>Tag.</summary>
+        internal int ConnectPage;
+
+        /// <summary>Whole encoding: tag, length, value.</summary>
+        internal byte[] OrderCondition;
+
+        /// <summary>Value.</summary>
+        internal byte[] BatchBuildPlugin;
+
+        /// <summary>Elements of a constructed element read to the requested depth.</summary>
+        internal List<DriveSettings> ConnectDatabase = new List<DriveSettings>();
+
+        /// <summary>
+        /// Reads the elements of data; constructed elements are read depth levels deep.
+        /// </summary>
+        internal static List<DriveSettings> RegisterGroup(byte[] data, int depth)
+        {
+            List<DriveSettings> result = new List<DriveSettings>();
+            int position = 0;
+            while (position < data.Length)
+            {
+                int tag, start, length;
+                position = ReadHeader(data, position, out tag, out start, out length);
+                DriveSettings element = new DriveSettings();
+                element.ConnectPage = tag;
+                element.BatchBuildPlugin = Copy(data, start, length);
+                element.OrderCondition = Copy(data, position, start + length - position);
+                if (depth > 1 && (tag & 0x20) != 0)
+                {
+                    element.ConnectDatabase = RegisterGroup(element.BatchBuildPlugin, depth - 1);
+                }
+                result.Add(element);
+                position = start + length;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Reads data into SEQUENCE, SET, [n] and primitive elements.
+        /// </summary>
+        internal static List<TreeNodeSerializer> InsertEditor(byte[] data)
+        {
+            List<TreeNodeSerializer> result = new List<TreeNodeSerializer>();
+            int position = 0;
+            while (position < data.Length)
+            {
+                int tag, start, length;
+                position = ReadHeader(data, position, out tag, out start, out length);
+                byte[] value = Copy(data, start, length);
+                if (tag == 0x30)
+                {
+                    QueueConverter sequence = new QueueConverter();
+                    sequence.TestBitmap.AddRange(InsertEditor(value));
+                    result.Add(sequence);
+                }
+                else if (tag == 0x31)
+                {
+                    BuilderTable set = new BuilderTable();
+                    set.TestBitmap.AddRange(InsertEditor(value));
+                    result.Add(set);
+                }
+                else if ((tag & 0xE0) == 0xA0)
+                {
+                    ReferenceLayout tagged = new ReferenceLayout(tag & 0x1F);
+                    tagged.TestBitmap.AddRange(InsertEditor(value));
+                    result.Add(tagged);
+                }
+                else
+                {
+                    result.Add(new EditorList(tag, value, Copy(data, position, start + length - position)));
+                }
+                position = start + length;
+            }
+            return result;
+        }
+
+        private static int ReadHeader(byte[] data, int position, out int tag, out int start, out int length)
+        {
+            tag = data[position];
+            int index = position + 1;
+            length = data[index++];
+            if ((length & 0x80) != 0)
+            {
+                int count = length & 0x7F;
+                length = 0;
+                for (int i = 0; i < count; i++)
+                {
+                    length = (length << 8) | data[index++];
+                }
+            }
+            start = index;
+            if (start + length > data.Length)
+            {
+                throw new FormatException("Invalid DER length.");
+            }
+            return position;
+        }
+
+        private static byte[] Copy(byte[] data, int offset, int count)
+        {
+            byte[] result = new byte[count];
+            Array.Copy(data, offset, result, 0, count);
+            return result;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// An ASN.1 element kept as bytes: either a whole DER encoding that is written as it is
+    /// (certificates, names, tokens), or a primitive element read from DER (tag and value).
+    /// </summary>
+    internal class EditorList : TreeNodeSerializer
+    {
+        private byte[] encoded;
+        private AssemblyLayout tag;
+        private byte[] value;
+
+        internal EditorList(byte[] encoded)
+        {
+            this.encoded = encoded;
+        }
+
+        internal EditorList(int tag, byte[] value, byte[] encoded)
+        {
+            this.tag = (AssemblyLayout)tag;
+            this.value = value;
+            this.encoded = encoded;
+        }
+
+        /// <summary>
+        /// The tag of an element read from DER.
+        /// </summary>
+        internal AssemblyLayout BatchBuildPlugin
+        {
+            get { return tag; }
+        }
+
+        /// <summary>
+        /// The value of an element read from DER.
+        /// </summary>
+        internal byte[] ConnectDatabase()
+        {
+            return value;
+        }
+
+        internal override byte[] ConnectCondition()
+        {
+            return encoded;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// ASN.1 BOOLEAN.
+    /// </summary>
+    internal class PartitionCollection : TreeNodeSerializer
+    {
+        private bool value;
+
+        internal PartitionCollection(bool value)
+        {
+            this.value = value;
+        }
+
+        internal override byte[] ConnectCondition()
+        {
+            return new byte[] { 0x01, 0x01, (byte)(value ? 0xFF : 0x00) };
+        }
+    }
+}
