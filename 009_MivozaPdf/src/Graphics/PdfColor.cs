@@ -21,6 +21,28 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
+        /// The colour components, as a PDF colour array holds them.
+        /// </summary>
+        internal double[] ShowActivator
+        {
+            get
+            {
+                double[] values = new double[32];
+                int count = RegisterOptions(values, 0);
+                System.Array.Resize(ref values, count);
+                return values;
+            }
+        }
+
+        /// <summary>
+        /// True when the other colour is the same colour in the same space.
+        /// </summary>
+        internal bool SelectAssembly(PdfColor other)
+        {
+            return Equals(other);
+        }
+
+        /// <summary>
         /// Returns a copy of this colour.
         /// </summary>
         public abstract PdfColor Copy();

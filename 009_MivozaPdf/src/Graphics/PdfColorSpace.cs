@@ -21,6 +21,51 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
+        /// Creates the colour space a PDF object (a device name or a colour space array) describes.
+        /// </summary>
+        internal static PdfColorSpace CreateFromCosColorSpace(PdfCosObject cosColorSpace)
+        {
+            PdfCosName name = cosColorSpace as PdfCosName;
+            PdfCosArray array = cosColorSpace as PdfCosArray;
+            if (array != null && array.Length > 0)
+            {
+                name = array[0] as PdfCosName;
+            }
+            string value = name != null ? name.Value : "";
+            switch (value)
+            {
+                case "/DeviceGray":
+                case "/G":
+                    return new PdfGrayColorSpace();
+                case "/DeviceCMYK":
+                case "/CMYK":
+                    return new PdfCmykColorSpace();
+                case "/CalGray":
+                    return new PdfCalGrayColorSpace(array);
+                case "/CalRGB":
+                    return new PdfCalRgbColorSpace(array);
+                case "/Lab":
+                    return new PdfLabColorSpace(array);
+                case "/ICCBased":
+                    return new PdfIccColorSpace(array);
+                case "/Indexed":
+                case "/I":
+                    return new PdfIndexedColorSpace(array);
+                case "/Separation":
+                    return new PdfSeparationColorSpace(array);
+                default:
+                    return new PdfRgbColorSpace();
+            }
+        }
+
+        /// <summary>
+        /// Prepares the space for colour conversion; the spaces that need it override this.
+        /// </summary>
+        internal virtual void Init()
+        {
+        }
+
+        /// <summary>
         /// Gets the type of the colour space.
         /// </summary>
         public PdfColorSpaceType Type

@@ -156,6 +156,14 @@ namespace Mivoza.Pdf.Graphics
             return Math.Atan2(M12, M11) * 180 / Math.PI;
         }
 
+        /// <summary>
+        /// The scale factors of the matrix: the lengths of the transformed unit vectors.
+        /// </summary>
+        internal PdfPoint ReplaceServer()
+        {
+            return new PdfPoint(Math.Sqrt(M11 * M11 + M12 * M12), Math.Sqrt(M21 * M21 + M22 * M22));
+        }
+
         public double[] ToArray()
         {
             return new double[] { M11, M12, M21, M22, TX, TY };

@@ -25,6 +25,19 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public double Y { get; set; }
 
+        // Names under which the text engine reads and writes the coordinates.
+        internal double firstWindow
+        {
+            get { return X; }
+            set { X = value; }
+        }
+
+        internal double variableMap
+        {
+            get { return Y; }
+            set { Y = value; }
+        }
+
         public override string ToString()
         {
             return "(" + X + ", " + Y + ")";

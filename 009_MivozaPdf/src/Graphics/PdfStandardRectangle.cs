@@ -50,14 +50,22 @@ namespace Mivoza.Pdf.Graphics
 
         public double URY { get; set; }
 
+        /// <summary>
+        /// Gets or sets the width; setting it moves the right side.
+        /// </summary>
         public double Width
         {
             get { return URX - LLX; }
+            set { URX = LLX + value; }
         }
 
+        /// <summary>
+        /// Gets or sets the height; setting it moves the top side.
+        /// </summary>
         public double Height
         {
             get { return URY - LLY; }
+            set { URY = LLY + value; }
         }
 
         public PdfPoint LowerLeft
@@ -120,6 +128,51 @@ namespace Mivoza.Pdf.Graphics
             }
             double s = (edge - a.Y) / (b.Y - a.Y);
             return new PdfPoint(a.X + s * (b.X - a.X), edge);
+        }
+
+        public PdfPoint LL
+        {
+            get { return LowerLeft; }
+        }
+
+        public PdfPoint UR
+        {
+            get { return UpperRight; }
+        }
+
+        /// <summary>
+        /// True when the point lies inside or on the border of the rectangle.
+        /// </summary>
+        public bool IsPointInRectangle(PdfPoint point)
+        {
+            return point.X >= LLX && point.X <= URX && point.Y >= LLY && point.Y <= URY;
+        }
+
+        // Names under which the callers read the rectangle as a PDF array, as numbers and as
+        // empty or not.
+        internal PdfCosArray Array
+        {
+            get { return ToCosArray(); }
+        }
+
+        internal PdfCosArray CosArray
+        {
+            get { return ToCosArray(); }
+        }
+
+        internal PdfCosArray InsertPath
+        {
+            get { return ToCosArray(); }
+        }
+
+        internal double[] InsertEditor()
+        {
+            return ToArray();
+        }
+
+        internal bool DeployAspect
+        {
+            get { return Width == 0 || Height == 0; }
         }
 
         internal PdfCosArray ToCosArray()
