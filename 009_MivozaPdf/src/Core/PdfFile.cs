@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Core
 
 			page.LoadObjectReference();
 			ChangePageReferencesInAnnotations(page);
-			page.ExtractAnnotations();
+			page.GetAnnotations();
 			page.LoadPageData(m_FileReader.PageCacheModeLocal);
 
 			return page;
@@ -804,14 +804,14 @@ namespace Mivoza.Pdf.Core
 							{
 								m_FileReader.LoadCatalogEntry("/Dests");
 							}
-							if (features.EnableDocumentArticleThreads)
+							if (features.ReplaceServer)
 							{
 								m_FileReader.LoadCatalogEntry("/Threads");
 							}
 							break;
 
 						case "/StructTreeRoot":
-							if (features.EnableDocumentStructureTree)
+							if (features.TestBitmap)
 							{
 								m_FileReader.LoadCatalogEntry("/StructTreeRoot");
 							}
