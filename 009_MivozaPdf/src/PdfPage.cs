@@ -14,7 +14,7 @@ namespace Mivoza.Pdf {
 	/// <summary>
 	/// Represents single page of the Pdf document.
 	/// </summary>
-	public class PdfPage : PdfContentStreamContainer {
+	public partial class PdfPage : PdfContentStreamContainer {
 		bool _isClone;
 		PdfFixedDocument _document;
 		PdfAnnotationCollection _annotations;
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf {
 					// Widgets are first resolved through the field collection; anything not
 					// resolved there falls back to a plain annotation.
 					if (subType == "/Widget") {
-						annotation = _fields.GetField(annotationDictionary);
+						annotation = _fields.GetWidget(annotationDictionary);
 					}
 
 					if (annotation == null) {
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf {
 					PdfCosDictionary annotationDictionary = XfaManager.GetFieldDisplayItem(_annotations[i].OriginalDictionary);
 
 					if (annotationDictionary != null) {
-						PdfField field = XfaManager.CreateField(annotationDictionary, true);
+						PdfField field = AssistantList.BatchBuildPlugin(annotationDictionary, true);
 						// The XFA field replaces the annotation in place, keeping its index, and
 						// its first widget stands for it.
 						_annotations[i] = (PdfAnnotation)field.Widgets[0];

@@ -313,9 +313,9 @@ namespace Mivoza.Pdf.Content
 
             if (contentsArray != null)
             {
-                OptionalContentExtractionParser parser = new OptionalContentExtractionParser();
+                OptionalContentExtractor parser = new OptionalContentExtractor();
 
-                parser.ToggleCondition = ocgName;
+                parser.OptionalContentTag = ocgName;
                 parser.Context = m_page.ContentStreamContainer;
 
                 int index = 0;
@@ -338,15 +338,15 @@ namespace Mivoza.Pdf.Content
 
                 // The layer is built only when the parser wrote some content. Otherwise the method
                 // returns null.
-                if (parser.DisposeBitmap.Length > 0)
+                if (parser.ContentBuf.Length > 0)
                 {
-                    parser.DisposeBitmap.Position = 0;
+                    parser.ContentBuf.Position = 0;
 
                     PdfCosStream pageContents = new PdfCosStream();
 
                     // The filtered content is compressed and marked FlateDecode, so the filter
                     // entry matches the stored data.
-                    pageContents.InternalStream = StreamCompressor.BatchBuildPlugin(parser.DisposeBitmap);
+                    pageContents.InternalStream = StreamCompressor.BatchBuildPlugin(parser.ContentBuf);
                     pageContents[PdfNames.Filter] = PdfNames.FlateDecode;
 
                     // The new dictionary reuses the page's boxes and rotation, so the layer keeps
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Content
                     PdfCosDictionary optionalContentDict = new PdfCosDictionary()
                     {
                         [PdfNames.Contents] = pageContents,
-                        [PdfNames.Resources] = parser.ResolvePciture,
+                        [PdfNames.Resources] = parser.PageResources,
                         [PdfNames.MediaBox] = m_page.ContentStreamContainer[PdfNames.MediaBox],
                         [PdfNames.CropBox] = m_page.ContentStreamContainer[PdfNames.CropBox],
                         [PdfNames.Rotate] = m_page.ContentStreamContainer[PdfNames.Rotate]

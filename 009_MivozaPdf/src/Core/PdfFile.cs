@@ -330,8 +330,8 @@ namespace Mivoza.Pdf.Core
 
 			if (contentsArray != null)
 			{
-				OptionalContentGroupsFilter filter = new OptionalContentGroupsFilter();
-				filter.OptionalContentGroupName = ocgName;
+				OptionalContentExtractor filter = new OptionalContentExtractor();
+				filter.OptionalContentTag = ocgName;
 				filter.Context = pageDictionary;
 
 				for (int k = 0; k < contentsArray.Length; k++)
@@ -352,17 +352,17 @@ namespace Mivoza.Pdf.Core
 				filter.HandleEndParsing();
 
 				// Returns null when no content belongs to the group.
-				if (filter.OutputStream.Length > 0)
+				if (filter.ContentBuf.Length > 0)
 				{
-					filter.OutputStream.Position = 0;
+					filter.ContentBuf.Position = 0;
 					PdfCosStream optionalContentStream = new PdfCosStream();
-					optionalContentStream.InternalStream = FlateEncoder.Encode(filter.OutputStream);
+					optionalContentStream.InternalStream = FlateEncoder.Encode(filter.ContentBuf);
 					optionalContentStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 					PdfCosDictionary optionalContentDictionary = new PdfCosDictionary() 
 					{
 						[PdfNames.Contents] = optionalContentStream,
-						[PdfNames.Resources] = filter.Resources,
+						[PdfNames.Resources] = filter.PageResources,
 						[PdfNames.MediaBox] = pageDictionary[PdfNames.MediaBox],
 						[PdfNames.CropBox] = pageDictionary[PdfNames.CropBox],
 						[PdfNames.Rotate] = pageDictionary[PdfNames.Rotate]

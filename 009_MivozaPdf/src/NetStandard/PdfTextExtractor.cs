@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else if (isCharHex)
                 {
-                    number = (number << 4) + PdfCompare.HexCharToNumber(raw[i]);
+                    number = (number << 4) + ToolboxCollection.InsertEditor(raw[i]);
                     hexCount++;
 
                     if (hexCount == 4 & okcaraymiz)
@@ -603,7 +603,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else if (isCharHex)
                 {
-                    number = (number << 4) + PdfCompare.HexCharToNumber(raw[i]);
+                    number = (number << 4) + ToolboxCollection.InsertEditor(raw[i]);
                     hexCount++;
 
                     if (hexCount == 4 & okchar)
