@@ -130,12 +130,12 @@ namespace Mivoza.Pdf.Content
             {
                 PdfVisualContentParser visualContentParser = new PdfVisualContentParser();
 
-                context.DeployAspect.TestBitmap = m_page.ContentStreamContainer;
-                context.DeployAspect.CloneDevice = m_encodings;
-                context.DeployAspect.ResolveDisk = includeImageData;
-                context.DeployAspect.RegisterOptions = keepGraphicContainers;
+                context.GraphicsExtractionContext.TestBitmap = m_page.ContentStreamContainer;
+                context.GraphicsExtractionContext.CloneDevice = m_encodings;
+                context.GraphicsExtractionContext.ResolveDisk = includeImageData;
+                context.GraphicsExtractionContext.RegisterOptions = keepGraphicContainers;
 
-                visualContentParser.Context = context.DeployAspect;
+                visualContentParser.Context = context.GraphicsExtractionContext;
 
                 PdfBlockStream memoryStream = new PdfBlockStream();
 
@@ -399,22 +399,22 @@ namespace Mivoza.Pdf.Content
 
             if (contentsArray != null)
             {
-                if (context.InsertEditor.UpdateBuilder != null)
+                if (context.TextExtractionContext.Options != null)
                 {
-                    if (context.InsertEditor.UpdateBuilder.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.Options.VisualExtractionBounds != null)
                     {
                         // The bounds are converted into the form the parser checks against, before
                         // parsing begins.
-                        context.InsertEditor.UpdateBuilder.DeployAspect = PageSpaceHelper.DeployAspect(context.InsertEditor.UpdateBuilder.VisualExtractionBounds, m_page);
+                        context.TextExtractionContext.Options.StandardExtractionBounds = PageSpaceHelper.DeployAspect(context.TextExtractionContext.Options.VisualExtractionBounds, m_page);
                     }
                 }
 
                 TParser visualContentParser = new TParser();
 
-                context.InsertEditor.TestBitmap = m_page.ContentStreamContainer;
-                context.InsertEditor.CloneDevice = m_encodings;
+                context.TextExtractionContext.TestBitmap = m_page.ContentStreamContainer;
+                context.TextExtractionContext.CloneDevice = m_encodings;
 
-                visualContentParser.Context = context.InsertEditor;
+                visualContentParser.Context = context.TextExtractionContext;
 
                 PdfBlockStream memoryStream = new PdfBlockStream();
 
@@ -437,9 +437,9 @@ namespace Mivoza.Pdf.Content
 
                 visualContentParser.ParseContent(memoryStream, true, true);
 
-                if (context.InsertEditor.UpdateBuilder != null)
+                if (context.TextExtractionContext.Options != null)
                 {
-                    if (context.InsertEditor.UpdateBuilder.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.Options.VisualExtractionBounds != null)
                     {
                         // With extraction bounds set, the parser can leave fragments with no
                         // glyphs, and those are dropped. The loop runs backwards so removals are
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Content
 
                     // Runs after the glyph corners are converted, so fragment data built from the
                     // glyphs uses the converted values.
-                    fragment.TestBitmap();
+                    fragment.CalculateCornerPoints();
                 }
             }
 
@@ -810,7 +810,7 @@ namespace Mivoza.Pdf.Content
                     // fragment.
                     if (glyphOffset >= textFragments[fragmentindex].Glyphs.Count)
                     {
-                        PdfTextFragment partialFragment = textFragments[fragmentindex].ReplaceServer(glyphStartOffset, glyphOffset - glyphStartOffset);
+                        PdfTextFragment partialFragment = textFragments[fragmentindex].Substring(glyphStartOffset, glyphOffset - glyphStartOffset);
                         searchResultFragments.Add(partialFragment);
 
                         fragmentindex++;
@@ -823,7 +823,7 @@ namespace Mivoza.Pdf.Content
                 // where the part was already added inside the loop.
                 if (glyphStartOffset != glyphOffset)
                 {
-                    PdfTextFragment partialFragment = textFragments[fragmentindex].ReplaceServer(glyphStartOffset, glyphOffset - glyphStartOffset);
+                    PdfTextFragment partialFragment = textFragments[fragmentindex].Substring(glyphStartOffset, glyphOffset - glyphStartOffset);
                     searchResultFragments.Add(partialFragment);
                 }
 

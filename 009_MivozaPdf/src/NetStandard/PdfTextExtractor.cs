@@ -45,18 +45,18 @@ namespace Mivoza.Pdf.NetStandard
         {
             List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
 
-            if (m_encoding is PdfFontEncodingWrapper)
+            if (m_encoding is StreamSettings)
             {
                 for (int i = 0; i < data.Length; i++)
                 {
                     PdfTextGlyph glyph = new PdfTextGlyph();
                     glyph.CharCode = data[i];
-                    glyph.Text = new string(m_encoding.GetCharacters(data[i]));
+                    glyph.Text = new string(m_encoding.OrderCondition(data[i]));
 
                     glyphs.Add(glyph);
                 }
             }
-            else if (m_encoding is PdfCMapEncodingWrapper)
+            else if (m_encoding is AddinDictionary)
             {
                 for (int i = 0; i < data.Length; i++)
                 {
@@ -65,13 +65,13 @@ namespace Mivoza.Pdf.NetStandard
                     if (data[i] < 128 || i + 1 >= data.Length)
                     {
                         glyph.CharCode = data[i];
-                        glyph.Text = new string(m_encoding.GetCharacters(data[i]));
+                        glyph.Text = new string(m_encoding.OrderCondition(data[i]));
                     }
                     else
                     {
                         glyph.CharCode = data[i] * 256 + data[i + 1];
                         glyph.CharCodeLength = 2;
-                        glyph.Text = new string(m_encoding.GetCharacters(glyph.CharCode));
+                        glyph.Text = new string(m_encoding.OrderCondition(glyph.CharCode));
                         i++;
                     }
                     glyphs.Add(glyph);
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                     }
 
-                    chars = m_encoding.GetCharacters(glyph.CharCode);
+                    chars = m_encoding.OrderCondition(glyph.CharCode);
 
                     if (chars != null)
                     {
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.NetStandard
                     glyphs.Add(glyph);
                 }
             }
-            else if (m_encoding is PdfIdentityEncodingWrapper || m_encoding is PdfCompositeFontEncodingWrapper)
+            else if (m_encoding is WindowInvoker)
             {
                 for (int i = 0; i < data.Length/2; i++)
                 {
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     glyph.CharCodeLength = 2;
                     glyph.CharCode = (data[2 * i] << 8) + data[2 * i + 1];
-                    glyph.Text = new string(m_encoding.GetCharacters(glyph.CharCode));
+                    glyph.Text = new string(m_encoding.OrderCondition(glyph.CharCode));
 
                     glyphs.Add(glyph);
                 }
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         for (int i = 0; i < fontEncodings.Count; i++)
                         {
-                            if (encodingName.Value == fontEncodings[i].CompatibilityName)
+                            if (encodingName.Value == fontEncodings[i].RegisterOptions)
                             {
                                 m_encoding = fontEncodings[i];
                                 break;
@@ -203,19 +203,19 @@ namespace Mivoza.Pdf.NetStandard
         {
             if (encodingName.Value == "/StandardEncoding" || encodingName.Value == "/AdobeStandardEncoding" || encodingName.Value == "/WinAnsiEncoding")
             {
-                m_encoding = useBaseEncoding ? (PdfEncoding)new PdfWin1252FontEncodingWrapper() : PdfWin1252FontEncodingWrapper.Instance;
+                m_encoding = useBaseEncoding ? (PdfEncoding)new LineStream() : LineStream.TestBitmap;
             }
             else if (encodingName.Value == "/PdfDocEncoding")
             {
-                m_encoding = useBaseEncoding ? (PdfEncoding)new PdfPdfDocFontEncodingWrapper() : PdfPdfDocFontEncodingWrapper.Instance;
+                m_encoding = useBaseEncoding ? (PdfEncoding)new LineStream() : LineStream.TestBitmap;
             }
             else if (encodingName.Value == "/MacRomanEncoding")
             {
-                m_encoding = useBaseEncoding ? (PdfEncoding)new PdfMacRomanFontEncodingWrapper() : PdfMacRomanFontEncodingWrapper.Instance;
+                m_encoding = useBaseEncoding ? (PdfEncoding)new GroupCollection() : new GroupCollection();
             }
             else if (encodingName.Value == "/UniGB-UCS2-H" || encodingName.Value == "/UniGB-UCS2-V" || encodingName.Value == "/UniCNS-UCS2-H" || encodingName.Value == "/UniCNS-UCS2-V" || encodingName.Value == "/UniJIS-UCS2-H" || encodingName.Value == "/UniJIS-UCS2-V" || encodingName.Value == "/UniKS-UCS2-H" || encodingName.Value == "/UniKS-UCS2-V" || encodingName.Value == "/Identity-H" || encodingName.Value == "/Identity-V")
             {
-                m_encoding = PdfIdentityEncodingWrapper.Instance;
+                m_encoding = WindowInvoker.TestBitmap;
             }
         }
 
@@ -245,9 +245,9 @@ namespace Mivoza.Pdf.NetStandard
                         char ch;
                         string s = name.Value.Substring(1);
 
-                        if (PdfAdobeGlyphList.Instance.TryGetValue(s, out ch))
+                        if ((ch = (char)PdfAdobeGlyphList.LookupGlyphCode(s)) != 0)
                         {
-                            m_encoding.SetCharacters(lastCharCode, ch.ToString());
+                            m_encoding.ConnectCondition(lastCharCode, ch.ToString());
                         }
                         else if (s.StartsWith("uni"))
                         {
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.NetStandard
 
                                 if (int.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out c))
                                 {
-                                    m_encoding.SetCharacters(lastCharCode, ((char)c).ToString());
+                                    m_encoding.ConnectCondition(lastCharCode, ((char)c).ToString());
                                 }
                             }
                         }
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.NetStandard
                         break;
 
                     case PdfTokenType.Keyword:
-                        string keyword = PdfWin1252FontEncodingWrapper.Instance.GetString(token, 0, length);
+                        string keyword = LineStream.TestBitmap.ConnectDatabase(token, 0, length);
 
                         if (keyword == "beginbfchar")
                         {
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.NetStandard
                 for (int i = key[0]; i <= key[1]; i++)
                 {
                     string str = new string(chrs.ToArray());
-                    m_encoding.SetCharacters(i, str);
+                    m_encoding.ConnectCondition(i, str);
                     ((PdfUnicodeMapFontEncodingWrapper)m_encoding).SetGlyphWidth(i, mapCharCount[0]);
                     lastChar++;
 
@@ -548,7 +548,7 @@ namespace Mivoza.Pdf.NetStandard
             for (int i = key[0]; i <= key[1] && i - key[0] < mappedChars.Count; i++)
             {
                 string str = new string(mappedChars[i - key[0]].ToArray());
-                m_encoding.SetCharacters(i, str);
+                m_encoding.ConnectCondition(i, str);
                 ((PdfUnicodeMapFontEncodingWrapper)m_encoding).SetGlyphWidth(i, mapCharCount[0]);
             }
         }
@@ -619,7 +619,7 @@ namespace Mivoza.Pdf.NetStandard
             if (mappedChars.Count == 1)
             {
                 string tdeneme = new string(mappedChars[0].ToArray());
-                m_encoding.SetCharacters(key[0], tdeneme);
+                m_encoding.ConnectCondition(key[0], tdeneme);
                 ((PdfUnicodeMapFontEncodingWrapper)m_encoding).SetGlyphWidth(key[0], keyLenght[0]);
             }
         }
