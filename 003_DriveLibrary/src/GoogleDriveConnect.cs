@@ -32,8 +32,8 @@ namespace DriveLibrary
         protected static DriveService ds;
 
         /// <summary>
-        /// Starts a connection if needed and blocks until it is ready; every access also sets the
-        /// building status.
+        /// Starts a connection if needed and blocks until it is ready; every access also reports the
+        /// connected status.
         /// </summary>
         private DriveService driveService
         {
@@ -42,7 +42,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                     Connect(false);
                 IsConnected.Wait();
-                Owner.SetCurrentCloudConnectionStatus(CloudType.DRIVE, CloudConnectionStatus.Cloud_BuildingStructure);
+                Owner.SetCurrentCloudConnectionStatus(CloudType.GoogleDrive, CloudConnectionStatus.Connected);
                 return ds;
             }
         }
@@ -51,7 +51,7 @@ namespace DriveLibrary
 
         protected override CloudType GetCloudType()
         {
-            return CloudType.DRIVE;
+            return CloudType.GoogleDrive;
         }
 
         protected override async Task<List<ServerFile>> GetFiles(string filepath = null)
@@ -61,7 +61,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -106,7 +106,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -216,7 +216,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -335,7 +335,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     Owner?.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return false;
                 }
                 IsConnected.Wait();
@@ -409,7 +409,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     Owner?.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return false;
                 }
                 IsConnected.Wait();
@@ -437,7 +437,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     Owner?.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return false;
                 }
                 IsConnected.Wait();
@@ -459,7 +459,7 @@ namespace DriveLibrary
                     cti.WaitForFinish.Wait();
                     if(cti.Cpm != null)
                     {
-                        await cti.Cpm.OnFinish(CloudType.DRIVE, transferId.Value);
+                        await cti.Cpm.OnFinish(CloudType.GoogleDrive, transferId.Value);
                     }
                     Transfers.Remove((int)transferId);
                     return true;
@@ -499,7 +499,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -576,7 +576,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -605,7 +605,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();

@@ -5,7 +5,18 @@ using System.Threading.Tasks;
 
 namespace CloudLibrary
 {
-    public enum CloudType { GoogleDrive, Dropbox, FTPServer }
+    public enum CloudType
+    {
+        GoogleDrive,
+        Dropbox,
+        FTPServer,
+        // The other names the libraries and the app give the same clouds.
+        GOOGLEDRIVE = GoogleDrive,
+        GOOGLE = GoogleDrive,
+        DRIVE = GoogleDrive,
+        DROPBOX = Dropbox,
+        DropBox = Dropbox
+    }
 
     public interface ICloudProgressManager
     {

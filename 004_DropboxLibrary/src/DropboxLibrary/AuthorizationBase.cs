@@ -79,8 +79,8 @@ namespace DropboxLibrary
 
 						// Generate the CSRF token
 						StatePKCE = Guid.NewGuid().ToString("N");
-						ClientSecrets client = Owner.GetClientSecret(CloudType.DROPBOX);
-						context.OpenBrowser(pkce, StatePKCE, client.ClientId, context.GetRedirectUrl(CloudType.DROPBOX));
+						ClientSecrets client = Owner.GetClientSecret(CloudType.Dropbox);
+						context.OpenBrowser(pkce, StatePKCE, client.ClientId, context.GetRedirectUrl(CloudType.Dropbox));
 						browserOpened = true;
 
 						await context.HandleHandshake(pkce, StatePKCE);
@@ -138,7 +138,7 @@ namespace DropboxLibrary
 
 				LongPollHttpClient = new HttpClient(new HttpClientHandler()),
 			};
-			ClientSecrets client = Owner.GetClientSecret(CloudType.DROPBOX);
+			ClientSecrets client = Owner.GetClientSecret(CloudType.Dropbox);
 			// Only the refresh token is passed in; the client gets fresh access tokens itself
 			// using the app key and secret.
 			return new DropboxClient(refreshToken, client.ClientId, client.ClientSecret, dropboxClientConfig);

@@ -81,7 +81,7 @@ namespace DropboxLibrary
 				if (!IsConnected.IsSet)
 				{
 					await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
 					return null;
 				}
 				// A no-op wait, since the IsSet check above already returned when the event was
@@ -118,7 +118,7 @@ namespace DropboxLibrary
 
 		protected override CloudType GetCloudType()
 		{
-			return CloudType.DROPBOX;
+			return CloudType.Dropbox;
 		}
 
 		protected override async Task<ConnectResult> DoConnect(bool onlyReconnect = false)
@@ -132,9 +132,9 @@ namespace DropboxLibrary
 			catch (Exception ex)
 			{
 				LogError(ex);
-				return ConnectResult.FAILED;
+				return ConnectResult.Failed;
 			}
-			return ConnectResult.SUCCESS;
+			return ConnectResult.Success;
 		}
 
 		protected MemoryStream DownloadFileById(ServerFile sf, string localPath, string serverPath, int? transferId = null, ICloudProgressManager ipm = null)
@@ -144,7 +144,7 @@ namespace DropboxLibrary
 				if (!IsConnected.IsSet)
 				{
 					Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000);
-					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
 					return null;
 				}
 				IsConnected.Wait();
@@ -174,7 +174,7 @@ namespace DropboxLibrary
 				if (!IsConnected.IsSet)
 				{
 					await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
 					return null;
 				}
 				IsConnected.Wait();
@@ -334,7 +334,7 @@ namespace DropboxLibrary
 						{
 							var info = GetTransfer((int)transferId);
 							if (info.Cpm != null)
-								await info.Cpm.OnFinish(CloudType.DROPBOX, (int)transferId);
+								await info.Cpm.OnFinish(CloudType.Dropbox, (int)transferId);
 							Transfers.Remove((int)transferId);
 						}
 						return true;
@@ -356,7 +356,7 @@ namespace DropboxLibrary
 				if (!IsConnected.IsSet)
 				{
 					await Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000); 
-					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
 					return false;
 				}
 				IsConnected.Wait();
@@ -413,7 +413,7 @@ namespace DropboxLibrary
 				if (!IsConnected.IsSet)
 				{
 					await Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000); 
-					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
 					return null;
 				}
 				IsConnected.Wait();
@@ -459,7 +459,7 @@ namespace DropboxLibrary
 				if (!IsConnected.IsSet)
 				{
 					await Owner?.DisplayToastAsync("Keine Verbindung zur Dropbox", 5000);
-					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.DISCONNECTED);
+					Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
 					return null;
 				}
 				IsConnected.Wait();
@@ -517,7 +517,7 @@ namespace DropboxLibrary
 					var connected = await DoConnectWithRefreshToken();
 					if (connected == true)
 					{
-						currentConnectingStatus = ConnectResult.SUCCESS_WITH_REFRESHTOKEN;
+						currentConnectingStatus = ConnectResult.Refreshed;
 						return currentConnectingStatus;
 					}
 				}
@@ -528,8 +528,8 @@ namespace DropboxLibrary
 			catch (Exception ex)
 			{
 				LogError(ex);
-				currentConnectingStatus = ConnectResult.FAILED;
-				return ConnectResult.FAILED;
+				currentConnectingStatus = ConnectResult.Failed;
+				return ConnectResult.Failed;
 			}
 		}
 

@@ -40,7 +40,7 @@ namespace DropboxLibrary
                 };
 
             // Owner must also be an ICloudProgressManager, or this cast throws.
-            ClientSecrets clientSecrets = ((ICloudProgressManager)Owner!).GetClientSecret(CloudType.DROPBOX);
+            ClientSecrets clientSecrets = ((ICloudProgressManager)Owner!).GetClientSecret(CloudType.Dropbox);
             return new DropboxClient(
                 stage1Code,
                 clientSecrets.ClientId,

@@ -28,7 +28,7 @@ namespace CloudLibrary.Windows
             try
             {
                 var cr = await Task.Run(() => DoConnect(onlyReconnect));
-                if ((cr == ConnectResult.newLogin) || (cr == ConnectResult.loginWithToken))
+                if ((cr == ConnectResult.Success) || (cr == ConnectResult.Refreshed))
                 {
                     await CreateFolder(Owner.CloudName);
                 }
@@ -37,7 +37,7 @@ namespace CloudLibrary.Windows
             catch (Exception ex)
             {
                 SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
-                return ConnectResult.failed;
+                return ConnectResult.Failed;
             }
         }
         #region Auth
@@ -51,14 +51,14 @@ namespace CloudLibrary.Windows
                 if (System.IO.File.Exists(Path.Combine(SCPath, "token.json")))
                     if (DoConnectWithRefreshToken().Result == true)
                     {
-                        return await Task.FromResult(ConnectResult.loginWithToken);
+                        return await Task.FromResult(ConnectResult.Refreshed);
                     }
 
                 // With onlyReconnect, no browser sign-in is ever started; only the saved token may
                 // be used.
                 if (onlyReconnect == true)
                 {
-                    return ConnectResult.failed;
+                    return ConnectResult.Failed;
                 }
 
                 var scopename = SCPath;
@@ -80,13 +80,13 @@ namespace CloudLibrary.Windows
                     HttpClientInitializer = credential
                 });
                 SetConnected(true);
-                return await Task.FromResult(ConnectResult.newLogin);
+                return await Task.FromResult(ConnectResult.Success);
             }
             catch (Exception ex)
             {
                 SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
             }
-            return await Task.FromResult(ConnectResult.failed);
+            return await Task.FromResult(ConnectResult.Failed);
         }
 
         protected override async Task<bool> DoConnectWithRefreshToken()
@@ -187,6 +187,12 @@ namespace CloudLibrary.Windows
         }
 
         /// <summary>
+        /// The address the reachability test opens: the setting SKETCHCHIM_CONNECTION_CHECK_URL, an
+        /// address on this machine, else this machine's web server.
+        /// </summary>
+        public static string CheckConnectionUrl => Environment.GetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL") ?? "http://localhost/";
+
+        /// <summary>
         /// Reachability test: any WebException while opening the page means offline. Other
         /// exception types are not caught.
         /// </summary>
@@ -195,7 +201,7 @@ namespace CloudLibrary.Windows
             var wc = new WebClient();
             try
             {
-                using (wc.OpenRead("http://www.google.com"))
+                using (wc.OpenRead(CheckConnectionUrl))
                 {
                     return true;
                 }

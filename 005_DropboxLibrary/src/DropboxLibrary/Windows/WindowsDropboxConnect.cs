@@ -23,7 +23,7 @@ namespace DropboxLibrary.Windows
                 auth.ClearTokensInSettingsAsync();
                 SetConnected(false);
                 // Resets the status so the next connect starts from the beginning.
-                currentConnectingStatus = CloudLibrary.ConnectResult.connecting_to_cloud;
+                currentConnectingStatus = CloudLibrary.ConnectResult.InProgress;
             }
             catch (Exception ex)
             {

@@ -1,0 +1,12 @@
+// Stand-in for Dropbox.Api's Files.WriteMode (not served here): what an upload does with a file
+// that stands at its path already. Overwrite replaces it; without a mode the upload is refused.
+namespace Dropbox.Api.Files
+{
+    public abstract class WriteMode
+    {
+        public sealed class Overwrite : WriteMode
+        {
+            public static readonly Overwrite Instance = new Overwrite();
+        }
+    }
+}

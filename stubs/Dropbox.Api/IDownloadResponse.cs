@@ -1,0 +1,14 @@
+// Stand-in for Dropbox.Api's IDownloadResponse (not served here): a downloaded file's metadata and
+// content.
+using System.IO;
+using System.Threading.Tasks;
+
+namespace Dropbox.Api
+{
+    public interface IDownloadResponse<TResponse>
+    {
+        TResponse Response { get; }
+
+        Task<Stream> GetContentAsStreamAsync();
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Google.Apis.Drive.v3's Data.DriveList (not served here): the shared drives.
+using System.Collections.Generic;
+
+namespace Google.Apis.Drive.v3.Data
+{
+    public class DriveList
+    {
+        public IList<Drive> Drives { get; set; }
+    }
+}
