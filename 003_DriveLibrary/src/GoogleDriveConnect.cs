@@ -223,7 +223,7 @@ namespace DriveLibrary
 
                 var request = driveService.Files.Get(sf.Id);
                 var stream = new MemoryStream();
-                AddProgressManagerToDownload(transferId, ipm, localPath, serverPath, request.MediaDownloader);
+                AddProgressManagerToDownload(transferId, ipm, localPath, serverPath, request.MediaDownloader, sf.Size);
                 // Add a handler which will be notified on progress changes.
                 // It will notify on each chunk download and when the
                 // download is completed or failed.
@@ -258,9 +258,12 @@ namespace DriveLibrary
             }
         }
 
-        protected void AddProgressManagerToDownload(int? transferId, ICloudProgressManager cpm, string localFilePath, string serverFilePath, IMediaDownloader updateRequest)
+        /// <summary>
+        /// Progress is measured against the server file's size, since the local file is still empty
+        /// while it downloads.
+        /// </summary>
+        protected void AddProgressManagerToDownload(int? transferId, ICloudProgressManager cpm, string localFilePath, string serverFilePath, IMediaDownloader updateRequest, long? fileSize)
         {
-            FileInfo fi = new FileInfo(localFilePath);
             if (cpm!=null && transferId != null)
             {
                 // Downloads get a wait handle that DownloadFile blocks on before reporting the
@@ -268,11 +271,11 @@ namespace DriveLibrary
                 Transfers.Add((int)transferId, new CloudTransferInfo() { LocalPath = localFilePath, ServerPath = serverFilePath, Cpm = cpm, Upload = false, WaitForFinish=new ManualResetEventSlim() });
                 updateRequest.ProgressChanged -= (progress2) =>
                 {
-                    ReportDownloadProgress(progress2, fi.Length, transferId);
+                    ReportDownloadProgress(progress2, fileSize, transferId);
                 };
                 updateRequest.ProgressChanged += (progress2) =>
                     {
-                        ReportDownloadProgress(progress2, fi.Length, transferId);
+                        ReportDownloadProgress(progress2, fileSize, transferId);
                     };
             }
         }
