@@ -32,8 +32,8 @@ namespace DriveLibrary
         protected static DriveService ds;
 
         /// <summary>
-        /// Starts a connection if needed and blocks until it is ready; every access also sets the
-        /// building status.
+        /// Starts a connection if needed and blocks until it is ready; every access also reports the
+        /// connected status.
         /// </summary>
         private DriveService driveService
         {
@@ -42,7 +42,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                     Connect(false);
                 IsConnected.Wait();
-                Owner.SetCurrentCloudConnectionStatus(CloudType.DRIVE, CloudConnectionStatus.Cloud_BuildingStructure);
+                Owner.SetCurrentCloudConnectionStatus(CloudType.GoogleDrive, CloudConnectionStatus.Connected);
                 return ds;
             }
         }
@@ -51,7 +51,7 @@ namespace DriveLibrary
 
         protected override CloudType GetCloudType()
         {
-            return CloudType.DRIVE;
+            return CloudType.GoogleDrive;
         }
 
         protected override async Task<List<ServerFile>> GetFiles(string filepath = null)
@@ -61,7 +61,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -106,7 +106,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -216,14 +216,14 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
 
                 var request = driveService.Files.Get(sf.Id);
                 var stream = new MemoryStream();
-                AddProgressManagerToDownload(transferId, ipm, localPath, serverPath, request.MediaDownloader);
+                AddProgressManagerToDownload(transferId, ipm, localPath, serverPath, request.MediaDownloader, sf.Size);
                 // Add a handler which will be notified on progress changes.
                 // It will notify on each chunk download and when the
                 // download is completed or failed.
@@ -258,9 +258,12 @@ namespace DriveLibrary
             }
         }
 
-        protected void AddProgressManagerToDownload(int? transferId, ICloudProgressManager cpm, string localFilePath, string serverFilePath, IMediaDownloader updateRequest)
+        /// <summary>
+        /// Progress is measured against the server file's size, since the local file is still empty
+        /// while it downloads.
+        /// </summary>
+        protected void AddProgressManagerToDownload(int? transferId, ICloudProgressManager cpm, string localFilePath, string serverFilePath, IMediaDownloader updateRequest, long? fileSize)
         {
-            FileInfo fi = new FileInfo(localFilePath);
             if (cpm!=null && transferId != null)
             {
                 // Downloads get a wait handle that DownloadFile blocks on before reporting the
@@ -268,11 +271,11 @@ namespace DriveLibrary
                 Transfers.Add((int)transferId, new CloudTransferInfo() { LocalPath = localFilePath, ServerPath = serverFilePath, Cpm = cpm, Upload = false, WaitForFinish=new ManualResetEventSlim() });
                 updateRequest.ProgressChanged -= (progress2) =>
                 {
-                    ReportDownloadProgress(progress2, fi.Length, transferId);
+                    ReportDownloadProgress(progress2, fileSize, transferId);
                 };
                 updateRequest.ProgressChanged += (progress2) =>
                     {
-                        ReportDownloadProgress(progress2, fi.Length, transferId);
+                        ReportDownloadProgress(progress2, fileSize, transferId);
                     };
             }
         }
@@ -335,7 +338,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     Owner?.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return false;
                 }
                 IsConnected.Wait();
@@ -409,7 +412,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     Owner?.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return false;
                 }
                 IsConnected.Wait();
@@ -437,7 +440,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     Owner?.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return false;
                 }
                 IsConnected.Wait();
@@ -459,7 +462,7 @@ namespace DriveLibrary
                     cti.WaitForFinish.Wait();
                     if(cti.Cpm != null)
                     {
-                        await cti.Cpm.OnFinish(CloudType.DRIVE, transferId.Value);
+                        await cti.Cpm.OnFinish(CloudType.GoogleDrive, transferId.Value);
                     }
                     Transfers.Remove((int)transferId);
                     return true;
@@ -499,7 +502,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -576,7 +579,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
@@ -605,7 +608,7 @@ namespace DriveLibrary
                 if (!IsConnected.IsSet)
                 {
                     await Owner.DisplayToastAsync("Not connected to a cloud", 5000);
-                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Cloud_NotConnected);
+                    Owner?.SetCurrentCloudConnectionStatus(GetCloudType(), CloudConnectionStatus.Disconnected);
                     return null;
                 }
                 IsConnected.Wait();
