@@ -95,7 +95,10 @@ namespace MeldaVex.DBConnection
 
         public DataTable GetSchema(IDbConnection dbConn, string collectionName)
         {
-            return (dbConn as DbConnection)?.GetSchema(collectionName);
+            // Connections that wrap the provider's connection offer GetSchema themselves.
+            if (dbConn is DbConnection connection)
+                return connection.GetSchema(collectionName);
+            return dbConn?.GetType().GetMethod("GetSchema", new[] { typeof(string) })?.Invoke(dbConn, new object[] { collectionName }) as DataTable;
         }
 
         /// <summary>
@@ -119,8 +122,7 @@ namespace MeldaVex.DBConnection
         public virtual void HandleSqlError(Exception e)
         {
             var msg = e?.Message ?? "";
-            if (msg.IndexOf("lock", StringComparison.InvariantCultureIgnoreCase) < 0 &&
-                msg.IndexOf("used by another process", StringComparison.InvariantCultureIgnoreCase) < 0)
+            if (msg.IndexOf("used by another process", StringComparison.InvariantCultureIgnoreCase) < 0)
                 return;
             DataBaseLocked = true;
             OnChangeDbFileRequest?.Invoke(this, new ChangeDbFileRequestEventArgs(Configuration?.DbParams?.DbFile));
