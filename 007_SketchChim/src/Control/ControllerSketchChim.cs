@@ -73,6 +73,14 @@ namespace SketchChim
         }
 
         /// <summary>
+        /// Closes the window shown before the current one.
+        /// </summary>
+        public void CloseBeforeWindow()
+        {
+            SCViewGenerator?.CloseWindow();
+        }
+
+        /// <summary>
         /// Closes the page on top; the view with the given id (or, with -1, the top one) leaves the
         /// stack of open views.
         /// </summary>

@@ -13,5 +13,7 @@ namespace SketchChim
         ISCMainWindow GetMainWindow();
 
         void PopPage();
+
+        void CloseWindow();
     }
 }

@@ -73,7 +73,7 @@ namespace SketchChim.FileSync
 		{
 		}
 
-		public SCFileInfo(FILETYPE type, string file)
+		public SCFileInfo(FILETYPE type, string file = null)
 		{
 			Type = type;
 			File = file;

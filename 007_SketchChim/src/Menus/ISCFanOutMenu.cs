@@ -1,9 +1,9 @@
 namespace SketchChim.Menus
 {
 	/// <summary>
-	/// Marks a menu that fans out into its inner menus when selected.
+	/// A visible menu that fans out into its inner menus when selected.
 	/// </summary>
-	public interface ISCFanOutMenu
+	public interface ISCFanOutMenu : ISCVisibleMenu, ISCMenusHolder
 	{
 	}
 }

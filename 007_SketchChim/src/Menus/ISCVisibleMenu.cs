@@ -8,12 +8,13 @@ namespace SketchChim.Menus
 	public interface ISCVisibleMenu
 	{
 		ISCActionMenu Parent { get; }
-		bool? IsEnabled { get; set; }
+		bool? IsEnabled { get; }
 		bool TextEnabled { get; set; }
-		bool DeselectAfterSelect { get; set; }
+		bool DeselectAfterSelect { get; }
 
 		bool IsExecutable();
 		void EnableText(bool templatesBig);
 		void SetTemplatesView(SCMenuViewData tv);
+		void InitForView(ISCMenuViewData tlv);
 	}
 }

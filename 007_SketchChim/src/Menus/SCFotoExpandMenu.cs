@@ -61,7 +61,7 @@ namespace SketchChim.Menus
 
             SCImageDrawableData imgData = new SCImageDrawableData(
                                                     fileInfo: new SCFileInfo(isUrl ? FILETYPE.FROMURL : FILETYPE.FROMDOCUMENTS, isUrl ? fotoPath : ((SCFotoRecord)VMViewBase.Selection.SelectedRecord)?.PathPlusFile),
-                                                    left: 0f, top: 0f,
+                                                    xSize: 0f, ySize: 0f,
                                                     viewType: ViewType.None,
                                                     touchArea: CLICKTYPE.Area)
             {

@@ -1,3 +1,4 @@
+using SketchChim.FileSync;
 using System;
 using System.Collections.Generic;
 using System.Linq;

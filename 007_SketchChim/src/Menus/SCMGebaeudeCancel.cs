@@ -1,3 +1,4 @@
+using SketchChim.Records;
 using System;
 using System.Threading.Tasks;
 using MDPlattformAdapter;

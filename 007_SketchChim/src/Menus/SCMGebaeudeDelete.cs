@@ -1,3 +1,4 @@
+using MDPlattformAdapter;
 using System;
 using System.Linq;
 using BraneRa;

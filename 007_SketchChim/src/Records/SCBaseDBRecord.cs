@@ -146,7 +146,7 @@ namespace SketchChim.Records
         protected SCBaseDBRecord(List<SCProperty> initProps) : base(initProps)
         {
         }
-        protected SCBaseDBRecord(List<SCViewData.ViewProperty> dummyViewProperties, StaticPropInfo? table, int? id) : base(dummyViewProperties, table, id)
+        protected SCBaseDBRecord(List<SCViewData.ViewProperty> dummyViewProperties, StaticPropInfo? table = null, int? id = null) : base(dummyViewProperties, table, id)
         {
         }
 

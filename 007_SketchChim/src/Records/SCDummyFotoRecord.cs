@@ -14,7 +14,7 @@ namespace SketchChim.Records
 	/// Property set for a photo placed on a plan. It appears in the floor plan and elevation views
 	/// and is linked to one building by that building's label.
 	/// </summary>
-	public class SCDummyFotoRecord : Dummies.SCDummyBaseRecord, ISCRecords.ISCPlaceableDummyRecord
+	public class SCDummyFotoRecord : Dummies.SCDummyBaseRecord, Interfaces.ISCRecords.ISCPlaceableDummyRecord
 	{
 		/// <summary>
 		/// Both the "Foto" canvas and the "Pfad" image are sized from this, so changing it resizes

@@ -6,8 +6,6 @@ using System.Collections.ObjectModel;
 using static SketchChim.SCProperties.SCPropertiesConfiguration;
 using SketchChim.SCProperties.InitValues;
 
-using SxDI = SharedChim.SCDebugInformation;
-using SxLOG = SharedChim.SCLogging;
 using SketchChim.SCViewData;
 using SketchChim.Interfaces.ISCRecords;
 
@@ -69,15 +67,15 @@ namespace SketchChim.Records
         /// </summary>
         public override List<SCPropertyDescriptor> PropertyDescriptors { get; } = new List<SCPropertyDescriptor>()
         {
-            new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_SKETCH, propName: "Id",
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
-                                scPropertyType: typeof(int?), dummyDefinition: null, backupPropertyIdFromToken: null),
-            new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_SKETCH, propName: new SCName("Aufriss", "Aufriss"),
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
-                                scPropertyType: typeof(byte[]), dummyDefinition: null, backupPropertyIdFromToken: null),
-            new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_SKETCH, propName: new SCName("Grundriss", "Grundriss"),
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
-                                scPropertyType: typeof(byte[]), dummyDefinition: null, backupPropertyIdFromToken: null),
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_SKETCH, "Id",
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
+                                typeof(int?), null, null),
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_SKETCH, new SCName("Aufriss", "Aufriss"),
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
+                                typeof(byte[]), null, null),
+            new SCPropertyDescriptor(null, StaticPropInfo.REC_SKETCH, new SCName("Grundriss", "Grundriss"),
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE)},
+                                typeof(byte[]), null, null),
 
         };
 

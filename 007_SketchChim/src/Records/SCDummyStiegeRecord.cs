@@ -7,8 +7,6 @@ using System.Collections.ObjectModel;
 using static SketchChim.SCProperties.SCPropertiesConfiguration;
 using SketchChim.Records.Dummies;
 using SketchChim.SCProperties.InitValues;
-using SxDI = SharedChim.SCDebugInformation;
-using SxLOG = SharedChim.SCLogging;
 using SketchChim.SCViewData;
 using SketchChim.Interfaces.ISCRecords;
 
@@ -75,35 +73,35 @@ namespace SketchChim.Records
 
             // This name is what the label's counting rule and its owner rule refer to. Renaming it
             // means changing "Gebäude" there as well.
-            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_STIEGE, propName: "Gebäude",
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW)},
-                                scPropertyType: typeof(SCPicker), dummyDefinition: new SCPickerDummy(initValue: new FirstOfInitValue(StaticPropInfo.REC_GEBAEUDE, "Bezeichnung"))
-                                { ChosenFrom = new ChosenFrom() {new SCValueDescriptor(Value: "", NameChooser: null)},
+            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(null, StaticPropInfo.REC_STIEGE, "Gebäude",
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW)},
+                                typeof(SCPicker), new SCPickerDummy(new FirstOfInitValue(StaticPropInfo.REC_GEBAEUDE, "Bezeichnung"))
+                                { ChosenFrom = new ChosenFrom() {new SCValueDescriptor("", null)},
                                                         FuturePickedFrom = new FutureChosenFrom() {PropertyConnectors = new List<PropertyConnector>() { new SCViewTypeConnector(ViewType.Grundriss, typeof(SCGebaeudeRecord)) }, NameChooser="Bezeichnung", ValueChooser="Bezeichnung"}, AllowEmpty = true}) );
 
             // Unique, and it affects other records. It is counted with the prefix "ST" per owning
             // building. On the floor plan it is centred 1 unit below the staircase's bottom edge.
-            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_STIEGE, propName: "Bezeichnung",
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW),
+            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(null, StaticPropInfo.REC_STIEGE, "Bezeichnung",
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW),
                                                                                 new Appearance(AppearanceEnum.ON_GROUNDPLAN, new SCPoint(0, 1), new Positioning(){AlignmentX = ALIGNMENTX.CENTER, AlignmentY = ALIGNMENTY.PROP_BOTTOM, FromOwnerX = ALIGNMENTX.CENTER, FromOwnerY = ALIGNMENTY.BOTTOM}) },
-                                scPropertyType: typeof(String), dummyDefinition: new SCStringPropertyDummy(initValue: new CountingInitValue("ST", "COUNT", ownerRuleName: "Gebäude"))){InfluencesOtherRecords = true, IsUnique = true});
+                                typeof(String), new SCStringPropertyDummy(new CountingInitValue("ST", "COUNT", "Gebäude"))){InfluencesOtherRecords = true, IsUnique = true});
 
             // Width slider from 5 to 200 in steps of 1, starting at 60.
-            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_STIEGE, propName: "Breite",
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
-                                scPropertyType: typeof(SCSlideable), dummyDefinition: new SCSlideableDummy(min: 5, max: 200, step: 1, initValue: new StandardInitValue(60))));
+            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(null, StaticPropInfo.REC_STIEGE, "Breite",
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
+                                typeof(SCSlideable), new SCSlideableDummy(5, 200, 1, new StandardInitValue(60))));
 
             // Height slider from 5 to 200 in steps of 1, starting at 40.
-            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_STIEGE, propName: "Höhe",
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
-                                scPropertyType: typeof(SCSlideable), dummyDefinition: new SCSlideableDummy(min: 5, max: 200, step: 1, initValue: new StandardInitValue(40))));
+            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(null, StaticPropInfo.REC_STIEGE, "Höhe",
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
+                                typeof(SCSlideable), new SCSlideableDummy(5, 200, 1, new StandardInitValue(40))));
 
 
             // Rotation slider from 0 to 360 in steps of 1. Both ends are allowed, and it starts at
             // 0.
-            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_STIEGE, propName: "Rotation",
-                                                                        appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
-                                                                            scPropertyType: typeof(SCSlideable), dummyDefinition: new SCSlideableDummy(min: 0, max: 360, step: 1, initValue: new StandardInitValue(0))));
+            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(null, StaticPropInfo.REC_STIEGE, "Rotation",
+                                                                        new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) },
+                                                                            typeof(SCSlideable), new SCSlideableDummy(0, 360, 1, new StandardInitValue(0))));
 
 
             // Assigned only after every entry has been added, so readers never see a partly built

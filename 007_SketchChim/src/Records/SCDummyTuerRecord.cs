@@ -7,8 +7,6 @@ using System.Collections.ObjectModel;
 using static SketchChim.SCProperties.SCPropertiesConfiguration;
 using SketchChim.Records.Dummies;
 using SketchChim.SCProperties.InitValues;
-using SxDI = SharedChim.SCDebugInformation;
-using SxLOG = SharedChim.SCLogging;
 using SketchChim.SCViewData;
 using SketchChim.Interfaces.ISCRecords;
 
@@ -77,21 +75,20 @@ namespace SketchChim.Records
             // Starts as an empty string, with no counting rule like the staircase and floor
             // labels. It is marked unique. On the floor plan it is centred 5 units below the
             // door's bottom edge.
-            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_ENTRY, propName: "Bezeichnung",
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW),
+            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(null, StaticPropInfo.REC_ENTRY, "Bezeichnung",
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.ON_PROPERTYVIEW),
                                                                                 new Appearance(AppearanceEnum.ON_GROUNDPLAN, new SCPoint(0, 5), new Positioning(){AlignmentX = ALIGNMENTX.CENTER, AlignmentY = ALIGNMENTY.PROP_BOTTOM, FromOwnerX = ALIGNMENTX.CENTER, FromOwnerY = ALIGNMENTY.BOTTOM}) },
-                                scPropertyType: typeof(String), dummyDefinition: new SCStringPropertyDummy("")){IsUnique=true});
+                                typeof(String), new SCStringPropertyDummy("")){IsUnique=true});
 
             // Invisible building link. A null viewType takes building records from any view, named
             // and valued by their label. AllowEmpty is false, so a door must have a building.
-            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(owner: null, StaticPropInfo.REC_ENTRY, propName: new SCName("Gebäude", "Gebaeude"),
-                            appearances: new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE) },
-                                scPropertyType: typeof(SCPicker), dummyDefinition:
-                                    new SCPickerDummy()
+            tmpPropertyDescriptors.Add(new SCPropertyDescriptor(null, StaticPropInfo.REC_ENTRY, new SCName("Gebäude", "Gebaeude"),
+                            new ObservableCollection<Appearance>() { new Appearance(AppearanceEnum.INVISIBLE) },
+                                typeof(SCPicker),                                     new SCPickerDummy()
                                     { ChosenFrom = new ChosenFrom(),
                                         FuturePickedFrom = new FutureChosenFrom()
                                         { PropertyConnectors = new List<PropertyConnector>()
-                                                {new SCViewTypeConnector(viewType: null, typeof(SCGebaeudeRecord)){ } },
+                                                {new SCViewTypeConnector(null, typeof(SCGebaeudeRecord)){ } },
                                             NameChooser="Bezeichnung", ValueChooser="Bezeichnung"},
                                                 AllowEmpty = false}));
 

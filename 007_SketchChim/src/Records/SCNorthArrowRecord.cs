@@ -37,10 +37,7 @@ namespace SketchChim.Records
             base.Initialize();
             if (GrundrissVP != null && GrundrissVP.GetContainer() == null)
             {
-                SCCircleDrawableData dataForGrundriss = new(
-                    viewType: ViewType.Grundriss, 
-                    fillPaint: PAINT.NORTH_RING_BORDER_GRUNDRISS, 
-                    clickType: CLICKTYPE.Border);
+                SCCircleDrawableData dataForGrundriss = new(ViewType.Grundriss, PAINT.NORTH_RING_BORDER_GRUNDRISS, CLICKTYPE.Border);
                 GrundrissVP.SetContainer(new SCCNorthCircle(ViewType.Grundriss, dataForGrundriss), this);
             }
         }

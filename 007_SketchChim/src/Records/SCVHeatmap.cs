@@ -412,7 +412,7 @@ namespace SketchChim.Records
                             SQL_Where2 = SQL_Where2.Substring(0, SQL_Where2.Length - " AND ".Length);
 
 
-                            IEnumerable<ISCDrawRecord> searchResult = SketchDataObjekt.Dbrh.GetArbitraryTable<SCVisualizations.SCOVRecordFields>(query + " " + SQL_From + " " + SQL_Where2);
+                            IEnumerable<ISCDrawRecord> searchResult = SketchDataObjekt.Dbrh.GetArbitraryTable(query + " " + SQL_From + " " + SQL_Where2);
                             float colormax = 16f;
                             for (int k = 0; k <= colormax; k++)
                             {

@@ -14,7 +14,7 @@ namespace SketchChim.SCEngine
     /// </summary>
     public static class TableFactorySC
     {
-        private const string ObjektSelect = @"SELECT X.Id, X.Nummer, COALESCE(P.Titel,'') || COALESCE(P.Vorname,'') || COALESCE(P.Name1,'') as Titelname, COALESCE(A.Strasse,'') || ' ' || COALESCE(P.Hnr,'') as Adresse, A.Strasse, P.Hnr, OO.PLZ Plz, OO.Name Ort
+        private const string ObjektSelect = @"SELECT X.Id, X.Nummer, COALESCE(P.Titel,'') || COALESCE(P.Vorname,'') || COALESCE(P.Name1,'') as Titelname, COALESCE(A.Strasse,'') || ' ' || COALESCE(P.Hnr,'') as Adresse, A.Strasse, P.Hnr, OO.PLZ Plz, OO.Ort Ort
                             FROM Objekt X
                             JOIN Person P ON X.Bewohner=P.ID
                             JOIN Adresse A ON P.Adresse=A.ID

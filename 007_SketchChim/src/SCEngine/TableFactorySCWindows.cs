@@ -6,8 +6,8 @@ using SketchChim.Records;
 namespace SketchChim.SCEngine
 {
     /// <summary>
-    /// The tables only the desktop (Windows) version reads: all objects with their address and
-    /// coordinates, for the overview map.
+    /// The tables only the desktop (Windows) version reads: all objects with their address, for
+    /// the overview map (their coordinates are looked up from the address).
     /// </summary>
     public static class TableFactorySCWindows
     {
@@ -15,7 +15,7 @@ namespace SketchChim.SCEngine
         {
             return new TableDescription("OBJEKT")
             {
-                SqlSelect = @"SELECT X.Id, X.Nummer, COALESCE(P.Titel,'') || COALESCE(P.Vorname,'') || COALESCE(P.Name1,'') as Titelname, COALESCE(A.Strasse,'') || ' ' || COALESCE(P.Hnr,'') as Adresse, A.Strasse, P.Hnr, OO.PLZ Plz, OO.Name Ort, A.Latitude, A.Longitude
+                SqlSelect = @"SELECT X.Id, X.Nummer, COALESCE(P.Titel,'') || COALESCE(P.Vorname,'') || COALESCE(P.Name1,'') as Titelname, COALESCE(A.Strasse,'') || ' ' || COALESCE(P.Hnr,'') as Adresse, A.Strasse, P.Hnr, OO.PLZ Plz, OO.Ort Ort
                             FROM Objekt X
                             JOIN Person P ON X.Bewohner=P.ID
                             JOIN Adresse A ON P.Adresse=A.ID

@@ -108,6 +108,24 @@ namespace SketchChim.SCProperties
             set { refProperty = value; }
         }
         public ObservableCollection<Appearance> Appearances { get; set; }
+
+        // The same settings under the names the record templates that fill a descriptor member by
+        // member use.
+        [JsonIgnore]
+        public StaticPropInfo OwningSPI
+        {
+            get => Record.Reference;
+            set => Record = StaticPropInfos.RECORDTYPES.FirstOrDefault(x => x.Reference.Equals(value)) ?? new RecType(value, value.ToString());
+        }
+        [JsonIgnore]
+        public string PropertyName { get => Name?.VisibleName; set => Name = new SCName(value); }
+        [JsonIgnore]
+        public ObservableCollection<Appearance> AppearanceList { get => Appearances; set => Appearances = value; }
+        [JsonIgnore]
+        public Type PropType { get => typ?.SytemType; set => typ = StaticPropInfos.MTYPES.FirstOrDefault(x => x.SytemType.Equals(value)); }
+        [JsonIgnore]
+        public ISCPropertyDummy PropDummy { get => InitValue; set => InitValue = value; }
+        public int? PreferredWidth { get; set; }
         public MType Typ { get => typ; set => typ = value; }
 
 

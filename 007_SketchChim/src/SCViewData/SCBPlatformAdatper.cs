@@ -52,8 +52,8 @@ namespace SketchChim.SCViewData {
         public SpecialSKPaint GetPaint(PAINT paintID) {
             SpecialSKPaint combPaint = null;
             try {
-                // PAINT.none means no paint and gives null.
-                if (paintID == PAINT.none)
+                // PAINT.NONE means no paint and gives null.
+                if (paintID == PAINT.NONE)
                     return null;
                 // Paints known to SCPaint are wrapped in a new SpecialSKPaint on every call; only
                 // when it returns null is the SpecialPaints table used.

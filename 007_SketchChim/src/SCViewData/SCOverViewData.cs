@@ -339,5 +339,31 @@ namespace SketchChim.SCViewData
                 return ShownRecords;
             }
         }
+
+        #region Members of the sketch records' interfaces that the overview does not use
+        Zoom ISCMainViewData.Zoom { get => default; }
+        void ISCMainViewData.OnZoom() { }
+        T ISCMainViewData.GetShownRecordOfType<T>() { return default; }
+        ISCActionMenu ISCActionMenu.Parent { get => default; }
+        ISCDrawRecord ISCActionMenu.Owner { get => default; set { } }
+        ISCDrawRecord ISCActionMenu.Reference { get => default; set { } }
+        SCCClickmarker ISCActionMenu.Markers { get => default; set { } }
+        void ISCActionMenu.Init(ISCDrawRecord owner) { }
+        System.Threading.Tasks.Task<bool> ISCActionMenu.DoOnSelect(IAlertReceiver iar, SCMenuEventParams menuParams) { return default; }
+        bool ISCActionMenu.DoOnClick(SCPoint point, SCSelection selection, ISCPaintedViewData paintedView, IVMViewBase vb, SCMenuEventParams menuParams) { return default; }
+        bool ISCActionMenu.DoOnMouseUp(SCPoint point, SCMenuEventParams menuParams) { return default; }
+        void ISCActionMenu.DoOnFinish(SCMenuEventParams menuParams) { }
+        bool ISCActionMenu.DoOnCancel() { return default; }
+        bool ISCActionMenu.DoOnBack() { return default; }
+        void ISCActionMenu.ResetMenu() { }
+        void ISCActionMenu.JumpOutOfMenu() { }
+        void ISCActionMenu.DispatchRefresh() { }
+        SCCircle ISCActionMenu.CreateMarkerCircle(SCPoint np, ISCDrawRecord refrec, ViewType vt) { return default; }
+        ISCActionMenu ISCVisibleMenu.Parent { get => default; }
+        bool ISCVisibleMenu.TextEnabled { get => default; set { } }
+        bool ISCVisibleMenu.IsExecutable() { return default; }
+        void ISCVisibleMenu.EnableText(bool templatesBig) { }
+        void ISCVisibleMenu.InitForView(ISCMenuViewData tlv) { }
+        #endregion
     }
 }

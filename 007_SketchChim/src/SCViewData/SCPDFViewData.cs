@@ -50,6 +50,23 @@ namespace SketchChim.SCViewData
             set { shownRecords = value; }
         }
 
+        /// <summary>
+        /// This view has no zoom, so there is nothing to follow.
+        /// </summary>
+        public void OnZoom()
+        {
+        }
+
+        public IEnumerable<T> GetShownRecordsOfType<T>()
+        {
+            return GetShownRecords().OfType<T>();
+        }
+
+        public T GetShownRecordOfType<T>()
+        {
+            return GetShownRecordsOfType<T>().FirstOrDefault();
+        }
+
         public IEnumerable<ISCDrawRecord> GetShownRecords()
         {
             // Copies under the collection's lock, giving callers a snapshot unaffected by later

@@ -1,3 +1,4 @@
+using SketchChim.Pages;
 using SketchChim.SCProperties;
 
 namespace SketchChim.SCViewModel
@@ -5,9 +6,8 @@ namespace SketchChim.SCViewModel
 	/// <summary>
 	/// The page that shows the sketch and its property canvases.
 	/// </summary>
-	public interface ISCViewPaintedPropBase
+	public interface ISCViewPaintedPropBase : ISCViewBase
 	{
 		void SetCanvas(SCProperty scp);
-		void Close();
 	}
 }

@@ -1676,7 +1676,7 @@ namespace SketchChim.SCViewModel
                         SketchDataObjekt.Dbrh.LoadRecordsIntoViews();
                         SketchDataObjekt.Dbrh.PopLoadType();
                         ViewName = ViewType.Grundriss.ToString();
-                        OnPropertyChanged(nameof(ZoomFactor));
+                        OnPropertyChanged("ZoomFactor");
                         DependencyService.Get<IViewDependency>().StopBusyCircle(BUSYCIRCLEID.LOAD_OBJEKT, false);
                         DependencyService.Get<IViewDependency>().ToastMessage(null, "Objekt erfolgreich geladen", ToastDuration.Long);
                      }
@@ -1772,7 +1772,7 @@ namespace SketchChim.SCViewModel
 
       protected string FilePath;
 
-      public override List<SCFileInfo> FileInfos { get => new () { new SCFileInfo(FILETYPE.DROPBOX, FilePath) }.Where(item => item != null).ToList(); }
+      public override List<SCFileInfo> FileInfos { get => new List<SCFileInfo>() { new SCFileInfo(FILETYPE.DROPBOX, FilePath) }.Where(item => item != null).ToList(); }
 
       /// <summary>
       /// Dispatches by the current view. Any other view type yields null.

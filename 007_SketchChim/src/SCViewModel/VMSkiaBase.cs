@@ -458,7 +458,7 @@ namespace SketchChim.SCViewModel
                                 .FirstOrDefault(y => (y.Type.appearance == AppearanceEnum.ON_PROPSKIA_AS_TEXT ||
                                 y.Type.appearance == AppearanceEnum.ON_PROPSKIA_AS_IMAGEORTEXT));
                             ISCTextDrawableData dtd = new SCTextDrawableData(1f, 0, currentViewType,
-                                PAINT.FILL_TEXT, PAINT.TEXT, add_toUIrec: true, _posing: disp.Positioning);
+                                PAINT.FILL_TEXT, PAINT.TEXT, true, disp.Positioning);
 
                             dtd.SetStandardX(disp.Scp.X);
                             dtd.SetStandardY(disp.Scp.Y);
@@ -521,7 +521,7 @@ namespace SketchChim.SCViewModel
                             if (im == null) continue;
                             im.Initialize(recordToUse);
                             im.Reload();
-                            im.Resize(width: (int)size.Width, height: (int)size.Height, fix: true);
+                            im.Resize((int)size.Width, (int)size.Height, false);
                             im.VType = currentViewType;
                             if (disp.FillsSpace())
                             {
@@ -693,7 +693,7 @@ namespace SketchChim.SCViewModel
                             {
                                 try
                                 {
-                                    rec.RefreshBeforeDraw(Selection?.SelectedMenu);
+                                    rec.RefreshBeforeDraw(Selection?.SelectedMenu as Menus.ISCVisibleMenu);
                                     if (rec.GotRestored)
                                     {
 

@@ -15,13 +15,7 @@ namespace SketchChim.Records.SCVisualizations
         /// One overview view: flippable, without border, and not drawn.
         /// </summary>
         public static readonly List<SCViewData.ViewProperty> VIEWPROPERTIES = new() {
-            new SCViewData.ViewProperty(
-                viewType: SCViewData.ViewType.Überblick,
-                canFlip: true,
-                isDummy: false,
-                hasBorder: false,
-                isDrawn: false
-            )
+            new SCViewData.ViewProperty(SCViewData.ViewType.Überblick, true, false, false, false)
         };
         public override SCProperties.StaticPropInfo GetDummyPropInfoType()
         {

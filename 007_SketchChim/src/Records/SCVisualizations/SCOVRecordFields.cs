@@ -144,5 +144,75 @@ namespace SketchChim.Records.SCVisualizations
         {
             return StaticPropInfo.DUMMY_OVRECORDFIELDS;
         }
+
+        #region Members of the sketch records' interfaces that the overview does not use
+        bool ISCDrawRecord.InBearbeitung { get => default; set { } }
+        bool ISCDrawRecord.GetsDragged { get => default; set { } }
+        bool ISCDrawRecord.Drawn { get => default; }
+        SketchChim.SCDrawables.Rectangle.Rectangle ISCDrawRecord.BoundingBox { get => default; set { } }
+        ISCDrawRecord ISCDrawRecord.ParentAufriss { set { } }
+        ISCDrawRecord ISCDrawRecord.ParentGrundriss { set { } }
+        ViewProperty ISCDrawRecord.GrundrissVP { get => default; }
+        ViewProperty ISCDrawRecord.AufrissVP { get => default; }
+        void ISCDrawRecord.InitRecord() { }
+        void ISCDrawRecord.ViewChanged(ViewType type, Zoom zoom) { }
+        void ISCDrawRecord.CreateFromTemplate(SCPoint skp, ISCDrawRecord reference, ISCPaintedViewData pvd, System.Collections.Generic.List<SCProperty> templateProps) { }
+        void ISCDrawRecord.AddToLokalTranslation(SCPoint toadd, ViewType? vt) { }
+        void ISCDrawRecord.AddDrawable(ISCDrawable d, ViewType vt) { }
+        void ISCDrawRecord.PrepareSave() { }
+        void ISCDrawRecord.RefreshProperties() { }
+        void ISCDrawRecord.RefreshReferenceProperties() { }
+        void ISCDrawRecord.SetInitialized() { }
+        void ISCDrawRecord.RefreshBeforeDraw(ISCVisibleMenu selectedMenu) { }
+        void ISCDrawRecord.ForceRedraw() { }
+        void ISCDrawRecord.SetInView(ViewType vt, bool invisible, bool withSubRecords) { }
+        void ISCDrawRecord.OnDeletion() { }
+        void ISCDrawRecord.AfterDeletion() { }
+        void ISCDrawRecord.SetNotNew() { }
+        void ISCDrawRecord.OnImageArrival(Interfaces.ISCDrawables.ISCSkiaImage skiaimage) { }
+        void ISCDrawRecord.OnDeselect() { }
+        Object ISCDrawRecord.InterpretToDB(Object val, SCProperty from) { return default; }
+        Boolean ISCDrawRecord.ValidatePickerValue(SCPicker myPicker, SCValueDescriptor newChosen) { return default; }
+        void ISCDrawRecord.OnDrop(SCPoint point) { }
+        bool ISCDrawRecord.GetDragAndDrop(ViewType? vt) { return default; }
+        bool ISCDrawRecord.AddProperty(SCPropertyDescriptor propDescriptor, bool replace, int index) { return default; }
+        bool ISCDrawRecord.AddProperty(SCPropertyDescriptor propDescriptor, bool replace) { return default; }
+        bool ISCDrawRecord.IsInvisible(ViewType vp) { return default; }
+        bool ISCDrawRecord.ButtonFunction(SCProperty dataContext) { return default; }
+        bool ISCDrawRecord.Overlap(ISCDrawRecord point) { return default; }
+        bool ISCDrawRecord.Move(SCPoint movedPoint) { return default; }
+        bool ISCDrawRecord.MouseMoveWithActiveMenu(SCPoint movedPoint) { return default; }
+        bool ISCDrawRecord.IsOnUI(ViewType? vt) { return default; }
+        int? ISCDrawRecord.GetId() { return default; }
+        String ISCDrawRecord.GetMeaningfulName() { return default; }
+        String ISCDrawRecord.GetMeaningfulArtikel() { return default; }
+        ViewProperty ISCDrawRecord.CurrentViewProperty() { return default; }
+        SKMatrix ISCDrawRecord.GetFinalMatrix() { return default; }
+        SCDrawables.SCCClickmarker ISCDrawRecord.AddClickMarkerContainer(ViewType vt) { return default; }
+        SCSize ISCDrawRecord.GetSize(ViewType vp) { return default; }
+        SCPoint ISCDrawRecord.GetInversePoint(SCPoint pin, ViewType? vt, MATRIXTYPE type) { return default; }
+        System.Collections.Generic.List<SCPoint> ISCDrawRecord.GetPath(ViewType vp, out SCDrawables.Paths.ISCPathTraceable drawable) { drawable = default; return default; }
+        System.Collections.Generic.List<SCPoint> ISCDrawRecord.GetPath<T>(ViewType vp, out T ipath) { ipath = default; return default; }
+        Transformations.ISCTransformation ISCDrawRecord.GetTransformation(ViewType? vt) { return default; }
+        System.Collections.Generic.List<T> ISCDrawRecord.FindDrawables<T>(ViewType? vt) { return default; }
+        SCBaseRecord ISCDrawRecord.GetDBOwner() { return default; }
+        SCProperty ISCDrawRecord.GetProperty(String name) { return default; }
+        SCPicker ISCDrawRecord.GetPicker(String name) { return default; }
+        System.Collections.Generic.List<SCProperty> ISCDrawRecord.PropertyList() { return default; }
+        System.Collections.Generic.List<T> ISCDrawRecord.GetDrawables<T>(ViewType? vt) { return default; }
+        SCPoint ISCBaseDrawRec.ClickedPoint { get => default; set { } }
+        bool ISCBaseDrawRec.Selected { get => default; set { } }
+        void ISCBaseDrawRec.Draw(SKCanvas canvas) { }
+        void ISCBaseDrawRec.LoadBeforeDraw() { }
+        void ISCBaseDrawRec.OnZoom(Zoom zoom, bool force) { }
+        bool ISCBaseDrawRec.BelongsTo(SCPoint point) { return default; }
+        bool ISCBaseDrawRec.Inside(SCPoint point, out ISCDrawable clickedDrawable) { clickedDrawable = default; return default; }
+        bool ISCBaseDrawRec.OnBorder(SCPoint point, out ISCDrawable clickedDrawable) { clickedDrawable = default; return default; }
+        bool ISCBaseDrawRec.OnText(SCPoint point, out ISCDrawable clickedDrawable) { clickedDrawable = default; return default; }
+        bool ISCBaseDrawRec.IsInitialized(bool streng) { return default; }
+        bool ISCBaseDrawRec.GetsClicked(SCPoint point, SELECTIONTYPE sel) { return default; }
+        bool ISCBaseDrawRec.GetsClicked(SCPoint point, out ISCDrawable clickedDrawable, SELECTIONTYPE sel) { clickedDrawable = default; return default; }
+        Object ISCBaseDrawRec.GotClicked(MDPlattformAdapter.IAlertReceiver iar) { return default; }
+        #endregion
     }
 }

@@ -139,33 +139,33 @@ namespace SketchChim.SCDrawables.Images
         #region constructor
         [JsonConstructor]
         public SCImageDrawableData() : base() { }
-        public SCImageDrawableData(SCFileInfo file, float width, float height, ViewType vt,
-            CLICKTYPE ctype, SCFileInfo alternative = null, SCFileInfo error = null,
-            PAINT? fillPaintName = null, PAINT? borderPaintName = null, SCProperties.Positioning pos=null, bool fillspace=false) :
-         base(width, height, vt, ctype, null, fillPaintName, borderPaintName,pos)
+        public SCImageDrawableData(SCFileInfo fileInfo, float xSize, float ySize, ViewType viewType,
+            CLICKTYPE touchArea = CLICKTYPE.None, SCFileInfo alternative_from = null, SCFileInfo error = null,
+            PAINT? fillPaintName = null, PAINT? borderPaintName = null, SCProperties.Positioning _posing=null, bool fill_space=false) :
+         base(xSize, ySize, viewType, touchArea, null, fillPaintName, borderPaintName,_posing)
         {
             // Changed is set even when every file argument is null and the setters below see no
             // change.
             Changed = true;
-            this.File = file;
-            this.Alternative = alternative;
+            this.File = fileInfo;
+            this.Alternative = alternative_from;
             this.Error = error;
-            FillsSpace = fillspace;
+            FillsSpace = fill_space;
             // Every constructor turns on asynchronous loading, which SCSkiaImage.Reload reads.
             AsyncLoad = true;
         }
 
-        public SCImageDrawableData(int? ownerid, SCFileInfo file, float width, float height, ViewType vt,
-            CLICKTYPE ctype, SCFileInfo alternative = null, SCFileInfo error = null,
-            PAINT? fillPaintName = null, PAINT? borderPaintName = null, SCProperties.Positioning pos = null,bool fillspace=false) :
-         base(width, height, vt, ctype, null, fillPaintName, borderPaintName, pos)
+        public SCImageDrawableData(int? IDInRecord, SCFileInfo fileInfo, float xSize, float ySize, ViewType viewType,
+            CLICKTYPE touchArea = CLICKTYPE.None, SCFileInfo alternative_from = null, SCFileInfo error = null,
+            PAINT? fillPaintName = null, PAINT? borderPaintName = null, SCProperties.Positioning _posing = null,bool fill_space=false) :
+         base(xSize, ySize, viewType, touchArea, null, fillPaintName, borderPaintName, _posing)
         {
-            OwnerId= ownerid;
+            OwnerId= IDInRecord;
             Changed = true;
-            this.File = file;
-            this.Alternative = alternative;
+            this.File = fileInfo;
+            this.Alternative = alternative_from;
             this.Error = error;
-            FillsSpace = fillspace;
+            FillsSpace = fill_space;
             AsyncLoad = true;
         }
         /// <summary>

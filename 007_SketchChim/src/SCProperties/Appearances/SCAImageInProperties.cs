@@ -30,7 +30,7 @@ namespace SketchChim.SCProperties.Appearances
             
         }
 
-        public SCAImageInProperties(string propertySkiaName, SCPoint position, SCFileInfo type1, SCFileInfo alternative, SCSize size, Positioning positioning, bool Resize = false): base(AppearanceEnum.ON_PROPSKIA_AS_IMAGE, propertySkiaName, position, positioning)
+        public SCAImageInProperties(string propertySkiaName, SCPoint position, SCFileInfo type1, SCFileInfo alternative, SCSize size, Positioning positioning = null, bool Resize = false): base(AppearanceEnum.ON_PROPSKIA_AS_IMAGE, propertySkiaName, position, positioning)
         {
             // The Resize argument is stored as FillSpace and reported by FillsSpace.
             this.FillSpace = Resize;
