@@ -78,7 +78,7 @@ namespace SketchChim.Menus
 			// The record is constructed while the FROMDB load type is pushed. The pop straight
 			// after restores the previous load type for later records.
 			SketchDataObjekt.Dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
-			SCGebaeudeRecord gbr = new SCGebaeudeRecord();
+			SCGebaeudeRecord gbr = new SCGebaeudeRecord(null);
 			SketchDataObjekt.Dbrh.PopLoadType();
 			gbr.InitRecord();
 			// ObjektNr is copied from the first object record's "Nummer". It becomes null when

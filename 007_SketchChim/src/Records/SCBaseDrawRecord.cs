@@ -1047,23 +1047,23 @@ namespace SketchChim.Records
             // Each dummy type maps to the record it stands for. Only Foto and Notiz records take
             // the view type. Any other type gives null.
             if (t == typeof(SCDummyFeuerstaetteRecord))
-                return new SCFeuerstaetteRecord();
+                return new SCFeuerstaetteRecord(null);
             else if (t == typeof(SCDummyRauchfangRecord))
-                return new SCRauchfangRecord();
+                return new SCRauchfangRecord(null);
             else if (t == typeof(SCDummyStockwerkRecord))
-                return new SCStockwerkRecord();
+                return new SCStockwerkRecord(null);
             else if (t == typeof(SCDummyStiegeRecord))
-                return new SCStiegeRecord();
+                return new SCStiegeRecord(false);
             else if (t == typeof(SCDummyDachlukeRecord))
-                return new SCDachlukeRecord();
+                return new SCDachlukeRecord(false);
             else if (t == typeof(SCDummyFotoRecord))
                 return new SCFotoRecord(vt);
             else if (t == typeof(SCDummyNotizRecord))
                 return new SCNotizRecord(vt);
             else if (t == typeof(SCDummyRauchfangGruppeRecord))
-                return new SCRauchfangGruppeRecord();
+                return new SCRauchfangGruppeRecord(null);
             else if (t == typeof(SCDummyTuerRecord))
-                return new SCTuerRecord();
+                return new SCTuerRecord(false);
             else if (t == typeof(SCDummyOVViewRecord))
                 return new SCOVViewRecord();
             else

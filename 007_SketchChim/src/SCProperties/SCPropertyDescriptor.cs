@@ -129,6 +129,7 @@ namespace SketchChim.SCProperties
         public MType Typ { get => typ; set => typ = value; }
 
 
+        [JsonProperty]
         protected ISCPropertyDummy InitValue { get;  set; }
 
         public ISCPropertyDummy GetDummy() { return InitValue; }
