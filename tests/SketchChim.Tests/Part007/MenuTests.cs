@@ -1,0 +1,78 @@
+// Waits for the app to be in the build: SketchChim.csproj still leaves out the files that need
+// the PDF library's flow document (VMPrintWindow, and through VMMain most of the app). Drop this
+// guard once they build; checked on a build with them in.
+#if SKETCHCHIM_APP_IN_BUILD
+using System.Linq;
+using System.Threading.Tasks;
+using MhEntityFramework;
+using SketchChim.Menus;
+using SketchChim.Records;
+using SketchChim.SCDrawables;
+using SketchChim.SCViewData;
+using SketchChim.SCViewModel;
+using Xunit;
+
+namespace SketchChim.Tests.Part007
+{
+    /// <summary>
+    /// Job: a drawing menu run on the site plan, through the menus as the view model runs them:
+    /// a building outline added point by point and finished, and a building deleted through its
+    /// delete menu, which refuses to delete the last one.
+    /// </summary>
+    [Collection("SketchApp")]
+    public class MenuTests
+    {
+        [Fact]
+        public async Task ABuildingIsDrawnPointByPointAndOnlyASecondOneCanBeDeleted()
+        {
+            var app = SketchApp.Instance;
+            var vm = app.Data.VMmain;
+            var dbrh = SketchDataObjekt.Dbrh;
+            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
+            dbrh.SetMainHolder();
+            var plan = dbrh.Views.OfType<SCGrundrissViewData>().First();
+            var add = plan.InnerMenus.OfType<SCMGGebauedeAdd>().First();
+
+            var first = await DrawBuilding(new SCPoint(0, 0), new SCPoint(400, 0), new SCPoint(400, 200), new SCPoint(0, 200));
+            // Finishing centres the outline on the building's position and closes it.
+            var outline = first.GetPath(ViewType.Grundriss, out _);
+            Assert.Equal(new[] { "-200,-100", "200,-100", "200,100", "-200,100" }, outline.Take(4).Select(p => p.X + "," + p.Y));
+            Assert.Equal("-200,-100", outline.Last().X + "," + outline.Last().Y);
+
+            await Delete(first);
+            Assert.Contains(first, SketchDataObjekt.GetRecordsAsList());
+
+            var second = await DrawBuilding(new SCPoint(600, 0), new SCPoint(800, 0), new SCPoint(800, 100));
+            await Delete(first);
+            Assert.DoesNotContain(first, SketchDataObjekt.GetRecordsAsList());
+            Assert.Contains(second, SketchDataObjekt.GetRecordsAsList());
+
+            // Select the add menu, tap the corners (the paint loop rebuilds the outline from the
+            // menu's corners), then finish.
+            async Task<SCGebaeudeRecord> DrawBuilding(params SCPoint[] corners)
+            {
+                var before = SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>().ToList();
+                var menuParams = new SCMenuEventParams();
+                await add.DoOnSelect(vm, menuParams);
+                Assert.Equal(MENUSWITCHER.SHOW_SUBMENUS, menuParams.goTo);
+                var building = SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>().Except(before).Single();
+                building.ViewChanged(ViewType.Grundriss, new Zoom());
+                foreach (var corner in corners)
+                    Assert.True(add.DoOnClick(corner, VMViewBase.Selection, plan, vm, new SCMenuEventParams()));
+                dbrh.Redraw = true;
+                building.RefreshBeforeDraw(add);
+                await add.InnerMenus.OfType<SCMenuFinish>().First().DoOnSelect(vm, new SCMenuEventParams());
+                return building;
+            }
+
+            // Select the building's delete menu and answer yes.
+            async Task Delete(SCGebaeudeRecord building)
+            {
+                var delete = building.GrundrissVP.GetMenu().InnerMenus.OfType<SCMGebaeudeDelete>().First();
+                await delete.DoOnSelect(vm, new SCMenuEventParams());
+                await delete.InnerMenus.OfType<SCMenuFinishDelete>().First().DoOnSelect(vm, new SCMenuEventParams());
+            }
+        }
+    }
+}
+#endif

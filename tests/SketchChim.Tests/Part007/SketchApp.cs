@@ -1,0 +1,85 @@
+// Waits for the app to be in the build: SketchChim.csproj still leaves out the files that need
+// the PDF library's flow document (VMPrintWindow, and through VMMain most of the app). Drop this
+// guard once they build; checked on a build with them in.
+#if SKETCHCHIM_APP_IN_BUILD
+using System;
+using System.Threading.Tasks;
+using LorleVel;
+using MDPlattformAdapter;
+using MHPlattformAdapter;
+using SketchChim.FileSync;
+using SketchChim.Interfaces.IPlatformAdapters;
+using SketchChim.Menus;
+using SketchChim.PlatformAdapter;
+using SketchChim.SCViewData;
+using SketchChim.SCViewModel;
+using SkiaSharp.Views.Forms;
+using Xamarin.Forms;
+
+namespace SketchChim.Tests.Part007
+{
+    /// <summary>
+    /// The app as the host joins it, once for all tests: the headless platform, the app's own
+    /// platform adapter (XamarinSkiaHelper on an offscreen canvas), the host's content receiver
+    /// (new ids from the database), the controller on the database that .ci/run sets up, and the
+    /// view model with its record holder.
+    /// </summary>
+    public class SketchApp
+    {
+        private static readonly Lazy<SketchApp> instance = new Lazy<SketchApp>(() => new SketchApp());
+
+        public static SketchApp Instance => instance.Value;
+
+        public SKCanvasView Canvas { get; } = new SKCanvasView { WidthRequest = 800, HeightRequest = 600 };
+
+        public SketchDataObjekt Data { get; }
+
+        private SketchApp()
+        {
+            Xamarin.Forms.Platform.Headless.Forms.Init();
+            DependencyService.RegisterSingleton<IViewDependency>(new QuietViewDependency());
+            DependencyService.RegisterSingleton<MDSharedContent.IContentReceiver>(WindowsContentReceiver.Instance);
+            var files = new XamarinImageHelper();
+            DependencyService.RegisterSingleton<ISCPlatformAdapter>(new XamarinSkiaHelper(Canvas, files));
+            var controller = new ControllerSketchChim(new PlattformAdapterBeldadex(), new NoViews());
+            Data = new SketchDataObjekt();
+            Data.Init(controller, files, null);
+            // What App.xaml gives the app: the view model as the "vm" resource.
+            Application.Current = new Application();
+            Application.Current.Resources["vm"] = Data;
+        }
+
+        /// <summary>
+        /// The host's view layer for the tests: no windows; an alert is answered with yes.
+        /// </summary>
+        private class QuietViewDependency : IViewDependency
+        {
+            public bool IgnoreNotifications { get; set; }
+            public string LocalFileIcon => null;
+            public void StartBusyCircle(object caller, BUSYCIRCLEID id, string additionalText = null, int timeout = 40) { }
+            public void StopBusyCircle(BUSYCIRCLEID id = BUSYCIRCLEID.NONE, bool timeout = false) { }
+            public bool IsBusyCircleActive(BUSYCIRCLEID id = BUSYCIRCLEID.NONE) => false;
+            public void PrintDialog(string path) { }
+            public void RenewTime(BUSYCIRCLEID id) { }
+            public void Dispatch(Action action) => action();
+            public void ToastMessage(object caller, string msg, ToastDuration duration = ToastDuration.Long) { }
+            public bool IsBrowserInstalled() => false;
+            public void Alert(string title, string text, bool yesno, ALERTID id, IAlertReceiver iar, object alertparams)
+            {
+                if (yesno) iar?.AlertYes(id, alertparams); else iar?.AlertOk(id, alertparams);
+            }
+            public Task<object> OnUpload() => Task.FromResult<object>(null);
+            public ISCClosableView GetView(string v) => null;
+            public ISCVisibleMenu GetPlatformDependentMenu(ISCActionMenu parent, string name) => null;
+            public void ReturnToCaller() { }
+            public void CloseApp() { }
+        }
+
+        private class NoViews : ViewGeneratorBase
+        {
+            protected override IViewBase InternalCreateView(ControllerBase contr, int viewType) => null;
+            public override void RunApplication(object dm) { }
+        }
+    }
+}
+#endif
