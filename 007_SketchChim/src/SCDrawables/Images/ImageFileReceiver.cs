@@ -79,7 +79,7 @@ namespace SketchChim.SCDrawables.Images
         {
             try
             {
-                using (System.IO.Stream stream = GetType().GetTypeInfo().Assembly.GetManifestResourceStream(file))
+                using (System.IO.Stream stream = GetType().GetTypeInfo().Assembly.GetManifestResourceStream("SketchChim.SCDrawables.Images." + file))
                 {
                     // The extension compare is case-sensitive, so ".SVG" goes through the bitmap
                     // decoder.

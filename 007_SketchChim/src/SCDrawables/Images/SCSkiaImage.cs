@@ -290,7 +290,7 @@ namespace SketchChim.SCDrawables.Images
         {
             try
             {
-                using (System.IO.Stream stream = GetType().GetTypeInfo().Assembly.GetManifestResourceStream(file))
+                using (System.IO.Stream stream = GetType().GetTypeInfo().Assembly.GetManifestResourceStream("SketchChim.SCDrawables.Images." + file))
 
                 {
                     if (System.IO.Path.GetExtension(file) == ".svg")
