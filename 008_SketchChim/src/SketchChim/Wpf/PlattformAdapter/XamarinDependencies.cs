@@ -3,3 +3,4 @@ using Xamarin.Forms;
 
 [assembly: Dependency(typeof(SketchChim.Wpf.PlattformAdapter.XamarinWindowsUnitSdkHelper))]
 [assembly: Dependency(typeof(SketchChim.Wpf.FileSync.WPFContentResolver))]
+[assembly: Dependency(typeof(CloudLibrary.Windows.WindowsAssetLoader))]
