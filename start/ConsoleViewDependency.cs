@@ -108,7 +108,7 @@ namespace SketchChim.Start
 
         public ISCClosableView GetView(string v)
         {
-            return null;
+            return v == "PRINTVIEW" ? new ConsolePrintView() : null;
         }
 
         public ISCVisibleMenu GetPlatformDependentMenu(ISCActionMenu parent, string name)
