@@ -7,17 +7,14 @@ namespace Microsoft.AppCenter
     public static class AppCenter
     {
         /// <summary>
-        /// Records that the service was started; no connection is made.
+        /// Accepts the app secret and services; no connection is made.
         /// </summary>
         public static void Start(string appSecret, params Type[] services)
         {
-            Configured = !string.IsNullOrEmpty(appSecret);
         }
 
         public static void SetUserId(string userId)
         {
         }
-
-        internal static bool Configured { get; private set; }
     }
 }
