@@ -35,11 +35,23 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// True when the other colour is the same colour in the same space.
+        /// True when the given components are this colour's components.
         /// </summary>
-        internal bool SelectAssembly(PdfColor other)
+        internal bool SelectAssembly(double[] components)
         {
-            return Equals(other);
+            double[] own = ShowActivator;
+            if (components == null || components.Length != own.Length)
+            {
+                return false;
+            }
+            for (int i = 0; i < own.Length; i++)
+            {
+                if (own[i] != components[i])
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>

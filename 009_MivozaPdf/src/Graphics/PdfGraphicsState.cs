@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.NetStandard;
 using System.IO;
-using Mivoza.Pdf.Resources;
 using Mivoza.Pdf.Graphics.Text;
 
 namespace Mivoza.Pdf.Graphics

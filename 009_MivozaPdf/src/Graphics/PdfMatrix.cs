@@ -109,6 +109,20 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
+        /// <summary>
+        /// Transforms points given as x, y pairs in place.
+        /// </summary>
+        public void TransformPoints(double[] points)
+        {
+            for (int i = 0; i + 1 < points.Length; i += 2)
+            {
+                double x = points[i];
+                double y = points[i + 1];
+                points[i] = M11 * x + M21 * y + TX;
+                points[i + 1] = M12 * x + M22 * y + TY;
+            }
+        }
+
         public PdfMatrix Invert()
         {
             double det = M11 * M22 - M12 * M21;

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.NetStandard
             PdfCosNumber colors = new PdfCosNumber(3);
             decodeParameters[PdfNames.Colors] = colors;
 
-            MenuSettings simpleTextReader = new MenuSettings(reader);
+            BigEndianDataReader simpleTextReader = new BigEndianDataReader(reader);
 
             int chunkSize = buffer.Length;
             int readChunkSize = 0;

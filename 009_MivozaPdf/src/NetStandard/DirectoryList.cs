@@ -23,12 +23,12 @@ namespace Mivoza.Pdf.NetStandard
 
         internal void InsertEditor(Stream stream, long offset, bool parseIFD, bool populateData)
         {
-            ActionService handler = null;
+            StreamDataReader handler = null;
             int first = stream.ReadByte();
             int second = stream.ReadByte();
             if (first == 73 && second == 73)
             {
-                handler = new TemplateTable(stream);
+                handler = new LittleEndianDataReader(stream);
             }
             else
             {
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     throw new TiffDecodeException("Invalid TIFF marker, unknown byte order");
                 }
-                handler = new MenuSettings(stream);
+                handler = new BigEndianDataReader(stream);
             }
             second = handler.InsertEditor();
             if (second != 42)
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        private IconDesigner DeployAspect(ActionService handler)
+        private IconDesigner DeployAspect(StreamDataReader handler)
         {
             ushort tag = handler.DeployAspect();
             if (tag <= 0)

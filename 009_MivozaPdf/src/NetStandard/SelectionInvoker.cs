@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
 		private TreeNodeManager variableMap;
 		private ClientToken idInitialized;
 		private int propStoreSet;
-		private ActionService windowDisposed;
+		private StreamDataReader windowDisposed;
 		private Dictionary<ToolbarToken, IconDesigner> sessionHeader;
 		private uint[] nameCollection;
 		private uint[] propStoreHeader;
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
 		private uint[] containerInstance;
 		private uint[] managerDisposed;
 		/// <summary />
-		internal SelectionInvoker(ActionService firstWindow, bool variableMap)
+		internal SelectionInvoker(StreamDataReader firstWindow, bool variableMap)
 		{
 			windowDisposed = firstWindow;
 			this.firstWindow = variableMap;

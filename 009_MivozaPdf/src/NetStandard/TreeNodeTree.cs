@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		internal PcitureSerializer InsertPath(Stream buffer)
 		{
-			TemplateTable bufferCopy = new TemplateTable(buffer);
+			LittleEndianDataReader bufferCopy = new LittleEndianDataReader(buffer);
 			StoreDesigner header = ReadHeader(bufferCopy);
 			DatabaseManager extension = ReadExtension(bufferCopy, header.versionEnabled);
 			string name = ReadFaceName(bufferCopy, header.containerInitialized);
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// Field order must match the byte layout of the file header exactly, since each call
 		/// consumes the next value from the stream.
 		/// </summary>
-		private StoreDesigner ReadHeader(ActionService reader)
+		private StoreDesigner ReadHeader(StreamDataReader reader)
 		{
 			return new StoreDesigner()
 			{
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Seeks to the extension offset named in the header; fields are then read in file order.
 		/// </summary>
-		private DatabaseManager ReadExtension(ActionService reader, long offset)
+		private DatabaseManager ReadExtension(StreamDataReader reader, long offset)
 		{
 			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);
 			var extension = new DatabaseManager
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// Reads a fixed 256-byte block and keeps the bytes before the first zero; with no zero,
 		/// all 256 bytes are used.
 		/// </summary>
-		private string ReadFaceName(ActionService reader, long offset)
+		private string ReadFaceName(StreamDataReader reader, long offset)
 		{
 			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);
 			byte[] bytes = reader.ConnectDatabase(256);
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// Holds one width per code from start to end inclusive, e.g. start 32 and end 255 gives
 		/// 224 entries; an end below start throws on the negative length.
 		/// </summary>
-		private int[] ReadWidths(ActionService reader, long offset, byte start, byte end)
+		private int[] ReadWidths(StreamDataReader reader, long offset, byte start, byte end)
 		{
 			var widths = new int[end - start + 1];
 			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);

@@ -1596,7 +1596,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             // Only the exact value "evenodd" selects even-odd filling. Anything else, including an
             // empty or unknown value, clips with the nonzero winding rule.
-            graphics.SetClip(path, mode == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.Winding);
+            graphics.SetClip(path, mode == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding);
         }
     }
 }

@@ -1,0 +1,442 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Draws on a page, form XObject, pattern cell or glyph: writes content stream operators and
+    /// names the fonts, images, forms and colour spaces in the container's resources. Coordinates
+    /// are visual: points from the top left corner, y going down.
+    /// </summary>
+    public class PdfGraphics
+    {
+        private PdfContentStreamContainer container;
+        private PdfCosStream contentStream;
+        private PdfGraphicsState graphicsState = new PdfGraphicsState();
+        private Stack<PdfGraphicsState> savedStates = new Stack<PdfGraphicsState>();
+
+        internal PdfGraphics(PdfContentStreamContainer container)
+        {
+            this.container = container;
+        }
+
+        /// <summary>
+        /// The content stream the operators are written to.
+        /// </summary>
+        internal PdfCosStream OrderCondition
+        {
+            get { return contentStream; }
+            set { contentStream = value; }
+        }
+
+        /// <summary>
+        /// The container whose resources name what is drawn.
+        /// </summary>
+        internal PdfContentStreamContainer ConnectPage
+        {
+            get { return container; }
+        }
+
+        /// <summary>
+        /// Gets the graphics state as the content written so far leaves it.
+        /// </summary>
+        public PdfGraphicsState GraphicsState
+        {
+            get { return graphicsState; }
+        }
+
+        private Stream Output
+        {
+            get
+            {
+                if (contentStream.InternalStream == null)
+                {
+                    contentStream.InternalStream = new PdfBlockStream();
+                }
+                return contentStream.InternalStream;
+            }
+        }
+
+        /// <summary>
+        /// Removes everything drawn so far.
+        /// </summary>
+        internal void ReplaceComponent()
+        {
+            contentStream.InternalStream = new PdfBlockStream();
+            contentStream.RemoveKey("/Filter");
+        }
+
+        /// <summary>
+        /// Compresses the content written so far with the Flate filter; nothing can be drawn after.
+        /// </summary>
+        public void CompressAndClose()
+        {
+            if (contentStream.InternalStream == null || contentStream[PdfNames.Filter] != null)
+            {
+                return;
+            }
+            contentStream.InternalStream = AddinLoader.BatchBuildPlugin(contentStream.InternalStream);
+            contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
+        }
+
+        #region Graphics state and transforms
+
+        public void SaveGraphicsState()
+        {
+            savedStates.Push(new PdfGraphicsState(graphicsState));
+            ContextType.UncheckRegistry(Output);
+        }
+
+        public void RestoreGraphicsState()
+        {
+            if (savedStates.Count > 0)
+            {
+                graphicsState = savedStates.Pop();
+            }
+            ContextType.DisposeDockingPane(Output);
+        }
+
+        public void TranslateTransform(double tx, double ty)
+        {
+            ContextType.SelectAssembly(Output, 1, 0, 0, 1, tx, ty);
+        }
+
+        public void ScaleTransform(double sx, double sy)
+        {
+            ContextType.SelectAssembly(Output, sx, 0, 0, sy, 0, 0);
+        }
+
+        /// <summary>
+        /// Rotates the coordinate system by the angle in degrees (clockwise on the page, as y goes
+        /// down).
+        /// </summary>
+        public void RotateTransform(double angle)
+        {
+            double radians = angle * Math.PI / 180;
+            ContextType.SelectAssembly(Output, Math.Cos(radians), Math.Sin(radians), -Math.Sin(radians), Math.Cos(radians), 0, 0);
+        }
+
+        public void MultiplyTransform(double m11, double m12, double m21, double m22, double tx, double ty)
+        {
+            ContextType.SelectAssembly(Output, m11, m12, m21, m22, tx, ty);
+        }
+
+        /// <summary>
+        /// Intersects the clipping area with the path (nonzero winding rule).
+        /// </summary>
+        public void SetClip(PdfPath path)
+        {
+            SetClip(path, PdfFillMode.NonZeroWinding);
+        }
+
+        public void SetClip(PdfPath path, PdfFillMode fillMode)
+        {
+            path.WriteTo(Output);
+            if (fillMode == PdfFillMode.EvenOdd)
+            {
+                ContextType.ListEmulator(Output);
+            }
+            else
+            {
+                ContextType.NavigateDockingPane(Output);
+            }
+        }
+
+        /// <summary>
+        /// Starts a marked content sequence with a property list.
+        /// </summary>
+        public void BeginMarkedContent(string tag, PdfCosDictionary properties)
+        {
+            if (properties == null)
+            {
+                ContextType.BatchBuildImage(Output, tag);
+            }
+            else
+            {
+                ContextType.BatchBuildImage(Output, tag, properties);
+            }
+        }
+
+        public void EndMarkedContent()
+        {
+            ContextType.QuoteIcon(Output);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Sets the colours of pen and brush and paints the current path with them.
+        /// </summary>
+        private void Paint(PdfPen pen, PdfBrush brush, PdfFillMode fillMode, Action writePath)
+        {
+            if (pen == null && brush == null)
+            {
+                return;
+            }
+            graphicsState.CopyConnection(Output, pen, container);
+            graphicsState.CopyConnection(Output, brush, container);
+            writePath();
+            bool evenOdd = fillMode == PdfFillMode.EvenOdd;
+            if (pen != null && brush != null)
+            {
+                if (evenOdd)
+                {
+                    ContextType.ChangeForm(Output);
+                }
+                else
+                {
+                    ContextType.ConnectEditor(Output);
+                }
+            }
+            else if (pen != null)
+            {
+                ContextType.SearchResource(Output);
+            }
+            else if (evenOdd)
+            {
+                ContextType.GenerateOptions(Output);
+            }
+            else
+            {
+                ContextType.TestMenuItem(Output);
+            }
+        }
+
+        #region Lines and shapes
+
+        public void DrawLine(PdfPen pen, double x1, double y1, double x2, double y2)
+        {
+            Paint(pen, null, PdfFillMode.NonZeroWinding, () => ContextType.EditDrive(Output, x1, y1, x2, y2));
+        }
+
+        public void DrawLine(PdfPen pen, PdfPoint start, PdfPoint end)
+        {
+            DrawLine(pen, start.X, start.Y, end.X, end.Y);
+        }
+
+        public void DrawRectangle(PdfPen pen, double x, double y, double width, double height)
+        {
+            DrawRectangle(pen, null, x, y, width, height, 0);
+        }
+
+        public void DrawRectangle(PdfBrush brush, double x, double y, double width, double height)
+        {
+            DrawRectangle(null, brush, x, y, width, height, 0);
+        }
+
+        public void DrawRectangle(PdfPen pen, PdfBrush brush, double x, double y, double width, double height)
+        {
+            DrawRectangle(pen, brush, x, y, width, height, 0);
+        }
+
+        /// <summary>
+        /// Draws a rectangle turned by the angle in degrees around its top left corner.
+        /// </summary>
+        public void DrawRectangle(PdfPen pen, PdfBrush brush, double x, double y, double width, double height, double angle)
+        {
+            Paint(pen, brush, PdfFillMode.NonZeroWinding, () => ContextType.UncheckNode(Output, x, y, width, height, angle));
+        }
+
+        /// <summary>
+        /// Draws a rectangle with rounded corners; the radii are the corner ellipse width and
+        /// height.
+        /// </summary>
+        public void DrawRoundRectangle(PdfPen pen, PdfBrush brush, double x, double y, double width, double height, double radiusX, double radiusY)
+        {
+            Paint(pen, brush, PdfFillMode.NonZeroWinding, () => ContextType.DisableReference(Output, x, y, width, height, radiusX, radiusY, 0));
+        }
+
+        public void DrawEllipse(PdfPen pen, double x, double y, double width, double height)
+        {
+            DrawEllipse(pen, null, x, y, width, height);
+        }
+
+        public void DrawEllipse(PdfBrush brush, double x, double y, double width, double height)
+        {
+            DrawEllipse(null, brush, x, y, width, height);
+        }
+
+        /// <summary>
+        /// Draws the ellipse that fits the rectangle.
+        /// </summary>
+        public void DrawEllipse(PdfPen pen, PdfBrush brush, double x, double y, double width, double height)
+        {
+            Paint(pen, brush, PdfFillMode.NonZeroWinding, () =>
+            {
+                ContextType.ChangeNode(Output, x, y, width, height, 0);
+                ContextType.RebuildWindow(Output);
+            });
+        }
+
+        public void DrawPath(PdfPen pen, PdfPath path)
+        {
+            DrawPath(pen, null, path);
+        }
+
+        public void DrawPath(PdfBrush brush, PdfPath path)
+        {
+            DrawPath(null, brush, path);
+        }
+
+        public void DrawPath(PdfPen pen, PdfBrush brush, PdfPath path)
+        {
+            DrawPath(pen, brush, path, PdfFillMode.NonZeroWinding);
+        }
+
+        public void DrawPath(PdfPen pen, PdfBrush brush, PdfPath path, PdfFillMode fillMode)
+        {
+            Paint(pen, brush, fillMode, () => path.WriteTo(Output));
+        }
+
+        #endregion
+
+        #region Images and forms
+
+        public void DrawImage(PdfImage image, double x, double y, double width, double height)
+        {
+            DrawImage(image, x, y, width, height, 0, PdfFlipDirection.NoFlip);
+        }
+
+        /// <summary>
+        /// Draws the image in the rectangle, turned by the angle in degrees around its top left
+        /// corner.
+        /// </summary>
+        public void DrawImage(PdfImage image, double x, double y, double width, double height, double angle)
+        {
+            DrawImage(image, x, y, width, height, angle, PdfFlipDirection.NoFlip);
+        }
+
+        public void DrawImage(PdfImage image, double x, double y, double width, double height, double angle, PdfFlipDirection flip)
+        {
+            string name = container.TestMenuItem(image.CosDictionary);
+            int horizontal = (flip & PdfFlipDirection.HorizontalFlip) != 0 ? -1 : 1;
+            int vertical = (flip & PdfFlipDirection.VerticalFlip) != 0 ? -1 : 1;
+            ContextType.CheckImage(Output, name, x, y, width, height, angle, width, height, vertical, horizontal);
+        }
+
+        /// <summary>
+        /// Draws the form XObject scaled into the rectangle.
+        /// </summary>
+        public void DrawFormXObject(PdfFormXObject form, double x, double y, double width, double height)
+        {
+            string name = container.TestMenuItem(form.CosDictionary);
+            double formWidth = form.Width != 0 ? form.Width : 1;
+            double formHeight = form.Height != 0 ? form.Height : 1;
+            SaveGraphicsState();
+            ContextType.SelectAssembly(Output, width / formWidth, 0, 0, -height / formHeight, x, y + height);
+            MenuInvoker.DeployAspect(Output, name + " Do\n");
+            RestoreGraphicsState();
+        }
+
+        #endregion
+
+        #region Text
+
+        /// <summary>
+        /// Draws a line of text with its top left corner at x, y.
+        /// </summary>
+        public void DrawString(string text, PdfFont font, PdfBrush brush, double x, double y)
+        {
+            DrawString(text, font, null, brush, x, y, 0);
+        }
+
+        public void DrawString(string text, PdfFont font, PdfPen pen, PdfBrush brush, double x, double y)
+        {
+            DrawString(text, font, pen, brush, x, y, 0);
+        }
+
+        /// <summary>
+        /// Draws a line of text with its top left corner at x, y, turned by the angle in degrees.
+        /// </summary>
+        public void DrawString(string text, PdfFont font, PdfPen pen, PdfBrush brush, double x, double y, double angle)
+        {
+            double left = x;
+            double top = y;
+            PageTree.InsertEditor(0, font, PdfStringHorizontalAlign.Left, PdfStringVerticalAlign.Top, ref left, ref top, angle);
+            ShowText(text, font, pen, brush, left, top, angle);
+        }
+
+        /// <summary>
+        /// Draws text laid out by the options: wrapped in the layout width, cut to the layout
+        /// height and aligned to the anchor point or in the box.
+        /// </summary>
+        public void DrawString(string text, PdfStringAppearanceOptions appearance, PdfStringLayoutOptions layout)
+        {
+            PdfFont font = appearance.Font;
+            List<string> lines = new List<string>();
+            foreach (string paragraph in text.Replace("\r\n", "\n").Split('\n'))
+            {
+                if (layout.Width > 0 && paragraph.Length > 0)
+                {
+                    lines.AddRange(PageTree.ReplaceComponent(paragraph, font, layout));
+                }
+                else
+                {
+                    lines.Add(paragraph);
+                }
+            }
+
+            double baseline;
+            lines = PageTree.ConnectPage(lines, appearance, layout, out baseline);
+            if (double.IsNaN(baseline))
+            {
+                return;
+            }
+
+            double lineStep = font.SelectAssembly + layout.LineSpacingAdjustment;
+            for (int i = 0; i < lines.Count; i++)
+            {
+                string line = lines[i].TrimEnd(' ');
+                double lineWidth = font.DisconnectDrive(line);
+                double dx;
+                if (layout.Width > 0)
+                {
+                    dx = layout.HorizontalAlign == PdfStringHorizontalAlign.Center ? (layout.Width - lineWidth) / 2 :
+                        layout.HorizontalAlign == PdfStringHorizontalAlign.Right ? layout.Width - lineWidth : 0;
+                }
+                else
+                {
+                    dx = layout.HorizontalAlign == PdfStringHorizontalAlign.Center ? -lineWidth / 2 :
+                        layout.HorizontalAlign == PdfStringHorizontalAlign.Right ? -lineWidth : 0;
+                }
+                double left;
+                double top;
+                ContextType.RegisterGroup(layout.X, layout.Y, layout.X + dx, layout.Y + baseline + i * lineStep, layout.Rotation, out left, out top);
+                ShowText(line, font, appearance.Pen, appearance.Brush, left, top, layout.Rotation);
+            }
+        }
+
+        /// <summary>
+        /// Writes one line of text with its baseline starting at x, y.
+        /// </summary>
+        private void ShowText(string text, PdfFont font, PdfPen pen, PdfBrush brush, double x, double y, double angle)
+        {
+            int mode = PageTree.InsertPath(pen, brush);
+            if (mode == 3 || string.IsNullOrEmpty(text))
+            {
+                return;
+            }
+            font.ListEmulator(text);
+            string name = container.ConnectEditor(font);
+            graphicsState.CopyConnection(Output, pen, container);
+            graphicsState.CopyConnection(Output, brush, container);
+            ContextType.AllocateClient(Output, font.UncheckRegistry(text), name, font.Size, mode, x, y, angle);
+            if (font.Underline || font.Strikethrough)
+            {
+                PdfPen line = new PdfPen(brush != null ? brush.Color : pen.Color, font.Size / 15);
+                double width = font.DisconnectDrive(text);
+                double offset = font.Underline ? font.Size / 10 : -font.StrikethroughOffset;
+                double x2, y2, x1, y1;
+                ContextType.RegisterGroup(x, y, x, y + offset, angle, out x1, out y1);
+                ContextType.RegisterGroup(x, y, x + width, y + offset, angle, out x2, out y2);
+                DrawLine(line, x1, y1, x2, y2);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// A shading (smooth colour transition) painted with the sh operator.
+    /// </summary>
+    public class PdfShading
+    {
+        private PdfCosDictionaryContainer dictionary;
+
+        internal PdfShading(PdfCosDictionaryContainer dictionary)
+        {
+            this.dictionary = dictionary;
+        }
+
+        /// <summary>
+        /// The shading dictionary named in the resources.
+        /// </summary>
+        internal PdfCosDictionaryContainer ConnectPage
+        {
+            get { return dictionary; }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in: part of the JBIG2 (JBIG2Decode) decoder engine, which this library does not hold.
+// It keeps the members WindowLoader calls; decoding JBIG2 data is refused (see NetworkFactory).
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// A decoded JBIG2 page: one bit per pixel, rows padded to whole bytes.
+    /// </summary>
+    internal class ActivatorResolver
+    {
+        internal byte[] propStoreSet = new byte[0];
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in: part of the JPEG 2000 (JPXDecode) decoder engine, which this library does not hold.
+// It keeps the members ViewToken calls; decoding JPEG 2000 data is refused (see SolutionManager).
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// The decoded image as a sample source.
+    /// </summary>
+    internal class AspectHelper : ComponentOptions
+    {
+        internal AspectHelper(DriveQueue source, Partition decoderSpec, int[] bitDepths, ResourceList parameters)
+        {
+        }
+
+        internal override int UpdatePciture { get { return 0; } }
+
+        internal override int SortAssistant { get { return 0; } }
+
+        internal override int ClearStream { get { return 0; } }
+
+        internal override int ChangeActivity { get { return 0; } }
+
+        internal override int FindActivity { get { return 0; } }
+
+        internal override GroupSite BuildReference(GroupSite result)
+        {
+            return result ?? new GroupSite();
+        }
+
+        internal override void SortDirectory(int x, int y)
+        {
+        }
+
+        internal override int DisconnectFile(int tile, int component)
+        {
+            return 0;
+        }
+
+        internal override int UnregisterStub(int tile, int component)
+        {
+            return 0;
+        }
+
+        internal override int PrintQueue(int component)
+        {
+            return 0;
+        }
+
+        internal override int FormatConnection(int component)
+        {
+            return 0;
+        }
+
+        internal override int RebuildResource(int component)
+        {
+            return 1;
+        }
+
+        internal override int AllocateToolbox(int component)
+        {
+            return 1;
+        }
+
+        internal override int DisposeProcess(int component)
+        {
+            return 8;
+        }
+
+        internal override int FindAction(int component)
+        {
+            return 0;
+        }
+
+        internal override MemoryInfo UpdateTemplate(MemoryInfo block, int component)
+        {
+            return block;
+        }
+    }
+}

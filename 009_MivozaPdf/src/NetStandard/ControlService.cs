@@ -1,0 +1,12 @@
+// Stand-in: part of the JBIG2 (JBIG2Decode) decoder engine, which this library does not hold.
+// It keeps the members WindowLoader calls; decoding JBIG2 data is refused (see NetworkFactory).
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Kind of JBIG2 data: firstWindow is the embedded stream form PDF uses.
+    /// </summary>
+    internal enum ControlService
+    {
+        firstWindow,
+    }
+}

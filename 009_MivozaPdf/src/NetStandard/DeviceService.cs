@@ -1,0 +1,11 @@
+// Stand-in: part of the JBIG2 (JBIG2Decode) decoder engine, which this library does not hold.
+// It keeps the members WindowLoader calls; decoding JBIG2 data is refused (see NetworkFactory).
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// JBIG2 decoding context (with the global segments it shares).
+    /// </summary>
+    internal class DeviceService
+    {
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in: part of the JBIG2 (JBIG2Decode) decoder engine, which this library does not hold.
+// It keeps the members WindowLoader calls; decoding JBIG2 data is refused (see NetworkFactory).
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Reads the decoded page of a JBIG2 context.
+    /// </summary>
+    internal static class DirectoryAttribute
+    {
+        internal static int ReplaceEditor(DeviceService context)
+        {
+            return -1;
+        }
+
+        internal static ActivatorResolver ResolveDisk(DeviceService context)
+        {
+            return new ActivatorResolver();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in: part of the JPEG 2000 (JPXDecode) decoder engine, which this library does not hold.
+// It keeps the members ViewToken calls; decoding JPEG 2000 data is refused (see SolutionManager).
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Reads the JP2 file format boxes and finds the codestream.
+    /// </summary>
+    internal class DirectoryOptions
+    {
+        private PageEventArgs input;
+
+        internal DirectoryOptions(PageEventArgs input)
+        {
+            this.input = input;
+        }
+
+        /// <summary>True when the data is a JP2 file (not a bare codestream).</summary>
+        internal bool firstWindow;
+
+        /// <summary>Position of the codestream.</summary>
+        internal int ConnectPage;
+
+        internal void BatchBuildPlugin()
+        {
+        }
+    }
+}

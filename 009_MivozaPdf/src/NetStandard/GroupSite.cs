@@ -1,0 +1,14 @@
+// Stand-in: part of the JPEG 2000 (JPXDecode) decoder engine, which this library does not hold.
+// It keeps the members ViewToken calls; decoding JPEG 2000 data is refused (see SolutionManager).
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// A number of tiles across (firstWindow) and down (variableMap).
+    /// </summary>
+    internal class GroupSite
+    {
+        internal int firstWindow;
+
+        internal int variableMap;
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in: part of the JPEG 2000 (JPXDecode) decoder engine, which this library does not hold.
+// It keeps the members ViewToken calls; decoding JPEG 2000 data is refused (see SolutionManager).
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// The colour specification of a JP2 file.
+    /// </summary>
+    internal class ImageTree
+    {
+        internal ImageTree(PageEventArgs input, ToolboxResolver header, ResourceList parameters)
+        {
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in: part of the JBIG2 (JBIG2Decode) decoder engine, which this library does not hold.
+// It keeps the members WindowLoader calls; decoding JBIG2 data is refused (see NetworkFactory).
+using Mivoza.Pdf.Core.Exceptions;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Creates JBIG2 decoding contexts and feeds them data.
+    /// </summary>
+    internal static class NetworkFactory
+    {
+        internal static DeviceService RegisterGroup(ControlService kind, DeviceService globals)
+        {
+            throw new PdfUnsupportedDataException("JBIG2 decoding is not supported.");
+        }
+
+        internal static int DeployAspect(DeviceService context, byte[] data)
+        {
+            return -1;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in: part of the JPEG 2000 (JPXDecode) decoder engine, which this library does not hold.
+// It keeps the members ViewToken calls; decoding JPEG 2000 data is refused (see SolutionManager).
+using System.Collections.Generic;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Decoder options by name, with defaults.
+    /// </summary>
+    internal class ResourceList
+    {
+        private Dictionary<string, string> values = new Dictionary<string, string>();
+        private ResourceList defaults;
+
+        internal ResourceList()
+        {
+        }
+
+        internal ResourceList(ResourceList defaults)
+        {
+            this.defaults = defaults;
+        }
+
+        internal void Add(string name, string value)
+        {
+            values[name] = value;
+        }
+
+        /// <summary>
+        /// The option's value, or its default, or null.
+        /// </summary>
+        internal string DeployAspect(string name)
+        {
+            string value;
+            if (values.TryGetValue(name, out value))
+            {
+                return value;
+            }
+            return defaults != null ? defaults.DeployAspect(name) : null;
+        }
+    }
+}
