@@ -84,8 +84,8 @@ namespace Mivoza.Pdf.Graphics
 
             contentStreamContainer[PdfNames.Type] = PdfNames.XObject;
             contentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
-            double width = image.TestBitmap;
-            double height = image.RemoveSolution;
+            double width = image.PostWidth;
+            double height = image.PostHeight;
             PdfCosArray bbox = new PdfCosArray(new double[] { 0, 0, width, height });
             contentStreamContainer[PdfNames.BBox] = bbox;
             PdfCosArray procSetArray = new PdfCosArray();
@@ -102,8 +102,8 @@ namespace Mivoza.Pdf.Graphics
             ContextType.ReplaceEditor(_graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
             // The image's orientation is saved and cleared while drawing, so DrawImage does not
             // apply it a second time; it is restored afterwards.
-            WindowResolver rotation = image.ReplaceServer;
-            image.ReplaceServer = WindowResolver.firstWindow;
+            WindowResolver rotation = image.Rotation;
+            image.Rotation = WindowResolver.firstWindow;
             switch (rotation)
             {
                 // Unknown orientations fall through to a plain draw, so the image is never left
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Graphics
             }
             // Restored even though drawing changed it, so the caller's image keeps its own
             // orientation afterwards.
-            image.ReplaceServer = rotation;
+            image.Rotation = rotation;
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Graphics
                 _measure = value;
                 if(_measure != null)
                 {
-                    contentStreamContainer[PdfNames.Measure] = _measure.ConnectDatabase;
+                    contentStreamContainer[PdfNames.Measure] = _measure.CosDictionary;
                 }
                 else
                 {
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Graphics
                 _pointData = value;
                 if(_pointData != null)
                 {
-                    contentStreamContainer[PdfNames.PtData] = _pointData.InsertPath;
+                    contentStreamContainer[PdfNames.PtData] = _pointData.CosDictionary;
                 }
                 else
                 {

@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // Null removes the entry.
                 if (m_Measure != null)
-                    m_CosStream[PdfNames.Measure] = m_Measure.ConnectDatabase;
+                    m_CosStream[PdfNames.Measure] = m_Measure.CosDictionary;
                 else
                     m_CosStream[PdfNames.Measure] = null;
             }
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // Null removes the entry.
                 if (m_PointData != null)
-                    m_CosStream[PdfNames.PtData] = m_PointData.InsertPath;
+                    m_CosStream[PdfNames.PtData] = m_PointData.CosDictionary;
                 else
                     m_CosStream[PdfNames.PtData] = null;
             }

@@ -21,18 +21,18 @@ namespace Mivoza.Pdf.Graphics
             // Copies the source in 64 KB chunks until Read returns 0, so streams of unknown length
             // are fully captured.
             byte[] buffer = new byte[65536];
-            ConnectCondition.InternalStream = new PdfBlockStream();
+            CosStream.InternalStream = new PdfBlockStream();
             int read = stream.Read(buffer, 0, buffer.Length);
             while (read > 0)
             {
-                ConnectCondition.InternalStream.Write(buffer, 0, read);
+                CosStream.InternalStream.Write(buffer, 0, read);
                 read = stream.Read(buffer, 0, buffer.Length);
             }
-            ConnectCondition[PdfNames.Filter] = PdfNames.JPXDecode;
+            CosStream[PdfNames.Filter] = PdfNames.JPXDecode;
             // A fresh GUID without hyphens, uppercased, gives each image a resource name that will
             // not collide with others in the document.
             string guid = Guid.NewGuid().ToString("N").ToUpper();
-            ConnectCondition[PdfNames.Name] = new PdfCosName("/Image_" + guid);
+            CosStream[PdfNames.Name] = new PdfCosName("/Image_" + guid);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Width", 0);
+                return CosStream.EditMenu("/Width", 0);
             }
             set
             {
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Width] = new PdfCosNumber(value);
+                CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Height", 0);
+                return CosStream.EditMenu("/Height", 0);
             }
             set
             {
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Height] = new PdfCosNumber(value);
+                CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

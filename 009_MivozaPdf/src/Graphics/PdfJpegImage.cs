@@ -19,30 +19,30 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadImage(Stream stream)
         {
-            ConnectCondition = new PdfCosStream();
-            ConnectCondition[PdfNames.Subtype] = PdfNames.Image;
+            CosStream = new PdfCosStream();
+            CosStream[PdfNames.Subtype] = PdfNames.Image;
             // A PdfBlockStream is used directly instead of copied, so the caller's stream becomes
             // the image data.
             PdfBlockStream pdfBlockStream = stream as PdfBlockStream;
             if (pdfBlockStream != null)
             {
-                ConnectCondition.InternalStream = pdfBlockStream;
+                CosStream.InternalStream = pdfBlockStream;
             }
             else
             {
                 byte[] buffer = new byte[65536];
-                ConnectCondition.InternalStream = new PdfBlockStream();
+                CosStream.InternalStream = new PdfBlockStream();
                 int read = stream.Read(buffer, 0, buffer.Length);
                 while (read > 0)
                 {
-                    ConnectCondition.InternalStream.Write(buffer, 0, read);
+                    CosStream.InternalStream.Write(buffer, 0, read);
                     read = stream.Read(buffer, 0, buffer.Length);
                 }
                 // Rewinds after copying so the header reader below starts at the first byte.
-                ConnectCondition.InternalStream.Position = 0L;
+                CosStream.InternalStream.Position = 0L;
             }
-            ConnectCondition[PdfNames.Filter] = PdfNames.DCTDecode;
-            TextFileDictionary window = new TextFileDictionary(ConnectCondition.InternalStream);
+            CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
+            TextFileDictionary window = new TextFileDictionary(CosStream.InternalStream);
             window.HideEditor();
             int value = 0;
             int value2 = 1;
@@ -62,12 +62,12 @@ namespace Mivoza.Pdf.Graphics
                 pdfCosArray.Add(new PdfCosNumber(value2));
                 windowType++;
             }
-            ConnectCondition[PdfNames.Decode] = pdfCosArray;
-            ReplaceServer = (WindowResolver)window.CheckImage;
+            CosStream[PdfNames.Decode] = pdfCosArray;
+            Rotation = (WindowResolver)window.CheckImage;
             Width = window.ReduceTemplate;
             Height = window.CopyBookmark;
             // Always 8 bits per component, whatever the header says.
-            ConnectCondition[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
+            CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
             // Component counts other than 1, 3 or 4 leave ColorSpace unset.
             switch (window.ChangeImage)
             {
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Width", 0);
+                return CosStream.EditMenu("/Width", 0);
             }
             set
             {
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Width] = new PdfCosNumber(value);
+                CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Height", 0);
+                return CosStream.EditMenu("/Height", 0);
             }
             set
             {
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Height] = new PdfCosNumber(value);
+                CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

@@ -21,19 +21,19 @@ namespace Mivoza.Pdf.Graphics
         {
             ComponentManager pngFileReader = new ComponentManager();
             pngFileReader.BatchBuildPlugin(stream);
-            ConnectCondition = pngFileReader.ConnectDatabase();
+            CosStream = pngFileReader.ConnectDatabase();
             // GUID-based name keeps image resource names unique within a document.
             string guid = Guid.NewGuid().ToString("N").ToUpper();
-            ConnectCondition[PdfNames.Name] = new PdfCosName("/Image_" + guid);
+            CosStream[PdfNames.Name] = new PdfCosName("/Image_" + guid);
             // Mirrors the color space the reader placed in the dictionary, so both agree.
-            colorSpace = PdfColorSpace.CreateFromCosColorSpace(ConnectCondition[PdfNames.ColorSpace]);
+            colorSpace = PdfColorSpace.CreateFromCosColorSpace(CosStream[PdfNames.ColorSpace]);
         }
 
         public override int Width
         {
             get
             {
-                return ConnectCondition.EditMenu("/Width", 0);
+                return CosStream.EditMenu("/Width", 0);
             }
             set
             {
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Width] = new PdfCosNumber(value);
+                CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Height", 0);
+                return CosStream.EditMenu("/Height", 0);
             }
             set
             {
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Height] = new PdfCosNumber(value);
+                CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

@@ -21,15 +21,15 @@ namespace Mivoza.Pdf.Graphics
         {
             // The source is compressed, so the filter set below must match the encoding this
             // helper applies.
-            ConnectCondition.InternalStream = AddinLoader.BatchBuildPlugin(stream);
-            ConnectCondition[PdfNames.Filter] = PdfNames.FlateDecode;
+            CosStream.InternalStream = AddinLoader.BatchBuildPlugin(stream);
+            CosStream[PdfNames.Filter] = PdfNames.FlateDecode;
         }
 
         public override int Width
         {
             get
             {
-                return ConnectCondition.EditMenu("/Width", 0);
+                return CosStream.EditMenu("/Width", 0);
             }
             set
             {
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Width] = new PdfCosNumber(value);
+                CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Height", 0);
+                return CosStream.EditMenu("/Height", 0);
             }
             set
             {
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Height] = new PdfCosNumber(value);
+                CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

@@ -43,6 +43,11 @@ namespace Mivoza.Pdf.Graphics
         public PdfStringVerticalAlign VerticalAlign { get; set; }
 
         /// <summary>
+        /// Gets or sets whether a word longer than the width is broken inside the word.
+        /// </summary>
+        public bool ForceLongWordsWrap { get; set; }
+
+        /// <summary>
         /// Gets or sets the space added between lines, in points.
         /// </summary>
         public double LineSpacingAdjustment { get; set; }

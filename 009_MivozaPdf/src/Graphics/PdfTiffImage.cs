@@ -91,8 +91,8 @@ namespace Mivoza.Pdf.Graphics
                 }
                 // Replaces the whole dictionary, so any Width, Height or other edits made to the
                 // previous frame are lost.
-                ConnectCondition = selectionInvoker.OrderStore(false);
-                colorSpace = PdfColorSpace.CreateFromCosColorSpace(ConnectCondition[PdfNames.ColorSpace]);
+                CosStream = selectionInvoker.OrderStore(false);
+                colorSpace = PdfColorSpace.CreateFromCosColorSpace(CosStream[PdfNames.ColorSpace]);
             }
         }
 
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Width", 0);
+                return CosStream.EditMenu("/Width", 0);
             }
             set
             {
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Width] = new PdfCosNumber(value);
+                CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Height", 0);
+                return CosStream.EditMenu("/Height", 0);
             }
             set
             {
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Height] = new PdfCosNumber(value);
+                CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

@@ -34,9 +34,9 @@ namespace Mivoza.Pdf.Graphics
             long position = stream.Position;
             PartitionProvider pdfStream = new PartitionProvider(stream, disposeStream);
             pdfStream.rootCancel += OnStreamWrite;
-            ConnectCondition = pdfStream;
-            ConnectCondition[PdfNames.Subtype] = PdfNames.Image;
-            ConnectCondition[PdfNames.Filter] = PdfNames.DCTDecode;
+            CosStream = pdfStream;
+            CosStream[PdfNames.Subtype] = PdfNames.Image;
+            CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
             TextFileDictionary window = new TextFileDictionary(stream);
             bool value = window.HideEditor();
             stream.Position = position;
@@ -54,11 +54,11 @@ namespace Mivoza.Pdf.Graphics
                 pdfCosArray.Add(new PdfCosNumber(value2));
                 pdfCosArray.Add(new PdfCosNumber(value3));
             }
-            ConnectCondition[PdfNames.Decode] = pdfCosArray;
-            ReplaceServer = (WindowResolver)window.CheckImage;
+            CosStream[PdfNames.Decode] = pdfCosArray;
+            Rotation = (WindowResolver)window.CheckImage;
             Width = window.ReduceTemplate;
             Height = window.CopyBookmark;
-            ConnectCondition[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
+            CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
             switch (window.ChangeImage)
             {
                 case 1:
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Width", 0);
+                return CosStream.EditMenu("/Width", 0);
             }
             set
             {
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Width] = new PdfCosNumber(value);
+                CosStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ConnectCondition.EditMenu("/Height", 0);
+                return CosStream.EditMenu("/Height", 0);
             }
             set
             {
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
-                ConnectCondition[PdfNames.Height] = new PdfCosNumber(value);
+                CosStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
 

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return ConnectCondition.EditMenu("/Width", 0);
+				return CosStream.EditMenu("/Width", 0);
 			}
 			set
 			{
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
 				}
-				ConnectCondition[PdfNames.Width] = new PdfCosNumber(value);
+				CosStream[PdfNames.Width] = new PdfCosNumber(value);
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return ConnectCondition.EditMenu("/Height", 0);
+				return CosStream.EditMenu("/Height", 0);
 			}
 			set
 			{
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
 				}
-				ConnectCondition[PdfNames.Height] = new PdfCosNumber(value);
+				CosStream[PdfNames.Height] = new PdfCosNumber(value);
 			}
 		}
 
@@ -119,9 +119,9 @@ namespace Mivoza.Pdf.Graphics
 			{
 				throw new TiffDecodeException("Invalid TIFF image, width or height is zero.");
 			}
-			ConnectCondition = selectionInvoker.OrderStore(disposeStream);
+			CosStream = selectionInvoker.OrderStore(disposeStream);
 			// Color space is rebuilt from the frame's own dictionary.
-			colorSpace = PdfColorSpace.CreateFromCosColorSpace(ConnectCondition[PdfNames.ColorSpace]);
+			colorSpace = PdfColorSpace.CreateFromCosColorSpace(CosStream[PdfNames.ColorSpace]);
 		}
 	}
 }

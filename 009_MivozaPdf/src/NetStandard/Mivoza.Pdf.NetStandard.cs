@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.NetStandard
                         DockingPaneInfo item = ab["/XFPDF:P"] as DockingPaneInfo;
                         if (item != null)
                         {
-                            AddinResolver b = item.AllocateClient as AddinResolver;
+                            AddinResolver b = item.Value as AddinResolver;
                             // Only Identity-H encoded fonts get a generated ToUnicode map.
                             if (ab.CleanPath("/Encoding", "") == "/Identity-H")
                             {

@@ -1080,7 +1080,7 @@ namespace Mivoza.Pdf.Portfolios
         if (thumbnail != null)
         {
 
-          dictionary[PdfNames.Thumb] = thumbnail.ConnectCondition;
+          dictionary[PdfNames.Thumb] = thumbnail.CosStream;
         }
         else
         {

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Spatial
 			if (measureCosDictionary != null)
 			{
 				// The factory picks the measure type from the dictionary contents.
-				_measure = PdfMeasure.ConnectCondition(measureCosDictionary);
+				_measure = PdfMeasure.CreateMeasure(measureCosDictionary);
 			}
 
 			PdfCosDictionary pointDataCosDictionary = root[PdfNames.PtData] as PdfCosDictionary;
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Spatial
 				// Null clears /Measure so the dictionary does not keep a stale entry.
 				if (_measure != null)
 				{
-					_viewportCosDictionary[PdfNames.Measure] = _measure.ConnectDatabase;
+					_viewportCosDictionary[PdfNames.Measure] = _measure.CosDictionary;
 				}
 				else
 				{
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Spatial
 
 				if (_pointData != null)
 				{
-					_viewportCosDictionary[PdfNames.PtData] = _pointData.InsertPath;
+					_viewportCosDictionary[PdfNames.PtData] = _pointData.CosDictionary;
 				}
 				else
 				{

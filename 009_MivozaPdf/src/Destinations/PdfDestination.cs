@@ -1,0 +1,40 @@
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Destinations
+{
+    /// <summary>
+    /// Base of destinations: a place in the document that an action, link or outline item goes to.
+    /// </summary>
+    public abstract class PdfDestination
+    {
+        protected PdfDestinationType type;
+        private PdfCosArray destinationArray;
+
+        protected PdfDestination()
+        {
+            destinationArray = new PdfCosArray();
+            destinationArray.Add(new PdfCosNull());
+            destinationArray.Add(new PdfCosName("/XYZ"));
+            destinationArray.Add(new PdfCosNumber(0));
+            destinationArray.Add(new PdfCosNumber(0));
+            destinationArray.Add(new PdfCosNumber(0));
+        }
+
+        /// <summary>
+        /// Gets the destination type.
+        /// </summary>
+        public PdfDestinationType Type
+        {
+            get { return type; }
+        }
+
+        /// <summary>
+        /// The destination array: page, fit type and its parameters.
+        /// </summary>
+        internal PdfCosArray ConnectPage
+        {
+            get { return destinationArray; }
+            set { destinationArray = value; }
+        }
+    }
+}
