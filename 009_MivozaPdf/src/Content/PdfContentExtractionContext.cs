@@ -7,8 +7,8 @@ namespace Mivoza.Pdf.Content
     /// </summary>
     public class PdfContentExtractionContext
     {
-        private PdfTextExtractionContext _textExtractionContext;
-        private PdfGraphicsExtractionContext _graphicsExtractionContext;
+        private ActionHelper _textExtractionContext;
+        private ServerDesigner _graphicsExtractionContext;
 
         /// <summary>
         /// Initializes a new instance of the PdfContentExtractionContext class.
@@ -17,11 +17,11 @@ namespace Mivoza.Pdf.Content
         {
             // Both contexts are created with no argument, so TextExtractionOptions can be read or
             // set right away; it stays tied to whatever the text context holds.
-            _textExtractionContext = new PdfTextExtractionContext(null);
-            _graphicsExtractionContext = new PdfGraphicsExtractionContext(null);
+            _textExtractionContext = new ActionHelper(null);
+            _graphicsExtractionContext = new ServerDesigner(null);
         }
 
-        internal PdfTextExtractionContext TextExtractionContext
+        internal ActionHelper TextExtractionContext
         {
             get { return _textExtractionContext; }
         }
@@ -33,11 +33,11 @@ namespace Mivoza.Pdf.Content
         {
             // Forwards straight to the text context, so options set here apply to any extraction
             // that uses this context.
-            get { return _textExtractionContext.Options; }
-            set { _textExtractionContext.Options = value; }
+            get { return _textExtractionContext.UpdateBuilder; }
+            set { _textExtractionContext.UpdateBuilder = value; }
         }
 
-        internal PdfGraphicsExtractionContext GraphicsExtractionContext
+        internal ServerDesigner GraphicsExtractionContext
         {
             get { return _graphicsExtractionContext; }
         }

@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Content
 
             if(contentsArray != null)
             {
-                PdfVisualContentParser visualContentParser = new PdfVisualContentParser();
+                DatabaseToken visualContentParser = new DatabaseToken();
 
                 context.GraphicsExtractionContext.TestBitmap = m_page.ContentStreamContainer;
                 context.GraphicsExtractionContext.CloneDevice = m_encodings;
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Content
 
             if(contentsArray != null)
             {
-                ImageExtractionParser imageParser = new ImageExtractionParser();
+                ConditionDesigner imageParser = new ConditionDesigner();
                 imageParser.RebuildForm = includeImageData;
                 imageParser.Context = m_page.ContentStreamContainer;
 
@@ -388,10 +388,10 @@ namespace Mivoza.Pdf.Content
                 throw new ArgumentNullException("context");
             }
 
-            return this.ExtractTextFragments<TextExtractionParser>(context);
+            return this.ExtractTextFragments<XmlFileTable>(context);
         }
 
-        private PdfTextFragmentCollection ExtractTextFragments<TParser>(PdfContentExtractionContext context) where TParser : TextFragmentParser, new()
+        private PdfTextFragmentCollection ExtractTextFragments<TParser>(PdfContentExtractionContext context) where TParser : ContextDesigner, new()
         {
             PdfTextFragmentCollection textFragments = new PdfTextFragmentCollection(new List<PdfTextFragment>());
 
@@ -399,13 +399,13 @@ namespace Mivoza.Pdf.Content
 
             if (contentsArray != null)
             {
-                if (context.TextExtractionContext.Options != null)
+                if (context.TextExtractionContext.UpdateBuilder != null)
                 {
-                    if (context.TextExtractionContext.Options.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds != null)
                     {
                         // The bounds are converted into the form the parser checks against, before
                         // parsing begins.
-                        context.TextExtractionContext.Options.StandardExtractionBounds = PageSpaceHelper.DeployAspect(context.TextExtractionContext.Options.VisualExtractionBounds, m_page);
+                        context.TextExtractionContext.UpdateBuilder.StandardExtractionBounds = PageSpaceHelper.DeployAspect(context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds, m_page);
                     }
                 }
 
@@ -437,9 +437,9 @@ namespace Mivoza.Pdf.Content
 
                 visualContentParser.ParseContent(memoryStream, true, true);
 
-                if (context.TextExtractionContext.Options != null)
+                if (context.TextExtractionContext.UpdateBuilder != null)
                 {
-                    if (context.TextExtractionContext.Options.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds != null)
                     {
                         // With extraction bounds set, the parser can leave fragments with no
                         // glyphs, and those are dropped. The loop runs backwards so removals are
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Content
 
             StringBuilder sb = new StringBuilder();
 
-            PdfTextFragmentCollection textFragments = this.ExtractTextFragments<TextFragmentParser>(context);
+            PdfTextFragmentCollection textFragments = this.ExtractTextFragments<ContextDesigner>(context);
 
             for (int index = 0; index < textFragments.Count; ++index)
             {
@@ -643,7 +643,7 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         public PdfContentStreamOperatorCollection ExtractContentStreamOperators()
         {
-            PdfContentStreamOperatorExtractionContext operatorExtrationContext = new PdfContentStreamOperatorExtractionContext();
+            PackageInvoker operatorExtrationContext = new PackageInvoker();
 
             PdfPageTransformer pageTransformer = new PdfPageTransformer(m_page);
             pageTransformer.ApplyTransform(operatorExtrationContext);

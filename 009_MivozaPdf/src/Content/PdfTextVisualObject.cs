@@ -37,6 +37,24 @@ namespace Mivoza.Pdf.Content
         }
 
         /// <summary>
+        /// The font dictionary of the text.
+        /// </summary>
+        internal Core.Cos.PdfCosDictionary InsertStub
+        {
+            get { return _dictionary; }
+            set { _dictionary = value; }
+        }
+
+        /// <summary>
+        /// The resource name of the font.
+        /// </summary>
+        internal string GenerateContext
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        /// <summary>
         ///     Gets the text fragment.
         /// </summary>
         /// <value>

@@ -15,6 +15,10 @@ namespace Mivoza.Pdf.Graphics
             Y = y;
         }
 
+        public PdfPoint(PdfPoint point) : this(point.X, point.Y)
+        {
+        }
+
         /// <summary>
         /// Gets or sets the X coordinate.
         /// </summary>

@@ -11,13 +11,13 @@ namespace Mivoza.Pdf.NetStandard {
 	/// </summary>
 	internal class ActionHelper {
 		private PdfCosDictionary resources;
-		private Dictionary<PdfCosDictionary, FileSerializer> fontDecoders;
+		private Dictionary<PdfCosDictionary, PdfTextExtractor> fontDecoders;
 		private Dictionary<PdfCosDictionary, PdfFontMetrics> fontMetrics;
 		private PdfEncodingCollection encodings;
 		private PdfTextExtractionOptions options;
 		internal ActionHelper(PdfCosDictionary resourceDictionary) {
 			resources = resourceDictionary;
-			fontDecoders = new Dictionary<PdfCosDictionary, FileSerializer>();
+			fontDecoders = new Dictionary<PdfCosDictionary, PdfTextExtractor>();
 			fontMetrics = new Dictionary<PdfCosDictionary, PdfFontMetrics>();
 		}
 		/// <summary>
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard {
 				resources = value;
 			}
 		}
-		internal Dictionary<PdfCosDictionary, FileSerializer> RemoveSolution {
+		internal Dictionary<PdfCosDictionary, PdfTextExtractor> RemoveSolution {
 			get {
 				return fontDecoders;
 			}

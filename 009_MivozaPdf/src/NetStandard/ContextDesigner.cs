@@ -130,10 +130,10 @@ namespace Mivoza.Pdf.NetStandard {
 					// Decoders and metrics are cached per font dictionary for the whole context,
 					// so a font reused across pages and forms is built only once.
 					if (!helper.RemoveSolution.ContainsKey(state.FontDictionary)) {
-						helper.RemoveSolution[state.FontDictionary] = new FileSerializer(state.FontDictionary, helper.CloneDevice);
+						helper.RemoveSolution[state.FontDictionary] = new PdfTextExtractor(state.FontDictionary, helper.CloneDevice);
 					}
 					if (!helper.ReplaceEditor.ContainsKey(state.FontDictionary)) {
-						PdfFontMetrics fontMetrics = PdfFontMetrics.CloneDevice(state.FontDictionary, helper.RemoveSolution[state.FontDictionary].InsertPath);
+						PdfFontMetrics fontMetrics = PdfFontMetrics.CloneDevice(state.FontDictionary, helper.RemoveSolution[state.FontDictionary].FontEncoding);
 						// A font without metrics still gets glyphs decoded, but AttachStub is then
 						// skipped and the fragment gets no positions or text.
 						if (fontMetrics != null) {
@@ -149,8 +149,8 @@ namespace Mivoza.Pdf.NetStandard {
 				PdfCosString text = objectOperands[0] as PdfCosString;
 				FindTextFile(state, context as ActionHelper, text, op);
 			} else if (op == PdfContentStreamOperatorType.ShowText4) {
-				state.WordSpacing = doubleOperands[0];
-				state.CharacterSpacing = doubleOperands[1];
+				state.WordSpacing = doubleOperands[1];
+				state.CharacterSpacing = doubleOperands[2];
 				HandleMoveStartNextTextLine(state);
 				PdfCosString text = objectOperands[0] as PdfCosString;
 				FindTextFile(state, context as ActionHelper, text, op);
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.NetStandard {
 				if (state.FontDictionary != null) {
 					if (helper.RemoveSolution.ContainsKey(state.FontDictionary)) {
 						List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
-						FileSerializer fontDecoder = helper.RemoveSolution[state.FontDictionary];
+						PdfTextExtractor fontDecoder = helper.RemoveSolution[state.FontDictionary];
 						double offset = 0d;
 						double pendingAdjustment = 0d;
 						PdfPoint scale;
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.NetStandard {
 						while (index < textArray.Length) {
 							PdfCosString textItem = textArray[index] as PdfCosString;
 							if (textItem != null) {
-								List<PdfTextGlyph> itemGlyphs = fontDecoder.InsertEditor(textItem.BinaryValue);
+								List<PdfTextGlyph> itemGlyphs = fontDecoder.GetGlyphs(textItem.BinaryValue);
 								int glyphIndex = 0;
 								while (glyphIndex < itemGlyphs.Count) {
 									// Records the running adjustment total, in thousandths of a
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.NetStandard {
 						fragment.FontSize = state.FontSize;
 						fragment.TransformedFontSize = state.FontSize * scale.Y;
 						fragment.PostScriptFontName = state.EditDrive();
-						fragment.ConnectCondition = state.FontDictionary;
+						fragment.Font = state.FontDictionary;
 						fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 						firstLock.Add(fragment);
 						CheckDirectory(fragment, state);
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.NetStandard {
 			byte[] bytes = text.BinaryValue;
 			if (state.FontDictionary != null) {
 				if (helper.RemoveSolution.ContainsKey(state.FontDictionary)) {
-					List<PdfTextGlyph> glyphs = helper.RemoveSolution[state.FontDictionary].InsertEditor(bytes);
+					List<PdfTextGlyph> glyphs = helper.RemoveSolution[state.FontDictionary].GetGlyphs(bytes);
 					PdfMatrix matrix = new PdfMatrix(state.CTM);
 					matrix.Multiply(state.Tm);
 					PdfPoint scale = matrix.ReplaceServer();
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.NetStandard {
 					fragment.FontSize = state.FontSize;
 					fragment.TransformedFontSize = state.FontSize * scale.Y;
 					fragment.PostScriptFontName = state.EditDrive();
-					fragment.ConnectCondition = state.FontDictionary;
+					fragment.Font = state.FontDictionary;
 					fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 					firstLock.Add(fragment);
 					CheckDirectory(fragment, state);
@@ -275,27 +275,27 @@ namespace Mivoza.Pdf.NetStandard {
 				corners = glyphs[glyphIndex].GlyphCorners;
 				// Widths are in thousandths of the font size, so character spacing is scaled up to
 				// match: spacing 0.5 at size 10 adds 50.
-				width = metrics.ReplaceEditor(glyphs[glyphIndex].ReplaceComponent) + state.CharacterSpacing * 1000d / state.FontSize;
+				width = metrics.ReplaceEditor(glyphs[glyphIndex].CharCode) + state.CharacterSpacing * 1000d / state.FontSize;
 				// Word spacing applies only to single-byte code 32 that decodes to a plain space.
-				if (glyphs[glyphIndex].ReplaceComponent == 32) {
+				if (glyphs[glyphIndex].CharCode == 32) {
 					if (glyphs[glyphIndex].Text == " ") {
 						width += state.WordSpacing * 1000d / state.FontSize;
 					}
 				}
 				// Positions hold pairs of start and width in thousandths; the start already
 				// includes any adjustment stored in the first corner.
-				positions[2 * glyphIndex] = position - corners[0].firstWindow;
+				positions[2 * glyphIndex] = position - corners[0].X;
 				positions[2 * glyphIndex + 1] = width;
 				// Replaces the stored adjustment with the box in text space: the bottom edge lies
 				// on the baseline and the top at ascent.
-				corners[0].firstWindow = (position - corners[0].firstWindow) * fontScale * state.HorizontalScaling;
-				corners[0].variableMap = 0d;
-				corners[1].firstWindow = corners[0].firstWindow + width * fontScale * state.HorizontalScaling;
-				corners[1].variableMap = 0d;
-				corners[2].firstWindow = corners[1].firstWindow;
-				corners[2].variableMap = ascent * fontScale;
-				corners[3].firstWindow = corners[0].firstWindow;
-				corners[3].variableMap = ascent * fontScale;
+				corners[0].X = (position - corners[0].X) * fontScale * state.HorizontalScaling;
+				corners[0].Y = 0d;
+				corners[1].X = corners[0].X + width * fontScale * state.HorizontalScaling;
+				corners[1].Y = 0d;
+				corners[2].X = corners[1].X;
+				corners[2].Y = ascent * fontScale;
+				corners[3].X = corners[0].X;
+				corners[3].Y = ascent * fontScale;
 				position += width;
 				matrix.TransformPoints(corners);
 				glyphIndex++;
@@ -308,8 +308,8 @@ namespace Mivoza.Pdf.NetStandard {
 			}
 			state.Tlm.Translate(advance * fontScale, 0d);
 			if (options != null) {
-				if (options.DeployAspect != null) {
-					positions = FilterGlyphsInArea(glyphs, options.DeployAspect, options.IncludePartialMatches, positions);
+				if (options.StandardExtractionBounds != null) {
+					positions = FilterGlyphsInArea(glyphs, options.StandardExtractionBounds, options.IncludePartialMatches, positions);
 				}
 			}
 			textBuilder = new StringBuilder();
@@ -343,8 +343,8 @@ namespace Mivoza.Pdf.NetStandard {
 		private void InsertSpaceGlyph(PdfTextGlyphCollection glyphs, int index) {
 			PdfTextGlyph space = new PdfTextGlyph();
 			space.Text = " ";
-			space.ReplaceComponent = 0;
-			space.ConnectPage = 1;
+			space.CharCode = 0;
+			space.CharCodeLength = 1;
 			space.GlyphCorners = new PdfPoint[]{new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint()};
 			if (index == 0) {
 				space.GlyphCorners[0].X = 0d;
@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.NetStandard {
 				space.GlyphCorners[3].X = glyphs[index - 1].GlyphCorners[2].X;
 				space.GlyphCorners[3].Y = glyphs[index - 1].GlyphCorners[2].Y;
 			}
-			glyphs.RegisterGroup(index, space);
+			glyphs.InsertReservedChar(index, space);
 		}
 		/// <summary>
 		/// Removes glyphs outside the area and returns their position pairs, shifted so the first
@@ -394,7 +394,7 @@ namespace Mivoza.Pdf.NetStandard {
 					kept.Insert(0, positions[2 * glyphIndex]);
 					kept.Insert(1, positions[2 * glyphIndex + 1]);
 				} else {
-					glyphs.InsertPath(glyphIndex);
+					glyphs.RemoveReservedChar(glyphIndex);
 				}
 			}
 			positions = kept.ToArray();

@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.NetStandard
 							
 							if (pdfCosStream[PdfNames.Group] is PdfCosDictionary cosDictionary)
 							{
-								pdfFormXObjectVisualObject.TransparencyGroup = PdfGroupXObject.InsertEditor(cosDictionary);
+								pdfFormXObjectVisualObject.TransparencyGroup = PdfGroupXObject.CreateInstance(cosDictionary);
 							}
 
 							visualObjects.Add(pdfFormXObjectVisualObject);
@@ -683,7 +683,7 @@ namespace Mivoza.Pdf.NetStandard
 			pdfPathVisualObject.PathItems = new PdfPathItemCollection(list);
 			// Only FillOddEven selects the even-odd rule. Both non-zero fill operators fall
 			// through to NonZero.
-			pdfPathVisualObject.FillMode = ((op != PdfContentStreamOperatorType.FillOddEven) ? PdfFillMode.NonZero : PdfFillMode.EvenOdd);
+			pdfPathVisualObject.FillMode = ((op != PdfContentStreamOperatorType.FillOddEven) ? PdfFillMode.NonZeroWinding : PdfFillMode.EvenOdd);
 
 			if (state.FillColorSpace.Type == PdfColorSpaceType.Pattern)
 			{
@@ -709,7 +709,7 @@ namespace Mivoza.Pdf.NetStandard
 			var list = TransformCurrentPath(state);
 			var pdfPathVisualObject = new PdfPathVisualObject();
 			pdfPathVisualObject.PathItems = new PdfPathItemCollection(list);
-			pdfPathVisualObject.FillMode = ((op != PdfContentStreamOperatorType.FillEvenOddStroke) ? PdfFillMode.NonZero : PdfFillMode.EvenOdd);
+			pdfPathVisualObject.FillMode = ((op != PdfContentStreamOperatorType.FillEvenOddStroke) ? PdfFillMode.NonZeroWinding : PdfFillMode.EvenOdd);
 			SetPathPen(state, pdfPathVisualObject);
 
 			if (state.FillColorSpace.Type == PdfColorSpaceType.Pattern)
@@ -742,7 +742,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (op != PdfContentStreamOperatorType.SetClipEvenOdd)
 			{
-				fillMode = PdfFillMode.NonZero;
+				fillMode = PdfFillMode.NonZeroWinding;
 			}
 			else
 			{

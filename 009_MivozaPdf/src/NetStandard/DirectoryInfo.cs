@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.NetStandard
 			ControlOptions processor = helper as ControlOptions;
 			if (helper.RemoveSolution.ContainsKey(state.FontDictionary))
 			{
-				List<Content.PdfTextGlyph> textGlyphs = helper.RemoveSolution[state.FontDictionary].InsertEditor(decodedStringBytes);
+				List<Content.PdfTextGlyph> textGlyphs = helper.RemoveSolution[state.FontDictionary].GetGlyphs(decodedStringBytes);
 
 				for (int i = 0; i < textGlyphs.Count; i++)
 				{
@@ -225,11 +225,11 @@ namespace Mivoza.Pdf.NetStandard
 					// visited.
 					for (int i = textFragment.Glyphs.Count - 1; i >= 0; i--)
 					{
-						if (textFragment.Glyphs[i].ReplaceComponent == 0)
+						if (textFragment.Glyphs[i].CharCode == 0)
 						{
 							if (textFragment.Glyphs[i].Text == " ")
 							{
-								textFragment.Glyphs.InsertPath(i);
+								textFragment.Glyphs.RemoveReservedChar(i);
 							}
 						}
 					}
@@ -293,10 +293,10 @@ namespace Mivoza.Pdf.NetStandard
 								// Writes the glyph code as its ConnectPage bytes, most significant
 								// byte first; for example code 0x0102 with 2 bytes gives 0x01,
 								// 0x02.
-								int g = (textGlyphs[j].ConnectPage - 1) * 8;
-								for (int m = 0; m < textGlyphs[j].ConnectPage; m++)
+								int g = (textGlyphs[j].CharCodeLength - 1) * 8;
+								for (int m = 0; m < textGlyphs[j].CharCodeLength; m++)
 								{
-									stringBytes.Add((byte)((textGlyphs[j].ReplaceComponent >> g) & 0xFF));
+									stringBytes.Add((byte)((textGlyphs[j].CharCode >> g) & 0xFF));
 									g = g - 8;
 								}
 							}
@@ -331,10 +331,10 @@ namespace Mivoza.Pdf.NetStandard
 						for (int i = repStart; i < textGlyphs.Count; i++)
 						{
 
-							int j = (textGlyphs[i].ConnectPage - 1) * 8;
-							for (int m = 0; m < textGlyphs[i].ConnectPage; m++)
+							int j = (textGlyphs[i].CharCodeLength - 1) * 8;
+							for (int m = 0; m < textGlyphs[i].CharCodeLength; m++)
 							{
-								stringBytes.Add((byte)((textGlyphs[i].ReplaceComponent >> j) & 0xFF));
+								stringBytes.Add((byte)((textGlyphs[i].CharCode >> j) & 0xFF));
 								j = j - 8;
 							}
 						}
@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					else
 					{
-						Stream encodedStream = AddinLoader.BatchBuildPlugin(image.ImageStream);
+						PdfStream encodedStream = AddinLoader.BatchBuildPlugin(image.ImageStream);
 						imageStream.InternalStream = encodedStream;
 						imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
 						imageStream[PdfNames.DecodeParms] = null;
@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				else
 				{
-					Stream encodedStream = AddinLoader.BatchBuildPlugin(image.ImageStream);
+					PdfStream encodedStream = AddinLoader.BatchBuildPlugin(image.ImageStream);
 					imageStream.InternalStream = encodedStream;
 					imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
 					imageStream[PdfNames.DecodeParms] = null;

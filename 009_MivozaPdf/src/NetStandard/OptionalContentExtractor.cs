@@ -364,9 +364,9 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         if (nextByte == 'I')
                         {
-                            if (ParserUtils.IsDelimiter(reasonHandle.DeployAspect.Peek()))
+                            if (PdfCharacterClassifier.IsDelimiter(reasonHandle.DeployAspect.Peek()))
                             {
-                                if (ParserUtils.IsDelimiter(prevByte) || prevByte == '>' || prevByte == '~')
+                                if (PdfCharacterClassifier.IsDelimiter(prevByte) || prevByte == '>' || prevByte == '~')
                                 {
                                     if (addedEndInfo)
                                     {

@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Transforms
                 cosContentStream[PdfNames.Filter] = filter;
                 cosContentStream.InternalStream = newContentStream;
                 context.ContentStreamContainer[PdfNames.Contents] = cosContentStream;
-                (context as PdfPage).FindPciture();
+                (context as PdfPage).ReadPageContent();
             }
             else
             {
