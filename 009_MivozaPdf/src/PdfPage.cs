@@ -14,7 +14,7 @@ namespace Mivoza.Pdf {
 	/// <summary>
 	/// Represents single page of the Pdf document.
 	/// </summary>
-	public partial class PdfPage : PdfContentStreamContainer {
+	public class PdfPage : PdfContentStreamContainer {
 		bool _isClone;
 		PdfFixedDocument _document;
 		PdfAnnotationCollection _annotations;
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf {
 		internal void UpdateFields() {
 			for (int i = 0; i < _annotations.Count; i++) {
 				if (_annotations[i].OriginalDictionary.GetNameValue("/Subtype", "") == "/Widget") {
-					PdfCosDictionary annotationDictionary = XfaManager.GetFieldDisplayItem(_annotations[i].OriginalDictionary);
+					PdfCosDictionary annotationDictionary = AssistantList.ReplaceComponent(_annotations[i].OriginalDictionary);
 
 					if (annotationDictionary != null) {
 						PdfField field = AssistantList.BatchBuildPlugin(annotationDictionary, true);

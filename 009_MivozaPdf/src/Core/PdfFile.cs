@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Core
 
 		private PdfSecurityHandler m_SecurityHandler;
 
-		private FileReader m_FileReader;
+		private MenuItemLayout m_FileReader;
 
 		public PdfFile(Stream stream) : this(stream, (string)null)
 		{
@@ -38,9 +38,9 @@ namespace Mivoza.Pdf.Core
 		{
 			InitializeValues(stream, password);
 
-			m_CatalogDictionary = m_FileReader.DocumentCatalog;
-			m_DocumentInformationDictionary = m_FileReader.DocumentInformationDictionary;
-			m_SecurityHandler = m_FileReader.SecurityHandler;
+			m_CatalogDictionary = m_FileReader.FindConnection;
+			m_DocumentInformationDictionary = m_FileReader.CopyConnection;
+			m_SecurityHandler = m_FileReader.QuotePlugin;
 
 			m_Random = CreateRandom();
 		}
@@ -70,9 +70,9 @@ namespace Mivoza.Pdf.Core
 				InitializePdfFile(stream, password);
 			}
 
-			m_CatalogDictionary = m_FileReader.DocumentCatalog;
-			m_DocumentInformationDictionary = m_FileReader.DocumentInformationDictionary;
-			m_SecurityHandler = m_FileReader.SecurityHandler;
+			m_CatalogDictionary = m_FileReader.FindConnection;
+			m_DocumentInformationDictionary = m_FileReader.CopyConnection;
+			m_SecurityHandler = m_FileReader.QuotePlugin;
 
 			m_Random = CreateRandom();
 		}
@@ -86,40 +86,40 @@ namespace Mivoza.Pdf.Core
 			// after probing it.
 			long reference = stream.Position;
 
-			FileReader fileReader = new FileReader(stream);
+			MenuItemLayout fileReader = new MenuItemLayout(stream);
 
-			bool result = fileReader.SearchForHeader();
+			bool result = fileReader.ShowClient();
 			if (!result)
 			{
 				// If no header is found, the object structure is rebuilt by scanning from the
 				// starting position.
-				result = fileReader.RecoverFileStructureByObjectNumberRange(reference);
+				result = fileReader.BatchBuildImage(reference);
 			}
 
 			if (result)
 			{
 				// Passing an empty password with type 0 only parses the file to find the security
 				// handler; no password check is made.
-				fileReader.ParseFile("", 0);
+				fileReader.ResolveDisk("", 0);
 			}
 
 			stream.Position = reference;
 
-			if (fileReader.SecurityHandler != null)
+			if (fileReader.QuotePlugin != null)
 			{
-				if (fileReader.SecurityHandler is PdfNullSecurityHandler)
+				if (fileReader.QuotePlugin is PdfNullSecurityHandler)
 				{
 					algorithm = PdfEncryptionAlgorithm.None;
 				}
-				else if (fileReader.SecurityHandler is PdfRc4SecurityHandler)
+				else if (fileReader.QuotePlugin is PdfRc4SecurityHandler)
 				{
 					algorithm = PdfEncryptionAlgorithm.RC4;
-					keySize = (fileReader.SecurityHandler as PdfRc4SecurityHandler).KeySize;
+					keySize = (fileReader.QuotePlugin as PdfRc4SecurityHandler).KeySize;
 				}
-				else if (fileReader.SecurityHandler is PdfAesSecurityHandler)
+				else if (fileReader.QuotePlugin is PdfAesSecurityHandler)
 				{
 					algorithm = PdfEncryptionAlgorithm.AES;
-					keySize = (fileReader.SecurityHandler as PdfAesSecurityHandler).KeySize;
+					keySize = (fileReader.QuotePlugin as PdfAesSecurityHandler).KeySize;
 				}
 				else
 				{
@@ -156,17 +156,17 @@ namespace Mivoza.Pdf.Core
 
 			long reference = stream.Position;
 
-			FileReader fileReader = new FileReader(stream);
+			MenuItemLayout fileReader = new MenuItemLayout(stream);
 
-			bool scanResult = fileReader.SearchForHeader();
+			bool scanResult = fileReader.ShowClient();
 			if (!scanResult)
 			{
-				scanResult = fileReader.RecoverFileStructureByObjectNumberRange(reference);
+				scanResult = fileReader.BatchBuildImage(reference);
 			}
 
 			if (scanResult)
 			{
-				result = fileReader.ParseFile(password, type);
+				result = fileReader.ResolveDisk(password, type);
 			}
 
 			stream.Position = reference;
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Core
 
 		public int GetCosObjectCount()
 		{
-			return m_FileReader.FileStructure.Length;
+			return m_FileReader.EditDrive.Length;
 		}
 
 		public PdfCosObject GetCosObjectByNumber(uint objectNumber)
@@ -185,23 +185,23 @@ namespace Mivoza.Pdf.Core
 
 			// Objects are loaded lazily and cached. Numbers out of range, and entries with no
 			// structure, give null.
-			if (objectNumber < m_FileReader.FileStructure.Length)
+			if (objectNumber < m_FileReader.EditDrive.Length)
 			{
-				FileStructure fileStructure = m_FileReader.FileStructure[(int)objectNumber];
+				XmlFileDictionary fileStructure = m_FileReader.EditDrive[(int)objectNumber];
 
 				if (fileStructure != null)
 				{
-					if (fileStructure.Object != null)
+					if (fileStructure.BatchBuildPlugin != null)
 					{
-						PdfCosObject dereferencedObject = fileStructure.Object;
+						PdfCosObject dereferencedObject = fileStructure.BatchBuildPlugin;
 						result = dereferencedObject;
 					}
 					else
 					{
 						// Generation 0 is always assumed when a number is resolved.
-						FileReference fileReference = new FileReference((int)objectNumber, 0);
-						result = m_FileReader.ParseObjectByReference(fileReference, m_SecurityHandler);
-						fileStructure.Object = result;
+						PluginSet fileReference = new PluginSet((int)objectNumber, 0);
+						result = m_FileReader.FindTextFile(fileReference, m_SecurityHandler);
+						fileStructure.BatchBuildPlugin = result;
 					}
 				}
 			}
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Core
 		/// <returns>PDF page content.</returns>
 		public PdfPageContent ExtractPageContent(int pageNumber, PdfVisualRectangle clipRectangle)
 		{
-			PdfCosDictionary dictionary = m_FileReader.GetLocalPageDictionary(pageNumber);
+			PdfCosDictionary dictionary = m_FileReader.ChangeForm(pageNumber);
 
 			// The clip is converted from device to user space using the crop box (or the media box
 			// if there is none) and the page rotation. It then replaces the crop box of the local
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Core
 
 		public string[] ExtractPageOptionalContentGroupNames(int pageNumber)
 		{
-			PdfCosDictionary pageDictionary = m_FileReader.GetLocalPageDictionary(pageNumber, true, false);
+			PdfCosDictionary pageDictionary = m_FileReader.TestMenuItem(pageNumber, true, false);
 
 			List<string> optionalContentGroups = new List<string>();
 
@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Core
 		{
 			PdfPageOptionalContent optionalContent = null;
 
-			PdfCosDictionary pageDictionary = m_FileReader.GetLocalPageDictionary(pageNumber);
+			PdfCosDictionary pageDictionary = m_FileReader.ChangeForm(pageNumber);
 
 			PdfCosArray contentsArray = (pageDictionary[PdfNames.Contents] as PdfCosArray);
 			if (contentsArray == null)
@@ -401,17 +401,17 @@ namespace Mivoza.Pdf.Core
 
 		public PdfPageInfo ExtractPageInfo(int pageNumber)
 		{
-			return new PdfPageInfo(m_FileReader.GetLocalPageDictionary(pageNumber, false, false));
+			return new PdfPageInfo(m_FileReader.TestMenuItem(pageNumber, false, false));
 		}
 
 		internal PdfPage ExtractPageEx(int pageNumber, bool checkTypeAndIsContainref)
 		{
-			PdfPage page = new PdfPage(m_FileReader.GetLocalPageDictionary(pageNumber, true, checkTypeAndIsContainref) as PdfCosDictionaryContainer, true, true, true);
+			PdfPage page = new PdfPage(m_FileReader.TestMenuItem(pageNumber, true, checkTypeAndIsContainref) as PdfCosDictionaryContainer, true, true, true);
 
-			page.LoadObjectReference();
-			ChangePageReferencesInAnnotations(page);
 			page.GetAnnotations();
-			page.LoadPageData(m_FileReader.PageCacheModeLocal);
+			ChangePageReferencesInAnnotations(page);
+			page.UpdateFields();
+			page.GetOptionalContentGroupUsage(m_FileReader.FindPciture);
 
 			return page;
 		}
@@ -432,10 +432,10 @@ namespace Mivoza.Pdf.Core
 						// A page destination that points to an indirect page object is rewritten
 						// to a page number. It is left unchanged if the reader cannot map it (a
 						// negative result).
-						FileReference reference = (pageDestination.DestinationArray[0] as FileReference);
+						PluginSet reference = (pageDestination.DestinationArray[0] as PluginSet);
 						if (reference != null)
 						{
-							int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+							int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
 							if (pageNumber >= 0)
 							{
 								pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
@@ -454,10 +454,10 @@ namespace Mivoza.Pdf.Core
 							pageDestination = (action.Destination as PdfPageDirectDestination);
 							if (pageDestination != null)
 							{
-								FileReference reference = (pageDestination.DestinationArray[0] as FileReference);
+								PluginSet reference = (pageDestination.DestinationArray[0] as PluginSet);
 								if (reference != null)
 								{
-									int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+									int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
 									if (pageNumber >= 0)
 									{
 										pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Core
 
 		public PdfJavaScriptBlockCollection ExtractJavaScriptFragments()
 		{
-			m_FileReader.LoadJavaScriptNames();
+			m_FileReader.InsertStub();
 
 			return new PdfJavaScriptBlockCollection(m_CatalogDictionary);
 		}
@@ -490,7 +490,7 @@ namespace Mivoza.Pdf.Core
 
 		public PdfNamedDestinationCollection ExtractNamedDestinations(bool enableFastLookup)
 		{
-			m_FileReader.LoadNamedDestinations();
+			m_FileReader.OrderStore();
 
 			PdfNamedDestinationCollection namedDestinations = new PdfNamedDestinationCollection(m_CatalogDictionary, enableFastLookup);
 
@@ -502,11 +502,11 @@ namespace Mivoza.Pdf.Core
 
 				if (pageDestination != null)
 				{
-					FileReference reference = (pageDestination.DestinationArray[0] as FileReference);
+					PluginSet reference = (pageDestination.DestinationArray[0] as PluginSet);
 
 					if (reference != null)
 					{
-						int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+						int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
 
 						if (pageNumber >= 0)
 						{
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Core
 
 		public PdfDocumentFileAttachmentCollection ExtractFileAttachments()
 		{
-			m_FileReader.LoadEmbeddedFiles();
+			m_FileReader.UncheckCommand();
 
 			return new PdfDocumentFileAttachmentCollection(m_CatalogDictionary);
 		}
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Core
 		{
 			PdfFixedDocument document = new PdfFixedDocument();
 
-			PdfCosDictionary firstOutline = m_FileReader.LoadDocumentOutlines();
+			PdfCosDictionary firstOutline = m_FileReader.GenerateContext();
 			if (firstOutline != null)
 			{
 				PdfCosDictionary firstOutlineItem = (firstOutline[PdfNames.First] as PdfCosDictionary);
@@ -567,10 +567,10 @@ namespace Mivoza.Pdf.Core
 				PdfPageDirectDestination pageDestination = (outlineItem.Destination as PdfPageDirectDestination);
 				if (pageDestination != null)
 				{
-					FileReference reference = (pageDestination.DestinationArray[0] as FileReference);
+					PluginSet reference = (pageDestination.DestinationArray[0] as PluginSet);
 					if (reference != null)
 					{
-						int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+						int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
 
 						if (pageNumber >= 0)
 						{
@@ -590,10 +590,10 @@ namespace Mivoza.Pdf.Core
 						pageDestination = (action.Destination as PdfPageDirectDestination);
 						if (pageDestination != null)
 						{
-							FileReference reference = (pageDestination.DestinationArray[0] as FileReference);
+							PluginSet reference = (pageDestination.DestinationArray[0] as PluginSet);
 							if (reference != null)
 							{
-								int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+								int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
 								if (pageNumber >= 0)
 								{
 									pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 	
-		internal FileReader FileReader
+		internal MenuItemLayout FileReader
 		{
 			get
 			{
@@ -669,7 +669,7 @@ namespace Mivoza.Pdf.Core
 		{
 			get
 			{
-				return m_FileReader.PageCount;
+				return m_FileReader.DisconnectPage;
 			}
 		}
 
@@ -703,31 +703,31 @@ namespace Mivoza.Pdf.Core
 		{
 			InitializeValues(stream, password);
 			
-			m_FileReader.LoadPages();
-			m_FileReader.LoadAllObjects();
-			m_FileReader.ResolveAllReferences();
+			m_FileReader.InsertStream();
+			m_FileReader.DisconnectDrive();
+			m_FileReader.FormatOutline();
 		}
 
 		private void InitializeValues(Stream stream, string password)
 		{
 			long reference = stream.Position;
 
-			m_FileReader = new FileReader(stream);
+			m_FileReader = new MenuItemLayout(stream);
 									
-			bool result = m_FileReader.SearchForHeader();
+			bool result = m_FileReader.ShowClient();
 			if (!result)
 			{
-				result = m_FileReader.RecoverFileStructureByObjectNumberRange(reference);
+				result = m_FileReader.BatchBuildImage(reference);
 			}
 
 			if (result)
 			{
-				m_FileReader.SetDocumentPassword(password);
-				m_FileReader.ReadCrossReferenceSections();
-				m_FileReader.LoadDocumentCatalog();
-				m_FileReader.LoadCatalogEntries();
-				m_FileReader.LoadPageTree();
-				m_FileReader.FinishLoading();
+				m_FileReader.UpdateBuilder(password);
+				m_FileReader.SelectAssembly();
+				m_FileReader.RegisterOptions();
+				m_FileReader.ShowActivator();
+				m_FileReader.UncheckRegistry();
+				m_FileReader.ListEmulator();
 			}
 		}
 
@@ -735,58 +735,58 @@ namespace Mivoza.Pdf.Core
 		{
 			long reference = stream.Position;
 
-			m_FileReader = new FileReader(stream);
+			m_FileReader = new MenuItemLayout(stream);
 
 			long trailerReference = 0;
 
-			bool result = m_FileReader.SearchForHeader();
+			bool result = m_FileReader.ShowClient();
 			if (!result)
 			{
-				result = m_FileReader.RecoverFileStructureByObjectNumberRange(reference);
+				result = m_FileReader.BatchBuildImage(reference);
 			}
 
 			if (result)
 			{
-				trailerReference = m_FileReader.StartXRefPosition;
-				if (m_FileReader.IsCrossReferenceStream)
+				trailerReference = m_FileReader.ReducePane;
+				if (m_FileReader.DisconnectPackage)
 				{
 					// The offset is negated to flag a cross-reference stream source. Later writes
 					// test the sign and use Math.Abs for Prev.
 					trailerReference = -trailerReference;
 				}
 
-				m_FileReader.SetDocumentPassword(password);
-				m_FileReader.ReadCrossReferenceSections();
-				m_FileReader.LoadDocumentCatalog();
+				m_FileReader.UpdateBuilder(password);
+				m_FileReader.SelectAssembly();
+				m_FileReader.RegisterOptions();
 
 				if (features.EnablePages)
 				{
-					m_FileReader.LoadPageTree();
-					m_FileReader.LoadPages();
+					m_FileReader.UncheckRegistry();
+					m_FileReader.InsertStream();
 				}
 
-				foreach (string key in m_FileReader.DocumentCatalog.Keys)
+				foreach (string key in m_FileReader.FindConnection.Keys)
 				{
 					switch (key)
 					{
 						case "/Pages":
 							if (features.EnablePages)
 							{
-								m_FileReader.LoadCatalogEntry(key);
+								m_FileReader.ToggleEmulator(key);
 							}
 							break;
 
 						case "/Outlines":
 							if (features.EnableDocumentOutline)
 							{
-								m_FileReader.LoadCatalogEntry("/Outlines");
+								m_FileReader.ToggleEmulator("/Outlines");
 							}
 							break;
 
 						case "/AcroForm":
 							if (features.EnableDocumentFormFields)
 							{
-								m_FileReader.LoadCatalogEntry("/AcroForm");
+								m_FileReader.ToggleEmulator("/AcroForm");
 							}
 							break;
 
@@ -794,47 +794,47 @@ namespace Mivoza.Pdf.Core
 						case "/Names":
 							if (features.EnableDocumentJavaScriptFragments)
 							{
-								m_FileReader.LoadCatalogEntry("/JavaScripts");
+								m_FileReader.ToggleEmulator("/JavaScripts");
 							}
 							if (features.EnableDocumentFileAttachments)
 							{
-								m_FileReader.LoadCatalogEntry("/EmbeddedFiles");
+								m_FileReader.ToggleEmulator("/EmbeddedFiles");
 							}
 							if (features.EnableDocumentNamedDestinations)
 							{
-								m_FileReader.LoadCatalogEntry("/Dests");
+								m_FileReader.ToggleEmulator("/Dests");
 							}
 							if (features.ReplaceServer)
 							{
-								m_FileReader.LoadCatalogEntry("/Threads");
+								m_FileReader.ToggleEmulator("/Threads");
 							}
 							break;
 
 						case "/StructTreeRoot":
 							if (features.TestBitmap)
 							{
-								m_FileReader.LoadCatalogEntry("/StructTreeRoot");
+								m_FileReader.ToggleEmulator("/StructTreeRoot");
 							}
 							break;
 
 						// Catalog entries that no feature flag controls are always loaded.
 						default:
-							m_FileReader.LoadCatalogEntry(key);
+							m_FileReader.ToggleEmulator(key);
 							break;
 					}
 				}
 
 				if (features.EnablePages)
 				{
-					for (int i = 0; i < m_FileReader.PageCount; i++)
+					for (int i = 0; i < m_FileReader.DisconnectPage; i++)
 					{
-						m_FileReader.LoadPage(i, features.EnablePageAnnotations, features.EnablePageGraphics);
+						m_FileReader.SearchResource(i, features.EnablePageAnnotations, features.EnablePageGraphics);
 					}
 				}
 
 				// Everything needed is already loaded, so on-demand loading of the catalog is
 				// turned off.
-				m_FileReader.DocumentCatalog.LoadOnDemand = false;
+				m_FileReader.FindConnection.LoadOnDemand = false;
 			}
 
 			return trailerReference;

@@ -279,5 +279,29 @@ namespace Mivoza.Pdf.NetStandard
 
             return result;
         }
+
+        /// <summary>
+        /// Writes the whole wrapped stream; this stream's position is kept.
+        /// </summary>
+        public override void WriteTo(Stream stream)
+        {
+            long position = Position;
+            m_NextStream.Position = 0;
+            m_NextStream.CopyTo(stream);
+            m_NextStream.Position = m_Number + m_Length;
+            Position = position;
+        }
+
+        /// <summary>
+        /// A reader of the same wrapped stream, at this stream's position.
+        /// </summary>
+        public override Core.PdfStream Clone()
+        {
+            long position = Position;
+            m_NextStream.Position = position;
+            CommandScope clone = new CommandScope(m_NextStream);
+            m_NextStream.Position = m_Number + m_Length;
+            return clone;
+        }
     }
 }

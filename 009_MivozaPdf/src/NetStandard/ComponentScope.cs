@@ -992,13 +992,13 @@ namespace Mivoza.Pdf.NetStandard
                 firstWindow -= syncObjectID;
             } while (firstWindow > 0 && activeOutput == syncObjectID);
 
-            // The position is rewound so decryption reads from the start. The result is cast with
-            // as, so it is null if the handler returns a different stream type.
+            // The position is rewound and the whole copy is decrypted into a new stream.
             buildForm.Position = 0;
 
-            buildForm =
-                propStoreSet.ToggleEmulator(buildForm, variableMap, idInitialized) as
-                    PdfBlockStream;
+            byte[] decrypted = propStoreSet.ToggleEmulator(buildForm.ResolveDisk(), variableMap, idInitialized);
+            buildForm = new PdfBlockStream();
+            buildForm.Write(decrypted, 0, decrypted.Length);
+            buildForm.Position = 0;
 
             return buildForm;
         }

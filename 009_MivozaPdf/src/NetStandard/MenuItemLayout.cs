@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						fileId = (idArray[0] as PdfCosString).BinaryValue;
 					}
-					this.idInitialized = PdfStandardSecurityHandler.CleanRegistry(encryptDictionary, fileId, password);
+					this.idInitialized = PdfStandardSecurityHandler.NewClass(encryptDictionary, fileId, password);
 					this.variableMap.ConnectPage = this.idInitialized;
 				}
 			}
@@ -58,14 +58,14 @@ namespace Mivoza.Pdf.NetStandard
 					byte[] thirdValue;
 					byte[] fourthValue;
 					byte[] fifthValue;
-					this.idInitialized = PdfStandardSecurityHandler.ChangeNode(encryptDictionary, fileId, password, out firstValue, out secondValue, out thirdValue, out fourthValue, out fifthValue);
+					this.idInitialized = PdfStandardSecurityHandler.GetHandlerTypeDict(encryptDictionary, fileId, password, out firstValue, out secondValue, out thirdValue, out fourthValue, out fifthValue);
 					switch (checkMode)
 					{
 					case 1:
-						result = (this.idInitialized as PdfStandardSecurityHandler).DisableReference(firstValue, secondValue);
+						result = (this.idInitialized as PdfStandardSecurityHandler).UserPasswordMatch(firstValue, secondValue);
 						break;
 					case 2:
-						result = (this.idInitialized as PdfStandardSecurityHandler).ShowClient(firstValue, secondValue);
+						result = (this.idInitialized as PdfStandardSecurityHandler).OwnerPasswordMatch(firstValue, secondValue);
 						break;
 					}
 				}
@@ -1102,7 +1102,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				return false;
 			}
-			SelectionService selectionService = SelectionService.activeWrapper;
+			SelectionService selectionService = SelectionService.firstWindow;
 			int num2;
 			while (true)
 			{
@@ -1113,13 +1113,13 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 				}
 				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-				if (selectionService != SelectionService.activeWrapper)
+				if (selectionService != SelectionService.firstWindow)
 				{
 					return false;
 				}
 				int num4 = (int)ProjectHelper.DeployAspect(buffer, 0, num2);
 				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-				if (selectionService != SelectionService.activeWrapper)
+				if (selectionService != SelectionService.firstWindow)
 				{
 					return false;
 				}
@@ -1132,13 +1132,13 @@ namespace Mivoza.Pdf.NetStandard
 				for (int i = num4; i < num4 + num5; i++)
 				{
 					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-					if (selectionService != SelectionService.activeWrapper)
+					if (selectionService != SelectionService.firstWindow)
 					{
 						return false;
 					}
 					long num6 = (long)ProjectHelper.DeployAspect(buffer, 0, num2);
 					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-					if (selectionService != SelectionService.activeWrapper)
+					if (selectionService != SelectionService.firstWindow)
 					{
 						return false;
 					}
@@ -1359,16 +1359,16 @@ namespace Mivoza.Pdf.NetStandard
 			int[] array2 = new int[num];
 			PdfBlockStream locatedEditor = streamContainingObject.DecodedStream as PdfBlockStream;
 			ComponentScope controlScope = new ComponentScope(locatedEditor);
-			SelectionService selectionService = SelectionService.activeWrapper;
+			SelectionService selectionService = SelectionService.firstWindow;
 			for (int i = 0; i < num; i++)
 			{
 				int num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
-				if (selectionService == SelectionService.activeWrapper)
+				if (selectionService == SelectionService.firstWindow)
 				{
 					array[i] = (int)ProjectHelper.DeployAspect(this.firstUrl, 0, num3);
 				}
 				num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
-				if (selectionService == SelectionService.activeWrapper)
+				if (selectionService == SelectionService.firstWindow)
 				{
 					array2[i] = (int)ProjectHelper.DeployAspect(this.firstUrl, 0, num3);
 				}
@@ -1639,12 +1639,12 @@ namespace Mivoza.Pdf.NetStandard
 			long num6 = 0L;
 			long num7 = 0L;
 			List<long[]> list = new List<long[]>();
-			SelectionService selectionService = SelectionService.activeWrapper;
+			SelectionService selectionService = SelectionService.firstWindow;
 			do
 			{
 				num2 = this.firstWindow.Position;
 				int num8 = this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
-				if (selectionService == SelectionService.activeWrapper)
+				if (selectionService == SelectionService.firstWindow)
 				{
 					num6 = num7;
 					num3 = num5;
