@@ -77,15 +77,15 @@ namespace Mivoza.Pdf.NetStandard
                     glyphs.Add(glyph);
                 }
             }
-            else if (m_encoding is PdfUnicodeMapFontEncodingWrapper)
+            else if (m_encoding is MenuSet)
             {
-                PdfUnicodeMapFontEncodingWrapper unicodeMapEncoding = m_encoding as PdfUnicodeMapFontEncodingWrapper;
+                MenuSet unicodeMapEncoding = m_encoding as MenuSet;
 
                 for (int i = 0; i < data.Length; i++)
                 {
                     PdfTextGlyph glyph = new PdfTextGlyph();
 
-                    if (unicodeMapEncoding.HasValue(data[i]))
+                    if (unicodeMapEncoding.RemoveSolution(data[i]))
                     {
                         glyph.CharCode = data[i];
                     }
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         int charCode = (data[i] << 8) + data[i + 1];
 
-                        if (unicodeMapEncoding.HasValue(charCode))
+                        if (unicodeMapEncoding.RemoveSolution(charCode))
                         {
                             i++;
                             glyph.CharCode = charCode;
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (toUnicode != null)
             {
-                m_encoding = new PdfUnicodeMapFontEncodingWrapper();
+                m_encoding = new MenuSet();
 
                 UnpackToUnicodeCMap(toUnicode);
             }
@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     string str = new string(chrs.ToArray());
                     m_encoding.ConnectCondition(i, str);
-                    ((PdfUnicodeMapFontEncodingWrapper)m_encoding).SetGlyphWidth(i, mapCharCount[0]);
+                    ((MenuSet)m_encoding).CloneDevice(i, mapCharCount[0]);
                     lastChar++;
 
                     chrs[chrs.Count - 1] = (char)lastChar;
@@ -549,7 +549,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 string str = new string(mappedChars[i - key[0]].ToArray());
                 m_encoding.ConnectCondition(i, str);
-                ((PdfUnicodeMapFontEncodingWrapper)m_encoding).SetGlyphWidth(i, mapCharCount[0]);
+                ((MenuSet)m_encoding).CloneDevice(i, mapCharCount[0]);
             }
         }
 
@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 string tdeneme = new string(mappedChars[0].ToArray());
                 m_encoding.ConnectCondition(key[0], tdeneme);
-                ((PdfUnicodeMapFontEncodingWrapper)m_encoding).SetGlyphWidth(key[0], keyLenght[0]);
+                ((MenuSet)m_encoding).CloneDevice(key[0], keyLenght[0]);
             }
         }
 
