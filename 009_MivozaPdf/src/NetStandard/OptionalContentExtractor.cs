@@ -284,8 +284,8 @@ namespace Mivoza.Pdf.NetStandard
                 // "EI" sequence inside the binary data does not end the image early. Example: W
                 // 10, H 5, BPC 1, /Gray gives ((10+7)/8)*5 = 10 bytes.
                 ulong imageDataBytesToRead = 0;
-                int width = imageDictionary.GetIntValue(PdfNames.W, 0);
-                int height = imageDictionary.GetIntValue(PdfNames.H, 0);
+                int width = imageDictionary.GetKeyValueAsInteger(PdfNames.W, 0);
+                int height = imageDictionary.GetKeyValueAsInteger(PdfNames.H, 0);
                 int bitsPerComponent = imageDictionary.GetIntValue("/BPC", 0);
                 // A missing /CS is treated as "/Mask" so that a 1-bit image with no colour space
                 // gets the same size as a 1-bit gray image.
@@ -604,7 +604,7 @@ namespace Mivoza.Pdf.NetStandard
                         PdfStreamWriter.WriteNumbers((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
                     }
                 }
-                operatorStr = PdfContentStreamOperator.GetOperatorString(op);
+                operatorStr = PdfContentStreamOperator.RebuildForm(op);
                 PdfStreamWriter.WriteString(_contentBuffer, operatorStr + "\n");
             }
         }

@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Redaction
 
 			for (int i = 0; i < redactions.Count; i++)
 			{
-				PdfFormXObject form = new PdfFormXObject(redactions[i].SelectNode());
+				PdfFormXObject form = new PdfFormXObject(redactions[i].CreateOverlayStream());
 				PdfVisualRectangle viewRect = redactions[i].VisualRectangle;
 				page.Graphics.DrawFormXObject(form, viewRect.Left, viewRect.Top, viewRect.Width, viewRect.Height);
 			}
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Redaction
 			contentRedactTypes.Add(PdfContentRedactType.Text | PdfContentRedactType.Image);
 
 			RedactContent(areas, colors, contentRedactTypes);
-			PdfFormXObject form = new PdfFormXObject(redactionAnnotation.SelectNode());
+			PdfFormXObject form = new PdfFormXObject(redactionAnnotation.CreateOverlayStream());
 			PdfVisualRectangle viewRect = redactionAnnotation.VisualRectangle;
 			page.Graphics.DrawFormXObject(form, viewRect.Left, viewRect.Top, viewRect.Width, viewRect.Height);
 		}
