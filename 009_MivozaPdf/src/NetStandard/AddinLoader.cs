@@ -642,7 +642,11 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                 }
 
-                output.Write(current, 0, rowLength);
+                // The end of the data (or an unknown row filter) adds no row.
+                if (more)
+                {
+                    output.Write(current, 0, rowLength);
+                }
 
                 if (count < rowLength)
                 {
