@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.NetStandard
 							
 							if (pdfCosStream[PdfNames.Group] is PdfCosDictionary cosDictionary)
 							{
-								pdfFormXObjectVisualObject.TransparencyGroup = PdfGroupXObject.InsertEditor(cosDictionary);
+								pdfFormXObjectVisualObject.TransparencyGroup = PdfGroupXObject.CreateInstance(cosDictionary);
 							}
 
 							visualObjects.Add(pdfFormXObjectVisualObject);
