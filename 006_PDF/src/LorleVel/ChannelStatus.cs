@@ -5,7 +5,5 @@ namespace LorleVel
     /// </summary>
     public enum ChannelStatus
     {
-        Disconnected,
-        Connected
     }
 }

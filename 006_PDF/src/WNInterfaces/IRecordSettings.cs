@@ -5,13 +5,12 @@ namespace WNInterfaces
     /// </summary>
     public interface IRecordSettings
     {
-        EnumZusatzLeistung ZusatzLeistung1 { get; set; }
-        EnumZusatzLeistung ZusatzLeistung2 { get; set; }
-        bool KehrschemaInErsterZeile { get; set; }
-        bool KehrbuchtextVerwenden { get; set; }
-        bool FangStattStk { get; set; }
-        int Listentyp { get; set; }
-        string Tarifkategorie { get; set; }
-        IRecordSettings Copy();
+        EnumZusatzLeistung ZusatzLeistung1 { get; }
+        EnumZusatzLeistung ZusatzLeistung2 { get; }
+        bool KehrschemaInErsterZeile { get; }
+        bool KehrbuchtextVerwenden { get; }
+        bool FangStattStk { get; }
+        int Listentyp { get; }
+        string Tarifkategorie { get; }
     }
 }

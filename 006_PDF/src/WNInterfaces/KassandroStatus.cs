@@ -5,8 +5,5 @@ namespace WNInterfaces
     /// </summary>
     public enum KassandroStatus
     {
-        Offen,
-        Bezahlt,
-        Abgebrochen
     }
 }

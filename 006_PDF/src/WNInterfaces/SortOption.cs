@@ -5,8 +5,5 @@ namespace WNInterfaces
     /// </summary>
     public enum SortOption
     {
-        Objekt,
-        Kehrbuch,
-        Adresse
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 
 namespace MeldaVex.DBConnection
 {
@@ -8,13 +7,10 @@ namespace MeldaVex.DBConnection
   /// </summary>
   public interface IDataTransaction : IDisposable
   {
-    IDbTransaction Transaction { get; }
     int TransId { get; }
     bool UpdatesPending { get; }
-    Exception LastException { get; }
     DbErrorHandler ErrorHandler { get; }
     DataCommandQueue CommandQueue { get; }
-    bool WriteCommandQueue { get; }
     bool DisableQueuing();
     void EnableQueuing(bool oldState = true);
     bool Commit();
@@ -22,7 +18,6 @@ namespace MeldaVex.DBConnection
     bool Fill<T>(TableDescription table, RecordList<T> list) where T : IRecBase;
     bool Fill<T>(TableDescription table, RecordList<T> list, Action<T> doOnLoad) where T : IRecBase;
     bool Refresh(IRecBase record);
-    bool LockRecord(IRecId record);
     bool PostUpdates(IRecBase record);
     bool PostUpdates(TableDescription tableDescription, IRecBase record);
     bool ExecuteCommand(SqlCommandQueue queue);

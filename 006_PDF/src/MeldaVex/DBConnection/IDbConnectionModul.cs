@@ -10,8 +10,6 @@ namespace MeldaVex.DBConnection
     /// </summary>
     public interface IDbConnectionModul
     {
-        IDbConfiguration Configuration { get; }
-        IDbLoader DbLoader { get; }
         bool DataBaseLocked { get; }
         event EventHandler<ChangeDbFileRequestEventArgs> OnChangeDbFileRequest;
         void SetDbLoader(IDbLoader dbLoader);

@@ -11,10 +11,8 @@ namespace MeldaVex.DBLoader
     {
         DbInfo DbVersion { get; }
         void LoadDbConfiguration(IDbConnectionModul dbConn, IDbConfiguration config);
-        void InitializeNewDatabase(IDataTransaction trans);
         bool DoAfterPost(TableDescription tableDescription, IRecBase record, IDataTransaction transaction);
         bool DoBeforeCommit(IDataTransaction transaction);
-        void DoBeforeCloseConnection(IDbConnectionModul dbConnectionModul);
         int GetNextId(IDataTransaction trans);
         int HandlePostError(IDataTransaction trans, IRecBase record, Exception exception, int loopCounter);
     }

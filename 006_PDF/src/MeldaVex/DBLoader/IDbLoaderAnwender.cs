@@ -9,7 +9,6 @@ namespace MeldaVex.DBLoader
     {
         RecordAnwender DieserAnwender { get; }
         RecordList<RecordAnwender> Anwender { get; }
-        bool IsPaired { get; }
         bool IsServer { get; }
     }
 }
