@@ -758,13 +758,13 @@ namespace Mivoza.Pdf.Core.Security
 
                 stage = n;
 
-                // The first 16 bytes of k become the IV and the next 16 the AES key, so k must be
-                // at least 32 bytes long on entry.
+                // The first 16 bytes of k become the AES key and the next 16 the IV (ISO 32000-2,
+                // 7.6.4.3.4), so k must be at least 32 bytes long on entry.
                 System.Buffer.BlockCopy(k, 0, vec0, 0, 16);
                 System.Buffer.BlockCopy(k, 16, vec1, 0, 16);
 
                 var aes = new AesCipher();
-                aes.Init(true, vec1, vec0);
+                aes.Init(true, vec0, vec1);
 
                 n = 0;
                 // The stage length is 64 times the length of password, k and u together; for
