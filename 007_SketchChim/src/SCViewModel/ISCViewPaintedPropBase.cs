@@ -1,6 +1,13 @@
+using SketchChim.Pages;
+using SketchChim.SCProperties;
+
 namespace SketchChim.SCViewModel
 {
-	public interface ISCViewPaintedPropBase
+	/// <summary>
+	/// The page that shows the sketch and its property canvases.
+	/// </summary>
+	public interface ISCViewPaintedPropBase : ISCViewBase
 	{
+		void SetCanvas(SCProperty scp);
 	}
 }
