@@ -43,7 +43,7 @@ namespace Mivoza.Pdf {
 
 			if (hasFields == true) {
 				_fields = new PdfFieldCollection(null);
-				_fields.Page = this;
+				_fields.PdfPage = this;
 			}
 
 			PdfCosArray viewports = pageDictionary[PdfNames.VP] as PdfCosArray;
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf {
 			_drawingContext = _graphicsOverContent;
 			_annotations = new PdfAnnotationCollection(this);
 			_fields = new PdfFieldCollection(null);
-			_fields.Page = this;
+			_fields.PdfPage = this;
 			_optionalContentGroups = new PdfOptionalContentGroupCollection();
 		}
 
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf {
 		void GetBoxes(PdfCosDictionaryContainer pageDictionary) {
 			// Boxes are looked up through the resource manager, which may resolve values inherited
 			// from parent nodes.
-			PdfCosArray mediaBox = ResourceManager.GetResource(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
+			PdfCosArray mediaBox = MenuStream.OrderCondition(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
 
 			if (mediaBox != null) {
 				if (mediaBox.Length == 4) {
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf {
 				MediaBox = new PdfStandardRectangle(0, 0, 612, 792);
 			}
 
-			PdfCosArray cropBox = ResourceManager.GetResource(pageDictionary, PdfNames.CropBox) as PdfCosArray;
+			PdfCosArray cropBox = MenuStream.OrderCondition(pageDictionary, PdfNames.CropBox) as PdfCosArray;
 
 			if (cropBox != null) {
 				if (cropBox.Length == 4) {
@@ -114,13 +114,13 @@ namespace Mivoza.Pdf {
 				}
 			}
 
-			PdfCosArray artBox = ResourceManager.GetResource(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
+			PdfCosArray artBox = MenuStream.OrderCondition(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
 
 			if (artBox != null && artBox.Length == 4) {
 				_artBox = new PdfStandardRectangle(artBox);
 			}
 
-			PdfCosArray trimBox = ResourceManager.GetResource(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
+			PdfCosArray trimBox = MenuStream.OrderCondition(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
 
 			if (trimBox != null) {
 				if (trimBox.Length == 4) {
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf {
 				}
 			}
 
-			PdfCosArray bleedBox = ResourceManager.GetResource(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
+			PdfCosArray bleedBox = MenuStream.OrderCondition(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
 
 			if (bleedBox != null) {
 				if (bleedBox.Length == 4) {
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf {
 				if (properties != null) {
 					// IsLoading is raised while groups read from the file are added and lowered
 					// only after the loop, so an exception inside leaves it set.
-					_optionalContentGroups.IsLoading = true;
+					_optionalContentGroups.InsertPath = true;
 
 					foreach (string key in properties.Keys) {
 						PdfCosDictionaryContainer container = properties[key] as PdfCosDictionaryContainer;
@@ -174,13 +174,13 @@ namespace Mivoza.Pdf {
 
 								if (on != null) {
 									for (int i = 0; i < on.Length; i++) {
-										PdfCosIndirectObjectReferenceProvider reference = on[i] as PdfCosIndirectObjectReferenceProvider;
+										PluginSet reference = on[i] as PluginSet;
 
 										if (reference != null) {
 											// Groups are matched by original object number, so a
 											// group listed in both ON and OFF ends up Off because
 											// the OFF pass runs second.
-											if (reference.ReferenceNumber == container.OriginalObjectNumber) {
+											if (reference.DisconnectPage == container.OriginalObjectNumber) {
 												ocg.DefaultState = PdfOptionalContentGroupDefaultState.On;
 											}
 										}
@@ -191,10 +191,10 @@ namespace Mivoza.Pdf {
 
 								if (off != null) {
 									for (int i = 0; i < off.Length; i++) {
-										PdfCosIndirectObjectReferenceProvider reference = off[i] as PdfCosIndirectObjectReferenceProvider;
+										PluginSet reference = off[i] as PluginSet;
 
 										if (reference != null) {
-											if (reference.ReferenceNumber == container.OriginalObjectNumber) {
+											if (reference.DisconnectPage == container.OriginalObjectNumber) {
 												ocg.DefaultState = PdfOptionalContentGroupDefaultState.Off;
 											}
 										}
@@ -203,10 +203,10 @@ namespace Mivoza.Pdf {
 
 								if (lockedOptionalContentGroups != null) {
 									for (int i = 0; i < lockedOptionalContentGroups.Length; i++) {
-										PdfCosIndirectObjectReferenceProvider reference = lockedOptionalContentGroups[i] as PdfCosIndirectObjectReferenceProvider;
+										PluginSet reference = lockedOptionalContentGroups[i] as PluginSet;
 
 										if (reference != null) {
-											if (reference.ReferenceNumber == container.OriginalObjectNumber) {
+											if (reference.DisconnectPage == container.OriginalObjectNumber) {
 												ocg.Locked = true;
 											}
 										}
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf {
 						}
 					}
 
-					_optionalContentGroups.IsLoading = false;
+					_optionalContentGroups.InsertPath = false;
 				}
 			}
 		}
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf {
 				if (contentItemetStream != null) {
 					contents.Add(contentItemetStream);
 				} else {
-					PdfCosIndirectObjectReferenceProvider reference = ContentStreamContainer[PdfNames.Contents] as PdfCosIndirectObjectReferenceProvider;
+					PluginSet reference = ContentStreamContainer[PdfNames.Contents] as PluginSet;
 
 					if (reference != null) {
 						contents.Add(reference);
@@ -262,14 +262,14 @@ namespace Mivoza.Pdf {
 			PdfCosStream beginStream = new PdfCosStream();
 			beginStream["/MIVOZA.Pdf:Type"] = new PdfCosName("/PageEnvelope");
 			beginStream.InternalStream = new PdfBlockStream();
-			Writer.WriteString(beginStream.InternalStream, " q\n");
+			FileWriter.WriteString(beginStream.InternalStream, " q\n");
 			// The envelope q/Q pair brackets the original streams so graphics state they leave
 			// behind cannot leak into the layer drawn over them; the begin stream goes at index 0
 			// before the image layer is inserted ahead of it.
 			contents.Insert(0, beginStream);
 			PdfCosStream endStream = new PdfCosStream();
 			endStream.InternalStream = new PdfBlockStream();
-			Writer.WriteString(endStream.InternalStream, " Q\n");
+			FileWriter.WriteString(endStream.InternalStream, " Q\n");
 			contents.Add(endStream);
 
 			// The under-content layer takes indexes 0 to 2, ahead of the envelope, so its drawing
@@ -307,26 +307,26 @@ namespace Mivoza.Pdf {
 					// Widgets are first resolved through the field collection; anything not
 					// resolved there falls back to a plain annotation.
 					if (subType == "/Widget") {
-						annotation = _fields.GetField(annotationDictionary);
+						annotation = _fields.GetWidget(annotationDictionary);
 					}
 
 					if (annotation == null) {
-						annotation = PdfAnnotation.GetAnnotation(annotationDictionary);
+						annotation = PdfAnnotation.ConnectNetwork(annotationDictionary);
 					}
 
 					_annotations.Add(annotation);
-					annotationDictionary.CanUpdateCaches = false;
+					annotationDictionary.CleanRegistry = false;
 				}
 			}
 		}
 
 		internal void UpdateFields() {
 			for (int i = 0; i < _annotations.Count; i++) {
-				if (_annotations[i].OriginalDictionary.GetNameValue("/Subtype", "") == "/Widget") {
-					PdfCosDictionary annotationDictionary = XfaManager.GetFieldDisplayItem(_annotations[i].OriginalDictionary);
+				if (_annotations[i].DetachVector.GetNameValue("/Subtype", "") == "/Widget") {
+					PdfCosDictionary annotationDictionary = AssistantList.ReplaceComponent(_annotations[i].DetachVector);
 
 					if (annotationDictionary != null) {
-						PdfField field = XfaManager.CreateField(annotationDictionary, true);
+						PdfField field = AssistantList.BatchBuildPlugin(annotationDictionary, true);
 						// The XFA field replaces the annotation in place, keeping its index, and
 						// its first widget stands for it.
 						_annotations[i] = (PdfAnnotation)field.Widgets[0];
@@ -396,21 +396,21 @@ namespace Mivoza.Pdf {
 			PdfCosDictionary resourceDictionary = ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
 			if (resourceDictionary != null) {
-				ResourceManager.UnmanageDictionary(resourceDictionary);
+				MenuStream.ReplaceComponent(resourceDictionary);
 			}
 
 			if (_annotations != null) {
 				for (int i = 0; i < _annotations.Count; i++) {
-					_annotations[i].OnSave();
+					_annotations[i].FormatOutline();
 				}
 			}
 		}
 
-		internal override void DeActivateGraphicsData() {
+		internal override void InsertStub() {
 			ExecutionContext.RemoveData(_drawingContext.Start.InternalStream);
 		}
 
-		internal override void ActivateGraphicsData() {
+		internal override void UncheckCommand() {
 			ExecutionContext.AddData(_drawingContext.Start.InternalStream);
 			PdfStandardRectangle box = _cropBox != null ? _cropBox : _mediaBox;
 			// The crop box, or the media box when none is set, and the rotation are passed so
@@ -764,7 +764,7 @@ namespace Mivoza.Pdf {
 				_viewports = value;
 
 				if (_viewports != null) {
-					CosDictionary[PdfNames.VP] = _viewports.Array;
+					CosDictionary[PdfNames.VP] = _viewports.InsertPath;
 				} else {
 					CosDictionary[PdfNames.VP] = null;
 				}
@@ -808,12 +808,12 @@ namespace Mivoza.Pdf {
 
 			// Objects are numbered in one pass and written in a second, so a reference to an
 			// object later in the set already has its number when written.
-			Dictionary<PdfWritableObject, bool> mem = _document.SaveContext.ObjectCollector.PreProcessState(contentStreamContainer);
+			Dictionary<BitmapDesigner, bool> mem = _document.QuotePlugin.DocumentCatalog.HideEditor(contentStreamContainer);
 
 			//Assign object numbers to corresponding dictionaries and save the objects.
 			long nextObjectNumber = _document.WriterInternal.NextObjectNumber;
 
-			foreach (KeyValuePair<PdfWritableObject, bool> pair in mem) {
+			foreach (KeyValuePair<BitmapDesigner, bool> pair in mem) {
 				nextObjectNumber = pair.Key.AssignObjectNumber(_document.WriterInternal, nextObjectNumber);
 			}
 
@@ -821,7 +821,7 @@ namespace Mivoza.Pdf {
 			// starting at 10 with three objects gives 10, 11, 12 and passes 12.
 			_document.WriterInternal.StartSecondaryRun(nextObjectNumber - 1);
 
-			foreach (KeyValuePair<PdfWritableObject, bool> pair in mem) {
+			foreach (KeyValuePair<BitmapDesigner, bool> pair in mem) {
 				PdfCosDictionaryContainer dictionary = pair.Key as PdfCosDictionaryContainer;
 
 				if (dictionary != null) {
@@ -877,7 +877,7 @@ namespace Mivoza.Pdf {
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
 			}
 
-			List<PdfWritableObject> mem = new List<PdfWritableObject>();
+			List<BitmapDesigner> mem = new List<BitmapDesigner>();
 			PdfCosDictionary store = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
 			if (store != null) {
@@ -888,7 +888,7 @@ namespace Mivoza.Pdf {
 						PdfCosStream stream = xObjects[key] as PdfCosStream;
 
 						if (stream != null) {
-							foreach (KeyValuePair<PdfWritableObject, bool> pair in _document.SaveContext.ObjectCollector.PreProcessState(stream)) {
+							foreach (KeyValuePair<BitmapDesigner, bool> pair in _document.QuotePlugin.DocumentCatalog.HideEditor(stream)) {
 								mem.Add(pair.Key);
 							}
 						}
@@ -968,7 +968,7 @@ namespace Mivoza.Pdf {
 		/// </summary>
 		/// <param name="point">Visual Point to convert.</param>
 		public PdfPoint ConvertVisualPointToStandardPoint(PdfPoint point) {
-			return ResourceManager.ConvertVisualToStandard(point, this);
+			return MenuStream.InsertPath(point, this);
 		}
 
 		/// <summary>
@@ -976,7 +976,7 @@ namespace Mivoza.Pdf {
 		/// </summary>
 		/// <param name="point">Standard Point to convert.</param>
 		public PdfPoint ConvertStandardPointToVisualPoint(PdfPoint point) {
-			return ResourceManager.ConvertStandardToVisual(point, this);
+			return MenuStream.RegisterGroup(point, this);
 		}
 
 		/// <summary>

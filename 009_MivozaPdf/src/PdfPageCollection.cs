@@ -18,7 +18,7 @@ namespace Mivoza.Pdf
         internal PdfPageCollection(PdfFixedDocument document, bool loadPages, bool idInitialized, bool propStoreSet)
         {
             _document = document;
-            _pages = document.Core.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
+            _pages = document.QuotePlugin.DocumentCatalog[PdfNames.Pages] as PdfCosDictionaryContainer;
             int pageCount = _pages.GetIntValue("/Count", 0);
             PdfCosArray pageKids = _pages[PdfNames.Kids] as PdfCosArray;
             if (pageKids == null)
@@ -29,13 +29,13 @@ namespace Mivoza.Pdf
             }
             // When the document was read from a file, the reader's page list gives the page count
             // instead of /Count.
-            if (document.Core.Reader != null)
+            if (document.QuotePlugin.FileReader != null)
             {
-                pageCount = document.Core.Reader.PageDictionaries.Count;
+                pageCount = document.QuotePlugin.FileReader.PageDictionaries.Count;
             }
             for (int i = 0; i < pageCount; i++)
             {
-                PdfPage page = new PdfPage(document.Core.Reader.PageDictionaries[i] as
+                PdfPage page = new PdfPage(document.QuotePlugin.FileReader.PageDictionaries[i] as
                     PdfCosDictionaryContainer, loadPages, idInitialized, propStoreSet);
                 page.Document = document;
                 // Pages loaded from an existing file are marked so that their content stream
@@ -71,11 +71,11 @@ namespace Mivoza.Pdf
                     // A form field with the same name already in the document takes the place of
                     // the page's own field, so both pages share one field.
                     Forms.PdfField foundField = _document.Form.Fields[newItem.Fields[i].Name];
-                    _document.Form.Fields.AttachPageField(newItem.Fields[i]);
+                    _document.Form.Fields.AddFieldFromPage(newItem.Fields[i]);
                     if (foundField != null)
                     {
-                        newItem.Fields.DetachField(newItem.Fields[i]);
-                        newItem.Fields.InsertExistingField(i, foundField);
+                        newItem.Fields.RemoveField(newItem.Fields[i]);
+                        newItem.Fields.InsertNewFormField(i, foundField);
                     }
                 }
                 if (newItem.OptionalContentGroups.Count > 0)
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf
                     for (int i = 0; i < newItem.OptionalContentGroups.Count; i++)
                     {
                         Mivoza.Pdf.Graphics.OptionalContent.PdfOptionalContentGroup foundOCG =
-                            _document.OptionalContentProperties.OptionalContentGroups.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].CosDictionary);
+                            _document.OptionalContentProperties.OptionalContentGroups.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].ReplaceComponent);
                         if (foundOCG == null)
                         {
                             _document.OptionalContentProperties.OptionalContentGroups.Add(newItem.OptionalContentGroups[i]);
@@ -97,9 +97,9 @@ namespace Mivoza.Pdf
                             // The delayed-operation flag is set while swapping in the document's
                             // existing group for the same dictionary, so that one group object is
                             // shared.
-                            newItem.OptionalContentGroups.InDelayedOperation = true;
+                            newItem.OptionalContentGroups.InsertPath = true;
                             newItem.OptionalContentGroups[i] = foundOCG;
-                            newItem.OptionalContentGroups.InDelayedOperation = false;
+                            newItem.OptionalContentGroups.InsertPath = false;
                         }
                     }
                 }

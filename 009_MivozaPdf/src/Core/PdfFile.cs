@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Core
 					else
 					{
 						// Generation 0 is always assumed when a number is resolved.
-						FileReference fileReference = new FileReference((int)objectNumber, 0);
+						PluginSet fileReference = new PluginSet((int)objectNumber, 0);
 						result = m_FileReader.ParseObjectByReference(fileReference, m_SecurityHandler);
 						fileStructure.Object = result;
 					}
@@ -260,8 +260,8 @@ namespace Mivoza.Pdf.Core
 
 				int rotation = dictionary.GetKeyValueAsInteger(PdfNames.Rotate, 0);
 
-				PdfPoint p1 = MatrixHelper.TransformDeviceToUser(new PdfPoint(clipRectangle.Left, clipRectangle.Top), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
-				PdfPoint p2 = MatrixHelper.TransformDeviceToUser(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
+				PdfPoint p1 = MenuStream.InsertPath(new PdfPoint(clipRectangle.Left, clipRectangle.Top), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
+				PdfPoint p2 = MenuStream.InsertPath(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
 				PdfStandardRectangle userRectangle = new PdfStandardRectangle(p1.X, p1.Y, p2.X, p2.Y);
 
 				dictionary[PdfNames.CropBox] = userRectangle.CosArray;
@@ -330,8 +330,8 @@ namespace Mivoza.Pdf.Core
 
 			if (contentsArray != null)
 			{
-				OptionalContentGroupsFilter filter = new OptionalContentGroupsFilter();
-				filter.OptionalContentGroupName = ocgName;
+				OptionalContentExtractor filter = new OptionalContentExtractor();
+				filter.OptionalContentTag = ocgName;
 				filter.Context = pageDictionary;
 
 				for (int k = 0; k < contentsArray.Length; k++)
@@ -352,17 +352,17 @@ namespace Mivoza.Pdf.Core
 				filter.HandleEndParsing();
 
 				// Returns null when no content belongs to the group.
-				if (filter.OutputStream.Length > 0)
+				if (filter.ContentBuf.Length > 0)
 				{
-					filter.OutputStream.Position = 0;
+					filter.ContentBuf.Position = 0;
 					PdfCosStream optionalContentStream = new PdfCosStream();
-					optionalContentStream.InternalStream = FlateEncoder.Encode(filter.OutputStream);
+					optionalContentStream.InternalStream = FlateEncoder.Encode(filter.ContentBuf);
 					optionalContentStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 					PdfCosDictionary optionalContentDictionary = new PdfCosDictionary() 
 					{
 						[PdfNames.Contents] = optionalContentStream,
-						[PdfNames.Resources] = filter.Resources,
+						[PdfNames.Resources] = filter.PageResources,
 						[PdfNames.MediaBox] = pageDictionary[PdfNames.MediaBox],
 						[PdfNames.CropBox] = pageDictionary[PdfNames.CropBox],
 						[PdfNames.Rotate] = pageDictionary[PdfNames.Rotate]
@@ -408,10 +408,10 @@ namespace Mivoza.Pdf.Core
 		{
 			PdfPage page = new PdfPage(m_FileReader.GetLocalPageDictionary(pageNumber, true, checkTypeAndIsContainref) as PdfCosDictionaryContainer, true, true, true);
 
-			page.LoadObjectReference();
+			page.GetOptionalContentGroupUsage(page.ContentStreamContainer);
 			ChangePageReferencesInAnnotations(page);
-			page.ExtractAnnotations();
-			page.LoadPageData(m_FileReader.PageCacheModeLocal);
+			page.GetAnnotations();
+			page.UpdateFields();
 
 			return page;
 		}
@@ -432,10 +432,10 @@ namespace Mivoza.Pdf.Core
 						// A page destination that points to an indirect page object is rewritten
 						// to a page number. It is left unchanged if the reader cannot map it (a
 						// negative result).
-						FileReference reference = (pageDestination.ConnectPage[0] as FileReference);
+						PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
 						if (reference != null)
 						{
-							int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+							int pageNumber = m_FileReader.ChangePageReference(reference.DisconnectPage);
 							if (pageNumber >= 0)
 							{
 								pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
@@ -454,10 +454,10 @@ namespace Mivoza.Pdf.Core
 							pageDestination = (action.Destination as PdfPageDirectDestination);
 							if (pageDestination != null)
 							{
-								FileReference reference = (pageDestination.ConnectPage[0] as FileReference);
+								PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
 								if (reference != null)
 								{
-									int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+									int pageNumber = m_FileReader.ChangePageReference(reference.DisconnectPage);
 									if (pageNumber >= 0)
 									{
 										pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
@@ -502,11 +502,11 @@ namespace Mivoza.Pdf.Core
 
 				if (pageDestination != null)
 				{
-					FileReference reference = (pageDestination.ConnectPage[0] as FileReference);
+					PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
 
 					if (reference != null)
 					{
-						int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+						int pageNumber = m_FileReader.ChangePageReference(reference.DisconnectPage);
 
 						if (pageNumber >= 0)
 						{
@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.Core
 			PdfOutlineItemCollection collection = document.Outline;
 			// The collection is detached from the temporary document that was only used to hold
 			// it.
-			collection.DocumentEditor = null;
+			collection.ReplaceComponent = null;
 			document = null;
 
 			return collection;
@@ -567,10 +567,10 @@ namespace Mivoza.Pdf.Core
 				PdfPageDirectDestination pageDestination = (outlineItem.Destination as PdfPageDirectDestination);
 				if (pageDestination != null)
 				{
-					FileReference reference = (pageDestination.ConnectPage[0] as FileReference);
+					PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
 					if (reference != null)
 					{
-						int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+						int pageNumber = m_FileReader.ChangePageReference(reference.DisconnectPage);
 
 						if (pageNumber >= 0)
 						{
@@ -590,10 +590,10 @@ namespace Mivoza.Pdf.Core
 						pageDestination = (action.Destination as PdfPageDirectDestination);
 						if (pageDestination != null)
 						{
-							FileReference reference = (pageDestination.ConnectPage[0] as FileReference);
+							PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
 							if (reference != null)
 							{
-								int pageNumber = m_FileReader.ChangePageReference(reference.InternalReference);
+								int pageNumber = m_FileReader.ChangePageReference(reference.DisconnectPage);
 								if (pageNumber >= 0)
 								{
 									pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
@@ -804,14 +804,14 @@ namespace Mivoza.Pdf.Core
 							{
 								m_FileReader.LoadCatalogEntry("/Dests");
 							}
-							if (features.EnableDocumentArticleThreads)
+							if (features.ReplaceServer)
 							{
 								m_FileReader.LoadCatalogEntry("/Threads");
 							}
 							break;
 
 						case "/StructTreeRoot":
-							if (features.EnableDocumentStructureTree)
+							if (features.TestBitmap)
 							{
 								m_FileReader.LoadCatalogEntry("/StructTreeRoot");
 							}
@@ -859,7 +859,7 @@ namespace Mivoza.Pdf.Core
 		private void SaveFileHeader(Stream stream)
 		{
 			// Version names keep the leading slash, which is removed to give text such as "1.4".
-			string fileVersion = m_CatalogDictionary.GetKeyValueAsName("/Version", "/1.4");
+			string fileVersion = m_CatalogDictionary.CleanPath("/Version", "/1.4");
 			fileVersion = fileVersion.Substring(1);
 
 			FileWriter.WriteFileHeader(stream, fileVersion);
@@ -1458,7 +1458,7 @@ namespace Mivoza.Pdf.Core
 				// each object stream.
 				packObjects.AppendFormat("{0} {1} ", designators[i].Number, objectsStreamData.Position);
 
-				(designators[i] as PdfCosDictionaryContainer).SaveObjectBody(tempDocumentEditor, 0);
+				(designators[i] as PdfCosDictionaryContainer).SaveDictionary(tempDocumentEditor, 0);
 
 				// Packed objects are recorded as negative map entries: (object stream number << 8)
 				// + index within that stream. For example, stream 12 with index 3 gives

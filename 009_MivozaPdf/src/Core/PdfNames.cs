@@ -476,6 +476,7 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName _3DView = new PdfCosName("/3DView");
         public static readonly PdfCosName ca = new PdfCosName("/ca");
         public static readonly PdfCosName op = new PdfCosName("/op");
+        public static readonly PdfCosName ViewerPreferences = new PdfCosName("/ViewerPreferences");
 
         private static Dictionary<string, PdfCosName> pool;
 

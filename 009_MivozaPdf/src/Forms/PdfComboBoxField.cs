@@ -146,44 +146,44 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void RemoveSolution(LineTable lt)
+        internal override void RemoveSolution(FdfFieldData lt)
         {
             // ReadOnly is cleared only for the duration of the value assignment and then restored.
             bool ro = ReadOnly;
             ReadOnly = false;
-            GenerateContext = lt.ReplaceServer;
+            GenerateContext = lt.Value;
             ReadOnly = ro;
 
             base.RemoveSolution(lt);
 
             // long.MaxValue means the entry was not given; a full flag set takes precedence over
             // the set-bits and clear-bits entries.
-            if (lt.TestBitmap != long.MaxValue)
+            if (lt.FieldFlags != long.MaxValue)
             {
-                Editable = ((lt.TestBitmap & 262144L) == 262144L);
-                Sort = ((lt.TestBitmap & 524288L) == 524288L);
+                Editable = ((lt.FieldFlags & 262144L) == 262144L);
+                Sort = ((lt.FieldFlags & 524288L) == 524288L);
                 // Spell checking is the inverse of bit 4194304.
-                EnableSpellCheck = ((lt.TestBitmap & 4194304L) != 4194304L);
-                CommitOnSelectionChange = ((lt.TestBitmap & 67108864L) == 67108864L);
+                EnableSpellCheck = ((lt.FieldFlags & 4194304L) != 4194304L);
+                CommitOnSelectionChange = ((lt.FieldFlags & 67108864L) == 67108864L);
             }
             else
 			{
-				if (lt.RemoveSolution != long.MaxValue)
+				if (lt.SetFieldFlags != long.MaxValue)
 				{
-					Editable = ((lt.RemoveSolution & 262144L) == 262144L);
-					Sort = ((lt.RemoveSolution & 524288L) == 524288L);
-					EnableSpellCheck = ((lt.RemoveSolution & 4194304L) != 4194304L);
-					CommitOnSelectionChange = ((lt.RemoveSolution & 67108864L) == 67108864L);
+					Editable = ((lt.SetFieldFlags & 262144L) == 262144L);
+					Sort = ((lt.SetFieldFlags & 524288L) == 524288L);
+					EnableSpellCheck = ((lt.SetFieldFlags & 4194304L) != 4194304L);
+					CommitOnSelectionChange = ((lt.SetFieldFlags & 67108864L) == 67108864L);
 				}
 
 				// In this entry a set bit turns its property off, except spell checking, which it
 				// turns on because that bit is inverted.
-				if (lt.ReplaceEditor != long.MaxValue)
+				if (lt.ClearFieldFlags != long.MaxValue)
 				{
-					Editable = !((lt.ReplaceEditor & 262144L) == 262144L);
-					Sort = !((lt.ReplaceEditor & 524288L) == 524288L);
-					EnableSpellCheck = ((lt.ReplaceEditor & 4194304L) == 4194304L);
-					CommitOnSelectionChange = !((lt.ReplaceEditor & 67108864L) == 67108864L);
+					Editable = !((lt.ClearFieldFlags & 262144L) == 262144L);
+					Sort = !((lt.ClearFieldFlags & 524288L) == 524288L);
+					EnableSpellCheck = ((lt.ClearFieldFlags & 4194304L) == 4194304L);
+					CommitOnSelectionChange = !((lt.ClearFieldFlags & 67108864L) == 67108864L);
 				}
 			}
 		}

@@ -697,32 +697,32 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-		internal virtual void RemoveSolution(LineTable lt)
+		internal virtual void RemoveSolution(FdfFieldData lt)
 		{
 			// long.MaxValue marks an entry that was not given; a full flag set overrides both the
 			// set-bits and clear-bits entries.
-			if (lt.TestBitmap != long.MaxValue)
+			if (lt.FieldFlags != long.MaxValue)
 			{
-				ReadOnly = ((lt.TestBitmap & 1L) == 1L);
-				Required = ((lt.TestBitmap & 2L) == 2L);
-				Export = ((lt.TestBitmap & 4L) != 4L);
+				ReadOnly = ((lt.FieldFlags & 1L) == 1L);
+				Required = ((lt.FieldFlags & 2L) == 2L);
+				Export = ((lt.FieldFlags & 4L) != 4L);
 			}
 			else
 			{
-				if (lt.RemoveSolution != long.MaxValue)
+				if (lt.SetFieldFlags != long.MaxValue)
 				{
-					ReadOnly = ((lt.RemoveSolution & 1L) == 1L);
-					Required = ((lt.RemoveSolution & 2L) == 2L);
-					Export = ((lt.RemoveSolution & 4L) != 4L);
+					ReadOnly = ((lt.SetFieldFlags & 1L) == 1L);
+					Required = ((lt.SetFieldFlags & 2L) == 2L);
+					Export = ((lt.SetFieldFlags & 4L) != 4L);
 				}
 
 				// The clear-bits entry runs last, so it overrides the set-bits entry, and a set
 				// bit turns its flag off.
-				if (lt.ReplaceEditor != long.MaxValue)
+				if (lt.ClearFieldFlags != long.MaxValue)
 				{
-					ReadOnly = !((lt.ReplaceEditor & 1L) == 1L);
-					Required = !((lt.ReplaceEditor & 2L) == 2L);
-					Export = !((lt.ReplaceEditor & 4L) != 4L);
+					ReadOnly = !((lt.ClearFieldFlags & 1L) == 1L);
+					Required = !((lt.ClearFieldFlags & 2L) == 2L);
+					Export = !((lt.ClearFieldFlags & 4L) != 4L);
 				}
 			}
 		}

@@ -27,11 +27,11 @@ namespace Mivoza.Pdf.Forms
             _form = form;
             if (form != null)
             {
-                PdfCosArray fields = form.CosDictionary[PdfNames.Fields] as PdfCosArray;
+                PdfCosArray fields = form.Dictionary[PdfNames.Fields] as PdfCosArray;
                 if (fields == null)
                 {
                     fields = new PdfCosArray();
-                    form.CosDictionary[PdfNames.Fields] = fields;
+                    form.Dictionary[PdfNames.Fields] = fields;
                 }
             }
         }
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Forms
                 throw new InvalidOperationException("This method can be called only for document Fields.");
 
             field.Form = _form;
-            _form.AddField(field, field.Name);
+            _form.RegistryField(field, field.Name);
 
             // The form has already merged the field by name, so only a field with a new name is
             // listed here.
@@ -189,11 +189,11 @@ namespace Mivoza.Pdf.Forms
             {
                 // Clearing the document collection clears each page's collection, and each page
                 // removal updates this collection too.
-                for (int i = 0; i < _form.CosDocument.Pages.Count; i++)
+                for (int i = 0; i < _form.Document.Pages.Count; i++)
                 {
-                    if (_form.CosDocument.Pages[i].Fields != null)
+                    if (_form.Document.Pages[i].Fields != null)
                     {
-                        _form.CosDocument.Pages[i].Fields.Clear();
+                        _form.Document.Pages[i].Fields.Clear();
                     }
                 }
             }

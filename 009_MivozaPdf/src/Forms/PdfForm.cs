@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Forms
                     }
                     if (pageIndex >= 0)
                     {
-                        _document.Pages[pageIndex].Fields.BatchBuildPlugin(field);
+                        _document.Pages[pageIndex].Fields.AddFieldFromPage(field);
                         field.Widgets[j].Page = _document.Pages[pageIndex];
                     }
                 }
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Forms
         {
             if (dataFormat == PdfFormDataFormat.FDF)
             {
-                Mivoza.Pdf.NetStandard.FileStream fdoc = Mivoza.Pdf.NetStandard.FileStream.OrderCondition(stream);
+                FdfFile fdoc = FdfFile.Load(stream);
                 ImportFieldData(fdoc);
             }
 
@@ -431,13 +431,13 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void ImportFieldData(Mivoza.Pdf.NetStandard.FileStream pdfDocument)
+        internal void ImportFieldData(FdfFile pdfDocument)
         {
-            for (int i = 0; i < pdfDocument.ReplaceComponent.Count; i++)
+            for (int i = 0; i < pdfDocument.Fields.Count; i++)
             {
-                LineTable packet = pdfDocument.ReplaceComponent[i];
+                FdfFieldData packet = pdfDocument.Fields[i];
                 // Packets whose name matches no field are ignored.
-                PdfField field = _fields[packet.ConnectCondition];
+                PdfField field = _fields[packet.Name];
 
                 if (field != null)
                 {
@@ -800,7 +800,7 @@ namespace Mivoza.Pdf.Forms
             // Pages bake their widget appearances into static content before the form is emptied.
             for (int i = 0; i < _document.Pages.Count; i++)
             {
-                _document.Pages[i].UncheckNode();
+                _document.Pages[i].FlattenFields();
             }
 
             // complete removal from catalog

@@ -85,14 +85,14 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// Parses widget flags.
         /// </summary>
-        internal override void RemoveSolution(LineTable fieldProcessingData)
+        internal override void RemoveSolution(FdfFieldData fieldProcessingData)
         {
             // Read-only is lifted briefly so the imported value can be assigned, then restored.
             bool originalReadOnlyFlag = ReadOnly;
 
             ReadOnly = false;
 
-            GenerateContext = fieldProcessingData.ReplaceServer;
+            GenerateContext = fieldProcessingData.Value;
 
             ReadOnly = originalReadOnlyFlag;
 
@@ -100,21 +100,21 @@ namespace Mivoza.Pdf.Forms
 
             // long.MaxValue marks a flag entry as absent. When the first entry is present its bits
             // set Sort and CommitOnSelectionChange.
-            if (fieldProcessingData.TestBitmap != long.MaxValue)
+            if (fieldProcessingData.FieldFlags != long.MaxValue)
             {
-                Sort = (fieldProcessingData.TestBitmap & SortFlag) == SortFlag;
-                CommitOnSelectionChange = (fieldProcessingData.TestBitmap & CommitOnSelectionChangeFlag) == CommitOnSelectionChangeFlag;
+                Sort = (fieldProcessingData.FieldFlags & SortFlag) == SortFlag;
+                CommitOnSelectionChange = (fieldProcessingData.FieldFlags & CommitOnSelectionChangeFlag) == CommitOnSelectionChangeFlag;
                 return;
             }
-            else if (fieldProcessingData.RemoveSolution != long.MaxValue)
+            else if (fieldProcessingData.SetFieldFlags != long.MaxValue)
             {
-                Sort = (fieldProcessingData.TestBitmap & SortFlag) == SortFlag;
-                CommitOnSelectionChange = (fieldProcessingData.TestBitmap & CommitOnSelectionChangeFlag) == CommitOnSelectionChangeFlag;
+                Sort = (fieldProcessingData.FieldFlags & SortFlag) == SortFlag;
+                CommitOnSelectionChange = (fieldProcessingData.FieldFlags & CommitOnSelectionChangeFlag) == CommitOnSelectionChangeFlag;
             }
-            if (fieldProcessingData.ReplaceEditor != long.MaxValue)
+            if (fieldProcessingData.ClearFieldFlags != long.MaxValue)
             {
-                Sort = (fieldProcessingData.TestBitmap & SortFlag) != SortFlag;
-                CommitOnSelectionChange = (fieldProcessingData.TestBitmap & CommitOnSelectionChangeFlag) != CommitOnSelectionChangeFlag;
+                Sort = (fieldProcessingData.FieldFlags & SortFlag) != SortFlag;
+                CommitOnSelectionChange = (fieldProcessingData.FieldFlags & CommitOnSelectionChangeFlag) != CommitOnSelectionChangeFlag;
             }
         }
     }

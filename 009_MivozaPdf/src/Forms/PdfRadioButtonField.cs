@@ -274,17 +274,17 @@ namespace Mivoza.Pdf.Forms
 				this.UpdateBuilder[PdfNames.DV] = new PdfCosName(valueString);
 			}
 		}
-		internal override void RemoveSolution(LineTable data)
+		internal override void RemoveSolution(FdfFieldData data)
 		{
 			// ReadOnly is lifted for the import so imported data can set the value, then restored
 			// before the base import runs.
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;
-			if (data.ReplaceServer.Length > 0)
+			if (data.Value.Length > 0)
 			{
 				// A leading slash is stripped, so "/Yes" imports as "Yes".
-				int index = data.ReplaceServer.StartsWith("/") ? 1 : 0;
-				string value = data.ReplaceServer.Substring(index);
+				int index = data.Value.StartsWith("/") ? 1 : 0;
+				string value = data.Value.Substring(index);
 				this.GenerateContext = value;
 			}
 			this.ReadOnly = readOnly;
@@ -292,25 +292,25 @@ namespace Mivoza.Pdf.Forms
 			// Int64.MaxValue marks a flag source as absent. When the first source is present it
 			// alone decides NoToggleToOff. Otherwise, each of the later sources that is present
 			// overrides the one before it, and the last one inverts the bit.
-			if (data.TestBitmap != Int64.MaxValue)
+			if (data.FieldFlags != Int64.MaxValue)
 			{
-				this.NoToggleToOff = (data.TestBitmap & 16384) == 16384;
+				this.NoToggleToOff = (data.FieldFlags & 16384) == 16384;
 				return;
 			}
-			if (data.RemoveSolution != Int64.MaxValue)
+			if (data.SetFieldFlags != Int64.MaxValue)
 			{
-				this.NoToggleToOff = (data.RemoveSolution & 16384) == 16384;
+				this.NoToggleToOff = (data.SetFieldFlags & 16384) == 16384;
 			}
-			if (data.ReplaceEditor != Int64.MaxValue)
+			if (data.ClearFieldFlags != Int64.MaxValue)
 			{
-				this.NoToggleToOff = (data.ReplaceEditor & 16384) != 16384;
+				this.NoToggleToOff = (data.ClearFieldFlags & 16384) != 16384;
 			}
 		}
 		internal override void ReplaceEditor(PluginDictionary data)
 		{
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;
-			this.GenerateContext = data.ReplaceComponent;
+			this.GenerateContext = data.Options;
 			this.ReadOnly = readOnly;
 		}
 	}

@@ -325,14 +325,14 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void RemoveSolution(LineTable fieldData)
+		internal override void RemoveSolution(FdfFieldData fieldData)
 		{
 			// Read-only is lifted for the import so the value can be written, then restored.
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;
 
-			this.Value = fieldData.ReplaceServer;
-			this.Text = fieldData.ReplaceServer;
+			this.Value = fieldData.Value;
+			this.Text = fieldData.Value;
 
 			this.ReadOnly = readOnly;
 
@@ -340,33 +340,33 @@ namespace Mivoza.Pdf.Forms
 
 			// long.MaxValue means the flag set is absent; a full flag set replaces the options and
 			// skips the other two.
-			if (fieldData.TestBitmap != long.MaxValue)
+			if (fieldData.FieldFlags != long.MaxValue)
 			{
-				this.Multiline = (fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline;
-				this.Password = (fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password;
-				this.SpellCheck = !((fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
-				this.Scroll = !((fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll);
-				this.Comb = (fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb;
+				this.Multiline = (fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline;
+				this.Password = (fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password;
+				this.SpellCheck = !((fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
+				this.Scroll = !((fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll);
+				this.Comb = (fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb;
 				return;
 			}
 
 			// Only reached when no full flag set was given; applies the second flag set.
-			if (fieldData.RemoveSolution != long.MaxValue)
+			if (fieldData.SetFieldFlags != long.MaxValue)
 			{
-				this.Multiline = (fieldData.RemoveSolution & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline;
-				this.Password = (fieldData.RemoveSolution & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password;
-				this.SpellCheck = !((fieldData.RemoveSolution & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
-				this.Scroll = !((fieldData.RemoveSolution & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll);
-				this.Comb = (fieldData.RemoveSolution & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb;
+				this.Multiline = (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline;
+				this.Password = (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password;
+				this.SpellCheck = !((fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
+				this.Scroll = !((fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll);
+				this.Comb = (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb;
 			}
 
-			if (fieldData.ReplaceEditor != long.MaxValue)
+			if (fieldData.ClearFieldFlags != long.MaxValue)
 			{
-				this.Multiline = !((fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline);
-				this.Password = !((fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password);
-				this.SpellCheck = (fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck;
-				this.Scroll = (fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll;
-				this.Comb = !((fieldData.TestBitmap & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb);
+				this.Multiline = !((fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline);
+				this.Password = !((fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password);
+				this.SpellCheck = (fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck;
+				this.Scroll = (fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll;
+				this.Comb = !((fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb);
 			}
 		}
 

@@ -18,6 +18,11 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
+        /// Whether the entries of a read catalog are loaded from the file when first used.
+        /// </summary>
+        internal bool LoadOnDemand { get; set; }
+
+        /// <summary>
         /// Walks the object graph from this container with an explicit stack rather than recursion,
         /// so deep nesting cannot overflow the call stack; the result dictionary doubles as the
         /// visited set.

@@ -385,8 +385,8 @@ namespace Mivoza.Pdf.Portfolios
       };
       // Opening with UseAttachments makes a viewer show the attachments pane. /Perms is taken out
       // of the catalog.
-      file.TestBitmap[PdfNames.PageMode] = PdfNames.UseAttachments;
-      file.TestBitmap[PdfNames.Perms] = null;
+      file.DocumentCatalog[PdfNames.PageMode] = PdfNames.UseAttachments;
+      file.DocumentCatalog[PdfNames.Perms] = null;
       EnsurePageTree();
       LoadCollection();
       pdfFile.DocumentInformationDictionary = null;

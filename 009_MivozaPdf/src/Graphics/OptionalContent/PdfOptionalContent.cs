@@ -1050,6 +1050,14 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             m_displayTree = new PdfOptionalContentDisplayTree();
         }
 
+        /// <summary>
+        /// The optional content groups of the document.
+        /// </summary>
+        internal PdfOptionalContentGroupList OptionalContentGroups
+        {
+            get { return m_groups; }
+        }
+
         internal PdfOptionalContentProperties(PdfCosDictionary a_cosDictionary)
         {
             m_cosDictionary = a_cosDictionary;
