@@ -53,6 +53,16 @@ namespace Mivoza.Pdf
         {
             pdfFile = new PdfFile(stream, password, null);
             InitDocument(pdfFile);
+
+            // The fields of the file are read into the form and onto their pages first, so that
+            // the pages' widget annotations resolve to them.
+            form.LoadFields();
+            PdfCosDictionary optionalContent = pdfFile.DocumentCatalog[PdfNames.OCProperties] as PdfCosDictionary;
+            for (int i = 0; i < pages.Count; i++)
+            {
+                pages[i].GetAnnotations();
+                pages[i].GetOptionalContentGroupUsage(optionalContent);
+            }
         }
 
         protected override void InitDocument(PdfFile file)
