@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Rendering
             settings.RenderingSurface = null;
             var encoder = new Mivoza.Pdf.Imaging.Tiff.TiffEncoder(0, 0, null);
             Rendering.RenderingSurfaces.PdfRenderingSurface renderingSurface = null;
-            Core.PdfStream input = null;
+            Pdf.Core.PdfStream input = null;
             // Bit value 2 marks the first frame and bit value 1 marks the last. A single-page
             // range sets both bits, giving 3.
             int frameFlags = 0;
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Rendering
                     // width, height and alpha flag below come from it. settings still holds the
                     // grayscale surface for reuse.
                     renderingSurface = blackWhiteSurface;
-                    input = new Core.Filters.CcittEncoder(blackWhiteSurface.sessionHeader, blackWhiteSurface.nameCollection, blackWhiteSurface.ResolveDisk()).Encode();
+                    input = new Pdf.Core.Filters.CcittEncoder(blackWhiteSurface.sessionHeader, blackWhiteSurface.nameCollection, blackWhiteSurface.ResolveDisk()).Encode();
                 }
                 else
                 {

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Rendering
             // graphic renderer. Release must follow, or the renderer stays bound to this surface.
             Init(rs, pageImageBounds, pageBox, visibleBox, settings, rotation);
 
-            ProcessCommands(renderList.InsertEditor, settings);
+            ProcessCommands(renderList.PdfRenderNode, settings);
 
             Release();
         }
@@ -152,11 +152,11 @@ namespace Mivoza.Pdf.Rendering
 
 			// Rotation is taken from the render list rather than passed in. Rectangles are always
 			// snapped to the grid for tiles.
-			this.graphicRenderer.Init(canvas, pageImageBounds, pageBox, renderList.DeployAspect, scale, scale, true);
+			this.graphicRenderer.Init(canvas, pageImageBounds, pageBox, renderList.PdfRenderNodeRuntimeIdentity, scale, scale, true);
 
 			// Scale is converted to DPI because ProcessCommands divides by 72 again. For example,
 			// scale 2 gives 144 DPI, which becomes a factor of 2 inside the loop.
-			ProcessCommands(renderList.InsertEditor, new PdfRendererSettings(scale * 72, scale * 72));
+			ProcessCommands(renderList.PdfRenderNode, new PdfRendererSettings(scale * 72, scale * 72));
 
 			this.graphicRenderer.Release();
 		}

@@ -137,9 +137,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					// A substituted program is loaded once per key and cached in InsertEditor;
 					// later fonts share its ListEmulator and are marked as not embedded.
-					if (substitution.InsertEditor.ContainsKey (baseFontName)) {
+					if (substitution.FontCache.ContainsKey (baseFontName)) {
 
-						renFont.ListEmulator = substitution.InsertEditor [baseFontName].ListEmulator;
+						renFont.ListEmulator = substitution.FontCache [baseFontName].ListEmulator;
 
 						renFont.DisconnectDrive = false;
 
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					// The first font to load a mapping becomes the cache entry, so its
 					// ListEmulator is the one reused for every later font with the same key.
-					substitution.InsertEditor [baseFontName] = renFont;
+					substitution.FontCache [baseFontName] = renFont;
 
 					return;
 				}
@@ -160,9 +160,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				if (substitution.Mappings.ContainsKey ("/Default")) {
 
-					if (substitution.InsertEditor.ContainsKey ("/Default")) {
+					if (substitution.FontCache.ContainsKey ("/Default")) {
 
-						renFont.ListEmulator = substitution.InsertEditor ["/Default"].ListEmulator;
+						renFont.ListEmulator = substitution.FontCache ["/Default"].ListEmulator;
 
 						renFont.DisconnectDrive = false;
 
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					LoadFontProgram (renFont, name, fontSubtype, substitution.Mappings ["/Default"], false, isCidFont);
 
-					substitution.InsertEditor ["/Default"] = renFont;
+					substitution.FontCache ["/Default"] = renFont;
 
 					return;
 				}
@@ -462,7 +462,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 					}
 
-				} else if (fontLoader.PrintAddin == null || fontLoader.PrintAddin.Encoding != PdfFontEncoding.Macintosh) {
+				} else if (fontLoader.PrintAddin == null || fontLoader.PrintAddin.Encoding != PdfFontEncoding.MacRoman) {
 
 					for (i = 0; i < 256; i++) {
 

@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				pdfRenderNode.Flags++;
 			}
 
-			if (propStoreSet == PdfFillMode.EvenOddRule)
+			if (propStoreSet == PdfFillMode.EvenOdd)
 			{
 				pdfRenderNode.Flags += 2u;
 			}
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.SoftMask = variableMap.UncheckNode;
 			pdfRenderNode.Flags = 0u;
 			// Bit 2 means even-odd. This matches the bit used by fill steps.
-			if (propStoreSet == PdfFillMode.EvenOddRule)
+			if (propStoreSet == PdfFillMode.EvenOdd)
 			{
 				pdfRenderNode.Flags += 2u;
 			}
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// The soft mask image is wrapped as a second item. The cast requires the image to be
 			// an ImageRenderingSurface that has a mask.
-			var firstWindow2 = new GraphicImage(new ImageRenderingSurface((firstWindow.Image as ImageRenderingSurface).PixelProvider.Image.Mask, useSoftMask: true));
+			var firstWindow2 = new GraphicImage(new ImageRenderingSurface((firstWindow.Image as ImageRenderingSurface).PixelProvider.Image.Mask, isMask: true));
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.FillImageWithMask);
 			// The display item is a pair in a fixed order: the image first, then the mask.
 			pdfRenderNode.DisplayItem = new object[2] { firstWindow, firstWindow2 };

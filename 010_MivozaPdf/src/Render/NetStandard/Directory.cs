@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					colorBuffer[1] = (byte)(node.Alpha * 255);
 				}
 				// Render path.
-				ProjectOptions.RegisterGroup(pathRasterizer, PdfFillMode.FillEvenOdd, tmpIBbx, currentSurface, colorBuffer, false);
+				ProjectOptions.RegisterGroup(pathRasterizer, PdfFillMode.EvenOdd, tmpIBbx, currentSurface, colorBuffer, false);
 			}
 			EndGroup(node.SoftMask, node.BlendMode);
 		}
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			tmpIn.ReplaceEditor = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			PdfRenderingSurface tmpSf = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			// Render path.
-			ProjectOptions.RegisterGroup(pathRasterizer, PdfFillMode.FillEvenOdd, tmpBbx, tmpIn.ReplaceEditor, null, false);
+			ProjectOptions.RegisterGroup(pathRasterizer, PdfFillMode.EvenOdd, tmpBbx, tmpIn.ReplaceEditor, null, false);
 			tmpIn.TestBitmap = currentBounds;
 			tmpIn.RemoveSolution = currentSurface;
 			currentBounds = tmpBbx;
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					colorBuffer[1] = (byte)(node.Alpha * 255);
 				}
 				// Render path.
-				PdfFillMode flm = (node.Flags & 2) == 2 ? PdfFillMode.FillEvenOdd : PdfFillMode.FillNonZero;
+				PdfFillMode flm = (node.Flags & 2) == 2 ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 				ProjectOptions.RegisterGroup(pathRasterizer, flm, tmpIBbx, currentSurface, colorBuffer, useAlphaFlag);
 			}
 			EndGroup(node.SoftMask, node.BlendMode);
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				tmpBbx = BoundingBox.Intersect(pathRasterizer.OrderCondition, tmpIn.TestBitmap);
 			}
-			PdfFillMode fillMode = (node.Flags & 2) == 2 ? PdfFillMode.FillEvenOdd : PdfFillMode.FillNonZero;
+			PdfFillMode fillMode = (node.Flags & 2) == 2 ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 			// Render clipping path.
 			ProjectOptions.RegisterGroup(pathRasterizer, fillMode, tmpBbx, tmpIn.ReplaceEditor, null, false);
 		}
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfMatrix destinationMatrix = imageMatrix;
 			PdfColorSpace imgColSpace = graphicImage.Image.ColorSpace;
 			bool cannotConvert = false;
-			if(imgColSpace.Type == PdfColorSpaceType.DeviceGray)
+			if(imgColSpace.Type == PdfColorSpaceType.Gray)
 			{
 				cannotConvert = true;
 			}
@@ -382,8 +382,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			if(imgColSpace.Type != currentSurface.ColorSpace.Type)
 			{
-				if(imgColSpace.Type != PdfColorSpaceType.DeviceGray
-					|| currentSurface.ColorSpace.Type != PdfColorSpaceType.DeviceRgb)
+				if(imgColSpace.Type != PdfColorSpaceType.Gray
+					|| currentSurface.ColorSpace.Type != PdfColorSpaceType.Rgb)
 				{
 					graphicImage.ConvertToColorSpace(currentSurface.ColorSpace);
 				}
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			BeginGroup(bbx, node.SoftMask, node.BlendMode);
 			node.ColorSpace.ConvertToRgb(node.Color, 0, colorBuffer, 0);
 			colorBuffer[3] = (byte)(node.Alpha * 255);
-			if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ColorSpace.Type == PdfColorSpaceType.DeviceGray)
+			if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ColorSpace.Type == PdfColorSpaceType.Gray)
 			{
 				colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
 				colorBuffer[1] = (byte)(node.Alpha * 255);
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			node.ColorSpace.ConvertToRgb(node.Color, 0, colorBuffer, 0);
 			colorBuffer[3] = (byte)(node.Alpha * 255);
-			if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ColorSpace.Type == PdfColorSpaceType.DeviceGray)
+			if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ColorSpace.Type == PdfColorSpaceType.Gray)
 			{
 				colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
 				colorBuffer[1] = (byte)(node.Alpha * 255);
@@ -738,7 +738,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				currentSurface = tmpSs;
 			}
 
-			if(blendMode != PdfBlendMode.Normal && blendMode != PdfBlendMode.Compatible)
+			if(blendMode != PdfBlendMode.Normal && blendMode != PdfBlendMode.None)
 			{
 				// Blend mode requires to create different surface for further rendering.
 				bbox = new double[] { bbox[0] * sx, bbox[1] * sy, bbox[2] * sx, bbox[3] * sy };
@@ -761,7 +761,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// Was blend mode specified?
 			if(blendMode != PdfBlendMode.Normal)
 			{
-				if(blendMode != PdfBlendMode.Compatible)
+				if(blendMode != PdfBlendMode.None)
 				{
 					// Restore original surface.
 					PdfRenderingSurface src = null;

@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 
 					// This clip is popped by the RestoreGraphicsState call after parsing.
-					this.ClipPath(path, renderingState, PdfFillMode.Winding, false);
+					this.ClipPath(path, renderingState, PdfFillMode.NonZeroWinding, false);
 
    
 					ToolboxOptions processorContext = new ToolboxOptions(renderingState);
@@ -790,37 +790,37 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				switch (state.TextRenderingMode)
 				{
-					case PdfTextRenderingMode.Fill:
-						this.FillPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.FillText:
+						this.FillPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 
-					case PdfTextRenderingMode.Stroke:
+					case PdfTextRenderingMode.StrokeText:
 						this.StrokePath(textShape, state);
 						break;
 
-					case PdfTextRenderingMode.FillStroke:
-						this.FillPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.FillStrokeText:
+						this.FillPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						this.StrokePath(textShape, state);
 						break;
 
-					case PdfTextRenderingMode.FillClip:
-						this.FillPath(textShape, state, PdfFillMode.Winding, true);
-						this.ClipPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.FillAndClipText:
+						this.FillPath(textShape, state, PdfFillMode.NonZeroWinding, true);
+						this.ClipPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 
-					case PdfTextRenderingMode.StrokeClip:
+					case PdfTextRenderingMode.StrokeAndClipText:
 						this.StrokePath(textShape, state);
-						this.ClipPath(textShape, state, PdfFillMode.Winding, true);
+						this.ClipPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 
-					case PdfTextRenderingMode.FillStrokeClip:
-						this.FillPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.FillStrokeAndClipText:
+						this.FillPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						this.StrokePath(textShape, state);
-						this.ClipPath(textShape, state, PdfFillMode.Winding, true);
+						this.ClipPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 
-					case PdfTextRenderingMode.Clip:
-						this.ClipPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.ClipText:
+						this.ClipPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 				}
 			}

@@ -711,7 +711,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					int cc = 255;
 					switch (nameCollection)
 					{
-						case Mivoza.Pdf.Graphics.PdfBlendMode.Compatible:
+						case Mivoza.Pdf.Graphics.PdfBlendMode.None:
 							cc = fc;
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.Multiply:

@@ -757,31 +757,31 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             if (firstWindow == 2 && variableMap == -1)
             {
-                return PdfFontEncoding.Symbol;
+                return PdfFontEncoding.MicrosoftSymbol;
             }
             else if (firstWindow == 0 && variableMap == -1)
             {
-                return PdfFontEncoding.Symbol;
+                return PdfFontEncoding.MicrosoftSymbol;
             }
             else if (firstWindow == 1 && variableMap == 0)
             {
-                return PdfFontEncoding.StandardCoding;
+                return PdfFontEncoding.AdobeStandard;
             }
             else if (firstWindow == 3 && variableMap == 0)
             {
-                return PdfFontEncoding.WinAnsi;
+                return PdfFontEncoding.AdobeLatin1;
             }
             else if (firstWindow == 3 && variableMap == 10)
             {
-                return PdfFontEncoding.Symbol;
+                return PdfFontEncoding.MicrosoftSymbol;
             }
             else if (firstWindow == 3 && variableMap == 1)
             {
-                return PdfFontEncoding.Symbol;
+                return PdfFontEncoding.MicrosoftSymbol;
             }
             else if (firstWindow == 3 && variableMap == 2)
             {
-                return PdfFontEncoding.Shift_JIS;
+                return PdfFontEncoding.ShiftJis;
             }
             else if (firstWindow == 3 && variableMap == 3)
             {
@@ -789,7 +789,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
             else if (firstWindow == 3 && variableMap == 4)
             {
-                return PdfFontEncoding.PRC;
+                return PdfFontEncoding.GB2312;
             }
             else if (firstWindow == 3 && variableMap == 5)
             {
@@ -801,7 +801,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
             else
             {
-                return PdfFontEncoding.Unknown;
+                return PdfFontEncoding.None;
             }
         }
 

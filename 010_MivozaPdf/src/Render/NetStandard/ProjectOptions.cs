@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 if (i >= clip.Y1 && i < clip.Y2)
                 {
-                    if (fillMode == Mivoza.Pdf.Graphics.PdfFillMode.Alternate)
+                    if (fillMode == Mivoza.Pdf.Graphics.PdfFillMode.EvenOdd)
                     {
                         DeployAspect(path, dataacm, bl_offset);
                     }

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             // The base call must come first so that its work is part of the batch being flushed.
             // Resetting afterwards keeps the next flush from sending it again.
             base.ReplaceComponent(path, state, matrix);
-            tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void ConnectPage(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool flag)
         {
             base.ConnectPage(path, state, matrix, fillMode, flag);
-            this.tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            this.tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void OrderCondition(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool flag)
         {
             base.OrderCondition(path, state, matrix, fillMode, flag);
-            this.tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            this.tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void BatchBuildPlugin(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix)
         {
             base.BatchBuildPlugin(path, state, matrix);
-            tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void ConnectDatabase()
         {
             base.ConnectDatabase();
-            tileRenderer.ConnectDatabase(variableMap, settings);
+            tileRenderer.ProcessCommands(variableMap, settings);
             variableMap = firstWindow;
         }
 
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void ConnectCondition(GraphicShading shading, PdfRenderingGraphicsState state, PdfMatrix matrix, bool flag)
         {
             base.ConnectCondition(shading, state, matrix, flag);
-            this.tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            this.tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void ReplaceServer(GraphicImage image, PdfRenderingGraphicsState state, PdfMatrix matrix)
         {
             base.ReplaceServer(image, state, matrix);
-            tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void TestBitmap(GraphicImage image, PdfRenderingGraphicsState state, PdfMatrix matrix)
         {
             base.TestBitmap(image, state, matrix);
-            tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void RemoveSolution(GraphicImage image, PdfRenderingGraphicsState state, PdfMatrix matrix)
         {
             base.RemoveSolution(image, state, matrix);
-            tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void ReplaceEditor(GraphicImage image, PdfRenderingGraphicsState state, PdfMatrix matrix)
         {
             base.ReplaceEditor(image, state, matrix);
-            tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void CloneDevice(GraphicPattern pattern, PdfRenderingGraphicsState state, PdfMatrix matrix)
         {
             base.CloneDevice(pattern, state, matrix);
-            tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void UpdateBuilder(GraphicPattern pattern)
         {
             base.UpdateBuilder(pattern);
-            tileRenderer.ConnectDatabase(variableMap, settings);
+            tileRenderer.ProcessCommands(variableMap, settings);
             variableMap = this.firstWindow;
         }
 
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void ResolveDisk(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, bool flag)
         {
             base.ResolveDisk(path, state, matrix, flag);
-            this.tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            this.tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             if(state.UncheckNode != null)
             {
                 base.RegisterOptions(color, state);
-                tileRenderer.ConnectDatabase(this.variableMap, settings);
+                tileRenderer.ProcessCommands(this.variableMap, settings);
                 this.variableMap = this.firstWindow;
             }
         }
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             if(state.UncheckNode != null)
             {
                 base.ShowActivator(state);
-                tileRenderer.ConnectDatabase(variableMap, settings);
+                tileRenderer.ProcessCommands(variableMap, settings);
                 variableMap = this.firstWindow;
             }
         }
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             // this a reference comparison even if the type defines its own == operator.
             if((object)this.variableMap != (object)this.firstWindow)
             {
-                tileRenderer.ConnectDatabase(this.variableMap, settings);
+                tileRenderer.ProcessCommands(this.variableMap, settings);
                 this.variableMap = this.firstWindow;
             }            
         }
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             // Flushes only when variableMap has moved off firstWindow, as in SelectAssembly.
             if((object)variableMap != (object)this.firstWindow)
             {
-                tileRenderer.ConnectDatabase(variableMap, settings);
+                tileRenderer.ProcessCommands(variableMap, settings);
                 variableMap = this.firstWindow;
             }
         }
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void UncheckRegistry(double[] color, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfTransparencyGroup transparencyGroup)
         {
             base.UncheckRegistry(color, state, matrix, transparencyGroup);
-            this.tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            this.tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -201,14 +201,14 @@ namespace Mivoza.Pdf.Render.NetStandard
             // Flushes every time, even when the base call added nothing, unlike SelectAssembly and
             // InsertStream.
             base.DisposeDockingPane();
-            tileRenderer.ConnectDatabase(variableMap, settings);
+            tileRenderer.ProcessCommands(variableMap, settings);
             variableMap = firstWindow;
         }
 
         internal override void NavigateDockingPane(PdfRenderingGraphicsState state, PdfMatrix matrix)
         {
             base.NavigateDockingPane(state, matrix);
-            tileRenderer.ConnectDatabase(this.variableMap, settings);
+            tileRenderer.ProcessCommands(this.variableMap, settings);
             this.variableMap = this.firstWindow;
         }
 
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             // The base result is held until after the flush and reset, so callers get exactly the
             // value the base call produced.
             int result = base.ListEmulator(stream, state, matrix, formMatrix);
-            this.tileRenderer.ConnectDatabase(this.variableMap, this.settings);
+            this.tileRenderer.ProcessCommands(this.variableMap, this.settings);
             this.variableMap = this.firstWindow;
             return result;
         }
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void DisconnectDrive(GlyphDisplayContext glyphContext)
         {
             base.DisconnectDrive(glyphContext);
-            tileRenderer.ConnectDatabase(variableMap, settings);
+            tileRenderer.ProcessCommands(variableMap, settings);
             variableMap = firstWindow;
         }
     }

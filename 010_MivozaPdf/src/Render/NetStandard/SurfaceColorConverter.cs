@@ -20,13 +20,13 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal static PdfRenderingSurface ConvertSurface(PdfRenderingSurface surface, int width, int height, PdfColorSpace targetColorSpace)
         {
             PdfRenderingSurface result = null;
-            if (surface.ColorSpace.Type == PdfColorSpaceType.DeviceGray)
+            if (surface.ColorSpace.Type == PdfColorSpaceType.Gray)
             {
-                if (targetColorSpace.Type == PdfColorSpaceType.DeviceRGB)
+                if (targetColorSpace.Type == PdfColorSpaceType.Rgb)
                 {
                     result = ConvertGrayToRgb(surface, width, height);
                 }
-                else if (targetColorSpace.Type == PdfColorSpaceType.DeviceCMYK)
+                else if (targetColorSpace.Type == PdfColorSpaceType.Cmyk)
                 {
                     result = ConvertGrayToCmyk(surface, width, height);
                 }
@@ -35,13 +35,13 @@ namespace Mivoza.Pdf.Render.NetStandard
                     result = ConvertThroughRgb(surface, width, height, targetColorSpace);
                 }
             }
-            else if (surface.ColorSpace.Type == PdfColorSpaceType.DeviceRGB)
+            else if (surface.ColorSpace.Type == PdfColorSpaceType.Rgb)
             {
-                if (targetColorSpace.Type == PdfColorSpaceType.DeviceGray)
+                if (targetColorSpace.Type == PdfColorSpaceType.Gray)
                 {
                     result = ConvertRgbToGray(surface, width, height);
                 }
-                else if (targetColorSpace.Type == PdfColorSpaceType.DeviceCMYK)
+                else if (targetColorSpace.Type == PdfColorSpaceType.Cmyk)
                 {
                     result = ConvertRgbToCmyk(surface, width, height);
                 }
@@ -50,13 +50,13 @@ namespace Mivoza.Pdf.Render.NetStandard
                     result = ConvertThroughRgb(surface, width, height, targetColorSpace);
                 }
             }
-            else if (surface.ColorSpace.Type == PdfColorSpaceType.DeviceCMYK)
+            else if (surface.ColorSpace.Type == PdfColorSpaceType.Cmyk)
             {
-                if (targetColorSpace.Type == PdfColorSpaceType.DeviceGray)
+                if (targetColorSpace.Type == PdfColorSpaceType.Gray)
                 {
                     result = ConvertCmykToGray(surface, width, height);
                 }
-                else if (targetColorSpace.Type == PdfColorSpaceType.DeviceRGB)
+                else if (targetColorSpace.Type == PdfColorSpaceType.Rgb)
                 {
                     result = ConvertCmykToRgb(surface, width, height);
                 }
@@ -109,11 +109,11 @@ namespace Mivoza.Pdf.Render.NetStandard
                 rgbSurface.SetSpan(0, y, width, rgbRow, 0);
             }
 
-            if (targetColorSpace.Type == PdfColorSpaceType.DeviceGray)
+            if (targetColorSpace.Type == PdfColorSpaceType.Gray)
             {
                 result = ConvertRgbToGray(rgbSurface, width, height);
             }
-            else if (targetColorSpace.Type == PdfColorSpaceType.DeviceCMYK)
+            else if (targetColorSpace.Type == PdfColorSpaceType.Cmyk)
             {
                 result = ConvertRgbToCmyk(rgbSurface, width, height);
             }
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         private static void ReadColorComponents(PdfColorSpace colorSpace, byte[] source, int sourceOffset, int componentCount, double[] destination, int destinationOffset)
         {
-            if (colorSpace.Type == PdfColorSpaceType.ICCBased)
+            if (colorSpace.Type == PdfColorSpaceType.IccBased)
             {
                 // ICC-based sources always throw here, so a surface in that space cannot be
                 // converted by this class.
@@ -344,9 +344,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         internal static void ConvertColor(PdfColorSpace sourceColorSpace, double[] source, int sourceOffset, PdfColorSpace targetColorSpace, double[] destination, int destinationOffset)
         {
-            if (targetColorSpace.Type == PdfColorSpaceType.DeviceRGB)
+            if (targetColorSpace.Type == PdfColorSpaceType.Rgb)
             {
-                if (sourceColorSpace.Type == PdfColorSpaceType.DeviceRGB)
+                if (sourceColorSpace.Type == PdfColorSpaceType.Rgb)
                 {
                     // RGB to RGB copies the three components without any conversion or clamping.
                     Array.Copy(source, sourceOffset, destination, destinationOffset, 3);
@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     destination[destinationOffset + 2] = rgb[2] / 255d;
                 }
             }
-            else if (targetColorSpace.Type == PdfColorSpaceType.DeviceGray)
+            else if (targetColorSpace.Type == PdfColorSpaceType.Gray)
             {
                 // Grey goes through 8-bit RGB first, so the result is quantised to steps of 1/255.
                 byte[] rgb = new byte[3];

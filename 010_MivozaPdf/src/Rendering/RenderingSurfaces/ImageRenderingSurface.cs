@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
 			if (image.ColorSpace != null)
 			{
-				if (image.ColorSpace.Type == PdfColorSpaceType.Icc)
+				if (image.ColorSpace.Type == PdfColorSpaceType.IccBased)
 				{
 					this.colorSpace = (image.ColorSpace as PdfIccColorSpace).AlternateColorSpace;
 				}

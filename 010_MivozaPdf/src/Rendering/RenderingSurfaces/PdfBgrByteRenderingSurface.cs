@@ -10,10 +10,10 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents a BGR byte bitmap.
     /// </summary>
-    public class PdfBgrByteRenderingSurface : PdfRenderingSurface, IByteBitmapAccess
+    public class PdfBgrByteRenderingSurface : PdfRenderingSurface, DialogList
     {
         /// <summary>
-        /// Three bytes per pixel in B, G, R order with no alpha, _width * 3 bytes per row.
+        /// Three bytes per pixel in B, G, R order with no alpha, sessionHeader * 3 bytes per row.
         /// </summary>
         private Byte[] _buffer;
 
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfBgrByteRenderingSurface()
         {
-            Initialize(0, 0, 0, 0);
+            CloneDevice(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfBgrByteRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            Initialize(x, y, width, height);
+            CloneDevice(x, y, width, height);
         }
 
         /// <summary>
@@ -56,20 +56,20 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void Initialize(Int32 x, Int32 y, Int32 width, Int32 height)
+        internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            _width = width;
-            _height = height;
+            sessionHeader = width;
+            nameCollection = height;
             _buffer = new Byte[width * height * 3];
             // The buffer holds 3 bytes per pixel, but the span methods exchange 4 bytes per pixel
             // with callers.
             channelCount = 4;
             colorSpace = new PdfRgbColorSpace();
             type = PdfRenderingSurfaceType.BgrByte;
-            Bounds = new BoundingBox(x, y, x + _width, y + _height);
+            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
         }
 
-        internal override PdfRenderingSurface CloneSharingBuffer()
+        internal override PdfRenderingSurface ReplaceServer()
         {
             return new PdfBgrByteRenderingSurface(0, 0) { _buffer = _buffer };
         }
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override int GetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            var colorOffsetRgb = ((y * _width) + x) * 3;
+            var colorOffsetRgb = ((y * sessionHeader) + x) * 3;
 
             // Stored B, G, R is returned as R, G, B, and alpha is always reported as 0xFF.
             color[colorOffset] = _buffer[colorOffsetRgb + 2];
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            var colorOffsetRgb = ((y * _width) + x) * 3;
+            var colorOffsetRgb = ((y * sessionHeader) + x) * 3;
 
             // The caller's alpha byte at colorOffset + 3 is dropped.
             _buffer[colorOffsetRgb] = color[colorOffset + 2];
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int offset = ((y * _width) + x) * 3;
+            int offset = ((y * sessionHeader) + x) * 3;
 
             for (int i = 0; i < width; i++)
             {
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int offset = ((y * _width) + x) * 3;
+            int offset = ((y * sessionHeader) + x) * 3;
 
             while (width-- > 0)
             {
@@ -149,29 +149,29 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void WriteBitmap(Stream stream)
+        internal override void TestBitmap(Stream stream)
         {
             // Raw B, G, R bytes are written with no row padding and no reordering.
-            stream.Write(_buffer, 0, _width * _height * 3);
+            stream.Write(_buffer, 0, sessionHeader * nameCollection * 3);
         }
 
-        internal override SurfaceRenderer CreateRenderer()
+        internal override ContextFactory UpdateBuilder()
         {
             return new BgrByteSurfaceRenderer(this);
         }
 
-        internal override SurfaceRasterizer CreateRasterizer()
+        internal override VectorConverter ResolveDisk()
         {
             return new BgrByteSurfaceRasterizer(this);
         }
 
-        internal override Boolean CanHold(int width, int height)
+        internal override Boolean RemoveSolution(int width, int height)
         {
             // Capacity is counted in bytes, 3 per pixel.
             return (width * height * 3) <= this._buffer.Length;
         }
 
-        internal override void SetBuffer(Object buffer)
+        internal override void ReplaceEditor(Object buffer)
         {
             _buffer = (Byte[])buffer;
         }

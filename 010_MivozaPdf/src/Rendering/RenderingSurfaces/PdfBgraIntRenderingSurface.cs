@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents a BGRA integer bitmap.
     /// </summary>
-    public class PdfBgraIntRenderingSurface : PdfRenderingSurface, IIntBitmapAccess
+    public class PdfBgraIntRenderingSurface : PdfRenderingSurface, PartitionLayout
     {
         /// <summary>
         /// One packed pixel per element: blue in bits 24-31, green in 16-23, red in 8-15 and alpha
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfBgraIntRenderingSurface()
         {
-            Initialize(0, 0, 0, 0);
+            CloneDevice(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfBgraIntRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            Initialize(x, y, width, height);
+            CloneDevice(x, y, width, height);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// <param name="y">Vertical offset of the bitmap.</param>
         /// <param name="width">Width of the protected bitmap holder.</param>
         /// <param name="height">Height of the protected bitmap holder.</param>
-        internal override void Initialize(Int32 x, Int32 y, Int32 width, Int32 height)
+        internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
         {
             // Passing null makes InitializeWithBuffer allocate width * height elements.
             InitializeWithBuffer(null, x, y, width, height);
@@ -87,8 +87,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         internal void InitializeWithBuffer(Int32[] buffer, Int32 x, Int32 y, Int32 width, Int32 height)
         {
             hasAlphaChannel = true;
-            _width = width;
-            _height = height;
+            sessionHeader = width;
+            nameCollection = height;
             _buffer = buffer;
 
             // A null buffer means the surface allocates its own; a caller-supplied buffer is used
@@ -102,10 +102,10 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             colorSpace = new PdfRgbColorSpace();
             type = PdfRenderingSurfaceType.BgraInt;
 
-            Bounds = new BoundingBox(x, y, x + _width, y + _height);
+            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
         }
 
-        internal override PdfRenderingSurface CloneSharingBuffer()
+        internal override PdfRenderingSurface ReplaceServer()
         {
             // The clone is built as 0 x 0 and then pointed at the same array, so writes through
             // either surface show in both.
@@ -123,9 +123,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 for (int i = 0; i < height; i++)
                 {
                     // The source index turns the region origin into this surface's local
-                    // coordinates: with Bounds at (10, 20), _width = 100, x = 15, y = 25 and i =
+                    // coordinates: with Bounds at (10, 20), sessionHeader = 100, x = 15, y = 25 and i =
                     // 0, the copy starts at 5 * 100 + 5 = 505.
-                    Array.Copy(_buffer, (((y - Bounds.Y1) + i) * _width) + (x - Bounds.X1), surface._buffer, i * width, width);
+                    Array.Copy(_buffer, (((y - Bounds.Y1) + i) * sessionHeader) + (x - Bounds.X1), surface._buffer, i * width, width);
                 }
             }
 
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
             // Bits 8-15 go out as red, 16-23 as green, 24-31 as blue and 0-7 as alpha, giving R,
             // G, B, A order.
-            var colorInt = _buffer[y * _width + x];
+            var colorInt = _buffer[y * sessionHeader + x];
 
             color[colorOffset] = (byte)((colorInt >> 8) & 0xFF);
             color[colorOffset + 1] = (byte)((colorInt >> 16) & 0xFF);
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                      (color[colorOffset] << 8) +
                      color[colorOffset + 3];
 
-            _buffer[y * _width + x] = le;
+            _buffer[y * sessionHeader + x] = le;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void WriteBitmap(Stream stream)
+        internal override void TestBitmap(Stream stream)
         {
             // Pixels go out in blocks of up to 8192, which is 32768 bytes at 4 bytes each and
             // fills the scratch array exactly.
@@ -224,23 +224,23 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override SurfaceRenderer CreateRenderer()
+        internal override ContextFactory UpdateBuilder()
         {
             return new BgraIntSurfaceContext(this);
         }
 
-        internal override SurfaceRasterizer CreateRasterizer()
+        internal override VectorConverter ResolveDisk()
         {
             return new BgraIntSurfaceContext(this);
         }
 
 
-        internal override Boolean CanHold(int width, int height)
+        internal override Boolean RemoveSolution(int width, int height)
         {
             return (width * height) <= this._buffer.Length;
         }
 
-        internal override void SetBuffer(Object buffer)
+        internal override void ReplaceEditor(Object buffer)
         {
             _buffer = (Int32[])buffer;
         }

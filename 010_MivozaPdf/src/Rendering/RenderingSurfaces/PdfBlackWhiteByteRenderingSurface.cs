@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents a black &amp; white byte bitmap.
     /// </summary>
-    public class PdfBlackWhiteByteRenderingSurface : PdfRenderingSurface, IByteBitmapAccess
+    public class PdfBlackWhiteByteRenderingSurface : PdfRenderingSurface, DialogList
     {
         private Byte[] _buffer;
         /// <summary>
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfBlackWhiteByteRenderingSurface()
         {
-            Initialize(0, 0, 0, 0);
+            CloneDevice(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfBlackWhiteByteRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            Initialize(x, y, width, height);
+            CloneDevice(x, y, width, height);
         }
 
         /// <summary>
@@ -77,20 +77,20 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void Initialize(int x, int y, int width, int height)
+        internal override void CloneDevice(int x, int y, int width, int height)
         {
             hasAlphaChannel = false;
             _binarizationFilter = new PdfFloydSteinbergDitheringFilter();
 
-            _width = width;
-            _height = height;
+            sessionHeader = width;
+            nameCollection = height;
             // Each row packs 8 pixels per byte, rounded up: width 10 takes (10 + 7) / 8 = 2 bytes
             // per row.
             _buffer = new Byte[((width + 7) / 8) * height];
             channelCount = 1;
             colorSpace = new PdfGrayColorSpace();
             type = PdfRenderingSurfaceType.BlackWhiteByte;
-            Bounds = new BoundingBox(x, y, x + _width, y + _height);
+            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -133,29 +133,29 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
         }
 
-        internal override void WriteBitmap(Stream stream)
+        internal override void TestBitmap(Stream stream)
         {
             stream.Write(_buffer, 0, _buffer.Length);
         }
 
-        internal override SurfaceRenderer CreateRenderer()
+        internal override ContextFactory UpdateBuilder()
         {
             // This surface provides a rasterizer but no renderer.
             return null;
         }
 
-        internal override SurfaceRasterizer CreateRasterizer()
+        internal override VectorConverter ResolveDisk()
         {
             return new BlackWhiteByteSurfaceRasterizer(this);
         }
 
-        internal override Boolean CanHold(int width, int height)
+        internal override Boolean RemoveSolution(int width, int height)
         {
             // Capacity uses the same rounded-up row size as Initialize.
             return (((width + 7) / 8) * height) <= this._buffer.Length;
         }
 
-        internal override void SetBuffer(Object buffer)
+        internal override void ReplaceEditor(Object buffer)
         {
             _buffer = (Byte[])buffer;
         }

@@ -1,0 +1,10 @@
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// A surface whose pixels are held in a byte array.
+    /// </summary>
+    internal interface DialogList
+    {
+        byte[] Bitmap { get; }
+    }
+}
