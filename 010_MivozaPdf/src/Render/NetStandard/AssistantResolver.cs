@@ -71,8 +71,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 GraphicPath path = new GraphicPath(item);
 
-                ProjectInfo operandStack = new ProjectInfo();
-                ProjectInfo psStack = new ProjectInfo();
+                OperandStack operandStack = new OperandStack();
+                OperandStack psStack = new OperandStack();
                 this.Interpret(charString, 0, operandStack, psStack, path, this.visitedSubrs);
 
                 // Coordinates come out of the charstring in the font's own units and are divided
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 // up at 0.5.
                 PdfMatrix scale = new PdfMatrix(1.0 / this.font.DisposeForm, 0, 0, 1.0 / this.font.DisposeForm, 0, 0);
 
-                path.NavigateDockingPane(scale);
+                path.TransformPath(scale);
 
                 glyph.InsertPath.Add(path);
             }
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// end partway through a number, the stack is reset with ConnectCondition and that number
         /// is dropped, so a damaged charstring yields a partial path rather than an index error.
         /// </summary>
-        private void Interpret(byte[] charString, int depth, ProjectInfo stack, ProjectInfo psStack, GraphicPath path, Dictionary<int, int> visited)
+        private void Interpret(byte[] charString, int depth, OperandStack stack, OperandStack psStack, GraphicPath path, Dictionary<int, int> visited)
         {
             bool isOpen = true;
 
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 {
                     result = c - 139;
 
-                    stack.ConnectPage(result);
+                    stack.Push(result);
                 }
                 else if (c >= 247 && c <= 250)
                 {
@@ -122,12 +122,12 @@ namespace Mivoza.Pdf.Render.NetStandard
                         // 1131. For example, v = 247 and w = 0 give 108, and v = 250 and w = 255
                         // give 1131.
                         result = (c - 247) * 256 + b1 + 108;
-                        stack.ConnectPage(result);
+                        stack.Push(result);
                         i++;
                     }
                     else
                     {
-                        stack.ConnectCondition();
+                        stack.Clear();
                         return;
                     }
                 }
@@ -140,12 +140,12 @@ namespace Mivoza.Pdf.Render.NetStandard
                         // Two-byte negative integer, the mirror of the case above, covering -108
                         // to -1131.
                         result = -(c - 251) * 256 - b1 - 108;
-                        stack.ConnectPage(result);
+                        stack.Push(result);
                         i++;
                     }
                     else
                     {
-                        stack.ConnectCondition();
+                        stack.Clear();
                         return;
                     }
                 }
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                             {
                                 if (i + 1 >= charString.Length)
                                 {
-                                    stack.ConnectCondition();
+                                    stack.Clear();
                                     return;
                                 }
 
@@ -270,13 +270,13 @@ namespace Mivoza.Pdf.Render.NetStandard
                                     int b1 = charString[i + 1];
                                     int b2 = charString[i + 2];
                                     result = (short)((b1 << 8) + b2);
-                                    stack.ConnectPage(result);
+                                    stack.Push(result);
 
                                     i += 2;
                                 }
                                 else
                                 {
-                                    stack.ConnectCondition();
+                                    stack.Clear();
                                 }
                             }
                             break;
@@ -301,14 +301,14 @@ namespace Mivoza.Pdf.Render.NetStandard
                                 }
                                 else
                                 {
-                                    stack.ConnectCondition();
+                                    stack.Clear();
                                     // Unlike the other truncated forms, this one continues the
                                     // loop instead of returning, so any bytes left after it are
                                     // still read.
                                     continue;
                                 }
 
-                                stack.ConnectPage(result);
+                                stack.Push(result);
 
                                 i += 4;
                             }
@@ -318,48 +318,48 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        private void HorizontalStem(ProjectInfo stack)
+        private void HorizontalStem(OperandStack stack)
         {
-            double width = stack.BatchBuildPlugin();
-            double height = stack.BatchBuildPlugin();
+            double width = stack.Pop();
+            double height = stack.Pop();
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void HorizontalStem3(ProjectInfo stack)
+        private void HorizontalStem3(OperandStack stack)
         {
-            double dy = stack.BatchBuildPlugin();
-            double dx = stack.BatchBuildPlugin();
-            double height = stack.BatchBuildPlugin();
+            double dy = stack.Pop();
+            double dx = stack.Pop();
+            double height = stack.Pop();
 
-            stack.BatchBuildPlugin();
+            stack.Pop();
 
-            double width = stack.BatchBuildPlugin();
-            double bias = stack.BatchBuildPlugin();
+            double width = stack.Pop();
+            double bias = stack.Pop();
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void VerticalStem(ProjectInfo stack)
+        private void VerticalStem(OperandStack stack)
         {
-            double bias = stack.BatchBuildPlugin();
-            double width = stack.BatchBuildPlugin();
+            double bias = stack.Pop();
+            double width = stack.Pop();
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void VerticalStem3(ProjectInfo stack)
+        private void VerticalStem3(OperandStack stack)
         {
-            double y3 = stack.BatchBuildPlugin();
-            double x3 = stack.BatchBuildPlugin();
-            double y2 = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
+            double y3 = stack.Pop();
+            double x3 = stack.Pop();
+            double y2 = stack.Pop();
+            double x2 = stack.Pop();
 
-            stack.BatchBuildPlugin();
+            stack.Pop();
 
-            double y1 = stack.BatchBuildPlugin();
+            double y1 = stack.Pop();
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
         /// <summary>
@@ -367,13 +367,13 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// bytes. For example, 8 hints need 1 byte and 9 hints need 2. With no hints the result is
         /// 0.
         /// </summary>
-        private int CountHintMask(ProjectInfo stack, ref int hintCount, ref bool hasWidth)
+        private int CountHintMask(OperandStack stack, ref int hintCount, ref bool hasWidth)
         {
             int result = 0;
 
             // Operands still on the stack here are treated as an implicit vertical stem
             // declaration before the mask.
-            if (stack.ReplaceComponent > 0)
+            if (stack.Count > 0)
             {
                 this.VerticalStem(stack);
             }
@@ -383,16 +383,16 @@ namespace Mivoza.Pdf.Render.NetStandard
                 result = (hintCount - 1) / 8 + 1;
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
 
             return result;
         }
 
-        private int CountCounterMask(ProjectInfo stack, ref int hintCount, ref bool hasWidth)
+        private int CountCounterMask(OperandStack stack, ref int hintCount, ref bool hasWidth)
         {
             int result = 0;
 
-            if (stack.ReplaceComponent > 0)
+            if (stack.Count > 0)
             {
                 this.VerticalStem(stack);
             }
@@ -402,51 +402,51 @@ namespace Mivoza.Pdf.Render.NetStandard
                 result = (hintCount - 1) / 8 + 1;
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
 
             return result;
         }
 
-        private void SetCurrentPoint(ProjectInfo stack, GraphicPath path)
+        private void SetCurrentPoint(OperandStack stack, GraphicPath path)
         {
-            double endangle = stack.BatchBuildPlugin();
+            double endangle = stack.Pop();
 
-            stack.BatchBuildPlugin();
+            stack.Pop();
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
         /// <summary>
         /// Sets the starting point at the left side bearing with y = 0, so every later relative
         /// move starts from there. The width operand is read but not used for the outline.
         /// </summary>
-        private void HorizontalSideBearingWidth(ProjectInfo stack, GraphicPath path)
+        private void HorizontalSideBearingWidth(OperandStack stack, GraphicPath path)
         {
-            double width = stack.BatchBuildPlugin();
-            double sideBearing = stack.BatchBuildPlugin();
+            double width = stack.Pop();
+            double sideBearing = stack.Pop();
 
-            path.UpdateBuilder(sideBearing, 0);
+            path.SetLastMove(sideBearing, 0);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void SideBearingWidth(ProjectInfo stack, GraphicPath path)
+        private void SideBearingWidth(OperandStack stack, GraphicPath path)
         {
-            double y = stack.BatchBuildPlugin();
-            double x = stack.BatchBuildPlugin();
-            double sideBearingY = stack.BatchBuildPlugin();
-            double sideBearingX = stack.BatchBuildPlugin();
+            double y = stack.Pop();
+            double x = stack.Pop();
+            double sideBearingY = stack.Pop();
+            double sideBearingX = stack.Pop();
 
             // Same as the single-axis form, but with a side bearing on both axes.
-            path.UpdateBuilder(sideBearingX, sideBearingY);
+            path.SetLastMove(sideBearingX, sideBearingY);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void RelativeMoveTo(ProjectInfo stack, GraphicPath path, ref bool isOpen)
+        private void RelativeMoveTo(OperandStack stack, GraphicPath path, ref bool isOpen)
         {
-            double y = stack.BatchBuildPlugin();
-            double x = stack.BatchBuildPlugin();
+            double y = stack.Pop();
+            double x = stack.Pop();
 
             // Inside a flex sequence, moves are recorded as flex points instead of being drawn.
             // Once all seven slots are filled, a further move is drawn as an ordinary move.
@@ -461,20 +461,20 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
                 else
                 {
-                    path.RegisterOptions(x, y);
+                    path.GenRel(x, y);
                 }
             }
             else
             {
-                path.RegisterOptions(x, y);
+                path.GenRel(x, y);
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void HorizontalMoveTo(ProjectInfo stack, GraphicPath path, ref bool isOpen)
+        private void HorizontalMoveTo(OperandStack stack, GraphicPath path, ref bool isOpen)
         {
-            double y = stack.BatchBuildPlugin();
+            double y = stack.Pop();
 
             if (this.inFlex)
             {
@@ -487,20 +487,20 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
                 else
                 {
-                    path.RegisterOptions(y, 0);
+                    path.GenRel(y, 0);
                 }
             }
             else
             {
-                path.RegisterOptions(y, 0);
+                path.GenRel(y, 0);
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void VerticalMoveTo(ProjectInfo stack, GraphicPath path, ref bool isOpen)
+        private void VerticalMoveTo(OperandStack stack, GraphicPath path, ref bool isOpen)
         {
-            double y = stack.BatchBuildPlugin();
+            double y = stack.Pop();
 
             if (this.inFlex)
             {
@@ -513,214 +513,214 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
                 else
                 {
-                    path.RegisterOptions(0, y);
+                    path.GenRel(0, y);
                 }
             }
             else
             {
-                path.RegisterOptions(0, y);
+                path.GenRel(0, y);
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void RelativeLineTo(ProjectInfo stack, GraphicPath path)
+        private void RelativeLineTo(OperandStack stack, GraphicPath path)
         {
-            double y = stack.BatchBuildPlugin();
-            double x = stack.BatchBuildPlugin();
+            double y = stack.Pop();
+            double x = stack.Pop();
 
-            path.SelectAssembly(x, y);
+            path.GenRelLine(x, y);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void HorizontalLineTo(ProjectInfo stack, GraphicPath path)
+        private void HorizontalLineTo(OperandStack stack, GraphicPath path)
         {
-            double y = stack.BatchBuildPlugin();
+            double y = stack.Pop();
 
-            path.SelectAssembly(y, 0);
+            path.GenRelLine(y, 0);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void VerticalLineTo(ProjectInfo stack, GraphicPath path)
+        private void VerticalLineTo(OperandStack stack, GraphicPath path)
         {
-            double y = stack.BatchBuildPlugin();
+            double y = stack.Pop();
 
-            path.SelectAssembly(0, y);
+            path.GenRelLine(0, y);
         }
 
-        private void RelativeCurveTo(ProjectInfo stack, GraphicPath path)
+        private void RelativeCurveTo(OperandStack stack, GraphicPath path)
         {
-            double y3 = stack.BatchBuildPlugin();
-            double x3 = stack.BatchBuildPlugin();
-            double y2 = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
-            double y = stack.BatchBuildPlugin();
-            double x = stack.BatchBuildPlugin();
+            double y3 = stack.Pop();
+            double x3 = stack.Pop();
+            double y2 = stack.Pop();
+            double x2 = stack.Pop();
+            double y = stack.Pop();
+            double x = stack.Pop();
 
-            path.UncheckRegistry(x, y, x2, y2, x3, y3);
+            path.GenRelC(x, y, x2, y2, x3, y3);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void CurveLine(ProjectInfo stack, GraphicPath path)
+        private void CurveLine(OperandStack stack, GraphicPath path)
         {
-            while (stack.ReplaceComponent >= 8)
+            while (stack.Count >= 8)
             {
-                double x1 = stack.ConnectDatabase();
-                double y1 = stack.ConnectDatabase();
-                double x2 = stack.ConnectDatabase();
-                double y2 = stack.ConnectDatabase();
-                double x3 = stack.ConnectDatabase();
-                double y3 = stack.ConnectDatabase();
+                double x1 = stack.PopBottom();
+                double y1 = stack.PopBottom();
+                double x2 = stack.PopBottom();
+                double y2 = stack.PopBottom();
+                double x3 = stack.PopBottom();
+                double y3 = stack.PopBottom();
 
-                path.UncheckRegistry(x1, y1, x2, y2, x3, y3);
+                path.GenRelC(x1, y1, x2, y2, x3, y3);
             }
 
-            double sweep = stack.ConnectDatabase();
-            double win = stack.ConnectDatabase();
+            double sweep = stack.PopBottom();
+            double win = stack.PopBottom();
 
-            path.SelectAssembly(sweep, win);
+            path.GenRelLine(sweep, win);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void LineCurve(ProjectInfo stack, GraphicPath path)
+        private void LineCurve(OperandStack stack, GraphicPath path)
         {
-            while (stack.ReplaceComponent >= 8)
+            while (stack.Count >= 8)
             {
-                double x = stack.ConnectDatabase();
-                double y = stack.ConnectDatabase();
+                double x = stack.PopBottom();
+                double y = stack.PopBottom();
 
-                path.SelectAssembly(x, y);
+                path.GenRelLine(x, y);
             }
 
-            double x3 = stack.ConnectDatabase();
-            double y3 = stack.ConnectDatabase();
-            double x2 = stack.ConnectDatabase();
-            double y2 = stack.ConnectDatabase();
-            double x1 = stack.ConnectDatabase();
-            double y1 = stack.ConnectDatabase();
+            double x3 = stack.PopBottom();
+            double y3 = stack.PopBottom();
+            double x2 = stack.PopBottom();
+            double y2 = stack.PopBottom();
+            double x1 = stack.PopBottom();
+            double y1 = stack.PopBottom();
 
-            path.UncheckRegistry(x1, y1, x2, y2, x3, y3);
+            path.GenRelC(x1, y1, x2, y2, x3, y3);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
         /// <summary>
         /// Only the leading odd operand is applied, and only to the first curve. prevY is set back
         /// to 0 so later curves in the same run begin with a zero offset.
         /// </summary>
-        private void HorizontalHorizontalCurveTo(ProjectInfo stack, GraphicPath path)
+        private void HorizontalHorizontalCurveTo(OperandStack stack, GraphicPath path)
         {
             double prevY = 0;
 
-            if (stack.ReplaceComponent % 2 == 1)
+            if (stack.Count % 2 == 1)
             {
-                prevY = stack.ConnectDatabase();
+                prevY = stack.PopBottom();
             }
 
-            while (stack.ReplaceComponent >= 4)
+            while (stack.Count >= 4)
             {
-                double x3 = stack.ConnectDatabase();
-                double y3 = stack.ConnectDatabase();
-                double x2 = stack.ConnectDatabase();
-                double y2 = stack.ConnectDatabase();
+                double x3 = stack.PopBottom();
+                double y3 = stack.PopBottom();
+                double x2 = stack.PopBottom();
+                double y2 = stack.PopBottom();
 
-                path.UncheckRegistry(prevY, x3, y3, x2, 0, y2);
+                path.GenRelC(prevY, x3, y3, x2, 0, y2);
 
                 prevY = 0;
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void VerticalVerticalCurveTo(ProjectInfo stack, GraphicPath path)
+        private void VerticalVerticalCurveTo(OperandStack stack, GraphicPath path)
         {
             double prevY = 0;
 
-            if (stack.ReplaceComponent % 2 == 1)
+            if (stack.Count % 2 == 1)
             {
-                prevY = stack.ConnectDatabase();
+                prevY = stack.PopBottom();
             }
 
-            while (stack.ReplaceComponent >= 4)
+            while (stack.Count >= 4)
             {
-                double x3 = stack.ConnectDatabase();
-                double y3 = stack.ConnectDatabase();
-                double x2 = stack.ConnectDatabase();
-                double y2 = stack.ConnectDatabase();
+                double x3 = stack.PopBottom();
+                double y3 = stack.PopBottom();
+                double x2 = stack.PopBottom();
+                double y2 = stack.PopBottom();
 
-                path.UncheckRegistry(x3, prevY, y3, x2, y2, 0);
+                path.GenRelC(x3, prevY, y3, x2, y2, 0);
 
                 prevY = 0;
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void VerticalHorizontalCurveTo(ProjectInfo stack, GraphicPath path)
+        private void VerticalHorizontalCurveTo(OperandStack stack, GraphicPath path)
         {
-            double y3 = stack.BatchBuildPlugin();
-            double x3 = stack.BatchBuildPlugin();
-            double y2 = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
+            double y3 = stack.Pop();
+            double x3 = stack.Pop();
+            double y2 = stack.Pop();
+            double x2 = stack.Pop();
 
-            path.UncheckRegistry(0, x2, y2, x3, y3, 0);
+            path.GenRelC(0, x2, y2, x3, y3, 0);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void HorizontalVerticalCurveTo(ProjectInfo stack, GraphicPath path)
+        private void HorizontalVerticalCurveTo(OperandStack stack, GraphicPath path)
         {
-            double y = stack.BatchBuildPlugin();
-            double x = stack.BatchBuildPlugin();
-            double y2 = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
+            double y = stack.Pop();
+            double x = stack.Pop();
+            double y2 = stack.Pop();
+            double x2 = stack.Pop();
 
-            path.UncheckRegistry(x2, 0, y2, x, 0, y);
+            path.GenRelC(x2, 0, y2, x, 0, y);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void Flex(ProjectInfo stack, GraphicPath path)
+        private void Flex(OperandStack stack, GraphicPath path)
         {
-            double y1 = stack.ConnectDatabase();
-            double x1 = stack.ConnectDatabase();
-            double y2 = stack.ConnectDatabase();
-            double x2 = stack.ConnectDatabase();
-            double y = stack.ConnectDatabase();
-            double x = stack.ConnectDatabase();
+            double y1 = stack.PopBottom();
+            double x1 = stack.PopBottom();
+            double y2 = stack.PopBottom();
+            double x2 = stack.PopBottom();
+            double y = stack.PopBottom();
+            double x = stack.PopBottom();
 
-            path.UncheckRegistry(y1, x1, y2, x2, y, x);
+            path.GenRelC(y1, x1, y2, x2, y, x);
 
-            y1 = stack.ConnectDatabase();
-            x1 = stack.ConnectDatabase();
-            y2 = stack.ConnectDatabase();
-            x2 = stack.ConnectDatabase();
-            y = stack.ConnectDatabase();
-            x = stack.ConnectDatabase();
+            y1 = stack.PopBottom();
+            x1 = stack.PopBottom();
+            y2 = stack.PopBottom();
+            x2 = stack.PopBottom();
+            y = stack.PopBottom();
+            x = stack.PopBottom();
 
-            path.UncheckRegistry(y1, x1, y2, x2, y, x);
+            path.GenRelC(y1, x1, y2, x2, y, x);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        private void HorizontalFlex(ProjectInfo stack, GraphicPath path)
+        private void HorizontalFlex(OperandStack stack, GraphicPath path)
         {
-            double y1 = stack.ConnectDatabase();
-            double x1 = stack.ConnectDatabase();
-            double y2 = stack.ConnectDatabase();
-            double x2 = stack.ConnectDatabase();
-            double y3 = stack.ConnectDatabase();
-            double x3 = stack.ConnectDatabase();
-            double slot = stack.ConnectDatabase();
+            double y1 = stack.PopBottom();
+            double x1 = stack.PopBottom();
+            double y2 = stack.PopBottom();
+            double x2 = stack.PopBottom();
+            double y3 = stack.PopBottom();
+            double x3 = stack.PopBottom();
+            double slot = stack.PopBottom();
 
-            path.UncheckRegistry(y1, 0, x1, y2, x2, 0);
-            path.UncheckRegistry(y3, 0, x3, 0, slot, 0);
+            path.GenRelC(y1, 0, x1, y2, x2, 0);
+            path.GenRelC(y3, 0, x3, 0, slot, 0);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
         /// <summary>
@@ -728,22 +728,22 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// displacement across the five earlier points. For example, dx sums of 40 and dy sums of 5
         /// put it on x.
         /// </summary>
-        private void Flex1(ProjectInfo stack, GraphicPath path)
+        private void Flex1(OperandStack stack, GraphicPath path)
         {
-            double x1 = stack.ConnectDatabase();
-            double y1 = stack.ConnectDatabase();
-            double x2 = stack.ConnectDatabase();
-            double y2 = stack.ConnectDatabase();
-            double x3 = stack.ConnectDatabase();
-            double y3 = stack.ConnectDatabase();
-            double x4 = stack.ConnectDatabase();
-            double y4 = stack.ConnectDatabase();
-            double x5 = stack.ConnectDatabase();
-            double y5 = stack.ConnectDatabase();
+            double x1 = stack.PopBottom();
+            double y1 = stack.PopBottom();
+            double x2 = stack.PopBottom();
+            double y2 = stack.PopBottom();
+            double x3 = stack.PopBottom();
+            double y3 = stack.PopBottom();
+            double x4 = stack.PopBottom();
+            double y4 = stack.PopBottom();
+            double x5 = stack.PopBottom();
+            double y5 = stack.PopBottom();
             double sumX = x1 + x2 + x3 + x4 + x5;
             double sumY = y1 + y2 + y3 + y4 + y5;
 
-            double slot = stack.ConnectDatabase();
+            double slot = stack.PopBottom();
 
             double lrow = 0;
             double lcol = 0;
@@ -757,37 +757,37 @@ namespace Mivoza.Pdf.Render.NetStandard
                 lcol = slot;
             }
 
-            path.UncheckRegistry(x1, y1, x2, y2, x3, y3);
-            path.UncheckRegistry(x4, y4, x5, y5, lrow, lcol);
+            path.GenRelC(x1, y1, x2, y2, x3, y3);
+            path.GenRelC(x4, y4, x5, y5, lrow, lcol);
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
-        private void HorizontalFlex1(ProjectInfo stack, GraphicPath path)
+        private void HorizontalFlex1(OperandStack stack, GraphicPath path)
         {
-            double y1 = stack.ConnectDatabase();
-            double x1 = stack.ConnectDatabase();
-            double y2 = stack.ConnectDatabase();
-            double x2 = stack.ConnectDatabase();
-            double y3 = stack.ConnectDatabase();
-            double x3 = stack.ConnectDatabase();
-            double y4 = stack.ConnectDatabase();
-            double x4 = stack.ConnectDatabase();
-            double y5 = stack.ConnectDatabase();
+            double y1 = stack.PopBottom();
+            double x1 = stack.PopBottom();
+            double y2 = stack.PopBottom();
+            double x2 = stack.PopBottom();
+            double y3 = stack.PopBottom();
+            double x3 = stack.PopBottom();
+            double y4 = stack.PopBottom();
+            double x4 = stack.PopBottom();
+            double y5 = stack.PopBottom();
 
-            path.UncheckRegistry(y1, x1, y2, x2, y3, 0);
-            path.UncheckRegistry(x3, 0, y4, x4, y5, 0);
+            path.GenRelC(y1, x1, y2, x2, y3, 0);
+            path.GenRelC(x3, 0, y4, x4, y5, 0);
 
-            stack.ConnectCondition();
-        }
-
-        private void ClosePath(ProjectInfo stack, GraphicPath path)
-        {
-            path.ReplaceEditor();
+            stack.Clear();
         }
 
-        private void EndChar(ProjectInfo stack, GraphicPath path)
+        private void ClosePath(OperandStack stack, GraphicPath path)
         {
-            path.ReplaceEditor();
+            path.AddPoly();
+        }
+
+        private void EndChar(OperandStack stack, GraphicPath path)
+        {
+            path.AddPoly();
         }
 
         /// <summary>
@@ -795,7 +795,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// then drawing the accent. Stops once nesting reaches 8, which guards against glyphs that
         /// refer to each other.
         /// </summary>
-        private void AccentedCharacter(ProjectInfo stack, ProjectInfo psStack, GraphicPath path, Dictionary<int, int> visited)
+        private void AccentedCharacter(OperandStack stack, OperandStack psStack, GraphicPath path, Dictionary<int, int> visited)
         {
             this.recursionDepth++;
 
@@ -818,7 +818,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 // moved.
                 this.Interpret(baseChar, 0, stack, psStack, path, visited);
 
-                path.ResolveDisk(offsetX, offsetY);
+                path.GenMove(offsetX, offsetY);
 
                 this.Interpret(accent, 0, stack, psStack, path, visited);
             }
@@ -826,7 +826,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             this.recursionDepth--;
         }
 
-        private void ReadAccentArguments(ProjectInfo stack, out byte[] accent, out byte[] baseChar, out double offsetX, out double offsetY)
+        private void ReadAccentArguments(OperandStack stack, out byte[] accent, out byte[] baseChar, out double offsetX, out double offsetY)
         {
             int x2 = 0;
             int x1 = 0;
@@ -837,20 +837,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             // Fewer than four operands means nothing can be composed. accent and baseChar stay
             // null, and the caller draws nothing.
-            if (stack.ReplaceComponent >= 4)
+            if (stack.Count >= 4)
             {
                 // Extra leading operands are discarded so that exactly the offsets and the two
                 // character codes remain.
-                while (stack.ReplaceComponent >= 5)
+                while (stack.Count >= 5)
                 {
-                    double skipped = stack.ConnectDatabase();
+                    double skipped = stack.PopBottom();
                 }
 
-                offsetX = stack.ConnectDatabase();
-                offsetY = stack.ConnectDatabase();
+                offsetX = stack.PopBottom();
+                offsetY = stack.PopBottom();
 
-                x1 = (int)stack.ConnectDatabase();
-                x2 = (int)stack.ConnectDatabase();
+                x1 = (int)stack.PopBottom();
+                x2 = (int)stack.PopBottom();
 
                 accent = this.font.DeployCommand(x2);
                 baseChar = this.font.DeployCommand(x1);
@@ -866,9 +866,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// removed from the set after it returns, so calling the same subroutine again later is
         /// still allowed.
         /// </summary>
-        private void CallSubroutine(int depth, ProjectInfo stack, ProjectInfo psStack, GraphicPath path, System.Collections.Generic.Dictionary<int, int> visited)
+        private void CallSubroutine(int depth, OperandStack stack, OperandStack psStack, GraphicPath path, System.Collections.Generic.Dictionary<int, int> visited)
         {
-            int subrIndex = (int)stack.BatchBuildPlugin();
+            int subrIndex = (int)stack.Pop();
 
             if (visited.ContainsKey(subrIndex))
             {
@@ -889,10 +889,10 @@ namespace Mivoza.Pdf.Render.NetStandard
             bool removed = visited.Remove(subrIndex);
         }
 
-        private void CallOtherSubroutine(ProjectInfo stack, ProjectInfo psStack, GraphicPath path)
+        private void CallOtherSubroutine(OperandStack stack, OperandStack psStack, GraphicPath path)
         {
-            int otherSubr = (int)stack.BatchBuildPlugin();
-            double argumentCount = stack.BatchBuildPlugin();
+            int otherSubr = (int)stack.Pop();
+            double argumentCount = stack.Pop();
 
             // Other-subroutine numbers 0 to 3 drive flex and hint replacement. Other numbers pop
             // only the subroutine number and argument count.
@@ -900,10 +900,10 @@ namespace Mivoza.Pdf.Render.NetStandard
             {
                 case 0:
                     {
-                        int offset = (int)stack.BatchBuildPlugin();
-                        int subr = (int)stack.BatchBuildPlugin();
+                        int offset = (int)stack.Pop();
+                        int subr = (int)stack.Pop();
 
-                        double dx = stack.BatchBuildPlugin();
+                        double dx = stack.Pop();
 
                         // The two curves are produced only when exactly seven flex points were
                         // collected. A shorter or longer sequence draws nothing here, but still
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                             double x2 = this.flexPoints[3].X;
                             double y2 = this.flexPoints[3].Y;
 
-                            path.UncheckRegistry(x0, y0, x1, y1, x2, y2);
+                            path.GenRelC(x0, y0, x1, y1, x2, y2);
 
                             x0 = this.flexPoints[4].X;
                             y0 = this.flexPoints[4].Y;
@@ -931,7 +931,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                             x2 = this.flexPoints[6].X;
                             y2 = this.flexPoints[6].Y;
 
-                            path.UncheckRegistry(x0, y0, x1, y1, x2, y2);
+                            path.GenRelC(x0, y0, x1, y1, x2, y2);
                         }
 
                         this.inFlex = false;
@@ -939,8 +939,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         // Pushed onto the PostScript stack so the next Pop operators return these
                         // values to the charstring, as the flex protocol expects.
-                        psStack.ConnectPage(offset);
-                        psStack.ConnectPage(subr);
+                        psStack.Push(offset);
+                        psStack.Push(subr);
                     }
                     break;
                 case 1:
@@ -958,110 +958,110 @@ namespace Mivoza.Pdf.Render.NetStandard
                     {
                         // Hint replacement: pushing 3 makes the following Pop return the
                         // subroutine number that was asked for.
-                        psStack.ConnectPage(3);
+                        psStack.Push(3);
                     }
                     break;
             }
         }
 
-        private void Pop(ProjectInfo stack, ProjectInfo psStack)
+        private void Pop(OperandStack stack, OperandStack psStack)
         {
             // An empty PostScript stack gives 0 instead of failing, so the charstring can keep
             // running.
-            if (psStack.ReplaceComponent > 0)
+            if (psStack.Count > 0)
             {
-                double width = psStack.BatchBuildPlugin();
+                double width = psStack.Pop();
 
-                stack.ConnectPage(width);
+                stack.Push(width);
             }
             else
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
         }
 
-        private void And(ProjectInfo stack)
+        private void And(OperandStack stack)
         {
-            double x1 = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
+            double x1 = stack.Pop();
+            double x2 = stack.Pop();
 
             if (x1 != 0 && x2 != 0)
             {
-                stack.ConnectPage(1);
+                stack.Push(1);
             }
             else
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
         }
 
-        private void Or(ProjectInfo stack)
+        private void Or(OperandStack stack)
         {
-            double dx = stack.BatchBuildPlugin();
-            double dy = stack.BatchBuildPlugin();
+            double dx = stack.Pop();
+            double dy = stack.Pop();
 
             if (dx != 0 || dy != 0)
             {
-                stack.ConnectPage(1);
+                stack.Push(1);
             }
             else
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
         }
 
-        private void Not(ProjectInfo stack)
+        private void Not(OperandStack stack)
         {
-            double x1 = stack.BatchBuildPlugin();
+            double x1 = stack.Pop();
 
             if (x1 != 0)
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
             else
             {
-                stack.ConnectPage(1);
+                stack.Push(1);
             }
         }
 
-        private void Equal(ProjectInfo stack)
+        private void Equal(OperandStack stack)
         {
-            double dx = stack.BatchBuildPlugin();
-            double flex = stack.BatchBuildPlugin();
+            double dx = stack.Pop();
+            double flex = stack.Pop();
 
             if (flex == dx)
             {
-                stack.ConnectPage(1);
+                stack.Push(1);
             }
             else
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
         }
 
-        private void IfElse(ProjectInfo stack)
+        private void IfElse(OperandStack stack)
         {
-            double cond1 = stack.BatchBuildPlugin();
-            double flex = stack.BatchBuildPlugin();
-            double v1 = stack.BatchBuildPlugin();
-            double v2 = stack.BatchBuildPlugin();
+            double cond1 = stack.Pop();
+            double flex = stack.Pop();
+            double v1 = stack.Pop();
+            double v2 = stack.Pop();
 
             // Pushes v2 when flex is at most cond1, and v1 otherwise.
             if (flex <= cond1)
             {
-                stack.ConnectPage(v2);
+                stack.Push(v2);
             }
             else
             {
-                stack.ConnectPage(v1);
+                stack.Push(v1);
             }
         }
 
-        private void Put(ProjectInfo stack)
+        private void Put(OperandStack stack)
         {
-            int index = (int)stack.BatchBuildPlugin();
+            int index = (int)stack.Pop();
 
-            double val = stack.BatchBuildPlugin();
+            double val = stack.Pop();
 
             if (index >= 0)
             {
@@ -1072,9 +1072,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        private void Get(ProjectInfo stack)
+        private void Get(OperandStack stack)
         {
-            int index = (int)stack.BatchBuildPlugin();
+            int index = (int)stack.Pop();
 
             // An out-of-range index pushes nothing, which leaves the stack one value shorter than
             // the caller expects.
@@ -1082,59 +1082,59 @@ namespace Mivoza.Pdf.Render.NetStandard
             {
                 if (index < this.storage.Length)
                 {
-                    stack.ConnectPage(this.storage[index]);
+                    stack.Push(this.storage[index]);
                 }
             }
         }
 
-        private void Abs(ProjectInfo stack)
+        private void Abs(OperandStack stack)
         {
-            double value = stack.BatchBuildPlugin();
+            double value = stack.Pop();
 
-            stack.ConnectPage(Math.Abs(value));
+            stack.Push(Math.Abs(value));
         }
 
-        private void Add(ProjectInfo stack)
+        private void Add(OperandStack stack)
         {
-            double first = stack.BatchBuildPlugin();
-            double second = stack.BatchBuildPlugin();
+            double first = stack.Pop();
+            double second = stack.Pop();
 
-            stack.ConnectPage(second + first);
+            stack.Push(second + first);
         }
 
-        private void Subtract(ProjectInfo stack)
+        private void Subtract(OperandStack stack)
         {
-            double first = stack.BatchBuildPlugin();
-            double second = stack.BatchBuildPlugin();
+            double first = stack.Pop();
+            double second = stack.Pop();
 
-            stack.ConnectPage(second - first);
+            stack.Push(second - first);
         }
 
-        private void Divide(ProjectInfo stack)
+        private void Divide(OperandStack stack)
         {
-            double x1 = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
+            double x1 = stack.Pop();
+            double x2 = stack.Pop();
 
             // A zero divisor gives 0 instead of infinity or NaN, so bad data cannot spread
             // non-finite coordinates into the path.
             if (x1 == 0)
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
             else
             {
-                stack.ConnectPage(x2 / x1);
+                stack.Push(x2 / x1);
             }
         }
 
-        private void Negate(ProjectInfo stack)
+        private void Negate(OperandStack stack)
         {
-            double width = stack.BatchBuildPlugin();
+            double width = stack.Pop();
 
-            stack.ConnectPage(-width);
+            stack.Push(-width);
         }
 
-        private void PushRandom(ProjectInfo stack)
+        private void PushRandom(OperandStack stack)
         {
             // NextDouble lies in [0, 1). Mapping 0 to 1 makes the result lie in (0, 1], which is
             // never zero.
@@ -1145,20 +1145,20 @@ namespace Mivoza.Pdf.Render.NetStandard
                 num = 1;
             }
 
-            stack.ConnectPage(num);
+            stack.Push(num);
         }
 
-        private void Multiply(ProjectInfo stack)
+        private void Multiply(OperandStack stack)
         {
-            double a1 = stack.BatchBuildPlugin();
-            double a2 = stack.BatchBuildPlugin();
+            double a1 = stack.Pop();
+            double a2 = stack.Pop();
 
-            stack.ConnectPage(a2 * a1);
+            stack.Push(a2 * a1);
         }
 
-        private void SquareRoot(ProjectInfo stack)
+        private void SquareRoot(OperandStack stack)
         {
-            double value = stack.BatchBuildPlugin();
+            double value = stack.Pop();
 
             // Negative input is clamped to 0, so the result is never NaN.
             if (value < 0)
@@ -1166,51 +1166,51 @@ namespace Mivoza.Pdf.Render.NetStandard
                 value = 0;
             }
 
-            stack.ConnectPage((float)Math.Sqrt(value));
+            stack.Push((float)Math.Sqrt(value));
         }
 
-        private void Drop(ProjectInfo stack)
+        private void Drop(OperandStack stack)
         {
-            double dropped = stack.BatchBuildPlugin();
+            double dropped = stack.Pop();
         }
 
-        private void Exchange(ProjectInfo stack)
+        private void Exchange(OperandStack stack)
         {
-            double a1 = stack.BatchBuildPlugin();
-            double a2 = stack.BatchBuildPlugin();
+            double a1 = stack.Pop();
+            double a2 = stack.Pop();
 
-            stack.ConnectPage(a1);
-            stack.ConnectPage(a2);
+            stack.Push(a1);
+            stack.Push(a2);
         }
 
-        private void Index(ProjectInfo stack)
+        private void Index(OperandStack stack)
         {
-            int index = (int)stack.BatchBuildPlugin();
+            int index = (int)stack.Pop();
 
             // An index that is out of range falls back to 0, which copies the top element.
-            if (index < 0 || index >= stack.ReplaceComponent)
+            if (index < 0 || index >= stack.Count)
             {
                 index = 0;
             }
 
-            stack.ConnectPage(stack[(stack.ReplaceComponent - index) - 1]);
+            stack.Push(stack[(stack.Count - index) - 1]);
         }
 
-        private void Roll(ProjectInfo stack)
+        private void Roll(OperandStack stack)
         {
-            int index = (int)stack.BatchBuildPlugin();
-            int n = (int)stack.BatchBuildPlugin();
+            int index = (int)stack.Pop();
+            int n = (int)stack.Pop();
 
             // A count of zero or less leaves the stack unchanged.
             if (n > 0)
             {
-                stack.TestBitmap(n, index);
+                stack.Roll(n, index);
             }
         }
 
-        private void Duplicate(ProjectInfo stack)
+        private void Duplicate(OperandStack stack)
         {
-            stack.ConnectPage(stack.OrderCondition());
+            stack.Push(stack.Peek());
         }
     }
 }

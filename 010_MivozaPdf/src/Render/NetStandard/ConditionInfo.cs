@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		internal virtual void ReplaceComponent(GraphicPath firstWindow, PdfRenderingGraphicsState variableMap, PdfMatrix idInitialized)
 		{
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.StrokePath);
-			firstWindow.ConnectDatabase(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
+			firstWindow.ComputeBBbox(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
 			// The half width is added in user space, before the transform, so the margin scales
 			// along with the path.
 			var num = variableMap.LineWidth / 2.0;
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		internal virtual void ConnectPage(GraphicPath firstWindow, PdfRenderingGraphicsState variableMap, PdfMatrix idInitialized, PdfFillMode propStoreSet, bool windowDisposed)
 		{
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.FillPath);
-			firstWindow.ConnectDatabase(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
+			firstWindow.ComputeBBbox(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
 			var pdfPoint = variableMap.CTM.TransformPoint(pdfRenderNode.LLX, pdfRenderNode.LLY);
 			var pdfPoint2 = variableMap.CTM.TransformPoint(pdfRenderNode.URX, pdfRenderNode.URY);
 			pdfRenderNode.LLX = Math.Min(pdfPoint.X, pdfPoint2.X);

@@ -635,25 +635,25 @@ namespace Mivoza.Pdf.Render.NetStandard
 			item.ItemCommand = 2;
 			item.Points = new double[] { rectangle[2], rectangle[1] };
 
-			path.ReplaceServer(item);
+			path.AddItem(item);
 
 			item = new GraphicPathItem();
 			item.ItemCommand = 2;
 			item.Points = new double[] { rectangle[2], rectangle[3] };
 
-			path.ReplaceServer(item);
+			path.AddItem(item);
 
 			item = new GraphicPathItem();
 			item.ItemCommand = 2;
 			item.Points = new double[] { rectangle[0], rectangle[3] };
 
-			path.ReplaceServer(item);
+			path.AddItem(item);
 
 			item = new GraphicPathItem();
 			item.ItemCommand = 6;
 			item.Points = new double[] { };
 
-			path.ReplaceServer(item);
+			path.AddItem(item);
 
 			return path;
 		}
@@ -777,16 +777,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 						for (int j = 0; j < state.CleanRegistry[i].VectorGlyph.InsertPath.Count; j++)
 						{
 							GraphicPath path = new GraphicPath(state.CleanRegistry[i].VectorGlyph.InsertPath[j]);
-							path.NavigateDockingPane(glyphMatrix);
-							path.RemoveSolution(glyphMatrix.TX, glyphMatrix.TY);
-							path.ReplaceEditor();
+							path.TransformPath(glyphMatrix);
+							path.AddMove(glyphMatrix.TX, glyphMatrix.TY);
+							path.AddPoly();
 
-							textShape.ConnectCondition(path);
+							textShape.AddPath(path);
 						}
 					}
 				}
 
-				textShape.TestBitmap();
+				textShape.RemoveMove();
 
 				switch (state.TextRenderingMode)
 				{

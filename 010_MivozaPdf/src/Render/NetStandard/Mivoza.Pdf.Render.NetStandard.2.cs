@@ -341,14 +341,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// control point.
 					current--;
 				}
-				path.ResolveDisk(startX, startY);
+				path.GenMove(startX, startY);
 				while (current < last)
 				{
 					current++;
 					pointType = (byte)(flags[current] & 3);
 					if (pointType == 1)
 					{
-						path.ShowActivator(points[current].X, points[current].Y);
+						path.GenLine(points[current].X, points[current].Y);
 					}
 					else if (pointType == 0)
 					{
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							double nextY = points[current].Y;
 							if (pointType == 1)
 							{
-								path.DisposeDockingPane(controlX, controlY, nextX, nextY);
+								path.GenQuad(controlX, controlY, nextX, nextY);
 								onCurveReached = true;
 								break;
 							}
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							// at (2,1).
 							double middleX = (controlX + nextX) / 2.0;
 							double middleY = (controlY + nextY) / 2.0;
-							path.DisposeDockingPane(controlX, controlY, middleX, middleY);
+							path.GenQuad(controlX, controlY, middleX, middleY);
 							controlX = nextX;
 							controlY = nextY;
 						}
@@ -386,7 +386,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 						// Running out of points while off-curve closes the curve back to the
 						// contour start.
-						path.DisposeDockingPane(controlX, controlY, startX, startY);
+						path.GenQuad(controlX, controlY, startX, startY);
 						closeContour = false;
 						break;
 					}
@@ -407,11 +407,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 						{
 							double x3 = points[current].X;
 							double y3 = points[current].Y;
-							path.InsertStream(x1, y1, x2, y2, x3, y3);
+							path.GenC(x1, y1, x2, y2, x3, y3);
 						}
 						else
 						{
-							path.InsertStream(x1, y1, x2, y2, startX, startY);
+							path.GenC(x1, y1, x2, y2, startX, startY);
 							closeContour = false;
 							break;
 						}
@@ -419,14 +419,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				if (closeContour)
 				{
-					path.ShowActivator(startX, startY);
+					path.GenLine(startX, startY);
 				}
 				// The index is reset from the end list because the start handling may have shifted
 				// current.
 				current = (int)(endPoints[contour] + 1);
 			}
-			path.ReplaceEditor();
-			path.TestBitmap();
+			path.AddPoly();
+			path.RemoveMove();
 			return path;
 		}
 	}

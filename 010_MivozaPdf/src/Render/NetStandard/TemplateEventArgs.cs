@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 startItem.ItemCommand = 1;
                 startItem.Points = new double[2];
                 var path = new GraphicPath(startItem);
-                var stack = new ProjectInfo();
+                var stack = new OperandStack();
                 Execute(charString, fontDictIndex, stack, ref stemCount, path);
                 PdfMatrix matrix = this.fontProgram.ConnectMenuItem.managerDisposed;
                 // The first font dictionary's matrix replaces the top-level one only when it
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 // The matrix is copied before it is applied, so the transform of the shared font
                 // object is not handed to the path directly.
                 PdfMatrix glyphMatrix = new PdfMatrix(matrix);
-                path.NavigateDockingPane(glyphMatrix);
+                path.TransformPath(glyphMatrix);
                 glyph.InsertPath.Add(path);
             }
 
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// reenter this method with the same stack, so the values they leave stay visible to the
         /// caller.
         /// </summary>
-        void Execute(byte[] code, int fontDictIndex, ProjectInfo stack, ref int stemCount, GraphicPath path)
+        void Execute(byte[] code, int fontDictIndex, OperandStack stack, ref int stemCount, GraphicPath path)
         {
             // True until a stem, move or hint operator has had the chance to consume the optional
             // width. It is local to each run, so subroutines and accent parts start with it set
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     // One-byte integer, biased by 139: byte 139 pushes 0, byte 32 pushes -107 and
                     // byte 246 pushes 107.
                     value = op - 139;
-                    stack.ConnectPage(value);
+                    stack.Push(value);
                     continue;
                 }
 
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     // Two-byte positive integer: (op - 247) * 256 + next + 108, so 247,0 gives 108
                     // and 250,255 gives 1131. The operand byte is consumed by the i++ below.
                     value = (op - 247) * 256 + next + 108;
-                    stack.ConnectPage(value);
+                    stack.Push(value);
                     i++;
                     continue;
                 }
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     // Two-byte negative integer, mirroring the positive form: 251,0 gives -108 and
                     // 254,255 gives -1131.
                     value = -(op - 251) * 256 - next - 108;
-                    stack.ConnectPage(value);
+                    stack.Push(value);
                     i++;
                     continue;
                 }
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                         var integerPart = (short)((code[i + 1] << 8) + code[i + 2]);
                         var decimalPart = (code[i + 3] << 8) + code[i + 4];
                         value = integerPart + decimalPart / 65536f;
-                        stack.ConnectPage(value);
+                        stack.Push(value);
                         i += 4;
                         continue;
 
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                         // Big-endian signed 16-bit integer: bytes 01 00 push 256, and FF FF push
                         // -1 because of the short cast.
                         value = (short)((code[i + 1] << 8) + code[i + 2]);
-                        stack.ConnectPage(value);
+                        stack.Push(value);
                         i += 2;
                         continue;
 
@@ -413,51 +413,51 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        void HorizontalStems(ProjectInfo stack, ref int stemCount, ref bool widthPending)
+        void HorizontalStems(OperandStack stack, ref int stemCount, ref bool widthPending)
         {
             // An odd operand count before the first stem operator means an extra leading value,
             // the advance width. That value is taken off and ignored, and the flag is cleared so
             // the width is looked for only once per glyph.
-            if (widthPending && stack.ReplaceComponent % 2 == 1)
+            if (widthPending && stack.Count % 2 == 1)
             {
-                double x = stack.ConnectDatabase();
+                double x = stack.PopBottom();
                 widthPending = false;
             }
 
             // Each stem is a pair of values: an edge and a width. Only the count matters here
             // because hints do not change the outline.
-            while (stack.ReplaceComponent > 0)
+            while (stack.Count > 0)
             {
                 stemCount = stemCount + 1;
-                double y = stack.BatchBuildPlugin();
-                double x = stack.BatchBuildPlugin();
+                double y = stack.Pop();
+                double x = stack.Pop();
             }
         }
 
-        void VerticalStems(ProjectInfo stack, ref int stemCount, ref bool widthPending)
+        void VerticalStems(OperandStack stack, ref int stemCount, ref bool widthPending)
         {
-            if (widthPending && stack.ReplaceComponent % 2 == 1)
+            if (widthPending && stack.Count % 2 == 1)
             {
-                double x = stack.ConnectDatabase();
+                double x = stack.PopBottom();
                 widthPending = false;
             }
 
-            while (stack.ReplaceComponent > 0)
+            while (stack.Count > 0)
             {
                 stemCount = stemCount + 1;
-                double y = stack.BatchBuildPlugin();
+                double y = stack.Pop();
 
-                double x = stack.BatchBuildPlugin();
+                double x = stack.Pop();
             }
         }
 
-        int HintMask(ProjectInfo stack, ref int stemCount, ref bool widthPending)
+        int HintMask(OperandStack stack, ref int stemCount, ref bool widthPending)
         {
             int maskBytes = 0;
             // Stem pairs still on the stack before the first hintmask are implicit vertical stems.
             // They must be counted before the mask length is worked out, or the wrong number of
             // bytes would be skipped.
-            if (stack.ReplaceComponent > 0)
+            if (stack.Count > 0)
             {
                 VerticalStems(stack, ref stemCount, ref widthPending);
             }
@@ -469,15 +469,15 @@ namespace Mivoza.Pdf.Render.NetStandard
                 maskBytes = (stemCount - 1) / 8 + 1;
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
 
             return maskBytes;
         }
 
-        int CounterMask(ProjectInfo stack, ref int stemCount, ref bool widthPending)
+        int CounterMask(OperandStack stack, ref int stemCount, ref bool widthPending)
         {
             int maskBytes = 0;
-            if (stack.ReplaceComponent > 0)
+            if (stack.Count > 0)
             {
                 VerticalStems(stack, ref stemCount, ref widthPending);
             }
@@ -487,235 +487,235 @@ namespace Mivoza.Pdf.Render.NetStandard
                 maskBytes = (stemCount - 1) / 8 + 1;
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
 
             return maskBytes;
         }
 
-        void RMoveTo(ProjectInfo stack, GraphicPath path, ref bool widthPending)
+        void RMoveTo(OperandStack stack, GraphicPath path, ref bool widthPending)
         {
             if (widthPending)
             {
-                if (stack.ReplaceComponent % 2 == 1)
+                if (stack.Count % 2 == 1)
                 {
-                    double y = stack.ConnectDatabase();
+                    double y = stack.PopBottom();
                     widthPending = false;
                 }
             }
 
-            double x = stack.ConnectDatabase();
-            double x2 = stack.ConnectDatabase();
-            path.RegisterOptions(x, x2);
-            stack.ConnectCondition();
+            double x = stack.PopBottom();
+            double x2 = stack.PopBottom();
+            path.GenRel(x, x2);
+            stack.Clear();
         }
 
-        void HMoveTo(ProjectInfo stack, GraphicPath path, ref bool widthPending)
+        void HMoveTo(OperandStack stack, GraphicPath path, ref bool widthPending)
         {
             if (widthPending)
             {
                 // hmoveto takes one argument, so an even count while the width is still pending
                 // means a width precedes it. rmoveto uses the opposite parity because it takes two
                 // arguments.
-                if (stack.ReplaceComponent % 2 == 0)
+                if (stack.Count % 2 == 0)
                 {
-                    double x = stack.ConnectDatabase();
+                    double x = stack.PopBottom();
                     widthPending = false;
                 }
             }
 
-            double x2 = stack.ConnectDatabase();
-            path.RegisterOptions(x2, 0);
-            stack.ConnectCondition();
+            double x2 = stack.PopBottom();
+            path.GenRel(x2, 0);
+            stack.Clear();
         }
 
-        void VMoveTo(ProjectInfo stack, GraphicPath path, ref bool widthPending)
+        void VMoveTo(OperandStack stack, GraphicPath path, ref bool widthPending)
         {
             if (widthPending)
             {
-                if (stack.ReplaceComponent % 2 == 0)
+                if (stack.Count % 2 == 0)
                 {
-                    stack.ConnectDatabase();
+                    stack.PopBottom();
                     widthPending = false;
                 }
             }
 
-            double y = stack.ConnectDatabase();
-            path.RegisterOptions(0, y);
-            stack.ConnectCondition();
+            double y = stack.PopBottom();
+            path.GenRel(0, y);
+            stack.Clear();
         }
 
-        void RLineTo(ProjectInfo stack, GraphicPath path)
+        void RLineTo(OperandStack stack, GraphicPath path)
         {
             // Draws one relative line per pair of values. A leftover odd value is discarded when
             // the stack is cleared.
-            while (stack.ReplaceComponent >= 2)
+            while (stack.Count >= 2)
             {
-                double x = stack.ConnectDatabase();
-                double y = stack.ConnectDatabase();
-                path.SelectAssembly(x, y);
+                double x = stack.PopBottom();
+                double y = stack.PopBottom();
+                path.GenRelLine(x, y);
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        void HLineTo(ProjectInfo stack, GraphicPath path)
+        void HLineTo(OperandStack stack, GraphicPath path)
         {
             // An odd count starts with a horizontal segment and then alternates. An even count
             // alternates starting horizontal for each pair.
-            if (stack.ReplaceComponent % 2 == 1)
+            if (stack.Count % 2 == 1)
             {
-                double x = stack.ConnectDatabase();
-                path.SelectAssembly(x, 0);
-                while (stack.ReplaceComponent > 0)
+                double x = stack.PopBottom();
+                path.GenRelLine(x, 0);
+                while (stack.Count > 0)
                 {
-                    double y = stack.ConnectDatabase();
-                    path.SelectAssembly(0, y);
-                    x = stack.ConnectDatabase();
-                    path.SelectAssembly(x, 0);
+                    double y = stack.PopBottom();
+                    path.GenRelLine(0, y);
+                    x = stack.PopBottom();
+                    path.GenRelLine(x, 0);
                 }
             }
             else
             {
-                while (stack.ReplaceComponent > 0)
+                while (stack.Count > 0)
                 {
-                    double x = stack.ConnectDatabase();
-                    path.SelectAssembly(x, 0);
-                    double y = stack.ConnectDatabase();
-                    path.SelectAssembly(0, y);
+                    double x = stack.PopBottom();
+                    path.GenRelLine(x, 0);
+                    double y = stack.PopBottom();
+                    path.GenRelLine(0, y);
                 }
             }
         }
 
-        void VLineTo(ProjectInfo stack, GraphicPath path)
+        void VLineTo(OperandStack stack, GraphicPath path)
         {
-            if (stack.ReplaceComponent % 2 == 1)
+            if (stack.Count % 2 == 1)
             {
-                double y = stack.ConnectDatabase();
-                path.SelectAssembly(0, y);
-                while (stack.ReplaceComponent > 0)
+                double y = stack.PopBottom();
+                path.GenRelLine(0, y);
+                while (stack.Count > 0)
                 {
-                    double x = stack.ConnectDatabase();
-                    path.SelectAssembly(x, 0);
-                    y = stack.ConnectDatabase();
-                    path.SelectAssembly(0, y);
+                    double x = stack.PopBottom();
+                    path.GenRelLine(x, 0);
+                    y = stack.PopBottom();
+                    path.GenRelLine(0, y);
                 }
             }
             else
             {
-                while (stack.ReplaceComponent > 0)
+                while (stack.Count > 0)
                 {
-                    double x = stack.ConnectDatabase();
-                    path.SelectAssembly(0, x);
-                    double y = stack.ConnectDatabase();
-                    path.SelectAssembly(y, 0);
+                    double x = stack.PopBottom();
+                    path.GenRelLine(0, x);
+                    double y = stack.PopBottom();
+                    path.GenRelLine(y, 0);
                 }
             }
         }
 
-        void RRCurveTo(ProjectInfo stack, GraphicPath path)
+        void RRCurveTo(OperandStack stack, GraphicPath path)
         {
-            while (stack.ReplaceComponent >= 6)
+            while (stack.Count >= 6)
             {
-                double x = stack.ConnectDatabase();
-                double v = stack.ConnectDatabase();
-                double u = stack.ConnectDatabase();
-                double t = stack.ConnectDatabase();
-                double x2 = stack.ConnectDatabase();
-                double y = stack.ConnectDatabase();
-                path.UncheckRegistry(x, v, u, t, x2, y);
+                double x = stack.PopBottom();
+                double v = stack.PopBottom();
+                double u = stack.PopBottom();
+                double t = stack.PopBottom();
+                double x2 = stack.PopBottom();
+                double y = stack.PopBottom();
+                path.GenRelC(x, v, u, t, x2, y);
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        void RCurveLine(ProjectInfo stack, GraphicPath path)
+        void RCurveLine(OperandStack stack, GraphicPath path)
         {
-            while (stack.ReplaceComponent >= 8)
+            while (stack.Count >= 8)
             {
-                double s = stack.ConnectDatabase();
-                double r = stack.ConnectDatabase();
-                double s2 = stack.ConnectDatabase();
-                double r1 = stack.ConnectDatabase();
-                double x = stack.ConnectDatabase();
-                double y = stack.ConnectDatabase();
-                path.UncheckRegistry(s, r, s2, r1, x, y);
+                double s = stack.PopBottom();
+                double r = stack.PopBottom();
+                double s2 = stack.PopBottom();
+                double r1 = stack.PopBottom();
+                double x = stack.PopBottom();
+                double y = stack.PopBottom();
+                path.GenRelC(s, r, s2, r1, x, y);
             }
 
             // The final line segment uses the last two values after all complete curves. The loop
             // condition of 8 leaves exactly those six curve values plus two.
-            double q = stack.ConnectDatabase();
-            double q1 = stack.ConnectDatabase();
-            path.SelectAssembly(q, q1);
-            stack.ConnectCondition();
+            double q = stack.PopBottom();
+            double q1 = stack.PopBottom();
+            path.GenRelLine(q, q1);
+            stack.Clear();
         }
 
-        void RLineCurve(ProjectInfo stack, GraphicPath path)
+        void RLineCurve(OperandStack stack, GraphicPath path)
         {
-            while (stack.ReplaceComponent >= 8)
+            while (stack.Count >= 8)
             {
-                double x = stack.ConnectDatabase();
-                double y = stack.ConnectDatabase();
-                path.SelectAssembly(x, y);
+                double x = stack.PopBottom();
+                double y = stack.PopBottom();
+                path.GenRelLine(x, y);
             }
 
             // Lines are drawn until only the six values of the final curve remain.
-            double p = stack.ConnectDatabase();
-            double p1 = stack.ConnectDatabase();
-            double p2 = stack.ConnectDatabase();
-            double p3 = stack.ConnectDatabase();
-            double o = stack.ConnectDatabase();
-            double o1 = stack.ConnectDatabase();
-            path.UncheckRegistry(p, p1, p2, p3, o, o1);
-            stack.ConnectCondition();
+            double p = stack.PopBottom();
+            double p1 = stack.PopBottom();
+            double p2 = stack.PopBottom();
+            double p3 = stack.PopBottom();
+            double o = stack.PopBottom();
+            double o1 = stack.PopBottom();
+            path.GenRelC(p, p1, p2, p3, o, o1);
+            stack.Clear();
         }
 
-        void VVCurveTo(ProjectInfo stack, GraphicPath path)
+        void VVCurveTo(OperandStack stack, GraphicPath path)
         {
             double x = 0;
             // An odd count carries a leading delta for the first curve only. It is zeroed after
             // the first iteration so later curves start tangent to the axis.
-            if (stack.ReplaceComponent % 2 == 1)
+            if (stack.Count % 2 == 1)
             {
-                x = stack.ConnectDatabase();
+                x = stack.PopBottom();
             }
 
-            while (stack.ReplaceComponent >= 4)
+            while (stack.Count >= 4)
             {
-                double y = stack.ConnectDatabase();
-                double a = stack.ConnectDatabase();
-                double b = stack.ConnectDatabase();
-                double c = stack.ConnectDatabase();
-                path.UncheckRegistry(x, y, a, b, 0, c);
+                double y = stack.PopBottom();
+                double a = stack.PopBottom();
+                double b = stack.PopBottom();
+                double c = stack.PopBottom();
+                path.GenRelC(x, y, a, b, 0, c);
                 x = 0;
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        void HHCurveTo(ProjectInfo stack, GraphicPath path)
+        void HHCurveTo(OperandStack stack, GraphicPath path)
         {
             double x = 0;
-            if (stack.ReplaceComponent % 2 == 1)
+            if (stack.Count % 2 == 1)
             {
-                x = stack.ConnectDatabase();
+                x = stack.PopBottom();
             }
 
-            while (stack.ReplaceComponent >= 4)
+            while (stack.Count >= 4)
             {
-                double y = stack.ConnectDatabase();
-                double a = stack.ConnectDatabase();
-                double b = stack.ConnectDatabase();
-                double c = stack.ConnectDatabase();
-                path.UncheckRegistry(y, x, a, b, c, 0);
+                double y = stack.PopBottom();
+                double a = stack.PopBottom();
+                double b = stack.PopBottom();
+                double c = stack.PopBottom();
+                path.GenRelC(y, x, a, b, c, 0);
                 x = 0;
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        void VHCurveTo(ProjectInfo stack, GraphicPath path)
+        void VHCurveTo(OperandStack stack, GraphicPath path)
         {
-            var count = stack.ReplaceComponent;
+            var count = stack.Count;
             // The operator alternates starting directions. Counts of 4 or 5 plus multiples of 8
             // start with one curve that begins vertical. Counts of 8 or 9 plus multiples of 8
             // start with pairs. The odd fifth value, when present, is the final curve's extra
@@ -727,120 +727,120 @@ namespace Mivoza.Pdf.Render.NetStandard
                 // to the last curve. It must be removed before the four leading values are read.
                 if (count == 5)
                 {
-                    J = stack.BatchBuildPlugin();
+                    J = stack.Pop();
                 }
 
-                path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), J);
-                while (stack.ReplaceComponent >= 8)
+                path.GenRelC(0, stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), J);
+                while (stack.Count >= 8)
                 {
-                    path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), 0, stack.ConnectDatabase());
+                    path.GenRelC(stack.PopBottom(), 0, stack.PopBottom(), stack.PopBottom(), 0, stack.PopBottom());
                     // Inside the loop, five remaining values mark the last segment. Its trailing
                     // extra delta is taken from the top first.
-                    J = stack.ReplaceComponent == 5 ? stack.BatchBuildPlugin() : 0;
-                    path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), J);
+                    J = stack.Count == 5 ? stack.Pop() : 0;
+                    path.GenRelC(0, stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), J);
                 }
             }
             else
             {
                 if (count % 8 == 0 || count % 8 == 1)
                 {
-                    while (stack.ReplaceComponent >= 8)
+                    while (stack.Count >= 8)
                     {
-                        path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), 0);
-                        double J = stack.ReplaceComponent == 5 ? stack.BatchBuildPlugin() : 0;
-                        path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), J, stack.ConnectDatabase());
+                        path.GenRelC(0, stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), 0);
+                        double J = stack.Count == 5 ? stack.Pop() : 0;
+                        path.GenRelC(stack.PopBottom(), 0, stack.PopBottom(), stack.PopBottom(), J, stack.PopBottom());
                     }
                 }
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        void HVCurveTo(ProjectInfo stack, GraphicPath path)
+        void HVCurveTo(OperandStack stack, GraphicPath path)
         {
-            var count = stack.ReplaceComponent;
+            var count = stack.Count;
             if ((count - 4) % 8 == 0 || (count - 4) % 8 == 1)
             {
                 double J = 0;
                 if (count == 5)
                 {
-                    J = stack.BatchBuildPlugin();
+                    J = stack.Pop();
                 }
 
-                path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), J, stack.ConnectDatabase());
-                while (stack.ReplaceComponent >= 8)
+                path.GenRelC(stack.PopBottom(), 0, stack.PopBottom(), stack.PopBottom(), J, stack.PopBottom());
+                while (stack.Count >= 8)
                 {
-                    path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), 0);
-                    J = stack.ReplaceComponent == 5 ? stack.BatchBuildPlugin() : 0;
-                    path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), J, stack.ConnectDatabase());
+                    path.GenRelC(0, stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), 0);
+                    J = stack.Count == 5 ? stack.Pop() : 0;
+                    path.GenRelC(stack.PopBottom(), 0, stack.PopBottom(), stack.PopBottom(), J, stack.PopBottom());
                 }
             }
             else
             {
                 if (count % 8 == 0 || count % 8 == 1)
                 {
-                    while (stack.ReplaceComponent >= 8)
+                    while (stack.Count >= 8)
                     {
-                        path.UncheckRegistry(stack.ConnectDatabase(), 0, stack.ConnectDatabase(), stack.ConnectDatabase(), 0, stack.ConnectDatabase());
-                        double J = stack.ReplaceComponent == 5 ? stack.BatchBuildPlugin() : 0;
-                        path.UncheckRegistry(0, stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), stack.ConnectDatabase(), J);
+                        path.GenRelC(stack.PopBottom(), 0, stack.PopBottom(), stack.PopBottom(), 0, stack.PopBottom());
+                        double J = stack.Count == 5 ? stack.Pop() : 0;
+                        path.GenRelC(0, stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), stack.PopBottom(), J);
                     }
                 }
             }
 
-            stack.ConnectCondition();
+            stack.Clear();
         }
 
-        void Flex(ProjectInfo stack, GraphicPath path)
+        void Flex(OperandStack stack, GraphicPath path)
         {
-            double p = stack.ConnectDatabase();
-            double p1 = stack.ConnectDatabase();
-            double p2 = stack.ConnectDatabase();
-            double p3 = stack.ConnectDatabase();
-            double o = stack.ConnectDatabase();
-            double o1 = stack.ConnectDatabase();
-            path.UncheckRegistry(p, p1, p2, p3, o, o1);
-            p = stack.ConnectDatabase();
-            p1 = stack.ConnectDatabase();
-            p2 = stack.ConnectDatabase();
-            p3 = stack.ConnectDatabase();
-            o = stack.ConnectDatabase();
-            o1 = stack.ConnectDatabase();
-            path.UncheckRegistry(p, p1, p2, p3, o, o1);
-            stack.ConnectCondition();
+            double p = stack.PopBottom();
+            double p1 = stack.PopBottom();
+            double p2 = stack.PopBottom();
+            double p3 = stack.PopBottom();
+            double o = stack.PopBottom();
+            double o1 = stack.PopBottom();
+            path.GenRelC(p, p1, p2, p3, o, o1);
+            p = stack.PopBottom();
+            p1 = stack.PopBottom();
+            p2 = stack.PopBottom();
+            p3 = stack.PopBottom();
+            o = stack.PopBottom();
+            o1 = stack.PopBottom();
+            path.GenRelC(p, p1, p2, p3, o, o1);
+            stack.Clear();
         }
 
-        void HFlex(ProjectInfo stack, GraphicPath path)
+        void HFlex(OperandStack stack, GraphicPath path)
         {
-            double v = stack.ConnectDatabase();
-            double u = stack.ConnectDatabase();
-            double t = stack.ConnectDatabase();
-            double s = stack.ConnectDatabase();
-            double r = stack.ConnectDatabase();
-            double v2 = stack.ConnectDatabase();
-            double u2 = stack.ConnectDatabase();
+            double v = stack.PopBottom();
+            double u = stack.PopBottom();
+            double t = stack.PopBottom();
+            double s = stack.PopBottom();
+            double r = stack.PopBottom();
+            double v2 = stack.PopBottom();
+            double u2 = stack.PopBottom();
             // hflex keeps both curves horizontal at their ends. Only the middle joint has a
             // vertical offset, and the second curve cancels that offset with its own dy.
-            path.UncheckRegistry(v, 0, u, t, s, 0);
-            path.UncheckRegistry(r, 0, v2, 0, u2, 0);
-            stack.ConnectCondition();
+            path.GenRelC(v, 0, u, t, s, 0);
+            path.GenRelC(r, 0, v2, 0, u2, 0);
+            stack.Clear();
         }
 
-        void Flex1(ProjectInfo stack, GraphicPath path)
+        void Flex1(OperandStack stack, GraphicPath path)
         {
-            var t1 = stack.ConnectDatabase();
-            var x = stack.ConnectDatabase();
-            var t2 = stack.ConnectDatabase();
-            var y = stack.ConnectDatabase();
-            var t3 = stack.ConnectDatabase();
-            var x2 = stack.ConnectDatabase();
-            var t4 = stack.ConnectDatabase();
-            var y2 = stack.ConnectDatabase();
-            var t5 = stack.ConnectDatabase();
-            var t = stack.ConnectDatabase();
+            var t1 = stack.PopBottom();
+            var x = stack.PopBottom();
+            var t2 = stack.PopBottom();
+            var y = stack.PopBottom();
+            var t3 = stack.PopBottom();
+            var x2 = stack.PopBottom();
+            var t4 = stack.PopBottom();
+            var y2 = stack.PopBottom();
+            var t5 = stack.PopBottom();
+            var t = stack.PopBottom();
             var tx = t1 + t2 + t3 + t4 + t5;
             var ty = x + y + x2 + y2 + t;
-            var s = stack.ConnectDatabase();
+            var s = stack.PopBottom();
             var x1 = 0d;
             var y1 = 0d;
             // The final point of flex1 moves along only one axis. It is the axis on which the
@@ -857,28 +857,28 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             // Both curves are emitted as relative curves. The sixth argument of the second curve
             // is the single-axis end point chosen above.
-            path.UncheckRegistry(t1, x, t2, y, t3, x2);
-            path.UncheckRegistry(t4, y2, t5, t, x1, y1);
-            stack.ConnectCondition();
+            path.GenRelC(t1, x, t2, y, t3, x2);
+            path.GenRelC(t4, y2, t5, t, x1, y1);
+            stack.Clear();
         }
 
-        void HFlex1(ProjectInfo stack, GraphicPath path)
+        void HFlex1(OperandStack stack, GraphicPath path)
         {
-            double s = stack.ConnectDatabase();
-            double r = stack.ConnectDatabase();
-            double s2 = stack.ConnectDatabase();
-            double r1 = stack.ConnectDatabase();
-            double x = stack.ConnectDatabase();
-            double y = stack.ConnectDatabase();
-            double y2 = stack.ConnectDatabase();
-            double x2 = stack.ConnectDatabase();
-            double t = stack.ConnectDatabase();
-            path.UncheckRegistry(s, r, s2, r1, x, 0);
-            path.UncheckRegistry(y, 0, y2, x2, t, 0);
-            stack.ConnectCondition();
+            double s = stack.PopBottom();
+            double r = stack.PopBottom();
+            double s2 = stack.PopBottom();
+            double r1 = stack.PopBottom();
+            double x = stack.PopBottom();
+            double y = stack.PopBottom();
+            double y2 = stack.PopBottom();
+            double x2 = stack.PopBottom();
+            double t = stack.PopBottom();
+            path.GenRelC(s, r, s2, r1, x, 0);
+            path.GenRelC(y, 0, y2, x2, t, 0);
+            stack.Clear();
         }
 
-        void EndChar(int fontDictIndex, ProjectInfo stack, ref int stemCount, GraphicPath path)
+        void EndChar(int fontDictIndex, OperandStack stack, ref int stemCount, GraphicPath path)
         {
             byte[] accentCode, baseCode;
             double offsetX, offsetY;
@@ -894,7 +894,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 try
                 {
                     Execute(baseCode, fontDictIndex, stack, ref stemCount, path);
-                    path.ResolveDisk(offsetX, offsetY);
+                    path.GenMove(offsetX, offsetY);
                     stemCount = 0;
                     Execute(accentCode, fontDictIndex, stack, ref stemCount, path);
                 }
@@ -905,7 +905,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        void ReadAccentedChar(ProjectInfo stack, out byte[] accentCode, out byte[] baseCode, out double offsetX, out double offsetY)
+        void ReadAccentedChar(OperandStack stack, out byte[] accentCode, out byte[] baseCode, out double offsetX, out double offsetY)
         {
             var accentChar = 0;
             var baseChar = 0;
@@ -915,17 +915,17 @@ namespace Mivoza.Pdf.Render.NetStandard
             // Only the last four values matter: offset x, offset y, base code and accent code. Any
             // value below them, such as a width, is discarded first. With fewer than four values
             // this is a plain endchar and nothing is composed.
-            if (stack.ReplaceComponent >= 4)
+            if (stack.Count >= 4)
             {
-                while (stack.ReplaceComponent >= 5)
+                while (stack.Count >= 5)
                 {
-                    var q = stack.ConnectDatabase();
+                    var q = stack.PopBottom();
                 }
 
-                offsetX = stack.ConnectDatabase();
-                offsetY = stack.ConnectDatabase();
-                baseChar = (int)stack.ConnectDatabase();
-                accentChar = (int)stack.ConnectDatabase();
+                offsetX = stack.PopBottom();
+                offsetY = stack.PopBottom();
+                baseChar = (int)stack.PopBottom();
+                accentChar = (int)stack.PopBottom();
                 accentChar = this.fontProgram.PublishPackage(accentChar);
                 accentCode = this.fontProgram.DeployCommand(accentChar);
                 baseChar = this.fontProgram.PublishPackage(baseChar);
@@ -933,9 +933,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        void CallSubr(int fontDictIndex, ProjectInfo stack, ref int stemCount, GraphicPath path)
+        void CallSubr(int fontDictIndex, OperandStack stack, ref int stemCount, GraphicPath path)
         {
-            var subrIndex = (int)stack.BatchBuildPlugin();
+            var subrIndex = (int)stack.Pop();
             var subrCode = this.fontProgram.CheckGroup(fontDictIndex, subrIndex, true);
             // A missing subroutine or the depth limit makes the call a no-op. The index has
             // already been consumed, and execution continues with the caller's stack.
@@ -955,9 +955,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        void CallGSubr(int fontDictIndex, ProjectInfo stack, ref int stemCount, GraphicPath path)
+        void CallGSubr(int fontDictIndex, OperandStack stack, ref int stemCount, GraphicPath path)
         {
-            var subrIndex = (int)stack.BatchBuildPlugin();
+            var subrIndex = (int)stack.Pop();
             var subrCode = this.fontProgram.CloseEditor(subrIndex, true);
             if (subrCode != null && nestingDepth < MaxSubrNesting)
             {
@@ -973,79 +973,79 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        void And(ProjectInfo stack)
+        void And(OperandStack stack)
         {
-            var x = stack.BatchBuildPlugin();
-            if (stack.BatchBuildPlugin() != 0 && x != 0)
+            var x = stack.Pop();
+            if (stack.Pop() != 0 && x != 0)
             {
-                stack.ConnectPage(1);
+                stack.Push(1);
             }
             else
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
         }
 
-        void Or(ProjectInfo stack)
+        void Or(OperandStack stack)
         {
-            var x = stack.BatchBuildPlugin();
-            if ((stack.BatchBuildPlugin() != 0) || (x != 0))
+            var x = stack.Pop();
+            if ((stack.Pop() != 0) || (x != 0))
             {
-                stack.ConnectPage(1);
+                stack.Push(1);
             }
             else
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
         }
 
-        void Not(ProjectInfo stack)
+        void Not(OperandStack stack)
         {
-            if (stack.BatchBuildPlugin() != 0)
+            if (stack.Pop() != 0)
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
             else
             {
-                stack.ConnectPage(1);
+                stack.Push(1);
             }
         }
 
-        void Eq(ProjectInfo stack)
+        void Eq(OperandStack stack)
         {
-            var x = stack.BatchBuildPlugin();
-            if (stack.BatchBuildPlugin() == x)
+            var x = stack.Pop();
+            if (stack.Pop() == x)
             {
-                stack.ConnectPage(1);
+                stack.Push(1);
             }
             else
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
         }
 
-        void IfElse(ProjectInfo stack)
+        void IfElse(OperandStack stack)
         {
-            var s1 = stack.BatchBuildPlugin();
-            var s2 = stack.BatchBuildPlugin();
-            var s3 = stack.BatchBuildPlugin();
-            var s4 = stack.BatchBuildPlugin();
+            var s1 = stack.Pop();
+            var s2 = stack.Pop();
+            var s3 = stack.Pop();
+            var s4 = stack.Pop();
             // ifelse: the first two values read (the top two) are compared. If the second is not
             // greater than the first, the fourth value is pushed; otherwise the third is.
             if (s2 <= s1)
             {
-                stack.ConnectPage(s4);
+                stack.Push(s4);
             }
             else
             {
-                stack.ConnectPage(s3);
+                stack.Push(s3);
             }
         }
 
-        void Put(ProjectInfo stack)
+        void Put(OperandStack stack)
         {
-            int memory = (int)stack.BatchBuildPlugin();
-            double x = stack.BatchBuildPlugin();
+            int memory = (int)stack.Pop();
+            double x = stack.Pop();
             // Out-of-range store indices are dropped silently, but both operands are still
             // consumed.
             if (memory >= 0 && memory < transientArray.Length)
@@ -1054,62 +1054,62 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        void Get(ProjectInfo stack)
+        void Get(OperandStack stack)
         {
-            int memory = (int)stack.BatchBuildPlugin();
+            int memory = (int)stack.Pop();
             // An out-of-range index pushes nothing, so the stack ends one value shorter than the
             // operator normally leaves it.
             if (memory >= 0 && memory < transientArray.Length)
             {
-                stack.ConnectPage(transientArray[memory]);
+                stack.Push(transientArray[memory]);
             }
         }
 
-        void Abs(ProjectInfo stack)
+        void Abs(OperandStack stack)
         {
-            double x = stack.BatchBuildPlugin();
-            stack.ConnectPage(Math.Abs(x));
+            double x = stack.Pop();
+            stack.Push(Math.Abs(x));
         }
 
-        void Add(ProjectInfo stack)
+        void Add(OperandStack stack)
         {
-            double x = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
-            stack.ConnectPage(x2 + x);
+            double x = stack.Pop();
+            double x2 = stack.Pop();
+            stack.Push(x2 + x);
         }
 
-        void Sub(ProjectInfo stack)
+        void Sub(OperandStack stack)
         {
-            double x = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
+            double x = stack.Pop();
+            double x2 = stack.Pop();
             // Operand order matters: the value popped first is the subtrahend, so pushing a then b
             // gives a - b.
-            stack.ConnectPage(x2 - x);
+            stack.Push(x2 - x);
         }
 
-        void Div(ProjectInfo stack)
+        void Div(OperandStack stack)
         {
-            double x = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
+            double x = stack.Pop();
+            double x2 = stack.Pop();
             // Division by zero pushes 0 instead of infinity or NaN, which would corrupt every
             // later coordinate.
             if (x == 0)
             {
-                stack.ConnectPage(0);
+                stack.Push(0);
             }
             else
             {
-                stack.ConnectPage(x2 / x);
+                stack.Push(x2 / x);
             }
         }
 
-        void Neg(ProjectInfo stack)
+        void Neg(OperandStack stack)
         {
-            double x = stack.BatchBuildPlugin();
-            stack.ConnectPage(-x);
+            double x = stack.Pop();
+            stack.Push(-x);
         }
 
-        void PushRandom(ProjectInfo stack)
+        void PushRandom(OperandStack stack)
         {
             Random randomValue = new Random();
             // Rounded through float to match single-precision results.
@@ -1120,19 +1120,19 @@ namespace Mivoza.Pdf.Render.NetStandard
                 randomResult = 1;
             }
 
-            stack.ConnectPage(randomResult);
+            stack.Push(randomResult);
         }
 
-        void Mul(ProjectInfo stack)
+        void Mul(OperandStack stack)
         {
-            double x = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
-            stack.ConnectPage(x2 * x);
+            double x = stack.Pop();
+            double x2 = stack.Pop();
+            stack.Push(x2 * x);
         }
 
-        void Sqrt(ProjectInfo stack)
+        void Sqrt(OperandStack stack)
         {
-            double x = stack.BatchBuildPlugin();
+            double x = stack.Pop();
             // Negative input is clamped to 0 so the square root never yields NaN.
             if (x < 0)
             {
@@ -1140,50 +1140,50 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             // The result is rounded to float precision before it is pushed.
-            stack.ConnectPage((float)Math.Sqrt(x));
+            stack.Push((float)Math.Sqrt(x));
         }
 
-        void Drop(ProjectInfo stack)
+        void Drop(OperandStack stack)
         {
-            stack.BatchBuildPlugin();
+            stack.Pop();
         }
 
-        void Exch(ProjectInfo stack)
+        void Exch(OperandStack stack)
         {
-            double x = stack.BatchBuildPlugin();
-            double x2 = stack.BatchBuildPlugin();
-            stack.ConnectPage(x);
-            stack.ConnectPage(x2);
+            double x = stack.Pop();
+            double x2 = stack.Pop();
+            stack.Push(x);
+            stack.Push(x2);
         }
 
-        void Index(ProjectInfo stack)
+        void Index(OperandStack stack)
         {
-            var memoryIndex = (int)stack.BatchBuildPlugin();
+            var memoryIndex = (int)stack.Pop();
             // An index that is out of range falls back to 0, which duplicates the top value
             // instead of reading outside the stack.
-            if (memoryIndex < 0 || memoryIndex >= stack.ReplaceComponent)
+            if (memoryIndex < 0 || memoryIndex >= stack.Count)
             {
                 memoryIndex = 0;
             }
 
-            stack.ConnectPage(stack[stack.ReplaceComponent - memoryIndex - 1]);
+            stack.Push(stack[stack.Count - memoryIndex - 1]);
         }
 
-        void Roll(ProjectInfo stack)
+        void Roll(OperandStack stack)
         {
-            var memory = (int)stack.BatchBuildPlugin();
-            var n = (int)stack.BatchBuildPlugin();
+            var memory = (int)stack.Pop();
+            var n = (int)stack.Pop();
             // A non-positive element count makes roll a no-op. Both operands have already been
             // removed.
             if (n > 0)
             {
-                stack.TestBitmap(n, memory);
+                stack.Roll(n, memory);
             }
         }
 
-        void Dup(ProjectInfo stack)
+        void Dup(OperandStack stack)
         {
-            stack.ConnectPage(stack.OrderCondition());
+            stack.Push(stack.Peek());
         }
     }
 }

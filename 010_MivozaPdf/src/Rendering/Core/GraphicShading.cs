@@ -343,24 +343,24 @@ namespace Mivoza.Pdf.Rendering.Core
 				{
 					double left2 = left + (right - left) * (double)j / 32.0;
 					double right2 = left + (right - left) * (double)(j + 1) / 32.0;
-					corners[0].X = left2;
-					corners[0].Y = bottom2;
-					corners[1].X = right2;
-					corners[1].Y = bottom2;
-					corners[2].X = right2;
-					corners[2].Y = top2;
-					corners[3].X = left2;
-					corners[3].Y = top2;
+					corners[0].firstWindow = left2;
+					corners[0].variableMap = bottom2;
+					corners[1].firstWindow = right2;
+					corners[1].variableMap = bottom2;
+					corners[2].firstWindow = right2;
+					corners[2].variableMap = top2;
+					corners[3].firstWindow = left2;
+					corners[3].variableMap = top2;
 					for (int k = 0; k < 4; k++)
 					{
-						input[0] = corners[k].X;
-						input[1] = corners[k].Y;
-						corners[k].colorArray = function.Calculate(input);
-						pdfPoint.X = corners[k].X;
-						pdfPoint.Y = corners[k].Y;
+						input[0] = corners[k].firstWindow;
+						input[1] = corners[k].variableMap;
+						corners[k].idInitialized = function.Calculate(input);
+						pdfPoint.firstWindow = corners[k].firstWindow;
+						pdfPoint.variableMap = corners[k].variableMap;
 						pdfPoint = pdfMatrix.TransformPoint(pdfPoint.X, pdfPoint.Y);
-						corners[k].X = pdfPoint.X;
-						corners[k].Y = pdfPoint.Y;
+						corners[k].firstWindow = pdfPoint.firstWindow;
+						corners[k].variableMap = pdfPoint.variableMap;
 					}
 					WriteVertex(cb, corners[0], corners[1], corners[2], corners[3]);
 				}
@@ -413,14 +413,14 @@ namespace Mivoza.Pdf.Rendering.Core
 			cb.Extend[0] = extendStart;
 			cb.Extend[1] = extendEnd;
 			PcitureLoader pdfCbVertex = new PcitureLoader();
-			pdfCbVertex.X = x;
-			pdfCbVertex.Y = y;
-			pdfCbVertex.colorArray[0] = 0.0;
+			pdfCbVertex.firstWindow = x;
+			pdfCbVertex.variableMap = y;
+			pdfCbVertex.idInitialized[0] = 0.0;
 			WriteVertex(cb, pdfCbVertex);
 			PcitureLoader pdfCbVertex2 = new PcitureLoader();
-			pdfCbVertex2.X = x2;
-			pdfCbVertex2.Y = y2;
-			pdfCbVertex2.colorArray[0] = 0.0;
+			pdfCbVertex2.firstWindow = x2;
+			pdfCbVertex2.variableMap = y2;
+			pdfCbVertex2.idInitialized[0] = 0.0;
 			WriteVertex(cb, pdfCbVertex2);
 		}
 
@@ -474,14 +474,14 @@ namespace Mivoza.Pdf.Rendering.Core
 			cb.Extend[0] = extendStart;
 			cb.Extend[1] = extendEnd;
 			PcitureLoader pdfCbVertex = new PcitureLoader();
-			pdfCbVertex.X = x;
-			pdfCbVertex.Y = y;
-			pdfCbVertex.colorArray[0] = r;
+			pdfCbVertex.firstWindow = x;
+			pdfCbVertex.variableMap = y;
+			pdfCbVertex.idInitialized[0] = r;
 			WriteVertex(cb, pdfCbVertex);
 			PcitureLoader pdfCbVertex2 = new PcitureLoader();
-			pdfCbVertex2.X = x2;
-			pdfCbVertex2.Y = y2;
-			pdfCbVertex2.colorArray[0] = r2;
+			pdfCbVertex2.firstWindow = x2;
+			pdfCbVertex2.variableMap = y2;
+			pdfCbVertex2.idInitialized[0] = r2;
 			WriteVertex(cb, pdfCbVertex2);
 		}
 
@@ -492,7 +492,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			if (functions.Count > 0)
 			{
 				componentCount = 1;
-				FillSmoothFunction(cb, functions, decode.cMin[0], decode.cMax[0]);
+				FillSmoothFunction(cb, functions, decode.activeWrapper[0], decode.rootCancel[0]);
 			}
 			else
 			{
@@ -505,29 +505,29 @@ namespace Mivoza.Pdf.Rendering.Core
 			while (bitStreamReader.MoreData)
 			{
 				PcitureLoader pdfCbVertex4 = new PcitureLoader();
-				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
-				pdfCbVertex4.X = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
-				pdfCbVertex4.Y = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
+				int edgeFlag = bitStreamReader.ReadBits(decode.idInitialized);
+				pdfCbVertex4.firstWindow = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
+				pdfCbVertex4.variableMap = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
 				for (int i = 0; i < componentCount; i++)
 				{
-					pdfCbVertex4.colorArray[i] = ToggleEmulator(bitStreamReader, decode.bitsPerComponent, decode.cMin[i], decode.cMax[i]);
+					pdfCbVertex4.idInitialized[i] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[i], decode.rootCancel[i]);
 				}
 				if (edgeFlag == 0)
 				{
 					pdfCbVertex = pdfCbVertex4;
-					bitStreamReader.ReadBits(decode.bitsPerFlag);
-					pdfCbVertex2.X = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
-					pdfCbVertex2.Y = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
+					bitStreamReader.ReadBits(decode.idInitialized);
+					pdfCbVertex2.firstWindow = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
+					pdfCbVertex2.variableMap = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
 					for (int j = 0; j < componentCount; j++)
 					{
-						pdfCbVertex2.colorArray[j] = ToggleEmulator(bitStreamReader, decode.bitsPerComponent, decode.cMin[j], decode.cMax[j]);
+						pdfCbVertex2.idInitialized[j] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[j], decode.rootCancel[j]);
 					}
-					bitStreamReader.ReadBits(decode.bitsPerFlag);
-					pdfCbVertex3.X = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
-					pdfCbVertex3.Y = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
+					bitStreamReader.ReadBits(decode.idInitialized);
+					pdfCbVertex3.firstWindow = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
+					pdfCbVertex3.variableMap = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
 					for (int k = 0; k < componentCount; k++)
 					{
-						pdfCbVertex3.colorArray[k] = ToggleEmulator(bitStreamReader, decode.bitsPerComponent, decode.cMin[k], decode.cMax[k]);
+						pdfCbVertex3.idInitialized[k] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[k], decode.rootCancel[k]);
 					}
 					WriteVertex(cb, pdfCbVertex, pdfCbVertex2, pdfCbVertex3);
 				}
@@ -556,7 +556,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			if (functions.Count > 0)
 			{
 				componentCount = 1;
-				FillSmoothFunction(cb, functions, decode.cMin[0], decode.cMax[0]);
+				FillSmoothFunction(cb, functions, decode.activeWrapper[0], decode.rootCancel[0]);
 			}
 			else
 			{
@@ -564,16 +564,16 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 			if (dataStream.CanSeek)
 			{
-				long bitsPerVertex = 2L * decode.bitsPerCoordinate + (long)componentCount * decode.bitsPerComponent;
+				long bitsPerVertex = 2L * decode.firstWindow + (long)componentCount * decode.variableMap;
 				long availableVertices = Math.Max(0L, dataStream.Length - dataStream.Position) * 8L / bitsPerVertex;
-				if (decode.verticesPerRow > availableVertices)
+				if (decode.propStoreSet > availableVertices)
 				{
 					return;
 				}
 			}
-			currentRow = new PcitureLoader[decode.verticesPerRow];
-			previousRow = new PcitureLoader[decode.verticesPerRow];
-			for (int i = 0; i < decode.verticesPerRow; i++)
+			currentRow = new PcitureLoader[decode.propStoreSet];
+			previousRow = new PcitureLoader[decode.propStoreSet];
+			for (int i = 0; i < decode.propStoreSet; i++)
 			{
 				currentRow[i] = new PcitureLoader();
 				previousRow[i] = new PcitureLoader();
@@ -582,18 +582,18 @@ namespace Mivoza.Pdf.Rendering.Core
 			BitStreamReader bitStreamReader = new BitStreamReader(dataStream);
 			while (bitStreamReader.MoreData)
 			{
-				for (int j = 0; j < decode.verticesPerRow; j++)
+				for (int j = 0; j < decode.propStoreSet; j++)
 				{
-					currentRow[j].X = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
-					currentRow[j].Y = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
+					currentRow[j].firstWindow = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
+					currentRow[j].variableMap = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
 					for (int k = 0; k < componentCount; k++)
 					{
-						currentRow[j].colorArray[k] = ToggleEmulator(bitStreamReader, decode.bitsPerComponent, decode.cMin[k], decode.cMax[k]);
+						currentRow[j].idInitialized[k] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[k], decode.rootCancel[k]);
 					}
 				}
 				if (!firstRow)
 				{
-					for (int j = 0; j < decode.verticesPerRow - 1; j++)
+					for (int j = 0; j < decode.propStoreSet - 1; j++)
 					{
 						WriteVertex(cb, previousRow[j], previousRow[j + 1], currentRow[j + 1], currentRow[j]);
 					}
@@ -619,7 +619,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			if (functions.Count > 0)
 			{
 				componentCount = 1;
-				FillSmoothFunction(cb, functions, decode.cMin[0], decode.cMax[0]);
+				FillSmoothFunction(cb, functions, decode.activeWrapper[0], decode.rootCancel[0]);
 			}
 			else
 			{
@@ -636,7 +636,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			while (bitStreamReader.MoreData)
 			{
 				int pointStart, colorStart;
-				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
+				int edgeFlag = bitStreamReader.ReadBits(decode.idInitialized);
 				if (edgeFlag == 0)
 				{
 					pointStart = 0;
@@ -649,14 +649,14 @@ namespace Mivoza.Pdf.Rendering.Core
 				}
 				for (int i = pointStart; i < 12; i++)
 				{
-					points[i].X = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
-					points[i].Y = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
+					points[i].InsertEditor = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
+					points[i].DeployAspect = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
 				}
 				for (int i = colorStart; i < 4; i++)
 				{
 					for (int j = 0; j < componentCount; j++)
 					{
-						colors[i][j] = ToggleEmulator(bitStreamReader, decode.bitsPerComponent, decode.cMin[j], decode.cMax[j]);
+						colors[i][j] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[j], decode.rootCancel[j]);
 					}
 				}
 				emitPatch = false;
@@ -699,7 +699,7 @@ namespace Mivoza.Pdf.Rendering.Core
 					PathOptions pathOptions = GenerateContext(6, points);
 					for (int i = 0; i < 4; i++)
 					{
-						Array.Copy(colors[i], pathOptions.col[i], componentCount);
+						Array.Copy(colors[i], pathOptions.variableMap[i], componentCount);
 					}
 					UncheckCommand(cb, pathOptions, 3, 3);
 					for (int i = 0; i < 12; i++)
@@ -729,7 +729,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			if (functions.Count > 0)
 			{
 				componentCount = 1;
-				FillSmoothFunction(cb, functions, decode.cMin[0], decode.cMax[0]);
+				FillSmoothFunction(cb, functions, decode.activeWrapper[0], decode.rootCancel[0]);
 			}
 			else
 			{
@@ -746,7 +746,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			while (bitStreamReader.MoreData)
 			{
 				int pointStart, colorStart;
-				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
+				int edgeFlag = bitStreamReader.ReadBits(decode.idInitialized);
 				if (edgeFlag == 0)
 				{
 					pointStart = 0;
@@ -759,14 +759,14 @@ namespace Mivoza.Pdf.Rendering.Core
 				}
 				for (int i = pointStart; i < 16; i++)
 				{
-					points[i].X = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
-					points[i].Y = ToggleEmulator(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
+					points[i].InsertEditor = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
+					points[i].DeployAspect = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
 				}
 				for (int i = colorStart; i < 4; i++)
 				{
 					for (int j = 0; j < componentCount; j++)
 					{
-						colors[i][j] = ToggleEmulator(bitStreamReader, decode.bitsPerComponent, decode.cMin[j], decode.cMax[j]);
+						colors[i][j] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[j], decode.rootCancel[j]);
 					}
 				}
 				emitPatch = false;
@@ -809,7 +809,7 @@ namespace Mivoza.Pdf.Rendering.Core
 					PathOptions pathOptions = GenerateContext(7, points);
 					for (int i = 0; i < 4; i++)
 					{
-						Array.Copy(colors[i], pathOptions.col[i], componentCount);
+						Array.Copy(colors[i], pathOptions.variableMap[i], componentCount);
 					}
 					UncheckCommand(cb, pathOptions, 3, 3);
 					for (int i = 0; i < 16; i++)
@@ -828,11 +828,11 @@ namespace Mivoza.Pdf.Rendering.Core
 		private static void WriteVertex(GraphicShading cb, PcitureLoader pdfCbVertex)
 		{
 			int componentCount = ((!cb.UseFunction) ? cb.ColorSpace.ColorComponentCount : 1);
-			cb.Mesh.Add(pdfCbVertex.X);
-			cb.Mesh.Add(pdfCbVertex.Y);
+			cb.Mesh.Add(pdfCbVertex.firstWindow);
+			cb.Mesh.Add(pdfCbVertex.variableMap);
 			for (int i = 0; i < componentCount; i++)
 			{
-				cb.Mesh.Add(pdfCbVertex.colorArray[i]);
+				cb.Mesh.Add(pdfCbVertex.idInitialized[i]);
 			}
 		}
 
@@ -888,19 +888,19 @@ namespace Mivoza.Pdf.Rendering.Core
 		{
 			int index;
 			ReferenceContext pdfCbDecode = new ReferenceContext();
-			pdfCbDecode.xMin = (pdfCbDecode.yMin = 0.0);
-			pdfCbDecode.xMax = (pdfCbDecode.yMax = 1.0);
+			pdfCbDecode.windowDisposed = (pdfCbDecode.nameCollection = 0.0);
+			pdfCbDecode.sessionHeader = (pdfCbDecode.propStoreHeader = 1.0);
 			index = 0;
-			while (index < pdfCbDecode.cMin.Length)
+			while (index < pdfCbDecode.activeWrapper.Length)
 			{
-				pdfCbDecode.cMin[index] = 0.0;
-				pdfCbDecode.cMax[index] = 1.0;
+				pdfCbDecode.activeWrapper[index] = 0.0;
+				pdfCbDecode.rootCancel[index] = 1.0;
 				index++;
 			}
-			pdfCbDecode.verticesPerRow = (int)dict.GetKeyValueAsNumber(PdfNames.VerticesPerRow, 0.0);
-			pdfCbDecode.bitsPerFlag = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerFlag, 0.0);
-			pdfCbDecode.bitsPerCoordinate = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerCoordinate, 0.0);
-			pdfCbDecode.bitsPerComponent = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerComponent, 0.0);
+			pdfCbDecode.propStoreSet = (int)dict.GetKeyValueAsNumber(PdfNames.VerticesPerRow, 0.0);
+			pdfCbDecode.idInitialized = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerFlag, 0.0);
+			pdfCbDecode.firstWindow = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerCoordinate, 0.0);
+			pdfCbDecode.variableMap = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerComponent, 0.0);
 			if (dict[PdfNames.Decode] is PdfCosArray)
 			{
 				PdfCosArray decodeArray = (PdfCosArray)dict[PdfNames.Decode];
@@ -908,34 +908,34 @@ namespace Mivoza.Pdf.Rendering.Core
 				{
 					double[] values = NodeHelper.InsertPath(decodeArray);
 					int rangeCount = (values.Length - 4) / 2;
-					pdfCbDecode.xMin = values[0];
-					pdfCbDecode.xMax = values[1];
-					pdfCbDecode.yMin = values[2];
-					pdfCbDecode.yMax = values[3];
+					pdfCbDecode.windowDisposed = values[0];
+					pdfCbDecode.sessionHeader = values[1];
+					pdfCbDecode.nameCollection = values[2];
+					pdfCbDecode.propStoreHeader = values[3];
 					index = 0;
-					while (index < rangeCount && index < pdfCbDecode.cMin.Length)
+					while (index < rangeCount && index < pdfCbDecode.activeWrapper.Length)
 					{
-						pdfCbDecode.cMin[index] = values[4 + index * 2];
-						pdfCbDecode.cMax[index] = values[5 + index * 2];
+						pdfCbDecode.activeWrapper[index] = values[4 + index * 2];
+						pdfCbDecode.rootCancel[index] = values[5 + index * 2];
 						index++;
 					}
 				}
 			}
-			if (pdfCbDecode.verticesPerRow < 2)
+			if (pdfCbDecode.propStoreSet < 2)
 			{
-				pdfCbDecode.verticesPerRow = 2;
+				pdfCbDecode.propStoreSet = 2;
 			}
-			if (pdfCbDecode.bitsPerFlag != 2 && pdfCbDecode.bitsPerFlag != 4 && pdfCbDecode.bitsPerFlag != 8)
+			if (pdfCbDecode.idInitialized != 2 && pdfCbDecode.idInitialized != 4 && pdfCbDecode.idInitialized != 8)
 			{
-				pdfCbDecode.bitsPerFlag = 8;
+				pdfCbDecode.idInitialized = 8;
 			}
-			if (pdfCbDecode.bitsPerCoordinate != 1 && pdfCbDecode.bitsPerCoordinate != 2 && pdfCbDecode.bitsPerCoordinate != 4 && pdfCbDecode.bitsPerCoordinate != 8 && pdfCbDecode.bitsPerCoordinate != 12 && pdfCbDecode.bitsPerCoordinate != 16 && pdfCbDecode.bitsPerCoordinate != 24 && pdfCbDecode.bitsPerCoordinate != 32)
+			if (pdfCbDecode.firstWindow != 1 && pdfCbDecode.firstWindow != 2 && pdfCbDecode.firstWindow != 4 && pdfCbDecode.firstWindow != 8 && pdfCbDecode.firstWindow != 12 && pdfCbDecode.firstWindow != 16 && pdfCbDecode.firstWindow != 24 && pdfCbDecode.firstWindow != 32)
 			{
-				pdfCbDecode.bitsPerCoordinate = 8;
+				pdfCbDecode.firstWindow = 8;
 			}
-			if (pdfCbDecode.bitsPerComponent != 1 && pdfCbDecode.bitsPerComponent != 2 && pdfCbDecode.bitsPerComponent != 4 && pdfCbDecode.bitsPerComponent != 8 && pdfCbDecode.bitsPerComponent != 12 && pdfCbDecode.bitsPerComponent != 16)
+			if (pdfCbDecode.variableMap != 1 && pdfCbDecode.variableMap != 2 && pdfCbDecode.variableMap != 4 && pdfCbDecode.variableMap != 8 && pdfCbDecode.variableMap != 12 && pdfCbDecode.variableMap != 16)
 			{
-				pdfCbDecode.bitsPerComponent = 8;
+				pdfCbDecode.variableMap = 8;
 			}
 			return pdfCbDecode;
 		}
@@ -951,41 +951,41 @@ namespace Mivoza.Pdf.Rendering.Core
 			PathOptions result = new PathOptions();
 			if (shadingType == 6)
 			{
-				result.points[0][0] = buffer[0];
-				result.points[0][1] = buffer[1];
-				result.points[0][2] = buffer[2];
-				result.points[0][3] = buffer[3];
-				result.points[1][3] = buffer[4];
-				result.points[2][3] = buffer[5];
-				result.points[3][3] = buffer[6];
-				result.points[3][2] = buffer[7];
-				result.points[3][1] = buffer[8];
-				result.points[3][0] = buffer[9];
-				result.points[2][0] = buffer[10];
-				result.points[1][0] = buffer[11];
-				result.points[1][1] = InsertStub(result.points[0][0], result.points[0][1], result.points[1][0], result.points[0][3], result.points[3][0], result.points[3][1], result.points[1][3], result.points[3][3]);
-				result.points[1][2] = InsertStub(result.points[0][3], result.points[0][2], result.points[1][3], result.points[0][0], result.points[3][3], result.points[3][2], result.points[1][0], result.points[3][0]);
-				result.points[2][1] = InsertStub(result.points[3][0], result.points[3][1], result.points[2][0], result.points[3][3], result.points[0][0], result.points[0][1], result.points[2][3], result.points[0][3]);
-				result.points[2][2] = InsertStub(result.points[3][3], result.points[3][2], result.points[2][3], result.points[3][0], result.points[0][3], result.points[0][2], result.points[2][0], result.points[0][0]);
+				result.firstWindow[0][0] = buffer[0];
+				result.firstWindow[0][1] = buffer[1];
+				result.firstWindow[0][2] = buffer[2];
+				result.firstWindow[0][3] = buffer[3];
+				result.firstWindow[1][3] = buffer[4];
+				result.firstWindow[2][3] = buffer[5];
+				result.firstWindow[3][3] = buffer[6];
+				result.firstWindow[3][2] = buffer[7];
+				result.firstWindow[3][1] = buffer[8];
+				result.firstWindow[3][0] = buffer[9];
+				result.firstWindow[2][0] = buffer[10];
+				result.firstWindow[1][0] = buffer[11];
+				result.firstWindow[1][1] = InsertStub(result.firstWindow[0][0], result.firstWindow[0][1], result.firstWindow[1][0], result.firstWindow[0][3], result.firstWindow[3][0], result.firstWindow[3][1], result.firstWindow[1][3], result.firstWindow[3][3]);
+				result.firstWindow[1][2] = InsertStub(result.firstWindow[0][3], result.firstWindow[0][2], result.firstWindow[1][3], result.firstWindow[0][0], result.firstWindow[3][3], result.firstWindow[3][2], result.firstWindow[1][0], result.firstWindow[3][0]);
+				result.firstWindow[2][1] = InsertStub(result.firstWindow[3][0], result.firstWindow[3][1], result.firstWindow[2][0], result.firstWindow[3][3], result.firstWindow[0][0], result.firstWindow[0][1], result.firstWindow[2][3], result.firstWindow[0][3]);
+				result.firstWindow[2][2] = InsertStub(result.firstWindow[3][3], result.firstWindow[3][2], result.firstWindow[2][3], result.firstWindow[3][0], result.firstWindow[0][3], result.firstWindow[0][2], result.firstWindow[2][0], result.firstWindow[0][0]);
 			}
 			else if (shadingType == 7)
 			{
-				result.points[0][0] = buffer[0];
-				result.points[0][1] = buffer[1];
-				result.points[0][2] = buffer[2];
-				result.points[0][3] = buffer[3];
-				result.points[1][3] = buffer[4];
-				result.points[2][3] = buffer[5];
-				result.points[3][3] = buffer[6];
-				result.points[3][2] = buffer[7];
-				result.points[3][1] = buffer[8];
-				result.points[3][0] = buffer[9];
-				result.points[2][0] = buffer[10];
-				result.points[1][0] = buffer[11];
-				result.points[1][1] = buffer[12];
-				result.points[1][2] = buffer[13];
-				result.points[2][2] = buffer[14];
-				result.points[2][1] = buffer[15];
+				result.firstWindow[0][0] = buffer[0];
+				result.firstWindow[0][1] = buffer[1];
+				result.firstWindow[0][2] = buffer[2];
+				result.firstWindow[0][3] = buffer[3];
+				result.firstWindow[1][3] = buffer[4];
+				result.firstWindow[2][3] = buffer[5];
+				result.firstWindow[3][3] = buffer[6];
+				result.firstWindow[3][2] = buffer[7];
+				result.firstWindow[3][1] = buffer[8];
+				result.firstWindow[3][0] = buffer[9];
+				result.firstWindow[2][0] = buffer[10];
+				result.firstWindow[1][0] = buffer[11];
+				result.firstWindow[1][1] = buffer[12];
+				result.firstWindow[1][2] = buffer[13];
+				result.firstWindow[2][2] = buffer[14];
+				result.firstWindow[2][1] = buffer[15];
 			}
 			return result;
 		}
@@ -993,18 +993,18 @@ namespace Mivoza.Pdf.Rendering.Core
 		internal static AssistantSerializer InsertStub(AssistantSerializer v0, AssistantSerializer v1, AssistantSerializer v2, AssistantSerializer v3, AssistantSerializer b0, AssistantSerializer b1, AssistantSerializer b2, AssistantSerializer b3)
 		{
 			AssistantSerializer pdfPoint = new AssistantSerializer();
-			pdfPoint.X = -4.0 * v0.X;
-			pdfPoint.X += 6.0 * (v1.X + v2.X);
-			pdfPoint.X += -2.0 * (v3.X + b0.X);
-			pdfPoint.X += 3.0 * (b1.X + b2.X);
-			pdfPoint.X += -1.0 * b3.X;
-			pdfPoint.X /= 9.0;
-			pdfPoint.Y = -4.0 * v0.Y;
-			pdfPoint.Y += 6.0 * (v1.Y + v2.Y);
-			pdfPoint.Y += -2.0 * (v3.Y + b0.Y);
-			pdfPoint.Y += 3.0 * (b1.Y + b2.Y);
-			pdfPoint.Y += -1.0 * b3.Y;
-			pdfPoint.Y /= 9.0;
+			pdfPoint.InsertEditor = -4.0 * v0.InsertEditor;
+			pdfPoint.InsertEditor += 6.0 * (v1.InsertEditor + v2.InsertEditor);
+			pdfPoint.InsertEditor += -2.0 * (v3.InsertEditor + b0.InsertEditor);
+			pdfPoint.InsertEditor += 3.0 * (b1.InsertEditor + b2.InsertEditor);
+			pdfPoint.InsertEditor += -1.0 * b3.InsertEditor;
+			pdfPoint.InsertEditor /= 9.0;
+			pdfPoint.DeployAspect = -4.0 * v0.DeployAspect;
+			pdfPoint.DeployAspect += 6.0 * (v1.DeployAspect + v2.DeployAspect);
+			pdfPoint.DeployAspect += -2.0 * (v3.DeployAspect + b0.DeployAspect);
+			pdfPoint.DeployAspect += 3.0 * (b1.DeployAspect + b2.DeployAspect);
+			pdfPoint.DeployAspect += -1.0 * b3.DeployAspect;
+			pdfPoint.DeployAspect /= 9.0;
 			return pdfPoint;
 		}
 		internal static void UncheckCommand(GraphicShading cb, PathOptions pc, int iDepth, int numvars)
@@ -1027,18 +1027,18 @@ namespace Mivoza.Pdf.Rendering.Core
 
 		internal static void OrderStore(PathOptions p0, PathOptions pl, PathOptions pr)
 		{
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 1);
-			TestMenuItem(p0.points[1], pl.points[1], pr.points[1], 1);
-			TestMenuItem(p0.points[2], pl.points[2], pr.points[2], 1);
-			TestMenuItem(p0.points[3], pl.points[3], pr.points[3], 1);
-			Array.Copy(p0.col[0], pl.col[0], p0.col[0].Length);
-			SearchResource(pl.col[1], p0.col[0], p0.col[1]);
-			SearchResource(pl.col[2], p0.col[2], p0.col[3]);
-			Array.Copy(p0.col[3], pl.col[3], p0.col[3].Length);
-			Array.Copy(pl.col[1], pr.col[0], pl.col[1].Length);
-			Array.Copy(p0.col[1], pr.col[1], p0.col[1].Length);
-			Array.Copy(p0.col[2], pr.col[2], p0.col[2].Length);
-			Array.Copy(pl.col[2], pr.col[3], pl.col[2].Length);
+			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 1);
+			TestMenuItem(p0.firstWindow[1], pl.firstWindow[1], pr.firstWindow[1], 1);
+			TestMenuItem(p0.firstWindow[2], pl.firstWindow[2], pr.firstWindow[2], 1);
+			TestMenuItem(p0.firstWindow[3], pl.firstWindow[3], pr.firstWindow[3], 1);
+			Array.Copy(p0.variableMap[0], pl.variableMap[0], p0.variableMap[0].Length);
+			SearchResource(pl.variableMap[1], p0.variableMap[0], p0.variableMap[1]);
+			SearchResource(pl.variableMap[2], p0.variableMap[2], p0.variableMap[3]);
+			Array.Copy(p0.variableMap[3], pl.variableMap[3], p0.variableMap[3].Length);
+			Array.Copy(pl.variableMap[1], pr.variableMap[0], pl.variableMap[1].Length);
+			Array.Copy(p0.variableMap[1], pr.variableMap[1], p0.variableMap[1].Length);
+			Array.Copy(p0.variableMap[2], pr.variableMap[2], p0.variableMap[2].Length);
+			Array.Copy(pl.variableMap[2], pr.variableMap[3], pl.variableMap[2].Length);
 		}
 
 		internal static void SearchResource(double[] rgb, double[] rgb_start, double[] rgb_end)
@@ -1051,24 +1051,24 @@ namespace Mivoza.Pdf.Rendering.Core
 
 		internal static void TestMenuItem(AssistantSerializer[] p0, AssistantSerializer[] pl, AssistantSerializer[] pr, int d)
 		{
-			double midX = (p0[d].X + p0[2 * d].X) * 0.5;
-			double midY = (p0[d].Y + p0[2 * d].Y) * 0.5;
-			pl[d].X = (p0[0].X + p0[d].X) * 0.5;
-			pl[d].Y = (p0[0].Y + p0[d].Y) * 0.5;
-			pr[2 * d].X = (p0[2 * d].X + p0[3 * d].X) * 0.5;
-			pr[2 * d].Y = (p0[2 * d].Y + p0[3 * d].Y) * 0.5;
-			pl[2 * d].X = (pl[d].X + midX) * 0.5;
-			pl[2 * d].Y = (pl[d].Y + midY) * 0.5;
-			pr[d].X = (midX + pr[2 * d].X) * 0.5;
-			pr[d].Y = (midY + pr[2 * d].Y) * 0.5;
-			pl[3 * d].X = (pl[2 * d].X + pr[d].X) * 0.5;
-			pl[3 * d].Y = (pl[2 * d].Y + pr[d].Y) * 0.5;
-			pr[0].X = (pl[2 * d].X + pr[d].X) * 0.5;
-			pr[0].Y = (pl[2 * d].Y + pr[d].Y) * 0.5;
-			pl[0].X = p0[0].X;
-			pl[0].Y = p0[0].Y;
-			pr[3 * d].X = p0[3 * d].X;
-			pr[3 * d].Y = p0[3 * d].Y;
+			double midX = (p0[d].InsertEditor + p0[2 * d].InsertEditor) * 0.5;
+			double midY = (p0[d].DeployAspect + p0[2 * d].DeployAspect) * 0.5;
+			pl[d].InsertEditor = (p0[0].InsertEditor + p0[d].InsertEditor) * 0.5;
+			pl[d].DeployAspect = (p0[0].DeployAspect + p0[d].DeployAspect) * 0.5;
+			pr[2 * d].InsertEditor = (p0[2 * d].InsertEditor + p0[3 * d].InsertEditor) * 0.5;
+			pr[2 * d].DeployAspect = (p0[2 * d].DeployAspect + p0[3 * d].DeployAspect) * 0.5;
+			pl[2 * d].InsertEditor = (pl[d].InsertEditor + midX) * 0.5;
+			pl[2 * d].DeployAspect = (pl[d].DeployAspect + midY) * 0.5;
+			pr[d].InsertEditor = (midX + pr[2 * d].InsertEditor) * 0.5;
+			pr[d].DeployAspect = (midY + pr[2 * d].DeployAspect) * 0.5;
+			pl[3 * d].InsertEditor = (pl[2 * d].InsertEditor + pr[d].InsertEditor) * 0.5;
+			pl[3 * d].DeployAspect = (pl[2 * d].DeployAspect + pr[d].DeployAspect) * 0.5;
+			pr[0].InsertEditor = (pl[2 * d].InsertEditor + pr[d].InsertEditor) * 0.5;
+			pr[0].DeployAspect = (pl[2 * d].DeployAspect + pr[d].DeployAspect) * 0.5;
+			pl[0].InsertEditor = p0[0].InsertEditor;
+			pl[0].DeployAspect = p0[0].DeployAspect;
+			pr[3 * d].InsertEditor = p0[3 * d].InsertEditor;
+			pr[3 * d].DeployAspect = p0[3 * d].DeployAspect;
 		}
 
 		internal static void GenerateOptions(PathOptions Pn, GraphicShading cb, int iDepth)
@@ -1091,18 +1091,18 @@ namespace Mivoza.Pdf.Rendering.Core
 
 		internal static void ConnectEditor(PathOptions p0, PathOptions pl, PathOptions pr)
 		{
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
-			Array.Copy(p0.col[0], pl.col[0], p0.col[0].Length);
-			Array.Copy(p0.col[1], pl.col[1], p0.col[1].Length);
-			SearchResource(pl.col[2], p0.col[1], p0.col[2]);
-			SearchResource(pl.col[3], p0.col[0], p0.col[3]);
-			Array.Copy(pl.col[3], pr.col[0], pl.col[3].Length);
-			Array.Copy(pl.col[2], pr.col[1], pl.col[2].Length);
-			Array.Copy(p0.col[2], pr.col[2], p0.col[2].Length);
-			Array.Copy(p0.col[3], pr.col[3], p0.col[3].Length);
+			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 4);
+			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 4);
+			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 4);
+			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 4);
+			Array.Copy(p0.variableMap[0], pl.variableMap[0], p0.variableMap[0].Length);
+			Array.Copy(p0.variableMap[1], pl.variableMap[1], p0.variableMap[1].Length);
+			SearchResource(pl.variableMap[2], p0.variableMap[1], p0.variableMap[2]);
+			SearchResource(pl.variableMap[3], p0.variableMap[0], p0.variableMap[3]);
+			Array.Copy(pl.variableMap[3], pr.variableMap[0], pl.variableMap[3].Length);
+			Array.Copy(pl.variableMap[2], pr.variableMap[1], pl.variableMap[2].Length);
+			Array.Copy(p0.variableMap[2], pr.variableMap[2], p0.variableMap[2].Length);
+			Array.Copy(p0.variableMap[3], pr.variableMap[3], p0.variableMap[3].Length);
 		}
 
 		internal static void ChangeForm(PathOptions pc, GraphicShading cb)
@@ -1111,18 +1111,18 @@ namespace Mivoza.Pdf.Rendering.Core
 			PcitureLoader pcitureLoader2 = new PcitureLoader();
 			PcitureLoader pcitureLoader3 = new PcitureLoader();
 			PcitureLoader pcitureLoader4 = new PcitureLoader();
-			pcitureLoader.X = pc.points[0][0].X;
-			pcitureLoader.Y = pc.points[0][0].Y;
-			Array.Copy(pc.col[0], pcitureLoader.colorArray, pcitureLoader.colorArray.Length);
-			pcitureLoader2.X = pc.points[0][3].X;
-			pcitureLoader2.Y = pc.points[0][3].Y;
-			Array.Copy(pc.col[1], pcitureLoader2.colorArray, pcitureLoader2.colorArray.Length);
-			pcitureLoader3.X = pc.points[3][3].X;
-			pcitureLoader3.Y = pc.points[3][3].Y;
-			Array.Copy(pc.col[2], pcitureLoader3.colorArray, pcitureLoader3.colorArray.Length);
-			pcitureLoader4.X = pc.points[3][0].X;
-			pcitureLoader4.Y = pc.points[3][0].Y;
-			Array.Copy(pc.col[3], pcitureLoader4.colorArray, pcitureLoader4.colorArray.Length);
+			pcitureLoader.firstWindow = pc.firstWindow[0][0].firstWindow;
+			pcitureLoader.variableMap = pc.firstWindow[0][0].variableMap;
+			Array.Copy(pc.variableMap[0], pcitureLoader.idInitialized, pcitureLoader.idInitialized.Length);
+			pcitureLoader2.firstWindow = pc.firstWindow[0][3].firstWindow;
+			pcitureLoader2.variableMap = pc.firstWindow[0][3].variableMap;
+			Array.Copy(pc.variableMap[1], pcitureLoader2.idInitialized, pcitureLoader2.idInitialized.Length);
+			pcitureLoader3.firstWindow = pc.firstWindow[3][3].firstWindow;
+			pcitureLoader3.variableMap = pc.firstWindow[3][3].variableMap;
+			Array.Copy(pc.variableMap[2], pcitureLoader3.idInitialized, pcitureLoader3.idInitialized.Length);
+			pcitureLoader4.firstWindow = pc.firstWindow[3][0].firstWindow;
+			pcitureLoader4.variableMap = pc.firstWindow[3][0].variableMap;
+			Array.Copy(pc.variableMap[3], pcitureLoader4.idInitialized, pcitureLoader4.idInitialized.Length);
 			WriteVertex(cb, pcitureLoader, pcitureLoader2, pcitureLoader3, pcitureLoader4);
 		}
 
