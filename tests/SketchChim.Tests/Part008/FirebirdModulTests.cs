@@ -1,0 +1,22 @@
+using System.Linq;
+using MeldaVex.DBConnection;
+using MHPlattformAdapter;
+using Xunit;
+
+namespace SketchChim.Tests.Part008
+{
+    public class FirebirdModulTests
+    {
+        [Fact]
+        public void TheEntityGeneratorDescribesATableFromTheDatabaseSchema()
+        {
+            var dbConn = (DbConnectionModulBase)new PlattformAdapterBeldadex().DbConn;
+
+            var sketch = (DsTable)dbConn.EntityGenerator.GetSqlGenerator("SKETCH");
+
+            Assert.Equal(new[] { "ID", "OBJEKTNR", "GRUNDRISS", "AUFRISS", "NOTIZ" }, sketch.Properties.Select(p => p.SqlFieldName));
+            Assert.True(sketch.Properties.Single(p => p.SqlFieldName == "ID").IsPrimaryKey);
+            Assert.Equal(10, sketch.Properties.Single(p => p.SqlFieldName == "OBJEKTNR").Size);
+        }
+    }
+}
