@@ -1,5 +1,6 @@
 using System.Linq;
 using MeldaVex.DBConnection;
+using QuaneNo.Base;
 using MHPlattformAdapter;
 using Xunit;
 
@@ -17,6 +18,20 @@ namespace SketchChim.Tests.Part008
             Assert.Equal(new[] { "ID", "OBJEKTNR", "GRUNDRISS", "AUFRISS", "NOTIZ" }, sketch.Properties.Select(p => p.SqlFieldName));
             Assert.True(sketch.Properties.Single(p => p.SqlFieldName == "ID").IsPrimaryKey);
             Assert.Equal(10, sketch.Properties.Single(p => p.SqlFieldName == "OBJEKTNR").Size);
+        }
+
+        [Fact]
+        public void NewIdsComeFromTheServersIdRangeInTheDatabase()
+        {
+            var adapter = new PlattformAdapterBeldadex();
+
+            using (var conn = adapter.DbConn.OpenDataConnection())
+            using (var trans = conn.GetDataTransaction())
+            {
+                var first = adapter.DevInfo.DbLoader.GetNextId(trans);
+                Assert.Equal(first + 1, adapter.DevInfo.DbLoader.GetNextId(trans));
+                Assert.Equal(1, EAnwender.IdRangeFromId(first));
+            }
         }
     }
 }
