@@ -29,8 +29,10 @@ namespace SketchChim.Tests.Part008
             using (var trans = conn.GetDataTransaction())
             {
                 var first = adapter.DevInfo.DbLoader.GetNextId(trans);
-                Assert.Equal(first + 1, adapter.DevInfo.DbLoader.GetNextId(trans));
+                var second = adapter.DevInfo.DbLoader.GetNextId(trans);
+                Assert.Equal(first + 1, second);
                 Assert.Equal(1, EAnwender.IdRangeFromId(first));
+                Assert.Equal(second, System.Convert.ToInt32(trans.ExecuteScalar("SELECT GEN_ID(G$ID, 0) FROM RDB$DATABASE")));
             }
         }
     }
