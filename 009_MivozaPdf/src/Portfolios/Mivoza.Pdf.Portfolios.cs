@@ -385,8 +385,8 @@ namespace Mivoza.Pdf.Portfolios
       };
       // Opening with UseAttachments makes a viewer show the attachments pane. /Perms is taken out
       // of the catalog.
-      file.TestBitmap[PdfNames.PageMode] = PdfNames.UseAttachments;
-      file.TestBitmap[PdfNames.Perms] = null;
+      file.DocumentCatalog[PdfNames.PageMode] = PdfNames.UseAttachments;
+      file.DocumentCatalog[PdfNames.Perms] = null;
       EnsurePageTree();
       LoadCollection();
       pdfFile.DocumentInformationDictionary = null;
@@ -1080,7 +1080,7 @@ namespace Mivoza.Pdf.Portfolios
         if (thumbnail != null)
         {
 
-          dictionary[PdfNames.Thumb] = thumbnail.ConnectCondition;
+          dictionary[PdfNames.Thumb] = thumbnail.CosStream;
         }
         else
         {

@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 
 					// This clip is popped by the RestoreGraphicsState call after parsing.
-					this.ClipPath(path, renderingState, PdfFillMode.Winding, false);
+					this.ClipPath(path, renderingState, PdfFillMode.NonZeroWinding, false);
 
    
 					ToolboxOptions processorContext = new ToolboxOptions(renderingState);
@@ -635,25 +635,25 @@ namespace Mivoza.Pdf.Render.NetStandard
 			item.ItemCommand = 2;
 			item.Points = new double[] { rectangle[2], rectangle[1] };
 
-			path.ReplaceServer(item);
+			path.AddItem(item);
 
 			item = new GraphicPathItem();
 			item.ItemCommand = 2;
 			item.Points = new double[] { rectangle[2], rectangle[3] };
 
-			path.ReplaceServer(item);
+			path.AddItem(item);
 
 			item = new GraphicPathItem();
 			item.ItemCommand = 2;
 			item.Points = new double[] { rectangle[0], rectangle[3] };
 
-			path.ReplaceServer(item);
+			path.AddItem(item);
 
 			item = new GraphicPathItem();
 			item.ItemCommand = 6;
 			item.Points = new double[] { };
 
-			path.ReplaceServer(item);
+			path.AddItem(item);
 
 			return path;
 		}
@@ -777,50 +777,50 @@ namespace Mivoza.Pdf.Render.NetStandard
 						for (int j = 0; j < state.CleanRegistry[i].VectorGlyph.InsertPath.Count; j++)
 						{
 							GraphicPath path = new GraphicPath(state.CleanRegistry[i].VectorGlyph.InsertPath[j]);
-							path.NavigateDockingPane(glyphMatrix);
-							path.RemoveSolution(glyphMatrix.TX, glyphMatrix.TY);
-							path.ReplaceEditor();
+							path.TransformPath(glyphMatrix);
+							path.AddMove(glyphMatrix.TX, glyphMatrix.TY);
+							path.AddPoly();
 
-							textShape.ConnectCondition(path);
+							textShape.AddPath(path);
 						}
 					}
 				}
 
-				textShape.TestBitmap();
+				textShape.RemoveMove();
 
 				switch (state.TextRenderingMode)
 				{
-					case PdfTextRenderingMode.Fill:
-						this.FillPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.FillText:
+						this.FillPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 
-					case PdfTextRenderingMode.Stroke:
+					case PdfTextRenderingMode.StrokeText:
 						this.StrokePath(textShape, state);
 						break;
 
-					case PdfTextRenderingMode.FillStroke:
-						this.FillPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.FillStrokeText:
+						this.FillPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						this.StrokePath(textShape, state);
 						break;
 
-					case PdfTextRenderingMode.FillClip:
-						this.FillPath(textShape, state, PdfFillMode.Winding, true);
-						this.ClipPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.FillAndClipText:
+						this.FillPath(textShape, state, PdfFillMode.NonZeroWinding, true);
+						this.ClipPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 
-					case PdfTextRenderingMode.StrokeClip:
+					case PdfTextRenderingMode.StrokeAndClipText:
 						this.StrokePath(textShape, state);
-						this.ClipPath(textShape, state, PdfFillMode.Winding, true);
+						this.ClipPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 
-					case PdfTextRenderingMode.FillStrokeClip:
-						this.FillPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.FillStrokeAndClipText:
+						this.FillPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						this.StrokePath(textShape, state);
-						this.ClipPath(textShape, state, PdfFillMode.Winding, true);
+						this.ClipPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 
-					case PdfTextRenderingMode.Clip:
-						this.ClipPath(textShape, state, PdfFillMode.Winding, true);
+					case PdfTextRenderingMode.ClipText:
+						this.ClipPath(textShape, state, PdfFillMode.NonZeroWinding, true);
 						break;
 				}
 			}
