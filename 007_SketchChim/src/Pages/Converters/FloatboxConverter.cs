@@ -1,0 +1,22 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace SketchChim
+{
+    /// <summary>
+    /// Shows a short decimal number (float) in an entry; text that is no number gives null.
+    /// </summary>
+    public class FloatboxConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value == null ? null : System.Convert.ToSingle(value, culture).ToString(culture);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return float.TryParse(value as string, NumberStyles.Float, culture, out var f) ? (object)f : null;
+        }
+    }
+}
