@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SketchChim.Pages.XAMLResources
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary
     {
         private ViewCell LoadPropertyEntryTemplate()
@@ -44,19 +43,6 @@ namespace SketchChim.Pages.XAMLResources
 
             cell.View = sl;
             return cell;
-        }
-
-        /// <summary>
-        /// Looks in this dictionary first, then in the application resources, so a local key
-        /// shadows an app-wide one. Returns null when neither has the key.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (TryGetValue(key, out var value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
         }
     }
 }

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SketchChim.Pages.XAMLResources {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary {
         /// <summary>
         /// Each access builds a new template, and its factory runs once per row, so cells never
@@ -27,20 +26,6 @@ namespace SketchChim.Pages.XAMLResources {
             sl.Children.Add(valueLabel);
 
             return new ViewCell { View = sl };
-        }
-
-        /// <summary>
-        /// Looks in this dictionary first, then application resources. A missing key throws like a
-        /// failed StaticResource, but a value that is not a Style yields null.
-        /// </summary>
-        private Style FindStyle(string key) {
-            if (TryGetValue(key, out object value)) {
-                return value as Style;
-            }
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value)) {
-                return value as Style;
-            }
-            throw new XamlParseException($"StaticResource not found for key {key}");
         }
     }
 }

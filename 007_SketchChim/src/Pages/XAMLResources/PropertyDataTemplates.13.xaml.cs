@@ -88,20 +88,5 @@ namespace SketchChim.Pages.XAMLResources {
                 element.StyleId = name;
             }
         }
-
-        /// <summary>
-        /// Looks in this dictionary first, then in the application resources. A key found in
-        /// neither gives null, so the casts leave the style or converter unset.
-        /// </summary>
-        private object FindResource(string key) {
-            if (TryGetValue(key, out var value)) {
-                return value;
-            }
-            if (Application.Current != null && Application.Current.Resources != null
-                && Application.Current.Resources.TryGetValue(key, out value)) {
-                return value;
-            }
-            return null;
-        }
     }
 }

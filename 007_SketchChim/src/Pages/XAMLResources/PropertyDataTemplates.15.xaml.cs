@@ -11,7 +11,6 @@ namespace SketchChim.Pages.XAMLResources
     /// <summary>
     /// Подробнее об XAML: https://aka.ms/xamarinforms-resource-dictionaries
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary
     {
 		/// <summary>
@@ -58,23 +57,6 @@ namespace SketchChim.Pages.XAMLResources
 
 			cell.View = sl;
 			return cell;
-		}
-
-		/// <summary>
-		/// Looks in this dictionary first, then in the application's resources; returns null when
-		/// neither has the key, so a missing style or converter is simply left unset.
-		/// </summary>
-		private object FindResource(string key)
-		{
-			if (TryGetValue(key, out var value))
-				return value;
-			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-				return value;
-			return null;
-		}
-
-		public void VisualElement_OnUnfocused(object sender, FocusEventArgs e)
-		{
 		}
 	}
 }

@@ -5,17 +5,7 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace SketchChim.Pages.XAMLResources {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary {
-        /// <summary>
-        /// Shared by slider and stepper rows, but only a Slider sender is acted on; a Stepper
-        /// sender returns at the type check.
-        /// </summary>
-        public void VisualElement_OnUnfocused(object sender, FocusEventArgs e) {
-            var slider = (sender as Slider);
-            if (slider == null) return;
-            slider.Maximum = System.Convert.ToDouble(slider.Maximum); // force a 'PropertyChanged' event to be fired
-        }
 
         private ViewCell CreateSliderPropertyCell() {
             var cell = new ViewCell();
@@ -103,20 +93,6 @@ namespace SketchChim.Pages.XAMLResources {
             if (element.StyleId == null) {
                 element.StyleId = name;
             }
-        }
-
-        /// <summary>
-        /// This dictionary is checked before application resources. Returns null when neither has
-        /// the key.
-        /// </summary>
-        private object FindStaticResource(string key) {
-            if (TryGetValue(key, out var value)) {
-                return value;
-            }
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value)) {
-                return value;
-            }
-            return null;
         }
     }
 }

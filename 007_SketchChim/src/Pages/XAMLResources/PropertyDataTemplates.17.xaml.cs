@@ -9,7 +9,6 @@ namespace SketchChim.Pages.XAMLResources
     using SkiaSharp;
     using SkiaSharp.Views.Forms;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary
     {
         private DataTemplate CreatePropertyTemplate()

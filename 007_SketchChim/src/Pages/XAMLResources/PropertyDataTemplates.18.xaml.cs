@@ -114,12 +114,12 @@ namespace SketchChim.Pages.XAMLResources
 			}
 		}
 
-		private sealed partial class hh
+		private sealed partial class hg
 		{
 			internal object[] parentValues;
 			internal PropertyDataTemplates root;
 
-			public hh()
+			public hg()
 			{
 			}
 		}

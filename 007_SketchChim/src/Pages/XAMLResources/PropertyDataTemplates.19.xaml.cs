@@ -9,13 +9,8 @@ using SketchChim;
 
 namespace SketchChim.Pages.XAMLResources
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary
     {
-        public PropertyDataTemplates()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds a fresh cell with its own views on every call, for use where a list needs one
@@ -105,20 +100,6 @@ namespace SketchChim.Pages.XAMLResources
                 Converter = converter
             };
             return ((IMarkupExtension<BindingBase>)binding).ProvideValue(null);
-        }
-
-        /// <summary>
-        /// Looks in this dictionary first, then in the application's resources. A missing key gives
-        /// null, so a missing converter leaves the binding without one and a missing style leaves
-        /// the label unstyled.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (TryGetValue(key, out object value))
-                return value;
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
         }
     }
 }

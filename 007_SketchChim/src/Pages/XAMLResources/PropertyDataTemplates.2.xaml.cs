@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SketchChim.Pages.XAMLResources
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PropertyDataTemplates : Xamarin.Forms.ResourceDictionary
 	{
 		public PropertyDataTemplates()

@@ -8,6 +8,9 @@ namespace SketchChim.Pages.XAMLResources
     {
         private sealed partial class hj
         {
+            internal object[] parentValues;
+            internal PropertyDataTemplates root;
+
             internal object LoadDataTemplate()
             {
                 var grid = new Grid

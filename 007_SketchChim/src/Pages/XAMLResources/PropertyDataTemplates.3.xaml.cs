@@ -66,7 +66,7 @@ namespace SketchChim.Pages.XAMLResources
             }
         }
 
-        private sealed partial class TemplateContext
+        private sealed partial class TitleValueTemplate
         {
             internal object[] parentValues;
             internal PropertyDataTemplates root;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SketchChim.Pages.XAMLResources
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary
     {
         /// <summary>

@@ -79,7 +79,7 @@ namespace SketchChim.Pages.XAMLResources
             }
         }
 
-        private sealed partial class PropertyTemplateLoader
+        private sealed partial class ColorPropertyTemplateLoader
         {
             internal object[] parentValues;
             internal PropertyDataTemplates root;

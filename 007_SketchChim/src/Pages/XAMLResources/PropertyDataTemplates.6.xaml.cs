@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SketchChim.Pages.XAMLResources
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary
     {
         private DataTemplate CreatePickerPropertyTemplate()

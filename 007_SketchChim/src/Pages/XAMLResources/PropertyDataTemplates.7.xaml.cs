@@ -41,19 +41,5 @@ namespace SketchChim.Pages.XAMLResources
 
       return sl;
       }
-
-    /// <summary>
-    /// Searches this dictionary first, then application resources. Returns null when neither has
-    /// the key, so callers' casts yield a null style or converter rather than throwing.
-    /// </summary>
-    private object FindStaticResource(string key)
-      {
-      object value;
-      if(TryGetValue(key, out value))
-        return value;
-      if(Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-        return value;
-      return null;
-      }
     }
   }

@@ -60,7 +60,7 @@ namespace SketchChim.Pages.XAMLResources
 				}
 			}
 
-		private sealed partial class gq
+		private sealed partial class gp
 			{
 			internal object[] parentValues;
 

@@ -109,7 +109,7 @@ namespace SketchChim.Pages.XAMLResources
 			}
 		}
 
-		private sealed partial class PropertyTemplateLoader
+		private sealed partial class CanvasPropertyTemplateLoader
 		{
 			internal object[] parentValues;
 			internal PropertyDataTemplates root;

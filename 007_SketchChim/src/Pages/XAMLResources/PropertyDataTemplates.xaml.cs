@@ -73,6 +73,12 @@ namespace SketchChim.Pages.XAMLResources {
 		{
 			try
 			{
+				// A slider row forces a 'PropertyChanged' event on leaving it.
+				if (sender is Slider slider)
+				{
+					slider.Maximum = System.Convert.ToDouble(slider.Maximum);
+				}
+
                 var vc = (ViewCell)null;
 				GetPage(sender as Xamarin.Forms.Element, out vc)?.VisualElement_OnUnfocused(vc, e);
 			}
@@ -80,10 +86,6 @@ namespace SketchChim.Pages.XAMLResources {
 			{
 				SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Critical);
 			}
-		}
-
-		public PropertyDataTemplates() {
-			InitializeComponent();
 		}
 
         public void OnPaintPropView(object sender, SKPaintSurfaceEventArgs e)

@@ -1,0 +1,59 @@
+using Xamarin.Forms;
+
+namespace SketchChim.Pages.XAMLResources
+{
+    /// <summary>
+    /// The Load*Template methods that InitializeComponent hands to its DataTemplates. Each one
+    /// builds its row with the builder of another piece: the cell templates for the ListViews
+    /// return a ViewCell, the "bl" templates for BindableLayout return the cell's View.
+    /// </summary>
+    public partial class PropertyDataTemplates : ResourceDictionary
+    {
+        private object LoadEmptyTemplate() => new EmptyCellTemplateLoader { root = this }.LoadDataTemplate();
+        private object LoadBoolTemplate() => new SwitchPropertyTemplateLoader { root = this }.LoadDataTemplate();
+        private object LoadTextTemplate() => LoadPropertyEntryTemplate();
+        private object LoadLabelTemplate() => LoadPropertyValueCell();
+        private object LoadIntTemplate() => LoadPropertyEntryTemplate();
+        private object LoadBtnTemplate() => CreateButtonPropertyTemplate().CreateContent();
+        private object LoadColorTemplate() => CreateColorPropertyTemplate().CreateContent();
+        private object LoadComboTemplate() => LoadPickerPropertyCell();
+        private object LoadFloatTemplate() => LoadFloatPropertyCell();
+        private object LoadDoubleTemplate() => LoadDoublePropertyTemplate();
+        private object LoadSliderTemplate() => CreateSliderPropertyCell();
+        private object LoadNumericUpDownTemplate() => CreateStepperPropertyTemplate().CreateContent();
+        private object LoadDrawTemplate() => CreatePropertyTemplate().CreateContent();
+
+        private object LoadBlEmptyTemplate() => AsView(LoadEmptyTemplate());
+        private object LoadBlBoolTemplate() => AsView(LoadBoolTemplate());
+        private object LoadBlTextTemplate() => AsView(LoadTextTemplate());
+        private object LoadBlLabelTemplate() => new TitleValueTemplate { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadBlIntTemplate() => AsView(LoadIntTemplate());
+        private object LoadBlBtnTemplate() => CreateButtonPropertyView();
+        private object LoadBlColorTemplate() => new ColorPropertyTemplateLoader { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadBlComboTemplate() => CreatePickerPropertyTemplate().CreateContent();
+        private object LoadBlFloatTemplate() => CreateFloatboxPropertyView();
+        private object LoadBlDoubleTemplate() => new gp { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadBlSliderTemplate() => AsView(LoadSliderTemplate());
+        private object LoadBlNumericUpDownTemplate() => CreateStepperPropertyView();
+        private object LoadBlDrawTemplate() => new CanvasPropertyTemplateLoader { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+
+        private object LoadStandardTemplate() => new hg { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadOnlyIconTemplate() => new hj { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadStandardTemplateUnavailable() => CreateImageItemCell();
+        private object LoadInfoText() => LoadStandardTemplate();
+
+        /// <summary>
+        /// A BindableLayout wants a View: a cell's View is taken out of its cell.
+        /// </summary>
+        private static object AsView(object content)
+        {
+            if (content is ViewCell cell)
+            {
+                var view = cell.View;
+                cell.View = null;
+                return view;
+            }
+            return content;
+        }
+    }
+}
