@@ -1,11 +1,12 @@
 namespace SketchChim.SCProperties
 {
     /// <summary>
-    /// A record category that can carry properties: its StaticPropInfo code and its heading.
+    /// A record category that can carry properties: its StaticPropInfo code (none for "all") and its
+    /// heading.
     /// </summary>
     public class RecType
     {
-        public StaticPropInfo Reference { get; set; }
+        public StaticPropInfo? Reference { get; set; }
 
         public string Text { get; set; }
 
@@ -13,7 +14,7 @@ namespace SketchChim.SCProperties
         {
         }
 
-        public RecType(StaticPropInfo reference, string text)
+        public RecType(StaticPropInfo? reference, string text)
         {
             Reference = reference;
             Text = text;

@@ -114,7 +114,7 @@ namespace SketchChim.SCProperties
         [JsonIgnore]
         public StaticPropInfo OwningSPI
         {
-            get => Record.Reference;
+            get => Record?.Reference ?? default;
             set => Record = StaticPropInfos.RECORDTYPES.FirstOrDefault(x => x.Reference.Equals(value)) ?? new RecType(value, value.ToString());
         }
         [JsonIgnore]
@@ -187,6 +187,14 @@ namespace SketchChim.SCProperties
            
             typ = StaticPropInfos.MTYPES.FirstOrDefault(x => x.SytemType.Equals(type));
             this.InitValue = InitValue;
+        }
+
+        /// <summary>
+        /// A new, still unnamed entry of the record type, for the settings page to fill in.
+        /// </summary>
+        public SCPropertyDescriptor(SCPropertiesConfiguration scpc, StaticPropInfo? record)
+            : this(scpc, record, new SCName(string.Empty), (int?)null)
+        {
         }
 
         public SCPropertyDescriptor(SCPropertiesConfiguration scpc, StaticPropInfo? record, SCName name, int ? visualizeOrder=null )

@@ -1,4 +1,9 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+// The pages merge "/Pages/XAMLResources/PropertyDataTemplates.xaml" by its path: this names the
+// class that holds it, as the XAML build does for the generated pages.
+[assembly: XamlResourceId("SketchChim.Pages.XAMLResources.PropertyDataTemplates.xaml", "Pages/XAMLResources/PropertyDataTemplates.xaml", typeof(SketchChim.Pages.XAMLResources.PropertyDataTemplates))]
 
 namespace SketchChim.Pages.XAMLResources
 {

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 
 namespace SketchChim.Pages.XAMLResources {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PropertyDataTemplates : ResourceDictionary {
 
 		private void VisualElement_OnFocused(object sender, FocusEventArgs e)
