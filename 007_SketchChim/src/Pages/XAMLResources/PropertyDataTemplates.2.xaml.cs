@@ -161,7 +161,7 @@ namespace SketchChim.Pages.XAMLResources
 
 			var blDataTemplateSelector = new BLDataTemplateSelector
 			{
-				BoolTemplate = boolTemplate,
+				BoolTemplate = blBoolTemplate,
 				TextTemplate = blTextTemplate,
 				LabelTemplate = blLabelTemplate,
 				IntTemplate = blIntTemplate,

@@ -1,0 +1,56 @@
+// Waits for the app to be in the build: SketchChim.csproj still leaves out the files that need
+// the PDF library's flow document (VMPrintWindow, and through VMMain most of the app). Drop this
+// guard once they build; checked on a build with them in.
+#if SKETCHCHIM_APP_IN_BUILD
+using System.Linq;
+using MhEntityFramework;
+using SketchChim.Pages.XAMLResources;
+using SketchChim.Records;
+using SketchChim.SCEngine;
+using SketchChim.SCProperties;
+using SketchChim.SCViewData;
+using SketchChim.SCViewModel;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SketchChim.Tests.Part007
+{
+    /// <summary>
+    /// Job: the property panel's rows come from PropertyDataTemplates: a cell for the list and a
+    /// view for the bindable layout, for every property a record shows.
+    /// </summary>
+    [Collection("SketchApp")]
+    public class PropertyTemplatesTests
+    {
+        [Fact]
+        public void EveryPropertyOfARecordGetsARowFromTheTemplates()
+        {
+            SketchApp.Instance.ToString();
+            var dbrh = SketchDataObjekt.Dbrh;
+            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
+            dbrh.SetMainHolder();
+            dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
+            var group = new SCRauchfangGruppeRecord(818);
+            dbrh.PopLoadType();
+            group.InitRecord();
+            group.ViewChanged(ViewType.Grundriss, new Zoom());
+            var panel = new SCPropertiesViewData(PropViewId.PROPERTIES_GENERAL);
+            panel.RefreshConfiguration(dbrh.scpc);
+            panel.ShowSelected(group);
+            Assert.NotEmpty(panel.Properties);
+
+            var templates = new PropertyDataTemplates();
+            var cells = (DataTemplateSelector)templates["typeDataTemplateSelector"];
+            var views = (DataTemplateSelector)templates["blDataTemplateSelector"];
+            foreach (var property in panel.Properties.ToList())
+            {
+                var cell = Assert.IsAssignableFrom<ViewCell>(cells.SelectTemplate(property, null).CreateContent());
+                cell.BindingContext = property;
+                Assert.NotNull(cell.View);
+                var view = Assert.IsAssignableFrom<View>(views.SelectTemplate(property, null).CreateContent());
+                view.BindingContext = property;
+            }
+        }
+    }
+}
+#endif
