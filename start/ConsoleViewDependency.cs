@@ -58,6 +58,22 @@ namespace SketchChim.Start
                 return busy.Contains(id);
         }
 
+        /// <summary>
+        /// Waits until the program ends the busy state; false when it is still busy after the
+        /// timeout.
+        /// </summary>
+        public bool WaitWhileBusy(BUSYCIRCLEID id, TimeSpan timeout)
+        {
+            var end = DateTime.Now + timeout;
+            while (IsBusyCircleActive(id))
+            {
+                if (DateTime.Now > end)
+                    return false;
+                System.Threading.Thread.Sleep(100);
+            }
+            return true;
+        }
+
         public void RenewTime(BUSYCIRCLEID id)
         {
         }
