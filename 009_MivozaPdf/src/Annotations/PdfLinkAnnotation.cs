@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
 					if (destinationNameEx != null)
 					{
 						m_pdfDestination = new PdfNamedDestination();
-						(m_pdfDestination as PdfNamedDestination).BatchBuildPlugin = destinationNameEx;
+						(m_pdfDestination as PdfNamedDestination).BatchBuildPlugin = new PdfCosString(destinationNameEx.Value.Substring(1));
 					}
 				}
 			}

@@ -15,11 +15,11 @@ namespace Mivoza.Pdf.Forms
             
             if (baseForm != null)
             {
-                PdfCosArray array = baseForm.PdfCosDictionary[PdfNames.CO] as PdfCosArray;
+                PdfCosArray array = baseForm.Dictionary[PdfNames.CO] as PdfCosArray;
                 if (array == null)
                 {
                     array = new PdfCosArray();
-                    baseForm.PdfCosDictionary[PdfNames.CO] = array;
+                    baseForm.Dictionary[PdfNames.CO] = array;
                 }
             }
         }
@@ -28,38 +28,38 @@ namespace Mivoza.Pdf.Forms
         {
             if (IndexOf(newItem) == -1)
             {
-                PdfCosArray array = baseForm.PdfCosDictionary[PdfNames.CO] as PdfCosArray;
+                PdfCosArray array = baseForm.Dictionary[PdfNames.CO] as PdfCosArray;
                 if (array == null)
                 {
                     array = new PdfCosArray();
-                    baseForm.PdfCosDictionary[PdfNames.CO] = array;
+                    baseForm.Dictionary[PdfNames.CO] = array;
                 }
                 base.InsertItem(index, newItem);
-                array.Insert(index, newItem.PdfCosDictionary);
+                array.Insert(index, newItem.UpdateBuilder);
             }
         }
 
         protected override void SetItem(int index, PdfField newItem)
         {
             base.SetItem(index, newItem);
-            PdfCosArray array = baseForm.PdfCosDictionary[PdfNames.CO] as PdfCosArray;
+            PdfCosArray array = baseForm.Dictionary[PdfNames.CO] as PdfCosArray;
             if (array == null)
             {
                 array = new PdfCosArray();
-                baseForm.PdfCosDictionary[PdfNames.CO] = array;
+                baseForm.Dictionary[PdfNames.CO] = array;
             }
-            array[index] = newItem.PdfCosDictionary;
+            array[index] = newItem.UpdateBuilder;
         }
 
         protected override void RemoveItem(int index)
         {
             base.RemoveItem(index);
-            (baseForm.PdfCosDictionary[PdfNames.CO] as PdfCosArray).RemoveAt(index);
+            (baseForm.Dictionary[PdfNames.CO] as PdfCosArray).RemoveAt(index);
         }
 
         protected override void ClearItems()
         {
-            baseForm.PdfCosDictionary[PdfNames.CO] = null;
+            baseForm.Dictionary[PdfNames.CO] = null;
             base.ClearItems();
         }
 

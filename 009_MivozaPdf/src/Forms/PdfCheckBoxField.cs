@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Forms
             Type = PdfFieldType.CheckBox;
 
             // Set field dictionary entries.
-            PdfCosDictionary widget = PdfCosDictionary;
+            PdfCosDictionary widget = UpdateBuilder;
             widget[PdfNames.FT] = PdfNames.Btn;
             widget[PdfNames.Type] = PdfNames.Annot;
             widget[PdfNames.Subtype] = PdfNames.Widget;
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Forms
             // Create widget appearance dictionary.
             widget[PdfNames.AP] = apDictionary;
 
-            fieldValue = AssistantList.OrderCondition(widget);
+            ResolveDisk = AssistantList.OrderCondition(widget);
 
             DisposeDockingPane();
 
@@ -64,12 +64,12 @@ namespace Mivoza.Pdf.Forms
             : base(name)
         {
             Type = PdfFieldType.CheckBox;
-            PdfCosDictionary = dictionary;
+            UpdateBuilder = dictionary;
 
             if (fieldInfo)
             {
                 this.name = name;
-                fieldValue = AssistantList.OrderCondition(PdfCosDictionary);
+                ResolveDisk = AssistantList.OrderCondition(UpdateBuilder);
             }
 
             DisposeDockingPane();
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Forms
             if (value != Value)
             {
                 string svalue = value != null ? value.ToString() : "";
-                PdfCosDictionary[PdfNames.DV] = new PdfCosName(svalue);
+                UpdateBuilder[PdfNames.DV] = new PdfCosName(svalue);
             }
         }
 

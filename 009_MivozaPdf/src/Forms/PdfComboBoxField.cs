@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Forms
             // ReadOnly is cleared only for the duration of the value assignment and then restored.
             bool ro = ReadOnly;
             ReadOnly = false;
-            GenerateContext = lt.Value;
+            StoredValue = lt.Value;
             ReadOnly = ro;
 
             base.RemoveSolution(lt);

@@ -227,15 +227,15 @@ namespace Mivoza.Pdf.Forms
 					// from the form's and every page's field lists first.
 					if (Form.Fields[value] != null)
 					{
-						Form.Fields.OrderCondition(this);
+						Form.Fields.RemoveField(this);
 
-						for (int i = 0; i < Form.ConnectCondition.Pages.Count; i++)
+						for (int i = 0; i < Form.Document.Pages.Count; i++)
 						{
-							Form.ConnectCondition.Pages[i].Fields.OrderCondition(this);
+							Form.Document.Pages[i].Fields.RemoveField(this);
 						}
 					}
 					
-                    Form.TestBitmap(this);
+                    Form.RemoveField(this);
                 }
 
 				UpdateBuilder[PdfNames.T] = new PdfCosString(value);
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Forms
 
                 if (Form != null)
                 {
-					Form.ReplaceServer(this, value);
+					Form.RegistryField(this, value);
 				}
 
 				name = value;

@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Forms
 
             ReadOnly = false;
 
-            GenerateContext = fieldProcessingData.Value;
+            StoredValue = fieldProcessingData.Value;
 
             ReadOnly = originalReadOnlyFlag;
 

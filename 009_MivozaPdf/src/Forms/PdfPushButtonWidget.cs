@@ -424,8 +424,8 @@ namespace Mivoza.Pdf.Forms
 			// Returns the border insets in the order left, bottom, right, top. The flag requests
 			// the pressed (/D) variant of the border.
 			double[] border = InsertDisk(targetAppearance, appearanceName == "/D");
-			targetAppearance.Graphics.OrderCondition.InternalStream.UncheckNode(border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
-			targetAppearance.Graphics.OrderCondition.InternalStream.NavigateDockingPane();
+			ContextType.UncheckNode(targetAppearance.Graphics.OrderCondition.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
+			ContextType.NavigateDockingPane(targetAppearance.Graphics.OrderCondition.InternalStream);
 			string text = Caption;
 			// Without a font or caption, only the border and background are drawn. Text resources,
 			// icon and Graphics.CompressAndClose are all skipped.
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Forms
 				procset.Add(PdfNames.ImageB);
 				procset.Add(PdfNames.ImageI);
 				resources[PdfNames.ProcSet] = procset;
-				targetAppearance.Graphics.OrderCondition.InternalStream.DeployAspect("BT\n");
+				MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, "BT\n");
 				string fontString = AttachTemplate(fontToUse, TextColor);
 				// A font size of 0 means auto size. Here it is fixed at 10 and the font string is
 				// rebuilt, so the stream never carries a zero size.
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Forms
 					fontToUse.Size = 10;
 					fontString = AttachTemplate(fontToUse, TextColor);
 				}
-				targetAppearance.Graphics.OrderCondition.InternalStream.DeployAspect(fontString + "\n");
+				MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, fontString + "\n");
 				// Vertical centring uses Font, not fontToUse. For a height of 20 and a value of 8,
 				// y = 6. A negative result is clamped to 1.
 				double y = (height - Font.ShowActivator)/2;
@@ -573,12 +573,12 @@ namespace Mivoza.Pdf.Forms
 				// this case no ET follows it.
 				if (IconLayout != PdfPushButtonIconLayout.IconOnly)
 				{
-					targetAppearance.Graphics.OrderCondition.InternalStream.OrderCondition(new double[2]{x, y});
-					targetAppearance.Graphics.OrderCondition.InternalStream.DeployAspect("Td\n");
+					MenuInvoker.OrderCondition(targetAppearance.Graphics.OrderCondition.InternalStream, new double[2]{x, y});
+					MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, "Td\n");
 					byte[] selection = fontToUse.UncheckRegistry(text);
 					targetAppearance.Graphics.OrderCondition.InternalStream.Write(selection, 0, selection.Length);
-					targetAppearance.Graphics.OrderCondition.InternalStream.DeployAspect(" Tj\n");
-					targetAppearance.Graphics.OrderCondition.InternalStream.DeployAspect("ET\n");
+					MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+					MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, "ET\n");
 				}
 				targetAppearance.Graphics.CompressAndClose();
 			}

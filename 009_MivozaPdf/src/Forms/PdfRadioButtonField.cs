@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;
-			this.GenerateContext = data.Options;
+			this.GenerateContext = data.ReplaceComponent;
 			this.ReadOnly = readOnly;
 		}
 	}

@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Forms
         MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, text1);
         MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "\n");
 
-        bool xfa = this.Field.Form != null && this.Field.Form.ConnectDatabase[PdfNames.XFA] != null;
+        bool xfa = this.Field.Form != null && this.Field.Form.Dictionary[PdfNames.XFA] != null;
 
         List<string> lines = null;
         double ytext = 0;

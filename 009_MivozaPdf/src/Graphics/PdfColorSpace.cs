@@ -10,6 +10,12 @@ namespace Mivoza.Pdf.Graphics
         internal PdfCosObject _cosObject;
         protected PdfColorSpaceType type;
 
+        /// <summary>
+        /// The operators that set a colour of this space when the subclass names them (SCN, scn).
+        /// </summary>
+        protected string strokeOperator;
+        protected string fillOperator;
+
         internal PdfColorSpace(PdfCosName name)
         {
             _cosObject = name;
@@ -53,6 +59,8 @@ namespace Mivoza.Pdf.Graphics
                     return new PdfIndexedColorSpace(array);
                 case "/Separation":
                     return new PdfSeparationColorSpace(array);
+                case "/DeviceN":
+                    return new PdfDeviceNColorSpace(array);
                 default:
                     return new PdfRgbColorSpace();
             }
@@ -61,7 +69,8 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Prepares the space for colour conversion; the spaces that need it override this.
         /// </summary>
-        internal virtual void Init()
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        public virtual void Init()
         {
         }
 
@@ -102,6 +111,10 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
+                if (strokeOperator != null)
+                {
+                    return strokeOperator;
+                }
                 switch (type)
                 {
                     case PdfColorSpaceType.Rgb: return "RG";
@@ -117,7 +130,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal virtual string InsertStream
         {
-            get { return SelectAssembly.ToLowerInvariant(); }
+            get { return fillOperator ?? SelectAssembly.ToLowerInvariant(); }
         }
 
         /// <summary>

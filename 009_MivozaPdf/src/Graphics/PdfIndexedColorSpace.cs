@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 				if (streamObject != null)
 				{
 					// Decoded data is returned, so a filtered table comes back as plain bytes.
-					result = (streamObject.DecodedStream as PdfBlockStream).ToArray();
+					result = (streamObject.DecodedStream as PdfBlockStream).ResolveDisk();
 				}
 				else // it is PdfCosString
 				{

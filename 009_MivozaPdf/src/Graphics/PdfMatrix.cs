@@ -178,6 +178,15 @@ namespace Mivoza.Pdf.Graphics
             return new PdfPoint(Math.Sqrt(M11 * M11 + M12 * M12), Math.Sqrt(M21 * M21 + M22 * M22));
         }
 
+        /// <summary>
+        /// Returns the bounding box [llx lly urx ury] of the transformed rectangle.
+        /// </summary>
+        public double[] TransformRectangle(double llx, double lly, double urx, double ury)
+        {
+            PdfStandardRectangle box = TransformRectangle(new PdfStandardRectangle(llx, lly, urx, ury));
+            return new double[] { box.LLX, box.LLY, box.URX, box.URY };
+        }
+
         public double[] ToArray()
         {
             return new double[] { M11, M12, M21, M22, TX, TY };

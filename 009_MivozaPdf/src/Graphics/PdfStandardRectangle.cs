@@ -9,16 +9,16 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public class PdfStandardRectangle
     {
+        private PdfCosArray array;
+
         public PdfStandardRectangle()
+            : this(0, 0, 0, 0)
         {
         }
 
         public PdfStandardRectangle(double llx, double lly, double urx, double ury)
         {
-            LLX = llx;
-            LLY = lly;
-            URX = urx;
-            URY = ury;
+            array = new PdfCosArray(llx, lly, urx, ury);
         }
 
         public PdfStandardRectangle(PdfPoint lowerLeft, PdfPoint upperRight)
@@ -27,28 +27,41 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// Reads the rectangle from a PDF array [llx lly urx ury]; the corners are normalized.
+        /// Wraps a PDF array [llx lly urx ury]: changes to the rectangle change the array.
         /// </summary>
         internal PdfStandardRectangle(PdfCosArray array)
-            : this(array.ToDoubleArray())
         {
+            this.array = array;
         }
 
         internal PdfStandardRectangle(double[] values)
+            : this(Math.Min(values[0], values[2]), Math.Min(values[1], values[3]), Math.Max(values[0], values[2]), Math.Max(values[1], values[3]))
         {
-            LLX = Math.Min(values[0], values[2]);
-            LLY = Math.Min(values[1], values[3]);
-            URX = Math.Max(values[0], values[2]);
-            URY = Math.Max(values[1], values[3]);
         }
 
-        public double LLX { get; set; }
+        public double LLX
+        {
+            get { return array.GetElementAsNumber(0); }
+            set { array[0] = new PdfCosNumber(value); }
+        }
 
-        public double LLY { get; set; }
+        public double LLY
+        {
+            get { return array.GetElementAsNumber(1); }
+            set { array[1] = new PdfCosNumber(value); }
+        }
 
-        public double URX { get; set; }
+        public double URX
+        {
+            get { return array.GetElementAsNumber(2); }
+            set { array[2] = new PdfCosNumber(value); }
+        }
 
-        public double URY { get; set; }
+        public double URY
+        {
+            get { return array.GetElementAsNumber(3); }
+            set { array[3] = new PdfCosNumber(value); }
+        }
 
         /// <summary>
         /// Gets or sets the width; setting it moves the right side.
@@ -152,17 +165,18 @@ namespace Mivoza.Pdf.Graphics
         // empty or not.
         internal PdfCosArray Array
         {
-            get { return ToCosArray(); }
+            get { return array; }
         }
 
         internal PdfCosArray CosArray
         {
-            get { return ToCosArray(); }
+            get { return array; }
         }
 
         internal PdfCosArray InsertPath
         {
-            get { return ToCosArray(); }
+            get { return array; }
+            set { array = value; }
         }
 
         internal double[] InsertEditor()
@@ -177,7 +191,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfCosArray ToCosArray()
         {
-            return new PdfCosArray(LLX, LLY, URX, URY);
+            return array;
         }
 
         internal double[] ToArray()

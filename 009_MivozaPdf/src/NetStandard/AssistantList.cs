@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.NetStandard
                             PdfCosDictionary fonts = dr[PdfNames.Font] as PdfCosDictionary;
                             if (fonts != null)
                             {
-                                font = fonts.FormatOutline(idInitialized[i], null);
+                                font = fonts[idInitialized[i]] as PdfCosDictionary;
                             }
                         }
 
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.NetStandard
                     else
                     {
                         PdfField field = BatchBuildPlugin(item, false);
-                        variableMap.BatchBuildPlugin(field);
+                        variableMap.AddFieldFromPage(field);
                     }
                 }
             }

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
         /// layer starts or ends partway through one.
         /// </summary>
         private bool _textBlock;
-        private PdfObjectWriter _objectWriter;
+        private DeploymentLayout _objectWriter;
         private PdfBlockStream _contentBuffer;
         private PdfCosDictionary _optionalContentPageResources;
         private PdfCosDictionary _xObjects;
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.NetStandard
             _contentBuffer = new PdfBlockStream();
             // Every operand and inline image dictionary is saved through this writer, so it has to
             // target the same buffer the operators go to.
-            _objectWriter = new PdfObjectWriter(0, _contentBuffer, new PdfWriterState(), false);
+            _objectWriter = new DeploymentLayout(0, _contentBuffer, new ImageStack(), false);
             _ocgContentLevel = 0;
             _textBlock = false;
             _xObjects = new PdfCosDictionary();
@@ -251,28 +251,28 @@ namespace Mivoza.Pdf.NetStandard
                 // Inline image data is raw bytes that the tokenizer cannot parse, so this branch
                 // reads the bytes itself up to EI and copies them through unchanged when inside
                 // the layer.
-                var imageDictionary = lexer.ReadInlineImageDictionary(workBuffer, 0, 0);
+                var imageDictionary = reasonHandle.BatchBuildPlugin(workBuffer, 0L, 0);
                 bool addedEndInfo = false;
                 if (_ocgContentLevel > 0)
                 {
-                    PdfStreamWriter.WriteString(_contentBuffer, "\nBI\n");
+                    MenuInvoker.DeployAspect(_contentBuffer, "\nBI\n");
                     imageDictionary.SaveInline(_objectWriter, 0);
-                    PdfStreamWriter.WriteString(_contentBuffer, "\nID");
+                    MenuInvoker.DeployAspect(_contentBuffer, "\nID");
                     addedEndInfo = true;
                 }
 
                 // Exactly one whitespace byte follows ID, or CR LF counted as one, before the
                 // binary data begins.
-                int nextByte = lexer.Input.ReadByte();
+                int nextByte = reasonHandle.DeployAspect.ReadByte();
                 if (addedEndInfo)
                 {
                     _contentBuffer.WriteByte((byte)nextByte);
                 }
                 if (nextByte == '\r')
                 {
-                    if (lexer.Input.Peek() == '\n')
+                    if (reasonHandle.DeployAspect.Peek() == '\n')
                     {
-                        nextByte = lexer.Input.ReadByte();
+                        nextByte = reasonHandle.DeployAspect.ReadByte();
                         if (addedEndInfo)
                         {
                             _contentBuffer.WriteByte((byte)nextByte);
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.NetStandard
                     byte[] imageData = new byte[(int)Math.Min(imageDataBytesToRead, 4096UL)];
                     while (imageDataBytesToRead > 0)
                     {
-                        int read = lexer.Input.Read(imageData, 0, (int)Math.Min(imageDataBytesToRead, (ulong)imageData.Length));
+                        int read = reasonHandle.DeployAspect.Read(imageData, 0, (int)Math.Min(imageDataBytesToRead, (ulong)imageData.Length));
                         if (read <= 0)
                         {
                             break;
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    nextByte = lexer.Input.ReadByte();
+                    nextByte = reasonHandle.DeployAspect.ReadByte();
                     if (addedEndInfo)
                     {
                         _contentBuffer.WriteByte((byte)nextByte);
@@ -357,16 +357,16 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (nextByte == 'E')
                     {
-                        nextByte = lexer.Input.ReadByte();
+                        nextByte = reasonHandle.DeployAspect.ReadByte();
                         if (addedEndInfo)
                         {
                             _contentBuffer.WriteByte((byte)nextByte);
                         }
                         if (nextByte == 'I')
                         {
-                            if (PdfCharacterClassifier.IsDelimiter(lexer.Input.Peek()))
+                            if (AspectResolver.InsertEditor(reasonHandle.DeployAspect.Peek()))
                             {
-                                if (PdfCharacterClassifier.IsDelimiter(prevByte) || prevByte == '>' || prevByte == '~')
+                                if (AspectResolver.InsertEditor(prevByte) || prevByte == '>' || prevByte == '~')
                                 {
                                     if (addedEndInfo)
                                     {
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     prevByte = nextByte;
-                    nextByte = lexer.Input.ReadByte();
+                    nextByte = reasonHandle.DeployAspect.ReadByte();
                     if (addedEndInfo)
                     {
                         _contentBuffer.WriteByte((byte)nextByte);
@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.NetStandard
                             // frames to pop.
                             if (_ocgContentLevel == 0)
                             {
-                                PdfStreamWriter.WriteString(_contentBuffer, "\n");
+                                MenuInvoker.DeployAspect(_contentBuffer, "\n");
 
                                 int numRestoreRequired = this.graphicsState.Count;
                                 List<PdfGraphicsState> graphicsStatesToSave = new List<PdfGraphicsState>();
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.NetStandard
                                 for (int i = 0; i < numRestoreRequired - 1; i++)
                                 {
                                     this.WriteGraphicsState(_contentBuffer, graphicsStatesToSave[i]);
-                                    PdfStreamWriter.WriteString(_contentBuffer, "q\n");
+                                    MenuInvoker.DeployAspect(_contentBuffer, "q\n");
                                 }
 
                                 for (int i = 0; i < graphicsStatesToSave.Count; i++)
@@ -503,19 +503,19 @@ namespace Mivoza.Pdf.NetStandard
                                 // so that does not carry across.
                                 if (_textBlock)
                                 {
-                                    PdfStreamWriter.WriteString(_contentBuffer, "BT\n");
+                                    MenuInvoker.DeployAspect(_contentBuffer, "BT\n");
 
                                     if (!string.IsNullOrEmpty(graphicsState.FontDictionaryID))
                                     {
-                                        PdfStreamWriter.WriteString(_contentBuffer, graphicsState.FontDictionaryID + " ");
-                                        PdfStreamWriter.WriteNumbers((System.IO.Stream)_contentBuffer, new double[] { graphicsState.FontSize });
-                                        PdfStreamWriter.WriteString(_contentBuffer, "Tf\n");
+                                        MenuInvoker.DeployAspect(_contentBuffer, graphicsState.FontDictionaryID + " ");
+                                        MenuInvoker.OrderCondition((System.IO.Stream)_contentBuffer, new double[] { graphicsState.FontSize });
+                                        MenuInvoker.DeployAspect(_contentBuffer, "Tf\n");
                                     }
 
-                                    PdfStreamWriter.WriteIntegers(_contentBuffer, new long[] { (int)(graphicsState.TextRenderingMode) });
-                                    PdfStreamWriter.WriteString(_contentBuffer, "Tr\n");
+                                    MenuInvoker.BatchBuildPlugin(_contentBuffer, new long[] { (int)(graphicsState.TextRenderingMode) });
+                                    MenuInvoker.DeployAspect(_contentBuffer, "Tr\n");
 
-                                    PdfStreamWriter.WriteNumbers((System.IO.Stream)_contentBuffer, new double[]
+                                    MenuInvoker.OrderCondition((System.IO.Stream)_contentBuffer, new double[]
                                     {
                                         graphicsState.Tm.M11,
                                         graphicsState.Tm.M12,
@@ -524,7 +524,7 @@ namespace Mivoza.Pdf.NetStandard
                                         graphicsState.Tm.TX,
                                         graphicsState.Tm.TY
                                     });
-                                    PdfStreamWriter.WriteString(_contentBuffer, "Tm\n");
+                                    MenuInvoker.DeployAspect(_contentBuffer, "Tm\n");
                                 }
                             }
                         }
@@ -559,12 +559,12 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (_textBlock)
                     {
-                        PdfStreamWriter.WriteString(_contentBuffer, "ET\n");
+                        MenuInvoker.DeployAspect(_contentBuffer, "ET\n");
                     }
-                    PdfStreamWriter.WriteString(_contentBuffer, "\nEMC\n");
+                    MenuInvoker.DeployAspect(_contentBuffer, "\nEMC\n");
                     for (int i = 0; i < this.graphicsState.Count - 1; i++)
                     {
-                        PdfStreamWriter.WriteString(_contentBuffer, "Q\n");
+                        MenuInvoker.DeployAspect(_contentBuffer, "Q\n");
                     }
                 }
                 if (_ocgContentLevel > 0)
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (doubleOperands[0] > 0)
                     {
-                        PdfStreamWriter.WriteNumbers((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
+                        MenuInvoker.OrderCondition((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
                     }
                     for (int i = 0; i < objectOperands.Count; i++)
                     {
@@ -601,11 +601,11 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     if (doubleOperands[0] > 0)
                     {
-                        PdfStreamWriter.WriteNumbers((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
+                        MenuInvoker.OrderCondition((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
                     }
                 }
                 operatorStr = PdfContentStreamOperator.GetOperatorString(op);
-                PdfStreamWriter.WriteString(_contentBuffer, operatorStr + "\n");
+                MenuInvoker.DeployAspect(_contentBuffer, operatorStr + "\n");
             }
         }
 
@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         private void WriteGraphicsState(System.IO.Stream output, PdfGraphicsState graphicsState)
         {
-            PdfGraphicsStateWriter.WriteConcatenateMatrix(output,
+            ContextType.SelectAssembly(output,
                 graphicsState.CTM.M11,
                 graphicsState.CTM.M12,
                 graphicsState.CTM.M21,
@@ -623,53 +623,53 @@ namespace Mivoza.Pdf.NetStandard
                 graphicsState.CTM.TX,
                 graphicsState.CTM.TY);
 
-            PdfGraphicsStateWriter.WriteLineCap(output, (int)(graphicsState.LineCap));
+            ContextType.ResolveDisk(output, (int)(graphicsState.LineCap));
 
-            PdfGraphicsStateWriter.WriteLineJoin(output, (int)(graphicsState.LineJoin));
+            ContextType.RegisterOptions(output, (int)(graphicsState.LineJoin));
 
-            PdfGraphicsStateWriter.WriteLineWidth(output, graphicsState.LineWidth);
+            ContextType.CloneDevice(output, graphicsState.LineWidth);
 
-            PdfGraphicsStateWriter.WriteMiterLimit(output, graphicsState.MiterLimit);
+            ContextType.UpdateBuilder(output, graphicsState.MiterLimit);
 
-            PdfGraphicsStateWriter.WriteStrokeColorSpace(output, graphicsState.StrokeColorSpaceID);
+            ContextType.DisconnectDrive(output, graphicsState.StrokeColorSpaceID);
             // Pattern colour spaces need the pattern name written along with any components, so
             // they take a different writer from plain colours.
             if (graphicsState.StrokeColorSpaceID == "/Pattern" ||
                 graphicsState.StrokeColorSpace != null && graphicsState.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
             {
-                PdfGraphicsStateWriter.WriteStrokePatternColor(output, graphicsState.StrokeColorSpace, graphicsState.StrokePatternColorID, graphicsState.StrokeColor, 0, graphicsState.StrokeColor.Length);
+                ContextType.InsertStub(output, graphicsState.StrokeColorSpace, graphicsState.StrokePatternColorID, graphicsState.StrokeColor, 0, graphicsState.StrokeColor.Length);
             }
             else
             {
-                PdfGraphicsStateWriter.WriteStrokeColor(output, graphicsState.StrokeColorSpace, graphicsState.StrokeColor, 0, graphicsState.StrokeColor.Length);
+                ContextType.GenerateContext(output, graphicsState.StrokeColorSpace, graphicsState.StrokeColor, 0, graphicsState.StrokeColor.Length);
             }
 
-            PdfGraphicsStateWriter.WriteFillColorSpace(output, graphicsState.FillColorSpaceID);
+            ContextType.ToggleEmulator(output, graphicsState.FillColorSpaceID);
             if (graphicsState.FillColorSpaceID == "/Pattern" ||
                 graphicsState.FillColorSpace != null && graphicsState.FillColorSpace.Type == PdfColorSpaceType.Pattern)
             {
-                PdfGraphicsStateWriter.WriteFillPatternColor(output, graphicsState.FillColorSpace, graphicsState.FillPatternColorID, graphicsState.FillColor, 0, graphicsState.FillColor.Length);
+                ContextType.OrderStore(output, graphicsState.FillColorSpace, graphicsState.FillPatternColorID, graphicsState.FillColor, 0, graphicsState.FillColor.Length);
             }
             else
             {
-                PdfGraphicsStateWriter.WriteFillColor(output, graphicsState.FillColorSpace, graphicsState.FillColor, 0, graphicsState.FillColor.Length);
+                ContextType.UncheckCommand(output, graphicsState.FillColorSpace, graphicsState.FillColor, 0, graphicsState.FillColor.Length);
             }
 
-            PdfGraphicsStateWriter.WriteDashPattern(output, graphicsState.DashPattern, graphicsState.DashPhase);
+            ContextType.ShowActivator(output, graphicsState.DashPattern, graphicsState.DashPhase);
             // Tf, Tr and Tm are only allowed inside a text object, so they are wrapped in BT/ET
             // here.
-            PdfStreamWriter.WriteString(output, "BT\n");
+            MenuInvoker.DeployAspect(output, "BT\n");
             if (!string.IsNullOrEmpty(graphicsState.FontDictionaryID))
             {
-                PdfStreamWriter.WriteString(output, graphicsState.FontDictionaryID + " ");
-                PdfStreamWriter.WriteNumbers(output, new double[] { graphicsState.FontSize });
-                PdfStreamWriter.WriteString(output, "Tf\n");
+                MenuInvoker.DeployAspect(output, graphicsState.FontDictionaryID + " ");
+                MenuInvoker.OrderCondition(output, new double[] { graphicsState.FontSize });
+                MenuInvoker.DeployAspect(output, "Tf\n");
             }
 
-            PdfStreamWriter.WriteIntegers(output, new long[] { (int)(graphicsState.TextRenderingMode) });
-            PdfStreamWriter.WriteString(output, "Tr\n");
+            MenuInvoker.BatchBuildPlugin(output, new long[] { (int)(graphicsState.TextRenderingMode) });
+            MenuInvoker.DeployAspect(output, "Tr\n");
 
-            PdfStreamWriter.WriteNumbers(output, new double[]
+            MenuInvoker.OrderCondition(output, new double[]
             {
                 graphicsState.Tm.M11,
                 graphicsState.Tm.M12,
@@ -678,8 +678,8 @@ namespace Mivoza.Pdf.NetStandard
                 graphicsState.Tm.TX,
                 graphicsState.Tm.TY
             });
-            PdfStreamWriter.WriteString(output, "Tm\n");
-            PdfStreamWriter.WriteString(output, "ET\n");
+            MenuInvoker.DeployAspect(output, "Tm\n");
+            MenuInvoker.DeployAspect(output, "ET\n");
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// </summary>
         public PdfSampleFunction()
         {
-            PdfCosDictionary[PdfNames.FunctionType] = new PdfCosNumber(0d);
+            ConnectPage[PdfNames.FunctionType] = new PdfCosNumber(0d);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 int[] returnValue = null;
-                PdfCosArray sizeArray = PdfCosDictionary[PdfNames.Size] as PdfCosArray;
+                PdfCosArray sizeArray = ConnectPage[PdfNames.Size] as PdfCosArray;
                 if (sizeArray != null)
                 {
                     returnValue = sizeArray.ToIntArray();
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 {
                     throw new ArgumentNullException("Size");
                 }
-                PdfCosDictionary[PdfNames.Size] = new PdfCosArray(value);
+                ConnectPage[PdfNames.Size] = new PdfCosArray(value);
             }
         }
 
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] returnValue = null;
-                PdfCosArray encodeArray = PdfCosDictionary[PdfNames.Encode] as PdfCosArray;
+                PdfCosArray encodeArray = ConnectPage[PdfNames.Encode] as PdfCosArray;
                 if (encodeArray != null)
                 {
                     returnValue = encodeArray.ToDoubleArray();
@@ -108,11 +108,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value == null)
                 {
-                    PdfCosDictionary[PdfNames.Encode] = null;
+                    ConnectPage[PdfNames.Encode] = null;
                 }
                 else
                 {
-                    PdfCosDictionary[PdfNames.Encode] = new PdfCosArray(value);
+                    ConnectPage[PdfNames.Encode] = new PdfCosArray(value);
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] returnValue = null;
-                PdfCosArray decodeArray = PdfCosDictionary[PdfNames.Decode] as PdfCosArray;
+                PdfCosArray decodeArray = ConnectPage[PdfNames.Decode] as PdfCosArray;
                 if (decodeArray != null)
                 {
                     returnValue = decodeArray.ToDoubleArray();
@@ -136,11 +136,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value == null)
                 {
-                    PdfCosDictionary[PdfNames.Decode] = null;
+                    ConnectPage[PdfNames.Decode] = null;
                 }
                 else
                 {
-                    PdfCosDictionary[PdfNames.Decode] = new PdfCosArray(value);
+                    ConnectPage[PdfNames.Decode] = new PdfCosArray(value);
                 }
             }
         }
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.PdfFunctions
             }
             set
             {
-                PdfCosDictionary[PdfNames.BitsPerSample] = new PdfCosNumber((double)value);
+                ConnectPage[PdfNames.BitsPerSample] = new PdfCosNumber((double)value);
             }
         }
 
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.PdfFunctions
             }
             set
             {
-                PdfCosDictionary[PdfNames.Order] = new PdfCosNumber((double)(int)value);
+                ConnectPage[PdfNames.Order] = new PdfCosNumber((double)(int)value);
             }
         }
 

@@ -15,11 +15,11 @@ namespace Mivoza.Pdf.PdfFunctions
             : base(baseObject)
         {
             // Make sure that "/Functions" array exists. Create it if needed.
-            PdfCosArray array = PdfCosDictionary[PdfNames.Functions] as PdfCosArray;
+            PdfCosArray array = ConnectPage[PdfNames.Functions] as PdfCosArray;
             if (array == null)
             {
                 array = new PdfCosArray();
-                PdfCosDictionary[PdfNames.Functions] = array;
+                ConnectPage[PdfNames.Functions] = array;
             }
             functions = new PdfFunctionCollection(array);
         }
@@ -31,9 +31,9 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             // Create the "/Functions" array.
             PdfCosArray array = new PdfCosArray();
-            PdfCosDictionary[PdfNames.Functions] = array;
+            ConnectPage[PdfNames.Functions] = array;
             functions = new PdfFunctionCollection(array);
-            PdfCosDictionary[PdfNames.FunctionType] = new PdfCosNumber(3d);
+            ConnectPage[PdfNames.FunctionType] = new PdfCosNumber(3d);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] returnValue = null;
-                PdfCosArray boundsArray = PdfCosDictionary[PdfNames.Bounds] as PdfCosArray;
+                PdfCosArray boundsArray = ConnectPage[PdfNames.Bounds] as PdfCosArray;
                 if (boundsArray != null)
                 {
                     returnValue = boundsArray.ToDoubleArray();
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 {
                     throw new ArgumentNullException("Bounds");
                 }
-                PdfCosDictionary[PdfNames.Bounds] = new PdfCosArray(value);
+                ConnectPage[PdfNames.Bounds] = new PdfCosArray(value);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] returnValue = null;
-                PdfCosArray encodeArray = PdfCosDictionary[PdfNames.Encode] as PdfCosArray;
+                PdfCosArray encodeArray = ConnectPage[PdfNames.Encode] as PdfCosArray;
                 if (encodeArray != null)
                 {
                     returnValue = encodeArray.ToDoubleArray();
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 {
                     throw new ArgumentNullException("Encode");
                 }
-                PdfCosDictionary[PdfNames.Encode] = new PdfCosArray(value);
+                ConnectPage[PdfNames.Encode] = new PdfCosArray(value);
             }
         }
 

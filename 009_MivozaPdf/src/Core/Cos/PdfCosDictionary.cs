@@ -211,10 +211,10 @@ namespace Mivoza.Pdf.Core.Cos
         }
 
         // Names under which the callers read the same entries.
-        internal string CleanPath(string key, string defaultValue) { return GetString(key, defaultValue); }
+        internal string CleanPath(string key, string defaultValue = "") { return GetString(key, defaultValue); }
         internal string GetStringValue(string key, string defaultValue) { return GetString(key, defaultValue); }
         internal string GetNameValue(string key, string defaultValue) { return GetString(key, defaultValue); }
-        internal int EditMenu(string key, int defaultValue) { return GetInteger(key, defaultValue); }
+        internal int EditMenu(string key, int defaultValue = 0) { return GetInteger(key, defaultValue); }
         internal int EditMenu(PdfCosName key, int defaultValue) { return GetInteger(key, defaultValue); }
         internal int GetIntValue(string key, int defaultValue) { return GetInteger(key, defaultValue); }
         internal int GetValue(string key, int defaultValue) { return GetInteger(key, defaultValue); }

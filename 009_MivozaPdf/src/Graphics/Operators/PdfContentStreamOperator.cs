@@ -45,6 +45,11 @@ namespace Mivoza.Pdf.Graphics.Operators
                 operatorType = value;
             }
         }
+        internal static string GetOperatorString(PdfContentStreamOperatorType operatorType)
+        {
+            return opCodes[operatorType];
+        }
+
         public string OpCode
         {
             get

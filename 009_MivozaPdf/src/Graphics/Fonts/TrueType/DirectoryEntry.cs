@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Core.FileStructure;
-using Mivoza.Pdf.Core.Streams;
 using Mivoza.Pdf.Graphics.Fonts;
 using System.Globalization;
 

@@ -4,8 +4,6 @@ using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.Fonts;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Core.FileStructure;
-using Mivoza.Pdf.Core.Streams;
 
 namespace Mivoza.Pdf.Graphics.Fonts.TrueType
 {

@@ -1,0 +1,54 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Annotations
+{
+    /// <summary>
+    /// A file attachment annotation: an icon on the page for a file embedded in the document.
+    /// </summary>
+    public class PdfFileAttachmentAnnotation : PdfMarkupAnnotation
+    {
+        private PdfDocumentFileAttachment fileAttachment;
+
+        public PdfFileAttachmentAnnotation()
+        {
+            DetachVector[PdfNames.Subtype] = new PdfCosName("/FileAttachment");
+            DetachVector[PdfNames.Name] = new PdfCosName("/PushPin");
+            DetachVector[PdfNames.Rect] = new PdfCosArray(new[] { 0.0, 0.0, 20.0, 20.0 });
+            annotationType = PdfAnnotationType.FileAttachment;
+        }
+
+        internal PdfFileAttachmentAnnotation(PdfCosDictionary dictionary) : base(dictionary)
+        {
+            annotationType = PdfAnnotationType.FileAttachment;
+            PdfCosDictionary fileSpecification = dictionary[PdfNames.FS] as PdfCosDictionary;
+            if (fileSpecification != null)
+            {
+                fileAttachment = new PdfDocumentFileAttachment(fileSpecification);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the attached file.
+        /// </summary>
+        public PdfDocumentFileAttachment FileAttachment
+        {
+            get { return fileAttachment; }
+            set
+            {
+                fileAttachment = value;
+                DetachVector[PdfNames.FS] = value != null ? value.InsertEditor.InsertEditor : null;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the icon name: PushPin, Paperclip, Graph or Tag.
+        /// </summary>
+        public string IconName
+        {
+            get { return DetachVector.CleanPath("/Name", "/PushPin").Substring(1); }
+            set { DetachVector[PdfNames.Name] = new PdfCosName("/" + value); }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// A transparency group (/S /Transparency) of a form XObject.
+    /// </summary>
+    public class PdfTransparencyGroup : PdfGroupXObject
+    {
+        internal PdfTransparencyGroup(PdfCosDictionary cosGroup)
+            : base(cosGroup)
+        {
+        }
+
+        /// <summary>
+        /// Gets whether the group is isolated (/I).
+        /// </summary>
+        public bool Isolated
+        {
+            get { return cosGroup.InsertDisk("/I", false); }
+        }
+
+        /// <summary>
+        /// Gets whether the group is a knockout group (/K).
+        /// </summary>
+        public bool Knockout
+        {
+            get { return cosGroup.InsertDisk("/K", false); }
+        }
+    }
+}
