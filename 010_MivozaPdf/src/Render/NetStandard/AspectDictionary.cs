@@ -4,22 +4,10 @@ using System.Text;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Encodings;
-using Mivoza.Pdf.Graphics.Fonts.CCF.Charsets;
-using Mivoza.Pdf.Graphics.Fonts.CFF;
-using Mivoza.Pdf.Graphics.Fonts.CFF.Charstrings;
 using Mivoza.Pdf.Graphics.Fonts.TrueType;
 using Mivoza.Pdf.Rendering;
-using Mivoza.Pdf.Rendering.Core.Fonts.CFF.Charstrings;
-using Mivoza.Pdf.Rendering.Fonts.CFF;
-using Mivoza.Pdf.Rendering.Fonts.CFF.Charstrings.Type2;
-using Mivoza.Pdf.Rendering.Fonts.TrueType;
 using Mivoza.Pdf.Rendering.RenderingSurfaces;
-using Mivoza.Pdf.Rendering.Services;
-using Mivoza.Pdf.Rendering.Services.Graphics.Rendering;
-using Mivoza.Pdf.Rendering.Services.Graphics.State;
-using Mivoza.Pdf.Rendering.Services.Paths;
 using Mivoza.Pdf.Services;
-using Mivoza.Pdf.Services.Graphics.Paths;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
@@ -806,7 +794,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				if (fontMatrixArray.Length == 6) {
 
-					double[] matrix = NodeHelper.InsertPath (fontMatrixArray);
+					double[] matrix = fontMatrixArray.ToDoubleArray();
 
 					cff.FindTemplate = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
 				}
@@ -816,7 +804,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if ((fontBBoxArray = fontDictionary [PdfNames.FontBBox] as PdfCosArray) != null) {
 
 				if (fontBBoxArray.Length == 4) {
-					cff.UncheckDisk = NodeHelper.InsertPath (fontBBoxArray);
+					cff.UncheckDisk = fontBBoxArray.ToDoubleArray();
 				}
 			}
 

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 path.TransformPath(scale);
 
-                glyph.InsertPath.Add(path);
+                glyph.Paths.Add(path);
             }
 
             return glyph;

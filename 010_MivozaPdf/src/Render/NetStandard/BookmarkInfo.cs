@@ -1,4 +1,5 @@
 using System;
+using DockingPaneAttribute = Mivoza.Pdf.NetStandard.SelectionService;
 using System.IO;
 namespace Mivoza.Pdf.Render.NetStandard
 {

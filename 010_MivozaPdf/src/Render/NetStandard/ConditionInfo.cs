@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// The scale factor of the transform is used to pick a flattening tolerance of 0.3
 			// device units. For example, a scale of 2 gives a tolerance of 0.15 in user space.
-			var num = SymbolConverter.RegisterGroup(idInitialized);
+			var num = SymbolConverter.MatrixScale(idInitialized);
 			var num2 = 0.3 / num;
 			var graphicPathProcessor = new PathSite();
 			// The clip box is very large, so in practice no segment is clipped away during
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.StrokeCtx.Offset = 0;
 			pdfRenderNode.StrokeCtx.Phase = 0.0;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.Pattern = variableMap.FillPattern;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			pdfRenderNode.Flags = 0u;
 			if (windowDisposed)
 			{
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.Color = variableMap.FillColor;
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			pdfRenderNode.Flags = 0u;
 			// Bit 2 means even-odd. This matches the bit used by fill steps.
 			if (propStoreSet == PdfFillMode.EvenOdd)
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if (windowDisposed)
 			{
 				pdfRenderNode.Flags++;
-				var num = (uint)(variableMap.DisableReference & 0xFF);
+				var num = (uint)(variableMap.PageBlankCount & 0xFF);
 				pdfRenderNode.Flags += num << 24;
 			}
 
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.StrokeCtx.Offset = 0;
 			pdfRenderNode.StrokeCtx.Phase = 0.0;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = idInitialized;
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			// Bit 4 marks the shading step with the caller's boolean. It adds to whatever flags
 			// the node starts with.
 			if (propStoreSet)
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = new PdfMatrix(variableMap.CTM);
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = new PdfMatrix(variableMap.CTM);
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = new PdfMatrix(variableMap.CTM);
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.Pattern = variableMap.FillPattern;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -426,11 +426,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal virtual void RegisterOptions(double[] firstWindow, PdfRenderingGraphicsState variableMap)
 		{
-			if (variableMap.UncheckNode != null)
+			if (variableMap.SoftMask != null)
 			{
 				var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.BeginSoftMask);
 				pdfRenderNode.RenderingMatrix = new PdfMatrix();
-				pdfRenderNode.DisplayItem = new object[2] { variableMap.UncheckNode, firstWindow };
+				pdfRenderNode.DisplayItem = new object[2] { variableMap.SoftMask, firstWindow };
 				pdfRenderNode.CTM = new PdfMatrix(variableMap.CTM);
 				this.variableMap.Next = pdfRenderNode;
 				this.variableMap = pdfRenderNode;
@@ -444,11 +444,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal virtual void ShowActivator(PdfRenderingGraphicsState firstWindow)
 		{
-			if (firstWindow.UncheckNode != null)
+			if (firstWindow.SoftMask != null)
 			{
 				var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.EndSoftMask);
 				pdfRenderNode.RenderingMatrix = new PdfMatrix();
-				pdfRenderNode.DisplayItem = firstWindow.UncheckNode;
+				pdfRenderNode.DisplayItem = firstWindow.SoftMask;
 				pdfRenderNode.CTM = new PdfMatrix(firstWindow.CTM);
 				variableMap.Next = pdfRenderNode;
 				variableMap = pdfRenderNode;
@@ -467,9 +467,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = new PdfMatrix();
 			pdfRenderNode.CTM = new PdfMatrix(variableMap.CTM);
 			pdfRenderNode.DisplayItem = firstWindow;
-			if (variableMap.UncheckNode != null)
+			if (variableMap.SoftMask != null)
 			{
-				pdfRenderNode.SoftMask = variableMap.UncheckNode;
+				pdfRenderNode.SoftMask = variableMap.SoftMask;
 				flag = true;
 			}
 
@@ -498,9 +498,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.EndGroup);
 			pdfRenderNode.RenderingMatrix = new PdfMatrix();
 			pdfRenderNode.CTM = new PdfMatrix(firstWindow.CTM);
-			if (firstWindow.UncheckNode != null)
+			if (firstWindow.SoftMask != null)
 			{
-				pdfRenderNode.SoftMask = firstWindow.UncheckNode;
+				pdfRenderNode.SoftMask = firstWindow.SoftMask;
 				flag = true;
 			}
 
@@ -557,7 +557,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.RenderType3Text);
 			pdfRenderNode.RenderingMatrix = variableMap;
 			pdfRenderNode.CTM = new PdfMatrix(firstWindow.CTM);
-			pdfRenderNode.DisplayItem = new object[3] { firstWindow.ShowClient.ListEmulator.ConnectDatabase, firstWindow.CleanRegistry, firstWindow.ChangeNode };
+			pdfRenderNode.DisplayItem = new object[3] { firstWindow.GraphicsAnnotation.ListEmulator.ConnectDatabase, firstWindow.GlyphDisplayContextList, firstWindow.TextMatrix };
 			pdfRenderNode.ColorSpace = firstWindow.FillColorSpace;
 			pdfRenderNode.Color = firstWindow.FillColor;
 			pdfRenderNode.Alpha = firstWindow.FillAlpha;

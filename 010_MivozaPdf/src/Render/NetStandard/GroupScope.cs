@@ -1,4 +1,5 @@
 using System;
+using DockingPaneAttribute = Mivoza.Pdf.NetStandard.SelectionService;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;

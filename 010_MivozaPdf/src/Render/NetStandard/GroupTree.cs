@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					{
 						double[] bbox = new double[] { contentMatrixArray.GetElementAsNumber(0), contentMatrixArray.GetElementAsNumber(1), contentMatrixArray.GetElementAsNumber(2), contentMatrixArray.GetElementAsNumber(3) };
 						PdfCosArray matrixArray = normalAppearanceStream[PdfNames.Matrix] as PdfCosArray;
-						SymbolConverter.DeployAspect(matrixArray != null ? SymbolConverter.InsertEditor(matrixArray) : new PdfMatrix(), bbox);
+						SymbolConverter.DeterminePointOrder(matrixArray != null ? SymbolConverter.ContstructMatrix(matrixArray) : new PdfMatrix(), bbox);
                     
 						// A degenerate BBox gives a scale of 0, so the appearance draws nothing
 						// instead of dividing by zero.
@@ -515,13 +515,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 
 			PdfRenderingGraphicsState renderingState = new PdfRenderingGraphicsState(state);
-			renderingState.DisconnectPage = true;
+			renderingState.TextRenderingModeInitialized = true;
 			renderingState.CTM = baseMatrix;
 
             PdfCosArray xobjectBBox = xobjectStream[PdfNames.BBox] as PdfCosArray;
 			if (xobjectBBox != null)
 			{
-				double[] bounds = NodeHelper.InsertPath(xobjectBBox);
+				double[] bounds = xobjectBBox.ToDoubleArray();
 
 				if (bounds[0] == 0x8000 && bounds[1] == 0x8000 && bounds[2] == -0x8000 && bounds[3] == -0x8000)
 				{
@@ -533,9 +533,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 					GraphicPath path = this.BuildRectanglePath(bounds);
 					// The layer opens and closes under the same test on the incoming state; keep
 					// both tests in step.
-					if (state.BlendMode != PdfBlendMode.Normal || state.UncheckNode != null)
+					if (state.BlendMode != PdfBlendMode.Normal || state.SoftMask != null)
 					{
-                        SymbolConverter.DeployAspect(baseMatrix, bounds);
+                        SymbolConverter.DeterminePointOrder(baseMatrix, bounds);
 
                         this.BeginLayer(bounds, renderingState);
 					}
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						// it has already run in the layer branch.
 						if (state.BlendMode == PdfBlendMode.Normal)
 						{
-                            SymbolConverter.DeployAspect(baseMatrix, bounds);
+                            SymbolConverter.DeterminePointOrder(baseMatrix, bounds);
                         }
 
 						this.BeginTransparencyGroup(bounds, renderingState, transparencyGroup);
@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					    this.EndTransparencyGroup();
 					}
 
-					if (state.BlendMode != PdfBlendMode.Normal || state.UncheckNode != null)
+					if (state.BlendMode != PdfBlendMode.Normal || state.SoftMask != null)
 					{
 						this.EndLayer(state);
 					}
@@ -590,34 +590,34 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void ApplySoftMask(PdfRenderingGraphicsState state)
 		{
 			// Does nothing when the state has no soft mask.
-			if (state.UncheckNode != null)
+			if (state.SoftMask != null)
 			{
-				double[] xobjectBBox = NodeHelper.InsertPath(state.UncheckNode.Mask.CosDictionary[PdfNames.BBox] as PdfCosArray);
+				double[] xobjectBBox = (state.SoftMask.Mask.CosDictionary[PdfNames.BBox] as PdfCosArray).ToDoubleArray();
 				PdfMatrix baseMatrix = new PdfMatrix(state.CTM);
-				if (state.UncheckNode.Mask.Matrix != null)
+				if (state.SoftMask.Mask.Matrix != null)
 				{
-					baseMatrix.Multiply(state.UncheckNode.Mask.Matrix, false);
+					baseMatrix.Multiply(state.SoftMask.Mask.Matrix, false);
 				}
 
-                SymbolConverter.DeployAspect(baseMatrix, xobjectBBox);
-                SymbolConverter.DeployAspect(this.pageMatrix, xobjectBBox);
+                SymbolConverter.DeterminePointOrder(baseMatrix, xobjectBBox);
+                SymbolConverter.DeterminePointOrder(this.pageMatrix, xobjectBBox);
 
 				this.device.RegisterOptions(xobjectBBox, state);
 
 				// The mask is drawn with a normal blend, full opacity and no nested mask.
 				PdfRenderingGraphicsState renderingState = new PdfRenderingGraphicsState(state);
-				renderingState.UncheckNode = null;
+				renderingState.SoftMask = null;
 				renderingState.BlendMode = PdfBlendMode.Normal;
 				renderingState.FillAlpha = 1;
 				renderingState.StrokeAlpha = 1;
 
-				PdfGroupXObject transparencyGroup = state.UncheckNode.Mask.TransparencyGroup;
+				PdfGroupXObject transparencyGroup = state.SoftMask.Mask.TransparencyGroup;
 				// The mask's group is cleared so the RenderFormXObject call below starts no
 				// transparency group for it. It is put back right after, leaving the mask object
 				// unchanged for later uses.
-				state.UncheckNode.Mask.TransparencyGroup = null;
-				this.RenderFormXObject(state.UncheckNode.Mask.CosDictionary as PdfCosStream, renderingState);
-				state.UncheckNode.Mask.TransparencyGroup = transparencyGroup;
+				state.SoftMask.Mask.TransparencyGroup = null;
+				this.RenderFormXObject(state.SoftMask.Mask.CosDictionary as PdfCosStream, renderingState);
+				state.SoftMask.Mask.TransparencyGroup = transparencyGroup;
 
 				this.device.ShowActivator(state);
 			}
@@ -701,7 +701,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					PdfCosArray matrixArray = patternDictionary[PdfNames.Matrix] as PdfCosArray;
 					if (matrixArray != null)
 					{
-						patternMatrix = NodeHelper.InsertPath(matrixArray);
+						patternMatrix = matrixArray.ToDoubleArray();
 					}
 
 					PdfMatrix matrix = new PdfMatrix(patternMatrix[0], patternMatrix[1], patternMatrix[2], patternMatrix[3], patternMatrix[4], patternMatrix[5]);
@@ -713,7 +713,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					PdfCosArray bBoxArray = patternDictionary[PdfNames.BBox] as PdfCosArray;
 					if (bBoxArray != null)
 					{
-						double[] bounds = NodeHelper.InsertPath(bBoxArray);
+						double[] bounds = bBoxArray.ToDoubleArray();
 						if (bounds.Length >= 4)
 						{
 							gp.Bbox = bounds;
@@ -753,7 +753,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// This branch handles Type 3 glyphs, which are drawn by running their own content
 			// streams; other glyphs are merged into one path and painted by the text rendering
 			// mode.
-			if (state.ShowClient.ListEmulator.ConnectDatabase.SortProject == NodeLayout.windowDisposed)
+			if (state.GraphicsAnnotation.ListEmulator.ConnectDatabase.SortProject == NodeLayout.windowDisposed)
 			{
 				this.RenderType3Text(state);
 
@@ -764,19 +764,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 				PdfMatrix glyphMatrix = null;
                 GraphicPath textShape = new GraphicPath();
 
-				for (int i = 0; i < state.CleanRegistry.Count; i++)
+				for (int i = 0; i < state.GlyphDisplayContextList.Count; i++)
 				{
 					// Each glyph gets a fresh copy of the text matrix, placed at the glyph's own
 					// position.
-					glyphMatrix = new PdfMatrix(state.ChangeNode);
-					glyphMatrix.TX = state.CleanRegistry[i].X;
-					glyphMatrix.TY = state.CleanRegistry[i].Y;
+					glyphMatrix = new PdfMatrix(state.TextMatrix);
+					glyphMatrix.TX = state.GlyphDisplayContextList[i].X;
+					glyphMatrix.TY = state.GlyphDisplayContextList[i].Y;
 
-					if (state.CleanRegistry[i].VectorGlyph != null)
+					if (state.GlyphDisplayContextList[i].VectorGlyph != null)
 					{
-						for (int j = 0; j < state.CleanRegistry[i].VectorGlyph.InsertPath.Count; j++)
+						for (int j = 0; j < state.GlyphDisplayContextList[i].VectorGlyph.Paths.Count; j++)
 						{
-							GraphicPath path = new GraphicPath(state.CleanRegistry[i].VectorGlyph.InsertPath[j]);
+							GraphicPath path = new GraphicPath(state.GlyphDisplayContextList[i].VectorGlyph.Paths[j]);
 							path.TransformPath(glyphMatrix);
 							path.AddMove(glyphMatrix.TX, glyphMatrix.TY);
 							path.AddPoly();
@@ -833,7 +833,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			PdfMatrix textMatrix2 = null;
 
-			CommandEventArgs fontInfo = state.ShowClient.ListEmulator.ConnectDatabase as CommandEventArgs;
+			CommandEventArgs fontInfo = state.GraphicsAnnotation.ListEmulator.ConnectDatabase as CommandEventArgs;
             PdfContentStreamContainer contentStreamContainer = new PdfContentStreamContainer(state.FontDictionary as PdfCosDictionaryContainer);
 
 			if (state.FontDictionary[PdfNames.Resources] == null)
@@ -843,9 +843,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 				state.FontDictionary[PdfNames.Resources] = this.page.CosDictionary[PdfNames.Resources]; // jak nie ma to ustawiamy ze aktuanlej strony
 			}
 
-			for (int i = 0; i < state.CleanRegistry.Count; i++)
+			for (int i = 0; i < state.GlyphDisplayContextList.Count; i++)
 			{
-				PdfMatrix glyphMatrix = new PdfMatrix(new PdfMatrix(state.ChangeNode) { TX = state.CleanRegistry[i].X, TY = state.CleanRegistry[i].Y });
+				PdfMatrix glyphMatrix = new PdfMatrix(new PdfMatrix(state.TextMatrix) { TX = state.GlyphDisplayContextList[i].X, TY = state.GlyphDisplayContextList[i].Y });
 				glyphMatrix.Multiply(textMatrix, true);
 	
 				// Keeps only the fractional part of the device position, snapped down to steps of
@@ -856,7 +856,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                     glyphMatrix.Multiply(fontInfo.FindTemplate);
 
-				PdfStream glyphStream = fontInfo.SaveActivator(state.CleanRegistry[i].GlyphIndex);
+				PdfStream glyphStream = fontInfo.SaveActivator(state.GlyphDisplayContextList[i].GlyphIndex);
 				if (glyphStream != null)
 				{
 					glyphStream.Position = 0;
@@ -882,7 +882,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// from ParseContent leaves the glyph matrix in place for later drawing.
 					this.pageMatrix = textMatrix2;
 
-					this.device.DisconnectDrive(state.CleanRegistry[i]);
+					this.device.DisconnectDrive(state.GlyphDisplayContextList[i]);
 				}
 			}
 		}
@@ -895,7 +895,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// The bounds are copied so the caller's array is not changed by DeployAspect.
 			double[] darkArea = new double[bounds.Length];
 			Array.Copy(bounds, darkArea, bounds.Length);
-			SymbolConverter.DeployAspect(this.pageMatrix, darkArea);
+			SymbolConverter.DeterminePointOrder(this.pageMatrix, darkArea);
 
 			this.device.UncheckRegistry(darkArea, state, pathMatrix, transparencyGroup);
 		}
@@ -910,7 +910,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             // The bounds are copied so the caller's array is not changed by DeployAspect.
             double[] newClipBoundingBox = new double[bounds.Length];
             Array.Copy(bounds, newClipBoundingBox, bounds.Length);
-            SymbolConverter.DeployAspect(this.pageMatrix, newClipBoundingBox);
+            SymbolConverter.DeterminePointOrder(this.pageMatrix, newClipBoundingBox);
 
             this.device.SelectAssembly(newClipBoundingBox, state);
         }

@@ -55,9 +55,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 						// The scale is applied last, so any component transforms work in raw font
 						// units.
-						for (int i = 0; i < glyphDefinition.InsertPath.Count; i++)
+						for (int i = 0; i < glyphDefinition.Paths.Count; i++)
 						{
-							glyphDefinition.InsertPath[i].NavigateDockingPane(scaleMatrix);
+							glyphDefinition.Paths[i].NavigateDockingPane(scaleMatrix);
 						}
 					}
 				}
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				// If building the path fails, this glyph contributes no path, and no error is
 				// raised.
 				GraphicPath item = this.BuildPath(endPoints, points, flags);
-				glyph.InsertPath.Add(item);
+				glyph.Paths.Add(item);
 			}
 			catch
 			{

@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             // When the state has no UncheckNode the whole call does nothing: no operation is
             // recorded and nothing is flushed.
-            if(state.UncheckNode != null)
+            if(state.SoftMask != null)
             {
                 base.RegisterOptions(color, state);
                 tileRenderer.ProcessCommands(this.variableMap, settings);
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal override void ShowActivator(PdfRenderingGraphicsState state)
         {
             // Same rule as RegisterOptions: without an UncheckNode nothing is recorded or flushed.
-            if(state.UncheckNode != null)
+            if(state.SoftMask != null)
             {
                 base.ShowActivator(state);
                 tileRenderer.ProcessCommands(variableMap, settings);

@@ -1,4 +1,3 @@
-using Mivoza.Pdf.Graphics.Patterns.Shadings;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {

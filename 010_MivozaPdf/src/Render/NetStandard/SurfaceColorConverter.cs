@@ -1,8 +1,5 @@
 using System;
 using Mivoza.Pdf.Graphics;
-using Mivoza.Pdf.Graphics.Images;
-using Mivoza.Pdf.Graphics.Patterns;
-using Mivoza.Pdf.Graphics.Patterns.Shadings;
 using Mivoza.Pdf.Rendering.RenderingSurfaces;
 
 namespace Mivoza.Pdf.Render.NetStandard

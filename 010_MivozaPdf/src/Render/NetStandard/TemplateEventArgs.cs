@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 // object is not handed to the path directly.
                 PdfMatrix glyphMatrix = new PdfMatrix(matrix);
                 path.TransformPath(glyphMatrix);
-                glyph.InsertPath.Add(path);
+                glyph.Paths.Add(path);
             }
 
             return glyph;

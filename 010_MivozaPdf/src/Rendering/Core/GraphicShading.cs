@@ -1111,17 +1111,17 @@ namespace Mivoza.Pdf.Rendering.Core
 			PcitureLoader pcitureLoader2 = new PcitureLoader();
 			PcitureLoader pcitureLoader3 = new PcitureLoader();
 			PcitureLoader pcitureLoader4 = new PcitureLoader();
-			pcitureLoader.firstWindow = pc.firstWindow[0][0].firstWindow;
-			pcitureLoader.variableMap = pc.firstWindow[0][0].variableMap;
+			pcitureLoader.firstWindow = pc.firstWindow[0][0].InsertEditor;
+			pcitureLoader.variableMap = pc.firstWindow[0][0].DeployAspect;
 			Array.Copy(pc.variableMap[0], pcitureLoader.idInitialized, pcitureLoader.idInitialized.Length);
-			pcitureLoader2.firstWindow = pc.firstWindow[0][3].firstWindow;
-			pcitureLoader2.variableMap = pc.firstWindow[0][3].variableMap;
+			pcitureLoader2.firstWindow = pc.firstWindow[0][3].InsertEditor;
+			pcitureLoader2.variableMap = pc.firstWindow[0][3].DeployAspect;
 			Array.Copy(pc.variableMap[1], pcitureLoader2.idInitialized, pcitureLoader2.idInitialized.Length);
-			pcitureLoader3.firstWindow = pc.firstWindow[3][3].firstWindow;
-			pcitureLoader3.variableMap = pc.firstWindow[3][3].variableMap;
+			pcitureLoader3.firstWindow = pc.firstWindow[3][3].InsertEditor;
+			pcitureLoader3.variableMap = pc.firstWindow[3][3].DeployAspect;
 			Array.Copy(pc.variableMap[2], pcitureLoader3.idInitialized, pcitureLoader3.idInitialized.Length);
-			pcitureLoader4.firstWindow = pc.firstWindow[3][0].firstWindow;
-			pcitureLoader4.variableMap = pc.firstWindow[3][0].variableMap;
+			pcitureLoader4.firstWindow = pc.firstWindow[3][0].InsertEditor;
+			pcitureLoader4.variableMap = pc.firstWindow[3][0].DeployAspect;
 			Array.Copy(pc.variableMap[3], pcitureLoader4.idInitialized, pcitureLoader4.idInitialized.Length);
 			WriteVertex(cb, pcitureLoader, pcitureLoader2, pcitureLoader3, pcitureLoader4);
 		}

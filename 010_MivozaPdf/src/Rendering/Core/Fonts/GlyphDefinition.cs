@@ -4,25 +4,11 @@ using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Encodings;
-using Mivoza.Pdf.Graphics.Fonts.CCF.Charsets;
-using Mivoza.Pdf.Graphics.Fonts.CFF;
-using Mivoza.Pdf.Graphics.Fonts.CFF.Charstrings;
 using Mivoza.Pdf.Graphics.Fonts.TrueType;
-using Mivoza.Pdf.Rendering.Core.Fonts.CFF.Charstrings;
-using Mivoza.Pdf.Rendering.Fonts.CFF;
-using Mivoza.Pdf.Rendering.Fonts.CFF.Charstrings.Type2;
-using Mivoza.Pdf.Rendering.Fonts.TrueType;
 using Mivoza.Pdf.Rendering.RenderingSurfaces;
-using Mivoza.Pdf.Rendering.Services.Paths;
 
 using System.ComponentModel;
-using Mivoza.Pdf.Graphics.Presentation;
-using Mivoza.Pdf.Rendering.Services;
-using Mivoza.Pdf.Rendering.Services.Graphics.Imaging;
-using Mivoza.Pdf.Rendering.Services.Graphics.Rendering;
-using Mivoza.Pdf.Rendering.Services.Graphics.State;
 using Mivoza.Pdf.Services;
-using Mivoza.Pdf.Services.Graphics.Paths;
 
 namespace Mivoza.Pdf.Rendering.Core.Fonts
 {
