@@ -260,8 +260,8 @@ namespace Mivoza.Pdf.Core
 
 				int rotation = dictionary.GetKeyValueAsInteger(PdfNames.Rotate, 0);
 
-				PdfPoint p1 = MatrixHelper.TransformDeviceToUser(new PdfPoint(clipRectangle.Left, clipRectangle.Top), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
-				PdfPoint p2 = MatrixHelper.TransformDeviceToUser(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
+				PdfPoint p1 = MenuStream.InsertPath(new PdfPoint(clipRectangle.Left, clipRectangle.Top), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
+				PdfPoint p2 = MenuStream.InsertPath(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
 				PdfStandardRectangle userRectangle = new PdfStandardRectangle(p1.X, p1.Y, p2.X, p2.Y);
 
 				dictionary[PdfNames.CropBox] = userRectangle.CosArray;
@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.Core
 			PdfOutlineItemCollection collection = document.Outline;
 			// The collection is detached from the temporary document that was only used to hold
 			// it.
-			collection.DocumentEditor = null;
+			collection.ReplaceComponent = null;
 			document = null;
 
 			return collection;
@@ -859,7 +859,7 @@ namespace Mivoza.Pdf.Core
 		private void SaveFileHeader(Stream stream)
 		{
 			// Version names keep the leading slash, which is removed to give text such as "1.4".
-			string fileVersion = m_CatalogDictionary.GetKeyValueAsName("/Version", "/1.4");
+			string fileVersion = m_CatalogDictionary.CleanPath("/Version", "/1.4");
 			fileVersion = fileVersion.Substring(1);
 
 			FileWriter.WriteFileHeader(stream, fileVersion);
@@ -1458,7 +1458,7 @@ namespace Mivoza.Pdf.Core
 				// each object stream.
 				packObjects.AppendFormat("{0} {1} ", designators[i].Number, objectsStreamData.Position);
 
-				(designators[i] as PdfCosDictionaryContainer).SaveObjectBody(tempDocumentEditor, 0);
+				(designators[i] as PdfCosDictionaryContainer).SaveDictionary(tempDocumentEditor, 0);
 
 				// Packed objects are recorded as negative map entries: (object stream number << 8)
 				// + index within that stream. For example, stream 12 with index 3 gives

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Whether catalog entries of a loaded document are still read when first used.
+        /// Whether the entries of a read catalog are loaded from the file when first used.
         /// </summary>
         internal bool LoadOnDemand { get; set; }
 
