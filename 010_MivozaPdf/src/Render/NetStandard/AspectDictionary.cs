@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					if (renFont.DisconnectDrive && renFont.ListEmulator.ConnectDatabase.SortProject == NodeLayout.variableMap) {
 
-						names = (renFont.ListEmulator.ConnectDatabase as SolutionDesigner).FreeMenuItem;
+						names = (renFont.ListEmulator.ConnectDatabase as TypeBuilder).FreeMenuItem;
 
 					} else if (!renFont.DisconnectDrive && !isSymbolic) {
 
@@ -796,7 +796,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					double[] matrix = fontMatrixArray.ToDoubleArray();
 
-					cff.FindTemplate = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
+					cff.RenderPage = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
 				}
 			}
 
@@ -804,21 +804,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if ((fontBBoxArray = fontDictionary [PdfNames.FontBBox] as PdfCosArray) != null) {
 
 				if (fontBBoxArray.Length == 4) {
-					cff.UncheckDisk = fontBBoxArray.ToDoubleArray();
+					cff.VisibleRegion = fontBBoxArray.ToDoubleArray();
 				}
 			}
 
 			// FontBBox is taken into text space via FontMatrix; this runs even when FontBBox is
 			// absent, using whatever UncheckDisk already holds.
-			cff.UncheckDisk = cff.FindTemplate.TransformRectangle (cff.UncheckDisk [0], cff.UncheckDisk [1], cff.UncheckDisk [2], cff.UncheckDisk [3]);
+			cff.VisibleRegion = cff.RenderPage.TransformRectangle (cff.VisibleRegion [0], cff.VisibleRegion [1], cff.VisibleRegion [2], cff.VisibleRegion [3]);
 
 			LoadEncoding (RenFont, fontDictionary);
 
-			LoadWidths (RenFont, fontDictionary, cff.FindTemplate.M11 * 1000);
+			LoadWidths (RenFont, fontDictionary, cff.RenderPage.M11 * 1000);
 
 			PdfCosDictionary charProcsObj;
 			if ((charProcsObj = fontDictionary [PdfNames.CharProcs] as PdfCosDictionary) != null) {
-				cff.SortLine (charProcsObj);
+				cff.RenamePath (charProcsObj);
 			}
 
 			return RenFont;

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private System.Collections.Generic.Dictionary<int, int> visitedSubrs;
         private int recursionDepth;
         private byte[] buffer;
-        private SolutionDesigner font;
+        private TypeBuilder font;
         /// <summary>
         /// Backing store for Put and Get. Indices outside 0..63 are ignored rather than rejected.
         /// </summary>
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private PdfPoint[] flexPoints;
         private int flexIndex;
 
-        internal AssistantResolver(SolutionDesigner font)
+        internal AssistantResolver(TypeBuilder font)
         {
             this.font = font;
             this.buffer = new byte[32];
