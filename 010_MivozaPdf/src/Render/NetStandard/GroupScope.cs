@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			DockingPaneAttribute dockingPaneAttribute = DockingPaneAttribute.firstUrl;
 			while (!flag4)
 			{
-				num = bookmarkInfo.ReplaceServer(array, out dockingPaneAttribute);
+				num = bookmarkInfo.ReadTokenData(array, out dockingPaneAttribute);
 				if (num < 0 || dockingPaneAttribute == DockingPaneAttribute.firstUrl)
 				{
 					flag4 = true;
@@ -541,5 +541,47 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			return result;
 		}
+
+		/// <summary>
+		/// The predefined CMaps are read from Adobe's CMap files in the folder the environment
+		/// variable SKETCHCHIM_CMAPS names (Debian's poppler-data folder when it is not set), one
+		/// subfolder per character collection.
+		/// </summary>
+		private static GroupScope LoadPredefined(string collection, string name)
+		{
+			string folder = Environment.GetEnvironmentVariable("SKETCHCHIM_CMAPS");
+			string path = Path.Combine(string.IsNullOrEmpty(folder) ? "/usr/share/poppler/cMap" : folder, collection, name);
+			Mivoza.Pdf.Core.PdfBlockStream data = new Mivoza.Pdf.Core.PdfBlockStream();
+			byte[] bytes = File.ReadAllBytes(path);
+			data.Write(bytes, 0, bytes.Length);
+			data.Position = 0;
+			Mivoza.Pdf.Core.Cos.PdfCosStream stream = new Mivoza.Pdf.Core.Cos.PdfCosStream();
+			stream.InternalStream = data;
+			return InsertStream(stream);
+		}
+
+		private static GroupScope DisconnectDrive() => LoadPredefined("Adobe-CNS1", "Adobe-CNS1-UCS2");
+
+		private static GroupScope OrderStore() => LoadPredefined("Adobe-Japan1", "90ms-RKSJ-H");
+
+		private static GroupScope InsertStub() => LoadPredefined("Adobe-Korea1", "Adobe-Korea1-UCS2");
+
+		private static GroupScope GenerateContext() => LoadPredefined("Adobe-Japan1", "Adobe-Japan1-UCS2");
+
+		private static GroupScope GenerateOptions() => LoadPredefined("Adobe-GB1", "GBK-EUC-H");
+
+		private static GroupScope QuotePlugin() => LoadPredefined("Adobe-Korea1", "UniKS-UTF16-H");
+
+		private static GroupScope ToggleEmulator() => LoadPredefined("Adobe-GB1", "Adobe-GB1-UCS2");
+
+		private static GroupScope EnableQueue() => LoadPredefined("Adobe-Korea1", "KSCpc-EUC-H");
+
+		private static GroupScope ConnectEditor() => LoadPredefined("Adobe-Japan1", "UniJIS-UCS2-H");
+
+		private static GroupScope UncheckCommand() => LoadPredefined("Adobe-Japan1", "83pv-RKSJ-H");
+
+		private static GroupScope TestMenuItem() => LoadPredefined("Adobe-GB1", "UniGB-UTF16-H");
+
+		private static GroupScope SearchResource() => LoadPredefined("Adobe-GB1", "UniGB-UCS2-H");
 	}
 }

@@ -854,9 +854,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 				glyphMatrix.TX = (int)(((glyphMatrix.TX - Math.Floor(glyphMatrix.TX)) + 0.001) * 5) / 5.0;
 				glyphMatrix.TY = (int)(((glyphMatrix.TY - Math.Floor(glyphMatrix.TY)) + 0.001) * 5) / 5.0;
 
-                    glyphMatrix.Multiply(fontInfo.FindTemplate);
+                    glyphMatrix.Multiply(fontInfo.RenderPage);
 
-				PdfStream glyphStream = fontInfo.SaveActivator(state.GlyphDisplayContextList[i].GlyphIndex);
+				PdfStream glyphStream = fontInfo.GetXObject(state.GlyphDisplayContextList[i].GlyphIndex);
 				if (glyphStream != null)
 				{
 					glyphStream.Position = 0;

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						// units.
 						for (int i = 0; i < glyphDefinition.Paths.Count; i++)
 						{
-							glyphDefinition.Paths[i].NavigateDockingPane(scaleMatrix);
+							glyphDefinition.Paths[i].TransformPath(scaleMatrix);
 						}
 					}
 				}

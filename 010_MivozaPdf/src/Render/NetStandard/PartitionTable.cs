@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.Text;
+using Mivoza.Pdf.Core.Encodings;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// Glyph names of the predefined simple-font encodings, and the Macintosh standard glyph
+    /// order of TrueType fonts.
+    /// </summary>
+    internal static class PartitionTable
+    {
+        /// <summary>
+        /// The 258 glyph names of the Macintosh standard order, by glyph index.
+        /// </summary>
+        internal static readonly string[] variableMap = (
+            ".notdef .null nonmarkingreturn space exclam quotedbl numbersign dollar percent ampersand quotesingle " +
+            "parenleft parenright asterisk plus comma hyphen period slash zero one two three four five six seven eight " +
+            "nine colon semicolon less equal greater question at A B C D E F G H I J K L M N O P Q R S T U V W X Y Z " +
+            "bracketleft backslash bracketright asciicircum underscore grave a b c d e f g h i j k l m n o p q r s t u v " +
+            "w x y z braceleft bar braceright asciitilde Adieresis Aring Ccedilla Eacute Ntilde Odieresis Udieresis " +
+            "aacute agrave acircumflex adieresis atilde aring ccedilla eacute egrave ecircumflex edieresis iacute " +
+            "igrave icircumflex idieresis ntilde oacute ograve ocircumflex odieresis otilde uacute ugrave ucircumflex " +
+            "udieresis dagger degree cent sterling section bullet paragraph germandbls registered copyright trademark " +
+            "acute dieresis notequal AE Oslash infinity plusminus lessequal greaterequal yen mu partialdiff summation " +
+            "product pi integral ordfeminine ordmasculine Omega ae oslash questiondown exclamdown logicalnot radical " +
+            "florin approxequal Delta guillemotleft guillemotright ellipsis nonbreakingspace Agrave Atilde Otilde OE oe " +
+            "endash emdash quotedblleft quotedblright quoteleft quoteright divide lozenge ydieresis Ydieresis fraction " +
+            "currency guilsinglleft guilsinglright fi fl daggerdbl periodcentered quotesinglbase quotedblbase " +
+            "perthousand Acircumflex Ecircumflex Aacute Edieresis Egrave Iacute Icircumflex Idieresis Igrave Oacute " +
+            "Ocircumflex apple Ograve Uacute Ucircumflex Ugrave dotlessi circumflex tilde macron breve dotaccent ring " +
+            "cedilla hungarumlaut ogonek caron Lslash lslash Scaron scaron Zcaron zcaron brokenbar Eth eth Yacute " +
+            "yacute Thorn thorn minus multiply onesuperior twosuperior threesuperior onehalf onequarter threequarters " +
+            "franc Gbreve gbreve Idotaccent Scedilla scedilla Cacute cacute Ccaron ccaron dcroat").Split(' ');
+
+        /// <summary>
+        /// Names a code falls back to when its encoding gives none: the WinAnsi names.
+        /// </summary>
+        internal static readonly string[] propStoreSet = FromCodePage(1252);
+
+        private static Dictionary<char, string> names;
+
+        /// <summary>
+        /// The 256 glyph names of the encoding; an encoding that is not predefined here gives no
+        /// names.
+        /// </summary>
+        internal static string[] OrderCondition(string encodingName)
+        {
+            switch (encodingName)
+            {
+                case "/WinAnsiEncoding":
+                    return FromCodePage(1252);
+                case "/MacRomanEncoding":
+                    return FromCodePage(10000);
+                case "/StandardEncoding":
+                    return Standard();
+                default:
+                    return new string[256];
+            }
+        }
+
+        /// <summary>
+        /// Names the characters of a code page through the Adobe Glyph List; the shortest name of
+        /// a character is its usual one.
+        /// </summary>
+        private static string[] FromCodePage(int codePage)
+        {
+            string[] result = new string[256];
+            Encoding encoding = Encoding.GetEncoding(codePage);
+            for (int code = 32; code < 256; code++)
+            {
+                if (code == 127)
+                {
+                    continue;
+                }
+
+                string text = encoding.GetString(new byte[] { (byte)code });
+                if (text.Length == 1)
+                {
+                    result[code] = Name(text[0]);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Adobe's standard encoding: ASCII with curly single quotes, and its own upper half.
+        /// </summary>
+        private static string[] Standard()
+        {
+            string[] result = new string[256];
+            for (int code = 32; code < 127; code++)
+            {
+                result[code] = Name((char)code);
+            }
+
+            result[0x27] = "quoteright";
+            result[0x60] = "quoteleft";
+            string[] upper = (
+                "161 exclamdown 162 cent 163 sterling 164 fraction 165 yen 166 florin 167 section 168 currency " +
+                "169 quotesingle 170 quotedblleft 171 guillemotleft 172 guilsinglleft 173 guilsinglright 174 fi 175 fl " +
+                "177 endash 178 dagger 179 daggerdbl 180 periodcentered 182 paragraph 183 bullet 184 quotesinglbase " +
+                "185 quotedblbase 186 quotedblright 187 guillemotright 188 ellipsis 189 perthousand 191 questiondown " +
+                "193 grave 194 acute 195 circumflex 196 tilde 197 macron 198 breve 199 dotaccent 200 dieresis 202 ring " +
+                "203 cedilla 205 hungarumlaut 206 ogonek 207 caron 208 emdash 225 AE 227 ordfeminine 232 Lslash " +
+                "233 Oslash 234 OE 235 ordmasculine 241 ae 245 dotlessi 248 lslash 249 oslash 250 oe 251 germandbls").Split(' ');
+            for (int i = 0; i < upper.Length; i += 2)
+            {
+                result[int.Parse(upper[i])] = upper[i + 1];
+            }
+
+            return result;
+        }
+
+        private static string Name(char character)
+        {
+            lock (typeof(PartitionTable))
+            {
+                if (names == null)
+                {
+                    names = new Dictionary<char, string>();
+                    foreach (KeyValuePair<string, char> entry in PdfAdobeGlyphList.InsertPath)
+                    {
+                        string known;
+                        if (!names.TryGetValue(entry.Value, out known) || entry.Key.Length < known.Length
+                            || (entry.Key.Length == known.Length && string.CompareOrdinal(entry.Key, known) < 0))
+                        {
+                            names[entry.Value] = entry.Key;
+                        }
+                    }
+                }
+
+                string name;
+                return names.TryGetValue(character, out name) ? name : null;
+            }
+        }
+    }
+}

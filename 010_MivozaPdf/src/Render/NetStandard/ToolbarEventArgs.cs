@@ -1,0 +1,9 @@
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// Resamples one row of a surface into a buffer with the given filter weights.
+    /// </summary>
+    internal delegate void ToolbarEventArgs(int[] buffer, int offset, PdfRenderingSurface surface, int row, RegistryLoader weights);
+}
