@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// The cmap record the encoding uses.
         /// </summary>
         protected EncodingRecord colorAvailable;
-        protected int DeleteIcon;
+        protected internal int DeleteIcon;
         protected BoundingBox firstAddress;
         /// <summary>
         /// Font units per em.
@@ -161,8 +161,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         /// <summary>
         /// Reads a font program. A Type 3 font has no program; a missing stream means a standard
-        /// or substitute font, read from the standard font files. TrueType data holding CFF
-        /// outlines, and Type 1C or CFF programs, have no reader here and give null.
+        /// or substitute font, read from the standard font files. Type 1 programs, TrueType
+        /// (with TrueType or CFF outlines) and bare CFF programs each get their reader.
         /// </summary>
         internal static EmulatorFactory UncheckAction(Stream stream, string subtype, string name, int faceIndex, bool isCidFont)
         {
@@ -191,11 +191,18 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
                 else if (isTrueType)
                 {
+                    // An OpenType font with CFF outlines hands back its CFF table.
                     ProcessLoader trueType = new ProcessLoader();
-                    if (trueType.DisposeProcess(stream, faceIndex) == null)
-                    {
-                        loader = trueType;
-                    }
+                    byte[] cff = trueType.DisposeProcess(stream, faceIndex);
+                    loader = cff == null ? (EmulatorFactory)trueType : new StreamResolver(cff);
+                }
+                else if (stream.ReadByte() == 1)
+                {
+                    // A bare CFF program starts with major version 1.
+                    stream.Position = position;
+                    MemoryStream copy = new MemoryStream();
+                    stream.CopyTo(copy);
+                    loader = new StreamResolver(copy.ToArray());
                 }
             }
 

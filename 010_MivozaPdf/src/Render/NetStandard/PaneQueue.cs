@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// (Debian's fonts-liberation folder when it is not set). Glyphs are found by name, as for a
     /// Type 1 font, through the Adobe Glyph List and the font's Unicode cmap.
     /// </summary>
-    internal class PaneQueue : ProcessLoader
+    internal class PaneQueue : AssemblySettings
     {
         private const string DefaultFolder = "/usr/share/fonts/truetype/liberation";
 
@@ -29,8 +29,8 @@ namespace Mivoza.Pdf.Render.NetStandard
         private EncodingRecord unicode;
 
         private PaneQueue()
+            : base(NodeLayout.variableMap)
         {
-            filterAvailable = NodeLayout.variableMap;
         }
 
         /// <summary>

@@ -1,0 +1,24 @@
+namespace Mivoza.Pdf.Render.NetStandard
+{
+    /// <summary>
+    /// A TrueType program standing in for a font of another kind; its codes are looked up the way
+    /// that kind's are.
+    /// </summary>
+    internal abstract class AssemblySettings : ProcessLoader
+    {
+        private NodeLayout kind;
+
+        protected AssemblySettings(NodeLayout kind)
+        {
+            this.kind = kind;
+        }
+
+        /// <summary>
+        /// Kind of font the program stands in for.
+        /// </summary>
+        internal NodeLayout DisableDisk
+        {
+            get { return kind; }
+        }
+    }
+}
