@@ -97,6 +97,24 @@ namespace Mivoza.Pdf.Rendering
         }
 
         /// <summary>
+        /// Records the page's drawing commands once, for PdfTileRenderer to draw any tile of the
+        /// page from; the list carries the page rotation.
+        /// </summary>
+        public PdfRenderList CreateRenderList(PdfRendererSettings settings)
+        {
+            if (settings == null)
+            {
+                throw new ArgumentNullException("settings");
+            }
+
+            PdfSize size = this.GetPageImageSize(72, 72);
+            PdfRenderNode root = new GroupTree(this.page).OrderCondition(null, size.Width, size.Height, settings, new Dictionary<string, string>());
+            PdfRenderList renderList = new PdfRenderList(root);
+            renderList.PdfRenderNodeRuntimeIdentity = this.page.Rotation;
+            return renderList;
+        }
+
+        /// <summary>
         /// Renders the page as ConvertPageToImage(settings) does and writes the image to the
         /// stream as PNG.
         /// </summary>
