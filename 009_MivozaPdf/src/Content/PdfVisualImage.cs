@@ -7,7 +7,6 @@ using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Imaging;
 using Mivoza.Pdf.Imaging.Png;
 using Mivoza.Pdf.Imaging.Tiff;
-using Mivoza.Pdf.Text;
 using Mivoza.Pdf.Core.Filters;
 using System.Collections.ObjectModel;
 using Mivoza.Pdf.Core.Exceptions;

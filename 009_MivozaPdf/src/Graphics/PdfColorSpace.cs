@@ -91,13 +91,16 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// The device space name written directly in a content stream, or null when the space must
-        /// be named in the resources.
+        /// The name of the space in a content stream: the device space name, or the resource name
+        /// a read content stream gave it.
         /// </summary>
         internal virtual string UpdateBuilder
         {
-            get { return null; }
+            get { return resourceName; }
+            set { resourceName = value; }
         }
+
+        private string resourceName;
 
         internal virtual PdfColorSpaceType RemoveSolution
         {

@@ -1,14 +1,15 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// State of the TIFF strip reader.
+    /// The TIFF photometric interpretations the TIFF reader turns into PDF colour spaces, by their
+    /// values.
     /// </summary>
     internal enum ClientToken
     {
-        firstWindow,
-        variableMap,
-        idInitialized,
-        propStoreSet,
-        sessionHeader,
+        firstWindow = TiffPhotometricInterpretation.WhiteIsZero,
+        variableMap = TiffPhotometricInterpretation.BlackIsZero,
+        idInitialized = TiffPhotometricInterpretation.Rgb,
+        propStoreSet = TiffPhotometricInterpretation.Palette,
+        sessionHeader = TiffPhotometricInterpretation.Separated,
     }
 }

@@ -19,6 +19,13 @@ namespace Mivoza.Pdf.NetStandard
             this.parameters = parameters;
         }
 
+        /// <summary>
+        /// Makes the decoder ready for the next strip.
+        /// </summary>
+        internal void ReducePane()
+        {
+        }
+
         internal void ShowClient(Stream source, PdfBlockStream target)
         {
             throw new PdfUnsupportedDataException("CCITT fax decoding is not supported.");

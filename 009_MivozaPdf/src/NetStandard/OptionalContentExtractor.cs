@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.NetStandard
                 if (_ocgContentLevel > 0)
                 {
                     MenuInvoker.DeployAspect(_contentBuffer, "\nBI\n");
-                    imageDictionary.SaveInline(_objectWriter, 0);
+                    imageDictionary.OpenPath(_objectWriter, 0);
                     MenuInvoker.DeployAspect(_contentBuffer, "\nID");
                     addedEndInfo = true;
                 }

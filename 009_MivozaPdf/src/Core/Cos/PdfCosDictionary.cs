@@ -217,6 +217,7 @@ namespace Mivoza.Pdf.Core.Cos
         internal int EditMenu(string key, int defaultValue = 0) { return GetInteger(key, defaultValue); }
         internal int EditMenu(PdfCosName key, int defaultValue) { return GetInteger(key, defaultValue); }
         internal int GetIntValue(string key, int defaultValue) { return GetInteger(key, defaultValue); }
+        internal int GetIntValue(PdfCosName key, int defaultValue) { return GetInteger(key, defaultValue); }
         internal int GetValue(string key, int defaultValue) { return GetInteger(key, defaultValue); }
         internal int GetKeyValueAsInteger(string key, int defaultValue) { return GetInteger(key, defaultValue); }
         internal int GetKeyValueAsInteger(PdfCosName key, int defaultValue) { return GetInteger(key, defaultValue); }

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Core.Cos
     /// <summary>
     /// Represents an array of PDF objects.
     /// </summary>
-    public class PdfCosArray : PdfCosObject
+    public class PdfCosArray : PdfCosObject, System.Collections.IEnumerable
     {
         /// <summary>
         /// The array counts as modified until ChangeNode or the CleanRegistry setter clears this
@@ -417,6 +417,14 @@ namespace Mivoza.Pdf.Core.Cos
         internal int GetIntValue(int index) { return GetElementAsInt(index); }
         internal double[] CheckImage() { return ToDoubleArray(); }
         internal int[] ChangeImage() { return ToIntArray(); }
+
+        /// <summary>
+        /// Enumerates the elements (this also lets an array be filled by a collection initializer).
+        /// </summary>
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return m_containerItems.GetEnumerator();
+        }
 
         internal int[] ToIntArray()
         {

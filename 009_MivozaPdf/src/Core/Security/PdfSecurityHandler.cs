@@ -88,6 +88,35 @@ namespace Mivoza.Pdf.Core.Security
         }
 
         /// <summary>
+        /// Decrypts a stream's data for the given object; the result is a new block stream.
+        /// </summary>
+        internal Stream ToggleEmulator(Stream stream, int objectId, int generationNumber)
+        {
+            byte[] data = new byte[stream.Length];
+            stream.Position = 0;
+            int read = 0;
+            while (read < data.Length)
+            {
+                int count = stream.Read(data, read, data.Length - read);
+                if (count <= 0)
+                {
+                    break;
+                }
+                read += count;
+            }
+            byte[] result = Decrypt(data, objectId, generationNumber);
+            if (result == data)
+            {
+                stream.Position = 0;
+                return stream;
+            }
+            PdfBlockStream decrypted = new PdfBlockStream();
+            decrypted.Write(result, 0, result.Length);
+            decrypted.Position = 0;
+            return decrypted;
+        }
+
+        /// <summary>
         /// Starts the data of a stream object that is written in parts (InsertStub) and ended by
         /// UncheckCommand.
         /// </summary>
