@@ -299,6 +299,20 @@ namespace Mivoza.Pdf
         /// </summary>
         public override void Save(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
         {
+            CopyConnection();
+            if (securityHandler != null)
+            {
+                securityHandler.DocumentId = id;
+            }
+            base.Save(stream, securityHandler, enableObjectCompression);
+        }
+
+        /// <summary>
+        /// Brings the catalog up to date with the pages' annotations, the outline, the name trees
+        /// and the metadata, as saving and the PDF/A check need it.
+        /// </summary>
+        internal void CopyConnection()
+        {
             for (int i = 0; i < pages.Count; i++)
             {
                 pages[i].DeActivateAnnotations();
@@ -309,11 +323,6 @@ namespace Mivoza.Pdf
             {
                 xmpMetadata.ConnectCondition(documentInformation);
             }
-            if (securityHandler != null)
-            {
-                securityHandler.DocumentId = id;
-            }
-            base.Save(stream, securityHandler, enableObjectCompression);
         }
 
         private PdfAction GetDocumentAction(string key)

@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.NetStandard
                             PdfCosDictionary fonts = dr[PdfNames.Font] as PdfCosDictionary;
                             if (fonts != null)
                             {
-                                font = fonts.GetCosDictionary(idInitialized[i], null);
+                                font = fonts[idInitialized[i]] as PdfCosDictionary;
                             }
                         }
 
