@@ -1,4 +1,5 @@
-using SharedChim;
+using System;
+using Xamarin.Forms;
 
 #pragma warning disable 1591
 namespace SketchChim.iOS
@@ -17,9 +18,16 @@ namespace SketchChim.iOS
 		/// <returns>true if successfull</returns>
 		public static bool OpenURL(string url)
 		{
-			// The result is what UIKit reports back, so false means the URL was not opened in the
-			// browser or any other app.
-			return UIApplication.SharedApplication.OpenUrl(new NSUrl(url));
+			// Opened through the platform's Xamarin.Forms services (on iOS UIApplication.OpenUrl);
+			// false when the URL is not a valid absolute URL.
+			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
+			{
+				return false;
+			}
+#pragma warning disable CS0618 // Device.OpenUri: the platform services this app sets up handle it
+			Device.OpenUri(uri);
+#pragma warning restore CS0618
+			return true;
 		}
 
 		#endregion
