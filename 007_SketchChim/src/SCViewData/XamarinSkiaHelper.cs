@@ -95,9 +95,18 @@ namespace SketchChim.SCViewData
         {
             // Only full internet access counts. None, Local, ConstrainedInternet and Unknown all
             // return false.
-            if (Xamarin.Essentials.Connectivity.NetworkAccess == NetworkAccess.Internet)
-                return true;
-            return false;
+            try
+            {
+                if (Xamarin.Essentials.Connectivity.NetworkAccess == NetworkAccess.Internet)
+                    return true;
+                return false;
+            }
+            catch (NotImplementedInReferenceAssemblyException)
+            {
+                // Where Xamarin.Essentials has no connectivity (the desktop host, the tests): a
+                // network interface that is up counts.
+                return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
+            }
         }
 
         public string GetPlatformAppName()

@@ -75,10 +75,17 @@ namespace SketchChim.Tests.Part007
             public void CloseApp() { }
         }
 
-        private class NoViews : ViewGeneratorBase
+        /// <summary>
+        /// No views either: the navigation page the app shows holds an empty page.
+        /// </summary>
+        private class NoViews : ViewGeneratorBase, ISCViewGenerator
         {
+            public NavigationPage NavPage { get; set; } = new NavigationPage(new ContentPage());
             protected override IViewBase InternalCreateView(ControllerBase contr, int viewType) => null;
             public override void RunApplication(object dm) { }
+            public ISCMainWindow GetMainWindow() => null;
+            public void PopPage() { }
+            public void CloseWindow() { }
         }
     }
 }
