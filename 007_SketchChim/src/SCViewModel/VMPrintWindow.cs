@@ -320,7 +320,7 @@ namespace SketchChim.SCViewModel
                                         PdfFlowTableRow row = ptable.Rows.Add();
                                         PdfFlowTableCell imagecell = new PdfFlowTableImageCell(img) { ImageWidth = img.Width, ImageHeight = img.Height };
                                         imagecell.VerticalAlign = PdfGraphicAlign.Center;
-                                        imagecell.HorizontalAlign = PdfGraphicAlign.Left;
+                                        imagecell.HorizontalAlign = PdfGraphicAlign.Near;
                                         row.Cells.Add(imagecell);
                                         foreach (PdfFlowTableCell cell in pdfTable.Rows.AddRowWithCells(prop.Name.VisibleName, ptable).Cells)
                                         {
