@@ -47,6 +47,15 @@ namespace SketchChim.Start
             NavPage.Navigation.PopModalAsync();
         }
 
+        /// <summary>
+        /// Closes the view before the newest one, as the WPF host closes the window before.
+        /// </summary>
+        public void CloseWindow()
+        {
+            if (views.Count > 1)
+                views[views.Count - 2].Close();
+        }
+
         protected override IViewBase InternalCreateView(ControllerBase contr, int viewType)
         {
             IViewBase view = null;
