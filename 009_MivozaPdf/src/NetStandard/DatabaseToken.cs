@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.NetStandard
 					// is drawn.
 					if (FindShadingInResources(serverDesigner.TestBitmap, pdfCosName5) is PdfCosDictionaryContainer shading)
 					{
-						PdfShading pdfShading = PdfShading.OrderCondition(shading);
+						PdfShading pdfShading = new PdfShading(shading);
 						var pdfShadingVisualObject = new PdfShadingVisualObject();
 						pdfShadingVisualObject.Shading = pdfShading;
 						pdfShadingVisualObject.ShadingID = pdfCosName5.Value;

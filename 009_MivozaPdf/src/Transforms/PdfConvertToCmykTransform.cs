@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Transforms
 					if (indexedColorSpace.BaseColorSpace.RemoveSolution != PdfColorSpaceType.Cmyk)
 					{
 						indexedColorSpace.Init();
-						double[] rgbGroup = indexedColorSpace.DisconnectDrive;
+						double[] rgbGroup = indexedColorSpace.ProcessColorTable;
 						// The palette is read as RGB triples, three values per entry, and each
 						// entry becomes four CMYK bytes. For example, 256 entries give 1024 bytes.
 						int entryNum = rgbGroup.Length / 3;

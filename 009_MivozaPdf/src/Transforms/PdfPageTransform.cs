@@ -165,11 +165,13 @@ namespace Mivoza.Pdf.Transforms
                 {
                     if (setStrokeColorNOp.PatternID != null)
                     {
-                        PdfTilingPattern pattern = PdfPattern.DeployAspect(context.GetPatternResource(setStrokeColorNOp.PatternID)) as PdfTilingPattern;
-                        if (pattern != null)
+                        // A tiling pattern (type 1) carries content of its own, which is rewritten
+                        // like a form.
+                        PdfCosStream pattern = context.GetPatternResource(setStrokeColorNOp.PatternID) as PdfCosStream;
+                        if (pattern != null && pattern.GetInteger("/PatternType", 0) == 1)
                         {
                             outputOperators.Clear();
-                            TransformNested(pattern.PatternContainer);
+                            TransformNested(new PdfFormXObject(pattern));
                         }
                     }
                 }
@@ -181,11 +183,13 @@ namespace Mivoza.Pdf.Transforms
                 {
                     if (setFillColorNOp.PatternID != null)
                     {
-                        PdfTilingPattern pattern = PdfPattern.DeployAspect(context.GetPatternResource(setFillColorNOp.PatternID)) as PdfTilingPattern;
-                        if (pattern != null)
+                        // A tiling pattern (type 1) carries content of its own, which is rewritten
+                        // like a form.
+                        PdfCosStream pattern = context.GetPatternResource(setFillColorNOp.PatternID) as PdfCosStream;
+                        if (pattern != null && pattern.GetInteger("/PatternType", 0) == 1)
                         {
                             outputOperators.Clear();
-                            TransformNested(pattern.PatternContainer);
+                            TransformNested(new PdfFormXObject(pattern));
                         }
                     }
                 }

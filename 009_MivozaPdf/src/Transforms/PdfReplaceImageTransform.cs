@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Transforms
                 {
                   // The new image is stored under NewImageID and the operator is rebuilt to draw
                   // it; the old entry stays in the XObject dictionary.
-                  xObjects[eventArgs.NewImageID] = eventArgs.NewImage.ConnectCondition;
+                  xObjects[eventArgs.NewImageID] = eventArgs.NewImage.CosStream;
                   input = new PdfDisplayImageXObjectOperator(eventArgs.NewImageID);
                 }
                 else
