@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     if (count >= 1) state.WordSpacing = n[0];
                     break;
                 case PdfContentStreamOperatorType.SetTextHorizontalScaling:
-                    if (count >= 1) state.HorizontalScaling = n[0];
+                    if (count >= 1) state.HorizontalScaling = n[0] / 100;
                     break;
                 case PdfContentStreamOperatorType.SetTextLeading:
                     if (count >= 1) state.TextLeading = n[0];
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                         else if (items[i] is PdfCosNumber)
                         {
                             // A number moves the next glyph left by thousandths of the font size.
-                            Advance(state, -(items[i] as PdfCosNumber).Value / 1000 * state.FontSize * state.HorizontalScaling / 100);
+                            Advance(state, -(items[i] as PdfCosNumber).Value / 1000 * state.FontSize * state.HorizontalScaling);
                         }
                     }
                     break;
@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             EmulatorFactory loader = font.ListEmulator.ConnectDatabase;
             bool isType3 = loader.SortProject == NodeLayout.windowDisposed;
             bool twoBytes = state.FontDictionary != null && state.FontDictionary.GetKeyValueAsString(PdfNames.Subtype, "") == "/Type0";
-            double scaling = state.HorizontalScaling / 100;
+            double scaling = state.HorizontalScaling;
             byte[] bytes = text.BinaryValue;
             double[] width = new double[3];
             state.GlyphDisplayContextList.Clear();
