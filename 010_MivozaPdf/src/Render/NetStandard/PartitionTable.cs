@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text;
 using Mivoza.Pdf.Core.Encodings;
 
 namespace Mivoza.Pdf.Render.NetStandard
@@ -36,7 +35,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Names a code falls back to when its encoding gives none: the WinAnsi names.
         /// </summary>
-        internal static readonly string[] propStoreSet = FromCodePage(1252);
+        internal static readonly string[] propStoreSet = WinAnsi();
 
         private static Dictionary<char, string> names;
 
@@ -49,9 +48,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             switch (encodingName)
             {
                 case "/WinAnsiEncoding":
-                    return FromCodePage(1252);
+                    return WinAnsi();
                 case "/MacRomanEncoding":
-                    return FromCodePage(10000);
+                    return MacRoman();
                 case "/StandardEncoding":
                     return Standard();
                 default:
@@ -60,24 +59,50 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
 
         /// <summary>
-        /// Names the characters of a code page through the Adobe Glyph List; the shortest name of
-        /// a character is its usual one.
+        /// Windows' Latin 1: ASCII and Latin-1 named through the Adobe Glyph List, and its own
+        /// characters from 128 to 159.
         /// </summary>
-        private static string[] FromCodePage(int codePage)
+        private static string[] WinAnsi()
         {
             string[] result = new string[256];
-            Encoding encoding = Encoding.GetEncoding(codePage);
             for (int code = 32; code < 256; code++)
             {
-                if (code == 127)
+                if (code < 127 || code >= 160)
                 {
-                    continue;
+                    result[code] = Name((char)code);
                 }
+            }
 
-                string text = encoding.GetString(new byte[] { (byte)code });
-                if (text.Length == 1)
+            result[0x27] = "quotesingle";
+            result[0x60] = "grave";
+            string[] windows = (
+                "128 Euro 130 quotesinglbase 131 florin 132 quotedblbase 133 ellipsis 134 dagger 135 daggerdbl " +
+                "136 circumflex 137 perthousand 138 Scaron 139 guilsinglleft 140 OE 142 Zcaron 145 quoteleft " +
+                "146 quoteright 147 quotedblleft 148 quotedblright 149 bullet 150 endash 151 emdash 152 tilde " +
+                "153 trademark 154 scaron 155 guilsinglright 156 oe 158 zcaron 159 Ydieresis").Split(' ');
+            for (int i = 0; i < windows.Length; i += 2)
+            {
+                result[int.Parse(windows[i])] = windows[i + 1];
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Mac OS Roman, whose printable codes follow the Macintosh standard glyph order.
+        /// </summary>
+        private static string[] MacRoman()
+        {
+            string[] result = new string[256];
+            for (int code = 32; code < 256; code++)
+            {
+                if (code < 127)
                 {
-                    result[code] = Name(text[0]);
+                    result[code] = variableMap[code - 29];
+                }
+                else if (code >= 128)
+                {
+                    result[code] = variableMap[code - 30];
                 }
             }
 

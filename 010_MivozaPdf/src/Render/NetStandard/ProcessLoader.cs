@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             BuildDrive(firstWindow);
 
             // Check if file is OpenType file with CFF data.
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.CFF))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Cff))
             {
                 return QuotePane(firstWindow);
             }
@@ -259,9 +259,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             lineCount = new HeadTable();
 
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.head))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Head))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.head];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Head];
 
                 long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
 
@@ -300,9 +300,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region private void BatchBuildPage(Stream firstWindow)
         private void BatchBuildPage(Stream firstWindow)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.maxp))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Maxp))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.maxp];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Maxp];
 
                 managerMap = new MaxpTable();
 
@@ -318,11 +318,11 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region private void RegisterMenuItem(Stream firstWindow)
         private void RegisterMenuItem(Stream firstWindow)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.cmap))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Cmap))
             {
                 reason = new CmapTable();
 
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.cmap];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Cmap];
 
                 long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
 
@@ -539,11 +539,11 @@ namespace Mivoza.Pdf.Render.NetStandard
         private void ConnectVector(Stream firstWindow)
         {
 
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.post))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Post))
             {
                 rootUrl = new PostTable();
 
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.post];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Post];
                 rootUrl.GlyphNames = new string[managerMap.NumGlyphs];
 
                 long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
@@ -565,10 +565,10 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region private void CheckForm(Stream firstWindow)
         private void CheckForm(Stream firstWindow)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.hhea))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Hhea))
             {
                 filterToken = new HheaTable();
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.hhea];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Hhea];
 
                 long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
 
@@ -601,10 +601,10 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region private void ConnectXmlFile(Stream firstWindow)
         private void ConnectXmlFile(Stream firstWindow)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.hmtx))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Hmtx))
             {
                 activeCaption = new HmtxTable();
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.hmtx];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Hmtx];
 
                 long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
 
@@ -625,11 +625,11 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region private void ClearCommand(Stream firstWindow)
         private void ClearCommand(Stream firstWindow)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.OS2))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Os2))
             {
                 currentCancel = new OS2Table();
 
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.OS2];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Os2];
 
                 long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
 
@@ -695,9 +695,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region private void AddBitmap(Stream firstWindow)
         private void AddBitmap(Stream firstWindow)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.loca))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Loca))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.loca];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Loca];
                 messagePosition = new int[managerMap.NumGlyphs + 1];
                 long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
 
@@ -722,9 +722,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region private void CopyDialog(Stream firstWindow)
         private void CopyDialog(Stream firstWindow)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.glyf))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Glyf))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.glyf];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Glyf];
                 byte[] glyphData = new byte[directory.Length];
                 firstWindow.Seek((long)directory.Offset, SeekOrigin.Begin);
                 firstWindow.Read(glyphData, 0, glyphData.Length);
@@ -738,9 +738,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         private byte[] QuotePane(Stream firstWindow)
         {
             byte[] cffData = null;
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.CFF))
+            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Cff))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.CFF];
+                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Cff];
 
                 cffData = new byte[directory.Length];
                 ulong offset = (ulong)firstWindow.Seek((long)directory.Offset, SeekOrigin.Begin);
