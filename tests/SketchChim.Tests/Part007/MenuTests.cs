@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using MhEntityFramework;
 using SketchChim.Menus;
+using SketchChim.Menus.RecordMenus.Grundriss.SCMGGebaeude;
 using SketchChim.Records;
 using SketchChim.SCDrawables;
 using SketchChim.SCViewData;
@@ -16,8 +17,9 @@ namespace SketchChim.Tests.Part007
 {
     /// <summary>
     /// Job: a drawing menu run on the site plan, through the menus as the view model runs them:
-    /// a building outline added point by point and finished, and a building deleted through its
-    /// delete menu, which refuses to delete the last one.
+    /// a building outline added point by point and finished, a chimney group and a chimney added
+    /// in it and the chimney put into the group, and a building deleted through its delete menu,
+    /// which refuses to delete the last one.
     /// </summary>
     [Collection("SketchApp")]
     public class MenuTests
@@ -31,6 +33,8 @@ namespace SketchChim.Tests.Part007
             dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
             dbrh.SetMainHolder();
             var plan = dbrh.Views.OfType<SCGrundrissViewData>().First();
+            // The plan is the view shown, as when the app opens it.
+            vm.ViewName = "Grundriss";
             var add = plan.InnerMenus.OfType<SCMGGebauedeAdd>().First();
 
             var first = await DrawBuilding(new SCPoint(0, 0), new SCPoint(400, 0), new SCPoint(400, 200), new SCPoint(0, 200));
@@ -46,6 +50,24 @@ namespace SketchChim.Tests.Part007
             await Delete(first);
             Assert.DoesNotContain(first, SketchDataObjekt.GetRecordsAsList());
             Assert.Contains(second, SketchDataObjekt.GetRecordsAsList());
+
+            // A chimney group and a chimney in the building; the chimney's group picker offers
+            // the group, and choosing it stores the group's id.
+            var groupAdd = second.GrundrissVP.GetMenu().InnerMenus.OfType<SCMGRauchfanggruppeAdd>().First();
+            var earlier = SketchDataObjekt.GetRecordsAsList().ToList();
+            await groupAdd.DoOnSelect(vm, new SCMenuEventParams());
+            groupAdd.DoOnClick(new SCPoint(700, 30), VMViewBase.Selection, plan, vm, new SCMenuEventParams());
+            var group = SketchDataObjekt.GetRecordsAsList().Except(earlier).OfType<SCRauchfangGruppeRecord>().Single();
+            var chimneyAdd = second.GrundrissVP.GetMenu().InnerMenus.OfType<SCMGRauchfangAdd>().First();
+            await chimneyAdd.DoOnSelect(vm, new SCMenuEventParams());
+            var oilRound = chimneyAdd.InnerMenus.OfType<SCMGRauchfangAddSpecific>().First();
+            await oilRound.DoOnSelect(vm, new SCMenuEventParams());
+            oilRound.DoOnClick(new SCPoint(750, 20), VMViewBase.Selection, plan, vm, new SCMenuEventParams());
+            var chimney = SketchDataObjekt.GetRecordsAsList().Except(earlier).OfType<SCRauchfangRecord>().Single();
+            var picker = chimney.GetPicker("Rauchfanggruppe");
+            vm.ChangePickerChosenFrom(picker);
+            picker.Chosen = picker.ChosenFrom.Single(x => x.Text == group.GetProperty("Bezeichnung").Value.ToString());
+            Assert.Equal(group.GetProperty("Id").Value.ToString(), chimney.GetProperty("Rauchfanggruppeid").Value.ToString());
 
             // Select the add menu, tap the corners (the paint loop rebuilds the outline from the
             // menu's corners), then finish.
