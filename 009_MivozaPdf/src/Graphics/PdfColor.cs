@@ -55,6 +55,16 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
+        /// Converts the colour to RGB through its colour space.
+        /// </summary>
+        public virtual PdfRgbColor ToRgbColor()
+        {
+            byte[] rgb = new byte[3];
+            colorSpace.ConvertToRgb(ShowActivator, 0, rgb, 0);
+            return new PdfRgbColor(rgb[0], rgb[1], rgb[2]);
+        }
+
+        /// <summary>
         /// Returns a copy of this colour.
         /// </summary>
         public abstract PdfColor Copy();

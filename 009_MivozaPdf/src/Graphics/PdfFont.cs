@@ -372,6 +372,14 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 
+		/// <summary>
+		/// Gets the width of the text in points at the font size.
+		/// </summary>
+		public double GetStringWidth(string text)
+		{
+			return DisconnectDrive(text);
+		}
+
 		internal virtual double DisconnectDrive(string text)
 		{
 			double width = 0;

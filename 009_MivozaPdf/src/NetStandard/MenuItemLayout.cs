@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						fileId = (idArray[0] as PdfCosString).BinaryValue;
 					}
-					this.idInitialized = PdfStandardSecurityHandler.CleanRegistry(encryptDictionary, fileId, password);
+					this.idInitialized = PdfStandardSecurityHandler.NewClass(encryptDictionary, fileId, password);
 					this.variableMap.ConnectPage = this.idInitialized;
 				}
 			}
@@ -58,14 +58,14 @@ namespace Mivoza.Pdf.NetStandard
 					byte[] thirdValue;
 					byte[] fourthValue;
 					byte[] fifthValue;
-					this.idInitialized = PdfStandardSecurityHandler.ChangeNode(encryptDictionary, fileId, password, out firstValue, out secondValue, out thirdValue, out fourthValue, out fifthValue);
+					this.idInitialized = PdfStandardSecurityHandler.GetHandlerTypeDict(encryptDictionary, fileId, password, out firstValue, out secondValue, out thirdValue, out fourthValue, out fifthValue);
 					switch (checkMode)
 					{
 					case 1:
-						result = (this.idInitialized as PdfStandardSecurityHandler).DisableReference(firstValue, secondValue);
+						result = (this.idInitialized as PdfStandardSecurityHandler).UserPasswordMatch(firstValue, secondValue);
 						break;
 					case 2:
-						result = (this.idInitialized as PdfStandardSecurityHandler).ShowClient(firstValue, secondValue);
+						result = (this.idInitialized as PdfStandardSecurityHandler).OwnerPasswordMatch(firstValue, secondValue);
 						break;
 					}
 				}

@@ -24,8 +24,8 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			LittleEndianDataReader bufferCopy = new LittleEndianDataReader(buffer);
 			StoreDesigner header = ReadHeader(bufferCopy);
-			DatabaseManager extension = ReadExtension(bufferCopy, header.versionEnabled);
-			string name = ReadFaceName(bufferCopy, header.containerInitialized);
+			DatabaseManager extension = ReadExtension(bufferCopy, (long)header.versionEnabled);
+			string name = ReadFaceName(bufferCopy, (long)header.containerInitialized);
 			int[] offsets;
 			// With no face name in the file, the name falls back to the file name without its
 			// directory and extension, e.g. "C:\\fonts\\abc.pfm" gives "abc".
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.NetStandard
 				dotPosEx = (dotPosEx == -1) ? fileName.Length : dotPosEx;
 				name = fileName.Substring(dotPos, dotPosEx - dotPos);
 			}
-			offsets = ReadWidths(bufferCopy, header.activeManager, header.pathCollection, header.activeOutput);
+			offsets = ReadWidths(bufferCopy, (long)header.activeManager, header.pathCollection, header.activeOutput);
 			PcitureSerializer immage = new PcitureSerializer();
 			immage.DisposeDockingPane = name;
 			immage.GenerateContext = ((header.firstVersion & 1) == 1 || header.filterAvailable == header.syncObjectID);

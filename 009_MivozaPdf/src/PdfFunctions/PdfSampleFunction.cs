@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (PdfCosDictionary as PdfCosStream).Stream;
+                return (ConnectPage as PdfCosStream).Stream;
             }
             set
             {
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 {
                     throw new ArgumentNullException("Samples");
                 }
-                (PdfCosDictionary as PdfCosStream).Stream = value;
+                (ConnectPage as PdfCosStream).Stream = value;
             }
         }
 
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (PdfCosDictionary.GetValue("/BitsPerSample", 0));
+                return (ConnectPage.GetValue("/BitsPerSample", 0));
             }
             set
             {
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (PdfFunctionInterpolationMode)(PdfCosDictionary.GetValue("/Order", 1));
+                return (PdfFunctionInterpolationMode)(ConnectPage.GetValue("/Order", 1));
             }
             set
             {
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.PdfFunctions
             }
             numberOfSamples = (int)totalSamples;
 
-            PdfCosStream stream = PdfCosDictionary as PdfCosStream;
+            PdfCosStream stream = ConnectPage as PdfCosStream;
             Stream data = stream.DecodedStream;
             int bitsPerSample = BitsPerSample;
 

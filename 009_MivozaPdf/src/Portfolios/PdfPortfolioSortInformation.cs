@@ -127,16 +127,16 @@ namespace Mivoza.Pdf.Portfolios
 
                     for (int i = 0; i < sortFields.Length; i++)
                     {
-                        string field = fields.GetElementAsString(i);
+                        string @field = fields.GetElementAsString(i);
 
-                        if (field.StartsWith("/"))
+                        if (@field.StartsWith("/"))
                         {
-                            field = field.Substring(1);
+                            @field = @field.Substring(1);
                         }
 
-                        field = AspectResolver.ConnectPage(field);
+                        @field = AspectResolver.ConnectPage(@field);
 
-                        sortFields[i] = field;
+                        sortFields[i] = @field;
                     }
                 }
 

@@ -4,7 +4,7 @@ using System.IO;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.NetStandard;
-using Mivoza.Pdf.NetStandard.LineStream;
+using static Mivoza.Pdf.NetStandard.LineStream;
 
 namespace Mivoza.Pdf.Imaging.Png
 {
