@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.NetStandard
                 hhea.Descender = (short)ExtractDatabase(reader);
                 hhea.LineGap = (short)ExtractDatabase(reader);
                 hhea.AdvanceWidthMax = ExtractDatabase(reader);
-                reader.ReadBytes(24);
+                reader.ReadBytes(22);
                 hhea.NumberOfHMetrics = ExtractDatabase(reader);
             }
 
