@@ -265,6 +265,23 @@ namespace Mivoza.Pdf.FlowDocument
 
 
 		#region Internal Methods
+		/// <summary>
+		/// Returns a copy of the cell.
+		/// </summary>
+		internal abstract PdfFlowTableCell InsertStub();
+
+		/// <summary>
+		/// Returns a copy of the cell without its content, for the part of a split row that holds
+		/// nothing of it.
+		/// </summary>
+		internal abstract PdfFlowTableCell UncheckCommand();
+
+		/// <summary>
+		/// Splits the cell into the part that fits the height and the rest; null when it cannot
+		/// be split there.
+		/// </summary>
+		internal abstract PdfFlowTableCell[] SearchResource(double width, double height);
+
 		internal virtual double OrderStore(double width)
 		{
 			return cellHeight;
@@ -339,7 +356,7 @@ namespace Mivoza.Pdf.FlowDocument
 
 					// Round or square caps already reach past the line end, so only butt-capped
 					// lines are extended.
-					if (rightPen.LineCap != Graphics.PdfLineCap.Butt)
+					if (rightPen.LineCap != Graphics.PdfLineCap.Flat)
 					{
 						//calculate offsets by half only for borders with butt line cap
 						rightBorderOffsetByHalf = 0;
@@ -359,7 +376,7 @@ namespace Mivoza.Pdf.FlowDocument
 					double rightBorderOffsetByHalf;
 					double bottomBorderOffsetByHalf;
 
-					if (leftPen.LineCap != Graphics.PdfLineCap.Butt)
+					if (leftPen.LineCap != Graphics.PdfLineCap.Flat)
 					{
 						//calculate offsets by half only for borders with butt line cap
 						rightBorderOffsetByHalf = 0;

@@ -690,7 +690,7 @@ namespace Mivoza.Pdf.FlowDocument
                     this.headerTable.CopyConnection(graphics, x, y, width, contentWidth, rectangles);
                     // The header's full height minus all its margins gives the offset where body
                     // rows start.
-                    headerHeight = this.headerTable.UncheckNode(width);
+                    headerHeight = this.headerTable.GetContentHeight(width);
                     headerHeight = headerHeight - this.headerTable.OuterMargins.Top - this.headerTable.OuterMargins.Bottom - this.headerTable.InnerMargins.Top - this.headerTable.InnerMargins.Bottom;
                 }
             }

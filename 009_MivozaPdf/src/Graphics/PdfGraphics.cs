@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics.FormattedContent;
 using Mivoza.Pdf.NetStandard;
 
 namespace Mivoza.Pdf.Graphics
@@ -408,6 +409,85 @@ namespace Mivoza.Pdf.Graphics
                 ContextType.RegisterGroup(layout.X, layout.Y, layout.X + dx, layout.Y + baseline + i * lineStep, layout.Rotation, out left, out top);
                 ShowText(line, font, appearance.Pen, appearance.Brush, left, top, layout.Rotation);
             }
+        }
+
+        /// <summary>
+        /// Draws formatted content as it was last wrapped, its top left corner at x, y: each line
+        /// at the offset the wrap gave it, spaced as its paragraph says, each text block in its
+        /// font and colour.
+        /// </summary>
+        public void DrawFormattedContent(PdfFormattedContent content, double x, double y)
+        {
+            ContextStack lines = content.ReplaceComponent;
+            if (lines == null)
+            {
+                content.Wrap(0);
+                lines = content.ReplaceComponent;
+            }
+            double top = y;
+            for (int i = 0; i < lines.Count; i++)
+            {
+                MethodType line = lines[i];
+                PdfFormattedParagraph paragraph = line.CloneDevice;
+                if (line.RemoveSolution)
+                {
+                    top += paragraph.SpacingBefore;
+                }
+                double lineHeight = line.ConnectDatabase;
+                if (i > 0 && !line.RemoveSolution)
+                {
+                    if (paragraph.LineSpacingMode == PdfFormattedParagraphLineSpacing.Exact)
+                    {
+                        lineHeight = paragraph.LineSpacing;
+                    }
+                    else if (paragraph.LineSpacingMode == PdfFormattedParagraphLineSpacing.Multiple)
+                    {
+                        lineHeight = line.ConnectDatabase * paragraph.LineSpacing;
+                    }
+                }
+                double baseline = top + lineHeight - line.ConnectDatabase + line.ConnectCondition;
+                double left = x + line.UpdateBuilder;
+                if (line.RemoveSolution && paragraph.Bullet != null)
+                {
+                    DrawBlock(paragraph.Bullet, left - paragraph.Bullet.RemoveSolution, baseline);
+                }
+                for (int j = 0; j < line.BatchBuildPlugin.Count; j++)
+                {
+                    PdfFormattedBlock block = line.BatchBuildPlugin[j];
+                    DrawBlock(block, left, baseline);
+                    left += block.RemoveSolution;
+                }
+                top += lineHeight;
+                if (line.ReplaceEditor)
+                {
+                    top += paragraph.SpacingAfter;
+                }
+            }
+        }
+
+        private void DrawBlock(PdfFormattedBlock block, double x, double baseline)
+        {
+            EditorSite group = block as EditorSite;
+            if (group != null)
+            {
+                foreach (PdfFormattedTextBlock part in group.DisconnectDrive)
+                {
+                    DrawBlock(part, x, baseline);
+                    x += part.RemoveSolution;
+                }
+                return;
+            }
+            PdfFormattedTextBlock textBlock = block as PdfFormattedTextBlock;
+            if (textBlock == null || textBlock.Font == null || string.IsNullOrEmpty(textBlock.Text))
+            {
+                return;
+            }
+            if (textBlock.BackgroundColor != null)
+            {
+                DrawRectangle(textBlock.BackgroundColor, x, baseline - textBlock.Font.ShowActivator + textBlock.BackgroundBaselineOffset, textBlock.Font.DisconnectDrive(textBlock.Text), textBlock.Font.SelectAssembly);
+            }
+            PdfBrush brush = textBlock.TextColor ?? new PdfBrush(new PdfRgbColor(0, 0, 0));
+            ShowText(textBlock.Text, textBlock.Font, null, brush, x, baseline, 0);
         }
 
         /// <summary>
