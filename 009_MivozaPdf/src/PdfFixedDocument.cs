@@ -104,7 +104,17 @@ namespace Mivoza.Pdf
         /// </summary>
         public PdfOutlineItemCollection Outline
         {
-            get { return outline; }
+            get
+            {
+                // The items link themselves under the catalog's /Outlines dictionary.
+                if (Catalog[PdfNames.Outlines] == null)
+                {
+                    PdfCosDictionaryContainer outlines = new PdfCosDictionaryContainer();
+                    outlines[PdfNames.Type] = PdfNames.Outlines;
+                    Catalog[PdfNames.Outlines] = outlines;
+                }
+                return outline;
+            }
         }
 
         /// <summary>
@@ -293,7 +303,6 @@ namespace Mivoza.Pdf
             {
                 pages[i].DeActivateAnnotations();
             }
-            WriteOutline();
             WriteNameTrees();
             if (xmpMetadata != null && documentInformation != null)
             {
@@ -326,46 +335,6 @@ namespace Mivoza.Pdf
                 Catalog["/AA"] = actions;
             }
             actions[key] = action != null ? action.CosAction : null;
-        }
-
-        /// <summary>
-        /// Links the outline items (/First, /Last, /Prev, /Next, /Parent, /Count) under the
-        /// /Outlines dictionary of the catalog.
-        /// </summary>
-        private void WriteOutline()
-        {
-            if (outline.Count == 0)
-            {
-                Catalog[PdfNames.Outlines] = null;
-                return;
-            }
-            PdfCosDictionaryContainer root = Catalog[PdfNames.Outlines] as PdfCosDictionaryContainer;
-            if (root == null)
-            {
-                root = new PdfCosDictionaryContainer();
-                Catalog[PdfNames.Outlines] = root;
-            }
-            root[PdfNames.Type] = PdfNames.Outlines;
-            int count = LinkOutlineItems(outline, root);
-            root[PdfNames.Count] = new PdfCosNumber(count);
-        }
-
-        private static int LinkOutlineItems(PdfOutlineItemCollection items, PdfCosDictionary parent)
-        {
-            int visible = 0;
-            for (int i = 0; i < items.Count; i++)
-            {
-                PdfCosDictionary item = items[i].ConnectPage;
-                item[PdfNames.Parent] = parent;
-                item[PdfNames.Prev] = i > 0 ? items[i - 1].ConnectPage : null;
-                item[PdfNames.Next] = i < items.Count - 1 ? items[i + 1].ConnectPage : null;
-                int children = LinkOutlineItems(items[i].Items, item);
-                item[PdfNames.Count] = children > 0 ? new PdfCosNumber(items[i].Expanded ? children : -children) : null;
-                visible += 1 + (items[i].Expanded ? children : 0);
-            }
-            parent[PdfNames.First] = items.Count > 0 ? items[0].ConnectPage : null;
-            parent[PdfNames.Last] = items.Count > 0 ? items[items.Count - 1].ConnectPage : null;
-            return visible;
         }
 
         /// <summary>

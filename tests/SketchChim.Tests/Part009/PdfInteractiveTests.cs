@@ -1,0 +1,64 @@
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Destinations;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+
+namespace SketchChim.Tests.Part009
+{
+    public class PdfInteractiveTests
+    {
+        [Fact]
+        public void WritesAnnotationsActionsOutlineAttachmentMetadataAndViewerPreferences()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage first = new PdfPage();
+            PdfPage second = new PdfPage();
+            document.Pages.Add(first);
+            document.Pages.Add(second);
+
+            PdfGoToAction goTo = new PdfGoToAction();
+            goTo.Destination = new PdfPageDirectDestination { Page = second };
+            PdfLinkAnnotation link = new PdfLinkAnnotation();
+            first.Annotations.Add(link);
+            link.VisualRectangle = new PdfVisualRectangle(50, 50, 100, 20);
+            link.Action = goTo;
+            PdfTextAnnotation note = new PdfTextAnnotation();
+            first.Annotations.Add(note);
+            note.Author = "Kaminkehrer";
+
+            PdfJavaScriptAction script = new PdfJavaScriptAction();
+            script.Script = "app.alert('Hallo');";
+            document.OpenAction = script;
+            PdfOutlineItem chapter = new PdfOutlineItem();
+            chapter.Title = "Grundriss";
+            chapter.Destination = new PdfPageNumberDestination { PageNumber = 0 };
+            chapter.Items.Add(new PdfOutlineItem { Title = "Aufriss" });
+            document.Outline.Add(chapter);
+
+            PdfDocumentFileAttachment attachment = new PdfDocumentFileAttachment(Encoding.ASCII.GetBytes("data.sc"));
+            attachment.FileName = "data.sc";
+            document.FileAttachments.Add(attachment);
+            document.DocumentInformation.Title = "Objekt 4711";
+            document.XmpMetadata = new PdfXmpMetadata();
+            document.ViewerPreferences = new PdfViewerPreferences { DisplayDocumentTitle = true };
+
+            string file = PdfTestFiles.SaveToText(document);
+
+            Assert.Contains("/Subtype /Link", file);
+            Assert.Contains("/S /GoTo", file);
+            Assert.Contains("/Subtype /Text", file);
+            Assert.Contains("/S /JavaScript", file);
+            Assert.Contains("app.alert", file);
+            Assert.Contains("/Type /Outlines", file);
+            Assert.Contains("(Grundriss)", file);
+            Assert.Contains("(Aufriss)", file);
+            Assert.Contains("/EmbeddedFiles", file);
+            Assert.Contains("(Objekt 4711)", file);
+            Assert.Contains("/Type /Metadata", file);
+            Assert.Contains("/DisplayDocTitle true", file);
+        }
+    }
+}
