@@ -1,0 +1,40 @@
+using System.IO;
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+
+namespace SketchChim.Tests.Part009
+{
+    public class PdfEncryptionTests
+    {
+        private static string SaveEncrypted(PdfStandardSecurityHandler handler)
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            page.Graphics.DrawString("Geheim", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(), 50, 50);
+            handler.UserPassword = "user";
+            handler.OwnerPassword = "owner";
+            MemoryStream stream = new MemoryStream();
+            document.Save(stream, handler);
+            return Encoding.GetEncoding("iso-8859-1").GetString(stream.ToArray());
+        }
+
+        [Fact]
+        public void EncryptsWithRc4AndAesUnderUserAndOwnerPassword()
+        {
+            string rc4 = SaveEncrypted(new PdfRc4SecurityHandler());
+            string aes = SaveEncrypted(new PdfAesSecurityHandler());
+
+            Assert.Contains("/Encrypt", rc4);
+            Assert.Contains("/Filter /Standard", rc4);
+            Assert.Contains("/R 3", rc4);
+            Assert.DoesNotContain("(Geheim)", rc4);
+            Assert.Contains("/CFM /AESV2", aes);
+            Assert.Contains("/R 4", aes);
+            Assert.DoesNotContain("(Geheim)", aes);
+        }
+    }
+}
