@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Mivoza.Pdf.Actions;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Security;
 using Mivoza.Pdf.Destinations;
+using Mivoza.Pdf.DigitalSignatures;
 using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics.OptionalContent;
 using Mivoza.Pdf.NetStandard;
@@ -312,7 +314,42 @@ namespace Mivoza.Pdf
             {
                 securityHandler.DocumentId = id;
             }
+            List<PdfDigitalSignature> signatures = new List<PdfDigitalSignature>();
+            for (int i = 0; i < form.Fields.Count; i++)
+            {
+                PdfSignatureField field = form.Fields[i] as PdfSignatureField;
+                if (field != null && field.Signature != null && field.Signature.Certificate != null)
+                {
+                    // Revocation data (CRL, OCSP) is asked for before the signature space is sized.
+                    field.Signature.EditDrive();
+                    field.Signature.FindPciture();
+                    signatures.Add(field.Signature);
+                }
+            }
             base.Save(stream, securityHandler, enableObjectCompression);
+            foreach (PdfDigitalSignature signature in signatures)
+            {
+                Sign(stream, signature);
+            }
+        }
+
+        /// <summary>
+        /// Signs the saved file: writes /ByteRange (all of the file but the /Contents string),
+        /// computes the signature over those bytes and writes it into /Contents.
+        /// </summary>
+        private static void Sign(Stream stream, PdfDigitalSignature signature)
+        {
+            long contentsStart = signature.RebuildWindow;
+            long contentsEnd = signature.ReducePane;
+            long[] ranges = { 0, contentsStart, contentsEnd, stream.Length - contentsEnd };
+            string byteRange = string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0} {1} {2} {3}]", ranges[0], ranges[1], ranges[2], ranges[3]);
+            stream.Position = signature.DisconnectPackage;
+            FileWriter.WriteString(stream, byteRange.PadRight(34));
+            byte[] cms = signature.UncheckCommand(new DeviceSite(stream, ranges));
+            string hex = ProjectHelper.InsertEditor(cms);
+            stream.Position = contentsStart;
+            FileWriter.WriteString(stream, hex.Substring(0, hex.Length - 1));
+            stream.Flush();
         }
 
         private PdfAction GetDocumentAction(string key)

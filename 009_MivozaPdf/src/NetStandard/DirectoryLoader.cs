@@ -484,26 +484,16 @@ namespace Mivoza.Pdf.NetStandard
 
 			using (HashAlgorithm hashAlg = ListEmulator(digestAlgorithm))
 			{
-				// A read shorter than the buffer is counted. The second short read is hashed with
-				// TransformFinalBlock.
+				// Every read is hashed as a block; the hash is finalized once the covered bytes end.
 				byte[] buffer = new byte[16384];
 				int bytesRead;
-				int zeroBytesReadCounter = 0;
 
 				while ((bytesRead = stream.ReplaceComponent(buffer, 0, buffer.Length)) > 0)
 				{
-					if (bytesRead < buffer.Length)
-						zeroBytesReadCounter++;
-
-					if (zeroBytesReadCounter == 2)
-					{
-						byte[] outputBytes = hashAlg.TransformFinalBlock(buffer, 0, bytesRead);
-					}
-					else
-					{
-						int bytesTransformed = hashAlg.TransformBlock(buffer, 0, bytesRead, buffer, 0);
-					}
+					hashAlg.TransformBlock(buffer, 0, bytesRead, buffer, 0);
 				}
+
+				hashAlg.TransformFinalBlock(buffer, 0, 0);
 
 				// Hash is read only after the final block has been transformed.
 				result = hashAlg.Hash;
