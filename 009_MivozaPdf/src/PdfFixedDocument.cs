@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Mivoza.Pdf.Actions;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Security;
 using Mivoza.Pdf.Destinations;
+using Mivoza.Pdf.DigitalSignatures;
 using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics.OptionalContent;
 using Mivoza.Pdf.NetStandard;
@@ -114,7 +116,17 @@ namespace Mivoza.Pdf
         /// </summary>
         public PdfOutlineItemCollection Outline
         {
-            get { return outline; }
+            get
+            {
+                // The items link themselves under the catalog's /Outlines dictionary.
+                if (Catalog[PdfNames.Outlines] == null)
+                {
+                    PdfCosDictionaryContainer outlines = new PdfCosDictionaryContainer();
+                    outlines[PdfNames.Type] = PdfNames.Outlines;
+                    Catalog[PdfNames.Outlines] = outlines;
+                }
+                return outline;
+            }
         }
 
         /// <summary>
@@ -304,7 +316,42 @@ namespace Mivoza.Pdf
             {
                 securityHandler.DocumentId = id;
             }
+            List<PdfDigitalSignature> signatures = new List<PdfDigitalSignature>();
+            for (int i = 0; i < form.Fields.Count; i++)
+            {
+                PdfSignatureField field = form.Fields[i] as PdfSignatureField;
+                if (field != null && field.Signature != null && field.Signature.Certificate != null)
+                {
+                    // Revocation data (CRL, OCSP) is asked for before the signature space is sized.
+                    field.Signature.EditDrive();
+                    field.Signature.FindPciture();
+                    signatures.Add(field.Signature);
+                }
+            }
             base.Save(stream, securityHandler, enableObjectCompression);
+            foreach (PdfDigitalSignature signature in signatures)
+            {
+                Sign(stream, signature);
+            }
+        }
+
+        /// <summary>
+        /// Signs the saved file: writes /ByteRange (all of the file but the /Contents string),
+        /// computes the signature over those bytes and writes it into /Contents.
+        /// </summary>
+        private static void Sign(Stream stream, PdfDigitalSignature signature)
+        {
+            long contentsStart = signature.RebuildWindow;
+            long contentsEnd = signature.ReducePane;
+            long[] ranges = { 0, contentsStart, contentsEnd, stream.Length - contentsEnd };
+            string byteRange = string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0} {1} {2} {3}]", ranges[0], ranges[1], ranges[2], ranges[3]);
+            stream.Position = signature.DisconnectPackage;
+            FileWriter.WriteString(stream, byteRange.PadRight(34));
+            byte[] cms = signature.UncheckCommand(new DeviceSite(stream, ranges));
+            string hex = ProjectHelper.InsertEditor(cms);
+            stream.Position = contentsStart;
+            FileWriter.WriteString(stream, hex.Substring(0, hex.Length - 1));
+            stream.Flush();
         }
 
         /// <summary>
@@ -317,7 +364,6 @@ namespace Mivoza.Pdf
             {
                 pages[i].DeActivateAnnotations();
             }
-            WriteOutline();
             WriteNameTrees();
             if (xmpMetadata != null && documentInformation != null)
             {
@@ -345,46 +391,6 @@ namespace Mivoza.Pdf
                 Catalog["/AA"] = actions;
             }
             actions[key] = action != null ? action.CosAction : null;
-        }
-
-        /// <summary>
-        /// Links the outline items (/First, /Last, /Prev, /Next, /Parent, /Count) under the
-        /// /Outlines dictionary of the catalog.
-        /// </summary>
-        private void WriteOutline()
-        {
-            if (outline.Count == 0)
-            {
-                Catalog[PdfNames.Outlines] = null;
-                return;
-            }
-            PdfCosDictionaryContainer root = Catalog[PdfNames.Outlines] as PdfCosDictionaryContainer;
-            if (root == null)
-            {
-                root = new PdfCosDictionaryContainer();
-                Catalog[PdfNames.Outlines] = root;
-            }
-            root[PdfNames.Type] = PdfNames.Outlines;
-            int count = LinkOutlineItems(outline, root);
-            root[PdfNames.Count] = new PdfCosNumber(count);
-        }
-
-        private static int LinkOutlineItems(PdfOutlineItemCollection items, PdfCosDictionary parent)
-        {
-            int visible = 0;
-            for (int i = 0; i < items.Count; i++)
-            {
-                PdfCosDictionary item = items[i].ConnectPage;
-                item[PdfNames.Parent] = parent;
-                item[PdfNames.Prev] = i > 0 ? items[i - 1].ConnectPage : null;
-                item[PdfNames.Next] = i < items.Count - 1 ? items[i + 1].ConnectPage : null;
-                int children = LinkOutlineItems(items[i].Items, item);
-                item[PdfNames.Count] = children > 0 ? new PdfCosNumber(items[i].Expanded ? children : -children) : null;
-                visible += 1 + (items[i].Expanded ? children : 0);
-            }
-            parent[PdfNames.First] = items.Count > 0 ? items[0].ConnectPage : null;
-            parent[PdfNames.Last] = items.Count > 0 ? items[items.Count - 1].ConnectPage : null;
-            return visible;
         }
 
         /// <summary>
