@@ -19,9 +19,13 @@ namespace SkiaSharp.Views.Forms
 
         public SKSize CanvasSize { get; private set; }
 
+        private int painting;
+
         /// <summary>
         /// Paints once: the size is the laid-out size, else the requested size; a view with no size
-        /// paints nothing.
+        /// paints nothing. A call while a paint is running (from the paint itself or from another
+        /// thread) only asks for a paint that has begun, as a platform view's invalidation does,
+        /// and paints nothing more.
         /// </summary>
         public void InvalidateSurface()
         {
@@ -29,11 +33,20 @@ namespace SkiaSharp.Views.Forms
             int height = (int)(Height > 0 ? Height : HeightRequest);
             if (width <= 0 || height <= 0)
                 return;
-            var info = new SKImageInfo(width, height);
-            using (var surface = SKSurface.Create(info))
+            if (System.Threading.Interlocked.CompareExchange(ref painting, 1, 0) != 0)
+                return;
+            try
             {
-                CanvasSize = new SKSize(width, height);
-                OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
+                var info = new SKImageInfo(width, height);
+                using (var surface = SKSurface.Create(info))
+                {
+                    CanvasSize = new SKSize(width, height);
+                    OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
+                }
+            }
+            finally
+            {
+                System.Threading.Volatile.Write(ref painting, 0);
             }
         }
 
