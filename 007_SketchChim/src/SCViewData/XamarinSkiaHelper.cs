@@ -48,7 +48,8 @@ namespace SketchChim.SCViewData
 
         public float GetDpi()
         {
-            var density = DeviceDisplay.MainDisplayInfo.Density;
+            // The scale is Xamarin.Forms' device scaling factor (Xamarin.Essentials' display info
+            // is not read: it throws where Essentials has no display, as on the desktop).
             return (float)Device.Info.ScalingFactor;
         }
 
