@@ -127,7 +127,7 @@ namespace PDF.Parser.Configs
                     HideWindowUI = false,
                     PrintScaling = PdfPrintScaling.None
                 };
-                Document.PdfVersion = PdfVersion.PDF_1_5;
+                Document.PdfVersion = PdfVersion.Version15;
 
                 using (var fileStream = new FileStream(destination, FileMode.Create))
                 {
