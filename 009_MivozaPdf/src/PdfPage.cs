@@ -262,6 +262,7 @@ namespace Mivoza.Pdf {
 			PdfCosStream beginStream = new PdfCosStream();
 			beginStream["/MIVOZA.Pdf:Type"] = new PdfCosName("/PageEnvelope");
 			beginStream.InternalStream = new PdfBlockStream();
+			beginStream.ToggleDrive = true;
 			FileWriter.WriteString(beginStream.InternalStream, " q\n");
 			// The envelope q/Q pair brackets the original streams so graphics state they leave
 			// behind cannot leak into the layer drawn over them; the begin stream goes at index 0
@@ -269,6 +270,7 @@ namespace Mivoza.Pdf {
 			contents.Insert(0, beginStream);
 			PdfCosStream endStream = new PdfCosStream();
 			endStream.InternalStream = new PdfBlockStream();
+			endStream.ToggleDrive = true;
 			FileWriter.WriteString(endStream.InternalStream, " Q\n");
 			contents.Add(endStream);
 
