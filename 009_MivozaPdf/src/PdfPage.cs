@@ -174,15 +174,11 @@ namespace Mivoza.Pdf {
 
 								if (on != null) {
 									for (int i = 0; i < on.Length; i++) {
-										PluginSet reference = on[i] as PluginSet;
-
-										if (reference != null) {
-											// Groups are matched by original object number, so a
-											// group listed in both ON and OFF ends up Off because
-											// the OFF pass runs second.
-											if (reference.DisconnectPage == container.OriginalObjectNumber) {
-												ocg.DefaultState = PdfOptionalContentGroupDefaultState.On;
-											}
+										// Groups are matched by original object number, so a
+										// group listed in both ON and OFF ends up Off because
+										// the OFF pass runs second.
+										if (RefersTo(on[i], container)) {
+											ocg.DefaultState = PdfOptionalContentGroupDefaultState.On;
 										}
 									}
 								} else {
@@ -191,24 +187,16 @@ namespace Mivoza.Pdf {
 
 								if (off != null) {
 									for (int i = 0; i < off.Length; i++) {
-										PluginSet reference = off[i] as PluginSet;
-
-										if (reference != null) {
-											if (reference.DisconnectPage == container.OriginalObjectNumber) {
-												ocg.DefaultState = PdfOptionalContentGroupDefaultState.Off;
-											}
+										if (RefersTo(off[i], container)) {
+											ocg.DefaultState = PdfOptionalContentGroupDefaultState.Off;
 										}
 									}
 								}
 
 								if (lockedOptionalContentGroups != null) {
 									for (int i = 0; i < lockedOptionalContentGroups.Length; i++) {
-										PluginSet reference = lockedOptionalContentGroups[i] as PluginSet;
-
-										if (reference != null) {
-											if (reference.DisconnectPage == container.OriginalObjectNumber) {
-												ocg.Locked = true;
-											}
+										if (RefersTo(lockedOptionalContentGroups[i], container)) {
+											ocg.Locked = true;
 										}
 									}
 								}
@@ -219,6 +207,15 @@ namespace Mivoza.Pdf {
 					_optionalContentGroups.InsertPath = false;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Whether an entry of an optional content configuration names the group: the group
+		/// itself in a document read whole, or a reference to its object number.
+		/// </summary>
+		static bool RefersTo(PdfCosObject item, PdfCosDictionaryContainer container) {
+			PluginSet reference = item as PluginSet;
+			return item == container || (reference != null && reference.DisconnectPage == container.OriginalObjectNumber);
 		}
 
 		internal void ReadPageContent() {

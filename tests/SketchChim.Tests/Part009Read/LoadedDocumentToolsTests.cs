@@ -1,0 +1,107 @@
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.OptionalContent;
+using Mivoza.Pdf.Portfolios;
+using Mivoza.Pdf.Standards;
+using Mivoza.Pdf.Transforms;
+using Xunit;
+
+namespace SketchChim.Tests.Part009Read
+{
+    public class LoadedDocumentToolsTests
+    {
+        private static MemoryStream Data(string name, [CallerFilePath] string file = "")
+        {
+            return new MemoryStream(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(file), "Data", name)));
+        }
+
+        private static MemoryStream Saved(PdfDocument document)
+        {
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+            return new MemoryStream(saved.ToArray());
+        }
+
+        private static string PageContent(PdfPage page)
+        {
+            StringBuilder text = new StringBuilder();
+            PdfCosArray contents = page.CosDictionary["/Contents"] as PdfCosArray;
+            for (int i = 0; i < contents.Length; i++)
+            {
+                MemoryStream decoded = new MemoryStream();
+                (contents[i] as PdfCosStream).DecodedStream.CopyTo(decoded);
+                text.Append(Encoding.ASCII.GetString(decoded.ToArray())).Append('\n');
+            }
+            return text.ToString();
+        }
+
+        private static PdfFixedDocument LoadedDocumentWithSquare(PdfColor color)
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            page.Graphics.DrawRectangle(new PdfBrush(color), 10, 10, 50, 50);
+            return new PdfFixedDocument(Saved(document));
+        }
+
+        [Fact]
+        public void GrayTransformRewritesTheColoursOfALoadedPage()
+        {
+            PdfFixedDocument document = LoadedDocumentWithSquare(new PdfRgbColor(255, 0, 0));
+            new PdfPageTransformer(document.Pages[0]).ApplyTransform(new PdfConvertToGrayTransform());
+
+            string content = PageContent(new PdfFixedDocument(Saved(document)).Pages[0]);
+
+            Assert.DoesNotContain(" rg", content);
+            Assert.Contains(" g", content);
+        }
+
+        [Fact]
+        public void PdfAFormatterWritesTheConformanceOfALoadedDocument()
+        {
+            // PDF/A asks for metadata, and without an output profile for gray colours only.
+            PdfFixedDocument document = LoadedDocumentWithSquare(new PdfGrayColor(0.5));
+            document.XmpMetadata = new PdfXmpMetadata();
+            document.DocumentInformation.Title = "Plan";
+            MemoryStream output = new MemoryStream();
+            PdfAFormatter.Save(document, output, PdfAFormat.PdfA1b);
+
+            string text = Encoding.GetEncoding("iso-8859-1").GetString(output.ToArray());
+            Assert.Contains("<pdfaid:part>1</pdfaid:part>", text);
+            Assert.Contains("<pdfaid:conformance>B</pdfaid:conformance>", text);
+        }
+
+        [Fact]
+        public void PortfolioItemsReadBack()
+        {
+            PdfPortfolio portfolio = new PdfPortfolio();
+            PdfPortfolioItem item = new PdfPortfolioItem();
+            item.FileName = "plan.txt";
+            item.Payload = Encoding.ASCII.GetBytes("chimney plan");
+            portfolio.Items.Add(item);
+
+            PdfPortfolio loaded = new PdfPortfolio(Saved(portfolio));
+
+            Assert.Equal("plan.txt", loaded.Items[0].FileName);
+            Assert.Equal("chimney plan", Encoding.ASCII.GetString(loaded.Items[0].Payload));
+        }
+
+        [Fact]
+        public void LayersOfALoadedDocument()
+        {
+            PdfOptionalContentGroup layer = new PdfFixedDocument(Data("layers.pdf")).Pages[0].OptionalContentGroups[0];
+            Assert.Equal("Chimneys", layer.Name);
+            Assert.Equal(PdfOptionalContentGroupDefaultState.On, layer.DefaultState);
+
+            PdfFile file = new PdfFile(Data("layers.pdf"));
+            Assert.Equal(new[] { "Chimneys" }, file.ExtractPageOptionalContentGroupNames(0));
+            Assert.NotNull(file.ExtractPageOptionalContentGroup(0, "Chimneys"));
+            Assert.Null(file.ExtractPageOptionalContentGroup(0, "Roofs"));
+        }
+    }
+}
