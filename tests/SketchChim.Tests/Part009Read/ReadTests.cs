@@ -69,11 +69,19 @@ namespace SketchChim.Tests.Part009Read
             Assert.Contains("Hello Chimney", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
         }
 
-        [Fact]
-        public void EncryptedFileOpensOnlyWithItsPassword()
+        [Theory]
+        [InlineData("form-aes.pdf")]
+        [InlineData("form-aes256.pdf")]
+        public void EncryptedFileOpensOnlyWithItsPassword(string name)
         {
-            Assert.Equal("Meier", (new PdfFixedDocument(Data("form-aes.pdf"), "user").Form.Fields["Name"] as PdfTextBoxField).Text);
-            Assert.Throws<PdfInvalidPasswordException>(() => new PdfFixedDocument(Data("form-aes.pdf"), "wrong"));
+            Assert.Equal("Meier", (new PdfFixedDocument(Data(name), "user").Form.Fields["Name"] as PdfTextBoxField).Text);
+            Assert.Throws<PdfInvalidPasswordException>(() => new PdfFixedDocument(Data(name), "wrong"));
+        }
+
+        [Fact]
+        public void BrokenCrossReferenceIsRebuiltFromTheObjects()
+        {
+            Assert.Equal("Meier", (new PdfFixedDocument(Data("form-broken.pdf")).Form.Fields["Name"] as PdfTextBoxField).Text);
         }
 
         [Fact]

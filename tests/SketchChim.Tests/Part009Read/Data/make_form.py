@@ -2,6 +2,7 @@
 # form-objstm.pdf: qpdf --object-streams=generate form.pdf form-objstm.pdf
 # form-aes.pdf:    qpdf --allow-weak-crypto --encrypt user owner 128 --use-aes=y -- form.pdf form-aes.pdf
 # form-aes256.pdf: qpdf --encrypt user owner 256 -- form.pdf form-aes256.pdf
+# form-broken.pdf: form.pdf with its startxref pointing nowhere (offset 99)
 import zlib
 objs = {}
 objs[1] = b"<< /Type /Catalog /Pages 2 0 R /AcroForm 8 0 R /Names << /JavaScript 12 0 R >> >>"
