@@ -297,6 +297,25 @@ namespace Mivoza.Pdf.Graphics
 
         #region Images and forms
 
+        /// <summary>
+        /// Draws a barcode with its upper left corner at (x, y).
+        /// </summary>
+        /// <param name="barcode">The barcode to draw.</param>
+        /// <param name="x">The X coordinate of the upper left corner.</param>
+        /// <param name="y">The Y coordinate of the upper left corner.</param>
+        public void DrawBarcode(PdfBarcode barcode, double x, double y)
+        {
+            if (barcode == null)
+            {
+                throw new ArgumentNullException(nameof(barcode));
+            }
+
+            barcode.LoadDevice = this;
+            barcode.SortAssistant = x;
+            barcode.ClearStream = y;
+            barcode.Render();
+        }
+
         public void DrawImage(PdfImage image, double x, double y, double width, double height)
         {
             DrawImage(image, x, y, width, height, 0, PdfFlipDirection.NoFlip);

@@ -1,3 +1,5 @@
+using Mivoza.Pdf.NetStandard;
+
 namespace Mivoza.Pdf.Graphics
 {
     public class PdfKixBarcode : PdfRm4sccBarcode

@@ -1,3 +1,5 @@
+using Mivoza.Pdf.NetStandard;
+
 namespace Mivoza.Pdf.Graphics
 {
 	public class PdfPznBarcode : PdfCode39Barcode
@@ -33,8 +35,8 @@ namespace Mivoza.Pdf.Graphics
             string dataToEncode = this.GetDataToEncode(this.data);
             for (int i = 0; i < dataToEncode.Length; i++)
             {
-                PdfBarcodeHelper presentationClass = (PdfBarcodeHelper) this.wrapperList[dataToEncode[i]];
-                sum += presentationClass.Value * index;
+                ImageService presentationClass = (ImageService) this.wrapperList[dataToEncode[i]];
+                sum += presentationClass.ConnectPage * index;
                 index++;
             }
 

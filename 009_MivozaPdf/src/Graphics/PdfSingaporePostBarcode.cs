@@ -1,3 +1,5 @@
+using Mivoza.Pdf.NetStandard;
+
 namespace Mivoza.Pdf.Graphics
 {
     /// <summary>
