@@ -41,11 +41,31 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// True when the path has a closed subpath.
+        /// The bounding box of the path's points (curve control points included), or an empty
+        /// rectangle at 0, 0 for a path without points.
         /// </summary>
-        internal bool ReplaceServer
+        internal PdfVisualRectangle ReplaceServer
         {
-            get { return items.Exists(item => item[0] == CloseKind); }
+            get
+            {
+                double minX = double.MaxValue, minY = double.MaxValue;
+                double maxX = double.MinValue, maxY = double.MinValue;
+                foreach (double[] item in items)
+                {
+                    for (int i = 1; i + 1 < item.Length; i += 2)
+                    {
+                        minX = Math.Min(minX, item[i]);
+                        maxX = Math.Max(maxX, item[i]);
+                        minY = Math.Min(minY, item[i + 1]);
+                        maxY = Math.Max(maxY, item[i + 1]);
+                    }
+                }
+                if (minX > maxX)
+                {
+                    return new PdfVisualRectangle(0, 0, 0, 0);
+                }
+                return new PdfVisualRectangle(minX, minY, maxX - minX, maxY - minY);
+            }
         }
 
         public void StartSubpath(double x, double y)
