@@ -301,15 +301,7 @@ namespace Mivoza.Pdf
         /// </summary>
         public override void Save(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
         {
-            for (int i = 0; i < pages.Count; i++)
-            {
-                pages[i].DeActivateAnnotations();
-            }
-            WriteNameTrees();
-            if (xmpMetadata != null && documentInformation != null)
-            {
-                xmpMetadata.ConnectCondition(documentInformation);
-            }
+            CopyConnection();
             if (securityHandler != null)
             {
                 securityHandler.DocumentId = id;
@@ -330,6 +322,23 @@ namespace Mivoza.Pdf
             foreach (PdfDigitalSignature signature in signatures)
             {
                 Sign(stream, signature);
+            }
+        }
+
+        /// <summary>
+        /// Brings the catalog up to date before it is saved or checked: annotation appearances,
+        /// name trees and the XMP metadata taken from the document information.
+        /// </summary>
+        internal void CopyConnection()
+        {
+            for (int i = 0; i < pages.Count; i++)
+            {
+                pages[i].DeActivateAnnotations();
+            }
+            WriteNameTrees();
+            if (xmpMetadata != null && documentInformation != null)
+            {
+                xmpMetadata.ConnectCondition(documentInformation);
             }
         }
 

@@ -1,4 +1,4 @@
-using Mivoza.Pdf.NetStandard.LineStream;
+using Mivoza.Pdf.NetStandard;
 
 namespace Mivoza.Pdf.Graphics
 {
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
             if (binaryData != null)
                 return binaryData;
             if (data != null)
-                return TestBitmap.BatchBuildPlugin(data);
+                return LineStream.TestBitmap.BatchBuildPlugin(data);
             return null;
         }
 

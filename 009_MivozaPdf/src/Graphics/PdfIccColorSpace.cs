@@ -68,6 +68,14 @@ namespace Mivoza.Pdf.Graphics
 			get { return (_cosObject as PdfCosArray); }
 		}
 
+		/// <summary>
+		/// The [/ICCBased stream] array; element 1 is the profile stream.
+		/// </summary>
+		internal PdfCosArray NavigateDockingPane
+		{
+			get { return _cosArray; }
+		}
+
 		public byte[] IccProfile
 		{
 			get

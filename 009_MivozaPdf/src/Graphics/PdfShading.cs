@@ -15,6 +15,14 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
+        /// Makes the shading for a shading dictionary read from a content stream's resources.
+        /// </summary>
+        internal static PdfShading OrderCondition(PdfCosDictionaryContainer dictionary)
+        {
+            return new PdfShading(dictionary);
+        }
+
+        /// <summary>
         /// The shading dictionary named in the resources.
         /// </summary>
         internal PdfCosDictionaryContainer ConnectPage
