@@ -54,11 +54,12 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// Sets this matrix to this * matrix (the given matrix is applied after this one).
+        /// Sets this matrix to matrix * this (the given matrix is applied before this one), as
+        /// the cm operator concatenates a matrix to the CTM and the parsers join Tm and CTM.
         /// </summary>
         public void Multiply(PdfMatrix matrix)
         {
-            Set(Product(this, matrix));
+            Set(Product(matrix, this));
         }
 
         public static PdfMatrix Product(PdfMatrix first, PdfMatrix second)

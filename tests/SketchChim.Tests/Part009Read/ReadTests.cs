@@ -99,6 +99,15 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void TextUnderConcatenatedMatricesIsPlacedByTheirProduct()
+        {
+            PdfTextFragment fragment = new PdfContentExtractor(new PdfFixedDocument(Data("matrix.pdf")).Pages[0]).ExtractTextFragments().Single();
+
+            Assert.Equal(120, fragment.FragmentCorners[0].X, 1);
+            Assert.Equal(160, fragment.FragmentCorners[0].Y, 1);
+        }
+
+        [Fact]
         public void RedactedTextIsGoneFromTheSavedFile()
         {
             PdfFixedDocument document = new PdfFixedDocument(Data("form.pdf"));
