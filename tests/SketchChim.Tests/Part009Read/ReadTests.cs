@@ -99,6 +99,12 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void CompositeFontTextIsReadThroughItsToUnicodeMap()
+        {
+            Assert.Equal("Ruvv", new PdfContentExtractor(new PdfFixedDocument(Data("tounicode.pdf")).Pages[0]).ExtractText());
+        }
+
+        [Fact]
         public void TextUnderConcatenatedMatricesIsPlacedByTheirProduct()
         {
             PdfTextFragment fragment = new PdfContentExtractor(new PdfFixedDocument(Data("matrix.pdf")).Pages[0]).ExtractTextFragments().Single();

@@ -1,0 +1,30 @@
+# Makes tounicode.pdf: text in a composite (Identity-H) font whose codes map to Unicode through a
+# ToUnicode CMap with a bfchar and a bfrange entry.
+objs = {}
+objs[1] = b"<< /Type /Catalog /Pages 2 0 R >>"
+objs[2] = b"<< /Type /Pages /Kids [3 0 R] /Count 1 >>"
+objs[3] = b"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 300 200] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>"
+content = b"BT /F1 12 Tf 20 150 Td <0001000200030003> Tj ET"
+objs[4] = b"<< /Length %d >>\nstream\n" % len(content) + content + b"\nendstream"
+objs[5] = (b"<< /Type /Font /Subtype /Type0 /BaseFont /Sweep /Encoding /Identity-H /ToUnicode 7 0 R"
+           b" /DescendantFonts [6 0 R] >>")
+objs[6] = (b"<< /Type /Font /Subtype /CIDFontType2 /BaseFont /Sweep /CIDSystemInfo << /Registry (Adobe) /Ordering (Identity) /Supplement 0 >>"
+           b" /FontDescriptor << /Type /FontDescriptor /FontName /Sweep /Flags 32 /FontBBox [0 -200 1000 800] /ItalicAngle 0 /Ascent 800 /Descent -200 /CapHeight 700 /StemV 80 >>"
+           b" /DW 600 >>")
+cmap = (b"/CIDInit /ProcSet findresource begin 12 dict begin begincmap /CMapName /Sweep def\n"
+        b"1 begincodespacerange <0000> <FFFF> endcodespacerange\n"
+        b"1 beginbfchar <0001> <0052> endbfchar\n"
+        b"1 beginbfrange <0002> <0003> <0075> endbfrange\n"
+        b"endcmap CMapName currentdict /CMap defineresource pop end end\n")
+objs[7] = b"<< /Length %d >>\nstream\n" % len(cmap) + cmap + b"\nendstream"
+out = bytearray(b"%PDF-1.4\n%\xe2\xe3\xcf\xd3\n")
+offs = {}
+for n in sorted(objs):
+    offs[n] = len(out)
+    out += b"%d 0 obj\n" % n + objs[n] + b"\nendobj\n"
+x = len(out)
+out += b"xref\n0 %d\n0000000000 65535 f \n" % (len(objs) + 1)
+for n in sorted(objs):
+    out += b"%010d 00000 n \n" % offs[n]
+out += b"trailer\n<< /Size %d /Root 1 0 R >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs) + 1, x)
+open("tounicode.pdf", "wb").write(out)
