@@ -29,5 +29,31 @@ namespace SketchChim.Tests.Part009
             Assert.True(bars > 150, "bars: " + bars);
             Assert.Contains("(SKETCH)", file);
         }
+
+        [Fact]
+        public void DrawsQrCode()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfQrBarcode numeric = new PdfQrBarcode();
+            numeric.Data = "01234567";
+            numeric.XDimension = 4;
+            PdfQrBarcode text = new PdfQrBarcode();
+            text.Data = "https://example.com/SketchChim?Seite=1";
+            text.ErrorCorrectionLevel = PdfQrBarcodeErrorCorrectionLevel.M;
+            text.XDimension = 3;
+
+            // Version 1 (8 digits, level L) is 21 modules square, version 3 (38 bytes, level M) 29.
+            Assert.Equal(21 * 4, numeric.Width);
+            Assert.Equal(29 * 3, text.Height);
+
+            page.Graphics.DrawBarcode(numeric, 50, 50);
+            page.Graphics.DrawBarcode(text, 50, 250);
+            string file = PdfTestFiles.SaveToText(document);
+
+            // The three finder patterns start with a 7 module dark square at the symbol corners.
+            Assert.Contains("50 50 m\n54 50 l", file);
+        }
     }
 }

@@ -1,0 +1,40 @@
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// An encoded QR code symbol: its modules row by row, 0 for a dark module and 1 for a light
+    /// one, without a quiet zone.
+    /// </summary>
+    internal class LineDictionary
+    {
+        private sbyte[][] modules;
+
+        internal LineDictionary(sbyte[][] modules)
+        {
+            this.modules = modules;
+        }
+
+        /// <summary>
+        /// The number of module rows (the symbol height).
+        /// </summary>
+        internal int ReplaceComponent()
+        {
+            return modules.Length;
+        }
+
+        /// <summary>
+        /// The number of module columns (the symbol width).
+        /// </summary>
+        internal int ConnectPage()
+        {
+            return modules.Length > 0 ? modules[0].Length : 0;
+        }
+
+        /// <summary>
+        /// The modules, [row][column], 0 dark and 1 light.
+        /// </summary>
+        internal sbyte[][] BatchBuildPlugin()
+        {
+            return modules;
+        }
+    }
+}
