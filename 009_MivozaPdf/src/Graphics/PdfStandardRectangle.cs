@@ -124,16 +124,18 @@ namespace Mivoza.Pdf.Graphics
         {
             switch (side)
             {
-                case 0: return point.X >= LLX;
-                case 1: return point.X <= URX;
-                case 2: return point.Y >= LLY;
-                default: return point.Y <= URY;
+                // The corners may come in any order (a visual rectangle converted to page space
+                // under a rotation or the y flip), so the sides are taken by their extremes.
+                case 0: return point.X >= Math.Min(LLX, URX);
+                case 1: return point.X <= Math.Max(LLX, URX);
+                case 2: return point.Y >= Math.Min(LLY, URY);
+                default: return point.Y <= Math.Max(LLY, URY);
             }
         }
 
         private PdfPoint Intersect(PdfPoint a, PdfPoint b, int side)
         {
-            double edge = side == 0 ? LLX : side == 1 ? URX : side == 2 ? LLY : URY;
+            double edge = side == 0 ? Math.Min(LLX, URX) : side == 1 ? Math.Max(LLX, URX) : side == 2 ? Math.Min(LLY, URY) : Math.Max(LLY, URY);
             if (side < 2)
             {
                 double t = (edge - a.X) / (b.X - a.X);

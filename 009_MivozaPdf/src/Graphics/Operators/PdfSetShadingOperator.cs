@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// the container are not picked up.
 				if ((shading == null) && (shadingContainer != null))
 				{
-					shading = PdfShading.OrderCondition(shadingContainer);
+					shading = new PdfShading(shadingContainer);
 				}
 
 				return shading;

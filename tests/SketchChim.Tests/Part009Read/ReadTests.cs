@@ -1,0 +1,130 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Exceptions;
+using Mivoza.Pdf.Forms;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Redaction;
+using Xunit;
+
+namespace SketchChim.Tests.Part009Read
+{
+    public class ReadTests
+    {
+        private static MemoryStream Data(string name, [CallerFilePath] string file = "")
+        {
+            return new MemoryStream(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(file), "Data", name)));
+        }
+
+        private static PdfFixedDocument SaveAndLoad(PdfFixedDocument document)
+        {
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+            return new PdfFixedDocument(new MemoryStream(saved.ToArray()));
+        }
+
+        [Theory]
+        [InlineData("form.pdf")]
+        [InlineData("form-objstm.pdf")]
+        public void LoadsPagesInformationFieldsAnnotationsAndJavaScript(string name)
+        {
+            PdfFixedDocument document = new PdfFixedDocument(Data(name));
+
+            Assert.Single(document.Pages);
+            Assert.Equal("Sweep form", document.DocumentInformation.Title);
+            Assert.Equal("Meier", (document.Form.Fields["Name"] as PdfTextBoxField).Text);
+            Assert.Contains(document.Pages[0].Annotations.OfType<PdfTextAnnotation>(), a => a.Contents == "Check the chimney");
+            Assert.Contains("app.alert", new PdfFile(Data(name)).ExtractJavaScriptFragments()["Init"].SourceCode);
+        }
+
+        [Fact]
+        public void FilledFieldsReadBackAfterSaving()
+        {
+            PdfFixedDocument document = new PdfFixedDocument(Data("form.pdf"));
+            (document.Form.Fields["Name"] as PdfTextBoxField).Text = "Huber";
+            (document.Form.Fields["Paid"] as PdfCheckBoxField).Checked = true;
+            (document.Form.Fields["Fuel"] as PdfListBoxField).SelectedIndex = 2;
+
+            PdfFixedDocument loaded = SaveAndLoad(document);
+
+            Assert.Equal("Huber", (loaded.Form.Fields["Name"] as PdfTextBoxField).Text);
+            Assert.True((loaded.Form.Fields["Paid"] as PdfCheckBoxField).Checked);
+            Assert.Equal("Wood", (loaded.Form.Fields["Fuel"] as PdfListBoxField).SelectedItem.Value);
+        }
+
+        [Fact]
+        public void ExtractedPageCarriesItsContentAndFieldsIntoANewDocument()
+        {
+            PdfPage page = new PdfFile(Data("form.pdf")).ExtractPage(0);
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add(page);
+
+            PdfFixedDocument loaded = SaveAndLoad(document);
+
+            Assert.NotNull(loaded.Pages[0].Fields["Name"]);
+            Assert.Contains("Hello Chimney", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
+        }
+
+        [Theory]
+        [InlineData("form-aes.pdf")]
+        [InlineData("form-aes256.pdf")]
+        public void EncryptedFileOpensOnlyWithItsPassword(string name)
+        {
+            Assert.Equal("Meier", (new PdfFixedDocument(Data(name), "user").Form.Fields["Name"] as PdfTextBoxField).Text);
+            Assert.Throws<PdfInvalidPasswordException>(() => new PdfFixedDocument(Data(name), "wrong"));
+        }
+
+        [Fact]
+        public void BrokenCrossReferenceIsRebuiltFromTheObjects()
+        {
+            Assert.Equal("Meier", (new PdfFixedDocument(Data("form-broken.pdf")).Form.Fields["Name"] as PdfTextBoxField).Text);
+        }
+
+        [Fact]
+        public void TextWithPositionsImagesAndSearch()
+        {
+            PdfContentExtractor extractor = new PdfContentExtractor(new PdfFixedDocument(Data("form.pdf")).Pages[0]);
+
+            PdfTextFragment fragment = extractor.ExtractTextFragments().Single();
+            Assert.Equal("Hello Chimney", fragment.Text);
+            Assert.Equal(20, fragment.FragmentCorners[0].X, 1);
+            Assert.Equal(50, fragment.FragmentCorners[0].Y, 1);
+            PdfVisualImage image = extractor.ExtractImages(true).Single();
+            Assert.Equal(2, image.Width);
+            Assert.Single(extractor.SearchText("chimney"));
+        }
+
+        [Fact]
+        public void CompositeFontTextIsReadThroughItsToUnicodeMap()
+        {
+            Assert.Equal("Ruvv", new PdfContentExtractor(new PdfFixedDocument(Data("tounicode.pdf")).Pages[0]).ExtractText());
+        }
+
+        [Fact]
+        public void TextUnderConcatenatedMatricesIsPlacedByTheirProduct()
+        {
+            PdfTextFragment fragment = new PdfContentExtractor(new PdfFixedDocument(Data("matrix.pdf")).Pages[0]).ExtractTextFragments().Single();
+
+            Assert.Equal(120, fragment.FragmentCorners[0].X, 1);
+            Assert.Equal(160, fragment.FragmentCorners[0].Y, 1);
+        }
+
+        [Fact]
+        public void RedactedTextIsGoneFromTheSavedFile()
+        {
+            PdfFixedDocument document = new PdfFixedDocument(Data("form.pdf"));
+            PdfContentRedactor redactor = new PdfContentRedactor(document.Pages[0]);
+            redactor.BeginRedaction();
+            redactor.RedactArea(new PdfVisualRectangle(0, 30, 300, 30));
+            redactor.ApplyRedaction();
+
+            PdfFixedDocument loaded = SaveAndLoad(document);
+
+            Assert.DoesNotContain("Hello", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
+        }
+    }
+}
