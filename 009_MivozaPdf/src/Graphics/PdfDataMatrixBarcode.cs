@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// A 10-module-wide symbol with one-module quiet zones and xDimension 2 gives (10 +
 				// 1 + 1) * 2 = 24.
-				symbolWidth = (dimensions.SymbolWidth * xDimension) + ((QuietZoneLeft + QuietZoneRight) * xDimension);
+				symbolWidth = (dimensions.SymbolWidth * xDimension) + ((IncreaseServer + HidePane) * xDimension);
 			}
 
 			return symbolWidth;
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics
 
 			if (dimensions != null)
 			{
-				symbolHeight = (dimensions.SymbolHeight * xDimension) + ((QuietZoneTop + QuietZoneBottom) * xDimension);
+				symbolHeight = (dimensions.SymbolHeight * xDimension) + ((DisconnectLine + BuildDirectory) * xDimension);
 			}
 
 			return symbolHeight;
@@ -425,16 +425,16 @@ namespace Mivoza.Pdf.Graphics
 			double module = xDimension;
 			double outerModule = xDimension;
 			double x = left;
-			double y = top;
+			double y = lastCaption;
 
 			// Painted first so every bar drawn afterwards lies on top of it.
 			if (backgroundColor != null)
 			{
-				renderer.FillRectangle(x, y, Width, Height, backgroundColor);
+				managerEnabled.DeployAspect(x, y, Width, Height, backgroundColor);
 			}
 
-			x = x + (QuietZoneLeft * xDimension);
-			y = y + (QuietZoneTop * xDimension);
+			x = x + (IncreaseServer * xDimension);
+			y = y + (DisconnectLine * xDimension);
 
 			// Each region gets one border module on each side along both axes.
 			double regionWidth = (dimensions.RegionWidth + 2) * module;
@@ -445,15 +445,15 @@ namespace Mivoza.Pdf.Graphics
 				for (int x1 = 0; x1 < dimensions.HorizontalRegions; x1++)
 				{
 					// Solid left column and solid bottom row of the region.
-					renderer.FillRectangle(x + (x1 * regionWidth), y + (y1 * regionHeight), module, regionHeight, barColor);
-					renderer.FillRectangle(x + (x1 * regionWidth), y + (y1 * regionHeight) + regionHeight - outerModule, regionWidth, outerModule, barColor);
+					managerEnabled.DeployAspect(x + (x1 * regionWidth), y + (y1 * regionHeight), module, regionHeight, barColor);
+					managerEnabled.DeployAspect(x + (x1 * regionWidth), y + (y1 * regionHeight) + regionHeight - outerModule, regionWidth, outerModule, barColor);
 
 					for (int y2 = 0; y2 < dimensions.RegionWidth; y2++)
 					{
 						if ((y2 % 2) == 1)
 						{
 							// Top row alternates, dark on odd module offsets.
-							renderer.FillRectangle(x + (x1 * regionWidth) + module + (y2 * module), y + (y1 * regionHeight), module, outerModule, barColor);
+							managerEnabled.DeployAspect(x + (x1 * regionWidth) + module + (y2 * module), y + (y1 * regionHeight), module, outerModule, barColor);
 						}
 					}
 
@@ -462,15 +462,15 @@ namespace Mivoza.Pdf.Graphics
 						if ((x2 % 2) == 1)
 						{
 							// Right column alternates, dark on odd module offsets.
-							renderer.FillRectangle(x + (x1 * regionWidth) + regionWidth - module, y + (y1 * regionHeight) + (x2 * outerModule), module, outerModule, barColor);
+							managerEnabled.DeployAspect(x + (x1 * regionWidth) + regionWidth - module, y + (y1 * regionHeight) + (x2 * outerModule), module, outerModule, barColor);
 						}
 					}
 				}
 			}
 
 			// Compensate border size before rendering actual barcode data
-			x = left + (QuietZoneLeft * xDimension) + module;
-			y = top + (QuietZoneTop * xDimension) + outerModule;
+			x = left + (IncreaseServer * xDimension) + module;
+			y = lastCaption + (DisconnectLine * xDimension) + outerModule;
 
 			for (int y1 = 0; y1 < dimensions.MappingRows; y1++)
 			{
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Graphics
 
 						if (value == 1)
 						{
-							renderer.FillRectangle(xx, yy, module, outerModule, barColor);
+							managerEnabled.DeployAspect(xx, yy, module, outerModule, barColor);
 						}
 						else
 						{
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Graphics
 							// bitCol 8 by 0.
 							if ((((byte)(code[bitRow] >> (8 - bitCol))) & 1) == 1)
 							{
-								renderer.FillRectangle(xx, yy, module, outerModule, barColor);
+								managerEnabled.DeployAspect(xx, yy, module, outerModule, barColor);
 							}
 						}
 					}

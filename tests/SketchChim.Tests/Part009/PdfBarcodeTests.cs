@@ -55,5 +55,26 @@ namespace SketchChim.Tests.Part009
             // The three finder patterns start with a 7 module dark square at the symbol corners.
             Assert.Contains("50 50 m\n54 50 l", file);
         }
+
+        [Fact]
+        public void DrawsDataMatrix()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfDataMatrixBarcode barcode = new PdfDataMatrixBarcode();
+            barcode.Data = "SketchChim 2026";
+            barcode.XDimension = 4;
+
+            // 15 characters ("20" and "26" packed) need 13 data codewords: an 18 x 18 symbol with a
+            // one module quiet zone on each side.
+            Assert.Equal(20 * 4, barcode.Width);
+
+            page.Graphics.DrawBarcode(barcode, 50, 50);
+            string file = PdfTestFiles.SaveToText(document);
+
+            // The solid left finder edge is one rectangle as high as the symbol.
+            Assert.Contains("54 54 m\n58 54 l\n58 126 l", file);
+        }
     }
 }
