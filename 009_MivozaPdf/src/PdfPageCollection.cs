@@ -31,11 +31,11 @@ namespace Mivoza.Pdf
             // instead of /Count.
             if (document.QuotePlugin.FileReader != null)
             {
-                pageCount = document.QuotePlugin.FileReader.PageDictionaries.Count;
+                pageCount = document.QuotePlugin.FileReader.UncheckNode.Count;
             }
             for (int i = 0; i < pageCount; i++)
             {
-                PdfPage page = new PdfPage(document.QuotePlugin.FileReader.PageDictionaries[i] as
+                PdfPage page = new PdfPage(document.QuotePlugin.FileReader.UncheckNode[i] as
                     PdfCosDictionaryContainer, loadPages, idInitialized, propStoreSet);
                 page.Document = document;
                 // Pages loaded from an existing file are marked so that their content stream
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf
                     // A form field with the same name already in the document takes the place of
                     // the page's own field, so both pages share one field.
                     Forms.PdfField foundField = _document.Form.Fields[newItem.Fields[i].Name];
-                    _document.Form.Fields.AddFieldFromPage(newItem.Fields[i]);
+                    _document.Form.Fields.AddField(newItem.Fields[i]);
                     if (foundField != null)
                     {
                         newItem.Fields.RemoveField(newItem.Fields[i]);

@@ -1,3 +1,4 @@
+using SketchChim.Records;
 using System;
 using System.Threading.Tasks;
 using MDPlattformAdapter;
@@ -5,7 +6,6 @@ using BraneRa;
 using Newtonsoft.Json;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
 using SkiaSharp;
 
 namespace SketchChim.Menus

@@ -1,3 +1,4 @@
+using MDPlattformAdapter;
 using System;
 using System.Linq;
 using BraneRa;
@@ -7,7 +8,6 @@ using SketchChim.PlatformAdapter;
 using SketchChim.Records;
 using SketchChim.SCDrawables.Paths;
 using SketchChim.SCViewModel;
-using SketchChim.SCViewModel.MenuEntries;
 using Xamarin.Forms;
 
 namespace SketchChim.Menus

@@ -1,9 +1,5 @@
-using ISharedChim.Plugins.Databases.Extensions;
-using ISharedChim.Plugins.DBConnection;
-using ISharedChim.Xamarin.Forms.DBConnection.FormControls;
 using MhEntityFramework;
 using PDF.Parser.Interfaces;
-using PDF.Parser.Enums;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -11,7 +7,6 @@ using System.Xml.Serialization;
 using SketchChim.Menus;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Rectangle;
-using SketchChim.SCMenu;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
 using SkiaSharp;
@@ -112,12 +107,12 @@ namespace SketchChim.Records
 		/// The view type comes first here. ISCPathRecord adds an overload with the out parameter
 		/// first and an optional view type.
 		/// </summary>
-		List<SCPoint> GetPath(ViewType vp, out Paths.ISCPathTraceable drawable);
+		List<SCPoint> GetPath(ViewType vp, out SCDrawables.Paths.ISCPathTraceable drawable);
 		/// <summary>
 		/// T must be an ISCPathTraceable. The matching drawable comes back typed through the out
 		/// parameter.
 		/// </summary>
-		List<SCPoint> GetPath<T>(ViewType vp, out T ipath) where T : Paths.ISCPathTraceable;
+		List<SCPoint> GetPath<T>(ViewType vp, out T ipath) where T : SCDrawables.Paths.ISCPathTraceable;
 
 		Transformations.ISCTransformation GetTransformation(ViewType? vt = null);
 

@@ -1,6 +1,5 @@
 using MDPlattformAdapter;
 using BraneRa;
-using MHXamarinFormsDisplay;
 using Newtonsoft.Json;
 using SkiaSharp;
 using SketchChim.Interfaces.ISCDrawables;
@@ -75,7 +74,7 @@ namespace SketchChim.Records
 		/// <param name="dummyViewProperties">The view properties.</param>
 		/// <param name="table">The table.</param>
 		/// <param name="id">The identifier.</param>
-		protected SCBaseDrawRecord(List<ViewProperty> dummyViewProperties, StaticPropInfo? table, int? id)
+		protected SCBaseDrawRecord(List<ViewProperty> dummyViewProperties, StaticPropInfo? table = null, int? id = null)
 			: base(dummyViewProperties, table, id)
 		{
 		}
@@ -911,7 +910,7 @@ namespace SketchChim.Records
             var store = ViewProperties?.FirstOrDefault(x => x.VType == vp);
             if (store?.GetContainer() != null)
             {
-                var drawable = (ISCPathTraceable)this.GetDrawables<T>(vp)?.FirstOrDefault(x => !x.GetInvisible(vp));
+                var drawable = this.GetDrawables<T>(vp)?.OfType<ISCPathTraceable>().FirstOrDefault(x => !x.GetInvisible(vp));
                 if (drawable == null)
                     return null;
                 // ToList returns a new list, not the drawable's own.
@@ -1048,23 +1047,23 @@ namespace SketchChim.Records
             // Each dummy type maps to the record it stands for. Only Foto and Notiz records take
             // the view type. Any other type gives null.
             if (t == typeof(SCDummyFeuerstaetteRecord))
-                return new SCFeuerstaetteRecord();
+                return new SCFeuerstaetteRecord(null);
             else if (t == typeof(SCDummyRauchfangRecord))
-                return new SCRauchfangRecord();
+                return new SCRauchfangRecord(null);
             else if (t == typeof(SCDummyStockwerkRecord))
-                return new SCStockwerkRecord();
+                return new SCStockwerkRecord(null);
             else if (t == typeof(SCDummyStiegeRecord))
-                return new SCStiegeRecord();
+                return new SCStiegeRecord(false);
             else if (t == typeof(SCDummyDachlukeRecord))
-                return new SCDachlukeRecord();
+                return new SCDachlukeRecord(false);
             else if (t == typeof(SCDummyFotoRecord))
                 return new SCFotoRecord(vt);
             else if (t == typeof(SCDummyNotizRecord))
                 return new SCNotizRecord(vt);
             else if (t == typeof(SCDummyRauchfangGruppeRecord))
-                return new SCRauchfangGruppeRecord();
+                return new SCRauchfangGruppeRecord(null);
             else if (t == typeof(SCDummyTuerRecord))
-                return new SCTuerRecord();
+                return new SCTuerRecord(false);
             else if (t == typeof(SCDummyOVViewRecord))
                 return new SCOVViewRecord();
             else
@@ -1406,7 +1405,7 @@ namespace SketchChim.Records
             // When the innermost load type is Load, the record only restores its Aufriss and
             // Grundriss containers from file. In every other case it is added to the record
             // holder. Dbrh must not be null here.
-            if (SketchDataObjekt.Dbrh.LoadTypeStack.Count > 0 && SketchDataObjekt.Dbrh.LoadTypeStack[SketchDataObjekt.Dbrh.LoadTypeStack.Count - 1] == DATALOADTYPE.Load)
+            if (SketchDataObjekt.Dbrh.LoadTypeStack.Count > 0 && SketchDataObjekt.Dbrh.LoadTypeStack[SketchDataObjekt.Dbrh.LoadTypeStack.Count - 1] == DataBaseRecordHolder.LoadingType.FROMFILE)
             {
                 this.AufrissVP?.GetContainer()?.LoadAfterFile();
                 this.GrundrissVP?.GetContainer()?.LoadAfterFile();

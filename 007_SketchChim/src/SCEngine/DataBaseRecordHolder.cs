@@ -8,27 +8,22 @@ using Newtonsoft.Json;
 using LorleVel;
 using QuaneNo.Base;
 using QuaneNo.Records;
-using MeldaVex.DataClasses;
 using MeldaVex.DBConnection;
-using MeldaVex.DBConnection.EntityServices;
 using MeldaVex.DBLoader;
 using Xamarin.Forms;
 using BraneRa;
 using MhEntityFramework;
 using SCRecords.EntityEnhanced;
-using SketchChim.DBWriting;
 using SketchChim.PlatformAdapter;
 using SketchChim.Records;
 using SketchChim.Records.SCVisualizations;
 using SketchChim.SCDrawables;
 using SketchChim.SCDrawables.Rectangle;
 using SketchChim.SCProperties;
-using SketchChim.SCProperties.SCVisualizations;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using PDF.Parser.Interfaces;
 using PDF.Records.EntityEnhanced;
-using PDF.Records.SketchEntity;
 using PDF.Records.TableEnhanced;
 using SketchChim.SCProperties.Appearances;
 using SketchChim.SCProperties.Color;
@@ -1516,7 +1511,7 @@ namespace SketchChim.SCEngine
             DoAfterMove = AfterMove;
             ParserFileInfo scp = ((SCParser)Parser).MoveData((IProgressHandler)progresshandler, null);
             DoAfterMove?.Invoke(DoAfterMoveParam, scp);
-            return scp.Success == ParserSucess.OK_LOADED;
+            return scp.Success == ParserSucess.MovedBack;
         }
 
 

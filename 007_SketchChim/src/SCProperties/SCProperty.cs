@@ -5,20 +5,16 @@ using System.Linq;
 using SketchChim.Annotations;
 using SketchChim.SCDrawables;
 using SketchChim.SCProperties.Color;
-using SketchChim.SCProperties.FormatStrings_Keys;
-using SketchChim.SCProperties.IO;
 using SketchChim.SCViewData;
 using System.ComponentModel;
 using System.Globalization;
 using System.Resources;
 using SketchChim.Annotations;
 using SketchChim.Records;
-using SketchChim.SCInterface;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.InitValues;
 using SketchChim.SCViewModel;
 using System.Collections.ObjectModel;
-using SketchChim.SCProperties.IO;
 using Newtonsoft.Json;
 using BraneRa;
 using SketchChim.SCProperties.Color;
@@ -120,7 +116,7 @@ namespace SketchChim.SCProperties
         {
             get
             {
-                return PDF.Parser.Interfaces.FieldType.TEXT;
+                return PDF.Parser.Interfaces.FieldType.Text;
             }
         }
 
@@ -454,7 +450,7 @@ namespace SketchChim.SCProperties
             }
         }
 
-        public PDF.Parser.Interfaces.FieldType FieldType => PDF.Parser.Interfaces.FieldType.TEXT;
+        public PDF.Parser.Interfaces.FieldType FieldType => PDF.Parser.Interfaces.FieldType.Text;
 
         public object FieldTag { get; set; }
 
@@ -505,7 +501,7 @@ namespace SketchChim.SCProperties
             SavedTemplateField = new PDF.Parser.Interfaces.TemplateField
             {
                 TemplateName = tablename,
-                Fieldtype = PDF.Parser.Interfaces.FieldType.TEXT,
+                Fieldtype = PDF.Parser.Interfaces.FieldType.Text,
                 WritebackScript = "Reference = '[" + tablename + "]';"
             };
         }
@@ -545,7 +541,7 @@ namespace SketchChim.SCProperties
             SavedTemplateField = new PDF.Parser.Interfaces.TemplateField
             {
                 TemplateName = FullName,
-                Fieldtype = PDF.Parser.Interfaces.FieldType.TEXT,
+                Fieldtype = PDF.Parser.Interfaces.FieldType.Text,
                 WritebackScript = "Reference = '[" + FullName + "]';"
             };
         }

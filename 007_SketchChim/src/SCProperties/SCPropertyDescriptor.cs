@@ -108,9 +108,28 @@ namespace SketchChim.SCProperties
             set { refProperty = value; }
         }
         public ObservableCollection<Appearance> Appearances { get; set; }
+
+        // The same settings under the names the record templates that fill a descriptor member by
+        // member use.
+        [JsonIgnore]
+        public StaticPropInfo OwningSPI
+        {
+            get => Record?.Reference ?? default;
+            set => Record = StaticPropInfos.RECORDTYPES.FirstOrDefault(x => x.Reference.Equals(value)) ?? new RecType(value, value.ToString());
+        }
+        [JsonIgnore]
+        public string PropertyName { get => Name?.VisibleName; set => Name = new SCName(value); }
+        [JsonIgnore]
+        public ObservableCollection<Appearance> AppearanceList { get => Appearances; set => Appearances = value; }
+        [JsonIgnore]
+        public Type PropType { get => typ?.SytemType; set => typ = StaticPropInfos.MTYPES.FirstOrDefault(x => x.SytemType.Equals(value)); }
+        [JsonIgnore]
+        public ISCPropertyDummy PropDummy { get => InitValue; set => InitValue = value; }
+        public int? PreferredWidth { get; set; }
         public MType Typ { get => typ; set => typ = value; }
 
 
+        [JsonProperty]
         protected ISCPropertyDummy InitValue { get;  set; }
 
         public ISCPropertyDummy GetDummy() { return InitValue; }
@@ -170,6 +189,14 @@ namespace SketchChim.SCProperties
             this.InitValue = InitValue;
         }
 
+        /// <summary>
+        /// A new, still unnamed entry of the record type, for the settings page to fill in.
+        /// </summary>
+        public SCPropertyDescriptor(SCPropertiesConfiguration scpc, StaticPropInfo? record)
+            : this(scpc, record, new SCName(string.Empty), (int?)null)
+        {
+        }
+
         public SCPropertyDescriptor(SCPropertiesConfiguration scpc, StaticPropInfo? record, SCName name, int ? visualizeOrder=null )
         {
 
@@ -221,7 +248,7 @@ namespace SketchChim.SCProperties
             // The volatile view checks the ON_PROPERTYVIEW group and the permanent view the
             // ON_PERMPROPERTYVIEW group. Each group's ground plan and front view entries count
             // only for their own view, and any other view id gives false.
-            if (pvi == PropViewId.PROPERTIES_VOLATILE)
+            if (pvi == PropViewId.PROPERTIES_GENERAL)
             {
                 return this.Appearances.Any(x => (x.Type?.appearance == AppearanceEnum.ON_PROPERTYVIEW)
                                                  || ((x.Type?.appearance == AppearanceEnum.ON_PROPERTYVIEW_GROUNDPLAN) &&

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using SketchChim.PlatformAdapter;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.Appearances;
-using SketchChim.SCStyles;
 using SketchChim.Settings;
 using Xamarin.Forms;
 using Mivoza.Pdf;
@@ -18,7 +17,6 @@ using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.FormattedContent;
 using SketchChim.FileSync;
 using SketchChim.SCViewData;
-using SketchChim.SCViewData.UserControls;
 using Newtonsoft.Json;
 using SketchChim.Interfaces.IPlatformAdapters;
 using LorleVel;
@@ -322,7 +320,7 @@ namespace SketchChim.SCViewModel
                                         PdfFlowTableRow row = ptable.Rows.Add();
                                         PdfFlowTableCell imagecell = new PdfFlowTableImageCell(img) { ImageWidth = img.Width, ImageHeight = img.Height };
                                         imagecell.VerticalAlign = PdfGraphicAlign.Center;
-                                        imagecell.HorizontalAlign = PdfGraphicAlign.Left;
+                                        imagecell.HorizontalAlign = PdfGraphicAlign.Near;
                                         row.Cells.Add(imagecell);
                                         foreach (PdfFlowTableCell cell in pdfTable.Rows.AddRowWithCells(prop.Name.VisibleName, ptable).Cells)
                                         {

@@ -11,8 +11,6 @@ using SketchChim.SCDrawables.Text;
 using SketchChim.SCProperties;
 using SketchChim.SCProperties.Appearances;
 using SketchChim.SCViewData;
-using SketchChim.SCViewModel._VMBase;
-using SketchChim.Services;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
@@ -21,7 +19,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using LorleVel;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 
@@ -461,7 +458,7 @@ namespace SketchChim.SCViewModel
                                 .FirstOrDefault(y => (y.Type.appearance == AppearanceEnum.ON_PROPSKIA_AS_TEXT ||
                                 y.Type.appearance == AppearanceEnum.ON_PROPSKIA_AS_IMAGEORTEXT));
                             ISCTextDrawableData dtd = new SCTextDrawableData(1f, 0, currentViewType,
-                                PAINT.FILL_TEXT, PAINT.TEXT, add_toUIrec: true, _posing: disp.Positioning);
+                                PAINT.FILL_TEXT, PAINT.TEXT, true, disp.Positioning);
 
                             dtd.SetStandardX(disp.Scp.X);
                             dtd.SetStandardY(disp.Scp.Y);
@@ -524,7 +521,7 @@ namespace SketchChim.SCViewModel
                             if (im == null) continue;
                             im.Initialize(recordToUse);
                             im.Reload();
-                            im.Resize(width: (int)size.Width, height: (int)size.Height, fix: true);
+                            im.Resize((int)size.Width, (int)size.Height, false);
                             im.VType = currentViewType;
                             if (disp.FillsSpace())
                             {
@@ -696,7 +693,7 @@ namespace SketchChim.SCViewModel
                             {
                                 try
                                 {
-                                    rec.RefreshBeforeDraw(Selection?.SelectedMenu);
+                                    rec.RefreshBeforeDraw(Selection?.SelectedMenu as Menus.ISCVisibleMenu);
                                     if (rec.GotRestored)
                                     {
 

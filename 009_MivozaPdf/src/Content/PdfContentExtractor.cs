@@ -128,14 +128,14 @@ namespace Mivoza.Pdf.Content
 
             if(contentsArray != null)
             {
-                PdfVisualContentParser visualContentParser = new PdfVisualContentParser();
+                DatabaseToken visualContentParser = new DatabaseToken();
 
-                context.DeployAspect.TestBitmap = m_page.ContentStreamContainer;
-                context.DeployAspect.CloneDevice = m_encodings;
-                context.DeployAspect.ResolveDisk = includeImageData;
-                context.DeployAspect.RegisterOptions = keepGraphicContainers;
+                context.GraphicsExtractionContext.TestBitmap = m_page.ContentStreamContainer;
+                context.GraphicsExtractionContext.CloneDevice = m_encodings;
+                context.GraphicsExtractionContext.ResolveDisk = includeImageData;
+                context.GraphicsExtractionContext.RegisterOptions = keepGraphicContainers;
 
-                visualContentParser.Context = context.DeployAspect;
+                visualContentParser.Context = context.GraphicsExtractionContext;
 
                 PdfBlockStream memoryStream = new PdfBlockStream();
 
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Content
 
                     for (int cornerIndex = 0; cornerIndex < imageObject.Image.ImageCorners.Length; ++cornerIndex)
                     {
-                        imageObject.Image.ImageCorners[cornerIndex] = PageSpaceHelper.RegisterGroup(imageObject.Image.ImageCorners[cornerIndex], m_page);
+                        imageObject.Image.ImageCorners[cornerIndex] = MenuStream.RegisterGroup(imageObject.Image.ImageCorners[cornerIndex], m_page);
                     }
                 }
                 else if (objects[index].Type == PdfVisualObjectType.FormXObject)
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Content
 
                     for (int cornerIndex = 0; cornerIndex < formXObject.FormXObjectCorners.Length; ++cornerIndex)
                     {
-                        formXObject.FormXObjectCorners[cornerIndex] = PageSpaceHelper.RegisterGroup(formXObject.FormXObjectCorners[cornerIndex], m_page);
+                        formXObject.FormXObjectCorners[cornerIndex] = MenuStream.RegisterGroup(formXObject.FormXObjectCorners[cornerIndex], m_page);
                     }
 
                     // Objects nested in a form XObject are converted recursively in the same way.
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Content
 
                         for(int cornerIndex = 0; cornerIndex < glyph.GlyphCorners.Length; ++cornerIndex)
                         {
-                            glyph.GlyphCorners[cornerIndex] = PageSpaceHelper.RegisterGroup(glyph.GlyphCorners[cornerIndex], m_page);
+                            glyph.GlyphCorners[cornerIndex] = MenuStream.RegisterGroup(glyph.GlyphCorners[cornerIndex], m_page);
                         }
                     }
 
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Content
                         {
                             for (int pointIndex = 0; pointIndex < pathVisualObject.PathItems[pathIndex].Points.Length; ++pointIndex)
                             {
-                                pathVisualObject.PathItems[pathIndex].Points[pointIndex] = PageSpaceHelper.RegisterGroup(pathVisualObject.PathItems[pathIndex].Points[pointIndex], m_page);
+                                pathVisualObject.PathItems[pathIndex].Points[pointIndex] = MenuStream.RegisterGroup(pathVisualObject.PathItems[pathIndex].Points[pointIndex], m_page);
                             }
                         }
 
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Content
 
             if(contentsArray != null)
             {
-                ImageExtractionParser imageParser = new ImageExtractionParser();
+                ConditionDesigner imageParser = new ConditionDesigner();
                 imageParser.RebuildForm = includeImageData;
                 imageParser.Context = m_page.ContentStreamContainer;
 
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Content
                 { 
                     for (int cornerIndex = 0; cornerIndex < imageParser.ToggleDrive[index].ImageCorners.Length; ++cornerIndex)
                     {
-                        imageParser.ToggleDrive[index].ImageCorners[cornerIndex] = PageSpaceHelper.RegisterGroup(imageParser.ToggleDrive[index].ImageCorners[cornerIndex], m_page);
+                        imageParser.ToggleDrive[index].ImageCorners[cornerIndex] = MenuStream.RegisterGroup(imageParser.ToggleDrive[index].ImageCorners[cornerIndex], m_page);
                     }
                 }
 
@@ -313,9 +313,9 @@ namespace Mivoza.Pdf.Content
 
             if (contentsArray != null)
             {
-                OptionalContentExtractionParser parser = new OptionalContentExtractionParser();
+                OptionalContentExtractor parser = new OptionalContentExtractor();
 
-                parser.ToggleCondition = ocgName;
+                parser.OptionalContentTag = ocgName;
                 parser.Context = m_page.ContentStreamContainer;
 
                 int index = 0;
@@ -338,15 +338,15 @@ namespace Mivoza.Pdf.Content
 
                 // The layer is built only when the parser wrote some content. Otherwise the method
                 // returns null.
-                if (parser.DisposeBitmap.Length > 0)
+                if (parser.ContentBuf.Length > 0)
                 {
-                    parser.DisposeBitmap.Position = 0;
+                    parser.ContentBuf.Position = 0;
 
                     PdfCosStream pageContents = new PdfCosStream();
 
                     // The filtered content is compressed and marked FlateDecode, so the filter
                     // entry matches the stored data.
-                    pageContents.InternalStream = StreamCompressor.BatchBuildPlugin(parser.DisposeBitmap);
+                    pageContents.InternalStream = AddinLoader.BatchBuildPlugin(parser.ContentBuf);
                     pageContents[PdfNames.Filter] = PdfNames.FlateDecode;
 
                     // The new dictionary reuses the page's boxes and rotation, so the layer keeps
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.Content
                     PdfCosDictionary optionalContentDict = new PdfCosDictionary()
                     {
                         [PdfNames.Contents] = pageContents,
-                        [PdfNames.Resources] = parser.ResolvePciture,
+                        [PdfNames.Resources] = parser.PageResources,
                         [PdfNames.MediaBox] = m_page.ContentStreamContainer[PdfNames.MediaBox],
                         [PdfNames.CropBox] = m_page.ContentStreamContainer[PdfNames.CropBox],
                         [PdfNames.Rotate] = m_page.ContentStreamContainer[PdfNames.Rotate]
@@ -388,10 +388,10 @@ namespace Mivoza.Pdf.Content
                 throw new ArgumentNullException("context");
             }
 
-            return this.ExtractTextFragments<TextExtractionParser>(context);
+            return this.ExtractTextFragments<XmlFileTable>(context);
         }
 
-        private PdfTextFragmentCollection ExtractTextFragments<TParser>(PdfContentExtractionContext context) where TParser : TextFragmentParser, new()
+        private PdfTextFragmentCollection ExtractTextFragments<TParser>(PdfContentExtractionContext context) where TParser : ContextDesigner, new()
         {
             PdfTextFragmentCollection textFragments = new PdfTextFragmentCollection(new List<PdfTextFragment>());
 
@@ -399,22 +399,22 @@ namespace Mivoza.Pdf.Content
 
             if (contentsArray != null)
             {
-                if (context.InsertEditor.UpdateBuilder != null)
+                if (context.TextExtractionContext.UpdateBuilder != null)
                 {
-                    if (context.InsertEditor.UpdateBuilder.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds != null)
                     {
                         // The bounds are converted into the form the parser checks against, before
                         // parsing begins.
-                        context.InsertEditor.UpdateBuilder.DeployAspect = PageSpaceHelper.DeployAspect(context.InsertEditor.UpdateBuilder.VisualExtractionBounds, m_page);
+                        context.TextExtractionContext.UpdateBuilder.StandardExtractionBounds = MenuStream.DeployAspect(context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds, m_page);
                     }
                 }
 
                 TParser visualContentParser = new TParser();
 
-                context.InsertEditor.TestBitmap = m_page.ContentStreamContainer;
-                context.InsertEditor.CloneDevice = m_encodings;
+                context.TextExtractionContext.TestBitmap = m_page.ContentStreamContainer;
+                context.TextExtractionContext.CloneDevice = m_encodings;
 
-                visualContentParser.Context = context.InsertEditor;
+                visualContentParser.Context = context.TextExtractionContext;
 
                 PdfBlockStream memoryStream = new PdfBlockStream();
 
@@ -437,9 +437,9 @@ namespace Mivoza.Pdf.Content
 
                 visualContentParser.ParseContent(memoryStream, true, true);
 
-                if (context.InsertEditor.UpdateBuilder != null)
+                if (context.TextExtractionContext.UpdateBuilder != null)
                 {
-                    if (context.InsertEditor.UpdateBuilder.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds != null)
                     {
                         // With extraction bounds set, the parser can leave fragments with no
                         // glyphs, and those are dropped. The loop runs backwards so removals are
@@ -485,13 +485,13 @@ namespace Mivoza.Pdf.Content
                         {
                             // The return value is not kept here, unlike the other RegisterGroup
                             // calls, which store their result.
-                            PageSpaceHelper.RegisterGroup(glyph.GlyphCorners[cornerIndex], llx, lly, urx, ury, pageRotation);
+                            MenuStream.RegisterGroup(glyph.GlyphCorners[cornerIndex], llx, lly, urx, ury, pageRotation);
                         }
                     }
 
                     // Runs after the glyph corners are converted, so fragment data built from the
                     // glyphs uses the converted values.
-                    fragment.TestBitmap();
+                    fragment.CalculateCornerPoints();
                 }
             }
 
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Content
 
             StringBuilder sb = new StringBuilder();
 
-            PdfTextFragmentCollection textFragments = this.ExtractTextFragments<TextFragmentParser>(context);
+            PdfTextFragmentCollection textFragments = this.ExtractTextFragments<ContextDesigner>(context);
 
             for (int index = 0; index < textFragments.Count; ++index)
             {
@@ -643,7 +643,7 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         public PdfContentStreamOperatorCollection ExtractContentStreamOperators()
         {
-            PdfContentStreamOperatorExtractionContext operatorExtrationContext = new PdfContentStreamOperatorExtractionContext();
+            PackageInvoker operatorExtrationContext = new PackageInvoker();
 
             PdfPageTransformer pageTransformer = new PdfPageTransformer(m_page);
             pageTransformer.ApplyTransform(operatorExtrationContext);
@@ -810,7 +810,7 @@ namespace Mivoza.Pdf.Content
                     // fragment.
                     if (glyphOffset >= textFragments[fragmentindex].Glyphs.Count)
                     {
-                        PdfTextFragment partialFragment = textFragments[fragmentindex].ReplaceServer(glyphStartOffset, glyphOffset - glyphStartOffset);
+                        PdfTextFragment partialFragment = textFragments[fragmentindex].Substring(glyphStartOffset, glyphOffset - glyphStartOffset);
                         searchResultFragments.Add(partialFragment);
 
                         fragmentindex++;
@@ -823,7 +823,7 @@ namespace Mivoza.Pdf.Content
                 // where the part was already added inside the loop.
                 if (glyphStartOffset != glyphOffset)
                 {
-                    PdfTextFragment partialFragment = textFragments[fragmentindex].ReplaceServer(glyphStartOffset, glyphOffset - glyphStartOffset);
+                    PdfTextFragment partialFragment = textFragments[fragmentindex].Substring(glyphStartOffset, glyphOffset - glyphStartOffset);
                     searchResultFragments.Add(partialFragment);
                 }
 

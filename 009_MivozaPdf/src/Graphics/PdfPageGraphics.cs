@@ -26,6 +26,10 @@ namespace Mivoza.Pdf.Graphics
             end = new PdfCosStream();
             end.InternalStream = new PdfBlockStream();
             FileWriter.WriteString(end.InternalStream, "Q\n");
+            // The layer's streams hold whole operators, so the redactor rewrites each by itself.
+            begin.ToggleDrive = true;
+            start.ToggleDrive = true;
+            end.ToggleDrive = true;
             OrderCondition = start;
         }
 

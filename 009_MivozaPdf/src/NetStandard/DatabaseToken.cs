@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.NetStandard
 							
 							if (pdfCosStream[PdfNames.Group] is PdfCosDictionary cosDictionary)
 							{
-								pdfFormXObjectVisualObject.TransparencyGroup = PdfGroupXObject.InsertEditor(cosDictionary);
+								pdfFormXObjectVisualObject.TransparencyGroup = PdfGroupXObject.CreateInstance(cosDictionary);
 							}
 
 							visualObjects.Add(pdfFormXObjectVisualObject);
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.NetStandard
 					// is drawn.
 					if (FindShadingInResources(serverDesigner.TestBitmap, pdfCosName5) is PdfCosDictionaryContainer shading)
 					{
-						PdfShading pdfShading = PdfShading.OrderCondition(shading);
+						PdfShading pdfShading = new PdfShading(shading);
 						var pdfShadingVisualObject = new PdfShadingVisualObject();
 						pdfShadingVisualObject.Shading = pdfShading;
 						pdfShadingVisualObject.ShadingID = pdfCosName5.Value;

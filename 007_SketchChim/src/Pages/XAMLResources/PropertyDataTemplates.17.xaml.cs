@@ -5,15 +5,10 @@ using Amporis.Xamarin.Forms.ColorPicker;
 
 namespace SketchChim.Pages.XAMLResources
 {
-    using SketchChim.DrawResources;
     using SketchChim.SCDrawables;
-    using SketchChim.SCEditor;
-    using SketchChim.SCModels;
-    using SharedChim.SCSpecial;
     using SkiaSharp;
     using SkiaSharp.Views.Forms;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PropertyDataTemplates : ResourceDictionary
     {
         private DataTemplate CreatePropertyTemplate()

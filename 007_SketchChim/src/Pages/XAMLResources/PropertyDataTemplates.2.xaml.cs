@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SketchChim.Pages.XAMLResources
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PropertyDataTemplates : Xamarin.Forms.ResourceDictionary
 	{
 		public PropertyDataTemplates()
@@ -162,7 +161,7 @@ namespace SketchChim.Pages.XAMLResources
 
 			var blDataTemplateSelector = new BLDataTemplateSelector
 			{
-				BoolTemplate = boolTemplate,
+				BoolTemplate = blBoolTemplate,
 				TextTemplate = blTextTemplate,
 				LabelTemplate = blLabelTemplate,
 				IntTemplate = blIntTemplate,

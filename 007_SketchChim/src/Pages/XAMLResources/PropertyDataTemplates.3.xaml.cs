@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-using SketchChim.StructureClasses;
 
 namespace SketchChim.Pages.XAMLResources
 {
@@ -67,7 +66,7 @@ namespace SketchChim.Pages.XAMLResources
             }
         }
 
-        private sealed partial class TemplateContext
+        private sealed partial class TitleValueTemplate
         {
             internal object[] parentValues;
             internal PropertyDataTemplates root;

@@ -1,6 +1,5 @@
 using System;
 using BraneRa;
-using MHShapes;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 
 namespace SketchChim.Pages.XAMLResources {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PropertyDataTemplates : ResourceDictionary {
 
 		private void VisualElement_OnFocused(object sender, FocusEventArgs e)
@@ -74,6 +72,12 @@ namespace SketchChim.Pages.XAMLResources {
 		{
 			try
 			{
+				// A slider row forces a 'PropertyChanged' event on leaving it.
+				if (sender is Slider slider)
+				{
+					slider.Maximum = System.Convert.ToDouble(slider.Maximum);
+				}
+
                 var vc = (ViewCell)null;
 				GetPage(sender as Xamarin.Forms.Element, out vc)?.VisualElement_OnUnfocused(vc, e);
 			}
@@ -81,10 +85,6 @@ namespace SketchChim.Pages.XAMLResources {
 			{
 				SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Critical);
 			}
-		}
-
-		public PropertyDataTemplates() {
-			InitializeComponent();
 		}
 
         public void OnPaintPropView(object sender, SKPaintSurfaceEventArgs e)

@@ -1,6 +1,5 @@
 using BraneRa;
 using Newtonsoft.Json;
-using SharedChim.Interfaces.ISketchChim;
 using SketchChim.Interfaces.ISCDrawables;
 using SketchChim.FileSync;
 using SketchChim.Menus;
@@ -109,7 +108,7 @@ namespace SketchChim.SCDrawables.Images
         }
         protected override void DrawThis(SKCanvas canvas)
         {
-            CanvasAction(canvas);
+            CanvasAction(canvas, null);
         }
         /// <summary>
         /// Size follows a new bitmap; passing null clears the image but keeps the previous Size.
@@ -291,7 +290,7 @@ namespace SketchChim.SCDrawables.Images
         {
             try
             {
-                using (System.IO.Stream stream = GetType().GetTypeInfo().Assembly.GetManifestResourceStream(file))
+                using (System.IO.Stream stream = GetType().GetTypeInfo().Assembly.GetManifestResourceStream("SketchChim.SCDrawables.Images." + file))
 
                 {
                     if (System.IO.Path.GetExtension(file) == ".svg")
@@ -342,7 +341,7 @@ namespace SketchChim.SCDrawables.Images
         public override bool GetsClicked(SCPoint point, SELECTIONTYPE sel = SELECTIONTYPE.Click)
         {
             // Images without a selection area are never hit and keep their selection state.
-            if (handler.GetSelectionArea() == SelectionArea.Nonexistent)
+            if (handler.GetSelectionArea() == CLICKTYPE.None)
                 return false;
             ClickedPoint = null;
             SKPoint nn = GetInversePoint(point, MATRIXTYPE.FINAL).GetSKP();

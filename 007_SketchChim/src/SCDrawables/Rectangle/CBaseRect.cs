@@ -1,6 +1,5 @@
 using BraneRa;
 using Newtonsoft.Json;
-using SketchChim.EditorViews;
 using SketchChim.Records;
 using SketchChim.SCProperties;
 using SketchChim.SCViewData;
@@ -60,7 +59,7 @@ namespace SketchChim.SCDrawables.Rectangle
         }
         [JsonConstructor] public SCCLuft() { }
         public SCCLuft(SCViewData.ViewType vt, ISCBaseDrawableData handler,
-           bool centered)
+           bool centered = false)
              : base(vt, handler, centered)
         { }
         /// <summary>

@@ -1,12 +1,11 @@
 using System;
-using SharedChim.ExtensionsAndHelpers;
 
 namespace SketchChim.SCDrawables.Text
 {
 	/// <summary>
 	/// Text drawable data with a settable horizontalize flag.
 	/// </summary>
-	public interface ISCTextDrawableData : ISCBaseDrawableData
+	public partial interface ISCTextDrawableData : ISCBaseDrawableData
 	{
 		void SetHorizontalize(Boolean val);
 		Boolean GetHorizontalize();

@@ -4,22 +4,10 @@ using System.Text;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Encodings;
-using Mivoza.Pdf.Graphics.Fonts.CCF.Charsets;
-using Mivoza.Pdf.Graphics.Fonts.CFF;
-using Mivoza.Pdf.Graphics.Fonts.CFF.Charstrings;
 using Mivoza.Pdf.Graphics.Fonts.TrueType;
 using Mivoza.Pdf.Rendering;
-using Mivoza.Pdf.Rendering.Core.Fonts.CFF.Charstrings;
-using Mivoza.Pdf.Rendering.Fonts.CFF;
-using Mivoza.Pdf.Rendering.Fonts.CFF.Charstrings.Type2;
-using Mivoza.Pdf.Rendering.Fonts.TrueType;
 using Mivoza.Pdf.Rendering.RenderingSurfaces;
-using Mivoza.Pdf.Rendering.Services;
-using Mivoza.Pdf.Rendering.Services.Graphics.Rendering;
-using Mivoza.Pdf.Rendering.Services.Graphics.State;
-using Mivoza.Pdf.Rendering.Services.Paths;
 using Mivoza.Pdf.Services;
-using Mivoza.Pdf.Services.Graphics.Paths;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
@@ -137,9 +125,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					// A substituted program is loaded once per key and cached in InsertEditor;
 					// later fonts share its ListEmulator and are marked as not embedded.
-					if (substitution.InsertEditor.ContainsKey (baseFontName)) {
+					if (substitution.FontCache.ContainsKey (baseFontName)) {
 
-						renFont.ListEmulator = substitution.InsertEditor [baseFontName].ListEmulator;
+						renFont.ListEmulator = substitution.FontCache [baseFontName].ListEmulator;
 
 						renFont.DisconnectDrive = false;
 
@@ -150,7 +138,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					// The first font to load a mapping becomes the cache entry, so its
 					// ListEmulator is the one reused for every later font with the same key.
-					substitution.InsertEditor [baseFontName] = renFont;
+					substitution.FontCache [baseFontName] = renFont;
 
 					return;
 				}
@@ -160,9 +148,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				if (substitution.Mappings.ContainsKey ("/Default")) {
 
-					if (substitution.InsertEditor.ContainsKey ("/Default")) {
+					if (substitution.FontCache.ContainsKey ("/Default")) {
 
-						renFont.ListEmulator = substitution.InsertEditor ["/Default"].ListEmulator;
+						renFont.ListEmulator = substitution.FontCache ["/Default"].ListEmulator;
 
 						renFont.DisconnectDrive = false;
 
@@ -171,7 +159,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					LoadFontProgram (renFont, name, fontSubtype, substitution.Mappings ["/Default"], false, isCidFont);
 
-					substitution.InsertEditor ["/Default"] = renFont;
+					substitution.FontCache ["/Default"] = renFont;
 
 					return;
 				}
@@ -340,7 +328,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					if (renFont.DisconnectDrive && renFont.ListEmulator.ConnectDatabase.SortProject == NodeLayout.variableMap) {
 
-						names = (renFont.ListEmulator.ConnectDatabase as SolutionDesigner).FreeMenuItem;
+						names = (renFont.ListEmulator.ConnectDatabase as TypeBuilder).FreeMenuItem;
 
 					} else if (!renFont.DisconnectDrive && !isSymbolic) {
 
@@ -462,7 +450,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 					}
 
-				} else if (fontLoader.PrintAddin == null || fontLoader.PrintAddin.Encoding != PdfFontEncoding.Macintosh) {
+				} else if (fontLoader.PrintAddin == null || fontLoader.PrintAddin.Encoding != PdfFontEncoding.MacRoman) {
 
 					for (i = 0; i < 256; i++) {
 
@@ -806,9 +794,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				if (fontMatrixArray.Length == 6) {
 
-					double[] matrix = NodeHelper.InsertPath (fontMatrixArray);
+					double[] matrix = fontMatrixArray.ToDoubleArray();
 
-					cff.FindTemplate = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
+					cff.RenderPage = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
 				}
 			}
 
@@ -816,21 +804,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if ((fontBBoxArray = fontDictionary [PdfNames.FontBBox] as PdfCosArray) != null) {
 
 				if (fontBBoxArray.Length == 4) {
-					cff.UncheckDisk = NodeHelper.InsertPath (fontBBoxArray);
+					cff.VisibleRegion = fontBBoxArray.ToDoubleArray();
 				}
 			}
 
 			// FontBBox is taken into text space via FontMatrix; this runs even when FontBBox is
 			// absent, using whatever UncheckDisk already holds.
-			cff.UncheckDisk = cff.FindTemplate.TransformRectangle (cff.UncheckDisk [0], cff.UncheckDisk [1], cff.UncheckDisk [2], cff.UncheckDisk [3]);
+			cff.VisibleRegion = cff.RenderPage.TransformRectangle (cff.VisibleRegion [0], cff.VisibleRegion [1], cff.VisibleRegion [2], cff.VisibleRegion [3]);
 
 			LoadEncoding (RenFont, fontDictionary);
 
-			LoadWidths (RenFont, fontDictionary, cff.FindTemplate.M11 * 1000);
+			LoadWidths (RenFont, fontDictionary, cff.RenderPage.M11 * 1000);
 
 			PdfCosDictionary charProcsObj;
 			if ((charProcsObj = fontDictionary [PdfNames.CharProcs] as PdfCosDictionary) != null) {
-				cff.SortLine (charProcsObj);
+				cff.RenamePath (charProcsObj);
 			}
 
 			return RenFont;

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// The scale factor of the transform is used to pick a flattening tolerance of 0.3
 			// device units. For example, a scale of 2 gives a tolerance of 0.15 in user space.
-			var num = SymbolConverter.RegisterGroup(idInitialized);
+			var num = SymbolConverter.MatrixScale(idInitialized);
 			var num2 = 0.3 / num;
 			var graphicPathProcessor = new PathSite();
 			// The clip box is very large, so in practice no segment is clipped away during
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		internal virtual void ReplaceComponent(GraphicPath firstWindow, PdfRenderingGraphicsState variableMap, PdfMatrix idInitialized)
 		{
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.StrokePath);
-			firstWindow.ConnectDatabase(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
+			firstWindow.ComputeBBbox(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
 			// The half width is added in user space, before the transform, so the margin scales
 			// along with the path.
 			var num = variableMap.LineWidth / 2.0;
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.StrokeCtx.Offset = 0;
 			pdfRenderNode.StrokeCtx.Phase = 0.0;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		internal virtual void ConnectPage(GraphicPath firstWindow, PdfRenderingGraphicsState variableMap, PdfMatrix idInitialized, PdfFillMode propStoreSet, bool windowDisposed)
 		{
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.FillPath);
-			firstWindow.ConnectDatabase(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
+			firstWindow.ComputeBBbox(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
 			var pdfPoint = variableMap.CTM.TransformPoint(pdfRenderNode.LLX, pdfRenderNode.LLY);
 			var pdfPoint2 = variableMap.CTM.TransformPoint(pdfRenderNode.URX, pdfRenderNode.URY);
 			pdfRenderNode.LLX = Math.Min(pdfPoint.X, pdfPoint2.X);
@@ -175,14 +175,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.Pattern = variableMap.FillPattern;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			pdfRenderNode.Flags = 0u;
 			if (windowDisposed)
 			{
 				pdfRenderNode.Flags++;
 			}
 
-			if (propStoreSet == PdfFillMode.EvenOddRule)
+			if (propStoreSet == PdfFillMode.EvenOdd)
 			{
 				pdfRenderNode.Flags += 2u;
 			}
@@ -207,10 +207,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.Color = variableMap.FillColor;
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			pdfRenderNode.Flags = 0u;
 			// Bit 2 means even-odd. This matches the bit used by fill steps.
-			if (propStoreSet == PdfFillMode.EvenOddRule)
+			if (propStoreSet == PdfFillMode.EvenOdd)
 			{
 				pdfRenderNode.Flags += 2u;
 			}
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if (windowDisposed)
 			{
 				pdfRenderNode.Flags++;
-				var num = (uint)(variableMap.DisableReference & 0xFF);
+				var num = (uint)(variableMap.PageBlankCount & 0xFF);
 				pdfRenderNode.Flags += num << 24;
 			}
 
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.StrokeCtx.Offset = 0;
 			pdfRenderNode.StrokeCtx.Phase = 0.0;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = idInitialized;
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			// Bit 4 marks the shading step with the caller's boolean. It adds to whatever flags
 			// the node starts with.
 			if (propStoreSet)
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = new PdfMatrix(variableMap.CTM);
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = new PdfMatrix(variableMap.CTM);
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// The soft mask image is wrapped as a second item. The cast requires the image to be
 			// an ImageRenderingSurface that has a mask.
-			var firstWindow2 = new GraphicImage(new ImageRenderingSurface((firstWindow.Image as ImageRenderingSurface).PixelProvider.Image.Mask, useSoftMask: true));
+			var firstWindow2 = new GraphicImage(new ImageRenderingSurface((firstWindow.Image as ImageRenderingSurface).PixelProvider.Image.Mask, isMask: true));
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.FillImageWithMask);
 			// The display item is a pair in a fixed order: the image first, then the mask.
 			pdfRenderNode.DisplayItem = new object[2] { firstWindow, firstWindow2 };
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = new PdfMatrix(variableMap.CTM);
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.Alpha = variableMap.FillAlpha;
 			pdfRenderNode.Pattern = variableMap.FillPattern;
 			pdfRenderNode.BlendMode = variableMap.BlendMode;
-			pdfRenderNode.SoftMask = variableMap.UncheckNode;
+			pdfRenderNode.SoftMask = variableMap.SoftMask;
 			this.variableMap.Next = pdfRenderNode;
 			this.variableMap = pdfRenderNode;
 		}
@@ -426,11 +426,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal virtual void RegisterOptions(double[] firstWindow, PdfRenderingGraphicsState variableMap)
 		{
-			if (variableMap.UncheckNode != null)
+			if (variableMap.SoftMask != null)
 			{
 				var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.BeginSoftMask);
 				pdfRenderNode.RenderingMatrix = new PdfMatrix();
-				pdfRenderNode.DisplayItem = new object[2] { variableMap.UncheckNode, firstWindow };
+				pdfRenderNode.DisplayItem = new object[2] { variableMap.SoftMask, firstWindow };
 				pdfRenderNode.CTM = new PdfMatrix(variableMap.CTM);
 				this.variableMap.Next = pdfRenderNode;
 				this.variableMap = pdfRenderNode;
@@ -444,11 +444,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal virtual void ShowActivator(PdfRenderingGraphicsState firstWindow)
 		{
-			if (firstWindow.UncheckNode != null)
+			if (firstWindow.SoftMask != null)
 			{
 				var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.EndSoftMask);
 				pdfRenderNode.RenderingMatrix = new PdfMatrix();
-				pdfRenderNode.DisplayItem = firstWindow.UncheckNode;
+				pdfRenderNode.DisplayItem = firstWindow.SoftMask;
 				pdfRenderNode.CTM = new PdfMatrix(firstWindow.CTM);
 				variableMap.Next = pdfRenderNode;
 				variableMap = pdfRenderNode;
@@ -467,9 +467,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.RenderingMatrix = new PdfMatrix();
 			pdfRenderNode.CTM = new PdfMatrix(variableMap.CTM);
 			pdfRenderNode.DisplayItem = firstWindow;
-			if (variableMap.UncheckNode != null)
+			if (variableMap.SoftMask != null)
 			{
-				pdfRenderNode.SoftMask = variableMap.UncheckNode;
+				pdfRenderNode.SoftMask = variableMap.SoftMask;
 				flag = true;
 			}
 
@@ -498,9 +498,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.EndGroup);
 			pdfRenderNode.RenderingMatrix = new PdfMatrix();
 			pdfRenderNode.CTM = new PdfMatrix(firstWindow.CTM);
-			if (firstWindow.UncheckNode != null)
+			if (firstWindow.SoftMask != null)
 			{
-				pdfRenderNode.SoftMask = firstWindow.UncheckNode;
+				pdfRenderNode.SoftMask = firstWindow.SoftMask;
 				flag = true;
 			}
 
@@ -557,7 +557,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.RenderType3Text);
 			pdfRenderNode.RenderingMatrix = variableMap;
 			pdfRenderNode.CTM = new PdfMatrix(firstWindow.CTM);
-			pdfRenderNode.DisplayItem = new object[3] { firstWindow.ShowClient.ListEmulator.ConnectDatabase, firstWindow.CleanRegistry, firstWindow.ChangeNode };
+			pdfRenderNode.DisplayItem = new object[3] { firstWindow.GraphicsAnnotation.ListEmulator.ConnectDatabase, firstWindow.GlyphDisplayContextList, firstWindow.TextMatrix };
 			pdfRenderNode.ColorSpace = firstWindow.FillColorSpace;
 			pdfRenderNode.Color = firstWindow.FillColor;
 			pdfRenderNode.Alpha = firstWindow.FillAlpha;

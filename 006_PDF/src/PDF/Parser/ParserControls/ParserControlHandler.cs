@@ -178,7 +178,7 @@ namespace PDF.Parser.ParserControls
 			// shows.
 			if( control.SelectedIndex == -1 && control.Value != null )
 			{
-				control.AddItem( new DataItem( control.Value.ToString(), control.Value ) );
+				control.AddItem( new DataItem( control.Value.ToString(), control.Value, null ) );
 				control.SelectedIndex = control.Items.Count - 1;
 			}
 		}

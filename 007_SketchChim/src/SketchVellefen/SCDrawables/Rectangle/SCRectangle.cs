@@ -1,12 +1,11 @@
 using Newtonsoft.Json;
-using SharedVellefen;
-using SketchVellefen.SCDrawables.Paths;
-using SketchVellefen.SCProperties;
-using SketchVellefen.SCViewData;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
-namespace SketchVellefen.SCDrawables.Rectangle
+using SketchChim.SCDrawables.Paths;
+using SketchChim.SCProperties;
+using SketchChim.SCViewData;
+namespace SketchChim.SCDrawables.Rectangle
 {
     /// <summary>
     /// Geometry is kept in local space at the origin; callers map touch points through the inverse

@@ -1,14 +1,14 @@
 using Newtonsoft.Json;
-using SketchVellefen.SCProperties;
-using SketchVellefen.SCViewData;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using LorleVel;
+using SketchChim.SCProperties;
+using SketchChim.SCViewData;
 
-namespace SketchVellefen.SCDrawables.Text
+namespace SketchChim.SCDrawables.Text
 {
     public class SCMultiLineText : SCText
     {

@@ -1,0 +1,9 @@
+namespace LorleVel
+{
+    /// <summary>
+    /// State of a transfer channel.
+    /// </summary>
+    public enum ChannelStatus
+    {
+    }
+}
