@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
 			
 			double floor, position;
 			
-			double step = (float)(source.idHeader - 1) / (float)(count - 1);
+			double step = (float)(source.variableMap - 1) / (float)(count - 1);
 
 			double lowerValue, upperValue;
 

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
 		
 		internal static StreamSerializer OrderCondition(TreeNodeType source, int count, int scale)
 		{
-			if (source.idHeader == 1)
+			if (source.variableMap == 1)
 			{
 				return new PageDictionary(source, count, scale);
 			}

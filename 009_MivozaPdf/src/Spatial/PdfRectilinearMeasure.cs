@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Spatial
 				_x = value;
 				// The field and the dictionary entry are set together so the getter matches what
 				// is written out.
-				cosMeasure[PdfNames.X] = _x.InsertPath;
+				cosMeasure[PdfNames.X] = _x.CosArray;
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Spatial
 				_y = value;
 
 				if (_y != null)
-					cosMeasure[PdfNames.Y] = _y.InsertPath;
+					cosMeasure[PdfNames.Y] = _y.CosArray;
 				else
 					cosMeasure[PdfNames.Y] = null;
 			}
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Spatial
 
 				_distance = value;
 				// Distance is stored under /D, not under a key named after the property.
-				cosMeasure[PdfNames.D] = _distance.InsertPath;
+				cosMeasure[PdfNames.D] = _distance.CosArray;
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Spatial
 
 				_area = value;
 				// Area is stored under /A.
-				cosMeasure[PdfNames.A] = _area.InsertPath;
+				cosMeasure[PdfNames.A] = _area.CosArray;
 			}
 		}
 
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Spatial
 
 				// Angle is stored under /T; null clears it.
 				if (_angle != null)
-					cosMeasure[PdfNames.T] = _angle.InsertPath;
+					cosMeasure[PdfNames.T] = _angle.CosArray;
 				else
 					cosMeasure[PdfNames.T] = null;
 			}
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Spatial
 
 				// Slope is stored under /S; null clears it.
 				if (_lope != null)
-					cosMeasure[PdfNames.S] = _lope.InsertPath;
+					cosMeasure[PdfNames.S] = _lope.CosArray;
 				else
 					cosMeasure[PdfNames.S] = null;
 			}

@@ -1,0 +1,106 @@
+using System;
+using System.Security.Cryptography;
+using Mivoza.Pdf.Core.Security;
+
+namespace Mivoza.Pdf.NetStandard
+{
+	/// <summary>
+	/// AES in CBC mode with PKCS#7 padding over data handed in piece by piece. Full blocks are
+	/// passed on at once; when decrypting, the last full block is held back until the end, since
+	/// it carries the padding.
+	/// </summary>
+	internal class StubFactory
+	{
+		private const int BlockSize = 16;
+
+		private readonly byte[] buffer = new byte[BlockSize];
+
+		private int bufferCount;
+
+		private bool forEncryption;
+
+		private AesCipher cipher;
+
+		internal void ConnectPage(bool forEncryption, byte[] iv, byte[] key)
+		{
+			this.forEncryption = forEncryption;
+			this.cipher = new AesCipher();
+			this.cipher.Init(forEncryption, key, iv);
+			this.bufferCount = 0;
+		}
+
+		/// <summary>
+		/// The number of bytes that ConnectCondition writes for count more input bytes.
+		/// </summary>
+		internal int BatchBuildPlugin(int count)
+		{
+			int total = bufferCount + count;
+			int rest = total % BlockSize;
+			if (rest == 0 && !forEncryption)
+			{
+				return Math.Max(0, total - BlockSize);
+			}
+			return total - rest;
+		}
+
+		internal int ConnectCondition(byte[] input, int inputOffset, int count, byte[] output, int outputOffset)
+		{
+			int written = 0;
+			for (int i = 0; i < count; i++)
+			{
+				if (bufferCount == BlockSize)
+				{
+					cipher.ProcessBlock(buffer, 0, output, outputOffset + written);
+					written += BlockSize;
+					bufferCount = 0;
+				}
+				buffer[bufferCount++] = input[inputOffset + i];
+			}
+			if (forEncryption && bufferCount == BlockSize)
+			{
+				cipher.ProcessBlock(buffer, 0, output, outputOffset + written);
+				written += BlockSize;
+				bufferCount = 0;
+			}
+			return written;
+		}
+
+		/// <summary>
+		/// The largest number of bytes that ReplaceServer writes after count more input bytes.
+		/// </summary>
+		internal int OrderCondition(int count)
+		{
+			int total = bufferCount + count;
+			return forEncryption ? total - (total % BlockSize) + BlockSize : total;
+		}
+
+		internal int ReplaceServer(byte[] output, int outputOffset)
+		{
+			if (forEncryption)
+			{
+				byte pad = (byte)(BlockSize - bufferCount);
+				while (bufferCount < BlockSize)
+				{
+					buffer[bufferCount++] = pad;
+				}
+				cipher.ProcessBlock(buffer, 0, output, outputOffset);
+				bufferCount = 0;
+				return BlockSize;
+			}
+			if (bufferCount != BlockSize)
+			{
+				throw new CryptographicException("The encrypted data is not a whole number of blocks.");
+			}
+			byte[] block = new byte[BlockSize];
+			cipher.ProcessBlock(buffer, 0, block, 0);
+			bufferCount = 0;
+			int padding = block[BlockSize - 1];
+			if (padding < 1 || padding > BlockSize)
+			{
+				throw new CryptographicException("The padding of the decrypted data is invalid.");
+			}
+			Array.Copy(block, 0, output, outputOffset, BlockSize - padding);
+			return BlockSize - padding;
+		}
+	}
+}
