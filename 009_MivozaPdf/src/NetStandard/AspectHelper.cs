@@ -70,9 +70,24 @@ namespace Mivoza.Pdf.NetStandard
             return 0;
         }
 
-        internal override MemoryInfo UpdateTemplate(MemoryInfo block, int component)
+        internal override ReferenceFactory UpdateTemplate(ReferenceFactory block, int component)
         {
             return block;
+        }
+
+        internal override ReferenceFactory LoadAspect(ReferenceFactory block, int component)
+        {
+            return block;
+        }
+
+        internal override int FreeMenuItem(int component)
+        {
+            return 0;
+        }
+
+        internal override int PrintAddin(int component)
+        {
+            return 0;
         }
     }
 }

@@ -49,6 +49,14 @@ namespace Mivoza.Pdf.NetStandard
         internal abstract int FindAction(int component);
 
         /// <summary>Fills the block with samples of a component.</summary>
-        internal abstract MemoryInfo UpdateTemplate(MemoryInfo block, int component);
+        internal abstract ReferenceFactory UpdateTemplate(ReferenceFactory block, int component);
+
+        /// <summary>Fills the block with samples of a component, in the source's own buffer.</summary>
+        internal abstract ReferenceFactory LoadAspect(ReferenceFactory block, int component);
+
+        /// <summary>Width and height of a component in the whole image.</summary>
+        internal abstract int FreeMenuItem(int component);
+
+        internal abstract int PrintAddin(int component);
     }
 }

@@ -10,5 +10,14 @@ namespace Mivoza.Pdf.NetStandard
         internal ImageTree(PageEventArgs input, ToolboxResolver header, ResourceList parameters)
         {
         }
+
+        /// <summary>
+        /// The image component that holds the given channel; without a channel definition each
+        /// channel is its own component.
+        /// </summary>
+        internal int ShowActivator(int channel)
+        {
+            return channel;
+        }
     }
 }
