@@ -5,9 +5,9 @@ using Mivoza.Pdf.Core.Security;
 namespace Mivoza.Pdf.NetStandard
 {
 	/// <summary>
-	/// AES in CBC mode with PKCS#7 padding over data handed in piece by piece. Full blocks are
-	/// passed on at once; when decrypting, the last full block is held back until the end, since
-	/// it carries the padding.
+	/// AES in CBC mode with PKCS#7 padding over data handed in piece by piece. A full block is
+	/// passed on only when more data follows it: the last one is held back until the end, where
+	/// the padding is added or taken off.
 	/// </summary>
 	internal class StubFactory
 	{
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			int total = bufferCount + count;
 			int rest = total % BlockSize;
-			if (rest == 0 && !forEncryption)
+			if (rest == 0)
 			{
 				return Math.Max(0, total - BlockSize);
 			}
@@ -56,12 +56,6 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				buffer[bufferCount++] = input[inputOffset + i];
 			}
-			if (forEncryption && bufferCount == BlockSize)
-			{
-				cipher.ProcessBlock(buffer, 0, output, outputOffset + written);
-				written += BlockSize;
-				bufferCount = 0;
-			}
 			return written;
 		}
 
@@ -78,14 +72,21 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			if (forEncryption)
 			{
+				int written = 0;
+				if (bufferCount == BlockSize)
+				{
+					cipher.ProcessBlock(buffer, 0, output, outputOffset);
+					written = BlockSize;
+					bufferCount = 0;
+				}
 				byte pad = (byte)(BlockSize - bufferCount);
 				while (bufferCount < BlockSize)
 				{
 					buffer[bufferCount++] = pad;
 				}
-				cipher.ProcessBlock(buffer, 0, output, outputOffset);
+				cipher.ProcessBlock(buffer, 0, output, outputOffset + written);
 				bufferCount = 0;
-				return BlockSize;
+				return written + BlockSize;
 			}
 			if (bufferCount != BlockSize)
 			{

@@ -79,6 +79,13 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void Aes256PasswordIsPreparedBeforeItIsChecked()
+        {
+            // Full-width letters fold to "user" and the soft hyphen is dropped (SASLprep).
+            Assert.Equal("Meier", (new PdfFixedDocument(Data("form-aes256.pdf"), "\uFF55\uFF53\uFF45\u00AD\uFF52").Form.Fields["Name"] as PdfTextBoxField).Text);
+        }
+
+        [Fact]
         public void BrokenCrossReferenceIsRebuiltFromTheObjects()
         {
             Assert.Equal("Meier", (new PdfFixedDocument(Data("form-broken.pdf")).Form.Fields["Name"] as PdfTextBoxField).Text);

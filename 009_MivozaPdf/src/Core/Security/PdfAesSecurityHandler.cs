@@ -2,6 +2,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
 
 namespace Mivoza.Pdf.Core.Security
 {
@@ -92,7 +93,7 @@ namespace Mivoza.Pdf.Core.Security
         /// </summary>
         internal void ComputeFileEncryptionKey(bool userMatch, byte[] uKey, byte[] uKeyEnc, byte[] oKey, byte[] oKeyEnc, byte[] permsKey)
         {
-            string password = PasswordNormalizer.Normalize((userMatch ? UserPassword : OwnerPassword) ?? "");
+            string password = ContextProvider.RegisterGroup((userMatch ? UserPassword : OwnerPassword) ?? "");
             byte[] passwordBytes = Encoding.UTF8.GetBytes(password);
             if (passwordBytes.Length > 127)
             {

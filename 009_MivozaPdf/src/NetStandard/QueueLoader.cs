@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.Text;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// The compatibility decompositions of the Basic Multilingual Plane, taken from the
+    /// platform's Unicode data when first used. firstWindow holds pairs sorted by character: the
+    /// character, then the index of its full decomposition in NetworkStream.firstWindow. Hangul
+    /// syllables are left out; they are decomposed by rule.
+    /// </summary>
+    internal static class QueueLoader
+    {
+        internal static readonly int[] firstWindow;
+
+        internal static readonly string[] decompositions;
+
+        static QueueLoader()
+        {
+            List<int> pairs = new List<int>();
+            List<string> texts = new List<string>();
+            for (int c = 0; c <= 0xFFFF; c++)
+            {
+                if ((c >= 0xD800 && c <= 0xDFFF) || (c >= 0xAC00 && c <= 0xD7AF))
+                {
+                    continue;
+                }
+                string text = ((char)c).ToString();
+                string decomposed = text.Normalize(NormalizationForm.FormKD);
+                if (decomposed != text)
+                {
+                    pairs.Add(c);
+                    pairs.Add(texts.Count);
+                    texts.Add(decomposed);
+                }
+            }
+            firstWindow = pairs.ToArray();
+            decompositions = texts.ToArray();
+        }
+    }
+}
