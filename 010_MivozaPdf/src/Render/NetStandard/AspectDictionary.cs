@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			} else if (encoding is PdfCosStream) {
 
-				PdfCosName cmapName = ((PdfCosStream)encoding) [PdfNames.CMapName] as PdfCosName;
+				PdfCosName cmapName = ((PdfCosStream)encoding) [PdfNames.GetMatchingName("/CMapName")] as PdfCosName;
 
 				if (cmapName != null) {
 
@@ -629,7 +629,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			NodeLayout fontType = loader.SortProject;
 
 			PdfCosStream cidMapStrm;
-			if ((cidMapStrm = cidFontDictionary [PdfNames.CIDToGIDMap] as PdfCosStream) != null) {
+			if ((cidMapStrm = cidFontDictionary [PdfNames.GetMatchingName("/CIDToGIDMap")] as PdfCosStream) != null) {
 
 				PdfStream stream = cidMapStrm.DecodedStream;
 
@@ -683,7 +683,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				//Optional character names (CIDs) correspondance
 				PdfCosStream cidMap;
-				if ((cidMap = cidFontDictionary [PdfNames.CIDToGIDMap] as PdfCosStream) != null) {
+				if ((cidMap = cidFontDictionary [PdfNames.GetMatchingName("/CIDToGIDMap")] as PdfCosStream) != null) {
 
 					byte[] buffer = new byte[64];
 

@@ -54,8 +54,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// rotation is applied. For a [0 0 612 792] box the point (0, 792) maps to (0, 0) and
 			// (0, 0) maps to (0, 792).
 			this.pageMatrix.Translate(-mediaBox.LLX, -mediaBox.URY);
-            this.pageMatrix.Multiply(PdfMatrix.ScaledMatrix(scale_x, -scale_y), true);
-            this.pageMatrix.Multiply(PdfMatrix.RotatedMatrix(this.page.Rotation), true);
+            this.pageMatrix.Multiply(new PdfMatrix(scale_x, 0, 0, -scale_y, 0, 0));
+            PdfMatrix rotation = new PdfMatrix();
+            rotation.Rotate(this.page.Rotation);
+            this.pageMatrix.Multiply(rotation);
 
             PdfRenderNode rootNode = null;
             // If cancellation came before rendering started, null is returned instead of a node.
@@ -328,7 +330,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void StrokePath(GraphicPath path, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix, true);
+			pathMatrix.Multiply(this.pageMatrix);
 
 			// A pattern colour space can arrive with no pattern or no shading; each case falls
 			// through to the next test.
@@ -374,7 +376,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void FillPath(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix, true);
+			pathMatrix.Multiply(this.pageMatrix);
 
 			// A pattern colour space can arrive with no pattern or no shading; each case falls
 			// through to the next test.
@@ -413,7 +415,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void ClipPath(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix, true);
+			pathMatrix.Multiply(this.pageMatrix);
             this.device.OrderCondition(path, state, pathMatrix, fillMode, isText);
 		}
 		/*------------------------------------------------------------------------------------*/
@@ -425,7 +427,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void PaintShading(GraphicShading shading, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix, true);
+			pathMatrix.Multiply(this.pageMatrix);
 
 			this.device.ConnectCondition(shading, state, pathMatrix, true);
 		}
@@ -444,7 +446,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// The CTM is changed in place for the device call and then restored field by field.
 			// imageMatrix2 keeps the copy taken before the page matrix was applied. If the device
 			// call throws, the CTM stays multiplied.
-			state.CTM.Multiply(this.pageMatrix, true);
+			state.CTM.Multiply(this.pageMatrix);
 
 			this.device.ReplaceServer(image, state, imageMatrix2);
 
@@ -468,7 +470,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			double TY = state.CTM.TY;
 
 			// Same in-place change and restore of the CTM as in DrawImage.
-			state.CTM.Multiply(this.pageMatrix, true);
+			state.CTM.Multiply(this.pageMatrix);
 
 			this.device.RemoveSolution(image, state, imageMatrix2);
 
@@ -491,7 +493,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			double TY = state.CTM.TY;
 
 			// Same in-place change and restore of the CTM as in DrawImage.
-			state.CTM.Multiply(this.pageMatrix, true);
+			state.CTM.Multiply(this.pageMatrix);
 
 			this.device.ReplaceEditor(image, state, imageMatrix2);
 
@@ -511,7 +513,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             PdfMatrix matrix = container.Matrix;
 			if (matrix != null)
 			{
-				baseMatrix.Multiply(matrix, false);
+				baseMatrix.Prepend(matrix);
 			}
 
 			PdfRenderingGraphicsState renderingState = new PdfRenderingGraphicsState(state);
@@ -596,7 +598,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				PdfMatrix baseMatrix = new PdfMatrix(state.CTM);
 				if (state.SoftMask.Mask.Matrix != null)
 				{
-					baseMatrix.Multiply(state.SoftMask.Mask.Matrix, false);
+					baseMatrix.Prepend(state.SoftMask.Mask.Matrix);
 				}
 
                 SymbolConverter.DeterminePointOrder(baseMatrix, xobjectBBox);
@@ -661,7 +663,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void BeginPattern(GraphicPattern pattern, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-            pathMatrix.Multiply(this.pageMatrix, true);
+            pathMatrix.Multiply(this.pageMatrix);
 
 			this.device.CloneDevice(pattern, state, pathMatrix);
 		}
@@ -675,7 +677,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// Only pattern type 1 is built here; other types leave the state's pattern unchanged.
 			// PaintType defaults to 1, which means coloured.
-			int patternType = (int)patternDictionary.GetKeyValueAsNumber(PdfNames.PatternType, 1);
+			int patternType = (int)patternDictionary.GetKeyValueAsNumber(PdfNames.GetMatchingName("/PatternType"), 1);
 			if (patternType == 1)
 			{
 				PdfTilingPattern pattern = null;
@@ -689,12 +691,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 
 		
-					pattern.PatternContainer = new PdfFormXObject(patternDictionary as PdfCosStream);
+					PdfContentStreamContainer patternContainer = new PdfFormXObject(patternDictionary as PdfCosStream);
 
 					GraphicPattern gp = new GraphicPattern();
 					// A missing step defaults to 0.
-					gp.XStep = patternDictionary.GetKeyValueAsNumber(PdfNames.XStep, 0);
-					gp.YStep = patternDictionary.GetKeyValueAsNumber(PdfNames.YStep, 0);
+					gp.XStep = patternDictionary.GetKeyValueAsNumber(PdfNames.GetMatchingName("/XStep"), 0);
+					gp.YStep = patternDictionary.GetKeyValueAsNumber(PdfNames.GetMatchingName("/YStep"), 0);
 
 					gp.Matrix = new PdfMatrix();
 					double[] patternMatrix = { 1, 0, 0, 1, 0, 0 };
@@ -705,7 +707,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 
 					PdfMatrix matrix = new PdfMatrix(patternMatrix[0], patternMatrix[1], patternMatrix[2], patternMatrix[3], patternMatrix[4], patternMatrix[5]);
-					gp.Matrix.Multiply(matrix, false);
+					gp.Matrix.Prepend(matrix);
 
                     PdfRenderingGraphicsState renderingState = new PdfRenderingGraphicsState();
 					renderingState.CTM = new PdfMatrix(gp.Matrix);
@@ -720,7 +722,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							this.BeginPattern(gp, renderingState);
 
 							ToolboxOptions processorContext = new ToolboxOptions(renderingState);
-							processorContext.Context = pattern.PatternContainer;
+							processorContext.Context = patternContainer;
 
 							// This processor is never added to the processor list, so a cancel
 							// does not stop pattern parsing.
@@ -748,7 +750,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void RenderText(PdfRenderingGraphicsState state)
 		{
 			PdfMatrix textMatrix = new PdfMatrix(state.CTM);
-			textMatrix.Multiply(this.pageMatrix, true);
+			textMatrix.Multiply(this.pageMatrix);
 
 			// This branch handles Type 3 glyphs, which are drawn by running their own content
 			// streams; other glyphs are merged into one path and painted by the text rendering
@@ -829,7 +831,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void RenderType3Text(PdfRenderingGraphicsState state)
 		{
 			PdfMatrix textMatrix = new PdfMatrix(state.CTM);
-			textMatrix.Multiply(this.pageMatrix, true);
+			textMatrix.Multiply(this.pageMatrix);
 
 			PdfMatrix textMatrix2 = null;
 
@@ -846,7 +848,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			for (int i = 0; i < state.GlyphDisplayContextList.Count; i++)
 			{
 				PdfMatrix glyphMatrix = new PdfMatrix(new PdfMatrix(state.TextMatrix) { TX = state.GlyphDisplayContextList[i].X, TY = state.GlyphDisplayContextList[i].Y });
-				glyphMatrix.Multiply(textMatrix, true);
+				glyphMatrix.Multiply(textMatrix);
 	
 				// Keeps only the fractional part of the device position, snapped down to steps of
 				// 0.2 after a 0.001 nudge. For example, TX 12.37 gives (0.37 + 0.001) * 5 = 1.855,
@@ -890,7 +892,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private void BeginTransparencyGroup(double[] bounds, PdfRenderingGraphicsState state, PdfTransparencyGroup transparencyGroup)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix, true); 
+			pathMatrix.Multiply(this.pageMatrix); 
 
 			// The bounds are copied so the caller's array is not changed by DeployAspect.
 			double[] darkArea = new double[bounds.Length];
