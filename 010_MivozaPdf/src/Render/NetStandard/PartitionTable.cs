@@ -1,5 +1,4 @@
-using System.Collections.Generic;
-using Mivoza.Pdf.Core.Encodings;
+using System;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
@@ -37,8 +36,6 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         internal static readonly string[] propStoreSet = WinAnsi();
 
-        private static Dictionary<char, string> names;
-
         /// <summary>
         /// The 256 glyph names of the encoding; an encoding that is not predefined here gives no
         /// names.
@@ -59,22 +56,17 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
 
         /// <summary>
-        /// Windows' Latin 1: ASCII and Latin-1 named through the Adobe Glyph List, and its own
-        /// characters from 128 to 159.
+        /// Windows' Latin 1: ASCII in the Macintosh order's names, its own characters from 128 to
+        /// 159, and Latin-1 from 160.
         /// </summary>
         private static string[] WinAnsi()
         {
             string[] result = new string[256];
-            for (int code = 32; code < 256; code++)
+            for (int code = 32; code < 127; code++)
             {
-                if (code < 127 || code >= 160)
-                {
-                    result[code] = Name((char)code);
-                }
+                result[code] = variableMap[code - 29];
             }
 
-            result[0x27] = "quotesingle";
-            result[0x60] = "grave";
             string[] windows = (
                 "128 Euro 130 quotesinglbase 131 florin 132 quotedblbase 133 ellipsis 134 dagger 135 daggerdbl " +
                 "136 circumflex 137 perthousand 138 Scaron 139 guilsinglleft 140 OE 142 Zcaron 145 quoteleft " +
@@ -85,6 +77,17 @@ namespace Mivoza.Pdf.Render.NetStandard
                 result[int.Parse(windows[i])] = windows[i + 1];
             }
 
+            string[] latin = (
+                "space exclamdown cent sterling currency yen brokenbar section dieresis copyright ordfeminine " +
+                "guillemotleft logicalnot hyphen registered macron degree plusminus twosuperior threesuperior acute mu " +
+                "paragraph periodcentered cedilla onesuperior ordmasculine guillemotright onequarter onehalf " +
+                "threequarters questiondown Agrave Aacute Acircumflex Atilde Adieresis Aring AE Ccedilla Egrave Eacute " +
+                "Ecircumflex Edieresis Igrave Iacute Icircumflex Idieresis Eth Ntilde Ograve Oacute Ocircumflex Otilde " +
+                "Odieresis multiply Oslash Ugrave Uacute Ucircumflex Udieresis Yacute Thorn germandbls agrave aacute " +
+                "acircumflex atilde adieresis aring ae ccedilla egrave eacute ecircumflex edieresis igrave iacute " +
+                "icircumflex idieresis eth ntilde ograve oacute ocircumflex otilde odieresis divide oslash ugrave uacute " +
+                "ucircumflex udieresis yacute thorn ydieresis").Split(' ');
+            Array.Copy(latin, 0, result, 160, latin.Length);
             return result;
         }
 
@@ -117,7 +120,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             string[] result = new string[256];
             for (int code = 32; code < 127; code++)
             {
-                result[code] = Name((char)code);
+                result[code] = variableMap[code - 29];
             }
 
             result[0x27] = "quoteright";
@@ -136,29 +139,6 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             return result;
-        }
-
-        private static string Name(char character)
-        {
-            lock (typeof(PartitionTable))
-            {
-                if (names == null)
-                {
-                    names = new Dictionary<char, string>();
-                    foreach (KeyValuePair<string, char> entry in PdfAdobeGlyphList.InsertPath)
-                    {
-                        string known;
-                        if (!names.TryGetValue(entry.Value, out known) || entry.Key.Length < known.Length
-                            || (entry.Key.Length == known.Length && string.CompareOrdinal(entry.Key, known) < 0))
-                        {
-                            names[entry.Value] = entry.Key;
-                        }
-                    }
-                }
-
-                string name;
-                return names.TryGetValue(character, out name) ? name : null;
-            }
         }
     }
 }

@@ -1,0 +1,120 @@
+using System.IO;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Rendering;
+using Mivoza.Pdf.Rendering.RenderingSurfaces;
+using SkiaSharp;
+using Xunit;
+
+namespace SketchChim.Tests.Part010
+{
+    /// <summary>
+    /// Rendering jobs of 010 on one page drawn with 009: a red bar, a blue stroked frame, a green
+    /// fill clipped to a small box and a yellow JPEG, all symmetric about the page's middle row,
+    /// so the checks hold whichever way y runs.
+    /// </summary>
+    public class RenderJobTests
+    {
+        private static PdfFixedDocument Document(int pages)
+        {
+            var document = new PdfFixedDocument();
+            for (int i = 0; i < pages; i++)
+            {
+                var page = document.Pages.Add();
+                page.Width = 200;
+                page.Height = 200;
+                var g = page.Graphics;
+                g.DrawRectangle(new PdfBrush(new PdfRgbColor(255, 0, 0)), 0, 0, 40, 200);
+                g.DrawRectangle(new PdfPen(new PdfRgbColor(0, 0, 255), 4), 50, 20, 40, 160);
+                g.SaveGraphicsState();
+                var clip = new PdfPath();
+                clip.AddRectangle(100, 80, 40, 40);
+                g.SetClip(clip);
+                g.DrawRectangle(new PdfBrush(new PdfRgbColor(0, 255, 0)), 95, 0, 50, 200);
+                g.RestoreGraphicsState();
+                g.DrawImage(new PdfJpegImage(new MemoryStream(YellowJpeg())), 150, 70, 40, 60);
+            }
+
+            var saved = new MemoryStream();
+            document.Save(saved);
+            saved.Position = 0;
+            return new PdfFixedDocument(saved);
+        }
+
+        private static byte[] YellowJpeg()
+        {
+            using (var bitmap = new SKBitmap(16, 16))
+            {
+                bitmap.Erase(new SKColor(255, 255, 0));
+                using (var image = SKImage.FromBitmap(bitmap))
+                {
+                    return image.Encode(SKEncodedImageFormat.Jpeg, 95).ToArray();
+                }
+            }
+        }
+
+        private static byte[] Pixel(PdfRenderingSurface surface, int x, int y)
+        {
+            var color = new byte[4];
+            surface.GetPixel(x, y, color, 0);
+            return color;
+        }
+
+        [Fact]
+        public void RgbPageHasItsShapesClipAndImageAndSavesAsPng()
+        {
+            var renderer = new PdfPageRenderer(Document(1).Pages[0]);
+            var surface = renderer.ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+
+            Assert.Equal(new byte[] { 255, 0, 0, 255 }, Pixel(surface, 20, 100));
+            Assert.Equal(0, Pixel(surface, 50, 100)[0]);
+            Assert.Equal(255, Pixel(surface, 70, 100)[2]);
+            Assert.Equal(new byte[] { 0, 255, 0, 255 }, Pixel(surface, 120, 100));
+            Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(surface, 97, 100));
+            var yellow = Pixel(surface, 170, 100);
+            Assert.True(yellow[0] > 230 && yellow[1] > 230 && yellow[2] < 40);
+            var png = new MemoryStream();
+            renderer.ConvertPageToImage(png, new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+            Assert.Equal("\u0089PNG", new string(System.Array.ConvertAll(png.ToArray(), b => (char)b), 0, 4));
+        }
+
+        [Fact]
+        public void GrayscaleAndDitheredBlackWhiteSurfacesAndTiff()
+        {
+            var page = Document(1).Pages[0];
+            var gray = new PdfPageRenderer(page).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72, RenderingSurface = new PdfGrayscaleByteRenderingSurface(200, 200) });
+            Assert.InRange(Pixel(gray, 20, 100)[0], 74, 78);
+            var blackWhite = (PdfBlackWhiteByteRenderingSurface)new PdfPageRenderer(page).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72, RenderingSurface = new PdfBlackWhiteByteRenderingSurface(200, 200) });
+            // The dithered red bar (gray 76, about 30 % white) is mostly black; the margin after it
+            // (x 40 to 47) stays white.
+            int white = 0;
+            for (int i = 0; i < 5; i++)
+            {
+                for (int bit = 0; bit < 8; bit++) white += (blackWhite.Bitmap[100 * 25 + i] >> bit) & 1;
+            }
+
+            Assert.InRange(white, 6, 18);
+            Assert.Equal(0xFF, blackWhite.Bitmap[100 * 25 + 5]);
+            var tiff = new MemoryStream();
+            new PdfDocumentRenderer(Document(1)).ConvertToMultipageImage(new PdfRendererSettings { DpiX = 72, DpiY = 72, RenderingSurface = new PdfGrayscaleByteRenderingSurface() }, tiff);
+            Assert.Equal((byte)'I', tiff.ToArray()[0]);
+            Assert.True(tiff.Length > 200 * 200);
+        }
+
+        [Fact]
+        public void DocumentRendererWritesEveryPageAndTileRendererDrawsATile()
+        {
+            var tiff = new MemoryStream();
+            new PdfDocumentRenderer(Document(2)).ConvertToMultipageImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 }, tiff);
+            Assert.True(tiff.Length > 2 * 200 * 200 * 3);
+
+            var page = Document(1).Pages[0];
+            var renderList = new PdfPageRenderer(page).CreateRenderList(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+            var tile = new int[50 * 50];
+            var box = new PdfStandardRectangle(0, 0, 200, 200);
+            new PdfTileRenderer().RenderTile(1, tile, new Mivoza.Pdf.Rendering.Core.BoundingBox(0, 0, 200, 200), box, box, 100, 75, 50, 50, 1, renderList);
+            // Tile pixel (20, 25) is page pixel (120, 100), inside the clipped green box.
+            Assert.Equal(unchecked((int)0xFF00FF00), tile[25 * 50 + 20]);
+        }
+    }
+}
