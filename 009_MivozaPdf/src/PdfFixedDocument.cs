@@ -336,6 +336,23 @@ namespace Mivoza.Pdf
         }
 
         /// <summary>
+        /// Brings the catalog up to date before it is saved or checked: annotation appearances,
+        /// name trees and the XMP metadata taken from the document information.
+        /// </summary>
+        internal void CopyConnection()
+        {
+            for (int i = 0; i < pages.Count; i++)
+            {
+                pages[i].DeActivateAnnotations();
+            }
+            WriteNameTrees();
+            if (xmpMetadata != null && documentInformation != null)
+            {
+                xmpMetadata.ConnectCondition(documentInformation);
+            }
+        }
+
+        /// <summary>
         /// Signs the saved file: writes /ByteRange (all of the file but the /Contents string),
         /// computes the signature over those bytes and writes it into /Contents.
         /// </summary>
@@ -352,23 +369,6 @@ namespace Mivoza.Pdf
             stream.Position = contentsStart;
             FileWriter.WriteString(stream, hex.Substring(0, hex.Length - 1));
             stream.Flush();
-        }
-
-        /// <summary>
-        /// Brings the catalog up to date with the pages' annotations, the outline, the name trees
-        /// and the metadata, as saving and the PDF/A check need it.
-        /// </summary>
-        internal void CopyConnection()
-        {
-            for (int i = 0; i < pages.Count; i++)
-            {
-                pages[i].DeActivateAnnotations();
-            }
-            WriteNameTrees();
-            if (xmpMetadata != null && documentInformation != null)
-            {
-                xmpMetadata.ConnectCondition(documentInformation);
-            }
         }
 
         private PdfAction GetDocumentAction(string key)
