@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					bgIn.X2 = currentBounds.X2;
 					bgIn.Y2 = currentBounds.Y2;
 					m = new PdfMatrix(1, 0, 0, 1, x * pattern.XStep, y * pattern.YStep);
-					m.Multiply(rm);
+					m = PdfMatrix.Product(m, rm);
 					activeLayer.SetLocation((int)m.TX, (int)m.TY);
 					if(activeLayer.Bounds.Y2 < bgIn.Y1 || activeLayer.Bounds.Y1 > bgIn.Y2 || activeLayer.Bounds.X2 < bgIn.X1 || activeLayer.Bounds.X1 > bgIn.X2)
 					{
@@ -846,7 +846,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				for(int i = 0; i < glyphRctc.Count; i++)
 				{
 					PdfMatrix dm = new PdfMatrix(new PdfMatrix(fontMatrix) { TX = glyphRctc[i].X, TY = glyphRctc[i].Y });
-					dm.Multiply(renderingMatrix);
+					dm = PdfMatrix.Product(dm, renderingMatrix);
 					x = (int)Math.Floor(dm.TX);
 					y = (int)Math.Floor(dm.TY);
 					PdfMatrix dmTmp = dm;

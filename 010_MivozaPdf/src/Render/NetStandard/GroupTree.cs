@@ -54,10 +54,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// rotation is applied. For a [0 0 612 792] box the point (0, 792) maps to (0, 0) and
 			// (0, 0) maps to (0, 792).
 			this.pageMatrix.Translate(-mediaBox.LLX, -mediaBox.URY);
-            this.pageMatrix.Multiply(new PdfMatrix(scale_x, 0, 0, -scale_y, 0, 0));
+            this.pageMatrix = PdfMatrix.Product(this.pageMatrix, new PdfMatrix(scale_x, 0, 0, -scale_y, 0, 0));
             PdfMatrix rotation = new PdfMatrix();
             rotation.Rotate(this.page.Rotation);
-            this.pageMatrix.Multiply(rotation);
+            this.pageMatrix = PdfMatrix.Product(this.pageMatrix, rotation);
 
             PdfRenderNode rootNode = null;
             // If cancellation came before rendering started, null is returned instead of a node.
@@ -330,7 +330,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void StrokePath(GraphicPath path, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix);
+			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
 
 			// A pattern colour space can arrive with no pattern or no shading; each case falls
 			// through to the next test.
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void FillPath(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix);
+			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
 
 			// A pattern colour space can arrive with no pattern or no shading; each case falls
 			// through to the next test.
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void ClipPath(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix);
+			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
             this.device.OrderCondition(path, state, pathMatrix, fillMode, isText);
 		}
 		/*------------------------------------------------------------------------------------*/
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void PaintShading(GraphicShading shading, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix);
+			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
 
 			this.device.ConnectCondition(shading, state, pathMatrix, true);
 		}
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// The CTM is changed in place for the device call and then restored field by field.
 			// imageMatrix2 keeps the copy taken before the page matrix was applied. If the device
 			// call throws, the CTM stays multiplied.
-			state.CTM.Multiply(this.pageMatrix);
+			state.CTM = PdfMatrix.Product(state.CTM, this.pageMatrix);
 
 			this.device.ReplaceServer(image, state, imageMatrix2);
 
@@ -470,7 +470,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			double TY = state.CTM.TY;
 
 			// Same in-place change and restore of the CTM as in DrawImage.
-			state.CTM.Multiply(this.pageMatrix);
+			state.CTM = PdfMatrix.Product(state.CTM, this.pageMatrix);
 
 			this.device.RemoveSolution(image, state, imageMatrix2);
 
@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			double TY = state.CTM.TY;
 
 			// Same in-place change and restore of the CTM as in DrawImage.
-			state.CTM.Multiply(this.pageMatrix);
+			state.CTM = PdfMatrix.Product(state.CTM, this.pageMatrix);
 
 			this.device.ReplaceEditor(image, state, imageMatrix2);
 
@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void BeginPattern(GraphicPattern pattern, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-            pathMatrix.Multiply(this.pageMatrix);
+            pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
 
 			this.device.CloneDevice(pattern, state, pathMatrix);
 		}
@@ -750,7 +750,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void RenderText(PdfRenderingGraphicsState state)
 		{
 			PdfMatrix textMatrix = new PdfMatrix(state.CTM);
-			textMatrix.Multiply(this.pageMatrix);
+			textMatrix = PdfMatrix.Product(textMatrix, this.pageMatrix);
 
 			// This branch handles Type 3 glyphs, which are drawn by running their own content
 			// streams; other glyphs are merged into one path and painted by the text rendering
@@ -831,7 +831,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void RenderType3Text(PdfRenderingGraphicsState state)
 		{
 			PdfMatrix textMatrix = new PdfMatrix(state.CTM);
-			textMatrix.Multiply(this.pageMatrix);
+			textMatrix = PdfMatrix.Product(textMatrix, this.pageMatrix);
 
 			PdfMatrix textMatrix2 = null;
 
@@ -848,7 +848,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			for (int i = 0; i < state.GlyphDisplayContextList.Count; i++)
 			{
 				PdfMatrix glyphMatrix = new PdfMatrix(new PdfMatrix(state.TextMatrix) { TX = state.GlyphDisplayContextList[i].X, TY = state.GlyphDisplayContextList[i].Y });
-				glyphMatrix.Multiply(textMatrix);
+				glyphMatrix = PdfMatrix.Product(glyphMatrix, textMatrix);
 	
 				// Keeps only the fractional part of the device position, snapped down to steps of
 				// 0.2 after a 0.001 nudge. For example, TX 12.37 gives (0.37 + 0.001) * 5 = 1.855,
@@ -892,7 +892,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private void BeginTransparencyGroup(double[] bounds, PdfRenderingGraphicsState state, PdfTransparencyGroup transparencyGroup)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix.Multiply(this.pageMatrix); 
+			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix); 
 
 			// The bounds are copied so the caller's array is not changed by DeployAspect.
 			double[] darkArea = new double[bounds.Length];
