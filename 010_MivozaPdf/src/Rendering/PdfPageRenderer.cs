@@ -81,8 +81,28 @@ namespace Mivoza.Pdf.Rendering
             }
 
             PdfStandardRectangle box = this.VisibleBox;
+            // The page's turn moves its box left of or above the origin (a quarter turn puts the
+            // left edge on top); the surface is placed over the turned box.
+            int width = (int)Math.Ceiling((box.URX - box.LLX) * settings.DpiX / 72);
+            int height = (int)Math.Ceiling((box.URY - box.LLY) * settings.DpiY / 72);
+            switch (((this.page.Rotation % 360) + 360) % 360)
+            {
+                case 90:
+                    surface.SetLocation(-(int)Math.Ceiling((box.URY - box.LLY) * settings.DpiX / 72), 0);
+                    break;
+                case 180:
+                    surface.SetLocation(-width, -height);
+                    break;
+                case 270:
+                    surface.SetLocation(0, -(int)Math.Ceiling((box.URX - box.LLX) * settings.DpiY / 72));
+                    break;
+                default:
+                    surface.SetLocation(0, 0);
+                    break;
+            }
+
             PdfTileRenderer tileRenderer = new PdfTileRenderer();
-            tileRenderer.Init(surface, new BoundingBox(0, 0, surface.Width, surface.Height), box, box, settings, this.page.Rotation);
+            tileRenderer.Init(surface, surface.Bounds, box, box, settings, this.page.Rotation);
             new GroupTree(this.page).OrderCondition(tileRenderer, surface.Width, surface.Height, settings, new Dictionary<string, string>());
             tileRenderer.Release();
 

@@ -79,6 +79,25 @@ namespace SketchChim.Tests.Part010
         }
 
         [Fact]
+        public void QuarterTurnedPageIsDrawnTurned()
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Width = 200;
+            page.Height = 100;
+            page.Graphics.DrawRectangle(new PdfBrush(new PdfRgbColor(255, 0, 0)), 0, 0, 40, 100);
+            page.Rotation = 90;
+            var surface = new PdfPageRenderer(page).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+
+            // 009 draws in the turned page's own upright space, so the image shows the bar where
+            // it was drawn: the left 40 columns of the upper half of a 100 x 200 image.
+            Assert.Equal(100, surface.Width);
+            Assert.Equal(new byte[] { 255, 0, 0, 255 }, Pixel(surface, 20, 50));
+            Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(surface, 70, 50));
+            Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(surface, 20, 150));
+        }
+
+        [Fact]
         public void GrayscaleAndDitheredBlackWhiteSurfacesAndTiff()
         {
             var page = Document(1).Pages[0];
