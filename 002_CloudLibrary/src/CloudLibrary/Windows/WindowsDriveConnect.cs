@@ -36,7 +36,7 @@ namespace CloudLibrary.Windows
             }
             catch (Exception ex)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
                 return ConnectResult.Failed;
             }
         }
@@ -84,7 +84,7 @@ namespace CloudLibrary.Windows
             }
             catch (Exception ex)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
             }
             return await Task.FromResult(ConnectResult.Failed);
         }
@@ -159,7 +159,7 @@ namespace CloudLibrary.Windows
         #endregion
         public override void LogError(Exception ex)
         {
-            SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
+            SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
         }
         public override void Disconnect()
         {
@@ -177,7 +177,7 @@ namespace CloudLibrary.Windows
             }
             catch (Exception ex)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
             }
             finally
             {
@@ -208,7 +208,7 @@ namespace CloudLibrary.Windows
             }
             catch (WebException ex)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
                 return false;
             }
         }

@@ -33,8 +33,8 @@ namespace DropboxLibrary.Windows
 
         public override void LogError(Exception ex)
         {
-            // Logged at ERROR level through the shared logger instance.
-            SingletonProvider<MhErrorLogger>.Instance.Add(ex, BraneRa.MhLogEntry.MessageStatus.ERROR, null);
+            // Logged as an error through the shared logger instance.
+            SingletonProvider<MhErrorLogger>.Instance.Add(ex, BraneRa.MhLogEntry.MessageStatus.Fehler, null);
         }
     }
 }

@@ -1,0 +1,211 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using CloudLibrary;
+using DropboxLibrary;
+using Google.Apis.Drive.v3;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace SketchChim.Tests.Part001
+{
+   [CollectionDefinition("Cloud", DisableParallelization = true)]
+   public class CloudCollection
+   {
+   }
+
+   [Collection("Cloud")]
+   public class CloudTests
+   {
+      [Fact]
+      public async Task DropboxSignsInThroughTheBrowserAndOutWithItsTokens()
+      {
+         using (var s = new CloudSession())
+         {
+            var dropbox = await s.ConnectDropbox();
+            Assert.Equal(CloudConnectionStatus.LOGGEDIN, s.Owner.Status[CloudType.DROPBOX]);
+            Assert.NotEmpty(await s.Context.GetSettingAsync(AuthorizationBase.RefreshTokenKey));
+            Assert.NotNull(await dropbox.GetFolders(""));
+
+            dropbox.Disconnect();
+            Assert.Equal(CloudConnectionStatus.NotConnected, s.Owner.Status[CloudType.DROPBOX]);
+            Assert.Empty(await s.Context.GetSettingAsync(AuthorizationBase.RefreshTokenKey));
+            // With the tokens gone, the next sign-in opens the browser again.
+            await s.ConnectDropbox();
+            Assert.Equal(2, s.Context.BrowserOpened);
+         }
+      }
+
+      [Fact]
+      public async Task DriveSignsInWithAStoredTokenAndOutWithItsTokens()
+      {
+         using (var s = new CloudSession())
+         {
+            var drive = await s.ConnectDrive();
+            Assert.Equal(CloudConnectionStatus.LOGGEDIN, s.Owner.Status[CloudType.GOOGLEDRIVE]);
+            Assert.True(File.Exists(Path.Combine(s.SCPath, "token.json")));
+            // The sign-in makes the app's base folder.
+            Assert.Contains("SketchChim", (await drive.GetFolders("")).Select(f => f.Filename));
+
+            drive.Disconnect();
+            Assert.Equal(CloudConnectionStatus.NotConnected, s.Owner.Status[CloudType.GOOGLEDRIVE]);
+            Assert.Empty(Directory.GetFiles(s.SCPath));
+         }
+      }
+
+      [Theory]
+      [InlineData(0, ConnectResult.loginWithToken)]
+      [InlineData(8, ConnectResult.failed)]
+      public async Task DriveReconnectsWithItsSavedTokenForAWeek(int daysOld, ConnectResult expected)
+      {
+         using (var s = new CloudSession())
+         {
+            var drive = new CloudLibrary.Windows.WindowsDriveConnect();
+            drive.SetOwner(s.Owner);
+            File.WriteAllText(Path.Combine(s.SCPath, "token.json"), JsonConvert.SerializeObject(CloudSession.Token(DateTime.UtcNow.AddDays(-daysOld))));
+            Assert.Equal(expected, await drive.Connect(true));
+            Assert.Equal(expected == ConnectResult.failed ? CloudConnectionStatus.NOT_CONNECTED : CloudConnectionStatus.LOGGEDIN, s.Owner.Status[CloudType.GOOGLEDRIVE]);
+         }
+      }
+
+      [Fact]
+      public void TheConnectionCheckOpensTheAddressItsSettingNames()
+      {
+         string page = Path.GetTempFileName();
+         try
+         {
+            Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(page).AbsoluteUri);
+            Assert.True(CloudLibrary.Windows.WindowsDriveConnect.CheckConnection());
+            File.Delete(page);
+            Assert.False(CloudLibrary.Windows.WindowsDriveConnect.CheckConnection());
+         }
+         finally
+         {
+            Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
+         }
+      }
+
+      [Theory]
+      [InlineData("Dropbox")]
+      [InlineData("Drive")]
+      public async Task ASketchZipGoesUpAndComesBackTheSame(string cloudName)
+      {
+         using (var s = new CloudSession())
+         {
+            ICloudConnect cloud = await s.Connect(cloudName);
+            // Larger than one upload chunk, so that Drive reports progress between its chunks.
+            string zip = s.LocalFile("12_3+4.zip", 11 * 1024 * 1024);
+            string path = Path.Combine(cloud.GetBaseDirectoryName(), "12_3+4", "12_3+4.zip");
+
+            int up = ++BaseCloudConnect.TransferId;
+            Assert.NotNull(await cloud.UploadFile(zip, path, up, s.Owner, true));
+            Assert.Equal(new[] { up }, s.Owner.Finished);
+            if (cloudName == "Drive")
+               Assert.Contains(s.Owner.Progress, p => p > 0 && p < 100);
+            Assert.Contains("12_3+4", (await cloud.GetFolders(cloud.GetBaseDirectoryName())).Select(f => f.Filename));
+            Assert.NotNull(await cloud.FindFile(path));
+
+            string copy = Path.Combine(s.Folder, "copy.zip");
+            int down = ++BaseCloudConnect.TransferId;
+            Assert.True(await cloud.DownloadFile(path, copy, down, s.Owner, false));
+            Assert.Equal(File.ReadAllBytes(zip), File.ReadAllBytes(copy));
+            Assert.Equal(new[] { up, down }, s.Owner.Finished);
+            Assert.Null(cloud.GetTransfer(down));
+         }
+      }
+
+      [Fact]
+      public async Task DriveMakesFolderTreesUploadsFoldersAndKeepsAnExistingFolder()
+      {
+         using (var s = new CloudSession())
+         {
+            var drive = await s.ConnectDrive();
+            ServerFile tree = await drive.CreateFolder("SketchChim/a/b");
+            Assert.Equal(new[] { "b" }, (await drive.GetFolders("SketchChim/a")).Select(f => f.Filename));
+            Assert.Equal(tree.Id, (await drive.CreateFolder("SketchChim/a/b")).Id);
+
+            string local = Path.GetDirectoryName(s.LocalFile("plan.txt", 10));
+            File.Copy(s.LocalFile("13.zip", 1000), Path.Combine(Directory.CreateDirectory(Path.Combine(local, "13")).FullName, "13.zip"));
+            Assert.True(await drive.UploadFolder(local, ""));
+            Assert.NotNull(await drive.FindFile("SketchChim/13/13.zip"));
+         }
+      }
+
+      [Fact]
+      public async Task DropboxMakesFolderTreesUploadsFoldersAndRefusesAnExistingFolder()
+      {
+         using (var s = new CloudSession())
+         {
+            var dropbox = await s.ConnectDropbox();
+            Assert.NotNull(await dropbox.CreateFolder("/a/b"));
+            Assert.Equal(new[] { "b" }, (await dropbox.GetFolders("/a")).Select(f => f.Filename));
+            Assert.Null(await dropbox.CreateFolder("/a/b"));
+            Assert.Equal(new[] { "b" }, (await dropbox.GetFolders("/a")).Select(f => f.Filename));
+
+            string local = Path.GetDirectoryName(s.LocalFile("plan.txt", 10));
+            File.Copy(s.LocalFile("13.zip", 1000), Path.Combine(Directory.CreateDirectory(Path.Combine(local, "13")).FullName, "13.zip"));
+            Assert.True(await dropbox.UploadFolder(local, ""));
+            Assert.NotNull(await dropbox.FindFile("13/13.zip"));
+         }
+      }
+
+      [Fact]
+      public async Task DropboxListsFoldersBeyondOnePageOfTheListing()
+      {
+         using (var s = new CloudSession())
+         {
+            var dropbox = await s.ConnectDropbox();
+            for (int i = 0; i < 120; i++)
+               Directory.CreateDirectory(Path.Combine(s.Folder, "dropbox", "files", "f" + i));
+            Assert.Equal(120, (await dropbox.GetFolders("")).Count);
+         }
+      }
+
+      /// <summary>
+      /// The steps of VMCloudConnect.ImportFromDropboxDrive.
+      /// </summary>
+      [Fact]
+      public async Task MigrationCopiesDropboxToDriveAndMarksItDone()
+      {
+         using (var s = new CloudSession())
+         {
+            var dropbox = await s.ConnectDropbox();
+            var drive = await s.ConnectDrive();
+            string zip = s.LocalFile("5.zip", 5000);
+            await dropbox.UploadFile(zip, "5/5.zip");
+
+            var folders = await dropbox.GetFolders("");
+            Assert.DoesNotContain(folders, x => x.Filename.ToLower() == "migration_completed");
+            var localPath = Path.Combine(drive.GetSCPath(), "Import");
+            Directory.CreateDirectory(localPath);
+            Assert.True(await dropbox.DownloadFolder("", localPath, ++BaseCloudConnect.TransferId, s.Owner));
+            Assert.True(await drive.UploadFolder(localPath, "", ++BaseCloudConnect.TransferId, s.Owner));
+            await dropbox.CreateFolder("Migration_completed");
+
+            string copy = Path.Combine(s.Folder, "5.zip");
+            Assert.True(await drive.DownloadFile("SketchChim/5/5.zip", copy, ++BaseCloudConnect.TransferId, s.Owner));
+            Assert.Equal(File.ReadAllBytes(zip), File.ReadAllBytes(copy));
+            Assert.Contains(await dropbox.GetFolders(""), x => x.Filename.ToLower() == "migration_completed");
+         }
+      }
+
+      [Fact]
+      public async Task ADownloadOfAFileThatIsGoneReachesTheFailureCallback()
+      {
+         using (var s = new CloudSession())
+         {
+            var drive = await s.ConnectDrive();
+            await drive.UploadFile(s.LocalFile("9.zip", 100), "SketchChim/9/9.zip");
+            ServerFile file = await drive.FindFile("SketchChim/9/9.zip");
+            foreach (string stored in Directory.GetFiles(Path.Combine(s.Folder, "drive"), file.Id + "*"))
+               File.Delete(stored);
+
+            int id = ++BaseCloudConnect.TransferId;
+            Assert.False(await drive.DownloadFile(file, Path.Combine(s.Folder, "9.zip"), id, s.Owner));
+            Assert.Equal(new[] { id }, s.Owner.Failed);
+            Assert.Empty(s.Owner.Finished);
+         }
+      }
+   }
+}
