@@ -71,7 +71,7 @@ namespace Mivoza.Pdf
                     // A form field with the same name already in the document takes the place of
                     // the page's own field, so both pages share one field.
                     Forms.PdfField foundField = _document.Form.Fields[newItem.Fields[i].Name];
-                    _document.Form.Fields.AddFieldFromPage(newItem.Fields[i]);
+                    _document.Form.Fields.AddField(newItem.Fields[i]);
                     if (foundField != null)
                     {
                         newItem.Fields.RemoveField(newItem.Fields[i]);
