@@ -376,7 +376,15 @@ namespace BraneRa
       Info = 0,
       Warnung = 1,
       Fehler = 2,
-      KritischerFehler = 3
+      KritischerFehler = 3,
+      // The names the app and the cloud libraries log under.
+      Error = Fehler,
+      ERROR = Fehler,
+      FAILED = Fehler,
+      LogError = Fehler,
+      Application = Info,
+      Critical = KritischerFehler,
+      CRITICAL = KritischerFehler
     }
 
 

@@ -1,7 +1,3 @@
-// Waits for the app to be in the build: SketchChim.csproj still leaves out the files that need
-// the PDF library's flow document (VMPrintWindow, and through VMMain most of the app). Drop this
-// guard once they build; checked on a build with them in.
-#if SKETCHCHIM_APP_IN_BUILD
 using System.Linq;
 using System.Threading.Tasks;
 using MhEntityFramework;
@@ -97,4 +93,3 @@ namespace SketchChim.Tests.Part007
         }
     }
 }
-#endif
