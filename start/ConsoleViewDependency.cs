@@ -62,14 +62,14 @@ namespace SketchChim.Start
         /// Waits until the program ends the busy state; false when it is still busy after the
         /// timeout.
         /// </summary>
-        public bool WaitWhileBusy(BUSYCIRCLEID id, TimeSpan timeout)
+        public async Task<bool> WaitWhileBusy(BUSYCIRCLEID id, TimeSpan timeout)
         {
             var end = DateTime.Now + timeout;
             while (IsBusyCircleActive(id))
             {
                 if (DateTime.Now > end)
                     return false;
-                System.Threading.Thread.Sleep(100);
+                await Task.Delay(100);
             }
             return true;
         }
@@ -83,9 +83,15 @@ namespace SketchChim.Start
             Console.WriteLine($"print: {path}");
         }
 
+        /// <summary>
+        /// Queues the action on the UI thread and returns at once, as the WPF host does.
+        /// </summary>
         public void Dispatch(Action action)
         {
-            action();
+            if (ConsoleDispatcher.Current != null)
+                ConsoleDispatcher.Current.Post(_ => action(), null);
+            else
+                action();
         }
 
         public void ToastMessage(object caller, string msg, ToastDuration duration = ToastDuration.Long)

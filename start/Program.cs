@@ -23,12 +23,15 @@ namespace SketchChim.Start
         {
             try
             {
-                var host = Start(args);
-                host.ObjektList.Shown.Wait();
-                // A start file opens its object: the program is busy loading it.
-                var views = (ConsoleViewDependency)DependencyService.Get<IViewDependency>();
-                if (views.WaitWhileBusy(BUSYCIRCLEID.LOAD_OBJEKT, TimeSpan.FromMinutes(1)) && SketchDataObjekt.Dbrh?.GetPreparedObjekt() != null)
-                    Console.WriteLine($"Objekt {SketchDataObjekt.Dbrh.GetPreparedObjekt().Nummer} geöffnet: {SketchDataObjekt.GetRecordsAsList()?.Count ?? 0} Datensätze");
+                new ConsoleDispatcher().Run(async () =>
+                {
+                    var host = Start(args);
+                    await host.ObjektList.Shown;
+                    // A start file opens its object: the program is busy loading it.
+                    var views = (ConsoleViewDependency)DependencyService.Get<IViewDependency>();
+                    if (await views.WaitWhileBusy(BUSYCIRCLEID.LOAD_OBJEKT, TimeSpan.FromMinutes(1)) && SketchDataObjekt.Dbrh?.GetPreparedObjekt() != null)
+                        Console.WriteLine($"Objekt {SketchDataObjekt.Dbrh.GetPreparedObjekt().Nummer} geöffnet: {SketchDataObjekt.GetRecordsAsList()?.Count ?? 0} Datensätze");
+                });
                 SingletonProvider<MhErrorLogger>.Instance.SaveToFile();
                 return 0;
             }

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace SketchChim.Start
+{
+    /// <summary>
+    /// The console host's UI thread, where the WPF host has its dispatcher: the work the program
+    /// posts to it (async continuations, finished background work, dispatched actions) runs one
+    /// after another on the thread that runs the loop.
+    /// </summary>
+    public class ConsoleDispatcher : SynchronizationContext
+    {
+        private readonly BlockingCollection<Tuple<SendOrPostCallback, object>> queue = new BlockingCollection<Tuple<SendOrPostCallback, object>>();
+        private Thread thread;
+
+        /// <summary>
+        /// The dispatcher whose loop runs, if any.
+        /// </summary>
+        public static ConsoleDispatcher Current { get; private set; }
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            queue.Add(Tuple.Create(d, state));
+        }
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            if (Thread.CurrentThread == thread)
+            {
+                d(state);
+                return;
+            }
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(s => { try { d(s); } finally { done.Set(); } }, state);
+                done.Wait();
+            }
+        }
+
+        /// <summary>
+        /// Runs the loop on this thread until the work that main starts is done.
+        /// </summary>
+        public void Run(Func<Task> main)
+        {
+            thread = Thread.CurrentThread;
+            Current = this;
+            SetSynchronizationContext(this);
+            Task task = null;
+            Post(_ => { task = main(); task.ContinueWith(t => queue.CompleteAdding(), TaskScheduler.Default); }, null);
+            foreach (var item in queue.GetConsumingEnumerable())
+                item.Item1(item.Item2);
+            task.GetAwaiter().GetResult();
+        }
+    }
+}
