@@ -135,5 +135,25 @@ namespace SketchChim.Tests.Part010
             // Tile pixel (20, 25) is page pixel (120, 100), inside the clipped green box.
             Assert.Equal(unchecked((int)0xFF00FF00), tile[25 * 50 + 20]);
         }
+
+        [Fact]
+        public void ParserDocumentToBitmapRendersEveryPage()
+        {
+            var file = new FileInfo(Path.Combine(Path.GetTempPath(), "SketchChim.Part010." + System.Guid.NewGuid().ToString("N") + ".pdf"));
+            var saved = new MemoryStream();
+            Document(2).Save(saved);
+            File.WriteAllBytes(file.FullName, saved.ToArray());
+            try
+            {
+                var images = new PDF.Parser.Parser.PdfParser(null, Path.GetTempPath()).DocumentToBitmap(file, 72, null);
+
+                Assert.Equal(2, images.Count);
+                Assert.Equal(new byte[] { 255, 0, 0, 255 }, Pixel((PdfRenderingSurface)images[1], 20, 100));
+            }
+            finally
+            {
+                file.Delete();
+            }
+        }
     }
 }
