@@ -102,16 +102,17 @@ namespace MeldaVex.DBConnection
         }
 
         /// <summary>
-        /// Loads the list in a transaction of its own.
+        /// Loads the list in a transaction of its own. The list has already cleared itself and
+        /// run its BeforeLoad handlers, so only the rows are filled here.
         /// </summary>
-        public bool QuickFill(IRecordList list)
+        public bool QuickFill<T>(RecordList<T> list) where T : IRecBase
         {
             using (var conn = OpenDataConnection())
             {
                 if (conn == null)
                     return false;
                 using (var trans = conn.GetDataTransaction())
-                    return list.Load(trans);
+                    return trans.Fill(list.Table, list);
             }
         }
 

@@ -17,6 +17,6 @@ namespace MeldaVex.DBConnection
         IDataConnection OpenDataConnection(DbParams login);
         IDataTransaction StartTransaction(IDbConnection dbConn, bool writeCmdQueue);
         DataTable GetSchema(IDbConnection dbConn, string collectionName);
-        bool QuickFill(IRecordList list);
+        bool QuickFill<T>(RecordList<T> list) where T : IRecBase;
     }
 }

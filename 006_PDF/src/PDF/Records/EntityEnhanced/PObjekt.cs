@@ -7,7 +7,7 @@ namespace PDF.Records.EntityEnhanced
     /// <summary>
     /// Klasse mit der Bekanntmachung von einem Objekt
     /// </summary>
-    public class PObjekt : EObjekt, ISCIDRec
+    public class PObjekt : EObjekt, ISCIDRec, IRecPersonHolder
     {
         EPerson sPerson;
         EAdresse sAdresse;
