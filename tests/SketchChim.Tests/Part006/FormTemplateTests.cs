@@ -136,7 +136,7 @@ namespace SketchChim.Tests.Part006
          }
       }
 
-      [Fact(Skip = "009's PdfAdobeGlyphList fills firstWindow but LookupGlyphCode reads s_agType1sourceGlyphToUnicodeTable: rendering a text field's font throws")]
+      [Fact]
       public void DataModulPdfRendersAFilledFormPerPage()
       {
          var modul = (DataModulPdf)new DbController(new PdfAdapter(), new Part006Host.HostViewGenerator()).DataProvider.GetDataModul(nameof(DataModulPdf));

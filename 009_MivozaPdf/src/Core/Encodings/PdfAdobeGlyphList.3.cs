@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Core.Encodings
         {
             get
             {
-                return s_agType1sourceGlyphToUnicodeTable;
+                return firstWindow;
             }
         }
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Core.Encodings
 
             char c = '\0';
             // A name in the table wins over the numeric forms below.
-            if (s_agType1sourceGlyphToUnicodeTable.TryGetValue(charName, out c))
+            if (firstWindow.TryGetValue(charName, out c))
                 return (int)c;
 
             int nicodeValue = 0;
