@@ -11,7 +11,7 @@ namespace SketchChim.Tests.Part010
     /// <summary>
     /// Rendering jobs of 010 on one page drawn with 009: a red bar, a blue stroked frame, a green
     /// fill clipped to a small box and a yellow JPEG, all symmetric about the page's middle row,
-    /// so the checks hold whichever way y runs.
+    /// so the checks hold whichever way y runs, and text above and below that middle.
     /// </summary>
     public class RenderJobTests
     {
@@ -32,6 +32,9 @@ namespace SketchChim.Tests.Part010
                 g.SetClip(clip);
                 g.DrawRectangle(new PdfBrush(new PdfRgbColor(0, 255, 0)), 95, 0, 50, 200);
                 g.RestoreGraphicsState();
+                var font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 24);
+                g.DrawString("HHHH", font, new PdfBrush(new PdfRgbColor(0, 0, 0)), 100, 10);
+                g.DrawString("HHHH", font, new PdfBrush(new PdfRgbColor(0, 0, 0)), 100, 160);
                 g.DrawImage(new PdfJpegImage(new MemoryStream(YellowJpeg())), 150, 70, 40, 60);
             }
 
@@ -61,7 +64,7 @@ namespace SketchChim.Tests.Part010
         }
 
         [Fact]
-        public void RgbPageHasItsShapesClipAndImageAndSavesAsPng()
+        public void RgbPageHasItsShapesClipImageAndTextAndSavesAsPng()
         {
             var renderer = new PdfPageRenderer(Document(1).Pages[0]);
             var surface = renderer.ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
@@ -73,6 +76,18 @@ namespace SketchChim.Tests.Part010
             Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(surface, 97, 100));
             var yellow = Pixel(surface, 170, 100);
             Assert.True(yellow[0] > 230 && yellow[1] > 230 && yellow[2] < 40);
+            // Text lies above and below the middle band; it leaves dark pixels there.
+            int dark = 0;
+            for (int y = 0; y < 200; y++)
+            {
+                for (int x = 100; x < 150; x++)
+                {
+                    var c = Pixel(surface, x, y);
+                    if ((y < 70 || y >= 130) && c[0] < 100 && c[1] < 100 && c[2] < 100) dark++;
+                }
+            }
+
+            Assert.True(dark > 50);
             var png = new MemoryStream();
             renderer.ConvertPageToImage(png, new PdfRendererSettings { DpiX = 72, DpiY = 72 });
             Assert.Equal("\u0089PNG", new string(System.Array.ConvertAll(png.ToArray(), b => (char)b), 0, 4));
