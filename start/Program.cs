@@ -57,6 +57,8 @@ namespace SketchChim.Start
             DependencyService.Register<IViewDependency, ConsoleViewDependency>();
 
             var targetversion = SingletonProvider<SCPlattformAdapterBeldadex>.Instance;
+            // A configuration or database that fails ends the start with its own message.
+            SingletonProvider<SCPlattformAdapterBeldadex>.CheckInitialization();
             var vg = new ViewGeneratorSketchChimStart();
             var cs = new ControllerSketchChim(targetversion, vg);
 

@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace SketchChim.Tests.Part008
+{
+    /// <summary>
+    /// The start program (start/SketchChim.Start.exe, built with the solution) run with mono, as
+    /// the README starts it.
+    /// </summary>
+    public class StartProgramTests
+    {
+        private static string Run(string arguments, out int exitCode, string registry = null)
+        {
+            var exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "start", "bin", "Debug", "net48", "SketchChim.Start.exe"));
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            if (registry != null)
+                info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
+            using (var process = Process.Start(info))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                var output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                exitCode = process.ExitCode;
+                return output + error.Result;
+            }
+        }
+
+        [Fact]
+        public void TheStartShowsTheObjectListAndOpensTheStartFilesObject()
+        {
+            var output = Run("/tmp/SketchChim/100002/data.sc", out var exitCode);
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("100001     AnnaHuber", output);
+            Assert.Contains("100003     MariaBauer", output);
+            Assert.Matches("Objekt 100002 geöffnet: [1-9][0-9]* Datensätze", output);
+        }
+
+        [Fact]
+        public void WithoutAConfigurationInTheRegistryTheStartEndsInTheProgramsMessage()
+        {
+            var emptyRegistry = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+            var output = Run("", out var exitCode, emptyRegistry);
+
+            Assert.Equal(1, exitCode);
+            Assert.StartsWith("Kein Standard/MobileSync-Eintrag in der Registry!", output);
+        }
+    }
+}
