@@ -2,7 +2,8 @@
 # Sets up SketchChim's office database on this machine: installs and starts the Firebird 3 server,
 # creates the database (schema.sql, data.sql) and its user, puts the Beldadex ini and XML files into
 # the configuration folder and writes the registry keys that point the configuration at them.
-# Usage: setup.sh [--reset]   (--reset creates the database anew; otherwise an existing one stays)
+# Usage: setup.sh [--reset]   (--reset creates the database anew unless another program has it open;
+# otherwise an existing one stays)
 set -e
 cd "$(dirname "$0")"
 export DEBIAN_FRONTEND=noninteractive
@@ -22,8 +23,12 @@ fi
 SYSDBA_PASSWORD=$(. /etc/firebird/3.0/SYSDBA.password; echo "$ISC_PASSWORD")
 isql() { isql-fb -q -ch UTF8 -user SYSDBA -password "$SYSDBA_PASSWORD" "$@"; }
 
-if [ "$1" = "--reset" ] || [ ! -f "$DB_FILE" ]; then
-  [ -f "$DB_FILE" ] && echo "DROP DATABASE;" | isql "127.0.0.1:$DB_FILE"
+if [ "$1" = "--reset" ] && [ -f "$DB_FILE" ]; then
+  # A database another program has open stays as it is.
+  echo "DROP DATABASE;" | isql "127.0.0.1:$DB_FILE" 2>/dev/null || true
+  [ -f "$DB_FILE" ] && echo "setup: $DB_FILE is in use and stays as it is"
+fi
+if [ ! -f "$DB_FILE" ]; then
   { echo "CREATE DATABASE '127.0.0.1:$DB_FILE' DEFAULT CHARACTER SET ISO8859_1;"
     cat schema.sql data.sql
     echo "CREATE OR ALTER USER $DB_USER PASSWORD '$DB_PASSWORD';"
