@@ -11,9 +11,22 @@ namespace SketchChim.Tests.Part008
     /// </summary>
     public class StartProgramTests
     {
+        private static readonly Lazy<string> StartExe = new Lazy<string>(() =>
+        {
+            // Beside the tests when they reference the start, else in its own output, which
+            // `dotnet test` does not build by itself.
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SketchChim.Start.exe");
+            if (File.Exists(exe))
+                return exe;
+            var project = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "start"));
+            using (var build = Process.Start(new ProcessStartInfo("dotnet", "build \"" + project + "\" -v q") { UseShellExecute = false }))
+                build.WaitForExit();
+            return Path.Combine(project, "bin", "Debug", "net48", "SketchChim.Start.exe");
+        });
+
         private static string Run(string arguments, out int exitCode, string registry = null)
         {
-            var exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "start", "bin", "Debug", "net48", "SketchChim.Start.exe"));
+            var exe = StartExe.Value;
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             if (registry != null)
                 info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
