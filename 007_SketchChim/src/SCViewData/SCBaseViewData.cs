@@ -52,7 +52,8 @@ namespace SketchChim.SCViewData {
                 // and the boxes stay as they were.
                 if (!VMMain.BoundingBoxResetter.WaitOne(5000)) return;
                 // The body runs at least once, so the canvas matrix is always re-read; polling
-                // repeats every 50 ms until one of the conditions fails.
+                // repeats every 50 ms until a paint has followed the last pass or one of the
+                // other conditions fails.
                 do {
                     Thread.Sleep(50);
                     matrix = VMSkiaBase.CanvasMatrix();
@@ -61,13 +62,13 @@ namespace SketchChim.SCViewData {
                        && matrix != null
                        && !InPanning
                        && !VMSkiaBase.InLoad
-                       && PaintCounter > BoundingBoxCounter);
+                       && PaintCounter <= BoundingBoxCounter);
                 // The same semaphore guards StartRedraw and CalculateCenters, so these never work
                 // on the records at the same time.
                 VMSkiaBase.SemaphoreSlim.Wait();
                 try {
                     if (matrix != null) {
-                        if (!matrix.Value.IsIdentity && !InPanning) {
+                        if (!InPanning) {
                             // Dummy records and records shown on the UI get no bounding box here.
                             List<ISCDrawRecord> records = GetShownRecords().Where(x => !(x is ISCDummyRecord) && !x.IsOnUI()).ToList();
                             matrix.Value.Invert();
