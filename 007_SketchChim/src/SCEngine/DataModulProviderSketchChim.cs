@@ -5,9 +5,10 @@ namespace SketchChim.SCEngine
 {
     /// <summary>
     /// Creates SketchChim's data modules by name: the sketch's DataBaseRecordHolder and the
-    /// overview's DataModulOverview.
+    /// overview's DataModulOverview; the shared libraries' modules (the form parser's data, the
+    /// price calculation ...) as the shared provider finds them.
     /// </summary>
-    public class DataModulProviderSketchChim : DataModulProviderBase
+    public class DataModulProviderSketchChim : DataModulProvider
     {
         public DataModulProviderSketchChim(DbController controller) : base(controller)
         {
@@ -22,7 +23,7 @@ namespace SketchChim.SCEngine
                 case nameof(DataModulOverview):
                     return new DataModulOverview(Controller);
                 default:
-                    return null;
+                    return base.CreateDataModul(moduleName);
             }
         }
     }
