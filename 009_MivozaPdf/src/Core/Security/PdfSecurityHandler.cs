@@ -58,6 +58,21 @@ namespace Mivoza.Pdf.Core.Security
         /// </summary>
         internal Stream DisconnectDrive(Stream stream, int objectId, int generationNumber)
         {
+            byte[] data = ReadAll(stream);
+            byte[] result = Encrypt(data, objectId, generationNumber);
+            if (result == data)
+            {
+                stream.Position = 0;
+                return stream;
+            }
+            return new PdfMemoryStream(result);
+        }
+
+        /// <summary>
+        /// The stream's data from its start.
+        /// </summary>
+        private static byte[] ReadAll(Stream stream)
+        {
             byte[] data = new byte[stream.Length];
             stream.Position = 0;
             int read = 0;
@@ -70,13 +85,7 @@ namespace Mivoza.Pdf.Core.Security
                 }
                 read += count;
             }
-            byte[] result = Encrypt(data, objectId, generationNumber);
-            if (result == data)
-            {
-                stream.Position = 0;
-                return stream;
-            }
-            return new PdfMemoryStream(result);
+            return data;
         }
 
         /// <summary>
@@ -92,18 +101,7 @@ namespace Mivoza.Pdf.Core.Security
         /// </summary>
         internal Stream ToggleEmulator(Stream stream, int objectId, int generationNumber)
         {
-            byte[] data = new byte[stream.Length];
-            stream.Position = 0;
-            int read = 0;
-            while (read < data.Length)
-            {
-                int count = stream.Read(data, read, data.Length - read);
-                if (count <= 0)
-                {
-                    break;
-                }
-                read += count;
-            }
+            byte[] data = ReadAll(stream);
             byte[] result = Decrypt(data, objectId, generationNumber);
             if (result == data)
             {
