@@ -91,7 +91,7 @@ namespace SketchChim.FileSync
 
 		private bool LoadResourceFile(SCFileInfo current, ISCFileReceiver fileReceiver)
 		{
-			if (fileReceiver.GetAssemblyFileStream(current.File))
+			if (fileReceiver.GetAssemblyFileStream(current.Filename))
 			{
 				return true;
 			}

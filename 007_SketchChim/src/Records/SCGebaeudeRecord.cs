@@ -943,7 +943,7 @@ namespace SketchChim.Records
             }
             else
             {
-                Markers = (SCCGebaeudeEcke)AddEcken(CurrentViewProperty().VType);
+                Markers = (SCCGebaeudeEcke)AddEcken(ViewType.Grundriss);
             }
             ecke = Markers;
             List<SCPoint> path = GetPath(ViewType.Grundriss, out var drawable);

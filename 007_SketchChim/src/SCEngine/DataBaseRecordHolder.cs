@@ -1200,7 +1200,7 @@ namespace SketchChim.SCEngine
             if (cc == CollectionChange.ONREMOVE)
                 rec.AfterDeletion();
 
-            if (!rec.IsInitialized())
+            if (!rec.IsInitialized(false))
                 return;
 
             Redraw = true;
