@@ -20,9 +20,18 @@ namespace SketchChim.Start
         /// </summary>
         public static ConsoleDispatcher Current { get; private set; }
 
+        /// <summary>
+        /// Work posted once the loop has ended is dropped, as a shut-down dispatcher drops it.
+        /// </summary>
         public override void Post(SendOrPostCallback d, object state)
         {
-            queue.Add(Tuple.Create(d, state));
+            try
+            {
+                queue.Add(Tuple.Create(d, state));
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         public override void Send(SendOrPostCallback d, object state)

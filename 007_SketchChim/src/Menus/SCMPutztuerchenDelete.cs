@@ -10,7 +10,7 @@ using Xamarin.Forms;
 namespace SketchChim.Menus
 {
     /// <summary>
-    /// Delete entry for a chimney's cleaning door. When finished, it clears the "Putztuerchen
+    /// Delete entry for a chimney's cleaning door. When finished, it clears the "Putztürchen
     /// vorhanden" flag on the chimney that owns the door.
     /// </summary>
     public class SCMPutztuerchenDelete : SCMDeleteRecord
@@ -25,7 +25,7 @@ namespace SketchChim.Menus
                 // nothing.
                 if (scrr != null)
                 {
-                    scrr.GetProperty("Putztuerchen vorhanden").Value = false;
+                    scrr.GetProperty("Putztürchen vorhanden").Value = false;
                 }
             }
             catch (Exception e)

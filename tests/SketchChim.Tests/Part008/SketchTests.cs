@@ -82,6 +82,47 @@ namespace SketchChim.Tests.Part008
             });
         }
 
+        [Fact]
+        public void TheElevationsMenusAddFloorsFireplacesAndACleaningDoorAndDeleteThem()
+        {
+            StartedProgram.Run(new[] { "100002" }, async host =>
+            {
+                await Show(host);
+                int pixels = await Pixels(host);
+                // The elevation, picked in the page's view picker.
+                Page(host).FindByName<Picker>("mViews").SelectedItem = "Aufriss";
+                await Task.Delay(500);
+                pixels = await Changed(host, pixels);
+
+                await Step(host, "Stockwerk", typeof(SCStockwerkRecord), new SCPoint(0, 0));
+                var fireplaces = SketchDataObjekt.GetRecordsAsList().OfType<SCFeuerstaetteRecord>().ToList();
+                await Step(host, "Fest-Feuerstätte", typeof(SCFeuerstaetteRecord), new SCPoint(100, 0));
+                await Step(host, "Öl-Feuerstätte", typeof(SCFeuerstaetteRecord), new SCPoint(200, 0));
+                await Step(host, "Gas-Feuerstätte", typeof(SCFeuerstaetteRecord), new SCPoint(300, 0));
+                pixels = await Changed(host, pixels);
+
+                // A cleaning door: the chimney's panel says it has one; its own menu deletes it.
+                var chimney = SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().First();
+                await TapOn(host, chimney);
+                var hasDoor = host.Data.VMmain.PropView.Properties.Single(p => p.Name.ToString() == "Putztürchen vorhanden");
+                hasDoor.Value = true;
+                var door = SketchDataObjekt.GetRecordsAsList().OfType<SCPutztuerchen>().Single(d => d.GetDBOwner() == chimney);
+                Assert.False(door.IsInvisible(ViewType.Aufriss));
+                pixels = await Changed(host, pixels);
+                await TapOn(host, door);
+                await Step(host, "Löschen", null);
+                await Step(host, "Ja", null);
+                Assert.Equal(false, chimney.GetProperty("Putztürchen vorhanden").Value);
+
+                var fireplace = SketchDataObjekt.GetRecordsAsList().OfType<SCFeuerstaetteRecord>().Except(fireplaces).First();
+                await TapOn(host, fireplace);
+                await Step(host, "Löschen", null);
+                await Step(host, "Ja", null);
+                Assert.DoesNotContain(fireplace, SketchDataObjekt.GetRecordsAsList());
+                await Changed(host, pixels);
+            });
+        }
+
         /// <summary>
         /// Chooses the menu and taps the points; a record of the type given is added.
         /// </summary>
@@ -154,7 +195,8 @@ namespace SketchChim.Tests.Part008
 
         private static async Task Choose(ViewGeneratorSketchChimStart host, string name)
         {
-            var menu = host.Data.VMmain.Templates.OfType<SCBaseMenu>().First(t => t.Name == name);
+            var menu = host.Data.VMmain.Templates.OfType<SCBaseMenu>().FirstOrDefault(t => t.Name == name);
+            Assert.True(menu != null, name + " is not in " + string.Join(", ", host.Data.VMmain.Templates.OfType<SCBaseMenu>().Select(t => t.Name)));
             Page(host).FindByName<ListView>("templates").SelectedItem = menu;
             await Task.Delay(300);
         }
@@ -162,6 +204,18 @@ namespace SketchChim.Tests.Part008
         /// <summary>
         /// A finger's tap on the canvas where the plan shows the point.
         /// </summary>
+        /// <summary>
+        /// A tap on the middle of the record as the canvas shows it.
+        /// </summary>
+        private static async Task TapOn(ViewGeneratorSketchChimStart host, ISCDrawRecord record)
+        {
+            var outline = record.GetPath(host.Data.VMmain.ViewAufriss ? ViewType.Aufriss : ViewType.Grundriss, out _);
+            var middle = record.GetFinalMatrix().MapPoint((outline.Min(p => p.X) + outline.Max(p => p.X)) / 2, (outline.Min(p => p.Y) + outline.Max(p => p.Y)) / 2);
+            var location = new Point(middle.X / Device.Info.ScalingFactor, middle.Y / Device.Info.ScalingFactor);
+            await Touch(host, TouchActionType.Pressed, location);
+            await Touch(host, TouchActionType.Released, location);
+        }
+
         private static async Task Tap(ViewGeneratorSketchChimStart host, SCPoint point)
         {
             await Stroke(host, point);
