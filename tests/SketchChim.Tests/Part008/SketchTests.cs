@@ -1,8 +1,11 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Amporis.Xamarin.Forms.ColorPicker;
 using SketchChim.Menus;
 using SketchChim.Records;
+using SketchChim.SCProperties;
+using SketchChim.SCProperties.Color;
 using SketchChim.SCDrawables;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
@@ -28,7 +31,7 @@ namespace SketchChim.Tests.Part008
             StartedProgram.Run(new[] { "100002" }, async host =>
             {
                 await Show(host);
-                int pixels = await Pixels(host);
+                long pixels = await Pixels(host);
 
                 // An outbuilding, corner by corner, east of the object's building.
                 var buildings = SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>().ToList();
@@ -88,7 +91,7 @@ namespace SketchChim.Tests.Part008
             StartedProgram.Run(new[] { "100002" }, async host =>
             {
                 await Show(host);
-                int pixels = await Pixels(host);
+                long pixels = await Pixels(host);
                 // The elevation, picked in the page's view picker.
                 Page(host).FindByName<Picker>("mViews").SelectedItem = "Aufriss";
                 await Task.Delay(500);
@@ -123,6 +126,57 @@ namespace SketchChim.Tests.Part008
             });
         }
 
+        [Fact]
+        public void ThePropertyPanelChangesARecordAndItsColourPickerAColour()
+        {
+            StartedProgram.Run(new[] { "100002" }, async host =>
+            {
+                await Show(host);
+                long pixels = await Pixels(host);
+                var building = SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>().First();
+                await Tap(host, new SCPoint(-60, -60));
+
+                // The panel's switch and entry, as its cells show them.
+                (await Cell<Switch>(host, "Transparente Füllung")).IsToggled = true;
+                Assert.Equal(true, building.GetProperty("Transparente Füllung").Value);
+                (await Cell<Entry>(host, "Bezeichnung")).Text = "Nordhaus";
+                Assert.Equal("Nordhaus", building.GetProperty("Bezeichnung").Value);
+                pixels = await Changed(host, pixels);
+
+                // A stroke drawn and selected; the colour picker in its panel turns it red.
+                await Tap(host, new SCPoint(0, 600));
+                await Step(host, "Zeichnung", null);
+                await Stroke(host, new SCPoint(-450, 0), new SCPoint(-400, 0), new SCPoint(-350, 0));
+                await Step(host, "Fertigstellen", null);
+                var drawing = SketchDataObjekt.GetRecordsAsList().OfType<SCZeichnungRecord>().Last();
+                await Tap(host, new SCPoint(-60, -60));
+                await TapOn(host, drawing);
+                (await Cell<ColorPickerEntry>(host, "Linienfarbe")).Color = Color.Red;
+                Assert.Equal(Color.Red.ToHex(), ((SCColor)drawing.GetProperty("Linienfarbe").Value).GetColor());
+                await Changed(host, pixels);
+            });
+        }
+
+        /// <summary>
+        /// The control of the property panel's cell for the selected record's property.
+        /// </summary>
+        private static async Task<T> Cell<T>(ViewGeneratorSketchChimStart host, string name) where T : View
+        {
+            // The panel shows the selection once the program has dispatched it.
+            for (int i = 0; i < 20 && !host.Data.VMmain.PropView.Properties.Any(p => p.Name.ToString() == name); i++)
+                await Task.Delay(100);
+            var property = host.Data.VMmain.PropView.Properties.Single(p => p.Name.ToString() == name);
+            var panel = Page(host).FindByName<ListView>("data");
+            var cell = (ViewCell)((DataTemplateSelector)panel.ItemTemplate).SelectTemplate(property, panel).CreateContent();
+            cell.BindingContext = property;
+            return Control<T>(cell.View);
+        }
+
+        private static T Control<T>(View view) where T : View
+        {
+            return view as T ?? (view as Layout<View>)?.Children.Select(Control<T>).FirstOrDefault(c => c != null);
+        }
+
         /// <summary>
         /// Chooses the menu and taps the points; a record of the type given is added.
         /// </summary>
@@ -142,9 +196,9 @@ namespace SketchChim.Tests.Part008
             return outline.Max(p => p.X) - outline.Min(p => p.X);
         }
 
-        private static async Task<int> Changed(ViewGeneratorSketchChimStart host, int pixels)
+        private static async Task<long> Changed(ViewGeneratorSketchChimStart host, long pixels)
         {
-            int now = await Pixels(host);
+            long now = await Pixels(host);
             Assert.True(now > 0);
             Assert.NotEqual(pixels, now);
             return now;
@@ -165,7 +219,7 @@ namespace SketchChim.Tests.Part008
             await Task.Delay(500);
         }
 
-        private static int drawn;
+        private static long drawn;
 
         private static void Painted(object sender, SKPaintSurfaceEventArgs e)
         {
@@ -175,14 +229,14 @@ namespace SketchChim.Tests.Part008
                 var pixels = bitmap.Pixels;
                 // A frame the program skipped stays empty.
                 if (pixels.Any(p => p != SKColors.Empty))
-                    drawn = pixels.Count(p => p != SKColors.White);
+                    drawn = pixels.Where(p => p != SKColors.White).Sum(p => (long)(uint)p);
             }
         }
 
         /// <summary>
         /// The pixels that the next drawn frame paints.
         /// </summary>
-        private static async Task<int> Pixels(ViewGeneratorSketchChimStart host)
+        private static async Task<long> Pixels(ViewGeneratorSketchChimStart host)
         {
             drawn = -1;
             for (int i = 0; i < 50 && drawn < 0; i++)

@@ -31,9 +31,9 @@ namespace SketchChim.Pages.XAMLResources
 
             var focusable = new Entry { StyleId = "Focusable" };
             ((INameScope)nameScope).RegisterName("Focusable", focusable);
-            // One-way only: typed text is not written back to Value by this binding. The editor is
-            // told through the Unfocused handler below.
-            focusable.SetBinding(Entry.TextProperty, new Binding("Value", BindingMode.OneWay)
+            // Typed text is written back to Value as it changes; the editor is also told through
+            // the Unfocused handler below.
+            focusable.SetBinding(Entry.TextProperty, new Binding("Value", BindingMode.TwoWay)
             {
                 UpdateSourceEventName = "PropertyChanged"
             });
