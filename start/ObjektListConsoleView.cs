@@ -138,7 +138,16 @@ namespace SketchChim.Start
         /// </summary>
         public void OpenBrowser(Dropbox.Api.PKCEOAuthFlow pkce, string StatePKCE, string clientId, string redirectUrl)
         {
-            var authorizeUri = pkce.GetAuthorizeUri(Dropbox.Api.OAuthResponseType.Code, clientId, redirectUrl, StatePKCE, Dropbox.Api.TokenAccessType.Online);
+            OpenBrowser(pkce, StatePKCE, clientId, redirectUrl, Dropbox.Api.TokenAccessType.Online);
+        }
+
+        /// <summary>
+        /// The sign-in for the access the window asks for: this list online, the cloud screen
+        /// offline (with a refresh token).
+        /// </summary>
+        public void OpenBrowser(Dropbox.Api.PKCEOAuthFlow pkce, string StatePKCE, string clientId, string redirectUrl, Dropbox.Api.TokenAccessType accessType)
+        {
+            var authorizeUri = pkce.GetAuthorizeUri(Dropbox.Api.OAuthResponseType.Code, clientId, redirectUrl, StatePKCE, accessType);
             Console.WriteLine($"Anmeldung: {authorizeUri}");
             browser = Task.Run(() =>
             {

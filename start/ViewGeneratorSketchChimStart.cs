@@ -8,7 +8,7 @@ namespace SketchChim.Start
 {
     /// <summary>
     /// Creates the program's views where the WPF host (ViewGeneratorSketchChimWPF) creates its
-    /// windows: the object list on the console, and the Xamarin pages of the sketch, the overview,
+    /// windows: the object list and the cloud screen on the console, and the Xamarin pages of the sketch, the overview,
     /// the settings and the property settings.
     /// </summary>
     public class ViewGeneratorSketchChimStart : ViewGeneratorBase, ISCViewGenerator
@@ -68,6 +68,9 @@ namespace SketchChim.Start
                     break;
                 case ConstSCViewType.SKETCH:
                     view = new MainPage(contr);
+                    break;
+                case ConstSCViewType.CLOUDCONNECT:
+                    view = new CloudConnectConsoleView(Data, ObjektList);
                     break;
                 case ConstSCViewType.OVERVIEW:
                     view = new OverviewPage(contr);

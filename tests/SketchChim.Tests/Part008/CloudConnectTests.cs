@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using CloudLibrary;
+using Google.Apis.Auth.OAuth2.Responses;
+using Google.Apis.Util.Store;
+using SketchChim.SCViewModel;
+using SketchChim.Start;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SketchChim.Tests.Part008
+{
+    /// <summary>
+    /// The cloud screen of the started program: Dropbox and Google Drive on their local stand-ins,
+    /// with the connection check pointed at this machine, as for a user with internet.
+    /// </summary>
+    [Collection("Cloud")]
+    public class CloudConnectTests
+    {
+        [Fact]
+        public void TheCloudScreenConnectsBothCloudsMigratesDropboxToDriveAndDisconnects()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cloud-" + Guid.NewGuid().ToString("N"))).FullName;
+            var check = Path.Combine(folder, "online.html");
+            File.WriteAllText(check, "online");
+            // A sketch the user keeps in Dropbox.
+            Directory.CreateDirectory(Path.Combine(folder, "dropbox", "files", "100003"));
+            File.WriteAllText(Path.Combine(folder, "dropbox", "files", "100003", "100003.zip"), "sketch");
+            // The program's cloud settings and the migration's download folder, as other runs find them.
+            var app = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SketchChim");
+            var cloudSettings = Path.Combine(app, "CloudSettings.json");
+            var settingsBefore = File.Exists(cloudSettings) ? File.ReadAllText(cloudSettings) : null;
+            var importBefore = Directory.Exists(Path.Combine(app, "Import"));
+            Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(check).AbsoluteUri);
+            Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", Path.Combine(folder, "dropbox"));
+            Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", Path.Combine(folder, "drive"));
+            try
+            {
+                StartedProgram.Run(new string[0], async host =>
+                {
+                    host.Data.VMol.OpenCloudView();
+                    var view = host.Views.OfType<CloudConnectConsoleView>().Single();
+                    var vm = host.Data.VMcc;
+
+                    await vm.ConnectDropbox();
+                    Assert.True(vm.ExclusiveDropboxLoggedIn);
+                    // Google's sign-in finds the token the user's earlier sign-in stored.
+                    var drive = DependencyService.Get<IGoogleDriveConnect>();
+                    await new FileDataStore(drive.GetSCPath(), true).StoreAsync(vm.GetUser(), new TokenResponse { AccessToken = "a", RefreshToken = "r", TokenType = "Bearer", ExpiresInSeconds = 3600, IssuedUtc = DateTime.UtcNow });
+                    await vm.ConnectGoogleDrive();
+                    Assert.True(vm.DropboxDriveLoggedIn);
+                    Assert.True(host.Data.CSettings.AutoDriveConnect && host.Data.CSettings.AutoDropboxConnect);
+
+                    Assert.True(await vm.ImportFromDropboxDrive());
+                    Assert.NotNull(await drive.FindFile("SketchChim/100003/100003.zip"));
+                    Assert.True(vm.ExclusiveGoogleDriveLoggedIn);
+                    Assert.False(host.Data.CSettings.AutoDropboxConnect);
+
+                    // Dropbox, migrated, signs in no more.
+                    await vm.ConnectDropbox();
+                    Assert.False(vm.DropboxLoggedIn);
+                    Assert.True(host.Data.CSettings.DropboxDriveMigrated);
+
+                    vm.DisconnectGoogleDrive();
+                    Assert.True(vm.NothingLoggedIn);
+                    Assert.False(host.Data.CSettings.AutoDriveConnect);
+                    await vm.Close();
+                    Assert.True(view.Closed);
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
+                Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", null);
+                Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", null);
+                Directory.Delete(folder, true);
+                if (settingsBefore != null)
+                    File.WriteAllText(cloudSettings, settingsBefore);
+                if (!importBefore && Directory.Exists(Path.Combine(app, "Import")))
+                    Directory.Delete(Path.Combine(app, "Import"), true);
+            }
+        }
+    }
+}
