@@ -63,6 +63,13 @@ namespace SketchChim.Records
         public bool GotRestored { get; set; }
         public object FieldTag { get; set; }
 
+        /// <summary>
+        /// The geocoders asked for an object's coordinates: the settings SKETCHCHIM_NOMINATIM_URL
+        /// and SKETCHCHIM_GOOGLE_MAPS_URL, else the public services.
+        /// </summary>
+        public static string NominatimUrl => Environment.GetEnvironmentVariable("SKETCHCHIM_NOMINATIM_URL") ?? "https://nominatim.openstreetmap.org/";
+        public static string GoogleMapsUrl => Environment.GetEnvironmentVariable("SKETCHCHIM_GOOGLE_MAPS_URL") ?? "https://maps.googleapis.com/";
+
         Double? ISCOVRecord.Longitude => Longitude;
 
         Double? ISCOVRecord.Latitude => Latitude;
@@ -179,7 +186,7 @@ namespace SketchChim.Records
             String housenr = Hnr==null ? "" : this.Hnr.ToString().Replace(' ', '+');
             String village = (Ort == null || Ort == string.Empty) ? "" : this.Ort.Replace(' ', '+');
             String zipcode = (Plz == null || Plz == string.Empty) ? "" : this.Plz.Replace(' ', '+');
-            string url = $@"https://nominatim.openstreetmap.org/search?q={street}" +
+            string url = $@"{NominatimUrl}search?q={street}" +
                 $@",+{housenr}" +
                 $@",+{village}" +
                 $@",+{zipcode}" +
@@ -196,7 +203,7 @@ namespace SketchChim.Records
             }
             else
             {
-                url = $@"https://maps.googleapis.com/maps/api/geocode/json?address={street}" +
+                url = $@"{GoogleMapsUrl}maps/api/geocode/json?address={street}" +
                 $@",+{housenr}" +
                 $@",+{village}" +
                 $@",+{zipcode}" +

@@ -47,11 +47,17 @@ namespace SketchChim.SCViewModel
         }
 
         /// <summary>
-        /// Puts the overview's records into its views.
+        /// Puts the overview's records into its views: the objects of the database, taken into the
+        /// overview once.
         /// </summary>
         public void LoadFromFile()
         {
-            dataModul?.LoadRecordsIntoViews();
+            if (dataModul == null)
+                return;
+            if (!dataModul.Records.OfType<SCOVObjekt>().Any())
+                foreach (var objekt in SketchDataObjekt.Dbrh.Scovos ?? Enumerable.Empty<SCOVObjekt>())
+                    dataModul.AddRecord(objekt);
+            dataModul.LoadRecordsIntoViews();
         }
 
         /// <summary>

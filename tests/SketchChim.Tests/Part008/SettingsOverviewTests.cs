@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using SketchChim.Records;
+using SketchChim.Pages;
+using SketchChim.SCProperties;
+using SketchChim.SCViewModel;
+using Xunit;
+
+namespace SketchChim.Tests.Part008
+{
+    /// <summary>
+    /// The started program's settings, property settings and overview pages.
+    /// </summary>
+    public class SettingsOverviewTests
+    {
+        private static readonly string SettingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SketchChim", "Settings.json");
+
+        [Fact]
+        public void APropertyAddedOnTheSettingsPagesIsSavedAndReadBack()
+        {
+            var before = File.Exists(SettingsFile) ? File.ReadAllText(SettingsFile) : null;
+            try
+            {
+                StartedProgram.Run(new string[0], async host =>
+                {
+                    SketchDataObjekt.Controller.HandleAction(SketchChim.ConstSCViewType.SETTINGS, null);
+                    var settings = host.Views.OfType<SettingsPage>().Single();
+                    settings.AddProperty(null, EventArgs.Empty);
+                    var props = host.Views.OfType<PropertySettingsPage>().Single();
+                    var vm = host.Data.VMpropsettings;
+                    vm.SelectedPropertyDescriptor.PropertyName = "Kehrtermin";
+                    vm.SelectedPropertyDescriptor.Typ = vm.MTypes.First(t => t.SytemType == typeof(string));
+                    props.AddAppearance(null, EventArgs.Empty);
+                    vm.SelectedPropertyDescriptor.Appearances.Last().Type = Appearance.APPEARANCETYPES.First(t => t.appearance == AppearanceEnum.ON_GROUNDPLAN);
+                    props.SaveProperty(null, EventArgs.Empty);
+                    settings.SaveSettings(null, EventArgs.Empty);
+
+                    host.Data.VMsettings.SetDefaultSettings();
+                    Assert.DoesNotContain(host.Data.VMsettings.SCPropConf.Configurations, d => d.PropertyName == "Kehrtermin");
+                    Assert.True(host.Data.VMsettings.LoadSettings());
+                    var read = host.Data.VMsettings.SCPropConf.Configurations.Single(d => d.PropertyName == "Kehrtermin");
+                    Assert.Equal(typeof(string), read.PropType);
+                    Assert.Equal(AppearanceEnum.ON_GROUNDPLAN, read.Appearances.Last().Type.appearance);
+                    await System.Threading.Tasks.Task.CompletedTask;
+                });
+            }
+            finally
+            {
+                if (before != null)
+                    File.WriteAllText(SettingsFile, before);
+                else
+                    File.Delete(SettingsFile);
+            }
+        }
+
+        /// <summary>
+        /// A geocoder on this machine, answering as Nominatim does: the places it knows by street.
+        /// </summary>
+        private static HttpListener Geocoder(out string url)
+        {
+            var socket = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            socket.Start();
+            url = "http://127.0.0.1:" + ((IPEndPoint)socket.LocalEndpoint).Port + "/";
+            socket.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = await listener.GetContextAsync();
+                    var query = context.Request.QueryString["q"] ?? "";
+                    var answer = query.StartsWith("Rauchfangkehrergasse,") ? "[{\"lat\":\"48.2082\",\"lon\":\"16.3738\"}]"
+                        : query.StartsWith("Hauptplatz,") ? "[{\"lat\":\"48.2047\",\"lon\":\"15.6256\"}]" : "[]";
+                    var bytes = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/search" ? answer : "{\"results\":[]}");
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            });
+            return listener;
+        }
+
+        [Fact]
+        public void TheOverviewPlacesTheObjectsAtTheirGeocodedAddresses()
+        {
+            var listener = Geocoder(out var url);
+            Environment.SetEnvironmentVariable("SKETCHCHIM_NOMINATIM_URL", url);
+            Environment.SetEnvironmentVariable("SKETCHCHIM_GOOGLE_MAPS_URL", url);
+            try
+            {
+                StartedProgram.Run(new string[0], async host =>
+                {
+                    host.Data.VMol.OpenOverview();
+                    Assert.Single(host.Views.OfType<OverviewPage>());
+                    await host.Data.VMoverview.GetOpenStreetMapData();
+
+                    // The database's objects, which the overview took in and geocoded.
+                    var objekte = SketchDataObjekt.Dbrh.Scovos.ToDictionary(o => o.Nummer);
+                    Assert.Equal(new[] { "100001", "100002", "100003" }, objekte.Keys.OrderBy(n => n));
+                    Assert.Equal(48.2082, objekte["100001"].Latitude);
+                    Assert.Equal(16.3738, objekte["100001"].Longitude);
+                    Assert.Equal(15.6256, objekte["100003"].Longitude);
+                    // An address neither geocoder knows keeps no coordinates.
+                    Assert.Null(objekte["100002"].Latitude);
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SKETCHCHIM_NOMINATIM_URL", null);
+                Environment.SetEnvironmentVariable("SKETCHCHIM_GOOGLE_MAPS_URL", null);
+                listener.Stop();
+            }
+        }
+    }
+}
