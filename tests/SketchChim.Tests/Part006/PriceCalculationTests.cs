@@ -50,5 +50,20 @@ namespace SketchChim.Tests.Part006
             trans.Rollback();
          }
       }
+
+      [Fact]
+      public void APriceIsTheTariffsNewestInItsPriceClassWithTariffAndAccount()
+      {
+         var controller = new DbController(new PlattformAdapterBeldadex(), new Part006Host.HostViewGenerator());
+         var preise = (DataPreisberechnung)controller.DataProvider.GetDataModul("DataPreisberechnung");
+         using (var conn = controller.DbConnection.OpenDataConnection())
+         using (var trans = conn.GetDataTransaction())
+         {
+            var preis = preise.GetPreis(trans, "K01", 1);
+            Assert.Equal((92, 12.5), (preis.Id.Value, preis.Hauptbetrag.Value));
+            Assert.Equal(("Kehrung Fang", 20f), (preis.Tarif.Name, preis.Kontoname.Ust_proz.Value));
+            Assert.Null(preise.GetPreis(trans, "K01", 2));
+         }
+      }
    }
 }

@@ -778,7 +778,7 @@ namespace PDF.Records.TableEnhanced
                                      FROM VW_Leistung X
                                      LEFT JOIN Brennstoff B ON X.Brennstoff=B.Kennung
                                      LEFT JOIN Erschwernis E ON X.Erschwernis=E.Kennung
-                                     JOIN Tarif T ON L.Tarif=T.TarifNr",
+                                     JOIN Tarif T ON X.Tarif=T.TarifNr",
                 SqlCondition = @"WHERE X.Objekt = @Objekt",
                 AutoGenerateChangeSql = true,
                 RecordType = typeof(PTermin),
