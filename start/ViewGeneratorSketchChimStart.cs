@@ -8,8 +8,8 @@ namespace SketchChim.Start
 {
     /// <summary>
     /// Creates the program's views where the WPF host (ViewGeneratorSketchChimWPF) creates its
-    /// windows: the object list and the cloud screen on the console, and the Xamarin pages of the sketch, the overview,
-    /// the settings and the property settings.
+    /// windows: the object list and the cloud screen on the console, and the Xamarin pages of the
+    /// sketch, the overview, the settings and the property settings.
     /// </summary>
     public class ViewGeneratorSketchChimStart : ViewGeneratorBase, ISCViewGenerator
     {
