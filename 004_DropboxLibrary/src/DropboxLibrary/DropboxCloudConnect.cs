@@ -127,6 +127,9 @@ namespace DropboxLibrary
 			{
 				auth.SetOwner((IDropboxProgressManager)Owner);
 				dc = await auth.GetAuthorizedDropBoxClientAsync();
+				// A sign-in that failed gives no client.
+				if (dc == null)
+					return ConnectResult.Failed;
 				SetConnected(true);
 			}
 			catch (Exception ex)

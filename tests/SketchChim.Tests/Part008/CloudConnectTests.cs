@@ -43,6 +43,15 @@ namespace SketchChim.Tests.Part008
                     var view = host.Views.OfType<CloudConnectConsoleView>().Single();
                     var vm = host.Data.VMcc;
 
+                    // A token the Dropbox no longer honours: the sign-in fails and forgets it.
+                    var context = (DropboxLibrary.IDropboxContext)view;
+                    await context.SetSettingAsync(DropboxLibrary.AuthorizationBase.RefreshTokenKey, "revoked");
+                    await context.SetSettingAsync(DropboxLibrary.AuthorizationBase.ExpiresAtKey, DateTime.Now.ToString());
+                    await vm.ConnectDropbox();
+                    Assert.True(vm.NothingLoggedIn);
+                    Assert.False(host.Data.CSettings.DropboxDriveMigrated);
+                    Assert.Empty(await context.GetSettingAsync(DropboxLibrary.AuthorizationBase.RefreshTokenKey));
+
                     await vm.ConnectDropbox();
                     Assert.True(vm.ExclusiveDropboxLoggedIn);
                     // Google's sign-in finds the token the user's earlier sign-in stored.
