@@ -58,7 +58,8 @@ namespace SketchChim.Tests.Part008
         }
 
         /// <summary>
-        /// A geocoder on this machine, answering as Nominatim does: the places it knows by street.
+        /// Geocoders on this machine, answering as Nominatim and Google do: the places they know by
+        /// street.
         /// </summary>
         private static HttpListener Geocoder(out string url)
         {
@@ -74,10 +75,13 @@ namespace SketchChim.Tests.Part008
                 while (listener.IsListening)
                 {
                     var context = await listener.GetContextAsync();
-                    var query = context.Request.QueryString["q"] ?? "";
-                    var answer = query.StartsWith("Rauchfangkehrergasse,") ? "[{\"lat\":\"48.2082\",\"lon\":\"16.3738\"}]"
-                        : query.StartsWith("Hauptplatz,") ? "[{\"lat\":\"48.2047\",\"lon\":\"15.6256\"}]" : "[]";
-                    var bytes = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/search" ? answer : "{\"results\":[]}");
+                    // Nominatim knows two of the streets, Google the third.
+                    var query = context.Request.QueryString["q"] ?? context.Request.QueryString["address"] ?? "";
+                    var answer = context.Request.Url.AbsolutePath == "/search"
+                        ? (query.StartsWith("Rauchfangkehrergasse,") ? "[{\"lat\":\"48.2082\",\"lon\":\"16.3738\"}]"
+                            : query.StartsWith("Hauptplatz,") ? "[{\"lat\":\"48.2047\",\"lon\":\"15.6256\"}]" : "[]")
+                        : query.StartsWith("Kaminweg,") ? "{\"results\":[{\"geometry\":{\"location\":{\"lat\":48.1951,\"lng\":16.3621}}}]}" : "{\"results\":[]}";
+                    var bytes = Encoding.UTF8.GetBytes(answer);
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     context.Response.Close();
                 }
@@ -105,8 +109,9 @@ namespace SketchChim.Tests.Part008
                     Assert.Equal(48.2082, objekte["100001"].Latitude);
                     Assert.Equal(16.3738, objekte["100001"].Longitude);
                     Assert.Equal(15.6256, objekte["100003"].Longitude);
-                    // An address neither geocoder knows keeps no coordinates.
-                    Assert.Null(objekte["100002"].Latitude);
+                    // Nominatim doesn't know it: Google's answer.
+                    Assert.Equal(48.1951, objekte["100002"].Latitude);
+                    Assert.Equal(16.3621, objekte["100002"].Longitude);
                 });
             }
             finally
