@@ -32,6 +32,18 @@ namespace SketchChim.Pages
         {
         }
 
+        /// <summary>
+        /// A button of the property view runs its function on the overview's visualization.
+        /// </summary>
+        public async void Button_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                await vm.ButtonFunction((SketchChim.SCProperties.SCProperty)((Button)sender).BindingContext);
+            }
+            catch (Exception ex) { BraneRa.MhErrorLogger.Instance.Add(ex); }
+        }
+
         private void OnTouchEffectAction(object sender, TouchActionEventArgs args)
         {
             try

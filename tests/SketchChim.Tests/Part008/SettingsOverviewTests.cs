@@ -4,7 +4,9 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
+using SketchChim.Menus;
 using SketchChim.Records;
+using SketchChim.Records.SCVisualizations;
 using SketchChim.Pages;
 using SketchChim.SCProperties;
 using SketchChim.SCViewModel;
@@ -112,6 +114,66 @@ namespace SketchChim.Tests.Part008
                     // Nominatim doesn't know it: Google's answer.
                     Assert.Equal(48.1951, objekte["100002"].Latitude);
                     Assert.Equal(16.3621, objekte["100002"].Longitude);
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SKETCHCHIM_NOMINATIM_URL", null);
+                Environment.SetEnvironmentVariable("SKETCHCHIM_GOOGLE_MAPS_URL", null);
+                listener.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Picks a value in the overview's property view as the user does.
+        /// </summary>
+        private static async Task Pick(VMOverview vm, string property, string value)
+        {
+            var picker = (SCPicker)vm.PropView.Properties.Single(p => p.Name.ToString() == property);
+            picker.Chosen = picker.ChosenFrom.First(d => (string)d.Value == value);
+            await Task.Yield();
+        }
+
+        [Fact]
+        public void TheOverviewsHeatAndSymbolMapsShowTheObjectsFoundInTheDatabase()
+        {
+            var listener = Geocoder(out var url);
+            Environment.SetEnvironmentVariable("SKETCHCHIM_NOMINATIM_URL", url);
+            Environment.SetEnvironmentVariable("SKETCHCHIM_GOOGLE_MAPS_URL", url);
+            try
+            {
+                StartedProgram.Run(new string[0], async host =>
+                {
+                    host.Data.VMol.OpenOverview();
+                    var vm = host.Data.VMoverview;
+                    var scov = vm.OverviewData;
+                    var cells = ((Xamarin.Forms.ITemplatedItemsView<Xamarin.Forms.Cell>)host.Views.OfType<OverviewPage>().Single().FindByName("data")).TemplatedItems;
+                    foreach (var map in new[] { MENUACTIONID.SWITCH_HEATMAP, MENUACTIONID.SWITCH_SYMBOLMAP })
+                    {
+                        // The map from the overview's menu, a symbol on the objects' numbers, search.
+                        vm.TemplateAction(scov.Templates.OfType<SCMAddRecord>().Single(t => t.ActionId == map));
+                        var add = cells.Cast<object>().OfType<Xamarin.Forms.ViewCell>().Select(c => c.View).OfType<Xamarin.Forms.Button>().Single(b => b.Text == "Symbol Hinzufügen");
+                        ((Xamarin.Forms.IButtonController)add).SendClicked();
+                        await Task.Yield();
+                        await Pick(vm, "Select1XXXFrom", "Objekte");
+                        await Pick(vm, "Select1XXXName", "Nummer");
+                        await vm.SearchDB();
+
+                        var points = scov.GetShownRecordsOfType<SCOVRecordFields>().ToDictionary(r => r.Val("LATITUDE"));
+                        if (map == MENUACTIONID.SWITCH_HEATMAP)
+                        {
+                            // The heat map joins fireplace, chimney and measurement: only 100002 has them.
+                            Assert.Equal(new[] { 48.1951f }, points.Keys);
+                            Assert.Equal(12, points[48.1951f].SCOVId);
+                            Assert.Equal(17, scov.Colors.Count);
+                        }
+                        else
+                        {
+                            Assert.Equal(new[] { 48.1951f, 48.2047f, 48.2082f }, points.Keys.OrderBy(k => k));
+                            Assert.Equal(15.6256f, points[48.2047f].Val("LONGITUDE"));
+                            Assert.Equal(new[] { "#ff0000" }, scov.Colors);
+                        }
+                    }
                 });
             }
             finally
