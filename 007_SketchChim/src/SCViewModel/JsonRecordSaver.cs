@@ -4,6 +4,7 @@ using System.Linq;
 using BraneRa;
 using Newtonsoft.Json;
 using SketchChim.Records;
+using SketchChim.SCEngine;
 
 namespace SketchChim.SCViewModel
 {
@@ -43,6 +44,9 @@ namespace SketchChim.SCViewModel
         /// </summary>
         public static void RecoverRecords(SCSelection selection)
         {
+            // As data.sc is loaded: under FROMFILE a rebuilt record doesn't add itself, so
+            // ReplaceRecord adds it once.
+            SketchDataObjekt.Dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMFILE);
             try
             {
                 var restored = JsonConvert.DeserializeObject<List<ISCDrawRecord>>(SavedRecords, Settings);
@@ -58,6 +62,10 @@ namespace SketchChim.SCViewModel
             catch (Exception e)
             {
                 SingletonProvider<MhErrorLogger>.Instance.Add(e);
+            }
+            finally
+            {
+                SketchDataObjekt.Dbrh.PopLoadType();
             }
         }
     }

@@ -288,9 +288,9 @@ namespace PDF.Engine.DataModuls
                     = recList.Table?.GetParameterByName("@Objekt");
                 if (applicationArea != null)
                 {
-                    // @Objekt comes from the master row's OBJEKT field, and the value is also
-                    // handed to the controller.
-                    applicationArea.Value = masterTable.GetValueIC("OBJEKT");
+                    // @Objekt comes from the master row's OBJEKT field where it has one (an objekt
+                    // master keeps the value its parser table gave), and is handed to the controller.
+                    applicationArea.Value = masterTable.GetValueIC("OBJEKT") ?? applicationArea.Value;
                     Controller.HandleAction(ControllerActions.Action.SETPARAM, applicationArea.Value);
                 }
 

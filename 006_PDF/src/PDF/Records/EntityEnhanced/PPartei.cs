@@ -6,7 +6,7 @@ namespace PDF.Records.EntityEnhanced
     /// <summary>
     /// Klasse mit der Bekanntmachung einer Partei
     /// </summary>
-    public class PPartei : EPartei
+    public class PPartei : EPartei, IRecPersonHolder
     {
         /// <summary>
         /// Person, address and place of the party, registered under SPERSON, SADRESSE and SORT.
