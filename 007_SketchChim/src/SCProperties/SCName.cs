@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using LorleVel;
 using MeldaVex.DBConnection;
 
 namespace SketchChim.SCProperties
@@ -40,13 +41,14 @@ namespace SketchChim.SCProperties
         }
 
         /// <summary>
-        /// The value of the record's field of that name, or null without a record or field.
+        /// The value of the record's field of that name in any case (the record's "Objektnr" for
+        /// "ObjektNr"), or null without a record or field.
         /// </summary>
         public Object GetConnectedField(IRecId rec = null)
         {
             if (rec == null || OutGoingFieldName == null)
                 return null;
-            return rec.GetType().GetProperty(OutGoingFieldName)?.GetValue(rec);
+            return rec.GetType().GetPropertyInfo(OutGoingFieldName)?.GetValue(rec);
         }
 
         public override string ToString()

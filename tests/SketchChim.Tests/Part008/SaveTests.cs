@@ -59,9 +59,10 @@ namespace SketchChim.Tests.Part008
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N"))).FullName;
             File.WriteAllText(Path.Combine(folder, "online.html"), "online");
-            var app = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SketchChim");
-            var cloudSettings = Path.Combine(app, "CloudSettings.json");
-            var settingsBefore = File.Exists(cloudSettings) ? File.ReadAllText(cloudSettings) : null;
+            // A local data folder of its own: the object opens from the database, as the first time.
+            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            var app = Path.Combine(folder, "SketchChim");
             var start = DateTime.Now.AddSeconds(-1);
             Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(Path.Combine(folder, "online.html")).AbsoluteUri);
             Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", Path.Combine(folder, "dropbox"));
@@ -74,6 +75,8 @@ namespace SketchChim.Tests.Part008
                     await host.Data.VMcc.Close();
                     Assert.NotNull(SketchDataObjekt.GetConnectedCloud());
 
+                    // Chimney 61 (18 in the database) changed as its property panel sets it.
+                    SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().Single(r => r.GetId() == 61).GetProperty("Durchmesser1").Value = "21";
                     var page = host.Views.OfType<MainPage>().Single();
                     ((IButtonController)page.FindByName<Button>("btnSave")).SendClicked();
                     var end = DateTime.Now.AddMinutes(1);
@@ -84,6 +87,9 @@ namespace SketchChim.Tests.Part008
 
                 // The sketch's own row, which the object had not yet.
                 Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM SKETCH WHERE OBJEKTNR = @O", "100002")));
+                // The changed value, and the floor keeps its building.
+                Assert.Equal(21m, Convert.ToDecimal(Scalar("SELECT DURCHMESSER1 FROM RAUCHFANG WHERE ID = @ID", 61)));
+                Assert.Equal(31, Convert.ToInt32(Scalar("SELECT GEBAEUDEID FROM STOCKWERK WHERE ID = @ID", 41)));
                 Assert.True(File.GetLastWriteTime(Path.Combine(app, "100002", "data.sc")) > start);
                 Assert.True(File.GetLastWriteTime(Path.Combine(app, "100002.zip")) > start);
                 Assert.Single(Directory.EnumerateFiles(Path.Combine(folder, "dropbox"), "100002.zip", SearchOption.AllDirectories));
@@ -92,11 +98,11 @@ namespace SketchChim.Tests.Part008
             {
                 Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", null);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
                 Directory.Delete(folder, true);
-                if (settingsBefore != null)
-                    File.WriteAllText(cloudSettings, settingsBefore);
-                // The demo data as the other tests read it: the floors and
+                // The demo data as the other tests read it: the chimney's diameter, the floors and
                 // the chimney group of the building, no floors or sketch that the save added.
+                Execute("UPDATE RAUCHFANG SET DURCHMESSER1 = @D WHERE ID = @ID", 18, 61);
                 Execute("UPDATE STOCKWERK SET GEBAEUDEID = @G WHERE ID = @A OR ID = @B", 31, 41, 42);
                 Execute("UPDATE RAUCHFANGGRUPPE SET GEBAEUDEID = @G WHERE ID = @ID", 31, 51);
                 Execute("DELETE FROM STOCKWERK WHERE GEBAEUDEID = @G AND ID <> @A AND ID <> @B", 31, 41, 42);
