@@ -27,11 +27,9 @@ namespace SketchChim.Tests.Part008
             // A sketch the user keeps in Dropbox.
             Directory.CreateDirectory(Path.Combine(folder, "dropbox", "files", "100003"));
             File.WriteAllText(Path.Combine(folder, "dropbox", "files", "100003", "100003.zip"), "sketch");
-            // The program's cloud settings and the migration's download folder, as other runs find them.
-            var app = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SketchChim");
-            var cloudSettings = Path.Combine(app, "CloudSettings.json");
-            var settingsBefore = File.Exists(cloudSettings) ? File.ReadAllText(cloudSettings) : null;
-            var importBefore = Directory.Exists(Path.Combine(app, "Import"));
+            // A local data folder of its own: no cloud settings yet, as on the first run.
+            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
             Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(check).AbsoluteUri);
             Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", Path.Combine(folder, "dropbox"));
             Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", Path.Combine(folder, "drive"));
@@ -83,11 +81,8 @@ namespace SketchChim.Tests.Part008
                 Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", null);
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", null);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
                 Directory.Delete(folder, true);
-                if (settingsBefore != null)
-                    File.WriteAllText(cloudSettings, settingsBefore);
-                if (!importBefore && Directory.Exists(Path.Combine(app, "Import")))
-                    Directory.Delete(Path.Combine(app, "Import"), true);
             }
         }
     }
