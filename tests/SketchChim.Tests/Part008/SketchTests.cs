@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Amporis.Xamarin.Forms.ColorPicker;
@@ -127,34 +128,60 @@ namespace SketchChim.Tests.Part008
         }
 
         [Fact]
-        public void ThePropertyPanelChangesARecordAndItsColourPickerAColour()
+        public void ThePropertyPanelChangesARecordShowsTheBackgroundAndItsColourPickerAColour()
         {
-            StartedProgram.Run(new[] { "100002" }, async host =>
+            // The site plan's background as the user's earlier save left it: a blue image.
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "props-" + Guid.NewGuid().ToString("N"))).FullName;
+            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            using (var background = new SKBitmap(400, 400))
+            using (var file = File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "SketchChim", "100002")).FullName, "background.jpg")))
             {
-                await Show(host);
-                long pixels = await Pixels(host);
-                var building = SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>().First();
-                await Tap(host, new SCPoint(-60, -60));
+                background.Erase(SKColors.Blue);
+                background.Encode(file, SKEncodedImageFormat.Jpeg, 90);
+            }
+            try
+            {
+                StartedProgram.Run(new[] { "100002" }, async host =>
+                {
+                    await Show(host);
+                    long pixels = await Pixels(host);
+                    int shown = blue;
+                    Assert.True(shown > 0);
+                    var building = SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>().First();
+                    await Tap(host, new SCPoint(-60, -60));
 
-                // The panel's switch and entry, as its cells show them.
-                (await Cell<Switch>(host, "Transparente Füllung")).IsToggled = true;
-                Assert.Equal(true, building.GetProperty("Transparente Füllung").Value);
-                (await Cell<Entry>(host, "Bezeichnung")).Text = "Nordhaus";
-                Assert.Equal("Nordhaus", building.GetProperty("Bezeichnung").Value);
-                pixels = await Changed(host, pixels);
+                    // The panel's switch and entry, as its cells show them.
+                    (await Cell<Switch>(host, "Transparente Füllung")).IsToggled = true;
+                    Assert.Equal(true, building.GetProperty("Transparente Füllung").Value);
+                    (await Cell<Entry>(host, "Bezeichnung")).Text = "Nordhaus";
+                    Assert.Equal("Nordhaus", building.GetProperty("Bezeichnung").Value);
+                    pixels = await Changed(host, pixels);
 
-                // A stroke drawn and selected; the colour picker in its panel turns it red.
-                await Tap(host, new SCPoint(0, 600));
-                await Step(host, "Zeichnung", null);
-                await Stroke(host, new SCPoint(-450, 0), new SCPoint(-400, 0), new SCPoint(-350, 0));
-                await Step(host, "Fertigstellen", null);
-                var drawing = SketchDataObjekt.GetRecordsAsList().OfType<SCZeichnungRecord>().Last();
-                await Tap(host, new SCPoint(-60, -60));
-                await TapOn(host, drawing);
-                (await Cell<ColorPickerEntry>(host, "Linienfarbe")).Color = Color.Red;
-                Assert.Equal(Color.Red.ToHex(), ((SCColor)drawing.GetProperty("Linienfarbe").Value).GetColor());
-                await Changed(host, pixels);
-            });
+                    // The background (a tap beside the buildings) hidden through its panel.
+                    await Tap(host, new SCPoint(0, 600));
+                    (await Cell<Switch>(host, "Zeige Maps")).IsToggled = false;
+                    pixels = await Changed(host, pixels);
+                    Assert.True(blue < shown / 10);
+
+                    // A stroke drawn and selected; the colour picker in its panel turns it red.
+                    await Tap(host, new SCPoint(0, 600));
+                    await Step(host, "Zeichnung", null);
+                    await Stroke(host, new SCPoint(-450, 0), new SCPoint(-400, 0), new SCPoint(-350, 0));
+                    await Step(host, "Fertigstellen", null);
+                    var drawing = SketchDataObjekt.GetRecordsAsList().OfType<SCZeichnungRecord>().Last();
+                    await Tap(host, new SCPoint(-60, -60));
+                    await TapOn(host, drawing);
+                    (await Cell<ColorPickerEntry>(host, "Linienfarbe")).Color = Color.Red;
+                    Assert.Equal(Color.Red.ToHex(), ((SCColor)drawing.GetProperty("Linienfarbe").Value).GetColor());
+                    await Changed(host, pixels);
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+                Directory.Delete(folder, true);
+            }
         }
 
         /// <summary>
@@ -180,7 +207,7 @@ namespace SketchChim.Tests.Part008
         /// <summary>
         /// Chooses the menu and taps the points; a record of the type given is added.
         /// </summary>
-        private static async Task Step(ViewGeneratorSketchChimStart host, string menu, Type added, params SCPoint[] taps)
+        internal static async Task Step(ViewGeneratorSketchChimStart host, string menu, Type added, params SCPoint[] taps)
         {
             var before = SketchDataObjekt.GetRecordsAsList().ToList();
             await Choose(host, menu);
@@ -211,7 +238,7 @@ namespace SketchChim.Tests.Part008
         /// <summary>
         /// The window shows the page: its canvas at the page's size, each drawn frame noted.
         /// </summary>
-        private static async Task Show(ViewGeneratorSketchChimStart host)
+        internal static async Task Show(ViewGeneratorSketchChimStart host)
         {
             var canvas = Canvas(host);
             canvas.Layout(new Rectangle(0, 0, Page(host).Size.Width, Page(host).Size.Height));
@@ -221,6 +248,8 @@ namespace SketchChim.Tests.Part008
 
         private static long drawn;
 
+        private static int blue;
+
         private static void Painted(object sender, SKPaintSurfaceEventArgs e)
         {
             using (var image = e.Surface.Snapshot())
@@ -229,7 +258,10 @@ namespace SketchChim.Tests.Part008
                 var pixels = bitmap.Pixels;
                 // A frame the program skipped stays empty.
                 if (pixels.Any(p => p != SKColors.Empty))
+                {
                     drawn = pixels.Where(p => p != SKColors.White).Sum(p => (long)(uint)p);
+                    blue = pixels.Count(p => p.Blue > 200 && p.Red < 60 && p.Green < 60);
+                }
             }
         }
 
