@@ -21,6 +21,10 @@ namespace SkiaSharp.Views.Forms
 
         private int painting;
 
+        // The view's pixels, kept from paint to paint as a platform view keeps its back buffer: a
+        // paint's surface starts on the frame the last paint left (a new size gets new pixels).
+        private SKBitmap pixels;
+
         /// <summary>
         /// Paints once: the size is the laid-out size, else the requested size; a view with no size
         /// paints nothing. A call while a paint is running (from the paint itself or from another
@@ -38,7 +42,12 @@ namespace SkiaSharp.Views.Forms
             try
             {
                 var info = new SKImageInfo(width, height);
-                using (var surface = SKSurface.Create(info))
+                if (pixels == null || pixels.Width != width || pixels.Height != height)
+                {
+                    pixels?.Dispose();
+                    pixels = new SKBitmap(info);
+                }
+                using (var surface = SKSurface.Create(info, pixels.GetPixels(), pixels.RowBytes))
                 {
                     CanvasSize = new SKSize(width, height);
                     OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));

@@ -1,6 +1,7 @@
 // Stand-in for a Xamarin.Forms platform (the WPF platform is not served here): the platform
 // services of a headless run of the WPF host (RuntimePlatform is WPF). The main thread is the
-// caller's thread, timers run on the thread pool, named sizes and colours take fixed desktop
+// thread that set the platform up: an action for it goes to that thread's synchronization context
+// (the host's dispatcher) when it has one, else it runs on the caller's thread; timers run on the thread pool, named sizes and colours take fixed desktop
 // values, and streams come from local files.
 using System;
 using System.IO;
@@ -22,9 +23,14 @@ namespace Xamarin.Forms.Platform.Headless
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
+        private readonly SynchronizationContext mainThread = SynchronizationContext.Current;
+
         public void BeginInvokeOnMainThread(Action action)
         {
-            action();
+            if (mainThread != null)
+                mainThread.Post(_ => action(), null);
+            else
+                action();
         }
 
         public Ticker CreateTicker()
