@@ -1,8 +1,8 @@
 // Stand-in for a Xamarin.Forms platform (the WPF platform is not served here): the platform
 // services of a headless run of the WPF host (RuntimePlatform is WPF). The main thread is the
-// thread that set the platform up: an action for it goes to that thread's synchronization context
-// (the host's dispatcher) when it has one, else it runs on the caller's thread; timers run on the thread pool, named sizes and colours take fixed desktop
-// values, and streams come from local files.
+// thread that set the platform up: work for it is posted to that thread's synchronization context
+// (the host's dispatcher), or runs on the caller's thread where it has none. Timers run on the
+// thread pool, named sizes and colours take fixed desktop values, and streams come from local files.
 using System;
 using System.IO;
 using System.Reflection;
