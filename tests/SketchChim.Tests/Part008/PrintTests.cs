@@ -30,9 +30,9 @@ namespace SketchChim.Tests.Part008
 
             StartedProgram.Run(new[] { "100002" }, async host =>
             {
+                ShowSketch(host);
                 // The object's folder as it was opened, without an earlier print.
                 File.Delete(Path.Combine(ObjektFolder, "Sketch.pdf"));
-                ShowSketch(host);
                 host.Data.VMmain.PrintWindowCommand.Execute(null);
                 await WaitForBusy(BUSYCIRCLEID.CREATE_PDF);
             });
@@ -56,11 +56,12 @@ namespace SketchChim.Tests.Part008
         {
             StartedProgram.Run(new[] { "100002" }, async host =>
             {
-                File.Delete(Path.Combine(ObjektFolder, "Snapshot.png"));
                 ShowSketch(host);
                 // The user waits until the sketch is drawn in place.
                 for (int i = 0; i < 300 && !(host.Data.VMmain.paintedView.BoundingBoxesCorrect && host.Data.VMmain.paintedView.AllTextDrawn); i++)
                     await Task.Delay(100);
+                // The object's folder as it was opened, without an earlier image.
+                File.Delete(Path.Combine(ObjektFolder, "Snapshot.png"));
                 host.Data.VMmain.AsImageCommand.Execute(null);
                 for (int i = 0; i < 50 && !File.Exists(Path.Combine(ObjektFolder, "Snapshot.png")); i++)
                     await Task.Delay(100);
