@@ -164,11 +164,11 @@ namespace SketchChim.Records
             if (scale == null)
             {
                 // googleImageConfig starts with '&', so it can follow the centre value directly.
-                return "http://maps.googleapis.com/maps/api/staticmap?center=" + searchpattern + googleImageConfig;
+                return SCOVObjekt.GoogleMapsUrl + "maps/api/staticmap?center=" + searchpattern + googleImageConfig;
             }
             else
             {
-                return "http://maps.googleapis.com/maps/api/staticmap?center=" + scale.latitude + "," + scale.longitude + googleImageConfig;
+                return SCOVObjekt.GoogleMapsUrl + "maps/api/staticmap?center=" + scale.latitude + "," + scale.longitude + googleImageConfig;
             }
         }
         
@@ -181,16 +181,22 @@ namespace SketchChim.Records
             return Properties.FirstOrDefault(x => x.Name.VisibleName.Equals("Nummer")).Value.ToString().Replace(" ",string.Empty).Replace(".", string.Empty);
         }
 
+        /// <summary>
+        /// The map image service the background is downloaded from: the setting
+        /// SKETCHCHIM_HERE_MAPS_URL, else the public service. Google's is SCOVObjekt.GoogleMapsUrl.
+        /// </summary>
+        public static string HereMapsUrl => Environment.GetEnvironmentVariable("SKETCHCHIM_HERE_MAPS_URL") ?? "https://image.maps.ls.hereapi.com/";
+
         public string GetHereUrl()
         {
             if (scale == null)
             {
                 // hereImageConfig ends with '&', so the address parameters follow it directly.
-                return "https://image.maps.ls.hereapi.com/mia/1.6/mapview?"+ hereImageConfig + heresearchAddress;
+                return HereMapsUrl + "mia/1.6/mapview?"+ hereImageConfig + heresearchAddress;
             }
             else
             {
-                return "https://image.maps.ls.hereapi.com/mia/1.6/mapview?c=" + scale.latitude + "," + scale.longitude + hereImageConfig;
+                return HereMapsUrl + "mia/1.6/mapview?c=" + scale.latitude + "," + scale.longitude + hereImageConfig;
             }
         }
 
