@@ -130,12 +130,14 @@ namespace SketchChim.Tests.Part008
         [Fact]
         public void ThePropertyPanelChangesARecordShowsTheBackgroundAndItsColourPickerAColour()
         {
-            // The site plan's background as the user's earlier save left it: a blue image.
+            // The site plan's background from the map service the setting names, on this machine:
+            // a blue image, with a local data folder of the run's own.
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "props-" + Guid.NewGuid().ToString("N"))).FullName;
             var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            Environment.SetEnvironmentVariable("SKETCHCHIM_HERE_MAPS_URL", new Uri(folder + "/maps/").AbsoluteUri);
             using (var background = new SKBitmap(400, 400))
-            using (var file = File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "SketchChim", "100002")).FullName, "background.jpg")))
+            using (var file = File.Create(Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "maps", "mia", "1.6")).FullName, "mapview")))
             {
                 background.Erase(SKColors.Blue);
                 background.Encode(file, SKEncodedImageFormat.Jpeg, 90);
@@ -179,6 +181,7 @@ namespace SketchChim.Tests.Part008
             }
             finally
             {
+                Environment.SetEnvironmentVariable("SKETCHCHIM_HERE_MAPS_URL", null);
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
                 Directory.Delete(folder, true);
             }
