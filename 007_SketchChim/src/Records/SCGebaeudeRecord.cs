@@ -280,12 +280,12 @@ namespace SketchChim.Records
 
                 if (result == null || (Math.Abs(result.longitude) < 0.001 && Math.Abs(result.latitude) < 0.001))
                 {
-                    string ourl = "https://nominatim.openstreetmap.org/search?q=" + street + ",+" + housenr + ",+" + village + ",+" + zipcode + "+&format=json&polygon=0&addressdetails=0&email=mapsATsketchapp.example";
+                    string ourl = SCOVObjekt.NominatimUrl + "search?q=" + street + ",+" + housenr + ",+" + village + ",+" + zipcode + "+&format=json&polygon=0&addressdetails=0&email=mapsATsketchapp.example";
                     result = await GetNominatimCoords(ourl);
                 }
                 if (result == null || (Math.Abs(result.longitude) < 0.001 && Math.Abs(result.latitude) < 0.001))
                 {
-                    string ourl = "https://maps.googleapis.com/maps/api/geocode/json?address=" + street + ",+" + housenr + ",+" + village + ",+" + zipcode + "&key=" + HtmlHelper.GOOGLE_API_KEY;
+                    string ourl = SCOVObjekt.GoogleMapsUrl + "maps/api/geocode/json?address=" + street + ",+" + housenr + ",+" + village + ",+" + zipcode + "&key=" + HtmlHelper.GOOGLE_API_KEY;
                     result = await GetGoogleCoords(ourl);
                 }
             }
@@ -837,7 +837,7 @@ namespace SketchChim.Records
                 SCProperty plzProp = this.Properties.FirstOrDefault(x => x.Name.VisibleName.Equals("Plz"));
                 string zipcode = string.IsNullOrEmpty(plzProp?.Value?.ToString()) ? "" : plzProp?.Value?.ToString().Replace(' ', '+');
 
-                string url = "https://nominatim.openstreetmap.org/search?q=" + street + ",+" + housenr + ",+" + village + ",+" + zipcode + "+&format=json&polygon_geojson=1&addressdetails=0&email=mapsATsketchapp.example";
+                string url = SCOVObjekt.NominatimUrl + "search?q=" + street + ",+" + housenr + ",+" + village + ",+" + zipcode + "+&format=json&polygon_geojson=1&addressdetails=0&email=mapsATsketchapp.example";
 
                 // These calls block on .Result. GetCoordinates returns coordinates already
                 // multiplied by LongLatFactor, with the ring closed.

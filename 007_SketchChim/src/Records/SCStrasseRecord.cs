@@ -138,7 +138,7 @@ namespace SketchChim.Records
 
             // Strasse and Plz must not be null. A null Ort just leaves its part of the query
             // empty.
-            List<LongLatPoint> longlatlist = await GetCoordinates("highway", "https://nominatim.openstreetmap.org/search?q=" + objekt.Strasse.Replace(' ', '+') + ",+" +
+            List<LongLatPoint> longlatlist = await GetCoordinates("highway", SCOVObjekt.NominatimUrl + "search?q=" + objekt.Strasse.Replace(' ', '+') + ",+" +
                 objekt.Ort?.Replace(' ', '+') + ",+" + objekt.Plz.Replace(' ', '+') + "+&format=json&polygon=1&email=mapuserATmail.example");
             //empty or an empty polygon?
             if (longlatlist == null || longlatlist.Count < 2) { return; }
