@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using LorleVel;
 using SketchChim.Pages;
 using SketchChim.SCViewModel;
+using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 
 namespace SketchChim.Start
@@ -67,7 +68,10 @@ namespace SketchChim.Start
                     view = ObjektList;
                     break;
                 case ConstSCViewType.SKETCH:
-                    view = new MainPage(contr);
+                    var sketch = new MainPage(contr);
+                    // The window gives the sketch its place on the screen.
+                    sketch.FindByName<SKCanvasView>("skia").Layout(new Rectangle(0, 0, 800, 600));
+                    view = sketch;
                     break;
                 case ConstSCViewType.CLOUDCONNECT:
                     view = new CloudConnectConsoleView(Data, ObjektList);

@@ -8,7 +8,6 @@ using Mivoza.Pdf.Content;
 using SketchChim.PlatformAdapter;
 using SketchChim.Start;
 using SkiaSharp;
-using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
 using Xunit;
 
@@ -30,7 +29,6 @@ namespace SketchChim.Tests.Part008
 
             StartedProgram.Run(new[] { "100002" }, async host =>
             {
-                ShowSketch(host);
                 // The object's folder as it was opened, without an earlier print.
                 File.Delete(Path.Combine(ObjektFolder, "Sketch.pdf"));
                 host.Data.VMmain.PrintWindowCommand.Execute(null);
@@ -56,7 +54,6 @@ namespace SketchChim.Tests.Part008
         {
             StartedProgram.Run(new[] { "100002" }, async host =>
             {
-                ShowSketch(host);
                 // The user waits until the sketch is drawn in place.
                 for (int i = 0; i < 300 && !(host.Data.VMmain.paintedView.BoundingBoxesCorrect && host.Data.VMmain.paintedView.AllTextDrawn); i++)
                     await Task.Delay(100);
@@ -72,14 +69,6 @@ namespace SketchChim.Tests.Part008
                 Assert.Equal(800, bitmap.Width);
                 Assert.True(bitmap.Pixels.Distinct().Count() > 1);
             }
-        }
-
-        /// <summary>
-        /// The sketch page's canvas at the size of its place in the window, as the host lays it out.
-        /// </summary>
-        private static void ShowSketch(ViewGeneratorSketchChimStart host)
-        {
-            host.Views.OfType<MainPage>().Single().FindByName<SKCanvasView>("skia").Layout(new Rectangle(0, 0, 800, 600));
         }
 
         /// <summary>
