@@ -63,12 +63,34 @@ namespace SketchChim.Tests.Part008
                 await Step(host, "Fertigstellen", null);
                 Assert.NotEqual(rotation, north.Value);
                 pixels = await Changed(host, pixels);
+                // The north arrow (the ring in the canvas's top right corner): the alignment fixed it;
+                // released in its panel, a drag along its ring turns it.
+                var ring = (SCCNorthCircle)SketchDataObjekt.GetRecordsAsList().OfType<SCNorthArrowRecord>().Single().GrundrissVP.GetContainer();
+                var rim = ring.FinalMatrix.MapPoint((ring.SavedRadius + ring.SavedOuterRadius) / 2, 0);
+                await Drag(host, rim, rim);
+                (await Cell<Switch>(host, "Fixiert")).IsToggled = false;
+                rotation = north.Value;
+                await Drag(host, rim, ring.FinalMatrix.MapPoint(0, (ring.SavedRadius + ring.SavedOuterRadius) / 2));
+                Assert.NotEqual(rotation, north.Value);
+                pixels = await Changed(host, pixels);
 
                 // The plan's own menu (a tap beside the buildings): a note, a photo, a drawing.
                 await Tap(host, new SCPoint(0, 600));
                 await Step(host, "Notiz", typeof(SCNotizRecord), new SCPoint(-300, 300));
                 await Tap(host, new SCPoint(0, 600));
                 await Step(host, "Foto veknüpfen", typeof(SCFotoRecord), new SCPoint(-300, -300));
+                // Its picture chosen in the file picker: the record points at the copy taken.
+                var photo = SketchDataObjekt.GetRecordsAsList().OfType<SCFotoRecord>().Last();
+                ConsoleViewDependency.PickedFile = Path.Combine(Path.GetTempPath(), "foto-" + Guid.NewGuid().ToString("N") + ".png");
+                using (var picture = new SKBitmap(20, 20))
+                using (var file = File.Create(ConsoleViewDependency.PickedFile))
+                    picture.Encode(file, SKEncodedImageFormat.Png, 100);
+                await TapOn(host, photo);
+                await Step(host, "Foto auswählen", null);
+                var copy = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SketchChim", (string)photo.GetProperty("Pfad").Value);
+                Assert.Equal(File.ReadAllBytes(ConsoleViewDependency.PickedFile), File.ReadAllBytes(copy));
+                File.Delete(ConsoleViewDependency.PickedFile);
+                File.Delete(copy);
                 await Tap(host, new SCPoint(0, 600));
                 await Step(host, "Zeichnung", null);
                 var before = SketchDataObjekt.GetRecordsAsList().OfType<SCZeichnungRecord>().Count();
@@ -321,6 +343,16 @@ namespace SketchChim.Tests.Part008
             foreach (var location in locations.Skip(1))
                 await Touch(host, TouchActionType.Moved, location);
             await Touch(host, TouchActionType.Released, locations.Last());
+        }
+
+        /// <summary>
+        /// A finger pressed on one pixel of the canvas, moved to another and lifted there.
+        /// </summary>
+        private static async Task Drag(ViewGeneratorSketchChimStart host, SKPoint from, SKPoint to)
+        {
+            await Touch(host, TouchActionType.Pressed, new Point(from.X / Device.Info.ScalingFactor, from.Y / Device.Info.ScalingFactor));
+            await Touch(host, TouchActionType.Moved, new Point(to.X / Device.Info.ScalingFactor, to.Y / Device.Info.ScalingFactor));
+            await Touch(host, TouchActionType.Released, new Point(to.X / Device.Info.ScalingFactor, to.Y / Device.Info.ScalingFactor));
         }
 
         private static async Task Touch(ViewGeneratorSketchChimStart host, TouchActionType type, Point location)
