@@ -22,6 +22,11 @@ namespace SketchChim.Tests.Part008
         /// </summary>
         public static void Run(string[] args, Func<ViewGeneratorSketchChimStart, Task> run)
         {
+            // The map services and geocoders are on this machine; a test that needs answers
+            // points them at its own listener.
+            foreach (var setting in new[] { "SKETCHCHIM_NOMINATIM_URL", "SKETCHCHIM_GOOGLE_MAPS_URL", "SKETCHCHIM_HERE_MAPS_URL" })
+                if (Environment.GetEnvironmentVariable(setting) == null)
+                    Environment.SetEnvironmentVariable(setting, "http://localhost:1/");
             var domain = AppDomain.CreateDomain("SketchChim " + Guid.NewGuid(), null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
