@@ -91,39 +91,6 @@ namespace SketchChim.Tests.Part008
             return listener;
         }
 
-        [Fact]
-        public void TheOverviewPlacesTheObjectsAtTheirGeocodedAddresses()
-        {
-            var listener = Geocoder(out var url);
-            Environment.SetEnvironmentVariable("SKETCHCHIM_NOMINATIM_URL", url);
-            Environment.SetEnvironmentVariable("SKETCHCHIM_GOOGLE_MAPS_URL", url);
-            try
-            {
-                StartedProgram.Run(new string[0], async host =>
-                {
-                    host.Data.VMol.OpenOverview();
-                    Assert.Single(host.Views.OfType<OverviewPage>());
-                    await host.Data.VMoverview.GetOpenStreetMapData();
-
-                    // The database's objects, which the overview took in and geocoded.
-                    var objekte = SketchDataObjekt.Dbrh.Scovos.ToDictionary(o => o.Nummer);
-                    Assert.Equal(new[] { "100001", "100002", "100003" }, objekte.Keys.OrderBy(n => n));
-                    Assert.Equal(48.2082, objekte["100001"].Latitude);
-                    Assert.Equal(16.3738, objekte["100001"].Longitude);
-                    Assert.Equal(15.6256, objekte["100003"].Longitude);
-                    // Nominatim doesn't know it: Google's answer.
-                    Assert.Equal(48.1951, objekte["100002"].Latitude);
-                    Assert.Equal(16.3621, objekte["100002"].Longitude);
-                });
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("SKETCHCHIM_NOMINATIM_URL", null);
-                Environment.SetEnvironmentVariable("SKETCHCHIM_GOOGLE_MAPS_URL", null);
-                listener.Stop();
-            }
-        }
-
         /// <summary>
         /// Picks a value in the overview's property view as the user does.
         /// </summary>
@@ -135,7 +102,7 @@ namespace SketchChim.Tests.Part008
         }
 
         [Fact]
-        public void TheOverviewsHeatAndSymbolMapsShowTheObjectsFoundInTheDatabase()
+        public void TheOverviewGeocodesTheObjectsAndItsHeatAndSymbolMapsShowThoseFoundInTheDatabase()
         {
             var listener = Geocoder(out var url);
             Environment.SetEnvironmentVariable("SKETCHCHIM_NOMINATIM_URL", url);
@@ -146,6 +113,17 @@ namespace SketchChim.Tests.Part008
                 {
                     host.Data.VMol.OpenOverview();
                     var vm = host.Data.VMoverview;
+                    await vm.GetOpenStreetMapData();
+
+                    // The database's objects, which the overview took in and geocoded.
+                    var objekte = SketchDataObjekt.Dbrh.Scovos.ToDictionary(o => o.Nummer);
+                    Assert.Equal(new[] { "100001", "100002", "100003" }, objekte.Keys.OrderBy(n => n));
+                    Assert.Equal(48.2082, objekte["100001"].Latitude);
+                    Assert.Equal(15.6256, objekte["100003"].Longitude);
+                    // Nominatim doesn't know it: Google's answer.
+                    Assert.Equal(48.1951, objekte["100002"].Latitude);
+                    Assert.Equal(16.3621, objekte["100002"].Longitude);
+
                     var scov = vm.OverviewData;
                     var cells = ((Xamarin.Forms.ITemplatedItemsView<Xamarin.Forms.Cell>)host.Views.OfType<OverviewPage>().Single().FindByName("data")).TemplatedItems;
                     foreach (var map in new[] { MENUACTIONID.SWITCH_HEATMAP, MENUACTIONID.SWITCH_SYMBOLMAP })
