@@ -21,16 +21,12 @@ namespace SketchChim.Tests.Part008
         [Fact]
         public void TheCloudScreenConnectsBothCloudsMigratesDropboxToDriveAndDisconnects()
         {
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cloud-" + Guid.NewGuid().ToString("N"))).FullName;
-            var check = Path.Combine(folder, "online.html");
-            File.WriteAllText(check, "online");
+            // A local data folder of its own: no cloud settings yet, as on the first run.
+            var run = new OnlineDataFolder();
+            var folder = run.Folder;
             // A sketch the user keeps in Dropbox.
             Directory.CreateDirectory(Path.Combine(folder, "dropbox", "files", "100003"));
             File.WriteAllText(Path.Combine(folder, "dropbox", "files", "100003", "100003.zip"), "sketch");
-            // A local data folder of its own: no cloud settings yet, as on the first run.
-            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
-            Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(check).AbsoluteUri);
             Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", Path.Combine(folder, "dropbox"));
             Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", Path.Combine(folder, "drive"));
             try
@@ -78,11 +74,9 @@ namespace SketchChim.Tests.Part008
             }
             finally
             {
-                Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", null);
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", null);
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
-                Directory.Delete(folder, true);
+                run.Dispose();
             }
         }
     }

@@ -29,11 +29,8 @@ namespace SketchChim.Tests.Part008
         [Fact]
         public void AnObjectOpensFromTheDatabaseFromItsLocalZipAndFromTheCloudsZip()
         {
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "open-" + Guid.NewGuid().ToString("N"))).FullName;
-            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
-            File.WriteAllText(Path.Combine(folder, "online.html"), "online");
-            Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(Path.Combine(folder, "online.html")).AbsoluteUri);
+            var run = new OnlineDataFolder();
+            var folder = run.Folder;
             Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", Path.Combine(folder, "drive"));
             try
             {
@@ -84,10 +81,8 @@ namespace SketchChim.Tests.Part008
             }
             finally
             {
-                Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", null);
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
-                Directory.Delete(folder, true);
+                run.Dispose();
             }
         }
 

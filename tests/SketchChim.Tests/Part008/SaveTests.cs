@@ -57,14 +57,11 @@ namespace SketchChim.Tests.Part008
         [Fact]
         public void SaveWritesTheSketchsRowDataScTheZipAndTheDropboxUpload()
         {
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N"))).FullName;
-            File.WriteAllText(Path.Combine(folder, "online.html"), "online");
             // A local data folder of its own: the object opens from the database, as the first time.
-            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
+            var run = new OnlineDataFolder();
+            var folder = run.Folder;
             var app = Path.Combine(folder, "SketchChim");
             var start = DateTime.Now.AddSeconds(-1);
-            Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(Path.Combine(folder, "online.html")).AbsoluteUri);
             Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", Path.Combine(folder, "dropbox"));
             try
             {
@@ -96,10 +93,8 @@ namespace SketchChim.Tests.Part008
             }
             finally
             {
-                Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", null);
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
-                Directory.Delete(folder, true);
+                run.Dispose();
                 // The demo data as the other tests read it: the chimney's diameter, the floors and
                 // the chimney group of the building, no floors or sketch that the save added.
                 Execute("UPDATE RAUCHFANG SET DURCHMESSER1 = @D WHERE ID = @ID", 18, 61);
