@@ -182,6 +182,14 @@ namespace SketchChim.Tests.Part008
                     Assert.Equal("Nordhaus", building.GetProperty("Bezeichnung").Value);
                     pixels = await Changed(host, pixels);
 
+                    // A chimney's number cell: a number is taken, a typing slip keeps it.
+                    var chimney = SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().Single(r => r.GetId() == 61);
+                    await TapOn(host, chimney);
+                    var diameter = await Cell<Entry>(host, "Durchmesser1");
+                    diameter.Text = "21";
+                    diameter.Text = "2x4";
+                    Assert.Equal(21f, chimney.GetProperty("Durchmesser1").Value);
+
                     // The background (a tap beside the buildings) hidden through its panel.
                     await Tap(host, new SCPoint(0, 600));
                     (await Cell<Switch>(host, "Zeige Maps")).IsToggled = false;
@@ -212,7 +220,7 @@ namespace SketchChim.Tests.Part008
         /// <summary>
         /// The control of the property panel's cell for the selected record's property.
         /// </summary>
-        private static async Task<T> Cell<T>(ViewGeneratorSketchChimStart host, string name) where T : View
+        internal static async Task<T> Cell<T>(ViewGeneratorSketchChimStart host, string name) where T : View
         {
             // The panel shows the selection once the program has dispatched it.
             for (int i = 0; i < 20 && !host.Data.VMmain.PropView.Properties.Any(p => p.Name.ToString() == name); i++)
@@ -318,7 +326,7 @@ namespace SketchChim.Tests.Part008
         /// <summary>
         /// A tap on the middle of the record as the canvas shows it.
         /// </summary>
-        private static async Task TapOn(ViewGeneratorSketchChimStart host, ISCDrawRecord record)
+        internal static async Task TapOn(ViewGeneratorSketchChimStart host, ISCDrawRecord record)
         {
             var outline = record.GetPath(host.Data.VMmain.ViewAufriss ? ViewType.Aufriss : ViewType.Grundriss, out _);
             var middle = record.GetFinalMatrix().MapPoint((outline.Min(p => p.X) + outline.Max(p => p.X)) / 2, (outline.Min(p => p.Y) + outline.Max(p => p.Y)) / 2);

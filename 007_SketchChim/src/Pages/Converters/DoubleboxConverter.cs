@@ -5,7 +5,8 @@ using Xamarin.Forms;
 namespace SketchChim
 {
     /// <summary>
-    /// Shows a decimal number (double) in an entry; text that is no number gives null.
+    /// Shows a decimal number (double) in an entry; text that is no number is handed on
+    /// as it is, for the property to refuse.
     /// </summary>
     public class DoubleboxConverter : IValueConverter
     {
@@ -16,7 +17,7 @@ namespace SketchChim
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return double.TryParse(value as string, NumberStyles.Float, culture, out var d) ? (object)d : null;
+            return double.TryParse(value as string, NumberStyles.Float, culture, out var d) ? (object)d : value;
         }
     }
 }

@@ -5,7 +5,8 @@ using Xamarin.Forms;
 namespace SketchChim
 {
     /// <summary>
-    /// Shows a short decimal number (float) in an entry; text that is no number gives null.
+    /// Shows a short decimal number (float) in an entry; text that is no number is handed on
+    /// as it is, for the property to refuse.
     /// </summary>
     public class FloatboxConverter : IValueConverter
     {
@@ -16,7 +17,7 @@ namespace SketchChim
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return float.TryParse(value as string, NumberStyles.Float, culture, out var f) ? (object)f : null;
+            return float.TryParse(value as string, NumberStyles.Float, culture, out var f) ? (object)f : value;
         }
     }
 }

@@ -5,7 +5,8 @@ using Xamarin.Forms;
 namespace SketchChim
 {
     /// <summary>
-    /// Shows a whole number in an entry; text that is no whole number gives null.
+    /// Shows a whole number in an entry; text that is no whole number is handed on
+    /// as it is, for the property to refuse.
     /// </summary>
     public class NumberboxConverter : IValueConverter
     {
@@ -16,7 +17,7 @@ namespace SketchChim
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return int.TryParse(value as string, NumberStyles.Integer, culture, out var i) ? (object)i : null;
+            return int.TryParse(value as string, NumberStyles.Integer, culture, out var i) ? (object)i : value;
         }
     }
 }
