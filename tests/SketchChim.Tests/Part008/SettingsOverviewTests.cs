@@ -10,6 +10,7 @@ using SketchChim.Records.SCVisualizations;
 using SketchChim.Pages;
 using SketchChim.SCProperties;
 using SketchChim.SCViewModel;
+using Xamarin.Forms;
 using Xunit;
 
 namespace SketchChim.Tests.Part008
@@ -22,7 +23,7 @@ namespace SketchChim.Tests.Part008
         private static readonly string SettingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SketchChim", "Settings.json");
 
         [Fact]
-        public void APropertyAddedOnTheSettingsPagesIsSavedAndReadBack()
+        public void APropertyAddedOnTheSettingsPagesShowsInThePanelAfterANewStart()
         {
             var before = File.Exists(SettingsFile) ? File.ReadAllText(SettingsFile) : null;
             try
@@ -31,23 +32,27 @@ namespace SketchChim.Tests.Part008
                 {
                     SketchDataObjekt.Controller.HandleAction(SketchChim.ConstSCViewType.SETTINGS, null);
                     var settings = host.Views.OfType<SettingsPage>().Single();
+                    // A chimney's property, its name typed into the page's entry.
+                    settings.FindByName<Picker>("RecordTypes").SelectedItem = host.Data.VMsettings.RecordTypes.Single(t => t.Reference == StaticPropInfo.REC_RAUCHFANG);
                     settings.AddProperty(null, EventArgs.Empty);
                     var props = host.Views.OfType<PropertySettingsPage>().Single();
                     var vm = host.Data.VMpropsettings;
-                    vm.SelectedPropertyDescriptor.PropertyName = "Kehrtermin";
+                    ((Grid)props.Content).Children.OfType<Entry>().Single().Text = "Kehrtermin";
                     vm.SelectedPropertyDescriptor.Typ = vm.MTypes.First(t => t.SytemType == typeof(string));
                     props.AddAppearance(null, EventArgs.Empty);
-                    vm.SelectedPropertyDescriptor.Appearances.Last().Type = Appearance.APPEARANCETYPES.First(t => t.appearance == AppearanceEnum.ON_GROUNDPLAN);
+                    vm.SelectedPropertyDescriptor.Appearances.Last().Type = Appearance.APPEARANCETYPES.First(t => t.appearance == AppearanceEnum.ON_PROPERTYVIEW);
                     props.SaveProperty(null, EventArgs.Empty);
                     settings.SaveSettings(null, EventArgs.Empty);
+                    await Task.CompletedTask;
+                });
 
-                    host.Data.VMsettings.SetDefaultSettings();
-                    Assert.DoesNotContain(host.Data.VMsettings.SCPropConf.Configurations, d => d.PropertyName == "Kehrtermin");
-                    Assert.True(host.Data.VMsettings.LoadSettings());
-                    var read = host.Data.VMsettings.SCPropConf.Configurations.Single(d => d.PropertyName == "Kehrtermin");
-                    Assert.Equal(typeof(string), read.PropType);
-                    Assert.Equal(AppearanceEnum.ON_GROUNDPLAN, read.Appearances.Last().Type.appearance);
-                    await System.Threading.Tasks.Task.CompletedTask;
+                // A new start: the chimney's panel shows it as a text.
+                StartedProgram.Run(new[] { "100002" }, async host =>
+                {
+                    await SketchTests.Show(host);
+                    await SketchTests.TapOn(host, SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().Single(r => r.GetId() == 61));
+                    var cell = await SketchTests.Cell<Entry>(host, "Kehrtermin");
+                    Assert.Equal(typeof(string), ((SCProperty)cell.BindingContext).Typ);
                 });
             }
             finally
