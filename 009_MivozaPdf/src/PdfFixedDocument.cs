@@ -31,6 +31,7 @@ namespace Mivoza.Pdf
         private PdfDocumentFileAttachmentCollection fileAttachments;
         private PdfNamedDestinationCollection namedDestinations;
         private PdfAction openAction;
+        private PdfOutputIntentCollection outputIntents;
 
         /// <summary>
         /// Creates an empty document.
@@ -97,6 +98,12 @@ namespace Mivoza.Pdf
             javaScriptBlocks = new PdfJavaScriptBlockCollection(catalog);
             fileAttachments = new PdfDocumentFileAttachmentCollection(catalog);
             namedDestinations = new PdfNamedDestinationCollection(catalog, false);
+            openAction = PdfAction.CreateAction(catalog[PdfNames.OpenAction] as PdfCosDictionary);
+            PdfCosArray intents = catalog[PdfNames.OutputIntents] as PdfCosArray;
+            if (intents != null)
+            {
+                outputIntents = new PdfOutputIntentCollection(intents);
+            }
         }
 
         #region Properties
@@ -159,6 +166,19 @@ namespace Mivoza.Pdf
             {
                 xmpMetadata = value;
                 Catalog[PdfNames.Metadata] = value != null ? value.ConnectPage : null;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the output intents of the document (the catalog's /OutputIntents).
+        /// </summary>
+        public PdfOutputIntentCollection OutputIntents
+        {
+            get { return outputIntents; }
+            set
+            {
+                outputIntents = value;
+                Catalog[PdfNames.OutputIntents] = value != null ? value.InsertPath : null;
             }
         }
 

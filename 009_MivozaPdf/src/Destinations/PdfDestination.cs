@@ -15,9 +15,10 @@ namespace Mivoza.Pdf.Destinations
             destinationArray = new PdfCosArray();
             destinationArray.Add(new PdfCosNull());
             destinationArray.Add(new PdfCosName("/XYZ"));
-            destinationArray.Add(new PdfCosNumber(0));
-            destinationArray.Add(new PdfCosNumber(0));
-            destinationArray.Add(new PdfCosNumber(0));
+            // Left, top and zoom stay null (unchanged by the viewer) until they are given.
+            destinationArray.Add(new PdfCosNull());
+            destinationArray.Add(new PdfCosNull());
+            destinationArray.Add(new PdfCosNull());
         }
 
         /// <summary>

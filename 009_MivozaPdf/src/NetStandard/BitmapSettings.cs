@@ -98,9 +98,19 @@ namespace Mivoza.Pdf.NetStandard
                 MemoryStream encoded = new MemoryStream();
                 encoded.WriteByte(0x78);
                 encoded.WriteByte(0x9C);
-                using (DeflateStream deflater = new DeflateStream(encoded, CompressionMode.Compress, true))
+                if (data.Length == 0)
                 {
-                    deflater.Write(data, 0, data.Length);
+                    // DeflateStream writes no block for no input; the data needs one final block
+                    // (an empty fixed-Huffman block).
+                    encoded.WriteByte(0x03);
+                    encoded.WriteByte(0x00);
+                }
+                else
+                {
+                    using (DeflateStream deflater = new DeflateStream(encoded, CompressionMode.Compress, true))
+                    {
+                        deflater.Write(data, 0, data.Length);
+                    }
                 }
                 uint adler = Adler32(data);
                 encoded.WriteByte((byte)(adler >> 24));

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Actions;
@@ -11,7 +13,7 @@ namespace SketchChim.Tests.Part009
     public class PdfInteractiveTests
     {
         [Fact]
-        public void WritesAnnotationsActionsOutlineAttachmentMetadataAndViewerPreferences()
+        public void WritesAnnotationsActionsOutlineAttachmentMetadataViewerPreferencesAndOutputIntents()
         {
             PdfFixedDocument document = new PdfFixedDocument();
             PdfPage first = new PdfPage();
@@ -44,11 +46,18 @@ namespace SketchChim.Tests.Part009
             document.DocumentInformation.Title = "Objekt 4711";
             document.XmpMetadata = new PdfXmpMetadata();
             document.ViewerPreferences = new PdfViewerPreferences { DisplayDocumentTitle = true };
+            document.OutputIntents = new PdfOutputIntentCollection();
+            document.OutputIntents.Add(new PdfOutputIntent { OutputConditionIdentifier = "sRGB" });
 
             string file = PdfTestFiles.SaveToText(document);
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(file)));
 
             Assert.Contains("/Subtype /Link", file);
             Assert.Contains("/S /GoTo", file);
+            // A destination given no position keeps the viewer's (null); the link's empty
+            // appearance is flate data with its one final block.
+            Assert.Contains("/XYZ null null null", file);
+            Assert.DoesNotContain("x\u009c\0\0\0\u0001", file, StringComparison.Ordinal);
             Assert.Contains("/Subtype /Text", file);
             Assert.Contains("/S /JavaScript", file);
             Assert.Contains("app.alert", file);
@@ -59,6 +68,7 @@ namespace SketchChim.Tests.Part009
             Assert.Contains("(Objekt 4711)", file);
             Assert.Contains("/Type /Metadata", file);
             Assert.Contains("/DisplayDocTitle true", file);
+            Assert.Equal("sRGB", loaded.OutputIntents[0].OutputConditionIdentifier);
         }
     }
 }
