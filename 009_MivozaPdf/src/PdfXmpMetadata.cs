@@ -291,7 +291,9 @@ namespace Mivoza.Pdf
                 // The stream is truncated before anything is written, so the rebuilt packet fully
                 // replaces the previous bytes instead of overlaying them. Any failure after this
                 // point leaves a partial packet, because the empty catch below keeps the exception
-                // from reaching the caller.
+                // from reaching the caller. The packet is written unencoded, so a filter of the
+                // loaded stream is removed as the Metadata setter does.
+                _metadataStream[PdfNames.Filter] = null;
                 _metadataStream.InternalStream.SetLength(0);
                 // The serialized tree is wrapped in an xpacket header and trailer, written as raw
                 // text around the XML writer output. The header has to go out before the writer is

@@ -1735,6 +1735,10 @@ namespace Mivoza.Pdf.NetStandard
 				}
 			}
 			while (selectionService != SelectionService.firstUrl);
+			if (this.nameCollection.Count == 0)
+			{
+				throw new PdfInvalidDataException("Trailer is missing in Pdf file.");
+			}
 			this.CleanRegistry(num4 + 1L);
 			for (int i = 0; i < list.Count; i++)
 			{

@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Actions;
 using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
@@ -86,9 +88,19 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
-        public void BrokenCrossReferenceIsRebuiltFromTheObjects()
+        public void EncryptedFileKeepsItsOpenActionAndCompressedXmpWhenSavedAgain()
+        {
+            PdfFixedDocument loaded = SaveAndLoad(new PdfFixedDocument(Data("form-xmp-aes256.pdf"), "user"));
+
+            Assert.Equal("app.alert('open');", (loaded.OpenAction as PdfJavaScriptAction).Script);
+            Assert.Contains("Sweep form", loaded.XmpMetadata.Metadata);
+        }
+
+        [Fact]
+        public void BrokenCrossReferenceIsRebuiltFromTheObjectsAndNoTrailerIsInvalidData()
         {
             Assert.Equal("Meier", (new PdfFixedDocument(Data("form-broken.pdf")).Form.Fields["Name"] as PdfTextBoxField).Text);
+            Assert.Throws<PdfInvalidDataException>(() => new PdfFixedDocument(new MemoryStream(Encoding.ASCII.GetBytes("Kein PDF"))));
         }
 
         [Fact]
