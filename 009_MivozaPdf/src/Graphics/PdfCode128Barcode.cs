@@ -25,8 +25,7 @@ namespace Mivoza.Pdf.Graphics
             // Sets ten-unit quiet zones on both sides. The constructor that takes data does not
             // set them.
             QuietZones.Left = QuietZones.Right = 10.0;
-            // Only the parameterless constructor sets the mixed flag. The constructor that takes
-            // data leaves it at its default until a derived class sets it.
+            // Both constructors set the mixed flag; the subset A and B classes clear it again.
             isMixedBarcode = true;
         }
 
@@ -39,6 +38,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Setting Data here can run encoding logic before a derived constructor body resets
             // isMixedBarcode.
+            isMixedBarcode = true;
             Data = data;
         }
 
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
 
                 for (int index = 0; index < dataToEncode.Length; ++index)
                 {
-                    wrapper = wrapperList[dataToEncode[index]];
+                    wrapperList.TryGetValue(dataToEncode[index], out wrapper);
                     // Characters missing from the table are skipped, but they still take up a
                     // position, so the weights of later characters stay the same.
                     if (wrapper != null)
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         private char GetUniqueSymbol(char symbol)
         {
-            while (wrapperList[symbol] != null)
+            while (wrapperList.ContainsKey(symbol))
                 symbol += (char)256;
             return symbol;
         }

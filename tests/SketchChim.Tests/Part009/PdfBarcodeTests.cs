@@ -21,6 +21,12 @@ namespace SketchChim.Tests.Part009
             graphics.DrawBarcode(new PdfPharmacodeBarcode("1234"), 50, 350);
             graphics.DrawBarcode(new PdfMatrix25Barcode("123456"), 50, 450);
             graphics.DrawBarcode(new PdfRm4sccBarcode("SN34RD1A"), 50, 550);
+            PdfCode128Barcode code128 = new PdfCode128Barcode("SKETCH");
+            code128.XDimension = 1;
+            // Start, six characters and check symbol of 11 modules each, the stop of 13, quiet
+            // zones of 2.
+            Assert.Equal(2 + 8 * 11 + 13 + 2, code128.Width);
+            graphics.DrawBarcode(code128, 50, 650);
 
             string file = PdfTestFiles.SaveToText(document);
 
