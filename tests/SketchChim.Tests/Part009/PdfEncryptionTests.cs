@@ -1,6 +1,8 @@
 using System.IO;
 using System.Text;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core.Exceptions;
 using Mivoza.Pdf.Core.Security;
 using Mivoza.Pdf.Graphics;
 using Xunit;
@@ -35,6 +37,19 @@ namespace SketchChim.Tests.Part009
             Assert.Contains("/CFM /AESV2", aes);
             Assert.Contains("/R 4", aes);
             Assert.DoesNotContain("(Geheim)", aes);
+        }
+
+        [Fact]
+        public void Aes256FileOpensWithItsUserAndOwnerPassword()
+        {
+            PdfAesSecurityHandler handler = new PdfAesSecurityHandler();
+            handler.KeySize = 256;
+            byte[] file = Encoding.GetEncoding("iso-8859-1").GetBytes(SaveEncrypted(handler));
+
+            Assert.Contains("/CFM /AESV3", Encoding.ASCII.GetString(file));
+            Assert.Equal("Geheim", new PdfContentExtractor(new PdfFixedDocument(new MemoryStream(file), "user").Pages[0]).ExtractText());
+            Assert.Equal("Geheim", new PdfContentExtractor(new PdfFixedDocument(new MemoryStream(file), "owner").Pages[0]).ExtractText());
+            Assert.Throws<PdfInvalidPasswordException>(() => new PdfFixedDocument(new MemoryStream(file), "wrong"));
         }
     }
 }
