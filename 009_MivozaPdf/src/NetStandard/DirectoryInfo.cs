@@ -126,6 +126,16 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (newPDFStringAray != null)
 			{
+				// TJ makes no line move, so the one of ' and " (and the word and character spacing
+				// of ") is written before the array.
+				if (operatorType == PdfContentStreamOperatorType.ShowText4)
+				{
+					MenuInvoker.DeployAspect(outputStream, "\n" + MenuInvoker.FormatNumber(state.WordSpacing) + " Tw " + MenuInvoker.FormatNumber(state.CharacterSpacing) + " Tc");
+				}
+				if (operatorType != PdfContentStreamOperatorType.ShowText)
+				{
+					MenuInvoker.DeployAspect(outputStream, "\nT*\n");
+				}
 				DeploymentLayout seqSaveCont = new DeploymentLayout(0, outputStream, new ImageStack(), false);
 				newPDFStringAray.Save(seqSaveCont, 0);
 				MenuInvoker.DeployAspect(outputStream, "TJ\n");
@@ -315,10 +325,14 @@ namespace Mivoza.Pdf.NetStandard
 							}
 							if (kerningValue > 0)
 							{
-								// Turns the removed width into text-space thousandths; TJ moves
-								// right for negative numbers, so a width of 6 at size 12 gives
-								// -500.
-								Core.Cos.PdfCosNumber newPDFNumber = new Core.Cos.PdfCosNumber(-(kerningValue * 1000.0f / state.FontSize));
+								// Turns the removed width (page units) into text-space thousandths
+								// through the font size, the horizontal scaling and the scale of
+								// the text and current matrices; TJ moves right for negative
+								// numbers, so a width of 6 at size 12 and scale 1 gives -500, and
+								// at size 1 and scale 12 too.
+								PdfMatrix textMatrix = new PdfMatrix(state.CTM);
+								textMatrix.Multiply(state.Tm);
+								Core.Cos.PdfCosNumber newPDFNumber = new Core.Cos.PdfCosNumber(-(kerningValue * 1000.0f / (state.FontSize * state.HorizontalScaling * textMatrix.ReplaceServer().X)));
 								newPDFStringAray.Add(newPDFNumber);
 							}
 

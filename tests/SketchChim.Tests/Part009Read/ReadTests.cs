@@ -132,6 +132,22 @@ namespace SketchChim.Tests.Part009Read
             PdfFixedDocument loaded = SaveAndLoad(document);
 
             Assert.DoesNotContain("Hello", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
+
+            // Its second line is shown with ', its third under a text matrix scaled by 10 with a
+            // 1 point font: the " 12" after the redacted word stays where it was.
+            document = new PdfFixedDocument(Data("redact.pdf"));
+            redactor = new PdfContentRedactor(document.Pages[0]);
+            redactor.BeginRedaction();
+            redactor.RedactArea(new PdfVisualRectangle(15, 52, 72, 12));
+            redactor.RedactArea(new PdfVisualRectangle(15, 110, 72, 12));
+            redactor.ApplyRedaction();
+
+            PdfTextFragment[] kept = new PdfContentExtractor(SaveAndLoad(document).Pages[0]).ExtractTextFragments().Where(f => f.Text == " 12").ToArray();
+            Assert.Equal(2, kept.Length);
+            Assert.Equal(89.48, kept[0].FragmentCorners[0].X, 2);
+            Assert.Equal(62, kept[0].FragmentCorners[0].Y, 2);
+            Assert.Equal(89.48, kept[1].FragmentCorners[0].X, 2);
+            Assert.Equal(120, kept[1].FragmentCorners[0].Y, 2);
         }
     }
 }
