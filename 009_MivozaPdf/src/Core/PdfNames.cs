@@ -47,6 +47,8 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName BatesN = new PdfCosName("/BatesN");
         public static readonly PdfCosName Binding = new PdfCosName("/Binding");
         public static readonly PdfCosName BitsPerComponent = new PdfCosName("/BitsPerComponent");
+        public static readonly PdfCosName BitsPerCoordinate = new PdfCosName("/BitsPerCoordinate");
+        public static readonly PdfCosName BitsPerFlag = new PdfCosName("/BitsPerFlag");
         public static readonly PdfCosName BitsPerSample = new PdfCosName("/BitsPerSample");
         public static readonly PdfCosName BlackIs1 = new PdfCosName("/BlackIs1");
         public static readonly PdfCosName BlackPoint = new PdfCosName("/BlackPoint");
@@ -65,6 +67,8 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName CIDFontType2 = new PdfCosName("/CIDFontType2");
         public static readonly PdfCosName CIDSet = new PdfCosName("/CIDSet");
         public static readonly PdfCosName CIDSystemInfo = new PdfCosName("/CIDSystemInfo");
+        public static readonly PdfCosName CIDToGIDMap = new PdfCosName("/CIDToGIDMap");
+        public static readonly PdfCosName CMapName = new PdfCosName("/CMapName");
         public static readonly PdfCosName CO = new PdfCosName("/CO");
         public static readonly PdfCosName CRLs = new PdfCosName("/CRLs");
         public static readonly PdfCosName CS = new PdfCosName("/CS");
@@ -95,6 +99,7 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName Configurations = new PdfCosName("/Configurations");
         public static readonly PdfCosName ContactInfo = new PdfCosName("/ContactInfo");
         public static readonly PdfCosName Contents = new PdfCosName("/Contents");
+        public static readonly PdfCosName Coords = new PdfCosName("/Coords");
         public static readonly PdfCosName Count = new PdfCosName("/Count");
         public static readonly PdfCosName Courier = new PdfCosName("/Courier");
         public static readonly PdfCosName CreationDate = new PdfCosName("/CreationDate");
@@ -145,6 +150,7 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName Export = new PdfCosName("/Export");
         public static readonly PdfCosName ExportState = new PdfCosName("/ExportState");
         public static readonly PdfCosName ExtGState = new PdfCosName("/ExtGState");
+        public static readonly PdfCosName Extend = new PdfCosName("/Extend");
         public static readonly PdfCosName ExtensionLevel = new PdfCosName("/ExtensionLevel");
         public static readonly PdfCosName Extensions = new PdfCosName("/Extensions");
         public static readonly PdfCosName F = new PdfCosName("/F");
@@ -178,8 +184,10 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName Form = new PdfCosName("/Form");
         public static readonly PdfCosName FormType = new PdfCosName("/FormType");
         public static readonly PdfCosName FreeText = new PdfCosName("/FreeText");
+        public static readonly PdfCosName Function = new PdfCosName("/Function");
         public static readonly PdfCosName FunctionType = new PdfCosName("/FunctionType");
         public static readonly PdfCosName Functions = new PdfCosName("/Functions");
+        public static readonly PdfCosName G = new PdfCosName("/G");
         public static readonly PdfCosName GCS = new PdfCosName("/GCS");
         public static readonly PdfCosName GEO = new PdfCosName("/GEO");
         public static readonly PdfCosName GEOGCS = new PdfCosName("/GEOGCS");
@@ -328,6 +336,7 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName Parent = new PdfCosName("/Parent");
         public static readonly PdfCosName PassContextClick = new PdfCosName("/PassContextClick");
         public static readonly PdfCosName Pattern = new PdfCosName("/Pattern");
+        public static readonly PdfCosName PatternType = new PdfCosName("/PatternType");
         public static readonly PdfCosName Perms = new PdfCosName("/Perms");
         public static readonly PdfCosName PickTrayByPDFSize = new PdfCosName("/PickTrayByPDFSize");
         public static readonly PdfCosName PieceInfo = new PdfCosName("/PieceInfo");
@@ -387,6 +396,7 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName Screen = new PdfCosName("/Screen");
         public static readonly PdfCosName Separation = new PdfCosName("/Separation");
         public static readonly PdfCosName Shading = new PdfCosName("/Shading");
+        public static readonly PdfCosName ShadingType = new PdfCosName("/ShadingType");
         public static readonly PdfCosName Sig = new PdfCosName("/Sig");
         public static readonly PdfCosName SigFieldLock = new PdfCosName("/SigFieldLock");
         public static readonly PdfCosName SigRef = new PdfCosName("/SigRef");
@@ -443,6 +453,7 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName VP = new PdfCosName("/VP");
         public static readonly PdfCosName Version = new PdfCosName("/Version");
         public static readonly PdfCosName Vertices = new PdfCosName("/Vertices");
+        public static readonly PdfCosName VerticesPerRow = new PdfCosName("/VerticesPerRow");
         public static readonly PdfCosName Video = new PdfCosName("/Video");
         public static readonly PdfCosName View = new PdfCosName("/View");
         public static readonly PdfCosName ViewState = new PdfCosName("/ViewState");
@@ -465,7 +476,9 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName XObject = new PdfCosName("/XObject");
         public static readonly PdfCosName XPTS = new PdfCosName("/XPTS");
         public static readonly PdfCosName XRef = new PdfCosName("/XRef");
+        public static readonly PdfCosName XStep = new PdfCosName("/XStep");
         public static readonly PdfCosName Y = new PdfCosName("/Y");
+        public static readonly PdfCosName YStep = new PdfCosName("/YStep");
         public static readonly PdfCosName Yes = new PdfCosName("/Yes");
         public static readonly PdfCosName _3D = new PdfCosName("/3D");
         public static readonly PdfCosName _3DA = new PdfCosName("/3DA");

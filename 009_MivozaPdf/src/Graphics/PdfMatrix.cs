@@ -46,20 +46,21 @@ namespace Mivoza.Pdf.Graphics
         public double TY { get; set; }
 
         /// <summary>
-        /// Sets this matrix to matrix * this (the given matrix is applied first).
-        /// </summary>
-        public void Prepend(PdfMatrix matrix)
-        {
-            Set(Product(matrix, this));
-        }
-
-        /// <summary>
         /// Sets this matrix to matrix * this (the given matrix is applied before this one), as
         /// the cm operator concatenates a matrix to the CTM and the parsers join Tm and CTM.
         /// </summary>
         public void Multiply(PdfMatrix matrix)
         {
             Set(Product(matrix, this));
+        }
+
+        /// <summary>
+        /// Sets this matrix to this * matrix when append is true (the given matrix is applied after
+        /// this one, as the renderer adds the page matrix to the CTM), else as Multiply(matrix).
+        /// </summary>
+        public void Multiply(PdfMatrix matrix, bool append)
+        {
+            Set(append ? Product(this, matrix) : Product(matrix, this));
         }
 
         public static PdfMatrix Product(PdfMatrix first, PdfMatrix second)
@@ -73,17 +74,38 @@ namespace Mivoza.Pdf.Graphics
                 first.TX * second.M12 + first.TY * second.M22 + second.TY);
         }
 
+        public static PdfMatrix TranslatedMatrix(double tx, double ty)
+        {
+            return new PdfMatrix(1, 0, 0, 1, tx, ty);
+        }
+
+        public static PdfMatrix ScaledMatrix(double sx, double sy)
+        {
+            return new PdfMatrix(sx, 0, 0, sy, 0, 0);
+        }
+
+        /// <summary>
+        /// A rotation by the angle in degrees, counterclockwise.
+        /// </summary>
+        public static PdfMatrix RotatedMatrix(double angle)
+        {
+            double radians = angle * Math.PI / 180;
+            double cos = Math.Cos(radians);
+            double sin = Math.Sin(radians);
+            return new PdfMatrix(cos, sin, -sin, cos, 0, 0);
+        }
+
         /// <summary>
         /// Prepends a translation, as the cm operator does for a content stream.
         /// </summary>
         public void Translate(double tx, double ty)
         {
-            Prepend(new PdfMatrix(1, 0, 0, 1, tx, ty));
+            Multiply(TranslatedMatrix(tx, ty));
         }
 
         public void Scale(double sx, double sy)
         {
-            Prepend(new PdfMatrix(sx, 0, 0, sy, 0, 0));
+            Multiply(ScaledMatrix(sx, sy));
         }
 
         /// <summary>
@@ -91,10 +113,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void Rotate(double angle)
         {
-            double radians = angle * Math.PI / 180;
-            double cos = Math.Cos(radians);
-            double sin = Math.Sin(radians);
-            Prepend(new PdfMatrix(cos, sin, -sin, cos, 0, 0));
+            Multiply(RotatedMatrix(angle));
         }
 
         public PdfPoint TransformPoint(PdfPoint point)
@@ -102,11 +121,27 @@ namespace Mivoza.Pdf.Graphics
             return new PdfPoint(M11 * point.X + M21 * point.Y + TX, M12 * point.X + M22 * point.Y + TY);
         }
 
+        public PdfPoint TransformPoint(double x, double y)
+        {
+            return new PdfPoint(M11 * x + M21 * y + TX, M12 * x + M22 * y + TY);
+        }
+
         public void TransformPoints(PdfPoint[] points)
         {
             for (int i = 0; i < points.Length; i++)
             {
                 points[i] = TransformPoint(points[i]);
+            }
+        }
+
+        /// <summary>
+        /// Transforms the points in place as vectors: the translation is left out.
+        /// </summary>
+        public void TransformVectors(PdfPoint[] points)
+        {
+            for (int i = 0; i < points.Length; i++)
+            {
+                points[i] = new PdfPoint(M11 * points[i].X + M21 * points[i].Y, M12 * points[i].X + M22 * points[i].Y);
             }
         }
 

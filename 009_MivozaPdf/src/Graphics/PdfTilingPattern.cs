@@ -54,6 +54,7 @@ namespace Mivoza.Pdf.Graphics
         internal PdfContentStreamContainer PatternContainer
         {
             get { return cell; }
+            set { cell = (PdfFormXObject)value; }
         }
 
         internal override PdfCosObject InsertEditor

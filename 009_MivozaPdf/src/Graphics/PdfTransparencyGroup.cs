@@ -13,6 +13,18 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
+        /// Gets the group's colour space (/CS), or null when it names none.
+        /// </summary>
+        public PdfColorSpace ColorSpace
+        {
+            get
+            {
+                PdfCosObject colorSpace = cosGroup["/CS"];
+                return colorSpace != null ? PdfColorSpace.CreateFromCosColorSpace(colorSpace) : null;
+            }
+        }
+
+        /// <summary>
         /// Gets whether the group is isolated (/I).
         /// </summary>
         public bool Isolated

@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			} else if (encoding is PdfCosStream) {
 
-				PdfCosName cmapName = ((PdfCosStream)encoding) [PdfNames.GetMatchingName("/CMapName")] as PdfCosName;
+				PdfCosName cmapName = ((PdfCosStream)encoding) [PdfNames.CMapName] as PdfCosName;
 
 				if (cmapName != null) {
 
@@ -629,7 +629,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			NodeLayout fontType = loader.SortProject;
 
 			PdfCosStream cidMapStrm;
-			if ((cidMapStrm = cidFontDictionary [PdfNames.GetMatchingName("/CIDToGIDMap")] as PdfCosStream) != null) {
+			if ((cidMapStrm = cidFontDictionary [PdfNames.CIDToGIDMap] as PdfCosStream) != null) {
 
 				PdfStream stream = cidMapStrm.DecodedStream;
 
@@ -683,7 +683,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				//Optional character names (CIDs) correspondance
 				PdfCosStream cidMap;
-				if ((cidMap = cidFontDictionary [PdfNames.GetMatchingName("/CIDToGIDMap")] as PdfCosStream) != null) {
+				if ((cidMap = cidFontDictionary [PdfNames.CIDToGIDMap] as PdfCosStream) != null) {
 
 					byte[] buffer = new byte[64];
 
@@ -794,7 +794,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				if (fontMatrixArray.Length == 6) {
 
-					double[] matrix = fontMatrixArray.ToDoubleArray();
+					double[] matrix = NodeHelper.InsertPath (fontMatrixArray);
 
 					cff.RenderPage = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
 				}
@@ -804,7 +804,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if ((fontBBoxArray = fontDictionary [PdfNames.FontBBox] as PdfCosArray) != null) {
 
 				if (fontBBoxArray.Length == 4) {
-					cff.VisibleRegion = fontBBoxArray.ToDoubleArray();
+					cff.VisibleRegion = NodeHelper.InsertPath (fontBBoxArray);
 				}
 			}
 

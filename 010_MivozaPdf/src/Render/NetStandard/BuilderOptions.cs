@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// Page transform is the current CTM combined with the initial matrix; the copy keeps
 			// gstate.CTM unchanged.
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
-			pTM = PdfMatrix.Product(pTM, this.initialMatrix);
+			pTM.Multiply(this.initialMatrix, true);
 			// The fifth argument is true here and false for the fill variant below; line width and
 			// miter limit are passed in both.
 			double[] r = RegistryType.RegisterGroup(path.Start, pTM, gstate.LineWidth, gstate.MiterLimit, true, false);
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		internal void ReplaceComponent(GraphicPath path, PdfGraphicsState gstate, PdfFillMode fillMode, bool strokingColor)
 		{
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
-			pTM = PdfMatrix.Product(pTM, this.initialMatrix);
+			pTM.Multiply(this.initialMatrix, true);
 			double[] r = RegistryType.RegisterGroup(path.Start, pTM, gstate.LineWidth, gstate.MiterLimit, false, false);
 			BoundingBox pathBbox = new BoundingBox(r[0], r[1], r[2], r[3]);
 			this.boundingBox = BoundingBox.Union(boundingBox, pathBbox);
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		internal void ConnectDatabase(GraphicImage im, PdfGraphicsState gstate)
 		{
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
-			pTM = PdfMatrix.Product(pTM, this.initialMatrix);
+			pTM.Multiply(this.initialMatrix, true);
 			// Images fill the unit square in user space, so the transformed unit square gives the
 			// area they cover.
 			double[] r = pTM.TransformRectangle(0, 0, 1, 1);
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		internal void ConnectCondition(GraphicImage im, PdfGraphicsState gstate)
 		{
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
-			pTM = PdfMatrix.Product(pTM, this.initialMatrix);
+			pTM.Multiply(this.initialMatrix, true);
 			double[] r = pTM.TransformRectangle(0, 0, 1, 1);
 			BoundingBox pathBbox = new BoundingBox(r[0], r[1], r[2], r[3]);
 			this.boundingBox = BoundingBox.Union(boundingBox, pathBbox);
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		internal void ReplaceServer(GraphicImage im, PdfGraphicsState gstate)
 		{
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
-			pTM = PdfMatrix.Product(pTM, this.initialMatrix);
+			pTM.Multiply(this.initialMatrix, true);
 			double[] r = pTM.TransformRectangle(0, 0, 1, 1);
 			BoundingBox pathBbox = new BoundingBox(r[0], r[1], r[2], r[3]);
 			this.boundingBox = BoundingBox.Union(boundingBox, pathBbox);

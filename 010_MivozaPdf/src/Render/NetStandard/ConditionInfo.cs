@@ -113,8 +113,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.URY += num;
 			// Only two opposite corners are transformed. Under rotation or skew the resulting box
 			// can be smaller than the true page-space extent.
-			var pdfPoint = variableMap.CTM.TransformPoint(new PdfPoint(pdfRenderNode.LLX, pdfRenderNode.LLY));
-			var pdfPoint2 = variableMap.CTM.TransformPoint(new PdfPoint(pdfRenderNode.URX, pdfRenderNode.URY));
+			var pdfPoint = variableMap.CTM.TransformPoint(pdfRenderNode.LLX, pdfRenderNode.LLY);
+			var pdfPoint2 = variableMap.CTM.TransformPoint(pdfRenderNode.URX, pdfRenderNode.URY);
 			// Taking the minimum and maximum reorders the corners when the transform flips an
 			// axis, so LL always stays at or below UR.
 			pdfRenderNode.LLX = Math.Min(pdfPoint.X, pdfPoint2.X);
@@ -161,8 +161,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.FillPath);
 			firstWindow.ComputeBBbox(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
-			var pdfPoint = variableMap.CTM.TransformPoint(new PdfPoint(pdfRenderNode.LLX, pdfRenderNode.LLY));
-			var pdfPoint2 = variableMap.CTM.TransformPoint(new PdfPoint(pdfRenderNode.URX, pdfRenderNode.URY));
+			var pdfPoint = variableMap.CTM.TransformPoint(pdfRenderNode.LLX, pdfRenderNode.LLY);
+			var pdfPoint2 = variableMap.CTM.TransformPoint(pdfRenderNode.URX, pdfRenderNode.URY);
 			pdfRenderNode.LLX = Math.Min(pdfPoint.X, pdfPoint2.X);
 			pdfRenderNode.LLY = Math.Min(pdfPoint.Y, pdfPoint2.Y);
 			pdfRenderNode.URX = Math.Max(pdfPoint.X, pdfPoint2.X);

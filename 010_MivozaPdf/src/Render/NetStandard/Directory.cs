@@ -624,8 +624,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 					bgIn.Y1 = currentBounds.Y1;
 					bgIn.X2 = currentBounds.X2;
 					bgIn.Y2 = currentBounds.Y2;
-					m = new PdfMatrix(1, 0, 0, 1, x * pattern.XStep, y * pattern.YStep);
-					m = PdfMatrix.Product(m, rm);
+					m = PdfMatrix.TranslatedMatrix(x * pattern.XStep, y * pattern.YStep);
+					m.Multiply(rm, true);
 					activeLayer.SetLocation((int)m.TX, (int)m.TY);
 					if(activeLayer.Bounds.Y2 < bgIn.Y1 || activeLayer.Bounds.Y1 > bgIn.Y2 || activeLayer.Bounds.X2 < bgIn.X1 || activeLayer.Bounds.X1 > bgIn.X2)
 					{
@@ -648,8 +648,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfRenderingSurface tmpSf = new NChannelRenderingSurface(bgnd.X1, bgnd.Y1, bgnd.X2 - bgnd.X1, bgnd.Y2 - bgnd.Y1, 2);
 			if(softMask.Luminosity)
 			{
-				PdfCosObject groupColorSpace = (softMask.Mask.TransparencyGroup as PdfTransparencyGroup).CosDictionary[PdfNames.CS];
-				PdfColorSpace bgColSpace = groupColorSpace != null ? PdfColorSpace.CreateFromCosColorSpace(groupColorSpace) : null;
+				PdfColorSpace bgColSpace = (softMask.Mask.TransparencyGroup as PdfTransparencyGroup).ColorSpace;
 				if(bgColSpace == null) bgColSpace = new PdfGrayColorSpace();
 				double[] outV = new double[1];
 				ServerTable.ConnectCondition(bgColSpace, softMask.BackdropColor, 0, new PdfGrayColorSpace(), outV, 0);
@@ -846,7 +845,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				for(int i = 0; i < glyphRctc.Count; i++)
 				{
 					PdfMatrix dm = new PdfMatrix(new PdfMatrix(fontMatrix) { TX = glyphRctc[i].X, TY = glyphRctc[i].Y });
-					dm = PdfMatrix.Product(dm, renderingMatrix);
+					dm.Multiply(renderingMatrix, true);
 					x = (int)Math.Floor(dm.TX);
 					y = (int)Math.Floor(dm.TY);
 					PdfMatrix dmTmp = dm;
@@ -874,7 +873,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if(posBox.X1 == 0 && posBox.Y1 == 0 && posBox.X2 == 0 && posBox.Y2 == 0)
 			{
 				PdfPoint[] corners = new PdfPoint[] { new PdfPoint(-22, -22), new PdfPoint(22, 22) };
-				new PdfMatrix(node.RenderingMatrix.M11, node.RenderingMatrix.M12, node.RenderingMatrix.M21, node.RenderingMatrix.M22, 0, 0).TransformPoints(corners);
+				node.RenderingMatrix.TransformVectors(corners);
 				corners[0].X *= sx;
 				corners[0].Y *= sy;
 				corners[1].X *= sx;

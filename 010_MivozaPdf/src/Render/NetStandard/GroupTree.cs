@@ -54,10 +54,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// rotation is applied. For a [0 0 612 792] box the point (0, 792) maps to (0, 0) and
 			// (0, 0) maps to (0, 792).
 			this.pageMatrix.Translate(-mediaBox.LLX, -mediaBox.URY);
-            this.pageMatrix = PdfMatrix.Product(this.pageMatrix, new PdfMatrix(scale_x, 0, 0, -scale_y, 0, 0));
-            PdfMatrix rotation = new PdfMatrix();
-            rotation.Rotate(this.page.Rotation);
-            this.pageMatrix = PdfMatrix.Product(this.pageMatrix, rotation);
+            this.pageMatrix.Multiply(PdfMatrix.ScaledMatrix(scale_x, -scale_y), true);
+            this.pageMatrix.Multiply(PdfMatrix.RotatedMatrix(this.page.Rotation), true);
 
             PdfRenderNode rootNode = null;
             // If cancellation came before rendering started, null is returned instead of a node.
@@ -330,7 +328,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void StrokePath(GraphicPath path, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
+			pathMatrix.Multiply(this.pageMatrix, true);
 
 			// A pattern colour space can arrive with no pattern or no shading; each case falls
 			// through to the next test.
@@ -376,7 +374,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void FillPath(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
+			pathMatrix.Multiply(this.pageMatrix, true);
 
 			// A pattern colour space can arrive with no pattern or no shading; each case falls
 			// through to the next test.
@@ -415,7 +413,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void ClipPath(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
+			pathMatrix.Multiply(this.pageMatrix, true);
             this.device.OrderCondition(path, state, pathMatrix, fillMode, isText);
 		}
 		/*------------------------------------------------------------------------------------*/
@@ -427,7 +425,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void PaintShading(GraphicShading shading, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
+			pathMatrix.Multiply(this.pageMatrix, true);
 
 			this.device.ConnectCondition(shading, state, pathMatrix, true);
 		}
@@ -446,7 +444,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// The CTM is changed in place for the device call and then restored field by field.
 			// imageMatrix2 keeps the copy taken before the page matrix was applied. If the device
 			// call throws, the CTM stays multiplied.
-			state.CTM = PdfMatrix.Product(state.CTM, this.pageMatrix);
+			state.CTM.Multiply(this.pageMatrix, true);
 
 			this.device.ReplaceServer(image, state, imageMatrix2);
 
@@ -470,7 +468,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			double TY = state.CTM.TY;
 
 			// Same in-place change and restore of the CTM as in DrawImage.
-			state.CTM = PdfMatrix.Product(state.CTM, this.pageMatrix);
+			state.CTM.Multiply(this.pageMatrix, true);
 
 			this.device.RemoveSolution(image, state, imageMatrix2);
 
@@ -493,7 +491,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			double TY = state.CTM.TY;
 
 			// Same in-place change and restore of the CTM as in DrawImage.
-			state.CTM = PdfMatrix.Product(state.CTM, this.pageMatrix);
+			state.CTM.Multiply(this.pageMatrix, true);
 
 			this.device.ReplaceEditor(image, state, imageMatrix2);
 
@@ -513,7 +511,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             PdfMatrix matrix = container.Matrix;
 			if (matrix != null)
 			{
-				baseMatrix.Prepend(matrix);
+				baseMatrix.Multiply(matrix, false);
 			}
 
 			PdfRenderingGraphicsState renderingState = new PdfRenderingGraphicsState(state);
@@ -523,7 +521,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             PdfCosArray xobjectBBox = xobjectStream[PdfNames.BBox] as PdfCosArray;
 			if (xobjectBBox != null)
 			{
-				double[] bounds = xobjectBBox.ToDoubleArray();
+				double[] bounds = NodeHelper.InsertPath(xobjectBBox);
 
 				if (bounds[0] == 0x8000 && bounds[1] == 0x8000 && bounds[2] == -0x8000 && bounds[3] == -0x8000)
 				{
@@ -594,11 +592,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// Does nothing when the state has no soft mask.
 			if (state.SoftMask != null)
 			{
-				double[] xobjectBBox = (state.SoftMask.Mask.CosDictionary[PdfNames.BBox] as PdfCosArray).ToDoubleArray();
+				double[] xobjectBBox = NodeHelper.InsertPath(state.SoftMask.Mask.CosDictionary[PdfNames.BBox] as PdfCosArray);
 				PdfMatrix baseMatrix = new PdfMatrix(state.CTM);
 				if (state.SoftMask.Mask.Matrix != null)
 				{
-					baseMatrix.Prepend(state.SoftMask.Mask.Matrix);
+					baseMatrix.Multiply(state.SoftMask.Mask.Matrix, false);
 				}
 
                 SymbolConverter.DeterminePointOrder(baseMatrix, xobjectBBox);
@@ -663,7 +661,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void BeginPattern(GraphicPattern pattern, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-            pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix);
+            pathMatrix.Multiply(this.pageMatrix, true);
 
 			this.device.CloneDevice(pattern, state, pathMatrix);
 		}
@@ -677,7 +675,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// Only pattern type 1 is built here; other types leave the state's pattern unchanged.
 			// PaintType defaults to 1, which means coloured.
-			int patternType = (int)patternDictionary.GetKeyValueAsNumber(PdfNames.GetMatchingName("/PatternType"), 1);
+			int patternType = (int)patternDictionary.GetKeyValueAsNumber(PdfNames.PatternType, 1);
 			if (patternType == 1)
 			{
 				PdfTilingPattern pattern = null;
@@ -691,23 +689,23 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 
 		
-					PdfContentStreamContainer patternContainer = new PdfFormXObject(patternDictionary as PdfCosStream);
+					pattern.PatternContainer = new PdfFormXObject(patternDictionary as PdfCosStream);
 
 					GraphicPattern gp = new GraphicPattern();
 					// A missing step defaults to 0.
-					gp.XStep = patternDictionary.GetKeyValueAsNumber(PdfNames.GetMatchingName("/XStep"), 0);
-					gp.YStep = patternDictionary.GetKeyValueAsNumber(PdfNames.GetMatchingName("/YStep"), 0);
+					gp.XStep = patternDictionary.GetKeyValueAsNumber(PdfNames.XStep, 0);
+					gp.YStep = patternDictionary.GetKeyValueAsNumber(PdfNames.YStep, 0);
 
 					gp.Matrix = new PdfMatrix();
 					double[] patternMatrix = { 1, 0, 0, 1, 0, 0 };
 					PdfCosArray matrixArray = patternDictionary[PdfNames.Matrix] as PdfCosArray;
 					if (matrixArray != null)
 					{
-						patternMatrix = matrixArray.ToDoubleArray();
+						patternMatrix = NodeHelper.InsertPath(matrixArray);
 					}
 
 					PdfMatrix matrix = new PdfMatrix(patternMatrix[0], patternMatrix[1], patternMatrix[2], patternMatrix[3], patternMatrix[4], patternMatrix[5]);
-					gp.Matrix.Prepend(matrix);
+					gp.Matrix.Multiply(matrix, false);
 
                     PdfRenderingGraphicsState renderingState = new PdfRenderingGraphicsState();
 					renderingState.CTM = new PdfMatrix(gp.Matrix);
@@ -715,14 +713,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 					PdfCosArray bBoxArray = patternDictionary[PdfNames.BBox] as PdfCosArray;
 					if (bBoxArray != null)
 					{
-						double[] bounds = bBoxArray.ToDoubleArray();
+						double[] bounds = NodeHelper.InsertPath(bBoxArray);
 						if (bounds.Length >= 4)
 						{
 							gp.Bbox = bounds;
 							this.BeginPattern(gp, renderingState);
 
 							ToolboxOptions processorContext = new ToolboxOptions(renderingState);
-							processorContext.Context = patternContainer;
+							processorContext.Context = pattern.PatternContainer;
 
 							// This processor is never added to the processor list, so a cancel
 							// does not stop pattern parsing.
@@ -750,7 +748,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void RenderText(PdfRenderingGraphicsState state)
 		{
 			PdfMatrix textMatrix = new PdfMatrix(state.CTM);
-			textMatrix = PdfMatrix.Product(textMatrix, this.pageMatrix);
+			textMatrix.Multiply(this.pageMatrix, true);
 
 			// This branch handles Type 3 glyphs, which are drawn by running their own content
 			// streams; other glyphs are merged into one path and painted by the text rendering
@@ -831,7 +829,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void RenderType3Text(PdfRenderingGraphicsState state)
 		{
 			PdfMatrix textMatrix = new PdfMatrix(state.CTM);
-			textMatrix = PdfMatrix.Product(textMatrix, this.pageMatrix);
+			textMatrix.Multiply(this.pageMatrix, true);
 
 			PdfMatrix textMatrix2 = null;
 
@@ -848,7 +846,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			for (int i = 0; i < state.GlyphDisplayContextList.Count; i++)
 			{
 				PdfMatrix glyphMatrix = new PdfMatrix(new PdfMatrix(state.TextMatrix) { TX = state.GlyphDisplayContextList[i].X, TY = state.GlyphDisplayContextList[i].Y });
-				glyphMatrix = PdfMatrix.Product(glyphMatrix, textMatrix);
+				glyphMatrix.Multiply(textMatrix, true);
 	
 				// Keeps only the fractional part of the device position, snapped down to steps of
 				// 0.2 after a 0.001 nudge. For example, TX 12.37 gives (0.37 + 0.001) * 5 = 1.855,
@@ -892,7 +890,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private void BeginTransparencyGroup(double[] bounds, PdfRenderingGraphicsState state, PdfTransparencyGroup transparencyGroup)
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
-			pathMatrix = PdfMatrix.Product(pathMatrix, this.pageMatrix); 
+			pathMatrix.Multiply(this.pageMatrix, true); 
 
 			// The bounds are copied so the caller's array is not changed by DeployAspect.
 			double[] darkArea = new double[bounds.Length];

@@ -78,8 +78,8 @@ namespace Mivoza.Pdf.Render.NetStandard
                     bbox[3] = y;
                 }             
 
-                PdfPoint a = pdfMatrix.TransformPoint(new PdfPoint(bbox[0], bbox[1]));
-                PdfPoint d = pdfMatrix.TransformPoint(new PdfPoint(bbox[2], bbox[3]));
+                PdfPoint a = pdfMatrix.TransformPoint(bbox[0], bbox[1]);
+                PdfPoint d = pdfMatrix.TransformPoint(bbox[2], bbox[3]);
 
                 bbox[0] = (double)a.X;
                 bbox[1] = (double)a.Y;

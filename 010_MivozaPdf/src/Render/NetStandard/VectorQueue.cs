@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				byte[] buffer = new byte[4 * 4 * 1024];
 				// Copied before multiplying so the caller's matrix is left unchanged.
 				matrix = new PdfMatrix(matrix);
-				matrix.Prepend(shading.Matrix);
+				matrix.Multiply(shading.Matrix, false);
 				if (shading.UseFunction)
 				{
 					for (index = 0; index < 256; index++)
@@ -132,8 +132,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 				PdfPoint cornerA = new PdfPoint();
 				PdfPoint cornerB = new PdfPoint();
 				double angle;
-				PdfPoint start = matrix.TransformPoint(new PdfPoint(shading.Mesh[0], shading.Mesh[1]));
-				PdfPoint end = matrix.TransformPoint(new PdfPoint(shading.Mesh[3], shading.Mesh[4]));
+				PdfPoint start = matrix.TransformPoint(shading.Mesh[0], shading.Mesh[1]);
+				PdfPoint end = matrix.TransformPoint(shading.Mesh[3], shading.Mesh[4]);
 				angle = Math.Atan2(end.Y - start.Y, end.X - start.X);
 				// Turns the axis direction by a quarter turn, so offsets along this angle widen
 				// the strip sideways.

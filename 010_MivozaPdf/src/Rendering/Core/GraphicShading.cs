@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Rendering.Core
 		{
 			int index = 0;
 			matrix = new PdfMatrix(matrix);
-			matrix.Prepend(this.matrix);
+			matrix.Multiply(this.matrix, false);
 			int vertexSize = (useFunction ? 3 : (2 + colorSpace.ColorComponentCount));
 			int vertexCount = mesh.Count / vertexSize;
 			if (type == 0 || type == 1)
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Rendering.Core
 		{
 			List<PdfFunction> functions = new List<PdfFunction>();
 			GraphicShading graphicShading = new GraphicShading();
-			int shadingType = (int)dict.GetKeyValueAsNumber(PdfNames.GetMatchingName("/ShadingType"), -1.0);
+			int shadingType = (int)dict.GetKeyValueAsNumber(PdfNames.ShadingType, -1.0);
 			if (dict[PdfNames.ColorSpace] == null)
 			{
 				return null;
@@ -238,14 +238,14 @@ namespace Mivoza.Pdf.Rendering.Core
 			{
 				graphicShading.Bbox = NodeHelper.InsertPath((PdfCosArray)dict[PdfNames.BBox]);
 			}
-			if (dict[PdfNames.GetMatchingName("/Function")] is PdfCosDictionary)
+			if (dict[PdfNames.Function] is PdfCosDictionary)
 			{
-				PdfFunction item = PdfFunction.CreateFromCosFunction((PdfCosDictionary)((PdfCosDictionary)dict)[PdfNames.GetMatchingName("/Function")]);
+				PdfFunction item = PdfFunction.CreateFromCosFunction((PdfCosDictionary)((PdfCosDictionary)dict)[PdfNames.Function]);
 				functions.Add(item);
 			}
-			else if (dict[PdfNames.GetMatchingName("/Function")] is PdfCosArray)
+			else if (dict[PdfNames.Function] is PdfCosArray)
 			{
-				PdfCosArray functionArray = (PdfCosArray)dict[PdfNames.GetMatchingName("/Function")];
+				PdfCosArray functionArray = (PdfCosArray)dict[PdfNames.Function];
 				if (functionArray.Length != graphicShading.ColorSpace.ColorComponentCount)
 				{
 					return null;
@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.Rendering.Core
 						corners[k].idInitialized = function.Calculate(input);
 						pdfPoint.firstWindow = corners[k].firstWindow;
 						pdfPoint.variableMap = corners[k].variableMap;
-						pdfPoint = pdfMatrix.TransformPoint(new PdfPoint(pdfPoint.X, pdfPoint.Y));
+						pdfPoint = pdfMatrix.TransformPoint(pdfPoint.X, pdfPoint.Y);
 						corners[k].firstWindow = pdfPoint.firstWindow;
 						corners[k].variableMap = pdfPoint.variableMap;
 					}
@@ -373,9 +373,9 @@ namespace Mivoza.Pdf.Rendering.Core
 			double y = 0.0;
 			double x2 = 1.0;
 			double y2 = 1.0;
-			if (dict[PdfNames.GetMatchingName("/Coords")] is PdfCosArray)
+			if (dict[PdfNames.Coords] is PdfCosArray)
 			{
-				PdfCosArray coordsArray = (PdfCosArray)dict[PdfNames.GetMatchingName("/Coords")];
+				PdfCosArray coordsArray = (PdfCosArray)dict[PdfNames.Coords];
 				if (coordsArray.Length == 4)
 				{
 					double[] coords = NodeHelper.InsertPath(coordsArray);
@@ -399,9 +399,9 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 			bool extendStart = false;
 			bool extendEnd = false;
-			if (dict[PdfNames.GetMatchingName("/Extend")] is PdfCosArray)
+			if (dict[PdfNames.Extend] is PdfCosArray)
 			{
-				PdfCosArray extendArray = (PdfCosArray)dict[PdfNames.GetMatchingName("/Extend")];
+				PdfCosArray extendArray = (PdfCosArray)dict[PdfNames.Extend];
 				if (extendArray.Length == 2)
 				{
 					extendStart = extendArray.GetElementAsBool(0);
@@ -432,9 +432,9 @@ namespace Mivoza.Pdf.Rendering.Core
 			double x2 = 1.0;
 			double y2 = 1.0;
 			double r2 = 1.0;
-			if (dict[PdfNames.GetMatchingName("/Coords")] is PdfCosArray)
+			if (dict[PdfNames.Coords] is PdfCosArray)
 			{
-				PdfCosArray coordsArray = (PdfCosArray)dict[PdfNames.GetMatchingName("/Coords")];
+				PdfCosArray coordsArray = (PdfCosArray)dict[PdfNames.Coords];
 				if (coordsArray.Length == 6)
 				{
 					double[] coords = NodeHelper.InsertPath(coordsArray);
@@ -460,9 +460,9 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 			bool extendStart = false;
 			bool extendEnd = false;
-			if (dict[PdfNames.GetMatchingName("/Extend")] is PdfCosArray)
+			if (dict[PdfNames.Extend] is PdfCosArray)
 			{
-				PdfCosArray extendArray = (PdfCosArray)dict[PdfNames.GetMatchingName("/Extend")];
+				PdfCosArray extendArray = (PdfCosArray)dict[PdfNames.Extend];
 				if (extendArray.Length == 2)
 				{
 					extendStart = extendArray.GetElementAsBool(0);
@@ -897,9 +897,9 @@ namespace Mivoza.Pdf.Rendering.Core
 				pdfCbDecode.rootCancel[index] = 1.0;
 				index++;
 			}
-			pdfCbDecode.propStoreSet = (int)dict.GetKeyValueAsNumber(PdfNames.GetMatchingName("/VerticesPerRow"), 0.0);
-			pdfCbDecode.idInitialized = (int)dict.GetKeyValueAsNumber(PdfNames.GetMatchingName("/BitsPerFlag"), 0.0);
-			pdfCbDecode.firstWindow = (int)dict.GetKeyValueAsNumber(PdfNames.GetMatchingName("/BitsPerCoordinate"), 0.0);
+			pdfCbDecode.propStoreSet = (int)dict.GetKeyValueAsNumber(PdfNames.VerticesPerRow, 0.0);
+			pdfCbDecode.idInitialized = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerFlag, 0.0);
+			pdfCbDecode.firstWindow = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerCoordinate, 0.0);
 			pdfCbDecode.variableMap = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerComponent, 0.0);
 			if (dict[PdfNames.Decode] is PdfCosArray)
 			{

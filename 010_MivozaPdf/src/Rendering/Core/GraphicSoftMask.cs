@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Rendering.Core
 		internal static GraphicSoftMask ConnectPage(PdfCosDictionary dictionary)
 		{
 			GraphicSoftMask softMask = null;
-			PdfCosStream maskStream = dictionary[PdfNames.GetMatchingName("/G")] as PdfCosStream;
+			PdfCosStream maskStream = dictionary[PdfNames.G] as PdfCosStream;
 			if (maskStream != null)
 			{
 				softMask = new GraphicSoftMask();
@@ -98,8 +98,8 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfColorSpace colorSpace = new PdfGrayColorSpace();
 				if (group != null)
 				{
-					if (group.CosDictionary[PdfNames.CS] != null)
-						colorSpace = PdfColorSpace.CreateFromCosColorSpace(group.CosDictionary[PdfNames.CS]);
+					if (group.ColorSpace != null)
+						colorSpace = group.ColorSpace;
 				}
 				PdfCosArray backdrop = dictionary[PdfNames.BC] as PdfCosArray;
 				if (backdrop != null)
