@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override VectorConverter ResolveDisk()
         {
-            return new BgrByteSurfaceRasterizer(this);
+            return new MemoryTree(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override VectorConverter ResolveDisk()
         {
-            return new BlackWhiteByteSurfaceRasterizer(this);
+            return new ActivityEventArgs(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override VectorConverter ResolveDisk()
         {
-            return new GrayscaleByteSurfaceRasterizer(this);
+            return new ConditionSet(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)
