@@ -246,12 +246,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override ContextFactory UpdateBuilder()
         {
-            return new ArgbIntSurfaceContext(this);
+            return new DeviceContext(this);
         }
 
         internal override VectorConverter ResolveDisk()
         {
-            return new ArgbIntSurfaceContext(this);
+            return new DeviceContext(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override ContextFactory UpdateBuilder()
         {
-            return new BgrByteSurfaceRenderer(this);
+            return new PageProvider(this);
         }
 
         internal override VectorConverter ResolveDisk()

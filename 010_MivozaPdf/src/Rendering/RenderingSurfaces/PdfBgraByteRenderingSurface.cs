@@ -193,12 +193,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override ContextFactory UpdateBuilder()
         {
-            return new BgraByteSurfaceContext(this);
+            return new NetworkManager(this);
         }
 
         internal override VectorConverter ResolveDisk()
         {
-            return new BgraByteSurfaceContext(this);
+            return new NetworkManager(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

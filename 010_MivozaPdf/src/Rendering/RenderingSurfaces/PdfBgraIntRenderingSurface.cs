@@ -226,12 +226,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override ContextFactory UpdateBuilder()
         {
-            return new BgraIntSurfaceContext(this);
+            return new EmulatorCollection(this);
         }
 
         internal override VectorConverter ResolveDisk()
         {
-            return new BgraIntSurfaceContext(this);
+            return new EmulatorCollection(this);
         }
 
 

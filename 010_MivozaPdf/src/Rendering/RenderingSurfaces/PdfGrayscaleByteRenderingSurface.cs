@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override ContextFactory UpdateBuilder()
         {
-            return new GrayscaleByteSurfaceRenderer(this);
+            return new TextFileResolver(this);
         }
 
         internal override VectorConverter ResolveDisk()
