@@ -157,12 +157,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override ContextFactory UpdateBuilder()
         {
-            return new BgrByteSurfaceRenderer(this);
+            return new PageProvider(this);
         }
 
         internal override VectorConverter ResolveDisk()
         {
-            return new BgrByteSurfaceRasterizer(this);
+            return new MemoryTree(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

@@ -150,12 +150,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override ContextFactory UpdateBuilder()
         {
-            return new GrayscaleByteSurfaceRenderer(this);
+            return new TextFileResolver(this);
         }
 
         internal override VectorConverter ResolveDisk()
         {
-            return new GrayscaleByteSurfaceRasterizer(this);
+            return new ConditionSet(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)
