@@ -1,5 +1,7 @@
-using System;
-using Xamarin.Forms;
+using Foundation;
+using SharedChim;
+using UIKit;
+using SharedChim.Model;
 
 #pragma warning disable 1591
 namespace SketchChim.iOS
@@ -18,16 +20,9 @@ namespace SketchChim.iOS
 		/// <returns>true if successfull</returns>
 		public static bool OpenURL(string url)
 		{
-			// Opened through the platform's Xamarin.Forms services (on iOS UIApplication.OpenUrl);
-			// false when the URL is not a valid absolute URL.
-			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
-			{
-				return false;
-			}
-#pragma warning disable CS0618 // Device.OpenUri: the platform services this app sets up handle it
-			Device.OpenUri(uri);
-#pragma warning restore CS0618
-			return true;
+			// The result is what UIKit reports back, so false means the URL was not opened in the
+			// browser or any other app.
+			return UIApplication.SharedApplication.OpenUrl(new NSUrl(url));
 		}
 
 		#endregion
