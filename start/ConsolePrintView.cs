@@ -8,7 +8,7 @@ namespace SketchChim.Start
 {
     /// <summary>
     /// The print dialog on the console, where the WPF host shows its print window: it shows the
-    /// print settings and answers with the answer the run has set (print unless told otherwise)
+    /// print settings and answers with ConsoleViewDependency.AnswerYes (print unless set otherwise)
     /// through the dialog's print or close command.
     /// </summary>
     public class ConsolePrintView : ISCClosableView
@@ -32,10 +32,6 @@ namespace SketchChim.Start
         public void CloseWithResult(bool result)
         {
             DialogResult = result;
-        }
-
-        public void Close()
-        {
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the WPF view layer (WindowsViewDependency), which needs WPF windows: prints busy,
-// toast and alert calls to the console and answers each alert with the answer the run has set
-// (yes unless told otherwise).
+// toast and alert calls to the console and answers each alert with AnswerYes (yes unless set
+// otherwise).
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -21,13 +21,12 @@ namespace SketchChim.Start
         public static bool AnswerYes { get; set; } = true;
 
         /// <summary>
-        /// The file the run picks when the program asks for one; null cancels the picking.
+        /// The file picked when the program asks for one; null cancels the picking.
         /// </summary>
         public static string PickedFile { get; set; }
 
         public bool IgnoreNotifications { get; set; }
         public string LocalFileIcon => "LocalFile.png";
-        public bool Closed { get; private set; }
 
         public void StartBusyCircle(object caller, BUSYCIRCLEID id, string additionalText = null, int timeout = 40)
         {
@@ -146,7 +145,6 @@ namespace SketchChim.Start
         public void CloseApp()
         {
             Console.WriteLine("close");
-            Closed = true;
         }
     }
 }

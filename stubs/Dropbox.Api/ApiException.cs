@@ -6,11 +6,8 @@ namespace Dropbox.Api
 {
     public class ApiException<TError> : Exception
     {
-        public ApiException(TError errorResponse, string message) : base(message)
+        public ApiException(string message) : base(message)
         {
-            ErrorResponse = errorResponse;
         }
-
-        public TError ErrorResponse { get; }
     }
 }

@@ -8,13 +8,10 @@ namespace Dropbox.Api
     {
         private readonly byte[] content;
 
-        public DownloadResponse(TResponse response, byte[] content)
+        public DownloadResponse(byte[] content)
         {
-            Response = response;
             this.content = content;
         }
-
-        public TResponse Response { get; }
 
         public Task<Stream> GetContentAsStreamAsync()
         {

@@ -7,8 +7,6 @@ namespace Dropbox.Api
 {
     public interface IDownloadResponse<TResponse>
     {
-        TResponse Response { get; }
-
         Task<Stream> GetContentAsStreamAsync();
     }
 }

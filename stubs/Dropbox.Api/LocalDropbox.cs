@@ -74,7 +74,7 @@ namespace Dropbox.Api
             {
                 if (name == "." || name == "..")
                 {
-                    throw new ApiException<string>("path/malformed_path/", "path/malformed_path/");
+                    throw new ApiException<string>("path/malformed_path/");
                 }
                 string folder = Local(relative);
                 string existing = Directory.Exists(folder) ? Directory.EnumerateFileSystemEntries(folder).Select(Path.GetFileName).FirstOrDefault(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)) : null;

@@ -1,6 +1,5 @@
 // Stand-in for Google.Apis.Drive.v3's Drives resource (not served here): the shared drives. The
 // local drive is one user's own drive and has none.
-using System.Collections.Generic;
 using Google.Apis.Drive.v3.Data;
 
 namespace Google.Apis.Drive.v3
@@ -16,7 +15,7 @@ namespace Google.Apis.Drive.v3
         {
             public DriveList Execute()
             {
-                return new DriveList { Drives = new List<Data.Drive>() };
+                return new DriveList();
             }
         }
     }

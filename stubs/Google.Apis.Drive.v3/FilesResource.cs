@@ -54,15 +54,13 @@ namespace Google.Apis.Drive.v3
 
             public string PageToken { get; set; }
 
-            public int? PageSize { get; set; }
-
             public string Fields { get; set; }
 
             public FileList Execute()
             {
                 // The page token is the number of matching items on the pages before.
                 int offset = string.IsNullOrEmpty(PageToken) ? 0 : int.Parse(PageToken);
-                int size = PageSize ?? 100;
+                const int size = 100;
                 var matching = LocalDrive.All().Where(f => DriveQuery.Matches(f, Q)).ToList();
                 return new FileList
                 {

@@ -11,13 +11,10 @@ namespace SkiaSharp.Views.Forms
     {
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
 
-        public event EventHandler<SKTouchEventArgs> Touch;
+        // A headless view is never touched: the program's touches come through its TouchEffect.
+        public event EventHandler<SKTouchEventArgs> Touch { add { } remove { } }
 
         public bool EnableTouchEvents { get; set; }
-
-        public bool IgnorePixelScaling { get; set; }
-
-        public SKSize CanvasSize { get; private set; }
 
         private int painting;
 
@@ -49,7 +46,6 @@ namespace SkiaSharp.Views.Forms
                 }
                 using (var surface = SKSurface.Create(info, pixels.GetPixels(), pixels.RowBytes))
                 {
-                    CanvasSize = new SKSize(width, height);
                     OnPaintSurface(new SKPaintSurfaceEventArgs(surface, info));
                 }
             }
@@ -62,12 +58,6 @@ namespace SkiaSharp.Views.Forms
         protected virtual void OnPaintSurface(SKPaintSurfaceEventArgs e)
         {
             PaintSurface?.Invoke(this, e);
-        }
-
-        protected virtual void OnTouch(SKTouchEventArgs e)
-        {
-            if (EnableTouchEvents)
-                Touch?.Invoke(this, e);
         }
     }
 }

@@ -4,6 +4,6 @@ namespace Plugin.FilePicker
 {
     public static class CrossFilePicker
     {
-        public static Abstractions.IFilePicker Current { get; set; } = new FilePickerImplementation();
+        public static Abstractions.IFilePicker Current { get; } = new FilePickerImplementation();
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for Xamarin.Auth's OAuth2Authenticator: an OAuth 2 sign-in flow.
+// Stand-in for Xamarin.Auth's OAuth2Authenticator (the package is not served here): an OAuth 2
+// sign-in flow.
 namespace Xamarin.Auth
 {
-    public class OAuth2Authenticator : Authenticator
+    public class OAuth2Authenticator
     {
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for a Xamarin.Forms platform (the WPF platform is not served here): the platform
-// services of a headless run of the WPF host (RuntimePlatform is WPF). The main thread is the
+// services of the WPF host without a screen (RuntimePlatform is WPF). The main thread is the
 // thread that set the platform up: work for it is posted to that thread's synchronization context
 // (the host's dispatcher), or runs on the caller's thread where it has none. Timers run on the
 // thread pool, named sizes and colours take fixed desktop values, and streams come from local files.
@@ -76,7 +76,7 @@ namespace Xamarin.Forms.Platform.Headless
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
         {
-            // Only local files: a headless run calls no server.
+            // Only local files: the headless platform calls no server.
             if (!uri.IsFile)
                 throw new NotSupportedException("The headless platform loads local files only: " + uri);
             return Task.FromResult<Stream>(File.OpenRead(uri.LocalPath));

@@ -42,7 +42,7 @@ namespace Dropbox.Api.Files
             string folder = LocalDropbox.Local(relative);
             if (!Directory.Exists(folder))
             {
-                throw new ApiException<string>("path/not_found/", "path/not_found/");
+                throw new ApiException<string>("path/not_found/");
             }
 
             List<string> all = Directory.EnumerateFileSystemEntries(folder, "*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)
@@ -61,9 +61,9 @@ namespace Dropbox.Api.Files
             FileMetadata file = LocalDropbox.Describe(relative) as FileMetadata;
             if (file == null)
             {
-                throw new ApiException<string>("path/not_found/", "path/not_found/");
+                throw new ApiException<string>("path/not_found/");
             }
-            return Task.FromResult<IDownloadResponse<FileMetadata>>(new DownloadResponse<FileMetadata>(file, File.ReadAllBytes(LocalDropbox.Local(relative))));
+            return Task.FromResult<IDownloadResponse<FileMetadata>>(new DownloadResponse<FileMetadata>(File.ReadAllBytes(LocalDropbox.Local(relative))));
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Dropbox.Api.Files
             if (existing != null)
             {
                 string tag = existing.IsFolder ? "path/conflict/folder/" : "path/conflict/file/";
-                throw new ApiException<CreateFolderError>(new CreateFolderError(tag), tag);
+                throw new ApiException<CreateFolderError>(tag);
             }
             Directory.CreateDirectory(LocalDropbox.Local(relative));
             return Task.FromResult(new CreateFolderResult((FolderMetadata)LocalDropbox.Describe(relative)));
@@ -94,14 +94,14 @@ namespace Dropbox.Api.Files
             byte[] bytes = content.ToArray();
             if (contentHash != null && contentHash != LocalDropbox.ContentHash(bytes))
             {
-                throw new ApiException<string>("content_hash_mismatch/", "content_hash_mismatch/");
+                throw new ApiException<string>("content_hash_mismatch/");
             }
 
             string relative = LocalDropbox.Relative(path);
             string local = LocalDropbox.Local(relative);
             if (relative.Length == 0 || Directory.Exists(local) || (File.Exists(local) && !(mode is WriteMode.Overwrite)))
             {
-                throw new ApiException<string>("path/conflict/", "path/conflict/");
+                throw new ApiException<string>("path/conflict/");
             }
             Directory.CreateDirectory(Path.GetDirectoryName(local));
             File.WriteAllBytes(local, bytes);

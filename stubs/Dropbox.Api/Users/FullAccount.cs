@@ -3,11 +3,5 @@ namespace Dropbox.Api.Users
 {
     public class FullAccount
     {
-        public FullAccount(string accountId)
-        {
-            AccountId = accountId;
-        }
-
-        public string AccountId { get; }
     }
 }

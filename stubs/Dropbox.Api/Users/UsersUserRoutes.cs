@@ -15,7 +15,8 @@ namespace Dropbox.Api.Users
 
         public Task<FullAccount> GetCurrentAccountAsync()
         {
-            return Task.FromResult(new FullAccount(client.CheckSignIn()));
+            client.CheckSignIn();
+            return Task.FromResult(new FullAccount());
         }
     }
 }

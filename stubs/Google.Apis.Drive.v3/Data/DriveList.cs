@@ -1,10 +1,7 @@
 // Stand-in for Google.Apis.Drive.v3's Data.DriveList (not served here): the shared drives.
-using System.Collections.Generic;
-
 namespace Google.Apis.Drive.v3.Data
 {
     public class DriveList
     {
-        public IList<Drive> Drives { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace Xamarin.Auth.Presenters
 {
     public class OAuthLoginPresenter
     {
-        public void Login(Authenticator authenticator)
+        public void Login(OAuth2Authenticator authenticator)
         {
         }
     }
