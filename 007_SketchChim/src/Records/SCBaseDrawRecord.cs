@@ -1402,7 +1402,7 @@ namespace SketchChim.Records
         /// </summary>
         protected override void Initialize()
         {
-            // When the innermost load type is Load, the record only restores its Aufriss and
+            // When the innermost load type is FROMFILE, the record only restores its Aufriss and
             // Grundriss containers from file. In every other case it is added to the record
             // holder. Dbrh must not be null here.
             if (SketchDataObjekt.Dbrh.LoadTypeStack.Count > 0 && SketchDataObjekt.Dbrh.LoadTypeStack[SketchDataObjekt.Dbrh.LoadTypeStack.Count - 1] == DataBaseRecordHolder.LoadingType.FROMFILE)

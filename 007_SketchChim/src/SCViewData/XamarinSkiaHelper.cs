@@ -104,8 +104,8 @@ namespace SketchChim.SCViewData
             }
             catch (NotImplementedInReferenceAssemblyException)
             {
-                // Where Xamarin.Essentials has no connectivity (the desktop host, the tests): a
-                // network interface that is up counts.
+                // Where Xamarin.Essentials has no connectivity (its reference assembly, as on the
+                // desktop): a network interface that is up counts.
                 return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
             }
         }

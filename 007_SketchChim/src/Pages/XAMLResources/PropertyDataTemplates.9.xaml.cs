@@ -12,8 +12,10 @@ namespace SketchChim.Pages.XAMLResources
 			if (TryGetValue(key, out value))
 				return value;
 			// Falls back to the application-wide dictionary when this dictionary lacks the key;
-			// that indexer throws if the key is missing there too.
-			return Application.Current.Resources[key];
+			// null when neither has it, so a missing style or converter is left unset.
+			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+				return value;
+			return null;
 		}
 
 		private sealed partial class CanvasPropertyTemplateLoader
