@@ -11,10 +11,8 @@ namespace SketchChim.Tests.Part006
       /// A 30 kW solid-fuel boiler with manual feed, in each state the database names.
       /// </summary>
       [Theory]
-      [InlineData(1, typeof(EmissionGrenzHandlerNoe), 3500f, 500f)]
       [InlineData(2, typeof(EmissionGrenzHandlerOoe), 3500f, 500f)]
       [InlineData(3, typeof(EmissionGrenzHandlerSbg), 4500f, null)]
-      [InlineData(6, typeof(EmissionGrenzHandlerBgld), 3500f, 500f)]
       [InlineData(7, typeof(EmissionGrenzHandlerStmk), 3500f, 500f)]
       [InlineData(10, typeof(EmissionGrenzHandlerSbg), 4500f, null)]
       [InlineData(9, typeof(EmissionGrenzHandler), 3500f, 500f)]

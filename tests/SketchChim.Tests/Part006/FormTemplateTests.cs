@@ -1,6 +1,8 @@
+using System.Data;
 using System.IO;
 using JALVORO.Config;
 using LorleVel;
+using MeldaVex.DBConnection;
 using MeldaVex.DBLoader;
 using MHPlattformAdapter;
 using Mivoza.Pdf;
@@ -99,7 +101,7 @@ namespace SketchChim.Tests.Part006
             var moved = new PdfParser(controller.DataProvider, VorlagenDir).MoveData(new FileInfo(target + ".pdf"), VorlagenDir, VorlagenDir, null);
 
             Assert.Equal(ParserSucess.MovedBack, moved.Success);
-            Assert.Equal("Reihenhaus", Scalar(controller, "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = 12"));
+            Assert.Equal("Reihenhaus", Scalar(controller, "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = @Id", P("@Id", 12)));
          }
          finally
          {
@@ -125,14 +127,14 @@ namespace SketchChim.Tests.Part006
          try
          {
             Assert.Equal(ParserSucess.Created, filled.Success);
-            Assert.Equal("Befund_" + befundId + ".pdf", Scalar(controller, "SELECT DATEINAME FROM BEFUND WHERE ID = " + befundId + " AND OBJEKT = '100002'"));
+            Assert.Equal("Befund_" + befundId + ".pdf", Scalar(controller, "SELECT DATEINAME FROM BEFUND WHERE ID = @Id AND OBJEKT = @Objekt", P("@Id", befundId), P("@Objekt", "100002")));
             Assert.True(modul.MoveData(new FileInfo(target + ".pdf"), null));
-            Assert.Equal("Reihenhaus", Scalar(controller, "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = 12"));
+            Assert.Equal("Reihenhaus", Scalar(controller, "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = @Id", P("@Id", 12)));
          }
          finally
          {
             SetObjektTyp(controller, 12, "Mehrparteienhaus");
-            Execute(controller, "DELETE FROM BEFUND WHERE ID = " + befundId);
+            Execute(controller, "DELETE FROM BEFUND WHERE ID = @Id", P("@Id", befundId));
          }
       }
 
@@ -145,24 +147,31 @@ namespace SketchChim.Tests.Part006
          Assert.Single(modul.DocumentToBmp(new FileInfo(filled.Destination.ToString()), 72, null));
       }
 
-      private static string Scalar(DbController controller, string sql)
+      private static SqlParameterData P(string name, object value) => new SqlParameterData(name, value is string ? DbType.String : DbType.Int32, value);
+
+      private static string Scalar(DbController controller, string sql, params SqlParameterData[] parameters)
       {
+         var table = new TableDescription("CHECK") { SqlSelect = sql };
+         foreach (var p in parameters)
+            table.Parameters.Add(p);
          using (var conn = controller.DbConnection.OpenDataConnection())
          using (var trans = conn.GetDataTransaction())
-            return trans.ExecuteScalar(sql)?.ToString();
+            return trans.ExecuteScalar(table)?.ToString();
       }
 
-      private static void Execute(DbController controller, string sql)
+      private static void Execute(DbController controller, string sql, params SqlParameterData[] parameters)
       {
          using (var conn = controller.DbConnection.OpenDataConnection())
          using (var trans = conn.GetDataTransaction())
          {
-            trans.ExecuteCommand(new MeldaVex.DBConnection.SqlCommand(sql));
+            var command = new SqlCommand(sql);
+            command.Parameters.AddRange(parameters);
+            trans.ExecuteCommand(command);
             trans.Commit();
          }
       }
 
       private static void SetObjektTyp(DbController controller, int id, string typ) =>
-         Execute(controller, "UPDATE OBJEKT SET OBJEKTTYP = '" + typ + "' WHERE ID = " + id);
+         Execute(controller, "UPDATE OBJEKT SET OBJEKTTYP = @Typ WHERE ID = @Id", P("@Typ", typ), P("@Id", id));
    }
 }

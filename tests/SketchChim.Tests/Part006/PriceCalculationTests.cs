@@ -46,7 +46,9 @@ namespace SketchChim.Tests.Part006
          {
             Assert.True(preise.SchreibeAuftrag(trans, null, null, "B-1", null, 0));
             Assert.Equal(arbeit.Auftragid, preise.Auftrag[0].Id);
-            Assert.Equal(1, System.Convert.ToInt32(trans.ExecuteScalar("SELECT COUNT(*) FROM ARBEIT WHERE AUFTRAGID = " + arbeit.Auftragid)));
+            var count = new MeldaVex.DBConnection.TableDescription("ARBEIT") { SqlSelect = "SELECT COUNT(*) FROM ARBEIT WHERE AUFTRAGID = @Id" };
+            count.Parameters.Add(new MeldaVex.DBConnection.SqlParameterData("@Id", System.Data.DbType.Int32, arbeit.Auftragid));
+            Assert.Equal(1, System.Convert.ToInt32(trans.ExecuteScalar(count)));
             trans.Rollback();
          }
       }

@@ -69,10 +69,13 @@ namespace SketchChim.Tests.Part006
          using (var conn = controller.DbConnection.OpenDataConnection())
          using (var trans = conn.GetDataTransaction())
          {
-            var data = trans.ExecuteScalar("SELECT DATA FROM CHANGES WHERE DATA CONTAINING 'Graz' AND DATA CONTAINING '" + id + "'")?.ToString();
+            var changes = new TableDescription("CHANGES") { SqlSelect = "SELECT DATA FROM CHANGES WHERE DATA CONTAINING @Ort AND DATA CONTAINING @Id" };
+            changes.Parameters.Add(new SqlParameterData("@Ort", System.Data.DbType.String, "Graz"));
+            changes.Parameters.Add(new SqlParameterData("@Id", System.Data.DbType.String, id.ToString()));
+            var data = trans.ExecuteScalar(changes)?.ToString();
             Assert.Contains("INSERT INTO ORT", data);
             Assert.True(trans.ExecuteCommand(new SqlCommand("DELETE FROM ORT WHERE ID = @Id") { Parameters = { new SqlParameterData("@Id", System.Data.DbType.Int32, (object)id) } }));
-            Assert.True(trans.ExecuteCommand(new SqlCommand("DELETE FROM CHANGES WHERE DATA CONTAINING 'Graz'")));
+            Assert.True(trans.ExecuteCommand(new SqlCommand("DELETE FROM CHANGES WHERE DATA CONTAINING @Ort") { Parameters = { changes.Parameters[0] } }));
             Assert.True(trans.Commit());
          }
       }
