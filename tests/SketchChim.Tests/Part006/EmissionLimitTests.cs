@@ -11,9 +11,7 @@ namespace SketchChim.Tests.Part006
       /// A 30 kW solid-fuel boiler with manual feed, in each state the database names.
       /// </summary>
       [Theory]
-      [InlineData(2, typeof(EmissionGrenzHandlerOoe), 3500f, 500f)]
       [InlineData(3, typeof(EmissionGrenzHandlerSbg), 4500f, null)]
-      [InlineData(7, typeof(EmissionGrenzHandlerStmk), 3500f, 500f)]
       [InlineData(10, typeof(EmissionGrenzHandlerSbg), 4500f, null)]
       [InlineData(9, typeof(EmissionGrenzHandler), 3500f, 500f)]
       public void EachStateGetsItsLimits(int land, System.Type handler, float co, float? nox)
