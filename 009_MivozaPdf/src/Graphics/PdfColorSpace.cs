@@ -61,6 +61,8 @@ namespace Mivoza.Pdf.Graphics
                     return new PdfSeparationColorSpace(array);
                 case "/DeviceN":
                     return new PdfDeviceNColorSpace(array);
+                case "/Pattern":
+                    return new PdfPatternColorSpace(null);
                 default:
                     return new PdfRgbColorSpace();
             }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.CompilerServices;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Rendering;
@@ -11,7 +12,8 @@ namespace SketchChim.Tests.Part010
     /// <summary>
     /// Rendering jobs of 010 on one page drawn with 009: a red bar, a blue stroked frame, a green
     /// fill clipped to a small box and a yellow JPEG, all symmetric about the page's middle row,
-    /// so the checks hold whichever way y runs, and text above and below that middle.
+    /// so the checks hold whichever way y runs, and text above and below that middle. Data/paints.pdf
+    /// (made by make_paints.py) holds shadings, patterns and an indexed image.
     /// </summary>
     public class RenderJobTests
     {
@@ -44,6 +46,11 @@ namespace SketchChim.Tests.Part010
             return new PdfFixedDocument(saved);
         }
 
+        private static PdfFixedDocument Data(string name, [CallerFilePath] string file = "")
+        {
+            return new PdfFixedDocument(new MemoryStream(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(file), "Data", name))));
+        }
+
         private static byte[] YellowJpeg()
         {
             using (var bitmap = new SKBitmap(16, 16))
@@ -64,7 +71,7 @@ namespace SketchChim.Tests.Part010
         }
 
         [Fact]
-        public void RgbPageHasItsShapesClipImageAndTextAndSavesAsPng()
+        public void RgbPageHasItsShapesClipImagesTextShadingsAndPatternsAndSavesAsPng()
         {
             var renderer = new PdfPageRenderer(Document(1).Pages[0]);
             var surface = renderer.ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
@@ -91,6 +98,20 @@ namespace SketchChim.Tests.Part010
             var png = new MemoryStream();
             renderer.ConvertPageToImage(png, new PdfRendererSettings { DpiX = 72, DpiY = 72 });
             Assert.Equal("\u0089PNG", new string(System.Array.ConvertAll(png.ToArray(), b => (char)b), 0, 4));
+
+            // In the top half the shading's red rises from 0 to 255 over 100 points, both where sh
+            // paints it and where the shading pattern's matrix moves it 100 to the right.
+            var paints = new PdfPageRenderer(Data("paints.pdf").Pages[0]).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+            foreach (int x in new[] { 10, 110 })
+            {
+                Assert.InRange(Pixel(paints, x, 50)[0], 15, 35);
+                Assert.InRange(Pixel(paints, x + 80, 50)[0], 220, 240);
+            }
+
+            Assert.Equal(new byte[] { 0, 0, 255, 255 }, Pixel(paints, 5, 195));
+            Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(paints, 15, 195));
+            Assert.Equal(new byte[] { 255, 0, 255, 255 }, Pixel(paints, 125, 150));
+            Assert.Equal(new byte[] { 0, 255, 255, 255 }, Pixel(paints, 175, 150));
         }
 
         [Fact]

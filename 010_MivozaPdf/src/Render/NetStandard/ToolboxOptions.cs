@@ -406,7 +406,10 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             PdfCosObject resource = Container != null ? Container.GetColorSpaceResource(name) : null;
-            return PdfColorSpace.CreateFromCosColorSpace(resource != null ? resource : name);
+            // Init builds an indexed space's colour table, which ConvertToRgb reads.
+            PdfColorSpace colorSpace = PdfColorSpace.CreateFromCosColorSpace(resource != null ? resource : name);
+            colorSpace.Init();
+            return colorSpace;
         }
 
         /// <summary>
@@ -452,6 +455,10 @@ namespace Mivoza.Pdf.Render.NetStandard
                     shadingPattern.Shading = shading != null ? GraphicShading.TestBitmap(shading) : null;
                     PdfCosArray matrix = pattern[PdfNames.Matrix] as PdfCosArray;
                     shadingPattern.Matrix = matrix != null && matrix.Length == 6 ? new PdfMatrix(matrix.ToDoubleArray()) : new PdfMatrix();
+                    if (shadingPattern.Shading != null)
+                    {
+                        shadingPattern.Shading.Matrix = shadingPattern.Matrix;
+                    }
                     if (isStroke)
                     {
                         state.StrokePattern = shadingPattern;

@@ -48,6 +48,8 @@ namespace Mivoza.Pdf.Rendering.Core
             byte[] pixel = new byte[Math.Max(channels, 5)];
             double[] values = new double[components];
             byte[] rgb = new byte[4];
+            // An indexed space builds its colour table in Init before ConvertToRgb can read it.
+            source.Init();
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)

@@ -44,6 +44,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				function[i] = new double[32];
 			}
 			extend = new bool[2];
+			matrix = new PdfMatrix();
 			type = 2;
 			mesh = new List<double>();
 		}
