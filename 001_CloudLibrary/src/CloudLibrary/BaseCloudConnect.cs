@@ -221,9 +221,9 @@ namespace CloudLibrary
 
         /// <summary>
         /// Uploads the top-level files of localFilePath, then recurses into each subdirectory, all
-        /// under the same transferId and ipm. Returns false when not connected or when the folder
-        /// is missing. Any exception is logged and also gives false. Results of the individual
-        /// UploadFile calls are not checked.
+        /// under the same transferId and ipm, to serverFilePath below the base directory. Returns
+        /// false when not connected or when the folder is missing. Any exception is logged and
+        /// also gives false. Results of the individual UploadFile calls are not checked.
         /// </summary>
         public async Task<bool> UploadFolder(string localFilePath, string serverFilePath, int? transferId = null, ICloudProgressManager ipm = null, bool overwrite = true)
         {
@@ -258,7 +258,7 @@ namespace CloudLibrary
                 FileInfo[] files = directoryInfo.GetFiles();
                 foreach (FileInfo f in files)
                 {
-                    await UploadFile(f.FullName, Path.Combine(serverFilePath, f.Name), transferId, ipm, overwrite);
+                    await UploadFile(f.FullName, Path.Combine(GetBaseDirectoryName(), serverFilePath, f.Name), transferId, ipm, overwrite);
                 }
 
                 foreach (DirectoryInfo d in directoryInfo.GetDirectories())
@@ -276,7 +276,7 @@ namespace CloudLibrary
                         }
                     }
 
-                    await UploadFolder(d.FullName, System.IO.Path.Combine(GetBaseDirectoryName(), serverFilePath, d.Name), transferId, ipm, overwrite);
+                    await UploadFolder(d.FullName, System.IO.Path.Combine(serverFilePath, d.Name), transferId, ipm, overwrite);
                 }
 
                 return true;

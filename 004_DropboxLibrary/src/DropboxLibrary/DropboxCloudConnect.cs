@@ -52,9 +52,9 @@ namespace DropboxLibrary
 				var folders = items.Where(i => i.IsFolder).ToList();
 				foreach (var fi in folders)
 				{
-					// For nested folders the path starts with "/", since the parent already does.
-					// Example: parent "/a", child "b" gives "/a/b".
-					var fo = new ServerFile() { Id = fi.AsFolder.Id, Filename = fi.AsFolder.Name, FileType = SERVERFILETYPE.FOLDER, ParentId = parentFolder.Id, FilePath = "/" + Path.Combine(parentFolder.FilePath, fi.AsFolder.Name) };
+					// A folder's path starts with "/": the root's child "a" gives "/a", and parent "/a",
+					// child "b" gives "/a/b".
+					var fo = new ServerFile() { Id = fi.AsFolder.Id, Filename = fi.AsFolder.Name, FileType = SERVERFILETYPE.FOLDER, ParentId = parentFolder.Id, FilePath = parentFolder.FilePath + "/" + fi.AsFolder.Name };
 					listedFiles.Add(fo);
 					listedFiles.AddRange(await GetStructuredFolders(fo));
 				}
@@ -380,10 +380,9 @@ namespace DropboxLibrary
 					var folders = await GetFolders(folder);
 					foreach (var f in folders)
 					{
-						// Only the folder name is kept here, so the nested lookup uses "/name"
-						// rather than the full nested path.
-						f.FilePath = "/" + f.Filename;
-						retval &= await DownloadFolder(f.FilePath, di.FullName, transferId, ipm, subfolders, false);
+						// The subfolder's full path finds its files and, below the same destination,
+						// names its local folder.
+						retval &= await DownloadFolder(f.FilePath, destination, transferId, ipm, subfolders, false);
 					}
 				}
 			}

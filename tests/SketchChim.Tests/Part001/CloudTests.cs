@@ -125,10 +125,12 @@ namespace SketchChim.Tests.Part001
             Assert.Equal(new[] { "b" }, (await drive.GetFolders("SketchChim/a")).Select(f => f.Filename));
             Assert.Equal(tree.Id, (await drive.CreateFolder("SketchChim/a/b")).Id);
 
+            // A file at the top and one two levels down, both below the base folder.
             string local = Path.GetDirectoryName(s.LocalFile("plan.txt", 10));
-            File.Copy(s.LocalFile("13.zip", 1000), Path.Combine(Directory.CreateDirectory(Path.Combine(local, "13")).FullName, "13.zip"));
+            File.Copy(s.LocalFile("13.zip", 1000), Path.Combine(Directory.CreateDirectory(Path.Combine(local, "13", "Fotos")).FullName, "13.zip"));
             Assert.True(await drive.UploadFolder(local, ""));
-            Assert.NotNull(await drive.FindFile("SketchChim/13/13.zip"));
+            Assert.NotNull(await drive.FindFile("SketchChim/plan.txt"));
+            Assert.NotNull(await drive.FindFile("SketchChim/13/Fotos/13.zip"));
          }
       }
 
@@ -138,10 +140,10 @@ namespace SketchChim.Tests.Part001
          using (var s = new CloudSession())
          {
             var dropbox = await s.ConnectDropbox();
-            Assert.NotNull(await dropbox.CreateFolder("/a/b"));
-            Assert.Equal(new[] { "b" }, (await dropbox.GetFolders("/a")).Select(f => f.Filename));
-            Assert.Null(await dropbox.CreateFolder("/a/b"));
-            Assert.Equal(new[] { "b" }, (await dropbox.GetFolders("/a")).Select(f => f.Filename));
+            Assert.NotNull(await dropbox.CreateFolder("/a/b/c"));
+            Assert.Equal(new[] { "c" }, (await dropbox.GetFolders("/a/b")).Select(f => f.Filename));
+            Assert.Null(await dropbox.CreateFolder("/a/b/c"));
+            Assert.Equal(new[] { "c" }, (await dropbox.GetFolders("/a/b")).Select(f => f.Filename));
 
             string local = Path.GetDirectoryName(s.LocalFile("plan.txt", 10));
             File.Copy(s.LocalFile("13.zip", 1000), Path.Combine(Directory.CreateDirectory(Path.Combine(local, "13")).FullName, "13.zip"));
@@ -172,8 +174,12 @@ namespace SketchChim.Tests.Part001
          {
             var dropbox = await s.ConnectDropbox();
             var drive = await s.ConnectDrive();
+            // A file at the root, a sketch and a photo two levels below it.
             string zip = s.LocalFile("5.zip", 5000);
             await dropbox.UploadFile(zip, "5/5.zip");
+            string photo = s.LocalFile("alt.jpg", 700);
+            await dropbox.UploadFile(photo, "5/Fotos/alt/alt.jpg");
+            await dropbox.UploadFile(s.LocalFile("liesmich.txt", 30), "liesmich.txt");
 
             var folders = await dropbox.GetFolders("");
             Assert.DoesNotContain(folders, x => x.Filename.ToLower() == "migration_completed");
@@ -183,9 +189,12 @@ namespace SketchChim.Tests.Part001
             Assert.True(await drive.UploadFolder(localPath, "", ++BaseCloudConnect.TransferId, s.Owner));
             await dropbox.CreateFolder("Migration_completed");
 
-            string copy = Path.Combine(s.Folder, "5.zip");
-            Assert.True(await drive.DownloadFile("SketchChim/5/5.zip", copy, ++BaseCloudConnect.TransferId, s.Owner));
-            Assert.Equal(File.ReadAllBytes(zip), File.ReadAllBytes(copy));
+            // All of it, at the same paths below Drive's base folder.
+            Assert.Equal(new[] { "SketchChim/5/5.zip", "SketchChim/5/Fotos/alt/alt.jpg", "SketchChim/liesmich.txt" },
+               (await drive.DriveContent(true)).Where(f => f.FileType == SERVERFILETYPE.FILE).Select(f => f.FilePath).OrderBy(p => p, StringComparer.Ordinal));
+            string copy = Path.Combine(s.Folder, "alt.jpg");
+            Assert.True(await drive.DownloadFile("SketchChim/5/Fotos/alt/alt.jpg", copy, ++BaseCloudConnect.TransferId, s.Owner));
+            Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(copy));
             Assert.Contains(await dropbox.GetFolders(""), x => x.Filename.ToLower() == "migration_completed");
          }
       }

@@ -24,9 +24,11 @@ namespace SketchChim.Tests.Part008
             // A local data folder of its own: no cloud settings yet, as on the first run.
             var run = new OnlineDataFolder();
             var folder = run.Folder;
-            // A sketch the user keeps in Dropbox.
-            Directory.CreateDirectory(Path.Combine(folder, "dropbox", "files", "100003"));
+            // A sketch the user keeps in Dropbox, a photo below it and a note at the top.
+            Directory.CreateDirectory(Path.Combine(folder, "dropbox", "files", "100003", "Fotos"));
             File.WriteAllText(Path.Combine(folder, "dropbox", "files", "100003", "100003.zip"), "sketch");
+            File.WriteAllText(Path.Combine(folder, "dropbox", "files", "100003", "Fotos", "kamin.jpg"), "photo");
+            File.WriteAllText(Path.Combine(folder, "dropbox", "files", "liesmich.txt"), "note");
             Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", Path.Combine(folder, "dropbox"));
             Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", Path.Combine(folder, "drive"));
             try
@@ -56,7 +58,8 @@ namespace SketchChim.Tests.Part008
                     Assert.True(host.Data.CSettings.AutoDriveConnect && host.Data.CSettings.AutoDropboxConnect);
 
                     Assert.True(await vm.ImportFromDropboxDrive());
-                    Assert.NotNull(await drive.FindFile("SketchChim/100003/100003.zip"));
+                    foreach (var file in new[] { "SketchChim/100003/100003.zip", "SketchChim/100003/Fotos/kamin.jpg", "SketchChim/liesmich.txt" })
+                        Assert.NotNull(await drive.FindFile(file));
                     Assert.True(vm.ExclusiveGoogleDriveLoggedIn);
                     Assert.False(host.Data.CSettings.AutoDropboxConnect);
 
