@@ -14,6 +14,7 @@ namespace SketchChim.Start
     {
         private readonly BlockingCollection<Tuple<SendOrPostCallback, object>> queue = new BlockingCollection<Tuple<SendOrPostCallback, object>>();
         private Thread thread;
+        private volatile bool shutDown;
 
         /// <summary>
         /// The dispatcher whose loop runs, if any.
@@ -59,8 +60,24 @@ namespace SketchChim.Start
             Task task = null;
             Post(_ => { task = main(); task.ContinueWith(t => queue.CompleteAdding(), TaskScheduler.Default); }, null);
             foreach (var item in queue.GetConsumingEnumerable())
+            {
+                if (shutDown)
+                    break;
                 item.Item1(item.Item2);
-            task.GetAwaiter().GetResult();
+            }
+            // After a shutdown the work main has not finished is left undone.
+            if (!shutDown || task.IsCompleted)
+                task.GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Ends the loop, as the WPF host's Application.Shutdown ends its dispatcher: the work
+        /// still queued or posted later is dropped.
+        /// </summary>
+        public void Shutdown()
+        {
+            shutDown = true;
+            queue.CompleteAdding();
         }
     }
 }

@@ -143,10 +143,14 @@ namespace SketchChim.Start
             CloseApp();
         }
 
+        /// <summary>
+        /// Ends the program, as the WPF layer shuts the application down.
+        /// </summary>
         public void CloseApp()
         {
             Console.WriteLine("close");
             Closed = true;
+            ConsoleDispatcher.Current?.Shutdown();
         }
     }
 }

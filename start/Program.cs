@@ -26,6 +26,8 @@ namespace SketchChim.Start
                 new ConsoleDispatcher().Run(async () =>
                 {
                     var host = Start(args);
+                    if (host == null)
+                        return;
                     await host.ObjektList.Shown;
                     // A start file opens its object: the program is busy loading it.
                     var views = (ConsoleViewDependency)DependencyService.Get<IViewDependency>();
@@ -49,7 +51,8 @@ namespace SketchChim.Start
         /// App(): the platform adapter (configuration from the registry and the ini, the
         /// database), the view generator, the controller, the view model and the Xamarin
         /// application; then OnStartup: the start file preselects its object, the clouds get their
-        /// owner, and the object list is shown.
+        /// owner, and the object list is shown. Null when the program has closed itself meanwhile
+        /// (the alert of a failed internet check).
         /// </summary>
         public static ViewGeneratorSketchChimStart Start(string[] args)
         {
@@ -92,6 +95,10 @@ namespace SketchChim.Start
                 DependencyService.Get<DropboxLibrary.IDropboxConnect>().SetOwner(data.VMmain);
                 DependencyService.Get<CloudLibrary.IGoogleDriveConnect>().SetOwner(data.VMmain);
             }
+            // The alert is answered at once, and the answer closes the program (ErrorReceiver,
+            // CloseApp): the start ends here, as the host ends on that answer.
+            if (((ConsoleViewDependency)DependencyService.Get<IViewDependency>()).Closed)
+                return null;
 
             SketchDataObjekt.Controller.HandleAction(ConstSCViewType.OBJEKTLIST, null);
             return vg;

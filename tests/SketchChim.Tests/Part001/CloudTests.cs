@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using CloudLibrary;
 using DropboxLibrary;
@@ -73,15 +76,38 @@ namespace SketchChim.Tests.Part001
       public void TheConnectionCheckOpensTheAddressItsSettingNames()
       {
          string page = Path.GetTempFileName();
+         var proxy = new TcpListener(IPAddress.Loopback, 0);
+         IWebProxy defaultProxy = WebRequest.DefaultWebProxy;
          try
          {
             Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(page).AbsoluteUri);
             Assert.True(CloudLibrary.Windows.WindowsDriveConnect.CheckConnection());
             File.Delete(page);
             Assert.False(CloudLibrary.Windows.WindowsDriveConnect.CheckConnection());
+
+            // Without the setting it asks the public address; a proxy on this machine takes the
+            // request and answers, so that nothing leaves the machine.
+            Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
+            proxy.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)proxy.LocalEndpoint).Port);
+            var asked = Task.Run(() =>
+            {
+               using (var client = proxy.AcceptTcpClient())
+               using (var stream = client.GetStream())
+               {
+                  string request = new StreamReader(stream).ReadLine();
+                  byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                  stream.Write(answer, 0, answer.Length);
+                  return request;
+               }
+            });
+            Assert.True(CloudLibrary.Windows.WindowsDriveConnect.CheckConnection());
+            Assert.Equal("GET http://www.google.com/ HTTP/1.1", asked.Result);
          }
          finally
          {
+            WebRequest.DefaultWebProxy = defaultProxy;
+            proxy.Stop();
             Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
          }
       }

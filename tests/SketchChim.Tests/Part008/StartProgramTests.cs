@@ -24,10 +24,13 @@ namespace SketchChim.Tests.Part008
             return Path.Combine(project, "bin", "Debug", "net48", "SketchChim.Start.exe");
         });
 
-        private static string Run(string arguments, out int exitCode, string registry = null)
+        private static string Run(string arguments, out int exitCode, string registry = null, bool online = true)
         {
             var exe = StartExe.Value;
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            // The internet check opens the start program's own file, or, offline, a file that is
+            // not there.
+            info.EnvironmentVariables["SKETCHCHIM_CONNECTION_CHECK_URL"] = new Uri(online ? exe : exe + ".offline").AbsoluteUri;
             if (registry != null)
                 info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
             using (var process = Process.Start(info))
@@ -46,9 +49,20 @@ namespace SketchChim.Tests.Part008
             var output = Run("/tmp/SketchChim/100002/data.sc", out var exitCode);
 
             Assert.Equal(0, exitCode);
+            Assert.DoesNotContain("Internetverbindung", output);
             Assert.Contains("100001     AnnaHuber", output);
             Assert.Contains("100003     MariaBauer", output);
             Assert.Matches("Objekt 100002 geöffnet: [1-9][0-9]* Datensätze", output);
+        }
+
+        [Fact]
+        public void OfflineTheStartEndsWithItsAlert()
+        {
+            var output = Run("100002", out var exitCode, online: false);
+
+            // Acknowledged, the alert closes the program: no list, no object, no cloud after it.
+            Assert.Equal(0, exitCode);
+            Assert.EndsWith("Es besteht keine Internetverbindung. -> Ok" + Environment.NewLine + "close" + Environment.NewLine, output);
         }
 
         [Fact]

@@ -27,6 +27,10 @@ namespace SketchChim.Tests.Part008
             foreach (var setting in new[] { "SKETCHCHIM_NOMINATIM_URL", "SKETCHCHIM_GOOGLE_MAPS_URL", "SKETCHCHIM_HERE_MAPS_URL" })
                 if (Environment.GetEnvironmentVariable(setting) == null)
                     Environment.SetEnvironmentVariable(setting, "http://localhost:1/");
+            // The internet check passes on a file of this machine (this assembly) unless a test
+            // gives its own.
+            if (Environment.GetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL") == null)
+                Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(typeof(StartedProgram).Assembly.Location).AbsoluteUri);
             var domain = AppDomain.CreateDomain("SketchChim " + Guid.NewGuid(), null, AppDomain.CurrentDomain.SetupInformation);
             try
             {

@@ -36,7 +36,7 @@ namespace CloudLibrary.Windows
             }
             catch (Exception ex)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
                 return ConnectResult.Failed;
             }
         }
@@ -84,7 +84,7 @@ namespace CloudLibrary.Windows
             }
             catch (Exception ex)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
             }
             return await Task.FromResult(ConnectResult.Failed);
         }
@@ -159,7 +159,7 @@ namespace CloudLibrary.Windows
         #endregion
         public override void LogError(Exception ex)
         {
-            SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
+            SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
         }
         public override void Disconnect()
         {
@@ -177,7 +177,7 @@ namespace CloudLibrary.Windows
             }
             catch (Exception ex)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
             }
             finally
             {
@@ -187,10 +187,10 @@ namespace CloudLibrary.Windows
         }
 
         /// <summary>
-        /// The address the reachability test opens: the setting SKETCHCHIM_CONNECTION_CHECK_URL, an
-        /// address on this machine, else this machine's web server.
+        /// The address the reachability test opens: www.google.com, or the address the setting
+        /// SKETCHCHIM_CONNECTION_CHECK_URL names in its place.
         /// </summary>
-        public static string CheckConnectionUrl => Environment.GetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL") ?? "http://localhost/";
+        public static string CheckConnectionUrl => Environment.GetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL") ?? "http://www.google.com";
 
         /// <summary>
         /// Reachability test: any WebException while opening the page means offline. Other
@@ -208,7 +208,7 @@ namespace CloudLibrary.Windows
             }
             catch (WebException ex)
             {
-                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Fehler, null);
+                SingletonProvider<MhErrorLogger>.Instance.Add(ex, MhLogEntry.MessageStatus.Application, null);
                 return false;
             }
         }
