@@ -18,22 +18,18 @@ namespace CloudLibrary
         Disconnected,
         Connecting,
         Connected,
-        // The other names the libraries and the app give the same states. The app starts at INIT
-        // and connects only from its not-connected name; it counts a cloud as logged in only at
-        // its logged-in name, which is the Connected that SetConnected writes. The Drive library
-        // sets Cloud_BuildingStructure while it works on a connected drive.
+        // The other names the app gives the same states. The app starts at INIT and connects only
+        // from its not-connected name; it counts a cloud as logged in only at its logged-in name,
+        // which is the Connected that SetConnected writes.
         INIT = Disconnected,
         NotConnected = Disconnected,
         NOT_CONNECTED = Disconnected,
-        Cloud_NotConnected = Disconnected,
-        DISCONNECTED = Disconnected,
         LOGGEDOUT = Disconnected,
         Running = Connecting,
         IN_PROGRESS = Connecting,
         CONNECTED = Connected,
         LOGGEDIN = Connected,
-        LOGGED_IN = Connected,
-        Cloud_BuildingStructure = Connected
+        LOGGED_IN = Connected
     }
 
     public enum ConnectResult
@@ -42,20 +38,14 @@ namespace CloudLibrary
         Success,
         Refreshed,
         InProgress,
-        // The other names the libraries and the app give the same results: a new sign-in, a
-        // sign-in with a stored token, a sign-in still waiting for the user.
-        FAILED = Failed,
-        failed = Failed,
+        // The other names the app gives the same results: a new sign-in, a sign-in with a stored
+        // token, a sign-in still waiting for the user.
         ERROR = Failed,
         SUCCESS = Success,
-        newLogin = Success,
         Connected = Success,
         READYNOW = Success,
-        SUCCESS_WITH_REFRESHTOKEN = Refreshed,
-        loginWithToken = Refreshed,
         NotNeccessary = Refreshed,
         READY = Refreshed,
-        connecting_to_cloud = InProgress,
         TOCONTINUE = InProgress,
         UIDialog = InProgress
     }

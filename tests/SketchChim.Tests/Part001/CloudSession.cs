@@ -47,7 +47,7 @@ namespace SketchChim.Tests.Part001
          var drive = new WindowsDriveConnect();
          drive.SetOwner(Owner);
          await new FileDataStore(SCPath, true).StoreAsync(Owner.GetUser(), Token(DateTime.UtcNow));
-         Assert.Equal(ConnectResult.newLogin, await drive.Connect());
+         Assert.Equal(ConnectResult.Success, await drive.Connect());
          return drive;
       }
 

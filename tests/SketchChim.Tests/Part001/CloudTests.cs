@@ -58,8 +58,8 @@ namespace SketchChim.Tests.Part001
       }
 
       [Theory]
-      [InlineData(0, ConnectResult.loginWithToken)]
-      [InlineData(8, ConnectResult.failed)]
+      [InlineData(0, ConnectResult.Refreshed)]
+      [InlineData(8, ConnectResult.Failed)]
       public async Task DriveReconnectsWithItsSavedTokenForAWeek(int daysOld, ConnectResult expected)
       {
          using (var s = new CloudSession())
@@ -68,7 +68,7 @@ namespace SketchChim.Tests.Part001
             drive.SetOwner(s.Owner);
             File.WriteAllText(Path.Combine(s.SCPath, "token.json"), JsonConvert.SerializeObject(CloudSession.Token(DateTime.UtcNow.AddDays(-daysOld))));
             Assert.Equal(expected, await drive.Connect(true));
-            Assert.Equal(expected == ConnectResult.failed ? CloudConnectionStatus.NOT_CONNECTED : CloudConnectionStatus.LOGGEDIN, s.Owner.Status[CloudType.GOOGLEDRIVE]);
+            Assert.Equal(expected == ConnectResult.Failed ? CloudConnectionStatus.NOT_CONNECTED : CloudConnectionStatus.LOGGEDIN, s.Owner.Status[CloudType.GOOGLEDRIVE]);
          }
       }
 
