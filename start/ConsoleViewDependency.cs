@@ -27,6 +27,7 @@ namespace SketchChim.Start
 
         public bool IgnoreNotifications { get; set; }
         public string LocalFileIcon => "LocalFile.png";
+        public bool Closed { get; private set; }
 
         public void StartBusyCircle(object caller, BUSYCIRCLEID id, string additionalText = null, int timeout = 40)
         {
@@ -142,9 +143,14 @@ namespace SketchChim.Start
             CloseApp();
         }
 
+        /// <summary>
+        /// Ends the program, as the WPF layer shuts the application down.
+        /// </summary>
         public void CloseApp()
         {
             Console.WriteLine("close");
+            Closed = true;
+            ConsoleDispatcher.Current?.Shutdown();
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using CloudLibrary;
 using DropboxLibrary;
@@ -55,8 +58,8 @@ namespace SketchChim.Tests.Part001
       }
 
       [Theory]
-      [InlineData(0, ConnectResult.loginWithToken)]
-      [InlineData(8, ConnectResult.failed)]
+      [InlineData(0, ConnectResult.Refreshed)]
+      [InlineData(8, ConnectResult.Failed)]
       public async Task DriveReconnectsWithItsSavedTokenForAWeek(int daysOld, ConnectResult expected)
       {
          using (var s = new CloudSession())
@@ -65,7 +68,7 @@ namespace SketchChim.Tests.Part001
             drive.SetOwner(s.Owner);
             File.WriteAllText(Path.Combine(s.SCPath, "token.json"), JsonConvert.SerializeObject(CloudSession.Token(DateTime.UtcNow.AddDays(-daysOld))));
             Assert.Equal(expected, await drive.Connect(true));
-            Assert.Equal(expected == ConnectResult.failed ? CloudConnectionStatus.NOT_CONNECTED : CloudConnectionStatus.LOGGEDIN, s.Owner.Status[CloudType.GOOGLEDRIVE]);
+            Assert.Equal(expected == ConnectResult.Failed ? CloudConnectionStatus.NOT_CONNECTED : CloudConnectionStatus.LOGGEDIN, s.Owner.Status[CloudType.GOOGLEDRIVE]);
          }
       }
 
@@ -73,15 +76,38 @@ namespace SketchChim.Tests.Part001
       public void TheConnectionCheckOpensTheAddressItsSettingNames()
       {
          string page = Path.GetTempFileName();
+         var proxy = new TcpListener(IPAddress.Loopback, 0);
+         IWebProxy defaultProxy = WebRequest.DefaultWebProxy;
          try
          {
             Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", new Uri(page).AbsoluteUri);
             Assert.True(CloudLibrary.Windows.WindowsDriveConnect.CheckConnection());
             File.Delete(page);
             Assert.False(CloudLibrary.Windows.WindowsDriveConnect.CheckConnection());
+
+            // Without the setting it asks the public address; a proxy on this machine takes the
+            // request and answers, so that nothing leaves the machine.
+            Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
+            proxy.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)proxy.LocalEndpoint).Port);
+            var asked = Task.Run(() =>
+            {
+               using (var client = proxy.AcceptTcpClient())
+               using (var stream = client.GetStream())
+               {
+                  string request = new StreamReader(stream).ReadLine();
+                  byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                  stream.Write(answer, 0, answer.Length);
+                  return request;
+               }
+            });
+            Assert.True(CloudLibrary.Windows.WindowsDriveConnect.CheckConnection());
+            Assert.Equal("GET http://www.google.com/ HTTP/1.1", asked.Result);
          }
          finally
          {
+            WebRequest.DefaultWebProxy = defaultProxy;
+            proxy.Stop();
             Environment.SetEnvironmentVariable("SKETCHCHIM_CONNECTION_CHECK_URL", null);
          }
       }
@@ -125,10 +151,12 @@ namespace SketchChim.Tests.Part001
             Assert.Equal(new[] { "b" }, (await drive.GetFolders("SketchChim/a")).Select(f => f.Filename));
             Assert.Equal(tree.Id, (await drive.CreateFolder("SketchChim/a/b")).Id);
 
+            // A file at the top and one two levels down, both below the base folder.
             string local = Path.GetDirectoryName(s.LocalFile("plan.txt", 10));
-            File.Copy(s.LocalFile("13.zip", 1000), Path.Combine(Directory.CreateDirectory(Path.Combine(local, "13")).FullName, "13.zip"));
+            File.Copy(s.LocalFile("13.zip", 1000), Path.Combine(Directory.CreateDirectory(Path.Combine(local, "13", "Fotos")).FullName, "13.zip"));
             Assert.True(await drive.UploadFolder(local, ""));
-            Assert.NotNull(await drive.FindFile("SketchChim/13/13.zip"));
+            Assert.NotNull(await drive.FindFile("SketchChim/plan.txt"));
+            Assert.NotNull(await drive.FindFile("SketchChim/13/Fotos/13.zip"));
          }
       }
 
@@ -138,10 +166,10 @@ namespace SketchChim.Tests.Part001
          using (var s = new CloudSession())
          {
             var dropbox = await s.ConnectDropbox();
-            Assert.NotNull(await dropbox.CreateFolder("/a/b"));
-            Assert.Equal(new[] { "b" }, (await dropbox.GetFolders("/a")).Select(f => f.Filename));
-            Assert.Null(await dropbox.CreateFolder("/a/b"));
-            Assert.Equal(new[] { "b" }, (await dropbox.GetFolders("/a")).Select(f => f.Filename));
+            Assert.NotNull(await dropbox.CreateFolder("/a/b/c"));
+            Assert.Equal(new[] { "c" }, (await dropbox.GetFolders("/a/b")).Select(f => f.Filename));
+            Assert.Null(await dropbox.CreateFolder("/a/b/c"));
+            Assert.Equal(new[] { "c" }, (await dropbox.GetFolders("/a/b")).Select(f => f.Filename));
 
             string local = Path.GetDirectoryName(s.LocalFile("plan.txt", 10));
             File.Copy(s.LocalFile("13.zip", 1000), Path.Combine(Directory.CreateDirectory(Path.Combine(local, "13")).FullName, "13.zip"));
@@ -172,8 +200,12 @@ namespace SketchChim.Tests.Part001
          {
             var dropbox = await s.ConnectDropbox();
             var drive = await s.ConnectDrive();
+            // A file at the root, a sketch and a photo two levels below it.
             string zip = s.LocalFile("5.zip", 5000);
             await dropbox.UploadFile(zip, "5/5.zip");
+            string photo = s.LocalFile("alt.jpg", 700);
+            await dropbox.UploadFile(photo, "5/Fotos/alt/alt.jpg");
+            await dropbox.UploadFile(s.LocalFile("liesmich.txt", 30), "liesmich.txt");
 
             var folders = await dropbox.GetFolders("");
             Assert.DoesNotContain(folders, x => x.Filename.ToLower() == "migration_completed");
@@ -183,9 +215,12 @@ namespace SketchChim.Tests.Part001
             Assert.True(await drive.UploadFolder(localPath, "", ++BaseCloudConnect.TransferId, s.Owner));
             await dropbox.CreateFolder("Migration_completed");
 
-            string copy = Path.Combine(s.Folder, "5.zip");
-            Assert.True(await drive.DownloadFile("SketchChim/5/5.zip", copy, ++BaseCloudConnect.TransferId, s.Owner));
-            Assert.Equal(File.ReadAllBytes(zip), File.ReadAllBytes(copy));
+            // All of it, at the same paths below Drive's base folder.
+            Assert.Equal(new[] { "SketchChim/5/5.zip", "SketchChim/5/Fotos/alt/alt.jpg", "SketchChim/liesmich.txt" },
+               (await drive.DriveContent(true)).Where(f => f.FileType == SERVERFILETYPE.FILE).Select(f => f.FilePath).OrderBy(p => p, StringComparer.Ordinal));
+            string copy = Path.Combine(s.Folder, "alt.jpg");
+            Assert.True(await drive.DownloadFile("SketchChim/5/Fotos/alt/alt.jpg", copy, ++BaseCloudConnect.TransferId, s.Owner));
+            Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(copy));
             Assert.Contains(await dropbox.GetFolders(""), x => x.Filename.ToLower() == "migration_completed");
          }
       }
