@@ -1,7 +1,6 @@
 using System.Data;
 using MeldaVex.DBConnection;
 using PDF.Records.EntityEnhanced;
-using PDF.Records.TableEnhanced;
 using QuaneNo.Base;
 using QuaneNo.Records;
 using SCRecords.EntityEnhanced;
@@ -14,17 +13,33 @@ namespace SketchChim.SCEngine
     /// </summary>
     public static class TableFactorySC
     {
-        private const string ObjektSelect = @"SELECT X.Id, X.Nummer, COALESCE(P.Titel,'') || COALESCE(P.Vorname,'') || COALESCE(P.Name1,'') as Titelname, COALESCE(A.Strasse,'') || ' ' || COALESCE(P.Hnr,'') as Adresse, A.Strasse, P.Hnr, OO.PLZ Plz, OO.Ort Ort
+        internal const string ObjektSelect = @"SELECT X.Id, X.Nummer, COALESCE(P.Titel,'') || COALESCE(P.Vorname,'') || COALESCE(P.Name1,'') as Titelname, COALESCE(A.Strasse,'') || ' ' || COALESCE(P.Hnr,'') as Adresse, A.Strasse, P.Hnr, OO.PLZ Plz, OO.Ort Ort, X.Latitude, X.Longitude
                             FROM Objekt X
                             JOIN Person P ON X.Bewohner=P.ID
                             JOIN Adresse A ON P.Adresse=A.ID
                             JOIN ORT OO ON A.Ort=OO.ID";
 
+        /// <summary>
+        /// Objects whose number matches the LIKE pattern @NUMMER, with their address and coordinates.
+        /// </summary>
         public static TableDescription GetObjekteSelection(DbInfo dbInfo)
         {
-            var td = TableFactoryPdf.GetObjekteSelection(dbInfo);
-            td.RecordType = typeof(SCObjekt);
-            return td;
+            return new TableDescription("OBJEKT")
+            {
+                SqlSelect = ObjektSelect,
+                SqlCondition = @"WHERE X.Nummer like @NUMMER",
+                AutoGenerateChangeSql = true,
+                SqlOrder = @"ORDER BY X.Nummer",
+                RecordType = typeof(SCObjekt),
+                FirstFieldIndex = 0,
+                DbInfo = dbInfo,
+                TableId = TableIds.OBJEKT,
+                SqlGenerator = TableFactory.GetDsTableObjekt(),
+                Parameters =
+                {
+                    new SqlParameterData("@NUMMER", DbType.String)
+                }
+            };
         }
 
         /// <summary>

@@ -15,11 +15,7 @@ namespace SketchChim.SCEngine
         {
             return new TableDescription("OBJEKT")
             {
-                SqlSelect = @"SELECT X.Id, X.Nummer, COALESCE(P.Titel,'') || COALESCE(P.Vorname,'') || COALESCE(P.Name1,'') as Titelname, COALESCE(A.Strasse,'') || ' ' || COALESCE(P.Hnr,'') as Adresse, A.Strasse, P.Hnr, OO.PLZ Plz, OO.Ort Ort
-                            FROM Objekt X
-                            JOIN Person P ON X.Bewohner=P.ID
-                            JOIN Adresse A ON P.Adresse=A.ID
-                            JOIN ORT OO ON A.Ort=OO.ID",
+                SqlSelect = TableFactorySC.ObjektSelect,
                 AutoGenerateChangeSql = true,
                 SqlOrder = @"ORDER BY X.Nummer",
                 RecordType = typeof(SCOVObjekt),
