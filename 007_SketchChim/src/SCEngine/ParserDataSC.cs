@@ -38,12 +38,20 @@ namespace SketchChim.SCEngine
 					{
 						// Exposed while updating so GetNewId draws ids inside this same transaction.
 						CurrentTransaction = transaction;
+						var posted = recSet.GetParserList.OfType<IRecBase>().Where(r => r.UpdateState != RecordBase.UpdateStates.None).Select(r => r.GetKeyId()).ToList();
 						if (!recSet.Update(transaction))
 						{
 							res = false;
 							destInfo.Success = ParserSucess.Error;
 							destInfo.ErrorInfo = transaction.ErrorHandler.LastException?.Message;
 							transaction.Rollback();
+						}
+						else
+						{
+							// What was posted is read back, as PostAll does: that clears a new
+							// record's IsNew, so the next save updates it instead of inserting it again.
+							foreach (var record in recSet.GetDbList.OfType<IRecBase>().Where(r => posted.Contains(r.GetKeyId())))
+								record.Refresh(transaction);
 						}
 						CurrentTransaction = null;
 					}

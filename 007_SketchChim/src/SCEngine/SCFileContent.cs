@@ -31,9 +31,8 @@ namespace SketchChim.SCEngine
         {
             get 
             {
-                // The tabs are built only on first access: tab 0 holds the records and tab 1 the
-                // deleted records, both filtered to ISCDBRecord. A collection assigned to Records
-                // or DeletedRecords later does not reach the existing tabs.
+                // The tabs are built on first access and again after RefreshConfig: tab 0 holds
+                // the records and tab 1 the deleted records, both filtered to ISCDBRecord.
                 if (tabs == null)
                 {
                     tabs = new List<IParserContainerControl>()
@@ -112,6 +111,9 @@ namespace SketchChim.SCEngine
 
         public override void RefreshConfig()
         {
+            // The tabs are built again from the records as they are now, with those added or
+            // deleted since the last save.
+            tabs = null;
             if (Tabs == null)
                 return;
 
