@@ -181,7 +181,7 @@ namespace SketchChim.Records
 
                         // With a building chosen, the storey resets to that building's storey with
                         // the lowest Reihenfolge, while DuringRefresh is held true.
-                        if (GetPicker("Gebäude")?.GetChosenRec() != null)
+                        if (!DuringRefresh && GetPicker("Gebäude")?.GetChosenRec() != null)
                         {
                             DuringRefresh = true;
                             GetPicker("Stockwerk").Refresh = true;
