@@ -180,7 +180,8 @@ namespace SketchChim.Records
                         }
 
                         // With a building chosen, the storey resets to that building's storey with
-                        // the lowest Reihenfolge, while DuringRefresh is held true.
+                        // the lowest Reihenfolge, while DuringRefresh is held true. A refresh of the
+                        // properties keeps the storey the chimney has.
                         if (!DuringRefresh && GetPicker("Gebäude")?.GetChosenRec() != null)
                         {
                             DuringRefresh = true;
