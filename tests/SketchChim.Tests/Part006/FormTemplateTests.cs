@@ -86,24 +86,46 @@ namespace SketchChim.Tests.Part006
          var controller = new DbController(new PdfAdapter(), new Part006Host.HostViewGenerator());
          var target = Path.Combine(VorlagenDir, "Befund_1");
          var parser = new PdfParser(controller.DataProvider, VorlagenDir);
-
-         var filled = parser.Fill(CreateTemplate(), target, new RecObj { Id = 12 }, null);
-
-         Assert.Equal(ParserSucess.Created, filled.Success);
-         Assert.Equal("100002", Text(target + ".pdf", "NUMMER"));
-         Assert.Equal("Mehrparteienhaus", Text(target + ".pdf", "OBJEKTTYP"));
-
-         SetText(target + ".pdf", "OBJEKTTYP", "Reihenhaus");
+         // An object whose id comes from G$ID, as the ids of new records do, with 100002's resident.
+         int id;
+         using (var conn = controller.DbConnection.OpenDataConnection())
+         using (var trans = conn.GetDataTransaction())
+         {
+            id = controller.DevInfo.DbLoader.GetNextId(trans);
+            var insert = new MeldaVex.DBConnection.SqlCommand("INSERT INTO OBJEKT (NUMMER, ID, OBJEKTTYP, BEWOHNER) VALUES (@NUMMER, @ID, @TYP, @BEWOHNER)");
+            insert.Parameters.Add(new MeldaVex.DBConnection.SqlParameterData("@NUMMER", System.Data.DbType.String, "900102"));
+            insert.Parameters.Add(new MeldaVex.DBConnection.SqlParameterData("@ID", System.Data.DbType.Int32, (object)id));
+            insert.Parameters.Add(new MeldaVex.DBConnection.SqlParameterData("@TYP", System.Data.DbType.String, "Mehrparteienhaus"));
+            insert.Parameters.Add(new MeldaVex.DBConnection.SqlParameterData("@BEWOHNER", System.Data.DbType.Int32, (object)2));
+            Assert.True(trans.ExecuteCommand(insert));
+         }
+         var row = new MeldaVex.DBConnection.TableDescription("OBJEKT") { SqlSelect = "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = @ID" };
+         row.Parameters.Add(new MeldaVex.DBConnection.SqlParameterData("@ID", System.Data.DbType.Int32, (object)id));
          try
          {
+            var filled = parser.Fill(CreateTemplate(), target, new RecObj { Id = id }, null);
+
+            Assert.Equal(ParserSucess.Created, filled.Success);
+            Assert.Equal("900102", Text(target + ".pdf", "NUMMER"));
+            Assert.Equal("Mehrparteienhaus", Text(target + ".pdf", "OBJEKTTYP"));
+
+            SetText(target + ".pdf", "OBJEKTTYP", "Reihenhaus");
             var moved = new PdfParser(controller.DataProvider, VorlagenDir).MoveData(new FileInfo(target + ".pdf"), VorlagenDir, VorlagenDir, null);
 
             Assert.Equal(ParserSucess.MovedBack, moved.Success);
-            Assert.Equal("Reihenhaus", Scalar(controller, "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = 12"));
+            using (var conn = controller.DbConnection.OpenDataConnection())
+            using (var trans = conn.GetDataTransaction())
+               Assert.Equal("Reihenhaus", trans.ExecuteScalar(row));
          }
          finally
          {
-            SetObjektTyp(controller, 12, "Mehrparteienhaus");
+            using (var conn = controller.DbConnection.OpenDataConnection())
+            using (var trans = conn.GetDataTransaction())
+            {
+               var delete = new MeldaVex.DBConnection.SqlCommand("DELETE FROM OBJEKT WHERE ID = @ID");
+               delete.Parameters.AddRange(row.Parameters);
+               trans.ExecuteCommand(delete);
+            }
          }
       }
 

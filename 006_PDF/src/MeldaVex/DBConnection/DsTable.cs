@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using LorleVel;
 
@@ -98,9 +99,15 @@ namespace MeldaVex.DBConnection
             return new List<SqlExecute> { new SqlExecute { State = record.UpdateState, Order = 0, Command = sql } };
         }
 
+        /// <summary>
+        /// Only a string takes its column's size: a number's size is its byte width, which would
+        /// cut a value handed in as text.
+        /// </summary>
         private static SqlParameterData CreateParameter(RecordProperty prop)
         {
-            return new SqlParameterData("@" + prop.PublicName, prop.DbType, prop.Size);
+            if (prop.DbType == DbType.String)
+                return new SqlParameterData("@" + prop.PublicName, prop.DbType, prop.Size);
+            return new SqlParameterData("@" + prop.PublicName, prop.DbType);
         }
 
         private IEnumerable<RecordProperty> WritableFields()
