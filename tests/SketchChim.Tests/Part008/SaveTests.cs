@@ -10,6 +10,7 @@ using SketchChim.Records;
 using SketchChim.SCDrawables;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
+using SketchChim.Start;
 using Xamarin.Forms;
 using Xunit;
 
@@ -55,54 +56,102 @@ namespace SketchChim.Tests.Part008
         }
 
         [Fact]
-        public void SaveWritesTheSketchsRowDataScTheZipAndTheDropboxUpload()
+        public void SaveWritesTheRowsDataScTheZipAndTheDropboxUploadEachTime()
         {
-            // A local data folder of its own: the object opens from the database, as the first time.
+            // A local data folder of its own: the objects open from the database, as the first time.
             var run = new OnlineDataFolder();
-            var folder = run.Folder;
-            var app = Path.Combine(folder, "SketchChim");
-            var start = DateTime.Now.AddSeconds(-1);
-            Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", Path.Combine(folder, "dropbox"));
+            Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", Path.Combine(run.Folder, "dropbox"));
             try
             {
                 StartedProgram.Run(new[] { "100002" }, async host =>
                 {
-                    host.Data.VMol.OpenCloudView();
-                    await host.Data.VMcc.ConnectDropbox();
-                    await host.Data.VMcc.Close();
-                    Assert.NotNull(SketchDataObjekt.GetConnectedCloud());
-
+                    await ConnectDropbox(host);
                     // Chimney 61 (18 in the database) changed as its property panel sets it.
                     SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().Single(r => r.GetId() == 61).GetProperty("Durchmesser1").Value = "21";
-                    var page = host.Views.OfType<MainPage>().Single();
-                    ((IButtonController)page.FindByName<Button>("btnSave")).SendClicked();
-                    var end = DateTime.Now.AddMinutes(1);
-                    while ((!Directory.EnumerateFiles(Environment.GetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT"), "100002.zip", SearchOption.AllDirectories).Any() || host.Data.VMmain.InSave) && DateTime.Now < end)
-                        await Task.Delay(200);
-                    Assert.False(VMMain.UnsavedChanges);
+                    await Save(host, "21");
                 });
-
                 // The sketch's own row, which the object had not yet.
                 Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM SKETCH WHERE OBJEKTNR = @O", "100002")));
-                // The changed value, and the floor keeps its building.
+                // The changed value; the floor keeps its building, F2 its floor (1. OG).
                 Assert.Equal(21m, Convert.ToDecimal(Scalar("SELECT DURCHMESSER1 FROM RAUCHFANG WHERE ID = @ID", 61)));
                 Assert.Equal(31, Convert.ToInt32(Scalar("SELECT GEBAEUDEID FROM STOCKWERK WHERE ID = @ID", 41)));
-                Assert.True(File.GetLastWriteTime(Path.Combine(app, "100002", "data.sc")) > start);
-                Assert.True(File.GetLastWriteTime(Path.Combine(app, "100002.zip")) > start);
-                Assert.Single(Directory.EnumerateFiles(Path.Combine(folder, "dropbox"), "100002.zip", SearchOption.AllDirectories));
+                Assert.Equal(42, Convert.ToInt32(Scalar("SELECT STOCKWERKID FROM RAUCHFANG WHERE ID = @ID", 62)));
+
+                // 100003 has no building: the program adds one, new to the database. Saved with a
+                // chimney group and chimney in it, then again after changes.
+                StartedProgram.Run(new[] { "100003" }, async host =>
+                {
+                    await ConnectDropbox(host);
+                    await SketchTests.Show(host);
+                    await SketchTests.Tap(host, new SCPoint(-60, -60));
+                    await SketchTests.Step(host, "Rauchfanggruppe", typeof(SCRauchfangGruppeRecord), new SCPoint(30, 30));
+                    await SketchTests.Step(host, "Rauchfang", null);
+                    await SketchTests.Step(host, "Rauchfang Öl/Rund", typeof(SCRauchfangRecord), new SCPoint(50, 50));
+                    var chimney = SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().Single();
+                    chimney.GetProperty("Durchmesser1").Value = "21";
+                    await Save(host, "21");
+                    Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM GEBAEUDE WHERE OBJEKTNR = @O", "100003")));
+                    Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM RAUCHFANG WHERE OBJEKT = @O", "100003")));
+
+                    // The chimney's diameter changed and another chimney group with a chimney: a tap
+                    // beside the building, then on it.
+                    chimney.GetProperty("Durchmesser1").Value = "23";
+                    await SketchTests.Tap(host, new SCPoint(0, 600));
+                    await SketchTests.Tap(host, new SCPoint(-60, -60));
+                    await SketchTests.Step(host, "Rauchfanggruppe", typeof(SCRauchfangGruppeRecord), new SCPoint(-40, 40));
+                    await SketchTests.Step(host, "Rauchfang", null);
+                    await SketchTests.Step(host, "Rauchfang Öl/Rund", typeof(SCRauchfangRecord), new SCPoint(-30, 60));
+                    await Save(host, "23");
+                    Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM GEBAEUDE WHERE OBJEKTNR = @O", "100003")));
+                    Assert.Equal(2, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM RAUCHFANG WHERE OBJEKT = @O", "100003")));
+                    Assert.Equal(23m, Convert.ToDecimal(Scalar("SELECT DURCHMESSER1 FROM RAUCHFANG WHERE ID = @ID", chimney.GetId())));
+                });
             }
             finally
             {
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", null);
                 run.Dispose();
-                // The demo data as the other tests read it: the chimney's diameter, the floors and
-                // the chimney group of the building, no floors or sketch that the save added.
+                // The demo data as the other tests read it: the chimney's diameter and floor, the
+                // floors and the chimney group of the building, no floors, sketches or other rows
+                // that the saves added.
                 Execute("UPDATE RAUCHFANG SET DURCHMESSER1 = @D WHERE ID = @ID", 18, 61);
+                Execute("UPDATE RAUCHFANG SET STOCKWERKID = @S WHERE ID = @ID", 42, 62);
                 Execute("UPDATE STOCKWERK SET GEBAEUDEID = @G WHERE ID = @A OR ID = @B", 31, 41, 42);
                 Execute("UPDATE RAUCHFANGGRUPPE SET GEBAEUDEID = @G WHERE ID = @ID", 31, 51);
                 Execute("DELETE FROM STOCKWERK WHERE GEBAEUDEID = @G AND ID <> @A AND ID <> @B", 31, 41, 42);
-                Execute("DELETE FROM SKETCH WHERE OBJEKTNR = @O", "100002");
+                Execute("DELETE FROM SKETCH WHERE OBJEKTNR = @O OR OBJEKTNR = @P", "100002", "100003");
+                Execute("DELETE FROM RAUCHFANG WHERE OBJEKT = @O", "100003");
+                Execute("DELETE FROM RAUCHFANGGRUPPE WHERE GEBAEUDEID IN (SELECT ID FROM GEBAEUDE WHERE OBJEKTNR = @O)", "100003");
+                Execute("DELETE FROM STOCKWERK WHERE GEBAEUDEID IN (SELECT ID FROM GEBAEUDE WHERE OBJEKTNR = @O)", "100003");
+                Execute("DELETE FROM GEBAEUDE WHERE OBJEKTNR = @O", "100003");
             }
+        }
+
+        private static async Task ConnectDropbox(ViewGeneratorSketchChimStart host)
+        {
+            host.Data.VMol.OpenCloudView();
+            await host.Data.VMcc.ConnectDropbox();
+            await host.Data.VMcc.Close();
+            Assert.NotNull(SketchDataObjekt.GetConnectedCloud());
+        }
+
+        /// <summary>
+        /// Save, as its button starts it, until it has uploaded the zip and ended: data.sc, the zip
+        /// and its Dropbox upload are written anew, data.sc with the diameter given.
+        /// </summary>
+        private static async Task Save(ViewGeneratorSketchChimStart host, string diameter)
+        {
+            var start = DateTime.Now.AddSeconds(-1);
+            var objekt = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SketchChim", StartedProgram.OpenObjekt);
+            Func<DateTime> uploaded = () => Directory.EnumerateFiles(Environment.GetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT"), StartedProgram.OpenObjekt + ".zip", SearchOption.AllDirectories).Select(File.GetLastWriteTime).DefaultIfEmpty().Max();
+            ((IButtonController)host.Views.OfType<MainPage>().Single().FindByName<Button>("btnSave")).SendClicked();
+            for (int i = 0; i < 300 && (uploaded() < start || host.Data.VMmain.InSave); i++)
+                await Task.Delay(200);
+            Assert.False(VMMain.UnsavedChanges);
+            Assert.True(File.GetLastWriteTime(Path.Combine(objekt, "data.sc")) > start);
+            Assert.Contains("\"Value\": " + diameter + ".0", File.ReadAllText(Path.Combine(objekt, "data.sc")));
+            Assert.True(File.GetLastWriteTime(objekt + ".zip") > start);
+            Assert.True(uploaded() > start);
         }
 
         private static object Scalar(string sql, params object[] values)

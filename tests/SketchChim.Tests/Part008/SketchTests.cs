@@ -327,7 +327,7 @@ namespace SketchChim.Tests.Part008
             await Touch(host, TouchActionType.Released, location);
         }
 
-        private static async Task Tap(ViewGeneratorSketchChimStart host, SCPoint point)
+        internal static async Task Tap(ViewGeneratorSketchChimStart host, SCPoint point)
         {
             await Stroke(host, point);
         }
