@@ -47,6 +47,9 @@ namespace SketchChim.Tests.Part008
             Assert.Contains("Rauchfang", text);
             Assert.Contains("Durchmesser1", text);
             Assert.Contains("Haupthaus", text);
+            // The object's address from the database, and chimney F2 in its floor.
+            Assert.Contains("Strasse Kaminweg\r\nHnr 3\r\nOrt Wien", text);
+            Assert.Contains("Rauchfang F2\r\nGebäude Haupthaus\r\nStockwerk 1. OG", text);
         }
 
         [Fact]
