@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using CloudLibrary;
 using Google.Apis.Auth.OAuth2.Responses;
@@ -32,21 +34,35 @@ namespace SketchChim.Tests.Part008
             var run = new OnlineDataFolder();
             var folder = run.Folder;
             Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", Path.Combine(folder, "drive"));
+            // The map service and geocoder on this machine, knowing nothing.
+            var requests = new ConcurrentQueue<string>();
+            var listener = Listener(requests);
+            foreach (var setting in new[] { "SKETCHCHIM_NOMINATIM_URL", "SKETCHCHIM_GOOGLE_MAPS_URL", "SKETCHCHIM_HERE_MAPS_URL" })
+                Environment.SetEnvironmentVariable(setting, listener.Prefixes.Single());
             try
             {
-                // No sketch: the records are built from the database's rows, then a note is
+                // No sketch: the records are built from the database's rows, with the object's
+                // address and coordinates; its building's corners are looked up, then a note is
                 // added on the site plan and the sketch kept as data.sc in its zip.
                 StartedProgram.Run(new[] { "100001" }, async host =>
                 {
                     var records = SketchDataObjekt.GetRecordsAsList();
-                    Assert.Equal("100001", records.OfType<SCObjektRecord>().Single().GetProperty("Nummer").Value);
+                    var objekt = records.OfType<SCObjektRecord>().Single();
+                    Assert.Equal(new object[] { "100001", "Rauchfangkehrergasse", "12", "Wien", 48.2082, 16.3738 }, new[] { "Nummer", "Strasse", "Hnr", "Ort", "Latitude", "Longitude" }.Select(n => objekt.GetProperty(n).Value));
                     Assert.NotEmpty(records.OfType<SCGebaeudeRecord>());
                     Assert.Empty(records.OfType<SCNotizRecord>());
                     await SketchTests.Show(host);
+                    await SketchTests.Tap(host, new SCPoint(-60, -60));
+                    await SketchTests.Step(host, "Gebäude Eckpunkte herunterladen", null);
+                    Assert.True(await ((ConsoleViewDependency)DependencyService.Get<IViewDependency>()).WaitWhileBusy(BUSYCIRCLEID.LOAD_CORNERS, TimeSpan.FromMinutes(1)));
+                    await SketchTests.Step(host, "Abbrechen", null);
                     await SketchTests.Step(host, "Notiz", typeof(SCNotizRecord), new SCPoint(-300, 300));
                     KeepSketch();
                 });
                 Assert.True(File.Exists(Path.Combine(folder, "SketchChim", "100001.zip")));
+                // The map and the building's corners asked for by the object's address.
+                Assert.Contains(requests, r => r.StartsWith("/mia/1.6/mapview?") && r.Contains("&ci=Wien&zi=1010&s=Rauchfangkehrergasse&n=12&"));
+                Assert.Contains(requests, r => r.StartsWith("/search?q=Rauchfangkehrergasse,+12,+Wien,+1010+&"));
                 Directory.Delete(Path.Combine(folder, "SketchChim", "100001"), true);
 
                 // The zip: its data.sc brings the note back.
@@ -72,7 +88,10 @@ namespace SketchChim.Tests.Part008
                     var zip = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "100001.zip");
                     await SketchDataObjekt.GetConnectedCloud().UploadFile(zip, Path.Combine(SketchDataObjekt.GetConnectedCloud().GetBaseDirectoryName(), "100001", "100001.zip"));
 
-                    host.Data.VMol.SelectionChanged(host.Data.VMol.Jahresobjekte.Single(o => o.Nummer == "100001"));
+                    // The list's object with its address and coordinates from the database.
+                    var listed = host.Data.VMol.Jahresobjekte.Single(o => o.Nummer == "100001");
+                    Assert.Equal(new object[] { "Rauchfangkehrergasse", 12, "Wien", 48.2082, 16.3738 }, new object[] { listed.Strasse, listed.Hnr, listed.Ort, listed.Latitude, listed.Longitude });
+                    host.Data.VMol.SelectionChanged(listed);
                     await Task.Delay(500);
                     Assert.True(await ((ConsoleViewDependency)DependencyService.Get<IViewDependency>()).WaitWhileBusy(BUSYCIRCLEID.LOAD_OBJEKT, TimeSpan.FromMinutes(1)));
                     Assert.Single(SketchDataObjekt.GetRecordsAsList().OfType<SCNotizRecord>());
@@ -82,8 +101,37 @@ namespace SketchChim.Tests.Part008
             finally
             {
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DRIVE_ROOT", null);
+                foreach (var setting in new[] { "SKETCHCHIM_NOMINATIM_URL", "SKETCHCHIM_GOOGLE_MAPS_URL", "SKETCHCHIM_HERE_MAPS_URL" })
+                    Environment.SetEnvironmentVariable(setting, null);
+                listener.Stop();
                 run.Dispose();
             }
+        }
+
+        /// <summary>
+        /// A web service on this machine that notes each request's path and query and answers
+        /// with an empty list.
+        /// </summary>
+        private static HttpListener Listener(ConcurrentQueue<string> requests)
+        {
+            var socket = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            socket.Start();
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + ((IPEndPoint)socket.LocalEndpoint).Port + "/");
+            socket.Stop();
+            listener.Start();
+            Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = await listener.GetContextAsync();
+                    requests.Enqueue(context.Request.RawUrl);
+                    var bytes = System.Text.Encoding.UTF8.GetBytes("[]");
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+            });
+            return listener;
         }
 
         /// <summary>
