@@ -113,6 +113,9 @@ namespace SketchChim.Tests.Part008
         {
             StartedProgram.Run(new[] { "100002" }, async host =>
             {
+                // Chimney F2 in its floor from the database, 1. OG.
+                var f2 = SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().Single(r => r.GetId() == 62);
+                Assert.Equal(new object[] { "1. OG", 42 }, new[] { f2.GetProperty("Stockwerk").Value, f2.GetProperty("StockwerkId").Value });
                 await Show(host);
                 long pixels = await Pixels(host);
                 // The elevation, picked in the page's view picker.
@@ -124,8 +127,15 @@ namespace SketchChim.Tests.Part008
                 var fireplaces = SketchDataObjekt.GetRecordsAsList().OfType<SCFeuerstaetteRecord>().ToList();
                 await Step(host, "Fest-Feuerstätte", typeof(SCFeuerstaetteRecord), new SCPoint(100, 0));
                 await Step(host, "Öl-Feuerstätte", typeof(SCFeuerstaetteRecord), new SCPoint(200, 0));
-                await Step(host, "Gas-Feuerstätte", typeof(SCFeuerstaetteRecord), new SCPoint(300, 0));
+                // The gas fireplace tapped into 1. OG, where the canvas shows it, belongs to that
+                // floor, its building and a chimney.
+                var solidAndOil = SketchDataObjekt.GetRecordsAsList().OfType<SCFeuerstaetteRecord>().ToList();
+                await Choose(host, "Gas-Feuerstätte");
+                await TapOn(host, SketchDataObjekt.GetRecordsAsList().OfType<SCStockwerkRecord>().Single(f => (string)f.GetProperty("Bezeichnung").Value == "1. OG"));
                 pixels = await Changed(host, pixels);
+                var gas = SketchDataObjekt.GetRecordsAsList().OfType<SCFeuerstaetteRecord>().Except(solidAndOil).Single();
+                Assert.Equal(new object[] { "42", "Haupthaus" }, new[] { gas.GetProperty("Stockwerk").Value?.ToString(), gas.GetProperty("Gebäude").Value });
+                Assert.NotNull(gas.GetPicker("Rauchfang").GetChosenRec());
 
                 // A cleaning door: the chimney's panel says it has one; its own menu deletes it.
                 var chimney = SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().First();
