@@ -180,8 +180,9 @@ namespace SketchChim.Records
                         }
 
                         // With a building chosen, the storey resets to that building's storey with
-                        // the lowest Reihenfolge, while DuringRefresh is held true.
-                        if (GetPicker("Gebäude")?.GetChosenRec() != null)
+                        // the lowest Reihenfolge, while DuringRefresh is held true. A refresh of the
+                        // properties keeps the storey the chimney has.
+                        if (!DuringRefresh && GetPicker("Gebäude")?.GetChosenRec() != null)
                         {
                             DuringRefresh = true;
                             GetPicker("Stockwerk").Refresh = true;

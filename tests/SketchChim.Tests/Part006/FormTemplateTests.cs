@@ -88,24 +88,30 @@ namespace SketchChim.Tests.Part006
          var controller = new DbController(new PdfAdapter(), new Part006Host.HostViewGenerator());
          var target = Path.Combine(VorlagenDir, "Befund_1");
          var parser = new PdfParser(controller.DataProvider, VorlagenDir);
-
-         var filled = parser.Fill(CreateTemplate(), target, new RecObj { Id = 12 }, null);
-
-         Assert.Equal(ParserSucess.Created, filled.Success);
-         Assert.Equal("100002", Text(target + ".pdf", "NUMMER"));
-         Assert.Equal("Mehrparteienhaus", Text(target + ".pdf", "OBJEKTTYP"));
-
-         SetText(target + ".pdf", "OBJEKTTYP", "Reihenhaus");
+         // An object whose id comes from G$ID, as the ids of new records do, with 100002's resident.
+         int id;
+         using (var conn = controller.DbConnection.OpenDataConnection())
+         using (var trans = conn.GetDataTransaction())
+            id = controller.DevInfo.DbLoader.GetNextId(trans);
+         Execute(controller, "INSERT INTO OBJEKT (NUMMER, ID, OBJEKTTYP, BEWOHNER) VALUES (@Nummer, @Id, @Typ, @Bewohner)",
+            P("@Nummer", "900102"), P("@Id", id), P("@Typ", "Mehrparteienhaus"), P("@Bewohner", 2));
          try
          {
+            var filled = parser.Fill(CreateTemplate(), target, new RecObj { Id = id }, null);
+
+            Assert.Equal(ParserSucess.Created, filled.Success);
+            Assert.Equal("900102", Text(target + ".pdf", "NUMMER"));
+            Assert.Equal("Mehrparteienhaus", Text(target + ".pdf", "OBJEKTTYP"));
+
+            SetText(target + ".pdf", "OBJEKTTYP", "Reihenhaus");
             var moved = new PdfParser(controller.DataProvider, VorlagenDir).MoveData(new FileInfo(target + ".pdf"), VorlagenDir, VorlagenDir, null);
 
             Assert.Equal(ParserSucess.MovedBack, moved.Success);
-            Assert.Equal("Reihenhaus", Scalar(controller, "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = @Id", P("@Id", 12)));
+            Assert.Equal("Reihenhaus", Scalar(controller, "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = @Id", P("@Id", id)));
          }
          finally
          {
-            SetObjektTyp(controller, 12, "Mehrparteienhaus");
+            Execute(controller, "DELETE FROM OBJEKT WHERE ID = @Id", P("@Id", id));
          }
       }
 
