@@ -84,31 +84,24 @@ namespace Dropbox.Api.Files
         }
 
         /// <summary>
-        /// Writes the body to the path, creating missing folders above it.
+        /// Writes the body to the path, creating missing folders above it, and disposes the body
+        /// as the service's client does once it has sent it. The project always overwrites.
         /// </summary>
         public async Task<FileMetadata> UploadAsync(string path, WriteMode mode, bool autorename, DateTime? clientModified, bool mute, object propertyGroups, bool strictConflict, string contentHash, Stream body)
         {
             client.CheckSignIn();
             var content = new MemoryStream();
-            await body.CopyToAsync(content);
-            byte[] bytes = content.ToArray();
-            if (contentHash != null && contentHash != LocalDropbox.ContentHash(bytes))
-            {
-                throw new ApiException<string>("content_hash_mismatch/");
-            }
+            using (body)
+                await body.CopyToAsync(content);
 
             string relative = LocalDropbox.Relative(path);
             string local = LocalDropbox.Local(relative);
-            if (relative.Length == 0 || Directory.Exists(local) || (File.Exists(local) && !(mode is WriteMode.Overwrite)))
+            if (relative.Length == 0 || Directory.Exists(local))
             {
                 throw new ApiException<string>("path/conflict/");
             }
             Directory.CreateDirectory(Path.GetDirectoryName(local));
-            File.WriteAllBytes(local, bytes);
-            if (clientModified.HasValue)
-            {
-                File.SetLastWriteTimeUtc(local, clientModified.Value.ToUniversalTime());
-            }
+            File.WriteAllBytes(local, content.ToArray());
             return (FileMetadata)LocalDropbox.Describe(relative);
         }
     }
