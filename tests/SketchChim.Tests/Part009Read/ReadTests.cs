@@ -73,7 +73,7 @@ namespace SketchChim.Tests.Part009Read
 
         [Theory]
         [InlineData("form-aes.pdf")]
-        [InlineData("form-aes256.pdf")]
+        [InlineData("form-xmp-aes256.pdf")]
         public void EncryptedFileOpensOnlyWithItsPassword(string name)
         {
             Assert.Equal("Meier", (new PdfFixedDocument(Data(name), "user").Form.Fields["Name"] as PdfTextBoxField).Text);
@@ -84,7 +84,7 @@ namespace SketchChim.Tests.Part009Read
         public void Aes256PasswordIsPreparedBeforeItIsChecked()
         {
             // Full-width letters fold to "user" and the soft hyphen is dropped (SASLprep).
-            Assert.Equal("Meier", (new PdfFixedDocument(Data("form-aes256.pdf"), "\uFF55\uFF53\uFF45\u00AD\uFF52").Form.Fields["Name"] as PdfTextBoxField).Text);
+            Assert.Equal("Meier", (new PdfFixedDocument(Data("form-xmp-aes256.pdf"), "\uFF55\uFF53\uFF45\u00AD\uFF52").Form.Fields["Name"] as PdfTextBoxField).Text);
         }
 
         [Fact]

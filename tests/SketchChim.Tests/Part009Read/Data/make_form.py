@@ -1,7 +1,6 @@
 # Makes the small form PDF the Part009Read tests read (python3 make_form.py).
 # form-objstm.pdf: qpdf --object-streams=generate form.pdf form-objstm.pdf
 # form-aes.pdf:    qpdf --allow-weak-crypto --encrypt user owner 128 --use-aes=y -- form.pdf form-aes.pdf
-# form-aes256.pdf: qpdf --encrypt user owner 256 -- form.pdf form-aes256.pdf
 # form-broken.pdf: form.pdf with its startxref pointing nowhere (offset 99)
 # form-xmp-aes256.pdf: qpdf --encrypt user owner 256 -- form-xmp.pdf form-xmp-aes256.pdf (qpdf compresses the XMP)
 import zlib
