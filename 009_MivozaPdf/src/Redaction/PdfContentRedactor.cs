@@ -206,6 +206,9 @@ namespace Mivoza.Pdf.Redaction
 							}
 
 							stream.DecodedStream.WriteTo(fragment);
+							// A newline between joined streams keeps the last token of one from
+							// running into the first token of the next.
+							fragment.WriteByte((byte)'\n');
 							fooundCount++;
 						}
 						else

@@ -146,20 +146,19 @@ namespace SketchChim.Tests.Part009Read
             Assert.DoesNotContain("Hello", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
 
             // Its second line is shown with ', its third under a text matrix scaled by 10 with a
-            // 1 point font: the " 12" after the redacted word stays where it was.
+            // 1 point font; the third is redacted on the saved and loaded page, whose content
+            // streams are read joined: the " 12" after each redacted word stays where it was.
             document = new PdfFixedDocument(Data("redact.pdf"));
-            redactor = new PdfContentRedactor(document.Pages[0]);
-            redactor.BeginRedaction();
-            redactor.RedactArea(new PdfVisualRectangle(15, 52, 72, 12));
-            redactor.RedactArea(new PdfVisualRectangle(15, 110, 72, 12));
-            redactor.ApplyRedaction();
+            new PdfContentRedactor(document.Pages[0]).RedactArea(new PdfVisualRectangle(15, 52, 72, 12));
+            document = SaveAndLoad(document);
+            new PdfContentRedactor(document.Pages[0]).RedactArea(new PdfVisualRectangle(15, 110, 72, 12));
 
-            PdfTextFragment[] kept = new PdfContentExtractor(SaveAndLoad(document).Pages[0]).ExtractTextFragments().Where(f => f.Text == " 12").ToArray();
-            Assert.Equal(2, kept.Length);
-            Assert.Equal(89.48, kept[0].FragmentCorners[0].X, 2);
-            Assert.Equal(62, kept[0].FragmentCorners[0].Y, 2);
+            PdfTextFragment[] kept = new PdfContentExtractor(SaveAndLoad(document).Pages[0]).ExtractTextFragments().ToArray();
+            Assert.Equal(new[] { "Kehrbezirk Nord", " 12", " 12" }, kept.Select(f => f.Text));
             Assert.Equal(89.48, kept[1].FragmentCorners[0].X, 2);
-            Assert.Equal(120, kept[1].FragmentCorners[0].Y, 2);
+            Assert.Equal(62, kept[1].FragmentCorners[0].Y, 2);
+            Assert.Equal(89.48, kept[2].FragmentCorners[0].X, 2);
+            Assert.Equal(120, kept[2].FragmentCorners[0].Y, 2);
         }
     }
 }
