@@ -177,6 +177,9 @@ namespace Mivoza.Pdf.Content
                                 beginContentsIndex = uniqueIndex;
 
                             contentstream.DecodedStream.WriteTo(streamed);
+                            // A newline between merged streams keeps the last token of one from
+                            // running into the first token of the next.
+                            streamed.WriteByte((byte)'\n');
                             mergedStreams++;
                         }
                         else
