@@ -412,7 +412,8 @@ namespace SketchChim.SCProperties
                 FuturePickedFrom = dummy.FuturePickedFrom;
                 // With no stored value, the default is applied. A required picker shows red when
                 // nothing is chosen and yellow otherwise. A stored value shows green.
-                string valset = DataBaseRecordHolder.Interpret(pd.Record, pd.Name.OutGoingFieldName, pd.Name.GetConnectedField(record)?.ToString());
+                object stored = pd.Name.GetConnectedField(record);
+                string valset = DataBaseRecordHolder.Interpret(pd.Record, pd.Name.OutGoingFieldName, stored?.ToString());
                 if (string.IsNullOrEmpty(valset))
                 {
                     Value = dummy.GetValue();
@@ -436,8 +437,9 @@ namespace SketchChim.SCProperties
                 else
                 { 
                     // Built straight from the stored text without a list lookup, so it can be a
-                    // value that is absent from ChosenFrom.
-                    Chosen = new SCValueDescriptor(valset);
+                    // value that is absent from ChosenFrom. A stored value that is no text (an id)
+                    // keeps its type, so the options' values find it.
+                    Chosen = new SCValueDescriptor(valset, stored is string ? valset : stored);
                     Background = SCColor.SCGreen;
                 }
             }

@@ -47,9 +47,11 @@ namespace SketchChim.Tests.Part008
             Assert.Contains("Rauchfang", text);
             Assert.Contains("Durchmesser1", text);
             Assert.Contains("Haupthaus", text);
-            // The object's address from the database, and chimney F2 in its floor.
+            // The object's address from the database, chimney F2 and fireplace FS2 (its table
+            // goes on on the next page) in their floor.
             Assert.Contains("Strasse Kaminweg\r\nHnr 3\r\nOrt Wien", text);
             Assert.Contains("Rauchfang F2\r\nGebäude Haupthaus\r\nStockwerk 1. OG", text);
+            Assert.Contains("Feuerstätte FS2\r\nStockwerk 1. OG", text);
         }
 
         [Fact]

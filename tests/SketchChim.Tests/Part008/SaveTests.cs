@@ -72,10 +72,11 @@ namespace SketchChim.Tests.Part008
                 });
                 // The sketch's own row, which the object had not yet.
                 Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM SKETCH WHERE OBJEKTNR = @O", "100002")));
-                // The changed value; the floor keeps its building, F2 its floor (1. OG).
+                // The changed value; the floor keeps its building, F2 and FS2 their floor (1. OG).
                 Assert.Equal(21m, Convert.ToDecimal(Scalar("SELECT DURCHMESSER1 FROM RAUCHFANG WHERE ID = @ID", 61)));
                 Assert.Equal(31, Convert.ToInt32(Scalar("SELECT GEBAEUDEID FROM STOCKWERK WHERE ID = @ID", 41)));
                 Assert.Equal(42, Convert.ToInt32(Scalar("SELECT STOCKWERKID FROM RAUCHFANG WHERE ID = @ID", 62)));
+                Assert.Equal(42, Convert.ToInt32(Scalar("SELECT STOCKWERKID FROM FEUERSTAETTE WHERE ID = @ID", 72)));
 
                 // 100003 has no building: the program adds one, new to the database. Saved with a
                 // chimney group and chimney in it, then again after changes.
@@ -112,10 +113,11 @@ namespace SketchChim.Tests.Part008
                 Environment.SetEnvironmentVariable("SKETCHCHIM_DROPBOX_ROOT", null);
                 run.Dispose();
                 // The demo data as the other tests read it: the chimney's diameter and floor, the
-                // floors and the chimney group of the building, no floors, sketches or other rows
-                // that the saves added.
+                // fireplace's floor, the floors and the chimney group of the building, no floors,
+                // sketches or other rows that the saves added.
                 Execute("UPDATE RAUCHFANG SET DURCHMESSER1 = @D WHERE ID = @ID", 18, 61);
                 Execute("UPDATE RAUCHFANG SET STOCKWERKID = @S WHERE ID = @ID", 42, 62);
+                Execute("UPDATE FEUERSTAETTE SET STOCKWERKID = @S WHERE ID = @ID", 42, 72);
                 Execute("UPDATE STOCKWERK SET GEBAEUDEID = @G WHERE ID = @A OR ID = @B", 31, 41, 42);
                 Execute("UPDATE RAUCHFANGGRUPPE SET GEBAEUDEID = @G WHERE ID = @ID", 31, 51);
                 Execute("DELETE FROM STOCKWERK WHERE GEBAEUDEID = @G AND ID <> @A AND ID <> @B", 31, 41, 42);

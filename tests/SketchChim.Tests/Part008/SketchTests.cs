@@ -122,6 +122,9 @@ namespace SketchChim.Tests.Part008
                 Page(host).FindByName<Picker>("mViews").SelectedItem = "Aufriss";
                 await Task.Delay(500);
                 pixels = await Changed(host, pixels);
+                // Its fireplace FS2 drawn in its floor from the database too, 1. OG.
+                var fs2 = SketchDataObjekt.GetRecordsAsList().OfType<SCFeuerstaetteRecord>().Single(r => r.GetId() == 72).GetPicker("Stockwerk");
+                Assert.Equal(new object[] { "1. OG", 42 }, new[] { fs2.Text, fs2.Value });
 
                 await Step(host, "Stockwerk", typeof(SCStockwerkRecord), new SCPoint(0, 0));
                 var fireplaces = SketchDataObjekt.GetRecordsAsList().OfType<SCFeuerstaetteRecord>().ToList();
