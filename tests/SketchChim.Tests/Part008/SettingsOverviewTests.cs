@@ -53,6 +53,9 @@ namespace SketchChim.Tests.Part008
                     await SketchTests.TapOn(host, SketchDataObjekt.GetRecordsAsList().OfType<SCRauchfangRecord>().Single(r => r.GetId() == 61));
                     var cell = await SketchTests.Cell<Entry>(host, "Kehrtermin");
                     Assert.Equal(typeof(string), ((SCProperty)cell.BindingContext).Typ);
+                    // Its other values as without the saved settings: the fuel of its fireplace, the
+                    // second diameter's default.
+                    Assert.Equal(new object[] { "F", 0f }, new[] { "Brennstoffart", "Durchmesser2" }.Select(n => host.Data.VMmain.PropView.Properties.Single(p => p.Name.ToString() == n).Value));
                 });
             }
             finally

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 
 using BraneRa;
+using Newtonsoft.Json;
 
 using SketchChim.Records;
 using SketchChim.SCViewData;
@@ -16,8 +17,10 @@ namespace SketchChim.SCProperties.InitValues
     /// </summary>
     public class FirstOfInitValue : StandardInitValue
     {
+        [JsonProperty]
         protected string whichProperty;
 
+        [JsonProperty]
         protected StaticPropInfo whichTable;
 
         public FirstOfInitValue(StaticPropInfo table, string property) {

@@ -10,6 +10,7 @@ namespace SketchChim.SCProperties.InitValues
     /// </summary>
     public class StandardInitValue : ISCInitValue
     {
+        [JsonProperty]
         protected virtual object Value { get; set; }
 
         public StandardInitValue(object val) {
@@ -17,7 +18,7 @@ namespace SketchChim.SCProperties.InitValues
         }
 
         /// <summary>
-        /// Used by JSON deserialization; Value stays null unless set afterwards.
+        /// Used by JSON deserialization, which sets the saved Value afterwards.
         /// </summary>
         [JsonConstructor]
         public StandardInitValue() {
