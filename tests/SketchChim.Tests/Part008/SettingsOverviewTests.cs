@@ -69,7 +69,7 @@ namespace SketchChim.Tests.Part008
 
         /// <summary>
         /// Geocoders on this machine, answering as Nominatim and Google do: the places they know by
-        /// street.
+        /// street, a little beside the coordinates the database holds for them.
         /// </summary>
         private static HttpListener Geocoder(out string url)
         {
@@ -88,9 +88,9 @@ namespace SketchChim.Tests.Part008
                     // Nominatim knows two of the streets, Google the third.
                     var query = context.Request.QueryString["q"] ?? context.Request.QueryString["address"] ?? "";
                     var answer = context.Request.Url.AbsolutePath == "/search"
-                        ? (query.StartsWith("Rauchfangkehrergasse,") ? "[{\"lat\":\"48.2082\",\"lon\":\"16.3738\"}]"
-                            : query.StartsWith("Hauptplatz,") ? "[{\"lat\":\"48.2047\",\"lon\":\"15.6256\"}]" : "[]")
-                        : query.StartsWith("Kaminweg,") ? "{\"results\":[{\"geometry\":{\"location\":{\"lat\":48.1951,\"lng\":16.3621}}}]}" : "{\"results\":[]}";
+                        ? (query.StartsWith("Rauchfangkehrergasse,") ? "[{\"lat\":\"48.2085\",\"lon\":\"16.3741\"}]"
+                            : query.StartsWith("Hauptplatz,") ? "[{\"lat\":\"48.2049\",\"lon\":\"15.6258\"}]" : "[]")
+                        : query.StartsWith("Kaminweg,") ? "{\"results\":[{\"geometry\":{\"location\":{\"lat\":48.1953,\"lng\":16.3623}}}]}" : "{\"results\":[]}";
                     var bytes = Encoding.UTF8.GetBytes(answer);
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     context.Response.Close();
@@ -123,14 +123,15 @@ namespace SketchChim.Tests.Part008
                     var vm = host.Data.VMoverview;
                     await vm.GetOpenStreetMapData();
 
-                    // The database's objects, which the overview took in and geocoded.
+                    // The database's objects, which the overview took in and geocoded: the geocoders'
+                    // coordinates in place of the database's.
                     var objekte = SketchDataObjekt.Dbrh.Scovos.ToDictionary(o => o.Nummer);
                     Assert.Equal(new[] { "100001", "100002", "100003" }, objekte.Keys.OrderBy(n => n));
-                    Assert.Equal(48.2082, objekte["100001"].Latitude);
-                    Assert.Equal(15.6256, objekte["100003"].Longitude);
+                    Assert.Equal(48.2085, objekte["100001"].Latitude);
+                    Assert.Equal(15.6258, objekte["100003"].Longitude);
                     // Nominatim doesn't know it: Google's answer.
-                    Assert.Equal(48.1951, objekte["100002"].Latitude);
-                    Assert.Equal(16.3621, objekte["100002"].Longitude);
+                    Assert.Equal(48.1953, objekte["100002"].Latitude);
+                    Assert.Equal(16.3623, objekte["100002"].Longitude);
 
                     var scov = vm.OverviewData;
                     var cells = ((Xamarin.Forms.ITemplatedItemsView<Xamarin.Forms.Cell>)host.Views.OfType<OverviewPage>().Single().FindByName("data")).TemplatedItems;
