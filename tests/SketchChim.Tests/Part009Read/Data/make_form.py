@@ -4,6 +4,7 @@
 # form-broken.pdf: form.pdf with its startxref pointing nowhere (offset 99)
 # form-xmp-aes256.pdf: qpdf --encrypt user owner 256 -- form-xmp.pdf form-xmp-aes256.pdf (qpdf compresses the XMP)
 import zlib
+from pdfwriter import write
 objs = {}
 objs[1] = b"<< /Type /Catalog /Pages 2 0 R /AcroForm 8 0 R /Names << /JavaScript 12 0 R >> >>"
 objs[2] = b"<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 300 200] >>"
@@ -24,21 +25,9 @@ objs[13] = b"<< /Type /XObject /Subtype /Image /Width 2 /Height 2 /ColorSpace /D
 objs[14] = b"<< /Type /Annot /Subtype /Text /Rect [250 150 270 170] /Contents (Check the chimney) /P 3 0 R >>"
 objs[15] = b"<< /Type /XObject /Subtype /Form /BBox [0 0 15 15] /Length 15 >>\nstream\n0 0 15 15 re f\nendstream"
 objs[16] = b"<< /Type /XObject /Subtype /Form /BBox [0 0 15 15] /Length 0 >>\nstream\n\nendstream"
-def write(name):
-    out = bytearray(b"%PDF-1.4\n%\xe2\xe3\xcf\xd3\n")
-    offs = {}
-    for n in sorted(objs):
-        offs[n] = len(out)
-        out += b"%d 0 obj\n" % n + objs[n] + b"\nendobj\n"
-    x = len(out)
-    out += b"xref\n0 %d\n0000000000 65535 f \n" % (len(objs)+1)
-    for n in sorted(objs):
-        out += b"%010d 00000 n \n" % offs[n]
-    out += b"trailer\n<< /Size %d /Root 1 0 R /Info 6 0 R >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs)+1, x)
-    open(name,"wb").write(out)
-write("form.pdf")
+write("form.pdf", objs, trailer=b" /Info 6 0 R")
 # form-xmp.pdf: the catalog also holds an open action and XMP metadata.
 objs[1] = objs[1][:-3] + b" /OpenAction << /S /JavaScript /JS (app.alert\\('open'\\);) >> /Metadata 17 0 R >>"
 xmp = b'<?xpacket begin="" id="W5M0MpCehiHzreSzNTczkc9d"?><x:xmpmeta xmlns:x="adobe:ns:meta/"><rdf:RDF xmlns:rdf="http://www.w3.org/1999/02/22-rdf-syntax-ns#"/></x:xmpmeta><?xpacket end="w"?>'
 objs[17] = b"<< /Type /Metadata /Subtype /XML /Length %d >>\nstream\n" % len(xmp) + xmp + b"\nendstream"
-write("form-xmp.pdf")
+write("form-xmp.pdf", objs, trailer=b" /Info 6 0 R")

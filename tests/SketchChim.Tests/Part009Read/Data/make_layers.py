@@ -1,4 +1,5 @@
 # Makes layers.pdf: a page with a text in the optional content group "Chimneys" and one outside it.
+from pdfwriter import write
 objs = {}
 objs[1] = b"<< /Type /Catalog /Pages 2 0 R /OCProperties << /OCGs [6 0 R] /D << /ON [6 0 R] /Order [6 0 R] >> >> >>"
 objs[2] = b"<< /Type /Pages /Kids [3 0 R] /Count 1 >>"
@@ -7,14 +8,4 @@ content = b"/OC /OC1 BDC BT /F1 12 Tf 20 100 Td (Layer text) Tj ET EMC BT /F1 12
 objs[4] = b"<< /Length %d >>\nstream\n" % len(content) + content + b"\nendstream"
 objs[5] = b"<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>"
 objs[6] = b"<< /Type /OCG /Name (Chimneys) >>"
-out = bytearray(b"%PDF-1.5\n%\xe2\xe3\xcf\xd3\n")
-offs = {}
-for n in sorted(objs):
-    offs[n] = len(out)
-    out += b"%d 0 obj\n" % n + objs[n] + b"\nendobj\n"
-x = len(out)
-out += b"xref\n0 %d\n0000000000 65535 f \n" % (len(objs) + 1)
-for n in sorted(objs):
-    out += b"%010d 00000 n \n" % offs[n]
-out += b"trailer\n<< /Size %d /Root 1 0 R >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs) + 1, x)
-open("layers.pdf", "wb").write(out)
+write("layers.pdf", objs, b"1.5")

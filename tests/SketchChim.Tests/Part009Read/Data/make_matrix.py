@@ -1,4 +1,5 @@
 # Makes matrix.pdf: text drawn under two concatenated matrices (translate, then scale by 2).
+from pdfwriter import write
 objs = {}
 objs[1] = b"<< /Type /Catalog /Pages 2 0 R >>"
 objs[2] = b"<< /Type /Pages /Kids [3 0 R] /Count 1 >>"
@@ -6,14 +7,4 @@ objs[3] = b"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 300 200] /Resources << /
 content = b"1 0 0 1 100 0 cm 2 0 0 2 0 0 cm BT /F1 10 Tf 10 20 Td (Scaled) Tj ET"
 objs[4] = b"<< /Length %d >>\nstream\n" % len(content) + content + b"\nendstream"
 objs[5] = b"<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>"
-out = bytearray(b"%PDF-1.4\n%\xe2\xe3\xcf\xd3\n")
-offs = {}
-for n in sorted(objs):
-    offs[n] = len(out)
-    out += b"%d 0 obj\n" % n + objs[n] + b"\nendobj\n"
-x = len(out)
-out += b"xref\n0 %d\n0000000000 65535 f \n" % (len(objs) + 1)
-for n in sorted(objs):
-    out += b"%010d 00000 n \n" % offs[n]
-out += b"trailer\n<< /Size %d /Root 1 0 R >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs) + 1, x)
-open("matrix.pdf", "wb").write(out)
+write("matrix.pdf", objs)

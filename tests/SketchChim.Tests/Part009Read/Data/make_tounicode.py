@@ -1,5 +1,6 @@
 # Makes tounicode.pdf: text in a composite (Identity-H) font whose codes map to Unicode through a
 # ToUnicode CMap with a bfchar and a bfrange entry.
+from pdfwriter import write
 objs = {}
 objs[1] = b"<< /Type /Catalog /Pages 2 0 R >>"
 objs[2] = b"<< /Type /Pages /Kids [3 0 R] /Count 1 >>"
@@ -17,14 +18,4 @@ cmap = (b"/CIDInit /ProcSet findresource begin 12 dict begin begincmap /CMapName
         b"1 beginbfrange <0002> <0003> <0075> endbfrange\n"
         b"endcmap CMapName currentdict /CMap defineresource pop end end\n")
 objs[7] = b"<< /Length %d >>\nstream\n" % len(cmap) + cmap + b"\nendstream"
-out = bytearray(b"%PDF-1.4\n%\xe2\xe3\xcf\xd3\n")
-offs = {}
-for n in sorted(objs):
-    offs[n] = len(out)
-    out += b"%d 0 obj\n" % n + objs[n] + b"\nendobj\n"
-x = len(out)
-out += b"xref\n0 %d\n0000000000 65535 f \n" % (len(objs) + 1)
-for n in sorted(objs):
-    out += b"%010d 00000 n \n" % offs[n]
-out += b"trailer\n<< /Size %d /Root 1 0 R >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs) + 1, x)
-open("tounicode.pdf", "wb").write(out)
+write("tounicode.pdf", objs)

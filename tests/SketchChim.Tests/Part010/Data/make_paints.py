@@ -2,6 +2,9 @@
 # whose function is a PostScript calculator function (red = t, green = 1 - t), the same shading
 # through a shading pattern moved 100 right by its matrix, a coloured tiling pattern (a 10 x 10
 # square in each 20 x 20 tile, blue from an indexed space) and a 2 x 1 indexed image (magenta, cyan).
+import os, sys
+sys.path.insert(0, os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "..", "Part009Read", "Data"))
+from pdfwriter import write
 def stream(head, data):
     return head + b" /Length %d >>\nstream\n" % len(data) + data + b"\nendstream"
 objs = {}
@@ -18,14 +21,4 @@ objs[8] = stream(b"<< /Type /Pattern /PatternType 1 /PaintType 1 /TilingType 1 /
                  b" /Resources << /ColorSpace << /Ix [/Indexed /DeviceRGB 1 <ff00000000ff>] >> >>", b"/Ix cs 1 sc 0 0 10 10 re f")
 objs[9] = stream(b"<< /Type /XObject /Subtype /Image /Width 2 /Height 1 /BitsPerComponent 8 /ColorSpace [/Indexed /DeviceRGB 1 <ff00ff00ffff>]",
                  b"\x00\x01")
-out = bytearray(b"%PDF-1.4\n%\xe2\xe3\xcf\xd3\n")
-offs = {}
-for n in sorted(objs):
-    offs[n] = len(out)
-    out += b"%d 0 obj\n" % n + objs[n] + b"\nendobj\n"
-x = len(out)
-out += b"xref\n0 %d\n0000000000 65535 f \n" % (len(objs) + 1)
-for n in sorted(objs):
-    out += b"%010d 00000 n \n" % offs[n]
-out += b"trailer\n<< /Size %d /Root 1 0 R >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs) + 1, x)
-open("paints.pdf", "wb").write(out)
+write("paints.pdf", objs)
