@@ -1,6 +1,7 @@
 using System.Data;
 using MeldaVex.DBConnection;
 using PDF.Records.EntityEnhanced;
+using PDF.Records.TableEnhanced;
 using QuaneNo.Base;
 using QuaneNo.Records;
 using SCRecords.EntityEnhanced;
@@ -24,22 +25,10 @@ namespace SketchChim.SCEngine
         /// </summary>
         public static TableDescription GetObjekteSelection(DbInfo dbInfo)
         {
-            return new TableDescription("OBJEKT")
-            {
-                SqlSelect = ObjektSelect,
-                SqlCondition = @"WHERE X.Nummer like @NUMMER",
-                AutoGenerateChangeSql = true,
-                SqlOrder = @"ORDER BY X.Nummer",
-                RecordType = typeof(SCObjekt),
-                FirstFieldIndex = 0,
-                DbInfo = dbInfo,
-                TableId = TableIds.OBJEKT,
-                SqlGenerator = TableFactory.GetDsTableObjekt(),
-                Parameters =
-                {
-                    new SqlParameterData("@NUMMER", DbType.String)
-                }
-            };
+            var td = TableFactoryPdf.GetObjekteSelection(dbInfo);
+            td.SqlSelect = ObjektSelect;
+            td.RecordType = typeof(SCObjekt);
+            return td;
         }
 
         /// <summary>
