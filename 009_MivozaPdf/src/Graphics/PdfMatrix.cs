@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 
         public PdfPoint TransformPoint(PdfPoint point)
         {
-            return new PdfPoint(M11 * point.X + M21 * point.Y + TX, M12 * point.X + M22 * point.Y + TY);
+            return TransformPoint(point.X, point.Y);
         }
 
         public PdfPoint TransformPoint(double x, double y)
