@@ -434,7 +434,7 @@ namespace CloudLibrary
                     string filename = reader.ReadLine();
                     if (!string.IsNullOrWhiteSpace(filename))
                     {
-                        yield return filename.Split(' ', '\t').Last();
+                        yield return filename;
                     }
                 }
             }
