@@ -13,9 +13,9 @@ namespace _3DModelOrganizer
             {
                 var phpText = @"<?php
 	$dbhost = ""localhost"";
-    $dbuser = " + FTPStaticHelper.DBUser + @";
-    $dbpass = " + FTPStaticHelper.DBPassword + @";
-    $dbname = " + FTPStaticHelper.DBName + @";  
+    $dbuser = '" + FTPStaticHelper.DBUser + @"';
+    $dbpass = '" + FTPStaticHelper.DBPassword + @"';
+    $dbname = '" + FTPStaticHelper.DBName + @"';  
 
     $mysqli = new mysqli($dbhost,$dbuser,$dbpass, $dbname);
 
