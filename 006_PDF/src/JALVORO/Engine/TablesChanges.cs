@@ -67,8 +67,8 @@ namespace JALVORO.Engine
 		/// </summary>
 		public static string SQL_SET_PC_SUSPENDED = "UPDATE Anwender SET Typ='6' WHERE Typ='4' AND IDRange=@Idrange";
 
-		public const string SQL_ACTIVATE_PC_CLIENT = "UPDATE Anwender SET Typ='4', Jahr=@Jahr, LastSync='now' WHERE Typ='6' AND Name='@Name'";
-		public const string SQL_ACTIVATE_ANDROID_CLIENT = "UPDATE Anwender SET Typ='5', Jahr=@Jahr, LastSync='now' WHERE Typ='7' AND Name='@Name'";
+		public const string SQL_ACTIVATE_PC_CLIENT = "UPDATE Anwender SET Typ='4', Jahr=@Jahr, LastSync='now' WHERE Typ='6' AND Name=@Name";
+		public const string SQL_ACTIVATE_ANDROID_CLIENT = "UPDATE Anwender SET Typ='5', Jahr=@Jahr, LastSync='now' WHERE Typ='7' AND Name=@Name";
 
 		/// <summary>
 		/// Only moves LETZTEKEHRUNG forward, with NULL counting as older. An older or equal date
