@@ -26,7 +26,10 @@ namespace LorleVel
 					serverPort = items.Length > 1 ? items[1] : null;
 				}
 				else
+				{
+					serverName = null;
 					serverPort = DbParams.DEFAULT_FB30_PORT;
+				}
 			}
 		}
 
