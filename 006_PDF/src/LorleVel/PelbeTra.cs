@@ -155,7 +155,7 @@ namespace LorleVel
             // Groups a string into certain length
             if (string.IsNullOrEmpty(str)) return str;
             var result = new StringBuilder(str);
-            for (var i = groupLength; i < str.Length; i += groupLength + 1)
+            for (var i = groupLength; i < result.Length; i += groupLength + 1)
             {
                 result.Insert(i, " ");
             }
@@ -189,6 +189,7 @@ namespace LorleVel
                     break;
                 }
             }
+            if (len == str.Length) return null;
             return str.Substring(len + 1, str.Length - len - 1);
         }
 
@@ -693,6 +694,7 @@ namespace LorleVel
                     if (i == pattern.Length - 1)
                         return true;
                     lastPos = str.IndexOf(pattern[i + 1], lastPos);
+                    if (lastPos < 0) return false;
                     continue;
                 }
                 if (p == '_')
