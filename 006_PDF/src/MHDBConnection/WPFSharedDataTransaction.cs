@@ -362,7 +362,7 @@ namespace MHDBConnection
                                     var cnt = 0;
                                     // A success sets cnt to 20 to leave the loop. Otherwise
                                     // HandlePostError gets the current count and returns the next
-                                    // one, and a result above 20 rethrows to the outer catch.
+                                    // one, and a result of 10 or more rethrows to the outer catch.
                                     while (cnt < 10)
                                     {
                                         try
@@ -373,13 +373,14 @@ namespace MHDBConnection
                                         catch (Exception ex)
                                         {
                                             cnt = dbConnection.DbLoader.HandlePostError(this, record, ex, cnt);
-                                            if (cnt > 20)
+                                            if (cnt >= 10)
                                                 throw;
                                             else
                                             {
-                                                // Each retry after the converted attempt adds the
-                                                // parameters again with their original types and
+                                                // Each retry after the converted attempt rebuilds the
+                                                // parameters with their original types and
                                                 // values.
+                                                cmd.Parameters.Clear();
                                                 LoadParameters(tabDesc, record, cmd, false);
                                             }
                                         }
