@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using BraneRa;
 using LorleVel;
@@ -760,9 +761,9 @@ namespace MHDBConnection
             if (str.Contains("E-") == false)
                 return val;
 
-            // The dot is swapped for a comma before parsing with the current culture. If parsing
+            // A comma is swapped for a dot before parsing with the invariant culture. If parsing
             // fails, the original value is returned.
-            if (double.TryParse(str.Replace(".", ","), out var dbl))
+            if (double.TryParse(str.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var dbl))
                 return dbl;
 
             return val;

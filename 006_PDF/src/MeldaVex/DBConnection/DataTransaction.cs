@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using BraneRa;
 using LorleVel;
@@ -348,7 +349,7 @@ namespace MeldaVex.DBConnection
                   cmd.Parameters.Clear();
                   LoadParameters(tabDesc, record, cmd, true);
                   // Retry loop. Success sets the counter to 20 to leave the loop. HandlePostError
-                  // returns the next counter value, and a value above 20 rethrows to the outer
+                  // returns the next counter value, and a value of 10 or more rethrows to the outer
                   // catch, which returns false.
                   var loopCnt = 0;
                   while (loopCnt < 10)
@@ -361,7 +362,7 @@ namespace MeldaVex.DBConnection
                     catch (Exception e)
                     {
                       loopCnt = dbConnection.DbLoader.HandlePostError(this, record, e, loopCnt);
-                      if (loopCnt > 20)
+                      if (loopCnt >= 10)
                         throw;
                       // Later retries rebind the parameters without conversion. Only the first
                       // retry uses converted values.
@@ -740,9 +741,9 @@ namespace MeldaVex.DBConnection
       if (!sVal.Contains("E-"))
         return val;
 
-      // The dot is turned into a comma before parsing with the current culture. Under a
-      // comma-decimal culture, "1.5E-05" becomes the double 0.000015.
-      if (!double.TryParse(sVal.Replace(".", ","), out var dbl))
+      // A comma is turned into a dot before parsing with the invariant culture, so "1.5E-05"
+      // and "1,5E-05" both become the double 0.000015.
+      if (!double.TryParse(sVal.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var dbl))
         return val;
 
       return dbl;
