@@ -23,6 +23,7 @@ namespace MeldaVex.DBConnection
     [NonSerialized] private bool disabled;
     private UpdateStates updateState;
     private Dictionary<string, IRecBase> subRecords;
+    [NonSerialized] private List<string> changedRecords;
 
     #endregion
 
@@ -33,7 +34,7 @@ namespace MeldaVex.DBConnection
     /// </summary>
     public RecordBase()
       {
-      ChangedRecords = new List<string>();
+      changedRecords = new List<string>();
       UpdateState = UpdateStates.Inserted;
       disabled = false;
       }
@@ -109,7 +110,7 @@ namespace MeldaVex.DBConnection
     [XmlIgnore]
     public IRecordList RecordList { get; set; }
 
-    [XmlIgnore] [field: NonSerialized] public List<string> ChangedRecords { get; }
+    [XmlIgnore] public List<string> ChangedRecords => changedRecords ?? (changedRecords = new List<string>());
 
     #endregion
 
@@ -300,8 +301,8 @@ namespace MeldaVex.DBConnection
         {
         if (typeof(T) == typeof(string))
           {
-          var strValue = value.ToString();
-          if (pi.PropertyType.FullName != null && strValue.Equals(""))
+          var strValue = value?.ToString();
+          if (pi.PropertyType.FullName != null && "".Equals(strValue))
             {
             if (pi.PropertyType.FullName.Equals(typeof(string).FullName) ||
                  Nullable.GetUnderlyingType(pi.PropertyType) != null)
