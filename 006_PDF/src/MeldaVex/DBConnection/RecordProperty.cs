@@ -115,7 +115,7 @@ namespace MeldaVex.DBConnection {
         case "decimal":
           return DbType.Double;
         case "double precision":
-          return DbType.Single;
+          return DbType.Double;
         case "timestamp":
           return DbType.DateTime;
         case "blob":
