@@ -29,7 +29,7 @@ namespace MeldaVex.DBConnection {
       if (tb == null) {
         return null;
       }
-      tb.Filter.Clear();
+      tb.Filter = new Dictionary<string, string>();
       foreach (var pair in Filter) {
         tb.Filter.Add(pair.Key, pair.Value);
       }
@@ -95,6 +95,9 @@ namespace MeldaVex.DBConnection {
 
           if (expression.StartsWith("=")) {
             var cmd = expression.IndexOf("@", StringComparison.InvariantCultureIgnoreCase);
+            if (cmd < 0) {
+              cmd = expression.Length - expression.Substring(1).TrimStart().Length;
+            }
             var spc = expression.IndexOf(" ", cmd, StringComparison.InvariantCultureIgnoreCase);
             expression = spc < 0 ? "" : expression.Substring(spc);
             newField = false;
@@ -171,7 +174,7 @@ namespace MeldaVex.DBConnection {
     private short? tableId;
     private Dictionary<string, TableDescription> subTables;
     private IList<SqlParameterData> parameters;
-    public Dictionary<string, string> Filter { get; }
+    public Dictionary<string, string> Filter { get; private set; }
     /// <summary>
     /// The generator's parameters come first. Existing ones are appended only when no name matches
     /// ignoring case, so a generated definition wins on a duplicate.
