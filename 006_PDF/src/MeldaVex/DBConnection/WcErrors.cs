@@ -14,7 +14,8 @@ namespace MeldaVex.DBConnection {
         var idx = dbError.Exception.Message.IndexOf("WCCONSTR_", StringComparison.InvariantCultureIgnoreCase);
         if (idx > 0) {
           var end = dbError.Exception.Message.IndexOf(" ", idx, StringComparison.InvariantCultureIgnoreCase);
-          return dbError.Record.HandleEntityError(dbError.Exception.Message.Substring(idx + 9, (end - idx - 1)), dbError.Exception);
+          if (end < 0) end = dbError.Exception.Message.Length;
+          return dbError.Record.HandleEntityError(dbError.Exception.Message.Substring(idx + 9, (end - idx - 9)), dbError.Exception);
         }
       }
       return dbError.Exception.Message;
