@@ -75,7 +75,7 @@ namespace MeldaVex.DBLoader
                     {
                         LoadDbInfo(dataTrans, config);
                         LoadDbSettings(dataTrans, config);
-                        deviceHasName = (!string.IsNullOrEmpty(config.DeviceName) & !config.DeviceName.Equals("ANDROIDDEMO"));
+                        deviceHasName = (!string.IsNullOrEmpty(config.DeviceName) && !config.DeviceName.Equals("ANDROIDDEMO"));
                     }
                 }
             }
@@ -158,7 +158,7 @@ namespace MeldaVex.DBLoader
             }
             // The mobile flag is the inverse of IsPc.
             DbVersion = new DbInfo(MhFunctions.GetVersionNumber(dbver), config.IsPc==false, land);
-            var user = trans.ExecuteScalar(SQL_USER).ToString();
+            var user = trans.ExecuteScalar(SQL_USER)?.ToString();
             config.SetUserProperty("UserId", user);
         }
 
@@ -307,7 +307,7 @@ namespace MeldaVex.DBLoader
                 {
                     ReloadNextId(trans);
                     changes.Id = GetNextId(trans);
-                    trans.PostUpdates(changes.Table, changes);
+                    return trans.PostUpdates(changes.Table, changes);
                 }
                 return false;
             }
