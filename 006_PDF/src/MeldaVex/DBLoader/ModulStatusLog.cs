@@ -100,7 +100,10 @@ namespace MeldaVex.DBLoader
         {
             foreach (var entry in Entries)
             {
-                CreateGroup(entry);
+                if (!string.IsNullOrEmpty(entry.ClientName))
+                {
+                    CreateGroup(entry);
+                }
             }
         }
 
@@ -110,7 +113,7 @@ namespace MeldaVex.DBLoader
         /// </summary>
         public IList GetClientList(string clientname, string applicationName)
         {
-            return Entries.Where(record => record.ClientName.Equals(clientname) && applicationName.Equals(record.ServiceName)).ToList();
+            return Entries.Where(record => string.Equals(record.ClientName, clientname) && applicationName.Equals(record.ServiceName)).ToList();
         }
 
         public IList GetUnstoredList()
