@@ -11,7 +11,7 @@ namespace MeldaVex.DBLoader
             TableDescription table = AddNewItem("MOBILECHANGES");
             // Reads one entry of the mobile change log.
             table.SqlSelect = @"SELECT M.ID, M.ReferenzId, M.Objekt, M.TabId, M.Datum, M.State, M.Msg, M.IdRange
-                  FROM MOBILECHANGES";
+                  FROM MOBILECHANGES M";
             // Only rows of one ID range are loaded, returned in ascending ID order.
             table.SqlCondition = "WHERE M.IdRange=@IdRange";
             table.SqlOrder = "ORDER BY M.ID";
