@@ -199,7 +199,7 @@ namespace MeldaVex.GZip
             throw new ArgumentException(CAN_NOT_WRITE, "uncompressed");
          }
 
-         using (GZipStream stream = new GZipStream(compressed, CompressionMode.Decompress))
+         using (GZipStream stream = new GZipStream(compressed, CompressionMode.Decompress, true))
          {
             byte[] buffer = new byte[BUFFER_SIZE];
 
