@@ -571,7 +571,7 @@ namespace PDF.Engine.DataModuls
         private IRecordList GetTablewithCondition(IRecordList recList, FilterConditions conditions)
         {
             var recs = new RecordList<IRecBase>();
-            if (recList.Count > 0)
+            if (recList != null && recList.Count > 0)
             {
                 foreach (var record in recList)
                 {
