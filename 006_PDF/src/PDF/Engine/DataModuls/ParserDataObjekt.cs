@@ -47,7 +47,7 @@ namespace PDF.Engine.DataModuls
 			if( string.IsNullOrEmpty( entry ) ) return false;
 			var l = this.GetTable( table );
 			parameter.Add( reference + "=" + entry );
-			var found = true;
+			var found = false;
 			foreach( IRecBase row in l )
 			{
 				found = true;
