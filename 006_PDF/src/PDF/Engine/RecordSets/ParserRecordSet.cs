@@ -267,7 +267,7 @@ namespace PDF.Engine.RecordSets
                
                 if (cmd == null)
                 {
-                    return true;
+                    continue;
                 }
 
                 // After a failed command the && skips every later one and the method returns
