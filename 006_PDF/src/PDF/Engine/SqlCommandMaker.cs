@@ -36,9 +36,9 @@ namespace PDF.Engine
 
         private static bool MakeParameter( SqlCommand sqlCommand, int position, List<TemplateField> entries )
         {
-            // The name runs up to the next space or to the end of the string. For example, "ID =
+            // The name runs up to the next space, comma, closing bracket or line break, or to the end of the string. For example, "ID =
             // @OBJ AND" yields OBJ, bound as "@OBJ".
-            int pos = sqlCommand.Sql.IndexOf(' ', position);
+            int pos = sqlCommand.Sql.IndexOfAny(new[] { ' ', ',', ')', '\r', '\n' }, position);
             string variabel = pos < 0 ? sqlCommand.Sql.Substring(position + 1) : sqlCommand.Sql.Substring(position + 1, pos - position - 1);
             TemplateField tmplField = entries.FirstOrDefault( p => p.TemplateName.Equals( variabel ) );
             if ( tmplField == null )
