@@ -2,6 +2,7 @@ using PDF.Parser.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using BraneRa;
 
@@ -34,7 +35,7 @@ namespace PDF.Parser.Configs
                 // loads them again under the new mode.
                 if (value != inConfigMode)
                     // reload config
-                    configHandler.Configs?.Clear();
+                    configHandler?.Configs?.Clear();
                 inConfigMode = value;
             }
         }
@@ -145,7 +146,7 @@ namespace PDF.Parser.Configs
         /// <summary>
         /// Position 0 always holds the main config.
         /// </summary>
-        public virtual IParserConfig MainConfig => Configs?[0];
+        public virtual IParserConfig MainConfig => Configs?.FirstOrDefault();
 
         /// <summary>
         /// saves all configFiles of this file
@@ -154,7 +155,7 @@ namespace PDF.Parser.Configs
         {
             // Saves one file per loaded config; a failure is logged and the remaining files are
             // still saved.
-            for (int count = 0; count < Configs.Count; count++)
+            for (int count = 0; count < (Configs?.Count ?? 0); count++)
             {
                 try
                 {
@@ -178,7 +179,7 @@ namespace PDF.Parser.Configs
         public TemplateField GetTemplateField(string name, int pos = 0)
         {
             // Returns null when no config is loaded at that position.
-            if (Configs.Count <= pos) return null;
+            if ((Configs?.Count ?? 0) <= pos) return null;
             return configHandler.GetTemplateField(name, pos);
         }
 
