@@ -2,6 +2,7 @@ using PDF.Parser.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Security;
 using System.Xml.Serialization;
 using LorleVel;
 
@@ -37,9 +38,9 @@ namespace PDF.Parser.Frm.Formfields
                 // Attributes are written in a different order than they are declared. Null strings
                 // come out empty, and Editable is written as True or False.
                 w.WriteLine("<FormComboRef " + Writexmlbase() +
-                                        " Value=\"" + Value +
-                                        "\" Link=\"" + Link +
-                                        "\" Refresh=\"" + Refresh +
+                                        " Value=\"" + SecurityElement.Escape(Value) +
+                                        "\" Link=\"" + SecurityElement.Escape(Link) +
+                                        "\" Refresh=\"" + SecurityElement.Escape(Refresh) +
                                         "\" Editable=\"" + Editable +
                                         "\"> </FormComboRef>");
             }
