@@ -212,7 +212,7 @@ namespace PDF.Parser.Frm.Formfields
             if (newField is IParserFieldCollection nFieldCollection)
             {
                 var ttab = new FormTab(nFieldCollection);
-                foreach (IParserField v1 in nFieldCollection.GetAllFields())
+                foreach (IParserField v1 in nFieldCollection.GetNextLevelFields())
                 {
                     AddTabFields(ttab, v1);
                 }
