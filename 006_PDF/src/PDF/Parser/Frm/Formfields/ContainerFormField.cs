@@ -122,7 +122,7 @@ namespace PDF.Parser.Frm.Formfields
             string search = name.ToUpper().Trim();
             foreach (IParserField current in GetNextLevelFields())
             {
-                if (current.Name.ToUpper().Trim().Equals(search))
+                if (current.Name != null && current.Name.ToUpper().Trim().Equals(search))
                 {
                     return current;
                 }

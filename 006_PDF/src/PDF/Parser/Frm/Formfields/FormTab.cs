@@ -114,7 +114,7 @@ namespace PDF.Parser.Frm.Formfields
             string search = name.ToUpper().Trim();
             foreach (IParserField current in GetAllFields())
             {
-                if (current.Name.ToUpper().Trim()
+                if (current.Name != null && current.Name.ToUpper().Trim()
                     .Equals(search))
                 {
                     return current;
