@@ -19,7 +19,7 @@ namespace PDF.Parser.Frm
                 }
                 // Range checks only run when MinValue and MaxValue differ in string form; equal
                 // bounds, such as both 0, turn them off.
-                bool chkRanges = validation.MinValue.ToString() != validation.MaxValue.ToString();
+                bool chkRanges = validation.MinValue?.ToString() != validation.MaxValue?.ToString();
                 string result;
                 if (validation.Digits != null && validation.Digits > 0)
                 {
@@ -110,7 +110,7 @@ namespace PDF.Parser.Frm
 
                 string result;
                 DateTime tmp;
-                bool chkRanges = validation.MinValue.ToString() != validation.MaxValue.ToString();
+                bool chkRanges = validation.MinValue?.ToString() != validation.MaxValue?.ToString();
                 // Validation types other than DATE and TIME pass once the value is not empty.
                 switch (validation.Type)
                 {
