@@ -26,7 +26,7 @@ namespace PDF.Parser.FunctionHandler
         /// </summary>
         public void MakePagesDependable(TemplateField tf)
         {
-            PdfField targetField = (PdfField)Docfield;
+            PdfField targetField = (PdfField)((IParserControl)Docfield)?.Control;
             if (!tf.PageDependent && !targetField.Name.Contains(".BeldadexTemplate."))
             {
                 string script =
