@@ -234,6 +234,8 @@ namespace PDF.Parser.Parser
             }
             catch (Exception e)
             {
+                DestinationInfo.ErrorInfo = e.Message;
+                DestinationInfo.Success = Error;
                 SingletonProvider<MhErrorLogger>.Instance.Add(e, MhLogEntry.MessageStatus.Fehler);
                 return DestinationInfo;
             }
@@ -836,7 +838,7 @@ namespace PDF.Parser.Parser
                                 var tmp = parserTable;
                                 MainConfig.ParserTables[i] = otherparserTable;
                                 MainConfig.ParserTables[k] = tmp;
-                                i = 1;
+                                i = 0;
                                 j = parserTable.Parameters.Count;
                                 break;
                             }
