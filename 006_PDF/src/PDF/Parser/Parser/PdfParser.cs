@@ -137,6 +137,8 @@ namespace PDF.Parser.Parser
                 }
             }
 
+            fs.Close();
+
             // Replaces the INITMAXPAGE value that UseSpecialGlobals set before copying.
             Data.AddGlobal("INITMAXPAGE", Pdf.Document.Pages.Count);
         }
