@@ -79,7 +79,13 @@ namespace PDF.Parser.Parser
                 }
 
                 // Written back into the same memory stream and rewound for the caller.
-                doc.Save(MemStream);
+                using (var saved = new MemoryStream())
+                {
+                    doc.Save(saved);
+                    MemStream.SetLength(0);
+                    saved.Position = 0;
+                    saved.CopyTo(MemStream);
+                }
                 MemStream.Position = 0;
             }
             catch (Exception ex)
