@@ -210,7 +210,7 @@ namespace PDF.Parser.ParserControls
 		private static void HandleRadioButtons( IParserRadioButtonControl control, TemplateField tf )
 		{
 			object val;
-			if( tf == null || tf.CalculatedValues.TryGetValue( "FILL", out val ) && !Convert.ToBoolean( val.ToString() ) ) return;
+			if( tf == null || tf.CalculatedValues.TryGetValue( "FILL", out val ) && !Convert.ToBoolean( val?.ToString() ) ) return;
 			if( !tf.CalculatedValues.TryGetValue( "VALUE", out val ) || val == null ) return;
 			control.Value = val;
 			// If the control does not keep the value (compared trimmed and upper-case), DEFAULT is
@@ -224,7 +224,7 @@ namespace PDF.Parser.ParserControls
 		private static void HandleCheckboxes( IParserCheckBoxControl control, TemplateField tf )
 		{
 			object val;
-			if( tf == null || tf.CalculatedValues.TryGetValue( "FILL", out val ) && !Convert.ToBoolean( val.ToString() ) ) return;
+			if( tf == null || tf.CalculatedValues.TryGetValue( "FILL", out val ) && !Convert.ToBoolean( val?.ToString() ) ) return;
 			if( tf.CalculatedValues.TryGetValue( "VALUE", out val ) )
 			{
 				// A VALUE that is not a string counts as empty and falls back to DEFAULT.
