@@ -85,7 +85,7 @@ namespace PDF.Records.EntityEnhanced
         public override string ToString()
         {
             // Reads the field rather than Inhalt, so no empty content record is created here.
-            return Nummer + " " + inhalt.Titel;
+            return Nummer + " " + (inhalt != null ? inhalt.Titel : null);
         }
     }
 }
