@@ -21,6 +21,11 @@ namespace QuaneNo.Base.TablesEnhanced
 					return table;
 				case "ERSCHWERNIS":
 					table.TableId = 22;
+					if (dbVersion.DbVersion < 22101)
+					{
+						table.RemoveField("BETRAG");
+						table.RemoveField("ZUSCHLAG");
+					}
 					return table;
 				case "AUFTRAG":
 					table.TableId = 86;
