@@ -196,12 +196,12 @@ namespace QuaneNo.Records.Anlage.CalcHandler
                     }
                     catch
                     {
+                        return;
                     }
                 }
             }
 
-            // A parse failure is swallowed by the catch, so the affected coefficient stays 0 and
-            // the fuel is still added.
+            // On a parse failure the fuel is not added, so GetKoeffizienten returns null for it.
             this.koeffizenten.Add(brennstoff.Kennung, koeffizient);
         }
     }
