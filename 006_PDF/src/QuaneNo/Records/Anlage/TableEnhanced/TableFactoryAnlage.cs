@@ -214,7 +214,7 @@ namespace QuaneNo.Records.Anlage.TableEnhanced
                                                        Betrieb, W_Baujahr, W_Lage, Brennstoffart, Brennstofftyp, Brennertyp,  
                                                        W_Type, Nennleistung_Max, Nennbelastung_Max, 
                                                        Pruefbar, Pruefpflicht, Eigenpruefung, 
-                                                       Pruefername, Kesselhersteller, Altanlage
+                                                       Pruefintervall, LetztePruefung, Pruefername, Kesselhersteller, Altanlage
                           FROM Feuerstaette X",
                 SqlCondition = "WHERE X.Objekt=@Objekt",
                 SqlOrder = "ORDER BY X.Bezeichnung",
@@ -457,7 +457,7 @@ namespace QuaneNo.Records.Anlage.TableEnhanced
                 Frei14 = @Frei14,
                 Frei15 = @Frei15,
                 Anlnr = @Anlnr
-                Where Objekt=@Objekt And Bezeichnung=@Bezeichnung",
+                Where ID=@Id",
                 SqlDelete = @"DELETE FROM FEUERSTAETTE WHERE OBJEKT=@Objekt AND BEZEICHNUNG=@Bezeichnung",
                 Parameters = {
                         new SqlParameterData("@Objekt", DbType.String, 10),
@@ -641,10 +641,10 @@ namespace QuaneNo.Records.Anlage.TableEnhanced
         public static TableDescription GetTableFeuerstaette(DbInfo dbInfo)
         {
             // Schema versions below 22205 get the narrow mapping, where update and delete match on
-            // ID. Version 22205 and above get the full mapping, where they match on Objekt plus
-            // Bezeichnung. Both descriptions are named KESSEL with TableId 1023 and Tablename
-            // FEUERSTAETTE, so callers get the same table either way. Only the newer one sets
-            // RecordType, DbInfo and the detail and sub tables.
+            // ID. Version 22205 and above get the full mapping, where update matches on ID and
+            // delete on Objekt plus Bezeichnung. Both descriptions are named KESSEL with TableId
+            // 1023 and Tablename FEUERSTAETTE, so callers get the same table either way. Only the
+            // newer one sets RecordType, DbInfo and the detail and sub tables.
             if (dbInfo.DbVersion < 22205)
             {
                 return SwitchToOlderVersion(dbInfo);
