@@ -32,10 +32,10 @@ namespace QuaneNo.Records.Rechnung.EntityEnhanced {
     public decimal Netto => Math.Round(Convert.ToDecimal((double?) Summe), 2);
 
     /// <summary>
-    /// A null Ust_proz makes the whole product null, so Brutto becomes 0. For example, Summe 100
+    /// A null Ust_proz counts as 0 percent, so Brutto equals Netto. For example, Summe 100
     /// with Ust_proz 20 gives 120.00.
     /// </summary>
-    public decimal Brutto => Math.Round(Convert.ToDecimal((double?) Summe * (1 + Ust_proz / 100d)), 2);
+    public decimal Brutto => Math.Round(Convert.ToDecimal((double?) Summe * (1 + (Ust_proz ?? 0f) / 100d)), 2);
 
     /// <summary>
     /// Derived from the two rounded values, so Netto + Ust always equals Brutto exactly.
