@@ -171,6 +171,7 @@ namespace QuaneNo.Records
         {
             file = new FileInfo("Kein Dateiname vorhanden");
             dateiVorhanden = false;
+            extension = null;
             return file;
         }
 
@@ -214,6 +215,8 @@ namespace QuaneNo.Records
                     return;
                 Dateiname = Path.GetFileName(datei);
                 file = null;
+                dateiVorhanden = null;
+                extension = null;
                 var sp = Path.GetDirectoryName(datei);
                 if (string.IsNullOrEmpty(sp))
                     return;
@@ -230,6 +233,7 @@ namespace QuaneNo.Records
                         Dateiname = fnd[0].Name;
                         file = new FileInfo(Path.Combine(DataDir, Dateiname));
                         dateiVorhanden = true;
+                        extension = file.Extension.ToLower();
                     }
                     else
                         SetNullfile();
