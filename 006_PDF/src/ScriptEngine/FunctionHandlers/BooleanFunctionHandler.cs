@@ -163,6 +163,12 @@ namespace ScriptEngine.FunctionHandlers
                         break;
                     }
 
+                    if (parameter[0] != null && parameter[1] == null)
+                    {
+                        result = false;
+                        break;
+                    }
+
                     // A null first parameter gives null instead of false.
                     result = parameter[0]?.ToString().Contains(parameter[1]?.ToString());
                     break;
