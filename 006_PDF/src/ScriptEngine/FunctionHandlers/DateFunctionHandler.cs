@@ -93,7 +93,7 @@ namespace ScriptEngine.FunctionHandlers
           var ret = (List<DataItem>)unformatedDate;
 
           foreach (var item in ret)
-            item.Text = GetDateTime(item.Text, format).ToString();
+            item.Text = Convert.ToString(GetDateTime(item.Text, format));
 
           return ret;
         }
