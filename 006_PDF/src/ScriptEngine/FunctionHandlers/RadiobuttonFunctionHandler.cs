@@ -58,7 +58,7 @@ namespace ScriptEngine.FunctionHandlers
         script += "IF(EQUALS( \"" + parameter[0] + "\", \"" + parameter[i] + "\") ) { Fill = \"FALSE\"; } ELSE() { ";
       }
       script += "Fill = \"TRUE\"; ";
-      for (int j = 1; j <= i; j++)
+      for (int j = 1; j < i; j++)
       {
         script += "} ";
       }
