@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using LorleVel;
 
@@ -85,7 +86,7 @@ namespace ScriptEngine
             if (Function.StartsWith("\""))
                 return Function.Between( "\"".ToCharArray());
 
-            return Convert.ToDouble(Function.Replace('.', ',')); 
+            return Convert.ToDouble(Function.Replace(',', '.'), CultureInfo.InvariantCulture); 
 
 
         }
@@ -106,6 +107,8 @@ namespace ScriptEngine
 
             var tempScript = ChainOperatorsToFunction(script,ref tryCount);
             tryCount = tempCount;
+            if (tempScript == null)
+                return;
 
             // Quoted text, [..] references, and text with neither '=' nor '(' are treated as a
             // single value or variable.
@@ -141,9 +144,8 @@ namespace ScriptEngine
             if (cs.Length >= 2)// --> linke Teil ist ein Targetparameter
             {
                 target = cs[0].Trim();
-                script = "";
-                for (var i = 1; i < cs.Length; i++)
-                    script += cs[i];
+                // The rest after the first '=' is kept whole, so "==" and "!=" in it stay intact.
+                script = script.Substring(script.IndexOf(cs[0], StringComparison.Ordinal) + cs[0].Length + 1);
             }
 
             ParseFunction(script.RemoveEndingString(";"), ref tryCount);
@@ -197,8 +199,14 @@ namespace ScriptEngine
                 {
                     // Trailing text is put back through the operator rewrite, so "F(x)+1" becomes
                     // "ADD(F(x),1)".
-                    string s = ChainOperatorsToFunction(func[0] + "(" + func[1] + ")" + func[2],ref try_count);
+                    string joined = func[0] + "(" + func[1] + ")" + func[2];
+                    string s = ChainOperatorsToFunction(joined,ref try_count);
                     try_count = tempCount;
+                    if (s == null || s == joined)
+                    {
+                        SetError();
+                        return;
+                    }
                     ParseFunction(s,ref try_count);
                 }
                 else
@@ -243,15 +251,16 @@ namespace ScriptEngine
         private string ChainOperatorsToFunction(string scr, ref int tryCount)
         {
             //Abfragen auf einzelnes = entfernen
-            var k = scr.IndexOf('=');
-            // A single '=' that is not part of "==" or "!=" is an assignment. The text is returned
-            // unchanged so ParseScript can split off the target.
+            var eq = scr.SplitString('=', "\'\"");
+            var k = eq?.Length > 1 ? eq[0].Length : -1;
+            // A single '=' outside quotes that is not part of "==" or "!=" is an assignment. The
+            // text is returned unchanged so ParseScript can split off the target.
             if (k > 0 && k < scr.Length -1 && scr[k - 1] != '!' && scr[k + 1] != '=')
                 return scr;
 
             int tempCount = tryCount++;
             //aufgrund Punkt vor Strich und so...
-            string[] priOps = new string[] {"*", "/", "+", "-", "<", ">", "||", "==", "!="};
+            string[] priOps = new string[] {"!=", "==", "||", ">", "<", "+", "-", "*", "/"};
             foreach (var pop in priOps)
             {
                 if (scr.Contains(pop))
