@@ -105,7 +105,7 @@ namespace ScriptEngine
         {
             var script = scr.Trim();
             ScriptCondition res = null; //default
-            var condStart = script.LastIndexOf("IF", StringComparison.InvariantCultureIgnoreCase);
+            var condStart = LastKeywordIndex(script, "IF");
             if (condStart >= 0)
             {
                 // ReSharper disable once HeapView.ObjectAllocation.Evident
@@ -113,7 +113,7 @@ namespace ScriptEngine
             }
 
             else if(condStart<0)
-                condStart = script.LastIndexOf("ELSE", StringComparison.InvariantCultureIgnoreCase);
+                condStart = LastKeywordIndex(script, "ELSE");
 
             // The res == null check keeps an IF already found from being replaced by ELSE or
             // WHILE.
@@ -122,7 +122,7 @@ namespace ScriptEngine
                 res = new ScriptCondition(ConditionType.Else, script.Substring(condStart, script.Length - condStart));
 
             else if(condStart<0)
-                condStart = script.LastIndexOf("WHILE", StringComparison.InvariantCultureIgnoreCase);
+                condStart = LastKeywordIndex(script, "WHILE");
 
             if (condStart >= 0 && res == null)
                 // ReSharper disable once HeapView.ObjectAllocation.Evident
@@ -138,6 +138,21 @@ namespace ScriptEngine
             }
 
             return res;
+        }
+
+        private static int LastKeywordIndex(string script, string keyword)
+        {
+            var idx = script.LastIndexOf(keyword, StringComparison.InvariantCultureIgnoreCase);
+            while (idx >= 0)
+            {
+                var end = idx + keyword.Length;
+                var before = idx == 0 || !(char.IsLetterOrDigit(script[idx - 1]) || script[idx - 1] == '_');
+                var after = end >= script.Length || !(char.IsLetterOrDigit(script[end]) || script[end] == '_');
+                if (before && after) return idx;
+                if (idx == 0) return -1;
+                idx = script.LastIndexOf(keyword, idx - 1, StringComparison.InvariantCultureIgnoreCase);
+            }
+            return -1;
         }
     }
 }
