@@ -186,8 +186,12 @@ namespace SketchChim.FileSync
                     e.Result = false;
                 }
                 sci.Semaphore.Release();
+                e.Result = loaded;
             }
-            e.Result = true;
+            else
+            {
+                e.Result = false;
+            }
         }
 
 		/// <summary>
