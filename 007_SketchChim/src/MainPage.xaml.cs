@@ -279,7 +279,7 @@ namespace SketchChim
                 // list.
                 data.ItemSelected += (s, e) => //Use Entry as Keyboardtrigger
                 {
-                    object obj = (data.TemplatedItems.FirstOrDefault(x => x.BindingContext == data.SelectedItem) as ViewCell).FindByName("Focusable");
+                    object obj = (data.TemplatedItems.FirstOrDefault(x => x.BindingContext == data.SelectedItem) as ViewCell)?.FindByName("Focusable");
                     if (obj is Entry entry)
                     {
                         entry.Focus();
