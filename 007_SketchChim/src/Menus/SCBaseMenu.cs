@@ -97,7 +97,7 @@ namespace SketchChim.Menus
             {
                 // An unchanged value still runs this block while the background has not loaded, so
                 // setting the same state again retries the background load.
-                if (isEnabled != value || (background.Loaded == false))
+                if (isEnabled != value || (background?.Loaded == false))
                 {
                     isEnabled = value;
                     // Null counts as disabled and gets the grey text and background colours,
