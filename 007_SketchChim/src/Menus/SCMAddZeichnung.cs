@@ -128,13 +128,13 @@ namespace SketchChim.Menus
         public override bool DoOnMouseUp(SCPoint point, SCMenuEventParams menuParams)
 		{
 			// Relies on CreatePainting having put the stroke into the selection.
-			SCZeichnungRecord rec = (SCZeichnungRecord)VMViewBase.Selection.SelectedRecord;
+			SCZeichnungRecord rec = VMViewBase.Selection.SelectedRecord as SCZeichnungRecord;
 			// Adding to the template also nulls Markers, so the next click starts a new stroke
 			// record.
-			AddRecordToTemplate(rec);
+			if (rec != null) AddRecordToTemplate(rec);
 			//Remove dragging circle
 			PaintActive = false;
-			rec.InBearbeitung = false;        //-->deactivate meta-markers.
+			if (rec != null) rec.InBearbeitung = false;        //-->deactivate meta-markers.
 
 			rec?.CurrentViewProperty()?.ClearDrawables<SCMarkerCircle>(); //Marker for simplification. Unused at the moment.
 			rec?.CurrentViewProperty()?.ClearDrawables<SCCClickmarker>(); //Click-Marker for our path recording Controller
