@@ -186,7 +186,7 @@ namespace SketchChim.Menus
                 {
                     // The last corner is passed through CreateGroundplan once more before
                     // centring.
-                    CreateGroundplan(erpath.Last<SCPoint>(), menuParams);                    
+                    CreateGroundplan(new SCPoint(SketchDataObjekt.Dbrh.GrundrissView.InitialMatrix.MapPoint(erpath.Last<SCPoint>().GetSKP())), menuParams);
                     // center record to its marker centers average, corners belonging to this record stay
                     // on center average as well
                     var averageX = erpath.Sum<SCPoint>(x => x.X) / erpath.Count();
@@ -277,8 +277,8 @@ namespace SketchChim.Menus
                         ((SCCGGebaeude)geb.GrundrissVP?.GetContainer()).ResetLokalTransformations();
                         // Rotation is saved and zeroed so new corners are placed unrotated;
                         // DoOnCancel restores the saved value.
-                        savedRotation = (float)geb.GetProperty("Rotation").Value;
-                        geb.GetProperty("Rotation").Value = 0;
+                        savedRotation = Convert.ToSingle(geb.GetProperty("Rotation").Value);
+                        geb.GetProperty("Rotation").Value = 0f;
                     }
                 }
             }
