@@ -111,16 +111,16 @@ namespace SketchChim.Menus
 
                 // The door goes on the nearest wall of the building's path. Each pair of
                 // neighbouring corners is one wall, and the edge from the last corner back to the
-                // first is not tested.
+                // first is tested as well.
                 if (path == null) return false;
                 double? distance = null;
                 SCPoint ap1 = null;
                 SCPoint ap2 = null;
                 // walk through connections step by step
-                for (int i = 0; i < path.Count - 1; i++)
+                for (int i = 0; i < path.Count; i++)
                 {
                     SCPoint p1 = path[i];
-                    SCPoint p2 = path[i + 1];
+                    SCPoint p2 = path[(i + 1) % path.Count];
 
                     double? distnew = GeometryHelper.PointToSegmentDistance(realpoint, p1, p2);
 
