@@ -123,6 +123,7 @@ namespace SketchChim.Menus
             {
                 // Failures are logged only. The caller gets false and the selection stays as it
                 // is.
+                VMBase.PageDisappearingAllowed = false;
                 SingletonProvider<MhErrorLogger>.Instance.Add(exc);
                 return false;
             }
