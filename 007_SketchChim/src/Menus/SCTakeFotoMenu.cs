@@ -72,6 +72,7 @@ namespace SketchChim.Menus
             }
             finally
             {
+                VMBase.PageDisappearingAllowed = false;
                    // Runs after success, cancel and every handled exception. An unhandled event
                    // goes up to the parent menu.
                    if (!menuParams.Handled)
