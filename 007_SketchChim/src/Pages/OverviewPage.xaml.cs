@@ -99,17 +99,15 @@ namespace SketchChim.Pages
             InitializeComponent();
             try
             {
+                // Assigned before the loads, so csc is set for Close even if one of them throws.
+                csc = (ControllerSketchChim)controller;
                 vm.SetRecordHolder();
                 mViews.ItemsSource = SCViewData.ViewList.MViews;
                 // The button reloads the file and then awaits the map data.
-                btn.Clicked += async (s, e) => { vm.LoadFromFile(); await vm.GetOpenStreetMapData(); };
+                btn.Clicked += async (s, e) => { try { vm.LoadFromFile(); await vm.GetOpenStreetMapData(); } catch (Exception ex) { BraneRa.MhErrorLogger.Instance.Add(ex); } };
                 vm.LoadFromFile();
                 vm.GetOpenStreetMapData();
                 data.ItemsSource = vm.PropView.Properties;
-
-                // Assigned after the loads, so if one of them throws, the error is only logged and
-                // csc stays unset for Close.
-                csc = (ControllerSketchChim)controller;
             }
             catch (Exception e) { BraneRa.MhErrorLogger.Instance.Add(e); };
         }
