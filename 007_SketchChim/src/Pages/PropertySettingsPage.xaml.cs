@@ -58,7 +58,7 @@ namespace SketchChim.Pages {
 
 		protected override bool OnBackButtonPressed() {
 			Navigation.PopAsync();
-			return base.OnBackButtonPressed();
+			return true;
 		}
 
 		public PropertySettingsPage(ControllerBase ctrl) {
