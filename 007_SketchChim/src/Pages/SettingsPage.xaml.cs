@@ -86,7 +86,7 @@ namespace SketchChim.Pages
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopAsync(true);
-            return base.OnBackButtonPressed();
+            return true;
         }
 
         #region Konstruktoren
