@@ -831,8 +831,7 @@ namespace SketchChim.Records
             try
             {
                 // Making a record invisible removes it from the given view. Making it visible
-                // always inserts it into the Aufriss view's shown records at its dummy's position,
-                // whatever vt is.
+                // inserts it into the given view's shown records at its dummy's position.
                 var vp = ViewProperties.FirstOrDefault(x => x.VType == vt);
                 if (invisible)
                 {
@@ -840,9 +839,9 @@ namespace SketchChim.Records
                 }
                 else
                 {
-                    var aufriss = SketchDataObjekt.Dbrh.Views.FirstOrDefault(x => x.ViewType == ViewType.Aufriss);
-                    // Without an Aufriss view the method returns before the Invisible flag is
-                    // updated.
+                    var aufriss = SketchDataObjekt.Dbrh.Views.FirstOrDefault(x => x.ViewType == vt);
+                    // Without a view of the given type the method returns before the Invisible
+                    // flag is updated.
                     if (aufriss == null)
                         return;
                     SketchDataObjekt.Dbrh.InsertIntoViewAtDummy(aufriss.ShownRecords, GetDummyName(), this);
