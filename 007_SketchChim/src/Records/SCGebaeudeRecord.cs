@@ -175,8 +175,9 @@ namespace SketchChim.Records
             return point;
         }
         /// <summary>
-        /// tries counts every call on this record, including the retries below. Nothing in this
-        /// class resets it, so from the sixth call on an empty list comes back without a request.
+        /// tries counts every call on this record, including the retries below. GetOpenStreetMapData
+        /// resets it before each import, so from the sixth call of one import an empty list comes
+        /// back without a request.
         /// </summary>
         private async Task<List<LongLatPoint>> GetCoordinates(string type, string url)
         {
@@ -255,7 +256,8 @@ namespace SketchChim.Records
                 }
                 var latProp = GetProperty("Latitude");
                 var longProp = GetProperty("Longitude");
-                if (latProp != null && latProp.Value != null && Math.Abs((double)latProp.Value) > 0.001 &&
+                if (Math.Abs(result.longitude) < 0.001 && Math.Abs(result.latitude) < 0.001 &&
+                    latProp != null && latProp.Value != null && Math.Abs((double)latProp.Value) > 0.001 &&
                     longProp != null && longProp.Value != null && Math.Abs((double)longProp.Value) > 0.001)
                 {
                     result = new LongLatPoint
@@ -709,7 +711,7 @@ namespace SketchChim.Records
                 if (stockwerk_count < 0 || stockwerk_count > 100) return;
                 while (current_count > stockwerk_count)
                 {
-                    if (DeleteStockwerke(ref current_count)) break;
+                    if (!DeleteStockwerke(ref current_count)) break;
                     if (stockwerk_count < 0 || stockwerk_count > 100) return;
                 }
                 // New storeys are constructed while the FROMDB load type is pushed. They are
@@ -841,6 +843,7 @@ namespace SketchChim.Records
 
                 // These calls block on .Result. GetCoordinates returns coordinates already
                 // multiplied by LongLatFactor, with the ring closed.
+                tries = 0;
                 List<LongLatPoint> points = GetCoordinates("building", url).Result;
                 List<LongLatPoint> pointsS = new List<LongLatPoint>();
                 pointsS.AddRange(points);
