@@ -98,8 +98,8 @@ namespace SketchChim.Records
                     {
                         SCCNotiz container = (SCCNotiz)this.actualVP?.GetContainer();
 
-                        // Resizes to the new label's measured bounds. An empty label gives 0×0.
-                        if (prop.Name.ToString().ToUpper() == "BEZEICHNUNG")
+                        // While the label is the visible text, resizes to its measured bounds. An empty label gives 0×0.
+                        if (prop.Name.ToString().ToUpper() == "BEZEICHNUNG" && !(bool)GetProperty("Zeige ganze Notiz").Value)
                         {
 
                             var bounds = new SkiaSharp.SKRect(0, 0, 0, 0);
