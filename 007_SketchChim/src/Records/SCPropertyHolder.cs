@@ -387,10 +387,10 @@ namespace SketchChim.Records
                 // A picker whose validation failed triggers no redraw or database update.
                 if (picker != null && picker.ValidationFailed) return;
 
-                // Loop guard: consecutive notifications with the same property name (not the same
-                // property) are counted across all non-slider properties. After 101 in a row the
-                // change is logged and dropped. A slider, or any other name, resets the count to
-                // 0.
+                // Loop guard: nested notifications with the same property name (not the same
+                // property) are counted across all non-slider properties. After 101 nested in a
+                // row the change is logged and dropped. A slider, any other name, or a finished
+                // notification resets the count to 0.
                 if (!(prop is SCSlideable) && this.lastChangedProp == propname)
                 {
                     ChangeCounter ++;
@@ -448,6 +448,10 @@ namespace SketchChim.Records
             catch (Exception exception)
             {
                 BraneRa.SingletonProvider<BraneRa.MhErrorLogger>.Instance.Add(exception, BraneRa.MhLogEntry.MessageStatus.CRITICAL);
+            }
+            finally
+            {
+                ChangeCounter = 0;
             }
         }
 
