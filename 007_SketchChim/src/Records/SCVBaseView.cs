@@ -223,7 +223,7 @@ namespace SketchChim.Records
             // VisualDetail heads this chain, so it is excluded here rather than XXXFrom.
             var existing = Properties.Where(x =>
             {
-                return x.Name.ToString().StartsWith(type + index.ToString()) && !x.Name.ToString().EndsWith("XXXVisualDetail") && !(x is SCButton) && !(x is SCSeperator);
+                return x.Name.ToString().StartsWith(type + index.ToString() + "XXX") && !x.Name.ToString().EndsWith("XXXVisualDetail") && !(x is SCButton) && !(x is SCSeperator);
             }).ToList();
 
             var insertIndex = SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.FirstOrDefault(x => x.Name == changedProperty.Name && x.Record.Reference == GetPropInfoType())) + 1;
@@ -415,7 +415,7 @@ namespace SketchChim.Records
             int index = Convert.ToInt32(changedProperty.Name.ToString().Substring("Filter".Length, changedProperty.Name.ToString().IndexOf("XXX") - "Filter".Length));
             var existing = Properties.Where(x =>
             {
-                return x.Name.ToString().StartsWith("Filter" + index.ToString()) && !x.Name.ToString().EndsWith("From") && !(x is SCButton) && !(x is SCSeperator);
+                return x.Name.ToString().StartsWith("Filter" + index.ToString() + "XXX") && !x.Name.ToString().EndsWith("From") && !(x is SCButton) && !(x is SCSeperator);
             }).ToList();
 
             var insertIndex = SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.FirstOrDefault(x => x.Name.ToString() == changedProperty.Name.ToString() && x.Record.Reference == GetPropInfoType())) + 1;
@@ -645,7 +645,7 @@ namespace SketchChim.Records
             int index = Convert.ToInt32(changedProperty.Name.ToString().Substring("Select".Length, changedProperty.Name.ToString().IndexOf("XXX") - "Select".Length));
             var existing = Properties.Where(x =>
             {
-                return x.Name.ToString().StartsWith("Select" + index.ToString()) && !x.Name.ToString().EndsWith("From") && !(x is SCButton) && !(x is SCSeperator);
+                return x.Name.ToString().StartsWith("Select" + index.ToString() + "XXX") && !x.Name.ToString().EndsWith("From") && !(x is SCButton) && !(x is SCSeperator);
             }).ToList();
 
             var insertIndex = SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.FirstOrDefault(x => x.Name == changedProperty.Name && x.Record.Reference == GetPropInfoType())) + 1;
@@ -852,9 +852,9 @@ namespace SketchChim.Records
                 }
                 else
                 {
-                    // The unboxing cast only succeeds when the box holds exactly a float. A boxed
-                    // int, double or null throws and ends in the catch.
-                    x = (float)input;
+                    // Any boxed numeric type, such as float, int or double, is converted; null
+                    // gives 0.
+                    x = Convert.ToSingle(input);
                 }
 
                 return x;
@@ -978,10 +978,10 @@ namespace SketchChim.Records
         public void LoadProperties(string file)
         {
 
-            // Clears the entire configuration list, not only this view's entries, before adding
-            // the settings for this view's type.
-            SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.Clear();
-            SCViewModel.SketchDataObjekt.Dbrh.LoadSettings(file, GetPropInfoType()).ForEach(x => SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.Add(x));
+            // Replaces only this view's entries in the configuration list with this view's
+            // entries from the file, which holds the whole list as it was saved.
+            SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.Where(x => x.Record?.Reference == GetPropInfoType()).ToList().ForEach(x => SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.Remove(x));
+            SCViewModel.SketchDataObjekt.Dbrh.LoadSettings(file, GetPropInfoType()).Where(x => x.Record?.Reference == GetPropInfoType()).ToList().ForEach(x => SCViewModel.SketchDataObjekt.Dbrh.scpc.Configurations.Add(x));
             // Properties are reloaded after the descriptors, so both come from the same file.
             Properties.Clear();
             SCViewModel.SketchDataObjekt.Dbrh.LoadFromFile(file, GetPropInfoType()).ForEach(x => Properties.Add(x));

@@ -130,7 +130,7 @@ namespace SketchChim.Records
                     // ToList takes a snapshot so Properties can change inside the loop. Each entry
                     // is removed both from Properties and from its configuration, and First throws
                     // if the configuration is missing, so the two must stay in step.
-                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Filter"+z)).ToList())
+                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Filter" + z + "XXX") || x.Name.ToString().StartsWith("Filter" + z + " ")).ToList())
                     {
                         Properties.Remove(x);
                         SketchDataObjekt.Dbrh.scpc.RemoveDescriptor(SketchDataObjekt.Dbrh.scpc.Configurations.First(y => y.Name == x.Name && y.Record.Reference == GetPropInfoType()));                       
@@ -253,7 +253,7 @@ namespace SketchChim.Records
 
                     // A symbol owns every entry whose name starts with Select, Color, Size or
                     // Symbol followed by its number, so they are all removed together.
-                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Select" + z)|| x.Name.ToString().StartsWith("Color" + z) || x.Name.ToString().StartsWith("Size" + z) || x.Name.ToString().StartsWith("Symbol" + z))
+                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Select" + z + "XXX") || x.Name.ToString().StartsWith("Select" + z + " ")|| x.Name.ToString().StartsWith("Color" + z + "XXX") || x.Name.ToString().StartsWith("Color" + z + " ") || x.Name.ToString().StartsWith("Size" + z + "XXX") || x.Name.ToString().StartsWith("Size" + z + " ") || x.Name.ToString().StartsWith("Symbol" + z + "XXX") || x.Name.ToString().StartsWith("Symbol" + z + " "))
                         .ToList())
                     {
                         Properties.Remove(x);
@@ -345,7 +345,7 @@ namespace SketchChim.Records
 
                     // Taken before adding. It includes the "Color" + z + " Hinzufügen" button, so
                     // that button is replaced by the new block.
-                    List<SCProperty> backup = Properties.Where(x => x.Name.ToString().StartsWith("Color" + z)).ToList();
+                    List<SCProperty> backup = Properties.Where(x => x.Name.ToString().StartsWith("Color" + z + "XXX") || x.Name.ToString().StartsWith("Color" + z + " ")).ToList();
 
                     // The color choices plus "Interpolieren". Choosing it makes ColorSelection add
                     // the table, field and range pickers.
@@ -410,7 +410,7 @@ namespace SketchChim.Records
                     // entries are removed. The add button is put back there.
                     int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType()))-1;
 
-                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Color" + z)).ToList())
+                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Color" + z + "XXX") || x.Name.ToString().StartsWith("Color" + z + " ")).ToList())
                     {
                         Properties.Remove(x);
                         SketchDataObjekt.Dbrh.scpc.RemoveDescriptor(SketchDataObjekt.Dbrh.scpc.Configurations.First(y => y.Name == x.Name && y.Record.Reference == GetPropInfoType()));
@@ -436,7 +436,7 @@ namespace SketchChim.Records
 
                     // Taken before adding. It includes the "Size" + z + " Hinzufügen" button, so
                     // that button is replaced.
-                    List<SCProperty> backup = Properties.Where(x => x.Name.ToString().StartsWith("Size" + z)).ToList();
+                    List<SCProperty> backup = Properties.Where(x => x.Name.ToString().StartsWith("Size" + z + "XXX") || x.Name.ToString().StartsWith("Size" + z + " ")).ToList();
 
                     // The size choices plus "Interpolieren", which makes SizeSelection add the
                     // range pickers.
@@ -503,7 +503,7 @@ namespace SketchChim.Records
                     // entries are removed. The add button is put back there.
                     int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType())) - 1;
 
-                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Size" + z)).ToList())
+                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Size" + z + "XXX") || x.Name.ToString().StartsWith("Size" + z + " ")).ToList())
                     {
                         Properties.Remove(x);
                         SketchDataObjekt.Dbrh.scpc.RemoveDescriptor(SketchDataObjekt.Dbrh.scpc.Configurations.First(y => y.Name == x.Name && y.Record.Reference == GetPropInfoType()));
@@ -555,7 +555,7 @@ namespace SketchChim.Records
             // table picker, buttons and separators. Each stage below drops the picker it keeps, so
             // changing a picker removes all pickers after it. A new table clears field, operator
             // and value; a new field clears operator and value; a new operator clears the value.
-            List<SCProperty> backups = Properties.Where(x => x.Name.ToString().StartsWith("Filter" + i) && !x.Name.ToString().EndsWith("From") && !(x is SCButton) && !(x is SCSeperator))
+            List<SCProperty> backups = Properties.Where(x => x.Name.ToString().StartsWith("Filter" + i + "XXX") && !x.Name.ToString().EndsWith("From") && !(x is SCButton) && !(x is SCSeperator))
                 .ToList();
 
             // New pickers go directly after the changed one.
@@ -848,7 +848,7 @@ namespace SketchChim.Records
 
             // Everything of this color modifier except its color picker, buttons and separators. A
             // change of the color picker therefore clears the whole interpolation setup.
-            List<SCProperty> backups = Properties.Where(x => x.Name.ToString().StartsWith(type + i) && !x.Name.ToString().EndsWith("XXXVisualDetail") && !(x is SCButton) && !(x is SCSeperator))
+            List<SCProperty> backups = Properties.Where(x => x.Name.ToString().StartsWith(type + i + "XXX") && !x.Name.ToString().EndsWith("XXXVisualDetail") && !(x is SCButton) && !(x is SCSeperator))
                 .ToList();
 
 
@@ -993,7 +993,7 @@ namespace SketchChim.Records
 
             // Everything of this size modifier except its size picker, buttons and separators. A
             // change of the size picker clears the whole interpolation setup.
-            List<SCProperty> backups = Properties.Where(x => x.Name.ToString().StartsWith(type + i) && !x.Name.ToString().EndsWith("XXXVisualDetail") && !(x is SCButton) && !(x is SCSeperator))
+            List<SCProperty> backups = Properties.Where(x => x.Name.ToString().StartsWith(type + i + "XXX") && !x.Name.ToString().EndsWith("XXXVisualDetail") && !(x is SCButton) && !(x is SCSeperator))
                 .ToList();
 
 
@@ -1133,7 +1133,7 @@ namespace SketchChim.Records
 
             // Same cascade as Filtering: changing a picker removes every later picker of this
             // symbol.
-            List<SCProperty> backups = Properties.Where(x => x.Name.ToString().StartsWith("Select" + i) && !x.Name.ToString().EndsWith("From") && !(x is SCButton) && !(x is SCSeperator))
+            List<SCProperty> backups = Properties.Where(x => x.Name.ToString().StartsWith("Select" + i + "XXX") && !x.Name.ToString().EndsWith("From") && !(x is SCButton) && !(x is SCSeperator))
                 .ToList();
 
             int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.FirstOrDefault(x => x.Name == changedProperty.Name && x.Record.Reference == GetPropInfoType())) + 1;
