@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using BraneRa;
 using SketchChim.SCProperties;
@@ -12,6 +13,19 @@ namespace SketchChim.Records
 {
     public class SCVHeatmap : SCVBaseView
     {
+        private static readonly string[] FilterOperators = { "=", "<", ">", "<=", ">=", "<>", "!=" };
+
+        private static string SqlFilterValue(object val)
+        {
+            string s = Convert.ToString(val, CultureInfo.InvariantCulture) ?? "";
+            double d;
+            if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+            {
+                return s;
+            }
+            return "'" + s.Replace("'", "''") + "'";
+        }
+
         private bool RemoveSize(SCProperty dataContext, string function)
         {
             //index des zu löschenden Values bestimmen
@@ -400,7 +414,11 @@ namespace SketchChim.Records
                                     }
                                     else
                                     {
-                                        SQL_Where2 += (" " + op + " " + oBJEKT.GetProperty("Filter" + idx + "XXXValue").Value + " AND ");
+                                        if (op == null || !FilterOperators.Contains(op.Trim()))
+                                        {
+                                            throw new ArgumentException("Unbekannter Operator: " + op);
+                                        }
+                                        SQL_Where2 += (" " + op.Trim() + " " + SqlFilterValue(oBJEKT.GetProperty("Filter" + idx + "XXXValue").Value) + " AND ");
                                     }
                                 }
                                 catch (Exception ex)
