@@ -406,9 +406,9 @@ namespace SketchChim.Records
                 {
                     int z = Convert.ToInt32(type.Substring("RemoveColor".Length, type.Length - "RemoveColor".Length));
 
-                    // Position one above the pressed remove button, measured before the color
-                    // entries are removed. The add button is put back there.
-                    int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType()))-1;
+                    // Position of the block's first separator. All color entries lie at or below
+                    // it, so it stays valid after they are removed. The add button is put back there.
+                    int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name.ToString() == "Color" + z + " Seperator1" && x.Record.Reference == GetPropInfoType()));
 
                     foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Color" + z + "XXX") || x.Name.ToString().StartsWith("Color" + z + " ")).ToList())
                     {
@@ -499,9 +499,9 @@ namespace SketchChim.Records
                 {
                     int z = Convert.ToInt32(type.Substring("RemoveSize".Length, type.Length - "RemoveSize".Length));
 
-                    // Position one above the pressed remove button, measured before the size
-                    // entries are removed. The add button is put back there.
-                    int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType())) - 1;
+                    // Position of the block's first separator. All size entries lie at or below
+                    // it, so it stays valid after they are removed. The add button is put back there.
+                    int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name.ToString() == "Size" + z + " Seperator1" && x.Record.Reference == GetPropInfoType()));
 
                     foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Size" + z + "XXX") || x.Name.ToString().StartsWith("Size" + z + " ")).ToList())
                     {
@@ -1605,11 +1605,12 @@ namespace SketchChim.Records
                             IEnumerable<ISCDrawRecord> recs = (RecordList<SCOVRecordFields>)SketchDataObjekt.Dbrh.GetArbitraryTable(tempQuery + " " + condJoin + " " + tempCondition);
 
                             #region NumericHandling
+                            int symbolIndex = scov.Symbols.Count;
                             foreach (var x in recs)
                             {
                                 try
                                 {
-                                    ((SCOVRecordFields)x).Symbol = i - 1;
+                                    ((SCOVRecordFields)x).Symbol = symbolIndex;
 
                                     SCProperty minColor = curVis.GetProperty("Color" + i + "XXXMinColor");
                                     SCProperty maxColor = curVis.GetProperty("Color" + i + "XXXMaxColor");
@@ -1620,7 +1621,7 @@ namespace SketchChim.Records
                                     // Interpolation applies only when all four color properties
                                     // exist, which ColorSelection creates once a field is chosen
                                     // under "Interpolieren". Otherwise the record uses the
-                                    // symbol's fixed color at index i − 1.
+                                    // symbol's fixed color at index symbolIndex.
                                     if (minColor != null && maxColor != null && minColorVal != null && maxColorVal != null)
                                     {
                                         // The column is looked up by the upper-cased field name.
@@ -1636,7 +1637,7 @@ namespace SketchChim.Records
                                     }
                                     else
                                     {
-                                        ((SCOVRecordFields)x).Color = i - 1;
+                                        ((SCOVRecordFields)x).Color = symbolIndex;
                                     }
 
 
@@ -1647,7 +1648,7 @@ namespace SketchChim.Records
 
                                     // As with color, the computed size is used only when all four
                                     // size properties exist. Otherwise the record uses the fixed
-                                    // size at index i − 1.
+                                    // size at index symbolIndex.
                                     if (minSize != null && maxSize != null && minSizeVal != null && maxSizeVal != null)
                                     {
                                         float val = ToFloat(((SCOVRecordFields)x).Fields.FirstOrDefault(y => y.Name.Equals(((string)curVis.GetProperty("Size" + i + "XXXName").Value).ToUpper())).Value);
@@ -1662,7 +1663,7 @@ namespace SketchChim.Records
                                     }
                                     else
                                     {
-                                        ((SCOVRecordFields)x).Size = i - 1;
+                                        ((SCOVRecordFields)x).Size = symbolIndex;
                                     }
 
                                     ((SCOVRecordFields)x).RafferId = time;
@@ -1677,7 +1678,7 @@ namespace SketchChim.Records
 
                             // One entry per processed symbol is added to Symbols, Colors and
                             // Sizes, in symbol order. The records refer to these entries by the
-                            // zero-based i − 1.
+                            // zero-based symbolIndex.
                             scov.Symbols.Add((string)curVis.GetProperty("Symbol" + i + "XXXVisualDetail").Value);
 
                             {
