@@ -91,7 +91,7 @@ namespace SketchChim.Records.SCVisualizations
         public float Val(string ValueName)
         {
             // Names match regardless of case.
-            object val = Fields.FirstOrDefault(y => y.Name.ToUpper() == ValueName.ToUpper()).Value;
+            object val = Fields.FirstOrDefault(y => y.Name.ToUpper() == ValueName.ToUpper())?.Value;
             if (val == null)
             {
                 return 0;
