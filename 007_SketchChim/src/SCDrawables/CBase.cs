@@ -138,25 +138,28 @@ namespace SketchChim.SCDrawables
                         x = start.X - handler.GetWidth() / 2f;
                         break;
                 }
+                // A text is drawn from its baseline, so it adds the height instead and hangs
+                // below its anchor for BOTTOM.
+                float height = handler is Text.ISCTextDrawableData ? -handler.GetHeight() : handler.GetHeight();
                 switch (handler.GetPositioning().AlignmentY)
                 {
                     case ALIGNMENTY.TOP:
                         y = start.Y;
                         break;
                     case ALIGNMENTY.BOTTOM:
-                        // Vertical alignment adds the height instead, e.g. start 50 and height 20
-                        // give 70 for BOTTOM and 60 for MIDDLE. The PROP_ variants place the same
-                        // way as their plain counterparts.
-                        y = start.Y + handler.GetHeight();
+                        // Vertical alignment subtracts the height likewise, e.g. start 50 and height 20
+                        // give 30 for BOTTOM and 40 for MIDDLE (a text: 70 and 60). The PROP_
+                        // variants place the same way as their plain counterparts.
+                        y = start.Y - height;
                         break;
                     case ALIGNMENTY.MIDDLE:
-                        y = start.Y + handler.GetHeight() / 2f;
+                        y = start.Y - height / 2f;
                         break;
                     case ALIGNMENTY.PROP_BOTTOM:
-                        y = start.Y + handler.GetHeight();
+                        y = start.Y - height;
                         break;
                     case ALIGNMENTY.PROP_MIDDLE:
-                        y = start.Y + handler.GetHeight() / 2f;
+                        y = start.Y - height / 2f;
                         break;
                     case ALIGNMENTY.PROP_TOP:
                         y = start.Y;
