@@ -58,13 +58,13 @@ namespace SketchChim.SCDrawables.Images
             bool newSchalung1 = false;
             bool newSchalung2 = false;
 
-            // The three handlers are rebuilt on every call with the default file names. Only the
+            // Missing handlers are created with the default file names. Only the
             // outer shell is clickable and carries the fill and border paint.
-            schalung2ImageType = new SCImageDrawableData(OwnerId, new SCFileInfo(FILETYPE.FROMRESOURCES, "Aussenschale.png"), RAUCHFANG_SIZE, RAUCHFANG_SIZE, SCViewData.ViewType.Grundriss, SCViewData.CLICKTYPE.All, null, null, PAINT.TRANSPARENT_FILL, PAINT.FANG_BORDER_GRUNDRISS, null);
+            if (schalung2ImageType == null) schalung2ImageType = new SCImageDrawableData(OwnerId, new SCFileInfo(FILETYPE.FROMRESOURCES, "Aussenschale.png"), RAUCHFANG_SIZE, RAUCHFANG_SIZE, SCViewData.ViewType.Grundriss, SCViewData.CLICKTYPE.All, null, null, PAINT.TRANSPARENT_FILL, PAINT.FANG_BORDER_GRUNDRISS, null);
             // 40 * 2 / 3 = 26.67 units square.
-            schalung1ImageType = new SCImageDrawableData(OwnerId, new SCFileInfo(FILETYPE.FROMRESOURCES, "Innenschale.png"), RAUCHFANG_SIZE * 2 / 3, RAUCHFANG_SIZE * 2 / 3, SCViewData.ViewType.Grundriss, SCViewData.CLICKTYPE.None, null, null, null, null, null);
+            if (schalung1ImageType == null) schalung1ImageType = new SCImageDrawableData(OwnerId, new SCFileInfo(FILETYPE.FROMRESOURCES, "Innenschale.png"), RAUCHFANG_SIZE * 2 / 3, RAUCHFANG_SIZE * 2 / 3, SCViewData.ViewType.Grundriss, SCViewData.CLICKTYPE.None, null, null, null, null, null);
             // 40 * 1 / 3 = 13.33 units square.
-            fangImageType = new SCImageDrawableData(OwnerId, new SCFileInfo(FILETYPE.FROMRESOURCES, "Fang_E.png"), RAUCHFANG_SIZE * 1 / 3, RAUCHFANG_SIZE * 1 / 3, SCViewData.ViewType.Grundriss, SCViewData.CLICKTYPE.None, null, null, null, null, null);
+            if (fangImageType == null) fangImageType = new SCImageDrawableData(OwnerId, new SCFileInfo(FILETYPE.FROMRESOURCES, "Fang_E.png"), RAUCHFANG_SIZE * 1 / 3, RAUCHFANG_SIZE * 1 / 3, SCViewData.ViewType.Grundriss, SCViewData.CLICKTYPE.None, null, null, null, null, null);
 
             // Children restored from JSON are kept, and only missing ones are created and later
             // added.
