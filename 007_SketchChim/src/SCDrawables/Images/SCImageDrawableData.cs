@@ -180,6 +180,7 @@ namespace SketchChim.SCDrawables.Images
             // Error copies the resolved value, so a source without an error file hands Error.png
             // on explicitly.
             Error = imgt.Error;
+            FillsSpace = imgt.FillsSpace;
             AsyncLoad = true;
         }
         #endregion
