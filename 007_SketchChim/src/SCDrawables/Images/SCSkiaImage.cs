@@ -161,7 +161,7 @@ namespace SketchChim.SCDrawables.Images
                                 }
                                 using (var image = SKImage.FromBitmap(bitmap))
                                 using (var data = image.Encode(SKEncodedImageFormat.Jpeg, (int)40))
-                                using (var stream = System.IO.File.OpenWrite(path))
+                                using (var stream = System.IO.File.Create(path))
                                 {
                                     data.SaveTo(stream);
                                 }
@@ -210,6 +210,10 @@ namespace SketchChim.SCDrawables.Images
                     {
 
                         float scale = ((float)bitmap.Width) / bitmap.Height;
+                        if (width == null)
+                            width = (int)(height.Value * scale);
+                        if (height == null)
+                            height = (int)(width.Value / scale);
                         float scale2 = ((float)width.Value) / height.Value;
                         float neww = width.Value;
                         float newh = height.Value;
@@ -297,6 +301,7 @@ namespace SketchChim.SCDrawables.Images
                     {
                         SKSvg sksvg = new SKSvg();
                         sksvg.Load(stream);
+                        SvgImage = sksvg;
                         // Size comes from the picture's cull rectangle.
                         Size = new SCSize(sksvg.Picture.CullRect.Width, sksvg.Picture.CullRect.Height);
                     }
