@@ -49,7 +49,7 @@ namespace SketchChim.SCDrawables.Paths
         {
             var list = GetPath<SCPath>(out SCPath tempscp);
 
-            if(list == null)
+            if(list == null || list.Count < 2)
             {
                 return false;
             }
