@@ -36,7 +36,7 @@ namespace SketchChim.SCDrawables.Rectangle
 			{
 				rectangle = new SCRectangle(BaseViewType, GetHandler(BaseViewType));
 				AddToDrawables(rectangle);
-				owner.GetPicker("Gebäude")?.GetChosenRec(true);
+				owner?.GetPicker("Gebäude")?.GetChosenRec(true);
 			}
 		}
 
