@@ -634,8 +634,13 @@ namespace SketchChim.SCDrawables
             height = copy.height;
             viewType = copy.viewType;
             FillPaintName = copy.FillPaintName;
+            LineWidth = copy.LineWidth;
+            LineColor = copy.LineColor;
             BorderPaintName = copy.BorderPaintName;
             SelectionArea = copy.SelectionArea;
+            DragAndDropArea = copy.DragAndDropArea;
+            pos = copy.pos;
+            StartingPosition = new SCPoint(copy.StartingPosition.X, copy.StartingPosition.Y);
             // Copied last because the setters above may already have set Changed themselves.
             Changed = copy.Changed;
         }
