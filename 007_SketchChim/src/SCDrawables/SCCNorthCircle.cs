@@ -135,7 +135,7 @@ namespace SketchChim.SCDrawables
             {
                 return true;
             }
-            SCPoint p = new SCPoint(SKPoint.Subtract(GetInversePoint(point, SCDrawables.MATRIXTYPE.FINAL).GetSKP(), new SKSize(paintingSize.Width / 2, paintingSize.Height / 2)));
+            SCPoint p = new SCPoint(GetInversePoint(point, SCDrawables.MATRIXTYPE.FINAL).GetSKP());
 
             double a = Math.Sqrt(Math.Pow((double)p.X, 2) + Math.Pow((double)p.Y, 2));
             // Only the rim band counts, from OuterRadius - Thickness up to OuterRadius.
