@@ -126,7 +126,7 @@ namespace SketchChim.SCDrawables.Text
 				var e = SketchDataObjekt.Dbrh.Views.ToList().OfType<ISCPaintedViewData>().ToList()?.FirstOrDefault(x=> x.ViewType == owner?.CurrentViewProperty()?.VType);
 				// Without an owner box, the view's AllTextDrawn flag is cleared unless the owner
 				// is a note record.
-				if (!(GetOwner() is SCNotizRecord)) e.AllTextDrawn = false;
+				if (e != null && !(GetOwner() is SCNotizRecord)) e.AllTextDrawn = false;
 			}
 		}
 
