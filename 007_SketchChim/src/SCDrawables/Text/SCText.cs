@@ -71,7 +71,7 @@ namespace SketchChim.SCDrawables.Text
            var potialpainter = SCViewModel.SketchDataObjekt.Dbrh.Views.ToList().OfType<ISCPaintedViewData>().ToList()?.FirstOrDefault(x => x.ViewType == owner?.CurrentViewProperty()?.VType);
            // REC_NORD and REC_NOTIZ records skip the panning and bounding-box gate below and
            // always try to draw.
-           if(owner.GetPropInfoType() != StaticPropInfo.REC_NORD)
+           if(owner?.GetPropInfoType() != StaticPropInfo.REC_NORD)
            {
             if (owner?.GetPropInfoType() != StaticPropInfo.REC_NOTIZ)
             {
