@@ -86,14 +86,14 @@ namespace SketchChim.SCEngine
 			{
 
 				case StaticPropInfo.REC_OBJEKT:
-					return new(Jahresobjekte);
+					return Jahresobjekte == null ? null : new(Jahresobjekte);
 				// Connecting pieces are chosen from the fireplaces, just like REC_FEUERSTAETTE.
 				case StaticPropInfo.REC_VERBINDUNGSSTUECK:
-					return new(Feuerstaetten);
+					return Feuerstaetten == null ? null : new(Feuerstaetten);
 				case StaticPropInfo.REC_FEUERSTAETTE:
-					return new(Feuerstaetten);
+					return Feuerstaetten == null ? null : new(Feuerstaetten);
 				case StaticPropInfo.REC_RAUCHFANG:
-					return new(Rauchfaenge);
+					return Rauchfaenge == null ? null : new(Rauchfaenge);
 				default:
 					return null;
 			}
