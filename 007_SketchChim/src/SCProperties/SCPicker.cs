@@ -266,7 +266,7 @@ namespace SketchChim.SCProperties
             try
             {
                 // Uses the record list from the last refresh. Errors are logged and return null.
-                return chosenRecs?.FirstOrDefault(x => x.GetProperty(FuturePickedFrom?.ValueChooser)?.Value == GetOldValue());
+                return chosenRecs?.FirstOrDefault(x => object.Equals(x.GetProperty(FuturePickedFrom?.ValueChooser)?.Value, GetOldValue()));
             }
             catch(Exception e)
             {
