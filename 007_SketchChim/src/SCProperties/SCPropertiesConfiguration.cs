@@ -251,7 +251,7 @@ namespace SketchChim.SCProperties
         public ObservableCollection<SCPropertyDescriptor> Configurations;
         #endregion Datakeeper Section
         
-        ObservableCollection<SCValueDescriptor> fileList;
+        ObservableCollection<SCValueDescriptor> fileList = new ObservableCollection<SCValueDescriptor>();
         public void RefreshFileList(SCVBaseView scvbv)
         {
             // The parameterless constructor passes null here, so the list keeps only what it
