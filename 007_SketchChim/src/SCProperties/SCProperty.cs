@@ -330,10 +330,10 @@ namespace SketchChim.SCProperties
                     {
                         if (value == null)
                             value = null;
-                        if (value.Equals(val) && !Refresh)
+                        if (value != null && value.Equals(val) && !Refresh)
                             return;
                         oldVal = val;
-                        val = Convert.ToBoolean(value);
+                        val = value == null ? (object)null : Convert.ToBoolean(value);
                     }
                     else if (Typ == typeof(SCBaseDrawable))
                     {
