@@ -76,7 +76,7 @@ namespace SketchChim.SCProperties
             }
 
             // SCStockwerkRecord results are ordered by their "Reihenfolge" property.
-            if (Typ2 == typeof(SketchChim.Records.SCStockwerkRecord))
+            if (index >= connectors.Count - 1 && Typ2 == typeof(SketchChim.Records.SCStockwerkRecord))
                 recs = recs.OrderBy(x => ((SketchChim.Records.SCStockwerkRecord)x).GetProperty("Reihenfolge").Value).ToList();
 
             return recs;
