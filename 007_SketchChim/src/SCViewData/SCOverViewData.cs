@@ -326,7 +326,7 @@ namespace SketchChim.SCViewData
 
             lock (ShownRecords.SyncRoot)
             {
-                return from x in ShownRecords where x is T select (T)x;
+                return (from x in ShownRecords where x is T select (T)x).ToList();
             }
         }
 
