@@ -178,6 +178,8 @@ namespace SketchChim.SCViewData
         public Zoom(Zoom tocopy)
         {
             WindowFactor = tocopy.WindowFactor;
+            MinZoom = tocopy.MinZoom;
+            MaxZoom = tocopy.MaxZoom;
             // Clamped against this object's own MinZoom and MaxZoom. No view is attached yet, so
             // no semaphore is taken.
             ZoomFactor = tocopy.ZoomFactor;
