@@ -179,8 +179,10 @@ namespace SketchChim.SCViewModel
             {
                 hasInternet = value;
                 OnPropertyChanged(nameof(HasInternet));
-                OnPropertyChanged("LoggedOut");
-                OnPropertyChanged("LoggedIn");
+                OnPropertyChanged(nameof(DropboxLoggedOut));
+                OnPropertyChanged(nameof(DropboxLoggedIn));
+                OnPropertyChanged(nameof(GoogleDriveLoggedOut));
+                OnPropertyChanged(nameof(GoogleDriveLoggedIn));
             }
         }
 
