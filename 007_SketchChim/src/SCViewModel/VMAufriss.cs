@@ -60,7 +60,7 @@ namespace SketchChim.SCViewModel
 
         public override ISCDrawRecord GetReference(SCPoint point)
         {
-            return FView.GetShownRecords().FirstOrDefault(x => x is SCAufrissHintergrund) as SCAufrissHintergrund;
+            return FView?.GetShownRecords().FirstOrDefault(x => x is SCAufrissHintergrund) as SCAufrissHintergrund;
         }
 
         public override void SelectNextMenu(MENUSWITCHER switcher)
@@ -91,7 +91,7 @@ namespace SketchChim.SCViewModel
         public override bool StopPaint(MENUSWITCHER switcher)
         {
             // Only menus owned by a record template are reset; other parents are left alone.
-            if (selectedMenu.Parent is ISCRecordTemplate)
+            if (selectedMenu?.Parent is ISCRecordTemplate)
             {
                 (selectedMenu.Parent as ISCRecordTemplate).ResetMenu();
             }
