@@ -220,7 +220,7 @@ namespace SketchChim.SCViewModel
         /// <param name="menuParams">Additional info like the StartPoint</param>
         public override bool MouseUpWithActiveMenu(SCPoint point, SCMenuEventParams menuParams)
         {
-            _ = GView.GetShownRecords().FirstOrDefault(x => x.Selected);
+            _ = GView?.GetShownRecords().FirstOrDefault(x => x.Selected);
 
             return true;
         }
