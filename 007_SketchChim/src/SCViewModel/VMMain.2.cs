@@ -426,6 +426,7 @@ namespace SketchChim.SCViewModel
             // not loaded.
             if (SketchDataObjekt.Dbrh?.GetPreparedObjekt()?.Id == null)
             {
+               DependencyService.Get<IViewDependency>().StopBusyCircle(BUSYCIRCLEID.LOAD_OBJEKT, false);
                return;
             }
 
@@ -1013,9 +1014,9 @@ namespace SketchChim.SCViewModel
       /// </summary>
       public override void SelectNextMenu(MENUSWITCHER switcher)
       {
+         if (InLoad || InSave) { return; }
          try
          {
-            if (InLoad || InSave) { return; }
             SemaphoreSlim.Wait();
             DependencyService.Get<ISCPlatformAdapter>()?.Repaint();
             SelectedMenu = TemplView?.SwitchToMenu(switcher, SelectedMenu);
@@ -1683,6 +1684,8 @@ namespace SketchChim.SCViewModel
                      catch (Exception e)
                      {
                         SingletonProvider<MhErrorLogger>.Instance.Add(e);
+                        SketchDataObjekt.Dbrh.PopLoadType();
+                        DependencyService.Get<IViewDependency>().StopBusyCircle(BUSYCIRCLEID.NONE, false);
                      }
                      finally
                      {
