@@ -143,7 +143,10 @@ namespace SketchChim.SCViewModel
                 var fileName = Path.Combine(diobjekt.FullName, "Sketch" + trynr + ".pdf");
                 using (FileStream fs = File.Open(fileName, FileMode.Create, FileAccess.Write))
                 {
-                    CreateAsPDF(fs, diobjekt.FullName, vmm);
+                    if (!CreateAsPDF(fs, diobjekt.FullName, vmm))
+                    {
+                        throw new InvalidOperationException("PDF konnte nicht erstellt werden.");
+                    }
                 }
                 if (pSettings.PdfAnzeigen)
                 {
