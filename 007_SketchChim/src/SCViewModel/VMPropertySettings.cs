@@ -113,7 +113,7 @@ namespace SketchChim.SCViewModel
                 // changes are applied afterwards.
                 var add = new List<SCPropertyDescriptor>();
 
-                foreach (var item in Configurations.Where(x => x.Record != null) //has a Record
+                foreach (var item in Configurations.Where(x => x.Record?.Text != null) //has a Record
                     .Where(x => x.Record.Text.Equals(SelectedPropertyDescriptor.Record.Text)) // and is equal to the record selected
                     .Where(x => x.Name.ToString().StartsWith("SCID")) //and is a property
                     .Where(x => !recordsDescriptors.Any(c => c == x.Name.ToString())) // is not already added
@@ -123,7 +123,7 @@ namespace SketchChim.SCViewModel
                 }
 
                 var remove = new List<SCPropertyDescriptor>();
-                foreach (var item in Configurations.Where(x => x.Record == null || //doesnt has a Record or
+                foreach (var item in Configurations.Where(x => x.Record?.Text == null || //doesnt has a Record or
                 x.Record.Text.Equals(SelectedPropertyDescriptor.Record.Text) == false || //is not equal to the record selected or
                 x.Name.ToString().StartsWith("SCID") == false) //is not a property
                 .Where(x => recordsDescriptors.Any(c => c == x.Name.ToString())) //is added
