@@ -212,22 +212,19 @@ namespace SketchVellefen.Pages.XAMLResources
 
                                 foreach (var item in samePropItems)
                                 {
-                                    // Text containing Start, End, V, H, CenterX or CenterY is
-                                    // limited to -1..1. Width and Height must be at least 1.
-                                    if (entr.Text.Contains("Start") || entr.Text.Contains("End") ||
-                                        entr.Text.Contains("V") ||
-                                        entr.Text.Contains("H") ||
-                                        entr.Text.Contains("Width") || entr.Text.Contains("Height") ||
-                                        entr.Text.Contains("CenterX") || entr.Text.Contains("CenterY"))
+                                    // Properties whose names contain Start, End, V, H, CenterX or
+                                    // CenterY are limited to -1..1. Width and Height must be at least 1.
+                                    if (propItem.PropName.Contains("Start") || propItem.PropName.Contains("End") ||
+                                        propItem.PropName.Contains("V") ||
+                                        propItem.PropName.Contains("H") ||
+                                        propItem.PropName.Contains("Width") || propItem.PropName.Contains("Height") ||
+                                        propItem.PropName.Contains("CenterX") || propItem.PropName.Contains("CenterY"))
                                     {
-                                        if (entr.Text.Contains("Start") || entr.Text.Contains("End") ||
-                                            entr.Text.Contains("V") ||
-                                            entr.Text.Contains("H") || entr.Text.Contains("CenterX") ||
-                                            entr.Text.Contains("CenterY"))
+                                        if (!propItem.PropName.Contains("Width") && !propItem.PropName.Contains("Height"))
                                         {
-                                            if (Convert.ToDouble(item.PropValue) > 1 ||
-                                                Convert.ToDouble(item.PropValue) <
-                                                -1)
+                                            if (!double.TryParse(Convert.ToString(item.PropValue), out var cur) ||
+                                                cur > 1 ||
+                                                cur < -1)
                                                 item.PropValue = "0";
                                             // For example, typing "1.5" replaces the edited item's
                                             // value with GetPropValue(item).
@@ -239,7 +236,7 @@ namespace SketchVellefen.Pages.XAMLResources
                                         else
                                         {
                                             // For example, a stored 0.5 is reset to "1".
-                                            if (Convert.ToDouble(item.PropValue) < 1)
+                                            if (!double.TryParse(Convert.ToString(item.PropValue), out var cur) || cur < 1)
                                                 item.PropValue = "1";
                                             if (double.TryParse(entr.Text, out var res1))
                                                 if (res1 < 1)
@@ -261,14 +258,13 @@ namespace SketchVellefen.Pages.XAMLResources
                             {
                                 // This branch has the same limits as the multi-shape case, but
                                 // CenterX and CenterY are not checked here.
-                                if (entr.Text.Contains("Start") || entr.Text.Contains("End") || entr.Text.Contains("V") ||
-                                    entr.Text.Contains("H") ||
-                                    entr.Text.Contains("Width") || entr.Text.Contains("Height"))
+                                if (propItem.PropName.Contains("Start") || propItem.PropName.Contains("End") || propItem.PropName.Contains("V") ||
+                                    propItem.PropName.Contains("H") ||
+                                    propItem.PropName.Contains("Width") || propItem.PropName.Contains("Height"))
                                 {
-                                    if (entr.Text.Contains("Start") || entr.Text.Contains("End") || entr.Text.Contains("V") ||
-                                        entr.Text.Contains("H"))
+                                    if (!propItem.PropName.Contains("Width") && !propItem.PropName.Contains("Height"))
                                     {
-                                        if (Convert.ToDouble(propItem.PropValue) > 1 || Convert.ToDouble(propItem.PropValue) <
+                                        if (!double.TryParse(Convert.ToString(propItem.PropValue), out var cur) || cur > 1 || cur <
                                             -1)
                                             propItem.PropValue = "0";
                                         if (double.TryParse(entr.Text, out var res))
@@ -279,7 +275,7 @@ namespace SketchVellefen.Pages.XAMLResources
                                     else
                                     {
                                          
-                                        if (Convert.ToDouble(propItem.PropValue) < 1)
+                                        if (!double.TryParse(Convert.ToString(propItem.PropValue), out var cur) || cur < 1)
                                             propItem.PropValue =  "1";
                                         if (double.TryParse(entr.Text, out var res1))
                                             if (res1 < 1)
