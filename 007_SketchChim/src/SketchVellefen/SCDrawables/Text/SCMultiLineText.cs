@@ -97,15 +97,15 @@ namespace SketchChim.SCDrawables.Text
                 SKRect tb = default(SKRect);
                 handler.GetBorderPaint()?.MeasureText(item.Value ?? "", ref tb);
                 // The first line contributes its ascent (-Top, since Top is negative) and later
-                // lines add their bounds height. For example, Top -22 plus heights 20 and 18 gives
-                // 60.
+                // lines add the 1.2 × TextSize line spacing used when drawing. For example, Top -22
+                // with TextSize 20 and three lines gives 70.
                 if (i == 0)
                 {
                     start = tb.Top;
                 }
                 else
                 {
-                    height += tb.Height;
+                    height += handler.GetBorderPaint().TextSize * 1.2f;
                 }
             }
 
