@@ -64,12 +64,13 @@ namespace SketchChim.Transformations
                 // matrix.
                 if (FromCenter != null)
                 {
-                    FromCenter.order = TRANSFORMATIONORDER.REVERSE;
+                    FromCenter.order = TRANSFORMATIONORDER.STANDARD;
                     SKMatrix.PreConcat(ref matrix, FromCenter.GetTransformationMatrix());
                     SKMatrix.PreConcat(ref matrix, SKMatrix.CreateRotationDegrees(-Rotation));
                    
-                    FromCenter.order = TRANSFORMATIONORDER.STANDARD;
+                    FromCenter.order = TRANSFORMATIONORDER.REVERSE;
                     SKMatrix.PreConcat(ref matrix, FromCenter.GetTransformationMatrix());
+                    FromCenter.order = TRANSFORMATIONORDER.STANDARD;
                 }
                 else
                 {                    
