@@ -269,7 +269,7 @@ namespace SketchChim.Transformations
             ret.AddRange(transformations.Keys.ToList());
             if (recursive)
             {
-                foreach (ISCTransformation t in transformations?.Values)
+                foreach (ISCTransformation t in transformations?.Values.Where(x => x != null))
                 {
                     ret.AddRange(t.GetTypes(recursive));
                 }
@@ -284,7 +284,7 @@ namespace SketchChim.Transformations
         {
             foreach (ISCTransformation t in transformations?.Values)
             {
-                t.RemoveType(spi);
+                t?.RemoveType(spi);
             }
         }
     }
