@@ -112,13 +112,13 @@ namespace MeldaVex.DBConnection
                 case DbType.Date:
                     return FbDbType.Date;
                 case DbType.DateTime:
-                    // DateTime and the other date-time types map to Date, so a time part may not
-                    // reach the database.
-                    return FbDbType.Date;
+                    // DateTime maps to TimeStamp; the other date-time types map to Date, so their
+                    // time part may not reach the database.
+                    return FbDbType.TimeStamp;
                 case DbType.Decimal:
                     return FbDbType.Decimal;
                 case DbType.Double:
-                    return FbDbType.Float;
+                    return FbDbType.Double;
                 case DbType.Guid:
                     return FbDbType.Guid;
                 case DbType.Int16:
