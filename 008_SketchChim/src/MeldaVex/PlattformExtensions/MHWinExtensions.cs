@@ -193,12 +193,11 @@ namespace MeldaVex.PlattformExtensions
         /// <param name="value"></param>
         public static void WriteRegistryKey(Microsoft.Win32.RegistryKey regType, string subKey, String name, Object value)
         {
-            // Opens the key for writing, or creates it when absent. CreateSubKey gets the name
-            // unchanged, so on 64-bit it can land in a different view from the one Open32Key looks
-            // in.
+            // Opens the key for writing, or creates it when absent. Under LocalMachine on 64-bit
+            // CreateSubKey gets the same redirected name that Open32Key reads from.
             Microsoft.Win32.RegistryKey regKey =
                 Open32Key(regType, subKey, true) ??
-                regType.CreateSubKey(subKey);
+                regType.CreateSubKey(regType == Microsoft.Win32.Registry.LocalMachine && 8 == System.IntPtr.Size ? subKey.ToUpper().Replace("SOFTWARE", @"SOFTWARE\Wow6432Node") : subKey);
 
             regKey?.SetValue(name, value);
         }
