@@ -152,7 +152,7 @@ namespace SketchChim.Wpf.PlattformAdapter
                 try
                 {
                     // UNDEFINED closes every busy window and always empties the dictionary through
-                    // finally, even when the loop returns early.
+                    // finally, even when closing a window throws.
                     if (id == BUSYCIRCLEID.UNDEFINED)
                     {
                         try
@@ -160,11 +160,10 @@ namespace SketchChim.Wpf.PlattformAdapter
                             for (int i = dialogs.Count - 1; i >= 0; i--)
                             {
                                 var w = dialogs.ElementAt(i).Value;
-                                // Hitting a missing or hidden window ends the loop, so any
-                                // remaining windows are dropped from the dictionary without being
-                                // closed.
+                                // A missing or hidden window is skipped and is only dropped from
+                                // the dictionary, while the remaining windows are still closed.
                                 if (w == null || !w.IsVisible)
-                                    return;
+                                    continue;
 
                                 var s = w.Stopwatch;
                                 if (s != null && s.IsRunning)
