@@ -86,11 +86,16 @@ namespace Mivoza.Pdf.Actions
         {
             get
             {
-                // The getter casts /JS to a stream without a null check, so it relies on /JS being
-                // present as a stream. The constructors that read a dictionary guarantee this, but
-                // the public constructor does not create /JS, so reading Script before setting it
-                // fails.
-                byte[] scriptBytes = ((CosAction[PdfNames.JS] as PdfCosStream).DecodedStream as PdfBlockStream).ResolveDisk();
+                // The constructors that read a dictionary guarantee /JS is a stream; the public
+                // constructor does not create /JS, so a missing /JS reads as an empty script.
+                PdfCosStream scriptStream = CosAction[PdfNames.JS] as PdfCosStream;
+
+                if (scriptStream == null)
+                {
+                    return "";
+                }
+
+                byte[] scriptBytes = (scriptStream.DecodedStream as PdfBlockStream).ResolveDisk();
 
                 return ProjectHelper.InsertPath(scriptBytes, 0, scriptBytes.Length);
             }
@@ -116,7 +121,7 @@ namespace Mivoza.Pdf.Actions
                 byte[] scriptBytes = System.Text.Encoding.BigEndianUnicode.GetBytes("\uFEFF" + value);
 
                 // When a long script is replaced by a short one, the existing FlateDecode Filter
-                // entry is not removed in the else branch.
+                // entry is removed in the else branch.
                 if (scriptBytes.Length > 64)
                 {
                     scriptStream.InternalStream = AddinLoader.BatchBuildPlugin(new MemoryStream(scriptBytes));
@@ -128,6 +133,7 @@ namespace Mivoza.Pdf.Actions
                     // appends to the data of a previous, longer one.
                     scriptStream.InternalStream = new PdfBlockStream();
                     scriptStream.InternalStream.Write(scriptBytes, 0, scriptBytes.Length);
+                    scriptStream[PdfNames.Filter] = null;
                 }
             }
         }
@@ -695,10 +701,16 @@ namespace Mivoza.Pdf.Actions
                 }
                 else
                 {
-                    // The array is rewritten from the current list, not from the assigned value,
-                    // and only when /Fields already exists as an array; the assigned list is never
-                    // stored.
+                    // The assigned list is stored and /Fields is rewritten from it, creating the
+                    // array when it is absent.
+                    fields = value;
                     PdfCosArray fieldsArray = CosAction[PdfNames.Fields] as PdfCosArray;
+
+                    if (fieldsArray == null)
+                    {
+                        fieldsArray = new PdfCosArray();
+                        CosAction[PdfNames.Fields] = fieldsArray;
+                    }
 
                     if (fieldsArray != null)
                     {
@@ -770,7 +782,7 @@ namespace Mivoza.Pdf.Actions
             fields = new List<string>();
             // Clears bit 1 so listed fields are included; the property is set before DataFormat so
             // both read-modify-write the same /Flags value.
-            SubmitFields = false;
+            SubmitFields = true;
             // FDF clears bits 4, 32 and 256, so a new action starts with /Flags equal to 0.
             DataFormat = PdfSubmitDataFormat.FDF;
         }
@@ -934,9 +946,16 @@ namespace Mivoza.Pdf.Actions
                 }
                 else
                 {
-                    // As in the reset action, the existing array is refilled from the current list
-                    // and the assigned value is not stored.
+                    // As in the reset action, the assigned list is stored and /Fields is rewritten
+                    // from it, creating the array when it is absent.
+                    fields = value;
                     PdfCosArray fieldsArray = CosAction[PdfNames.Fields] as PdfCosArray;
+
+                    if (fieldsArray == null)
+                    {
+                        fieldsArray = new PdfCosArray();
+                        CosAction[PdfNames.Fields] = fieldsArray;
+                    }
 
                     if (fieldsArray != null)
                     {
