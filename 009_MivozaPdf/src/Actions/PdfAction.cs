@@ -120,10 +120,12 @@ namespace Mivoza.Pdf.Actions
                 if (actionDictionary != null)
                 {
                     PdfAction action = PdfAction.CreateAction(actionDictionary);
-                    // Entries that are not dictionaries are skipped, but i is still used as the
-                    // index, so a skipped entry can make the insert index exceed Count and throw.
-                    // CreateAction can also return null, which adds a null item.
-                    base.InsertItem(i, action);
+                    // Entries that are not dictionaries are skipped, and so are dictionaries whose
+                    // type CreateAction does not recognise.
+                    if (action != null)
+                    {
+                        base.InsertItem(Count, action);
+                    }
                 }
             }
         }
@@ -148,7 +150,14 @@ namespace Mivoza.Pdf.Actions
 
         protected override void SetItem(int index, PdfAction action)
         {
+            PdfAction oldAction = this[index];
             base.SetItem(index, action);
+            int arrayIndex = cosArray.IndexOf(oldAction.CosAction);
+            if (arrayIndex != -1)
+            {
+                cosArray.Remove(oldAction.CosAction);
+                cosArray.Insert(arrayIndex, action.CosAction);
+            }
         }
 
         protected override void RemoveItem(int index)

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			this.cosArray = cosArray;
 			// Entries that are not dictionaries are skipped, so list indexes can fall behind array
-			// indexes.
+			// indexes; each item goes at the end of the list.
 			for (int i = 0; i < cosArray.Length; i++)
 			{
 				PdfCosDictionary cosNumberFormat = cosArray[i] as PdfCosDictionary;
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Spatial
 					PdfNumberFormat numerFormat = new PdfNumberFormat(cosNumberFormat);
 					// The base insert is called so the array, which already holds these
 					// dictionaries, is not changed.
-					base.InsertItem(i, numerFormat);
+					base.InsertItem(Count, numerFormat);
 				}
 			}
 		}

@@ -31,8 +31,8 @@ namespace Mivoza.Pdf.Spatial
 		{
 			_viewportArray = root;
 
-			// Entries that are not dictionaries are skipped. Items use the array's index, so after
-			// a skip a later index can be past the end of the list and throw.
+			// Entries that are not dictionaries are skipped, and each item goes at the end of the
+			// list.
 			for (int index = 0; index < root.Length; index++)
 			{
 				PdfCosDictionary viewportDictionary = root[index] as PdfCosDictionary;
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Spatial
 					PdfViewport viewport = new PdfViewport(viewportDictionary);
 					// The base insert is called directly, because the override would add the
 					// dictionary to the array a second time.
-					base.InsertItem(index, viewport); 
+					base.InsertItem(Count, viewport); 
 				}
 			}
 		}
