@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
             DeactivationMode = Pdf3DDeactivationMode.PageInvisible;
             DeactivationState = Pdf3DDeactivationState.Uninstantiated;
             ShowToolbar = true;
-            // Stored as false, yet a dictionary with no NP entry reads back true.
+            // Stored as false, the same as a dictionary with no NP entry reads back.
             ShowUserInterface = false;
         }
 
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return InsertPath.InsertDisk("/NP", true);
+                return InsertPath.InsertDisk("/NP", false);
             }
             set
             {
