@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Annotations
                     if (insertUtil != null)
                     {
                         Pdf3DCrossSection insertButton = new Pdf3DCrossSection(insertUtil);
-                        Add(insertButton);
+                        Items.Add(insertButton);
                     }
                 }
             }
