@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Annotations
                     if (nodeDic != null)
                     {
                         Pdf3DNode node = new Pdf3DNode(nodeDic);
-                        this.Add(node);
+                        this.Items.Add(node);
                     }
                 }
             }
