@@ -17,8 +17,8 @@ namespace Mivoza.Pdf.Annotations
         public Pdf3DProjection()
         {
             m_cosDic = new PdfCosDictionaryContainer();
-            m_cosDic[PdfNames.Subtype] = new PdfCosString("/P"); // defaults to perspective.
-            m_cosDic[PdfNames.CS] = new PdfCosString("/ANF");
+            m_cosDic[PdfNames.Subtype] = PdfNames.GetMatchingName("/P"); // defaults to perspective.
+            m_cosDic[PdfNames.CS] = PdfNames.GetMatchingName("/ANF");
             m_cosDic[PdfNames.FOV] = new PdfCosNumber(90);
         }
 
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     name = "/O";
                 }
-                m_cosDic[PdfNames.Subtype] = new PdfCosString(name);
+                m_cosDic[PdfNames.Subtype] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     name = "/XNF";
                 }
-                m_cosDic[PdfNames.CS] = new PdfCosString(name);
+                m_cosDic[PdfNames.CS] = PdfNames.GetMatchingName(name);
             }
         }
 
