@@ -354,15 +354,14 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                // Reads "/M" but the setter writes "/ModDate", so a value that is set is not read
-                // back by this getter.
+                // Reads "/M", the same key that the setter writes.
                 return ProjectHelper.OrderCondition(this.annotationDictionary.CleanPath("/M", ""));
             }
             set
             {
                 if (value != ModifiedDate)
                 {
-                    this.annotationDictionary[PdfNames.ModDate] = new PdfCosString(ProjectHelper.ConnectPage(value));
+                    this.annotationDictionary[PdfNames.M] = new PdfCosString(ProjectHelper.ConnectPage(value));
                 }
             }
         }
@@ -861,11 +860,10 @@ namespace Mivoza.Pdf.Annotations
                 double scaleX = values[2] == values[0] ? 0 : width / (values[2] - values[0]);
                 double scaleY = values[3] == values[1] ? 0 : height / (values[3] - values[1]);
 
-                // Offset moves the BBox origin to the rectangle's lower-left corner. It is not
-                // multiplied by the scale, so it matches exactly only when the BBox starts at the
-                // origin or the scale is 1.
-                double offsetX = (left - values[0]);
-                double offsetY = (bottom - values[1]);
+                // Offset moves the BBox origin to the rectangle's lower-left corner. The BBox
+                // origin is multiplied by the scale, because the scale is applied to it first.
+                double offsetX = (left - values[0] * scaleX);
+                double offsetY = (bottom - values[1] * scaleY);
 
                 // The new drawing is appended at the end so existing page content is kept.
                 long originalPosition = stream.Seek(0, SeekOrigin.End);
