@@ -499,6 +499,7 @@ namespace Mivoza.Pdf.Annotations
             // Without a font, the appearance holds only the border and background.
             if (Font == null)
             {
+                appearance.Graphics.CompressAndClose();
                 return;
             }
 
