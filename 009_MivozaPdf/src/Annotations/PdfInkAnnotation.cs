@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Annotations
 								MenuInvoker.DeployAspect(cosStream.InternalStream, "m\n");
 							}
 
-							for (int k = 2; k < path.Length; k += 2)
+							for (int k = 2; k + 1 < path.Length; k += 2)
 							{
 								MenuInvoker.OrderCondition(cosStream.InternalStream, new double[] { (path[k] - stdRectangle.LLX), (path[k + 1] - stdRectangle.LLY) });
 								MenuInvoker.DeployAspect(cosStream.InternalStream, "l\n");
