@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.Annotations
                     // Vertices are stored in page space and shifted by the lower-left corner of
                     // Rect, so they land inside the form's 0..w, 0..h box. With Rect LLX 75 and a
                     // vertex x of 100, the drawn x is 25.
-                    for (int i = 2; i < vertices.Length; i += 2)
+                    for (int i = 2; i + 1 < vertices.Length; i += 2)
                     {
                         double xi = vertices[i] - rect.LLX;
                         double yi = vertices[i + 1] - rect.LLY;
