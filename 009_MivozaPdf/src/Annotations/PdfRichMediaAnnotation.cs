@@ -379,6 +379,11 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             // The name is written both to the file specification and to the asset name, so both
             // stay the same. This requires an asset to exist already, for example one created by
             // setting FlashPayload.
+            if (richMediaContent == null || richMediaContent.Assets == null || richMediaContent.Assets.Count == 0)
+            {
+                throw new InvalidOperationException("FlashFile requires a flash asset; set FlashPayload first.");
+            }
+
             richMediaContent.Assets[0].InsertPath.DeployAspect = value;
             richMediaContent.Assets[0].AssetName = value;
         }
