@@ -60,8 +60,7 @@ namespace Mivoza.Pdf.Annotations
         protected override void InsertItem(int index, PdfRichMediaConfiguration newItem)
         {
             // Adding an item that is already in the list is silently ignored. The new dictionary
-            // is always appended to the array, even though the list inserts it at the given index,
-            // so the two orders can diverge.
+            // is inserted into the array at the same index the list uses.
             if (IndexOf(newItem) == -1)
             {
                 PdfCosArray configurationsArray = content.DeployAspect[PdfNames.Configurations] as PdfCosArray;
@@ -74,7 +73,7 @@ namespace Mivoza.Pdf.Annotations
                 }
 
                 base.InsertItem(index, newItem);
-                configurationsArray.Add(newItem.InsertEditor);
+                configurationsArray.Insert(index, newItem.InsertEditor);
             }
         }
 
