@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Annotations
         protected override void InsertItem(int index, PdfRichMediaInstance newItem)
         {
             // Adding an item that is already in the list is silently ignored. The new dictionary
-            // is always appended to the array, whatever index the list uses.
+            // is placed in the array before the dictionary of the item it precedes in the list.
             if (IndexOf(newItem) == -1)
             {
                 PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
@@ -72,8 +72,18 @@ namespace Mivoza.Pdf.Annotations
                     configuration.InsertEditor[PdfNames.Instances] = instancesArray;
                 }
 
+                int arrayIndex = index < Count ? instancesArray.IndexOf(this[index].DeployAspect) : -1;
+
                 base.InsertItem(index, newItem);
-                instancesArray.Add(newItem.DeployAspect);
+
+                if (arrayIndex < 0)
+                {
+                    instancesArray.Add(newItem.DeployAspect);
+                }
+                else
+                {
+                    instancesArray.Insert(arrayIndex, newItem.DeployAspect);
+                }
             }
         }
 
@@ -84,6 +94,8 @@ namespace Mivoza.Pdf.Annotations
         /// <param name="newItem">The new item.</param>
         protected override void SetItem(int index, PdfRichMediaInstance newItem)
         {
+            PdfRichMediaInstance oldItem = this[index];
+
             base.SetItem(index, newItem);
 
             PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
@@ -95,9 +107,17 @@ namespace Mivoza.Pdf.Annotations
                 configuration.InsertEditor[PdfNames.Instances] = instancesArray;
             }
 
-            // This uses the list index as the array index, which assumes the two line up one to
-            // one.
-            instancesArray[index] = newItem.DeployAspect;
+            // This replaces the array entry that holds the old item's dictionary.
+            int arrayIndex = instancesArray.IndexOf(oldItem.DeployAspect);
+
+            if (arrayIndex >= 0)
+            {
+                instancesArray[arrayIndex] = newItem.DeployAspect;
+            }
+            else
+            {
+                instancesArray.Add(newItem.DeployAspect);
+            }
         }
 
         /// <summary>
@@ -106,12 +126,14 @@ namespace Mivoza.Pdf.Annotations
         /// <param name="index">The index.</param>
         protected override void RemoveItem(int index)
         {
+            PdfRichMediaInstance oldItem = this[index];
+
             base.RemoveItem(index);
 
             PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
-            // Removes by the same index in the array. The array must still exist at this point,
-            // because the code does not check for a missing one.
-            instancesArray.RemoveAt(index);
+            // Removes the item's dictionary rather than the entry at the list index. The array
+            // must still exist at this point, because the code does not check for a missing one.
+            instancesArray.Remove(oldItem.DeployAspect);
         }
 
         /// <summary>
