@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Content
 
         /// <summary>
         /// Streams not flagged by ToggleDrive are merged into one buffer and, when the next flagged
-        /// stream is reached, parsed together and replaced by one new compressed stream. Each
+        /// stream or the end of the array is reached, parsed together and replaced by one new compressed stream. Each
         /// flagged stream with no pending merge is rewritten in place.
         /// </summary>
         static void RemoveBatesNumberContent(PdfPage page)
@@ -208,6 +208,9 @@ namespace Mivoza.Pdf.Content
 
                                 contents.Insert(beginContentsIndex, contentstream);
 
+                                // The next pass visits the flagged stream that follows the merged one.
+                                uniqueIndex = beginContentsIndex;
+
                                 // This resets the run marker so the next unflagged stream starts a
                                 // new merge.
                                 beginContentsIndex = -1;
@@ -237,6 +240,29 @@ namespace Mivoza.Pdf.Content
                     }
                 }
                 while (++uniqueIndex < contents.Length);
+
+                if (streamed.Position > 0)
+                {
+                    streamed.Position = 0;
+
+                    parser.OutputStream = new PdfBlockStream();
+
+                    parser.ParseContent(streamed, true, true);
+
+                    parser.OutputStream.Position = 0;
+
+                    PdfCosStream mergedstream = new PdfCosStream();
+                    mergedstream[PdfNames.Filter] = PdfNames.FlateDecode;
+                    mergedstream.InternalStream = AddinLoader.BatchBuildPlugin(parser.OutputStream);
+
+                    while (mergedStreams > 0)
+                    {
+                        contents.RemoveAt(beginContentsIndex);
+                        mergedStreams--;
+                    }
+
+                    contents.Insert(beginContentsIndex, mergedstream);
+                }
             }
         }
 
