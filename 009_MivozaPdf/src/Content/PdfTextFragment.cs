@@ -304,6 +304,7 @@ namespace Mivoza.Pdf.Content
             pdfTextFragment.FontSize = _fontSize;
             pdfTextFragment.Pen = _pen;
             pdfTextFragment.Brush = _brush;
+            pdfTextFragment.Font = _font;
 
             List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
 
