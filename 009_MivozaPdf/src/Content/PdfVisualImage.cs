@@ -348,8 +348,8 @@ public class PdfVisualImage
                 break;
             case PdfColorSpaceType.Gray:
             case PdfColorSpaceType.CalGray:
-                // WhiteIsZero
-                tiffEncoderX.PhotometricInterpretation = 0;
+                // BlackIsZero
+                tiffEncoderX.PhotometricInterpretation = 1;
                 break;
             case PdfColorSpaceType.Indexed:
                 // Palette
@@ -608,7 +608,7 @@ public class PdfVisualImage
         // three are kept.
         int loopLen = Math.Min(len, 8 - modPos);
         int val1 = 255 >> modPos;
-        val1 <<= 8 - (modPos + loopLen);
+        val1 &= 255 << 8 - (modPos + loopLen);
         val1 = ~val1;
         pdfMemoryStream.Buffer[bytePos] = (byte)(b & val1);
         bytePos++;
