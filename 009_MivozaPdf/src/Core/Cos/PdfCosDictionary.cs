@@ -20,6 +20,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// it clean.
         /// </summary>
         private bool m_isDirty = false;
+        private bool m_changingNode = false;
         protected Dictionary<PdfCosName, PdfCosObject> items;
 
         #region Public Members
@@ -516,6 +517,12 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal void ChangeNode(bool value)
         {
+            if (m_changingNode)
+            {
+                return;
+            }
+
+            m_changingNode = true;
             m_isDirty = value;
 
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in items)
@@ -537,6 +544,8 @@ namespace Mivoza.Pdf.Core.Cos
 
                 array.ChangeNode(value);
             }
+
+            m_changingNode = false;
         }
 
 
