@@ -261,9 +261,12 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         public void Clear()
         {
-            // Clearing the array does not set the dirty flag, so a saved array that is only
-            // cleared still reports itself unmodified.
+            // Clearing the array sets the dirty flag, so a saved array that is only
+            // cleared reports itself modified.
             m_containerItems.Clear();
+
+            //mark as modified (dirty).
+            this.m_isDirty = true;
         }
 
 
