@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Mivoza.Pdf.NetStandard;
 
 #pragma warning disable 1591
@@ -156,15 +157,17 @@ namespace Mivoza.Pdf.Core.Cos
             if (name == null)
                 return false;
 
-            // Only the text is compared, so two strings built from different raw bytes with no
-            // text both match.
-            return name.Value == Value;
+            // Both the text and the raw bytes are compared.
+            return name.Value == Value
+                && (name.bytes == bytes || (name.bytes != null && bytes != null && name.bytes.SequenceEqual(bytes)));
         }
 
         internal override PdfCosObject GenerateOptions()
         {
-            // The copy keeps only the text; raw bytes are not carried over.
-            return new PdfCosString(text);
+            // The copy keeps the text and its own copy of any raw bytes.
+            PdfCosString copy = new PdfCosString(text);
+            copy.bytes = bytes == null ? null : (byte[])bytes.Clone();
+            return copy;
         }
     }
 }
