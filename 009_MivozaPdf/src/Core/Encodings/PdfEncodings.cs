@@ -110,6 +110,9 @@ namespace Mivoza.Pdf.Core.Encodings
                 PdfCosDictionary dictionary = obj as PdfCosDictionary;
                 if (dictionary != null)
                 {
+                    // A dictionary gets its own copy of the default encoding, so its Differences
+                    // never change the shared LineStream.TestBitmap.
+                    encoding = new LineStream();
                     name = dictionary[PdfNames.BaseEncoding] as PdfCosName;
                     if (name != null)
                     {
@@ -141,6 +144,7 @@ namespace Mivoza.Pdf.Core.Encodings
                                     char c = (char)PdfAdobeGlyphList.LookupGlyphCode(name.Value.Substring(1));
                                     encoding.ConnectCondition(pos, c.ToString());
                                 }
+                                pos++;
                             }
                         }
                     }
