@@ -107,9 +107,9 @@ namespace Mivoza.Pdf.Core
                 return -1;
             }
 
-            // Unlike Read, this indexes the int array by element and returns the whole int, not
+            // Like Read, this treats the position as a byte offset into the int array and returns
             // one byte.
-            return m_Buffer[m_Position++];
+            return System.Buffer.GetByte(m_Buffer, (int)m_Position++);
         }
 
         public override void Write(byte[] buffer, int offset, int count)
@@ -164,13 +164,13 @@ namespace Mivoza.Pdf.Core
 
         public override int Peek()
         {
-            // Compares the position with the element count, not the byte length, unlike ReadByte.
-            if (m_Position == m_Buffer.Length)
+            // Compares the position with the byte length, like ReadByte.
+            if (m_Position == m_Buffer.Length * c_BinaryBlockSize)
             {
                 return -1;
             }
 
-            return m_Buffer[m_Position];
+            return System.Buffer.GetByte(m_Buffer, (int)m_Position);
         }
 
         public override void WriteTo(Stream stream)
