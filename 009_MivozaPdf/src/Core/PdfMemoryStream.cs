@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Core
 
       System.Buffer.BlockCopy(buffer, offset, this.buffer, (int)this.position, todo);
 
-      this.position += count;
+      this.position += todo;
     }
 
     public override void WriteByte(byte value)
@@ -135,13 +135,18 @@ namespace Mivoza.Pdf.Core
     {
       if (value != this.buffer.Length)
       {
-        // Growing pads with zeros and shrinking truncates; position is left as is.
+        // Growing pads with zeros and shrinking truncates; position is clamped to the new length.
         byte[] tmp = new byte[value];
         int min = Math.Min(this.buffer.Length, tmp.Length);
 
         System.Buffer.BlockCopy(this.buffer, 0, tmp, 0, min);
 
         this.buffer = tmp;
+
+        if (this.position > value)
+        {
+          this.position = value;
+        }
       }
     }
 
