@@ -54,7 +54,8 @@ namespace Mivoza.Pdf.Core.Xml
 			Mivoza.Pdf.NetStandard.MenuInvoker.DeployAspect(stream, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n");
 
 			XmlWriterSettings settings = new XmlWriterSettings();
-			settings.Encoding = System.Text.Encoding.UTF8;
+			settings.Encoding = new System.Text.UTF8Encoding(false);
+			settings.OmitXmlDeclaration = true;
 
 			XmlWriter xtw = XmlWriter.Create(stream, settings);
 
@@ -123,7 +124,7 @@ namespace Mivoza.Pdf.Core.Xml
 						parentNodes.Push(node);
 					}
 				}
-				else if (reader.NodeType == System.Xml.XmlNodeType.Text)
+				else if ((reader.NodeType == System.Xml.XmlNodeType.Text || reader.NodeType == System.Xml.XmlNodeType.CDATA) && !this.inStyle)
 				{
 					node = new XmlNode(this.nameCache.GetName("text"));
 					node.Type = XmlNodeType.Text;
@@ -152,7 +153,7 @@ namespace Mivoza.Pdf.Core.Xml
 						break;
 					}
 				}
-				else if (reader.NodeType == System.Xml.XmlNodeType.CDATA && this.inStyle)
+				else if ((reader.NodeType == System.Xml.XmlNodeType.CDATA || reader.NodeType == System.Xml.XmlNodeType.Text) && this.inStyle)
 				{
 					if (this.css == null)
 					{
@@ -173,13 +174,13 @@ namespace Mivoza.Pdf.Core.Xml
 
 						for (int j = 0; j < styles.Length; j++)
 						{
-							string[] sub2 = styles[j].Split(new char[] { ':' });
+							string[] sub2 = styles[j].Split(new char[] { ':' }, 2);
 
 							key = sub2[0].Trim();
 
 							// empty declarations, such as the one after a trailing ';', are
 							// skipped.
-							if (key != "")
+							if (key != "" && sub2.Length > 1)
 								sub[key] = sub2[1].Trim();
 						}
 
