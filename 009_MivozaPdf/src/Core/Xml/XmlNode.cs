@@ -181,11 +181,11 @@ namespace Mivoza.Pdf.Core.Xml
 
 							for (int j = 0; j < styles.Length; j++)
 							{
-								string[] sub2 = styles[j].Split(new char[] { ':' });
+								string[] sub2 = styles[j].Split(new char[] { ':' }, 2);
 
 								key = sub2[0].Trim();
 
-								if (key != "")
+								if (key != "" && sub2.Length > 1)
 									this.style[key] = sub2[1].Trim();
 							}
 						}
@@ -369,7 +369,15 @@ namespace Mivoza.Pdf.Core.Xml
 				}
 				else
 				{
-					xtw.WriteStartElement(this.name.Value);
+					string defaultNs;
+					if (this.attributes != null && this.attributes.TryGetValue(new XmlName("xmlns"), out defaultNs))
+					{
+						xtw.WriteStartElement(this.name.Value, defaultNs);
+					}
+					else
+					{
+						xtw.WriteStartElement(this.name.Value);
+					}
 				}
 
 				if (this.attributes != null)
