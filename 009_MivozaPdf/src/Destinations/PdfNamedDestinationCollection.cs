@@ -219,13 +219,28 @@ namespace Mivoza.Pdf.Destinations
                 // count, for example ticks 638000000000000000 and count 3 give
                 // "6380000000000000003".
                 if (string.IsNullOrEmpty(newItem.Name) == true)
-                    namesArray.Insert(index * 2, new PdfCosString(System.DateTime.Now.Ticks.ToString() + Count.ToString()));
-                else
-                    namesArray.Insert(index * 2, newItem.BatchBuildPlugin);
+                    newItem.BatchBuildPlugin = new PdfCosString(System.DateTime.Now.Ticks.ToString() + Count.ToString());
+
+                namesArray.Insert(index * 2, newItem.BatchBuildPlugin);
 
                 // Item i occupies array slots 2i and 2i+1, so the key goes first and the value
                 // after it.
                 namesArray.Insert(index * 2 + 1, newItem.OrderCondition);
+                RefreshLookup();
+            }
+        }
+
+        private void RefreshLookup()
+        {
+            if (destinationsByName == null)
+                return;
+
+            destinationsByName.Clear();
+
+            for (int i = 0; i < this.Count; i++)
+            {
+                if (this[i].Name != null)
+                    destinationsByName[this[i].Name] = this[i];
             }
         }
 
@@ -234,6 +249,7 @@ namespace Mivoza.Pdf.Destinations
             base.SetItem(index, newItem);
             namesArray[index * 2] = newItem.BatchBuildPlugin;
             namesArray[index * 2 + 1] = newItem.OrderCondition;
+            RefreshLookup();
         }
 
         /// <summary>
@@ -245,15 +261,17 @@ namespace Mivoza.Pdf.Destinations
             base.RemoveItem(index);
             namesArray.RemoveAt(index * 2 + 1);
             namesArray.RemoveAt(index * 2);
+            RefreshLookup();
         }
 
         /// <summary>
-        /// Clearing does not reset destinationsByName, which goes stale after any edit.
+        /// Clearing also empties destinationsByName when it was built.
         /// </summary>
         protected override void ClearItems()
         {
             namesArray.Clear();
             base.ClearItems();
+            RefreshLookup();
         }
 
         /// <summary>
