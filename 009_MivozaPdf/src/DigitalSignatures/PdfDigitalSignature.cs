@@ -523,8 +523,8 @@ namespace Mivoza.Pdf.DigitalSignatures
 								QueueConverter distributionPoint = distributionPoints.TestBitmap[x2] as QueueConverter;
 								if (distributionPoint != null)
 								{
-									ReferenceLayout pointName = distributionPoint.TestBitmap[x2] as ReferenceLayout;
-									for (Int32 x3 = 0; x3 < pointName.TestBitmap.Count; x3++)
+									ReferenceLayout pointName = distributionPoint.TestBitmap.Count > 0 ? distributionPoint.TestBitmap[0] as ReferenceLayout : null;
+									for (Int32 x3 = 0; pointName != null && x3 < pointName.TestBitmap.Count; x3++)
 									{
 										ReferenceLayout fullName = pointName.TestBitmap[x3] as ReferenceLayout;
 
