@@ -47,7 +47,10 @@ namespace Mivoza.Pdf.FlowDocument
 		protected override void RemoveItem(int index)
 		{
 			// Detach before removal while the item can still be reached by index.
-			base[index].Row = null;
+			if (base[index] != null)
+			{
+				base[index].Row = null;
+			}
 			base.RemoveItem(index);
 		}
 
