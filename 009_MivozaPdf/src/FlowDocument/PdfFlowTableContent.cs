@@ -889,12 +889,13 @@ namespace Mivoza.Pdf.FlowDocument
                     if (this.columns[i].Width == 0)
                     {
                         this.columnWidths[i] = autoWidth;
+                        totalWidth += autoWidth;
                     }
                 }
             }
 
-            // The returned width is the sum of fixed and relative widths and does not include the
-            // shares given to automatic columns.
+            // The returned width is the sum of fixed and relative widths plus the shares given to
+            // automatic columns.
             return totalWidth;
         }
 
