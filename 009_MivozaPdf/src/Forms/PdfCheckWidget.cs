@@ -239,13 +239,13 @@ namespace Mivoza.Pdf.Forms
 				}
 
 				// With no option index, the checked appearance under /AP /N is keyed by the
-				// encoded export value, so its entry is moved to the new key. The old key is built
+				// export value (the writer encodes it), so its entry is moved to the new key. The old key is built
 				// before exportValue is overwritten, because afterwards it can no longer be
 				// derived. With an option index the key is the index itself, so only the /Opt
 				// entry changes.
 				if (this.optionIndex == -1)
 				{
-					string checkedState = "/" + AspectResolver.ReplaceComponent(this.exportValue);
+					string checkedState = "/" + this.exportValue;
 
 					this.exportValue = value;
 
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Forms
 							PdfCosObject cos = n[checkedState];
 
 							n.ExtractDatabase(checkedState);
-							n["/" + AspectResolver.ReplaceComponent(this.exportValue)] = cos;
+							n["/" + this.exportValue] = cos;
 						}
 					}
 				}
@@ -452,14 +452,13 @@ namespace Mivoza.Pdf.Forms
 		#region Private
 
 		/// <summary>
-		/// stateName arrives with a leading "/". The name is stripped, encoded, and prefixed again,
-		/// so keys match the ones built from HideTreeNode. A null appearance removes the state
+		/// stateName arrives with a leading "/". The name is stripped, decoded, and prefixed again,
+		/// so keys match the on state that Checked writes to /AS. A null appearance removes the state
 		/// entry, and removes the whole /N, /R or /D subdictionary once it is empty.
 		/// </summary>
 		private void SetStateAppearance(string appearanceKey, string stateName, PdfAnnotationAppearance stateAppearance)
 		{
-			stateName = stateName.Substring(1);
-			stateName = AspectResolver.ReplaceComponent(stateName);
+			stateName = AspectResolver.ConnectPage(stateName.Substring(1));
 			stateName = "/" + stateName;
 
 			if (stateAppearance != null)
