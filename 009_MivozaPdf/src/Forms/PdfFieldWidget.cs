@@ -257,9 +257,8 @@ public class PdfFieldWidget : PdfAnnotation
                             for (int num7 = num - 1; num7 >= 0; num7--)
                             {
                                 double result2 = 0.0;
-                                // This parse uses the current culture, unlike the invariant parses
-                                // above.
-                                if (!double.TryParse(array[num7], out result2))
+                                // This parse uses the invariant culture, like the parses above.
+                                if (!double.TryParse(array[num7], NumberStyles.Float, CultureInfo.InvariantCulture, out result2))
                                 {
                                     break;
                                 }
