@@ -86,11 +86,14 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
 
     protected override void SetItem(int index, PdfFieldWidget newItem)
     {
-        // The replaced widget is detached from the field first, but its Kids and Parent entries
-        // are left as they are.
-        Items[index].Field = null;
-        base.SetItem(index, newItem);
-        newItem.Field = firstWindow;
+        // The new widget is added with the usual checks and links, then the replaced widget is
+        // removed from the field, its Kids entry and its Parent link.
+        if (Items[index] == newItem)
+        {
+            return;
+        }
+        InsertItem(index + 1, newItem);
+        RemoveItem(index);
     }
 
     protected override void RemoveItem(int index)
@@ -111,6 +114,10 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
 
     protected override void ClearItems()
     {
+        for (int i = Count - 1; i >= 0; i--)
+        {
+            RemoveItem(i);
+        }
         base.ClearItems();
     }
 }
