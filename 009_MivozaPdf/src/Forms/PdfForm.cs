@@ -573,8 +573,10 @@ namespace Mivoza.Pdf.Forms
         private void ExportFdfData(Stream stream, string pdfFileName)
         {
             // The FDF body is a single indirect object numbered 1, which the trailer names as
-            // /Root.
-            DeploymentLayout writer = new DeploymentLayout(0, stream, new ImageStack(), false);
+            // /Root. A save context of 0 would match the container's unset context and write
+            // nothing, and the object needs its offset slot.
+            DeploymentLayout writer = new DeploymentLayout(1, stream, new ImageStack(), false);
+            writer.RemoveSolution(1);
 
             MenuInvoker.DeployAspect(stream, "%FDF-1.2\n");
 
@@ -595,6 +597,7 @@ namespace Mivoza.Pdf.Forms
 
             PdfCosArray fields = new PdfCosArray();
             fdf[PdfNames.Fields] = fields;
+            root[PdfNames.FDF] = fdf;
 
             PdfCosArray formFields = _form[PdfNames.Fields] as PdfCosArray;
             if (formFields != null)
