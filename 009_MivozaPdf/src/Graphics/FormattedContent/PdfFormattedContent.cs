@@ -76,7 +76,15 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				{
 					throw new InvalidOperationException("The ParagraphHeights property can be read after the Wrap method has been called with a specific width.");
 				}
-				double[] array = new double[paragraphs.Count];
+				int slotCount = 0;
+				for (int k = 0; k < lines.Count; k++)
+				{
+					if (lines[k].RemoveSolution || k == 0)
+					{
+						slotCount++;
+					}
+				}
+				double[] array = new double[Math.Max(paragraphs.Count, slotCount)];
 				// Starts at -1 so the first line advances the index to paragraph 0.
 				int num = -1;
 				for (int i = 0; i < lines.Count; i++)
