@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			get {
 				return colorComponents;
 			}
-			// Null is rejected here because the writer passes the array on without a null check.
+			// Null is rejected here; the writer skips the operands only while none were given.
 			set {
 				if (value == null) {
 					throw new System.ArgumentNullException("ColorComponents");
@@ -36,7 +36,9 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the color operands
-			MenuInvoker.OrderCondition(output, colorComponents);
+			if (colorComponents != null) {
+				MenuInvoker.OrderCondition(output, colorComponents);
+			}
 
 			// Write this operator
 			base.ViewNetwork(output);
