@@ -28,8 +28,8 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
         /// <summary>
         /// Builds the tree from a /Order array, whose items are group dictionaries, string labels
-        /// or nested arrays. A nested array becomes the children of the node read just before it;
-        /// items that are none of these are skipped.
+        /// or nested arrays. A nested array that does not start with a label becomes the children
+        /// of the node read just before it; items that are none of these are skipped.
         /// </summary>
         internal PdfOptionalContentDisplayTree(PdfCosArray a_cosOrderArray, PdfOptionalContentGroupList a_groupList)
             : this()
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
                 if (cosOrderLine != null)
                 {
-                    if (lastNode != null)
+                    if (lastNode != null && !(cosOrderLine.Length > 0 && cosOrderLine[0] is PdfCosString))
                     {
                         // A later nested array after the same node replaces the children set by an
                         // earlier one instead of merging with them.
@@ -76,7 +76,8 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                     }
                     else
                     {
-                        // A nested array with no node before it is parsed as a collection, and
+                        // A nested array with no node before it, or one that starts with a label,
+                        // is parsed as a collection, and
                         // only its first node is kept at the top level; any other nodes in it are
                         // discarded.
                         PdfOptionalContentDisplayTreeNodeCollection newCollection = new PdfOptionalContentDisplayTreeNodeCollection(cosOrderLine, a_groupList);
@@ -332,9 +333,18 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
                 PdfCosArray cosOrderLine = a_cosOrderArray[i] as PdfCosArray;
 
-                if (cosOrderLine != null && lastNode != null)
+                if (cosOrderLine != null && lastNode != null && !(cosOrderLine.Length > 0 && cosOrderLine[0] is PdfCosString))
                 {
                     lastNode.Nodes = new PdfOptionalContentDisplayTreeNodeCollection(cosOrderLine, a_groupList);
+                }
+                else if (cosOrderLine != null && cosOrderLine.Length > 0 && cosOrderLine[0] is PdfCosString)
+                {
+                    PdfOptionalContentDisplayTreeNodeCollection labelCollection = new PdfOptionalContentDisplayTreeNodeCollection(cosOrderLine, a_groupList);
+
+                    if (labelCollection.Count > 0)
+                    {
+                        parentCollection.Add(labelCollection[0]);
+                    }
                 }
             }
         }
