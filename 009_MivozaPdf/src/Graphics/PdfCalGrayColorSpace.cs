@@ -166,9 +166,9 @@ namespace Mivoza.Pdf.Graphics
             // Gamma and BlackPoint are not applied. Gray is scaled by the white point to XYZ and
             // then converted to linear sRGB.
             double[] wp = this.WhitePoint;
-            double a = wp[0] * color[0];
-            double b = wp[1] * color[0];
-            double c = wp[2] * color[0];
+            double a = wp[0] * color[colorOffset];
+            double b = wp[1] * color[colorOffset];
+            double c = wp[2] * color[colorOffset];
             double[] values = new double[3];
             values[0] = a * 3.241 - b * 1.5374 - c * 0.4986;
             values[1] = -a * 0.9692 + b * 1.876 - c * 0.0416;
@@ -200,9 +200,9 @@ namespace Mivoza.Pdf.Graphics
         internal override void ReplaceEditor(double[] color, int colorOffset, double[] gray, int grayOffset)
         {
             double[] wp = this.WhitePoint;
-            double a = wp[0] * color[0];
-            double b = wp[1] * color[0];
-            double c = wp[2] * color[0];
+            double a = wp[0] * color[colorOffset];
+            double b = wp[1] * color[colorOffset];
+            double c = wp[2] * color[colorOffset];
             double[] values = new double[3];
             values[0] = a * 3.241 - b * 1.5374 - c * 0.4986;
             values[1] = -a * 0.9692 + b * 1.876 - c * 0.0416;
