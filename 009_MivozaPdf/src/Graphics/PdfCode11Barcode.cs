@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics
             wrapperList['.'] = new Mivoza.Pdf.NetStandard.ImageService('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });
             wrapperList['+'] = new Mivoza.Pdf.NetStandard.ImageService('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });
             wrapperList['A'] = new Mivoza.Pdf.NetStandard.ImageService('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });
-            wrapperList['B'] = new Mivoza.Pdf.NetStandard.ImageService('B', 0, new byte[] { 1, 1, 1, 2, 1, 2, 2 });
+            wrapperList['B'] = new Mivoza.Pdf.NetStandard.ImageService('B', 0, new byte[] { 1, 2, 1, 2, 1, 1, 2 });
         }
 
     }
