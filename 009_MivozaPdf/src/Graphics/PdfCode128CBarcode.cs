@@ -180,21 +180,20 @@ namespace Mivoza.Pdf.Graphics
                 // An odd length gets a leading zero, the same way GetDataToEncode pads it. For
                 // "123" the pairs are 01 and 23. If the two paddings differed, the check symbol
                 // would not match the symbols drawn.
-                if (d.Length % 2 == 1)
+                if (d.Length % 2 == 1 && d.IndexOf((char)240) < 0)
                 {
                     d = "0" + d;
                 }
 
-                for (int ctr = 0; ctr < d.Length; ctr += 2)
+                string keys = PackDigits(d);
+                for (int ctr = 0; ctr < keys.Length; ctr++)
                 {
-                    // int.Parse throws on any pair that is not two decimal digits.
-                    int v = int.Parse(d.Substring(ctr, 2));
-                    wrapper = wrapperList[(char)v];
+                    // Each key is one symbol: a digit pair or the function-1 key.
+                    wrapper = wrapperList[keys[ctr]];
                     if (wrapper != null)
                     {
-                        // The weight is the 1-based pair index. ctr moves in steps of 2, so ctr /
-                        // 2 + 1 gives 1, 2, 3 and so on.
-                        sum += wrapper.ConnectPage * (ctr / 2 + 1);
+                        // The weight is the 1-based symbol index, so it gives 1, 2, 3 and so on.
+                        sum += wrapper.ConnectPage * (ctr + 1);
                     }
                 }
                 
@@ -233,15 +232,46 @@ namespace Mivoza.Pdf.Graphics
 
             // A leading zero keeps the value the same while making the length even, so "5" is
             // encoded as the pair 05.
-            if (originalData.Length % 2 == 1)
+            if (originalData.Length % 2 == 1 && originalData.IndexOf((char)240) < 0)
             {
                 d = "0" + d;
             }
 
-            for (int ctr = 0; ctr < d.Length; ctr += 2)
+            builder = builder.Append(PackDigits(d));
+            return builder.ToString();
+        }
+
+        /// <summary>
+        /// Turns each digit pair into its key and keeps key 240 as it is. A run of digits with an
+        /// odd length gets a leading zero.
+        /// </summary>
+        private static string PackDigits(string d)
+        {
+            StringBuilder builder = new StringBuilder();
+            int ctr = 0;
+            while (ctr < d.Length)
             {
-                char ch = (char)(int.Parse(d.Substring(ctr, 2)));
-                builder = builder.Append(ch);
+                if (d[ctr] == (char)240)
+                {
+                    builder.Append(d[ctr]);
+                    ctr++;
+                    continue;
+                }
+                int end = d.IndexOf((char)240, ctr);
+                if (end < 0)
+                {
+                    end = d.Length;
+                }
+                string run = d.Substring(ctr, end - ctr);
+                if (run.Length % 2 == 1)
+                {
+                    run = "0" + run;
+                }
+                for (int i = 0; i < run.Length; i += 2)
+                {
+                    builder.Append((char)int.Parse(run.Substring(i, 2)));
+                }
+                ctr = end;
             }
             return builder.ToString();
         }
