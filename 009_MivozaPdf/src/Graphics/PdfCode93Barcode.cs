@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
 				this.wrapperList['1'] = new ImageService('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
 				this.wrapperList['2'] = new ImageService('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
 				this.wrapperList['3'] = new ImageService('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
-				this.wrapperList['4'] = new ImageService('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+				this.wrapperList['4'] = new ImageService('4', 4, new byte[] { 1, 2, 1, 1, 1, 3 });
 				this.wrapperList['5'] = new ImageService('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
 				this.wrapperList['6'] = new ImageService('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
 				this.wrapperList['7'] = new ImageService('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
 				this.wrapperList['ÿ'] = new ImageService('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
 				// Values 43 to 46 are not in allowedSymbols, so these symbols can only appear when
 				// a check sum works out to one of those values.
-				this.wrapperList['û'] = new ImageService('û', 43, new byte[] { 1, 2, 1, 2, 2, 0 });
+				this.wrapperList['û'] = new ImageService('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
 				this.wrapperList['ü'] = new ImageService('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
 				this.wrapperList['ý'] = new ImageService('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
 				this.wrapperList['þ'] = new ImageService('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
