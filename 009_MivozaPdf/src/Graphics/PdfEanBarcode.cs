@@ -504,7 +504,7 @@ namespace Mivoza.Pdf.Graphics
                 managerEnabled.ReplaceComponent(checkDigit, font, left + IncreaseServer * moduleWidth + firstDigitWidth + barsWidth, y + fontSize / 2, checkDigitWidth, height - fontSize, checkDigitWidth, PdfStringHorizontalAlign.Right, checkDigitAlign, textColor, (PdfColor)null);
             }
 
-            RenderSupplement(height - (DisconnectLine + BuildDirectory) * moduleWidth, fontSize);
+            RenderSupplement(height, fontSize);
         }
 
         /// <summary>
