@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
                 break;
                 case WindowResolver.propStoreSet:
                 {
-                    _graphics.DrawImage(image, 0, 0, width, height, 0, PdfFlipDirection.HorizontalFlip);
+                    _graphics.DrawImage(image, width, height, width, height, 180, PdfFlipDirection.HorizontalFlip);
                 }
                 break;
                 case WindowResolver.windowDisposed:
