@@ -42,9 +42,8 @@ namespace Mivoza.Pdf.Graphics
 			set
 			{
 				PdfIndexedColorSpace space = ColorSpace as PdfIndexedColorSpace;
-				// The bounds test checks the current index, not the new value, so any value is
-				// stored whenever the current index is in range.
-				if (_colorIndex < 0 || _colorIndex >= space.ColorCount)
+				// The bounds test checks the new value against the space's colour count.
+				if (value < 0 || value >= space.ColorCount)
 					throw new ArgumentOutOfRangeException("ColorIndex", "ColorIndex cannot be less than 0 or greater than number of colors defined in the colorspace.");
 
 				_colorIndex = value;

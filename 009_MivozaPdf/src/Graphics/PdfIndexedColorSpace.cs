@@ -358,8 +358,9 @@ namespace Mivoza.Pdf.Graphics
 		internal override PdfColor CloneDevice(double[] values)
 		{
 			PdfIndexedColor color = new PdfIndexedColor(this);
-			// Values are cast to int, so a fractional index is truncated.
-			color.ColorIndex = (int)values[0];
+			// Values are cast to int, so a fractional index is truncated. An index out of range in
+			// the content is taken as the nearest valid one, as the PDF specification says.
+			color.ColorIndex = Math.Max(0, Math.Min(ColorCount - 1, (int)values[0]));
 
 			return color;
 		}
