@@ -65,10 +65,14 @@ namespace Mivoza.Pdf.Graphics
 				{
 					ds[0] = (char) 48;
 				}
+				else if (odd % 11 == 1)
+				{
+					// A check value of 10 is written as the two digits '1' and '0'.
+					ds = new char[] { '1', '0' };
+				}
 				else
 				{
-					// A remainder of 1 gives 48 + 10, which is ':' rather than a digit. Example:
-					// sum 23, 23 % 11 = 1, so the result is ':'.
+					// Remainders from 2 to 10 give a single check digit from 9 down to 1.
 					ds[0] = (char) (48 + (11 - (odd % 11)));
 				}
 				return ds;
