@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics
             // Multiple content streams are decoded and joined with a space byte so tokens at the
             // boundaries stay apart. The result is recompressed, and the Filter is set to
             // FlateDecode to match.
-            if(contentArray.Length > 1)
+            if(contentArray.Length != 1)
             {
                 stream.InternalStream = new PdfBlockStream();
                 for(int i = 0; i < contentArray.Length; i++)
@@ -81,8 +81,7 @@ namespace Mivoza.Pdf.Graphics
             }
             else
             {
-                // One stream is reused raw along with its own Filter, so no decode is needed. An
-                // empty contents array fails here, because index 0 does not exist.
+                // One stream is reused raw along with its own Filter, so no decode is needed.
                 stream.InternalStream = (contentArray[0] as PdfCosStream).InternalStream;
                 stream[PdfNames.Filter] = (contentArray[0] as PdfCosStream)[PdfNames.Filter];
             }
@@ -101,8 +100,8 @@ namespace Mivoza.Pdf.Graphics
             double[] bbox = new double[] { left, bottom, right, top };
             double[] matrix = null;
 
-            // Only 0, 90, 180, -90 and 270 set a matrix; any other value leaves matrix null.
-            int rotate = pageDict.EditMenu("/Rotate", 0);
+            // Rotate is brought into 0..359; only 0, 90, 180 and 270 set a matrix; any other value leaves matrix null.
+            int rotate = ((pageDict.EditMenu("/Rotate", 0) % 360) + 360) % 360;
 
             switch (rotate)
             {
