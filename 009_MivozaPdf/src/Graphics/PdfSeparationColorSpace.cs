@@ -165,11 +165,10 @@ namespace Mivoza.Pdf.Graphics
 		public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
 		{
 			byte[] cachedRgb;
-			// The cache key is color[0], not color[colorOffset], so a nonzero offset looks up the
-			// wrong tint.
-			if (m_cache.ContainsKey(color[0]))
+			// The cache key is the tint at colorOffset.
+			if (m_cache.ContainsKey(color[colorOffset]))
 			{
-				cachedRgb = m_cache[color[0]];
+				cachedRgb = m_cache[color[colorOffset]];
 				rgb[rgbOffset] = cachedRgb[0];
 				rgb[rgbOffset + 1] = cachedRgb[1];
 				rgb[rgbOffset + 2] = cachedRgb[2];
@@ -179,9 +178,8 @@ namespace Mivoza.Pdf.Graphics
 			// A fresh array is cached so later writes to rgb do not alter the stored entry.
 			byte[] newValue = new byte[3];
 
-			// The whole color array is passed to the transform, not just the element at
-			// colorOffset.
-			double[] tintResult = m_tintTransformFunction.Calculate(color);
+			// Only the element at colorOffset is passed to the transform.
+			double[] tintResult = m_tintTransformFunction.Calculate(new double[] { color[colorOffset] });
 			m_alternateColorSpace.ConvertToRgb(tintResult, 0, rgb, rgbOffset);
 
 			newValue[0] = rgb[rgbOffset];
@@ -189,13 +187,13 @@ namespace Mivoza.Pdf.Graphics
 			newValue[2] = rgb[rgbOffset + 2];
 			// The cache is never cleared, so results computed before TintTransform or
 			// AlternateColorSpace changes stay in it.
-			m_cache[color[0]] = newValue;
+			m_cache[color[colorOffset]] = newValue;
 		}
 
 		internal override void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset)
 		{
 			// Unlike ConvertToRgb, this path is not cached and evaluates the function every call.
-			double[] tintResult = m_tintTransformFunction.Calculate(color);
+			double[] tintResult = m_tintTransformFunction.Calculate(new double[] { color[colorOffset] });
 			m_alternateColorSpace.ReplaceEditor(tintResult, 0, result, resultOffset);
 		}
 
