@@ -384,6 +384,7 @@ namespace Mivoza.Pdf.Graphics
             int faceIndex = (int)fontFace;
             if (faceIndex < 100)
             {
+                embeddedFont = null;
                 fontDictionary = new PdfCosDictionaryContainer();
                 fontDictionary[PdfNames.Type] = PdfNames.Font;
                 fontDictionary[PdfNames.Subtype] = PdfNames.Type1;
