@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.Graphics {
 				// A simple TrueType font takes single-byte literal text. Other fonts take two
 				// bytes per glyph id, with the high byte first.
 				text = NavigateDockingPane (text);
-				encodedText = LineStream.TestBitmap.BatchBuildPlugin (text);
+				encodedText = encoding.BatchBuildPlugin (text);
 			}
 			else if (m_ttfImplementation != null) {
 				encodedText = new byte[text.Length * 2];
@@ -374,6 +374,12 @@ namespace Mivoza.Pdf.Graphics {
 				for (int i = 0, j = line.Length; i < j; ++i) {
 					if (line [i] == ' ') {
 						result.Append (space);
+					}
+					if (m_ttfImplementation == null) {
+						foreach (byte b in encoding.BatchBuildPlugin (line [i].ToString ())) {
+							result.AppendFormat (CultureInfo.InvariantCulture, "{0:X02}", b);
+						}
+						continue;
 					}
 					int chid = m_ttfImplementation.ViewQueue (line [i]);
 					// Unmapped characters fall back to glyph 0 so that every character still takes
