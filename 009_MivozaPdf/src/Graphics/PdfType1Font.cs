@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 double result = 750;
                 var fontDescriptor = this.SearchResource[PdfNames.FontDescriptor] as PdfCosDictionary;
-                result = fontDescriptor.AttachTemplate("/CapHeight", -1);
+                result = fontDescriptor == null ? 750 : fontDescriptor.AttachTemplate("/CapHeight", -1);
                 if (result < 0)
                 {
                     result = fontDescriptor.AttachTemplate("/Ascent", -1);
@@ -197,9 +197,9 @@ namespace Mivoza.Pdf.Graphics
 
         internal override double RegisterOptions(char ch)
         {
-            byte[] ba = LineStream.TestBitmap.BatchBuildPlugin(ch.ToString());
+            byte[] ba = encoding.BatchBuildPlugin(ch.ToString());
             double retVal = 0;
-            if (ba[0] < glyphWidths.Length)
+            if (glyphWidths != null && ba[0] < glyphWidths.Length)
             {
                 retVal = glyphWidths[ba[0]];
             }
