@@ -36,9 +36,9 @@ namespace Mivoza.Pdf.Graphics
             // or 30 characters.
             string data = GetDataForChecksum();
 
-            if (data.StartsWith("91"))
+            if (data.StartsWith("91") || data.Length == 22)
             {
-                // Data starting with "91" is grouped in fours, with a final group of two.
+                // Data starting with "91", and any 22-character data, is grouped in fours, with a final group of two.
                 return data.Substring(0, 4) + " " + data.Substring(4, 4) + " " + data.Substring(8, 4) + " " +
                     data.Substring(12, 4) + " " + data.Substring(16, 4) + " " + data.Substring(20);
             }
