@@ -134,8 +134,8 @@ namespace Mivoza.Pdf.Graphics.Svg
             bool hasViewbox = node.Attributes.TryGetValue(xmlNameCache.GetName("viewBox"), out viewBoxOriginal);
 
             // viewBox holds "min-x min-y width height", separated by spaces or commas. The last
-            // two numbers are stored in the Max variables, so the differences below are sizes only
-            // when min-x and min-y are 0.
+            // two numbers are added to the origin and stored in the Max variables, so the
+            // differences below are sizes.
             if (viewBoxOriginal != null)
             {
                 string[] parts = viewBoxOriginal.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -143,6 +143,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                 parsed = double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out viewBoxMinY);
                 double.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out viewBoxMaxX);
                 double.TryParse(parts[3], NumberStyles.Float, CultureInfo.InvariantCulture, out viewBoxMaxY);
+                viewBoxMaxX += viewBoxMinX;
+                viewBoxMaxY += viewBoxMinY;
             }
 
             if (width <= 0)
@@ -187,6 +189,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     // Child elements draw into the inner block when one was created, and straight
                     // into this drawing otherwise.
                     graphics = svgView.Graphics;
+                    graphics.TranslateTransform(-viewBoxMinX, -viewBoxMinY);
                 }
 
                 for (int i = 0; i < node.ChildNodes.Count; i++)
@@ -421,6 +424,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                 parsed = double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out minY);
                 parsed = double.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out maxX);
                 parsed = double.TryParse(parts[3], NumberStyles.Float, CultureInfo.InvariantCulture, out maxY);
+                maxX += minX;
+                maxY += minY;
 
                 // The viewBox fitting runs only when the box has a positive width and height.
                 // Otherwise the content is drawn unscaled.
@@ -604,6 +609,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                         // 100 by 100 viewBox scales X by 2 and Y by 1.
                         graphics.ScaleTransform((width / (maxX - minX)), (height / (maxY - minY)));
                     }
+
+                    graphics.TranslateTransform(-minX, -minY);
                 }
             }
         }
