@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Imaging
 					pdfBlockStream = null;
 				}
 
-				if (imageObject.CleanPath("/Filter", "").IndexOf("/JPX") != -1 && (pdfColorSpace == null || pdfColorSpace.Type == PdfColorSpaceType.Indexed))
+				if (pdfBlockStream != null && imageObject.CleanPath("/Filter", "").IndexOf("/JPX") != -1 && (pdfColorSpace == null || pdfColorSpace.Type == PdfColorSpaceType.Indexed))
 				{
 					if (pdfBlockStream.Length == (long)num * num2 * 3)
 					{
@@ -243,6 +243,11 @@ namespace Mivoza.Pdf.Imaging
                             if (!(pdfCosArray2[j] is PdfCosDictionary decodeParms))
                             {
                                 break;
+                            }
+
+                            if (pdfBlockStream == pdfStream)
+                            {
+                                pdfBlockStream = new PdfBlockStream();
                             }
 
                             PdfBlockStream pdfBlockStream4 = pdfBlockStream;
