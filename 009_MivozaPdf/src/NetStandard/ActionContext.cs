@@ -99,10 +99,10 @@ namespace Mivoza.Pdf.NetStandard
         internal virtual void RebuildWindow(Stream outputStream)
         {
             outputStream.Seek(s_syncObjectIDOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)parentData);
+            WriteField(outputStream, parentData);
 
             outputStream.Seek(s_variableMapOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)previousId);
+            WriteField(outputStream, previousId);
 
             outputStream.Seek(s_firstUrlOffset, SeekOrigin.Begin);
             // Writes the block at its own offset. The fields that follow then seek to their own
@@ -110,49 +110,55 @@ namespace Mivoza.Pdf.NetStandard
             managerEnabled.ConnectPage(outputStream);
 
             outputStream.Seek(s_managerDisabledOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)activeManager);
+            WriteField(outputStream, activeManager);
 
             outputStream.Seek(s_idInitializedOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)messageHandle);
+            WriteField(outputStream, messageHandle);
 
             outputStream.Seek(s_currentQueryOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)firstAddress);
+            WriteField(outputStream, firstAddress);
 
             outputStream.Seek(s_windowDisposedOffset, SeekOrigin.Begin);
             pathCollection.BatchBuildPlugin(outputStream);
 
             outputStream.Seek(s_currentManagerOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)firstLock);
+            WriteField(outputStream, firstLock);
 
             outputStream.Seek(s_containerInstanceOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)versionEnabled);
+            WriteField(outputStream, versionEnabled);
 
             outputStream.Seek(s_firstWindowOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)activeOutput);
+            WriteField(outputStream, activeOutput);
 
             outputStream.Seek(s_propStoreHeaderOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)colorAvailable);
+            WriteField(outputStream, colorAvailable);
 
             outputStream.Seek(s_activeWrapperOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)reasonHandle);
+            WriteField(outputStream, reasonHandle);
 
             outputStream.Seek(s_sessionHeaderOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)variableDisposed);
+            WriteField(outputStream, variableDisposed);
 
             outputStream.Seek(s_nameCollectionOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)outputEnabled);
+            WriteField(outputStream, outputEnabled);
 
             outputStream.Seek(s_childVariableOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)idToken);
+            WriteField(outputStream, idToken);
 
             outputStream.Seek(s_rootCancelOffset, SeekOrigin.Begin);
             containerInitialized.ReplaceComponent(outputStream);
 
             outputStream.Seek(s_propStoreSetOffset, SeekOrigin.Begin);
-            outputStream.WriteByte((byte)firstLog);
+            WriteField(outputStream, firstLog);
 
             outputStream.Seek(s_addressCollectionOffset, SeekOrigin.Begin);
             outputStream.Write(lastCaption, 0, lastCaption.Length);
+        }
+
+        private static void WriteField(Stream outputStream, int value)
+        {
+            // Big-endian, the byte order that MethodConverter.CheckDirectory reads back.
+            outputStream.Write(MethodConverter.FindTextFile(value), 0, 4);
         }
 
         /// <summary>
