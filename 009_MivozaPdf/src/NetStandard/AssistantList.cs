@@ -51,9 +51,12 @@ namespace Mivoza.Pdf.NetStandard
             }
             if (widget == null)
             {
-                // Any existing /Kids is replaced by a new array holding only the new widget.
-                kids = new PdfCosArray();
-                firstWindow[PdfNames.Kids] = kids;
+                // An existing /Kids array is kept and the new widget is added to it.
+                if (kids == null)
+                {
+                    kids = new PdfCosArray();
+                    firstWindow[PdfNames.Kids] = kids;
+                }
 
                 widget = new PdfCosDictionaryContainer();
 
