@@ -55,7 +55,7 @@ namespace SketchChim.Tests.Part001
             new GetHashPHPCreator().Execute();
             string set = File.ReadAllText(Path.Combine(FTPStaticHelper.WebFolder, "SetHash.php"));
             string get = File.ReadAllText(Path.Combine(FTPStaticHelper.WebFolder, "GetHash.php"));
-            Assert.Contains("$dbname = " + FTPStaticHelper.DBName, set);
+            Assert.Contains("$dbname = '" + FTPStaticHelper.DBName + "'", set);
             Assert.Contains("INSERT INTO `{$table}Hashes` (timestamp, md5hash) VALUES (?, ?)", set);
             Assert.Contains("SELECT md5hash FROM `{$table}Hashes` WHERE timestamp=?", get);
          }
