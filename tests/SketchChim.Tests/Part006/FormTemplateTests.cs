@@ -56,11 +56,11 @@ namespace SketchChim.Tests.Part006
          protected override IConfiguration CreateConfiguration() => new PdfConfiguration();
       }
 
-      private static FileInfo CreateTemplate()
+      private static FileInfo CreateTemplate(string config = Config)
       {
          // The parser empties the temp folder's DEL after saving.
          Directory.CreateDirectory(Path.Combine(VorlagenDir, "DEL"));
-         File.WriteAllText(Path.Combine(VorlagenDir, "Objekt.xml"), Config);
+         File.WriteAllText(Path.Combine(VorlagenDir, "Objekt.xml"), config);
          var document = new PdfFixedDocument();
          var page = document.Pages.Add();
          page.Fields.Add(new PdfTextBoxField("NUMMER"));
@@ -108,6 +108,37 @@ namespace SketchChim.Tests.Part006
 
             Assert.Equal(ParserSucess.MovedBack, moved.Success);
             Assert.Equal("Reihenhaus", Scalar(controller, "SELECT OBJEKTTYP FROM OBJEKT WHERE ID = @Id", P("@Id", id)));
+         }
+         finally
+         {
+            Execute(controller, "DELETE FROM OBJEKT WHERE ID = @Id", P("@Id", id));
+         }
+      }
+
+      [Fact]
+      public void AnAfterPostCommandBindsAParameterFollowedByAComma()
+      {
+         var config = Config.Replace("<Condition>X.ID = @Id</Condition>", @"<Condition>X.ID = @Id</Condition>
+      <DefaultCategories><DefaultCategory><When>AFTERPOST</When><Defaults>
+        <DefaultField><TemplateName>SQL1</TemplateName><WritebackScript>Value = 'UPDATE OBJEKT SET SUCHCODE = @CODE, BEWOHNER = 2 WHERE ID = @OID';</WritebackScript></DefaultField>
+        <DefaultField><TemplateName>CODE</TemplateName><WritebackScript>Value = 'Kachelofen';</WritebackScript></DefaultField>
+        <DefaultField><TemplateName>OID</TemplateName><WritebackScript>Value = [MASTER.ID];</WritebackScript></DefaultField>
+      </Defaults></DefaultCategory></DefaultCategories>");
+         var controller = new DbController(new PdfAdapter(), new Part006Host.HostViewGenerator());
+         var target = Path.Combine(VorlagenDir, "Befund_2");
+         int id;
+         using (var conn = controller.DbConnection.OpenDataConnection())
+         using (var trans = conn.GetDataTransaction())
+            id = controller.DevInfo.DbLoader.GetNextId(trans);
+         Execute(controller, "INSERT INTO OBJEKT (NUMMER, ID, OBJEKTTYP, BEWOHNER) VALUES (@Nummer, @Id, @Typ, @Bewohner)", P("@Nummer", "900103"), P("@Id", id), P("@Typ", "Mehrparteienhaus"), P("@Bewohner", 2));
+         try
+         {
+            new PdfParser(controller.DataProvider, VorlagenDir).Fill(CreateTemplate(config), target, new RecObj { Id = id }, null);
+            SetText(target + ".pdf", "OBJEKTTYP", "Reihenhaus");
+            var moved = new PdfParser(controller.DataProvider, VorlagenDir).MoveData(new FileInfo(target + ".pdf"), VorlagenDir, VorlagenDir, null);
+
+            Assert.Equal(ParserSucess.MovedBack, moved.Success);
+            Assert.Equal("Kachelofen", Scalar(controller, "SELECT SUCHCODE FROM OBJEKT WHERE ID = @Id", P("@Id", id)));
          }
          finally
          {
