@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using MeldaVex.DBConnection;
+using MeldaVex.DBLoader;
+using MHPlattformAdapter;
 using PDF.Engine.DataModuls;
 using ScriptEngine;
 using ScriptEngine.FunctionHandlers;
@@ -24,6 +27,31 @@ namespace SketchChim.Tests.Part006
          Assert.Equal(3.0, results["X"]);
          Assert.Equal("drei", results["Y"]);
          Assert.False(results.ContainsKey("Z"));
+      }
+
+      [Fact]
+      public void AddEntryStoresTheFirstEntryOfTheEmptyInputList()
+      {
+         var controller = new DbController(new PlattformAdapterBeldadex(), new Part006Host.HostViewGenerator());
+         var data = new ParserDataObjekt(controller);
+         var holder = new FunctionHolder(data);
+         holder.AddHandler(new ComboboxFunctionHandler(data));
+         var results = new Dictionary<string, object>();
+         try
+         {
+            Assert.True(new ScriptExecuter(data, holder).Execute("X = ADDENTRY('EINGABE', 'WERT', 'Kachelofen', 'TYP=1');", null, results));
+
+            Assert.Equal(true, results["X"]);
+            using (var conn = controller.DbConnection.OpenDataConnection())
+            using (var trans = conn.GetDataTransaction())
+               Assert.Equal(1, System.Convert.ToInt32(trans.ExecuteScalar("SELECT COUNT(*) FROM EINGABE WHERE WERT = 'Kachelofen' AND TYP = 1")));
+         }
+         finally
+         {
+            using (var conn = controller.DbConnection.OpenDataConnection())
+            using (var trans = conn.GetDataTransaction())
+               trans.ExecuteCommand(new SqlCommand("DELETE FROM EINGABE WHERE WERT = 'Kachelofen'"));
+         }
       }
    }
 }
