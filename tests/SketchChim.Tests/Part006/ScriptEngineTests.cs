@@ -30,6 +30,19 @@ namespace SketchChim.Tests.Part006
       }
 
       [Fact]
+      public void LikeIsFalseForATextWithoutTheCharacterAfterThePercentSign()
+      {
+         var data = new ParserDataBasis(new Part006Host().Controller);
+         var holder = new FunctionHolder(data);
+         holder.AddHandler(new BooleanFunctionHandler(data));
+         var results = new Dictionary<string, object>();
+
+         Assert.True(new ScriptExecuter(data, holder).Execute("X = LIKE('Kamin', '%ofen'); Y = LIKE('Kachelofen', '%ofen');", null, results));
+         Assert.Equal(false, results["X"]);
+         Assert.Equal(true, results["Y"]);
+      }
+
+      [Fact]
       public void AddEntryStoresTheFirstEntryOfTheEmptyInputList()
       {
          var controller = new DbController(new PlattformAdapterBeldadex(), new Part006Host.HostViewGenerator());
