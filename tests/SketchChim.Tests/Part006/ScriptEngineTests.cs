@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using MeldaVex.DBConnection;
 using MeldaVex.DBLoader;
 using MHPlattformAdapter;
@@ -29,6 +30,55 @@ namespace SketchChim.Tests.Part006
          Assert.False(results.ContainsKey("Z"));
       }
 
+      private static Dictionary<string, object> Run(string script)
+      {
+         var data = new ParserDataBasis(new Part006Host().Controller);
+         var holder = new FunctionHolder(data);
+         holder.AddHandler(new ScriptFunctionHandler(data));
+         var results = new Dictionary<string, object>();
+         Assert.True(new ScriptExecuter(data, holder).Execute(script, null, results));
+         return results;
+      }
+
+      [Fact]
+      public void OperatorsKeepTheirPrecedence()
+      {
+         var results = Run("X = 1 + 2 * 3; Y = 1 + 2 > 2;");
+
+         Assert.Equal(7.0, results["X"]);
+         Assert.Equal(true, results["Y"]);
+      }
+
+      [Fact]
+      public void AnAssignmentKeepsTheComparisonOnItsRightSide()
+      {
+         var results = Run("X = 1 == 1; Y = 1 != 1;");
+
+         Assert.Equal(true, results["X"]);
+         Assert.Equal(false, results["Y"]);
+      }
+
+      [Fact]
+      public void ADecimalLiteralKeepsItsPointOnADotCulture()
+      {
+         var culture = CultureInfo.CurrentCulture;
+         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+         try
+         {
+            Assert.Equal(2.5, Run("X = ADD(1.5, 1);")["X"]);
+         }
+         finally
+         {
+            CultureInfo.CurrentCulture = culture;
+         }
+      }
+
+      [Fact]
+      public void WhileRunsOverAVariableWithIfInItsName()
+      {
+         Assert.Equal(3.0, Run("DIFF=0; WHILE(SMALLER(VARIABLE('DIFF'),3)){DIFF=ADD(VARIABLE('DIFF'),1);}")["DIFF"]);
+      }
+
       [Fact]
       public void LikeIsFalseForATextWithoutTheCharacterAfterThePercentSign()
       {
@@ -57,13 +107,13 @@ namespace SketchChim.Tests.Part006
             Assert.Equal(true, results["X"]);
             using (var conn = controller.DbConnection.OpenDataConnection())
             using (var trans = conn.GetDataTransaction())
-               Assert.Equal(1, System.Convert.ToInt32(trans.ExecuteScalar("SELECT COUNT(*) FROM EINGABE WHERE WERT = 'Kachelofen' AND TYP = 1")));
+               Assert.Equal(1, System.Convert.ToInt32(trans.ExecuteScalar(new TableDescription("EINGABE") { SqlSelect = "SELECT COUNT(*) FROM EINGABE WHERE WERT = @Wert AND TYP = 1", Parameters = { new SqlParameterData("@Wert", System.Data.DbType.String, "Kachelofen") } })));
          }
          finally
          {
             using (var conn = controller.DbConnection.OpenDataConnection())
             using (var trans = conn.GetDataTransaction())
-               trans.ExecuteCommand(new SqlCommand("DELETE FROM EINGABE WHERE WERT = 'Kachelofen'"));
+               trans.ExecuteCommand(new SqlCommand("DELETE FROM EINGABE WHERE WERT = @Wert") { Parameters = { new SqlParameterData("@Wert", System.Data.DbType.String, "Kachelofen") } });
          }
       }
    }
