@@ -202,6 +202,13 @@ namespace SketchChim.Tests.Part008
                     diameter.Text = "21";
                     diameter.Text = "2x4";
                     Assert.Equal(21f, chimney.GetProperty("Durchmesser1").Value);
+                    // Its name typed letter by letter; the other chimney's name is still refused.
+                    var name = await Cell<Entry>(host, "Bezeichnung");
+                    foreach (var letter in "Rauchfang an der Nordseite des Hauses neben dem Stiegenhaus, mit Putztürchen im Keller und am Dachboden")
+                        name.Text += letter;
+                    string typed = name.Text;
+                    name.Text = "F2";
+                    Assert.Equal(typed, chimney.GetProperty("Bezeichnung").Value);
 
                     // The background (a tap beside the buildings) hidden through its panel.
                     await Tap(host, new SCPoint(0, 600));
