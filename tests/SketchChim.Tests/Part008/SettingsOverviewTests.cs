@@ -153,6 +153,17 @@ namespace SketchChim.Tests.Part008
                             Assert.Equal(new[] { 48.1951f }, points.Keys);
                             Assert.Equal(12, points[48.1951f].SCOVId);
                             Assert.Equal(17, scov.Colors.Count);
+
+                            // A filter on a text field: all but the shops, which keeps 100002.
+                            var filter = cells.Cast<object>().OfType<Xamarin.Forms.ViewCell>().Select(c => c.View).OfType<Xamarin.Forms.Button>().Single(b => b.Text == "Filter Hinzufügen");
+                            ((Xamarin.Forms.IButtonController)filter).SendClicked();
+                            await Task.Yield();
+                            await Pick(vm, "Filter1XXXFrom", "Objekte");
+                            await Pick(vm, "Filter1XXXName", "Objekttyp");
+                            await Pick(vm, "Filter1XXXOp", "!=");
+                            vm.PropView.Properties.Single(p => p.Name.ToString() == "Filter1XXXValue").Value = "Gewerbe";
+                            await vm.SearchDB();
+                            Assert.Equal(new[] { 48.1951f }, scov.GetShownRecordsOfType<SCOVRecordFields>().Select(r => r.Val("LATITUDE")));
                         }
                         else
                         {
