@@ -91,5 +91,30 @@ namespace SketchChim.Tests.Part007
                 await delete.InnerMenus.OfType<SCMenuFinishDelete>().First().DoOnSelect(vm, new SCMenuEventParams());
             }
         }
+
+        [Fact]
+        public async Task ABuildingFinishedAfterOneCornerLeavesItsMenu()
+        {
+            var app = SketchApp.Instance;
+            var vm = app.Data.VMmain;
+            var dbrh = SketchDataObjekt.Dbrh;
+            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
+            dbrh.SetMainHolder();
+            var plan = dbrh.Views.OfType<SCGrundrissViewData>().First();
+            vm.ViewName = "Grundriss";
+            var add = plan.InnerMenus.OfType<SCMGGebauedeAdd>().First();
+
+            // One corner tapped, then Fertigstellen: the menu finishes and goes up.
+            var before = SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>().ToList();
+            await add.DoOnSelect(vm, new SCMenuEventParams());
+            var building = SketchDataObjekt.GetRecordsAsList().OfType<SCGebaeudeRecord>().Except(before).Single();
+            building.ViewChanged(ViewType.Grundriss, new Zoom());
+            Assert.True(add.DoOnClick(new SCPoint(0, 0), VMViewBase.Selection, plan, vm, new SCMenuEventParams()));
+            dbrh.Redraw = true;
+            building.RefreshBeforeDraw(add);
+            var finish = new SCMenuEventParams();
+            await add.InnerMenus.OfType<SCMenuFinish>().First().DoOnSelect(vm, finish);
+            Assert.Equal(MENUSWITCHER.GO_UP, finish.goTo);
+        }
     }
 }
