@@ -124,6 +124,20 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void FilledFieldIsWrittenThroughItsFontsDifferencesWhichLeaveOtherFontsAlone()
+        {
+            PdfFixedDocument form = new PdfFixedDocument(Data("differences.pdf"));
+            (form.Form.Fields["Name"] as PdfTextBoxField).Text = "Kehr";
+            form.Form.FlattenFields();
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add(new PdfPage());
+            document.Pages[0].Graphics.DrawString("Kehr", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(), 20, 20);
+
+            Assert.Equal("Kehr", new PdfContentExtractor(SaveAndLoad(form).Pages[0]).ExtractText());
+            Assert.Equal("Kehr", new PdfContentExtractor(SaveAndLoad(document).Pages[0]).ExtractText());
+        }
+
+        [Fact]
         public void TextUnderConcatenatedMatricesIsPlacedByTheirProduct()
         {
             PdfTextFragment fragment = new PdfContentExtractor(new PdfFixedDocument(Data("matrix.pdf")).Pages[0]).ExtractTextFragments().Single();
