@@ -70,5 +70,21 @@ namespace SketchChim.Tests.Part009
             Assert.Contains("/DisplayDocTitle true", file);
             Assert.Equal("sRGB", loaded.OutputIntents[0].OutputConditionIdentifier);
         }
+
+        [Fact]
+        public void AShortScriptThatReplacesALongOneReadsBackAfterSaving()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add(new PdfPage());
+            PdfJavaScriptAction script = new PdfJavaScriptAction();
+            script.Script = "this.getField('Kehrbezirk').value = 'Nord';";
+            script.Script = "app.alert('Hallo');";
+            document.OpenAction = script;
+
+            string file = PdfTestFiles.SaveToText(document);
+            PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(file)));
+
+            Assert.Equal("app.alert('Hallo');", (loaded.OpenAction as PdfJavaScriptAction).Script);
+        }
     }
 }
