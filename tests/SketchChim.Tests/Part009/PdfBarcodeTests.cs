@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Graphics;
@@ -34,6 +35,55 @@ namespace SketchChim.Tests.Part009
             int bars = Regex.Matches(file, "\nh\nf\n").Count;
             Assert.True(bars > 150, "bars: " + bars);
             Assert.Contains("(SKETCH)", file);
+        }
+
+        [Fact]
+        public void CodabarEndsWithTheStopSymbolB()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfCodabarBarcode codabar = new PdfCodabarBarcode("123456");
+            codabar.XDimension = 1;
+            page.Graphics.DrawBarcode(codabar, 0, 0);
+            string file = PdfTestFiles.SaveToText(document);
+
+            // Each bar is a path from its left to its right edge. B is the bars 1, 1, 1, 2 with
+            // the spaces 2, 2, 1 between them.
+            double[][] bars = Regex.Matches(file, "\n(\\d+) (\\d+) m\n(\\d+) \\2 l\n").Cast<Match>()
+                .Select(m => new[] { double.Parse(m.Groups[1].Value), double.Parse(m.Groups[3].Value) }).ToArray();
+            double[][] stop = bars.Skip(bars.Length - 4).ToArray();
+            Assert.Equal(new double[] { 2, 2, 1 }, new[] { stop[1][0] - stop[0][1], stop[2][0] - stop[1][1], stop[3][0] - stop[2][1] });
+        }
+
+        [Fact]
+        public void Code93DigitFourIsNineModulesWide()
+        {
+            // "4" and "5" each give their digit and a C check symbol of the same value, then a K
+            // check symbol: barcodes of the same number of 9 module symbols.
+            Assert.Equal(new PdfCode93Barcode("5").Width, new PdfCode93Barcode("4").Width);
+        }
+
+        [Fact]
+        public void Code128CEncodesTheFunction1Character()
+        {
+            PdfCode128CBarcode gs1 = new PdfCode128CBarcode("\u00f0" + "0112345678901231");
+            gs1.XDimension = 1;
+
+            // Start, FNC1, eight digit pairs and the check symbol of 11 modules each, the stop of
+            // 13, quiet zones of 2.
+            Assert.Equal(2 + 11 * 11 + 13 + 2, gs1.Width);
+        }
+
+        [Fact]
+        public void UspsPicBarcodeOf21DigitsShowsThemInFours()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            page.Graphics.DrawBarcode(new PdfUspsPicBarcode("940010000000000000000"), 50, 50);
+
+            Assert.Contains("(9400 1000 0000 0000 0000 06)", PdfTestFiles.SaveToText(document));
         }
 
         [Fact]
