@@ -7,6 +7,7 @@ using Mivoza.Pdf.Actions;
 using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Exceptions;
 using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
@@ -71,6 +72,39 @@ namespace SketchChim.Tests.Part009Read
             Assert.Contains("Hello Chimney", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
         }
 
+        [Fact]
+        public void FormDataExportedAsFdfFillsTheFormAgain()
+        {
+            PdfFixedDocument document = new PdfFixedDocument(Data("form.pdf"));
+            (document.Form.Fields["Name"] as PdfTextBoxField).Text = "Huber";
+            MemoryStream fdf = new MemoryStream();
+            document.Form.ExportData(fdf, PdfFormDataFormat.FDF, "form.pdf");
+
+            PdfFixedDocument other = new PdfFixedDocument(Data("form.pdf"));
+            other.Form.ImportData(new MemoryStream(fdf.ToArray()), PdfFormDataFormat.FDF);
+
+            Assert.Equal("Huber", (other.Form.Fields["Name"] as PdfTextBoxField).Text);
+        }
+
+        [Fact]
+        public void CheckedAppearanceOfAnExportValueWithASpaceIsTheOnState()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfCheckBoxField field = new PdfCheckBoxField("Bezahlt");
+            page.Fields.Add(field);
+            PdfCheckWidget widget = field.Widgets[0] as PdfCheckWidget;
+            widget.ExportValue = "Ja bitte";
+            widget.CheckedStateNormalAppearance = new PdfAnnotationAppearance(15, 15);
+            field.Checked = true;
+
+            PdfCosDictionary loaded = SaveAndLoad(document).Pages[0].Annotations[0].CosDictionary;
+
+            Assert.Equal("/Ja bitte", loaded["/AS"].ToString());
+            Assert.Contains("/Ja bitte", ((loaded["/AP"] as PdfCosDictionary)["/N"] as PdfCosDictionary).Keys);
+        }
+
         [Theory]
         [InlineData("form-aes.pdf")]
         [InlineData("form-xmp-aes256.pdf")]
@@ -115,6 +149,19 @@ namespace SketchChim.Tests.Part009Read
             PdfVisualImage image = extractor.ExtractImages(true).Single();
             Assert.Equal(2, image.Width);
             Assert.Single(extractor.SearchText("chimney"));
+        }
+
+        [Fact]
+        public void ImageWithAPredictorDecodesAgain()
+        {
+            PdfContentExtractor extractor = new PdfContentExtractor(new PdfFixedDocument(Data("predictor.pdf")).Pages[0]);
+            MemoryStream first = new MemoryStream();
+            MemoryStream second = new MemoryStream();
+
+            extractor.ExtractImages(true).Single().Save(first, PdfVisualImageSaveFormat.Png);
+            extractor.ExtractImages(true).Single().Save(second, PdfVisualImageSaveFormat.Png);
+
+            Assert.Equal(first.ToArray(), second.ToArray());
         }
 
         [Fact]
