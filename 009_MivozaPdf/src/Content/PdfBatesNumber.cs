@@ -186,27 +186,7 @@ namespace Mivoza.Pdf.Content
                         {
                             if (streamed.Position > 0)
                             {
-                                streamed.Position = 0;
-
-                                parser.OutputStream = new PdfBlockStream();
-
-                                parser.ParseContent(streamed, true, true);
-
-                                parser.OutputStream.Position = 0;
-
-                                contentstream = new PdfCosStream();
-                                contentstream[PdfNames.Filter] = PdfNames.FlateDecode;
-                                contentstream.InternalStream = AddinLoader.BatchBuildPlugin(parser.OutputStream);
-
-                                // Removing at the same index repeatedly drops the whole merged
-                                // run, since later entries move down after each removal.
-                                while (mergedStreams > 0)
-                                {
-                                    contents.RemoveAt(beginContentsIndex);
-                                    mergedStreams--;
-                                }
-
-                                contents.Insert(beginContentsIndex, contentstream);
+                                ReplaceMergedStreams();
 
                                 // The next pass visits the flagged stream that follows the merged one.
                                 uniqueIndex = beginContentsIndex;
@@ -242,6 +222,11 @@ namespace Mivoza.Pdf.Content
                 while (++uniqueIndex < contents.Length);
 
                 if (streamed.Position > 0)
+                    ReplaceMergedStreams();
+
+                // The merged run is parsed and takes the place of its streams as one new
+                // compressed stream.
+                void ReplaceMergedStreams()
                 {
                     streamed.Position = 0;
 
@@ -255,6 +240,8 @@ namespace Mivoza.Pdf.Content
                     mergedstream[PdfNames.Filter] = PdfNames.FlateDecode;
                     mergedstream.InternalStream = AddinLoader.BatchBuildPlugin(parser.OutputStream);
 
+                    // Removing at the same index repeatedly drops the whole merged
+                    // run, since later entries move down after each removal.
                     while (mergedStreams > 0)
                     {
                         contents.RemoveAt(beginContentsIndex);
