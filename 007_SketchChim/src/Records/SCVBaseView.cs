@@ -973,6 +973,13 @@ namespace SketchChim.Records
             RefreshProperties();
         }
         /// <summary>
+        /// Whether the property belongs to group index of type: its name goes on with "XXX" or a
+        /// space after the number, so group 1 does not take in groups 10 to 19.
+        /// </summary>
+        protected static bool IsOfGroup(SCProperty property, string type, int index) =>
+            property.Name.ToString().StartsWith(type + index + "XXX") || property.Name.ToString().StartsWith(type + index + " ");
+
+        /// <summary>
         /// Replaces this view's descriptors and properties with the ones stored in file.
         /// </summary>
         public void LoadProperties(string file)

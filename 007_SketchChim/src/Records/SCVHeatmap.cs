@@ -32,7 +32,7 @@ namespace SketchChim.Records
             string substrSize = function.Substring("RemoveSize".Length, function.Length - "RemoveSize".Length);
             int size = Convert.ToInt32(substrSize);
             int positionAddRemove = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType())) - 1;
-            var size_props = Properties.Where(x => x.Name.ToString().StartsWith("Size" + size + "XXX") || x.Name.ToString().StartsWith("Size" + size + " ")).ToList();
+            var size_props = Properties.Where(x => IsOfGroup(x, "Size", size)).ToList();
             foreach (var delete in size_props)
             {
                 Properties.Remove(delete);
@@ -48,7 +48,7 @@ namespace SketchChim.Records
             string INFO = "";
             string substrColor = function.Substring("AddSize".Length, function.Length - "AddSize".Length);
             int size = Convert.ToInt32(substrColor);
-            var color_props = Properties.Where(x => x.Name.ToString().StartsWith("Size" + size + "XXX") || x.Name.ToString().StartsWith("Size" + size + " ")).ToList();
+            var color_props = Properties.Where(x => IsOfGroup(x, "Size", size)).ToList();
             ChosenFrom sizes = new ChosenFrom(sizeDescriptors);
             SketchDataObjekt.Dbrh.scpc.AddDescriptor(new SCPropertyDescriptor(SketchDataObjekt.Dbrh.scpc, GetPropInfoType(), "Size" + size + " Seperator1", new System.Collections.ObjectModel.ObservableCollection<Appearance> { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) }, typeof(SCSeperator), new SCSeperatorDummy(INFO + "Größe für " + size, "#000000", 2f)), SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType())), true);
             SketchDataObjekt.Dbrh.scpc.AddDescriptor(new SCPropertyDescriptor(SketchDataObjekt.Dbrh.scpc, GetPropInfoType(), "Size" + size + "XXXVisualDetail", new System.Collections.ObjectModel.ObservableCollection<Appearance> { new Appearance(AppearanceEnum.ON_PROPERTYVIEW, INFO + "(Größe) Größen-Wert " + size) }, typeof(SCPicker), new SCPickerDummy(new StandardInitValue("3")) { ChosenFrom = new ChosenFrom(sizes) }), SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType())), true);
@@ -69,7 +69,7 @@ namespace SketchChim.Records
             string INFO = "  ";
             string substrColor = function.Substring("AddColor".Length, function.Length - "AddColor".Length);
             int color = Convert.ToInt32(substrColor);
-            var color_props = Properties.Where(x => x.Name.ToString().StartsWith("Color" + color + "XXX") || x.Name.ToString().StartsWith("Color" + color + " ")).ToList();
+            var color_props = Properties.Where(x => IsOfGroup(x, "Color", color)).ToList();
             ChosenFrom colors = new ChosenFrom(colorDescriptors);
             colors.Add(new SCValueDescriptor("Interpolieren"));
             SketchDataObjekt.Dbrh.scpc.AddDescriptor(new SCPropertyDescriptor(SketchDataObjekt.Dbrh.scpc, GetPropInfoType(), "Color" + color + " Seperator1", new System.Collections.ObjectModel.ObservableCollection<Appearance> { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) }, typeof(SCSeperator), new SCSeperatorDummy(INFO + "Farbe für " + color + " ", "#000000", 2f)), SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType())), true);
@@ -93,7 +93,7 @@ namespace SketchChim.Records
             string substrColor = function.Substring("RemoveColor".Length, function.Length - "RemoveColor".Length);
             int color = Convert.ToInt32(substrColor);
             int positionAddRemove = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name == dataContext.Name && x.Record.Reference == GetPropInfoType())) - 1;
-            var color_props = Properties.Where(x => x.Name.ToString().StartsWith("Color" + color + "XXX") || x.Name.ToString().StartsWith("Color" + color + " ")).ToList();
+            var color_props = Properties.Where(x => IsOfGroup(x, "Color", color)).ToList();
             foreach (var delete in color_props)
             {
                 Properties.Remove(delete);
@@ -135,7 +135,7 @@ namespace SketchChim.Records
         {
             string substrFilter = function.Substring("RemoveFilter".Length, function.Length - "RemoveFilter".Length);
             int filter = Convert.ToInt32(substrFilter);
-            var filter_props = Properties.Where(x => x.Name.ToString().StartsWith("Filter" + filter + "XXX") || x.Name.ToString().StartsWith("Filter" + filter + " ")).ToList();
+            var filter_props = Properties.Where(x => IsOfGroup(x, "Filter", filter)).ToList();
             foreach (var delete in filter_props)
             {
                 Properties.Remove(delete);
@@ -203,7 +203,7 @@ namespace SketchChim.Records
             string substrSelection = function.Substring("RemoveSelection".Length, function.Length - "RemoveSelection".Length);
             int selection = Convert.ToInt32(substrSelection);
 
-            var select_props = Properties.Where(x => x.Name.ToString().StartsWith("Select" + selection + "XXX") || x.Name.ToString().StartsWith("Select" + selection + " ") || x.Name.ToString().StartsWith("Border" + selection + "XXX") || x.Name.ToString().StartsWith("Border" + selection + " ") || x.Name.ToString().StartsWith("Color" + selection + "XXX") || x.Name.ToString().StartsWith("Color" + selection + " ") || x.Name.ToString().StartsWith("Size" + selection + "XXX") || x.Name.ToString().StartsWith("Size" + selection + " ") || x.Name.ToString().StartsWith("Symbol" + selection + "XXX") || x.Name.ToString().StartsWith("Symbol" + selection + " ")).ToList();
+            var select_props = Properties.Where(x => IsOfGroup(x, "Select", selection) || IsOfGroup(x, "Border", selection) || IsOfGroup(x, "Color", selection) || IsOfGroup(x, "Size", selection) || IsOfGroup(x, "Symbol", selection)).ToList();
             foreach (var delete in select_props)
             {
                 Properties.Remove(delete);

@@ -130,7 +130,7 @@ namespace SketchChim.Records
                     // ToList takes a snapshot so Properties can change inside the loop. Each entry
                     // is removed both from Properties and from its configuration, and First throws
                     // if the configuration is missing, so the two must stay in step.
-                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Filter" + z + "XXX") || x.Name.ToString().StartsWith("Filter" + z + " ")).ToList())
+                    foreach (var x in Properties.Where(x => IsOfGroup(x, "Filter", z)).ToList())
                     {
                         Properties.Remove(x);
                         SketchDataObjekt.Dbrh.scpc.RemoveDescriptor(SketchDataObjekt.Dbrh.scpc.Configurations.First(y => y.Name == x.Name && y.Record.Reference == GetPropInfoType()));                       
@@ -253,7 +253,7 @@ namespace SketchChim.Records
 
                     // A symbol owns every entry whose name starts with Select, Color, Size or
                     // Symbol followed by its number, so they are all removed together.
-                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Select" + z + "XXX") || x.Name.ToString().StartsWith("Select" + z + " ")|| x.Name.ToString().StartsWith("Color" + z + "XXX") || x.Name.ToString().StartsWith("Color" + z + " ") || x.Name.ToString().StartsWith("Size" + z + "XXX") || x.Name.ToString().StartsWith("Size" + z + " ") || x.Name.ToString().StartsWith("Symbol" + z + "XXX") || x.Name.ToString().StartsWith("Symbol" + z + " "))
+                    foreach (var x in Properties.Where(x => IsOfGroup(x, "Select", z)|| IsOfGroup(x, "Color", z) || IsOfGroup(x, "Size", z) || IsOfGroup(x, "Symbol", z))
                         .ToList())
                     {
                         Properties.Remove(x);
@@ -345,7 +345,7 @@ namespace SketchChim.Records
 
                     // Taken before adding. It includes the "Color" + z + " Hinzufügen" button, so
                     // that button is replaced by the new block.
-                    List<SCProperty> backup = Properties.Where(x => x.Name.ToString().StartsWith("Color" + z + "XXX") || x.Name.ToString().StartsWith("Color" + z + " ")).ToList();
+                    List<SCProperty> backup = Properties.Where(x => IsOfGroup(x, "Color", z)).ToList();
 
                     // The color choices plus "Interpolieren". Choosing it makes ColorSelection add
                     // the table, field and range pickers.
@@ -410,7 +410,7 @@ namespace SketchChim.Records
                     // it, so it stays valid after they are removed. The add button is put back there.
                     int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name.ToString() == "Color" + z + " Seperator1" && x.Record.Reference == GetPropInfoType()));
 
-                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Color" + z + "XXX") || x.Name.ToString().StartsWith("Color" + z + " ")).ToList())
+                    foreach (var x in Properties.Where(x => IsOfGroup(x, "Color", z)).ToList())
                     {
                         Properties.Remove(x);
                         SketchDataObjekt.Dbrh.scpc.RemoveDescriptor(SketchDataObjekt.Dbrh.scpc.Configurations.First(y => y.Name == x.Name && y.Record.Reference == GetPropInfoType()));
@@ -436,7 +436,7 @@ namespace SketchChim.Records
 
                     // Taken before adding. It includes the "Size" + z + " Hinzufügen" button, so
                     // that button is replaced.
-                    List<SCProperty> backup = Properties.Where(x => x.Name.ToString().StartsWith("Size" + z + "XXX") || x.Name.ToString().StartsWith("Size" + z + " ")).ToList();
+                    List<SCProperty> backup = Properties.Where(x => IsOfGroup(x, "Size", z)).ToList();
 
                     // The size choices plus "Interpolieren", which makes SizeSelection add the
                     // range pickers.
@@ -503,7 +503,7 @@ namespace SketchChim.Records
                     // it, so it stays valid after they are removed. The add button is put back there.
                     int pos = SketchDataObjekt.Dbrh.scpc.Configurations.IndexOf(SketchDataObjekt.Dbrh.scpc.Configurations.First(x => x.Name.ToString() == "Size" + z + " Seperator1" && x.Record.Reference == GetPropInfoType()));
 
-                    foreach (var x in Properties.Where(x => x.Name.ToString().StartsWith("Size" + z + "XXX") || x.Name.ToString().StartsWith("Size" + z + " ")).ToList())
+                    foreach (var x in Properties.Where(x => IsOfGroup(x, "Size", z)).ToList())
                     {
                         Properties.Remove(x);
                         SketchDataObjekt.Dbrh.scpc.RemoveDescriptor(SketchDataObjekt.Dbrh.scpc.Configurations.First(y => y.Name == x.Name && y.Record.Reference == GetPropInfoType()));
