@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.NetStandard
             int ch = 0;
 
             // Stops at a line end, at end of stream or when the buffer is full. A CRLF at the last
-            // slot can write one past the buffer.
+            // slot stores only the CR.
             while (bytesRead < buffer.Length && ch != -1)
             {
                 ch = ReadByte();
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     ch = Peek();
 
-                    if (ch == 10)
+                    if (ch == 10 && bytesRead < buffer.Length)
                     {
                         ch = ReadByte();
 
