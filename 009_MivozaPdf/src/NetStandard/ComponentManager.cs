@@ -201,16 +201,23 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         softMaskData = new PdfBlockStream();
                         byte[] palette = transparencyData.ResolveDisk();
-                        for (int i = 0; i < width * height; i++)
+                        int rowBytes = (width * bitsPerComponent + 7) / 8;
+                        byte[] rowBuffer = new byte[rowBytes];
+                        for (int y = 0; y < height; y++)
                         {
-                            int index = imageData.ReadByte();
-                            if (index >= 0 && index < palette.Length)
+                            int rowRead = imageData.Read(rowBuffer, 0, rowBytes);
+                            for (int x = 0; x < width; x++)
                             {
-                                softMaskData.WriteByte(palette[index]);
-                            }
-                            else
-                            {
-                                softMaskData.WriteByte(255);
+                                int bit = x * bitsPerComponent;
+                                int index = (bit >> 3) < rowRead ? (rowBuffer[bit >> 3] >> (8 - bitsPerComponent - (bit & 7))) & ((1 << bitsPerComponent) - 1) : -1;
+                                if (index >= 0 && index < palette.Length)
+                                {
+                                    softMaskData.WriteByte(palette[index]);
+                                }
+                                else
+                                {
+                                    softMaskData.WriteByte(255);
+                                }
                             }
                         }
                         softMaskData.Position = 0;
@@ -291,7 +298,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             byte msb = row[j * (colorCount + 1) * 16 / 8 + colorCount * 16 / 8];
                             lsb = row[j * (colorCount + 1) * 16 / 8 + colorCount * 16 / 8 + 1];
-                            alphaValue = (byte)((msb + lsb) / 2);
+                            alphaValue = msb;
                         }
                         soft.WriteByte(alphaValue);
                         if (alphaValue != 255)
