@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.firstWindow = new int[this.variableMap];
 			for (int index = 0; index < this.variableMap; index++)
 			{
-				this.firstWindow[(this.variableMap - 1) - index] = ((int)(MethodConverter.AllocateClient(data, offset + 12 + (index * 2)) & 0xFFFF));
+				this.firstWindow[index] = ((int)(MethodConverter.AllocateClient(data, offset + 12 + (index * 2)) & 0xFFFF));
 			}
 		}
 		
