@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.NetStandard {
 						// adjustments after it are applied here. Adjustments are subtracted: 200
 						// at size 10 moves the line start back by 2.
 						if (pendingAdjustment != 0d) {
-							state.Tlm.Translate(-pendingAdjustment * state.FontSize / 1000d, 0d);
+							state.Tlm.Translate(-pendingAdjustment * state.FontSize / 1000d * state.HorizontalScaling, 0d);
 						}
 					}
 				}
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.NetStandard {
 				// 600 at size 10 the line moves by 11.
 				advance = positions[positions.Length - 2] + positions[positions.Length - 1];
 			}
-			state.Tlm.Translate(advance * fontScale, 0d);
+			state.Tlm.Translate(advance * fontScale * state.HorizontalScaling, 0d);
 			if (options != null) {
 				if (options.StandardExtractionBounds != null) {
 					positions = FilterGlyphsInArea(glyphs, options.StandardExtractionBounds, options.IncludePartialMatches, positions);
