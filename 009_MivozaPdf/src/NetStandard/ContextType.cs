@@ -289,8 +289,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Splits an elliptical arc into cubic Bezier segments of at most 90 degrees and returns 8
         /// numbers per segment: start, two control points and end. Example: a 270-degree sweep
-        /// gives count 3 with 90 degrees each, so 24 values. A zero sweep makes sin(sr) zero and k
-        /// NaN.
+        /// gives count 3 with 90 degrees each, so 24 values. A zero sweep gives k 0.
         /// </summary>
         internal static double[] RemoveSolution(double x, double y, double width, double height, double startAngle, double sweepAngle)
         {
@@ -320,7 +319,7 @@ namespace Mivoza.Pdf.NetStandard
             // Half the segment angle in radians. k = 4/3*(1-cos)/sin is the usual control-point
             // distance; for 90 degrees it is about 0.5523.
             double sr = (sweep * Math.PI) / 360.0;
-            double k = Math.Abs((4.0 / 3.0) * (1.0 - Math.Cos(sr)) / Math.Sin(sr));
+            double k = sr == 0 ? 0 : Math.Abs((4.0 / 3.0) * (1.0 - Math.Cos(sr)) / Math.Sin(sr));
 
             for (int i = 0; i < count; i++)
             {
@@ -941,7 +940,7 @@ namespace Mivoza.Pdf.NetStandard
             double ry = height / 2;
 
             double sr = (sweep * Math.PI) / 360.0;
-            double k = Math.Abs((4.0 / 3.0) * (1.0 - Math.Cos(sr)) / Math.Sin(sr));
+            double k = sr == 0 ? 0 : Math.Abs((4.0 / 3.0) * (1.0 - Math.Cos(sr)) / Math.Sin(sr));
 
             bool first = true;
 
