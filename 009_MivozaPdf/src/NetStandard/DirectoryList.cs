@@ -43,10 +43,11 @@ namespace Mivoza.Pdf.NetStandard
             {
                 throw new TiffDecodeException(string.Format("Invalid TIFF marker, expected value 42, actual value: {0}", second));
             }
+            HashSet<long> visitedOffsets = new HashSet<long>();
             while (true)
             {
                 uint ifdOffset = handler.ConnectPage();
-                if (ifdOffset <= 0L || offset + (long)((ulong)ifdOffset) >= stream.Length)
+                if (ifdOffset <= 0L || offset + (long)((ulong)ifdOffset) >= stream.Length || !visitedOffsets.Add(offset + (long)((ulong)ifdOffset)))
                 {
                     break;
                 }
@@ -104,10 +105,15 @@ namespace Mivoza.Pdf.NetStandard
             ComponentTable componentTable = (ComponentTable)handler.InsertEditor();
             int count = handler.ReplaceComponent();
             uint value = 0u;
-            if (componentTable == ComponentTable.Byte && count == 1)
+            if (componentTable == ComponentTable.variableMap && count == 1)
             {
                 value = handler.DeployAspect();
                 short padding = handler.InsertEditor();
+            }
+            else if (componentTable == ComponentTable.Byte && count == 1)
+            {
+                value = (uint)handler.OrderCondition();
+                byte[] padding = handler.ConnectDatabase(3);
             }
             else
             {
