@@ -15,10 +15,10 @@ namespace Mivoza.Pdf.NetStandard
         byte propStoreHeader;
         public IconTree(byte firstWindow, byte variableMap, byte idInitialized, byte propStoreSet, byte windowDisposed, byte sessionHeader, byte nameCollection, byte propStoreHeader)
         {
-            // The first two arguments are stored crosswise, so ConnectDatabase returns the second
-            // constructor argument and ConnectCondition returns the first.
-            this.firstWindow = variableMap;
-            this.variableMap = firstWindow;
+            // Each argument is stored in its matching field, so ConnectDatabase returns the first
+            // constructor argument and ConnectCondition returns the second.
+            this.firstWindow = firstWindow;
+            this.variableMap = variableMap;
             this.idInitialized = idInitialized;
             this.propStoreSet = propStoreSet;
             this.windowDisposed = windowDisposed;
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The math runs in int, and the byte cast keeps the low 8 bits when unchecked. For
         /// example, 20 * 15 - 4 = 296 gives 40, and 0 * 5 - 3 = -3 gives 253. The product is
-        /// symmetric, so the swap above does not change this result.
+        /// symmetric, so the order of the first two fields does not change this result.
         /// </summary>
         public byte ReplaceServer { get { return (byte)(this.firstWindow * this.variableMap - this.idInitialized); } }
         public byte TestBitmap { get { return this.idInitialized; } }
