@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            sourceFile = fdf.CleanPath("/F", "");
+            sourceFile = fdf != null ? fdf.CleanPath("/F", "") : "";
             if (this.fileName != "")
             {
                 stream.Dispose();
