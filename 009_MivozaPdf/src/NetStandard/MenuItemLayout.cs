@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.NetStandard
 					if (kid != null)
 					{
 						kids[i] = kid;
-						this.NavigateDockingPane(kid as PdfCosDictionaryContainer);
+						this.ListEmulator(kid as PdfCosDictionaryContainer);
 					}
 				}
 				kids.CleanRegistry = false;
@@ -1053,19 +1053,32 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal bool CopyBookmark(byte[] buffer, long startOffset)
 		{
-			if (this.ChangeImage(buffer, startOffset))
+			if (!this.xrefOffsets.Add(startOffset))
 			{
-				PdfCosStream pdfCosStream = this.nameCollection[this.nameCollection.Count - 1];
-				long num = (long)pdfCosStream.AttachTemplate("/XRefStm", -1.0);
-				if (num > 0L && !this.CopyBookmark(buffer, num))
-				{
-					return false;
-				}
-				long num2 = (long)pdfCosStream.AttachTemplate("/Prev", -1.0);
-				return num2 <= 0L || this.CopyBookmark(buffer, num2);
+				return true;
 			}
-			return false;
+			try
+			{
+				if (this.ChangeImage(buffer, startOffset))
+				{
+					PdfCosStream pdfCosStream = this.nameCollection[this.nameCollection.Count - 1];
+					long num = (long)pdfCosStream.AttachTemplate("/XRefStm", -1.0);
+					if (num > 0L && !this.CopyBookmark(buffer, num))
+					{
+						return false;
+					}
+					long num2 = (long)pdfCosStream.AttachTemplate("/Prev", -1.0);
+					return num2 <= 0L || this.CopyBookmark(buffer, num2);
+				}
+				return false;
+			}
+			finally
+			{
+				this.xrefOffsets.Remove(startOffset);
+			}
 		}
+
+		private HashSet<long> xrefOffsets = new HashSet<long>();
 
 		internal bool ChangeImage(byte[] buffer, long startOffset)
 		{
