@@ -137,8 +137,8 @@ namespace Mivoza.Pdf.NetStandard
           this.Position = this.Position + offset;
           break;
         case SeekOrigin.End:
-          // From End the offset counts backward from capacity.
-          this.Position = this.capacity - offset;
+          // From End the offset is added to capacity, so negative offsets move backward.
+          this.Position = this.capacity + offset;
           break;
         default:
           break;
