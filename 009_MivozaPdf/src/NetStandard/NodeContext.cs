@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -53,7 +54,7 @@ namespace Mivoza.Pdf.NetStandard
                             afm.DisconnectDrive = strs[1];
                             break;
                         case "FontBBox":
-                            afm.UncheckCommand = new[] { double.Parse(strs[1]), double.Parse(strs[2]), double.Parse(strs[3]), double.Parse(strs[4]) };
+                            afm.UncheckCommand = new[] { double.Parse(strs[1], CultureInfo.InvariantCulture), double.Parse(strs[2], CultureInfo.InvariantCulture), double.Parse(strs[3], CultureInfo.InvariantCulture), double.Parse(strs[4], CultureInfo.InvariantCulture) };
                             break;
                         case "EncodingScheme":
                             afm.TestMenuItem = strs[1];
@@ -62,28 +63,28 @@ namespace Mivoza.Pdf.NetStandard
                             afm.InsertStub = strs[1];
                             break;
                         case "CapHeight":
-                            afm.GenerateOptions = double.Parse(strs[1]);
+                            afm.GenerateOptions = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "Ascender":
-                            afm.ChangeForm = double.Parse(strs[1]);
+                            afm.ChangeForm = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "Descender":
-                            afm.EnableQueue = double.Parse(strs[1]);
+                            afm.EnableQueue = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "StdVW":
-                            afm.RebuildWindow = double.Parse(strs[1]);
+                            afm.RebuildWindow = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "UnderlinePosition":
-                            afm.OrderStore = double.Parse(strs[1]);
+                            afm.OrderStore = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "UnderlineThickness":
-                            afm.SearchResource = double.Parse(strs[1]);
+                            afm.SearchResource = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "ItalicAngle":
-                            afm.ToggleEmulator = double.Parse(strs[1]);
+                            afm.ToggleEmulator = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "XHeight":
-                            afm.ConnectEditor = double.Parse(strs[1]);
+                            afm.ConnectEditor = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "IsFixedPitch":
                             afm.GenerateContext = strs[1] == "true";
@@ -92,7 +93,7 @@ namespace Mivoza.Pdf.NetStandard
                             startCharMetricsAvailable = true;
                             break;
                         case "StdHW":
-                            afm.QuotePlugin = double.Parse(strs[1]);
+                            afm.QuotePlugin = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         default:
                             break;
@@ -135,7 +136,7 @@ namespace Mivoza.Pdf.NetStandard
                             charCode = int.Parse(parts[i + 1]);
                             break;
                         case "WX":
-                            afm.ReducePane[charCode] = double.Parse(parts[i + 1]);
+                            afm.ReducePane[charCode] = double.Parse(parts[i + 1], CultureInfo.InvariantCulture);
                             exitFor = true;
                             break;
                     }
