@@ -234,6 +234,11 @@ namespace Mivoza.Pdf.NetStandard
 
             if (differences != null)
             {
+                if (m_encoding == null)
+                {
+                    AssignFontEncodingWrapper(PdfNames.WinAnsiEncoding, true);
+                }
+
                 int lastCharCode = 0;
 
                 for (int i = 0; i < differences.Length; i++)
