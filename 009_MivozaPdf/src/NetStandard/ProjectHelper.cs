@@ -241,8 +241,8 @@ namespace Mivoza.Pdf.NetStandard
                         }
 
                         offset = offset.Substring(1);
-                        // Strips the apostrophes, so 05'30' becomes 0530; the offset needs four
-                        // digits or parsing fails.
+                        // Strips the apostrophes, so 05'30' becomes 0530; the offset needs two
+                        // or four digits or parsing fails.
                         offset = offset.Replace("'", "");
                     }
                 }
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.NetStandard
                     result = DateTime.ParseExact(value, "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
 
                     int offsetHours = offsetSign * int.Parse(offset.Substring(0, 2));
-                    int offsetMinutes = offsetSign * int.Parse(offset.Substring(2, 2));
+                    int offsetMinutes = offset.Length == 2 ? 0 : offsetSign * int.Parse(offset.Substring(2, 2));
 
                     // Subtracting the offset gives UTC; for example 12:00 at +02 becomes 10:00.
                     result = result.AddHours(-offsetHours);
@@ -267,6 +267,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 catch
                 {
+                    result = DateTime.MinValue;
                 }
             }
 
