@@ -147,11 +147,11 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal void ListEmulator()
 		{
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.parentTimer))
+			if(this.ReplaceEditor.ContainsKey(ToolbarToken.windowDisposed))
 			{
-				if(this.ReplaceEditor.ContainsKey(ToolbarToken.variableCache))
+				if(this.ReplaceEditor.ContainsKey(ToolbarToken.namesInitialized))
 				{
-					IconDesigner pointers = this.ReplaceEditor[ToolbarToken.childVariable];
+					IconDesigner pointers = this.ReplaceEditor[ToolbarToken.windowDisposed];
 					if(pointers.BatchBuildPlugin > 1 && !this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
 					{
 						return;
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.NetStandard
 						}
 					}
 
-					IconDesigner counts = this.ReplaceEditor[ToolbarToken.syncObjectID];
+					IconDesigner counts = this.ReplaceEditor[ToolbarToken.namesInitialized];
 					if(counts.BatchBuildPlugin > 1 && !this.FitsInStream(counts.OrderCondition, counts.BatchBuildPlugin))
 					{
 						return;
