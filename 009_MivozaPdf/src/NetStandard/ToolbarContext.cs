@@ -94,11 +94,14 @@ namespace Mivoza.Pdf.NetStandard
         internal override void Save(DeploymentLayout saveContext, long objectNumber)
         {
 
-            // /Contents is rebuilt on every save from a zero-filled buffer sized by
-            // SearchResource. The placeholder always has the same length, so the recorded offsets
-            // stay valid.
-            String cms = ProjectHelper.InsertEditor(new Byte[m_signature.SearchResource()]);
-            this[PdfNames.Contents] = new PdfCosRawString(cms);
+            // When a signature is set, /Contents is rebuilt on every save from a zero-filled buffer
+            // sized by SearchResource. The placeholder always has the same length, so the recorded
+            // offsets stay valid.
+            if (m_signature != null)
+            {
+                String cms = ProjectHelper.InsertEditor(new Byte[m_signature.SearchResource()]);
+                this[PdfNames.Contents] = new PdfCosRawString(cms);
+            }
 
             //record the offset of this object.
             saveContext.ConnectCondition[this.DisconnectPage] = saveContext.BatchBuildPlugin.Position;
