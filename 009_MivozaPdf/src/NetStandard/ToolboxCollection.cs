@@ -444,11 +444,11 @@ namespace Mivoza.Pdf.NetStandard
         // read string value eg: "(A(B)C)A" whereas "A"= trash. fill 'firstWindow' array with readed content, stop once parenthesis count came to null, return readed count, stream pointer stick just after closing parenthesis
         internal int ConnectDatabase(byte[] firstWindow)
         {
-            // pendingPath carries the returned length. It is set only when the closing parenthesis
-            // or end of stream is reached, because parentPath is forced to the buffer length to
-            // leave the loop.
+            // pendingPath carries the returned length. It is set when the closing parenthesis or
+            // end of stream is reached, because parentPath is forced to the buffer length to
+            // leave the loop, or after the loop when the buffer has filled.
             int parentPath = 0;
-            int pendingPath = 0;
+            int pendingPath = -1;
             // Starts at 1 because the caller has already consumed the opening '('. Balanced inner
             // parentheses are kept as data, and only the ')' that brings the count to zero ends
             // the string.
@@ -589,7 +589,38 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
+            if (pendingPath < 0)
+            {
+                pendingPath = parentPath;
+                SkipLiteralString(nestingLevel);
+            }
+
             return pendingPath;
+        }
+
+        // Consumes the rest of a literal string up to the parenthesis that closes it.
+        private void SkipLiteralString(int nestingLevel)
+        {
+            int cachedResult;
+
+            while (nestingLevel > 0 && (cachedResult = this.firstWindow.ReadByte()) != -1)
+            {
+                if (cachedResult == '\\')
+                {
+                    if (this.firstWindow.ReadByte() == -1)
+                    {
+                        break;
+                    }
+                }
+                else if (cachedResult == '(')
+                {
+                    ++nestingLevel;
+                }
+                else if (cachedResult == ')')
+                {
+                    --nestingLevel;
+                }
+            }
         }
 
         // Reads hex string value eg: "<02D2BB>" fills 'firstWindow' array with readed content, returns readed count, stream pointer stick just after closing ">"
@@ -598,7 +629,7 @@ namespace Mivoza.Pdf.NetStandard
             // The caller has already consumed '<'. Each pair of hex digits forms one byte, and
             // whitespace between digits is ignored. Other bytes are also skipped silently.
             int parentPath = 0;
-            int pendingPath = 0;
+            int pendingPath = -1;
 
             bool endIndex = false;
             int startIndex = 0;
@@ -663,6 +694,17 @@ namespace Mivoza.Pdf.NetStandard
                         parentPath = firstWindow.Length;
                         break;
                 }
+            }
+
+            if (pendingPath < 0)
+            {
+                pendingPath = parentPath;
+                int trailingByte;
+
+                do
+                {
+                    trailingByte = this.firstWindow.ReadByte();
+                } while (trailingByte != '>' && trailingByte != -1);
             }
 
             return pendingPath;
