@@ -29,16 +29,19 @@ namespace Mivoza.Pdf
         }
 
         /// <summary>
-        /// Wraps a file specification read from an existing document. The dates are still set to
-        /// now, which overwrites the stored values.
+        /// Wraps a file specification read from an existing document. The dates are set to now only
+        /// when no embedded stream exists; stored values are kept.
         /// </summary>
         internal PdfDocumentFileAttachment(PdfCosDictionary theFileSpec)
         {
             attachmentName = new PdfCosString();
             fileSpecification = new VectorList(theFileSpec);
-            DateTime tmpDate = DateTime.Now;
-            CreationDate = tmpDate;
-            ModifyDate = tmpDate;
+            if (fileSpecification.ConnectPage == null || fileSpecification.ConnectPage.DeployAspect == null)
+            {
+                DateTime tmpDate = DateTime.Now;
+                CreationDate = tmpDate;
+                ModifyDate = tmpDate;
+            }
         }
 
         public PdfDocumentFileAttachment(byte[] fileData)
