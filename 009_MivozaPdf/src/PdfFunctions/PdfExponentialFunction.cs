@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
         /// <summary>
         /// Defaults for a resource: domain [0 1], four output ranges of [0 1], linear exponent and
-        /// C0 of four zeros. C1 is left unset, so Calculate uses zeros for it.
+        /// C0 of four zeros. C1 is left unset, so Calculate uses ones for it.
         /// </summary>
         internal PdfExponentialFunction(bool isResource)
             : this()
@@ -194,7 +194,8 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             int n = ReplaceComponent;
             double[] c0 = C0;
-            // A missing C0 or C1 is treated as all zeros, in line with the output count.
+            // A missing C0 is treated as all zeros and a missing C1 as all ones, in line with the
+            // output count.
             if (c0 == null)
             {
                 c0 = new double[n];
@@ -204,6 +205,10 @@ namespace Mivoza.Pdf.PdfFunctions
             if (c1 == null)
             {
                 c1 = new double[n];
+                for (int i = 0; i < n; i++)
+                {
+                    c1[i] = 1;
+                }
             }
 
             double[] range = Range;
