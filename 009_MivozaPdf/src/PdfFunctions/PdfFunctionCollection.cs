@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     PdfFunction function = PdfFunction.CreateFromCosFunction(cosDictionaryContainer);
                     // Calls base directly, so the source array is not written to again while it is
                     // being loaded.
-                    base.InsertItem(i, function);
+                    base.InsertItem(Count, function);
                 }
             }
         }
