@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.PdfFunctions
             multipliers[0] = n;
             for (int j = 1; j < m; j++)
             {
-                multipliers[j] = multipliers[j - 1] * size[j];
+                multipliers[j] = multipliers[j - 1] * size[j - 1];
             }
 
             for (int j = 0; j < n; j++)
