@@ -145,11 +145,15 @@ namespace Mivoza.Pdf
                 PdfCosStream scriptCos = dictionary[PdfNames.JS] as PdfCosStream;
 
                 // Scripts longer than 32 bytes are compressed and marked /FlateDecode; shorter
-                // ones are stored raw.
+                // ones are stored raw, and a filter left from an earlier script is removed.
                 if (scriptStream.Length > 32)
                 {
                     scriptStream = (PdfBlockStream)AddinLoader.BatchBuildPlugin(scriptStream);
                     scriptCos[PdfNames.Filter] = PdfNames.FlateDecode;
+                }
+                else
+                {
+                    scriptCos[PdfNames.Filter] = null;
                 }
 
                 scriptCos.InternalStream = scriptStream;
