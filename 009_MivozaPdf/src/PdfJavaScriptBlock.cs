@@ -40,11 +40,11 @@ namespace Mivoza.Pdf
         }
 
         /// <summary>
-        /// The wrapped dictionary is not kept; only its /JS object is moved into the fresh
-        /// dictionary built by this().
+        /// The wrapped dictionary is kept, so edits reach the document's own script dictionary.
         /// </summary>
         internal PdfJavaScriptBlock(PdfCosDictionary dictionary) : this()
         {
+            this.dictionary = dictionary;
             PdfCosObject javaScript = dictionary[PdfNames.JS];
 
             // A missing /JS gets an empty stream so the SourceCode getter never meets null.

@@ -126,12 +126,10 @@ namespace Mivoza.Pdf
                 {
                     // An unnamed block gets a name made from the current tick count and the item
                     // count.
-                    namesArray.Insert(index * 2, new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString()));
+                    newItem.DeployAspect = new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString());
                 }
-                else
-                {
-                    namesArray.Insert(index * 2, newItem.DeployAspect);
-                }
+
+                namesArray.Insert(index * 2, newItem.DeployAspect);
 
                 namesArray.Insert(index * 2 + 1, newItem.InsertEditor);
             }
