@@ -139,6 +139,16 @@ namespace Mivoza.Pdf
 
             newItem.Parent = parentItem;
 
+            if (parentItem == null)
+            {
+                PdfCosDictionary documentOutlines = document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
+
+                if (documentOutlines != null)
+                {
+                    newItem.ConnectPage[PdfNames.Parent] = documentOutlines;
+                }
+            }
+
             LinkItem(index, newItem);
         }
 
