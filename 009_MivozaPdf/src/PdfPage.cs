@@ -347,7 +347,7 @@ namespace Mivoza.Pdf {
 				for (int i = 0; i < contentArray.Length; i++) {
 					PdfCosStream content = contentArray[i] as PdfCosStream;
 
-					if (content.GetNameValue("/XFPdf:Type", "") == "/FormFieldsLayer") {
+					if (content != null && content.GetNameValue("/XFPdf:Type", "") == "/FormFieldsLayer") {
 						contentStream = content;
 						newContentArray = false;
 					}
@@ -367,10 +367,9 @@ namespace Mivoza.Pdf {
 					PdfFieldWidget widget = _annotations[j] as PdfFieldWidget;
 
 					if (widget != null) {
-						// Widgets in either of these two visibility states are drawn into the
-						// fields layer; every widget is removed from the annotations whether drawn
-						// or not.
-						if (widget.Visibility == PdfFieldWidgetVisibility.Visible || widget.Visibility == PdfFieldWidgetVisibility.Hidden) {
+						// Only visible widgets are drawn into the fields layer; every widget is
+						// removed from the annotations whether drawn or not.
+						if (widget.Visibility == PdfFieldWidgetVisibility.Visible) {
 							widget.AttachStub(contentStream.InternalStream);
 							addFieldIteration = true;
 						}
