@@ -77,6 +77,21 @@ namespace Mivoza.Pdf
                 this.catalog[Mivoza.Pdf.Core.PdfNames.PageLabels] = pageLabelsDictionary;
             }
 
+            if (pageLabelsDictionary != null && pageLabelsDictionary[Mivoza.Pdf.Core.PdfNames.Kids] as Mivoza.Pdf.Core.Cos.PdfCosArray != null)
+            {
+                // A tree that keeps its pairs in child nodes is replaced by a single root whose Nums
+                // holds every pair of the collection, so item i maps to slots 2i and 2i+1.
+                Mivoza.Pdf.Core.Cos.PdfCosArray flatNums = new Mivoza.Pdf.Core.Cos.PdfCosArray();
+                for (int i = 0; i < this.Count; i++)
+                {
+                    flatNums.Insert(2 * i, new Mivoza.Pdf.Core.Cos.PdfCosNumber(this[i].DocumentPageNumber));
+                    flatNums.Insert(2 * i + 1, this[i].InsertEditor);
+                }
+                pageLabelsDictionary = new Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer();
+                pageLabelsDictionary[Mivoza.Pdf.Core.PdfNames.Nums] = flatNums;
+                this.catalog[Mivoza.Pdf.Core.PdfNames.PageLabels] = pageLabelsDictionary;
+            }
+
             if (pageLabelsDictionary != null)
             {
                 ret = pageLabelsDictionary[Mivoza.Pdf.Core.PdfNames.Nums] as Mivoza.Pdf.Core.Cos.PdfCosArray;
@@ -97,9 +112,9 @@ namespace Mivoza.Pdf
                 throw new System.ArgumentNullException("PageLabelingRange");
             }
 
-            base.InsertItem(index, newItem);
-
             Mivoza.Pdf.Core.Cos.PdfCosArray editMenu = this.GetNumsArray(true);
+
+            base.InsertItem(index, newItem);
             // Item i lives at array slots 2i and 2i+1. Example: inserting at index 1 writes slots
             // 2 and 3 and shifts later pairs by two.
             editMenu.Insert(2 * index, new Mivoza.Pdf.Core.Cos.PdfCosNumber(newItem.DocumentPageNumber));
@@ -113,9 +128,9 @@ namespace Mivoza.Pdf
                 throw new System.ArgumentNullException("PageLabelingRange");
             }
 
-            base.SetItem(index, newItem);
-
             Mivoza.Pdf.Core.Cos.PdfCosArray editMenu = this.GetNumsArray(true);
+
+            base.SetItem(index, newItem);
             // The page number is rewritten from the new item, because it is held outside the label
             // dictionary.
             editMenu[2 * index] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(newItem.DocumentPageNumber);
@@ -124,9 +139,9 @@ namespace Mivoza.Pdf
 
         protected override void RemoveItem(int index)
         {
-            base.RemoveItem(index);
-
             Mivoza.Pdf.Core.Cos.PdfCosArray editMenu = this.GetNumsArray(false);
+
+            base.RemoveItem(index);
             if (editMenu != null)
             {
                 // Removing at 2i twice deletes both the key and its dictionary, since the first
@@ -138,9 +153,9 @@ namespace Mivoza.Pdf
 
         protected override void ClearItems() 
         {
-            base.ClearItems(); 
-
             Mivoza.Pdf.Core.Cos.PdfCosArray editMenu = this.GetNumsArray(false);
+
+            base.ClearItems(); 
             if (editMenu != null)
             {
                 // Only the Nums array is emptied; the PageLabels dictionary itself stays in the
