@@ -158,13 +158,15 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         protected override void ClearItems()
         {
-            // Each folder's own subfolders are cleared recursively, but the Next links between the
-            // top-level folders are not cleared here.
+            // Each folder's own subfolders are cleared recursively, and the Next links between the
+            // top-level folders are cleared here.
             m_Parent.ConnectPage[PdfNames.Child] = null;
 
             foreach (PdfPortfolioFolder folder in this.Items)
             {
                 folder.Folders.Clear();
+                folder.ConnectPage[PdfNames.Next] = null;
+                folder.Parent = null;
             }
 
             base.ClearItems();
