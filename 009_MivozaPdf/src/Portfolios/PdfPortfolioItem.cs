@@ -51,12 +51,14 @@ namespace Mivoza.Pdf.Portfolios
                 m_Attributes = new PdfPortfolioItemAttributes(attributes);
             }
 
-            // Opening an existing file overwrites its stored creation and modification dates with
-            // the current time.
+            // Opening an existing file fills its creation and modification dates with the current
+            // time only where none is stored.
             DateTime currentDate = DateTime.Now;
 
-            this.CreationDate = currentDate;
-            this.ModifyDate = currentDate;
+            if (this.CreationDate == DateTime.MinValue)
+                this.CreationDate = currentDate;
+            if (this.ModifyDate == DateTime.MinValue)
+                this.ModifyDate = currentDate;
         }
 
         internal PdfPortfolioItem(byte[] raw):this()
