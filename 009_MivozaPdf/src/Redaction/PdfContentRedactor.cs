@@ -138,6 +138,7 @@ namespace Mivoza.Pdf.Redaction
 				PdfFormXObject form = new PdfFormXObject(redactions[i].CreateOverlayStream());
 				PdfVisualRectangle viewRect = redactions[i].VisualRectangle;
 				page.Graphics.DrawFormXObject(form, viewRect.Left, viewRect.Top, viewRect.Width, viewRect.Height);
+				page.Annotations.Remove(redactions[i]);
 			}
 		}
 
@@ -230,6 +231,7 @@ namespace Mivoza.Pdf.Redaction
 								}
 								contents.Insert(matchCount, stream);
 
+								i = matchCount;
 								matchCount = -1;
 
 								fragment.SetLength(0);
