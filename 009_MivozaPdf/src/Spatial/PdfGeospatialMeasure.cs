@@ -239,8 +239,8 @@ namespace Mivoza.Pdf.Spatial
 				PdfCosArray PDU = cosMeasure[PdfNames.PDU] as PdfCosArray;
 				if (PDU != null)
 				{
-					// This only checks that the array is non-empty, yet slot 1 is read.
-					if (PDU.Length > 0)
+					// Slot 1 is read only when the array is long enough to hold it.
+					if (PDU.Length > 1)
 					{
 						string temp = PDU.GetElementAsString(1);
 						if (temp == PdfNames.SQM.Value)
@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Spatial
 				PdfCosArray PDU = cosMeasure[PdfNames.PDU] as PdfCosArray;
 				if (PDU != null)
 				{
-					if (PDU.Length > 0)
+					if (PDU.Length > 2)
 					{
 						string temp = PDU.GetElementAsString(2);
 						if (temp == PdfNames.DEG.Value)
