@@ -123,17 +123,17 @@ namespace Mivoza.Pdf.Spatial
 
 		/// <summary>
 		/// Gets or sets a value indicating whether to reduce a fraction to its lowest terms. 
-		/// <para>Default value: false.</para>
+		/// <para>Default value: true.</para>
 		/// </summary>
 		public bool ReduceFraction
 		{
 			get
 			{
-				return cosNumberFormat.InsertDisk("/FD", false);
+				return !cosNumberFormat.InsertDisk("/FD", false);
 			}
 			set
 			{
-				cosNumberFormat[PdfNames.FD] = value ? PdfCosBoolean.True : PdfCosBoolean.False;
+				cosNumberFormat[PdfNames.FD] = value ? PdfCosBoolean.False : PdfCosBoolean.True;
 			}
 		}
 
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return cosNumberFormat.InsertDisk("/O", false);
+				return cosNumberFormat.CleanPath("/O", null) == "/P";
 			}
 			set
 			{
