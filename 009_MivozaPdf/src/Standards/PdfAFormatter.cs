@@ -16,6 +16,7 @@ namespace Mivoza.Pdf.Standards
 		private List<PdfAException> exceptionList;
 		private bool hasRgbOutputProfile;
 		private bool hasCmykOutputProfile;
+		private HashSet<PdfCosDictionary> resourcesInProgress = new HashSet<PdfCosDictionary>();
 
 		private PdfAFormatter()
 		{
@@ -273,24 +274,36 @@ namespace Mivoza.Pdf.Standards
             PdfCosDictionary pages = document[PdfNames.Pages] as PdfCosDictionary;
             if (pages != null)
             {
-                // Zero-based, and incremented for every entry in /Kids, including entries that are
-                // not dictionaries, so the number in a message matches the entry's position in the
-                // array.
+                // Zero-based, and incremented for every leaf entry in the page tree, including
+                // entries that are not dictionaries, so the number in a message matches the
+                // entry's position among the leaves.
                 int pageNumber = 0;
-                // Only the direct /Kids of the root /Pages dictionary are visited.
+                // The /Kids of the root /Pages dictionary are visited, descending into nested
+                // page-tree nodes.
                 PdfCosArray pagesArray = pages[PdfNames.Kids] as PdfCosArray;
                 if (pagesArray != null)
                 {
-                    for (int i = 0; i < pagesArray.Length; i++)
-                    {
-                        PdfCosDictionary pageDictionary = pagesArray[i] as PdfCosDictionary;
-                        if (pageDictionary != null)
-                        {
-                            CheckPage(pageDictionary, pageNumber, format, formatName);
-                        }
-                        pageNumber++;
-                    }
+                    CheckPageTreeKids(pagesArray, ref pageNumber, format, formatName);
                 }
+            }
+        }
+
+        private void CheckPageTreeKids(PdfCosArray pagesArray, ref int pageNumber, PdfAFormat format, string formatName)
+        {
+            for (int i = 0; i < pagesArray.Length; i++)
+            {
+                PdfCosDictionary pageDictionary = pagesArray[i] as PdfCosDictionary;
+                PdfCosArray kids = pageDictionary != null ? pageDictionary[PdfNames.Kids] as PdfCosArray : null;
+                if (kids != null)
+                {
+                    CheckPageTreeKids(kids, ref pageNumber, format, formatName);
+                    continue;
+                }
+                if (pageDictionary != null)
+                {
+                    CheckPage(pageDictionary, pageNumber, format, formatName);
+                }
+                pageNumber++;
             }
         }
 
@@ -345,9 +358,9 @@ namespace Mivoza.Pdf.Standards
                 grayColorsUsed = grayColorsUsed || monitor.EditMenu;
             }
             monitor.HandleEndParsing();
-            // Passes when either an RGB or a CMYK output profile exists, whichever colours the
-            // page uses.
-            if ((rgbColorsUsed || cmykColorsUsed) && !hasRgbOutputProfile && !hasCmykOutputProfile)
+            // Fails when RGB and CMYK are both used, or when the colours used have no matching
+            // output profile.
+            if ((rgbColorsUsed && cmykColorsUsed) || (rgbColorsUsed && !hasRgbOutputProfile) || (cmykColorsUsed && !hasCmykOutputProfile))
             {
                 exceptionList.Add(new PdfAException(PdfAError.RgbCmykMixIsNotAllowed, "Page " + pageNumber + ": RGB and/or CMYK colors cannot be used if the document does not include an output profile."));
             }
@@ -618,7 +631,7 @@ namespace Mivoza.Pdf.Standards
         private void CheckResources(PdfCosDictionary pageResources, string pageName, PdfAFormat format, string formatName)
         {
             //working with page resources
-            if (pageResources == null)
+            if (pageResources == null || !resourcesInProgress.Add(pageResources))
             {
                 return;
             }
@@ -657,6 +670,7 @@ namespace Mivoza.Pdf.Standards
             {
                 CheckShadings(shadings, pageName);
             }
+            resourcesInProgress.Remove(pageResources);
         }
 
         private void CheckXObjects(PdfCosDictionary xobjectRes, string pageName, PdfAFormat format, string formatName)
@@ -831,11 +845,14 @@ namespace Mivoza.Pdf.Standards
                     }
                 }
             }
-            // A font with no descriptor, even after the descendant lookup, is reported as a
-            // standard base 14 font.
+            // A font other than Type3 with no descriptor, even after the descendant lookup, is
+            // reported as a standard base 14 font.
             if (fontDescriptor == null)
             {
-                exceptionList.Add(new PdfAException(PdfAError.StandardPdfFontIsNotAllowed, pageName + " Font Resource: Standard base 14 PDF fonts are not allowed in a " + formatName + " document."));
+                if (currentFont == null || currentFont.CleanPath("/Subtype", "") != "/Type3")
+                {
+                    exceptionList.Add(new PdfAException(PdfAError.StandardPdfFontIsNotAllowed, pageName + " Font Resource: Standard base 14 PDF fonts are not allowed in a " + formatName + " document."));
+                }
             }
             else
             {
@@ -1086,19 +1103,19 @@ namespace Mivoza.Pdf.Standards
             string colorspace = shading.CleanPath("/ColorSpace", "");
             switch (colorspace)
             {
-                // /DeviceGray falls in both groups, so it needs both an RGB and a CMYK output
-                // profile, and it can add two violations.
+                // /DeviceGray needs either an RGB or a CMYK output profile, and adds at most one
+                // violation.
                 case "/DeviceGray":
                 case "/DeviceRGB":
                     {
-                        if (!this.hasRgbOutputProfile)
+                        if (!this.hasRgbOutputProfile && (colorspace == "/DeviceRGB" || !this.hasCmykOutputProfile))
                         {
                             exceptionList.Add(new PdfAException(PdfAError.RgbOutputProfileDoesNotMatchDocumentContent, pageName + " Shading Resource: Shading content uses RGB colors but the document Output Profile is not set to RGB."));
                         }
                         break;
                     }
             }
-            if (colorspace == "/DeviceGray" || colorspace == "/DeviceCMYK")
+            if (colorspace == "/DeviceCMYK")
             {
                 if (!this.hasCmykOutputProfile)
                 {
