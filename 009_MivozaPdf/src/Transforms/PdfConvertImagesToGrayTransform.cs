@@ -53,7 +53,10 @@ namespace Mivoza.Pdf.Transforms
 
                                 // Replacing the entry under the same name makes every use of this
                                 // image ID in this resource dictionary show the gray version.
-                                xObjects[iaop.ImageID] = newImage;
+                                if (newImage != null)
+                                {
+                                    xObjects[iaop.ImageID] = newImage;
+                                }
                             }
                         }
                     }
@@ -155,6 +158,10 @@ namespace Mivoza.Pdf.Transforms
                     }
                 }
             }
+            else
+            {
+                return null;
+            }
 
             // Rewinds the buffer so compression reads the gray bytes from the start.
             workStream.Position = 0;
@@ -224,6 +231,10 @@ namespace Mivoza.Pdf.Transforms
                     byte gray = (byte)(0.21 * workBuffer[0] + 0.72 * workBuffer[1] + 0.07 * workBuffer[2] + 0.5);
                     workStream.WriteByte(gray);
                 }
+            }
+            else
+            {
+                return null;
             }
 
             // Rewinds the buffer so compression reads the gray bytes from the start.
