@@ -108,11 +108,11 @@ namespace Mivoza.Pdf.Transforms
 				}
 				else
 				{
-					// Device names are built straight from the name. Any other name is looked up
-					// under Resources then ColorSpace of the current container. If a level is
+					// Device names and Pattern are built straight from the name. Any other name is
+					// looked up under Resources then ColorSpace of the current container. If a level is
 					// missing or the key is absent, colorSpace stays null, and the operator passes
 					// through unchanged with the stacks left as they were.
-					if (colorSpaceID.Value == "/DeviceRGB" || colorSpaceID.Value == "/DeviceCMYK" || colorSpaceID.Value == "/DeviceGray")
+					if (colorSpaceID.Value == "/DeviceRGB" || colorSpaceID.Value == "/DeviceCMYK" || colorSpaceID.Value == "/DeviceGray" || colorSpaceID.Value == "/Pattern")
 					{
 						colorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceID);
 					}
@@ -423,6 +423,12 @@ namespace Mivoza.Pdf.Transforms
 			{
 				/* decompress it first */
 				PdfVisualImage visualImage = PdfImageDecoder.RegisterGroup(imageStream, true);
+				if (visualImage.BitsPerComponent != 8)
+				{
+					/* Only 8 bit per component images are converted; others are kept as they are */
+					return imageStream;
+				}
+
 				imageStream = CreateCmykImageStream(visualImage, useFlate);
 				imageStream[PdfNames.SMask] = softMask;
 			}
