@@ -332,6 +332,9 @@ namespace Mivoza.Pdf.Transforms
 						// The data and ColorSpace entry are updated on the existing operator, so
 						// the dictionary and the bytes stay consistent.
 						beginImageDataOperator.ImageDictionary[PdfNames.ColorSpace] = convertedImage[PdfNames.ColorSpace];
+						// The data is written back decoded, so the filter entries are dropped.
+						beginImageDataOperator.ImageDictionary[PdfNames.Filter] = null;
+						beginImageDataOperator.ImageDictionary[PdfNames.DecodeParms] = null;
 					}
 				}
 			}

@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Transforms
                 {
                     colorSpace = dictionary[name];
                 }
-                else if (name.Value == "/DeviceRGB" || name.Value == "/DeviceCMYK" || name.Value == "/DeviceGray")
+                else if (name.Value == "/DeviceRGB" || name.Value == "/DeviceCMYK" || name.Value == "/DeviceGray" || name.Value == "/Pattern")
                 {
                     colorSpace = PdfColorSpace.CreateFromCosColorSpace(name);
                 }
@@ -282,6 +282,9 @@ namespace Mivoza.Pdf.Transforms
                         // The colour space is taken from the converted image: for an indexed image
                         // it stays the rewritten indexed space, otherwise it becomes DeviceGray.
                         biOp.ImageDictionary[PdfNames.ColorSpace] = gray_image[PdfNames.ColorSpace];
+                        // The data is written back decoded, so the filter entries are dropped.
+                        biOp.ImageDictionary[PdfNames.Filter] = null;
+                        biOp.ImageDictionary[PdfNames.DecodeParms] = null;
                     }
                 }
             }
@@ -353,7 +356,10 @@ namespace Mivoza.Pdf.Transforms
             else
             {
                 PdfVisualImage visualImage = PdfImageDecoder.RegisterGroup(image, true);
-                image = CreateGrayImage(visualImage, compress);
+                if (visualImage.BitsPerComponent == 8)
+                {
+                    image = CreateGrayImage(visualImage, compress);
+                }
             }
             return image;
         }

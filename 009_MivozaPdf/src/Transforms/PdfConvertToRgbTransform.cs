@@ -284,6 +284,9 @@ namespace Mivoza.Pdf.Transforms
                             // The dictionary takes the converted image's colour space so it
                             // matches the rewritten data.
                             beginImageDataOp.ImageDictionary[PdfNames.ColorSpace] = newStream[PdfNames.ColorSpace];
+                            // The data is written back decoded, so the filter entries are dropped.
+                            beginImageDataOp.ImageDictionary[PdfNames.Filter] = null;
+                            beginImageDataOp.ImageDictionary[PdfNames.DecodeParms] = null;
                         }
                     }
                 }
@@ -361,9 +364,13 @@ namespace Mivoza.Pdf.Transforms
             }
             else
             {
-                // Every other space is decoded and resampled into a new 8-bit RGB image.
+                // Every other space is decoded and resampled into a new 8-bit RGB image; images of
+                // another depth are kept as they are.
                 PdfVisualImage image = PdfImageDecoder.RegisterGroup(imageStream, true);
-                imageStream = CreateRgbImage(image, compress);
+                if (image.BitsPerComponent == 8)
+                {
+                    imageStream = CreateRgbImage(image, compress);
+                }
             }
             return imageStream;
         }
