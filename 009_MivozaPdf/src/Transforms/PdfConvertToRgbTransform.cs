@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Transforms
                 {
                     colorSpace = specialColorSpaces[colorSpaceID];
                 }
-                else if (colorSpaceID.Value == "/DeviceRGB" || colorSpaceID.Value == "/DeviceCMYK" || colorSpaceID.Value == "/DeviceGray")
+                else if (colorSpaceID.Value == "/DeviceRGB" || colorSpaceID.Value == "/DeviceCMYK" || colorSpaceID.Value == "/DeviceGray" || colorSpaceID.Value == "/Pattern")
                 {
                     colorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceID);
                 }
