@@ -81,12 +81,20 @@ namespace Mivoza.Pdf.Transforms
             outputOperators = new List<PdfContentStreamOperator>();
             Setup();
             PdfCosArray contentStreams = context.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
-            // A container with no /Contents array is itself the content stream, such as a form or
+            // A /Contents entry holding a single stream is parsed as a one-element array. A
+            // container with no /Contents is itself the content stream, such as a form or
             // pattern, so it is parsed as a one-element array.
             if (contentStreams == null)
             {
                 contentStreams = new PdfCosArray();
-                contentStreams.Add(Context.ContentStreamContainer);
+                if (context.ContentStreamContainer[PdfNames.Contents] != null)
+                {
+                    contentStreams.Add(context.ContentStreamContainer[PdfNames.Contents]);
+                }
+                else
+                {
+                    contentStreams.Add(Context.ContentStreamContainer);
+                }
             }
             if (contentStreams != null)
             {
