@@ -99,9 +99,9 @@ namespace Mivoza.Pdf.Transforms
           if (xObjects != null)
           {
             PdfCosStream imageXObject = xObjects[displayImageOperator.ImageID] as PdfCosStream;
-            // The old image is decoded only when DecodeOldImage is set and the XObject is a
-            // stream; otherwise handlers receive null as the source image.
-            PdfVisualImage sourceImage = imageXObject != null ? (decodeOldImage ? PdfImageDecoder.RegisterGroup(imageXObject, true) : null) : null;
+            // The old image is decoded only when DecodeOldImage is set; handlers receive null as
+            // the source image when the XObject is not a stream.
+            PdfVisualImage sourceImage = imageXObject != null ? PdfImageDecoder.RegisterGroup(imageXObject, decodeOldImage) : null;
             if (replaceImageHandler != null)
             {
               PdfReplaceImageEventArgs eventArgs = new PdfReplaceImageEventArgs(sourceImage, displayImageOperator.ImageID);
