@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			// Without a loaded program there are no glyphs or encoding tables to map into, so the
 			// font is dropped instead of half-built.
-			if (RenFontEntity.ListEmulator.ConnectDatabase == null) {
+			if (RenFontEntity.ListEmulator == null || RenFontEntity.ListEmulator.ConnectDatabase == null) {
 				return null;
 			}
 
@@ -182,8 +182,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			renFont.ListEmulator = DiskTree.RegisterOptions (null, "", fontName, 0, true, false);
 
 			// Standard fonts overwrite the descriptor Flags with the loaded program's own value,
-			// which changes the symbolic test in LoadEncoding.
-			renFont.RegisterOptions = renFont.ListEmulator.ConnectDatabase.DisableServer;
+			// which changes the symbolic test in LoadEncoding. A program that failed to load is
+			// left for the caller's check, which drops the font.
+			if (renFont.ListEmulator.ConnectDatabase != null) {
+				renFont.RegisterOptions = renFont.ListEmulator.ConnectDatabase.DisableServer;
+			}
 		}
 
 		static void LoadSubstituteFont (ConfigService renFont, string fontName, bool isSubstitute, bool isCidFont)
@@ -236,7 +239,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			EncodingRecord encoding = null;
 
-			if (fontLoader.RebuildResource != null) {
+			if (fontLoader.RebuildResource != null && fontLoader.RebuildResource.Length > 0) {
 				encoding = fontLoader.RebuildResource [0];
 			}
 
@@ -244,7 +247,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			// Later matches override earlier ones, so the last qualifying record wins, not the
 			// first.
-			for (i = 0; i < fontLoader.RebuildResource.Length; i++) {
+			for (i = 0; fontLoader.RebuildResource != null && i < fontLoader.RebuildResource.Length; i++) {
 
 				EncodingRecord record = fontLoader.RebuildResource [i];
 
@@ -613,6 +616,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 						RenFont.GenerateContext = GroupScope.InsertStream (encoding as PdfCosStream);
 					}
+				} else {
+
+					RenFont.GenerateContext = GroupScope.InsertStream (encoding as PdfCosStream);
 				}
 			}
 
@@ -620,7 +626,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			AspectDictionary.LoadFontDescriptor (RenFont, fontDescriptor, "", cidFontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "") , subtype, true, substitution);
 
-			EmulatorFactory loader = RenFont.ListEmulator.ConnectDatabase;
+			EmulatorFactory loader = RenFont.ListEmulator != null ? RenFont.ListEmulator.ConnectDatabase : null;
 
 			if(loader == null) {
 				return null;
@@ -676,7 +682,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 
 			// Assumes GenerateContext was set above; an encoding that is neither a name nor a
-			// stream with CMapName leaves it null.
+			// stream leaves it null.
 			RenFont.ToggleEmulator = RenFont.GenerateContext.ConnectDatabase;
 
 			if (fontType == 0 || fontType == NodeLayout.idInitialized) {
