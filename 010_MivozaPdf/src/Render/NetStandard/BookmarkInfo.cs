@@ -425,9 +425,9 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
             }
 
-            // Filling the whole buffer before the closing '>' returns 0, not the number of bytes
-            // written, so an oversized string reads as empty and the stream is left mid-string.
-            return 0;
+            // Filling the whole buffer before the closing '>' returns the number of bytes
+            // written, and the rest of the string stays in the stream.
+            return index;
         }
 
         /// <summary>
@@ -575,9 +575,9 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
             }
 
-            // Like the hex reader, a full buffer before the closing ')' returns 0 and the
-            // remaining bytes stay in the stream.
-            return 0;
+            // Like the hex reader, a full buffer before the closing ')' returns the bytes written
+            // and the remaining bytes stay in the stream.
+            return index;
         }
 
         /// <summary>
