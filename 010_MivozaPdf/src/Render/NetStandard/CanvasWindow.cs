@@ -532,12 +532,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					while (num3-- > 0)
 					{
-						int pixel = variableMap.GetNthPixel(propStoreSet - num2, dibBitsSrcOffs, 0);
+						int pixel = variableMap.GetNthPixel(num2, dibBitsSrcOffs, 0);
 						index = 0;
 						for (; index < numBytes; index++)
 						{
 							numArray2[index] += (int)dibBitsSrcOffs[index] * numArray1[num1];
 						}
+						num2--;
 						num1++;
 					}
 					index = 0;
@@ -650,7 +651,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					while (num2-- > 0)
 					{
-						int pixel = idInitialized.GetNthPixel(num5, dibBitsSrcOffs, 0);
+						int pixel = idInitialized.GetNthPixel(propStoreSet + num5, dibBitsSrcOffs, 0);
 						num4 = numBytes;
 						for (; num4 > 0; num4--)
 						{
@@ -680,7 +681,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					while (num2-- > 0)
 					{
-						int pixel = idInitialized.GetNthPixel(num5, dibBitsSrcOffs, 0);
+						int pixel = idInitialized.GetNthPixel(propStoreSet + num5, dibBitsSrcOffs, 0);
 						num4 = numBytes;
 						for (; num4 > 0; num4--)
 						{
@@ -696,8 +697,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// One byte per pixel. The source run is read with GetNthPixels into a buffer sized for
-		/// 1024 pixels, so a record's tap count must stay within that.
+		/// One byte per pixel. The source run is read with GetNthPixels into a buffer that holds
+		/// one full source row.
 		/// </summary>
 		private static void OrderCondition(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
 		{
@@ -709,7 +710,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num5;
 			byte[] dibSrcOffs = new byte[windowDisposed.ConnectDatabase];
 			int num6;
-			byte[] dibBitsSrcOffs = new byte[windowDisposed.ConnectDatabase * 1024];
+			byte[] dibBitsSrcOffs = new byte[idInitialized.RegisterOptions * idInitialized.Width];
 			if (windowDisposed.ConnectCondition)
 			{
 				variableMap += windowDisposed.OrderCondition;
@@ -816,8 +817,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Four bytes per pixel with four channel sums. The read buffer holds up to 2048 pixels per
-		/// record.
+		/// Four bytes per pixel with four channel sums. The read buffer holds one full source row.
 		/// </summary>
 		private static void ConnectDatabase(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
 		{
@@ -834,7 +834,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int numBytes = windowDisposed.ConnectDatabase;
 			int num10;
 			byte[] dibSrcOffs = new byte[numBytes];
-			byte[] dibBitsSrcOffs = new byte[numBytes * 2048];
+			byte[] dibBitsSrcOffs = new byte[idInitialized.RegisterOptions * idInitialized.Width];
 			if (windowDisposed.ConnectCondition)
 			{
 				variableMap += 4 * windowDisposed.OrderCondition;
