@@ -20,12 +20,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             int rows = firstUrl.nameCollection;
             long savedPosition = Position;
+            Position = 0;
 
-            // Writes one full row per pass, so every Read call here is aligned to a whole pixel.
+            // Writes one full row per pass, reading until the row buffer is full.
             while (rows-- > 0)
             {
-                Read(rowBuffer, 0, rowBuffer.Length);
-                stream.Write(rowBuffer, 0, rowBuffer.Length);
+                int filled = 0;
+                while (filled < rowBuffer.Length)
+                {
+                    int read = Read(rowBuffer, filled, rowBuffer.Length - filled);
+                    if (read <= 0)
+                        break;
+                    filled += read;
+                }
+                stream.Write(rowBuffer, 0, filled);
             }
 
             // The saved position is restored so a later read starts at the same place.

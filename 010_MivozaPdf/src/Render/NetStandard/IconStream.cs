@@ -20,6 +20,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             int bytesRead = chunk.Length;
             long savedPosition = Position;
+            Position = 0;
 
             // A short chunk marks the end of the data. When the length is an exact multiple of the
             // chunk size, the loop ends with one zero-byte read.
