@@ -31,6 +31,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             PdfRgbaIntRenderingSurface surface = firstUrl as PdfRgbaIntRenderingSurface;
 
+            pixelIndex = (int)(idInitialized / 4);
+            byteIndex = (int)(idInitialized % 4);
+
             while (count > 0)
             {
                 // Example: 0x80332211 gives 0x11, 0x22, 0x33, 0x80.

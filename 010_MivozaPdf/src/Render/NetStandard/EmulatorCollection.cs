@@ -31,6 +31,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             PdfBgraIntRenderingSurface surface = firstUrl as PdfBgraIntRenderingSurface;
 
+            pixelIndex = (int)(idInitialized / 4);
+            byteIndex = (int)(idInitialized % 4);
+
             while (count > 0)
             {
                 // Example: 0x33221180 gives 0x11, 0x22, 0x33, 0x80.
