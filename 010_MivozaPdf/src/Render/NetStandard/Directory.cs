@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if(shading.UseBackground)
 			{
 				shading.ColorSpace.ConvertToRgb(shading.Background, 0, colorBuffer, 0);
-				colorBuffer[shading.ColorSpace.ColorComponentCount] = 255;
+				colorBuffer[3] = 255;
 				if(tmpSsf.Type == PdfRenderingSurfaceType.GrayscaleByte || tmpSsf.RegisterOptions == 2)
 				{
 					colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 				}
 			}
-			VectorQueue.ConnectDatabase(shading, renderingMatrix, currentSurface, bbx);
+			VectorQueue.ConnectDatabase(shading, renderingMatrix, tmpSsf, bbx);
 
 			if(node.Alpha < 1)
 			{
