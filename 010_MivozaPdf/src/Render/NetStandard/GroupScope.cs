@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			DiskSite diskSite2 = windowDisposed[num2];
 			while (num2 < windowDisposed.Count)
 			{
-				if (diskSite2.BatchBuildPlugin == BookmarkService.propStoreSet)
+				if (windowDisposed[num2].BatchBuildPlugin == BookmarkService.propStoreSet)
 				{
 					windowDisposed[++num] = windowDisposed[num2];
 				}
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					else if (windowDisposed[num].BatchBuildPlugin == BookmarkService.firstWindow && windowDisposed[num2].BatchBuildPlugin == BookmarkService.firstWindow)
 					{
-						if (RemoveSolution(windowDisposed[num].ConnectDatabase) | RemoveSolution(windowDisposed[num2].ConnectDatabase))
+						if (!RemoveSolution(windowDisposed[num].ConnectDatabase) | !RemoveSolution(windowDisposed[num2].ConnectDatabase))
 						{
 							windowDisposed[++num] = windowDisposed[num2];
 						}
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					else if (windowDisposed[num].BatchBuildPlugin == BookmarkService.idInitialized && windowDisposed[num2].BatchBuildPlugin == BookmarkService.firstWindow && windowDisposed[num2].OrderCondition - windowDisposed[num].ReplaceComponent <= 16383)
 					{
-						if (RemoveSolution(windowDisposed[num2].ConnectDatabase))
+						if (!RemoveSolution(windowDisposed[num2].ConnectDatabase))
 						{
 							windowDisposed[++num] = windowDisposed[num2];
 						}
@@ -195,6 +195,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				num2++;
 			}
+			windowDisposed.RemoveRange(num + 1, windowDisposed.Count - num - 1);
 		}
 
 		internal int ResolveDisk(byte[] firstWindow, int variableMap, out int idInitialized)
