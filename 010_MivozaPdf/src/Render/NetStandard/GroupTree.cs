@@ -281,8 +281,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 						// For example, Rect [100 200 150 220] with BBox [0 0 50 20] gives scale 1
 						// by 1 and a translation of (100, 200). The BBox corner used is the one
 						// after DeployAspect.
-						double translateX = llx - bbox[0];
-						double translateY = lly - bbox[1];
+						double translateX = llx - bbox[0] * scaleX;
+						double translateY = lly - bbox[1] * scaleY;
 
 						PdfRenderingGraphicsState renderingState = new PdfRenderingGraphicsState();
 						renderingState.CTM = new PdfMatrix(scaleX, 0, 0, scaleY, translateX, translateY);
@@ -544,8 +544,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 					if (transparencyGroup != null)
 					{
 						// DeployAspect is applied to the bounds only once. With a non-normal blend
-						// it has already run in the layer branch.
-						if (state.BlendMode == PdfBlendMode.Normal)
+						// or a soft mask it has already run in the layer branch.
+						if (state.BlendMode == PdfBlendMode.Normal && state.SoftMask == null)
 						{
                             SymbolConverter.DeterminePointOrder(baseMatrix, bounds);
                         }
