@@ -71,12 +71,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private void ReadSimpleGlyph(int glyphIndex, GlyphDefinition glyph, PdfMatrix transform)
 		{
 			MemoryStream stream = this.fontData.IncreaseAspect;
-			if (glyphIndex < 0 || glyphIndex >= this.fontData.RegisterServer.Length)
+			if (glyphIndex < 0 || glyphIndex >= this.fontData.RegisterServer.Length - 1 || this.fontData.RegisterServer[glyphIndex + 1] - this.fontData.RegisterServer[glyphIndex] <= 10)
 			{
 				return;
 			}
 			this.fontData.IncreaseAspect.Seek((long)this.fontData.RegisterServer[glyphIndex], SeekOrigin.Begin);
 			short contourCount = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
+			if (contourCount <= 0)
+			{
+				return;
+			}
 			short xMin = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
 			short yMin = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
 			short xMax = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
@@ -254,8 +258,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 			}
 			while ((componentFlags & 32) != 0);
-			// These values live outside the loop. A component that does not set scale or offsets
-			// reuses those of the component before it.
+			// These values live outside the loop. They are reset to identity for each component,
+			// so a component that does not set scale or offsets uses none.
 			double xScale = 1.0;
 			double scale01 = 0.0;
 			double scale10 = 0.0;
@@ -265,6 +269,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			for (int i = 0; i < components.Count; i++)
 			{
 				component = components[i];
+				xScale = 1.0;
+				scale01 = 0.0;
+				scale10 = 0.0;
+				yScale = 1.0;
+				x = 0.0;
+				y = 0.0;
 				// Flag 2 means the arguments are x/y offsets.
 				bool hasOffsets = (component.Flags & 2) == 2;
 				if (hasOffsets)
