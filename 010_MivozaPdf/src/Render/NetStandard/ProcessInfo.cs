@@ -293,9 +293,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			while (i < sessionHeader)
 			{
-				// Uses the byte after the current one as the inverse weight, so the last pixel
-				// reads one element past the row it composites.
-				f = TemplateStream.RegisterGroup(255 - propStoreSet[windowDisposed + 1]);
+				// The single channel is its own alpha and gives the inverse weight.
+				f = TemplateStream.RegisterGroup(255 - propStoreSet[windowDisposed]);
 				// Source-over on premultiplied values: result = src + dst * (255 - srcAlpha) /
 				// 255.
 				nameCollection[i] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(nameCollection[i], f));
@@ -368,15 +367,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				f = TemplateStream.RegisterGroup(255 - propStoreSet[windowDisposed + sessionHeader - 1]);
 				i = 0;
-				// Unlike the span paths, coordinates here are passed without subtracting the
-				// surface origin.
-				firstWindow.GetPixel(variableMap, idInitialized, propStoreHeader, 128);
+				// As in the span paths, coordinates are made relative to the surface origin.
+				firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 128);
 				while (i < sessionHeader)
 				{
 					propStoreHeader[i] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(propStoreHeader[128 + i], f));
 					++i;
 				}
-				firstWindow.SetPixel(variableMap, idInitialized, propStoreHeader, 0);
+				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
 				variableMap++;
 			}
 		}
@@ -443,13 +441,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				propStoreHeader11 = TemplateStream.InsertPath(propStoreSet[windowDisposed + sessionHeader - 1], propStoreHeader);
 				propStoreHeader7 = 0;
-				int value = firstWindow.GetPixel(variableMap, idInitialized, activeWrapper, 128);
+				int value = firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, activeWrapper, 128);
 				while (propStoreHeader7 < sessionHeader)
 				{
-					activeWrapper[propStoreHeader7] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], activeWrapper[propStoreHeader7], propStoreHeader11);
+					activeWrapper[propStoreHeader7] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], activeWrapper[128 + propStoreHeader7], propStoreHeader11);
 					++propStoreHeader7;
 				}
-				firstWindow.SetPixel(variableMap, idInitialized, activeWrapper, 0);
+				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, activeWrapper, 0);
 				variableMap++;
 			}
 		}
@@ -615,11 +613,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			while (nameCollection-- > 0)
 			{
 				k = 0;
-				// Coordinates are passed as absolute positions, without subtracting the surface
-				// origins.
-				variableMap.GetPixel(propStoreSet, windowDisposed, propStoreSet4, 0);
-				int jxsGet = firstWindow.GetPixel(propStoreSet, windowDisposed, indexVSet4, 0);
-				int jxxGet = idInitialized.GetPixel(propStoreSet, windowDisposed, lengthVSet, 0);
+				// Coordinates are made relative to each surface's origin.
+				variableMap.GetPixel(propStoreSet - variableMap.X, windowDisposed - variableMap.Y, propStoreSet4, 0);
+				int jxsGet = firstWindow.GetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet4, 0);
+				int jxxGet = idInitialized.GetPixel(propStoreSet - idInitialized.X, windowDisposed - idInitialized.Y, lengthVSet, 0);
 				f1 = lengthVSet[0];
 				f1 = TemplateStream.RegisterGroup(f1);
 				f2 = TemplateStream.InsertPath(propStoreSet4[(propStoreSet4).Length - 1], f1);
@@ -630,7 +627,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					indexVSet4[k] = (byte)TemplateStream.InsertEditor(propStoreSet4[k], f1, indexVSet4[k], f2);
 					++k;
 				}
-				firstWindow.SetPixel(propStoreSet, windowDisposed, indexVSet4, 0);
+				firstWindow.SetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet4, 0);
 				propStoreSet++;
 			}
 		}
