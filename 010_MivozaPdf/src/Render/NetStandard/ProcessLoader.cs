@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             activeManager = filterToken.Ascender;
             firstLock = filterToken.Descender;
-            ViewTreeNode = (short)(activeManager - firstLock + filterToken.LineGap);
+            parentData = (short)(activeManager - firstLock + filterToken.LineGap);
 
             //If hhea ascender and descender are zero and OS/2 table is present, then use OS/2 values.
 
@@ -198,6 +198,16 @@ namespace Mivoza.Pdf.Render.NetStandard
                 previousValues.ReplaceComponent = 65536;
                 previousValues.ConnectPage = new long[1];
                 previousValues.ConnectPage[0] = originalOffset;
+            }
+            else
+            {
+                PdfNumberReader.ReadUInt(firstWindow, this.firstWindow); // version
+                uint numFonts = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
+                previousValues.ConnectPage = new long[numFonts];
+                for (int i = 0; i < numFonts; i++)
+                {
+                    previousValues.ConnectPage[i] = originalOffset + PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
+                }
             }
         }
         #endregion
@@ -469,11 +479,15 @@ namespace Mivoza.Pdf.Render.NetStandard
                                                     ushort charGlyphIndex = 0;
                                                     if (idRangeOffset[j] > 0)
                                                     {
-                                                        int index = (idRangeOffset[j] + (j + 1) * 2) / 2 - (segCountX2 + 1) + (k - start[j]) + idDelta[j];
+                                                        int index = (idRangeOffset[j] + (j + 1) * 2) / 2 - (segCountX2 + 1) + (k - start[j]);
                                                         index %= 0x10000;
                                                         if (index >= 0 && index < glyphData.Length)
                                                         {
                                                             charGlyphIndex = glyphData[index];
+                                                            if (charGlyphIndex != 0)
+                                                            {
+                                                                charGlyphIndex = (ushort)((charGlyphIndex + idDelta[j]) % 0x10000);
+                                                            }
                                                         }
                                                     }
                                                     else
