@@ -188,9 +188,9 @@ namespace Mivoza.Pdf.Render.NetStandard
                 for (var x = 0; x < width; x++)
                 {
                     // Grey maps to CMYK using black alone with zero cyan, magenta and yellow, and
-                    // the grey byte is copied to K as it stands.
+                    // K is the inverse of the grey byte.
                     targetRow[5 * x] = targetRow[5 * x + 1] = targetRow[5 * x + 2] = 0;
-                    targetRow[5 * x + 3] = sourceRow[2 * x];
+                    targetRow[5 * x + 3] = (byte)(255 - sourceRow[2 * x]);
                     targetRow[5 * x + 4] = sourceRow[2 * x + 1];
                 }
 
