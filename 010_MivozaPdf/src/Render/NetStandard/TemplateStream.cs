@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					// For dark backdrops a polynomial ((16b - 12) * b + 4) * b in 0..255 units is
 					// used instead of the square root.
-					temp = OrderCondition(OrderCondition((backdrop << 4) - 12, backdrop) + 4, backdrop);
+					temp = OrderCondition(OrderCondition((backdrop << 4) - 3060, backdrop) + 1020, backdrop);
 				}
 				else
 				{
