@@ -28,14 +28,13 @@ namespace Mivoza.Pdf.Render.NetStandard
             {
                 // Source index is the output position divided by 4, so output bytes 0 to 3 all
                 // come from gray pixel 0.
-                buffer[offset] = buffer[offset + 1] = buffer[offset + 2] = surface.Bitmap[idInitialized / 4];
-                buffer[offset + 3] = 255;
+                buffer[offset] = idInitialized % 4 == 3 ? (byte)255 : surface.Bitmap[idInitialized / 4];
 
-                // The position advances inside the loop, so a read that is not aligned to 4 bytes
-                // still moves a whole pixel.
-                idInitialized += 4;
-                count -= 4;
-                offset += 4;
+                // The position advances one byte at a time, so a read that is not aligned to 4 bytes
+                // stops exactly at the requested count.
+                idInitialized++;
+                count--;
+                offset++;
             }
          
             return availableBytes;
