@@ -102,7 +102,8 @@ namespace Mivoza.Pdf.Rendering
 
             // The caller's surface is only used to choose the output format. Setting this to null
             // makes the first page create a fresh surface of the chosen kind, and that surface is
-            // then reused for later pages.
+            // then reused for later pages. The caller's surface is put back after the last frame.
+            var callerSurface = settings.RenderingSurface;
             settings.RenderingSurface = null;
             var encoder = new Mivoza.Pdf.Imaging.Tiff.TiffEncoder(0, 0, null);
             Rendering.RenderingSurfaces.PdfRenderingSurface renderingSurface = null;
@@ -147,10 +148,10 @@ namespace Mivoza.Pdf.Rendering
                     var pageImageSize = pdfPageRenderer.GetPageImageSize(settings.DpiX, settings.DpiY);
                     var requiredBytes = (int)((pageImageSize.Width * pageImageSize.Height) * bytesPerPixel);
                     // The existing surface is reused unless the next page needs more bytes than it
-                    // holds. For example, a 100x200 surface in RGB holds 60000 bytes, so a 120x200
-                    // page (72000 bytes) forces a new surface.
+                    // holds or has a different width or height. For example, a 100x200 surface in
+                    // RGB holds 60000 bytes, so a 120x200 page (72000 bytes) forces a new surface.
                     var availableBytes = (settings.RenderingSurface.sessionHeader * settings.RenderingSurface.nameCollection) * bytesPerPixel;
-                    if (requiredBytes > availableBytes)
+                    if ((requiredBytes > availableBytes) || ((int)pageImageSize.Width != settings.RenderingSurface.sessionHeader) || ((int)pageImageSize.Height != settings.RenderingSurface.nameCollection))
                     {
                         switch (surfaceKind)
                         {
@@ -190,8 +191,8 @@ namespace Mivoza.Pdf.Rendering
                 }
 
                 encoder.Input = input;
-                // Width and height come from the surface and not from the page. A reused surface
-                // that is larger than the page gives the frame the surface's size.
+                // Width and height come from the surface and not from the page. A surface is
+                // reused only when its size matches the page.
                 encoder.Width = renderingSurface.sessionHeader;
                 encoder.Height = renderingSurface.nameCollection;
                 encoder.DpiX = (int)settings.DpiX;
@@ -201,6 +202,8 @@ namespace Mivoza.Pdf.Rendering
                 encoder.BitsPerComponent = bitsPerComponent;
                 encoder.EncodeFrame(output, frameFlags);
             }
+
+            settings.RenderingSurface = callerSurface;
         }
 
         /// <summary>
