@@ -49,6 +49,7 @@ namespace Mivoza.Pdf.Rendering
 			this.glyphDisplayContextList.AddRange(sourceState.GlyphDisplayContextList);
 
 			this.textMatrix = new PdfMatrix(sourceState.TextMatrix);
+			this.textLineMatrix = new PdfMatrix(sourceState.TextLineMatrix);
 
 			this.textRenderingModeInitialized = sourceState.textRenderingModeInitialized;
 
