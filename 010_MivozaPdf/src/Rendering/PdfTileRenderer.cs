@@ -282,9 +282,10 @@ namespace Mivoza.Pdf.Rendering
                         }
                         object obj = null;
                         // Locking on the node keeps two renderers that share a cache from scaling
-                        // the same image at the same time. The inner lock guards the dictionary
-                        // writes.
+                        // the same image at the same time. The cache lock guards every dictionary
+                        // access.
                         lock (node)
+                        lock (this.renderingCache)
                         {
                             if (!this.renderingCache.TryGetValue(node, out obj))
                             {
@@ -314,6 +315,7 @@ namespace Mivoza.Pdf.Rendering
                     case PdfRenderCommand.ClipImageMask:
                         object obj1 = null;
                         lock (node)
+                        lock (this.renderingCache)
                         {
                             if (!this.renderingCache.TryGetValue(node, out obj1))
                             {
@@ -341,6 +343,7 @@ namespace Mivoza.Pdf.Rendering
                         object obj2 = null;
                         object obj3 = null;
                         lock (node)
+                        lock (this.renderingCache)
                         {
                             if (!this.renderingCache.TryGetValue(node, out obj2))
                             {
@@ -390,6 +393,7 @@ namespace Mivoza.Pdf.Rendering
                         }
                         object obj4 = null;
                         lock (node)
+                        lock (this.renderingCache)
                         {
                             if (!this.renderingCache.TryGetValue(node, out obj4))
                             {
@@ -415,7 +419,10 @@ namespace Mivoza.Pdf.Rendering
                     case PdfRenderCommand.EndPatternTile:
                         // Patterns receive the cache so tiles can be reused across nodes. Without
                         // caching enabled, image commands clear these entries as well.
-                        this.graphicRenderer.EndPatternTile(node, this.renderingCache);
+                        lock (this.renderingCache)
+                        {
+                            this.graphicRenderer.EndPatternTile(node, this.renderingCache);
+                        }
                         break;
                     case PdfRenderCommand.RenderPattern:
                         this.graphicRenderer.RenderPattern(node, pdfMatrix, this.renderingCache);
