@@ -102,15 +102,16 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public override PdfRenderingSurface CreateCompatibleSurface(int x, int y, int width, int height, bool copyData)
 		{
-			// Grey or mask images get one channel and CMYK gets two. Everything else falls back to
-			// 32-bit ARGB. copyData is ignored here, so new surfaces always start empty.
+			// Grey or mask images get one channel and CMYK gets its own channel count. Everything
+			// else falls back to 32-bit ARGB. copyData is ignored here, so new surfaces always start
+			// empty.
 			if (this.colorSpace == null || this.channelCount == 1)
 			{
 				return new SingleChannelRenderingSurface(x, y, width, height);
 			}
 			else if (this.colorSpace.Type == PdfColorSpaceType.Cmyk)
 			{
-				return new NChannelRenderingSurface(x, y, width, height, 2);
+				return new NChannelRenderingSurface(x, y, width, height, this.channelCount);
 			}
 
 			return new PdfArgbIntRenderingSurface(x, y, width, height);
