@@ -81,13 +81,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             Byte green = (Byte)((color >> 8) & 0xFF);
             Byte blue = (Byte)(color & 0xFF);
 
-            // Bytes are filled in red, green, blue order, while GetPixel and SetPixel treat offset
-            // 0 as blue.
+            // Bytes are filled in blue, green, red order, matching GetPixel and SetPixel, which
+            // treat offset 0 as blue.
             for (Int32 i = 0; i < _buffer.Length; i += 3)
             {
-                _buffer[i] = red;
+                _buffer[i] = blue;
                 _buffer[i + 1] = green;
-                _buffer[i + 2] = blue;
+                _buffer[i + 2] = red;
             }
         }
 
