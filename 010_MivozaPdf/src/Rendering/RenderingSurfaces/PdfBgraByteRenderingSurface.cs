@@ -101,10 +101,10 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
             for (Int32 i = 0; i < _buffer.Length; i += 4)
             {
-                _buffer[i] = alpha;
-                _buffer[i + 1] = red;
-                _buffer[i + 2] = green;
-                _buffer[i + 3] = blue;
+                _buffer[i] = blue;
+                _buffer[i + 1] = green;
+                _buffer[i + 2] = red;
+                _buffer[i + 3] = alpha;
             }
         }
 

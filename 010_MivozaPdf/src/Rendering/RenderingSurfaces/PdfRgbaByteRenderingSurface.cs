@@ -75,18 +75,18 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void Clear(int color)
         {
-            // The int is split from its high byte down, so 0x11223344 fills each pixel as
-            // 11,22,33,44.
+            // The int is ARGB and is stored in R, G, B, A order, so 0x11223344 fills each pixel as
+            // 22,33,44,11.
             byte c0 = (byte) ((color >> 24) & 255);
             byte c1 = (byte) ((color >> 16) & 255);
             byte c2 = (byte) ((color >> 8) & 255);
             byte c3 = (byte) ((color) & 255);
             for (int i = 0; i < bitmap.Length; i += 4)
             {
-                bitmap[i] = c0;
-                bitmap[i + 1] = c1;
-                bitmap[i + 2] = c2;
-                bitmap[i + 3] = c3;
+                bitmap[i] = c1;
+                bitmap[i + 1] = c2;
+                bitmap[i + 2] = c3;
+                bitmap[i + 3] = c0;
             }
         }
 
