@@ -107,9 +107,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override PdfRenderingSurface ReplaceServer()
         {
-            // The clone is built as 0 x 0 and then pointed at the same array, so writes through
-            // either surface show in both.
-            return new PdfBgraIntRenderingSurface(0, 0) { _buffer = _buffer };
+            // The clone takes this surface's bounds and size and points at the same array, so
+            // writes through either surface show in both.
+            return new PdfBgraIntRenderingSurface(_buffer, Bounds.X1, Bounds.Y1, Width, Height);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
