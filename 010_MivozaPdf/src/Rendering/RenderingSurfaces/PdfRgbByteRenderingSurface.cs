@@ -66,9 +66,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 {
                     for (int i = 0; i < width; i++)
                     {
-                        // Unlike the other surfaces, x and y are used directly here, without
+                        // As in the other surfaces, x and y are made local by
                         // subtracting Bounds.X1/Y1.
-                        p = 3 * ((j + y) * sessionHeader + (i + x));
+                        p = 3 * ((j + y - (int) Bounds.Y1) * sessionHeader + (i + x - (int) Bounds.X1));
                         q = (j * width + i) * 4;
 
                         surface.Bitmap[q] = bitmap[p];
