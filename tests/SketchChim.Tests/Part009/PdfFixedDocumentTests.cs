@@ -1,4 +1,7 @@
+using System.Globalization;
 using System.IO;
+using System.Text;
+using System.Threading;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Graphics;
 using Xunit;
@@ -46,6 +49,34 @@ namespace SketchChim.Tests.Part009
             Assert.Contains(" c\n", file);
             Assert.Contains(" Do\n", file);
             Assert.EndsWith("%%EOF\r\n", file);
+        }
+
+        [Fact]
+        public void Type1FontMetricsWithDecimalsReadTheSameUnderAGermanCulture()
+        {
+            const string Afm = "StartFontMetrics 4.1\nFontName Ofenrohr-Italic\nItalicAngle -12.5\nFontBBox -170.5 -225 1116 931\n" +
+                "StartCharMetrics 2\nC 32 ; WX 277.5 ; N space ;\nC 65 ; WX 667 ; N A ;\nEndCharMetrics\nEndFontMetrics\n";
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            PdfType1Font font;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                font = PdfType1Font.CreateWithAfmMetrics(new MemoryStream(Encoding.ASCII.GetBytes(Afm)), null, 10, false);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            page.Graphics.DrawString("A A", font, new PdfBrush(), 50, 50);
+
+            string file = PdfTestFiles.SaveToText(document);
+
+            Assert.Contains("/ItalicAngle -12.5", file);
+            Assert.Contains("/FontBBox [-170.5 ", file);
+            Assert.Contains(" 277.5 ", file);
         }
     }
 }

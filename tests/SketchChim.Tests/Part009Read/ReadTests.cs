@@ -194,6 +194,18 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void TextAfterHorizontallyScaledTextStartsWhereThatEnds()
+        {
+            // Helvetica A and B are 667 wide: at size 10 and 50% scaling "AB" ends at 26.67, and
+            // the TJ adjustment of -1000 after it adds 5 more.
+            PdfTextFragment[] fragments = new PdfContentExtractor(new PdfFixedDocument(Data("hscale.pdf")).Pages[0]).ExtractTextFragments().ToArray();
+
+            Assert.Equal(new[] { "AB", "CD", "AB", "CD" }, fragments.Select(f => f.Text));
+            Assert.Equal(26.67, fragments[1].FragmentCorners[0].X, 2);
+            Assert.Equal(31.67, fragments[3].FragmentCorners[0].X, 2);
+        }
+
+        [Fact]
         public void RedactedTextIsGoneFromTheSavedFile()
         {
             PdfFixedDocument document = new PdfFixedDocument(Data("form.pdf"));
