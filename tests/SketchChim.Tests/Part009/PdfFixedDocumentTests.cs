@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
 using Xunit;
 
@@ -49,6 +50,22 @@ namespace SketchChim.Tests.Part009
             Assert.Contains(" c\n", file);
             Assert.Contains(" Do\n", file);
             Assert.EndsWith("%%EOF\r\n", file);
+        }
+
+        [Fact]
+        public void PngTransparencyBecomesASoftMaskWithOneValuePerPixel()
+        {
+            Assert.Equal(new byte[] { 0, 255, 128, 255, 128, 128, 0, 0 }, SoftMask(PdfTestFiles.IndexedPng));
+            // 16-bit alpha keeps its high byte.
+            Assert.Equal(new byte[] { 0x80, 0xFF }, SoftMask(PdfTestFiles.Rgba16Png));
+        }
+
+        private static byte[] SoftMask(byte[] png)
+        {
+            PdfCosStream mask = new PdfPngImage(new MemoryStream(png)).CosDictionary["/SMask"] as PdfCosStream;
+            MemoryStream decoded = new MemoryStream();
+            mask.DecodedStream.CopyTo(decoded);
+            return decoded.ToArray();
         }
 
         [Fact]
