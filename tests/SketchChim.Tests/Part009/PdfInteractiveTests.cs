@@ -85,6 +85,37 @@ namespace SketchChim.Tests.Part009
             PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(file)));
 
             Assert.Equal("app.alert('Hallo');", (loaded.OpenAction as PdfJavaScriptAction).Script);
+
+            // The same for a document-level script block.
+            document = new PdfFixedDocument();
+            document.Pages.Add(new PdfPage());
+            PdfJavaScriptBlock block = new PdfJavaScriptBlock("this.getField('Kehrbezirk').value = 'Nord';");
+            block.Name = "Init";
+            block.SourceCode = "app.alert('Hallo');";
+            document.JavaScriptBlocks.Add(block);
+
+            file = PdfTestFiles.SaveToText(document);
+            loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(file)));
+
+            Assert.Equal("app.alert('Hallo');", loaded.JavaScriptBlocks["Init"].SourceCode);
+        }
+
+        [Fact]
+        public void AttachmentDatesAreKeptWhenTheDocumentIsLoaded()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add(new PdfPage());
+            PdfDocumentFileAttachment attachment = new PdfDocumentFileAttachment(Encoding.ASCII.GetBytes("data.sc"));
+            attachment.FileName = "data.sc";
+            attachment.CreationDate = new DateTime(2020, 5, 4, 3, 2, 1);
+            attachment.ModifyDate = new DateTime(2021, 6, 5, 4, 3, 2);
+            document.FileAttachments.Add(attachment);
+
+            string file = PdfTestFiles.SaveToText(document);
+            PdfDocumentFileAttachment loaded = new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(file))).FileAttachments[0];
+
+            Assert.Equal(new DateTime(2020, 5, 4, 3, 2, 1), loaded.CreationDate);
+            Assert.Equal(new DateTime(2021, 6, 5, 4, 3, 2), loaded.ModifyDate);
         }
     }
 }

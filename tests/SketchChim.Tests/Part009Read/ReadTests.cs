@@ -45,6 +45,20 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void EditedAndAddedJavaScriptBlocksOfALoadedDocumentReadBackAfterSaving()
+        {
+            PdfFixedDocument document = new PdfFixedDocument(Data("form.pdf"));
+            document.JavaScriptBlocks["Init"].SourceCode = "app.alert('Kehrtag');";
+            PdfJavaScriptBlock added = new PdfJavaScriptBlock("app.beep(0);");
+            document.JavaScriptBlocks.Add(added);
+
+            Assert.Same(added, document.JavaScriptBlocks[added.Name]);
+            PdfFixedDocument loaded = SaveAndLoad(document);
+            Assert.Equal("app.alert('Kehrtag');", loaded.JavaScriptBlocks["Init"].SourceCode);
+            Assert.Equal("app.beep(0);", loaded.JavaScriptBlocks[added.Name].SourceCode);
+        }
+
+        [Fact]
         public void FilledFieldsReadBackAfterSaving()
         {
             PdfFixedDocument document = new PdfFixedDocument(Data("form.pdf"));
@@ -57,6 +71,19 @@ namespace SketchChim.Tests.Part009Read
             Assert.Equal("Huber", (loaded.Form.Fields["Name"] as PdfTextBoxField).Text);
             Assert.True((loaded.Form.Fields["Paid"] as PdfCheckBoxField).Checked);
             Assert.Equal("Wood", (loaded.Form.Fields["Fuel"] as PdfListBoxField).SelectedItem.Value);
+        }
+
+        [Fact]
+        public void HiddenFieldIsLeftOutWhenTheFieldsAreFlattened()
+        {
+            PdfFixedDocument document = new PdfFixedDocument(Data("form.pdf"));
+            (document.Form.Fields["Name"].Widgets[0] as PdfFieldWidget).Visibility = PdfFieldWidgetVisibility.Hidden;
+            document.Form.FlattenFields();
+
+            string text = new PdfContentExtractor(SaveAndLoad(document).Pages[0]).ExtractText();
+
+            Assert.DoesNotContain("Meier", text);
+            Assert.Contains("Gas", text);
         }
 
         [Fact]
@@ -168,6 +195,24 @@ namespace SketchChim.Tests.Part009Read
         public void CompositeFontTextIsReadThroughItsToUnicodeMap()
         {
             Assert.Equal("Ruvv", new PdfContentExtractor(new PdfFixedDocument(Data("tounicode.pdf")).Pages[0]).ExtractText());
+        }
+
+        [Fact]
+        public void TextIsReadThroughDifferencesOnABaseEncodingWithoutATable()
+        {
+            Assert.Equal("Kehr", new PdfContentExtractor(new PdfFixedDocument(Data("baseencoding.pdf")).Pages[0]).ExtractText());
+        }
+
+        [Fact]
+        public void StringsLongerThanTheTokenBufferLeaveTheFollowingTextReadable()
+        {
+            string[] lines = new PdfContentExtractor(new PdfFixedDocument(Data("longstrings.pdf")).Pages[0]).ExtractText().Split(new[] { "\r\n" }, System.StringSplitOptions.None);
+
+            Assert.Equal(4, lines.Length);
+            Assert.StartsWith("xxxx", lines[0]);
+            Assert.Equal("Nord", lines[1]);
+            Assert.StartsWith("yyyy", lines[2]);
+            Assert.Equal("Sued", lines[3]);
         }
 
         [Fact]
