@@ -112,6 +112,12 @@ namespace SketchChim.Tests.Part010
             Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(paints, 15, 195));
             Assert.Equal(new byte[] { 255, 0, 255, 255 }, Pixel(paints, 125, 150));
             Assert.Equal(new byte[] { 0, 255, 255, 255 }, Pixel(paints, 175, 150));
+
+            // An exponential function without C1 ends at the default C1 of 1: the gray shading of
+            // Data/exponential.pdf rises from black to white across the page.
+            var exponential = new PdfPageRenderer(Data("exponential.pdf").Pages[0]).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+            Assert.InRange(Pixel(exponential, 20, 100)[0], 15, 35);
+            Assert.InRange(Pixel(exponential, 180, 100)[0], 220, 240);
         }
 
         [Fact]
