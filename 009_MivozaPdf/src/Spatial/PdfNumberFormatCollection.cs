@@ -60,9 +60,13 @@ namespace Mivoza.Pdf.Spatial
 
 		protected override void SetItem(int index, PdfNumberFormat viewport)
 		{
-			// Replacing an item does not update the backing array, so the array still holds the
-			// old dictionary.
+			// The old dictionary is replaced in the backing array at its own position.
+			int cosIndex = cosArray.IndexOf(this[index].CosDictionary);
 			base.SetItem(index, viewport);
+			if (cosIndex == -1)
+				cosArray.Add(viewport.CosDictionary);
+			else
+				cosArray[cosIndex] = viewport.CosDictionary;
 		}
 
 		protected override void RemoveItem(int index)
