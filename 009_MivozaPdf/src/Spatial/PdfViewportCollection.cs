@@ -82,8 +82,19 @@ namespace Mivoza.Pdf.Spatial
 		/// <param name="viewport">A viewport.</param>
 		protected override void SetItem(int index, PdfViewport viewport)
 		{
-			// Only the list is replaced; the array still holds the old viewport's dictionary.
+			// The old viewport's dictionary in the array is replaced by the new one.
+			int arrayIndex = _viewportArray.IndexOf(this[index].ReplaceComponent);
+
 			base.SetItem(index, viewport);
+
+			if (arrayIndex == -1)
+			{
+				_viewportArray.Add(viewport.ReplaceComponent);
+			}
+			else
+			{
+				_viewportArray[arrayIndex] = viewport.ReplaceComponent;
+			}
 		}
 
 		/// <summary>
