@@ -59,6 +59,15 @@ namespace SketchChim.Tests.Part009Read
 
             Assert.DoesNotContain(" rg", content);
             Assert.Contains(" g", content);
+
+            // A compressed inline image is written back decoded, in gray.
+            document = new PdfFixedDocument(Data("inline.pdf"));
+            new PdfPageTransformer(document.Pages[0]).ApplyTransform(new PdfConvertToGrayTransform());
+
+            content = PageContent(new PdfFixedDocument(Saved(document)).Pages[0]);
+
+            Assert.Contains("/ColorSpace /DeviceGray", content);
+            Assert.DoesNotContain("/Filter", content);
         }
 
         [Fact]
@@ -77,18 +86,33 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void PdfAFormatterChecksAPageUnderANestedPageTreeNode()
+        {
+            // The page fills in RGB, and the document has no output intent.
+            PdfFixedDocument document = new PdfFixedDocument(Data("pagetree.pdf"));
+            document.XmpMetadata = new PdfXmpMetadata();
+
+            PdfAAggregateException error = Assert.Throws<PdfAAggregateException>(() => PdfAFormatter.Save(document, new MemoryStream(), PdfAFormat.PdfA1b));
+
+            Assert.Contains(error.InnerExceptions, e => e.ErrorCode == PdfAError.RgbCmykMixIsNotAllowed);
+        }
+
+        [Fact]
         public void PortfolioItemsReadBack()
         {
             PdfPortfolio portfolio = new PdfPortfolio();
             PdfPortfolioItem item = new PdfPortfolioItem();
             item.FileName = "plan.txt";
             item.Payload = Encoding.ASCII.GetBytes("chimney plan");
+            item.CreationDate = new System.DateTime(2020, 5, 4, 3, 2, 1);
             portfolio.Items.Add(item);
 
             PdfPortfolio loaded = new PdfPortfolio(Saved(portfolio));
 
             Assert.Equal("plan.txt", loaded.Items[0].FileName);
             Assert.Equal("chimney plan", Encoding.ASCII.GetString(loaded.Items[0].Payload));
+            // Loading keeps the stored date.
+            Assert.Equal(new System.DateTime(2020, 5, 4, 3, 2, 1), loaded.Items[0].CreationDate);
         }
 
         [Fact]

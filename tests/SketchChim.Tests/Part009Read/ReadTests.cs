@@ -278,5 +278,24 @@ namespace SketchChim.Tests.Part009Read
             Assert.Equal(89.48, kept[2].FragmentCorners[0].X, 2);
             Assert.Equal(120, kept[2].FragmentCorners[0].Y, 2);
         }
+
+        [Fact]
+        public void TextDrawnOnAPageLoadedAgainIsRedactedAndTheRedactionAnnotationRemoved()
+        {
+            // Saved and loaded twice, the page's content is many streams that are read joined.
+            PdfFixedDocument document = SaveAndLoad(new PdfFixedDocument(Data("redact.pdf")));
+            PdfPage page = document.Pages[0];
+            page.Graphics.DrawString("Schornstein", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(new PdfRgbColor(0, 0, 0)), 20, 180);
+            PdfRedactionAnnotation annotation = new PdfRedactionAnnotation();
+            page.Annotations.Add(annotation);
+            annotation.VisualRectangle = new PdfVisualRectangle(10, 170, 200, 20);
+            new PdfContentRedactor(page).RedactAnnotations();
+
+            PdfFixedDocument loaded = SaveAndLoad(document);
+
+            Assert.DoesNotContain("Schornstein", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
+            Assert.Contains("Kehrbezirk Nord", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
+            Assert.Empty(loaded.Pages[0].Annotations);
+        }
     }
 }
