@@ -121,6 +121,22 @@ namespace SketchChim.Tests.Part010
         }
 
         [Fact]
+        public void HalfAlphaShadingAndScaledAppearanceAreDrawnWhereAndHowTheyShould()
+        {
+            // Data/alpha.pdf (made by make_alpha.py): a red shading painted with sh at fill alpha
+            // 0.5 over white, and an appearance whose BBox [10 10 60 30] is mapped, scaled by 2,
+            // onto the annotation's Rect [100 20 200 60].
+            var surface = new PdfPageRenderer(Data("alpha.pdf").Pages[0]).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+
+            var shading = Pixel(surface, 50, 50);
+            Assert.Equal(255, shading[0]);
+            Assert.InRange(shading[1], 120, 135);
+            Assert.Equal(new byte[] { 0, 0, 255, 255 }, Pixel(surface, 105, 160));
+            Assert.Equal(new byte[] { 0, 0, 255, 255 }, Pixel(surface, 195, 160));
+            Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(surface, 150, 185));
+        }
+
+        [Fact]
         public void QuarterTurnedPageIsDrawnTurned()
         {
             var document = new PdfFixedDocument();
