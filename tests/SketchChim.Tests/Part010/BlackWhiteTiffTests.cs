@@ -22,7 +22,12 @@ namespace SketchChim.Tests.Part010
             page.Height = 200;
             page.Graphics.DrawRectangle(new PdfBrush(new PdfRgbColor(0, 0, 0)), 30, 60, 100, 80);
             var tiff = new MemoryStream();
-            new PdfDocumentRenderer(document).ConvertToMultipageImage(new PdfRendererSettings { DpiX = 72, DpiY = 72, RenderingSurface = new PdfBlackWhiteByteRenderingSurface() }, tiff);
+            var settings = new PdfRendererSettings { DpiX = 72, DpiY = 72, RenderingSurface = new PdfBlackWhiteByteRenderingSurface() };
+            new PdfDocumentRenderer(document).ConvertToMultipageImage(settings, tiff);
+            // A second export with the same settings is black-and-white again.
+            var again = new MemoryStream();
+            new PdfDocumentRenderer(document).ConvertToMultipageImage(settings, again);
+            Assert.Equal(tiff.ToArray(), again.ToArray());
 
             // The first IFD's compression (4, group 4) and its single strip.
             var reader = new BinaryReader(new MemoryStream(tiff.ToArray()));

@@ -156,6 +156,46 @@ namespace SketchChim.Tests.Part010
         }
 
         [Fact]
+        public void HalfTurnedPageKeepsWhatLiesUnderAClip()
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Width = 200;
+            page.Height = 100;
+            page.Graphics.DrawRectangle(new PdfBrush(new PdfRgbColor(255, 0, 0)), 0, 0, 40, 100);
+            page.Graphics.SaveGraphicsState();
+            // A triangle, so the clip is not a plain box; the fill covers only its right tip.
+            var clip = new PdfPath();
+            clip.StartSubpath(20, 10);
+            clip.AddLineTo(80, 10);
+            clip.AddLineTo(20, 70);
+            clip.CloseSubpath();
+            page.Graphics.SetClip(clip);
+            page.Graphics.DrawRectangle(new PdfBrush(new PdfRgbColor(0, 255, 0)), 50, 0, 100, 100);
+            page.Graphics.RestoreGraphicsState();
+            page.Rotation = 180;
+            var surface = new PdfPageRenderer(page).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+            // The clip's copy of what lies below starts left of and above the page origin, as the
+            // turned surface does.
+            Assert.Equal(new byte[] { 255, 0, 0, 255 }, Pixel(surface, 30, 20));
+            Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(surface, 45, 20));
+            Assert.Equal(new byte[] { 0, 255, 0, 255 }, Pixel(surface, 60, 15));
+        }
+
+        [Fact]
+        public void ByteSurfacesAreClearedWithTheBackgroundColor()
+        {
+            var page = Document(1).Pages[0];
+            foreach (var target in new PdfRenderingSurface[] { new PdfBgrByteRenderingSurface(200, 200), new PdfBgraByteRenderingSurface(200, 200), new PdfRgbaByteRenderingSurface(200, 200) })
+            {
+                // BackgroundColor is ARGB: opaque azure.
+                var surface = new PdfPageRenderer(page).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72, BackgroundColor = unchecked((int)0xFF0080FF), RenderingSurface = target });
+                Assert.Equal(new byte[] { 0, 128, 255, 255 }, Pixel(surface, 97, 100));
+                Assert.Equal(new byte[] { 255, 0, 0, 255 }, Pixel(surface, 20, 100));
+            }
+        }
+
+        [Fact]
         public void GrayscaleAndDitheredBlackWhiteSurfacesAndTiff()
         {
             var page = Document(1).Pages[0];
@@ -192,6 +232,41 @@ namespace SketchChim.Tests.Part010
             new PdfTileRenderer().RenderTile(1, tile, new Mivoza.Pdf.Rendering.Core.BoundingBox(0, 0, 200, 200), box, box, 100, 75, 50, 50, 1, renderList);
             // Tile pixel (20, 25) is page pixel (120, 100), inside the clipped green box.
             Assert.Equal(unchecked((int)0xFF00FF00), tile[25 * 50 + 20]);
+        }
+
+        [Fact]
+        public void DocumentRendererGivesEachFrameItsPageSize()
+        {
+            // The second page needs fewer bytes than the first page's surface holds.
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Width = 200;
+            document.Pages[0].Height = 200;
+            document.Pages.Add().Width = 100;
+            document.Pages[1].Height = 300;
+            var tiff = new MemoryStream();
+            new PdfDocumentRenderer(document).ConvertToMultipageImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 }, tiff);
+
+            // Width and height (tags 256 and 257) of each IFD in turn.
+            var sizes = new System.Collections.Generic.List<string>();
+            var reader = new BinaryReader(new MemoryStream(tiff.ToArray()));
+            reader.BaseStream.Position = 4;
+            for (int next = reader.ReadInt32(); next != 0; next = reader.ReadInt32())
+            {
+                reader.BaseStream.Position = next;
+                int entries = reader.ReadInt16(), width = 0, height = 0;
+                for (int i = 0; i < entries; i++)
+                {
+                    int tag = reader.ReadUInt16(), type = reader.ReadInt16();
+                    reader.ReadInt32();
+                    int value = type == 3 ? reader.ReadInt32() & 0xFFFF : reader.ReadInt32();
+                    if (tag == 0x100) width = value;
+                    if (tag == 0x101) height = value;
+                }
+
+                sizes.Add(width + "x" + height);
+            }
+
+            Assert.Equal(new[] { "200x200", "100x300" }, sizes);
         }
 
         [Fact]
