@@ -4,13 +4,13 @@
 # form-broken.pdf: form.pdf with its startxref pointing nowhere (offset 99)
 # form-xmp-aes256.pdf: qpdf --encrypt user owner 256 -- form-xmp.pdf form-xmp-aes256.pdf (qpdf compresses the XMP)
 import zlib
-from pdfwriter import write
+from pdfwriter import write, stream
 objs = {}
 objs[1] = b"<< /Type /Catalog /Pages 2 0 R /AcroForm 8 0 R /Names << /JavaScript 12 0 R >> >>"
 objs[2] = b"<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 300 200] >>"
 objs[3] = b"<< /Type /Page /Parent 2 0 R /Resources << /Font << /F1 5 0 R >> /XObject << /Im1 13 0 R >> >> /Contents 4 0 R /Annots [9 0 R 10 0 R 11 0 R 14 0 R] >>"
 content = b"BT /F1 12 Tf 20 150 Td (Hello Chimney) Tj ET q 20 0 0 20 200 20 cm /Im1 Do Q"
-objs[4] = b"<< /Length %d >>\nstream\n" % len(content) + content + b"\nendstream"
+objs[4] = stream(b"<<", content)
 objs[5] = b"<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>"
 objs[6] = b"<< /Title (Sweep form) /Author (SketchChim) /Producer (handmade) >>"
 objs[7] = b"<< /Font << /Helv 5 0 R >> >>"
@@ -21,7 +21,7 @@ objs[11] = b"<< /Type /Annot /Subtype /Widget /FT /Ch /T (Fuel) /Opt [(Oil) (Gas
 objs[12] = b"<< /Names [(Init) << /S /JavaScript /JS (app.alert\\('hi'\\);) >>] >>"
 img = bytes([255,0,0, 0,255,0, 0,0,255, 255,255,255])
 cimg = zlib.compress(img)
-objs[13] = b"<< /Type /XObject /Subtype /Image /Width 2 /Height 2 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /FlateDecode /Length %d >>\nstream\n" % len(cimg) + cimg + b"\nendstream"
+objs[13] = stream(b"<< /Type /XObject /Subtype /Image /Width 2 /Height 2 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /FlateDecode", cimg)
 objs[14] = b"<< /Type /Annot /Subtype /Text /Rect [250 150 270 170] /Contents (Check the chimney) /P 3 0 R >>"
 objs[15] = b"<< /Type /XObject /Subtype /Form /BBox [0 0 15 15] /Length 15 >>\nstream\n0 0 15 15 re f\nendstream"
 objs[16] = b"<< /Type /XObject /Subtype /Form /BBox [0 0 15 15] /Length 0 >>\nstream\n\nendstream"
@@ -29,5 +29,5 @@ write("form.pdf", objs, trailer=b" /Info 6 0 R")
 # form-xmp.pdf: the catalog also holds an open action and XMP metadata.
 objs[1] = objs[1][:-3] + b" /OpenAction << /S /JavaScript /JS (app.alert\\('open'\\);) >> /Metadata 17 0 R >>"
 xmp = b'<?xpacket begin="" id="W5M0MpCehiHzreSzNTczkc9d"?><x:xmpmeta xmlns:x="adobe:ns:meta/"><rdf:RDF xmlns:rdf="http://www.w3.org/1999/02/22-rdf-syntax-ns#"/></x:xmpmeta><?xpacket end="w"?>'
-objs[17] = b"<< /Type /Metadata /Subtype /XML /Length %d >>\nstream\n" % len(xmp) + xmp + b"\nendstream"
+objs[17] = stream(b"<< /Type /Metadata /Subtype /XML", xmp)
 write("form-xmp.pdf", objs, trailer=b" /Info 6 0 R")

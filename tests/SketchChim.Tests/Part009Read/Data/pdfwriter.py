@@ -11,3 +11,7 @@ def write(name, objs, version=b"1.4", trailer=b""):
         out += b"%010d 00000 n \n" % offs[n]
     out += b"trailer\n<< /Size %d /Root 1 0 R%s >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs) + 1, trailer, x)
     open(name, "wb").write(out)
+
+# A stream object: the dictionary's opening entries in head, then /Length and the data.
+def stream(head, data):
+    return head + b" /Length %d >>\nstream\n" % len(data) + data + b"\nendstream"

@@ -3,9 +3,7 @@
 # appearance BBox [10 10 60 30] is filled blue and mapped onto Rect [100 20 200 60], scaled by 2.
 import os, sys
 sys.path.insert(0, os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "..", "Part009Read", "Data"))
-from pdfwriter import write
-def stream(head, data):
-    return head + b" /Length %d >>\nstream\n" % len(data) + data + b"\nendstream"
+from pdfwriter import write, stream
 objs = {}
 objs[1] = b"<< /Type /Catalog /Pages 2 0 R >>"
 objs[2] = b"<< /Type /Pages /Kids [3 0 R] /Count 1 >>"

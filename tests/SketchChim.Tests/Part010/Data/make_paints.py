@@ -4,9 +4,7 @@
 # square in each 20 x 20 tile, blue from an indexed space) and a 2 x 1 indexed image (magenta, cyan).
 import os, sys
 sys.path.insert(0, os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "..", "Part009Read", "Data"))
-from pdfwriter import write
-def stream(head, data):
-    return head + b" /Length %d >>\nstream\n" % len(data) + data + b"\nendstream"
+from pdfwriter import write, stream
 objs = {}
 objs[1] = b"<< /Type /Catalog /Pages 2 0 R >>"
 objs[2] = b"<< /Type /Pages /Kids [3 0 R] /Count 1 >>"
