@@ -16,45 +16,31 @@ namespace Mivoza.Pdf.NetStandard
             this.buffer = new byte[8];
         }
 
-        private void ReadFully(int count)
-        {
-            int offset = 0;
-            while (offset < count)
-            {
-                int read = this.BaseStream.Read(this.buffer, offset, count - offset);
-                if (read <= 0)
-                {
-                    throw new EndOfStreamException();
-                }
-                offset += read;
-            }
-        }
-
         internal override short ReadInt16()
         {
             // Read is repeated until both bytes arrive. If the stream ends first, an
             // EndOfStreamException is thrown.
-            this.ReadFully(2);
+            this.ReadFully(this.buffer, 2);
             // the cast wraps: FE FF gives -2.
             return (short)((int)this.buffer[0] + (int)this.buffer[1] * 256);
         }
 
         internal override ushort ReadUInt16()
         {
-            this.ReadFully(2);
+            this.ReadFully(this.buffer, 2);
             return (ushort)((int)this.buffer[0] + (int)this.buffer[1] * 256);
         }
 
         internal override int ReadInt32()
         {
-            this.ReadFully(4);
+            this.ReadFully(this.buffer, 4);
             // unchecked int arithmetic wraps: FF FF FF FF gives -1.
             return (int)this.buffer[0] + (int)this.buffer[1] * 256 + (int)this.buffer[2] * 256 * 256 + (int)this.buffer[3] * 256 * 256 * 256;
         }
 
 		internal override uint ReadUInt32()
 		{
-			this.ReadFully(4);
+			this.ReadFully(this.buffer, 4);
 			return (uint)this.buffer[0] + (uint)this.buffer[1] * 256U + (uint)this.buffer[2] * 256U * 256U + (uint)this.buffer[3] * 256U * 256U * 256U;
 		}
 	}

@@ -60,6 +60,24 @@ namespace Mivoza.Pdf.NetStandard
 			return array;
 		}
 
+		/// <summary>
+		/// fills the first count bytes of buffer, repeating Read until they arrive. If the stream
+		/// ends first, an EndOfStreamException is thrown.
+		/// </summary>
+		protected void ReadFully(byte[] buffer, int count)
+		{
+			int offset = 0;
+			while (offset < count)
+			{
+				int read = this.stream.Read(buffer, offset, count - offset);
+				if (read <= 0)
+				{
+					throw new EndOfStreamException();
+				}
+				offset += read;
+			}
+		}
+
 		internal virtual short ReadInt16()
 		{
 			return -1;
