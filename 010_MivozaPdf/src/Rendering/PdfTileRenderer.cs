@@ -281,21 +281,17 @@ namespace Mivoza.Pdf.Rendering
                             break;
                         }
                         object obj = null;
-                        // Locking on the node keeps two renderers that share a cache from scaling
-                        // the same image at the same time. The cache lock guards every dictionary
-                        // access.
-                        lock (node)
+                        // The cache lock is held over the lookup, the scaling and the store, so two
+                        // renderers that share a cache never scale the same image at the same time
+                        // or meet a half-written dictionary.
                         lock (this.renderingCache)
                         {
                             if (!this.renderingCache.TryGetValue(node, out obj))
                             {
                                 pdfMatrix1 = new PdfMatrix(pdfMatrix);
                                 obj = this.GraphicRenderer.ScaleImage(node, pdfMatrix, pdfMatrix1);
-                                lock (this.renderingCache)
-                                {
-                                    this.renderingCache[node] = obj;
-                                    this.renderingCache[obj] = pdfMatrix1;
-                                }
+                                this.renderingCache[node] = obj;
+                                this.renderingCache[obj] = pdfMatrix1;
                             }
                             // The second lookup is keyed by the scaled image, returning the matrix
                             // that came from scaling it.
@@ -314,18 +310,14 @@ namespace Mivoza.Pdf.Rendering
                     // stays correct when images are hidden.
                     case PdfRenderCommand.ClipImageMask:
                         object obj1 = null;
-                        lock (node)
                         lock (this.renderingCache)
                         {
                             if (!this.renderingCache.TryGetValue(node, out obj1))
                             {
                                 pdfMatrix1 = new PdfMatrix(pdfMatrix);
                                 obj1 = this.GraphicRenderer.ScaleClipImageMask(node, pdfMatrix, pdfMatrix1);
-                                lock (this.renderingCache)
-                                {
-                                    this.renderingCache[node] = obj1;
-                                    this.renderingCache[obj1] = pdfMatrix1;
-                                }
+                                this.renderingCache[node] = obj1;
+                                this.renderingCache[obj1] = pdfMatrix1;
                             }
                             pdfMatrix1 = (PdfMatrix)this.renderingCache[obj1];
                             if (!this.isCachingEnabled)
@@ -342,7 +334,6 @@ namespace Mivoza.Pdf.Rendering
                         }
                         object obj2 = null;
                         object obj3 = null;
-                        lock (node)
                         lock (this.renderingCache)
                         {
                             if (!this.renderingCache.TryGetValue(node, out obj2))
@@ -367,13 +358,10 @@ namespace Mivoza.Pdf.Rendering
                                     DisplayItem = graphicImage1
                                 };
                                 obj3 = this.GraphicRenderer.ScaleClipImageMask(pdfRenderNode1, pdfMatrix, pdfMatrix2);
-                                lock (this.renderingCache)
-                                {
-                                    this.renderingCache[node] = obj2;
-                                    // The mask's matrix and the scaled mask are stored under the
-                                    // scaled image, so one cache hit restores all three.
-                                    this.renderingCache[obj2] = new object[] { pdfMatrix1, pdfMatrix2, obj3 };
-                                }
+                                this.renderingCache[node] = obj2;
+                                // The mask's matrix and the scaled mask are stored under the
+                                // scaled image, so one cache hit restores all three.
+                                this.renderingCache[obj2] = new object[] { pdfMatrix1, pdfMatrix2, obj3 };
                             }
                             object[] item = (object[])this.renderingCache[obj2];
                             pdfMatrix1 = (PdfMatrix)item[0];
@@ -392,18 +380,14 @@ namespace Mivoza.Pdf.Rendering
                             break;
                         }
                         object obj4 = null;
-                        lock (node)
                         lock (this.renderingCache)
                         {
                             if (!this.renderingCache.TryGetValue(node, out obj4))
                             {
                                 pdfMatrix1 = new PdfMatrix(pdfMatrix);
                                 obj4 = this.GraphicRenderer.ScaleImageMask(node, pdfMatrix, pdfMatrix1);
-                                lock (this.renderingCache)
-                                {
-                                    this.renderingCache[node] = obj4;
-                                    this.renderingCache[obj4] = pdfMatrix1;
-                                }
+                                this.renderingCache[node] = obj4;
+                                this.renderingCache[obj4] = pdfMatrix1;
                             }
                             pdfMatrix1 = (PdfMatrix)this.renderingCache[obj4];
                             if (!this.isCachingEnabled)
