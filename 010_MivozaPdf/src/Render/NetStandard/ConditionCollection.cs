@@ -4,18 +4,16 @@ using Mivoza.Pdf.Rendering.RenderingSurfaces;
 namespace Mivoza.Pdf.Render.NetStandard
 {
     /// <summary>
-    /// Streams a packed-int RGBA surface as bytes, keeping the byte and pixel cursors across calls.
+    /// Streams a packed-int RGBA surface as bytes, finding the byte and pixel cursors from the
+    /// position.
     /// </summary>
     internal class ConditionCollection : ContextFactory
     {
         private byte[] shifts;
-        private int byteIndex;
-        private int pixelIndex;
 
         internal ConditionCollection(PdfRgbaIntRenderingSurface surface)
             : base(surface)
         {
-            byteIndex = pixelIndex = 0;
             // Shifts 0, 8, 16, 24 take the least significant byte first, so the int is held as
             // 0xAABBGGRR.
             shifts = new byte[] { 0, 8, 16, 24 };
@@ -31,8 +29,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             PdfRgbaIntRenderingSurface surface = firstUrl as PdfRgbaIntRenderingSurface;
 
-            pixelIndex = (int)(idInitialized / 4);
-            byteIndex = (int)(idInitialized % 4);
+            int pixelIndex = (int)(idInitialized / 4);
+            int byteIndex = (int)(idInitialized % 4);
 
             while (count > 0)
             {

@@ -4,19 +4,16 @@ using Mivoza.Pdf.Rendering.RenderingSurfaces;
 namespace Mivoza.Pdf.Render.NetStandard
 {
     /// <summary>
-    /// Streams a packed-int ARGB surface as RGBA bytes, keeping the byte and pixel cursors across
-    /// calls so a read may stop mid-pixel.
+    /// Streams a packed-int ARGB surface as RGBA bytes; each read finds its pixel and byte from
+    /// the position, so a read may stop mid-pixel.
     /// </summary>
     internal class DeviceContext : ContextFactory
     {
         private byte[] shifts;
-        private int byteIndex;
-        private int pixelIndex;
 
         internal DeviceContext(PdfArgbIntRenderingSurface surface)
             : base(surface)
         {
-            byteIndex = pixelIndex = 0;
             // Shift order 16, 8, 0, 24 pulls R, G, B, then A out of an int laid out as 0xAARRGGBB.
             shifts = new byte[] { 16, 8, 0, 24 };
         }
@@ -31,8 +28,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             PdfArgbIntRenderingSurface surface = firstUrl as PdfArgbIntRenderingSurface;
 
-            pixelIndex = (int)(idInitialized / 4);
-            byteIndex = (int)(idInitialized % 4);
+            int pixelIndex = (int)(idInitialized / 4);
+            int byteIndex = (int)(idInitialized % 4);
 
             while (count > 0)
             {

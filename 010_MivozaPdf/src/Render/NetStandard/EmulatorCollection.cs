@@ -4,19 +4,16 @@ using Mivoza.Pdf.Rendering.RenderingSurfaces;
 namespace Mivoza.Pdf.Render.NetStandard
 {
     /// <summary>
-    /// Streams a packed-int BGRA surface as RGBA bytes, one byte per pass with cursors kept between
-    /// calls.
+    /// Streams a packed-int BGRA surface as RGBA bytes, one byte per pass with cursors found from
+    /// the position.
     /// </summary>
     internal class EmulatorCollection : ContextFactory
     {
         private byte[] shifts;
-        private int byteIndex;
-        private int pixelIndex;
 
         internal EmulatorCollection(PdfBgraIntRenderingSurface surface)
             : base(surface)
         {
-            byteIndex = pixelIndex = 0;
             // Shifts 8, 16, 24, 0 read an int held as 0xBBGGRRAA, giving R, G, B, then A.
             shifts = new byte[] { 8, 16, 24, 0 };
         }
@@ -31,8 +28,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             PdfBgraIntRenderingSurface surface = firstUrl as PdfBgraIntRenderingSurface;
 
-            pixelIndex = (int)(idInitialized / 4);
-            byteIndex = (int)(idInitialized % 4);
+            int pixelIndex = (int)(idInitialized / 4);
+            int byteIndex = (int)(idInitialized % 4);
 
             while (count > 0)
             {
