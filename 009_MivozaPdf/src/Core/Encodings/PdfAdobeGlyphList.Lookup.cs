@@ -23,11 +23,11 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Gets PDF type 1 AGL table.
         /// </summary>
-        internal static Dictionary<string, char> InsertPath
+        internal static Dictionary<string, char> Type1GlyphToUnicodeTable
         {
             get
             {
-                return firstWindow;
+                return glyphToUnicodeTable;
             }
         }
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Core.Encodings
 
             char c = '\0';
             // A name in the table wins over the numeric forms below.
-            if (firstWindow.TryGetValue(charName, out c))
+            if (glyphToUnicodeTable.TryGetValue(charName, out c))
                 return (int)c;
 
             int nicodeValue = 0;

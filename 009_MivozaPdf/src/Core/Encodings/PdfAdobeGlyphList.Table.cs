@@ -4377,12 +4377,12 @@ namespace Mivoza.Pdf.Core.Encodings
                 dictionary["zuhiragana"] = 'ず';
                 dictionary["zukatakana"] = 'ズ';
 
-                // The table is built in a local and handed to firstWindow only after every entry
-                // is in, so nothing that reads firstWindow sees a half-filled dictionary. If any
+                // The table is built in a local and handed to glyphToUnicodeTable only after every entry
+                // is in, so nothing that reads glyphToUnicodeTable sees a half-filled dictionary. If any
                 // line above threw, this assignment would not run. Because this is a static
                 // constructor, every later use of the type would then raise
                 // TypeInitializationException.
-                firstWindow = dictionary;
+                glyphToUnicodeTable = dictionary;
 
             }
 

@@ -9,6 +9,6 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Static, so every instance shares it; each key maps to a single UTF-16 char.
         /// </summary>
-        private static Dictionary<string, char> firstWindow;
+        private static Dictionary<string, char> glyphToUnicodeTable;
     }
 }
