@@ -183,11 +183,11 @@ namespace Mivoza.Pdf.Rendering
                     // width, height and alpha flag below come from it. settings still holds the
                     // grayscale surface for reuse.
                     renderingSurface = blackWhiteSurface;
-                    input = new Pdf.Core.Filters.CcittEncoder(blackWhiteSurface.sessionHeader, blackWhiteSurface.nameCollection, blackWhiteSurface.ResolveDisk()).Encode();
+                    input = new Pdf.Core.Filters.CcittEncoder(blackWhiteSurface.sessionHeader, blackWhiteSurface.nameCollection, blackWhiteSurface.GetEncoderStream()).Encode();
                 }
                 else
                 {
-                    input = renderingSurface.ResolveDisk();
+                    input = renderingSurface.GetEncoderStream();
                 }
 
                 encoder.Input = input;

@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Rendering
             }
 
             PdfRenderingSurface surface = this.ConvertPageToImage(settings);
-            PngEncoder encoder = new PngEncoder(surface.Width, surface.Height, surface.ResolveDisk());
+            PngEncoder encoder = new PngEncoder(surface.Width, surface.Height, surface.GetEncoderStream());
             if (surface.Type == PdfRenderingSurfaceType.BlackWhiteByte)
             {
                 encoder.BitsPerComponent = 1;

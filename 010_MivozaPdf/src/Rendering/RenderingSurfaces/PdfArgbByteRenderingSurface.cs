@@ -236,14 +236,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override ContextFactory UpdateBuilder()
+        internal override RgbaPixelStream GetRgbaStream()
         {
-            return new ActivityInvoker(this);
+            return new ArgbByteToRgbaStream(this);
         }
 
-        internal override VectorConverter ResolveDisk()
+        internal override SurfacePixelStream GetEncoderStream()
         {
-            return new ActivityInvoker(this);
+            return new ArgbByteToRgbaStream(this);
         }
 
         /// <exclude/>

@@ -244,14 +244,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override ContextFactory UpdateBuilder()
+        internal override RgbaPixelStream GetRgbaStream()
         {
-            return new DeviceContext(this);
+            return new ArgbIntToRgbaStream(this);
         }
 
-        internal override VectorConverter ResolveDisk()
+        internal override SurfacePixelStream GetEncoderStream()
         {
-            return new DeviceContext(this);
+            return new ArgbIntToRgbaStream(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

@@ -155,14 +155,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             stream.Write(_buffer, 0, sessionHeader * nameCollection * 3);
         }
 
-        internal override ContextFactory UpdateBuilder()
+        internal override RgbaPixelStream GetRgbaStream()
         {
-            return new PageProvider(this);
+            return new BgrByteToRgbaStream(this);
         }
 
-        internal override VectorConverter ResolveDisk()
+        internal override SurfacePixelStream GetEncoderStream()
         {
-            return new MemoryTree(this);
+            return new BgrByteToRgbStream(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

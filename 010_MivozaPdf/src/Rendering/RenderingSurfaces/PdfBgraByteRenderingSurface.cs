@@ -191,14 +191,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override ContextFactory UpdateBuilder()
+        internal override RgbaPixelStream GetRgbaStream()
         {
-            return new NetworkManager(this);
+            return new BgraByteToRgbaStream(this);
         }
 
-        internal override VectorConverter ResolveDisk()
+        internal override SurfacePixelStream GetEncoderStream()
         {
-            return new NetworkManager(this);
+            return new BgraByteToRgbaStream(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

@@ -224,14 +224,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override ContextFactory UpdateBuilder()
+        internal override RgbaPixelStream GetRgbaStream()
         {
-            return new EmulatorCollection(this);
+            return new BgraIntToRgbaStream(this);
         }
 
-        internal override VectorConverter ResolveDisk()
+        internal override SurfacePixelStream GetEncoderStream()
         {
-            return new EmulatorCollection(this);
+            return new BgraIntToRgbaStream(this);
         }
 
 

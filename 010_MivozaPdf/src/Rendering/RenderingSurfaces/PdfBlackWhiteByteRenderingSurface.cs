@@ -138,15 +138,15 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             stream.Write(_buffer, 0, _buffer.Length);
         }
 
-        internal override ContextFactory UpdateBuilder()
+        internal override RgbaPixelStream GetRgbaStream()
         {
             // This surface provides a rasterizer but no renderer.
             return null;
         }
 
-        internal override VectorConverter ResolveDisk()
+        internal override SurfacePixelStream GetEncoderStream()
         {
-            return new ActivityEventArgs(this);
+            return new BlackWhiteByteStream(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

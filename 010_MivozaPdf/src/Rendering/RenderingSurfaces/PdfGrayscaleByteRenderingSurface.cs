@@ -148,14 +148,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             stream.Write(_buffer, 0, sessionHeader * nameCollection);
         }
 
-        internal override ContextFactory UpdateBuilder()
+        internal override RgbaPixelStream GetRgbaStream()
         {
-            return new TextFileResolver(this);
+            return new GrayscaleToRgbaStream(this);
         }
 
-        internal override VectorConverter ResolveDisk()
+        internal override SurfacePixelStream GetEncoderStream()
         {
-            return new ConditionSet(this);
+            return new GrayscaleByteStream(this);
         }
 
         internal override Boolean RemoveSolution(int width, int height)

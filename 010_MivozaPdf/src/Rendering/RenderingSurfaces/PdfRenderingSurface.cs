@@ -256,9 +256,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
         }
 
-        internal virtual ContextFactory UpdateBuilder() => null;
+        internal virtual RgbaPixelStream GetRgbaStream() => null;
 
-        internal virtual VectorConverter ResolveDisk() => null;
+        internal virtual SurfacePixelStream GetEncoderStream() => null;
 
         internal virtual bool RemoveSolution(int width, int height) => throw new System.NotSupportedException();
 

@@ -144,12 +144,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             stream.Write(bitmap, 0, sessionHeader * nameCollection * 3);
         }
 
-        internal override ContextFactory UpdateBuilder()
+        internal override RgbaPixelStream GetRgbaStream()
         {
-            return new OptionsSite(this);
+            return new RgbByteToRgbaStream(this);
         }
 
-        internal override VectorConverter ResolveDisk() => new QueueStream(this);
+        internal override SurfacePixelStream GetEncoderStream() => new RgbByteStream(this);
 
         internal override bool RemoveSolution(int width, int height) => (width * height * 3) <= bitmap.Length;
 

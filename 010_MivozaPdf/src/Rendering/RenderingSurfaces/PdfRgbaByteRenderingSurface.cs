@@ -125,9 +125,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             stream.Write(bitmap, 0, sessionHeader * nameCollection * 4);
         }
 
-        internal override ContextFactory UpdateBuilder() => new DeploymentFactory(this);
+        internal override RgbaPixelStream GetRgbaStream() => new RgbaByteToRgbaStream(this);
 
-        internal override VectorConverter ResolveDisk() => new DeploymentFactory(this);
+        internal override SurfacePixelStream GetEncoderStream() => new RgbaByteToRgbaStream(this);
 
         /// <summary>
         /// True when a width×height buffer fits in the array already allocated.

@@ -187,9 +187,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override ContextFactory UpdateBuilder() => new ConditionCollection(this);
+        internal override RgbaPixelStream GetRgbaStream() => new RgbaIntToRgbaStream(this);
 
-        internal override VectorConverter ResolveDisk() => new ConditionCollection(this);
+        internal override SurfacePixelStream GetEncoderStream() => new RgbaIntToRgbaStream(this);
 
         internal override bool RemoveSolution(int width, int height) => (width * height) <= bitmap.Length;
 

@@ -6,29 +6,29 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Streams a BGR byte surface as RGB, three bytes per pixel, with no alpha.
     /// </summary>
-    internal class MemoryTree : IconStream
+    internal class BgrByteToRgbStream : NonRgbaPixelStream
     {
-        internal MemoryTree(PdfBgrByteRenderingSurface surface)
+        internal BgrByteToRgbStream(PdfBgrByteRenderingSurface surface)
             : base(surface)
         {
-            sessionHeader = surface.sessionHeader * surface.nameCollection * 3;
+            streamLength = surface.sessionHeader * surface.nameCollection * 3;
         }
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
 
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
-            byte[] bitmap = (firstUrl as PdfBgrByteRenderingSurface).Bitmap;
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
+            byte[] bitmap = (sourceSurface as PdfBgrByteRenderingSurface).Bitmap;
 
             // The copy brings the green bytes over as they are; the loop then overwrites the red
             // and blue bytes.
-            Array.Copy(bitmap, idInitialized, buffer, offset, availableBytes);
+            Array.Copy(bitmap, streamPosition, buffer, offset, availableBytes);
 
             for (int i = 0; i < availableBytes; i++)
             {
-                long position = idInitialized + i;
+                long position = streamPosition + i;
                 // Channel comes from the absolute position, so reads need not start on a pixel
                 // boundary.
                 int channel = (int)(position % 3);
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     buffer[offset + i] = bitmap[position + 2 - 2 * channel];
             }
 
-            idInitialized += availableBytes;
+            streamPosition += availableBytes;
 
             return availableBytes;
         }

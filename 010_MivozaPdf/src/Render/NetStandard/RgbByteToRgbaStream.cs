@@ -6,10 +6,10 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Expands an RGB byte surface to RGBA by keeping the channel order and adding opaque alpha.
     /// </summary>
-    internal class OptionsSite : ContextFactory
+    internal class RgbByteToRgbaStream : RgbaPixelStream
     {
 
-        internal OptionsSite(PdfRgbByteRenderingSurface surface)
+        internal RgbByteToRgbaStream(PdfRgbByteRenderingSurface surface)
             : base(surface)
         {
 
@@ -17,16 +17,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
 
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
             count = availableBytes;
 
             // Maps output to source at 3 source bytes per 4 output bytes; output 12 starts at
             // source 9.
-            int sourceIndex = (int)(idInitialized / 4) * 3;
-            PdfRgbByteRenderingSurface surface = firstUrl as PdfRgbByteRenderingSurface;
+            int sourceIndex = (int)(streamPosition / 4) * 3;
+            PdfRgbByteRenderingSurface surface = sourceSurface as PdfRgbByteRenderingSurface;
 
             while (count > 0)
             {
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 offset += 4;
             }
 
-            idInitialized += availableBytes;
+            streamPosition += availableBytes;
 
             return availableBytes;
         }

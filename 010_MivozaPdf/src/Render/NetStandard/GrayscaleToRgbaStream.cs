@@ -6,9 +6,9 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Expands grayscale to RGBA by repeating the gray value in R, G and B and adding opaque alpha.
     /// </summary>
-    internal class TextFileResolver : ContextFactory
+    internal class GrayscaleToRgbaStream : RgbaPixelStream
     {
-        internal TextFileResolver(PdfGrayscaleByteRenderingSurface surface)
+        internal GrayscaleToRgbaStream(PdfGrayscaleByteRenderingSurface surface)
             : base(surface)
         { 
         
@@ -16,23 +16,23 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
 
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
             count = availableBytes;
 
-            PdfGrayscaleByteRenderingSurface surface = firstUrl as PdfGrayscaleByteRenderingSurface;
+            PdfGrayscaleByteRenderingSurface surface = sourceSurface as PdfGrayscaleByteRenderingSurface;
 
             while (count > 0)
             {
                 // Source index is the output position divided by 4, so output bytes 0 to 3 all
                 // come from gray pixel 0.
-                buffer[offset] = idInitialized % 4 == 3 ? (byte)255 : surface.Bitmap[idInitialized / 4];
+                buffer[offset] = streamPosition % 4 == 3 ? (byte)255 : surface.Bitmap[streamPosition / 4];
 
                 // The position advances one byte at a time, so a read that is not aligned to 4 bytes
                 // stops exactly at the requested count.
-                idInitialized++;
+                streamPosition++;
                 count--;
                 offset++;
             }

@@ -6,9 +6,9 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Expands a BGR byte surface to RGBA with an opaque alpha of 255.
     /// </summary>
-    internal class PageProvider : ContextFactory
+    internal class BgrByteToRgbaStream : RgbaPixelStream
     {
-        internal PageProvider(PdfBgrByteRenderingSurface surface)
+        internal BgrByteToRgbaStream(PdfBgrByteRenderingSurface surface)
             : base(surface)
         { 
             
@@ -16,16 +16,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
 
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
             count = availableBytes;
 
-            PdfBgrByteRenderingSurface surface = firstUrl as PdfBgrByteRenderingSurface;
+            PdfBgrByteRenderingSurface surface = sourceSurface as PdfBgrByteRenderingSurface;
             // Maps the output byte position to the source: every 4 output bytes cover 3 source
             // bytes, so output 8 starts at source 6.
-            int sourceIndex = (int)(idInitialized / 4) * 3;
+            int sourceIndex = (int)(streamPosition / 4) * 3;
 
             while (count > 0)
             {
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 offset += 4;
             }
 
-            idInitialized += availableBytes;
+            streamPosition += availableBytes;
 
             return availableBytes;
         }

@@ -7,11 +7,11 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Streams a packed-int ARGB surface as RGBA bytes; each read finds its pixel and byte from
     /// the position, so a read may stop mid-pixel.
     /// </summary>
-    internal class DeviceContext : ContextFactory
+    internal class ArgbIntToRgbaStream : RgbaPixelStream
     {
         private byte[] shifts;
 
-        internal DeviceContext(PdfArgbIntRenderingSurface surface)
+        internal ArgbIntToRgbaStream(PdfArgbIntRenderingSurface surface)
             : base(surface)
         {
             // Shift order 16, 8, 0, 24 pulls R, G, B, then A out of an int laid out as 0xAARRGGBB.
@@ -20,16 +20,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
 
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
             count = availableBytes;
 
-            PdfArgbIntRenderingSurface surface = firstUrl as PdfArgbIntRenderingSurface;
+            PdfArgbIntRenderingSurface surface = sourceSurface as PdfArgbIntRenderingSurface;
 
-            int pixelIndex = (int)(idInitialized / 4);
-            int byteIndex = (int)(idInitialized % 4);
+            int pixelIndex = (int)(streamPosition / 4);
+            int byteIndex = (int)(streamPosition % 4);
 
             while (count > 0)
             {
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 offset ++;
             }
 
-            idInitialized += availableBytes;
+            streamPosition += availableBytes;
 
             return availableBytes;
         }

@@ -7,11 +7,11 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Streams a packed-int RGBA surface as bytes, finding the byte and pixel cursors from the
     /// position.
     /// </summary>
-    internal class ConditionCollection : ContextFactory
+    internal class RgbaIntToRgbaStream : RgbaPixelStream
     {
         private byte[] shifts;
 
-        internal ConditionCollection(PdfRgbaIntRenderingSurface surface)
+        internal RgbaIntToRgbaStream(PdfRgbaIntRenderingSurface surface)
             : base(surface)
         {
             // Shifts 0, 8, 16, 24 take the least significant byte first, so the int is held as
@@ -21,16 +21,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
 
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
             count = availableBytes;
 
-            PdfRgbaIntRenderingSurface surface = firstUrl as PdfRgbaIntRenderingSurface;
+            PdfRgbaIntRenderingSurface surface = sourceSurface as PdfRgbaIntRenderingSurface;
 
-            int pixelIndex = (int)(idInitialized / 4);
-            int byteIndex = (int)(idInitialized % 4);
+            int pixelIndex = (int)(streamPosition / 4);
+            int byteIndex = (int)(streamPosition % 4);
 
             while (count > 0)
             {
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 offset++;
             }
 
-            idInitialized += availableBytes;
+            streamPosition += availableBytes;
 
             return availableBytes;
         }

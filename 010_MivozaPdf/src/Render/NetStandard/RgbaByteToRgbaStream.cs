@@ -6,9 +6,9 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// The RGBA surface is already in output order, so it is copied byte for byte.
     /// </summary>
-    internal class DeploymentFactory : ContextFactory
+    internal class RgbaByteToRgbaStream : RgbaPixelStream
     {
-        internal DeploymentFactory(PdfRgbaByteRenderingSurface surface)
+        internal RgbaByteToRgbaStream(PdfRgbaByteRenderingSurface surface)
             : base(surface)
         {
            
@@ -16,17 +16,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
             
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
             count = availableBytes;
 
             // A plain copy keeps this stream the only one here that stays correct for reads not
             // aligned to pixels.
-            Array.Copy((firstUrl as PdfRgbaByteRenderingSurface).Bitmap, idInitialized, buffer, offset, count);
+            Array.Copy((sourceSurface as PdfRgbaByteRenderingSurface).Bitmap, streamPosition, buffer, offset, count);
 
-            idInitialized += availableBytes;
+            streamPosition += availableBytes;
 
             return availableBytes;
         }

@@ -7,11 +7,11 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Streams a packed-int BGRA surface as RGBA bytes, one byte per pass with cursors found from
     /// the position.
     /// </summary>
-    internal class EmulatorCollection : ContextFactory
+    internal class BgraIntToRgbaStream : RgbaPixelStream
     {
         private byte[] shifts;
 
-        internal EmulatorCollection(PdfBgraIntRenderingSurface surface)
+        internal BgraIntToRgbaStream(PdfBgraIntRenderingSurface surface)
             : base(surface)
         {
             // Shifts 8, 16, 24, 0 read an int held as 0xBBGGRRAA, giving R, G, B, then A.
@@ -20,16 +20,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
 
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
             count = availableBytes;
 
-            PdfBgraIntRenderingSurface surface = firstUrl as PdfBgraIntRenderingSurface;
+            PdfBgraIntRenderingSurface surface = sourceSurface as PdfBgraIntRenderingSurface;
 
-            int pixelIndex = (int)(idInitialized / 4);
-            int byteIndex = (int)(idInitialized % 4);
+            int pixelIndex = (int)(streamPosition / 4);
+            int byteIndex = (int)(streamPosition % 4);
 
             while (count > 0)
             {
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 offset++;
             }
 
-            idInitialized += availableBytes;
+            streamPosition += availableBytes;
 
             return availableBytes;
         }

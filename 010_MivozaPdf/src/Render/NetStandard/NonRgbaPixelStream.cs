@@ -5,9 +5,9 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Base class for streams whose row length is not four bytes per pixel.
     /// </summary>
-    internal abstract class IconStream : VectorConverter
+    internal abstract class NonRgbaPixelStream : SurfacePixelStream
     {
-        internal IconStream(PdfRenderingSurface surface)
+        internal NonRgbaPixelStream(PdfRenderingSurface surface)
             : base(surface)
         {
             

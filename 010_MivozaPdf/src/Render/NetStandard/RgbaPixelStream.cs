@@ -6,12 +6,12 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Base class for streams that output four bytes per pixel; the length is width times height
     /// times 4.
     /// </summary>
-    internal abstract class ContextFactory : VectorConverter
+    internal abstract class RgbaPixelStream : SurfacePixelStream
     {
-        internal ContextFactory(PdfRenderingSurface surface)
+        internal RgbaPixelStream(PdfRenderingSurface surface)
             : base(surface)
         {
-            sessionHeader = surface.sessionHeader * surface.nameCollection * 4;
+            streamLength = surface.sessionHeader * surface.nameCollection * 4;
         }
     }
 }

@@ -6,26 +6,26 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Streams an RGB byte surface unchanged, three bytes per pixel.
     /// </summary>
-    internal class QueueStream : IconStream
+    internal class RgbByteStream : NonRgbaPixelStream
     {
-        internal QueueStream(PdfRgbByteRenderingSurface surface)
+        internal RgbByteStream(PdfRgbByteRenderingSurface surface)
             : base(surface)
         {
             // Length is width times height times 3, which overrides the four-bytes-per-pixel size
             // from the base class.
-            sessionHeader = surface.sessionHeader * surface.nameCollection * 3;
+            streamLength = surface.sessionHeader * surface.nameCollection * 3;
         }
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            if (sessionHeader == 0 || idInitialized == sessionHeader)
+            if (streamLength == 0 || streamPosition == streamLength)
                 return 0;
 
-            int availableBytes = (int)Math.Min(sessionHeader - idInitialized, count);
+            int availableBytes = (int)Math.Min(streamLength - streamPosition, count);
 
-            Array.Copy((firstUrl as PdfRgbByteRenderingSurface).Bitmap, idInitialized, buffer, offset, availableBytes);
+            Array.Copy((sourceSurface as PdfRgbByteRenderingSurface).Bitmap, streamPosition, buffer, offset, availableBytes);
 
-            idInitialized += availableBytes;
+            streamPosition += availableBytes;
 
             return availableBytes;
         }
