@@ -150,8 +150,8 @@ namespace Mivoza.Pdf.Rendering
                     // The existing surface is reused unless the next page needs more bytes than it
                     // holds or has a different width or height. For example, a 100x200 surface in
                     // RGB holds 60000 bytes, so a 120x200 page (72000 bytes) forces a new surface.
-                    var availableBytes = (settings.RenderingSurface.sessionHeader * settings.RenderingSurface.nameCollection) * bytesPerPixel;
-                    if ((requiredBytes > availableBytes) || ((int)pageImageSize.Width != settings.RenderingSurface.sessionHeader) || ((int)pageImageSize.Height != settings.RenderingSurface.nameCollection))
+                    var availableBytes = (settings.RenderingSurface.pixelWidth * settings.RenderingSurface.pixelHeight) * bytesPerPixel;
+                    if ((requiredBytes > availableBytes) || ((int)pageImageSize.Width != settings.RenderingSurface.pixelWidth) || ((int)pageImageSize.Height != settings.RenderingSurface.pixelHeight))
                     {
                         switch (surfaceKind)
                         {
@@ -177,13 +177,13 @@ namespace Mivoza.Pdf.Rendering
                 {
                     // A new black-and-white surface is made per page at the rendered surface's
                     // dimensions, and its pixels are CCITT-encoded for the frame.
-                    var blackWhiteSurface = new Rendering.RenderingSurfaces.PdfBlackWhiteByteRenderingSurface(renderingSurface.sessionHeader, renderingSurface.nameCollection);
+                    var blackWhiteSurface = new Rendering.RenderingSurfaces.PdfBlackWhiteByteRenderingSurface(renderingSurface.pixelWidth, renderingSurface.pixelHeight);
                     binarizationFilter.ConnectPage(renderingSurface as Rendering.RenderingSurfaces.PdfGrayscaleByteRenderingSurface, blackWhiteSurface);
                     // After this, renderingSurface points to the black-and-white surface, so the
                     // width, height and alpha flag below come from it. settings still holds the
                     // grayscale surface for reuse.
                     renderingSurface = blackWhiteSurface;
-                    input = new Pdf.Core.Filters.CcittEncoder(blackWhiteSurface.sessionHeader, blackWhiteSurface.nameCollection, blackWhiteSurface.GetEncoderStream()).Encode();
+                    input = new Pdf.Core.Filters.CcittEncoder(blackWhiteSurface.pixelWidth, blackWhiteSurface.pixelHeight, blackWhiteSurface.GetEncoderStream()).Encode();
                 }
                 else
                 {
@@ -193,8 +193,8 @@ namespace Mivoza.Pdf.Rendering
                 encoder.Input = input;
                 // Width and height come from the surface and not from the page. A surface is
                 // reused only when its size matches the page.
-                encoder.Width = renderingSurface.sessionHeader;
-                encoder.Height = renderingSurface.nameCollection;
+                encoder.Width = renderingSurface.pixelWidth;
+                encoder.Height = renderingSurface.pixelHeight;
                 encoder.DpiX = (int)settings.DpiX;
                 encoder.DpiY = (int)settings.DpiY;
                 encoder.PhotometricInterpretation = photometricInterpretation;

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal BgrByteToRgbStream(PdfBgrByteRenderingSurface surface)
             : base(surface)
         {
-            streamLength = surface.sessionHeader * surface.nameCollection * 3;
+            streamLength = surface.pixelWidth * surface.pixelHeight * 3;
         }
 
         public override int Read(byte[] buffer, int offset, int count)

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             : base(surface)
         {
             // Each row is padded to whole bytes; a width of 10 takes 2 bytes per row.
-            streamLength = ((surface.sessionHeader + 7) / 8) * surface.nameCollection;
+            streamLength = ((surface.pixelWidth + 7) / 8) * surface.pixelHeight;
         }
 
         public override int Read(byte[] buffer, int offset, int count)

@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		public GraphicImage ScaleImage(PdfRenderNode node, PdfMatrix renderingMatrix, PdfMatrix imageMatrix)
 		{
 			GraphicImage graphicImage = node.DisplayItem as GraphicImage;
-			if(graphicImage.Image.sessionHeader == 0 || graphicImage.Image.nameCollection == 0) return null;
+			if(graphicImage.Image.pixelWidth == 0 || graphicImage.Image.pixelHeight == 0) return null;
 			graphicImage = new GraphicImage((graphicImage.Image as ImageRenderingSurface).Copy());
 			PdfMatrix destinationMatrix = imageMatrix;
 			PdfColorSpace imgColSpace = graphicImage.Image.ColorSpace;
@@ -368,9 +368,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int radiusX = (int)Math.Sqrt(destinationMatrix.M11 * destinationMatrix.M11 + destinationMatrix.M12 * destinationMatrix.M12);
 			int radiusY = (int)Math.Sqrt(destinationMatrix.M21 * destinationMatrix.M21 + destinationMatrix.M22 * destinationMatrix.M22);
 
-			if(radiusX < graphicImage.Image.sessionHeader)
+			if(radiusX < graphicImage.Image.pixelWidth)
 			{
-				if(radiusY < graphicImage.Image.nameCollection)
+				if(radiusY < graphicImage.Image.pixelHeight)
 				{
 					if(radiusX < 1) radiusX = 1;
 					if(radiusY < 1) radiusY = 1;
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		public GraphicImage ScaleClipImageMask(PdfRenderNode node, PdfMatrix renderingMatrix, PdfMatrix imageMatrix)
 		{
 			GraphicImage graphicImage = node.DisplayItem as GraphicImage;
-			if(graphicImage.Image.sessionHeader == 0 || graphicImage.Image.nameCollection == 0) return null;
+			if(graphicImage.Image.pixelWidth == 0 || graphicImage.Image.pixelHeight == 0) return null;
 			graphicImage = new GraphicImage((graphicImage.Image as ImageRenderingSurface).Copy());
 			PdfMatrix destinationMatrix = imageMatrix;
 			double[] bbox = destinationMatrix.TransformRectangle(0, 0, 1, 1);
@@ -417,9 +417,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int radiusX = (int)Math.Sqrt(destinationMatrix.M11 * destinationMatrix.M11 + destinationMatrix.M12 * destinationMatrix.M12);
 			int radiusY = (int)Math.Sqrt(destinationMatrix.M21 * destinationMatrix.M21 + destinationMatrix.M22 * destinationMatrix.M22);
 
-			if(radiusX < graphicImage.Image.sessionHeader)
+			if(radiusX < graphicImage.Image.pixelWidth)
 			{
-				if(radiusY < graphicImage.Image.nameCollection)
+				if(radiusY < graphicImage.Image.pixelHeight)
 				{
 					BoundingBox devBox = currentSurface.Bounds;
 					if(radiusX < 1) radiusX = 1;
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		public GraphicImage ScaleImageMask(PdfRenderNode node, PdfMatrix renderingMatrix, PdfMatrix imageMatrix)
 		{
 			GraphicImage graphicImage = node.DisplayItem as GraphicImage;
-			if(graphicImage.Image.sessionHeader == 0 || graphicImage.Image.nameCollection == 0) return null;
+			if(graphicImage.Image.pixelWidth == 0 || graphicImage.Image.pixelHeight == 0) return null;
 			graphicImage = new GraphicImage((graphicImage.Image as ImageRenderingSurface).Copy());
 			PdfMatrix destinationMatrix = imageMatrix;
 			double[] bbox = destinationMatrix.TransformRectangle(0, 0, 1, 1);
@@ -483,9 +483,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int radiusX = (int)Math.Sqrt(destinationMatrix.M11 * destinationMatrix.M11 + destinationMatrix.M12 * destinationMatrix.M12);
 			int radiusY = (int)Math.Sqrt(destinationMatrix.M21 * destinationMatrix.M21 + destinationMatrix.M22 * destinationMatrix.M22);
 
-			if(radiusX < graphicImage.Image.sessionHeader)
+			if(radiusX < graphicImage.Image.pixelWidth)
 			{
-				if(radiusY < graphicImage.Image.nameCollection)
+				if(radiusY < graphicImage.Image.pixelHeight)
 				{
 					BoundingBox devBox = currentSurface.Bounds;
 					if(radiusX < 1) radiusX = 1;
@@ -522,16 +522,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 		public void BatchBuildPlugin(PdfRenderNode node, PdfMatrix imageMatrix)
 		{
 			GraphicImage graphicImage = node.DisplayItem as GraphicImage;
-			if(graphicImage.Image.sessionHeader == 0 || graphicImage.Image.nameCollection == 0) return;
+			if(graphicImage.Image.pixelWidth == 0 || graphicImage.Image.pixelHeight == 0) return;
 			PdfMatrix destinationMatrix = new PdfMatrix(imageMatrix);
 			double[] bbx = destinationMatrix.TransformRectangle(0, 0, 1, 1);
 			this.BeginGroup(bbx, node.SoftMask, node.BlendMode);
 			int radiusX = (int)Math.Sqrt(destinationMatrix.M11 * destinationMatrix.M11 + destinationMatrix.M12 * destinationMatrix.M12);
 			int radiusY = (int)Math.Sqrt(destinationMatrix.M21 * destinationMatrix.M21 + destinationMatrix.M22 * destinationMatrix.M22);
 
-			if(radiusX < graphicImage.Image.sessionHeader)
+			if(radiusX < graphicImage.Image.pixelWidth)
 			{
-				if(radiusY < graphicImage.Image.nameCollection)
+				if(radiusY < graphicImage.Image.pixelHeight)
 				{
 					BoundingBox devBox = currentSurface.Bounds;
 					if(radiusX < 1) radiusX = 1;

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             : base(surface)
         {
             // Length is width times height, because each pixel is one byte with no row padding.
-            streamLength = surface.sessionHeader * surface.nameCollection;
+            streamLength = surface.pixelWidth * surface.pixelHeight;
         }
 
         public override int Read(byte[] buffer, int offset, int count)

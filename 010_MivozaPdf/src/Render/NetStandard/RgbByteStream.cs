@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             // Length is width times height times 3, which overrides the four-bytes-per-pixel size
             // from the base class.
-            streamLength = surface.sessionHeader * surface.nameCollection * 3;
+            streamLength = surface.pixelWidth * surface.pixelHeight * 3;
         }
 
         public override int Read(byte[] buffer, int offset, int count)

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal RgbaPixelStream(PdfRenderingSurface surface)
             : base(surface)
         {
-            streamLength = surface.sessionHeader * surface.nameCollection * 4;
+            streamLength = surface.pixelWidth * surface.pixelHeight * 4;
         }
     }
 }

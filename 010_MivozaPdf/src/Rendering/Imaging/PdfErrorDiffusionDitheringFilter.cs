@@ -56,13 +56,13 @@ namespace Mivoza.Pdf.Rendering.Imaging
             int err = 0;
             // Destination rows are padded to whole bytes; bit 7 of each byte holds the leftmost
             // pixel.
-            int rowBytes = (destination.sessionHeader + 7) / 8;
+            int rowBytes = (destination.pixelWidth + 7) / 8;
 
-            for (y = 0; y < source.nameCollection; ++y)
+            for (y = 0; y < source.pixelHeight; ++y)
             {
-                for (x = 0; x < source.sessionHeader; ++x)
+                for (x = 0; x < source.pixelWidth; ++x)
                 {
-                    b = source.Bitmap[y * source.sessionHeader + x];
+                    b = source.Bitmap[y * source.pixelWidth + x];
 
                     if (b >= threshold)
                     {
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Rendering.Imaging
 
                     // The error must be spread before x moves on, since the next pixel reads the
                     // adjusted value.
-                    DiffuseError(err, source.Bitmap, x, y, source.sessionHeader, source.nameCollection);
+                    DiffuseError(err, source.Bitmap, x, y, source.pixelWidth, source.pixelHeight);
 
                     if (sw == 1)
                     {

@@ -43,16 +43,16 @@ namespace Mivoza.Pdf.Rendering.Imaging
 
             byte result = 0;
             byte b = 0;
-            int rowBytes = (destination.sessionHeader + 7) / 8;
+            int rowBytes = (destination.pixelWidth + 7) / 8;
 
-            for (y = 0; y < source.nameCollection; ++y)
+            for (y = 0; y < source.pixelHeight; ++y)
             {
-                for (x = 0; x < source.sessionHeader; ++x)
+                for (x = 0; x < source.pixelWidth; ++x)
                 {
                     // A pixel is white when its gray value is at least the matrix entry. Entry 255
                     // lets only pure white through, and entry 15 lets all but the darkest values
                     // through.
-                    b = (source.Bitmap[y * source.sessionHeader + x] < matrix[y % matrixRows, x % matrixColumns]) ? (byte)0x00 : (byte)0x01;                    
+                    b = (source.Bitmap[y * source.pixelWidth + x] < matrix[y % matrixRows, x % matrixColumns]) ? (byte)0x00 : (byte)0x01;                    
 
                     if (b == 1)
                     {

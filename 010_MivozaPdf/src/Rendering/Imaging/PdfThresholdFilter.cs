@@ -30,14 +30,14 @@ namespace Mivoza.Pdf.Rendering.Imaging
             byte result = 0;
             byte b = 0;
             // Each destination row is padded to a byte; a width of 9 uses 2 bytes per row.
-            int rowBytes = (destination.sessionHeader + 7) / 8;
+            int rowBytes = (destination.pixelWidth + 7) / 8;
 
-            for (y = 0; y < source.nameCollection; ++y)
+            for (y = 0; y < source.pixelHeight; ++y)
             {
-                for (x = 0; x < source.sessionHeader; ++x)
+                for (x = 0; x < source.pixelWidth; ++x)
                 {
                     // A threshold of 0 makes every pixel white, and 255 keeps only pure white.
-                    b = (source.Bitmap[y * source.sessionHeader + x] < threshold) ? (byte)0x00 : (byte)0x01;                    
+                    b = (source.Bitmap[y * source.pixelWidth + x] < threshold) ? (byte)0x00 : (byte)0x01;                    
 
                     if (b == 1)
                     {

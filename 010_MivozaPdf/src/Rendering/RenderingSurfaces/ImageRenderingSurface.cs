@@ -41,8 +41,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 				}
 			}
 
-            sessionHeader = image.Width;
-            nameCollection = image.Height;
+            pixelWidth = image.Width;
+            pixelHeight = image.Height;
 			// Without a colour space one channel is assumed. Non-mask images get one extra
 			// channel, for example RGB gives 3 + 1 = 4.
 			this.channelCount = (this.colorSpace != null) ? this.colorSpace.ColorComponentCount : 1;
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 				this.channelCount++;
 			}
 			
-			this.Bounds = new BoundingBox(0, 0, sessionHeader, nameCollection);
+			this.Bounds = new BoundingBox(0, 0, pixelWidth, pixelHeight);
 
 			this.interpolate = image.Interpolate;
             this.pixelProvider = PixelProvider.ConnectCondition(image, isMask);

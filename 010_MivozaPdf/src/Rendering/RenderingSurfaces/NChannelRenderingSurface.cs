@@ -38,8 +38,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public NChannelRenderingSurface(int x, int y, int width, int height, int channelCount)
 		{
-			this.sessionHeader = width;
-			this.nameCollection = height;
+			this.pixelWidth = width;
+			this.pixelHeight = height;
 			// Bytes are stored row by row with interleaved channels. For example, 10 x 5 pixels
 			// with 4 channels is 200 bytes.
 			this.strm = new byte[width * height * channelCount];
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
             // Bounds are in page coordinates. Pixel accessors index from 0, so callers pass
             // coordinates relative to the surface.
-            this.Bounds = new BoundingBox(x, y, x + this.sessionHeader, y + this.nameCollection);
+            this.Bounds = new BoundingBox(x, y, x + this.pixelWidth, y + this.pixelHeight);
 		}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                     // Copies one row per pass from the matching region of this surface. For
                     // example, with a width of 100, 3 channels and an offset of (10, 20) from the
                     // bounds, the first row starts at (20*100+10)*3 = 6030.
-                    Array.Copy(this.strm, ((y - this.Bounds.Y1 + i) * this.sessionHeader + (x - this.Bounds.X1)) * this.channelCount, nchannelSurface.strm, i * width * this.channelCount, width * this.channelCount);
+                    Array.Copy(this.strm, ((y - this.Bounds.Y1 + i) * this.pixelWidth + (x - this.Bounds.X1)) * this.channelCount, nchannelSurface.strm, i * width * this.channelCount, width * this.channelCount);
                 }
 			}
 
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		{
 			// There are no bounds checks. Coordinates outside the surface either read the wrong
 			// pixel or throw from Array.Copy.
-			int offset = (y * this.sessionHeader + x) * this.channelCount;
+			int offset = (y * this.pixelWidth + x) * this.channelCount;
 			Array.Copy(this.strm, offset, color, colorOffset, this.channelCount);
 
 			return channelCount;
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetPixel(int x, int y, byte[] color, int colorOffset)
 		{
-			int offset = (y * this.sessionHeader + x) * this.channelCount;
+			int offset = (y * this.pixelWidth + x) * this.channelCount;
 			Array.Copy(color, colorOffset, this.strm, offset, this.channelCount);
 		}
 
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
 		{
-			int offset = (y * this.sessionHeader + x) * this.channelCount;
+			int offset = (y * this.pixelWidth + x) * this.channelCount;
 			Array.Copy(this.strm, offset, span, spanOffset, width * this.channelCount);
 		}
 
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetSpan(int x, int y, int width, byte[] span, int spanOffset)
 		{
-			int offset = (y * this.sessionHeader + x) * this.channelCount;
+			int offset = (y * this.pixelWidth + x) * this.channelCount;
 			Array.Copy(span, spanOffset, this.strm, offset, width * this.channelCount);
 		}
 

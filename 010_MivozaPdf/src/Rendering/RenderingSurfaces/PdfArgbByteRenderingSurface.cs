@@ -44,15 +44,15 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		internal override void CloneDevice(int x, int y, int width, int height)
 		{
 			this.hasAlphaChannel = true;
-			this.sessionHeader = width;
-			this.nameCollection = height;
+			this.pixelWidth = width;
+			this.pixelHeight = height;
 			// Four bytes per pixel, stored in memory as A, R, G, B.
 			this.strm = new byte[width * height * 4];
 			this.channelCount = 4;
 			this.colorSpace = new PdfRgbColorSpace();
 			this.type = PdfRenderingSurfaceType.ArgbByte;
 
-            this.Bounds = new BoundingBox(x, y, x + this.sessionHeader, y + this.nameCollection);
+            this.Bounds = new BoundingBox(x, y, x + this.pixelWidth, y + this.pixelHeight);
 		}
 
 		/// <summary>
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 for (int i = 0; i < height; i++)
                 {
                     // Same row copy as the multi-channel surface, with the pixel size fixed at 4.
-                    System.Array.Copy(this.strm, ((y - this.Bounds.Y1 + i) * this.sessionHeader + (x - this.Bounds.X1)) * 4, argbSurface.strm, i * width * 4, width * 4);
+                    System.Array.Copy(this.strm, ((y - this.Bounds.Y1 + i) * this.pixelWidth + (x - this.Bounds.X1)) * 4, argbSurface.strm, i * width * 4, width * 4);
                 }
 			}
 
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override int GetPixel(int x, int y, byte[] color, int colorOffset)
 		{
-			int strmOffset = 4 * ((y * this.sessionHeader) + x);
+			int strmOffset = 4 * ((y * this.pixelWidth) + x);
 			// Callers see RGBA order while storage is ARGB, so alpha moves from index 0 to index
 			// 3. SetPixel and the span methods reverse this.
 			color[colorOffset] = this.strm[strmOffset + 1];
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override void SetPixel(int x, int y, byte[] color, int colorOffset)
 		{
-			int strmOffset = 4 * ((y * this.sessionHeader) + x);
+			int strmOffset = 4 * ((y * this.pixelWidth) + x);
 			this.strm[strmOffset] = color[colorOffset + 3];
 			this.strm[strmOffset + 1] = color[colorOffset];
 			this.strm[strmOffset + 2] = color[colorOffset + 1];
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
 		{
-			int strmOffset = 4 * ((y * this.sessionHeader) + x);
+			int strmOffset = 4 * ((y * this.pixelWidth) + x);
 			// Copies width pixels from one row with no wrap check. A span past the row end
 			// continues into the next row.
 			while (width-- > 0)
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override void SetSpan(int x, int y, int width, byte[] span, int spanOffset)
 		{
-			int strmOffset = 4 * ((y * this.sessionHeader) + x);
+			int strmOffset = 4 * ((y * this.pixelWidth) + x);
 			while (width-- > 0)
 			{
 				this.strm[strmOffset] = span[spanOffset + 3];
@@ -220,11 +220,11 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		{
             int pos = 0;
             // Rows are written out in RGBA order, one reused line buffer per row.
-            byte[] currLine = new byte[this.sessionHeader * 4];
-            for (int j = 0; j < this.nameCollection; j++)
+            byte[] currLine = new byte[this.pixelWidth * 4];
+            for (int j = 0; j < this.pixelHeight; j++)
             {
-                pos = j * this.sessionHeader * 4;
-                for (int i = 0; i < this.sessionHeader; i++)
+                pos = j * this.pixelWidth * 4;
+                for (int i = 0; i < this.pixelWidth; i++)
                 {
                     currLine[i * 4] = this.strm[pos + 1];
                     currLine[i * 4 + 1] = this.strm[pos + 2];

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     public class PdfArgbIntRenderingSurface : PdfRenderingSurface, PartitionLayout
     {
         /// <summary>
-        /// One packed pixel per element, stored row-major with sessionHeader elements per row; bits 24-31
+        /// One packed pixel per element, stored row-major with pixelWidth elements per row; bits 24-31
         /// hold alpha, 16-23 red, 8-15 green and 0-7 blue.
         /// </summary>
         private Int32[] _buffer;
@@ -93,8 +93,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         internal void InitializeWithBuffer(Int32[] buffer, Int32 x, Int32 y, Int32 width, Int32 height)
         {
             hasAlphaChannel = true;
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             _buffer = buffer;
 
             // A null buffer means the surface allocates its own; a caller-supplied buffer is used
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
             // Bounds are in the parent's coordinates: x = 10, y = 20, width = 100, height = 50
             // gives (10, 20, 110, 70).
-            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
         internal override PdfRenderingSurface ReplaceServer()
@@ -133,9 +133,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                     for (int i = 0; i < height; i++)
                     {
                         // The source index turns the region origin into this surface's local
-                        // coordinates: with Bounds at (10, 20), sessionHeader = 100, x = 15, y = 25 and i
+                        // coordinates: with Bounds at (10, 20), pixelWidth = 100, x = 15, y = 25 and i
                         // = 0, the copy starts at 5 * 100 + 5 = 505.
-                        Array.Copy(_buffer, (((y - Bounds.Y1) + i) * sessionHeader) + (x - Bounds.X1), surface._buffer, i * width, width);
+                        Array.Copy(_buffer, (((y - Bounds.Y1) + i) * pixelWidth) + (x - Bounds.X1), surface._buffer, i * width, width);
                     }
                 }
             }
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
             // The pixel is unpacked to four bytes in R, G, B, A order, the order SetPixel and the
             // span methods expect.
-            var colorInt = _buffer[y * sessionHeader + x];
+            var colorInt = _buffer[y * pixelWidth + x];
 
             color[colorOffset] = (byte)((colorInt >> 16) & 0xFF);
             color[colorOffset + 1] = (byte)((colorInt >> 8) & 0xFF);
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                          (color[colorOffset + 1] << 8) +
                          color[colorOffset + 2];
 
-            _buffer[y * sessionHeader + x] = colorInt;
+            _buffer[y * pixelWidth + x] = colorInt;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
             for (int i = 0; i < width; i++)
             {
-                var colorInt = _buffer[y * sessionHeader + x + i];
+                var colorInt = _buffer[y * pixelWidth + x + i];
 
                 span[spanOffset] = (byte)((colorInt >> 16) & 0xFF);
                 span[spanOffset + 1] = (byte)((colorInt >> 8) & 0xFF);

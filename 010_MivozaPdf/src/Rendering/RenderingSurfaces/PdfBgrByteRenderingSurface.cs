@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     public class PdfBgrByteRenderingSurface : PdfRenderingSurface, DialogList
     {
         /// <summary>
-        /// Three bytes per pixel in B, G, R order with no alpha, sessionHeader * 3 bytes per row.
+        /// Three bytes per pixel in B, G, R order with no alpha, pixelWidth * 3 bytes per row.
         /// </summary>
         private Byte[] _buffer;
 
@@ -58,15 +58,15 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             _buffer = new Byte[width * height * 3];
             // The buffer holds 3 bytes per pixel, but the span methods exchange 4 bytes per pixel
             // with callers.
             channelCount = 4;
             colorSpace = new PdfRgbColorSpace();
             type = PdfRenderingSurfaceType.BgrByte;
-            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
         internal override PdfRenderingSurface ReplaceServer()
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override int GetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            var colorOffsetRgb = ((y * sessionHeader) + x) * 3;
+            var colorOffsetRgb = ((y * pixelWidth) + x) * 3;
 
             // Stored B, G, R is returned as R, G, B, and alpha is always reported as 0xFF.
             color[colorOffset] = _buffer[colorOffsetRgb + 2];
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            var colorOffsetRgb = ((y * sessionHeader) + x) * 3;
+            var colorOffsetRgb = ((y * pixelWidth) + x) * 3;
 
             // The caller's alpha byte at colorOffset + 3 is dropped.
             _buffer[colorOffsetRgb] = color[colorOffset + 2];
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int offset = ((y * sessionHeader) + x) * 3;
+            int offset = ((y * pixelWidth) + x) * 3;
 
             for (int i = 0; i < width; i++)
             {
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int offset = ((y * sessionHeader) + x) * 3;
+            int offset = ((y * pixelWidth) + x) * 3;
 
             while (width-- > 0)
             {
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         internal override void TestBitmap(Stream stream)
         {
             // Raw B, G, R bytes are written with no row padding and no reordering.
-            stream.Write(_buffer, 0, sessionHeader * nameCollection * 3);
+            stream.Write(_buffer, 0, pixelWidth * pixelHeight * 3);
         }
 
         internal override RgbaPixelStream GetRgbaStream()

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     public class PdfBgraByteRenderingSurface : PdfRenderingSurface, DialogList
     {
         /// <summary>
-        /// Four bytes per pixel in B, G, R, A order, sessionHeader * 4 bytes per row.
+        /// Four bytes per pixel in B, G, R, A order, pixelWidth * 4 bytes per row.
         /// </summary>
         private Byte[] _buffer;
 
@@ -57,14 +57,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
         {
             hasAlphaChannel = true;
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             // A 100 x 50 surface gets 100 * 50 * 4 = 20000 bytes.
             _buffer = new Byte[width * height * 4];
             channelCount = 4;
             colorSpace = new PdfRgbColorSpace();
             type = PdfRenderingSurfaceType.BgraByte;
-            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
         internal override PdfRenderingSurface ReplaceServer()
@@ -80,10 +80,10 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             {
                 for (int i = 0; i < height; i++)
                 {
-                    // Offsets are pixel indexes times 4: with Bounds at (0, 0), sessionHeader = 100, x =
+                    // Offsets are pixel indexes times 4: with Bounds at (0, 0), pixelWidth = 100, x =
                     // 3, y = 2 and i = 0, the copy starts at (2 * 100 + 3) * 4 = 812 and moves
                     // width * 4 bytes.
-                    Array.Copy(_buffer, (((y - Bounds.Y1 + i) * sessionHeader) + (x - Bounds.X1)) * 4, surface._buffer, i * width * 4, width * 4);
+                    Array.Copy(_buffer, (((y - Bounds.Y1 + i) * pixelWidth) + (x - Bounds.X1)) * 4, surface._buffer, i * width * 4, width * 4);
                 }
             }
             return surface;
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
             // Stored B, G, R, A is swapped to R, G, B, A in the caller's array; alpha keeps its
             // position.
-            var colorOffsetBgra = ((y * sessionHeader) + x) * 4;
+            var colorOffsetBgra = ((y * pixelWidth) + x) * 4;
 
             color[colorOffset] = _buffer[colorOffsetBgra + 2];
             color[colorOffset + 1] = _buffer[colorOffsetBgra + 1];
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            var colorOffsetBgra = ((y * sessionHeader) + x) * 4;
+            var colorOffsetBgra = ((y * pixelWidth) + x) * 4;
 
             // The reverse of GetPixel: caller R, G, B, A is stored as B, G, R, A.
             _buffer[colorOffsetBgra] = color[colorOffset + 2];
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int offset = ((y * sessionHeader) + x) * 4;
+            int offset = ((y * pixelWidth) + x) * 4;
 
             for (int i = 0; i < width; i++)
             {
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int offset = ((y * sessionHeader) + x) * 4;
+            int offset = ((y * pixelWidth) + x) * 4;
 
             while (width-- > 0)
             {
@@ -171,15 +171,15 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         internal override void TestBitmap(Stream stream)
         {
             int offset = 0;
-            Byte[] tempBuffer = new Byte[4 * sessionHeader];
+            Byte[] tempBuffer = new Byte[4 * pixelWidth];
 
             // Rows are written one at a time through a single row-sized scratch array, each pixel
             // turned from stored B, G, R, A into R, G, B, A.
-            for (Int32 columnIndex, rowIndex = 0; rowIndex < nameCollection; rowIndex++)
+            for (Int32 columnIndex, rowIndex = 0; rowIndex < pixelHeight; rowIndex++)
             {
-                offset = (rowIndex * 4) * sessionHeader;
+                offset = (rowIndex * 4) * pixelWidth;
 
-                for (columnIndex = 0; columnIndex < sessionHeader; columnIndex++)
+                for (columnIndex = 0; columnIndex < pixelWidth; columnIndex++)
                 {
                     tempBuffer[4 * columnIndex] = _buffer[offset + 2];
                     tempBuffer[4 * columnIndex + 1] = _buffer[offset + 1];

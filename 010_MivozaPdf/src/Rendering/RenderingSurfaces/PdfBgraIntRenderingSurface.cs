@@ -87,8 +87,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         internal void InitializeWithBuffer(Int32[] buffer, Int32 x, Int32 y, Int32 width, Int32 height)
         {
             hasAlphaChannel = true;
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             _buffer = buffer;
 
             // A null buffer means the surface allocates its own; a caller-supplied buffer is used
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             colorSpace = new PdfRgbColorSpace();
             type = PdfRenderingSurfaceType.BgraInt;
 
-            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
         internal override PdfRenderingSurface ReplaceServer()
@@ -123,9 +123,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 for (int i = 0; i < height; i++)
                 {
                     // The source index turns the region origin into this surface's local
-                    // coordinates: with Bounds at (10, 20), sessionHeader = 100, x = 15, y = 25 and i =
+                    // coordinates: with Bounds at (10, 20), pixelWidth = 100, x = 15, y = 25 and i =
                     // 0, the copy starts at 5 * 100 + 5 = 505.
-                    Array.Copy(_buffer, (((y - Bounds.Y1) + i) * sessionHeader) + (x - Bounds.X1), surface._buffer, i * width, width);
+                    Array.Copy(_buffer, (((y - Bounds.Y1) + i) * pixelWidth) + (x - Bounds.X1), surface._buffer, i * width, width);
                 }
             }
 
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
             // Bits 8-15 go out as red, 16-23 as green, 24-31 as blue and 0-7 as alpha, giving R,
             // G, B, A order.
-            var colorInt = _buffer[y * sessionHeader + x];
+            var colorInt = _buffer[y * pixelWidth + x];
 
             color[colorOffset] = (byte)((colorInt >> 8) & 0xFF);
             color[colorOffset + 1] = (byte)((colorInt >> 16) & 0xFF);
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                      (color[colorOffset] << 8) +
                      color[colorOffset + 3];
 
-            _buffer[y * sessionHeader + x] = le;
+            _buffer[y * pixelWidth + x] = le;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -82,15 +82,15 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             hasAlphaChannel = false;
             _binarizationFilter = new PdfFloydSteinbergDitheringFilter();
 
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             // Each row packs 8 pixels per byte, rounded up: width 10 takes (10 + 7) / 8 = 2 bytes
             // per row.
             _buffer = new Byte[((width + 7) / 8) * height];
             channelCount = 1;
             colorSpace = new PdfGrayColorSpace();
             type = PdfRenderingSurfaceType.BlackWhiteByte;
-            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     public class PdfGrayscaleByteRenderingSurface : PdfRenderingSurface, DialogList
     {
         /// <summary>
-        /// One gray byte per pixel, row-major with sessionHeader bytes per row.
+        /// One gray byte per pixel, row-major with pixelWidth bytes per row.
         /// </summary>
         private Byte[] _buffer;
 
@@ -57,15 +57,15 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             _buffer = new Byte[width * height];
             // The buffer holds one byte per pixel, but callers exchange two bytes per pixel: gray,
             // then an alpha always reported as 0xFF.
             channelCount = 2;
             colorSpace = new PdfGrayColorSpace();
             type = PdfRenderingSurfaceType.GrayscaleByte;
-            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
         internal override PdfRenderingSurface ReplaceServer()
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                         // The source index is in this surface's local coordinates and the target
                         // index is doubled for two channels: row 1, column 2 in a region 10 wide
                         // lands at (1 * 10 + 2) * 2 = 24.
-                        surface.Bitmap[(row * width + column) * 2] = _buffer[(((y - Bounds.Y1) + row) * sessionHeader) + (x - Bounds.X1 + column)];
+                        surface.Bitmap[(row * width + column) * 2] = _buffer[(((y - Bounds.Y1) + row) * pixelWidth) + (x - Bounds.X1 + column)];
                         surface.Bitmap[(row * width + column) * 2 + 1] = 0xFF;
                     }
                 }
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override int GetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            color[colorOffset] = _buffer[y * sessionHeader + x];
+            color[colorOffset] = _buffer[y * pixelWidth + x];
             color[colorOffset + 1] = 0xFF;
 
             return channelCount;
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         public override void SetPixel(int x, int y, byte[] color, int colorOffset)
         {
             // Only the gray byte is stored; the alpha at colorOffset + 1 is ignored.
-            _buffer[y * sessionHeader + x] = color[colorOffset];
+            _buffer[y * pixelWidth + x] = color[colorOffset];
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
             for (int i = 0; i < width; i++)
             {
-                span[spanOffset] = _buffer[y * sessionHeader + x + i];
+                span[spanOffset] = _buffer[y * pixelWidth + x + i];
                 span[spanOffset + 1] = 0xFF;
                 spanOffset += 2;
             }
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
             for (int i = 0; i < width; i++)
             {
-                _buffer[y * sessionHeader + x + i] = span[spanOffset];
+                _buffer[y * pixelWidth + x + i] = span[spanOffset];
                 // The span moves 2 bytes per pixel while the buffer moves 1.
                 spanOffset += 2;
             }
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override void TestBitmap(Stream stream)
         {
-            stream.Write(_buffer, 0, sessionHeader * nameCollection);
+            stream.Write(_buffer, 0, pixelWidth * pixelHeight);
         }
 
         internal override RgbaPixelStream GetRgbaStream()

@@ -13,8 +13,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     public abstract class PdfRenderingSurface
     {
         protected PdfRenderingSurfaceType type;
-        internal int sessionHeader;
-        internal int nameCollection;
+        internal int pixelWidth;
+        internal int pixelHeight;
         protected int channelCount;
         [EditorBrowsable(EditorBrowsableState.Never)] public BoundingBox Bounds;
         protected object rawBitmap;
@@ -70,9 +70,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public int Y => Bounds.Y1;
 
-        public int Width => sessionHeader;
+        public int Width => pixelWidth;
 
-        public int Height => nameCollection;
+        public int Height => pixelHeight;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public virtual int RegisterOptions
@@ -155,8 +155,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             result.Bounds.X2 = Bounds.X2;
             result.Bounds.Y2 = Bounds.Y2;
 
-            result.sessionHeader = sessionHeader;
-            result.nameCollection = nameCollection;
+            result.pixelWidth = pixelWidth;
+            result.pixelHeight = pixelHeight;
             result.type = type;
             result.channelCount = channelCount;
             result.colorSpace = colorSpace;
@@ -219,8 +219,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public int GetNthPixel(int pixelIndex, byte[] color, int colorOffset)
         {
-            int x = pixelIndex % sessionHeader;
-            int y = pixelIndex / sessionHeader;
+            int x = pixelIndex % pixelWidth;
+            int y = pixelIndex / pixelWidth;
             return GetPixel(x, y, color, colorOffset);
         }
 
@@ -231,24 +231,24 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void GetNthPixels(int pixelIndex, int width, byte[] color, int colorOffset)
         {
-            int x = pixelIndex % sessionHeader;
-            int y = pixelIndex / sessionHeader;
+            int x = pixelIndex % pixelWidth;
+            int y = pixelIndex / pixelWidth;
             GetSpan(x, y, width, color, colorOffset);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void SetNthPixel(int pixelIndex, byte[] color, int colorOffset)
         {
-            int x = pixelIndex % sessionHeader;
-            int y = pixelIndex / sessionHeader;
+            int x = pixelIndex % pixelWidth;
+            int y = pixelIndex / pixelWidth;
             SetPixel(x, y, color, colorOffset);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void SetNthPixels(int pixelIndex, int width, byte[] color, int colorOffset)
         {
-            int x = pixelIndex % sessionHeader;
-            int y = pixelIndex / sessionHeader;
+            int x = pixelIndex % pixelWidth;
+            int y = pixelIndex / pixelWidth;
             SetSpan(x, y, width, color, colorOffset);
         }
 
@@ -296,8 +296,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 // Bounds as its source rectangle.
                 Bounds = bounds;
 
-                sessionHeader = bounds.Width;
-                nameCollection = bounds.Height;
+                pixelWidth = bounds.Width;
+                pixelHeight = bounds.Height;
             }
         }
 

@@ -35,14 +35,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override void CloneDevice(int x, int y, int width, int height)
         {
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             bitmap = new byte[width * height * 3];
             channelCount = 4;
             colorSpace = new Graphics.PdfRgbColorSpace();
             type = PdfRenderingSurfaceType.RgbByte;
-            Bounds = new BoundingBox(x, y, x + sessionHeader,
-                y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth,
+                y + pixelHeight);
         }
 
         internal override PdfRenderingSurface ReplaceServer()
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                     {
                         // As in the other surfaces, x and y are made local by
                         // subtracting Bounds.X1/Y1.
-                        p = 3 * ((j + y - (int) Bounds.Y1) * sessionHeader + (i + x - (int) Bounds.X1));
+                        p = 3 * ((j + y - (int) Bounds.Y1) * pixelWidth + (i + x - (int) Bounds.X1));
                         q = (j * width + i) * 4;
 
                         surface.Bitmap[q] = bitmap[p];
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override int GetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            int p = 3 * (y * sessionHeader + x);
+            int p = 3 * (y * pixelWidth + x);
             System.Array.Copy(bitmap, p, color, colorOffset, 3);
             color[colorOffset + 3] = 255;
             return channelCount;
@@ -109,14 +109,14 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            int p = 3 * (y * sessionHeader + x);
+            int p = 3 * (y * pixelWidth + x);
             System.Array.Copy(color, colorOffset, bitmap, p, 3);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int p = 3 * (y * sessionHeader + x);
+            int p = 3 * (y * pixelWidth + x);
             for (int i = 0; i < width; i++)
             {
                 System.Array.Copy(bitmap, p, span, spanOffset, 3);
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int p = 3 * (y * sessionHeader + x);
+            int p = 3 * (y * pixelWidth + x);
             for (int i = 0; i < width; i++)
             {
                 System.Array.Copy(span, spanOffset, bitmap, p, 3);
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override void TestBitmap(Stream stream)
         {
-            stream.Write(bitmap, 0, sessionHeader * nameCollection * 3);
+            stream.Write(bitmap, 0, pixelWidth * pixelHeight * 3);
         }
 
         internal override RgbaPixelStream GetRgbaStream()

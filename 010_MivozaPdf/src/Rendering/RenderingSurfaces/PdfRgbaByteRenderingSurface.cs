@@ -34,15 +34,15 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         internal override void CloneDevice(int x, int y, int width, int height)
         {
             hasAlphaChannel = true;
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             bitmap = new byte[width * height * 4];
             channelCount = 4;
             colorSpace = new PdfRgbColorSpace();
             type = PdfRenderingSurfaceType.RgbaByte;
             rawBitmap = bitmap;
-            Bounds = new BoundingBox(x, y, x + sessionHeader,
-                y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth,
+                y + pixelHeight);
         }
 
         internal override PdfRenderingSurface ReplaceServer()
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             {
                 for (int i = 0; i < height; i++)
                 {
-                    System.Array.Copy(bitmap, ((y - Bounds.Y1 + i) * sessionHeader + (x - Bounds.X1)) * 4,
+                    System.Array.Copy(bitmap, ((y - Bounds.Y1 + i) * pixelWidth + (x - Bounds.X1)) * 4,
                         surface.bitmap, i * width * 4, width * 4);
                 }
             }
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override int GetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            int p = 4 * (y * sessionHeader + x);
+            int p = 4 * (y * pixelWidth + x);
             System.Array.Copy(bitmap, p, color, colorOffset, 4);
             // Always reports 4 channels, which is the number of bytes written to color.
             return channelCount;
@@ -102,27 +102,27 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            int p = 4 * (y * sessionHeader + x);
+            int p = 4 * (y * pixelWidth + x);
             System.Array.Copy(color, colorOffset, bitmap, p, 4);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int p = 4 * (y * sessionHeader + x);
+            int p = 4 * (y * pixelWidth + x);
             System.Array.Copy(bitmap, p, span, spanOffset, 4 * width);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            int p = 4 * (y * sessionHeader + x);
+            int p = 4 * (y * pixelWidth + x);
             System.Array.Copy(span, spanOffset, bitmap, p, 4 * width);
         }
 
         internal override void TestBitmap(Stream stream)
         {
-            stream.Write(bitmap, 0, sessionHeader * nameCollection * 4);
+            stream.Write(bitmap, 0, pixelWidth * pixelHeight * 4);
         }
 
         internal override RgbaPixelStream GetRgbaStream() => new RgbaByteToRgbaStream(this);

@@ -48,8 +48,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             int height)
         {
             hasAlphaChannel = true;
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             this.bitmap = bitmap;
 
             if (bitmap == null)
@@ -60,8 +60,8 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             channelCount = 4;
             colorSpace = new PdfRgbColorSpace();
             type = PdfRenderingSurfaceType.RgbaInt;
-            Bounds = new BoundingBox(x, y, x + sessionHeader,
-                y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth,
+                y + pixelHeight);
         }
 
         internal override PdfRenderingSurface ReplaceServer()
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             {
                 for (int i = 0; i < height; i++)
                 {
-                    System.Array.Copy(bitmap, (y - Bounds.Y1 + i) * sessionHeader + (x - Bounds.X1),
+                    System.Array.Copy(bitmap, (y - Bounds.Y1 + i) * pixelWidth + (x - Bounds.X1),
                         surface.bitmap, i * width, width);
                 }
             }
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override int GetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            int pixel = bitmap[y * sessionHeader + x];
+            int pixel = bitmap[y * pixelWidth + x];
 
             // Unpacks low byte first, so 0x44332211 yields 11,22,33,44, which is the reverse of
             // the byte order Clear uses for the same int.
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             // round-trip through GetPixel.
             int pixel = (color[colorOffset + 3] << 24) + (color[colorOffset + 2] << 16) + (color[colorOffset + 1] << 8) +
                         (color[colorOffset]);
-            bitmap[y * sessionHeader + x] = pixel;
+            bitmap[y * pixelWidth + x] = pixel;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             int pixel;
             for (int i = 0; i < width; i++)
             {
-                pixel = bitmap[y * sessionHeader + x + i];
+                pixel = bitmap[y * pixelWidth + x + i];
 
                 span[spanOffset] = (byte) (pixel & 255);
                 span[spanOffset + 1] = (byte) ((pixel >> 8) & 255);
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 pixel = (span[spanOffset + 3] << 24) + (span[spanOffset + 2] << 16) + (span[spanOffset + 1] << 8) +
                         (span[spanOffset]);
 
-                bitmap[y * sessionHeader + x + w1] = pixel;
+                bitmap[y * pixelWidth + x + w1] = pixel;
 
                 w1++;
                 spanOffset += 4;

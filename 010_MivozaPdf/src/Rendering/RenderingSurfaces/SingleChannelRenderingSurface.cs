@@ -20,13 +20,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public SingleChannelRenderingSurface(int x, int y, int width, int height)
         {
-            sessionHeader = width;
-            nameCollection = height;
+            pixelWidth = width;
+            pixelHeight = height;
             bitmap = new byte[width * height];
             channelCount = 1;
             colorSpace = new PdfGrayColorSpace();
 
-            Bounds = new BoundingBox(x, y, x + sessionHeader, y + nameCollection);
+            Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             {
                 for (int i = 0; i < height; i++)
                 {
-                    System.Array.Copy(bitmap, (y - Bounds.Y1 + i) * sessionHeader + (x - Bounds.X1),
+                    System.Array.Copy(bitmap, (y - Bounds.Y1 + i) * pixelWidth + (x - Bounds.X1),
                         surface.bitmap, i * width, width);
                 }
             }
@@ -69,26 +69,26 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override int GetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            color[colorOffset] = bitmap[y * sessionHeader + x];
+            color[colorOffset] = bitmap[y * pixelWidth + x];
             return channelCount;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetPixel(int x, int y, byte[] color, int colorOffset)
         {
-            bitmap[y * sessionHeader + x] = color[colorOffset];
+            bitmap[y * pixelWidth + x] = color[colorOffset];
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            System.Array.Copy(bitmap, y * sessionHeader + x, span, spanOffset, width);
+            System.Array.Copy(bitmap, y * pixelWidth + x, span, spanOffset, width);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void SetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
-            System.Array.Copy(span, spanOffset, bitmap, y * sessionHeader + x, width);
+            System.Array.Copy(span, spanOffset, bitmap, y * pixelWidth + x, width);
         }
 
         internal override void TestBitmap(Stream stream)
