@@ -75,9 +75,9 @@ namespace Mivoza.Pdf.Graphics
                 SelectionInvoker selectionInvoker = tiffDirectories.InsertPath[activeFrame];
                 // Frames using one of these three compression modes throw, and the other modes are
                 // accepted.
-                if (selectionInvoker.ReplaceEditor.ContainsKey(ToolbarToken.sessionHeader))
+                if (selectionInvoker.ReplaceEditor.ContainsKey(TiffTag.Compression))
                 {
-                    TreeNodeManager treeNodeManager = (TreeNodeManager)(int)selectionInvoker.ReplaceEditor[ToolbarToken.sessionHeader].OrderCondition;
+                    TreeNodeManager treeNodeManager = (TreeNodeManager)(int)selectionInvoker.ReplaceEditor[TiffTag.Compression].OrderCondition;
                     if (treeNodeManager == TreeNodeManager.sessionHeader || treeNodeManager == TreeNodeManager.nameCollection || treeNodeManager == TreeNodeManager.rootCancel)
                     {
                         throw new TiffDecodeException("Unsupported compression mode in TIFF image.");

@@ -104,9 +104,9 @@ namespace Mivoza.Pdf.Graphics
 			}
 			SelectionInvoker selectionInvoker = tiffDirectories.InsertPath[frameIndex];
 			// A missing compression tag passes this check; only the three listed modes throw.
-			if (selectionInvoker.ReplaceEditor.ContainsKey(ToolbarToken.sessionHeader))
+			if (selectionInvoker.ReplaceEditor.ContainsKey(TiffTag.Compression))
 			{
-				TreeNodeManager treeNodeManager = (TreeNodeManager)(int)selectionInvoker.ReplaceEditor[ToolbarToken.sessionHeader].OrderCondition;
+				TreeNodeManager treeNodeManager = (TreeNodeManager)(int)selectionInvoker.ReplaceEditor[TiffTag.Compression].OrderCondition;
 				if (treeNodeManager == TreeNodeManager.sessionHeader || treeNodeManager == TreeNodeManager.nameCollection || treeNodeManager == TreeNodeManager.rootCancel)
 				{
 					throw new TiffDecodeException("Unsupported compression mode in TIFF image.");

@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             return new IconDesigner
             {
-                ReplaceComponent = (ToolbarToken)tag,
+                ReplaceComponent = (TiffTag)tag,
                 ConnectPage = componentTable,
                 OrderCondition = value,
                 BatchBuildPlugin = count

@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class IconDesigner
     {
-        private ToolbarToken token;
+        private TiffTag token;
         private ComponentTable table;
         private uint unsignedValue;
         private int signedValue;
@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.NetStandard
         {
         }
 
-        internal ToolbarToken ReplaceComponent
+        internal TiffTag ReplaceComponent
         {
             get { return token; }
             set { token = value; }

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard
 		private ClientToken idInitialized;
 		private int propStoreSet;
 		private StreamDataReader windowDisposed;
-		private Dictionary<ToolbarToken, IconDesigner> sessionHeader;
+		private Dictionary<TiffTag, IconDesigner> sessionHeader;
 		private uint[] nameCollection;
 		private uint[] propStoreHeader;
 		private List<byte[]> activeWrapper;
@@ -30,13 +30,13 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			windowDisposed = firstWindow;
 			this.firstWindow = variableMap;
-			sessionHeader = new Dictionary<ToolbarToken, IconDesigner>();
+			sessionHeader = new Dictionary<TiffTag, IconDesigner>();
 			activeWrapper = new List<byte[]>();
 			rootCancel = new List<byte[]>();
 		}
 
 		/// <summary />
-		internal Dictionary<ToolbarToken, IconDesigner> ReplaceEditor
+		internal Dictionary<TiffTag, IconDesigner> ReplaceEditor
 		{
 			get { return sessionHeader; }
 		}
@@ -75,9 +75,9 @@ namespace Mivoza.Pdf.NetStandard
 			get
 			{
 				int result = -1;
-				if(this.ReplaceEditor.ContainsKey(ToolbarToken.idInitialized))
+				if(this.ReplaceEditor.ContainsKey(TiffTag.ImageWidth))
 				{
-					result = (int)this.ReplaceEditor[ToolbarToken.idInitialized].OrderCondition;
+					result = (int)this.ReplaceEditor[TiffTag.ImageWidth].OrderCondition;
 				}
 				return result;
 			}
@@ -89,9 +89,9 @@ namespace Mivoza.Pdf.NetStandard
 			get
 			{
 				int result = -1;
-				if(this.ReplaceEditor.ContainsKey(ToolbarToken.propStoreSet))
+				if(this.ReplaceEditor.ContainsKey(TiffTag.ImageLength))
 				{
-					result = (int)this.ReplaceEditor[ToolbarToken.propStoreSet].OrderCondition;
+					result = (int)this.ReplaceEditor[TiffTag.ImageLength].OrderCondition;
 				}
 				return result;
 			}
@@ -103,9 +103,9 @@ namespace Mivoza.Pdf.NetStandard
 			get
 			{
 				int result = -1;
-				if(this.ReplaceEditor.ContainsKey(ToolbarToken.uriCount))
+				if(this.ReplaceEditor.ContainsKey(TiffTag.BitsPerSample))
 				{
-					result = (int)this.ReplaceEditor[ToolbarToken.uriCount].OrderCondition;
+					result = (int)this.ReplaceEditor[TiffTag.BitsPerSample].OrderCondition;
 				}
 				return result;
 			}
@@ -117,9 +117,9 @@ namespace Mivoza.Pdf.NetStandard
 			get
 			{
 				int result = -1;
-				if(this.ReplaceEditor.ContainsKey(ToolbarToken.wrapperHeader))
+				if(this.ReplaceEditor.ContainsKey(TiffTag.PlanarConfiguration))
 				{
-					result = (int)this.ReplaceEditor[ToolbarToken.wrapperHeader].OrderCondition;
+					result = (int)this.ReplaceEditor[TiffTag.PlanarConfiguration].OrderCondition;
 				}
 				return result;
 			}
@@ -128,15 +128,15 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal void NavigateDockingPane()
 		{
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.parentTimer) && this.ReplaceEditor.ContainsKey(ToolbarToken.variableCache))
+			if(this.ReplaceEditor.ContainsKey(TiffTag.TileWidth) && this.ReplaceEditor.ContainsKey(TiffTag.TileLength))
 			{
 				this.ListEmulator();
 				return;
 			}
 
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.childVariable))
+			if(this.ReplaceEditor.ContainsKey(TiffTag.StripOffsets))
 			{
-				if(this.ReplaceEditor.ContainsKey(ToolbarToken.syncObjectID))
+				if(this.ReplaceEditor.ContainsKey(TiffTag.StripByteCounts))
 				{
 					this.ToggleEmulator();
 					return;
@@ -147,11 +147,11 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal void ListEmulator()
 		{
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.windowDisposed))
+			if(this.ReplaceEditor.ContainsKey(TiffTag.TileOffsets))
 			{
-				if(this.ReplaceEditor.ContainsKey(ToolbarToken.namesInitialized))
+				if(this.ReplaceEditor.ContainsKey(TiffTag.TileByteCounts))
 				{
-					IconDesigner pointers = this.ReplaceEditor[ToolbarToken.windowDisposed];
+					IconDesigner pointers = this.ReplaceEditor[TiffTag.TileOffsets];
 					if(pointers.BatchBuildPlugin > 1 && !this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
 					{
 						return;
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.NetStandard
 						}
 					}
 
-					IconDesigner counts = this.ReplaceEditor[ToolbarToken.namesInitialized];
+					IconDesigner counts = this.ReplaceEditor[TiffTag.TileByteCounts];
 					if(counts.BatchBuildPlugin > 1 && !this.FitsInStream(counts.OrderCondition, counts.BatchBuildPlugin))
 					{
 						return;
@@ -229,11 +229,11 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary />
         private void DisconnectDrive()
         {
-            if (this.ReplaceEditor.ContainsKey(ToolbarToken.childVariable))
+            if (this.ReplaceEditor.ContainsKey(TiffTag.StripOffsets))
             {
-                if (this.ReplaceEditor.ContainsKey(ToolbarToken.syncObjectID))
+                if (this.ReplaceEditor.ContainsKey(TiffTag.StripByteCounts))
                 {
-                    IconDesigner pointers = this.ReplaceEditor[ToolbarToken.childVariable];
+                    IconDesigner pointers = this.ReplaceEditor[TiffTag.StripOffsets];
                     if (pointers.BatchBuildPlugin > 1 && !this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
                     {
                         this.nameCollection = null;
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                     }
 
-                    IconDesigner counts = this.ReplaceEditor[ToolbarToken.syncObjectID];
+                    IconDesigner counts = this.ReplaceEditor[TiffTag.StripByteCounts];
                     if (counts.BatchBuildPlugin > 1 && !this.FitsInStream(counts.OrderCondition, counts.BatchBuildPlugin))
                     {
                         this.nameCollection = null;
@@ -321,9 +321,9 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal void GenerateContext()
 		{
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.uriHandle))
+			if(this.ReplaceEditor.ContainsKey(TiffTag.ColorMap))
 			{
-				IconDesigner pointers = this.ReplaceEditor[ToolbarToken.uriHandle];
+				IconDesigner pointers = this.ReplaceEditor[TiffTag.ColorMap];
 				if(!this.FitsInStream(pointers.OrderCondition, (long)pointers.BatchBuildPlugin * 2))
 				{
 					return;
@@ -352,9 +352,9 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal void InsertStub()
 		{
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.windowDisposed))
+			if(this.ReplaceEditor.ContainsKey(TiffTag.TileOffsets))
 			{
-				IconDesigner pointers = this.ReplaceEditor[ToolbarToken.windowDisposed];
+				IconDesigner pointers = this.ReplaceEditor[TiffTag.TileOffsets];
 				if(pointers.BatchBuildPlugin == 1)
 				{
 					this.RegisterOptions = new uint[1];
@@ -386,9 +386,9 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal void UncheckCommand()
 		{
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.namesInitialized))
+			if(this.ReplaceEditor.ContainsKey(TiffTag.TileByteCounts))
 			{
-				IconDesigner pointers = this.ReplaceEditor[ToolbarToken.namesInitialized];
+				IconDesigner pointers = this.ReplaceEditor[TiffTag.TileByteCounts];
 				if(pointers.BatchBuildPlugin == 1)
 				{
 					this.ShowActivator = new uint[1];
@@ -429,22 +429,22 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			IconDesigner tag = null;
 			this.idInitialized = ClientToken.firstWindow;
-			if(!this.ReplaceEditor.ContainsKey(ToolbarToken.nameCollection))
+			if(!this.ReplaceEditor.ContainsKey(TiffTag.PhotometricInterpretation))
 			{
 				throw new TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
-			tag = this.ReplaceEditor[ToolbarToken.nameCollection];
+			tag = this.ReplaceEditor[TiffTag.PhotometricInterpretation];
 			this.idInitialized = (ClientToken)tag.OrderCondition;
 			this.variableMap = TreeNodeManager.firstWindow;
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.sessionHeader))
+			if(this.ReplaceEditor.ContainsKey(TiffTag.Compression))
 			{
-				IconDesigner photometric = this.ReplaceEditor[ToolbarToken.sessionHeader];
+				IconDesigner photometric = this.ReplaceEditor[TiffTag.Compression];
 				this.variableMap = (TreeNodeManager)photometric.OrderCondition;
 			}
 			this.propStoreSet = 1;
-			if(this.ReplaceEditor.ContainsKey(ToolbarToken.uriInstance))
+			if(this.ReplaceEditor.ContainsKey(TiffTag.SamplesPerPixel))
 			{
-				IconDesigner samplesPerPixel = this.ReplaceEditor[ToolbarToken.uriInstance];
+				IconDesigner samplesPerPixel = this.ReplaceEditor[TiffTag.SamplesPerPixel];
 				this.propStoreSet = (int)samplesPerPixel.OrderCondition;
 			}
 
@@ -629,13 +629,13 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							int filterAvailable = 0;
 							int currentQuery = 1;
-							if(this.ReplaceEditor.ContainsKey(ToolbarToken.filterAvailable))
+							if(this.ReplaceEditor.ContainsKey(TiffTag.RowsPerStrip))
 							{
-								filterAvailable = (int)this.ReplaceEditor[ToolbarToken.filterAvailable].OrderCondition;
+								filterAvailable = (int)this.ReplaceEditor[TiffTag.RowsPerStrip].OrderCondition;
 							}
-							if(this.ReplaceEditor.ContainsKey(ToolbarToken.currentQuery))
+							if(this.ReplaceEditor.ContainsKey(TiffTag.FillOrder))
 							{
-								currentQuery = (int)this.ReplaceEditor[ToolbarToken.currentQuery].OrderCondition;
+								currentQuery = (int)this.ReplaceEditor[TiffTag.FillOrder].OrderCondition;
 							}
 
 							ActionEditor decoder = new ActionEditor(firstWindow,
@@ -648,9 +648,9 @@ namespace Mivoza.Pdf.NetStandard
 						}
 						else
 						{
-							if(this.ReplaceEditor.ContainsKey(ToolbarToken.filterAvailable))
+							if(this.ReplaceEditor.ContainsKey(TiffTag.RowsPerStrip))
 							{
-								parameters[PdfNames.Rows] = new PdfCosNumber(this.ReplaceEditor[ToolbarToken.filterAvailable].OrderCondition);
+								parameters[PdfNames.Rows] = new PdfCosNumber(this.ReplaceEditor[TiffTag.RowsPerStrip].OrderCondition);
 							}
 
                             DeploymentHelper decoder = new DeploymentHelper(parameters);
