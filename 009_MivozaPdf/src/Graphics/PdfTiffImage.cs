@@ -77,8 +77,8 @@ namespace Mivoza.Pdf.Graphics
                 // accepted.
                 if (selectionInvoker.ReplaceEditor.ContainsKey(TiffTag.Compression))
                 {
-                    TreeNodeManager treeNodeManager = (TreeNodeManager)(int)selectionInvoker.ReplaceEditor[TiffTag.Compression].OrderCondition;
-                    if (treeNodeManager == TreeNodeManager.sessionHeader || treeNodeManager == TreeNodeManager.nameCollection || treeNodeManager == TreeNodeManager.rootCancel)
+                    TiffCompression compression = (TiffCompression)(int)selectionInvoker.ReplaceEditor[TiffTag.Compression].OrderCondition;
+                    if (compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg || compression == TiffCompression.PackBits)
                     {
                         throw new TiffDecodeException("Unsupported compression mode in TIFF image.");
                     }

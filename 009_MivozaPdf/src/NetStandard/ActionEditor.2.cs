@@ -55,11 +55,11 @@ namespace Mivoza.Pdf.NetStandard
         {
             switch (this.uriInstance)
             {
-                case TreeNodeManager.Normal:
+                case TiffCompression.CcittRle:
                     return this.HideEditor(buffer, offset, pixels);
-                case TreeNodeManager.Interlaced:
+                case TiffCompression.CcittGroup3Fax:
                     return this.RebuildForm(buffer, offset, pixels);
-                case TreeNodeManager.Triad:
+                case TiffCompression.CcittGroup4Fax:
                     return this.ConnectNetwork(buffer, offset, pixels);
                 default:
                     return false;
@@ -372,7 +372,7 @@ namespace Mivoza.Pdf.NetStandard
         }
         private bool ViewNetwork()
         {
-            bool forceInit = this.uriInstance == TreeNodeManager.Interlaced || this.uriInstance == TreeNodeManager.Triad;
+            bool forceInit = this.uriInstance == TiffCompression.CcittGroup3Fax || this.uriInstance == TiffCompression.CcittGroup4Fax;
             this.variableDisposed = null;
             int bufferSizeP = (this.firstWindow + 31) / 32 * 32;
             if (forceInit)
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 this.outputEnabled = -1;
             }
-            if (this.uriInstance == TreeNodeManager.Interlaced)
+            if (this.uriInstance == TiffCompression.CcittGroup3Fax)
             {
                 this.activeOutput = ClientType.Normal;
             }

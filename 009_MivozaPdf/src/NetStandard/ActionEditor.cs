@@ -47,8 +47,8 @@ namespace Mivoza.Pdf.NetStandard {
         private int lastCaption;
         private byte[] captionSet;
         private int wrapperList;
-        private TreeNodeManager categoryCollection;
-        private TreeNodeManager uriInstance;
+        private TiffCompression categoryCollection;
+        private TiffCompression uriInstance;
         private int parentFilter;
         private int logLength;
         private byte[] uriHandle;
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// Parameter names do not match the fields they fill; each argument shifts one field along,
         /// so check the assignments below rather than the names when calling.
         /// </summary>
-        internal ActionEditor(TreeNodeManager firstWindow, int variableMap, int idInitialized, int propStoreSet, System.Collections.Generic.List<byte[]> windowDisposed, int sessionHeader) {
+        internal ActionEditor(TiffCompression firstWindow, int variableMap, int idInitialized, int propStoreSet, System.Collections.Generic.List<byte[]> windowDisposed, int sessionHeader) {
             this.uriInstance = firstWindow;
             this.firstWindow = variableMap;
             this.variableMap = idInitialized;

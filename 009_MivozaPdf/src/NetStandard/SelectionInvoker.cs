@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.NetStandard
 	internal class SelectionInvoker
 	{
 		private bool firstWindow;
-		private TreeNodeManager variableMap;
+		private TiffCompression variableMap;
 		private ClientToken idInitialized;
 		private int propStoreSet;
 		private StreamDataReader windowDisposed;
@@ -435,11 +435,11 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			tag = this.ReplaceEditor[TiffTag.PhotometricInterpretation];
 			this.idInitialized = (ClientToken)tag.OrderCondition;
-			this.variableMap = TreeNodeManager.firstWindow;
+			this.variableMap = TiffCompression.None;
 			if(this.ReplaceEditor.ContainsKey(TiffTag.Compression))
 			{
 				IconDesigner photometric = this.ReplaceEditor[TiffTag.Compression];
-				this.variableMap = (TreeNodeManager)photometric.OrderCondition;
+				this.variableMap = (TiffCompression)photometric.OrderCondition;
 			}
 			this.propStoreSet = 1;
 			if(this.ReplaceEditor.ContainsKey(TiffTag.SamplesPerPixel))
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-		private PdfCosStream SearchResource(TreeNodeManager firstWindow, int variableMap, ClientToken idInitialized, bool propStoreSet)
+		private PdfCosStream SearchResource(TiffCompression firstWindow, int variableMap, ClientToken idInitialized, bool propStoreSet)
 		{
 			PdfCosStream stream = null;
 			if(!this.firstWindow)
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				stream[PdfNames.BitsPerComponent] = new PdfCosNumber(this.RegisterOptions[0]);
 			}
-			else if(firstWindow == TreeNodeManager.idInitialized || firstWindow == TreeNodeManager.propStoreSet)
+			else if(firstWindow == TiffCompression.CcittRle || firstWindow == TiffCompression.CcittGroup4Fax)
 			{
 				stream[PdfNames.BitsPerComponent] = new PdfCosNumber(1d);
 			}
@@ -528,7 +528,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfBlockStream attributes = new PdfBlockStream();
 			switch(firstWindow)
 			{
-				case TreeNodeManager.firstWindow:
+				case TiffCompression.None:
 					if(!this.firstWindow)
 					{
 						if(this.managerDisposed != null)
@@ -558,8 +558,8 @@ namespace Mivoza.Pdf.NetStandard
                     stream[PdfNames.Filter] = PdfNames.FlateDecode;
 					break;
 
-				case TreeNodeManager.propStoreHeader:
-				case TreeNodeManager.activeWrapper:
+				case TiffCompression.AdobeDeflate:
+				case TiffCompression.Deflate:
 					if(!this.firstWindow)
 					{
 						for(int index = 0; index < this.activeWrapper.Count; index++)
@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.NetStandard
                     stream[PdfNames.Filter] = PdfNames.FlateDecode;
 					break;
 
-				case TreeNodeManager.windowDisposed:
+				case TiffCompression.Lzw:
 					if(!this.firstWindow)
 					{
 						PdfCosDictionary decodeParams = new PdfCosDictionary();
@@ -612,12 +612,12 @@ namespace Mivoza.Pdf.NetStandard
                     stream[PdfNames.Filter] = PdfNames.FlateDecode;
 					break;
 
-				case TreeNodeManager.variableMap:
-				case TreeNodeManager.idInitialized:
-				case TreeNodeManager.propStoreSet:
+				case TiffCompression.CcittGroup3Fax:
+				case TiffCompression.CcittRle:
+				case TiffCompression.CcittGroup4Fax:
 					PdfCosDictionary parameters = new PdfCosDictionary();
 					parameters[PdfNames.Columns] = new PdfCosNumber(this.SelectAssembly);
-					parameters[PdfNames.K] = new PdfCosNumber(firstWindow == TreeNodeManager.idInitialized ? 0 : firstWindow == TreeNodeManager.variableMap ? 1 : -1);
+					parameters[PdfNames.K] = new PdfCosNumber(firstWindow == TiffCompression.CcittRle ? 0 : firstWindow == TiffCompression.CcittGroup3Fax ? 1 : -1);
 					if(idInitialized == ClientToken.firstWindow)
 					{
 						parameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.NetStandard
 
 					if(!this.firstWindow)
 					{
-						if(firstWindow == TreeNodeManager.propStoreSet)
+						if(firstWindow == TiffCompression.CcittGroup4Fax)
 						{
 							int filterAvailable = 0;
 							int currentQuery = 1;
@@ -771,7 +771,7 @@ namespace Mivoza.Pdf.NetStandard
 			int colorLength = 0, readLength = 0;
 			switch(this.variableMap)
 			{
-				case TreeNodeManager.firstWindow:
+				case TiffCompression.None:
 					pointers.ConnectDatabase.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < this.nameCollection.Length; strip++)
 					{
@@ -812,8 +812,8 @@ namespace Mivoza.Pdf.NetStandard
 					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
 					break;
 
-				case TreeNodeManager.propStoreHeader:
-				case TreeNodeManager.activeWrapper:
+				case TiffCompression.AdobeDeflate:
+				case TiffCompression.Deflate:
 					byte[] unpacked = null;
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
@@ -903,7 +903,7 @@ namespace Mivoza.Pdf.NetStandard
 					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
 					break;
 
-				case TreeNodeManager.windowDisposed:
+				case TiffCompression.Lzw:
 
 					MemoryStream temp = new MemoryStream(readBuffer);
 					PdfMemoryStream decoded = new PdfMemoryStream(128 * 65536);
@@ -1029,7 +1029,7 @@ namespace Mivoza.Pdf.NetStandard
 			PcitureSettings compressor = new PcitureSettings(output, ActivityManager.firstWindow, ClientStack.activeWrapper);
 			switch(this.variableMap)
 			{
-				case TreeNodeManager.firstWindow:
+				case TiffCompression.None:
 					pointers.ConnectDatabase.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < this.nameCollection.Length; strip++)
 					{
@@ -1058,8 +1058,8 @@ namespace Mivoza.Pdf.NetStandard
 					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
 					break;
 
-				case TreeNodeManager.propStoreHeader:
-				case TreeNodeManager.activeWrapper:
+				case TiffCompression.AdobeDeflate:
+				case TiffCompression.Deflate:
 					byte[] unpacked = null;
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
@@ -1120,7 +1120,7 @@ namespace Mivoza.Pdf.NetStandard
 					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
 					break;
 
-				case TreeNodeManager.windowDisposed:
+				case TiffCompression.Lzw:
 					MemoryStream input = new MemoryStream(readBuffer);
 					PdfMemoryStream decoded = new PdfMemoryStream(128 * 65536);
 					DirectoryResolver decoder = new DirectoryResolver(null, true);
