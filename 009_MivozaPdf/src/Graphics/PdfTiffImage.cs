@@ -72,26 +72,26 @@ namespace Mivoza.Pdf.Graphics
                 {
                     activeFrame = 0;
                 }
-                SelectionInvoker selectionInvoker = tiffDirectories.InsertPath[activeFrame];
+                TiffDirectory directory = tiffDirectories.InsertPath[activeFrame];
                 // Frames using one of these three compression modes throw, and the other modes are
                 // accepted.
-                if (selectionInvoker.ReplaceEditor.ContainsKey(TiffTag.Compression))
+                if (directory.Entries.ContainsKey(TiffTag.Compression))
                 {
-                    TiffCompression compression = (TiffCompression)(int)selectionInvoker.ReplaceEditor[TiffTag.Compression].OrderCondition;
+                    TiffCompression compression = (TiffCompression)(int)directory.Entries[TiffTag.Compression].OrderCondition;
                     if (compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg || compression == TiffCompression.PackBits)
                     {
                         throw new TiffDecodeException("Unsupported compression mode in TIFF image.");
                     }
                 }
-                int k = selectionInvoker.SelectAssembly;
-                int insertStream = selectionInvoker.InsertStream;
-                if (k * insertStream == 0)
+                int width = directory.Width;
+                int height = directory.Height;
+                if (width * height == 0)
                 {
                     throw new TiffDecodeException("Invalid TIFF image, width or height is zero.");
                 }
                 // Replaces the whole dictionary, so any Width, Height or other edits made to the
                 // previous frame are lost.
-                CosStream = selectionInvoker.OrderStore(false);
+                CosStream = directory.CreateImageStream(false);
                 colorSpace = PdfColorSpace.CreateFromCosColorSpace(CosStream[PdfNames.ColorSpace]);
             }
         }

@@ -102,24 +102,24 @@ namespace Mivoza.Pdf.Graphics
 			{
 				frameIndex = 0;
 			}
-			SelectionInvoker selectionInvoker = tiffDirectories.InsertPath[frameIndex];
+			TiffDirectory directory = tiffDirectories.InsertPath[frameIndex];
 			// A missing compression tag passes this check; only the three listed modes throw.
-			if (selectionInvoker.ReplaceEditor.ContainsKey(TiffTag.Compression))
+			if (directory.Entries.ContainsKey(TiffTag.Compression))
 			{
-				TiffCompression compression = (TiffCompression)(int)selectionInvoker.ReplaceEditor[TiffTag.Compression].OrderCondition;
+				TiffCompression compression = (TiffCompression)(int)directory.Entries[TiffTag.Compression].OrderCondition;
 				if (compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg || compression == TiffCompression.PackBits)
 				{
 					throw new TiffDecodeException("Unsupported compression mode in TIFF image.");
 				}
 			}
-			int k = selectionInvoker.SelectAssembly;
-			int insertStream = selectionInvoker.InsertStream;
+			int width = directory.Width;
+			int height = directory.Height;
 			// The product is zero if either dimension is zero.
-			if (k * insertStream == 0)
+			if (width * height == 0)
 			{
 				throw new TiffDecodeException("Invalid TIFF image, width or height is zero.");
 			}
-			CosStream = selectionInvoker.OrderStore(disposeStream);
+			CosStream = directory.CreateImageStream(disposeStream);
 			// Color space is rebuilt from the frame's own dictionary.
 			colorSpace = PdfColorSpace.CreateFromCosColorSpace(CosStream[PdfNames.ColorSpace]);
 		}

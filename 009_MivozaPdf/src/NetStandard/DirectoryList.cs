@@ -7,14 +7,14 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class DirectoryList
     {
-        private List<SelectionInvoker> m_InsertPath;
+        private List<TiffDirectory> m_InsertPath;
         internal DirectoryList()
         {
-            this.m_InsertPath = new List<SelectionInvoker>();
+            this.m_InsertPath = new List<TiffDirectory>();
             
         }
 
-        internal List<SelectionInvoker> InsertPath { get { return this.m_InsertPath; } }
+        internal List<TiffDirectory> InsertPath { get { return this.m_InsertPath; } }
 
         internal void InsertEditor(Stream stream)
         {
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     break;
                 }
-                SelectionInvoker tiffFileDirectory = new SelectionInvoker(handler, !parseIFD);
+                TiffDirectory tiffFileDirectory = new TiffDirectory(handler, !parseIFD);
                 this.m_InsertPath.Add(tiffFileDirectory);
                 while (entryCount > 0)
                 {
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         break;
                     }
-                    tiffFileDirectory.ReplaceEditor[entry.ReplaceComponent] = entry;
+                    tiffFileDirectory.Entries[entry.ReplaceComponent] = entry;
                     entryCount -= 1;
                 }
             }
@@ -83,14 +83,14 @@ namespace Mivoza.Pdf.NetStandard
             {
                 for (i = 0; i < this.m_InsertPath.Count; i++)
                 {
-                    this.m_InsertPath[i].NavigateDockingPane();
+                    this.m_InsertPath[i].ReadImageData();
                 }
             }
             if (populateData)
             {
                 for (i = 0; i < this.m_InsertPath.Count; i++)
                 {
-                    this.m_InsertPath[i].GenerateContext();
+                    this.m_InsertPath[i].ReadColorMap();
                 }
             }
         }

@@ -1669,7 +1669,7 @@ namespace Mivoza.Pdf.NetStandard {
 			DirectoryList directories = new DirectoryList();
 			directories.InsertEditor(stream, position, false, false);
 			IconDesigner entry = null;
-			if (directories.InsertPath[0].ReplaceEditor.TryGetValue(TiffTag.Orientation, out entry))
+			if (directories.InsertPath[0].Entries.TryGetValue(TiffTag.Orientation, out entry))
 			{
 				optionsHandle = (int)entry.OrderCondition;
 			}

@@ -10,51 +10,51 @@ using Mivoza.Pdf.Core.Filters;
 namespace Mivoza.Pdf.NetStandard
 {
 	/// <summary />
-	internal class SelectionInvoker
+	internal class TiffDirectory
 	{
-		private bool firstWindow;
-		private TiffCompression variableMap;
-		private ClientToken idInitialized;
-		private int propStoreSet;
-		private StreamDataReader windowDisposed;
-		private Dictionary<TiffTag, IconDesigner> sessionHeader;
-		private uint[] nameCollection;
-		private uint[] propStoreHeader;
-		private List<byte[]> activeWrapper;
-		private List<byte[]> rootCancel;
-		private byte[] currentQuery;
+		private bool deferData;
+		private TiffCompression compression;
+		private ClientToken photometric;
+		private int samplesPerPixel;
+		private StreamDataReader reader;
+		private Dictionary<TiffTag, IconDesigner> entries;
+		private uint[] stripOffsets;
+		private uint[] stripByteCounts;
+		private List<byte[]> strips;
+		private List<byte[]> tiles;
+		private byte[] colorMap;
 		private uint[] containerInstance;
 		private uint[] managerDisposed;
 		/// <summary />
-		internal SelectionInvoker(StreamDataReader firstWindow, bool variableMap)
+		internal TiffDirectory(StreamDataReader reader, bool deferData)
 		{
-			windowDisposed = firstWindow;
-			this.firstWindow = variableMap;
-			sessionHeader = new Dictionary<TiffTag, IconDesigner>();
-			activeWrapper = new List<byte[]>();
-			rootCancel = new List<byte[]>();
+			this.reader = reader;
+			this.deferData = deferData;
+			entries = new Dictionary<TiffTag, IconDesigner>();
+			strips = new List<byte[]>();
+			tiles = new List<byte[]>();
 		}
 
 		/// <summary />
-		internal Dictionary<TiffTag, IconDesigner> ReplaceEditor
+		internal Dictionary<TiffTag, IconDesigner> Entries
 		{
-			get { return sessionHeader; }
+			get { return entries; }
 		}
 
-        internal List<byte[]> CloneDevice
+        internal List<byte[]> Strips
 		{
-            get { return activeWrapper; }
+            get { return strips; }
 		}
 
-        internal List<byte[]> UpdateBuilder
+        internal List<byte[]> Tiles
 		{
-            get { return rootCancel; }
+            get { return tiles; }
 		}
 
-        internal byte[] ResolveDisk
+        internal byte[] ColorMap
 		{
-            get { return currentQuery; }
-			set { currentQuery = value; }
+            get { return colorMap; }
+			set { colorMap = value; }
 		}
 
         internal uint[] RegisterOptions
@@ -70,281 +70,281 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-		internal int SelectAssembly
+		internal int Width
 		{
 			get
 			{
 				int result = -1;
-				if(this.ReplaceEditor.ContainsKey(TiffTag.ImageWidth))
+				if(this.Entries.ContainsKey(TiffTag.ImageWidth))
 				{
-					result = (int)this.ReplaceEditor[TiffTag.ImageWidth].OrderCondition;
+					result = (int)this.Entries[TiffTag.ImageWidth].OrderCondition;
 				}
 				return result;
 			}
 		}
 
 		/// <summary />
-		internal int InsertStream
+		internal int Height
 		{
 			get
 			{
 				int result = -1;
-				if(this.ReplaceEditor.ContainsKey(TiffTag.ImageLength))
+				if(this.Entries.ContainsKey(TiffTag.ImageLength))
 				{
-					result = (int)this.ReplaceEditor[TiffTag.ImageLength].OrderCondition;
+					result = (int)this.Entries[TiffTag.ImageLength].OrderCondition;
 				}
 				return result;
 			}
 		}
 
 		/// <summary />
-		internal int UncheckRegistry
+		internal int BitsPerSample
 		{
 			get
 			{
 				int result = -1;
-				if(this.ReplaceEditor.ContainsKey(TiffTag.BitsPerSample))
+				if(this.Entries.ContainsKey(TiffTag.BitsPerSample))
 				{
-					result = (int)this.ReplaceEditor[TiffTag.BitsPerSample].OrderCondition;
+					result = (int)this.Entries[TiffTag.BitsPerSample].OrderCondition;
 				}
 				return result;
 			}
 		}
 
 		/// <summary />
-		internal int DisposeDockingPane
+		internal int PlanarConfiguration
 		{
 			get
 			{
 				int result = -1;
-				if(this.ReplaceEditor.ContainsKey(TiffTag.PlanarConfiguration))
+				if(this.Entries.ContainsKey(TiffTag.PlanarConfiguration))
 				{
-					result = (int)this.ReplaceEditor[TiffTag.PlanarConfiguration].OrderCondition;
+					result = (int)this.Entries[TiffTag.PlanarConfiguration].OrderCondition;
 				}
 				return result;
 			}
 		}
 
 		/// <summary />
-		internal void NavigateDockingPane()
+		internal void ReadImageData()
 		{
-			if(this.ReplaceEditor.ContainsKey(TiffTag.TileWidth) && this.ReplaceEditor.ContainsKey(TiffTag.TileLength))
+			if(this.Entries.ContainsKey(TiffTag.TileWidth) && this.Entries.ContainsKey(TiffTag.TileLength))
 			{
-				this.ListEmulator();
+				this.ReadTiles();
 				return;
 			}
 
-			if(this.ReplaceEditor.ContainsKey(TiffTag.StripOffsets))
+			if(this.Entries.ContainsKey(TiffTag.StripOffsets))
 			{
-				if(this.ReplaceEditor.ContainsKey(TiffTag.StripByteCounts))
+				if(this.Entries.ContainsKey(TiffTag.StripByteCounts))
 				{
-					this.ToggleEmulator();
+					this.ReadStrips();
 					return;
 				}
 			}
 		}
 
 		/// <summary />
-		internal void ListEmulator()
+		internal void ReadTiles()
 		{
-			if(this.ReplaceEditor.ContainsKey(TiffTag.TileOffsets))
+			if(this.Entries.ContainsKey(TiffTag.TileOffsets))
 			{
-				if(this.ReplaceEditor.ContainsKey(TiffTag.TileByteCounts))
+				if(this.Entries.ContainsKey(TiffTag.TileByteCounts))
 				{
-					IconDesigner pointers = this.ReplaceEditor[TiffTag.TileOffsets];
+					IconDesigner pointers = this.Entries[TiffTag.TileOffsets];
 					if(pointers.BatchBuildPlugin > 1 && !this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
 					{
 						return;
 					}
-					uint[] stripOffsets = new uint[pointers.BatchBuildPlugin];
-					if(stripOffsets.Length == 1)
+					uint[] tileOffsets = new uint[pointers.BatchBuildPlugin];
+					if(tileOffsets.Length == 1)
 					{
-						stripOffsets[0] = pointers.OrderCondition;
+						tileOffsets[0] = pointers.OrderCondition;
 					}
 					else
 					{
-						this.windowDisposed.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
-						for(int index = 0; index < stripOffsets.Length; index++)
+						this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+						for(int index = 0; index < tileOffsets.Length; index++)
 						{
 							if(pointers.ConnectPage == ComponentTable.idInitialized)
 							{
-								stripOffsets[index] = this.windowDisposed.ConnectPage();
+								tileOffsets[index] = this.reader.ConnectPage();
 							}
 							else
 							{
-								stripOffsets[index] = this.windowDisposed.DeployAspect();
+								tileOffsets[index] = this.reader.DeployAspect();
 							}
 						}
 					}
 
-					IconDesigner counts = this.ReplaceEditor[TiffTag.TileByteCounts];
+					IconDesigner counts = this.Entries[TiffTag.TileByteCounts];
 					if(counts.BatchBuildPlugin > 1 && !this.FitsInStream(counts.OrderCondition, counts.BatchBuildPlugin))
 					{
 						return;
 					}
-					uint[] stripByteCounts = new uint[counts.BatchBuildPlugin];
-					if(stripByteCounts.Length == 1)
+					uint[] tileByteCounts = new uint[counts.BatchBuildPlugin];
+					if(tileByteCounts.Length == 1)
 					{
-						stripByteCounts[0] = counts.OrderCondition;
+						tileByteCounts[0] = counts.OrderCondition;
 					}
 					else
 					{
-						this.windowDisposed.BatchBuildPlugin.Seek(counts.OrderCondition, SeekOrigin.Begin);
-						for(int index = 0; index < stripByteCounts.Length; index++)
+						this.reader.BatchBuildPlugin.Seek(counts.OrderCondition, SeekOrigin.Begin);
+						for(int index = 0; index < tileByteCounts.Length; index++)
 						{
 							if(counts.ConnectPage == ComponentTable.idInitialized)
 							{
-								stripByteCounts[index] = this.windowDisposed.ConnectPage();
+								tileByteCounts[index] = this.reader.ConnectPage();
 							}
 							else
 							{
-								stripByteCounts[index] = this.windowDisposed.DeployAspect();
+								tileByteCounts[index] = this.reader.DeployAspect();
 							}
 						}
 					}
 
-					if(stripByteCounts.Length != stripOffsets.Length)
+					if(tileByteCounts.Length != tileOffsets.Length)
 					{
 						return;
 					}
 
-					for(int index = 0; index < stripOffsets.Length; index++)
+					for(int index = 0; index < tileOffsets.Length; index++)
 					{
-						if(!this.FitsInStream(stripOffsets[index], stripByteCounts[index]))
+						if(!this.FitsInStream(tileOffsets[index], tileByteCounts[index]))
 						{
 							return;
 						}
-						byte[] strip = new byte[(int)stripByteCounts[index]];
-						this.windowDisposed.BatchBuildPlugin.Seek(stripOffsets[index], SeekOrigin.Begin);
-						if(this.windowDisposed.BatchBuildPlugin.Read(strip, 0, strip.Length) != strip.Length)
+						byte[] tile = new byte[(int)tileByteCounts[index]];
+						this.reader.BatchBuildPlugin.Seek(tileOffsets[index], SeekOrigin.Begin);
+						if(this.reader.BatchBuildPlugin.Read(tile, 0, tile.Length) != tile.Length)
 						{
 							return;
 						}
-						this.rootCancel.Add(strip);
+						this.tiles.Add(tile);
 					}
 				}
 			}
 		}
 
         /// <summary />
-        private void DisconnectDrive()
+        private void ReadStripOffsetsAndCounts()
         {
-            if (this.ReplaceEditor.ContainsKey(TiffTag.StripOffsets))
+            if (this.Entries.ContainsKey(TiffTag.StripOffsets))
             {
-                if (this.ReplaceEditor.ContainsKey(TiffTag.StripByteCounts))
+                if (this.Entries.ContainsKey(TiffTag.StripByteCounts))
                 {
-                    IconDesigner pointers = this.ReplaceEditor[TiffTag.StripOffsets];
+                    IconDesigner pointers = this.Entries[TiffTag.StripOffsets];
                     if (pointers.BatchBuildPlugin > 1 && !this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
                     {
-                        this.nameCollection = null;
+                        this.stripOffsets = null;
                         return;
                     }
-                    this.nameCollection = new uint[pointers.BatchBuildPlugin];
-                    if (nameCollection.Length == 1)
+                    this.stripOffsets = new uint[pointers.BatchBuildPlugin];
+                    if (stripOffsets.Length == 1)
                     {
-                        nameCollection[0] = pointers.OrderCondition;
+                        stripOffsets[0] = pointers.OrderCondition;
                     }
                     else
                     {
-                        this.windowDisposed.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
-                        for (int index = 0; index < this.nameCollection.Length; index++)
+                        this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+                        for (int index = 0; index < this.stripOffsets.Length; index++)
                         {
                             if (pointers.ConnectPage == ComponentTable.idInitialized)
                             {
-                                nameCollection[index] = this.windowDisposed.ConnectPage();
+                                stripOffsets[index] = this.reader.ConnectPage();
                             }
                             else
                             {
-                                nameCollection[index] = this.windowDisposed.DeployAspect();
+                                stripOffsets[index] = this.reader.DeployAspect();
                             }
                         }
                     }
 
-                    IconDesigner counts = this.ReplaceEditor[TiffTag.StripByteCounts];
+                    IconDesigner counts = this.Entries[TiffTag.StripByteCounts];
                     if (counts.BatchBuildPlugin > 1 && !this.FitsInStream(counts.OrderCondition, counts.BatchBuildPlugin))
                     {
-                        this.nameCollection = null;
+                        this.stripOffsets = null;
                         return;
                     }
-                    this.propStoreHeader = new uint[counts.BatchBuildPlugin];
-                    if (propStoreHeader.Length == 1)
+                    this.stripByteCounts = new uint[counts.BatchBuildPlugin];
+                    if (stripByteCounts.Length == 1)
                     {
-                        propStoreHeader[0] = counts.OrderCondition;
+                        stripByteCounts[0] = counts.OrderCondition;
                     }
                     else
                     {
-                        this.windowDisposed.BatchBuildPlugin.Seek(counts.OrderCondition, SeekOrigin.Begin);
-                        for (int index = 0; index < this.propStoreHeader.Length; index++)
+                        this.reader.BatchBuildPlugin.Seek(counts.OrderCondition, SeekOrigin.Begin);
+                        for (int index = 0; index < this.stripByteCounts.Length; index++)
                         {
                             if (counts.ConnectPage == ComponentTable.idInitialized)
                             {
-                                propStoreHeader[index] = this.windowDisposed.ConnectPage();
+                                stripByteCounts[index] = this.reader.ConnectPage();
                             }
                             else
                             {
-                                propStoreHeader[index] = this.windowDisposed.DeployAspect();
+                                stripByteCounts[index] = this.reader.DeployAspect();
                             }
                         }
                     }
 
-                    if (this.propStoreHeader.Length != this.nameCollection.Length)
+                    if (this.stripByteCounts.Length != this.stripOffsets.Length)
                     {
-                        this.nameCollection = null;
+                        this.stripOffsets = null;
                     }
                 }
             }
         }
 
 		/// <summary />
-		private void ToggleEmulator()
+		private void ReadStrips()
 		{
-			this.DisconnectDrive();
-            if (this.nameCollection != null)
+			this.ReadStripOffsetsAndCounts();
+            if (this.stripOffsets != null)
 			{
-				for(int index = 0; index < this.nameCollection.Length; index++)
+				for(int index = 0; index < this.stripOffsets.Length; index++)
 				{
-					if(!this.FitsInStream(this.nameCollection[index], this.propStoreHeader[index]))
+					if(!this.FitsInStream(this.stripOffsets[index], this.stripByteCounts[index]))
 					{
 						return;
 					}
-					byte[] strip = new byte[(int)this.propStoreHeader[index]];
-					this.windowDisposed.BatchBuildPlugin.Seek((long)this.nameCollection[index], SeekOrigin.Begin);
-					if(this.windowDisposed.BatchBuildPlugin.Read(strip, 0, strip.Length) != strip.Length)
+					byte[] strip = new byte[(int)this.stripByteCounts[index]];
+					this.reader.BatchBuildPlugin.Seek((long)this.stripOffsets[index], SeekOrigin.Begin);
+					if(this.reader.BatchBuildPlugin.Read(strip, 0, strip.Length) != strip.Length)
 					{
 						return;
 					}
-					this.activeWrapper.Add(strip);
+					this.strips.Add(strip);
 				}
 			}
 		}
 
 		/// <summary />
-		internal void GenerateContext()
+		internal void ReadColorMap()
 		{
-			if(this.ReplaceEditor.ContainsKey(TiffTag.ColorMap))
+			if(this.Entries.ContainsKey(TiffTag.ColorMap))
 			{
-				IconDesigner pointers = this.ReplaceEditor[TiffTag.ColorMap];
+				IconDesigner pointers = this.Entries[TiffTag.ColorMap];
 				if(!this.FitsInStream(pointers.OrderCondition, (long)pointers.BatchBuildPlugin * 2))
 				{
 					return;
 				}
-				this.ResolveDisk = new byte[pointers.BatchBuildPlugin];
+				this.ColorMap = new byte[pointers.BatchBuildPlugin];
 				int length = (int)pointers.BatchBuildPlugin / 3;
-				this.windowDisposed.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+				this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
 				for(int index = 0; index < length; index++)
 				{
-					Int16 data = this.windowDisposed.InsertEditor();
-					this.currentQuery[3 * index] = (byte)((255 * (ushort)data / 65535d) + 0.5);
+					Int16 data = this.reader.InsertEditor();
+					this.colorMap[3 * index] = (byte)((255 * (ushort)data / 65535d) + 0.5);
 				}
 				for(int index = 0; index < length; index++)
 				{
-					Int16 data = this.windowDisposed.InsertEditor();
-					this.currentQuery[3 * index + 1] = (byte)((255 * (ushort)data / 65535d) + 0.5);
+					Int16 data = this.reader.InsertEditor();
+					this.colorMap[3 * index + 1] = (byte)((255 * (ushort)data / 65535d) + 0.5);
 				}
 				for(int index = 0; index < length; index++)
 				{
-					Int16 data = this.windowDisposed.InsertEditor();
-					this.currentQuery[3 * index + 2] = (byte)((255 * (ushort)data / 65535d) + 0.5);
+					Int16 data = this.reader.InsertEditor();
+					this.colorMap[3 * index + 2] = (byte)((255 * (ushort)data / 65535d) + 0.5);
 				}
 			}
 		}
@@ -352,9 +352,9 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal void InsertStub()
 		{
-			if(this.ReplaceEditor.ContainsKey(TiffTag.TileOffsets))
+			if(this.Entries.ContainsKey(TiffTag.TileOffsets))
 			{
-				IconDesigner pointers = this.ReplaceEditor[TiffTag.TileOffsets];
+				IconDesigner pointers = this.Entries[TiffTag.TileOffsets];
 				if(pointers.BatchBuildPlugin == 1)
 				{
 					this.RegisterOptions = new uint[1];
@@ -367,17 +367,17 @@ namespace Mivoza.Pdf.NetStandard
 					return;
 				}
 
-				this.windowDisposed.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+				this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
 				this.RegisterOptions = new uint[pointers.BatchBuildPlugin];
 				for(int index = 0; index < pointers.BatchBuildPlugin; index++)
 				{
 					if(pointers.ConnectPage == ComponentTable.variableMap)
 					{
-						RegisterOptions[index] = this.windowDisposed.DeployAspect();
+						RegisterOptions[index] = this.reader.DeployAspect();
 					}
 					else
 					{
-						RegisterOptions[index] = this.windowDisposed.ConnectPage();
+						RegisterOptions[index] = this.reader.ConnectPage();
 					}
 				}
 			}
@@ -386,9 +386,9 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal void UncheckCommand()
 		{
-			if(this.ReplaceEditor.ContainsKey(TiffTag.TileByteCounts))
+			if(this.Entries.ContainsKey(TiffTag.TileByteCounts))
 			{
-				IconDesigner pointers = this.ReplaceEditor[TiffTag.TileByteCounts];
+				IconDesigner pointers = this.Entries[TiffTag.TileByteCounts];
 				if(pointers.BatchBuildPlugin == 1)
 				{
 					this.ShowActivator = new uint[1];
@@ -401,17 +401,17 @@ namespace Mivoza.Pdf.NetStandard
 					return;
 				}
 
-				this.windowDisposed.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+				this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
 				this.ShowActivator = new uint[pointers.BatchBuildPlugin];
 				for(int index = 0; index < pointers.BatchBuildPlugin; index++)
 				{
 					if(pointers.ConnectPage == ComponentTable.variableMap)
 					{
-						ShowActivator[index] = this.windowDisposed.DeployAspect();
+						ShowActivator[index] = this.reader.DeployAspect();
 					}
 					else
 					{
-						ShowActivator[index] = this.windowDisposed.ConnectPage();
+						ShowActivator[index] = this.reader.ConnectPage();
 					}
 				}
 			}
@@ -420,37 +420,37 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		private bool FitsInStream(long offset, long length)
 		{
-			long available = this.windowDisposed.BatchBuildPlugin.Length;
+			long available = this.reader.BatchBuildPlugin.Length;
 			return offset >= 0 && length >= 0 && offset <= available && length <= available - offset;
 		}
 
 		/// <summary />
-		internal PdfCosStream OrderStore(bool firstWindow)
+		internal PdfCosStream CreateImageStream(bool ownsSource)
 		{
-			IconDesigner tag = null;
-			this.idInitialized = ClientToken.firstWindow;
-			if(!this.ReplaceEditor.ContainsKey(TiffTag.PhotometricInterpretation))
+			IconDesigner photometricEntry = null;
+			this.photometric = ClientToken.firstWindow;
+			if(!this.Entries.ContainsKey(TiffTag.PhotometricInterpretation))
 			{
 				throw new TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
-			tag = this.ReplaceEditor[TiffTag.PhotometricInterpretation];
-			this.idInitialized = (ClientToken)tag.OrderCondition;
-			this.variableMap = TiffCompression.None;
-			if(this.ReplaceEditor.ContainsKey(TiffTag.Compression))
+			photometricEntry = this.Entries[TiffTag.PhotometricInterpretation];
+			this.photometric = (ClientToken)photometricEntry.OrderCondition;
+			this.compression = TiffCompression.None;
+			if(this.Entries.ContainsKey(TiffTag.Compression))
 			{
-				IconDesigner photometric = this.ReplaceEditor[TiffTag.Compression];
-				this.variableMap = (TiffCompression)photometric.OrderCondition;
+				IconDesigner compressionEntry = this.Entries[TiffTag.Compression];
+				this.compression = (TiffCompression)compressionEntry.OrderCondition;
 			}
-			this.propStoreSet = 1;
-			if(this.ReplaceEditor.ContainsKey(TiffTag.SamplesPerPixel))
+			this.samplesPerPixel = 1;
+			if(this.Entries.ContainsKey(TiffTag.SamplesPerPixel))
 			{
-				IconDesigner samplesPerPixel = this.ReplaceEditor[TiffTag.SamplesPerPixel];
-				this.propStoreSet = (int)samplesPerPixel.OrderCondition;
+				IconDesigner samplesPerPixelEntry = this.Entries[TiffTag.SamplesPerPixel];
+				this.samplesPerPixel = (int)samplesPerPixelEntry.OrderCondition;
 			}
 
-			PdfCosStream stream = this.SearchResource(this.variableMap, this.propStoreSet, this.idInitialized, firstWindow);
+			PdfCosStream stream = this.BuildImageStream(this.compression, this.samplesPerPixel, this.photometric, ownsSource);
 
-			switch(this.idInitialized)
+			switch(this.photometric)
 			{
 				case ClientToken.firstWindow:
 				case ClientToken.variableMap:
@@ -462,15 +462,15 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 
 				case ClientToken.propStoreSet:
-					if(this.ResolveDisk != null)
+					if(this.ColorMap != null)
 					{
 						PdfCosStream internalStream = new PdfCosStream();
 						internalStream[PdfNames.Filter] = PdfNames.FlateDecode;
-                        internalStream.InternalStream = AddinLoader.BatchBuildPlugin(new MemoryStream(this.ResolveDisk));
+                        internalStream.InternalStream = AddinLoader.BatchBuildPlugin(new MemoryStream(this.ColorMap));
 						PdfCosArray list = new PdfCosArray();
 						list.Add(PdfNames.Indexed);
 						list.Add(PdfNames.DeviceRGB);
-						list.Add(new PdfCosNumber((this.ResolveDisk.Length / 3) - 1));
+						list.Add(new PdfCosNumber((this.ColorMap.Length / 3) - 1));
 						list.Add(internalStream);
                         stream[PdfNames.ColorSpace] = list;
 					}
@@ -488,29 +488,29 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-		private PdfCosStream SearchResource(TiffCompression firstWindow, int variableMap, ClientToken idInitialized, bool propStoreSet)
+		private PdfCosStream BuildImageStream(TiffCompression compression, int samplesPerPixel, ClientToken photometric, bool ownsSource)
 		{
 			PdfCosStream stream = null;
-			if(!this.firstWindow)
+			if(!this.deferData)
 			{
 				stream = new PdfCosStream();
 			}
 			else
 			{
-                PartitionProvider provider = new PartitionProvider(this.windowDisposed.BatchBuildPlugin,
-															this.managerDisposed != null ? false : propStoreSet);
-                provider.rootCancel += new MethodScope(this.GenerateOptions);
+                PartitionProvider provider = new PartitionProvider(this.reader.BatchBuildPlugin,
+															this.managerDisposed != null ? false : ownsSource);
+                provider.rootCancel += new MethodScope(this.WriteImageData);
 				stream = provider;
 			}
 
 			stream[PdfNames.Subtype] = PdfNames.Image;
-			stream[PdfNames.Width] = new PdfCosNumber(this.SelectAssembly);
-			stream[PdfNames.Height] = new PdfCosNumber(this.InsertStream);
+			stream[PdfNames.Width] = new PdfCosNumber(this.Width);
+			stream[PdfNames.Height] = new PdfCosNumber(this.Height);
 			if(this.RegisterOptions != null)
 			{
 				stream[PdfNames.BitsPerComponent] = new PdfCosNumber(this.RegisterOptions[0]);
 			}
-			else if(firstWindow == TiffCompression.CcittRle || firstWindow == TiffCompression.CcittGroup4Fax)
+			else if(compression == TiffCompression.CcittRle || compression == TiffCompression.CcittGroup4Fax)
 			{
 				stream[PdfNames.BitsPerComponent] = new PdfCosNumber(1d);
 			}
@@ -526,17 +526,17 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			PdfBlockStream attributes = new PdfBlockStream();
-			switch(firstWindow)
+			switch(compression)
 			{
 				case TiffCompression.None:
-					if(!this.firstWindow)
+					if(!this.deferData)
 					{
 						if(this.managerDisposed != null)
 						{
-							for(int index = 0; index < this.activeWrapper.Count; index++)
+							for(int index = 0; index < this.strips.Count; index++)
 							{
-								PdfBlockStream binaryStream = this.TestMenuItem(new MemoryStream(this.activeWrapper[index]),
-																				idInitialized,
+								PdfBlockStream binaryStream = this.SplitAlpha(new MemoryStream(this.strips[index]),
+																				photometric,
 																				image);
 
 								binaryStream.WriteTo(attributes);
@@ -544,9 +544,9 @@ namespace Mivoza.Pdf.NetStandard
 						}
 						else
 						{
-							for(int index = 0; index < this.activeWrapper.Count; index++)
+							for(int index = 0; index < this.strips.Count; index++)
 							{
-								attributes.Write(this.activeWrapper[index], 0, this.activeWrapper[index].Length);
+								attributes.Write(this.strips[index], 0, this.strips[index].Length);
 							}
 						}
 
@@ -560,15 +560,15 @@ namespace Mivoza.Pdf.NetStandard
 
 				case TiffCompression.AdobeDeflate:
 				case TiffCompression.Deflate:
-					if(!this.firstWindow)
+					if(!this.deferData)
 					{
-						for(int index = 0; index < this.activeWrapper.Count; index++)
+						for(int index = 0; index < this.strips.Count; index++)
 						{
-                            PdfBlockStream packedStream = AddinLoader.OrderCondition(new MemoryStream(this.activeWrapper[index]));
+                            PdfBlockStream packedStream = AddinLoader.OrderCondition(new MemoryStream(this.strips[index]));
 
 							if(this.managerDisposed != null)
 							{
-								packedStream = this.TestMenuItem(packedStream, idInitialized, image);
+								packedStream = this.SplitAlpha(packedStream, photometric, image);
 							}
 
 							packedStream.WriteTo(attributes);
@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 
 				case TiffCompression.Lzw:
-					if(!this.firstWindow)
+					if(!this.deferData)
 					{
 						PdfCosDictionary decodeParams = new PdfCosDictionary();
 						decodeParams[PdfNames.Colors] = new PdfCosNumber(this.RegisterOptions.Length);
@@ -589,11 +589,11 @@ namespace Mivoza.Pdf.NetStandard
 						decodeParams[PdfNames.Predictor] = new PdfCosNumber(2d);
 
                         DirectoryResolver decodeFilter = new DirectoryResolver(null);
-						for(int index = 0; index < this.activeWrapper.Count; index++)
+						for(int index = 0; index < this.strips.Count; index++)
 						{
 							decodeFilter.BatchBuildPlugin(null, false);
-                            PdfBlockStream packedStream = decodeFilter.ReplaceServer(new MemoryStream(this.activeWrapper[index]));
-							if(variableMap == 2)
+                            PdfBlockStream packedStream = decodeFilter.ReplaceServer(new MemoryStream(this.strips[index]));
+							if(samplesPerPixel == 2)
 							{
 								PdfBlockStream unpackedStream = new PdfBlockStream();
                                 AddinLoader.ConnectDatabase(packedStream, decodeParams, unpackedStream);
@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.NetStandard
 
 							if(this.managerDisposed != null)
 							{
-								packedStream = this.TestMenuItem(packedStream, idInitialized, image);
+								packedStream = this.SplitAlpha(packedStream, photometric, image);
 							}
 							packedStream.WriteTo(attributes);
 						}
@@ -616,48 +616,48 @@ namespace Mivoza.Pdf.NetStandard
 				case TiffCompression.CcittRle:
 				case TiffCompression.CcittGroup4Fax:
 					PdfCosDictionary parameters = new PdfCosDictionary();
-					parameters[PdfNames.Columns] = new PdfCosNumber(this.SelectAssembly);
-					parameters[PdfNames.K] = new PdfCosNumber(firstWindow == TiffCompression.CcittRle ? 0 : firstWindow == TiffCompression.CcittGroup3Fax ? 1 : -1);
-					if(idInitialized == ClientToken.firstWindow)
+					parameters[PdfNames.Columns] = new PdfCosNumber(this.Width);
+					parameters[PdfNames.K] = new PdfCosNumber(compression == TiffCompression.CcittRle ? 0 : compression == TiffCompression.CcittGroup3Fax ? 1 : -1);
+					if(photometric == ClientToken.firstWindow)
 					{
 						parameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
 					}
 
-					if(!this.firstWindow)
+					if(!this.deferData)
 					{
-						if(firstWindow == TiffCompression.CcittGroup4Fax)
+						if(compression == TiffCompression.CcittGroup4Fax)
 						{
-							int filterAvailable = 0;
-							int currentQuery = 1;
-							if(this.ReplaceEditor.ContainsKey(TiffTag.RowsPerStrip))
+							int rowsPerStrip = 0;
+							int fillOrder = 1;
+							if(this.Entries.ContainsKey(TiffTag.RowsPerStrip))
 							{
-								filterAvailable = (int)this.ReplaceEditor[TiffTag.RowsPerStrip].OrderCondition;
+								rowsPerStrip = (int)this.Entries[TiffTag.RowsPerStrip].OrderCondition;
 							}
-							if(this.ReplaceEditor.ContainsKey(TiffTag.FillOrder))
+							if(this.Entries.ContainsKey(TiffTag.FillOrder))
 							{
-								currentQuery = (int)this.ReplaceEditor[TiffTag.FillOrder].OrderCondition;
+								fillOrder = (int)this.Entries[TiffTag.FillOrder].OrderCondition;
 							}
 
-							ActionEditor decoder = new ActionEditor(firstWindow,
-																	this.SelectAssembly,
-																	this.InsertStream,
-																	filterAvailable,
-																	this.activeWrapper,
-																	currentQuery);
+							ActionEditor decoder = new ActionEditor(compression,
+																	this.Width,
+																	this.Height,
+																	rowsPerStrip,
+																	this.strips,
+																	fillOrder);
                             attributes = decoder.ReduceTemplate();
 						}
 						else
 						{
-							if(this.ReplaceEditor.ContainsKey(TiffTag.RowsPerStrip))
+							if(this.Entries.ContainsKey(TiffTag.RowsPerStrip))
 							{
-								parameters[PdfNames.Rows] = new PdfCosNumber(this.ReplaceEditor[TiffTag.RowsPerStrip].OrderCondition);
+								parameters[PdfNames.Rows] = new PdfCosNumber(this.Entries[TiffTag.RowsPerStrip].OrderCondition);
 							}
 
                             DeploymentHelper decoder = new DeploymentHelper(parameters);
-							for(int index = 0; index < this.activeWrapper.Count; index++)
+							for(int index = 0; index < this.strips.Count; index++)
 							{
 								PdfBlockStream unpackedStream = new PdfBlockStream();
-                                decoder.ShowClient(new MemoryStream(this.activeWrapper[index]), unpackedStream);
+                                decoder.ShowClient(new MemoryStream(this.strips[index]), unpackedStream);
 								unpackedStream.WriteTo(attributes);
                                 decoder.ReducePane();
 							}
@@ -665,7 +665,7 @@ namespace Mivoza.Pdf.NetStandard
 						}
 
 						attributes.Position = 0;
-                        CcittEncoder encoder = new CcittEncoder(this.SelectAssembly, this.InsertStream, attributes);
+                        CcittEncoder encoder = new CcittEncoder(this.Width, this.Height, attributes);
 						stream.InternalStream = encoder.Encode();
 					}
 
@@ -676,28 +676,28 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 			}
 
-			if((image != null && image.Length > 0) || (this.firstWindow && this.managerDisposed != null))
+			if((image != null && image.Length > 0) || (this.deferData && this.managerDisposed != null))
 			{
 				PdfCosStream subImage = null;
-				if(this.firstWindow)
+				if(this.deferData)
 				{
-                    PartitionProvider provider = new PartitionProvider(this.windowDisposed.BatchBuildPlugin, propStoreSet);
-                    provider.rootCancel += new MethodScope(this.ConnectEditor);
+                    PartitionProvider provider = new PartitionProvider(this.reader.BatchBuildPlugin, ownsSource);
+                    provider.rootCancel += new MethodScope(this.WriteAlphaData);
 					subImage = provider;
 				}
 				else
 				{
 					subImage = new PdfCosStream();
 				}
-				subImage[PdfNames.Width] = new PdfCosNumber(this.SelectAssembly);
-				subImage[PdfNames.Height] = new PdfCosNumber(this.InsertStream);
+				subImage[PdfNames.Width] = new PdfCosNumber(this.Width);
+				subImage[PdfNames.Height] = new PdfCosNumber(this.Height);
 				subImage[PdfNames.BitsPerComponent] = new PdfCosNumber(8d);
 				subImage[PdfNames.Subtype] = PdfNames.Image;
 
                 subImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 
                 subImage[PdfNames.Filter] = PdfNames.FlateDecode;
-				if(!this.firstWindow)
+				if(!this.deferData)
 				{
                     subImage.InternalStream = AddinLoader.BatchBuildPlugin(image);
 				}
@@ -707,14 +707,14 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-		private PdfBlockStream TestMenuItem(Stream packedStream, ClientToken idInitialized, Stream image)
+		private PdfBlockStream SplitAlpha(Stream packedStream, ClientToken photometric, Stream image)
 		{
 			PdfBlockStream unpackedStream = new PdfBlockStream();
 			int pbufSize = 0;
 			int ubufSize = 0;
-			int uwidth = this.SelectAssembly;
+			int uwidth = this.Width;
 			bool bImageIs00 = false;
-			if(idInitialized == ClientToken.idInitialized)
+			if(photometric == ClientToken.idInitialized)
 			{
 				pbufSize = this.RegisterOptions.Length * uwidth;
 				ubufSize = 3 * uwidth;
@@ -754,11 +754,11 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-		private void GenerateOptions(Stream stream, DeploymentLayout pointers, long position)
+		private void WriteImageData(Stream stream, DeploymentLayout pointers, long position)
 		{
-            this.DisconnectDrive();
+            this.ReadStripOffsetsAndCounts();
 
-			if(this.nameCollection == null)
+			if(this.stripOffsets == null)
 			{
 				return;
 			}
@@ -769,15 +769,15 @@ namespace Mivoza.Pdf.NetStandard
 			MemoryStream output = new MemoryStream(outputBuffer);
 			PcitureSettings compressor = new PcitureSettings(output, ActivityManager.firstWindow, ClientStack.activeWrapper);
 			int colorLength = 0, readLength = 0;
-			switch(this.variableMap)
+			switch(this.compression)
 			{
 				case TiffCompression.None:
 					pointers.ConnectDatabase.GenerateContext((int)position, 0);
-					for(int strip = 0; strip < this.nameCollection.Length; strip++)
+					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
-						stream.Seek((long)this.nameCollection[strip], SeekOrigin.Begin);
+						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
-						NetworkAttribute reader = new NetworkAttribute(stream, this.propStoreHeader[strip]);
+						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
 						readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -819,10 +819,10 @@ namespace Mivoza.Pdf.NetStandard
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
 					PcitureSettings decompressor = new PcitureSettings(inflated, ActivityManager.variableMap, ClientStack.activeWrapper);
 					pointers.ConnectDatabase.GenerateContext((int)position, 0);
-					for(int strip = 0; strip < this.nameCollection.Length; strip++)
+					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
-						stream.Seek((long)this.nameCollection[strip], SeekOrigin.Begin);
-						NetworkAttribute reader = new NetworkAttribute(stream, this.propStoreHeader[strip]);
+						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
+						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
 						readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -913,7 +913,7 @@ namespace Mivoza.Pdf.NetStandard
 					int rowPosition = 0, sampleIndex = 0;
 					int pbufSize = 1;
 
-					ClientToken colorSpace = this.idInitialized;
+					ClientToken colorSpace = this.photometric;
 					switch(colorSpace)
 					{
 						case ClientToken.idInitialized:
@@ -929,10 +929,10 @@ namespace Mivoza.Pdf.NetStandard
 						pbufSize++;
 					}
 
-					int byteWidth = this.SelectAssembly;
+					int byteWidth = this.Width;
 					pointers.ConnectDatabase.GenerateContext((int)position, 0);
 
-					for(int strip = 0; strip < this.nameCollection.Length; strip++)
+					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						previous[0] = previous[1] = previous[2] = previous[3] = 0;
 						rowPosition = 0;
@@ -940,9 +940,9 @@ namespace Mivoza.Pdf.NetStandard
 
 						decoder.BatchBuildPlugin(null, true);
 						decoder.ConnectCondition();
-						stream.Seek((long)this.nameCollection[strip], SeekOrigin.Begin);
+						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
-						NetworkAttribute reader = new NetworkAttribute(stream, this.propStoreHeader[strip]);
+						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
 						readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -952,7 +952,7 @@ namespace Mivoza.Pdf.NetStandard
 							decoder.ReplaceServer(temp, decoded);
 							unpacked = decoded.Buffer;
 							unpackedLength = decoded.Position;
-							if(this.propStoreSet == 2)
+							if(this.samplesPerPixel == 2)
 							{
 								for(int index = 0; index < unpackedLength; index++)
 								{
@@ -1009,14 +1009,14 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-        private void ConnectEditor(Stream stream, DeploymentLayout pointers, long position)
+        private void WriteAlphaData(Stream stream, DeploymentLayout pointers, long position)
 		{
-            if (this.nameCollection == null)
+            if (this.stripOffsets == null)
             {
-                this.DisconnectDrive();
+                this.ReadStripOffsetsAndCounts();
             }
 
-            if (this.nameCollection == null)
+            if (this.stripOffsets == null)
 			{
 				return;
 			}
@@ -1027,15 +1027,15 @@ namespace Mivoza.Pdf.NetStandard
 			byte[] outputBuffer = new byte[90000];
 			MemoryStream output = new MemoryStream(outputBuffer);
 			PcitureSettings compressor = new PcitureSettings(output, ActivityManager.firstWindow, ClientStack.activeWrapper);
-			switch(this.variableMap)
+			switch(this.compression)
 			{
 				case TiffCompression.None:
 					pointers.ConnectDatabase.GenerateContext((int)position, 0);
-					for(int strip = 0; strip < this.nameCollection.Length; strip++)
+					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
-						stream.Seek((long)this.nameCollection[strip], SeekOrigin.Begin);
+						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
-						NetworkAttribute reader = new NetworkAttribute(stream, this.propStoreHeader[strip]);
+						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
 						int readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -1065,10 +1065,10 @@ namespace Mivoza.Pdf.NetStandard
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
 					PcitureSettings decompressor = new PcitureSettings(inflated, ActivityManager.variableMap, ClientStack.activeWrapper);
 					pointers.ConnectDatabase.GenerateContext((int)position, 0);
-					for(int strip = 0; strip < nameCollection.Length; strip++)
+					for(int strip = 0; strip < stripOffsets.Length; strip++)
 					{
-						stream.Seek((long)nameCollection[strip], SeekOrigin.Begin);
-						NetworkAttribute reader = new NetworkAttribute(stream, this.propStoreHeader[strip]);
+						stream.Seek((long)stripOffsets[strip], SeekOrigin.Begin);
+						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
 						int readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -1133,10 +1133,10 @@ namespace Mivoza.Pdf.NetStandard
 						sampleCount = 4;
 					}
 
-					int byteWidth = this.SelectAssembly;
+					int byteWidth = this.Width;
 					pointers.ConnectDatabase.GenerateContext((int)position, 0);
 
-					for(int strip = 0; strip < this.nameCollection.Length; strip++)
+					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						origPredictor[0] = origPredictor[1] = origPredictor[2] = origPredictor[3] = 0;
 						rowPosition = 0;
@@ -1144,9 +1144,9 @@ namespace Mivoza.Pdf.NetStandard
 
 						decoder.BatchBuildPlugin(null, true);
 						decoder.ConnectCondition();
-						stream.Seek((long)this.nameCollection[strip], SeekOrigin.Begin);
+						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
-						NetworkAttribute reader = new NetworkAttribute(stream, this.propStoreHeader[strip]);
+						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
 						int readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -1156,7 +1156,7 @@ namespace Mivoza.Pdf.NetStandard
 							unpacked = decoded.Buffer;
 							unpackedLength = decoded.Position;
 
-							if(this.propStoreSet == 2)
+							if(this.samplesPerPixel == 2)
 							{
 								for(int index = 0; index < unpackedLength; index++)
 								{
