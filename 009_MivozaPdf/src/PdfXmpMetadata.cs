@@ -298,7 +298,7 @@ namespace Mivoza.Pdf
                 // The serialized tree is wrapped in an xpacket header and trailer, written as raw
                 // text around the XML writer output. The header has to go out before the writer is
                 // created so that it lands first in the stream.
-                MenuInvoker.DeployAspect(_metadataStream.InternalStream, "<?xpacket begin=\"\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\r\n");
+                PdfTokenWriter.WriteString(_metadataStream.InternalStream, "<?xpacket begin=\"\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\r\n");
 
                 var settings = new System.Xml.XmlWriterSettings();
                 settings.Encoding = Encoding.UTF8;
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf
 
                 // The end="w" trailer closes the packet opened above. Both markers are written by
                 // the same call, so they always come as a pair.
-                MenuInvoker.DeployAspect(_metadataStream.InternalStream, "\r\n<?xpacket end=\"w\"?>");
+                PdfTokenWriter.WriteString(_metadataStream.InternalStream, "\r\n<?xpacket end=\"w\"?>");
             }
             catch
             {

@@ -518,7 +518,7 @@ namespace Mivoza.Pdf.Annotations
 
 			stream[PdfNames.Resources] = resources;				
 			stream.InternalStream = new PdfBlockStream();
-			MenuInvoker.DeployAspect(stream.InternalStream, opacity);
+			PdfTokenWriter.WriteString(stream.InternalStream, opacity);
 
 			PdfStandardRectangle vr = this.ExtractDatabase;
 			double width = vr.Width;
@@ -533,8 +533,8 @@ namespace Mivoza.Pdf.Annotations
 				height = vr.Width;
 				double scaleW = vr.Width / width;
 				double scaleH = vr.Height / height;
-				MenuInvoker.OrderCondition((Stream)stream.InternalStream, new double[] {scaleH, 0, 0, scaleW});
-				MenuInvoker.DeployAspect(stream.InternalStream, "0 0 cm\n");
+				PdfTokenWriter.WriteNumbers((Stream)stream.InternalStream, new double[] {scaleH, 0, 0, scaleW});
+				PdfTokenWriter.WriteString(stream.InternalStream, "0 0 cm\n");
 			}
 
 			double[] bbox = new double[] { 0, 0, width, height};
@@ -556,21 +556,21 @@ namespace Mivoza.Pdf.Annotations
 			if(this.LineColor != null && lineWidth > 0)
 			{
 				int colorLength = this.LineColor.RegisterOptions(doubleBuffer, 0);
-				MenuInvoker.InsertEditor(stream.InternalStream, doubleBuffer, 0, colorLength, true);
+				PdfTokenWriter.WriteDeviceColor(stream.InternalStream, doubleBuffer, 0, colorLength, true);
 				opIndex = 2;
 			}
 
 			if(this.InteriorColor != null)
 			{
 				int colorLength = this.InteriorColor.RegisterOptions(doubleBuffer, 0);
-				MenuInvoker.InsertEditor(stream.InternalStream, doubleBuffer, 0, colorLength, false);
+				PdfTokenWriter.WriteDeviceColor(stream.InternalStream, doubleBuffer, 0, colorLength, false);
 				opIndex++;
 			}
 
 			if(lineWidth > 0)
 			{
-				MenuInvoker.OrderCondition((Stream)stream.InternalStream, new double[] { lineWidth });
-				MenuInvoker.DeployAspect(stream.InternalStream, "w\n");
+				PdfTokenWriter.WriteNumbers((Stream)stream.InternalStream, new double[] { lineWidth });
+				PdfTokenWriter.WriteString(stream.InternalStream, "w\n");
 			}
 
 			PdfCosArray pathVertices = this.DetachVector[PdfNames.L] as PdfCosArray;
@@ -589,11 +589,11 @@ namespace Mivoza.Pdf.Annotations
 					PdfPoint startEnd = this.DrawStartSymbol(stream.InternalStream, startPoint, endPoint);
 					PdfPoint endEnd = this.DrawEndSymbol(stream.InternalStream, startPoint, endPoint);
 
-					MenuInvoker.OrderCondition((Stream)stream.InternalStream, new double[] { startEnd.X, startEnd.Y });
-					MenuInvoker.DeployAspect(stream.InternalStream, "m\n");
+					PdfTokenWriter.WriteNumbers((Stream)stream.InternalStream, new double[] { startEnd.X, startEnd.Y });
+					PdfTokenWriter.WriteString(stream.InternalStream, "m\n");
 
-					MenuInvoker.OrderCondition((Stream)stream.InternalStream, new double[] { endEnd.X, endEnd.Y });
-					MenuInvoker.DeployAspect(stream.InternalStream, "l " + operators[opIndex] + "\n");
+					PdfTokenWriter.WriteNumbers((Stream)stream.InternalStream, new double[] { endEnd.X, endEnd.Y });
+					PdfTokenWriter.WriteString(stream.InternalStream, "l " + operators[opIndex] + "\n");
 				}
 			}
 
@@ -683,19 +683,19 @@ namespace Mivoza.Pdf.Annotations
 			double x3 = x2 + arrowLength / 2 * Math.Sin(theta);
 			double y3 = y2 + arrowLength / 2 * Math.Cos(theta);
 
-			MenuInvoker.OrderCondition(output, new double[] { x1, y1 });
-			MenuInvoker.DeployAspect(output, "m ");
+			PdfTokenWriter.WriteNumbers(output, new double[] { x1, y1 });
+			PdfTokenWriter.WriteString(output, "m ");
 
-			MenuInvoker.OrderCondition(output, new double[] { tip.X, tip.Y });
-			MenuInvoker.DeployAspect(output, "l ");
+			PdfTokenWriter.WriteNumbers(output, new double[] { tip.X, tip.Y });
+			PdfTokenWriter.WriteString(output, "l ");
 
-			MenuInvoker.OrderCondition(output, new double[] { x3, y3 });
-			MenuInvoker.DeployAspect(output, "l ");
+			PdfTokenWriter.WriteNumbers(output, new double[] { x3, y3 });
+			PdfTokenWriter.WriteString(output, "l ");
 
 			// Closing the subpath joins the barbs into a triangle, so the final paint operator
 			// fills it when an interior colour is set.
 			if(!isOpen)
-				MenuInvoker.DeployAspect(output, "h ");
+				PdfTokenWriter.WriteString(output, "h ");
 
 			if(!isOpen)
 				return new PdfPoint(x2, y2);
@@ -721,24 +721,24 @@ namespace Mivoza.Pdf.Annotations
 			// quarter circle.
 			const double kappa = 0.5522999763488770F;
 
-			MenuInvoker.OrderCondition(output, new double[] {center.X + arrowLength, center.Y});
-			MenuInvoker.DeployAspect(output, "m\n");
-			MenuInvoker.OrderCondition(output, new double[] {center.X + arrowLength, center.Y + arrowLength * kappa,
+			PdfTokenWriter.WriteNumbers(output, new double[] {center.X + arrowLength, center.Y});
+			PdfTokenWriter.WriteString(output, "m\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] {center.X + arrowLength, center.Y + arrowLength * kappa,
 																center.X + arrowLength * kappa, center.Y + arrowLength,
 																center.X, center.Y + arrowLength});
-			MenuInvoker.DeployAspect(output, "c\n");
-			MenuInvoker.OrderCondition(output, new double[] {center.X - arrowLength * kappa, center.Y + arrowLength,
+			PdfTokenWriter.WriteString(output, "c\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] {center.X - arrowLength * kappa, center.Y + arrowLength,
 																center.X - arrowLength, center.Y + arrowLength * kappa,
 																center.X - arrowLength, center.Y});
-			MenuInvoker.DeployAspect(output, "c\n");
-			MenuInvoker.OrderCondition(output, new double[] {center.X - arrowLength, center.Y - arrowLength * kappa,
+			PdfTokenWriter.WriteString(output, "c\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] {center.X - arrowLength, center.Y - arrowLength * kappa,
 																center.X - arrowLength * kappa, center.Y - arrowLength,
 																center.X, center.Y - arrowLength});
-			MenuInvoker.DeployAspect(output, "c\n");
-			MenuInvoker.OrderCondition(output, new double[] {center.X + arrowLength * kappa, center.Y - arrowLength,
+			PdfTokenWriter.WriteString(output, "c\n");
+			PdfTokenWriter.WriteNumbers(output, new double[] {center.X + arrowLength * kappa, center.Y - arrowLength,
 																center.X + arrowLength, center.Y - arrowLength * kappa,
 																center.X + arrowLength, center.Y});
-			MenuInvoker.DeployAspect(output, "c\n");
+			PdfTokenWriter.WriteString(output, "c\n");
 
 			return new PdfPoint(x2, y2);
 		}

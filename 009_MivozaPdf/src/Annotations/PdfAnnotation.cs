@@ -869,21 +869,21 @@ namespace Mivoza.Pdf.Annotations
                 long originalPosition = stream.Seek(0, SeekOrigin.End);
                 // q/Q save and restore the graphics state, and the clip to the rectangle keeps the
                 // drawing inside it.
-                MenuInvoker.DeployAspect(stream, " q\n");
+                PdfTokenWriter.WriteString(stream, " q\n");
 
-                MenuInvoker.OrderCondition(stream, new double[] { left, bottom, width, height });
-                MenuInvoker.DeployAspect(stream, " re W n\n");
+                PdfTokenWriter.WriteNumbers(stream, new double[] { left, bottom, width, height });
+                PdfTokenWriter.WriteString(stream, " re W n\n");
 
-                MenuInvoker.OrderCondition(stream, new double[] { scaleX, 0, 0, scaleY, offsetX, offsetY });
-                MenuInvoker.DeployAspect(stream, " cm\n");
+                PdfTokenWriter.WriteNumbers(stream, new double[] { scaleX, 0, 0, scaleY, offsetX, offsetY });
+                PdfTokenWriter.WriteString(stream, " cm\n");
 
                 // A GUID-based name keeps the XObject resource from clashing with existing names
                 // on the page.
                 string str = "/" + Guid.NewGuid().ToString().ToUpper();
 
-                MenuInvoker.DeployAspect(stream, str + " Do\n");
+                PdfTokenWriter.WriteString(stream, str + " Do\n");
 
-                MenuInvoker.DeployAspect(stream, " Q\n");
+                PdfTokenWriter.WriteString(stream, " Q\n");
 
                 // The resources and XObject dictionaries are created when missing so that "Do" can
                 // find the named object.

@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Annotations
 
                 content.InternalStream = new PdfBlockStream();
 
-                MenuInvoker.DeployAspect(content.InternalStream, rgstate);
+                PdfTokenWriter.WriteString(content.InternalStream, rgstate);
 
                 var width2 = BorderWidth;
                 // The index encodes what is painted: the border adds 2 and the fill adds 1. So 3
@@ -220,19 +220,19 @@ namespace Mivoza.Pdf.Annotations
                 if ((BorderColor != null) && (width2 > 0))
                 {
                     int length = BorderColor.RegisterOptions(doubleBuffer, 0);
-                    MenuInvoker.InsertEditor(content.InternalStream, doubleBuffer, 0, length, true);
+                    PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, length, true);
                     pm = 2;
                 }
                 if (InteriorColor != null)
                 {
                     int length = InteriorColor.RegisterOptions(doubleBuffer, 0);
-                    MenuInvoker.InsertEditor(content.InternalStream, doubleBuffer, 0, length, false);
+                    PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, length, false);
                     pm += 1;
                 }
                 if (width2 > 0)
                 {
-                    MenuInvoker.OrderCondition(content.InternalStream, new double[] { width2 });
-                    MenuInvoker.DeployAspect(content.InternalStream, "w\n");
+                    PdfTokenWriter.WriteNumbers(content.InternalStream, new double[] { width2 });
+                    PdfTokenWriter.WriteString(content.InternalStream, "w\n");
                 }
 
                 // This is the usual Bezier constant for approximating a quarter circle, about
@@ -246,18 +246,18 @@ namespace Mivoza.Pdf.Annotations
                 double y = (height - width2) / 2 - 1;
                 // The path starts at the rightmost point and traces four quarter-arcs
                 // counter-clockwise back to it.
-                MenuInvoker.OrderCondition(content.InternalStream, new double[] { a + x, b });
-                MenuInvoker.DeployAspect(content.InternalStream, "m\n");
-                MenuInvoker.OrderCondition(content.InternalStream, new double[] { a + x, b + y * k, a + x * k, b + y, a, b + y });
-                MenuInvoker.DeployAspect(content.InternalStream, "c\n");
-                MenuInvoker.OrderCondition(content.InternalStream, new double[] { a - x * k, b + y, a - x, b + y * k, a - x, b });
-                MenuInvoker.DeployAspect(content.InternalStream, "c\n");
-                MenuInvoker.OrderCondition(content.InternalStream, new double[] { a - x, b - y * k, a - x * k, b - y, a, b - y });
-                MenuInvoker.DeployAspect(content.InternalStream, "c\n");
-                MenuInvoker.OrderCondition(content.InternalStream, new double[] { a + x * k, b - y, a + x, b - y * k, a + x, b });
-                MenuInvoker.DeployAspect(content.InternalStream, "c\n");
+                PdfTokenWriter.WriteNumbers(content.InternalStream, new double[] { a + x, b });
+                PdfTokenWriter.WriteString(content.InternalStream, "m\n");
+                PdfTokenWriter.WriteNumbers(content.InternalStream, new double[] { a + x, b + y * k, a + x * k, b + y, a, b + y });
+                PdfTokenWriter.WriteString(content.InternalStream, "c\n");
+                PdfTokenWriter.WriteNumbers(content.InternalStream, new double[] { a - x * k, b + y, a - x, b + y * k, a - x, b });
+                PdfTokenWriter.WriteString(content.InternalStream, "c\n");
+                PdfTokenWriter.WriteNumbers(content.InternalStream, new double[] { a - x, b - y * k, a - x * k, b - y, a, b - y });
+                PdfTokenWriter.WriteString(content.InternalStream, "c\n");
+                PdfTokenWriter.WriteNumbers(content.InternalStream, new double[] { a + x * k, b - y, a + x, b - y * k, a + x, b });
+                PdfTokenWriter.WriteString(content.InternalStream, "c\n");
 
-                MenuInvoker.DeployAspect(content.InternalStream, paint[pm] + "\n");
+                PdfTokenWriter.WriteString(content.InternalStream, paint[pm] + "\n");
 
                 // The stream is compressed here, and the /Filter value is set to match.
                 content.InternalStream = AddinLoader.BatchBuildPlugin(content.InternalStream);

@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Annotations
                     resources[PdfNames.ExtGState] = dict;
                     // The named state is applied before the border, background and text are
                     // written, so it affects everything drawn after it.
-                    MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "/Opacity gs\r\n");
+                    PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "/Opacity gs\r\n");
                 }
             }
 
@@ -538,12 +538,12 @@ namespace Mivoza.Pdf.Annotations
 
             // The text is wrapped in a Tx marked-content section and a BT/ET text object. Both are
             // closed together after the loop.
-            MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
+            PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
 
             string textColor = BuildDefaultAppearance(pdfFont, TextColor);
-            MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, textColor);
+            PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, textColor);
 
-            MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "\n");
+            PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "\n");
 
             List<string> textLines = null;
 
@@ -578,14 +578,14 @@ namespace Mivoza.Pdf.Annotations
                 // Td moves relative to the start of the previous line. The first move goes to (x,
                 // yCoord). Later lines move by x - prevX, which is 0 here, and by yCoord, which is
                 // reset below to one line height downward.
-                MenuInvoker.OrderCondition(appearance.Graphics.OrderCondition.InternalStream, new double[] { x - prevX, yCoord });
-                MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+                PdfTokenWriter.WriteNumbers(appearance.Graphics.OrderCondition.InternalStream, new double[] { x - prevX, yCoord });
+                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
 
                 // Line breaks left by the wrapping are removed so they are not encoded into the
                 // shown string.
                 var lineBytes = pdfFont.UncheckRegistry(textLines[i].TrimEnd('\r', '\n'));
                 appearance.Graphics.OrderCondition.InternalStream.Write(lineBytes, 0, lineBytes.Length);
-                MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
 
                 prevX = x;
                 // After the first line, yCoord holds a relative step, not an absolute position.
@@ -593,7 +593,7 @@ namespace Mivoza.Pdf.Annotations
                 yCoord = -pdfFont.Size * lineVal;
             }
 
-            MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+            PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
 
             appearance.Graphics.CompressAndClose();
         }

@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Annotations
 
 			cosStream.InternalStream = new PdfBlockStream();
 
-			MenuInvoker.DeployAspect(cosStream.InternalStream, outlineOperators);
+			PdfTokenWriter.WriteString(cosStream.InternalStream, outlineOperators);
 
 			PdfStandardRectangle stdRectangle = this.ExtractDatabase;
 
@@ -348,8 +348,8 @@ namespace Mivoza.Pdf.Annotations
 				double shX = stdRectangle.Width / width;
 				double shY = stdRectangle.Height / height;
 
-				MenuInvoker.OrderCondition(cosStream.InternalStream, new double[] { shY, 0, 0, shX });
-				MenuInvoker.DeployAspect(cosStream.InternalStream, "0 0 cm\n");
+				PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { shY, 0, 0, shX });
+				PdfTokenWriter.WriteString(cosStream.InternalStream, "0 0 cm\n");
 			}
 
 			//Set the appearance's bbox
@@ -370,10 +370,10 @@ namespace Mivoza.Pdf.Annotations
 			if (lineColor != null && lineWidth > 0)
 			{
 				int colorOptions = lineColor.RegisterOptions(doubleBuffer, 0);
-				MenuInvoker.InsertEditor(cosStream.InternalStream, doubleBuffer, 0, colorOptions, true);
+				PdfTokenWriter.WriteDeviceColor(cosStream.InternalStream, doubleBuffer, 0, colorOptions, true);
 
-				MenuInvoker.OrderCondition(cosStream.InternalStream, new double[] { lineWidth });
-				MenuInvoker.DeployAspect(cosStream.InternalStream, "w\n");
+				PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { lineWidth });
+				PdfTokenWriter.WriteString(cosStream.InternalStream, "w\n");
 
 				PdfCosArray inkList = DetachVector[PdfNames.InkList] as PdfCosArray;
 
@@ -391,21 +391,21 @@ namespace Mivoza.Pdf.Annotations
 							{
 								// Coordinates are shifted so that the lower-left corner of /Rect
 								// becomes the origin of the form.
-								MenuInvoker.OrderCondition(cosStream.InternalStream, new double[] { (path[0] - stdRectangle.LLX), (path[1] - stdRectangle.LLY) });
-								MenuInvoker.DeployAspect(cosStream.InternalStream, "m\n");
+								PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { (path[0] - stdRectangle.LLX), (path[1] - stdRectangle.LLY) });
+								PdfTokenWriter.WriteString(cosStream.InternalStream, "m\n");
 							}
 
 							for (int k = 2; k + 1 < path.Length; k += 2)
 							{
-								MenuInvoker.OrderCondition(cosStream.InternalStream, new double[] { (path[k] - stdRectangle.LLX), (path[k + 1] - stdRectangle.LLY) });
-								MenuInvoker.DeployAspect(cosStream.InternalStream, "l\n");
+								PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { (path[k] - stdRectangle.LLX), (path[k + 1] - stdRectangle.LLY) });
+								PdfTokenWriter.WriteString(cosStream.InternalStream, "l\n");
 							}
 
 							// Stroking needs at least two points; a single-point path is moved to
 							// but never stroked.
 							if (path.Length > 3)
 							{
-								MenuInvoker.DeployAspect(cosStream.InternalStream, "S\n");
+								PdfTokenWriter.WriteString(cosStream.InternalStream, "S\n");
 							}
 						}
 					}

@@ -356,13 +356,13 @@ namespace Mivoza.Pdf.Annotations
 			if ((BorderColor != null) && (lineWidth > 0))
 			{
 				int colorOperator = BorderColor.RegisterOptions(doubleBuffer, 0);
-				MenuInvoker.InsertEditor(cosStream.InternalStream, doubleBuffer, 0, colorOperator, true);
-				MenuInvoker.OrderCondition(cosStream.InternalStream, new double[] { lineWidth });
-				MenuInvoker.DeployAspect(cosStream.InternalStream, "w\n");
+				PdfTokenWriter.WriteDeviceColor(cosStream.InternalStream, doubleBuffer, 0, colorOperator, true);
+				PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { lineWidth });
+				PdfTokenWriter.WriteString(cosStream.InternalStream, "w\n");
 				// The rectangle is inset by half the line width so the stroke stays inside the
 				// box, e.g. width 2 on a 100x50 box strokes at (1,1) with size 98x48.
-				MenuInvoker.OrderCondition(cosStream.InternalStream, new double[] { lineWidth / 2.0, lineWidth / 2.0, xPivot - lineWidth, yPivot - lineWidth });
-				MenuInvoker.DeployAspect(cosStream.InternalStream, "re S\n");
+				PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { lineWidth / 2.0, lineWidth / 2.0, xPivot - lineWidth, yPivot - lineWidth });
+				PdfTokenWriter.WriteString(cosStream.InternalStream, "re S\n");
 			}
 
 			// The stream is encoded before /FlateDecode is declared, so the filter matches the

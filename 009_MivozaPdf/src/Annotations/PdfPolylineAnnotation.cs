@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream[PdfNames.Resources] = resources;
             appearanceStream.InternalStream = new PdfBlockStream();
-            MenuInvoker.DeployAspect(appearanceStream.InternalStream, extGraphics);
+            PdfTokenWriter.WriteString(appearanceStream.InternalStream, extGraphics);
 
             PdfStandardRectangle rect = ExtractDatabase;
             double w = rect.Width;
@@ -412,8 +412,8 @@ namespace Mivoza.Pdf.Annotations
                 h = rect.Width;
                 double scaleX = rect.Width / w;
                 double scaleY = rect.Height / h;
-                MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { scaleY, 0, 0, scaleX });
-                MenuInvoker.DeployAspect(appearanceStream.InternalStream, "0 0 cm\n");
+                PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { scaleY, 0, 0, scaleX });
+                PdfTokenWriter.WriteString(appearanceStream.InternalStream, "0 0 cm\n");
             }
 
             double[] bbox = new double[] { 0, 0, w, h };
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Annotations
             if ((LineColor != null) && (lWidth > 0))
             {
                 int pathDouble = LineColor.RegisterOptions(doubleBuffer, 0);
-                MenuInvoker.InsertEditor(appearanceStream.InternalStream, doubleBuffer, 0, pathDouble, true);
+                PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, pathDouble, true);
                 pathIndex = 2;
             }
 
@@ -442,14 +442,14 @@ namespace Mivoza.Pdf.Annotations
             if (InteriorColor != null)
             {
                 int pathIndexD = InteriorColor.RegisterOptions(doubleBuffer, 0);
-                MenuInvoker.InsertEditor(appearanceStream.InternalStream, doubleBuffer, 0, pathIndexD, false);
+                PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, pathIndexD, false);
                 pathIndex++;
             }
 
             if (lWidth > 0)
             {
-                MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { lWidth });
-                MenuInvoker.DeployAspect(appearanceStream.InternalStream, "w\n");
+                PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { lWidth });
+                PdfTokenWriter.WriteString(appearanceStream.InternalStream, "w\n");
             }
 
             PdfCosArray verticesArray = DetachVector[PdfNames.Vertices] as PdfCosArray;
@@ -464,8 +464,8 @@ namespace Mivoza.Pdf.Annotations
                     {
                         double x0 = vertices[0] - rect.LLX;
                         double y0 = vertices[1] - rect.LLY;
-                        MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { x0, y0 });
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "m\n");
+                        PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { x0, y0 });
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "m\n");
                     }
 
                     // Vertices are stored in page space and shifted by the lower-left corner of
@@ -475,8 +475,8 @@ namespace Mivoza.Pdf.Annotations
                     {
                         double xi = vertices[i] - rect.LLX;
                         double yi = vertices[i + 1] - rect.LLY;
-                        MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { xi, yi });
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "l\n");
+                        PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { xi, yi });
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "l\n");
                     }
 
                     if (vertices.Length > 3)
@@ -485,12 +485,12 @@ namespace Mivoza.Pdf.Annotations
                         // open.
                         if (annotationType == PdfAnnotationType.Polygon)
                         {
-                            MenuInvoker.DeployAspect(appearanceStream.InternalStream, "h ");
+                            PdfTokenWriter.WriteString(appearanceStream.InternalStream, "h ");
                         }
 
                         // The paint operator is written only once there are at least two points
                         // (four numbers). A single point gets a move but no paint.
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, pathPaint[pathIndex] + "\n");
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, pathPaint[pathIndex] + "\n");
                     }
                 }
             }

@@ -306,7 +306,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         contentStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
         contentStream.InternalStream = new PdfBlockStream();
-        MenuInvoker.DeployAspect(contentStream.InternalStream, addy);
+        PdfTokenWriter.WriteString(contentStream.InternalStream, addy);
 
         double bw = BorderWidth;
         // The index into this table is built from flags: +1 fills and +2 strokes, so 0 means no
@@ -318,25 +318,25 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         if ( (BorderColor != null) && (bw > 0))
         {
             int color = BorderColor.RegisterOptions(doubleBuffer, 0);
-            MenuInvoker.InsertEditor(contentStream.InternalStream, doubleBuffer, 0, color, true);
+            PdfTokenWriter.WriteDeviceColor(contentStream.InternalStream, doubleBuffer, 0, color, true);
             // The border color is set as a stroking color, which is the true argument, so the path
             // is only outlined.
             pos += 2;
         }
         if (bw > 0)
         {
-            MenuInvoker.OrderCondition(contentStream.InternalStream, new double[] { bw });
-            MenuInvoker.DeployAspect(contentStream.InternalStream, "w\n");
+            PdfTokenWriter.WriteNumbers(contentStream.InternalStream, new double[] { bw });
+            PdfTokenWriter.WriteString(contentStream.InternalStream, "w\n");
         }
 
         // The rectangle is inset by half the line width so the stroke stays inside the BBox. For
         // example, with w = 100, h = 50 and bw = 4, this gives 2 2 96 46.
-        MenuInvoker.OrderCondition(contentStream.InternalStream, new[] { bw / 2, bw / 2, w - bw, h - bw });
-        MenuInvoker.DeployAspect(contentStream.InternalStream, "re\n");
+        PdfTokenWriter.WriteNumbers(contentStream.InternalStream, new[] { bw / 2, bw / 2, w - bw, h - bw });
+        PdfTokenWriter.WriteString(contentStream.InternalStream, "re\n");
 
         // When there is no visible border, an empty operator is written, so the path is built but
         // not painted.
-        MenuInvoker.DeployAspect(contentStream.InternalStream, operators[pos] + "\n");
+        PdfTokenWriter.WriteString(contentStream.InternalStream, operators[pos] + "\n");
 
         contentStream.InternalStream = AddinLoader.BatchBuildPlugin(contentStream.InternalStream);
         contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -400,8 +400,8 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
             // The overlay is scaled to fill the box. For example, a 200x100 overlay drawn into a
             // 100x50 box gives a cm of 0.5 0 0 0.5 0 0.
-            MenuInvoker.OrderCondition(contentStream.InternalStream, new double[] { w / overlayAppearance.Width, 0, 0, h / overlayAppearance.Height, 0, 0 });
-            MenuInvoker.DeployAspect(contentStream.InternalStream, " cm\n/OverlayAppearance Do");
+            PdfTokenWriter.WriteNumbers(contentStream.InternalStream, new double[] { w / overlayAppearance.Width, 0, 0, h / overlayAppearance.Height, 0, 0 });
+            PdfTokenWriter.WriteString(contentStream.InternalStream, " cm\n/OverlayAppearance Do");
         }
         else
         {
@@ -415,13 +415,13 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
                 int color = OverlayInteriorColor.RegisterOptions(doubleBuffer, 0);
                 // The false argument sets a non-stroking color, which sets the fill bit, so the
                 // operator becomes f.
-                MenuInvoker.InsertEditor(contentStream.InternalStream, doubleBuffer, 0, color, false);
+                PdfTokenWriter.WriteDeviceColor(contentStream.InternalStream, doubleBuffer, 0, color, false);
                 pos++;
             }
 
-            MenuInvoker.OrderCondition(contentStream.InternalStream, [bw / 2, bw / 2, w - bw, h - bw]);
-            MenuInvoker.DeployAspect(contentStream.InternalStream, "re\n");
-            MenuInvoker.DeployAspect(contentStream.InternalStream, op[pos] + "\n");
+            PdfTokenWriter.WriteNumbers(contentStream.InternalStream, [bw / 2, bw / 2, w - bw, h - bw]);
+            PdfTokenWriter.WriteString(contentStream.InternalStream, "re\n");
+            PdfTokenWriter.WriteString(contentStream.InternalStream, op[pos] + "\n");
         }
 
         contentStream.InternalStream = AddinLoader.BatchBuildPlugin(contentStream.InternalStream);

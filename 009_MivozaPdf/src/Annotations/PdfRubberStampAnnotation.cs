@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream.InternalStream = new PdfBlockStream();
 
-            MenuInvoker.DeployAspect(appearanceStream.InternalStream, contentPrefix);
+            PdfTokenWriter.WriteString(appearanceStream.InternalStream, contentPrefix);
 
             double[] rect = ExtractDatabase.InsertEditor();
 

@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Annotations
             double[] matrix = ContextType.InsertEditor(boundingBox, rotation);
             pdfCosStream[PdfNames.Matrix] = new PdfCosArray(matrix);
             pdfCosStream.InternalStream = new PdfBlockStream();
-            MenuInvoker.DeployAspect(pdfCosStream.InternalStream, opacityOperator);
+            PdfTokenWriter.WriteString(pdfCosStream.InternalStream, opacityOperator);
             double borderWidth = BorderWidth;
             // The index picks the paint operator: 0 paints nothing, 1 fills, 2 strokes and 3 fills
             // and strokes. The border sets the index to 2 and the interior adds 1, so only the
@@ -290,37 +290,37 @@ namespace Mivoza.Pdf.Annotations
                 // The color components are written into a shared buffer. The returned count limits
                 // how many of them are emitted.
                 int componentCount = BorderColor.RegisterOptions(doubleBuffer, 0);
-                MenuInvoker.InsertEditor(pdfCosStream.InternalStream, doubleBuffer, 0, componentCount, true);
+                PdfTokenWriter.WriteDeviceColor(pdfCosStream.InternalStream, doubleBuffer, 0, componentCount, true);
                 paintOperatorIndex = 2;
             }
             if (InteriorColor != null)
             {
                 int componentCount = InteriorColor.RegisterOptions(doubleBuffer, 0);
-                MenuInvoker.InsertEditor(pdfCosStream.InternalStream, doubleBuffer, 0, componentCount, false);
+                PdfTokenWriter.WriteDeviceColor(pdfCosStream.InternalStream, doubleBuffer, 0, componentCount, false);
                 paintOperatorIndex++;
             }
             // Line width is written only for a positive border, because a zero width would mean a
             // thinnest-line stroke.
             if (borderWidth > 0.0)
             {
-                MenuInvoker.OrderCondition(pdfCosStream.InternalStream, new double[]
+                PdfTokenWriter.WriteNumbers(pdfCosStream.InternalStream, new double[]
                 {
                     borderWidth
                 });
-                MenuInvoker.DeployAspect(pdfCosStream.InternalStream, "w\n");
+                PdfTokenWriter.WriteString(pdfCosStream.InternalStream, "w\n");
             }
             // The rectangle is inset by half the border width on each side, so the stroke stays
             // inside the BBox. For example, a width of 100 with a border of 4 draws "2 2 96 ...
             // re".
-            MenuInvoker.OrderCondition(pdfCosStream.InternalStream, new double[]
+            PdfTokenWriter.WriteNumbers(pdfCosStream.InternalStream, new double[]
             {
                 borderWidth / 2.0,
                 borderWidth / 2.0,
                 width - borderWidth,
                 height - borderWidth
             });
-            MenuInvoker.DeployAspect(pdfCosStream.InternalStream, "re\n");
-            MenuInvoker.DeployAspect(pdfCosStream.InternalStream, paintOperators[paintOperatorIndex] + "\n");
+            PdfTokenWriter.WriteString(pdfCosStream.InternalStream, "re\n");
+            PdfTokenWriter.WriteString(pdfCosStream.InternalStream, paintOperators[paintOperatorIndex] + "\n");
             // The content is compressed, and /Filter is set to FlateDecode to match.
             pdfCosStream.InternalStream = AddinLoader.BatchBuildPlugin(pdfCosStream.InternalStream);
             pdfCosStream[PdfNames.Filter] = PdfNames.FlateDecode;

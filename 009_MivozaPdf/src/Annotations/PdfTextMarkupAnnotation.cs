@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Annotations
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrixArray);
 
             appearanceStream.InternalStream = new PdfBlockStream();
-            MenuInvoker.DeployAspect(appearanceStream.InternalStream, opacityText);
+            PdfTokenWriter.WriteString(appearanceStream.InternalStream, opacityText);
 
             PdfColor color = TextMarkupColor;
 
@@ -275,48 +275,48 @@ namespace Mivoza.Pdf.Annotations
                 {
                     case PdfTextMarkupAnnotationType.Highlight:
 
-                        MenuInvoker.InsertEditor(appearanceStream.InternalStream, doubleBuffer, 0, colorOperator, false);
+                        PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, colorOperator, false);
 
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "0 0 ");
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "0 0 ");
 
-                        MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { width, height });
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "re f");
+                        PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { width, height });
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "re f");
 
                         break;
                     case PdfTextMarkupAnnotationType.Underline:
 
                         // A 1-unit line at y=0.5 lies entirely inside the box at the bottom edge.
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "1 w ");
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "1 w ");
 
-                        MenuInvoker.InsertEditor(appearanceStream.InternalStream, doubleBuffer, 0, colorOperator, true);
+                        PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, colorOperator, true);
 
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "0 0.5 m ");
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "0 0.5 m ");
 
-                        MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { width });
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "0.5 l S");
+                        PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { width });
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "0.5 l S");
 
 
                         break;
                     case PdfTextMarkupAnnotationType.StrikeOut:
 
-                        MenuInvoker.InsertEditor(appearanceStream.InternalStream, doubleBuffer, 0, colorOperator, true);
+                        PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, colorOperator, true);
 
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "0 ");
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "0 ");
 
                         // The strike line runs across the vertical middle. For example, a height
                         // of 20 gives a line from (0,10) to (width,10).
-                        MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { height / 2 });
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "m ");
+                        PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { height / 2 });
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "m ");
 
-                        MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { width, height / 2 });
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, " l S");
+                        PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { width, height / 2 });
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, " l S");
 
                         break;
                     case PdfTextMarkupAnnotationType.Squiggly:
 
-                        MenuInvoker.InsertEditor(appearanceStream.InternalStream, doubleBuffer, 0, colorOperator, true);
+                        PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, colorOperator, true);
 
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "0 0 m ");
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "0 0 m ");
 
                         bool moveUp = true;
 
@@ -327,14 +327,14 @@ namespace Mivoza.Pdf.Annotations
                         // of 2 or less gives only the move, with no line segments.
                         for (double x = step; x < width; x += step)
                         {
-                            MenuInvoker.OrderCondition(appearanceStream.InternalStream, new double[] { x, moveUp ? step : 0 });
+                            PdfTokenWriter.WriteNumbers(appearanceStream.InternalStream, new double[] { x, moveUp ? step : 0 });
 
-                            MenuInvoker.DeployAspect(appearanceStream.InternalStream, "l ");
+                            PdfTokenWriter.WriteString(appearanceStream.InternalStream, "l ");
 
                             moveUp = !moveUp;
                         }
 
-                        MenuInvoker.DeployAspect(appearanceStream.InternalStream, "S");
+                        PdfTokenWriter.WriteString(appearanceStream.InternalStream, "S");
 
                         break;
                 }

@@ -22,12 +22,12 @@ namespace Mivoza.Pdf.Core
 
         internal static void WriteString(Stream stream, string text)
         {
-            MenuInvoker.DeployAspect(stream, text);
+            PdfTokenWriter.WriteString(stream, text);
         }
 
         internal static void WriteNumbers(Stream stream, double[] values)
         {
-            MenuInvoker.OrderCondition(stream, values);
+            PdfTokenWriter.WriteNumbers(stream, values);
         }
     }
 }

@@ -681,7 +681,7 @@ namespace Mivoza.Pdf.Forms
 							"1.9790039 8.6026754 1.6523438 8.3697653 1.3007813 8.334609 c 1.7753906 7.9010153 2.1884766 7.6842184 2.5400391 7.6842184 c " +
 							"3.0263672 7.6842184 3.5595703 8.3375387 4.1396484 9.6441793 c 4.4560547 10.347304 l " +
 							"5.4931641 8.4898825 6.7456055 6.778945 8.2133789 5.2144918 c 9.6811523 3.6500387 11.232422 2.3785543 12.867188 1.4000387 c f ";
-						MenuInvoker.DeployAspect(stateAppearance.Graphics.OrderCondition.InternalStream, checkContent);
+						PdfTokenWriter.WriteString(stateAppearance.Graphics.OrderCondition.InternalStream, checkContent);
 						break;
 					case PdfCheckStyle.Circle:
 						ContextType.ChangeNode(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
@@ -717,7 +717,7 @@ namespace Mivoza.Pdf.Forms
 						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
 
 						string starContent = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
-						MenuInvoker.DeployAspect(stateAppearance.Graphics.OrderCondition.InternalStream, starContent);
+						PdfTokenWriter.WriteString(stateAppearance.Graphics.OrderCondition.InternalStream, starContent);
 						break;
 				}
 			}

@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Forms
 
                 // The text is wrapped in a Tx marked-content block as viewers expect for variable
                 // text.
-                MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
 
                 string var = AttachTemplate(Font, TextColor);
                 
@@ -146,8 +146,8 @@ namespace Mivoza.Pdf.Forms
                     Font.Size = 0;
                 }
 
-                MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, var);
-                MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, var);
+                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "\n");
 
                 // Centres the text vertically, e.g. a height of 20 and a font value of 12 give 4;
                 // when the font is taller than the box, 1 is used instead.
@@ -161,15 +161,15 @@ namespace Mivoza.Pdf.Forms
 				// The text starts at twice the left margin, and at least 2 units in.
 				double translateX = Math.Max(margin[0] * 2.0, 2.0);
 
-                MenuInvoker.OrderCondition(appearance.Graphics.OrderCondition.InternalStream, new double[] { translateX, translateY });
-                MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+                PdfTokenWriter.WriteNumbers(appearance.Graphics.OrderCondition.InternalStream, new double[] { translateX, translateY });
+                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
                 // The selected item's name is encoded by the font before being written as the Tj
                 // string.
                 byte[] txt = Font.UncheckRegistry(ViewNetwork.SelectedItem.Name);
                 appearance.Graphics.OrderCondition.InternalStream.Write(txt, 0, txt.Length);
 
-                MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
-                MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
 
                 appearance.Graphics.CompressAndClose();
             }

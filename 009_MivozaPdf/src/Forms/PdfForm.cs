@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.Forms
             DeploymentLayout writer = new DeploymentLayout(1, stream, new ImageStack(), false);
             writer.RemoveSolution(1);
 
-            MenuInvoker.DeployAspect(stream, "%FDF-1.2\n");
+            PdfTokenWriter.WriteString(stream, "%FDF-1.2\n");
 
             PdfCosDictionaryContainer root = new PdfCosDictionaryContainer();
             root.ChangeForm(writer, 1);
@@ -611,7 +611,7 @@ namespace Mivoza.Pdf.Forms
 
             root.Save(writer, 1);
 
-            MenuInvoker.DeployAspect(stream, "trailer\n<</Root 1 0 R>>\n");
+            PdfTokenWriter.WriteString(stream, "trailer\n<</Root 1 0 R>>\n");
             stream.Flush();
         }
 

@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Forms
 					to = visibleItems - 1;
 			}
 
-			MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\n");
+			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\n");
 
 			if (ListField.SelectedIndex != -1)
 			{
@@ -156,12 +156,12 @@ namespace Mivoza.Pdf.Forms
 				appearance.Graphics.DrawRectangle(highlightBrush, 0, selectionBoundsTop, width, fontHeight);
 			}
 
-			MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "BT\n");
+			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "BT\n");
 
 			string acroForm = AttachTemplate(Font, TextColor);
 
-			MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, acroForm);
-			MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "\n");
+			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, acroForm);
+			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "\n");
 
 			double vert = fontStartPosition;
 			double horiz = Math.Max(borderWidth[0] * 2.0f, 2.0f);
@@ -170,16 +170,16 @@ namespace Mivoza.Pdf.Forms
 			// line, with no horizontal shift.
 			for (int i = from; i <= to; ++i)
 			{
-				MenuInvoker.OrderCondition(appearance.Graphics.OrderCondition.InternalStream, new[] { horiz, vert });
-				MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+				PdfTokenWriter.WriteNumbers(appearance.Graphics.OrderCondition.InternalStream, new[] { horiz, vert });
+				PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
 				byte[] temp = Font.UncheckRegistry(ListField.Items[i].Name);
 				appearance.Graphics.OrderCondition.InternalStream.Write(temp, 0, temp.Length);
-				MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+				PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
 				horiz = 0.0f;
 				vert = -Font.Size * fontMultiplier;
 			}
 
-			MenuInvoker.DeployAspect(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
 
 			appearance.Graphics.CompressAndClose();
 		}

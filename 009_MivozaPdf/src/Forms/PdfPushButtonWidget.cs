@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Forms
 				procset.Add(PdfNames.ImageB);
 				procset.Add(PdfNames.ImageI);
 				resources[PdfNames.ProcSet] = procset;
-				MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, "BT\n");
+				PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, "BT\n");
 				string fontString = AttachTemplate(fontToUse, TextColor);
 				// A font size of 0 means auto size. Here it is fixed at 10 and the font string is
 				// rebuilt, so the stream never carries a zero size.
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Forms
 					fontToUse.Size = 10;
 					fontString = AttachTemplate(fontToUse, TextColor);
 				}
-				MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, fontString + "\n");
+				PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, fontString + "\n");
 				// Vertical centring uses Font, not fontToUse. For a height of 20 and a value of 8,
 				// y = 6. A negative result is clamped to 1.
 				double y = (height - Font.ShowActivator)/2;
@@ -573,12 +573,12 @@ namespace Mivoza.Pdf.Forms
 				// this case no ET follows it.
 				if (IconLayout != PdfPushButtonIconLayout.IconOnly)
 				{
-					MenuInvoker.OrderCondition(targetAppearance.Graphics.OrderCondition.InternalStream, new double[2]{x, y});
-					MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, "Td\n");
+					PdfTokenWriter.WriteNumbers(targetAppearance.Graphics.OrderCondition.InternalStream, new double[2]{x, y});
+					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, "Td\n");
 					byte[] selection = fontToUse.UncheckRegistry(text);
 					targetAppearance.Graphics.OrderCondition.InternalStream.Write(selection, 0, selection.Length);
-					MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, " Tj\n");
-					MenuInvoker.DeployAspect(targetAppearance.Graphics.OrderCondition.InternalStream, "ET\n");
+					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, "ET\n");
 				}
 				targetAppearance.Graphics.CompressAndClose();
 			}

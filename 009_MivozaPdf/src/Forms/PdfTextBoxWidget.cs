@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Forms
 
         resources[PdfNames.ProcSet] = procset;
 
-        MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
+        PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
 
         string text1 = this.AttachTemplate(textFont, this.TextColor);
 
@@ -264,8 +264,8 @@ namespace Mivoza.Pdf.Forms
           text1 = this.AttachTemplate(textFont, this.TextColor);
         }
 
-        MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, text1);
-        MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "\n");
+        PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, text1);
+        PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "\n");
 
         bool xfa = this.Field.Form != null && this.Field.Form.Dictionary[PdfNames.XFA] != null;
 
@@ -334,12 +334,12 @@ namespace Mivoza.Pdf.Forms
 
             // Td moves relative to the previous line start, so the x offset is the difference from
             // the last x, and y after the first line is one negative line step.
-            MenuInvoker.OrderCondition(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { x - tx, y });
-            MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+            PdfTokenWriter.WriteNumbers(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { x - tx, y });
+            PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
             byte[] bytes = textFont.UncheckRegistry(lines[i].TrimEnd(new char[] { '\r', '\n' }));
 
             this.appearance.Graphics.OrderCondition.InternalStream.Write(bytes, 0, bytes.Length);
-            MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+            PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
             tx = x;
             y = -textFont.Size * linespace;
           }
@@ -372,13 +372,13 @@ namespace Mivoza.Pdf.Forms
             // within the cell; dx is taken from the previous character because Td is relative.
             double charX = ((tstart + i) * charsWidth) + ((charsWidth - charWidth) / 2);
             double dx = (charX - prevCharX);
-            MenuInvoker.OrderCondition(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { dx, y });
-            MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+            PdfTokenWriter.WriteNumbers(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { dx, y });
+            PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
 
             byte[] bytes = textFont.UncheckRegistry(text.Substring(i, 1));
 
             this.appearance.Graphics.OrderCondition.InternalStream.Write(bytes, 0, bytes.Length);
-            MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+            PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
             prevCharX = charX;
             y = 0;
           }
@@ -394,7 +394,7 @@ namespace Mivoza.Pdf.Forms
           }
         }
 
-        MenuInvoker.DeployAspect(this.appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+        PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
         this.appearance.Graphics.CompressAndClose();
       }
     }

@@ -71,12 +71,12 @@ namespace Mivoza.Pdf.Graphics
         {
             // Non-zero winding selects the plain operator; any other fill mode selects the
             // even-odd variant with the asterisk.
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
         }
 
         public void FillNonZeroStroke(PdfFillMode fillMode)
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
         }
 
         public void BeginMarkedContentWithPropertyList(PdfCosName tag, PdfCosObject properties)
@@ -109,12 +109,12 @@ namespace Mivoza.Pdf.Graphics
             tag.Save(writer, 0);
             properties.Save(writer, 0);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, " BDC ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, " BDC ");
         }
 
         public void BeginInlineImage()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "BI ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "BI ");
         }
 
         public void BeginMarkedContent(PdfCosName tag)
@@ -129,29 +129,29 @@ namespace Mivoza.Pdf.Graphics
             // from a PdfCosName is emitted in the form the stream expects rather than as stored.
             tagName = AspectResolver.ReplaceComponent(tagName, true);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, tagName + " BMC ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, tagName + " BMC ");
         }
 
         public void BeginText()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "BT ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "BT ");
         }
 
         public void BeginCompatibilitySection()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "BX ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "BX ");
         }
 
         public void CCurveTo(double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "c ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "c ");
         }
 
         public void ConcatenateMatrix(double a, double b, double c, double d, double e, double f)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { a, b, c, d, e, f });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "cm ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { a, b, c, d, e, f });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "cm ");
         }
 
         public void SetFillColorSpace(PdfColorSpace colorSpace)
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Graphics
             // name appears in the stream.
             string name = this.graphics.ConnectPage.GenerateOptions(colorSpace);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, name + " cs ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " cs ");
         }
 
         public void SetStrokeColorSpace(PdfColorSpace colorSpace)
@@ -177,26 +177,26 @@ namespace Mivoza.Pdf.Graphics
 
             string name = this.graphics.ConnectPage.GenerateOptions(colorSpace);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, name + " CS ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " CS ");
         }
 
         public void SetLineDashPattern(double dashPhase, double[] dashPattern)
         {
             // The brackets are always written, so a null or empty pattern yields "[] phase d",
             // which is the solid-line form; only non-empty arrays contribute numbers.
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "[");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "[");
 
             if (dashPattern != null && dashPattern.Length != 0)
             {
-                MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, dashPattern);
+                PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, dashPattern);
             }
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "]");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "]");
             // The phase follows the closing bracket because the d operator takes the array first
             // and the phase second.
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { dashPhase });
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { dashPhase });
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "d ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "d ");
         }
 
         public void ShowImage(PdfImage image)
@@ -204,14 +204,14 @@ namespace Mivoza.Pdf.Graphics
             // The image dictionary is registered as a page XObject and drawn by its resource name.
             string name = this.graphics.ConnectPage.TestMenuItem(image.CosDictionary);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, name + " Do ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " Do ");
         }
 
         public void ShowFormXObject(PdfFormXObject xObject)
         {
             string name = this.graphics.ConnectPage.TestMenuItem(xObject.CosDictionary);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, name + " Do ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " Do ");
         }
 
         public void DefineMarkedContentPointWithPropertyList(PdfCosName tag, PdfCosObject properties)
@@ -239,32 +239,32 @@ namespace Mivoza.Pdf.Graphics
             tag.Save(writer, 0);
             properties.Save(writer, 0);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, " DP ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, " DP ");
         }
 
         public void EndInlineImage()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "EI ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "EI ");
         }
 
         public void EndMarkedContent()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "EMC ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "EMC ");
         }
 
         public void EndText()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "ET ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "ET ");
         }
 
         public void EndCompatibilitySection()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "EX ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "EX ");
         }
 
         public void FillPath(PdfFillMode fillMode)
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
         }
 
         public void SetGrayFillColor(double g)
@@ -272,27 +272,27 @@ namespace Mivoza.Pdf.Graphics
             // Gray levels are clamped to the 0..1 range; for example -0.2 is written as 0 and 1.5
             // as 1.
             g = g < 0.0 ? 0.0 : g > 1.0 ? 1.0 : g;
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { g });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "g ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { g });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "g ");
         }
 
         public void SetGrayStrokeColor(double g)
         {
             // Same clamping as the fill gray: values outside 0..1 are pinned to the nearest bound.
             g = g < 0.0 ? 0.0 : g > 1.0 ? 1.0 : g;
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { g });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "G ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { g });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "G ");
         }
 
         public void SetExtendedGraphicsState(PdfExtendedGraphicState gs)
         {
             string txt = this.graphics.ConnectPage.ChangeForm(gs);
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, txt + " gs ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, txt + " gs ");
         }
 
         public void CloseSubpath()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "h ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "h ");
         }
 
         public void SetFlatnessTolerance(double flatness)
@@ -300,59 +300,59 @@ namespace Mivoza.Pdf.Graphics
             // Flatness is clamped to 0..100; for example 150 is written as 100 and a negative
             // value as 0.
             flatness = flatness < 0.0 ? 0.0 : flatness > 100.0 ? 100.0 : flatness;
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { flatness });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "i ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { flatness });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "i ");
         }
 
         public void BeginInlineImageData()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "ID ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "ID ");
         }
 
         public void SetLineJoin(PdfLineJoin lineJoin)
         {
             // The enum's integer value is the operand, so the PdfLineJoin members must keep values
             // matching the numbers the j operator expects.
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { (int)lineJoin });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "j ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { (int)lineJoin });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "j ");
         }
 
         public void SetLineCap(PdfLineCap lineCap)
         {
             // As with line join, the PdfLineCap integer values are written directly as the J
             // operand.
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { (int)lineCap });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "J ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { (int)lineCap });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "J ");
         }
 
         public void SetCmykFillColor(double c, double m, double y, double k)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { c, m, y, k });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "k ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { c, m, y, k });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "k ");
         }
 
         public void SetCmykStrokeColor(double c, double m, double y, double k)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { c, m, y, k });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "K ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { c, m, y, k });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "K ");
         }
 
         public void LineTo(double x, double y)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { x, y });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "l ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x, y });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "l ");
         }
 
         public void MoveTo(double x, double y)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { x, y });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "m ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x, y });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "m ");
         }
 
         public void SetMiterLimit(double miterLimit)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { miterLimit });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "M ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { miterLimit });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "M ");
         }
 
         public void DefineMarkedContentPoint(PdfCosName tag)
@@ -367,62 +367,62 @@ namespace Mivoza.Pdf.Graphics
             // identically.
             tagName = AspectResolver.ReplaceComponent(tagName, true);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, tagName + " MP ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, tagName + " MP ");
         }
 
         public void EndPath()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "n ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "n ");
         }
 
         public void SaveGraphicsState()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "q ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "q ");
         }
 
         public void RestoreGraphicsState()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Q ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Q ");
         }
 
         public void Rectangle(double x, double y, double width, double height)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { x, y, width, height });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "re ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x, y, width, height });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "re ");
         }
 
         public void SetRgbFillColor(double r, double g, double b)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { r, g, b });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "rg ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { r, g, b });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "rg ");
         }
 
         public void SetRgbStrokeColor(double r, double g, double b)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { r, g, b });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "RG ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { r, g, b });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "RG ");
         }
 
         public void CloseAndStrokePath()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "s ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "s ");
         }
 
         public void StrokePath()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "S ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "S ");
         }
 
         public void SetFillColor(double[] color)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, color);
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "sc ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, color);
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "sc ");
         }
 
         public void SetStrokeColor(double[] color)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, color);
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "SC ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, color);
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "SC ");
         }
 
         public void SetFillColorN(double[] color)
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Graphics
             // its last operand; with neither given, a bare "scn" is written.
             if (color != null)
             {
-                MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, color);
+                PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, color);
             }
 
             if (pattern != null)
@@ -450,10 +450,10 @@ namespace Mivoza.Pdf.Graphics
                 // name, so the same page must own the resources this stream is drawn with.
                 string name = this.graphics.ConnectPage.EnableQueue(pattern);
 
-                MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, name + " ");
+                PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " ");
             }
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "scn ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "scn ");
         }
 
         public void SetStrokeColorN(double[] color)
@@ -471,17 +471,17 @@ namespace Mivoza.Pdf.Graphics
             // Mirrors SetFillColorN: components first, pattern name last, then SCN.
             if (color != null)
             {
-                MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, color);
+                PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, color);
             }
 
             if (pattern != null)
             {
                 string name = this.graphics.ConnectPage.EnableQueue(pattern);
 
-                MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, name + " ");
+                PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " ");
             }
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "SCN ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "SCN ");
         }
 
         public void ShowShading(PdfShading sh)
@@ -492,30 +492,30 @@ namespace Mivoza.Pdf.Graphics
             }
 
             string txt = this.graphics.ConnectPage.QuotePlugin(sh);
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, txt + " sh ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, txt + " sh ");
         }
 
         public void MoveToStartOfNextTextLine()
         {
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "T* ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "T* ");
         }
 
         public void SetCharacterSpacing(double characterSpacing)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { characterSpacing });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Tc ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { characterSpacing });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tc ");
         }
 
         public void MoveTextPosition(double tx, double ty)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { tx, ty });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Td ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { tx, ty });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Td ");
         }
 
         public void MoveTextPositionAndSetLeading(double tx, double ty)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { tx, ty });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "TD ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { tx, ty });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "TD ");
         }
 
         public void SetTextFontAndSize(PdfFont font, double size)
@@ -528,10 +528,10 @@ namespace Mivoza.Pdf.Graphics
             // The font is added to the page resources and referenced by name; the name is written
             // before the size because Tf takes name then size.
             string name = this.graphics.ConnectPage.ConnectEditor(font);
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, name + " ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " ");
 
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { size });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Tf ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { size });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tf ");
         }
 
         public void ShowText(PdfCosBinaryString text)
@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.Graphics
 
             text.Save(writer, 0);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Tj ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tj ");
         }
 
         public void ShowTextArray(PdfCosArray textArray)
@@ -559,70 +559,70 @@ namespace Mivoza.Pdf.Graphics
 
             textArray.Save(writer, 0);
 
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "TJ ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "TJ ");
         }
 
         public void SetTextLeading(double textLeading)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { textLeading });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "TL ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { textLeading });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "TL ");
         }
 
         public void SetTextMatrix(double a, double b, double c, double d, double e, double f)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { a, b, c, d, e, f });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Tm ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { a, b, c, d, e, f });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tm ");
         }
 
         public void SetTextRendering(PdfTextRenderingMode textRenderingMode)
         {
             // The rendering mode is written as an integer rather than a double so the operand
             // appears without a fractional part.
-            MenuInvoker.BatchBuildPlugin(this.graphics.OrderCondition.InternalStream, new long[] { (int)textRenderingMode });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Tr ");
+            PdfTokenWriter.WriteInteger(this.graphics.OrderCondition.InternalStream, new long[] { (int)textRenderingMode });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tr ");
         }
 
         public void SetTextRise(double textRise)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { textRise });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Ts ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { textRise });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Ts ");
         }
 
         public void SetWordSpacing(double wordSpacing)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { wordSpacing });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Tw ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { wordSpacing });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tw ");
         }
 
         public void SetTextHorizontalScaling(double horizontalScaling)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { horizontalScaling });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "Tz ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { horizontalScaling });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tz ");
         }
 
         public void VCurveTo(double x2, double y2, double x3, double y3)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { x2, y2, x3, y3 });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "v ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x2, y2, x3, y3 });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "v ");
         }
 
         public void SetLineWidth(double lineWidth)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { lineWidth });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "w ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { lineWidth });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "w ");
         }
 
         public void SetClipPath(PdfFillMode fillMode)
         {
             // The clip operator only marks the current path as a clip; a path-painting operator
             // such as EndPath must still follow to end the path.
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
         }
 
         public void YCurveTo(double x1, double y1, double x3, double y3)
         {
-            MenuInvoker.OrderCondition(this.graphics.OrderCondition.InternalStream, new double[] { x1, y1, x3, y3 });
-            MenuInvoker.DeployAspect(this.graphics.OrderCondition.InternalStream, "y ");
+            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x1, y1, x3, y3 });
+            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "y ");
         }
     }
 }

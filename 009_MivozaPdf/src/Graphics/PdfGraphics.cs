@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Graphics
             double formHeight = form.Height != 0 ? form.Height : 1;
             SaveGraphicsState();
             ContextType.SelectAssembly(Output, width / formWidth, 0, 0, -height / formHeight, x, y + height);
-            MenuInvoker.DeployAspect(Output, name + " Do\n");
+            PdfTokenWriter.WriteString(Output, name + " Do\n");
             RestoreGraphicsState();
         }
 

@@ -70,13 +70,13 @@ namespace Mivoza.Pdf.Graphics
 
             if (coloredGlyph)
             {
-                MenuInvoker.OrderCondition(m_Graphics.OrderCondition.InternalStream, new double[] { size.Width });
-                MenuInvoker.DeployAspect(m_Graphics.OrderCondition.InternalStream, " 0 d0\n");
+                PdfTokenWriter.WriteNumbers(m_Graphics.OrderCondition.InternalStream, new double[] { size.Width });
+                PdfTokenWriter.WriteString(m_Graphics.OrderCondition.InternalStream, " 0 d0\n");
             }
             else
             {
-                MenuInvoker.OrderCondition(m_Graphics.OrderCondition.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
-                MenuInvoker.DeployAspect(m_Graphics.OrderCondition.InternalStream, " d1\n");
+                PdfTokenWriter.WriteNumbers(m_Graphics.OrderCondition.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
+                PdfTokenWriter.WriteString(m_Graphics.OrderCondition.InternalStream, " d1\n");
             }
 
             // Runs after the d0 or d1 operator, which must come first in a glyph stream.

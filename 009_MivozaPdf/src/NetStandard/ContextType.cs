@@ -372,61 +372,61 @@ namespace Mivoza.Pdf.NetStandard
         {
             if (rotationAngle == 0)
             {
-                MenuInvoker.DeployAspect(stream, "1 0 0 1 ");
-                MenuInvoker.OrderCondition(stream, new double[] { x1, y2 });
-                MenuInvoker.DeployAspect(stream, "cm\n");
+                PdfTokenWriter.WriteString(stream, "1 0 0 1 ");
+                PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y2 });
+                PdfTokenWriter.WriteString(stream, "cm\n");
                 // Negating y gives the drawing a top-down frame from this corner.
-                MenuInvoker.DeployAspect(stream, "1 0 0 -1 0 0 cm\n");
+                PdfTokenWriter.WriteString(stream, "1 0 0 -1 0 0 cm\n");
             }
             if (rotationAngle == 90)
             {
-                MenuInvoker.DeployAspect(stream, "1 0 0 1 ");
-                MenuInvoker.OrderCondition(stream, new double[] { x1, y1 });
-                MenuInvoker.DeployAspect(stream, "cm\n");
-                MenuInvoker.DeployAspect(stream, "0 1 -1 0 0 0 cm\n");
-                MenuInvoker.DeployAspect(stream, "1 0 0 -1 0 0 cm\n");
+                PdfTokenWriter.WriteString(stream, "1 0 0 1 ");
+                PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y1 });
+                PdfTokenWriter.WriteString(stream, "cm\n");
+                PdfTokenWriter.WriteString(stream, "0 1 -1 0 0 0 cm\n");
+                PdfTokenWriter.WriteString(stream, "1 0 0 -1 0 0 cm\n");
             }
             if (rotationAngle == 180)
             {
-                MenuInvoker.DeployAspect(stream, "1 0 0 1 ");
-                MenuInvoker.OrderCondition(stream, new double[] { x2, y1 });
-                MenuInvoker.DeployAspect(stream, "cm\n");
+                PdfTokenWriter.WriteString(stream, "1 0 0 1 ");
+                PdfTokenWriter.WriteNumbers(stream, new double[] { x2, y1 });
+                PdfTokenWriter.WriteString(stream, "cm\n");
                 // 180 degrees uses only a horizontal mirror from the (x2, y1) corner, not the y
                 // flip used in the other branches.
-                MenuInvoker.DeployAspect(stream, "-1 0 0 1 0 0 cm\n");
+                PdfTokenWriter.WriteString(stream, "-1 0 0 1 0 0 cm\n");
             }
             if (rotationAngle == 270 || rotationAngle == -90)
             {
-                MenuInvoker.DeployAspect(stream, "1 0 0 1 ");
-                MenuInvoker.OrderCondition(stream, new double[] { x2, y2 });
-                MenuInvoker.DeployAspect(stream, "cm\n");
-                MenuInvoker.DeployAspect(stream, "0 -1 1 0 0 0 cm\n");
-                MenuInvoker.DeployAspect(stream, "1 0 0 -1 0 0 cm\n");
+                PdfTokenWriter.WriteString(stream, "1 0 0 1 ");
+                PdfTokenWriter.WriteNumbers(stream, new double[] { x2, y2 });
+                PdfTokenWriter.WriteString(stream, "cm\n");
+                PdfTokenWriter.WriteString(stream, "0 -1 1 0 0 0 cm\n");
+                PdfTokenWriter.WriteString(stream, "1 0 0 -1 0 0 cm\n");
             }
         }
 
         internal static void CloneDevice(System.IO.Stream stream, double lineWidth)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { lineWidth });
-            MenuInvoker.DeployAspect(stream, "w\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { lineWidth });
+            PdfTokenWriter.WriteString(stream, "w\n");
         }
 
         internal static void UpdateBuilder(System.IO.Stream stream, double miterLimit)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { miterLimit });
-            MenuInvoker.DeployAspect(stream, "M\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { miterLimit });
+            PdfTokenWriter.WriteString(stream, "M\n");
         }
 
         internal static void ResolveDisk(System.IO.Stream stream, int capStyle)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { capStyle });
-            MenuInvoker.DeployAspect(stream, "J\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { capStyle });
+            PdfTokenWriter.WriteString(stream, "J\n");
         }
 
         internal static void RegisterOptions(System.IO.Stream stream, int joinStyle)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { joinStyle });
-            MenuInvoker.DeployAspect(stream, "j\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { joinStyle });
+            PdfTokenWriter.WriteString(stream, "j\n");
         }
 
         /// <summary>
@@ -437,39 +437,39 @@ namespace Mivoza.Pdf.NetStandard
         {
             if (pattern != null)
             {
-                MenuInvoker.DeployAspect(stream, "[");
-                MenuInvoker.OrderCondition(stream, pattern);
-                MenuInvoker.DeployAspect(stream, "] ");
-                MenuInvoker.OrderCondition(stream, new double[] { phaze });
-                MenuInvoker.DeployAspect(stream, "d\n");
+                PdfTokenWriter.WriteString(stream, "[");
+                PdfTokenWriter.WriteNumbers(stream, pattern);
+                PdfTokenWriter.WriteString(stream, "] ");
+                PdfTokenWriter.WriteNumbers(stream, new double[] { phaze });
+                PdfTokenWriter.WriteString(stream, "d\n");
             }
             else
             {
-                MenuInvoker.DeployAspect(stream, "[] 0 d\n");   
+                PdfTokenWriter.WriteString(stream, "[] 0 d\n");   
             }
         }
 
         internal static void SelectAssembly(System.IO.Stream strm, double m1, double m2, double m3, double m4,
             double dx, double dy)
         {
-            MenuInvoker.OrderCondition(strm, new double[] { m1, m2, m3, m4, dx, dy });
-            MenuInvoker.DeployAspect(strm, "cm\n");
+            PdfTokenWriter.WriteNumbers(strm, new double[] { m1, m2, m3, m4, dx, dy });
+            PdfTokenWriter.WriteString(strm, "cm\n");
         }
 
         internal static void InsertStream(System.IO.Stream stream, string dictName)
         {
-            MenuInvoker.DeployAspect(stream, dictName);
-            MenuInvoker.DeployAspect(stream, " gs\n");
+            PdfTokenWriter.WriteString(stream, dictName);
+            PdfTokenWriter.WriteString(stream, " gs\n");
         }
 
         internal static void UncheckRegistry(System.IO.Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "q\n");
+            PdfTokenWriter.WriteString(stream, "q\n");
         }
 
         internal static void DisposeDockingPane(System.IO.Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "Q\n");
+            PdfTokenWriter.WriteString(stream, "Q\n");
         }
 
         /// <summary>
@@ -478,24 +478,24 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal static void NavigateDockingPane(System.IO.Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "W\nn\n");
+            PdfTokenWriter.WriteString(stream, "W\nn\n");
         }
 
         internal static void ListEmulator(System.IO.Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "W*\nn\n");
+            PdfTokenWriter.WriteString(stream, "W*\nn\n");
         }
 
         internal static void DisconnectDrive(System.IO.Stream stream, string colorSpaceDictName)
         {
-            MenuInvoker.DeployAspect(stream, colorSpaceDictName);
-            MenuInvoker.DeployAspect(stream, " CS\n");
+            PdfTokenWriter.WriteString(stream, colorSpaceDictName);
+            PdfTokenWriter.WriteString(stream, " CS\n");
         }
 
         internal static void ToggleEmulator(System.IO.Stream stream, string colorSpaceDictName)
         {
-            MenuInvoker.DeployAspect(stream, colorSpaceDictName);
-            MenuInvoker.DeployAspect(stream, " cs\n");
+            PdfTokenWriter.WriteString(stream, colorSpaceDictName);
+            PdfTokenWriter.WriteString(stream, " cs\n");
         }
 
         /// <summary>
@@ -505,8 +505,8 @@ namespace Mivoza.Pdf.NetStandard
         internal static void GenerateContext(System.IO.Stream stream, PdfColorSpace colorSpace, double[] colverVal,
             int intent, int flag)
         {
-            MenuInvoker.OrderCondition(stream, colverVal, intent, flag);
-            MenuInvoker.DeployAspect(stream, colorSpace.SelectAssembly + "\n");
+            PdfTokenWriter.WriteNumbers(stream, colverVal, intent, flag);
+            PdfTokenWriter.WriteString(stream, colorSpace.SelectAssembly + "\n");
         }
 
         /// <summary>
@@ -518,21 +518,21 @@ namespace Mivoza.Pdf.NetStandard
         {
             if (colverVal != null)
             {
-                MenuInvoker.OrderCondition(stream, colverVal, intent, flag);
+                PdfTokenWriter.WriteNumbers(stream, colverVal, intent, flag);
             }
 
             if (patternDictName != null)
             {
-                MenuInvoker.DeployAspect(stream, patternDictName + " ");
+                PdfTokenWriter.WriteString(stream, patternDictName + " ");
             }
 
-            MenuInvoker.DeployAspect(stream, "SCN\n");
+            PdfTokenWriter.WriteString(stream, "SCN\n");
         }
 
         internal static void UncheckCommand(Stream stream, PdfColorSpace colorSpace, double[] color, int intent, int flag)
         {
-            MenuInvoker.OrderCondition(stream, color, intent, flag);
-            MenuInvoker.DeployAspect(stream, colorSpace.InsertStream + "\n");
+            PdfTokenWriter.WriteNumbers(stream, color, intent, flag);
+            PdfTokenWriter.WriteString(stream, colorSpace.InsertStream + "\n");
         }
 
         internal static void OrderStore(Stream stream, PdfColorSpace colorSpace, string patternDictName,
@@ -540,74 +540,74 @@ namespace Mivoza.Pdf.NetStandard
         {
             if (colverVal != null)
             {
-                MenuInvoker.OrderCondition(stream, colverVal, intent, flag);
+                PdfTokenWriter.WriteNumbers(stream, colverVal, intent, flag);
             }
 
             if (patternDictName != null)
             {
-                MenuInvoker.DeployAspect(stream, patternDictName + " ");
+                PdfTokenWriter.WriteString(stream, patternDictName + " ");
             }
 
-            MenuInvoker.DeployAspect(stream, "scn\n");
+            PdfTokenWriter.WriteString(stream, "scn\n");
         }
 
         internal static void SearchResource(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "S\n");
+            PdfTokenWriter.WriteString(stream, "S\n");
         }
 
         internal static void TestMenuItem(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "f\n");
+            PdfTokenWriter.WriteString(stream, "f\n");
         }
 
         internal static void GenerateOptions(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "f*\n");
+            PdfTokenWriter.WriteString(stream, "f*\n");
         }
 
         internal static void ConnectEditor(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "B\n");
+            PdfTokenWriter.WriteString(stream, "B\n");
         }
 
         internal static void ChangeForm(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "B*\n");   
+            PdfTokenWriter.WriteString(stream, "B*\n");   
         }
 
         internal static void EnableQueue(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "n\n");
+            PdfTokenWriter.WriteString(stream, "n\n");
         }
 
         internal static void QuotePlugin(Stream stream, string shadingDictName)
         {
-            MenuInvoker.DeployAspect(stream, shadingDictName);
-            MenuInvoker.DeployAspect(stream, " sh\n");   
+            PdfTokenWriter.WriteString(stream, shadingDictName);
+            PdfTokenWriter.WriteString(stream, " sh\n");   
         }
 
         internal static void RebuildWindow(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "h\n");
+            PdfTokenWriter.WriteString(stream, "h\n");
         }
 
         internal static void ReducePane(Stream stream, double x, double y)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { x, y });
-            MenuInvoker.DeployAspect(stream, "m\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { x, y });
+            PdfTokenWriter.WriteString(stream, "m\n");
         }
 
         internal static void DisconnectPackage(Stream stream, double x, double y)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { x, y });
-            MenuInvoker.DeployAspect(stream, "l\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { x, y });
+            PdfTokenWriter.WriteString(stream, "l\n");
         }
 
         internal static void FindConnection(Stream stream, double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { x1, y1, x2, y2, x3, y3 });
-            MenuInvoker.DeployAspect(stream, "c\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y1, x2, y2, x3, y3 });
+            PdfTokenWriter.WriteString(stream, "c\n");
         }
 
         /// <summary>
@@ -616,14 +616,14 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal static void FindPciture(Stream stream, double x1, double y2, double x2, double y1)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { x1, y2, x2, y1 });
-            MenuInvoker.DeployAspect(stream, "v\n");   
+            PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y2, x2, y1 });
+            PdfTokenWriter.WriteString(stream, "v\n");   
         }
 
         internal static void CopyConnection(Stream stream, double x1, double y1, double x3, double y3)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { x1, y1, x3, y3 });
-            MenuInvoker.DeployAspect(stream, "y\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y1, x3, y3 });
+            PdfTokenWriter.WriteString(stream, "y\n");
         }
 
         internal static void EditDrive(Stream stream, double x, double y, double x1, double y1)
@@ -1081,12 +1081,12 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             
-            MenuInvoker.DeployAspect(stream, "q\n");
-            MenuInvoker.OrderCondition(stream, new double[]{ch, th, -th , ch, dx , dy});
-            MenuInvoker.DeployAspect(stream, "cm\n");
-            MenuInvoker.OrderCondition(stream, new double[]{ horFlag * xFact, 0, 0, -(verFlag) * yFact , 0 , 0 });
-            MenuInvoker.DeployAspect(stream, "cm\n");
-            MenuInvoker.DeployAspect(stream, imageDictName + " Do\nQ\n");
+            PdfTokenWriter.WriteString(stream, "q\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[]{ch, th, -th , ch, dx , dy});
+            PdfTokenWriter.WriteString(stream, "cm\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[]{ horFlag * xFact, 0, 0, -(verFlag) * yFact , 0 , 0 });
+            PdfTokenWriter.WriteString(stream, "cm\n");
+            PdfTokenWriter.WriteString(stream, imageDictName + " Do\nQ\n");
         }
 
         internal static void AllocateClient(Stream stream, byte[] hexTextArray, string fontDictName, double fontSize, int mode, double x, double y, double angle)
@@ -1105,18 +1105,18 @@ namespace Mivoza.Pdf.NetStandard
             double th = Math.Sin((Math.PI * angle) / 180);
             double ch = Math.Cos((Math.PI * angle) / 180);
             
-            MenuInvoker.DeployAspect(stream, "BT\n");
+            PdfTokenWriter.WriteString(stream, "BT\n");
             // The text matrix uses th and -ch, which mirrors y so glyphs stay upright in the
             // flipped page frame.
-            MenuInvoker.OrderCondition(stream, new double[] { ch, th, th, -ch, locationX, locationY });
-            MenuInvoker.DeployAspect(stream, "Tm\n");
-            MenuInvoker.DeployAspect(stream, mode + " Tr\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { ch, th, th, -ch, locationX, locationY });
+            PdfTokenWriter.WriteString(stream, "Tm\n");
+            PdfTokenWriter.WriteString(stream, mode + " Tr\n");
         }
 
         internal static void FindTextFile(Stream stream, int fontRender)
         {
-            MenuInvoker.BatchBuildPlugin(stream, new long[] { fontRender });
-            MenuInvoker.DeployAspect(stream, "Tr\n");
+            PdfTokenWriter.WriteInteger(stream, new long[] { fontRender });
+            PdfTokenWriter.WriteString(stream, "Tr\n");
         }
 
         /// <summary>
@@ -1127,50 +1127,50 @@ namespace Mivoza.Pdf.NetStandard
         {
             stream.WriteByte((byte)'[');
             stream.Write(hexTextArray, 0, hexTextArray.Length);
-            MenuInvoker.DeployAspect(stream, "] TJ\n");
+            PdfTokenWriter.WriteString(stream, "] TJ\n");
         }
 
         internal static void FormatOutline(Stream stream, double wordSpacing)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { wordSpacing });
-            MenuInvoker.DeployAspect(stream, "Tw\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { wordSpacing });
+            PdfTokenWriter.WriteString(stream, "Tw\n");
         }
 
         internal static void AttachTemplate(Stream stream, double x, double y)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { x, y });
-            MenuInvoker.DeployAspect(stream, "Td\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { x, y });
+            PdfTokenWriter.WriteString(stream, "Td\n");
         }
 
         internal static void EditMenu(Stream stream, string fontDictName, double fontSize)
         {
-            MenuInvoker.DeployAspect(stream, fontDictName + " ");
-            MenuInvoker.OrderCondition(stream, new double[] { fontSize });
-            MenuInvoker.DeployAspect(stream, "Tf\n");   
+            PdfTokenWriter.WriteString(stream, fontDictName + " ");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { fontSize });
+            PdfTokenWriter.WriteString(stream, "Tf\n");   
         }
 
         internal static void CleanPath(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "ET\n");
+            PdfTokenWriter.WriteString(stream, "ET\n");
         }
 
         internal static void InsertDisk(Stream stream, double charSpacing)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { charSpacing });
-            MenuInvoker.DeployAspect(stream, "Tc\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { charSpacing });
+            PdfTokenWriter.WriteString(stream, "Tc\n");
         }
 
         internal static void ExtractDatabase(Stream stream, double horizontalScaling)
         {
-            MenuInvoker.OrderCondition(stream, new double[] { horizontalScaling });
-            MenuInvoker.DeployAspect(stream, "Tz\n");
+            PdfTokenWriter.WriteNumbers(stream, new double[] { horizontalScaling });
+            PdfTokenWriter.WriteString(stream, "Tz\n");
         }
 
         internal static void BatchBuildImage(Stream stream, string name)
         {
             var result = AspectResolver.ReplaceComponent(name, name.StartsWith("/"));
 
-            MenuInvoker.DeployAspect(stream, result + " BMC\n");
+            PdfTokenWriter.WriteString(stream, result + " BMC\n");
         }
 
         /// <summary>
@@ -1180,23 +1180,23 @@ namespace Mivoza.Pdf.NetStandard
         {
             var result = AspectResolver.ReplaceComponent(name, name.StartsWith("/"));
 
-            MenuInvoker.DeployAspect(stream, result + " ");
+            PdfTokenWriter.WriteString(stream, result + " ");
 
             DeploymentLayout serializer = new DeploymentLayout(0, stream, new ImageStack(), false);
 
             dictionary.Save(serializer, 0L);
 
-            MenuInvoker.DeployAspect(stream, " BDC\n");
+            PdfTokenWriter.WriteString(stream, " BDC\n");
         }
 
         internal static void HideTreeNode(System.IO.Stream stream, string optionalContentConfigKey)
         {
-            MenuInvoker.DeployAspect(stream, "/OC " + optionalContentConfigKey + " BDC\n");
+            PdfTokenWriter.WriteString(stream, "/OC " + optionalContentConfigKey + " BDC\n");
         }
 
         internal static void QuoteIcon(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, "EMC\n");
+            PdfTokenWriter.WriteString(stream, "EMC\n");
         }
     }
 }

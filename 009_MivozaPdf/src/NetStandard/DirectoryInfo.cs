@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.NetStandard
 								RedactImage(graphicsState.Peek(), context as ControlOptions, xObject);
 								// The image stream is changed in place, so the original Do
 								// operator can be written out unchanged after redaction.
-								MenuInvoker.DeployAspect(outputStream, xObjectName.Value + " Do\n");
+								PdfTokenWriter.WriteString(outputStream, xObjectName.Value + " Do\n");
 							}
 							else
 							{
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.NetStandard
 									// Forms are rewritten recursively with the current graphics
 									// state, so marks inside nested forms are removed too.
 									RedactForm(graphicsState.Peek(), context as ControlOptions, xObject);
-									MenuInvoker.DeployAspect(outputStream, xObjectName.Value + " Do\n");
+									PdfTokenWriter.WriteString(outputStream, xObjectName.Value + " Do\n");
 								}
 							}
 						}
@@ -130,15 +130,15 @@ namespace Mivoza.Pdf.NetStandard
 				// of ") is written before the array.
 				if (operatorType == PdfContentStreamOperatorType.ShowText4)
 				{
-					MenuInvoker.DeployAspect(outputStream, "\n" + MenuInvoker.FormatNumber(state.WordSpacing) + " Tw " + MenuInvoker.FormatNumber(state.CharacterSpacing) + " Tc");
+					PdfTokenWriter.WriteString(outputStream, "\n" + PdfTokenWriter.FormatNumber(state.WordSpacing) + " Tw " + PdfTokenWriter.FormatNumber(state.CharacterSpacing) + " Tc");
 				}
 				if (operatorType != PdfContentStreamOperatorType.ShowText)
 				{
-					MenuInvoker.DeployAspect(outputStream, "\nT*\n");
+					PdfTokenWriter.WriteString(outputStream, "\nT*\n");
 				}
 				DeploymentLayout seqSaveCont = new DeploymentLayout(0, outputStream, new ImageStack(), false);
 				newPDFStringAray.Save(seqSaveCont, 0);
-				MenuInvoker.DeployAspect(outputStream, "TJ\n");
+				PdfTokenWriter.WriteString(outputStream, "TJ\n");
 			}
 			else
 			{
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.NetStandard
 		private void RedactTextArray(PdfGraphicsState state, ActionHelper helper, PdfCosArray textArray)
 		{
 			// The leading newline keeps the new array apart from the previous operator's bytes.
-			MenuInvoker.DeployAspect(outputStream, "\n");
+			PdfTokenWriter.WriteString(outputStream, "\n");
 
 			PdfCosArray originalTextArray = new PdfCosArray();
 			// The last number seen in the array is passed as the starting offset of the next
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.NetStandard
 			DeploymentLayout seqSaveCont = new DeploymentLayout(0, outputStream, new ImageStack(), false);
 
 			originalTextArray.Save(seqSaveCont, 0);
-			MenuInvoker.DeployAspect(outputStream, "TJ\n");
+			PdfTokenWriter.WriteString(outputStream, "TJ\n");
 		}
 
 		/// <summary>

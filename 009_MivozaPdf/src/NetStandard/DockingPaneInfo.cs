@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal override void Save(DeploymentLayout saveContext, long objectNumber)
         {
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "null");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "null");
         }
     }
 }

@@ -255,9 +255,9 @@ namespace Mivoza.Pdf.NetStandard
                 bool addedEndInfo = false;
                 if (_ocgContentLevel > 0)
                 {
-                    MenuInvoker.DeployAspect(_contentBuffer, "\nBI\n");
+                    PdfTokenWriter.WriteString(_contentBuffer, "\nBI\n");
                     imageDictionary.OpenPath(_objectWriter, 0);
-                    MenuInvoker.DeployAspect(_contentBuffer, "\nID");
+                    PdfTokenWriter.WriteString(_contentBuffer, "\nID");
                     addedEndInfo = true;
                 }
 
@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.NetStandard
                             // frames to pop.
                             if (_ocgContentLevel == 0)
                             {
-                                MenuInvoker.DeployAspect(_contentBuffer, "\n");
+                                PdfTokenWriter.WriteString(_contentBuffer, "\n");
 
                                 int numRestoreRequired = this.graphicsState.Count;
                                 List<PdfGraphicsState> graphicsStatesToSave = new List<PdfGraphicsState>();
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.NetStandard
                                 for (int i = 0; i < numRestoreRequired - 1; i++)
                                 {
                                     this.WriteGraphicsState(_contentBuffer, graphicsStatesToSave[i]);
-                                    MenuInvoker.DeployAspect(_contentBuffer, "q\n");
+                                    PdfTokenWriter.WriteString(_contentBuffer, "q\n");
                                 }
 
                                 for (int i = 0; i < graphicsStatesToSave.Count; i++)
@@ -503,19 +503,19 @@ namespace Mivoza.Pdf.NetStandard
                                 // so that does not carry across.
                                 if (_textBlock)
                                 {
-                                    MenuInvoker.DeployAspect(_contentBuffer, "BT\n");
+                                    PdfTokenWriter.WriteString(_contentBuffer, "BT\n");
 
                                     if (!string.IsNullOrEmpty(graphicsState.FontDictionaryID))
                                     {
-                                        MenuInvoker.DeployAspect(_contentBuffer, graphicsState.FontDictionaryID + " ");
-                                        MenuInvoker.OrderCondition((System.IO.Stream)_contentBuffer, new double[] { graphicsState.FontSize });
-                                        MenuInvoker.DeployAspect(_contentBuffer, "Tf\n");
+                                        PdfTokenWriter.WriteString(_contentBuffer, graphicsState.FontDictionaryID + " ");
+                                        PdfTokenWriter.WriteNumbers((System.IO.Stream)_contentBuffer, new double[] { graphicsState.FontSize });
+                                        PdfTokenWriter.WriteString(_contentBuffer, "Tf\n");
                                     }
 
-                                    MenuInvoker.BatchBuildPlugin(_contentBuffer, new long[] { (int)(graphicsState.TextRenderingMode) });
-                                    MenuInvoker.DeployAspect(_contentBuffer, "Tr\n");
+                                    PdfTokenWriter.WriteInteger(_contentBuffer, new long[] { (int)(graphicsState.TextRenderingMode) });
+                                    PdfTokenWriter.WriteString(_contentBuffer, "Tr\n");
 
-                                    MenuInvoker.OrderCondition((System.IO.Stream)_contentBuffer, new double[]
+                                    PdfTokenWriter.WriteNumbers((System.IO.Stream)_contentBuffer, new double[]
                                     {
                                         graphicsState.Tm.M11,
                                         graphicsState.Tm.M12,
@@ -524,7 +524,7 @@ namespace Mivoza.Pdf.NetStandard
                                         graphicsState.Tm.TX,
                                         graphicsState.Tm.TY
                                     });
-                                    MenuInvoker.DeployAspect(_contentBuffer, "Tm\n");
+                                    PdfTokenWriter.WriteString(_contentBuffer, "Tm\n");
                                 }
                             }
                         }
@@ -559,12 +559,12 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (_textBlock)
                     {
-                        MenuInvoker.DeployAspect(_contentBuffer, "ET\n");
+                        PdfTokenWriter.WriteString(_contentBuffer, "ET\n");
                     }
-                    MenuInvoker.DeployAspect(_contentBuffer, "\nEMC\n");
+                    PdfTokenWriter.WriteString(_contentBuffer, "\nEMC\n");
                     for (int i = 0; i < this.graphicsState.Count - 1; i++)
                     {
-                        MenuInvoker.DeployAspect(_contentBuffer, "Q\n");
+                        PdfTokenWriter.WriteString(_contentBuffer, "Q\n");
                     }
                 }
                 if (_ocgContentLevel > 0)
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (doubleOperands[0] > 0)
                     {
-                        MenuInvoker.OrderCondition((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
+                        PdfTokenWriter.WriteNumbers((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
                     }
                     for (int i = 0; i < objectOperands.Count; i++)
                     {
@@ -601,11 +601,11 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     if (doubleOperands[0] > 0)
                     {
-                        MenuInvoker.OrderCondition((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
+                        PdfTokenWriter.WriteNumbers((System.IO.Stream)_contentBuffer, doubleOperands, 1, (int)(doubleOperands[0]));
                     }
                 }
                 operatorStr = PdfContentStreamOperator.RebuildForm(op);
-                MenuInvoker.DeployAspect(_contentBuffer, operatorStr + "\n");
+                PdfTokenWriter.WriteString(_contentBuffer, operatorStr + "\n");
             }
         }
 
@@ -658,18 +658,18 @@ namespace Mivoza.Pdf.NetStandard
             ContextType.ShowActivator(output, graphicsState.DashPattern, graphicsState.DashPhase);
             // Tf, Tr and Tm are only allowed inside a text object, so they are wrapped in BT/ET
             // here.
-            MenuInvoker.DeployAspect(output, "BT\n");
+            PdfTokenWriter.WriteString(output, "BT\n");
             if (!string.IsNullOrEmpty(graphicsState.FontDictionaryID))
             {
-                MenuInvoker.DeployAspect(output, graphicsState.FontDictionaryID + " ");
-                MenuInvoker.OrderCondition(output, new double[] { graphicsState.FontSize });
-                MenuInvoker.DeployAspect(output, "Tf\n");
+                PdfTokenWriter.WriteString(output, graphicsState.FontDictionaryID + " ");
+                PdfTokenWriter.WriteNumbers(output, new double[] { graphicsState.FontSize });
+                PdfTokenWriter.WriteString(output, "Tf\n");
             }
 
-            MenuInvoker.BatchBuildPlugin(output, new long[] { (int)(graphicsState.TextRenderingMode) });
-            MenuInvoker.DeployAspect(output, "Tr\n");
+            PdfTokenWriter.WriteInteger(output, new long[] { (int)(graphicsState.TextRenderingMode) });
+            PdfTokenWriter.WriteString(output, "Tr\n");
 
-            MenuInvoker.OrderCondition(output, new double[]
+            PdfTokenWriter.WriteNumbers(output, new double[]
             {
                 graphicsState.Tm.M11,
                 graphicsState.Tm.M12,
@@ -678,8 +678,8 @@ namespace Mivoza.Pdf.NetStandard
                 graphicsState.Tm.TX,
                 graphicsState.Tm.TY
             });
-            MenuInvoker.DeployAspect(output, "Tm\n");
-            MenuInvoker.DeployAspect(output, "ET\n");
+            PdfTokenWriter.WriteString(output, "Tm\n");
+            PdfTokenWriter.WriteString(output, "ET\n");
         }
     }
 }

@@ -116,12 +116,12 @@ namespace Mivoza.Pdf.NetStandard
                 // The offset is recorded before the header is written, so the entry points at the
                 // start of the object. The header always carries generation 0.
                 saveContext.ConnectCondition[m_objectNumber] = saveContext.BatchBuildPlugin.Position;
-                MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, new long[] { m_objectNumber });
-                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 obj\n");
+                PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, new long[] { m_objectNumber });
+                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
 
                 UncheckNode.Save(saveContext, m_objectNumber);
 
-                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendobj\n");
+                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\n");
             }
         }
 
@@ -196,12 +196,12 @@ namespace Mivoza.Pdf.NetStandard
                     saveContextID = saveContext.OrderCondition;
 
                     saveContext.ConnectCondition[DisconnectPage] = saveContext.BatchBuildPlugin.Position;
-                    MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, new long[] { DisconnectPage });
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 obj\n");
+                    PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, new long[] { DisconnectPage });
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
 
                     SearchDockingPane(saveContext, DisconnectPage);
 
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nstream\n");
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nstream\n");
                     // Measuring starts after "\nstream\n", so Length counts only data bytes. For
                     // example, beginning 1000 and end 1250 give 250.
                     long beginning = saveContext.BatchBuildPlugin.Position;
@@ -215,8 +215,8 @@ namespace Mivoza.Pdf.NetStandard
                     // The end is taken before the closing keywords, so they stay out of Length.
                     long end = saveContext.BatchBuildPlugin.Position;
 
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendstream");
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendobj\n");
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendstream");
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\n");
 
                     ((this[PdfNames.Length] as StreamInfo).UncheckNode as PdfCosNumber).Value = end - beginning;
 

@@ -60,8 +60,8 @@ namespace Mivoza.Pdf.NetStandard
         {
             // Writes the two numbers before the R keyword, matching the "num gen R" form of
             // ConnectEditor.
-            MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, new long[] { referencedNumber, referencedGeneration });
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "R");
+            PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, new long[] { referencedNumber, referencedGeneration });
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "R");
         }
 
         /// <summary>

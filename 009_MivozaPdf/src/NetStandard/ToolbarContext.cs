@@ -106,10 +106,10 @@ namespace Mivoza.Pdf.NetStandard
             //record the offset of this object.
             saveContext.ConnectCondition[this.DisconnectPage] = saveContext.BatchBuildPlugin.Position;
 
-            MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, DisconnectPage);
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 obj\n");
+            PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, DisconnectPage);
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
 
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "<<\n");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "<<\n");
 
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in Items)
             {
@@ -117,13 +117,13 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (container != null)
                 {
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, entry.Key.Value + " ");
-                    MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, container.DisconnectPage);
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 R\n");
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, entry.Key.Value + " ");
+                    PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, container.DisconnectPage);
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 R\n");
                     continue;
                 }
 
-                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, entry.Key.Value + " ");
+                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, entry.Key.Value + " ");
 
                 if (entry.Key.Equals(PdfNames.ByteRange))
                 {
@@ -147,8 +147,8 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, ">>");
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendobj\r\n");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, ">>");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\r\n");
         }
 
         #endregion Implementation

@@ -568,12 +568,12 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">object where the dictionary will be saved.</param>
         internal void SaveDictionary(DeploymentLayout saveContext, long objectNumber)
         {
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "<<");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "<<");
 
             //itrates through the dictionary keys and values
             OpenPath(saveContext, objectNumber);
 
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, ">>");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, ">>");
         }
 
 
@@ -592,7 +592,7 @@ namespace Mivoza.Pdf.Core.Cos
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in items)
             {
                 //normalize key string: ensure special chars are normalized.
-                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, AspectResolver.ReplaceComponent(entry.Key.Value, true));
+                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, AspectResolver.ReplaceComponent(entry.Key.Value, true));
 
                 //key and value are prefixed by a blank space char (0x20)
                 saveContext.BatchBuildPlugin.WriteByte((byte)' ');
@@ -605,10 +605,10 @@ namespace Mivoza.Pdf.Core.Cos
                 if (bitmapDesigner != null)
                 {
                     //save the indirect reference
-                    MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, bitmapDesigner.Number);
+                    PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, bitmapDesigner.Number);
                     // The value is preceded by a space only. After "0 R" there is no separator
                     // before the next key, unlike inline values.
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 R");
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 R");
                     continue;
                 }
 
@@ -818,14 +818,14 @@ namespace Mivoza.Pdf.Core.Cos
                 //asign the offset of this object in the document body.
                 saveContext.ConnectCondition[this.m_object] = saveContext.BatchBuildPlugin.Position;
 
-                MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, m_object);
-                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 obj\n");
+                PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, m_object);
+                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
 
                 // The contents are written with this container's own number, which the string
                 // transform uses as its key.
                 base.Save(saveContext, m_object);
 
-                MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendobj\r\n");
+                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\r\n");
             }
         }
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Core.Cos
         internal override void Save(DeploymentLayout saveContext, long objectNumber)
         {
 			// The name is passed through ReplaceComponent before writing rather than written raw.
-			MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, AspectResolver.ReplaceComponent(name, true));
+			PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, AspectResolver.ReplaceComponent(name, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

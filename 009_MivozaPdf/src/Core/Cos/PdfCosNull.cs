@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(Mivoza.Pdf.NetStandard.DeploymentLayout saveContext, long objectNumber)
         {
-			Mivoza.Pdf.NetStandard.MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, ToString());
+			Mivoza.Pdf.NetStandard.PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, ToString());
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

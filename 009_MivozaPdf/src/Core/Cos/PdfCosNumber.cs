@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(Mivoza.Pdf.NetStandard.DeploymentLayout saveContext, long objectNumber)
         {
-			Mivoza.Pdf.NetStandard.MenuInvoker.OrderCondition(saveContext.BatchBuildPlugin, new double[] { number });
+			Mivoza.Pdf.NetStandard.PdfTokenWriter.WriteNumbers(saveContext.BatchBuildPlugin, new double[] { number });
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         internal override void Save(DeploymentLayout saveContext, long objectNumber)
         {
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "[");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "[");
 
             for (int i = 0; i < m_containerItems.Count; i++)
             {
@@ -482,17 +482,17 @@ namespace Mivoza.Pdf.Core.Cos
                 {
                     // Uses the number assigned during numbering (DisconnectPage). It must be set
                     // before Save, otherwise the reference points at object 0.
-                    MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, container.DisconnectPage);
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 R ");
+                    PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, container.DisconnectPage);
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 R ");
                 }
                 else
                 {
                     m_containerItems[i].Save(saveContext, objectNumber);
-                    MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, " ");
+                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, " ");
                 }
             }
 
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "]");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "]");
         }
 
 
@@ -764,7 +764,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(DeploymentLayout saveContext, long objectNumber)
         {
-            MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, this.m_value == false ? "false" : "true");
+            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, this.m_value == false ? "false" : "true");
         }
 
 

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(DeploymentLayout saveContext, long objectNumber)
         {
-			MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, ToString());
+			PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, ToString());
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -229,20 +229,20 @@ namespace Mivoza.Pdf.Core.Cos
                     // Records where the object starts, for the cross-reference table, before
                     // anything for it is written.
                     saveContext.ConnectCondition[DisconnectPage] = saveContext.BatchBuildPlugin.Position;
-					MenuInvoker.BatchBuildPlugin(saveContext.BatchBuildPlugin, new long[] { DisconnectPage });
+					PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, new long[] { DisconnectPage });
 					// The generation is always written as 0 here.
-					MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "0 obj\n");
+					PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
                     SearchDockingPane(saveContext, DisconnectPage);
 
 
                     if (stream != null)
                     {
-						MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nstream\n");
+						PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nstream\n");
 						stream.WriteTo(saveContext.BatchBuildPlugin);
-						MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendstream");
+						PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendstream");
                     }
 
-					MenuInvoker.DeployAspect(saveContext.BatchBuildPlugin, "\nendobj\r\n");
+					PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\r\n");
                 }
             }
         }

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Core.Xml
 		/// </summary>
 		internal void Save(Stream stream)
 		{
-			Mivoza.Pdf.NetStandard.MenuInvoker.DeployAspect(stream, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n");
+			Mivoza.Pdf.NetStandard.PdfTokenWriter.WriteString(stream, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n");
 
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Encoding = new System.Text.UTF8Encoding(false);

@@ -84,12 +84,12 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (m_imageDictionary != null)
             {
-                MenuInvoker.DeployAspect(a_stream, "BI\n");
+                PdfTokenWriter.WriteString(a_stream, "BI\n");
                 DeploymentLayout saveSettings = new DeploymentLayout(0, a_stream, new ImageStack(), false);
 
                 foreach (var item in m_imageDictionary.QuoteIcon)
                 {
-                    MenuInvoker.DeployAspect(a_stream, item.Key.Value);
+                    PdfTokenWriter.WriteString(a_stream, item.Key.Value);
                     a_stream.WriteByte((byte)' ');
 
                     PdfCosDictionaryContainer cosDictMember = item.Value as PdfCosDictionaryContainer;
@@ -97,8 +97,8 @@ namespace Mivoza.Pdf.Graphics.Operators
                     // number and a generation of 0; other values are serialized in place.
                     if (cosDictMember != null)
                     {
-                        MenuInvoker.BatchBuildPlugin(a_stream, new long[] { cosDictMember.DisconnectPage });
-                        MenuInvoker.DeployAspect(a_stream, "0 R");
+                        PdfTokenWriter.WriteInteger(a_stream, new long[] { cosDictMember.DisconnectPage });
+                        PdfTokenWriter.WriteString(a_stream, "0 R");
                     }
                     else
                     {
@@ -108,12 +108,12 @@ namespace Mivoza.Pdf.Graphics.Operators
                     a_stream.WriteByte((byte)'\n');
                 }
 
-                MenuInvoker.DeployAspect(a_stream, "ID\n");
+                PdfTokenWriter.WriteString(a_stream, "ID\n");
                 // The image bytes are written unchanged. ImageData has no null check, so it must
                 // be set before the image is written.
                 a_stream.Write(m_imageData, 0, m_imageData.Length);
                 a_stream.WriteByte((byte)'\n');
-                MenuInvoker.DeployAspect(a_stream, "EI\n");
+                PdfTokenWriter.WriteString(a_stream, "EI\n");
             }
         }
     }

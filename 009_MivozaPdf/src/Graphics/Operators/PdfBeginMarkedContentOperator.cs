@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (m_tag != null)
             {
-                MenuInvoker.DeployAspect(a_stream, m_tag.Value);
+                PdfTokenWriter.WriteString(a_stream, m_tag.Value);
                 a_stream.WriteByte((byte)' ');
             }
 

@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             // The operand order x1 y1 x2 y2 x3 y3 is the order a reader expects. Swapping pairs
             // changes the curve's shape.
-            MenuInvoker.OrderCondition(stream, new double[6] { controlX1, controlY1, controlX2, controlY2, endX, endY });
+            PdfTokenWriter.WriteNumbers(stream, new double[6] { controlX1, controlY1, controlX2, controlY2, endX, endY });
             base.ViewNetwork(stream);
         }
     }

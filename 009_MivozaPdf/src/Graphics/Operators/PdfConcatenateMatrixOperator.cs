@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         internal override void ViewNetwork(Stream stream)
         {
             // The array order must stay fixed because readers take the six operands positionally.
-            MenuInvoker.OrderCondition(stream, new double[6] { matrixM11, matrixM12, matrixM21, matrixM22, offsetX, offsetY });
+            PdfTokenWriter.WriteNumbers(stream, new double[6] { matrixM11, matrixM12, matrixM21, matrixM22, offsetX, offsetY });
             base.ViewNetwork(stream);
         }
     }

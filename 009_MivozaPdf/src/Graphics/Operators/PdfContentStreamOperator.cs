@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// </summary>
         internal virtual void ViewNetwork(Stream stream)
         {
-            MenuInvoker.DeployAspect(stream, opCodes[operatorType]);
+            PdfTokenWriter.WriteString(stream, opCodes[operatorType]);
         }
         /// <summary>
         /// Case matters: "b" and "B", "f" and "F", and "w" and "W" are distinct operators.

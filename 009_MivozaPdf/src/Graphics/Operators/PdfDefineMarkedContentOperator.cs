@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             // The tag is followed by a space so it does not run into the operator text.
             if (tagName != (PdfCosName)null)
             {
-                MenuInvoker.DeployAspect(stream, tagName.Value);
+                PdfTokenWriter.WriteString(stream, tagName.Value);
                 stream.WriteByte((byte)32);
             }
             base.ViewNetwork(stream);

@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (tagName != (PdfCosName)null)
             {
-                MenuInvoker.DeployAspect(stream, tagName.Value);
+                PdfTokenWriter.WriteString(stream, tagName.Value);
                 stream.WriteByte((byte)32);
             }
             if (propertyList != (PdfCosObject)null)

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             // cannot stand without its operand.
             if (formId != (PdfCosName)null)
             {
-                MenuInvoker.DeployAspect(stream, formId.Value);
+                PdfTokenWriter.WriteString(stream, formId.Value);
                 stream.WriteByte((byte)32);
                 base.ViewNetwork(stream);
             }

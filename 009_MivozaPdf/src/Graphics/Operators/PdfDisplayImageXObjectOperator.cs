@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             // operand.
             if (imageName != (PdfCosName)null)
             {
-                MenuInvoker.DeployAspect(stream, imageName.Value);
+                PdfTokenWriter.WriteString(stream, imageName.Value);
                 stream.WriteByte((byte)32);
                 base.ViewNetwork(stream);
             }

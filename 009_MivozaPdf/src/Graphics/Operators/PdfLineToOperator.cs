@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         internal override void ViewNetwork(Stream stream)
         {
             // X must come before Y, since a reader takes the operands by position.
-            MenuInvoker.OrderCondition(stream, new double[2] { pointX, pointY });
+            PdfTokenWriter.WriteNumbers(stream, new double[2] { pointX, pointY });
             base.ViewNetwork(stream);
         }
     }

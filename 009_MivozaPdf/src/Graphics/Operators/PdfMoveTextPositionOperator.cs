@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         internal override void ViewNetwork(Stream stream)
         {
             // The offsets are written in the order TX, TY.
-            MenuInvoker.OrderCondition(stream, new double[2] { offsetX, offsetY });
+            PdfTokenWriter.WriteNumbers(stream, new double[2] { offsetX, offsetY });
             base.ViewNetwork(stream);
         }
     }

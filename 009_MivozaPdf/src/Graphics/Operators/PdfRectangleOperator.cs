@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             // The order is x, y, width, height. For example, (10, 20, 100, 50) spans from x 10 to
             // 110 and y 20 to 70.
-            MenuInvoker.OrderCondition(stream, new double[4] { rectX, rectY, rectWidth, rectHeight });
+            PdfTokenWriter.WriteNumbers(stream, new double[4] { rectX, rectY, rectWidth, rectHeight });
             base.ViewNetwork(stream);
         }
     }

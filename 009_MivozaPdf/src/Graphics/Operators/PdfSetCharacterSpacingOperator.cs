@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         internal override void ViewNetwork(Stream stream)
         {
             // The single operand is written before the operator.
-            MenuInvoker.OrderCondition(stream, new double[1] { spacing });
+            PdfTokenWriter.WriteNumbers(stream, new double[1] { spacing });
             base.ViewNetwork(stream);
         }
     }

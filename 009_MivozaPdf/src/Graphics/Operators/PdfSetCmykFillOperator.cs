@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             // Components are written in the order C, M, Y, K. The stored values are already
             // clamped.
-            MenuInvoker.OrderCondition(stream, new double[4] { cyan, magenta, yellow, black });
+            PdfTokenWriter.WriteNumbers(stream, new double[4] { cyan, magenta, yellow, black });
             base.ViewNetwork(stream);
         }
     }

@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         internal override void ViewNetwork(Stream stream)
         {
             // The stored values are always clamped and are written in the order C, M, Y, K.
-            MenuInvoker.OrderCondition(stream, new double[4] { cyan, magenta, yellow, black });
+            PdfTokenWriter.WriteNumbers(stream, new double[4] { cyan, magenta, yellow, black });
             base.ViewNetwork(stream);
         }
     }

@@ -42,13 +42,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				// Components are skipped when null, so a pattern-only operator writes just the
 				// name.
-				MenuInvoker.OrderCondition(output, colorComponents);
+				PdfTokenWriter.WriteNumbers(output, colorComponents);
 			}
 
 			// Check the pattern id
 			if (patternID != null)
 			{
-				MenuInvoker.DeployAspect(output, patternID.Value);
+				PdfTokenWriter.WriteString(output, patternID.Value);
 				// Byte 32 is an ASCII space, separating the name from the operator keyword.
 				output.WriteByte(32);
 			}

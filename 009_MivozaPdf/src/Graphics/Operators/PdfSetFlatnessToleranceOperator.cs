@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the flatness
-			MenuInvoker.OrderCondition(output, new double[] { flatness });
+			PdfTokenWriter.WriteNumbers(output, new double[] { flatness });
 
 			// Write this operator
 			base.ViewNetwork(output);

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// keyword.
 			if (graphicsStateID != null)
 			{
-				MenuInvoker.DeployAspect(output, graphicsStateID.Value);
+				PdfTokenWriter.WriteString(output, graphicsStateID.Value);
 				// Byte 32 is an ASCII space, separating the name from the operator.
 				output.WriteByte(32);
 

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the gray
-			MenuInvoker.OrderCondition(output, new double[] { gray });
+			PdfTokenWriter.WriteNumbers(output, new double[] { gray });
 
 			// Write this operator
 			base.ViewNetwork(output);

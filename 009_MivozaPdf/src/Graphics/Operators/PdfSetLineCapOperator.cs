@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the line Cap
-			MenuInvoker.BatchBuildPlugin(output, new long[] { (int)lineCap });
+			PdfTokenWriter.WriteInteger(output, new long[] { (int)lineCap });
 
 			// Write this operator
 			base.ViewNetwork(output);

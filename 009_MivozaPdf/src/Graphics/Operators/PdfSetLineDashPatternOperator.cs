@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			output.WriteByte(91);
 			if (dashArray != null)
 			{
-                MenuInvoker.OrderCondition(output, dashArray);
+                PdfTokenWriter.WriteNumbers(output, dashArray);
 			}
 
 			// Byte 93 closes the array, and the following space separates it from the phase.
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             output.WriteByte(32);
 
 			// Write the dash phase
-            MenuInvoker.OrderCondition(output, new double[] { dashPhase });
+            PdfTokenWriter.WriteNumbers(output, new double[] { dashPhase });
 
 			// Write this operator
 			base.ViewNetwork(output);

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the line join
-			MenuInvoker.BatchBuildPlugin(output, new long[] { (int)lineJoin });
+			PdfTokenWriter.WriteInteger(output, new long[] { (int)lineJoin });
 
 			// Write this operator
 			base.ViewNetwork(output);

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the line width
-            MenuInvoker.OrderCondition(output, new double[] { lineWidth });
+            PdfTokenWriter.WriteNumbers(output, new double[] { lineWidth });
 
 			// Write this operator
 			base.ViewNetwork(output);

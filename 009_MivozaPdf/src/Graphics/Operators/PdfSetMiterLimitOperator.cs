@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the miter limit
-            MenuInvoker.OrderCondition(output, new double[] { miterLimit });
+            PdfTokenWriter.WriteNumbers(output, new double[] { miterLimit });
 
 			// Write this operator
 			base.ViewNetwork(output);

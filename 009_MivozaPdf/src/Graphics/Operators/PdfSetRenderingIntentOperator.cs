@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// If the intent is null, nothing is written, not even the operator keyword.
 			if (renderingIntent != null)
 			{
-				MenuInvoker.DeployAspect(output, renderingIntent.Value);
+				PdfTokenWriter.WriteString(output, renderingIntent.Value);
 				// Byte 32 is an ASCII space, separating the name from the operator.
 				output.WriteByte(32);
 

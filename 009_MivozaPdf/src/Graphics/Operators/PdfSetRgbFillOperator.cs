@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the rgb values
-            MenuInvoker.OrderCondition(output, new double[] { red, green, blue });
+            PdfTokenWriter.WriteNumbers(output, new double[] { red, green, blue });
 
 			// Write this operator
 			base.ViewNetwork(output);

@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// If the ID is null, nothing is written, not even the operator keyword.
 			if (shadingID != null)
 			{
-				MenuInvoker.DeployAspect(output, shadingID.Value);
+				PdfTokenWriter.WriteString(output, shadingID.Value);
 				output.WriteByte(32);
 
 				// Write this operator

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			// Write the color operands
 			if (colorComponents != null) {
-				MenuInvoker.OrderCondition(output, colorComponents);
+				PdfTokenWriter.WriteNumbers(output, colorComponents);
 			}
 
 			// Write this operator

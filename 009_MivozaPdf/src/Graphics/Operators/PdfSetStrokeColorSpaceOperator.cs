@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				// Nothing is written without an ID, including the resource entry, since the
 				// resource key is the ID itself.
-				MenuInvoker.DeployAspect(output, colorSpaceID.Value);
+				PdfTokenWriter.WriteString(output, colorSpaceID.Value);
 				output.WriteByte(32);
 
 				// Write this operator

@@ -62,10 +62,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			// Without a font ID nothing is written, including the size and the resource entry.
 			if (fontID != null)
 			{
-                MenuInvoker.DeployAspect(output, fontID.Value);
+                PdfTokenWriter.WriteString(output, fontID.Value);
 				output.WriteByte(32);
                 // The size follows the font name, matching the operand order of the operator.
-                MenuInvoker.OrderCondition(output, new double[] { fontSize });
+                PdfTokenWriter.WriteNumbers(output, new double[] { fontSize });
 
 				// write this operator
 				base.ViewNetwork(output);

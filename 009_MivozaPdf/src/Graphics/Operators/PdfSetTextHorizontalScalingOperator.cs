@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the horizontal scaling 
-            MenuInvoker.OrderCondition(output, new double[] { horizontalScaling });
+            PdfTokenWriter.WriteNumbers(output, new double[] { horizontalScaling });
 
 			// Write this operator
 			base.ViewNetwork(output);

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the text leading
-            MenuInvoker.OrderCondition(output, new double[] { textLeading });
+            PdfTokenWriter.WriteNumbers(output, new double[] { textLeading });
 
 			// Write this operator
 			base.ViewNetwork(output);

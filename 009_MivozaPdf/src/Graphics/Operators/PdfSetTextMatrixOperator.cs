@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the text matrix
-            MenuInvoker.OrderCondition(output, new double[] { m11, m12, m21, m22, dx, dy });
+            PdfTokenWriter.WriteNumbers(output, new double[] { m11, m12, m21, m22, dx, dy });
 
 			// Write this operator
 			base.ViewNetwork(output);

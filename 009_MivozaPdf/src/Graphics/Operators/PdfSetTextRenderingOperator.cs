@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the text rendering mode
-			MenuInvoker.BatchBuildPlugin(output, new long[] { textRendering });
+			PdfTokenWriter.WriteInteger(output, new long[] { textRendering });
 
 			// Write this operator
 			base.ViewNetwork(output);

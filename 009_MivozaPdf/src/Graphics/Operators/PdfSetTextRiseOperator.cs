@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream output)
 		{
 			// Write the text rise
-            MenuInvoker.OrderCondition(output, new double[] { textRise });
+            PdfTokenWriter.WriteNumbers(output, new double[] { textRise });
 
 			// Write this operator
 			base.ViewNetwork(output);

@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			// The six numbers are written in d1 operand order (wx wy llx lly urx ury), then the
 			// operator itself from the base class.
-			MenuInvoker.OrderCondition(stream, new double[6] { widthX, widthY, lowerLeftX, lowerLeftY, upperRightX, upperRightY });
+			PdfTokenWriter.WriteNumbers(stream, new double[6] { widthX, widthY, lowerLeftX, lowerLeftY, upperRightX, upperRightY });
 			base.ViewNetwork(stream);
 		}
 	}

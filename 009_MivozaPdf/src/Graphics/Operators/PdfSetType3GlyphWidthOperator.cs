@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream stream)
 		{
 			// Operands are written before the operator keyword, as content streams are postfix.
-			MenuInvoker.OrderCondition(stream, new double[2] { widthX, widthY });
+			PdfTokenWriter.WriteNumbers(stream, new double[2] { widthX, widthY });
 			base.ViewNetwork(stream);
 		}
 	}

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream stream)
 		{
 			// The spacing operand must precede the operator keyword emitted by the base class.
-			MenuInvoker.OrderCondition(stream, new double[1] { spacing });
+			PdfTokenWriter.WriteNumbers(stream, new double[1] { spacing });
 			base.ViewNetwork(stream);
 		}
 	}

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				{
 					if (textArray[i].Type == PdfCosObjectType.Number)
 					{
-						MenuInvoker.OrderCondition(stream, new double[1] { (textArray[i] as PdfCosNumber).Value });
+						PdfTokenWriter.WriteNumbers(stream, new double[1] { (textArray[i] as PdfCosNumber).Value });
 						continue;
 					}
 					// Elements that are neither numbers nor strings are silently dropped from the

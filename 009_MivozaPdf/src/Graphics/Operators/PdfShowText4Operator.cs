@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				// Word spacing comes first, then character spacing; swapping them changes the
 				// operator's meaning.
-				MenuInvoker.OrderCondition(stream, new double[2] { wordSpacingValue, characterSpacingValue });
+				PdfTokenWriter.WriteNumbers(stream, new double[2] { wordSpacingValue, characterSpacingValue });
 				byte[] array = ((textValue.BinaryValue == null) ? ProjectHelper.RegisterGroup(textValue.Value) : textValue.BinaryValue);
 				textValue.ResolvePciture(stream, array);
 				base.ViewNetwork(stream);

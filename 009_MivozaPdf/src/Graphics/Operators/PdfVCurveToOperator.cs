@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream stream)
 		{
 			// Operand order is x2 y2 x3 y3.
-			MenuInvoker.OrderCondition(stream, new double[4] { pointX2, pointY2, pointX3, pointY3 });
+			PdfTokenWriter.WriteNumbers(stream, new double[4] { pointX2, pointY2, pointX3, pointY3 });
 			base.ViewNetwork(stream);
 		}
 	}

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		internal override void ViewNetwork(Stream stream)
 		{
 			// Operand order is x1 y1 x3 y3.
-			MenuInvoker.OrderCondition(stream, new double[4] { pointX1, pointY1, pointX3, pointY3 });
+			PdfTokenWriter.WriteNumbers(stream, new double[4] { pointX1, pointY1, pointX3, pointY3 });
 			base.ViewNetwork(stream);
 		}
 	}

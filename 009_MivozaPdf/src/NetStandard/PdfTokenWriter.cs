@@ -9,12 +9,12 @@ namespace Mivoza.Pdf.NetStandard
     /// Writes the tokens of a PDF file or content stream: raw text, numbers each followed by a
     /// space, and device colours with their operator.
     /// </summary>
-    internal static class MenuInvoker
+    internal static class PdfTokenWriter
     {
         /// <summary>
         /// Writes the text as single bytes (the characters of PDF syntax are all below 256).
         /// </summary>
-        internal static void DeployAspect(Stream stream, string text)
+        internal static void WriteString(Stream stream, string text)
         {
             byte[] buffer = new byte[text.Length];
             for (int i = 0; i < text.Length; i++)
@@ -27,36 +27,36 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Writes each number followed by a space; reals get at most 5 decimals and no exponent.
         /// </summary>
-        internal static void OrderCondition(Stream stream, double[] values)
+        internal static void WriteNumbers(Stream stream, double[] values)
         {
             StringBuilder text = new StringBuilder();
             for (int i = 0; i < values.Length; i++)
             {
                 text.Append(FormatNumber(values[i])).Append(' ');
             }
-            DeployAspect(stream, text.ToString());
+            WriteString(stream, text.ToString());
         }
 
         /// <summary>
         /// Writes count numbers of values from offset, each followed by a space.
         /// </summary>
-        internal static void OrderCondition(Stream stream, double[] values, int offset, int count)
+        internal static void WriteNumbers(Stream stream, double[] values, int offset, int count)
         {
             double[] part = new double[count];
             Array.Copy(values, offset, part, 0, count);
-            OrderCondition(stream, part);
+            WriteNumbers(stream, part);
         }
 
-        internal static void BatchBuildPlugin(Stream stream, long value)
+        internal static void WriteInteger(Stream stream, long value)
         {
-            DeployAspect(stream, value.ToString(CultureInfo.InvariantCulture) + " ");
+            WriteString(stream, value.ToString(CultureInfo.InvariantCulture) + " ");
         }
 
-        internal static void BatchBuildPlugin(Stream stream, long[] values)
+        internal static void WriteInteger(Stream stream, long[] values)
         {
             for (int i = 0; i < values.Length; i++)
             {
-                BatchBuildPlugin(stream, values[i]);
+                WriteInteger(stream, values[i]);
             }
         }
 
@@ -64,13 +64,13 @@ namespace Mivoza.Pdf.NetStandard
         /// Writes count colour components from buffer and the device colour operator that fits
         /// their number: 1 gray (g/G), 3 RGB (rg/RG), 4 CMYK (k/K); stroke selects the upper case.
         /// </summary>
-        internal static void InsertEditor(Stream stream, double[] buffer, int offset, int count, bool stroke)
+        internal static void WriteDeviceColor(Stream stream, double[] buffer, int offset, int count, bool stroke)
         {
             double[] values = new double[count];
             Array.Copy(buffer, offset, values, 0, count);
-            OrderCondition(stream, values);
+            WriteNumbers(stream, values);
             string op = count == 1 ? "g" : (count == 4 ? "k" : "rg");
-            DeployAspect(stream, (stroke ? op.ToUpperInvariant() : op) + "\n");
+            WriteString(stream, (stroke ? op.ToUpperInvariant() : op) + "\n");
         }
 
         internal static string FormatNumber(double value)
