@@ -92,7 +92,7 @@ namespace Mivoza.Pdf {
 		void GetBoxes(PdfCosDictionaryContainer pageDictionary) {
 			// Boxes are looked up through the resource manager, which may resolve values inherited
 			// from parent nodes.
-			PdfCosArray mediaBox = MenuStream.OrderCondition(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
+			PdfCosArray mediaBox = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
 
 			if (mediaBox != null) {
 				if (mediaBox.Length == 4) {
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf {
 				MediaBox = new PdfStandardRectangle(0, 0, 612, 792);
 			}
 
-			PdfCosArray cropBox = MenuStream.OrderCondition(pageDictionary, PdfNames.CropBox) as PdfCosArray;
+			PdfCosArray cropBox = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.CropBox) as PdfCosArray;
 
 			if (cropBox != null) {
 				if (cropBox.Length == 4) {
@@ -114,13 +114,13 @@ namespace Mivoza.Pdf {
 				}
 			}
 
-			PdfCosArray artBox = MenuStream.OrderCondition(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
+			PdfCosArray artBox = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
 
 			if (artBox != null && artBox.Length == 4) {
 				_artBox = new PdfStandardRectangle(artBox);
 			}
 
-			PdfCosArray trimBox = MenuStream.OrderCondition(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
+			PdfCosArray trimBox = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
 
 			if (trimBox != null) {
 				if (trimBox.Length == 4) {
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf {
 				}
 			}
 
-			PdfCosArray bleedBox = MenuStream.OrderCondition(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
+			PdfCosArray bleedBox = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
 
 			if (bleedBox != null) {
 				if (bleedBox.Length == 4) {
@@ -394,7 +394,7 @@ namespace Mivoza.Pdf {
 			PdfCosDictionary resourceDictionary = ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
 			if (resourceDictionary != null) {
-				MenuStream.ReplaceComponent(resourceDictionary);
+				PdfPageHelper.FinishSubsetFonts(resourceDictionary);
 			}
 
 			if (_annotations != null) {
@@ -966,7 +966,7 @@ namespace Mivoza.Pdf {
 		/// </summary>
 		/// <param name="point">Visual Point to convert.</param>
 		public PdfPoint ConvertVisualPointToStandardPoint(PdfPoint point) {
-			return MenuStream.InsertPath(point, this);
+			return PdfPageHelper.ConvertVisualPointToStandard(point, this);
 		}
 
 		/// <summary>
@@ -974,7 +974,7 @@ namespace Mivoza.Pdf {
 		/// </summary>
 		/// <param name="point">Standard Point to convert.</param>
 		public PdfPoint ConvertStandardPointToVisualPoint(PdfPoint point) {
-			return MenuStream.RegisterGroup(point, this);
+			return PdfPageHelper.ConvertStandardPointToVisual(point, this);
 		}
 
 		/// <summary>

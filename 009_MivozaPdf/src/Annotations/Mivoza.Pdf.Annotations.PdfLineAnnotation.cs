@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Annotations
 						{
 							// Stored coordinates are converted to the page's user-facing space
 							// before they are returned.
-							point = MenuStream.RegisterGroup(point, Page);
+							point = PdfPageHelper.ConvertStandardPointToVisual(point, Page);
 						}
 					}
 				}
@@ -392,7 +392,7 @@ namespace Mivoza.Pdf.Annotations
 
 				// The point is converted back into the stored page space before it is written to
 				// /L.
-				value = MenuStream.InsertPath(value, this.Page);
+				value = PdfPageHelper.ConvertVisualPointToStandard(value, this.Page);
 
 				pathVertices[0] = new PdfCosNumber(value.X);
 				pathVertices[1] = new PdfCosNumber(value.Y);
@@ -431,7 +431,7 @@ namespace Mivoza.Pdf.Annotations
 
 						if(this.Page != null)
 						{
-							point = MenuStream.RegisterGroup(point, Page);
+							point = PdfPageHelper.ConvertStandardPointToVisual(point, Page);
 						}
 					}
 				}
@@ -461,7 +461,7 @@ namespace Mivoza.Pdf.Annotations
 					this.DetachVector[PdfNames.L] = pathVertices;
 				}
 
-				value = MenuStream.InsertPath(value, this.Page);
+				value = PdfPageHelper.ConvertVisualPointToStandard(value, this.Page);
 
 				pathVertices[2] = new PdfCosNumber(value.X);
 				pathVertices[3] = new PdfCosNumber(value.Y);

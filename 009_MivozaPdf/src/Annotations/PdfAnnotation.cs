@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         // The rectangle held while there was no page is converted into page
                         // coordinates only now that the page is known.
-                        ExtractDatabase = MenuStream.DeployAspect(visualRectangle, this.page);
+                        ExtractDatabase = PdfPageHelper.ConvertVisualRectangleToStandard(visualRectangle, this.page);
                     }
                     // An annotation with no rotation of its own takes the page rotation, but only
                     // when it has no "/P" entry.
@@ -539,7 +539,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 else
                 {
-                    visualRectangle = MenuStream.InsertEditor(ExtractDatabase, Page);
+                    visualRectangle = PdfPageHelper.ConvertStandardRectangleToVisual(ExtractDatabase, Page);
                 }
                 return visualRectangle;
             }
@@ -548,7 +548,7 @@ namespace Mivoza.Pdf.Annotations
                 this.visualRectangle = value;
                 if (page != null)
                 {
-                    ExtractDatabase = MenuStream.DeployAspect(value, this.page);
+                    ExtractDatabase = PdfPageHelper.ConvertVisualRectangleToStandard(value, this.page);
                 }
             }
         }
@@ -960,7 +960,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary resources = appearanceDictionary[PdfNames.Resources] as PdfCosDictionary;
                 if (resources != null)
                 {
-                    MenuStream.ReplaceComponent(resources);
+                    PdfPageHelper.FinishSubsetFonts(resources);
                 }
             }
             else
@@ -976,7 +976,7 @@ namespace Mivoza.Pdf.Annotations
                         PdfCosDictionary resources = fdictionary[PdfNames.Resources] as PdfCosDictionary;
                         if (resources != null)
                         {
-                            MenuStream.ReplaceComponent(resources);
+                            PdfPageHelper.FinishSubsetFonts(resources);
                         }
                     }
                 }

@@ -553,7 +553,7 @@ namespace Mivoza.Pdf.Annotations
             PdfStringLayoutOptions options = new PdfStringLayoutOptions();
             options.Width = width;
             // Wrapping uses the unrotated width chosen above, not the page rectangle width.
-            textLines = PageTree.ReplaceComponent(resultString, pdfFont, options);
+            textLines = TextLayoutHelper.SplitIntoLines(resultString, pdfFont, options);
 
             // The first baseline sits 2 units below the top plus one line height, which is the
             // font size times 1.2. For example, a height of 100 and a size of 12 give 100 - 2 -

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Annotations
 									// annotation has one; otherwise they are returned raw.
 									if (Page != null)
 									{
-										points[i][k] = MenuStream.RegisterGroup(new PdfPoint(x, y), Page);
+										points[i][k] = PdfPageHelper.ConvertStandardPointToVisual(new PdfPoint(x, y), Page);
 									}
 									else
 									{
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Annotations
 							continue;
 						}
 
-						PdfPoint modifiedPoint = MenuStream.InsertPath(point, Page);
+						PdfPoint modifiedPoint = PdfPageHelper.ConvertVisualPointToStandard(point, Page);
 
 						cosPoints.Add(new PdfCosNumber(modifiedPoint.X));
 						cosPoints.Add(new PdfCosNumber(modifiedPoint.Y));

@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Annotations
                             // no conversion through the page.
                             if (Page != null)
                             {
-                                points[i] = MenuStream.RegisterGroup(new PdfPoint(x, y), Page);
+                                points[i] = PdfPageHelper.ConvertStandardPointToVisual(new PdfPoint(x, y), Page);
                             }
                             else
                             {
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
                     // Null entries are skipped and do not leave a gap in Vertices.
                     if (value[i] != null)
                     {
-                        PdfPoint point = MenuStream.InsertPath(value[i], Page);
+                        PdfPoint point = PdfPageHelper.ConvertVisualPointToStandard(value[i], Page);
 
                         verticesArray.Add(new PdfCosNumber(point.X));
                         verticesArray.Add(new PdfCosNumber(point.Y));

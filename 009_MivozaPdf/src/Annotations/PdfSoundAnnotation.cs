@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Annotations
                             visualRectangle.Height = appearance.Height;
                             if (page != null)
                             {
-                                PdfStandardRectangle pdfStandardRectangle = MenuStream.DeployAspect(visualRectangle, page);
+                                PdfStandardRectangle pdfStandardRectangle = PdfPageHelper.ConvertVisualRectangleToStandard(visualRectangle, page);
                                 DetachVector[PdfNames.Rect] = pdfStandardRectangle.InsertPath;
                                 return;
                             }

@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Content
 
                     for (int cornerIndex = 0; cornerIndex < imageObject.Image.ImageCorners.Length; ++cornerIndex)
                     {
-                        imageObject.Image.ImageCorners[cornerIndex] = MenuStream.RegisterGroup(imageObject.Image.ImageCorners[cornerIndex], m_page);
+                        imageObject.Image.ImageCorners[cornerIndex] = PdfPageHelper.ConvertStandardPointToVisual(imageObject.Image.ImageCorners[cornerIndex], m_page);
                     }
                 }
                 else if (objects[index].Type == PdfVisualObjectType.FormXObject)
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Content
 
                     for (int cornerIndex = 0; cornerIndex < formXObject.FormXObjectCorners.Length; ++cornerIndex)
                     {
-                        formXObject.FormXObjectCorners[cornerIndex] = MenuStream.RegisterGroup(formXObject.FormXObjectCorners[cornerIndex], m_page);
+                        formXObject.FormXObjectCorners[cornerIndex] = PdfPageHelper.ConvertStandardPointToVisual(formXObject.FormXObjectCorners[cornerIndex], m_page);
                     }
 
                     // Objects nested in a form XObject are converted recursively in the same way.
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Content
 
                         for(int cornerIndex = 0; cornerIndex < glyph.GlyphCorners.Length; ++cornerIndex)
                         {
-                            glyph.GlyphCorners[cornerIndex] = MenuStream.RegisterGroup(glyph.GlyphCorners[cornerIndex], m_page);
+                            glyph.GlyphCorners[cornerIndex] = PdfPageHelper.ConvertStandardPointToVisual(glyph.GlyphCorners[cornerIndex], m_page);
                         }
                     }
 
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Content
                         {
                             for (int pointIndex = 0; pointIndex < pathVisualObject.PathItems[pathIndex].Points.Length; ++pointIndex)
                             {
-                                pathVisualObject.PathItems[pathIndex].Points[pointIndex] = MenuStream.RegisterGroup(pathVisualObject.PathItems[pathIndex].Points[pointIndex], m_page);
+                                pathVisualObject.PathItems[pathIndex].Points[pointIndex] = PdfPageHelper.ConvertStandardPointToVisual(pathVisualObject.PathItems[pathIndex].Points[pointIndex], m_page);
                             }
                         }
 
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Content
                 { 
                     for (int cornerIndex = 0; cornerIndex < imageParser.ToggleDrive[index].ImageCorners.Length; ++cornerIndex)
                     {
-                        imageParser.ToggleDrive[index].ImageCorners[cornerIndex] = MenuStream.RegisterGroup(imageParser.ToggleDrive[index].ImageCorners[cornerIndex], m_page);
+                        imageParser.ToggleDrive[index].ImageCorners[cornerIndex] = PdfPageHelper.ConvertStandardPointToVisual(imageParser.ToggleDrive[index].ImageCorners[cornerIndex], m_page);
                     }
                 }
 
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.Content
                     {
                         // The bounds are converted into the form the parser checks against, before
                         // parsing begins.
-                        context.TextExtractionContext.UpdateBuilder.StandardExtractionBounds = MenuStream.DeployAspect(context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds, m_page);
+                        context.TextExtractionContext.UpdateBuilder.StandardExtractionBounds = PdfPageHelper.ConvertVisualRectangleToStandard(context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds, m_page);
                     }
                 }
 
@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.Content
                         {
                             // The return value is not kept here, unlike the other RegisterGroup
                             // calls, which store their result.
-                            MenuStream.RegisterGroup(glyph.GlyphCorners[cornerIndex], llx, lly, urx, ury, pageRotation);
+                            PdfPageHelper.ConvertStandardPointToVisual(glyph.GlyphCorners[cornerIndex], llx, lly, urx, ury, pageRotation);
                         }
                     }
 

@@ -260,8 +260,8 @@ namespace Mivoza.Pdf.Core
 
 				int rotation = dictionary.GetKeyValueAsInteger(PdfNames.Rotate, 0);
 
-				PdfPoint p1 = MenuStream.InsertPath(new PdfPoint(clipRectangle.Left, clipRectangle.Top), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
-				PdfPoint p2 = MenuStream.InsertPath(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
+				PdfPoint p1 = PdfPageHelper.ConvertVisualPointToStandard(new PdfPoint(clipRectangle.Left, clipRectangle.Top), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
+				PdfPoint p2 = PdfPageHelper.ConvertVisualPointToStandard(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), rect_LLx, rect_LLy, rect_URx, rect_URy, rotation);
 				PdfStandardRectangle userRectangle = new PdfStandardRectangle(p1.X, p1.Y, p2.X, p2.Y);
 
 				dictionary[PdfNames.CropBox] = userRectangle.CosArray;

@@ -23,31 +23,31 @@ namespace Mivoza.Pdf.Core
 		/// </summary>
 		internal PdfPageInfo(PdfCosDictionary pageDictionary)
 		{
-			PdfCosArray mediaBoxArray = MenuStream.OrderCondition(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
+			PdfCosArray mediaBoxArray = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
 			if (mediaBoxArray != null)
 			{
 				m_MediaBox = new PdfStandardRectangle(mediaBoxArray);
 			}
 
-			PdfCosArray cropBoxArray = MenuStream.OrderCondition(pageDictionary, PdfNames.CropBox) as PdfCosArray;
+			PdfCosArray cropBoxArray = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.CropBox) as PdfCosArray;
 			if (cropBoxArray != null)
 			{
 				m_CropBox = new PdfStandardRectangle(cropBoxArray);
 			}
 
-			PdfCosArray artBoxArray = MenuStream.OrderCondition(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
+			PdfCosArray artBoxArray = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
 			if (artBoxArray != null)
 			{
 				m_ArtBox = new PdfStandardRectangle(artBoxArray);
 			}
 
-			PdfCosArray trimBoxArray = MenuStream.OrderCondition(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
+			PdfCosArray trimBoxArray = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
 			if (trimBoxArray != null)
 			{
 				m_TrimBox = new PdfStandardRectangle(trimBoxArray);
 			}
 
-			PdfCosArray bleedBoxArray = MenuStream.OrderCondition(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
+			PdfCosArray bleedBoxArray = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
 			if (bleedBoxArray != null)
 			{
 				m_BleedBox = new PdfStandardRectangle(bleedBoxArray);
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Core
 
 			// A non-number Rotate entry leaves rotation at 0. The value is truncated to int and is
 			// not normalized here, so a stored -90 stays -90.
-			PdfCosNumber rotateNumber = MenuStream.OrderCondition(pageDictionary, PdfNames.Rotate) as PdfCosNumber;
+			PdfCosNumber rotateNumber = PdfPageHelper.GetInheritedAttribute(pageDictionary, PdfNames.Rotate) as PdfCosNumber;
 			if (rotateNumber != null)
 			{
 				m_Rotation = (int)rotateNumber.Value;

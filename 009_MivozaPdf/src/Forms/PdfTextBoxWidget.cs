@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Forms
           PdfStringLayoutOptions options = new PdfStringLayoutOptions();
           options.Width = width - 4;
           options.ForceLongWordsWrap = true;
-          lines = PageTree.ReplaceComponent(text, textFont, options);
+          lines = TextLayoutHelper.SplitIntoLines(text, textFont, options);
           if (xfa == false)
           {
             // Multiline text starts one line height (1.2 times the size) below the top, with a

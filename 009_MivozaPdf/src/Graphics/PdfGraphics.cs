@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Graphics
         {
             double left = x;
             double top = y;
-            PageTree.InsertEditor(0, font, PdfStringHorizontalAlign.Left, PdfStringVerticalAlign.Top, ref left, ref top, angle);
+            TextLayoutHelper.AlignAnchor(0, font, PdfStringHorizontalAlign.Left, PdfStringVerticalAlign.Top, ref left, ref top, angle);
             ShowText(text, font, pen, brush, left, top, angle);
         }
 
@@ -392,7 +392,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 if (layout.Width > 0 && paragraph.Length > 0)
                 {
-                    lines.AddRange(PageTree.ReplaceComponent(paragraph, font, layout));
+                    lines.AddRange(TextLayoutHelper.SplitIntoLines(paragraph, font, layout));
                 }
                 else
                 {
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             double baseline;
-            lines = PageTree.ConnectPage(lines, appearance, layout, out baseline);
+            lines = TextLayoutHelper.SelectLinesForHeight(lines, appearance, layout, out baseline);
             if (double.IsNaN(baseline))
             {
                 return;
@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         private void ShowText(string text, PdfFont font, PdfPen pen, PdfBrush brush, double x, double y, double angle)
         {
-            int mode = PageTree.InsertPath(pen, brush);
+            int mode = TextLayoutHelper.GetPaintMode(pen, brush);
             if (mode == 3 || string.IsNullOrEmpty(text))
             {
                 return;

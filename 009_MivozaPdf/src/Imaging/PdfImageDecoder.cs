@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.Imaging
                     for (int j = 0; j < idInitialized; j++)
                     {
                         num3 = firstWindow.Peek();
-                        num3 = array[j] + ProcessSettings.RegisterGroup(num3, array2[j]);
+                        num3 = array[j] + PdfMath.MultiplyNormalized(num3, array2[j]);
                         firstWindow.WriteByte((byte)num3);
                     }
                 }

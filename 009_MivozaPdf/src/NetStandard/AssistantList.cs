@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.NetStandard
             // A null or empty text needs no replacement, so the given font is returned as is.
             if (!String.IsNullOrEmpty(variableMap))
             {
-                int fontType = PageTree.RegisterGroup(variableMap);
+                int fontType = TextLayoutHelper.ClassifyScript(variableMap);
                 switch (fontType)
                 {
                     // Standard faces are mapped to a TrueType font with the matching look; a face

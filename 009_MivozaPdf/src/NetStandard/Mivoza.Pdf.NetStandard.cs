@@ -1,13 +1,13 @@
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class MethodTree
+    internal class ImageOpacity
     {
         /// <summary>
         /// Gives an image stream a uniform opacity. Without an existing soft mask, a new 8-bit
         /// DeviceGray mask of Width*Height bytes is built; with one, its nonzero bytes are set to
         /// the new alpha so fully transparent pixels stay transparent.
         /// </summary>
-        internal static void RegisterGroup(Mivoza.Pdf.Core.Cos.PdfCosStream that, double alpha)
+        internal static void SetUniformOpacity(Mivoza.Pdf.Core.Cos.PdfCosStream that, double alpha)
         {
             int width = that.EditMenu("/Width", 0);
             int height = that.EditMenu("/Height", 0);
@@ -60,16 +60,16 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        public MethodTree() { }
+        public ImageOpacity() { }
     }
 
-    internal class ProcessSettings
+    internal class PdfMath
     {
         /// <summary>
         /// Multiplies two 0..255 values as fractions of 255 with rounding, a fast equivalent of
         /// alpha*beta/255. Example: 255 and 128 give d = 32768, (32768 + 128) &gt;&gt; 8 = 128.
         /// </summary>
-        internal static int RegisterGroup(int alpha, int beta)
+        internal static int MultiplyNormalized(int alpha, int beta)
         {
             int d = alpha * beta + 128;
             return (d + (d >> 8)) >> 8;
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.NetStandard
         /// endpoints would divide by zero, and equal y endpoints make the result constant, so both
         /// return y2 directly.
         /// </summary>
-        internal static double InsertPath(double x, double x1, double y1, double y2, double y)
+        internal static double Interpolate(double x, double x1, double y1, double y2, double y)
         {
             if (x1 == y1)
             {
@@ -187,14 +187,14 @@ namespace Mivoza.Pdf.Services
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class MenuStream
+    internal class PdfPageHelper
     {
         /// <summary>
         /// Converts a page-space point to visual (top-left origin, rotation applied) coordinates.
         /// The crop box is used, falling back to the media box when absent. The input point is
         /// copied so it is not modified.
         /// </summary>
-        internal static Mivoza.Pdf.Graphics.PdfPoint RegisterGroup(Mivoza.Pdf.Graphics.PdfPoint node, PdfPage rawCommand)
+        internal static Mivoza.Pdf.Graphics.PdfPoint ConvertStandardPointToVisual(Mivoza.Pdf.Graphics.PdfPoint node, PdfPage rawCommand)
         {
             Mivoza.Pdf.Graphics.PdfStandardRectangle cropBox = rawCommand.CropBox;
 
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             Mivoza.Pdf.Graphics.PdfPoint np = new Mivoza.Pdf.Graphics.PdfPoint(node.firstWindow, node.variableMap);
-            RegisterGroup(np, cropBox.LLX, cropBox.LLY, cropBox.URX, cropBox.URY, rawCommand.Rotation);
+            ConvertStandardPointToVisual(np, cropBox.LLX, cropBox.LLY, cropBox.URX, cropBox.URY, rawCommand.Rotation);
 
             return np;
         }
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.NetStandard
         /// rotations that are multiples of 90, including negative forms, are handled; any other
         /// value sets the point to (0, 0).
         /// </summary>
-        internal static void RegisterGroup(Mivoza.Pdf.Graphics.PdfPoint node, double item, double that, double y, double stackCommand, int strings)
+        internal static void ConvertStandardPointToVisual(Mivoza.Pdf.Graphics.PdfPoint node, double item, double that, double y, double stackCommand, int strings)
         {
             double nx = 0, ny = 0;
 
@@ -250,10 +250,10 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Inverse of RegisterGroup: maps a visual point back to page space for the same box and
+        /// Inverse of ConvertStandardPointToVisual: maps a visual point back to page space for the same box and
         /// rotation.
         /// </summary>
-        internal static Mivoza.Pdf.Graphics.PdfPoint InsertPath(Mivoza.Pdf.Graphics.PdfPoint node, PdfPage rawCommand)
+        internal static Mivoza.Pdf.Graphics.PdfPoint ConvertVisualPointToStandard(Mivoza.Pdf.Graphics.PdfPoint node, PdfPage rawCommand)
         {
             Mivoza.Pdf.Graphics.PdfStandardRectangle cropBox = rawCommand.CropBox;
 
@@ -268,10 +268,10 @@ namespace Mivoza.Pdf.NetStandard
             double d = cropBox.URY;
 
             int number = rawCommand.Rotation;
-            return InsertPath(node, alpha, beta, o, d, number);
+            return ConvertVisualPointToStandard(node, alpha, beta, o, d, number);
         }
 
-        internal static Mivoza.Pdf.Graphics.PdfPoint InsertPath(Mivoza.Pdf.Graphics.PdfPoint node, double item, double that, double y, double stackCommand, int strings)
+        internal static Mivoza.Pdf.Graphics.PdfPoint ConvertVisualPointToStandard(Mivoza.Pdf.Graphics.PdfPoint node, double item, double that, double y, double stackCommand, int strings)
         {
             double nx = 0, ny = 0;
 
@@ -307,10 +307,10 @@ namespace Mivoza.Pdf.NetStandard
         /// Both corners are converted separately, since rotation can swap which corner is leftmost
         /// or topmost; Min and Abs rebuild a normalized rectangle.
         /// </summary>
-        internal static Mivoza.Pdf.Graphics.PdfVisualRectangle InsertEditor(Mivoza.Pdf.Graphics.PdfStandardRectangle index, PdfPage rawCommand)
+        internal static Mivoza.Pdf.Graphics.PdfVisualRectangle ConvertStandardRectangleToVisual(Mivoza.Pdf.Graphics.PdfStandardRectangle index, PdfPage rawCommand)
         {
-            Mivoza.Pdf.Graphics.PdfPoint LL = RegisterGroup(index.LL, rawCommand);
-            Mivoza.Pdf.Graphics.PdfPoint UR = RegisterGroup(index.UR, rawCommand);
+            Mivoza.Pdf.Graphics.PdfPoint LL = ConvertStandardPointToVisual(index.LL, rawCommand);
+            Mivoza.Pdf.Graphics.PdfPoint UR = ConvertStandardPointToVisual(index.UR, rawCommand);
 
             double left = System.Math.Min(LL.X, UR.X);
             double top = System.Math.Min(LL.Y, UR.Y);
@@ -321,12 +321,12 @@ namespace Mivoza.Pdf.NetStandard
             return new Mivoza.Pdf.Graphics.PdfVisualRectangle(left, top, width, height);
         }
 
-        internal static Mivoza.Pdf.Graphics.PdfStandardRectangle DeployAspect(Mivoza.Pdf.Graphics.PdfVisualRectangle index, PdfPage rawCommand)
+        internal static Mivoza.Pdf.Graphics.PdfStandardRectangle ConvertVisualRectangleToStandard(Mivoza.Pdf.Graphics.PdfVisualRectangle index, PdfPage rawCommand)
         {
             // The visual top-left and bottom-right corners may map to any page corners under
             // rotation, so the result rectangle is not normalized here.
-            Mivoza.Pdf.Graphics.PdfPoint LL = InsertPath(new Mivoza.Pdf.Graphics.PdfPoint(index.Left, index.Top), rawCommand);
-            Mivoza.Pdf.Graphics.PdfPoint UR = InsertPath(new Mivoza.Pdf.Graphics.PdfPoint(index.Left + index.Width, index.Top + index.Height), rawCommand);
+            Mivoza.Pdf.Graphics.PdfPoint LL = ConvertVisualPointToStandard(new Mivoza.Pdf.Graphics.PdfPoint(index.Left, index.Top), rawCommand);
+            Mivoza.Pdf.Graphics.PdfPoint UR = ConvertVisualPointToStandard(new Mivoza.Pdf.Graphics.PdfPoint(index.Left + index.Width, index.Top + index.Height), rawCommand);
 
             return new Mivoza.Pdf.Graphics.PdfStandardRectangle(LL.X, LL.Y, UR.X, UR.Y);
         }
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.NetStandard
         /// temporary /SubsetInProgress flag stops infinite recursion when forms share or cycle back
         /// to the same resources.
         /// </summary>
-        internal static void ReplaceComponent(Mivoza.Pdf.Core.Cos.PdfCosDictionary array)
+        internal static void FinishSubsetFonts(Mivoza.Pdf.Core.Cos.PdfCosDictionary array)
         {
             if (array["/SubsetInProgress"] != null)
             {
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.NetStandard
 
                             if (dictionary5 != null)
                             {
-                                ReplaceComponent(dictionary5);
+                                FinishSubsetFonts(dictionary5);
                             }
                         }
                     }
@@ -462,25 +462,25 @@ namespace Mivoza.Pdf.NetStandard
         /// Merges the resource categories of both dictionaries into a new one. Entries from right
         /// are copied after left, so on duplicate names the right entry wins.
         /// </summary>
-        internal static Mivoza.Pdf.Core.Cos.PdfCosDictionary ConnectPage(Mivoza.Pdf.Core.Cos.PdfCosDictionary left, Mivoza.Pdf.Core.Cos.PdfCosDictionary right)
+        internal static Mivoza.Pdf.Core.Cos.PdfCosDictionary MergeResources(Mivoza.Pdf.Core.Cos.PdfCosDictionary left, Mivoza.Pdf.Core.Cos.PdfCosDictionary right)
         {
             Mivoza.Pdf.Core.Cos.PdfCosDictionary dictionary = new Mivoza.Pdf.Core.Cos.PdfCosDictionary();
             
-            ConnectPage("/Font", dictionary, left);
-            ConnectPage("/XObject", dictionary, left);
-            ConnectPage("/ExtGState", dictionary, left);
-            ConnectPage("/Shading", dictionary, left);
-            ConnectPage("/Pattern", dictionary, left);
-            ConnectPage("/Properties", dictionary, left);
-            ConnectPage("/ColorSpace", dictionary, left);
+            MergeResourceCategory("/Font", dictionary, left);
+            MergeResourceCategory("/XObject", dictionary, left);
+            MergeResourceCategory("/ExtGState", dictionary, left);
+            MergeResourceCategory("/Shading", dictionary, left);
+            MergeResourceCategory("/Pattern", dictionary, left);
+            MergeResourceCategory("/Properties", dictionary, left);
+            MergeResourceCategory("/ColorSpace", dictionary, left);
 
-            ConnectPage("/Font", dictionary, right);
-            ConnectPage("/XObject", dictionary, right);
-            ConnectPage("/ExtGState", dictionary, right);
-            ConnectPage("/Shading", dictionary, right);
-            ConnectPage("/Pattern", dictionary, right);
-            ConnectPage("/Properties", dictionary, right);
-            ConnectPage("/ColorSpace", dictionary, right);
+            MergeResourceCategory("/Font", dictionary, right);
+            MergeResourceCategory("/XObject", dictionary, right);
+            MergeResourceCategory("/ExtGState", dictionary, right);
+            MergeResourceCategory("/Shading", dictionary, right);
+            MergeResourceCategory("/Pattern", dictionary, right);
+            MergeResourceCategory("/Properties", dictionary, right);
+            MergeResourceCategory("/ColorSpace", dictionary, right);
 
             Mivoza.Pdf.Core.Cos.PdfCosArray array = new Mivoza.Pdf.Core.Cos.PdfCosArray();
             array.Add(new Mivoza.Pdf.Core.Cos.PdfCosName("/Pdf"));
@@ -492,7 +492,7 @@ namespace Mivoza.Pdf.NetStandard
             return dictionary;
         }
 
-        static void ConnectPage(string item, Mivoza.Pdf.Core.Cos.PdfCosDictionary result, Mivoza.Pdf.Core.Cos.PdfCosDictionary hndl)
+        static void MergeResourceCategory(string item, Mivoza.Pdf.Core.Cos.PdfCosDictionary result, Mivoza.Pdf.Core.Cos.PdfCosDictionary hndl)
         {
             // A null dictionary or missing category contributes nothing and creates no empty
             // category.
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Looks up an inheritable attribute, walking up /Parent links until found. A parent
         /// pointing to itself ends the walk with null, but longer cycles are not detected.
         /// </summary>
-        internal static Mivoza.Pdf.Core.Cos.PdfCosObject OrderCondition(Mivoza.Pdf.Core.Cos.PdfCosDictionary menu, Mivoza.Pdf.Core.Cos.PdfCosName listControl)
+        internal static Mivoza.Pdf.Core.Cos.PdfCosObject GetInheritedAttribute(Mivoza.Pdf.Core.Cos.PdfCosDictionary menu, Mivoza.Pdf.Core.Cos.PdfCosName listControl)
         {
             Mivoza.Pdf.Core.Cos.PdfCosObject result = menu[listControl];
             
@@ -558,14 +558,14 @@ namespace Mivoza.Pdf.NetStandard
         }
     }
 
-    internal class PageTree
+    internal class TextLayoutHelper
     {
         /// <summary>
         /// Classifies script: 0 all Latin-1, 1 other chars above 0xFF, 2 Hangul, 3 CJK ideographs,
         /// 4 Kana. Hangul and Kana stop the scan at once; a CJK match can still be overridden by a
         /// later character.
         /// </summary>
-        internal static int RegisterGroup(string index)
+        internal static int ClassifyScript(string index)
         {
             int isOverflowed = 0;
 
@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns 2 for pen and brush colors, 1 for pen only, 0 for brush only, 3 for neither.
         /// </summary>
-        internal static int InsertPath(Mivoza.Pdf.Graphics.PdfPen book, Mivoza.Pdf.Graphics.PdfBrush availableData)
+        internal static int GetPaintMode(Mivoza.Pdf.Graphics.PdfPen book, Mivoza.Pdf.Graphics.PdfBrush availableData)
         {
             int count2 = 3;
 
@@ -635,16 +635,16 @@ namespace Mivoza.Pdf.NetStandard
             return count2;
         }
 
-        internal static void InsertEditor(string key, Mivoza.Pdf.Graphics.PdfFont a, Mivoza.Pdf.Graphics.PdfStringHorizontalAlign number, Mivoza.Pdf.Graphics.PdfStringVerticalAlign stringKey, ref double _left, ref double _top, double count)
+        internal static void AlignAnchor(string key, Mivoza.Pdf.Graphics.PdfFont a, Mivoza.Pdf.Graphics.PdfStringHorizontalAlign number, Mivoza.Pdf.Graphics.PdfStringVerticalAlign stringKey, ref double _left, ref double _top, double count)
         {
-            InsertEditor(a.DisconnectDrive(key), a, number, stringKey, ref _left, ref _top, count);
+            AlignAnchor(a.DisconnectDrive(key), a, number, stringKey, ref _left, ref _top, count);
         }
 
         /// <summary>
         /// Offsets the anchor by the alignment: horizontally by 0, half or all of the text width,
         /// vertically by the font ascent share.
         /// </summary>
-        internal static void InsertEditor(double width, Mivoza.Pdf.Graphics.PdfFont a, Mivoza.Pdf.Graphics.PdfStringHorizontalAlign number, Mivoza.Pdf.Graphics.PdfStringVerticalAlign stringKey, ref double _left, ref double _top, double count)
+        internal static void AlignAnchor(double width, Mivoza.Pdf.Graphics.PdfFont a, Mivoza.Pdf.Graphics.PdfStringHorizontalAlign number, Mivoza.Pdf.Graphics.PdfStringVerticalAlign stringKey, ref double _left, ref double _top, double count)
         {
             double d = 0.0;
             double v = 0.0;
@@ -679,14 +679,14 @@ namespace Mivoza.Pdf.NetStandard
                 d = width;
             }
 
-            DeployAspect(ref _left, ref _top, d, v, count);
+            OffsetAnchor(ref _left, ref _top, d, v, count);
         }
 
         /// <summary>
         /// Computes the shifted point and passes it with the original point and count to
         /// ContextType.RegisterGroup, which writes the results back into left and top.
         /// </summary>
-        internal static void DeployAspect(ref double left, ref double top, double titleLink, double pic, double count)
+        internal static void OffsetAnchor(ref double left, ref double top, double titleLink, double pic, double count)
         {
             double lix = left - titleLink;
             double liy = top + pic;
@@ -698,7 +698,7 @@ namespace Mivoza.Pdf.NetStandard
         /// 0.01 tolerance keeps text exactly at the width from wrapping through rounding. A
         /// negative fitted length is treated as its magnitude; zero stops to avoid looping forever.
         /// </summary>
-        internal static System.Collections.Generic.List<string> ReplaceComponent(string original, Mivoza.Pdf.Graphics.PdfFont a, Mivoza.Pdf.Graphics.PdfStringLayoutOptions b)
+        internal static System.Collections.Generic.List<string> SplitIntoLines(string original, Mivoza.Pdf.Graphics.PdfFont a, Mivoza.Pdf.Graphics.PdfStringLayoutOptions b)
         {
             System.Collections.Generic.List<string> lines = new System.Collections.Generic.List<string>();
             int length = 0;
@@ -745,7 +745,7 @@ namespace Mivoza.Pdf.NetStandard
         /// first baseline in p; p stays NaN if nothing is placed. A height of zero or less means no
         /// limit.
         /// </summary>
-        internal static System.Collections.Generic.List<string> ConnectPage(System.Collections.Generic.List<string> id, Mivoza.Pdf.Graphics.PdfStringAppearanceOptions _appearance, Mivoza.Pdf.Graphics.PdfStringLayoutOptions _layout, out double p)
+        internal static System.Collections.Generic.List<string> SelectLinesForHeight(System.Collections.Generic.List<string> id, Mivoza.Pdf.Graphics.PdfStringAppearanceOptions _appearance, Mivoza.Pdf.Graphics.PdfStringLayoutOptions _layout, out double p)
         {
             p = double.NaN;
 
@@ -885,7 +885,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Counts occurrences of a character; a null string gives 0.
         /// </summary>
-        internal static int OrderCondition(string filter, char largeTable)
+        internal static int CountChar(string filter, char largeTable)
         {
             int bGamma = 0;
 

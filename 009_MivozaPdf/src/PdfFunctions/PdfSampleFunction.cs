@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.PdfFunctions
             for (int j = 0; j < m; j++)
             {
                 xd = input[j] > d[2 * j + 1] ? d[2 * j + 1] : input[j] < d[2 * j] ? d[2 * j] : input[j];
-                xd = ProcessSettings.InsertPath(xd, d[2 * j], d[2 * j + 1], encode[2 * j], encode[2 * j + 1]);
+                xd = PdfMath.Interpolate(xd, d[2 * j], d[2 * j + 1], encode[2 * j], encode[2 * j + 1]);
                 xd = xd > size[j] - 1 ? size[j] - 1 : xd < 0 ? 0 : xd;
                 e0[j] = (int)Math.Floor(xd);
                 e1[j] = (int)Math.Ceiling(xd);
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     double a = sampleValues[e0[0] * n + j];
                     double b = sampleValues[e1[0] * n + j];
                     double x = a + (b - a) * fractionals[0];
-                    output[j] = ProcessSettings.InsertPath(x, 0, (double)1, decode[2*j], decode[2*j + 1]);
+                    output[j] = PdfMath.Interpolate(x, 0, (double)1, decode[2*j], decode[2*j + 1]);
                     output[j] = output[j] > r[2 * j + 1] ? r[2 * j + 1] : output[j] < r[2 * j] ? r[2 * j] : output[j];
                 }
                 else if (m == 2)
@@ -268,13 +268,13 @@ namespace Mivoza.Pdf.PdfFunctions
                     double q = a + (b - a) * fractionals[0];
                     double w = c + (d0 - c) * fractionals[0];
                     double x = q + (w - q) * fractionals[1];
-                    output[j] = ProcessSettings.InsertPath(x, 0, (double)1, decode[2*j], decode[2*j + 1]);
+                    output[j] = PdfMath.Interpolate(x, 0, (double)1, decode[2*j], decode[2*j + 1]);
                     output[j] = output[j] > r[2 * j + 1] ? r[2 * j + 1] : output[j] < r[2 * j] ? r[2 * j] : output[j];
                 }
                 else
                 {
                     xd = InterpolateSamples(sampleValues, multipliers, e0, e1, fractionals, m - 1, j);
-                    output[j] = ProcessSettings.InsertPath(xd, 0, (double)1, decode[2 * j], decode[2 * j + 1]);
+                    output[j] = PdfMath.Interpolate(xd, 0, (double)1, decode[2 * j], decode[2 * j + 1]);
                     output[j] = output[j] > r[2 * j + 1] ? r[2 * j + 1] : output[j] < r[2 * j] ? r[2 * j] : output[j];
                 }
             }

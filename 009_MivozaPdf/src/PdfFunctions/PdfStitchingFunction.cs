@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 u = bounds[i];
             }
             
-            input[0] = ProcessSettings.InsertPath(input[0], l, u, encode[2 * i], encode[2 * i + 1]); 
+            input[0] = PdfMath.Interpolate(input[0], l, u, encode[2 * i], encode[2 * i + 1]); 
 
             return functions[i].Calculate(input);
         }

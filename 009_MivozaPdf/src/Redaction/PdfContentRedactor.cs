@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Redaction
 				redactTypes.Clear();
 			}
 
-			PdfStandardRectangle pdfAreaRect = MenuStream.DeployAspect(redactionArea, page);
+			PdfStandardRectangle pdfAreaRect = PdfPageHelper.ConvertVisualRectangleToStandard(redactionArea, page);
 			redactionAreas.Add(pdfAreaRect);
 			redactionColors.Add(redactionColor);
 			redactTypes.Add(contentRedactType);
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Redaction
 			{
 				if (colors[i] != null)
 				{
-					PdfVisualRectangle pdfArea = MenuStream.InsertEditor(areas[i], page);
+					PdfVisualRectangle pdfArea = PdfPageHelper.ConvertStandardRectangleToVisual(areas[i], page);
 					brush.Color = colors[i];
 					page.Graphics.DrawRectangle(brush, pdfArea.Left, pdfArea.Top, pdfArea.Width, pdfArea.Height);
 				}

@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics.Text
 			layoutOptions.Width = width;
 			layoutOptions.ForceLongWordsWrap = forceLongWordsWrap;
 
-			List<string> lines = PageTree.ReplaceComponent(s, font, layoutOptions);
+			List<string> lines = TextLayoutHelper.SplitIntoLines(s, font, layoutOptions);
 
 			for (int i = 0; i < lines.Count; i++)
 			{
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Graphics.Text
 			layoutOptions.Width = width;
 			layoutOptions.ForceLongWordsWrap = forceLongWordsWrap;
 
-			List<string> lines = PageTree.ReplaceComponent(s, font, layoutOptions);
+			List<string> lines = TextLayoutHelper.SplitIntoLines(s, font, layoutOptions);
 
 			// The division is truncated toward zero, so only whole lines count. A height of 30 at
 			// 12 pt gives 2 lines. A height smaller than the font size gives 0 lines and an empty
