@@ -5,7 +5,7 @@ namespace SketchChim.Pages.XAMLResources
 	{
 	public partial class PropertyDataTemplates : ResourceDictionary
 		{
-		private sealed partial class gp
+		private sealed partial class DoublePropertyTemplateLoader
 			{
 			internal object LoadDataTemplate()
 				{
@@ -60,7 +60,7 @@ namespace SketchChim.Pages.XAMLResources
 				}
 			}
 
-		private sealed partial class gp
+		private sealed partial class DoublePropertyTemplateLoader
 			{
 			internal object[] parentValues;
 

@@ -6,7 +6,7 @@ namespace SketchChim.Pages.XAMLResources
 {
     public partial class PropertyDataTemplates : global::Xamarin.Forms.ResourceDictionary
     {
-        private sealed partial class hj
+        private sealed partial class OnlyIconTemplateLoader
         {
             internal object[] parentValues;
             internal PropertyDataTemplates root;

@@ -7,7 +7,7 @@ namespace SketchChim.Pages.XAMLResources
 {
 	public partial class PropertyDataTemplates : ResourceDictionary
 	{
-		private sealed partial class hg
+		private sealed partial class StandardTemplateLoader
 		{
 			#region Data Template method
 			internal object LoadDataTemplate()
@@ -114,12 +114,12 @@ namespace SketchChim.Pages.XAMLResources
 			}
 		}
 
-		private sealed partial class hg
+		private sealed partial class StandardTemplateLoader
 		{
 			internal object[] parentValues;
 			internal PropertyDataTemplates root;
 
-			public hg()
+			public StandardTemplateLoader()
 			{
 			}
 		}

@@ -37,13 +37,13 @@ namespace SketchChim.Pages.XAMLResources
         private object LoadBlColorTemplate() => new ColorPropertyTemplateLoader { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
         private object LoadBlComboTemplate() => CreatePickerPropertyTemplate().CreateContent();
         private object LoadBlFloatTemplate() => CreateFloatboxPropertyView();
-        private object LoadBlDoubleTemplate() => new gp { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadBlDoubleTemplate() => new DoublePropertyTemplateLoader { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
         private object LoadBlSliderTemplate() => AsView(LoadSliderTemplate());
         private object LoadBlNumericUpDownTemplate() => CreateStepperPropertyView();
         private object LoadBlDrawTemplate() => new CanvasPropertyTemplateLoader { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
 
-        private object LoadStandardTemplate() => new hg { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
-        private object LoadOnlyIconTemplate() => new hj { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadStandardTemplate() => new StandardTemplateLoader { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
+        private object LoadOnlyIconTemplate() => new OnlyIconTemplateLoader { root = this, parentValues = new object[] { this } }.LoadDataTemplate();
         private object LoadStandardTemplateUnavailable() => CreateImageItemCell();
         private object LoadInfoText() => LoadStandardTemplate();
 
