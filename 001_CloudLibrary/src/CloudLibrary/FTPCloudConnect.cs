@@ -12,17 +12,15 @@ namespace CloudLibrary
     {
         public static string Debug = "";
 
-        private MyWebCredentials mvc;
+        private MyWebCredentials mwc;
 
-        public FTPCloudConnect(MyWebCredentials mvc)
+        public FTPCloudConnect(MyWebCredentials mwc)
         {
-            this.mvc = mvc;
+            this.mwc = mwc;
         }
 
         public void UploadSingleFileThread(string file, string targetFolder)
         {
-            MyWebCredentials mwc = null;
-            mwc = mvc;
             string dbg = Debug;
 
             if (!string.IsNullOrEmpty(dbg))
@@ -57,8 +55,6 @@ namespace CloudLibrary
 
         public async Task<bool> UploadSingleFile(string file, string targetFolder, UploadFileCompletedEventHandler Completed = null, UploadProgressChangedEventHandler ProgressChanged = null)
         {
-            MyWebCredentials mwc = null;
-            mwc = mvc;
             string dbg = Debug;
 
             if (!string.IsNullOrEmpty(dbg))
@@ -134,9 +130,6 @@ namespace CloudLibrary
                     dbg += @"/";
                 }
 
-                MyWebCredentials mwc = null;
-                mwc = mvc;
-
                 Uri remoteloginfileUri = new Uri(@"ftp://" + mwc.FtpServer + mwc.WebPath + dbg + targetFolder + "/" + Path.GetFileName(file));
                 FtpWebRequest reqFTP = (FtpWebRequest)WebRequest.Create(remoteloginfileUri);
                 reqFTP.Method = WebRequestMethods.Ftp.DeleteFile;
@@ -175,8 +168,6 @@ namespace CloudLibrary
 
         public void DeleteDirectory(string file, string targetFolder)
         {
-            MyWebCredentials mwc = null;
-            mwc = mvc;
             string dbg = Debug;
 
             if (!string.IsNullOrEmpty(dbg))
@@ -199,8 +190,6 @@ namespace CloudLibrary
             string md5 = "";
             try
             {
-                MyWebCredentials mwc = null;
-                mwc = mvc;
                 if (fileExists)
                 {
                     string dbg = Debug;
@@ -288,7 +277,7 @@ namespace CloudLibrary
                     data["table"] = mds5.type;
                     data["tstamp"] = mds5.tstamp;
                     data["md5"] = mds5.md5;
-                    result = wb.UploadValues("http://" + mvc.WebSite + "/SetHash.php", "POST", data);
+                    result = wb.UploadValues("http://" + mwc.WebSite + "/SetHash.php", "POST", data);
                     string md5web = System.Text.Encoding.UTF8.GetString(result);
                 }
             }
@@ -301,9 +290,6 @@ namespace CloudLibrary
         {
             try
             {
-                MyWebCredentials mwc = null;
-                mwc = mvc;
-
                 List<string> folders = structure.Split('/').ToList();
                 List<string> foldersCreated = new List<string>();
                 for (int i = 1; i < folders.Count(); i++)
@@ -361,8 +347,6 @@ namespace CloudLibrary
         {
             try
             {
-                MyWebCredentials mwc = null;
-                mwc = mvc;
                 string dbg = Debug;
 
                 if (!string.IsNullOrEmpty(dbg))
@@ -411,8 +395,6 @@ namespace CloudLibrary
         /// </summary>
         public IEnumerable<string> GetFilesOnFTP(string foldername)
         {
-            MyWebCredentials mwc = null;
-            mwc = mvc;
             string dbg = Debug;
 
             if (!string.IsNullOrEmpty(dbg))
