@@ -124,7 +124,7 @@ namespace CloudLibrary
                     Transfers.Remove(transId);
                     break;
                 case UploadStatus.Uploading:
-                    progressValue = Convert.ToDouble(progress.BytesSent * 100 / (long?)fileSize);
+                    progressValue = Convert.ToDouble(progress.BytesSent * 100 / fileSize);
                     if (icpm != null)
                     {
                         ti.Cpm.OnProgress(GetCloudType(), progressValue, transId);
@@ -162,7 +162,7 @@ namespace CloudLibrary
                         break;
                     case DownloadStatus.Downloading:
                         // Same whole-number percentage as for uploads.
-                        progressValue = Convert.ToDouble(progress.BytesDownloaded * 100 / (long?)fileSize);
+                        progressValue = Convert.ToDouble(progress.BytesDownloaded * 100 / fileSize);
                         if (icpm != null)
                         {
                             ti.Cpm.OnProgress(GetCloudType(), progressValue, transId);
