@@ -18,10 +18,10 @@ namespace CloudLibrary.Windows
             var thisAssembly = Assembly.GetEntryAssembly();
             if (thisAssembly == null)
                 return null;
-            var asslist = thisAssembly.GetManifestResourceNames().FirstOrDefault(p => p.Contains(clientSecretName));
-            if (asslist != null)
+            var resourceName = thisAssembly.GetManifestResourceNames().FirstOrDefault(p => p.Contains(clientSecretName));
+            if (resourceName != null)
             {
-                using (Stream stream = thisAssembly.GetManifestResourceStream(asslist))
+                using (Stream stream = thisAssembly.GetManifestResourceStream(resourceName))
                 {
                     return GoogleClientSecrets.FromStream(stream).Secrets;
                 }
