@@ -482,14 +482,14 @@ namespace DriveLibrary
         public override async Task<ServerFile> FindFile(string filePath)
         {
             IsConnected.Wait();
-            var dlr = await GetFiles(Path.GetDirectoryName(filePath));
-            if (dlr != null && filePath != null)
+            var files = await GetFiles(Path.GetDirectoryName(filePath));
+            if (files != null && filePath != null)
             {
                 string name = Path.GetFileName(filePath).ToLower();
-                var ddr = dlr.Where(x => x.Filename != null && Path.GetFileName(x.Filename).ToLower() == name).FirstOrDefault();
-                if (ddr != null)
+                var match = files.Where(x => x.Filename != null && Path.GetFileName(x.Filename).ToLower() == name).FirstOrDefault();
+                if (match != null)
                 {
-                    return ddr;
+                    return match;
                 }
             }
             return null;
@@ -617,11 +617,11 @@ namespace DriveLibrary
 
                 if (!System.IO.File.Exists(localFilePath))
                     return null;
-                var fileId = await FindFile(serverFilePath);
+                var existingFile = await FindFile(serverFilePath);
 
                 // With overwrite off, an existing file makes the upload return null without
                 // sending anything.
-                if (fileId != null && overwrite == true)
+                if (existingFile != null && overwrite == true)
                 {
                     try
                     {
@@ -632,7 +632,7 @@ namespace DriveLibrary
                         };
                         using (var uploadStream = new FileStream(localFilePath, FileMode.Open, FileAccess.Read))
                         {
-                            UpdateMediaUpload updateRequest = driveService.Files.Update(updateFileBody, fileId.Id, uploadStream, null);
+                            UpdateMediaUpload updateRequest = driveService.Files.Update(updateFileBody, existingFile.Id, uploadStream, null);
                             AddProgressManagerToUpload(transferId, ipm, localFilePath, serverFilePath, updateRequest);
                             var progress = await updateRequest.UploadAsync();
                             // A failed update falls through to the create path below, which makes
@@ -645,7 +645,7 @@ namespace DriveLibrary
                             {
                                 // Size comes from the request body, which does not carry the
                                 // uploaded size.
-                                return new ServerFile() { Id = fileId.Id, Filename = updateFileBody.Name, Size = updateFileBody.Size };
+                                return new ServerFile() { Id = existingFile.Id, Filename = updateFileBody.Name, Size = updateFileBody.Size };
                             }
                         }
                     }
@@ -654,7 +654,7 @@ namespace DriveLibrary
                         LogError(e);
                     }
                 }
-                else if (fileId != null)
+                else if (existingFile != null)
                 {
                     return null;
                 }
