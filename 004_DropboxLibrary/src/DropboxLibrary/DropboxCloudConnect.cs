@@ -187,24 +187,24 @@ namespace DropboxLibrary
 				// any depth.
 				if (string.IsNullOrEmpty(filepath))
 				{
-					var dc = await DropboxContent(false);
-					return (from x in dc where x.FileType == SERVERFILETYPE.FILE && x.ParentId == "root" select x).ToList();
+					var content = await DropboxContent(false);
+					return (from x in content where x.FileType == SERVERFILETYPE.FILE && x.ParentId == "root" select x).ToList();
 				}
 				if (filepath == "all")
 				{
-					var dc = await DropboxContent(false);
-					return (from x in dc where x.FileType == SERVERFILETYPE.FILE select x).ToList();
+					var content = await DropboxContent(false);
+					return (from x in content where x.FileType == SERVERFILETYPE.FILE select x).ToList();
 				}
 				else
 				{
-					var dc = await DropboxContent(false);
+					var content = await DropboxContent(false);
 					// Matched exactly against the stored path, so folderPath has to start with "/"
 					// and use the same case.
-					var folder = (from x in dc where x.FilePath == filepath && x.FileType == SERVERFILETYPE.FOLDER select x).FirstOrDefault();
+					var folder = (from x in content where x.FilePath == filepath && x.FileType == SERVERFILETYPE.FOLDER select x).FirstOrDefault();
 					if (folder != null)
 					{
-						var dc1 = await DropboxContent(false);
-						return (from x in dc1 where x.FileType == SERVERFILETYPE.FILE && x.ParentId == folder.Id select x).ToList();
+						var cachedContent = await DropboxContent(false);
+						return (from x in cachedContent where x.FileType == SERVERFILETYPE.FILE && x.ParentId == folder.Id select x).ToList();
 					}
 				}
 				return new List<ServerFile>();
@@ -230,20 +230,20 @@ namespace DropboxLibrary
 				var folder = await FindFolder(folderPath);
 				if (folder != null && !string.IsNullOrEmpty(folder.Id))
 					return folder;
-				var parentFolderID = await FindFolder(parentFolder);
-				if (parentFolderID != null)
+				var parent = await FindFolder(parentFolder);
+				if (parent != null)
 				{
 					var args = new List<string>();
-					args.Add(parentFolderID.Id);
+					args.Add(parent.Id);
 				}
 				else if (!string.IsNullOrEmpty(parentFolder))
 				{
-					parentFolderID = await CreateFolder(parentFolder);
-					if (parentFolderID != null)
+					parent = await CreateFolder(parentFolder);
+					if (parent != null)
 					{
 						var args = new List<string>();
 
-						args.Add(parentFolderID.Id);
+						args.Add(parent.Id);
 					}
 				}
 				try
@@ -283,7 +283,7 @@ namespace DropboxLibrary
 			return dropboxContent;
 		}
 
-		public override async Task<bool> DownloadFile(string File, string destination, int? transferId = null, ICloudProgressManager ipm = null, bool overwrite = false)
+		public override async Task<bool> DownloadFile(string filePath, string destination, int? transferId = null, ICloudProgressManager ipm = null, bool overwrite = false)
 		{
 			try
 			{
@@ -293,9 +293,9 @@ namespace DropboxLibrary
 					return false;
 				}
 				IsConnected.Wait();
-				var id = await FindFile(File);
-				if (id != null)
-					return await DownloadFile(id, destination, transferId, ipm);
+				var serverFile = await FindFile(filePath);
+				if (serverFile != null)
+					return await DownloadFile(serverFile, destination, transferId, ipm);
 				else
 					await Owner?.DisplayToastAsync("Datei konnte nicht gefunden werden.", 5000);
 			}
@@ -402,9 +402,9 @@ namespace DropboxLibrary
 			if (list == null || filePath == null)
 				return null;
 			// Names are compared without regard to case, and the first match wins.
-			var context = (from x in list where x.Filename != null && Path.GetFileName(x.Filename).ToLower() == Path.GetFileName(filePath).ToLower() select x).FirstOrDefault();
-			if (context != null)
-				return context;
+			var match = (from x in list where x.Filename != null && Path.GetFileName(x.Filename).ToLower() == Path.GetFileName(filePath).ToLower() select x).FirstOrDefault();
+			if (match != null)
+				return match;
 			return null;
 		}
 
@@ -426,17 +426,17 @@ namespace DropboxLibrary
 					await DropboxContent(true);
 					if (string.IsNullOrEmpty(parentFolder))
 					{
-						var dc = await DropboxContent(false);
-						return (from x in dc where x.FileType == SERVERFILETYPE.FOLDER && x.ParentId == "root" select x).ToList();
+						var content = await DropboxContent(false);
+						return (from x in content where x.FileType == SERVERFILETYPE.FOLDER && x.ParentId == "root" select x).ToList();
 					}
 					else
 					{
-						var dc = await DropboxContent(false);
-						var folder = (from x in dc where x.FilePath == parentFolder && x.FileType == SERVERFILETYPE.FOLDER select x).FirstOrDefault();
+						var content = await DropboxContent(false);
+						var folder = (from x in content where x.FilePath == parentFolder && x.FileType == SERVERFILETYPE.FOLDER select x).FirstOrDefault();
 						if (folder != null)
 						{
-							var dc1 = await DropboxContent(false);
-							var retval = (from x in dc1 where x.FileType == SERVERFILETYPE.FOLDER && x.ParentId == folder.Id select x).ToList();
+							var cachedContent = await DropboxContent(false);
+							var retval = (from x in cachedContent where x.FileType == SERVERFILETYPE.FOLDER && x.ParentId == folder.Id select x).ToList();
 							return retval;
 						}
 					}
@@ -478,12 +478,12 @@ namespace DropboxLibrary
 				{
 					LogError(eu);
 				}
-				var dzielPath = "/" + serverFilePath.Replace("\\", "/");
+				var dropboxPath = "/" + serverFilePath.Replace("\\", "/");
 				var fs = new FileStream(localFilePath, FileMode.Open, FileAccess.Read);
 				try
 				{
 					// Always overwrites, whatever the overwrite argument says.
-					var task = dc.Files.UploadAsync(dzielPath, WriteMode.Overwrite.Instance, false, null, false, null, false, null, fs);
+					var task = dc.Files.UploadAsync(dropboxPath, WriteMode.Overwrite.Instance, false, null, false, null, false, null, fs);
 					task.Wait();
 
 					var retval = new ServerFile() { Id = task.Result.Id, Filename = task.Result.Name, Size = Convert.ToInt64(task.Result.Size) };
