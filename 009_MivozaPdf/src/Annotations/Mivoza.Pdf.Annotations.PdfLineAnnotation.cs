@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// The form matrix comes from the box and the rotation, so the appearance turns
 			// together with the page.
-			double[] matrix = ContextType.InsertEditor(bbox, rotation);
+			double[] matrix = ContentStreamWriter.PageRotationMatrix(bbox, rotation);
 			stream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 			double lineWidth = this.LineWidth;

@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Annotations
                 double[] BBox = { 0, 0, width, height };
                 content[PdfNames.BBox] = new PdfCosArray(BBox);
 
-                double[] matrix = ContextType.InsertEditor(BBox, rotation);
+                double[] matrix = ContentStreamWriter.PageRotationMatrix(BBox, rotation);
                 content[PdfNames.Matrix] = new PdfCosArray(matrix);
 
                 content.InternalStream = new PdfBlockStream();

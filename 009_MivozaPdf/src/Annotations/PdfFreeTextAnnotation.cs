@@ -487,8 +487,8 @@ namespace Mivoza.Pdf.Annotations
             // This rectangle lies inside the border: it is the full form reduced by the border
             // width on each side. For example, on a 100 x 50 form with width 1 it is 1,1 to 98 x
             // 48.
-            ContextType.UncheckNode(appearance.Graphics.OrderCondition.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
-            ContextType.NavigateDockingPane(appearance.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.Rectangle(appearance.Graphics.OrderCondition.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
+            ContentStreamWriter.ClipNonZero(appearance.Graphics.OrderCondition.InternalStream);
 
             var interiorColor = InteriorColor;
             if (interiorColor != null)
@@ -620,17 +620,17 @@ namespace Mivoza.Pdf.Annotations
                     double formHeight = appearance.Height;
 
                     //Rectangle representing the border.
-                    ContextType.ReducePane(appearance.Graphics.OrderCondition.InternalStream, width / 2, width / 2);
-                    ContextType.DisconnectPackage(appearance.Graphics.OrderCondition.InternalStream, formWidth - (width / 2), width / 2);
-                    ContextType.DisconnectPackage(appearance.Graphics.OrderCondition.InternalStream, formWidth - (width / 2), formHeight - (width / 2));
-                    ContextType.DisconnectPackage(appearance.Graphics.OrderCondition.InternalStream, width / 2, formHeight - (width / 2));
-                    ContextType.RebuildWindow(appearance.Graphics.OrderCondition.InternalStream);
+                    ContentStreamWriter.MoveTo(appearance.Graphics.OrderCondition.InternalStream, width / 2, width / 2);
+                    ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, formWidth - (width / 2), width / 2);
+                    ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, formWidth - (width / 2), formHeight - (width / 2));
+                    ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, width / 2, formHeight - (width / 2));
+                    ContentStreamWriter.ClosePath(appearance.Graphics.OrderCondition.InternalStream);
 
-                    ContextType.DisconnectDrive(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace.UpdateBuilder);
+                    ContentStreamWriter.SetStrokeColorSpace(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace.UpdateBuilder);
                     int strokeComponentCount = color.RegisterOptions(doubleBuffer, 0);
-                    ContextType.GenerateContext(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace, doubleBuffer, 0, strokeComponentCount);
-                    ContextType.CloneDevice(appearance.Graphics.OrderCondition.InternalStream, width);
-                    ContextType.SearchResource(appearance.Graphics.OrderCondition.InternalStream);
+                    ContentStreamWriter.SetStrokeColor(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace, doubleBuffer, 0, strokeComponentCount);
+                    ContentStreamWriter.SetLineWidth(appearance.Graphics.OrderCondition.InternalStream, width);
+                    ContentStreamWriter.Stroke(appearance.Graphics.OrderCondition.InternalStream);
 
                     bwTop = bwBottom = bwLeft = bwRight = width;
                 }
@@ -647,16 +647,16 @@ namespace Mivoza.Pdf.Annotations
             double formHeight = appearance.Height;
 
             //Rectangle representing the background.
-            ContextType.ReducePane(appearance.Graphics.OrderCondition.InternalStream, 0, 0);
-            ContextType.DisconnectPackage(appearance.Graphics.OrderCondition.InternalStream, formWidth, 0);
-            ContextType.DisconnectPackage(appearance.Graphics.OrderCondition.InternalStream, formWidth, formHeight);
-            ContextType.DisconnectPackage(appearance.Graphics.OrderCondition.InternalStream, 0, formHeight);
-            ContextType.RebuildWindow(appearance.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.MoveTo(appearance.Graphics.OrderCondition.InternalStream, 0, 0);
+            ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, formWidth, 0);
+            ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, formWidth, formHeight);
+            ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, 0, formHeight);
+            ContentStreamWriter.ClosePath(appearance.Graphics.OrderCondition.InternalStream);
 
-            ContextType.ToggleEmulator(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace.UpdateBuilder);
+            ContentStreamWriter.SetFillColorSpace(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace.UpdateBuilder);
             int fillComponentCount = interiorColor.RegisterOptions(doubleBuffer, 0);
-            ContextType.UncheckCommand(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace, doubleBuffer, 0, fillComponentCount);
-            ContextType.TestMenuItem(appearance.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.SetFillColor(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace, doubleBuffer, 0, fillComponentCount);
+            ContentStreamWriter.Fill(appearance.Graphics.OrderCondition.InternalStream);
         }
     }
 }

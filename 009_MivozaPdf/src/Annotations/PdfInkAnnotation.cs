@@ -357,7 +357,7 @@ namespace Mivoza.Pdf.Annotations
 			cosStream[PdfNames.BBox] = new PdfCosArray(appBBox);
 
 			//Set the appearance's matrix
-			double[] matrix = ContextType.InsertEditor(appBBox, rotate);
+			double[] matrix = ContentStreamWriter.PageRotationMatrix(appBBox, rotate);
 			cosStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 			//Color and width used for drawing lines

@@ -344,7 +344,7 @@ namespace Mivoza.Pdf.Annotations
 			cosStream[PdfNames.BBox] = new PdfCosArray(boundingBox);
 
 			//Set form transformation matrix considering the rotation property.
-			double[] matrix = ContextType.InsertEditor(boundingBox, rotation);
+			double[] matrix = ContentStreamWriter.PageRotationMatrix(boundingBox, rotation);
 
 			cosStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 

@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Annotations
             appearanceStream[PdfNames.BBox] = new PdfCosArray(bbox);
             // The form matrix is derived from the box and the rotation angle, so it has to come
             // after the w/h swap.
-            double[] matrix = ContextType.InsertEditor(bbox, angle);
+            double[] matrix = ContentStreamWriter.PageRotationMatrix(bbox, angle);
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
             double lWidth = LineWidth;
             // Indexed by pathIndex: 0 paints nothing, 1 fills only ("f"), 2 strokes only ("S"), 3

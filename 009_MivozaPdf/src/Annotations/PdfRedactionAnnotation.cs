@@ -301,7 +301,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
         contentStream[PdfNames.BBox] = new PdfCosArray(array);
 
-        double[] matrix = ContextType.InsertEditor(array, rotation);
+        double[] matrix = ContentStreamWriter.PageRotationMatrix(array, rotation);
 
         contentStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
@@ -386,7 +386,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
         contentStream[PdfNames.BBox] = new PdfCosArray(array);
 
-        double[] matrix = ContextType.InsertEditor(array, rotation);
+        double[] matrix = ContentStreamWriter.PageRotationMatrix(array, rotation);
 
         contentStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 

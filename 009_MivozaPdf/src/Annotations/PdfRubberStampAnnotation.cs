@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream[PdfNames.BBox] = new PdfCosArray(boundingBox);
 
-            double[] matrix = ContextType.InsertEditor(boundingBox, Rotation);
+            double[] matrix = ContentStreamWriter.PageRotationMatrix(boundingBox, Rotation);
 
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
@@ -147,29 +147,29 @@ namespace Mivoza.Pdf.Annotations
             {
                 int offset = Color.RegisterOptions(doubleBuffer, 0);
 
-                ContextType.DisconnectDrive(appearanceStream.InternalStream, Color.ColorSpace.UpdateBuilder);
+                ContentStreamWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.UpdateBuilder);
 
-                ContextType.GenerateContext(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, offset);
+                ContentStreamWriter.SetStrokeColor(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, offset);
 
-                ContextType.ToggleEmulator(appearanceStream.InternalStream, Color.ColorSpace.UpdateBuilder);
+                ContentStreamWriter.SetFillColorSpace(appearanceStream.InternalStream, Color.ColorSpace.UpdateBuilder);
 
-                ContextType.UncheckCommand(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, offset);
+                ContentStreamWriter.SetFillColor(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, offset);
 
-                ContextType.CloneDevice(appearanceStream.InternalStream, 1.0);
+                ContentStreamWriter.SetLineWidth(appearanceStream.InternalStream, 1.0);
 
                 // The border is inset 1 unit on each side, which is why 2 is subtracted from each
                 // size, and its corner radii are 5.
-                ContextType.DisconnectPage(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);
+                ContentStreamWriter.RoundRectangleYCurves(appearanceStream.InternalStream, 1, 1, boundingBox[2] - 2, boundingBox[3] - 2, 5, 5, 0);
 
-                ContextType.SearchResource(appearanceStream.InternalStream);
+                ContentStreamWriter.Stroke(appearanceStream.InternalStream);
 
                 // This flips the y axis and shifts it by 10, matching the 10-point font size.
-                ContextType.SelectAssembly(appearanceStream.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 10.0);
+                ContentStreamWriter.ConcatMatrix(appearanceStream.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 10.0);
 
                 // The text form is placed 4 units in and stretched horizontally to the box width
                 // less 8, with 4 units of margin each side. It is stretched vertically to the full
                 // box height. A box 108 wide and a text form 50 wide give an x scale of 2.0.
-                ContextType.CheckImage(appearanceStream.InternalStream, "/StampText", 4.0, 0.0, stamp.Width, stamp.Height, 0.0, (boundingBox[2] - 8) / stamp.Width, boundingBox[3] / stamp.Height, 1, 1);
+                ContentStreamWriter.DrawImage(appearanceStream.InternalStream, "/StampText", 4.0, 0.0, stamp.Width, stamp.Height, 0.0, (boundingBox[2] - 8) / stamp.Width, boundingBox[3] / stamp.Height, 1, 1);
 
                 appearanceStream.InternalStream = AddinLoader.BatchBuildPlugin(appearanceStream.InternalStream);
 

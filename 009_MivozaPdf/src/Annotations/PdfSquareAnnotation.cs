@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Annotations
                 height
             };
             pdfCosStream[PdfNames.BBox] = new PdfCosArray(boundingBox);
-            double[] matrix = ContextType.InsertEditor(boundingBox, rotation);
+            double[] matrix = ContentStreamWriter.PageRotationMatrix(boundingBox, rotation);
             pdfCosStream[PdfNames.Matrix] = new PdfCosArray(matrix);
             pdfCosStream.InternalStream = new PdfBlockStream();
             PdfTokenWriter.WriteString(pdfCosStream.InternalStream, opacityOperator);

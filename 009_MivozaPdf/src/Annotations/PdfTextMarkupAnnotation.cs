@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream[PdfNames.BBox] = new PdfCosArray(bboxArray);
 
-            double[] matrixArray = ContextType.InsertEditor(bboxArray, rotation);
+            double[] matrixArray = ContentStreamWriter.PageRotationMatrix(bboxArray, rotation);
 
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrixArray);
 

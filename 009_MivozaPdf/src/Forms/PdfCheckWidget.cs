@@ -654,10 +654,10 @@ namespace Mivoza.Pdf.Forms
 				// The color components are written into doubleBuffer, and componentCount tells the
 				// operators how many of them to use.
 				int componentCount = textColor.RegisterOptions(this.doubleBuffer, 0);
-				ContextType.ToggleEmulator(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace.UpdateBuilder);
-				ContextType.UncheckCommand(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
-				ContextType.DisconnectDrive(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace.UpdateBuilder);
-				ContextType.GenerateContext(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
+				ContentStreamWriter.SetFillColorSpace(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace.UpdateBuilder);
+				ContentStreamWriter.SetFillColor(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
+				ContentStreamWriter.SetStrokeColorSpace(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace.UpdateBuilder);
+				ContentStreamWriter.SetStrokeColor(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
 
 				// Unknown and any other style fall to the default case and emit no path here.
 				switch (this.CheckStyle)
@@ -669,10 +669,10 @@ namespace Mivoza.Pdf.Forms
 						// The path below uses fixed coordinates. These transforms move the origin
 						// to the top-left of rect, scale the path box to rect, shift by the path's
 						// own offset, and flip y. A rect 11.83 wide gives a horizontal scale of 1.
-						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, rect.LLX, rect.URY);
-						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, rect.Width / 11.83, 0, 0, rect.Height / 11.426, 0, 0);
-						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, -1.3007813, 1.4000387);
-						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, rect.LLX, rect.URY);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, rect.Width / 11.83, 0, 0, rect.Height / 11.426, 0, 0);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, -1.3007813, 1.4000387);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
 
 						string checkContent = "12.867188 1.4000387 m 13.130859 1.85707 l 11.414063 3.0699606 9.8232422 4.6051168 8.3583984 6.4625387 c " +
 							"6.8935547 8.3199606 5.8359375 10.139297 5.1855469 11.920547 c 4.7988281 12.175429 l " +
@@ -684,37 +684,37 @@ namespace Mivoza.Pdf.Forms
 						PdfTokenWriter.WriteString(stateAppearance.Graphics.OrderCondition.InternalStream, checkContent);
 						break;
 					case PdfCheckStyle.Circle:
-						ContextType.ChangeNode(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
-						ContextType.TestMenuItem(stateAppearance.Graphics.OrderCondition.InternalStream);
+						ContentStreamWriter.Ellipse(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
+						ContentStreamWriter.Fill(stateAppearance.Graphics.OrderCondition.InternalStream);
 						break;
 					case PdfCheckStyle.Cross:
-						ContextType.CloneDevice(stateAppearance.Graphics.OrderCondition.InternalStream, 1);
+						ContentStreamWriter.SetLineWidth(stateAppearance.Graphics.OrderCondition.InternalStream, 1);
 						// Two diagonals corner to corner are stroked with a line width of 1.
-						ContextType.EditDrive(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY);
-						ContextType.EditDrive(stateAppearance.Graphics.OrderCondition.InternalStream,
+						ContentStreamWriter.Line(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY);
+						ContentStreamWriter.Line(stateAppearance.Graphics.OrderCondition.InternalStream,
 							rect.LLX, rect.URY, rect.URX, rect.LLY);
-						ContextType.SearchResource(stateAppearance.Graphics.OrderCondition.InternalStream);
+						ContentStreamWriter.Stroke(stateAppearance.Graphics.OrderCondition.InternalStream);
 						break;
 					case PdfCheckStyle.Diamond:
 						// The four vertices are the midpoints of the rect's sides, starting at the
 						// left.
-						ContextType.ReducePane(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY + rect.Height / 2);
-						ContextType.DisconnectPackage(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX + rect.Width / 2, rect.URY);
-						ContextType.DisconnectPackage(stateAppearance.Graphics.OrderCondition.InternalStream, rect.URX, rect.LLY + rect.Height / 2);
-						ContextType.DisconnectPackage(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX + rect.Width / 2, rect.LLY);
-						ContextType.TestMenuItem(stateAppearance.Graphics.OrderCondition.InternalStream);
+						ContentStreamWriter.MoveTo(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY + rect.Height / 2);
+						ContentStreamWriter.LineTo(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX + rect.Width / 2, rect.URY);
+						ContentStreamWriter.LineTo(stateAppearance.Graphics.OrderCondition.InternalStream, rect.URX, rect.LLY + rect.Height / 2);
+						ContentStreamWriter.LineTo(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX + rect.Width / 2, rect.LLY);
+						ContentStreamWriter.Fill(stateAppearance.Graphics.OrderCondition.InternalStream);
 						break;
 					case PdfCheckStyle.Square:
-						ContextType.UncheckNode(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
-						ContextType.TestMenuItem(stateAppearance.Graphics.OrderCondition.InternalStream);
+						ContentStreamWriter.Rectangle(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
+						ContentStreamWriter.Fill(stateAppearance.Graphics.OrderCondition.InternalStream);
 						break;
 					case PdfCheckStyle.Star:
 						// The star uses the same transform sequence as the check, with the scale
 						// and offset of its own path box.
-						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, rect.LLX, rect.URY);
-						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, rect.Width / 11.9, 0, 0, rect.Height / 11.324, 0, 0);
-						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, -1.7688802, 3.052578);
-						ContextType.SelectAssembly(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, rect.LLX, rect.URY);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, rect.Width / 11.9, 0, 0, rect.Height / 11.324, 0, 0);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, -1.7688802, 3.052578);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
 
 						string starContent = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
 						PdfTokenWriter.WriteString(stateAppearance.Graphics.OrderCondition.InternalStream, starContent);

@@ -77,8 +77,8 @@ namespace Mivoza.Pdf.Forms
 
             // The clip box is the appearance box less its margins, e.g. width 100 with left and
             // right margins of 1 leaves 98.
-            ContextType.UncheckNode(appearance.Graphics.OrderCondition.InternalStream, margin[0], margin[1], width - margin[0] - margin[2], height - margin[1] - margin[3], 0);
-            ContextType.NavigateDockingPane(appearance.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.Rectangle(appearance.Graphics.OrderCondition.InternalStream, margin[0], margin[1], width - margin[0] - margin[2], height - margin[1] - margin[3], 0);
+            ContentStreamWriter.ClipNonZero(appearance.Graphics.OrderCondition.InternalStream);
 
             if (Font != null)
             {

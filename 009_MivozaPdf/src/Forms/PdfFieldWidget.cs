@@ -635,15 +635,15 @@ public class PdfFieldWidget : PdfAnnotation
         {
             double width = firstWindow.Width;
             double height = firstWindow.Height;
-            ContextType.ReducePane(firstWindow.Graphics.OrderCondition.InternalStream, 0.0, 0.0);
-            ContextType.DisconnectPackage(firstWindow.Graphics.OrderCondition.InternalStream, width, 0.0);
-            ContextType.DisconnectPackage(firstWindow.Graphics.OrderCondition.InternalStream, width, height);
-            ContextType.DisconnectPackage(firstWindow.Graphics.OrderCondition.InternalStream, 0.0, height);
-            ContextType.RebuildWindow(firstWindow.Graphics.OrderCondition.InternalStream);
-            ContextType.ToggleEmulator(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace.UpdateBuilder);
+            ContentStreamWriter.MoveTo(firstWindow.Graphics.OrderCondition.InternalStream, 0.0, 0.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width, 0.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width, height);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, 0.0, height);
+            ContentStreamWriter.ClosePath(firstWindow.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.SetFillColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace.UpdateBuilder);
             int num = backgroundColor.RegisterOptions(doubleBuffer, 0);
-            ContextType.UncheckCommand(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, num);
-            ContextType.TestMenuItem(firstWindow.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.SetFillColor(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, num);
+            ContentStreamWriter.Fill(firstWindow.Graphics.OrderCondition.InternalStream);
         }
     }
 
@@ -665,16 +665,16 @@ public class PdfFieldWidget : PdfAnnotation
             double height = firstWindow.Height;
             // The path is inset by half the width so the stroke stays inside the box, e.g. width 2
             // on 100x20 runs from (1,1) to (99,19).
-            ContextType.ReducePane(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth / 2.0, borderWidth / 2.0);
-            ContextType.DisconnectPackage(firstWindow.Graphics.OrderCondition.InternalStream, width - borderWidth / 2.0, borderWidth / 2.0);
-            ContextType.DisconnectPackage(firstWindow.Graphics.OrderCondition.InternalStream, width - borderWidth / 2.0, height - borderWidth / 2.0);
-            ContextType.DisconnectPackage(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth / 2.0, height - borderWidth / 2.0);
-            ContextType.RebuildWindow(firstWindow.Graphics.OrderCondition.InternalStream);
-            ContextType.DisconnectDrive(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace.UpdateBuilder);
+            ContentStreamWriter.MoveTo(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth / 2.0, borderWidth / 2.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width - borderWidth / 2.0, borderWidth / 2.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width - borderWidth / 2.0, height - borderWidth / 2.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth / 2.0, height - borderWidth / 2.0);
+            ContentStreamWriter.ClosePath(firstWindow.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.SetStrokeColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace.UpdateBuilder);
             int num5 = borderColor.RegisterOptions(doubleBuffer, 0);
-            ContextType.GenerateContext(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, num5);
-            ContextType.CloneDevice(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth);
-            ContextType.SearchResource(firstWindow.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.SetStrokeColor(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, num5);
+            ContentStreamWriter.SetLineWidth(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth);
+            ContentStreamWriter.Stroke(firstWindow.Graphics.OrderCondition.InternalStream);
             double num6 = borderWidth;
             num4 = num6;
             num3 = num6;

@@ -64,10 +64,10 @@ namespace Mivoza.Pdf.Forms
 
 			double[] borderWidth = InsertDisk(appearance, false);
 
-			ContextType.UncheckNode(appearance.Graphics.OrderCondition.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2],
+			ContentStreamWriter.Rectangle(appearance.Graphics.OrderCondition.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2],
 				height - borderWidth[1] - borderWidth[3], 0.0);
 
-			ContextType.NavigateDockingPane(appearance.Graphics.OrderCondition.InternalStream);
+			ContentStreamWriter.ClipNonZero(appearance.Graphics.OrderCondition.InternalStream);
 
 			// Without a font only the border and background are drawn; no text or resources are
 			// written.

@@ -424,8 +424,8 @@ namespace Mivoza.Pdf.Forms
 			// Returns the border insets in the order left, bottom, right, top. The flag requests
 			// the pressed (/D) variant of the border.
 			double[] border = InsertDisk(targetAppearance, appearanceName == "/D");
-			ContextType.UncheckNode(targetAppearance.Graphics.OrderCondition.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
-			ContextType.NavigateDockingPane(targetAppearance.Graphics.OrderCondition.InternalStream);
+			ContentStreamWriter.Rectangle(targetAppearance.Graphics.OrderCondition.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
+			ContentStreamWriter.ClipNonZero(targetAppearance.Graphics.OrderCondition.InternalStream);
 			string text = Caption;
 			// Without a font or caption, only the border and background are drawn. Text resources,
 			// icon and Graphics.CompressAndClose are all skipped.

@@ -115,8 +115,8 @@ namespace Mivoza.Pdf.Forms
       this.CleanPath(this.appearance);
       double[] borderwidths = this.InsertDisk(this.appearance, false);
 
-      ContextType.UncheckNode(this.appearance.Graphics.OrderCondition.InternalStream, borderwidths[0], borderwidths[1], width - borderwidths[0] - borderwidths[2], height - borderwidths[1] - borderwidths[3], 0);
-      ContextType.NavigateDockingPane(this.appearance.Graphics.OrderCondition.InternalStream);
+      ContentStreamWriter.Rectangle(this.appearance.Graphics.OrderCondition.InternalStream, borderwidths[0], borderwidths[1], width - borderwidths[0] - borderwidths[2], height - borderwidths[1] - borderwidths[3], 0);
+      ContentStreamWriter.ClipNonZero(this.appearance.Graphics.OrderCondition.InternalStream);
 
       double charsWidth = 0;
       if (this.ResolvePciture.Comb == true)

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics
             _graphics.OrderCondition.InternalStream = new PdfBlockStream();
             // Binds the editor to the new stream with the form's full extent as its clip area; the
             // last argument is 0.
-            ContextType.ReplaceEditor(_graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
+            ContentStreamWriter.PageRotationTransform(_graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Graphics
             _graphics = new PdfGraphics(this);
             _graphics.OrderCondition = (PdfCosStream)contentStreamContainer;
             _graphics.OrderCondition.InternalStream = new PdfBlockStream();
-            ContextType.ReplaceEditor(_graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
+            ContentStreamWriter.PageRotationTransform(_graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
             // The image's orientation is saved and cleared while drawing, so DrawImage does not
             // apply it a second time; it is restored afterwards.
             WindowResolver rotation = image.Rotation;
@@ -167,8 +167,8 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override void InsertStub()
         {
-            ContextType.SelectAssembly(_graphics.OrderCondition.InternalStream, 1, 0, 0, 1, 0, Height);
-            ContextType.SelectAssembly(_graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
+            ContentStreamWriter.ConcatMatrix(_graphics.OrderCondition.InternalStream, 1, 0, 0, 1, 0, Height);
+            ContentStreamWriter.ConcatMatrix(_graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Graphics
             double right = bbox.GetElementAsNumber(2);
             double top = bbox.GetElementAsNumber(3);
 
-            ContextType.ReplaceEditor(_graphics.OrderCondition.InternalStream, left, bottom, right, top, 0);
+            ContentStreamWriter.PageRotationTransform(_graphics.OrderCondition.InternalStream, left, bottom, right, top, 0);
         }
 
 

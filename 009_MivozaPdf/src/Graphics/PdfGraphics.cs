@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics
         public void SaveGraphicsState()
         {
             savedStates.Push(new PdfGraphicsState(graphicsState));
-            ContextType.UncheckRegistry(Output);
+            ContentStreamWriter.SaveGraphicsState(Output);
         }
 
         public void RestoreGraphicsState()
@@ -98,17 +98,17 @@ namespace Mivoza.Pdf.Graphics
             {
                 graphicsState = savedStates.Pop();
             }
-            ContextType.DisposeDockingPane(Output);
+            ContentStreamWriter.RestoreGraphicsState(Output);
         }
 
         public void TranslateTransform(double tx, double ty)
         {
-            ContextType.SelectAssembly(Output, 1, 0, 0, 1, tx, ty);
+            ContentStreamWriter.ConcatMatrix(Output, 1, 0, 0, 1, tx, ty);
         }
 
         public void ScaleTransform(double sx, double sy)
         {
-            ContextType.SelectAssembly(Output, sx, 0, 0, sy, 0, 0);
+            ContentStreamWriter.ConcatMatrix(Output, sx, 0, 0, sy, 0, 0);
         }
 
         /// <summary>
@@ -118,12 +118,12 @@ namespace Mivoza.Pdf.Graphics
         public void RotateTransform(double angle)
         {
             double radians = angle * Math.PI / 180;
-            ContextType.SelectAssembly(Output, Math.Cos(radians), Math.Sin(radians), -Math.Sin(radians), Math.Cos(radians), 0, 0);
+            ContentStreamWriter.ConcatMatrix(Output, Math.Cos(radians), Math.Sin(radians), -Math.Sin(radians), Math.Cos(radians), 0, 0);
         }
 
         public void MultiplyTransform(double m11, double m12, double m21, double m22, double tx, double ty)
         {
-            ContextType.SelectAssembly(Output, m11, m12, m21, m22, tx, ty);
+            ContentStreamWriter.ConcatMatrix(Output, m11, m12, m21, m22, tx, ty);
         }
 
         /// <summary>
@@ -139,11 +139,11 @@ namespace Mivoza.Pdf.Graphics
             path.WriteTo(Output);
             if (fillMode == PdfFillMode.EvenOdd)
             {
-                ContextType.ListEmulator(Output);
+                ContentStreamWriter.ClipEvenOdd(Output);
             }
             else
             {
-                ContextType.NavigateDockingPane(Output);
+                ContentStreamWriter.ClipNonZero(Output);
             }
         }
 
@@ -154,17 +154,17 @@ namespace Mivoza.Pdf.Graphics
         {
             if (properties == null)
             {
-                ContextType.BatchBuildImage(Output, tag);
+                ContentStreamWriter.BeginMarkedContent(Output, tag);
             }
             else
             {
-                ContextType.BatchBuildImage(Output, tag, properties);
+                ContentStreamWriter.BeginMarkedContent(Output, tag, properties);
             }
         }
 
         public void EndMarkedContent()
         {
-            ContextType.QuoteIcon(Output);
+            ContentStreamWriter.EndMarkedContent(Output);
         }
 
         #endregion
@@ -186,24 +186,24 @@ namespace Mivoza.Pdf.Graphics
             {
                 if (evenOdd)
                 {
-                    ContextType.ChangeForm(Output);
+                    ContentStreamWriter.FillStrokeEvenOdd(Output);
                 }
                 else
                 {
-                    ContextType.ConnectEditor(Output);
+                    ContentStreamWriter.FillStroke(Output);
                 }
             }
             else if (pen != null)
             {
-                ContextType.SearchResource(Output);
+                ContentStreamWriter.Stroke(Output);
             }
             else if (evenOdd)
             {
-                ContextType.GenerateOptions(Output);
+                ContentStreamWriter.FillEvenOdd(Output);
             }
             else
             {
-                ContextType.TestMenuItem(Output);
+                ContentStreamWriter.Fill(Output);
             }
         }
 
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Graphics
 
         public void DrawLine(PdfPen pen, double x1, double y1, double x2, double y2)
         {
-            Paint(pen, null, PdfFillMode.NonZeroWinding, () => ContextType.EditDrive(Output, x1, y1, x2, y2));
+            Paint(pen, null, PdfFillMode.NonZeroWinding, () => ContentStreamWriter.Line(Output, x1, y1, x2, y2));
         }
 
         public void DrawLine(PdfPen pen, PdfPoint start, PdfPoint end)
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void DrawRectangle(PdfPen pen, PdfBrush brush, double x, double y, double width, double height, double angle)
         {
-            Paint(pen, brush, PdfFillMode.NonZeroWinding, () => ContextType.UncheckNode(Output, x, y, width, height, angle));
+            Paint(pen, brush, PdfFillMode.NonZeroWinding, () => ContentStreamWriter.Rectangle(Output, x, y, width, height, angle));
         }
 
         /// <summary>
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void DrawRoundRectangle(PdfPen pen, PdfBrush brush, double x, double y, double width, double height, double radiusX, double radiusY)
         {
-            Paint(pen, brush, PdfFillMode.NonZeroWinding, () => ContextType.DisableReference(Output, x, y, width, height, radiusX, radiusY, 0));
+            Paint(pen, brush, PdfFillMode.NonZeroWinding, () => ContentStreamWriter.RoundRectangle(Output, x, y, width, height, radiusX, radiusY, 0));
         }
 
         public void DrawEllipse(PdfPen pen, double x, double y, double width, double height)
@@ -268,8 +268,8 @@ namespace Mivoza.Pdf.Graphics
         {
             Paint(pen, brush, PdfFillMode.NonZeroWinding, () =>
             {
-                ContextType.ChangeNode(Output, x, y, width, height, 0);
-                ContextType.RebuildWindow(Output);
+                ContentStreamWriter.Ellipse(Output, x, y, width, height, 0);
+                ContentStreamWriter.ClosePath(Output);
             });
         }
 
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Graphics
             string name = container.TestMenuItem(image.CosDictionary);
             int horizontal = (flip & PdfFlipDirection.HorizontalFlip) != 0 ? -1 : 1;
             int vertical = (flip & PdfFlipDirection.VerticalFlip) != 0 ? -1 : 1;
-            ContextType.CheckImage(Output, name, x, y, width, height, angle, width, height, vertical, horizontal);
+            ContentStreamWriter.DrawImage(Output, name, x, y, width, height, angle, width, height, vertical, horizontal);
         }
 
         /// <summary>
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Graphics
             double formWidth = form.Width != 0 ? form.Width : 1;
             double formHeight = form.Height != 0 ? form.Height : 1;
             SaveGraphicsState();
-            ContextType.SelectAssembly(Output, width / formWidth, 0, 0, -height / formHeight, x, y + height);
+            ContentStreamWriter.ConcatMatrix(Output, width / formWidth, 0, 0, -height / formHeight, x, y + height);
             PdfTokenWriter.WriteString(Output, name + " Do\n");
             RestoreGraphicsState();
         }
@@ -425,7 +425,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 double left;
                 double top;
-                ContextType.RegisterGroup(layout.X, layout.Y, layout.X + dx, layout.Y + baseline + i * lineStep, layout.Rotation, out left, out top);
+                ContentStreamWriter.RotatePoint(layout.X, layout.Y, layout.X + dx, layout.Y + baseline + i * lineStep, layout.Rotation, out left, out top);
                 ShowText(line, font, appearance.Pen, appearance.Brush, left, top, layout.Rotation);
             }
         }
@@ -523,15 +523,15 @@ namespace Mivoza.Pdf.Graphics
             string name = container.ConnectEditor(font);
             graphicsState.CopyConnection(Output, pen, container);
             graphicsState.CopyConnection(Output, brush, container);
-            ContextType.AllocateClient(Output, font.UncheckRegistry(text), name, font.Size, mode, x, y, angle);
+            ContentStreamWriter.DrawText(Output, font.UncheckRegistry(text), name, font.Size, mode, x, y, angle);
             if (font.Underline || font.Strikethrough)
             {
                 PdfPen line = new PdfPen(brush != null ? brush.Color : pen.Color, font.Size / 15);
                 double width = font.DisconnectDrive(text);
                 double offset = font.Underline ? font.Size / 10 : -font.StrikethroughOffset;
                 double x2, y2, x1, y1;
-                ContextType.RegisterGroup(x, y, x, y + offset, angle, out x1, out y1);
-                ContextType.RegisterGroup(x, y, x + width, y + offset, angle, out x2, out y2);
+                ContentStreamWriter.RotatePoint(x, y, x, y + offset, angle, out x1, out y1);
+                ContentStreamWriter.RotatePoint(x, y, x + width, y + offset, angle, out x2, out y2);
                 DrawLine(line, x1, y1, x2, y2);
             }
         }

@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Graphics
 					// space emit just the colour values.
 					if (!pen.Color.ColorSpace.Equals(strokeColorSpace))
 					{
-						ContextType.DisconnectDrive(stream, colorSpaceGenerationStream);
+						ContentStreamWriter.SetStrokeColorSpace(stream, colorSpaceGenerationStream);
 					}
 
 					// The pen's array is kept as returned, not cloned, unlike the dash pattern
@@ -497,17 +497,17 @@ namespace Mivoza.Pdf.Graphics
 					// for coloured ones.
 					if (patternID == null)
 					{
-						ContextType.GenerateContext(stream, strokeColorSpace, strokeColor, 0, strokeColor.Length);
+						ContentStreamWriter.SetStrokeColor(stream, strokeColorSpace, strokeColor, 0, strokeColor.Length);
 					}
 					else
 					{
 						if (patternPaintColor == null)
 						{
-							ContextType.InsertStub(stream, strokeColorSpace, patternID, null, 0, 0);
+							ContentStreamWriter.SetStrokeColorN(stream, strokeColorSpace, patternID, null, 0, 0);
 						}
 						else
 						{
-							ContextType.InsertStub(stream, strokeColorSpace, patternID, patternPaintColor, 0, patternPaintColor.Length);
+							ContentStreamWriter.SetStrokeColorN(stream, strokeColorSpace, patternID, patternPaintColor, 0, patternPaintColor.Length);
 						}
 					}
 				}
@@ -517,17 +517,17 @@ namespace Mivoza.Pdf.Graphics
 			if (pen.Width != lineWidth)
 			{
 				lineWidth = pen.Width;
-				ContextType.CloneDevice(stream, lineWidth);
+				ContentStreamWriter.SetLineWidth(stream, lineWidth);
 			}
 			if (pen.LineCap != lineCap)
 			{
 				lineCap = pen.LineCap;
-				ContextType.ResolveDisk(stream, (int)lineCap);
+				ContentStreamWriter.SetLineCap(stream, (int)lineCap);
 			}
 			if (pen.LineJoin != lineJoin)
 			{
 				lineJoin = pen.LineJoin;
-				ContextType.RegisterOptions(stream, (int)lineJoin);
+				ContentStreamWriter.SetLineJoin(stream, (int)lineJoin);
 			}
 			if (pen.DashOffset != dashPhase || pen.DashPattern != dashPattern)
 			{
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.Graphics
 				// The dash array is cloned so later edits to the pen's array cannot change what
 				// this state records.
 				dashPattern = pen.DashPattern != null ? (double[])pen.DashPattern.Clone() : null;
-				ContextType.ShowActivator(stream, dashPattern, dashPhase);
+				ContentStreamWriter.SetDashPattern(stream, dashPattern, dashPhase);
 			}
 		}
 
@@ -590,7 +590,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				if (!brush.Color.ColorSpace.Equals(fillColorSpace))
 				{
-					ContextType.ToggleEmulator(stream, colorSpaceGenerationStream);
+					ContentStreamWriter.SetFillColorSpace(stream, colorSpaceGenerationStream);
 				}
 
 				fillColor = brush.Color.ShowActivator;
@@ -599,17 +599,17 @@ namespace Mivoza.Pdf.Graphics
 
 				if (patternID == null)
 				{
-					ContextType.UncheckCommand(stream, fillColorSpace, fillColor, 0, fillColor.Length);
+					ContentStreamWriter.SetFillColor(stream, fillColorSpace, fillColor, 0, fillColor.Length);
 				}
 				else
 				{
 					if (patternPaintColor == null)
 					{
-						ContextType.OrderStore(stream, fillColorSpace, patternID, null, 0, 0);
+						ContentStreamWriter.SetFillColorN(stream, fillColorSpace, patternID, null, 0, 0);
 					}
 					else
 					{
-						ContextType.OrderStore(stream, fillColorSpace, patternID, patternPaintColor, 0, patternPaintColor.Length);
+						ContentStreamWriter.SetFillColorN(stream, fillColorSpace, patternID, patternPaintColor, 0, patternPaintColor.Length);
 					}
 				}
 			}

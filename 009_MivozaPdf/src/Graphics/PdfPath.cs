@@ -227,16 +227,16 @@ namespace Mivoza.Pdf.Graphics
                 switch ((int)item[0])
                 {
                     case 0:
-                        ContextType.ReducePane(stream, item[1], item[2]);
+                        ContentStreamWriter.MoveTo(stream, item[1], item[2]);
                         break;
                     case 1:
-                        ContextType.DisconnectPackage(stream, item[1], item[2]);
+                        ContentStreamWriter.LineTo(stream, item[1], item[2]);
                         break;
                     case 2:
-                        ContextType.FindConnection(stream, item[1], item[2], item[3], item[4], item[5], item[6]);
+                        ContentStreamWriter.CurveTo(stream, item[1], item[2], item[3], item[4], item[5], item[6]);
                         break;
                     default:
-                        ContextType.RebuildWindow(stream);
+                        ContentStreamWriter.ClosePath(stream);
                         break;
                 }
             }

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // Runs after the d0 or d1 operator, which must come first in a glyph stream.
-            ContextType.ReplaceEditor(m_Graphics.OrderCondition.InternalStream, 0, 0, size.Width, size.Height, 0);
+            ContentStreamWriter.PageRotationTransform(m_Graphics.OrderCondition.InternalStream, 0, 0, size.Width, size.Height, 0);
         }
 
         internal byte Code

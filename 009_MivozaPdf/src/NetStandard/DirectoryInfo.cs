@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							if ((processor.RedactTypes[j] & PdfContentRedactType.Text) != 0)
 							{
-								if (ContextType.DeployAspect(processor.RedactionAreas[j], textGlyphs[i].GlyphCorners))
+								if (ContentStreamWriter.PolylineTouchesRectangle(processor.RedactionAreas[j], textGlyphs[i].GlyphCorners))
 								{
 									if (offsetsLenghts.Count == 0)
 									{

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal static void SetPageData(Stream stream, double llx, double lly, double urx, double ury, int rotation)
         {
-            ContextType.ReplaceEditor(stream, llx, lly, urx, ury, rotation);
+            ContentStreamWriter.PageRotationTransform(stream, llx, lly, urx, ury, rotation);
             PdfMatrix transform = VisualTransform(llx, lly, urx, ury, rotation);
             transforms.Remove(stream);
             transforms.Add(stream, transform);
@@ -48,13 +48,13 @@ namespace Mivoza.Pdf.NetStandard
             if (transforms.TryGetValue(stream, out transform))
             {
                 PdfMatrix inverse = transform.Invert();
-                ContextType.SelectAssembly(stream, inverse.M11, inverse.M12, inverse.M21, inverse.M22, inverse.TX, inverse.TY);
+                ContentStreamWriter.ConcatMatrix(stream, inverse.M11, inverse.M12, inverse.M21, inverse.M22, inverse.TX, inverse.TY);
                 transforms.Remove(stream);
             }
         }
 
         /// <summary>
-        /// The product of the cm operators ContextType.ReplaceEditor writes.
+        /// The product of the cm operators ContentStreamWriter.PageRotationTransform writes.
         /// </summary>
         private static PdfMatrix VisualTransform(double llx, double lly, double urx, double ury, int rotation)
         {

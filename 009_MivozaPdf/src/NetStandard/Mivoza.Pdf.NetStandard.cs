@@ -684,13 +684,13 @@ namespace Mivoza.Pdf.NetStandard
 
         /// <summary>
         /// Computes the shifted point and passes it with the original point and count to
-        /// ContextType.RegisterGroup, which writes the results back into left and top.
+        /// ContentStreamWriter.RotatePoint, which writes the results back into left and top.
         /// </summary>
         internal static void OffsetAnchor(ref double left, ref double top, double titleLink, double pic, double count)
         {
             double lix = left - titleLink;
             double liy = top + pic;
-            ContextType.RegisterGroup(left, top, lix, liy, count, out left, out top);
+            ContentStreamWriter.RotatePoint(left, top, lix, liy, count, out left, out top);
         }
 
         /// <summary>

@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         private void WriteGraphicsState(System.IO.Stream output, PdfGraphicsState graphicsState)
         {
-            ContextType.SelectAssembly(output,
+            ContentStreamWriter.ConcatMatrix(output,
                 graphicsState.CTM.M11,
                 graphicsState.CTM.M12,
                 graphicsState.CTM.M21,
@@ -623,39 +623,39 @@ namespace Mivoza.Pdf.NetStandard
                 graphicsState.CTM.TX,
                 graphicsState.CTM.TY);
 
-            ContextType.ResolveDisk(output, (int)(graphicsState.LineCap));
+            ContentStreamWriter.SetLineCap(output, (int)(graphicsState.LineCap));
 
-            ContextType.RegisterOptions(output, (int)(graphicsState.LineJoin));
+            ContentStreamWriter.SetLineJoin(output, (int)(graphicsState.LineJoin));
 
-            ContextType.CloneDevice(output, graphicsState.LineWidth);
+            ContentStreamWriter.SetLineWidth(output, graphicsState.LineWidth);
 
-            ContextType.UpdateBuilder(output, graphicsState.MiterLimit);
+            ContentStreamWriter.SetMiterLimit(output, graphicsState.MiterLimit);
 
-            ContextType.DisconnectDrive(output, graphicsState.StrokeColorSpaceID);
+            ContentStreamWriter.SetStrokeColorSpace(output, graphicsState.StrokeColorSpaceID);
             // Pattern colour spaces need the pattern name written along with any components, so
             // they take a different writer from plain colours.
             if (graphicsState.StrokeColorSpaceID == "/Pattern" ||
                 graphicsState.StrokeColorSpace != null && graphicsState.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
             {
-                ContextType.InsertStub(output, graphicsState.StrokeColorSpace, graphicsState.StrokePatternColorID, graphicsState.StrokeColor, 0, graphicsState.StrokeColor.Length);
+                ContentStreamWriter.SetStrokeColorN(output, graphicsState.StrokeColorSpace, graphicsState.StrokePatternColorID, graphicsState.StrokeColor, 0, graphicsState.StrokeColor.Length);
             }
             else
             {
-                ContextType.GenerateContext(output, graphicsState.StrokeColorSpace, graphicsState.StrokeColor, 0, graphicsState.StrokeColor.Length);
+                ContentStreamWriter.SetStrokeColor(output, graphicsState.StrokeColorSpace, graphicsState.StrokeColor, 0, graphicsState.StrokeColor.Length);
             }
 
-            ContextType.ToggleEmulator(output, graphicsState.FillColorSpaceID);
+            ContentStreamWriter.SetFillColorSpace(output, graphicsState.FillColorSpaceID);
             if (graphicsState.FillColorSpaceID == "/Pattern" ||
                 graphicsState.FillColorSpace != null && graphicsState.FillColorSpace.Type == PdfColorSpaceType.Pattern)
             {
-                ContextType.OrderStore(output, graphicsState.FillColorSpace, graphicsState.FillPatternColorID, graphicsState.FillColor, 0, graphicsState.FillColor.Length);
+                ContentStreamWriter.SetFillColorN(output, graphicsState.FillColorSpace, graphicsState.FillPatternColorID, graphicsState.FillColor, 0, graphicsState.FillColor.Length);
             }
             else
             {
-                ContextType.UncheckCommand(output, graphicsState.FillColorSpace, graphicsState.FillColor, 0, graphicsState.FillColor.Length);
+                ContentStreamWriter.SetFillColor(output, graphicsState.FillColorSpace, graphicsState.FillColor, 0, graphicsState.FillColor.Length);
             }
 
-            ContextType.ShowActivator(output, graphicsState.DashPattern, graphicsState.DashPhase);
+            ContentStreamWriter.SetDashPattern(output, graphicsState.DashPattern, graphicsState.DashPhase);
             // Tf, Tr and Tm are only allowed inside a text object, so they are wrapped in BT/ET
             // here.
             PdfTokenWriter.WriteString(output, "BT\n");

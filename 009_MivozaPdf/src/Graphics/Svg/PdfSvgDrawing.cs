@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 // placeholder.
                 this.contentStreamContainer[PdfNames.BBox] = bboxCos;
                 this.Graphics.OrderCondition.InternalStream = new PdfBlockStream();
-                ContextType.ReplaceEditor(this.Graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
+                ContentStreamWriter.PageRotationTransform(this.Graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
                 PdfGraphics graphics = this.Graphics;
 
                 if (viewBoxMaxX - viewBoxMinX > 0 && viewBoxMaxY - viewBoxMinY > 0)
@@ -1275,7 +1275,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                             double startAngle = -values[4];
                             double sweepAngle = -values[5];
 
-                            points = ContextType.RemoveSolution(x, y, width, height, startAngle, sweepAngle);
+                            points = ContentStreamWriter.ArcToBezier(x, y, width, height, startAngle, sweepAngle);
 
                             //translate arc to 0,0 (center) for rotation and translation.
                             PdfMatrix matrix = new PdfMatrix();

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
     /// Static helpers that write PDF content-stream operators and do the geometry behind them;
     /// every writer appends text to the stream and keeps no state between calls.
     /// </summary>
-    internal class ContextType
+    internal class ContentStreamWriter
     {
         /// <summary>
         /// Rotates point (cx, cy) about pivot (x, y) by angle degrees in a y-down frame, so a
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.NetStandard
         /// angle 90 gives (0,-10) up to rounding. When the point equals the pivot, r is 0 and the
         /// pivot comes back for any angle.
         /// </summary>
-        internal static void RegisterGroup(double x, double y, double cx, double cy, double angle, out double x1, out double y1)
+        internal static void RotatePoint(double x, double y, double cx, double cy, double angle, out double x1, out double y1)
         {
             x1 = cx;
             y1 = cy;
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.NetStandard
             y1 = y - r*Math.Sin(ra*Math.PI/180.0);
         }
 
-        internal static double InsertPath(double[] matrix)
+        internal static double RotationAngle(double[] matrix)
         {
             PdfMatrix pdfMatrix = new PdfMatrix(matrix);
 
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.NetStandard
         /// page rotation. Bounds are read as [llx, lly, urx, ury]. Any angle other than 0, 90, 180
         /// or 270 returns null, including -90.
         /// </summary>
-        internal static double[] InsertEditor(double[] mediaBoxBounds, int rotationAngle)
+        internal static double[] PageRotationMatrix(double[] mediaBoxBounds, int rotationAngle)
         {
             double[] matrix = null;
 
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// True when clipping the polyline to the rectangle leaves at least one point.
         /// </summary>
-        internal static bool DeployAspect(PdfStandardRectangle rect, PdfPoint[] polyline)
+        internal static bool PolylineTouchesRectangle(PdfStandardRectangle rect, PdfPoint[] polyline)
         {
             return rect.ReplaceComponent(polyline).Length > 0 ? true : false;
         }
@@ -86,12 +86,12 @@ namespace Mivoza.Pdf.NetStandard
         /// pass reads the previous pass's output, so the order of the four calls matters. An empty
         /// polygon gives an empty array.
         /// </summary>
-        internal static PdfPoint[] ReplaceComponent(PdfPoint[] rect, PdfPoint[] polyline)
+        internal static PdfPoint[] ClipPolygon(PdfPoint[] rect, PdfPoint[] polyline)
         {
-            var points = ConnectPage(rect[1].Y, new List<PdfPoint>(polyline));
-            points = OrderCondition(rect[1].X, points);
-            points = BatchBuildPlugin(rect[0].Y, points);
-            points = ConnectDatabase(rect[0].X, points);
+            var points = ClipToMaxY(rect[1].Y, new List<PdfPoint>(polyline));
+            points = ClipToMaxX(rect[1].X, points);
+            points = ClipToMinY(rect[0].Y, points);
+            points = ClipToMinX(rect[0].X, points);
 
             return points.ToArray();
         }
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.NetStandard
         /// crosses that line. The last vertex pairs with the first to close the ring. A point lying
         /// exactly on the line is kept but adds no crossing.
         /// </summary>
-        private static List<PdfPoint> ConnectPage(double llY, List<PdfPoint> polyline)
+        private static List<PdfPoint> ClipToMaxY(double llY, List<PdfPoint> polyline)
         {
             var points = new List<PdfPoint>();
             
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        var newPoint = ReplaceServer(llY, point1, point2);
+                        var newPoint = PointAtY(llY, point1, point2);
                         points.Add(newPoint);
                     }
                 }
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Same pass against the vertical line urX, keeping points on or left of it.
         /// </summary>
-        private static List<PdfPoint> OrderCondition(double urX, List<PdfPoint> polyline)
+        private static List<PdfPoint> ClipToMaxX(double urX, List<PdfPoint> polyline)
         {
             var points = new List<PdfPoint>();
             
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        var newPoint = ConnectCondition(urX, point1, point2);
+                        var newPoint = PointAtX(urX, point1, point2);
                         points.Add(newPoint);
                     }
                 }
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Same pass against horizontal line urY, keeping points on or above it.
         /// </summary>
-        private static List<PdfPoint> BatchBuildPlugin(double urY, List<PdfPoint> polyline)
+        private static List<PdfPoint> ClipToMinY(double urY, List<PdfPoint> polyline)
         {
             var points = new List<PdfPoint>();
 
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        var newPoint = ReplaceServer(urY, point1, point2);
+                        var newPoint = PointAtY(urY, point1, point2);
                         points.Add(newPoint);
                     }
                 }
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Same pass against vertical line llX, keeping points on or right of it.
         /// </summary>
-        private static List<PdfPoint> ConnectDatabase(double llX, List<PdfPoint> polyline)
+        private static List<PdfPoint> ClipToMinX(double llX, List<PdfPoint> polyline)
         {
             var points = new List<PdfPoint>();
 
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        var newPoint = ConnectCondition(llX, point1, point2);
+                        var newPoint = PointAtX(llX, point1, point2);
                         points.Add(newPoint);
                     }
                 }
@@ -247,11 +247,11 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Point on line p1-p2 at X = a. Callers only reach here with p1.X != p2.X.
         /// </summary>
-        private static PdfPoint ConnectCondition(double a, PdfPoint p1, PdfPoint p2)
+        private static PdfPoint PointAtX(double a, PdfPoint p1, PdfPoint p2)
         {
             double m, c;
 
-            TestBitmap(p1, p2, out m, out c);
+            LineThrough(p1, p2, out m, out c);
 
             var x = a;
             var y = m*x + c;
@@ -263,11 +263,11 @@ namespace Mivoza.Pdf.NetStandard
         /// Point on line p1-p2 at Y = b. A horizontal edge would make m zero, but callers only call
         /// this when the edge strictly crosses b, so p1.Y and p2.Y differ.
         /// </summary>
-        private static PdfPoint ReplaceServer(double b, PdfPoint p1, PdfPoint p2)
+        private static PdfPoint PointAtY(double b, PdfPoint p1, PdfPoint p2)
         {
             double m, c;
 
-            TestBitmap(p1, p2, out m, out c);
+            LineThrough(p1, p2, out m, out c);
 
             var y = b;
             var x = (y - c)/m;
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Slope and intercept of y = m*x + c through both points. Example: (0,1) and (2,5) give m
         /// = 2, c = 1.
         /// </summary>
-        private static void TestBitmap(PdfPoint p1, PdfPoint p2, out double m, out double c)
+        private static void LineThrough(PdfPoint p1, PdfPoint p2, out double m, out double c)
         {
             m = (p2.Y - p1.Y)/(p2.X - p1.X);
 
@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.NetStandard
         /// numbers per segment: start, two control points and end. Example: a 270-degree sweep
         /// gives count 3 with 90 degrees each, so 24 values. A zero sweep gives k 0.
         /// </summary>
-        internal static double[] RemoveSolution(double x, double y, double width, double height, double startAngle, double sweepAngle)
+        internal static double[] ArcToBezier(double x, double y, double width, double height, double startAngle, double sweepAngle)
         {
             int count;
             double sweep;
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.NetStandard
         /// flips y. Only 0, 90, 180, 270 and -90 write anything; other angles leave the stream
         /// untouched.
         /// </summary>
-        internal static void ReplaceEditor(Stream stream, double x1, double y1, double x2, double y2,
+        internal static void PageRotationTransform(Stream stream, double x1, double y1, double x2, double y2,
             int rotationAngle)
         {
             if (rotationAngle == 0)
@@ -405,25 +405,25 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal static void CloneDevice(System.IO.Stream stream, double lineWidth)
+        internal static void SetLineWidth(System.IO.Stream stream, double lineWidth)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { lineWidth });
             PdfTokenWriter.WriteString(stream, "w\n");
         }
 
-        internal static void UpdateBuilder(System.IO.Stream stream, double miterLimit)
+        internal static void SetMiterLimit(System.IO.Stream stream, double miterLimit)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { miterLimit });
             PdfTokenWriter.WriteString(stream, "M\n");
         }
 
-        internal static void ResolveDisk(System.IO.Stream stream, int capStyle)
+        internal static void SetLineCap(System.IO.Stream stream, int capStyle)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { capStyle });
             PdfTokenWriter.WriteString(stream, "J\n");
         }
 
-        internal static void RegisterOptions(System.IO.Stream stream, int joinStyle)
+        internal static void SetLineJoin(System.IO.Stream stream, int joinStyle)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { joinStyle });
             PdfTokenWriter.WriteString(stream, "j\n");
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.NetStandard
         /// A null pattern writes "[] 0 d", a solid line; otherwise the dash array and phase are
         /// written.
         /// </summary>
-        internal static void ShowActivator(System.IO.Stream stream, double[] pattern, double phaze)
+        internal static void SetDashPattern(System.IO.Stream stream, double[] pattern, double phaze)
         {
             if (pattern != null)
             {
@@ -449,25 +449,25 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal static void SelectAssembly(System.IO.Stream strm, double m1, double m2, double m3, double m4,
+        internal static void ConcatMatrix(System.IO.Stream strm, double m1, double m2, double m3, double m4,
             double dx, double dy)
         {
             PdfTokenWriter.WriteNumbers(strm, new double[] { m1, m2, m3, m4, dx, dy });
             PdfTokenWriter.WriteString(strm, "cm\n");
         }
 
-        internal static void InsertStream(System.IO.Stream stream, string dictName)
+        internal static void SetGraphicsState(System.IO.Stream stream, string dictName)
         {
             PdfTokenWriter.WriteString(stream, dictName);
             PdfTokenWriter.WriteString(stream, " gs\n");
         }
 
-        internal static void UncheckRegistry(System.IO.Stream stream)
+        internal static void SaveGraphicsState(System.IO.Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "q\n");
         }
 
-        internal static void DisposeDockingPane(System.IO.Stream stream)
+        internal static void RestoreGraphicsState(System.IO.Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "Q\n");
         }
@@ -476,23 +476,23 @@ namespace Mivoza.Pdf.NetStandard
         /// W followed by n sets the clip to the current path and discards the path without painting
         /// it; W* uses the even-odd rule.
         /// </summary>
-        internal static void NavigateDockingPane(System.IO.Stream stream)
+        internal static void ClipNonZero(System.IO.Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "W\nn\n");
         }
 
-        internal static void ListEmulator(System.IO.Stream stream)
+        internal static void ClipEvenOdd(System.IO.Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "W*\nn\n");
         }
 
-        internal static void DisconnectDrive(System.IO.Stream stream, string colorSpaceDictName)
+        internal static void SetStrokeColorSpace(System.IO.Stream stream, string colorSpaceDictName)
         {
             PdfTokenWriter.WriteString(stream, colorSpaceDictName);
             PdfTokenWriter.WriteString(stream, " CS\n");
         }
 
-        internal static void ToggleEmulator(System.IO.Stream stream, string colorSpaceDictName)
+        internal static void SetFillColorSpace(System.IO.Stream stream, string colorSpaceDictName)
         {
             PdfTokenWriter.WriteString(stream, colorSpaceDictName);
             PdfTokenWriter.WriteString(stream, " cs\n");
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Sets stroking colour using the operator supplied by the colour space; intent and flag
         /// are passed through to the number writer.
         /// </summary>
-        internal static void GenerateContext(System.IO.Stream stream, PdfColorSpace colorSpace, double[] colverVal,
+        internal static void SetStrokeColor(System.IO.Stream stream, PdfColorSpace colorSpace, double[] colverVal,
             int intent, int flag)
         {
             PdfTokenWriter.WriteNumbers(stream, colverVal, intent, flag);
@@ -513,7 +513,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Writes SCN with optional components and an optional pattern name. Both may be null, and
         /// then SCN is written with no operands.
         /// </summary>
-        internal static void InsertStub(System.IO.Stream stream, PdfColorSpace colorSpace, string patternDictName,
+        internal static void SetStrokeColorN(System.IO.Stream stream, PdfColorSpace colorSpace, string patternDictName,
             double[] colverVal, int intent, int flag)
         {
             if (colverVal != null)
@@ -529,13 +529,13 @@ namespace Mivoza.Pdf.NetStandard
             PdfTokenWriter.WriteString(stream, "SCN\n");
         }
 
-        internal static void UncheckCommand(Stream stream, PdfColorSpace colorSpace, double[] color, int intent, int flag)
+        internal static void SetFillColor(Stream stream, PdfColorSpace colorSpace, double[] color, int intent, int flag)
         {
             PdfTokenWriter.WriteNumbers(stream, color, intent, flag);
             PdfTokenWriter.WriteString(stream, colorSpace.InsertStream + "\n");
         }
 
-        internal static void OrderStore(Stream stream, PdfColorSpace colorSpace, string patternDictName,
+        internal static void SetFillColorN(Stream stream, PdfColorSpace colorSpace, string patternDictName,
             double[] colverVal, int intent, int flag)
         {
             if (colverVal != null)
@@ -551,60 +551,60 @@ namespace Mivoza.Pdf.NetStandard
             PdfTokenWriter.WriteString(stream, "scn\n");
         }
 
-        internal static void SearchResource(Stream stream)
+        internal static void Stroke(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "S\n");
         }
 
-        internal static void TestMenuItem(Stream stream)
+        internal static void Fill(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "f\n");
         }
 
-        internal static void GenerateOptions(Stream stream)
+        internal static void FillEvenOdd(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "f*\n");
         }
 
-        internal static void ConnectEditor(Stream stream)
+        internal static void FillStroke(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "B\n");
         }
 
-        internal static void ChangeForm(Stream stream)
+        internal static void FillStrokeEvenOdd(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "B*\n");   
         }
 
-        internal static void EnableQueue(Stream stream)
+        internal static void EndPath(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "n\n");
         }
 
-        internal static void QuotePlugin(Stream stream, string shadingDictName)
+        internal static void PaintShading(Stream stream, string shadingDictName)
         {
             PdfTokenWriter.WriteString(stream, shadingDictName);
             PdfTokenWriter.WriteString(stream, " sh\n");   
         }
 
-        internal static void RebuildWindow(Stream stream)
+        internal static void ClosePath(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "h\n");
         }
 
-        internal static void ReducePane(Stream stream, double x, double y)
+        internal static void MoveTo(Stream stream, double x, double y)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { x, y });
             PdfTokenWriter.WriteString(stream, "m\n");
         }
 
-        internal static void DisconnectPackage(Stream stream, double x, double y)
+        internal static void LineTo(Stream stream, double x, double y)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { x, y });
             PdfTokenWriter.WriteString(stream, "l\n");
         }
 
-        internal static void FindConnection(Stream stream, double x1, double y1, double x2, double y2, double x3, double y3)
+        internal static void CurveTo(Stream stream, double x1, double y1, double x2, double y2, double x3, double y3)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y1, x2, y2, x3, y3 });
             PdfTokenWriter.WriteString(stream, "c\n");
@@ -614,54 +614,54 @@ namespace Mivoza.Pdf.NetStandard
         /// Writes a v curve, whose first control point is the current point. The y2 and y1
         /// parameters are written in that order.
         /// </summary>
-        internal static void FindPciture(Stream stream, double x1, double y2, double x2, double y1)
+        internal static void CurveToV(Stream stream, double x1, double y2, double x2, double y1)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y2, x2, y1 });
             PdfTokenWriter.WriteString(stream, "v\n");   
         }
 
-        internal static void CopyConnection(Stream stream, double x1, double y1, double x3, double y3)
+        internal static void CurveToY(Stream stream, double x1, double y1, double x3, double y3)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { x1, y1, x3, y3 });
             PdfTokenWriter.WriteString(stream, "y\n");
         }
 
-        internal static void EditDrive(Stream stream, double x, double y, double x1, double y1)
+        internal static void Line(Stream stream, double x, double y, double x1, double y1)
         {
-            ReducePane(stream, x, y);
-            DisconnectPackage(stream, x1, y1);   
+            MoveTo(stream, x, y);
+            LineTo(stream, x1, y1);   
         }
 
         /// <summary>
         /// Rotated rectangle: the three other corners turn about (x, y), which stays fixed, and the
         /// path is closed.
         /// </summary>
-        internal static void UncheckNode(Stream stream, double x, double y, double width, double height, double angle)
+        internal static void Rectangle(Stream stream, double x, double y, double width, double height, double angle)
         {
             double x1, y1;
 
-            RegisterGroup(x, y, x + width, y, angle, out x1, out y1);
+            RotatePoint(x, y, x + width, y, angle, out x1, out y1);
 
             double x0, y0;
 
-            RegisterGroup(x, y, x + width, y + height, angle, out x0, out y0);
+            RotatePoint(x, y, x + width, y + height, angle, out x0, out y0);
 
             double x2, y2;
 
-            RegisterGroup(x, y, x, y + height, angle, out x2, out y2);
+            RotatePoint(x, y, x, y + height, angle, out x2, out y2);
 
-            ReducePane(stream, x, y);
-            DisconnectPackage(stream, x1, y1);   
-            DisconnectPackage(stream, x0, y0);   
-            DisconnectPackage(stream, x2, y2);   
-            RebuildWindow(stream);
+            MoveTo(stream, x, y);
+            LineTo(stream, x1, y1);   
+            LineTo(stream, x0, y0);   
+            LineTo(stream, x2, y2);   
+            ClosePath(stream);
         }
 
         /// <summary>
         /// Rounded rectangle with y operators. Corner cut points sit radiusX/2 and radiusY/2 from
         /// each corner, so the radius values act as diameters. All points turn about (x, y).
         /// </summary>
-        internal static void DisconnectPage(Stream stream, double x, double y, double width, double height,
+        internal static void RoundRectangleYCurves(Stream stream, double x, double y, double width, double height,
             double radiusX, double radiusY, double angle)
         {
             double x0 = x;
@@ -698,32 +698,32 @@ namespace Mivoza.Pdf.NetStandard
             double y0_3 = y0 + radiusY / 2;
 
             // The corners are rotated in place. x0 and y0 are the pivot, so they need no rotation.
-            RegisterGroup(x, y, x1, y1, angle, out x1, out y1);
-            RegisterGroup(x, y, x2, y2, angle, out x2, out y2);
-            RegisterGroup(x, y, x3, y3, angle, out x3, out y3);
+            RotatePoint(x, y, x1, y1, angle, out x1, out y1);
+            RotatePoint(x, y, x2, y2, angle, out x2, out y2);
+            RotatePoint(x, y, x3, y3, angle, out x3, out y3);
 
-            RegisterGroup(x, y, x0_1, y0_1, angle, out x0_1, out y0_1);
-            RegisterGroup(x, y, x1_0, y1_0, angle, out x1_0, out y1_0);
-            RegisterGroup(x, y, x1_2, y1_2, angle, out x1_2, out y1_2);
-            RegisterGroup(x, y, x2_1, y2_1, angle, out x2_1, out y2_1);
-            RegisterGroup(x, y, x2_3, y2_3, angle, out x2_3, out y2_3);
-            RegisterGroup(x, y, x3_2, y3_2, angle, out x3_2, out y3_2);
-            RegisterGroup(x, y, x3_0, y3_0, angle, out x3_0, out y3_0);
-            RegisterGroup(x, y, x0_3, y0_3, angle, out x0_3, out y0_3);
+            RotatePoint(x, y, x0_1, y0_1, angle, out x0_1, out y0_1);
+            RotatePoint(x, y, x1_0, y1_0, angle, out x1_0, out y1_0);
+            RotatePoint(x, y, x1_2, y1_2, angle, out x1_2, out y1_2);
+            RotatePoint(x, y, x2_1, y2_1, angle, out x2_1, out y2_1);
+            RotatePoint(x, y, x2_3, y2_3, angle, out x2_3, out y2_3);
+            RotatePoint(x, y, x3_2, y3_2, angle, out x3_2, out y3_2);
+            RotatePoint(x, y, x3_0, y3_0, angle, out x3_0, out y3_0);
+            RotatePoint(x, y, x0_3, y0_3, angle, out x0_3, out y0_3);
 
-            ReducePane(stream, x0_1, y0_1);
-            DisconnectPackage(stream, x1_0, y1_0);
+            MoveTo(stream, x0_1, y0_1);
+            LineTo(stream, x1_0, y1_0);
 
-            CopyConnection(stream, x1, y1, x1_2, y1_2);
-            DisconnectPackage(stream, x2_1, y2_1);
+            CurveToY(stream, x1, y1, x1_2, y1_2);
+            LineTo(stream, x2_1, y2_1);
 
-            CopyConnection(stream, x2, y2, x2_3, y2_3);
-            DisconnectPackage(stream, x3_2, y3_2);
+            CurveToY(stream, x2, y2, x2_3, y2_3);
+            LineTo(stream, x3_2, y3_2);
 
-            CopyConnection(stream, x3, y3, x3_0, y3_0);
-            DisconnectPackage(stream, x0_3, y0_3);
+            CurveToY(stream, x3, y3, x3_0, y3_0);
+            LineTo(stream, x0_3, y0_3);
 
-            CopyConnection(stream, x0, y0, x0_1, y0_1);
+            CurveToY(stream, x0, y0, x0_1, y0_1);
         }
 
         /// <summary>
@@ -731,7 +731,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Bezier constant. dx and dy are half the given radii. Points run clockwise in y-down from
         /// the end of the top-left corner, and all turn about (x, y).
         /// </summary>
-        internal static void DisableReference(Stream stream, double x, double y, double width, double height, double rx, double ry, double angle)
+        internal static void RoundRectangle(Stream stream, double x, double y, double width, double height, double rx, double ry, double angle)
         {
             const double c = 0.55;
 
@@ -789,56 +789,56 @@ namespace Mivoza.Pdf.NetStandard
             double x16 = x + dx;
             double y16 = y;
 
-            RegisterGroup(x, y, x0, y0, angle, out x0, out y0);
-            RegisterGroup(x, y, x1, y1, angle, out x1, out y1);
-            RegisterGroup(x, y, x2, y2, angle, out x2, out y2);
-            RegisterGroup(x, y, x3, y3, angle, out x3, out y3);
-            RegisterGroup(x, y, x4, y4, angle, out x4, out y4);
-            RegisterGroup(x, y, x5, y5, angle, out x5, out y5);
-            RegisterGroup(x, y, x6, y6, angle, out x6, out y6);
-            RegisterGroup(x, y, x7, y7, angle, out x7, out y7);
-            RegisterGroup(x, y, x8, y8, angle, out x8, out y8);
-            RegisterGroup(x, y, x9, y9, angle, out x9, out y9);
-            RegisterGroup(x, y, x10, y10, angle, out x10, out y10);
-            RegisterGroup(x, y, x11, y11, angle, out x11, out y11);
-            RegisterGroup(x, y, x12, y12, angle, out x12, out y12);
-            RegisterGroup(x, y, x13, y13, angle, out x13, out y13);
-            RegisterGroup(x, y, x14, y14, angle, out x14, out y14);
-            RegisterGroup(x, y, x15, y15, angle, out x15, out y15);
-            RegisterGroup(x, y, x16, y16, angle, out x16, out y16);
+            RotatePoint(x, y, x0, y0, angle, out x0, out y0);
+            RotatePoint(x, y, x1, y1, angle, out x1, out y1);
+            RotatePoint(x, y, x2, y2, angle, out x2, out y2);
+            RotatePoint(x, y, x3, y3, angle, out x3, out y3);
+            RotatePoint(x, y, x4, y4, angle, out x4, out y4);
+            RotatePoint(x, y, x5, y5, angle, out x5, out y5);
+            RotatePoint(x, y, x6, y6, angle, out x6, out y6);
+            RotatePoint(x, y, x7, y7, angle, out x7, out y7);
+            RotatePoint(x, y, x8, y8, angle, out x8, out y8);
+            RotatePoint(x, y, x9, y9, angle, out x9, out y9);
+            RotatePoint(x, y, x10, y10, angle, out x10, out y10);
+            RotatePoint(x, y, x11, y11, angle, out x11, out y11);
+            RotatePoint(x, y, x12, y12, angle, out x12, out y12);
+            RotatePoint(x, y, x13, y13, angle, out x13, out y13);
+            RotatePoint(x, y, x14, y14, angle, out x14, out y14);
+            RotatePoint(x, y, x15, y15, angle, out x15, out y15);
+            RotatePoint(x, y, x16, y16, angle, out x16, out y16);
 
-            ReducePane(stream, x0, y0);
-            DisconnectPackage(stream, x1, y1);
-            FindConnection(stream, x2, y2, x3, y3, x4, y4);
-            DisconnectPackage(stream, x5, y5);
-            FindConnection(stream, x6, y6, x7, y7, x8, y8);
-            DisconnectPackage(stream, x9, y9);
-            FindConnection(stream, x10, y10, x11, y11, x12, y12);
-            DisconnectPackage(stream, x13, y13);
-            FindConnection(stream, x14, y14, x15, y15, x16, y16);
+            MoveTo(stream, x0, y0);
+            LineTo(stream, x1, y1);
+            CurveTo(stream, x2, y2, x3, y3, x4, y4);
+            LineTo(stream, x5, y5);
+            CurveTo(stream, x6, y6, x7, y7, x8, y8);
+            LineTo(stream, x9, y9);
+            CurveTo(stream, x10, y10, x11, y11, x12, y12);
+            LineTo(stream, x13, y13);
+            CurveTo(stream, x14, y14, x15, y15, x16, y16);
         }
 
         /// <summary>
         /// Polygon from flat x,y pairs; an odd length reads past the end. The path is always
         /// closed.
         /// </summary>
-        internal static void ShowClient(Stream stream, double[] points)
+        internal static void Polygon(Stream stream, double[] points)
         {
-            ReducePane(stream, points[0], points[1]);
+            MoveTo(stream, points[0], points[1]);
 
             for (int i = 2; i < points.Length; i += 2)
             {
-                DisconnectPackage(stream, points[i], points[i + 1]);
+                LineTo(stream, points[i], points[i + 1]);
             }
 
-            RebuildWindow(stream);
+            ClosePath(stream);
         }
 
-        internal static void CleanRegistry(Stream stream, double[][] points)
+        internal static void Polygons(Stream stream, double[][] points)
         {
             for (int i = 0; i < points.Length; i++)
             {
-                ShowClient(stream, points[i]);
+                Polygon(stream, points[i]);
             }
         }
 
@@ -846,7 +846,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Ellipse as four cubic curves from the right-middle point, using c = 0.55 as the control
         /// factor, all rotated about (x, y). The path is left open, with no h.
         /// </summary>
-        internal static void ChangeNode(Stream stream, double x, double y, double width, double height, double angle)
+        internal static void Ellipse(Stream stream, double x, double y, double width, double height, double angle)
         {
             const double c = 0.55;
 
@@ -892,33 +892,33 @@ namespace Mivoza.Pdf.NetStandard
             double x11 = x + width;
             double y11 = y + ry;
 
-            RegisterGroup(x, y, x15, y15, angle, out x15, out y15);
-            RegisterGroup(x, y, x0, y0, angle, out x0, out y0);
-            RegisterGroup(x, y, x1, y1, angle, out x1, out y1);
-            RegisterGroup(x, y, x2, y2, angle, out x2, out y2);
-            RegisterGroup(x, y, x3, y3, angle, out x3, out y3);
-            RegisterGroup(x, y, x4, y4, angle, out x4, out y4);
-            RegisterGroup(x, y, x5, y5, angle, out x5, out y5);
-            RegisterGroup(x, y, x6, y6, angle, out x6, out y6);
-            RegisterGroup(x, y, x7, y7, angle, out x7, out y7);
-            RegisterGroup(x, y, x8, y8, angle, out x8, out y8);
-            RegisterGroup(x, y, x9, y9, angle, out x9, out y9);
-            RegisterGroup(x, y, x10, y10, angle, out x10, out y10);
-            RegisterGroup(x, y, x11, y11, angle, out x11, out y11);
+            RotatePoint(x, y, x15, y15, angle, out x15, out y15);
+            RotatePoint(x, y, x0, y0, angle, out x0, out y0);
+            RotatePoint(x, y, x1, y1, angle, out x1, out y1);
+            RotatePoint(x, y, x2, y2, angle, out x2, out y2);
+            RotatePoint(x, y, x3, y3, angle, out x3, out y3);
+            RotatePoint(x, y, x4, y4, angle, out x4, out y4);
+            RotatePoint(x, y, x5, y5, angle, out x5, out y5);
+            RotatePoint(x, y, x6, y6, angle, out x6, out y6);
+            RotatePoint(x, y, x7, y7, angle, out x7, out y7);
+            RotatePoint(x, y, x8, y8, angle, out x8, out y8);
+            RotatePoint(x, y, x9, y9, angle, out x9, out y9);
+            RotatePoint(x, y, x10, y10, angle, out x10, out y10);
+            RotatePoint(x, y, x11, y11, angle, out x11, out y11);
 
-            ReducePane(stream, x15, y15);
-            FindConnection(stream, x0, y0, x1, y1, x2, y2);
-            FindConnection(stream, x3, y3, x4, y4, x5, y5);
-            FindConnection(stream, x6, y6, x7, y7, x8, y8);
-            FindConnection(stream, x9, y9, x10, y10, x11, y11);
+            MoveTo(stream, x15, y15);
+            CurveTo(stream, x0, y0, x1, y1, x2, y2);
+            CurveTo(stream, x3, y3, x4, y4, x5, y5);
+            CurveTo(stream, x6, y6, x7, y7, x8, y8);
+            CurveTo(stream, x9, y9, x10, y10, x11, y11);
         }
 
         /// <summary>
-        /// Arc drawn as Bezier segments as in RemoveSolution, then rotated about (x, y). Mode 0 is
+        /// Arc drawn as Bezier segments as in ArcToBezier, then rotated about (x, y). Mode 0 is
         /// an open arc, mode 1 a pie that starts at the centre, and mode 2 a chord. Modes 1 and 2
         /// close the path. Other modes write curves with no move-to.
         /// </summary>
-        internal static void ReduceTemplate(Stream stream, double x, double y, double width, double height, double startAngle, double sweepAngle, double angle, int mode)
+        internal static void Arc(Stream stream, double x, double y, double width, double height, double startAngle, double sweepAngle, double angle, int mode)
         {
             int count;
             double sweep;
@@ -988,11 +988,11 @@ namespace Mivoza.Pdf.NetStandard
                 }
 
                 // The centre is rotated only so mode 1 can start the pie there.
-                RegisterGroup(x, y, cx, cy, angle, out cx, out cy);
-                RegisterGroup(x, y, points[0], points[1], angle, out points[0], out points[1]);
-                RegisterGroup(x, y, points[2], points[3], angle, out points[2], out points[3]);
-                RegisterGroup(x, y, points[4], points[5], angle, out points[4], out points[5]);
-                RegisterGroup(x, y, points[6], points[7], angle, out points[6], out points[7]);
+                RotatePoint(x, y, cx, cy, angle, out cx, out cy);
+                RotatePoint(x, y, points[0], points[1], angle, out points[0], out points[1]);
+                RotatePoint(x, y, points[2], points[3], angle, out points[2], out points[3]);
+                RotatePoint(x, y, points[4], points[5], angle, out points[4], out points[5]);
+                RotatePoint(x, y, points[6], points[7], angle, out points[6], out points[7]);
 
                 if (first)
                 {
@@ -1000,53 +1000,53 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         case 0:
                             {
-                                ReducePane(stream, points[0], points[1]);
+                                MoveTo(stream, points[0], points[1]);
                                 break;
                             }
                         case 1:
                             {
-                                ReducePane(stream, cx, cy);
-                                DisconnectPackage(stream, points[0], points[1]);   
+                                MoveTo(stream, cx, cy);
+                                LineTo(stream, points[0], points[1]);   
                                 break;
                             }
                         case 2:
                             {
-                                ReducePane(stream, points[0], points[1]);
+                                MoveTo(stream, points[0], points[1]);
                                 break;
                             }
                     }
                     first = false;
                 }
 
-                FindConnection(stream, points[2], points[3], points[4], points[5], points[6], points[7]);
+                CurveTo(stream, points[2], points[3], points[4], points[5], points[6], points[7]);
             }
 
             if (mode == 1 || mode == 2)
             {
-                RebuildWindow(stream);
+                ClosePath(stream);
             }
         }
 
-        internal static void CopyBookmark(Stream stream, double x, double y, double x1, double y1, double x2, double y2, double x3, double y3)
+        internal static void Bezier(Stream stream, double x, double y, double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            ReducePane(stream, x, y);
-            FindConnection(stream, x1, y1, x2, y2, x3, y3);
+            MoveTo(stream, x, y);
+            CurveTo(stream, x1, y1, x2, y2, x3, y3);
         }
 
         /// <summary>
         /// Expects a start point followed by whole groups of 6 numbers, so the length must be 2 +
         /// 6n or the loop reads past the end.
         /// </summary>
-        internal static void ChangeImage(Stream stream, double[] points)
+        internal static void ClosedBezier(Stream stream, double[] points)
         {
-            ReducePane(stream, points[0], points[1]);
+            MoveTo(stream, points[0], points[1]);
 
             for (int i = 2; i < points.Length; i += 6)
             {
-                FindConnection(stream, points[i], points[i + 1], points[i + 2], points[i + 3], points[i + 4], points[i + 5]);
+                CurveTo(stream, points[i], points[i + 1], points[i + 2], points[i + 3], points[i + 4], points[i + 5]);
             }
 
-            RebuildWindow(stream);
+            ClosePath(stream);
         }
 
         /// <summary>
@@ -1054,7 +1054,7 @@ namespace Mivoza.Pdf.NetStandard
         /// it and mirrors it by the flags, which are expected to be 1 or -1. The default origin is
         /// the rotated top-left corner because the image y axis is negated.
         /// </summary>
-        internal static void CheckImage(Stream stream, string imageDictName, double x, double y, double width, double height, double angle, double xFact, double yFact, int verFlag, int horFlag)
+        internal static void DrawImage(Stream stream, string imageDictName, double x, double y, double width, double height, double angle, double xFact, double yFact, int verFlag, int horFlag)
         {
             angle = -angle;
 
@@ -1068,7 +1068,7 @@ namespace Mivoza.Pdf.NetStandard
             // after mirroring.
             if ((horFlag == -1) && (verFlag == -1))
             {
-                RegisterGroup(x, y, x + width, y, -angle, out dx, out dy);
+                RotatePoint(x, y, x + width, y, -angle, out dx, out dy);
             }
             else if (verFlag == -1)
             {
@@ -1077,7 +1077,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             else if (horFlag == -1)
             {
-                RegisterGroup(x, y, x + width, y + height,  -angle, out dx, out dy);
+                RotatePoint(x, y, x + width, y + height,  -angle, out dx, out dy);
             }
 
             
@@ -1089,16 +1089,16 @@ namespace Mivoza.Pdf.NetStandard
             PdfTokenWriter.WriteString(stream, imageDictName + " Do\nQ\n");
         }
 
-        internal static void AllocateClient(Stream stream, byte[] hexTextArray, string fontDictName, double fontSize, int mode, double x, double y, double angle)
+        internal static void DrawText(Stream stream, byte[] hexTextArray, string fontDictName, double fontSize, int mode, double x, double y, double angle)
         {
-            ViewQueue(stream, mode, x, y, angle);
-            EditMenu(stream, fontDictName, fontSize);
-            CheckDirectory(stream, hexTextArray);
-            CleanPath(stream);
+            BeginText(stream, mode, x, y, angle);
+            SetFont(stream, fontDictName, fontSize);
+            ShowTextArray(stream, hexTextArray);
+            EndText(stream);
 
         }
 
-        internal static void ViewQueue(Stream stream, int mode, double locationX, double locationY, double angle)
+        internal static void BeginText(Stream stream, int mode, double locationX, double locationY, double angle)
         {
             angle = -angle;
 
@@ -1113,7 +1113,7 @@ namespace Mivoza.Pdf.NetStandard
             PdfTokenWriter.WriteString(stream, mode + " Tr\n");
         }
 
-        internal static void FindTextFile(Stream stream, int fontRender)
+        internal static void SetTextRenderingMode(Stream stream, int fontRender)
         {
             PdfTokenWriter.WriteInteger(stream, new long[] { fontRender });
             PdfTokenWriter.WriteString(stream, "Tr\n");
@@ -1123,50 +1123,50 @@ namespace Mivoza.Pdf.NetStandard
         /// The bytes are written as-is between the brackets, so the caller must supply
         /// already-encoded TJ operands.
         /// </summary>
-        internal static void CheckDirectory(Stream stream, byte[] hexTextArray)
+        internal static void ShowTextArray(Stream stream, byte[] hexTextArray)
         {
             stream.WriteByte((byte)'[');
             stream.Write(hexTextArray, 0, hexTextArray.Length);
             PdfTokenWriter.WriteString(stream, "] TJ\n");
         }
 
-        internal static void FormatOutline(Stream stream, double wordSpacing)
+        internal static void SetWordSpacing(Stream stream, double wordSpacing)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { wordSpacing });
             PdfTokenWriter.WriteString(stream, "Tw\n");
         }
 
-        internal static void AttachTemplate(Stream stream, double x, double y)
+        internal static void MoveTextPosition(Stream stream, double x, double y)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { x, y });
             PdfTokenWriter.WriteString(stream, "Td\n");
         }
 
-        internal static void EditMenu(Stream stream, string fontDictName, double fontSize)
+        internal static void SetFont(Stream stream, string fontDictName, double fontSize)
         {
             PdfTokenWriter.WriteString(stream, fontDictName + " ");
             PdfTokenWriter.WriteNumbers(stream, new double[] { fontSize });
             PdfTokenWriter.WriteString(stream, "Tf\n");   
         }
 
-        internal static void CleanPath(Stream stream)
+        internal static void EndText(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "ET\n");
         }
 
-        internal static void InsertDisk(Stream stream, double charSpacing)
+        internal static void SetCharacterSpacing(Stream stream, double charSpacing)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { charSpacing });
             PdfTokenWriter.WriteString(stream, "Tc\n");
         }
 
-        internal static void ExtractDatabase(Stream stream, double horizontalScaling)
+        internal static void SetHorizontalScaling(Stream stream, double horizontalScaling)
         {
             PdfTokenWriter.WriteNumbers(stream, new double[] { horizontalScaling });
             PdfTokenWriter.WriteString(stream, "Tz\n");
         }
 
-        internal static void BatchBuildImage(Stream stream, string name)
+        internal static void BeginMarkedContent(Stream stream, string name)
         {
             var result = AspectResolver.ReplaceComponent(name, name.StartsWith("/"));
 
@@ -1176,7 +1176,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Writes BDC with an inline property dictionary written right after the tag.
         /// </summary>
-        internal static void BatchBuildImage(Stream stream, string name, PdfCosDictionary dictionary)
+        internal static void BeginMarkedContent(Stream stream, string name, PdfCosDictionary dictionary)
         {
             var result = AspectResolver.ReplaceComponent(name, name.StartsWith("/"));
 
@@ -1189,12 +1189,12 @@ namespace Mivoza.Pdf.NetStandard
             PdfTokenWriter.WriteString(stream, " BDC\n");
         }
 
-        internal static void HideTreeNode(System.IO.Stream stream, string optionalContentConfigKey)
+        internal static void BeginOptionalContent(System.IO.Stream stream, string optionalContentConfigKey)
         {
             PdfTokenWriter.WriteString(stream, "/OC " + optionalContentConfigKey + " BDC\n");
         }
 
-        internal static void QuoteIcon(Stream stream)
+        internal static void EndMarkedContent(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, "EMC\n");
         }
