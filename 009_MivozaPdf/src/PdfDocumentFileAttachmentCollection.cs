@@ -170,13 +170,13 @@ namespace Mivoza.Pdf
         }
 
         /// <summary>
-        /// Rewrites every name through LineStream, then sorts the items by ordinal name comparison.
+        /// Rewrites every name through WinAnsiEncoding, then sorts the items by ordinal name comparison.
         /// Each swap goes through SetItem, so the pair list stays in step.
         /// </summary>
         internal void ConnectPage()
         {
             bool overlap;
-            LineStream readCache = LineStream.TestBitmap;
+            WinAnsiEncoding readCache = WinAnsiEncoding.Instance;
             int i;
             for (i = 0; i < Count; i++)
             {

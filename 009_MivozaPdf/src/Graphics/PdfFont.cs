@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 			text = "(" + text + ")";
 
-			return LineStream.TestBitmap.BatchBuildPlugin(text);
+			return WinAnsiEncoding.Instance.BatchBuildPlugin(text);
 		}
 
 		internal virtual string NavigateDockingPane(string text)

@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (embeddedFont == null)
             {
-                byte[] bytes = LineStream.TestBitmap.BatchBuildPlugin(c.ToString());
+                byte[] bytes = WinAnsiEncoding.Instance.BatchBuildPlugin(c.ToString());
                 return StreamList.childVariable[(int)fontFace][bytes[0]];
             }
             return embeddedFont.GenerateContext(c);
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Graphics
                     fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
                 }
                 fontDictionary[PdfNames.BaseFont] = new PdfCosName(StreamList.firstWindow[faceIndex]);
-                encoding = new LineStream();
+                encoding = new WinAnsiEncoding();
             }
             else
             {
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Graphics
             if (embeddedFont == null)
             {
                 text = "(" + NavigateDockingPane(text) + ")";
-                return LineStream.TestBitmap.BatchBuildPlugin(text);
+                return WinAnsiEncoding.Instance.BatchBuildPlugin(text);
             }
             return embeddedFont.UncheckRegistry(text);
         }

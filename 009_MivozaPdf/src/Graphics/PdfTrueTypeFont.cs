@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Graphics {
 		private void QuotePlugin (bool embedded, bool random) {
 			embeddedFlag = true;
 			enableTextCopy = true;
-			encoding = LineStream.TestBitmap;
+			encoding = WinAnsiEncoding.Instance;
 			// EnableQueue runs before ListEmulator and ChangeForm read from the font program.
 			m_ttfImplementation.EnableQueue ();
 			m_fontName = m_ttfImplementation.ListEmulator;
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Graphics {
 					}
 				}
 				result.Append (">");
-				encodedText = LineStream.TestBitmap.BatchBuildPlugin (result.ToString ());
+				encodedText = WinAnsiEncoding.Instance.BatchBuildPlugin (result.ToString ());
 			}
 			return encodedText;
 		}
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Graphics {
 				}
 			}
 			result.Append (">");
-			return LineStream.TestBitmap.BatchBuildPlugin (result.ToString ());
+			return WinAnsiEncoding.Instance.BatchBuildPlugin (result.ToString ());
 		}
 		internal override byte[] DisposeDockingPane (string line, double wordSpacing) {
 			byte[] encodedText = null;
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Graphics {
 					result.AppendFormat (CultureInfo.InvariantCulture, "{0:X02}{1:X02}", chid >> 8 & 255, chid & 255);
 				}
 				result.Append (">");				
-				encodedText = LineStream.TestBitmap.BatchBuildPlugin (result.ToString ());
+				encodedText = WinAnsiEncoding.Instance.BatchBuildPlugin (result.ToString ());
 			}
 			return encodedText;
 		}

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
             }
             this.SearchResource = this.CreateFontDictionary(afm, embed ? fontStream : null);
 
-            encoding = LineStream.TestBitmap;
+            encoding = WinAnsiEncoding.Instance;
 
             LoadFontMetrics();
         }

@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Text is escaped and wrapped in parentheses to form a string operand.
             text = "(" + NavigateDockingPane(text) + ")";
-            return Mivoza.Pdf.NetStandard.LineStream.TestBitmap.BatchBuildPlugin(text);
+            return Mivoza.Pdf.NetStandard.WinAnsiEncoding.Instance.BatchBuildPlugin(text);
         }
 
         /// <summary>

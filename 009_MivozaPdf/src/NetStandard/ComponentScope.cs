@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         variableMap1.Add(
                             PdfNames.GetMatchingName(
-                                "/" + LineStream.TestBitmap.ConnectDatabase(firstWindow, 0,
+                                "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0,
                                     idInitialized1)));
 
                         continue;
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     dsAccess =
-                        LineStream.TestBitmap.ConnectDatabase(firstWindow, 0, transformList);
+                        WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, transformList);
 
                     transformList =
                         this.variableMap.ReplaceServer(firstWindow, out BXmlCommandState_1);
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.NetStandard
                         case SelectionService.previousId:
                             registryBackend =
                                 PdfNames.GetMatchingName(
-                                    "/" + LineStream.TestBitmap.ConnectDatabase(firstWindow, 0, transformList));
+                                    "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, transformList));
 
                             break;
                         case SelectionService.variableMap
@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         PdfNames.GetMatchingName(
-                            "/" + LineStream.TestBitmap.ConnectDatabase(firstWindow, 0, defineItem));
+                            "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, defineItem));
 
                     break;
                 }
@@ -752,7 +752,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         PdfNames.GetMatchingName(
-                            "/" + LineStream.TestBitmap.ConnectDatabase(firstWindow, 0, defineItem));
+                            "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, defineItem));
 
                     break;
                 }

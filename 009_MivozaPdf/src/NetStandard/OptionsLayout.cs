@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			sb.Append(">");
 
-			return LineStream.TestBitmap.BatchBuildPlugin(sb.ToString());
+			return WinAnsiEncoding.Instance.BatchBuildPlugin(sb.ToString());
 		}
 
 		internal override byte[] DisposeDockingPane(string text, double width)
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			sb.Append(">");
 
-			return LineStream.TestBitmap.BatchBuildPlugin(sb.ToString());
+			return WinAnsiEncoding.Instance.BatchBuildPlugin(sb.ToString());
 		}
     }
 }

@@ -203,15 +203,15 @@ namespace Mivoza.Pdf.NetStandard
         {
             if (encodingName.Value == "/StandardEncoding" || encodingName.Value == "/AdobeStandardEncoding" || encodingName.Value == "/WinAnsiEncoding")
             {
-                m_encoding = useBaseEncoding ? (PdfEncoding)new LineStream() : LineStream.TestBitmap;
+                m_encoding = useBaseEncoding ? (PdfEncoding)new WinAnsiEncoding() : WinAnsiEncoding.Instance;
             }
             else if (encodingName.Value == "/PdfDocEncoding")
             {
-                m_encoding = useBaseEncoding ? (PdfEncoding)new LineStream() : LineStream.TestBitmap;
+                m_encoding = useBaseEncoding ? (PdfEncoding)new WinAnsiEncoding() : WinAnsiEncoding.Instance;
             }
             else if (encodingName.Value == "/MacRomanEncoding")
             {
-                m_encoding = useBaseEncoding ? (PdfEncoding)new GroupCollection() : new GroupCollection();
+                m_encoding = useBaseEncoding ? (PdfEncoding)new MacRomanEncoding() : new MacRomanEncoding();
             }
             else if (encodingName.Value == "/UniGB-UCS2-H" || encodingName.Value == "/UniGB-UCS2-V" || encodingName.Value == "/UniCNS-UCS2-H" || encodingName.Value == "/UniCNS-UCS2-V" || encodingName.Value == "/UniJIS-UCS2-H" || encodingName.Value == "/UniJIS-UCS2-V" || encodingName.Value == "/UniKS-UCS2-H" || encodingName.Value == "/UniKS-UCS2-V" || encodingName.Value == "/Identity-H" || encodingName.Value == "/Identity-V")
             {
@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.NetStandard
                         break;
 
                     case PdfTokenType.Keyword:
-                        string keyword = LineStream.TestBitmap.ConnectDatabase(token, 0, length);
+                        string keyword = WinAnsiEncoding.Instance.ConnectDatabase(token, 0, length);
 
                         if (keyword == "beginbfchar")
                         {

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    result = LineStream.TestBitmap.BatchBuildPlugin(value);
+                    result = WinAnsiEncoding.Instance.BatchBuildPlugin(value);
                 }
             }
 
@@ -66,10 +66,10 @@ namespace Mivoza.Pdf.NetStandard
                             }
                         }
 
-                        return LineStream.TestBitmap.ConnectDatabase(value, startIndex, count);
+                        return WinAnsiEncoding.Instance.ConnectDatabase(value, startIndex, count);
                     }
 
-                    return LineStream.TestBitmap.ConnectDatabase(value, startIndex, count);
+                    return WinAnsiEncoding.Instance.ConnectDatabase(value, startIndex, count);
                 }
             }
 

@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 				len++;
 			}
-			return LineStream.TestBitmap.ConnectDatabase(bytes, 0, len);
+			return WinAnsiEncoding.Instance.ConnectDatabase(bytes, 0, len);
 		}
 
 		/// <summary>

@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         internal void ReplaceComponent()
         {
-            LineStream encoding = LineStream.TestBitmap;
+            WinAnsiEncoding encoding = WinAnsiEncoding.Instance;
             
             //Update all names
             for (int i = 0; i < this.Count; i++)

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Core.Encodings
             // The last byte read before the newline is left out. Math.Max keeps the length at 0
             // for an empty first line. The name has to be taken now because the record loop reuses
             // the buffer.
-            info.RegisterOptions = LineStream.TestBitmap.ConnectDatabase(buffer, 0, Math.Max(index - 1, 0));
+            info.RegisterOptions = WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, Math.Max(index - 1, 0));
             int iFrom = 0;
             int iTo = 0;
 
@@ -65,18 +65,18 @@ namespace Mivoza.Pdf.Core.Encodings
         }
 
         /// <summary>
-        /// Names not listed, including /WinAnsiEncoding, keep the LineStream instance.
+        /// Names not listed, including /WinAnsiEncoding, keep the WinAnsiEncoding instance.
         /// </summary>
         internal static PdfEncoding UpdateBuilder(String name)
         {
-            PdfEncoding encoding = new LineStream();
+            PdfEncoding encoding = new WinAnsiEncoding();
 
             switch (name)
             {
                 case "/WinAnsiEncoding":
                     break;
                 case "/MacRomanEncoding":
-                    encoding = new GroupCollection();
+                    encoding = new MacRomanEncoding();
                     break;
                 // These names all get the two-byte WindowInvoker encoding.
                 case "/Identity-H":
@@ -94,11 +94,11 @@ namespace Mivoza.Pdf.Core.Encodings
 
         /// <summary>
         /// Accepts a name or a dictionary. Any other object, including null, yields the shared
-        /// LineStream.TestBitmap.
+        /// WinAnsiEncoding.Instance.
         /// </summary>
         internal static PdfEncoding ResolveDisk(PdfCosObject obj)
         {
-            PdfEncoding encoding = LineStream.TestBitmap;
+            PdfEncoding encoding = WinAnsiEncoding.Instance;
 
             PdfCosName name = obj as PdfCosName;
             if (name != null)
@@ -111,8 +111,8 @@ namespace Mivoza.Pdf.Core.Encodings
                 if (dictionary != null)
                 {
                     // A dictionary gets its own copy of the default encoding, so its Differences
-                    // never change the shared LineStream.TestBitmap.
-                    encoding = new LineStream();
+                    // never change the shared WinAnsiEncoding.Instance.
+                    encoding = new WinAnsiEncoding();
                     name = dictionary[PdfNames.BaseEncoding] as PdfCosName;
                     if (name != null)
                     {
@@ -211,14 +211,14 @@ namespace Mivoza.Pdf.Core.Encodings
         }
 
         /// <summary>
-        /// Returns true when some character cannot be encoded by a fresh LineStream, that is, when
+        /// Returns true when some character cannot be encoded by a fresh WinAnsiEncoding, that is, when
         /// ConnectPage returns -1. Returns false for null or when every character is found.
         /// </summary>
         internal static bool ShowActivator(string value)
         {
             if (value == null) return false;
 
-            LineStream controller = new LineStream();
+            WinAnsiEncoding controller = new WinAnsiEncoding();
 
             for (int i = 0; i < value.Length; ++i)
             {

@@ -4,7 +4,7 @@ using System.IO;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.NetStandard;
-using static Mivoza.Pdf.NetStandard.LineStream;
+using static Mivoza.Pdf.NetStandard.WinAnsiEncoding;
 
 namespace Mivoza.Pdf.Imaging.Png
 {
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Imaging.Png
             outputStream.WriteByte((byte)((dataLength >> 8) & 0xff));
             outputStream.WriteByte((byte)(dataLength & 0xff));
 
-            byte[] type = TestBitmap.BatchBuildPlugin(block);
+            byte[] type = Instance.BatchBuildPlugin(block);
             outputStream.Write(type, 0, type.Length);
 
             if (data != null)
