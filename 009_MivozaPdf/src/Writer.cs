@@ -9,13 +9,13 @@ namespace Mivoza.Pdf
     /// written as soon as they are done (PdfPage.Save, SaveImages, SaveGraphics) and numbered from
     /// NextObjectNumber on.
     /// </summary>
-    internal class Writer : DeploymentLayout
+    internal class Writer : SaveContext
     {
         internal Writer(int count, Stream stream, PdfSecurityHandler securityHandler)
             : base(count, stream, securityHandler, false)
         {
             NextObjectNumber = 1;
-            ConnectCondition = new long[1];
+            Offsets = new long[1];
         }
 
         /// <summary>
@@ -29,9 +29,9 @@ namespace Mivoza.Pdf
         /// </summary>
         internal void StartSecondaryRun(long highestNumber)
         {
-            if (ConnectCondition == null || ConnectCondition.Length <= highestNumber)
+            if (Offsets == null || Offsets.Length <= highestNumber)
             {
-                RemoveSolution(highestNumber);
+                ResizeOffsets(highestNumber);
             }
         }
     }

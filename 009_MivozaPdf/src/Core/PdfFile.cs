@@ -844,7 +844,7 @@ namespace Mivoza.Pdf.Core
 		{
 			SaveFileHeader(stream);
 
-			DeploymentLayout documentEditor = BuildPdfFileFromPdfObjects(stream, securityHandler, useObjectStreams);
+			SaveContext documentEditor = BuildPdfFileFromPdfObjects(stream, securityHandler, useObjectStreams);
 
 			long xrefSectionStartReference = 0;
 
@@ -865,7 +865,7 @@ namespace Mivoza.Pdf.Core
 			FileWriter.WriteFileHeader(stream, fileVersion);
 		}
 
-		private DeploymentLayout BuildPdfFileFromPdfObjects(Stream stream, PdfSecurityHandler securityHandler, bool useObjectStreams)
+		private SaveContext BuildPdfFileFromPdfObjects(Stream stream, PdfSecurityHandler securityHandler, bool useObjectStreams)
 		{
 			PdfSecurityHandler securityHandlerLocal = securityHandler;
 			if (securityHandler == null)
@@ -873,10 +873,10 @@ namespace Mivoza.Pdf.Core
 				securityHandlerLocal = new PdfNullSecurityHandler();
 			}
 
-			DeploymentLayout documentEditor = new DeploymentLayout(m_Random.Next(), stream, securityHandlerLocal, false);
+			SaveContext documentEditor = new SaveContext(m_Random.Next(), stream, securityHandlerLocal, false);
 			long referenceHighNumber = 1; // from object 1       
 
-			documentEditor.ReplaceServer = referenceHighNumber;
+			documentEditor.StartReference = referenceHighNumber;
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -898,7 +898,7 @@ namespace Mivoza.Pdf.Core
 
 			// The map covers object numbers StartReference through the highest assigned, plus slot
 			// 0.
-			documentEditor.ConnectCondition = new long[referenceHighNumber - documentEditor.ReplaceServer + 1];
+			documentEditor.Offsets = new long[referenceHighNumber - documentEditor.StartReference + 1];
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -910,12 +910,12 @@ namespace Mivoza.Pdf.Core
 				// The encryption dictionary is always saved with a null handler and the real
 				// handler is restored afterwards. Encrypting it would make it unreadable for the
 				// reader, which needs it to decrypt.
-				securityHandlerLocal = documentEditor.ConnectDatabase;
-				documentEditor.ConnectDatabase = new PdfNullSecurityHandler();
+				securityHandlerLocal = documentEditor.SecurityHandler;
+				documentEditor.SecurityHandler = new PdfNullSecurityHandler();
 
 				m_EncryptDictionary.Save(documentEditor, m_EncryptDictionary.ObjectNumber);
 
-				documentEditor.ConnectDatabase = securityHandlerLocal;
+				documentEditor.SecurityHandler = securityHandlerLocal;
 			}
 
 			if (useObjectStreams)
@@ -942,8 +942,8 @@ namespace Mivoza.Pdf.Core
 
 				// The map grows to cover the object stream numbers reserved by WriteObjectStreams.
 				// Plain streams and object streams are written after this step.
-				documentEditor.RemoveSolution(referenceHighNumber);
-				documentEditor.ReplaceServer = referenceHighNumber;
+				documentEditor.ResizeOffsets(referenceHighNumber);
+				documentEditor.StartReference = referenceHighNumber;
 
 				for(int i = 0; i < streamObjects.Count; i++)
 				{
@@ -966,24 +966,24 @@ namespace Mivoza.Pdf.Core
 			return documentEditor;
 		}
 
-		private long SaveXRefSection(DeploymentLayout documentEditor)
+		private long SaveXRefSection(SaveContext documentEditor)
 		{
-			long xrefSectionStartReference = documentEditor.BatchBuildPlugin.Position;
-			string xrefInitializeLine = string.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", documentEditor.ConnectCondition.Length);
+			long xrefSectionStartReference = documentEditor.Stream.Position;
+			string xrefInitializeLine = string.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", documentEditor.Offsets.Length);
 		
-			FileWriter.WriteString(documentEditor.BatchBuildPlugin, xrefInitializeLine);
-			FileWriter.WriteString(documentEditor.BatchBuildPlugin, "0000000000 65535 f\r\n");
+			FileWriter.WriteString(documentEditor.Stream, xrefInitializeLine);
+			FileWriter.WriteString(documentEditor.Stream, "0000000000 65535 f\r\n");
 
-			for (int i = 1; i < documentEditor.ConnectCondition.Length; i++)
+			for (int i = 1; i < documentEditor.Offsets.Length; i++)
 			{
-				string s = string.Format(CultureInfo.InvariantCulture,"{0:0000000000} 00000 n\r\n", documentEditor.ConnectCondition[i]);
-				FileWriter.WriteString(documentEditor.BatchBuildPlugin, s);
+				string s = string.Format(CultureInfo.InvariantCulture,"{0:0000000000} 00000 n\r\n", documentEditor.Offsets[i]);
+				FileWriter.WriteString(documentEditor.Stream, s);
 			}
 
 			return xrefSectionStartReference; 
 		}
 
-		private void SaveTrailerDictionary(DeploymentLayout documentEditor, long xrefSectionStartReference, long trailerPrev, byte[] trailerSequence, bool useObjectStreams)
+		private void SaveTrailerDictionary(SaveContext documentEditor, long xrefSectionStartReference, long trailerPrev, byte[] trailerSequence, bool useObjectStreams)
 		{
 			string idString = string.Format
 			(
@@ -1000,10 +1000,10 @@ namespace Mivoza.Pdf.Core
 			// stream itself carries Root, Size and ID.
 			if ((trailerPrev >= 0) && !useObjectStreams)
 			{
-				FileWriter.WriteString(documentEditor.BatchBuildPlugin, "trailer\r\n");
+				FileWriter.WriteString(documentEditor.Stream, "trailer\r\n");
 
 				PdfCosDictionary trailerDictionary = new PdfCosDictionary();
-				trailerDictionary[PdfNames.Size] = new PdfCosNumber(documentEditor.ConnectCondition.Length);
+				trailerDictionary[PdfNames.Size] = new PdfCosNumber(documentEditor.Offsets.Length);
 				trailerDictionary[PdfNames.Root] = m_CatalogDictionary;
 				
 				if (m_DocumentInformationDictionary != null)
@@ -1030,7 +1030,7 @@ namespace Mivoza.Pdf.Core
 
 				if (useObjectStreams)
 				{
-					xrefSectionStartReference = documentEditor.BatchBuildPlugin.Position;
+					xrefSectionStartReference = documentEditor.Stream.Position;
 					streamTrailer = CreateObjectStreamsMap(documentEditor, xrefSectionStartReference);
 
 					if (m_EncryptDictionary != null)
@@ -1044,7 +1044,7 @@ namespace Mivoza.Pdf.Core
 				}
 
 				streamTrailer[PdfNames.Root] = m_CatalogDictionary;
-				streamTrailer[PdfNames.Size] = new PdfCosNumber(documentEditor.ConnectCondition.Length);
+				streamTrailer[PdfNames.Size] = new PdfCosNumber(documentEditor.Offsets.Length);
 
 				if (trailerPrev != 0)
 				{
@@ -1054,17 +1054,17 @@ namespace Mivoza.Pdf.Core
 				streamTrailer[PdfNames.ID] = idArray;
 				// The cross-reference stream is written without encryption, and the handler stays
 				// replaced after this.
-				documentEditor.ConnectDatabase = new PdfNullSecurityHandler();
+				documentEditor.SecurityHandler = new PdfNullSecurityHandler();
 
 				streamTrailer.Save(documentEditor, 0);
 			}
 
-			FileWriter.WriteString(documentEditor.BatchBuildPlugin, "\r\nstartxref\r\n");
-			FileWriter.WriteNumbers(documentEditor.BatchBuildPlugin, new double [] {xrefSectionStartReference});
-			FileWriter.WriteString(documentEditor.BatchBuildPlugin, "\r\n%%EOF\r\n");
+			FileWriter.WriteString(documentEditor.Stream, "\r\nstartxref\r\n");
+			FileWriter.WriteNumbers(documentEditor.Stream, new double [] {xrefSectionStartReference});
+			FileWriter.WriteString(documentEditor.Stream, "\r\n%%EOF\r\n");
 		}
 	
-		internal DeploymentLayout CreatePdfDocumentEditor(Stream outputStream, PdfSecurityHandler securityHandler, long startReference)
+		internal SaveContext CreatePdfDocumentEditor(Stream outputStream, PdfSecurityHandler securityHandler, long startReference)
 		{
 			bool enableXref = true;
 
@@ -1089,19 +1089,19 @@ namespace Mivoza.Pdf.Core
 				securityHandlerLocal = new PdfNullSecurityHandler();
 			}
 
-			DeploymentLayout documentEditor = new DeploymentLayout(random.Next(), outputStream, securityHandlerLocal, enableXref);
+			SaveContext documentEditor = new SaveContext(random.Next(), outputStream, securityHandlerLocal, enableXref);
 			// The pages tree is numbered first, so it gets the lowest object number from
 			// startReference.
 			startReference = (m_CatalogDictionary[PdfNames.Pages] as PdfCosDictionaryContainer).AssignIndirectObjectNumber(documentEditor, startReference);
 
-			documentEditor.ReplaceServer = startReference;
+			documentEditor.StartReference = startReference;
 
 			return documentEditor;
 		}
 
-		internal void EndPdfDocumentEditor(DeploymentLayout documentEditor, byte[] trailerSequence)
+		internal void EndPdfDocumentEditor(SaveContext documentEditor, byte[] trailerSequence)
 		{
-			long startReference = documentEditor.ReplaceServer;
+			long startReference = documentEditor.StartReference;
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -1122,7 +1122,7 @@ namespace Mivoza.Pdf.Core
 
 			// The numbers assigned so far end at startReference - 1, so the map is sized to the
 			// last object number.
-			documentEditor.RemoveSolution(startReference - 1);
+			documentEditor.ResizeOffsets(startReference - 1);
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -1131,12 +1131,12 @@ namespace Mivoza.Pdf.Core
 
 			if (m_EncryptDictionary != null)
 			{
-				PdfSecurityHandler securityHandlerLocal = documentEditor.ConnectDatabase;
-				documentEditor.ConnectDatabase = new PdfNullSecurityHandler();
+				PdfSecurityHandler securityHandlerLocal = documentEditor.SecurityHandler;
+				documentEditor.SecurityHandler = new PdfNullSecurityHandler();
 
 				m_EncryptDictionary.Save(documentEditor, m_EncryptDictionary.ObjectNumber);
 
-				documentEditor.ConnectDatabase = securityHandlerLocal;
+				documentEditor.SecurityHandler = securityHandlerLocal;
 			}
 
 			foreach (KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
@@ -1146,7 +1146,7 @@ namespace Mivoza.Pdf.Core
 
 			long xrefSectionStartReference = 0;
 
-			if (documentEditor.TestBitmap)
+			if (documentEditor.Incremental)
 			{
 				xrefSectionStartReference = SaveIncrementalXRefSection(documentEditor, m_OriginalTrailerReference < 0);
 			}
@@ -1165,14 +1165,14 @@ namespace Mivoza.Pdf.Core
 			stream.Seek(0, SeekOrigin.End);
 			stream.WriteByte(0x0A);
 
-			DeploymentLayout documentEditor = CreatePdfDocumentRevisionEditor(stream, securityHandler, startReference);
+			SaveContext documentEditor = CreatePdfDocumentRevisionEditor(stream, securityHandler, startReference);
 
 			long xrefSectionStartReference = SaveIncrementalXRefSection(documentEditor, (m_OriginalTrailerReference < 0));
 
 			SaveTrailerDictionary(documentEditor, xrefSectionStartReference, m_OriginalTrailerReference, trailerSequence, false);
 		}
 
-		private DeploymentLayout CreatePdfDocumentRevisionEditor(Stream stream, PdfSecurityHandler securityHandler, long reference)
+		private SaveContext CreatePdfDocumentRevisionEditor(Stream stream, PdfSecurityHandler securityHandler, long reference)
 		{
 			Random random = new Random();
 
@@ -1182,9 +1182,9 @@ namespace Mivoza.Pdf.Core
 				securityHandlerLocal = new PdfNullSecurityHandler();
 			}
 
-			DeploymentLayout documentEditor = new DeploymentLayout(random.Next(), stream, securityHandlerLocal, true);
+			SaveContext documentEditor = new SaveContext(random.Next(), stream, securityHandlerLocal, true);
 			
-			documentEditor.ReplaceServer = reference;
+			documentEditor.StartReference = reference;
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -1198,7 +1198,7 @@ namespace Mivoza.Pdf.Core
 				reference = indirectObject.AssignObjectNumber(documentEditor, reference);
 			}
 
-			documentEditor.ReplaceServer = reference;
+			documentEditor.StartReference = reference;
 
 			// A stored trailer offset that is negative means the source used a cross-reference
 			// stream. One extra slot is reserved for that stream in the new revision.
@@ -1208,7 +1208,7 @@ namespace Mivoza.Pdf.Core
 			}
 
 			// The map is sized by object number, so index 0 stays unused.
-			documentEditor.ConnectCondition = new long[reference];
+			documentEditor.Offsets = new long[reference];
 
 			if (m_DocumentInformationDictionary != null)
 			{
@@ -1227,35 +1227,35 @@ namespace Mivoza.Pdf.Core
 		/// Writes one subsection per run of nonzero offsets. When useXRefStream is true, nothing is
 		/// written here, and the trailer path builds a cross-reference stream instead.
 		/// </summary>
-		private long SaveIncrementalXRefSection(DeploymentLayout documentEditor, bool useXRefStream)
+		private long SaveIncrementalXRefSection(SaveContext documentEditor, bool useXRefStream)
 		{
-			long xrefSectionStartReference = documentEditor.BatchBuildPlugin.Position;
+			long xrefSectionStartReference = documentEditor.Stream.Position;
 
 			if (!useXRefStream)
 			{
-				FileWriter.WriteString(documentEditor.BatchBuildPlugin, "xref\n");
+				FileWriter.WriteString(documentEditor.Stream, "xref\n");
 
 				int i = 1;
-				while (i < documentEditor.ConnectCondition.Length)
+				while (i < documentEditor.Offsets.Length)
 				{
-					if (documentEditor.ConnectCondition[i] != 0)
+					if (documentEditor.Offsets[i] != 0)
 					{
 						int n = 0;
 						int j = i;
-						while ((j < documentEditor.ConnectCondition.Length) && documentEditor.ConnectCondition[j] != 0)
+						while ((j < documentEditor.Offsets.Length) && documentEditor.Offsets[j] != 0)
 						{
 							n++;
 							j++;
 						}
 
 						string s = string.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, n);
-						FileWriter.WriteString(documentEditor.BatchBuildPlugin, s);
+						FileWriter.WriteString(documentEditor.Stream, s);
 
 						j = i;
 						while (j < (i + n))
 						{
-							s = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", documentEditor.ConnectCondition[j]);
-							FileWriter.WriteString(documentEditor.BatchBuildPlugin, s);
+							s = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", documentEditor.Offsets[j]);
+							FileWriter.WriteString(documentEditor.Stream, s);
 							j++;
 						}
 						// This skips the run. The i++ below also passes the zero entry that ended
@@ -1267,9 +1267,9 @@ namespace Mivoza.Pdf.Core
 
 				// If no subsection was written (only "xref\n", 5 bytes), an empty "0 0" subsection
 				// is added so the section is not left bare.
-				if ((documentEditor.BatchBuildPlugin.Position - xrefSectionStartReference) <= 5)
+				if ((documentEditor.Stream.Position - xrefSectionStartReference) <= 5)
 				{
-					FileWriter.WriteString(documentEditor.BatchBuildPlugin, "0 0\n");
+					FileWriter.WriteString(documentEditor.Stream, "0 0\n");
 				}
 			}
 
@@ -1292,15 +1292,15 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		private PdfCosStream CreateObjectStreamsMap(DeploymentLayout documentEditor, long xrefStreamReference)
+		private PdfCosStream CreateObjectStreamsMap(SaveContext documentEditor, long xrefStreamReference)
 		{
 			// The last map slot is kept for the cross-reference stream itself and holds its own
 			// byte offset. Its width also fixes how many bytes each offset field needs.
-			documentEditor.ConnectCondition[documentEditor.ConnectCondition.Length - 1] = xrefStreamReference;
+			documentEditor.Offsets[documentEditor.Offsets.Length - 1] = xrefStreamReference;
 
 			// The field width is the number of bytes needed for this largest value. For example,
 			// offset 70000 (0x11170) needs 3 bytes. An offset of 0 would give a width of 0.
-			long limit = documentEditor.ConnectCondition[documentEditor.ConnectCondition.Length - 1];
+			long limit = documentEditor.Offsets[documentEditor.Offsets.Length - 1];
 			int blocks = 0;
 			while (limit > 0)
 			{
@@ -1324,12 +1324,12 @@ namespace Mivoza.Pdf.Core
 			byte type = 0;
 			byte entryByte;
 
-			for(int i = 1; i < documentEditor.ConnectCondition.Length; i++)
+			for(int i = 1; i < documentEditor.Offsets.Length; i++)
 			{
 				type = 1;
 				entryByte = 0;
 
-				long address = documentEditor.ConnectCondition[i];
+				long address = documentEditor.Offsets[i];
 				// A negative address marks an object inside an object stream. The low byte is its
 				// index, and the remaining bits are the number of the containing stream.
 				if (address < 0)
@@ -1349,7 +1349,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosStream objectStream = new PdfCosStream();
 
-			documentEditor.ReplaceServer = objectStream.AssignIndirectObjectNumber(documentEditor, documentEditor.ReplaceServer);
+			documentEditor.StartReference = objectStream.AssignIndirectObjectNumber(documentEditor, documentEditor.StartReference);
 
 			objectStream.InternalStream = FlateEncoder.Encode(streamData);
 			objectStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -1359,7 +1359,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosArray indexArray = new PdfCosArray();
 			indexArray.Add(new PdfCosNumber(0));
-			indexArray.Add(new PdfCosNumber(documentEditor.ConnectCondition.Length));
+			indexArray.Add(new PdfCosNumber(documentEditor.Offsets.Length));
 			objectStream[PdfNames.Index] = indexArray;
 
 			if (m_DocumentInformationDictionary != null)
@@ -1370,11 +1370,11 @@ namespace Mivoza.Pdf.Core
 			return objectStream;
 		}
 
-		private PdfCosStream CreateRefStreamsMap(DeploymentLayout documentEditor)
+		private PdfCosStream CreateRefStreamsMap(SaveContext documentEditor)
 		{
 			// The width is taken from the second-last map entry, so that slot is assumed to hold
 			// the largest offset in this map.
-			long limit = documentEditor.ConnectCondition[documentEditor.ConnectCondition.Length - 2];
+			long limit = documentEditor.Offsets[documentEditor.Offsets.Length - 2];
 			int blocks = 0;
 			while (limit > 0)
 			{
@@ -1390,13 +1390,13 @@ namespace Mivoza.Pdf.Core
 			int i = 1;
 			// Only runs of nonzero map entries are listed. Each run becomes an "i n" pair in
 			// Index, so objects that are not written leave gaps instead of entries.
-			while (i < documentEditor.ConnectCondition.Length)
+			while (i < documentEditor.Offsets.Length)
 			{
-				if (documentEditor.ConnectCondition[i] != 0)
+				if (documentEditor.Offsets[i] != 0)
 				{
 					int n = 0;
 					int j = i;
-					while ((j < documentEditor.ConnectCondition.Length) && documentEditor.ConnectCondition[j] != 0)
+					while ((j < documentEditor.Offsets.Length) && documentEditor.Offsets[j] != 0)
 					{
 						n++;
 						j++;
@@ -1410,7 +1410,7 @@ namespace Mivoza.Pdf.Core
 					{
 						streamData.WriteByte(1);
 
-						long address = documentEditor.ConnectCondition[j];
+						long address = documentEditor.Offsets[j];
 						AssignByteSequence(address, sequence);
 						streamData.Write(sequence, 0, blocks);
 
@@ -1425,7 +1425,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfCosStream refStream = new PdfCosStream();
 
-			documentEditor.ReplaceServer = refStream.AssignIndirectObjectNumber(documentEditor, documentEditor.ReplaceServer);
+			documentEditor.StartReference = refStream.AssignIndirectObjectNumber(documentEditor, documentEditor.StartReference);
 
 			refStream.InternalStream = FlateEncoder.Encode(streamData);
 			refStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -1442,13 +1442,13 @@ namespace Mivoza.Pdf.Core
 			return refStream;
 		}
 
-		private List<PdfCosStream> WriteObjectStreams(DeploymentLayout documentEditor, List<BitmapDesigner> designators, ref long startReference)
+		private List<PdfCosStream> WriteObjectStreams(SaveContext documentEditor, List<BitmapDesigner> designators, ref long startReference)
 		{
 			List<PdfCosStream> objectStreams = new List<PdfCosStream>();
 
 			int index = 0;
 			PdfBlockStream objectsStreamData = new PdfBlockStream();
-			DeploymentLayout tempDocumentEditor = new DeploymentLayout(m_Random.Next(), objectsStreamData, new PdfNullSecurityHandler(), false);
+			SaveContext tempDocumentEditor = new SaveContext(m_Random.Next(), objectsStreamData, new PdfNullSecurityHandler(), false);
 
 			StringBuilder packObjects = new StringBuilder();
 
@@ -1464,7 +1464,7 @@ namespace Mivoza.Pdf.Core
 				// + index within that stream. For example, stream 12 with index 3 gives
 				// -(12*256+3) = -3075. CreateObjectStreamsMap splits this back into a type 2
 				// entry.
-				documentEditor.ConnectCondition[designators[i].Number] = -((startReference << 8) + index);
+				documentEditor.Offsets[designators[i].Number] = -((startReference << 8) + index);
 				index++;
 
 				// The index is kept to one byte because the cross-reference stream writes it as a

@@ -109,9 +109,9 @@ namespace Mivoza.Pdf.Graphics
         /// Called when the image is written; length is cast to int, so data over int.MaxValue bytes
         /// does not fit.
         /// </summary>
-        private void OnStreamWrite(Stream output, DeploymentLayout layout, long length)
+        private void OnStreamWrite(Stream output, SaveContext layout, long length)
         {
-            layout.ConnectDatabase.OrderStore(output, layout.BatchBuildPlugin, (int)length, 0);
+            layout.SecurityHandler.OrderStore(output, layout.Stream, (int)length, 0);
         }
     }
 }

@@ -40,9 +40,9 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The held value is never written; the PDF null keyword is always emitted.
         /// </summary>
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "null");
+            PdfTokenWriter.WriteString(saveContext.Stream, "null");
         }
     }
 }

@@ -3,7 +3,7 @@ using System.IO;
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Unlike IWritableObject.Write, the save context here is typed DeploymentLayout.
+    /// Unlike IWritableObject.Write, the save context here is typed SaveContext.
     /// </summary>
-    internal delegate void ObjectStreamWriteHandler(Stream sourceStream, DeploymentLayout saveContext, long objectNumber);
+    internal delegate void ObjectStreamWriteHandler(Stream sourceStream, SaveContext saveContext, long objectNumber);
 }

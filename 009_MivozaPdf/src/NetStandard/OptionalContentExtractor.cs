@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
         /// layer starts or ends partway through one.
         /// </summary>
         private bool _textBlock;
-        private DeploymentLayout _objectWriter;
+        private SaveContext _objectWriter;
         private PdfBlockStream _contentBuffer;
         private PdfCosDictionary _optionalContentPageResources;
         private PdfCosDictionary _xObjects;
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.NetStandard
             _contentBuffer = new PdfBlockStream();
             // Every operand and inline image dictionary is saved through this writer, so it has to
             // target the same buffer the operators go to.
-            _objectWriter = new DeploymentLayout(0, _contentBuffer, new ImageStack(), false);
+            _objectWriter = new SaveContext(0, _contentBuffer, new ImageStack(), false);
             _ocgContentLevel = 0;
             _textBlock = false;
             _xObjects = new PdfCosDictionary();

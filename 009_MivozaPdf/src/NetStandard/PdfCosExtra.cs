@@ -82,14 +82,14 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal long ChangeForm(DeploymentLayout saveContext, long objectNumber)
+        internal long ChangeForm(SaveContext saveContext, long objectNumber)
         {
             // A number is taken once per save context. The first call with 5 assigns 5 and returns
             // 6. A later call in the same context returns its argument unchanged, so the result is
             // always the next free number.
-            if (saveContext.OrderCondition != sessionHeader)
+            if (saveContext.ContextId != sessionHeader)
             {
-                sessionHeader = saveContext.OrderCondition;
+                sessionHeader = saveContext.ContextId;
                 m_objectNumber = objectNumber;
                 objectNumber++;
             }
@@ -102,26 +102,26 @@ namespace Mivoza.Pdf.NetStandard
         [EditorBrowsable(EditorBrowsableState.Never)]
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return ChangeForm(saveContext as DeploymentLayout, objectNumber);
+            return ChangeForm(saveContext as SaveContext, objectNumber);
         }
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
             // This guard is kept separate from sessionHeader, so numbering and writing each happen
             // at most once per context.
-            if (saveContext.OrderCondition != nameCollection)
+            if (saveContext.ContextId != nameCollection)
             {
-                nameCollection = saveContext.OrderCondition;
+                nameCollection = saveContext.ContextId;
 
                 // The offset is recorded before the header is written, so the entry points at the
                 // start of the object. The header always carries generation 0.
-                saveContext.ConnectCondition[m_objectNumber] = saveContext.BatchBuildPlugin.Position;
-                PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, new long[] { m_objectNumber });
-                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
+                saveContext.Offsets[m_objectNumber] = saveContext.Stream.Position;
+                PdfTokenWriter.WriteInteger(saveContext.Stream, new long[] { m_objectNumber });
+                PdfTokenWriter.WriteString(saveContext.Stream, "0 obj\n");
 
                 UncheckNode.Save(saveContext, m_objectNumber);
 
-                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\n");
+                PdfTokenWriter.WriteString(saveContext.Stream, "\nendobj\n");
             }
         }
 
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.NetStandard
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void Write(object saveContext, long objectNumber)
         {
-            Save(saveContext as DeploymentLayout, objectNumber);
+            Save(saveContext as SaveContext, objectNumber);
         }
     }
 
@@ -186,25 +186,25 @@ namespace Mivoza.Pdf.NetStandard
                 base.ToString());
         }
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
-            if (CleanRegistry || !saveContext.TestBitmap)
+            if (CleanRegistry || !saveContext.Incremental)
             {
                 // Writes at most once per save context.
-                if (saveContext.OrderCondition != saveContextID)
+                if (saveContext.ContextId != saveContextID)
                 {
-                    saveContextID = saveContext.OrderCondition;
+                    saveContextID = saveContext.ContextId;
 
-                    saveContext.ConnectCondition[DisconnectPage] = saveContext.BatchBuildPlugin.Position;
-                    PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, new long[] { DisconnectPage });
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
+                    saveContext.Offsets[DisconnectPage] = saveContext.Stream.Position;
+                    PdfTokenWriter.WriteInteger(saveContext.Stream, new long[] { DisconnectPage });
+                    PdfTokenWriter.WriteString(saveContext.Stream, "0 obj\n");
 
                     SearchDockingPane(saveContext, DisconnectPage);
 
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nstream\n");
+                    PdfTokenWriter.WriteString(saveContext.Stream, "\nstream\n");
                     // Measuring starts after "\nstream\n", so Length counts only data bytes. For
                     // example, beginning 1000 and end 1250 give 250.
-                    long beginning = saveContext.BatchBuildPlugin.Position;
+                    long beginning = saveContext.Stream.Position;
 
                     // Without a writer no data is written and Length becomes 0.
                     if (rootCancel != null)
@@ -213,10 +213,10 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     // The end is taken before the closing keywords, so they stay out of Length.
-                    long end = saveContext.BatchBuildPlugin.Position;
+                    long end = saveContext.Stream.Position;
 
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendstream");
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\n");
+                    PdfTokenWriter.WriteString(saveContext.Stream, "\nendstream");
+                    PdfTokenWriter.WriteString(saveContext.Stream, "\nendobj\n");
 
                     ((this[PdfNames.Length] as StreamInfo).UncheckNode as PdfCosNumber).Value = end - beginning;
 

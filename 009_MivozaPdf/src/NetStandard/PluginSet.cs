@@ -56,12 +56,12 @@ namespace Mivoza.Pdf.NetStandard
             return (string.Format(CultureInfo.InvariantCulture, "{0} {1} R", referencedNumber, referencedGeneration));
         }
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
             // Writes the two numbers before the R keyword, matching the "num gen R" form of
             // ConnectEditor.
-            PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, new long[] { referencedNumber, referencedGeneration });
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "R");
+            PdfTokenWriter.WriteInteger(saveContext.Stream, new long[] { referencedNumber, referencedGeneration });
+            PdfTokenWriter.WriteString(saveContext.Stream, "R");
         }
 
         /// <summary>

@@ -754,7 +754,7 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-		private void WriteImageData(Stream stream, DeploymentLayout pointers, long position)
+		private void WriteImageData(Stream stream, SaveContext pointers, long position)
 		{
             this.ReadStripOffsetsAndCounts();
 
@@ -772,7 +772,7 @@ namespace Mivoza.Pdf.NetStandard
 			switch(this.compression)
 			{
 				case TiffCompression.None:
-					pointers.ConnectDatabase.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
@@ -793,13 +793,13 @@ namespace Mivoza.Pdf.NetStandard
 								output.Position = 0;
 
                                 compressor.RemoveSolution(colorBuffer, 0, colorLength);
-								pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
                                 compressor.RemoveSolution(readBuffer, 0, readLength);
-								pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
@@ -808,8 +808,8 @@ namespace Mivoza.Pdf.NetStandard
 					output.Position = 0;
 					compressor.ReplaceEditor();
 					compressor.CloneDevice();
-					pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
-					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
+					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
 
 				case TiffCompression.AdobeDeflate:
@@ -818,7 +818,7 @@ namespace Mivoza.Pdf.NetStandard
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
 					PcitureSettings decompressor = new PcitureSettings(inflated, ActivityManager.variableMap, ClientStack.activeWrapper);
-					pointers.ConnectDatabase.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
@@ -848,14 +848,14 @@ namespace Mivoza.Pdf.NetStandard
 								output.Position = 0;
 
                                 compressor.RemoveSolution(colorBuffer, 0, colorLength);
-								pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
 
                                 compressor.RemoveSolution(unpacked, 0, (int)unpackedLength);
-								pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
@@ -885,22 +885,22 @@ namespace Mivoza.Pdf.NetStandard
 								output.Position = 0;
 
                                 compressor.RemoveSolution(colorBuffer, 0, colorLength);
-								pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
 
                                 compressor.RemoveSolution(unpacked, 0, (int)unpackedLength);
-								pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 						}
 					}
 					output.Position = 0;
 					compressor.ReplaceEditor();
 					compressor.CloneDevice();
-					pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
-					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
+					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
 
 				case TiffCompression.Lzw:
@@ -930,7 +930,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					int byteWidth = this.Width;
-					pointers.ConnectDatabase.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.GenerateContext((int)position, 0);
 
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
@@ -987,13 +987,13 @@ namespace Mivoza.Pdf.NetStandard
 								}
 								output.Position = 0;
                                 compressor.RemoveSolution(colorBuffer, 0, colorLength);
-								pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
                                 compressor.RemoveSolution(unpacked, 0, (int)unpackedLength);
-								pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
@@ -1002,14 +1002,14 @@ namespace Mivoza.Pdf.NetStandard
 					output.Position = 0;
 					compressor.ReplaceEditor();
 					compressor.CloneDevice();
-					pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
-					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
+					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
 			}
 		}
 
 		/// <summary />
-        private void WriteAlphaData(Stream stream, DeploymentLayout pointers, long position)
+        private void WriteAlphaData(Stream stream, SaveContext pointers, long position)
 		{
             if (this.stripOffsets == null)
             {
@@ -1030,7 +1030,7 @@ namespace Mivoza.Pdf.NetStandard
 			switch(this.compression)
 			{
 				case TiffCompression.None:
-					pointers.ConnectDatabase.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
@@ -1047,15 +1047,15 @@ namespace Mivoza.Pdf.NetStandard
 
 							output.Position = 0;
                             compressor.RemoveSolution(alphaBuffer, 0, alphaLength);
-							pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 					}
 					output.Position = 0;
 					compressor.ReplaceEditor();
 					compressor.CloneDevice();
-					pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
-					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
+					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
 
 				case TiffCompression.AdobeDeflate:
@@ -1064,7 +1064,7 @@ namespace Mivoza.Pdf.NetStandard
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
 					PcitureSettings decompressor = new PcitureSettings(inflated, ActivityManager.variableMap, ClientStack.activeWrapper);
-					pointers.ConnectDatabase.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)stripOffsets[strip], SeekOrigin.Begin);
@@ -1087,7 +1087,7 @@ namespace Mivoza.Pdf.NetStandard
 
 							output.Position = 0;
                             compressor.RemoveSolution(alphaBuffer, 0, alphaLength);
-							pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 
@@ -1109,15 +1109,15 @@ namespace Mivoza.Pdf.NetStandard
 
 							output.Position = 0;
                             compressor.RemoveSolution(alphaBuffer, 0, alphaLength);
-							pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 						}
 					}
 
 					output.Position = 0;
 					compressor.ReplaceEditor();
 					compressor.CloneDevice();
-					pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
-					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
+					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
 
 				case TiffCompression.Lzw:
@@ -1134,7 +1134,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					int byteWidth = this.Width;
-					pointers.ConnectDatabase.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.GenerateContext((int)position, 0);
 
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
@@ -1185,15 +1185,15 @@ namespace Mivoza.Pdf.NetStandard
 
 							output.Position = 0;
                             compressor.RemoveSolution(alphaBuffer, 0, alphaLength);
-							pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
+							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 					}
 					output.Position = 0;
 					compressor.ReplaceEditor();
 					compressor.CloneDevice();
-					pointers.ConnectDatabase.InsertStub(outputBuffer, 0, (int)output.Position, pointers.BatchBuildPlugin);
-					pointers.ConnectDatabase.UncheckCommand(pointers.BatchBuildPlugin);
+					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
 			}
 		}

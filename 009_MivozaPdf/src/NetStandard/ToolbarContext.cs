@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Implementation
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
 
             // When a signature is set, /Contents is rebuilt on every save from a zero-filled buffer
@@ -104,12 +104,12 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             //record the offset of this object.
-            saveContext.ConnectCondition[this.DisconnectPage] = saveContext.BatchBuildPlugin.Position;
+            saveContext.Offsets[this.DisconnectPage] = saveContext.Stream.Position;
 
-            PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, DisconnectPage);
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
+            PdfTokenWriter.WriteInteger(saveContext.Stream, DisconnectPage);
+            PdfTokenWriter.WriteString(saveContext.Stream, "0 obj\n");
 
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "<<\n");
+            PdfTokenWriter.WriteString(saveContext.Stream, "<<\n");
 
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in Items)
             {
@@ -117,38 +117,38 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (container != null)
                 {
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, entry.Key.Value + " ");
-                    PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, container.DisconnectPage);
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 R\n");
+                    PdfTokenWriter.WriteString(saveContext.Stream, entry.Key.Value + " ");
+                    PdfTokenWriter.WriteInteger(saveContext.Stream, container.DisconnectPage);
+                    PdfTokenWriter.WriteString(saveContext.Stream, "0 R\n");
                     continue;
                 }
 
-                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, entry.Key.Value + " ");
+                PdfTokenWriter.WriteString(saveContext.Stream, entry.Key.Value + " ");
 
                 if (entry.Key.Equals(PdfNames.ByteRange))
                 {
                     // This is the position where the /ByteRange value starts, recorded before the
                     // value is written.
-                    m_byteRange = saveContext.BatchBuildPlugin.Position;
+                    m_byteRange = saveContext.Stream.Position;
                 }
 
                 if (entry.Key.Equals(PdfNames.Contents))
                 {
                     // The start and end of /Contents are recorded around the write. Together they
                     // mark the gap that the byte range excludes.
-                    m_contents = saveContext.BatchBuildPlugin.Position;
+                    m_contents = saveContext.Stream.Position;
                 }
 
                 entry.Value.Save(saveContext, objectNumber);
 
                 if (entry.Key.Equals(PdfNames.Contents))
                 {
-                    m_fileLenght = saveContext.BatchBuildPlugin.Position;
+                    m_fileLenght = saveContext.Stream.Position;
                 }
             }
 
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, ">>");
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\r\n");
+            PdfTokenWriter.WriteString(saveContext.Stream, ">>");
+            PdfTokenWriter.WriteString(saveContext.Stream, "\nendobj\r\n");
         }
 
         #endregion Implementation

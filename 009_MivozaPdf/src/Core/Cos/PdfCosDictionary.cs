@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         #region IPdfCosObject Members
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
             SaveDictionary(saveContext, objectNumber);
         }
@@ -566,36 +566,36 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         /// <param name="saveContext"></param>
         /// <param name="objectNumber">object where the dictionary will be saved.</param>
-        internal void SaveDictionary(DeploymentLayout saveContext, long objectNumber)
+        internal void SaveDictionary(SaveContext saveContext, long objectNumber)
         {
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "<<");
+            PdfTokenWriter.WriteString(saveContext.Stream, "<<");
 
             //itrates through the dictionary keys and values
             OpenPath(saveContext, objectNumber);
 
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, ">>");
+            PdfTokenWriter.WriteString(saveContext.Stream, ">>");
         }
 
 
 
         // Name under which stream objects write their dictionary.
-        internal void SearchDockingPane(DeploymentLayout saveContext, long objectNumber) { SaveDictionary(saveContext, objectNumber); }
+        internal void SearchDockingPane(SaveContext saveContext, long objectNumber) { SaveDictionary(saveContext, objectNumber); }
 
 
 
         /// <summary>
         /// Writes the dictionary pair to the output stream, keys are written as they are (after normalization) and do not get indirect references.
         /// </summary>
-        internal void OpenPath(DeploymentLayout saveContext, long objectNumber)
+        internal void OpenPath(SaveContext saveContext, long objectNumber)
         {
             //itrates through the dictionary keys and values.
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in items)
             {
                 //normalize key string: ensure special chars are normalized.
-                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, AspectResolver.ReplaceComponent(entry.Key.Value, true));
+                PdfTokenWriter.WriteString(saveContext.Stream, AspectResolver.ReplaceComponent(entry.Key.Value, true));
 
                 //key and value are prefixed by a blank space char (0x20)
-                saveContext.BatchBuildPlugin.WriteByte((byte)' ');
+                saveContext.Stream.WriteByte((byte)' ');
 
                 // Values that implement BitmapDesigner are written as references ("n 0 R") instead
                 // of inline, and only their Number is used.
@@ -605,10 +605,10 @@ namespace Mivoza.Pdf.Core.Cos
                 if (bitmapDesigner != null)
                 {
                     //save the indirect reference
-                    PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, bitmapDesigner.Number);
+                    PdfTokenWriter.WriteInteger(saveContext.Stream, bitmapDesigner.Number);
                     // The value is preceded by a space only. After "0 R" there is no separator
                     // before the next key, unlike inline values.
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 R");
+                    PdfTokenWriter.WriteString(saveContext.Stream, "0 R");
                     continue;
                 }
 
@@ -744,15 +744,15 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="saveContext"></param>
         /// <param name="objectNumber">Current assigned objectnumber, see notes below.</param>
         /// <returns>Returns new objectnumber, container objectnumber is incremented on PdfCosDictionaryContainer only. Other BitmapDesigner objects wont change objectNumber</returns>
-        internal virtual long ChangeForm(DeploymentLayout saveContext, long objectNumber)
+        internal virtual long ChangeForm(SaveContext saveContext, long objectNumber)
         {
-            // A number is assigned once per OrderCondition value, so the same container reached
+            // A number is assigned once per ContextId value, so the same container reached
             // several times keeps one number during a pass.
-            if (saveContext.OrderCondition != setObjectNumberContextID)
+            if (saveContext.ContextId != setObjectNumberContextID)
             {
-                this.setObjectNumberContextID = saveContext.OrderCondition;
+                this.setObjectNumberContextID = saveContext.ContextId;
 
-                if (!saveContext.TestBitmap)
+                if (!saveContext.Incremental)
                 {
                     //grant a new objectnumber
                     this.m_object = objectNumber;
@@ -778,8 +778,8 @@ namespace Mivoza.Pdf.Core.Cos
         }
 
         // Names under which the writer numbers and saves the container.
-        internal long AssignIndirectObjectNumber(DeploymentLayout saveContext, long objectNumber) { return ChangeForm(saveContext, objectNumber); }
-        internal long AssignStreamObjectNumber(DeploymentLayout saveContext, long objectNumber) { return ChangeForm(saveContext, objectNumber); }
+        internal long AssignIndirectObjectNumber(SaveContext saveContext, long objectNumber) { return ChangeForm(saveContext, objectNumber); }
+        internal long AssignStreamObjectNumber(SaveContext saveContext, long objectNumber) { return ChangeForm(saveContext, objectNumber); }
         internal long ObjectNumber { get { return m_object; } }
         internal long ReferenceNumber { get { return m_object; } }
 
@@ -796,42 +796,42 @@ namespace Mivoza.Pdf.Core.Cos
         [EditorBrowsable(EditorBrowsableState.Never)]
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return this.ChangeForm(saveContext as DeploymentLayout, objectNumber);
+            return this.ChangeForm(saveContext as SaveContext, objectNumber);
         }
 
 
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
             //if this container object already exist body do not save it again.
-            if (!this.CleanRegistry && saveContext.TestBitmap)
+            if (!this.CleanRegistry && saveContext.Incremental)
             {
                 return;
             }
 
-            // A container is written at most once per OrderCondition value, even if it is
+            // A container is written at most once per ContextId value, even if it is
             // referenced from several places.
-            if (saveContext.OrderCondition != saveContextID)
+            if (saveContext.ContextId != saveContextID)
             {
-                saveContextID = saveContext.OrderCondition;
+                saveContextID = saveContext.ContextId;
 
                 //asign the offset of this object in the document body.
-                saveContext.ConnectCondition[this.m_object] = saveContext.BatchBuildPlugin.Position;
+                saveContext.Offsets[this.m_object] = saveContext.Stream.Position;
 
-                PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, m_object);
-                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
+                PdfTokenWriter.WriteInteger(saveContext.Stream, m_object);
+                PdfTokenWriter.WriteString(saveContext.Stream, "0 obj\n");
 
                 // The contents are written with this container's own number, which the string
                 // transform uses as its key.
                 base.Save(saveContext, m_object);
 
-                PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\r\n");
+                PdfTokenWriter.WriteString(saveContext.Stream, "\nendobj\r\n");
             }
         }
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void Write(object saveContext, long objectNumber)
         {
-            this.Save(saveContext as DeploymentLayout, objectNumber);
+            this.Save(saveContext as SaveContext, objectNumber);
         }
 
         #endregion BitmapDesigner members

@@ -47,10 +47,10 @@ namespace Mivoza.Pdf.Core.Cos
             return name;
         }
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
 			// The name is passed through ReplaceComponent before writing rather than written raw.
-			PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, AspectResolver.ReplaceComponent(name, true));
+			PdfTokenWriter.WriteString(saveContext.Stream, AspectResolver.ReplaceComponent(name, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -34,9 +34,9 @@ namespace Mivoza.Pdf.Core.Cos
             return "null";
         }
 
-        internal override void Save(Mivoza.Pdf.NetStandard.DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(Mivoza.Pdf.NetStandard.SaveContext saveContext, long objectNumber)
         {
-			Mivoza.Pdf.NetStandard.PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, ToString());
+			Mivoza.Pdf.NetStandard.PdfTokenWriter.WriteString(saveContext.Stream, ToString());
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -39,9 +39,9 @@ namespace Mivoza.Pdf.Core.Cos
             return number.ToString("0.#########", CultureInfo.InvariantCulture);
         }
 
-        internal override void Save(Mivoza.Pdf.NetStandard.DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(Mivoza.Pdf.NetStandard.SaveContext saveContext, long objectNumber)
         {
-			Mivoza.Pdf.NetStandard.PdfTokenWriter.WriteNumbers(saveContext.BatchBuildPlugin, new double[] { number });
+			Mivoza.Pdf.NetStandard.PdfTokenWriter.WriteNumbers(saveContext.Stream, new double[] { number });
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

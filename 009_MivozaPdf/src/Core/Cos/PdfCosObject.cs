@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Core.Cos
             get { return messageHandle; }
         }
 
-        internal virtual void Save(DeploymentLayout saveContext, long objectNumber)
+        internal virtual void Save(SaveContext saveContext, long objectNumber)
         {
         }
 

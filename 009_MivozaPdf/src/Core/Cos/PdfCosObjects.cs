@@ -470,9 +470,9 @@ namespace Mivoza.Pdf.Core.Cos
         /// Containers are written as indirect references, for example "12 0 R ", with generation 0
         /// always. Any other element is written inline. Each item is followed by a space.
         /// </summary>
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "[");
+            PdfTokenWriter.WriteString(saveContext.Stream, "[");
 
             for (int i = 0; i < m_containerItems.Count; i++)
             {
@@ -482,17 +482,17 @@ namespace Mivoza.Pdf.Core.Cos
                 {
                     // Uses the number assigned during numbering (DisconnectPage). It must be set
                     // before Save, otherwise the reference points at object 0.
-                    PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, container.DisconnectPage);
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 R ");
+                    PdfTokenWriter.WriteInteger(saveContext.Stream, container.DisconnectPage);
+                    PdfTokenWriter.WriteString(saveContext.Stream, "0 R ");
                 }
                 else
                 {
                     m_containerItems[i].Save(saveContext, objectNumber);
-                    PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, " ");
+                    PdfTokenWriter.WriteString(saveContext.Stream, " ");
                 }
             }
 
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "]");
+            PdfTokenWriter.WriteString(saveContext.Stream, "]");
         }
 
 
@@ -649,7 +649,7 @@ namespace Mivoza.Pdf.Core.Cos
 
 
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
             string digits = "0123456789ABCDEF";
 
@@ -657,14 +657,14 @@ namespace Mivoza.Pdf.Core.Cos
             // The bytes are passed through the save context's transform, keyed by the owning
             // object number and generation 0, before hex encoding. The result may differ from
             // m_value.
-            byte[] encryptedStringCopy = saveContext.ConnectDatabase.DisconnectDrive(m_value, (int)objectNumber, 0);
+            byte[] encryptedStringCopy = saveContext.SecurityHandler.DisconnectDrive(m_value, (int)objectNumber, 0);
 
-            saveContext.BatchBuildPlugin.WriteByte((byte)'<');
+            saveContext.Stream.WriteByte((byte)'<');
 
             // this string was empty
             if (encryptedStringCopy == null)
             {
-                saveContext.BatchBuildPlugin.WriteByte((byte)'>');
+                saveContext.Stream.WriteByte((byte)'>');
                 return;
             }
 
@@ -672,12 +672,12 @@ namespace Mivoza.Pdf.Core.Cos
             for (int i = 0; i < encryptedStringCopy.Length; i++)
             {
                 shiftedByte = (encryptedStringCopy[i] >> 4) & 0xF; // extract the 4 most significan bits.
-                saveContext.BatchBuildPlugin.WriteByte((byte)digits[shiftedByte]);
+                saveContext.Stream.WriteByte((byte)digits[shiftedByte]);
                 shiftedByte = encryptedStringCopy[i] & 0xF; // extract the 4 least significant bits.
-                saveContext.BatchBuildPlugin.WriteByte((byte)digits[shiftedByte]);
+                saveContext.Stream.WriteByte((byte)digits[shiftedByte]);
             }
 
-            saveContext.BatchBuildPlugin.WriteByte((byte)'>');
+            saveContext.Stream.WriteByte((byte)'>');
         }
 
 
@@ -762,9 +762,9 @@ namespace Mivoza.Pdf.Core.Cos
 
 
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
-            PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, this.m_value == false ? "false" : "true");
+            PdfTokenWriter.WriteString(saveContext.Stream, this.m_value == false ? "false" : "true");
         }
 
 

@@ -41,9 +41,9 @@ namespace Mivoza.Pdf.Core.Cos
             return value;
         }
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
-			PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, ToString());
+			PdfTokenWriter.WriteString(saveContext.Stream, ToString());
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -205,15 +205,15 @@ namespace Mivoza.Pdf.Core.Cos
             return string.Format(CultureInfo.InvariantCulture, "{0} {1} obj\r\n{2}\r\nstream\r\n...\r\nendstream\r\nendobj", DisconnectPage, DisableReference, base.ToString());
         }
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
-            if (CleanRegistry || !saveContext.TestBitmap)
+            if (CleanRegistry || !saveContext.Incremental)
             {
                 // The save-context ID guard writes this stream at most once per save, even when
                 // several references reach it.
-                if (this.saveContextID != saveContext.OrderCondition)
+                if (this.saveContextID != saveContext.ContextId)
                 {
-                    this.saveContextID = saveContext.OrderCondition;
+                    this.saveContextID = saveContext.ContextId;
 
                     PdfStream stream = internalStream;
                     if (stream != null)
@@ -222,27 +222,27 @@ namespace Mivoza.Pdf.Core.Cos
                         // Bytes go through the save context's transform keyed by object number
                         // before writing, and /Length is set from the transformed length so it
                         // matches the written bytes.
-                        stream = saveContext.ConnectDatabase.DisconnectDrive(stream, (int)DisconnectPage, 0) as PdfStream;
+                        stream = saveContext.SecurityHandler.DisconnectDrive(stream, (int)DisconnectPage, 0) as PdfStream;
                         this["/Length"] = new PdfCosNumber(stream.Length);
                     }
 
                     // Records where the object starts, for the cross-reference table, before
                     // anything for it is written.
-                    saveContext.ConnectCondition[DisconnectPage] = saveContext.BatchBuildPlugin.Position;
-					PdfTokenWriter.WriteInteger(saveContext.BatchBuildPlugin, new long[] { DisconnectPage });
+                    saveContext.Offsets[DisconnectPage] = saveContext.Stream.Position;
+					PdfTokenWriter.WriteInteger(saveContext.Stream, new long[] { DisconnectPage });
 					// The generation is always written as 0 here.
-					PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "0 obj\n");
+					PdfTokenWriter.WriteString(saveContext.Stream, "0 obj\n");
                     SearchDockingPane(saveContext, DisconnectPage);
 
 
                     if (stream != null)
                     {
-						PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nstream\n");
-						stream.WriteTo(saveContext.BatchBuildPlugin);
-						PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendstream");
+						PdfTokenWriter.WriteString(saveContext.Stream, "\nstream\n");
+						stream.WriteTo(saveContext.Stream);
+						PdfTokenWriter.WriteString(saveContext.Stream, "\nendstream");
                     }
 
-					PdfTokenWriter.WriteString(saveContext.BatchBuildPlugin, "\nendobj\r\n");
+					PdfTokenWriter.WriteString(saveContext.Stream, "\nendobj\r\n");
                 }
             }
         }

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Core.Cos
             return text;
         }
 
-        internal override void Save(DeploymentLayout saveContext, long objectNumber)
+        internal override void Save(SaveContext saveContext, long objectNumber)
         {
 
             // Text is converted first, then replaced by raw bytes when present.
@@ -82,10 +82,10 @@ namespace Mivoza.Pdf.Core.Cos
             {
                 // String bytes pass through the save context's transform keyed by the owning
                 // object number.
-                buffer = saveContext.ConnectDatabase.DisconnectDrive(buffer, (int)objectNumber, 0);
+                buffer = saveContext.SecurityHandler.DisconnectDrive(buffer, (int)objectNumber, 0);
             }
 
-            ResolvePciture(saveContext.BatchBuildPlugin, buffer);
+            ResolvePciture(saveContext.Stream, buffer);
         }
 
         /// <summary>

@@ -7,22 +7,22 @@ using Mivoza.Pdf.Core.Security;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class DeploymentLayout
+    internal class SaveContext
     {
-        private int m_Count;
+        private int m_ContextId;
         private Stream m_Stream;
         private PdfSecurityHandler m_SecurityHandler;
         private long[] m_Offsets;
-        private long m_StartOffset;
+        private long m_StartReference;
         private bool m_Incremental;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="DeploymentLayout"/> class.
+        /// Initializes a new instance of the <see cref="SaveContext"/> class.
         /// </summary>
-        /// <param name="count">The count.</param>
-        internal DeploymentLayout(int count, Stream stream, PdfSecurityHandler securityHandler, bool incremental)
+        /// <param name="contextId">Tells one save pass from another: an object is numbered and written once per id.</param>
+        internal SaveContext(int contextId, Stream stream, PdfSecurityHandler securityHandler, bool incremental)
         {
-            m_Count = count;
+            m_ContextId = contextId;
             m_Stream = stream;
             m_Incremental = incremental;
             m_SecurityHandler = securityHandler;
@@ -30,15 +30,15 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Public Interfaces
 
-        internal int OrderCondition
+        internal int ContextId
         {
             get
             {
-                return m_Count;
+                return m_ContextId;
             }
         }
 
-        internal Stream BatchBuildPlugin
+        internal Stream Stream
         {
             get
             {
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfSecurityHandler ConnectDatabase
+        internal PdfSecurityHandler SecurityHandler
         {
             get
             {
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal long[] ConnectCondition
+        internal long[] Offsets
         {
             get
             {
@@ -72,20 +72,20 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal long ReplaceServer
+        internal long StartReference
         {
             get
             {
-                return m_StartOffset;
+                return m_StartReference;
             }
 
             set
             {
-                m_StartOffset = value;
+                m_StartReference = value;
             }
         }
 
-        internal bool TestBitmap
+        internal bool Incremental
         {
             get
             {
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Resizes the offsets so that index count is valid (count + 1 slots), keeping existing
         /// entries. A null array is created new.
         /// </summary>
-        internal void RemoveSolution(long count)
+        internal void ResizeOffsets(long count)
         {
             Array.Resize(ref m_Offsets, (int)(count + 1));
         }
