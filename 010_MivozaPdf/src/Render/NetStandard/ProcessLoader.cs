@@ -824,7 +824,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region protected override GlyphDefinition AllocateToolbox(int firstWindow)
         protected override GlyphDefinition AllocateToolbox(int firstWindow)
         {
-            return new PartitionScope(this).InsertEditor(firstWindow);
+            return new TrueTypeGlyphReader(this).ReadGlyph(firstWindow);
         }
         #endregion
 

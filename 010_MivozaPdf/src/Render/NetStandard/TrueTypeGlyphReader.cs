@@ -9,18 +9,18 @@ using Mivoza.Pdf.Services;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-	internal class PartitionScope
+	internal class TrueTypeGlyphReader
 	{
 		private byte[] buffer;
 		private ProcessLoader fontData;
 
-		internal PartitionScope(ProcessLoader fontData)
+		internal TrueTypeGlyphReader(ProcessLoader fontData)
 		{
 			this.fontData = fontData;
 			this.buffer = new byte[2*16];
 		}
 
-		internal GlyphDefinition InsertEditor(int glyphIndex)
+		internal GlyphDefinition ReadGlyph(int glyphIndex)
 		{
 			GlyphDefinition glyphDefinition = new GlyphDefinition();
 			try
