@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Rendering
             Imaging.PdfBinarizationFilter binarizationFilter = null;
             if (settings.RenderingSurface != null)
             {
-                if (settings.RenderingSurface.UncheckRegistry)
+                if (settings.RenderingSurface.HasAlphaChannel)
                 {
                     surfaceKind = 1;
                     bytesPerPixel = 4;
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Rendering
                 encoder.DpiX = (int)settings.DpiX;
                 encoder.DpiY = (int)settings.DpiY;
                 encoder.PhotometricInterpretation = photometricInterpretation;
-                encoder.IncludeAlphaChannel = renderingSurface.UncheckRegistry;
+                encoder.IncludeAlphaChannel = renderingSurface.HasAlphaChannel;
                 encoder.BitsPerComponent = bitsPerComponent;
                 encoder.EncodeFrame(output, frameFlags);
             }

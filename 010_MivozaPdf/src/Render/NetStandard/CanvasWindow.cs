@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				registryLoader2 = RegistryLoader.RegisterOptions(firstWindow.Width, variableMap, propStoreSet, commandLoader, 0, num4, firstWindow.RegisterOptions, flag1);
+				registryLoader2 = RegistryLoader.RegisterOptions(firstWindow.Width, variableMap, propStoreSet, commandLoader, 0, num4, firstWindow.ChannelCount, flag1);
 				if (registryLoader2 == null)
 				{
 					return null;
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				registryLoader1 = RegistryLoader.RegisterOptions(firstWindow.Height, idInitialized, windowDisposed, commandLoader, 1, num5, firstWindow.RegisterOptions, flag2);
+				registryLoader1 = RegistryLoader.RegisterOptions(firstWindow.Height, idInitialized, windowDisposed, commandLoader, 1, num5, firstWindow.ChannelCount, flag2);
 				if (registryLoader1 == null)
 				{
 					return null;
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				ToolbarEventArgs toolbarEventArgs = null;
 				// num6 is the int count of one horizontally filtered row. num7 is the number of
 				// rows the buffer keeps; rows are stored cyclically (row index modulo num7).
-				num6 = registryLoader2.OrderCondition * firstWindow.RegisterOptions;
+				num6 = registryLoader2.OrderCondition * firstWindow.ChannelCount;
 				num7 = registryLoader1.BatchBuildPlugin;
 				if (num6 > 0)
 				{
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						numArray1 = new int[num6 * num7];
 						// Specialised horizontal passes for 1, 2 and 4 bytes per pixel. Any other
 						// pixel size uses the generic per-byte pass.
-						switch (firstWindow.RegisterOptions)
+						switch (firstWindow.ChannelCount)
 						{
 							case 1:
 							toolbarEventArgs = new ToolbarEventArgs(OrderCondition);
@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		private static void InsertEditor(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, int propStoreSet)
 		{
-			byte[] dibBitsDestOffs = new byte[variableMap.RegisterOptions];
+			byte[] dibBitsDestOffs = new byte[variableMap.ChannelCount];
 			int num1 = variableMap.GetPixel(0, 0, dibBitsDestOffs, 0);
 			int num2 = 0;
 			for (; num2 < propStoreSet; num2++)
@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					num8++;
 				}
 			}
-			byte[] dibBitsDestOffs = new byte[firstWindow.Width * firstWindow.RegisterOptions];
+			byte[] dibBitsDestOffs = new byte[firstWindow.Width * firstWindow.ChannelCount];
 			firstWindow.GetSpan(0, 0, firstWindow.Width, dibBitsDestOffs, 0);
 			// Copies the filtered row 0 into rows windowDisposed-1 down to 1. A height of 1 copies
 			// nothing.
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int index;
 			int num5;
 			int[] numArray2 = new int[32];
-			int numBytes = variableMap.RegisterOptions;
+			int numBytes = variableMap.ChannelCount;
 			byte[] dibBitsSrcOffs = new byte[numBytes];
 			int num6 = 0;
 			if (sessionHeader)
@@ -710,7 +710,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num5;
 			byte[] dibSrcOffs = new byte[windowDisposed.ConnectDatabase];
 			int num6;
-			byte[] dibBitsSrcOffs = new byte[idInitialized.RegisterOptions * idInitialized.Width];
+			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
 			if (windowDisposed.ConnectCondition)
 			{
 				variableMap += windowDisposed.OrderCondition;
@@ -765,7 +765,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			byte[] dibSrcOffs = new byte[windowDisposed.ConnectDatabase];
 			int num6;
 			int num7;
-			byte[] dibBitsSrcOffs = new byte[idInitialized.RegisterOptions * idInitialized.Width];
+			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
 			if (windowDisposed.ConnectCondition)
 			{
 				// Mirrored: the output starts past the row end and moves backwards, two ints per
@@ -834,7 +834,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int numBytes = windowDisposed.ConnectDatabase;
 			int num10;
 			byte[] dibSrcOffs = new byte[numBytes];
-			byte[] dibBitsSrcOffs = new byte[idInitialized.RegisterOptions * idInitialized.Width];
+			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
 			if (windowDisposed.ConnectCondition)
 			{
 				variableMap += 4 * windowDisposed.OrderCondition;
@@ -946,7 +946,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				num1++;
 			}
 			// The byte count is divided by bytes per pixel to give the number of pixels written.
-			firstWindow.SetNthPixels(variableMap, windowDisposed / firstWindow.RegisterOptions, dibBitsDestOffs, 0);
+			firstWindow.SetNthPixels(variableMap, windowDisposed / firstWindow.ChannelCount, dibBitsDestOffs, 0);
 		}
 	}
 }

@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				node.ColorSpace.ConvertToRgb(node.Color, 0, colorBuffer, 0);
 				colorBuffer[3] = (byte)(node.Alpha * 255);
-				if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.RegisterOptions == 2)
+				if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ChannelCount == 2)
 				{
 					colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
 					colorBuffer[1] = (byte)(node.Alpha * 255);
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				bool useAlphaFlag = pathRasterizer.BatchBuildPlugin && this.snapToGrid && !noIsolated;
 				node.ColorSpace.ConvertToRgb(node.Color, 0, colorBuffer, 0);
 				colorBuffer[3] = (byte)(node.Alpha * 255);
-				if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.RegisterOptions == 2)
+				if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ChannelCount == 2)
 				{
 					colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
 					colorBuffer[1] = (byte)(node.Alpha * 255);
@@ -273,8 +273,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				else
 				{
-					tmpIn.ReplaceEditor.DisposeDockingPane(tmpBbx);
-					currentSurface.DisposeDockingPane(tmpBbx);
+					tmpIn.ReplaceEditor.GrowToInclude(tmpBbx);
+					currentSurface.GrowToInclude(tmpBbx);
 				}
 				tmpBbx = BoundingBox.Intersect(pathRasterizer.OrderCondition, tmpIn.TestBitmap);
 			}
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				shading.ColorSpace.ConvertToRgb(shading.Background, 0, colorBuffer, 0);
 				colorBuffer[3] = 255;
-				if(tmpSsf.Type == PdfRenderingSurfaceType.GrayscaleByte || tmpSsf.RegisterOptions == 2)
+				if(tmpSsf.Type == PdfRenderingSurfaceType.GrayscaleByte || tmpSsf.ChannelCount == 2)
 				{
 					colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
 					// Alpha.

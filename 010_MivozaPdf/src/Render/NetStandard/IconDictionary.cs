@@ -31,8 +31,8 @@ namespace Mivoza.Pdf.Render.NetStandard
             BoundingBox area = BoundingBox.Intersect(new BoundingBox(Math.Floor(box[0]), Math.Floor(box[1]), Math.Ceiling(box[2]), Math.Ceiling(box[3])), clip);
             area = BoundingBox.Intersect(area, surface.Bounds);
 
-            int sourceChannels = source.RegisterOptions;
-            int targetChannels = surface.RegisterOptions;
+            int sourceChannels = source.ChannelCount;
+            int targetChannels = surface.ChannelCount;
             byte[] pixel = new byte[Math.Max(sourceChannels, 5)];
             byte[] target = new byte[Math.Max(targetChannels, 5)];
             byte[] paint = new byte[5];

@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 {
 	/// <summary>
 	/// Row compositing helpers for rendering surfaces. Pixels are interleaved bytes with
-	/// RegisterOptions channels, alpha in the last channel when present; spans are read with
+	/// ChannelCount channels, alpha in the last channel when present; spans are read with
 	/// GetSpan, modified in place and written back with SetSpan.
 	/// </summary>
 	internal class ProcessInfo
@@ -34,13 +34,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			// One row of source pixels, reused for every row; its size follows the source's
 			// channel count, not the destination's.
-			byte[] propStoreSet2 = new byte[width * variableMap.RegisterOptions];
+			byte[] propStoreSet2 = new byte[width * variableMap.ChannelCount];
 
 			while (height-- > 0)
 			{
 				variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propStoreSet2, 0);
 
-				OrderCondition(firstWindow, x, y, propStoreSet2, 0, firstWindow.RegisterOptions, width, idInitialized, propStoreSet);
+				OrderCondition(firstWindow, x, y, propStoreSet2, 0, firstWindow.ChannelCount, width, idInitialized, propStoreSet);
 
 				y++;
 			}
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 
-			byte[] propValues = new byte[width * variableMap.RegisterOptions];
+			byte[] propValues = new byte[width * variableMap.ChannelCount];
 
 			while (height-- > 0)
 			{
@@ -82,11 +82,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 				variableMap.GetSpan(x - variableMap.X - idInitialized, y - variableMap.Y - propStoreSet, width, propValues, 0);
 				if (firstWindow.ColorSpace != null)
 				{
-					DeployAspect(firstWindow, x, y, propValues, 0, firstWindow.RegisterOptions, width, windowDisposed);
+					DeployAspect(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, windowDisposed);
 				}
 				else
 				{
-					OrderCondition(firstWindow, x, y, propValues, 0, firstWindow.RegisterOptions, width, 255, windowDisposed);
+					OrderCondition(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, 255, windowDisposed);
 				}
 				y++;
 			}
@@ -116,13 +116,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 
-			byte[] propValues = new byte[width * variableMap.RegisterOptions];
+			byte[] propValues = new byte[width * variableMap.ChannelCount];
 
 			while (height-- > 0)
 			{
 				variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propValues, 0);
 
-				OrderCondition(firstWindow, x, y, propValues, 0, firstWindow.RegisterOptions, width, idInitialized, windowDisposed);
+				OrderCondition(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, idInitialized, windowDisposed);
 
 				y++;
 			}
@@ -470,7 +470,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 
-			int sourceChannels = variableMap.RegisterOptions;
+			int sourceChannels = variableMap.ChannelCount;
 
 			while (height-- > 0)
 			{
@@ -543,8 +543,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			int f1, f2;
 
-			byte[] propStoreSet4 = new byte[sessionHeader * variableMap.RegisterOptions];
-			byte[] indexVSet4 = new byte[sessionHeader * firstWindow.RegisterOptions];
+			byte[] propStoreSet4 = new byte[sessionHeader * variableMap.ChannelCount];
+			byte[] indexVSet4 = new byte[sessionHeader * firstWindow.ChannelCount];
 			byte[] lengthVSet = new byte[sessionHeader];
 
 			variableMap.GetSpan(propStoreSet - variableMap.X, windowDisposed - variableMap.Y, sessionHeader, propStoreSet4, 0);
@@ -604,8 +604,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			int f1, f2;
 
-			byte[] propStoreSet4 = new byte[variableMap.RegisterOptions];
-			byte[] indexVSet4 = new byte[firstWindow.RegisterOptions];
+			byte[] propStoreSet4 = new byte[variableMap.ChannelCount];
+			byte[] indexVSet4 = new byte[firstWindow.ChannelCount];
 			byte[] lengthVSet = new byte[1];
 
 			int k = 0;
@@ -651,9 +651,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 
-			byte[] propStoreSet2 = new byte[width * variableMap.RegisterOptions];
+			byte[] propStoreSet2 = new byte[width * variableMap.ChannelCount];
 
-			if (variableMap.RegisterOptions == 4 && windowDisposed >= Mivoza.Pdf.Graphics.PdfBlendMode.Hue)
+			if (variableMap.ChannelCount == 4 && windowDisposed >= Mivoza.Pdf.Graphics.PdfBlendMode.Hue)
 			{
 				while (height-- > 0)
 				{
@@ -680,7 +680,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal static void InsertStream(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, Mivoza.Pdf.Graphics.PdfBlendMode nameCollection, byte[] propStoreHeader)
 		{
-			int sDepthSet = firstWindow.RegisterOptions;
+			int sDepthSet = firstWindow.ChannelCount;
 			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreHeader, 0);
 
 			int bottomRight = 0;

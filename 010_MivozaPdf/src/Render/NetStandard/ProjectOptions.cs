@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             if (mask != null)
             {
-                ProcessInfo.DeployAspect(surface, x, y, row, rowOffset, surface.RegisterOptions, width, mask);
+                ProcessInfo.DeployAspect(surface, x, y, row, rowOffset, surface.ChannelCount, width, mask);
             }
             else
             {

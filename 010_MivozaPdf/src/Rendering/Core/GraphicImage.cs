@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Rendering.Core
             PdfColorSpace source = this.image.ColorSpace;
             int width = this.image.Width;
             int height = this.image.Height;
-            int channels = this.image.RegisterOptions;
+            int channels = this.image.ChannelCount;
             int components = source.ColorComponentCount;
             bool toGray = colorSpace.Type == PdfColorSpaceType.Gray;
             // An indexed pixel holds the palette index itself, every other component 0 to 255.
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Rendering.Core
         {
             int sourceWidth = this.image.Width;
             int sourceHeight = this.image.Height;
-            int channels = this.image.RegisterOptions;
+            int channels = this.image.ChannelCount;
             NChannelRenderingSurface result = new NChannelRenderingSurface(width, height, channels);
             result.ColorSpace = this.image.ColorSpace;
 

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		}
 
 		/// <exclude/>
-		internal override PdfRenderingSurface ReplaceServer()
+		internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
 		{
             // The result wraps the same source image again, so pixels are re-read from the image
             // rather than copied from this surface.
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		}
 
 		/// <exclude/>
-		internal override void TestBitmap(Stream stream)
+		internal override void WriteBitmap(Stream stream)
 		{
 			pixelProvider.Image.ImageStream.WriteTo(stream);
 		}

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 	/// Implementation of a multi channel image, basicly bitmap, although supports 1 channel as well.
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
-    public class NChannelRenderingSurface : PdfRenderingSurface, DialogList
+    public class NChannelRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
 		byte[] strm; 
 
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		}
 
 		/// <exclude/>
-		internal override PdfRenderingSurface ReplaceServer()
+		internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
 		{
 			// The result shares this byte array rather than copying it. Its size fields describe a
 			// 0 x 1 surface with one channel, which do not match the data.
@@ -189,20 +189,20 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		}
 
 		/// <exclude/>
-		internal override void TestBitmap(Stream stream)
+		internal override void WriteBitmap(Stream stream)
 		{
 			stream.Write(this.strm, 0, this.strm.Length);
 		}
 
 		/// <exclude/>
-		internal override bool RemoveSolution(int x1, int y1)
+		internal override bool CanHold(int x1, int y1)
 		{
 			// Reports whether a bitmap of x1 by y1 pixels fits in the existing buffer, so the
 			// buffer can be reused.
 			return (x1 * y1 * this.channelCount <= this.strm.Length);
 		}
 
-        internal override void ReplaceEditor(object newBitmap)
+        internal override void SetBitmap(object newBitmap)
         {
             // The size fields are not updated here, so the caller must supply an array that
             // matches them.

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 	/// <summary>
 	/// Implementation of an argb (alpha, r, g, b) byte-based rendering surface.
 	/// </summary>
-	public class PdfArgbByteRenderingSurface : PdfRenderingSurface, DialogList
+	public class PdfArgbByteRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
 		byte[] strm; 
 
@@ -30,18 +30,18 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         public PdfArgbByteRenderingSurface()
         {
             // An empty surface still has its format fields set, so it can be resized later through
-            // CloneDevice.
-            CloneDevice(0, 0, 0, 0);
+            // Initialize.
+            Initialize(0, 0, 0, 0);
         }
 
 		/// <exclude/>
 		internal PdfArgbByteRenderingSurface(int x, int y, int width, int height)
 		{
-			CloneDevice(x, y, width, height);
+			Initialize(x, y, width, height);
 		}
 
 		/// <exclude/>
-		internal override void CloneDevice(int x, int y, int width, int height)
+		internal override void Initialize(int x, int y, int width, int height)
 		{
 			this.hasAlphaChannel = true;
 			this.pixelWidth = width;
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		}
 
 		/// <exclude/>
-		internal override PdfRenderingSurface ReplaceServer()
+		internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             // The result shares this array while reporting a size of zero.
             return new PdfArgbByteRenderingSurface(0, 0, 0, 0) { strm = this.strm };
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		}
 
 		/// <exclude/>
-		internal override void TestBitmap(Stream stream)
+		internal override void WriteBitmap(Stream stream)
 		{
             int pos = 0;
             // Rows are written out in RGBA order, one reused line buffer per row.
@@ -247,13 +247,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         }
 
         /// <exclude/>
-        internal override bool RemoveSolution(int x1, int y1)
+        internal override bool CanHold(int x1, int y1)
         {
             // Reports whether an x1 by y1 ARGB bitmap fits in the current buffer.
             return (x1 * y1 * 4 <= this.strm.Length);
         }
 
-        internal override void ReplaceEditor(object newBitmap)
+        internal override void SetBitmap(object newBitmap)
         {
             this.strm = (byte[])newBitmap;
         }

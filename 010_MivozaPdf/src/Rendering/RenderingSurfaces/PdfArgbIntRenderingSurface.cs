@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents an ARGB integer bitmap.
     /// </summary>
-    public class PdfArgbIntRenderingSurface : PdfRenderingSurface, PartitionLayout
+    public class PdfArgbIntRenderingSurface : PdfRenderingSurface, IIntBitmapSurface
     {
         /// <summary>
         /// One packed pixel per element, stored row-major with pixelWidth elements per row; bits 24-31
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfArgbIntRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfArgbIntRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// <param name="y">Vertical offset of the bitmap.</param>
         /// <param name="width">Width of the protected bitmap holder.</param>
         /// <param name="height">Height of the protected bitmap holder.</param>
-        internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
+        internal override void Initialize(Int32 x, Int32 y, Int32 width, Int32 height)
         {
             // The buffer length is width * height, so a 100 x 50 surface gets 5000 elements.
             InitializeWithBuffer(new Int32[width * height], x, y, width, height);
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             // The clone is built as 0 x 0 and then pointed at the same array, so writes through
             // either surface show in both.
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             // Pixels go out in blocks of up to 8192, which is 32768 bytes at 4 bytes each and
             // fills the scratch array exactly.
@@ -254,13 +254,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             return new ArgbIntToRgbaStream(this);
         }
 
-        internal override Boolean RemoveSolution(int width, int height)
+        internal override Boolean CanHold(int width, int height)
         {
             // Capacity is counted in elements, one per pixel.
             return (width * height) <= this._buffer.Length;
         }
 
-        internal override void ReplaceEditor(Object buffer)
+        internal override void SetBitmap(Object buffer)
         {
             _buffer = (Int32[])buffer;
         }

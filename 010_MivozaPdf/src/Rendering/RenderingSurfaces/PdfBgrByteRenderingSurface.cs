@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents a BGR byte bitmap.
     /// </summary>
-    public class PdfBgrByteRenderingSurface : PdfRenderingSurface, DialogList
+    public class PdfBgrByteRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
         /// <summary>
         /// Three bytes per pixel in B, G, R order with no alpha, pixelWidth * 3 bytes per row.
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfBgrByteRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfBgrByteRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
+        internal override void Initialize(Int32 x, Int32 y, Int32 width, Int32 height)
         {
             pixelWidth = width;
             pixelHeight = height;
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             return new PdfBgrByteRenderingSurface(0, 0) { _buffer = _buffer };
         }
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             // Raw B, G, R bytes are written with no row padding and no reordering.
             stream.Write(_buffer, 0, pixelWidth * pixelHeight * 3);
@@ -165,13 +165,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             return new BgrByteToRgbStream(this);
         }
 
-        internal override Boolean RemoveSolution(int width, int height)
+        internal override Boolean CanHold(int width, int height)
         {
             // Capacity is counted in bytes, 3 per pixel.
             return (width * height * 3) <= this._buffer.Length;
         }
 
-        internal override void ReplaceEditor(Object buffer)
+        internal override void SetBitmap(Object buffer)
         {
             _buffer = (Byte[])buffer;
         }

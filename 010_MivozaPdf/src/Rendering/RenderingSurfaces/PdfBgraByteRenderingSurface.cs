@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents a BGRA byte bitmap.
     /// </summary>
-    public class PdfBgraByteRenderingSurface : PdfRenderingSurface, DialogList
+    public class PdfBgraByteRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
         /// <summary>
         /// Four bytes per pixel in B, G, R, A order, pixelWidth * 4 bytes per row.
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfBgraByteRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfBgraByteRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
+        internal override void Initialize(Int32 x, Int32 y, Int32 width, Int32 height)
         {
             hasAlphaChannel = true;
             pixelWidth = width;
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             return new PdfBgraByteRenderingSurface(0, 0) { _buffer = _buffer };
         }
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             int offset = 0;
             Byte[] tempBuffer = new Byte[4 * pixelWidth];
@@ -201,13 +201,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             return new BgraByteToRgbaStream(this);
         }
 
-        internal override Boolean RemoveSolution(int width, int height)
+        internal override Boolean CanHold(int width, int height)
         {
             // Capacity is counted in bytes, 4 per pixel.
             return (width * height * 4) <= this._buffer.Length;
         }
 
-        internal override void ReplaceEditor(Object buffer)
+        internal override void SetBitmap(Object buffer)
         {
             _buffer = (Byte[])buffer;
         }

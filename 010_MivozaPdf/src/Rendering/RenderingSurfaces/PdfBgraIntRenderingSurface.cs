@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents a BGRA integer bitmap.
     /// </summary>
-    public class PdfBgraIntRenderingSurface : PdfRenderingSurface, PartitionLayout
+    public class PdfBgraIntRenderingSurface : PdfRenderingSurface, IIntBitmapSurface
     {
         /// <summary>
         /// One packed pixel per element: blue in bits 24-31, green in 16-23, red in 8-15 and alpha
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfBgraIntRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfBgraIntRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// <param name="y">Vertical offset of the bitmap.</param>
         /// <param name="width">Width of the protected bitmap holder.</param>
         /// <param name="height">Height of the protected bitmap holder.</param>
-        internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
+        internal override void Initialize(Int32 x, Int32 y, Int32 width, Int32 height)
         {
             // Passing null makes InitializeWithBuffer allocate width * height elements.
             InitializeWithBuffer(null, x, y, width, height);
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             // The clone takes this surface's bounds and size and points at the same array, so
             // writes through either surface show in both.
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             // Pixels go out in blocks of up to 8192, which is 32768 bytes at 4 bytes each and
             // fills the scratch array exactly.
@@ -235,12 +235,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         }
 
 
-        internal override Boolean RemoveSolution(int width, int height)
+        internal override Boolean CanHold(int width, int height)
         {
             return (width * height) <= this._buffer.Length;
         }
 
-        internal override void ReplaceEditor(Object buffer)
+        internal override void SetBitmap(Object buffer)
         {
             _buffer = (Int32[])buffer;
         }

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents a black &amp; white byte bitmap.
     /// </summary>
-    public class PdfBlackWhiteByteRenderingSurface : PdfRenderingSurface, DialogList
+    public class PdfBlackWhiteByteRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
         private Byte[] _buffer;
         /// <summary>
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfBlackWhiteByteRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfBlackWhiteByteRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void CloneDevice(int x, int y, int width, int height)
+        internal override void Initialize(int x, int y, int width, int height)
         {
             hasAlphaChannel = false;
             _binarizationFilter = new PdfFloydSteinbergDitheringFilter();
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         {
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             stream.Write(_buffer, 0, _buffer.Length);
         }
@@ -149,13 +149,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             return new BlackWhiteByteStream(this);
         }
 
-        internal override Boolean RemoveSolution(int width, int height)
+        internal override Boolean CanHold(int width, int height)
         {
             // Capacity uses the same rounded-up row size as Initialize.
             return (((width + 7) / 8) * height) <= this._buffer.Length;
         }
 
-        internal override void ReplaceEditor(Object buffer)
+        internal override void SetBitmap(Object buffer)
         {
             _buffer = (Byte[])buffer;
         }

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// <summary>
     /// Represents a greyscale byte bitmap.
     /// </summary>
-    public class PdfGrayscaleByteRenderingSurface : PdfRenderingSurface, DialogList
+    public class PdfGrayscaleByteRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
         /// <summary>
         /// One gray byte per pixel, row-major with pixelWidth bytes per row.
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         public PdfGrayscaleByteRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// </summary>
         internal PdfGrayscaleByteRenderingSurface(Int32 x, Int32 y, Int32 width, Int32 height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void CloneDevice(Int32 x, Int32 y, Int32 width, Int32 height)
+        internal override void Initialize(Int32 x, Int32 y, Int32 width, Int32 height)
         {
             pixelWidth = width;
             pixelHeight = height;
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             Bounds = new BoundingBox(x, y, x + pixelWidth, y + pixelHeight);
         }
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             return new PdfGrayscaleByteRenderingSurface(0, 0) { _buffer = _buffer };
         }
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             stream.Write(_buffer, 0, pixelWidth * pixelHeight);
         }
@@ -158,13 +158,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             return new GrayscaleByteStream(this);
         }
 
-        internal override Boolean RemoveSolution(int width, int height)
+        internal override Boolean CanHold(int width, int height)
         {
             // Capacity is counted in bytes, 1 per pixel.
             return (width * height) <= this._buffer.Length;
         }
 
-        internal override void ReplaceEditor(Object buffer)
+        internal override void SetBitmap(Object buffer)
         {
             _buffer = (Byte[])buffer;
         }

@@ -30,11 +30,11 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         public PdfRenderingSurfaceType Type => type;
 
-        internal PluginResolver InsertStream
+        internal SurfaceStorageLayout StorageLayout
         {
             get
             {
-                PluginResolver resolver = PluginResolver.idInitialized;
+                SurfaceStorageLayout resolver = SurfaceStorageLayout.ThreeOrOneBytePixels;
                 // Picks the resolver by storage layout: packed-int surfaces, four-byte surfaces,
                 // and three-byte or single-channel surfaces each map to one value. Any other type
                 // throws NotSupportedException.
@@ -43,18 +43,18 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                     case PdfRenderingSurfaceType.ArgbInt:
                     case PdfRenderingSurfaceType.RgbaInt:
                     case PdfRenderingSurfaceType.BgraInt:
-                        resolver = PluginResolver.firstWindow;
+                        resolver = SurfaceStorageLayout.PackedIntPixels;
                         break;
                     case PdfRenderingSurfaceType.ArgbByte:
                     case PdfRenderingSurfaceType.RgbaByte:
                     case PdfRenderingSurfaceType.BgraByte:
-                        resolver = PluginResolver.variableMap;
+                        resolver = SurfaceStorageLayout.FourBytePixels;
                         break;
                     case PdfRenderingSurfaceType.RgbByte:
                     case PdfRenderingSurfaceType.BgrByte:
                     case PdfRenderingSurfaceType.GrayscaleByte:
                     case PdfRenderingSurfaceType.BlackWhiteByte:
-                        resolver = PluginResolver.idInitialized;
+                        resolver = SurfaceStorageLayout.ThreeOrOneBytePixels;
                         break;
                     default:
                         throw new System.NotSupportedException();
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         public int Height => pixelHeight;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public virtual int RegisterOptions
+        public virtual int ChannelCount
         {
             get => channelCount;
             internal set => channelCount = value;
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             set => colorSpace = value;
         }
 
-        internal bool UncheckRegistry => hasAlphaChannel;
+        internal bool HasAlphaChannel => hasAlphaChannel;
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public bool IsIsolated
@@ -112,13 +112,13 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         }
 
         /// <summary>
-        /// Rebuilds the buffer at the origin through CloneDevice, which allocates a new zeroed
+        /// Rebuilds the buffer at the origin through Initialize, which allocates a new zeroed
         /// array, so existing pixels are dropped.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void SetSize(int width, int height)
         {
-            CloneDevice(0, 0, width, height);
+            Initialize(0, 0, width, height);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             Bounds.Y1 = y;
         }
 
-        internal virtual void CloneDevice(int x, int y, int width, int height)
+        internal virtual void Initialize(int x, int y, int width, int height)
         {
         }
 
@@ -143,12 +143,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         /// <summary>
         /// Bounds, size, type and blend flags are copied, but the pixel array is the one
-        /// ReplaceServer hands over, so both surfaces share memory.
+        /// CreateSurfaceSharingBitmap hands over, so both surfaces share memory.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public PdfRenderingSurface ShallowClone()
         {
-            PdfRenderingSurface result = ReplaceServer();
+            PdfRenderingSurface result = CreateSurfaceSharingBitmap();
 
             result.Bounds.X1 = Bounds.X1;
             result.Bounds.Y1 = Bounds.Y1;
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             return result;
         }
 
-        internal virtual PdfRenderingSurface ReplaceServer()
+        internal virtual PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             throw new System.NotSupportedException();
         }
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             SetSpan(x, y, width, color, colorOffset);
         }
 
-        internal virtual void TestBitmap(Stream stream)
+        internal virtual void WriteBitmap(Stream stream)
         {
         }
 
@@ -260,9 +260,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal virtual SurfacePixelStream GetEncoderStream() => null;
 
-        internal virtual bool RemoveSolution(int width, int height) => throw new System.NotSupportedException();
+        internal virtual bool CanHold(int width, int height) => throw new System.NotSupportedException();
 
-        internal virtual void ReplaceEditor(object newBitmap)
+        internal virtual void SetBitmap(object newBitmap)
         {
         }
 
@@ -271,25 +271,25 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// is already covered. Old pixels are kept at their page position, and new ones start at
         /// zero.
         /// </summary>
-        internal void DisposeDockingPane(BoundingBox area)
+        internal void GrowToInclude(BoundingBox area)
         {
             BoundingBox bounds = BoundingBox.Union(Bounds, area);
             if (!BoundingBox.AreEqual(bounds, Bounds))
             {
                 // Byte surfaces copy channelCount bytes per pixel. Every other surface is taken to
                 // be int-backed, and one that is neither fails on the null cast.
-                if (this is DialogList bitmap)
+                if (this is IByteBitmapSurface bitmap)
                 {
                     byte[] newBitmap = new byte[bounds.Width * bounds.Height * channelCount];
                     CopyBitmap(newBitmap, bounds, bitmap.Bitmap, Bounds, channelCount);
-                    ReplaceEditor(newBitmap);
+                    SetBitmap(newBitmap);
                 }
                 else
                 {
-                    PartitionLayout bitmapInt = this as PartitionLayout;
+                    IIntBitmapSurface bitmapInt = this as IIntBitmapSurface;
                     int[] newBitmap = new int[bounds.Width * bounds.Height];
                     CopyBitmap(newBitmap, bounds, bitmapInt.Bitmap, Bounds);
-                    ReplaceEditor(newBitmap);
+                    SetBitmap(newBitmap);
                 }
 
                 // Bounds and size are updated only after the copy, since the copy needs the old

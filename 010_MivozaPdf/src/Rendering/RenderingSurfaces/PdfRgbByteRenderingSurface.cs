@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// Stores three bytes per pixel with no alpha, but reports four channels because every read
     /// pads alpha to 255 and every write takes four-byte input.
     /// </summary>
-    public class PdfRgbByteRenderingSurface : PdfRenderingSurface, DialogList
+    public class PdfRgbByteRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
         private byte[] bitmap;
 
@@ -23,17 +23,17 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         public PdfRgbByteRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         internal PdfRgbByteRenderingSurface(int x, int y, int width, int height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         public byte[] Bitmap => bitmap;
 
-        internal override void CloneDevice(int x, int y, int width, int height)
+        internal override void Initialize(int x, int y, int width, int height)
         {
             pixelWidth = width;
             pixelHeight = height;
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 y + pixelHeight);
         }
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             return new PdfRgbByteRenderingSurface(0, 0) { bitmap = bitmap };
         }
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             stream.Write(bitmap, 0, pixelWidth * pixelHeight * 3);
         }
@@ -151,9 +151,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override SurfacePixelStream GetEncoderStream() => new RgbByteStream(this);
 
-        internal override bool RemoveSolution(int width, int height) => (width * height * 3) <= bitmap.Length;
+        internal override bool CanHold(int width, int height) => (width * height * 3) <= bitmap.Length;
 
-        internal override void ReplaceEditor(object newBitmap)
+        internal override void SetBitmap(object newBitmap)
         {
             bitmap = (byte[]) newBitmap;
         }

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// Four bytes per pixel, stored in the channel order the caller passes in, with alpha flagged
     /// as present.
     /// </summary>
-    public class PdfRgbaByteRenderingSurface : PdfRenderingSurface, DialogList
+    public class PdfRgbaByteRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
         private byte[] bitmap;
 
@@ -21,17 +21,17 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         public PdfRgbaByteRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         internal PdfRgbaByteRenderingSurface(int x, int y, int width, int height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         public byte[] Bitmap => bitmap;
 
-        internal override void CloneDevice(int x, int y, int width, int height)
+        internal override void Initialize(int x, int y, int width, int height)
         {
             hasAlphaChannel = true;
             pixelWidth = width;
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 y + pixelHeight);
         }
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             // The (0,0) constructor allocates an empty array, which is then replaced by the shared
             // one.
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             System.Array.Copy(span, spanOffset, bitmap, p, 4 * width);
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             stream.Write(bitmap, 0, pixelWidth * pixelHeight * 4);
         }
@@ -132,9 +132,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         /// <summary>
         /// True when a width×height buffer fits in the array already allocated.
         /// </summary>
-        internal override bool RemoveSolution(int width, int height) => (width * height * 4) <= bitmap.Length;
+        internal override bool CanHold(int width, int height) => (width * height * 4) <= bitmap.Length;
 
-        internal override void ReplaceEditor(object newBitmap)
+        internal override void SetBitmap(object newBitmap)
         {
             bitmap = (byte[]) newBitmap;
         }

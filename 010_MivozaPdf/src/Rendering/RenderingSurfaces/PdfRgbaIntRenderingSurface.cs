@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
     /// One int per pixel. Byte 0 of the caller's colour goes in the low 8 bits, so the bytes come
     /// back out in the same order.
     /// </summary>
-    public class PdfRgbaIntRenderingSurface : PdfRenderingSurface, PartitionLayout
+    public class PdfRgbaIntRenderingSurface : PdfRenderingSurface, IIntBitmapSurface
     {
         private int[] bitmap;
 
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         public PdfRgbaIntRenderingSurface()
         {
-            CloneDevice(0, 0, 0, 0);
+            Initialize(0, 0, 0, 0);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -34,12 +34,12 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal PdfRgbaIntRenderingSurface(int x, int y, int width, int height)
         {
-            CloneDevice(x, y, width, height);
+            Initialize(x, y, width, height);
         }
 
         public int[] Bitmap => bitmap;
 
-        internal override void CloneDevice(int x, int y, int width, int height)
+        internal override void Initialize(int x, int y, int width, int height)
         {
             SelectAssembly(new int[width * height], x, y, width, height);
         }
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                 y + pixelHeight);
         }
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             return new PdfRgbaIntRenderingSurface(0, 0) { bitmap = bitmap };
         }
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             }
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
             // Converts at most 8192 pixels per pass into a 32768-byte scratch buffer (8192 × 4),
             // so a large bitmap never needs a second full-size byte copy.
@@ -191,9 +191,9 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override SurfacePixelStream GetEncoderStream() => new RgbaIntToRgbaStream(this);
 
-        internal override bool RemoveSolution(int width, int height) => (width * height) <= bitmap.Length;
+        internal override bool CanHold(int width, int height) => (width * height) <= bitmap.Length;
 
-        internal override void ReplaceEditor(object newBitmap)
+        internal override void SetBitmap(object newBitmap)
         {
             bitmap = (int[]) newBitmap;
         }

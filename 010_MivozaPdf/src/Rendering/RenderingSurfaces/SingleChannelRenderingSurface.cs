@@ -7,7 +7,7 @@ using Mivoza.Pdf.Render.NetStandard;
 namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 {
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class SingleChannelRenderingSurface : PdfRenderingSurface, DialogList
+    public class SingleChannelRenderingSurface : PdfRenderingSurface, IByteBitmapSurface
     {
         private byte[] bitmap;
 
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         [EditorBrowsable(EditorBrowsableState.Never)]
         public byte[] Bitmap => bitmap;
 
-        internal override PdfRenderingSurface ReplaceServer()
+        internal override PdfRenderingSurface CreateSurfaceSharingBitmap()
         {
             // Shares the pixel array with the clone.
             return new SingleChannelRenderingSurface(0, 0) { bitmap = bitmap };
@@ -91,16 +91,16 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
             System.Array.Copy(span, spanOffset, bitmap, y * pixelWidth + x, width);
         }
 
-        internal override void TestBitmap(Stream stream)
+        internal override void WriteBitmap(Stream stream)
         {
-            // Writes the whole array, which can be larger than Width×Height once RemoveSolution
+            // Writes the whole array, which can be larger than Width×Height once CanHold
             // has allowed reuse of a bigger buffer.
             stream.Write(bitmap, 0, bitmap.Length);
         }
 
-        internal override bool RemoveSolution(int width, int height) => (width * height) <= bitmap.Length;
+        internal override bool CanHold(int width, int height) => (width * height) <= bitmap.Length;
 
-        internal override void ReplaceEditor(object newBitmap)
+        internal override void SetBitmap(object newBitmap)
         {
             bitmap = (byte[]) newBitmap;
         }

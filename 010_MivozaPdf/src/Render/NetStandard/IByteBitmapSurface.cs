@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// A surface whose pixels are held in a byte array.
     /// </summary>
-    internal interface DialogList
+    internal interface IByteBitmapSurface
     {
         byte[] Bitmap { get; }
     }

@@ -4,10 +4,10 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Storage layout of a surface: three-byte or single-channel bytes, four-byte pixels, or
     /// packed ints.
     /// </summary>
-    internal enum PluginResolver
+    internal enum SurfaceStorageLayout
     {
-        idInitialized,
-        variableMap,
-        firstWindow
+        ThreeOrOneBytePixels,
+        FourBytePixels,
+        PackedIntPixels
     }
 }

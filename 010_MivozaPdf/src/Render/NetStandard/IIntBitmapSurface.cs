@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// A surface whose pixels are held in an int array, one packed pixel per element.
     /// </summary>
-    internal interface PartitionLayout
+    internal interface IIntBitmapSurface
     {
         int[] Bitmap { get; }
     }
