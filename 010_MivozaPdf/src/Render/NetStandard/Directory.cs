@@ -942,32 +942,32 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			BuilderOptions proc = new BuilderOptions(matrix);
 
-			ToolboxOptions rns = new ToolboxOptions() { Context = container };
-			rns.uriHandle += new ReferenceEventArgs(proc.DeployAspect);
-			rns.logCollection += new ActivatorQueue(proc.ReplaceComponent);
-			rns.uriCount += new TreeNodeConverter(proc.ConnectPage);
-			rns.wrapperHeader += new AddinTree(proc.OrderCondition);
-			rns.parentTimer += new ActivatorStream(proc.BatchBuildPlugin);
-			rns.optionsHandle += new SymbolContext(proc.ConnectDatabase);
-			rns.cancelDisposed += new SymbolContext(proc.ConnectCondition);
-			rns.rootVariable += new SymbolContext(proc.ReplaceServer);
-			rns.filter += new BookmarkToken(proc.TestBitmap);
-			rns.previousUri += new LineAttribute(proc.RemoveSolution);
-			rns.namesInitialized += new DomainToken(proc.ReplaceEditor);
+			RenderContentParser rns = new RenderContentParser() { Context = container };
+			rns.PathStroked += new StrokePathHandler(proc.DeployAspect);
+			rns.PathFilled += new FillPathHandler(proc.ReplaceComponent);
+			rns.PathClipped += new ClipPathHandler(proc.ConnectPage);
+			rns.ClipRestored += new RestoreClipHandler(proc.OrderCondition);
+			rns.ShadingPainted += new ShadingHandler(proc.BatchBuildPlugin);
+			rns.ImageDrawn += new ImageHandler(proc.ConnectDatabase);
+			rns.MaskedImageDrawn += new ImageHandler(proc.ConnectCondition);
+			rns.ImageMaskDrawn += new ImageHandler(proc.ReplaceServer);
+			rns.FormDrawn += new FormHandler(proc.TestBitmap);
+			rns.TilingPatternSelected += new PatternHandler(proc.RemoveSolution);
+			rns.TextShown += new GraphicsStateHandler(proc.ReplaceEditor);
 
 			rns.ParseContent(stream, true, true);
 
-			rns.uriHandle -= new ReferenceEventArgs(proc.DeployAspect);
-			rns.logCollection -= new ActivatorQueue(proc.ReplaceComponent);
-			rns.uriCount -= new TreeNodeConverter(proc.ConnectPage);
-			rns.wrapperHeader -= new AddinTree(proc.OrderCondition);
-			rns.parentTimer -= new ActivatorStream(proc.BatchBuildPlugin);
-			rns.optionsHandle -= new SymbolContext(proc.ConnectDatabase);
-			rns.cancelDisposed -= new SymbolContext(proc.ConnectCondition);
-			rns.rootVariable -= new SymbolContext(proc.ReplaceServer);
-			rns.filter -= new BookmarkToken(proc.TestBitmap);
-			rns.previousUri -= new LineAttribute(proc.RemoveSolution);
-			rns.namesInitialized -= new DomainToken(proc.ReplaceEditor);
+			rns.PathStroked -= new StrokePathHandler(proc.DeployAspect);
+			rns.PathFilled -= new FillPathHandler(proc.ReplaceComponent);
+			rns.PathClipped -= new ClipPathHandler(proc.ConnectPage);
+			rns.ClipRestored -= new RestoreClipHandler(proc.OrderCondition);
+			rns.ShadingPainted -= new ShadingHandler(proc.BatchBuildPlugin);
+			rns.ImageDrawn -= new ImageHandler(proc.ConnectDatabase);
+			rns.MaskedImageDrawn -= new ImageHandler(proc.ConnectCondition);
+			rns.ImageMaskDrawn -= new ImageHandler(proc.ReplaceServer);
+			rns.FormDrawn -= new FormHandler(proc.TestBitmap);
+			rns.TilingPatternSelected -= new PatternHandler(proc.RemoveSolution);
+			rns.TextShown -= new GraphicsStateHandler(proc.ReplaceEditor);
 
 			return proc.InsertEditor;
 		}

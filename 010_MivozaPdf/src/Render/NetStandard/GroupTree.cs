@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private PdfMatrix pageMatrix;
 
 		private ConditionInfo device;
-		private List<ToolboxOptions> processors;
+		private List<RenderContentParser> processors;
 		private PdfFontSubstitution fontSubstitution;
 
         private bool cancelled;
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			this.page = page;
 
-			this.processors = new List<ToolboxOptions>();
+			this.processors = new List<RenderContentParser>();
 
             this.cancelled = false;
 		}
@@ -159,11 +159,11 @@ namespace Mivoza.Pdf.Render.NetStandard
                 {
                     contentStream.Position = 0;
 
-                    ToolboxOptions processorContext = new ToolboxOptions();
-                    processorContext.logLength = this.fontSubstitution;
-                    processorContext.IncreaseServer = decoderContext;
+                    RenderContentParser processorContext = new RenderContentParser();
+                    processorContext.fontSubstitution = this.fontSubstitution;
+                    processorContext.imageDecoderContext = decoderContext;
                     processorContext.Context = this.page;
-                    processorContext.HidePane = settings.ErrorHandling;
+                    processorContext.errorHandling = settings.ErrorHandling;
 
                         // The processor stays in the list only while it parses, so a cancel can
                         // reach it. Removal is not in a finally block.
@@ -293,36 +293,36 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 		}
 		/*------------------------------------------------------------------------------------*/
-		private void AttachHandlers(ToolboxOptions processor)
+		private void AttachHandlers(RenderContentParser processor)
 		{
-			processor.uriHandle += this.StrokePath;
-			processor.logCollection += this.FillPath;
-			processor.uriCount += this.ClipPath;
-			processor.wrapperHeader += this.RestoreGraphicsState;
-			processor.parentTimer += this.PaintShading;
-			processor.variableCache += this.ApplySoftMask;
-			processor.optionsHandle += this.DrawImage;
-			processor.cancelDisposed += this.DrawImageMask;
-			processor.rootVariable += this.DrawInlineImage;
-			processor.filter += this.RenderFormXObject;
-			processor.previousUri += this.LoadPattern;
-			processor.namesInitialized += this.RenderText;
+			processor.PathStroked += this.StrokePath;
+			processor.PathFilled += this.FillPath;
+			processor.PathClipped += this.ClipPath;
+			processor.ClipRestored += this.RestoreGraphicsState;
+			processor.ShadingPainted += this.PaintShading;
+			processor.SoftMaskSet += this.ApplySoftMask;
+			processor.ImageDrawn += this.DrawImage;
+			processor.MaskedImageDrawn += this.DrawImageMask;
+			processor.ImageMaskDrawn += this.DrawInlineImage;
+			processor.FormDrawn += this.RenderFormXObject;
+			processor.TilingPatternSelected += this.LoadPattern;
+			processor.TextShown += this.RenderText;
 		}
 		/*------------------------------------------------------------------------------------*/
-		private void DetachHandlers(ToolboxOptions processor)
+		private void DetachHandlers(RenderContentParser processor)
 		{
-			processor.uriHandle -= this.StrokePath;
-			processor.logCollection -= this.FillPath;
-			processor.uriCount -= this.ClipPath;
-			processor.wrapperHeader -= this.RestoreGraphicsState;
-			processor.parentTimer -= this.PaintShading;
-			processor.variableCache -= this.ApplySoftMask;
-			processor.optionsHandle -= this.DrawImage;
-			processor.cancelDisposed -= this.DrawImageMask;
-			processor.rootVariable -= this.DrawInlineImage;
-			processor.filter -= this.RenderFormXObject;
-			processor.previousUri -= this.LoadPattern;
-			processor.namesInitialized -= this.RenderText;
+			processor.PathStroked -= this.StrokePath;
+			processor.PathFilled -= this.FillPath;
+			processor.PathClipped -= this.ClipPath;
+			processor.ClipRestored -= this.RestoreGraphicsState;
+			processor.ShadingPainted -= this.PaintShading;
+			processor.SoftMaskSet -= this.ApplySoftMask;
+			processor.ImageDrawn -= this.DrawImage;
+			processor.MaskedImageDrawn -= this.DrawImageMask;
+			processor.ImageMaskDrawn -= this.DrawInlineImage;
+			processor.FormDrawn -= this.RenderFormXObject;
+			processor.TilingPatternSelected -= this.LoadPattern;
+			processor.TextShown -= this.RenderText;
 		}
 		/*------------------------------------------------------------------------------------*/
 		private void StrokePath(GraphicPath path, PdfRenderingGraphicsState state)
@@ -557,8 +557,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 					this.ClipPath(path, renderingState, PdfFillMode.NonZeroWinding, false);
 
    
-					ToolboxOptions processorContext = new ToolboxOptions(renderingState);
-					processorContext.logLength = this.fontSubstitution;
+					RenderContentParser processorContext = new RenderContentParser(renderingState);
+					processorContext.fontSubstitution = this.fontSubstitution;
 					processorContext.Context = new PdfFormXObject(xobjectStream);
 
 					this.processors.Add(processorContext);
@@ -719,7 +719,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							gp.Bbox = bounds;
 							this.BeginPattern(gp, renderingState);
 
-							ToolboxOptions processorContext = new ToolboxOptions(renderingState);
+							RenderContentParser processorContext = new RenderContentParser(renderingState);
 							processorContext.Context = pattern.PatternContainer;
 
 							// This processor is never added to the processor list, so a cancel
@@ -870,7 +870,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// of the page.
 					this.pageMatrix = glyphMatrix; 
 
-					ToolboxOptions processorContext = new ToolboxOptions();
+					RenderContentParser processorContext = new RenderContentParser();
 					processorContext.Context = contentStreamContainer;
 
 					this.AttachHandlers(processorContext);

@@ -5,7 +5,7 @@ using Mivoza.Pdf.Rendering.Core;
 namespace Mivoza.Pdf.Render.NetStandard
 {
     /// <summary>
-    /// Handler for a shading the content paints (the sh operator).
+    /// Handler that closes one clip the content opened (at Q, and at the end of the content).
     /// </summary>
-    internal delegate void ActivatorStream(GraphicShading shading, PdfRenderingGraphicsState state);
+    internal delegate void RestoreClipHandler();
 }

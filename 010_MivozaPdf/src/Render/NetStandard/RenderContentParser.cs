@@ -19,33 +19,33 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// and glyph runs, and hands every painting step to the handlers. The resources come from
     /// Context, the page, form or pattern whose content is parsed.
     /// </summary>
-    internal class ToolboxOptions : PdfContentParser
+    internal class RenderContentParser : PdfContentParser
     {
         /// <summary>
         /// Font programs for fonts the document does not embed.
         /// </summary>
-        internal PdfFontSubstitution logLength;
+        internal PdfFontSubstitution fontSubstitution;
         /// <summary>
         /// How images are decoded.
         /// </summary>
-        internal PdfImageDecoderContext IncreaseServer;
+        internal PdfImageDecoderContext imageDecoderContext;
         /// <summary>
         /// What happens with damaged content.
         /// </summary>
-        internal XfaErrorHandling HidePane;
+        internal XfaErrorHandling errorHandling;
 
-        internal event ReferenceEventArgs uriHandle;
-        internal event ActivatorQueue logCollection;
-        internal event TreeNodeConverter uriCount;
-        internal event AddinTree wrapperHeader;
-        internal event ActivatorStream parentTimer;
-        internal event DomainToken variableCache;
-        internal event SymbolContext optionsHandle;
-        internal event SymbolContext cancelDisposed;
-        internal event SymbolContext rootVariable;
-        internal event BookmarkToken filter;
-        internal event LineAttribute previousUri;
-        internal event DomainToken namesInitialized;
+        internal event StrokePathHandler PathStroked;
+        internal event FillPathHandler PathFilled;
+        internal event ClipPathHandler PathClipped;
+        internal event RestoreClipHandler ClipRestored;
+        internal event ShadingHandler ShadingPainted;
+        internal event GraphicsStateHandler SoftMaskSet;
+        internal event ImageHandler ImageDrawn;
+        internal event ImageHandler MaskedImageDrawn;
+        internal event ImageHandler ImageMaskDrawn;
+        internal event FormHandler FormDrawn;
+        internal event PatternHandler TilingPatternSelected;
+        internal event GraphicsStateHandler TextShown;
 
         private GraphicPath path;
         private double currentX, currentY, startX, startY;
@@ -54,13 +54,13 @@ namespace Mivoza.Pdf.Render.NetStandard
         private PdfFillMode clipMode;
         private Dictionary<PdfCosDictionary, ConfigService> fonts = new Dictionary<PdfCosDictionary, ConfigService>();
 
-        internal ToolboxOptions()
+        internal RenderContentParser()
         {
             ConnectNetwork(new PdfRenderingGraphicsState());
             path = new GraphicPath();
         }
 
-        internal ToolboxOptions(PdfRenderingGraphicsState state)
+        internal RenderContentParser(PdfRenderingGraphicsState state)
         {
             ConnectNetwork(new PdfRenderingGraphicsState(state));
             path = new GraphicPath();
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             for (int i = initialClipDepth; i < State.ClipDepth; i++)
             {
-                wrapperHeader?.Invoke();
+                ClipRestored?.Invoke();
             }
         }
 
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                         // Every clip opened since the matching q is closed again.
                         for (int i = State.ClipDepth; i < popped.ClipDepth; i++)
                         {
-                            wrapperHeader?.Invoke();
+                            ClipRestored?.Invoke();
                         }
                     }
                     break;
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     PdfCosDictionary shading = Container != null ? Container.GetShadingResource(Name(objectOperands)) : null;
                     if (shading != null)
                     {
-                        parentTimer?.Invoke(GraphicShading.TestBitmap(shading), state);
+                        ShadingPainted?.Invoke(GraphicShading.TestBitmap(shading), state);
                     }
                     break;
                 case PdfContentStreamOperatorType.DisplayXObject:
@@ -381,17 +381,17 @@ namespace Mivoza.Pdf.Render.NetStandard
             path.RemoveMove();
             if (fill)
             {
-                logCollection?.Invoke(path, state, fillMode, false);
+                PathFilled?.Invoke(path, state, fillMode, false);
             }
 
             if (stroke)
             {
-                uriHandle?.Invoke(path, state);
+                PathStroked?.Invoke(path, state);
             }
 
             if (hasClip)
             {
-                uriCount?.Invoke(path, state, clipMode, false);
+                PathClipped?.Invoke(path, state, clipMode, false);
                 hasClip = false;
             }
 
@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 if ((int)pattern.GetKeyValueAsNumber(PdfNames.GetMatchingName("/PatternType"), 1) == 1)
                 {
-                    previousUri?.Invoke(pattern, state, isStroke);
+                    TilingPatternSelected?.Invoke(pattern, state, isStroke);
                 }
                 else
                 {
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             if (softMask is PdfCosDictionary)
             {
                 state.SoftMask = GraphicSoftMask.ConnectPage(softMask as PdfCosDictionary);
-                variableCache?.Invoke(state);
+                SoftMaskSet?.Invoke(state);
             }
             else if (softMask is PdfCosName)
             {
@@ -527,11 +527,11 @@ namespace Mivoza.Pdf.Render.NetStandard
             string subtype = xobject.GetKeyValueAsString(PdfNames.Subtype, "");
             if (subtype == "/Form")
             {
-                filter?.Invoke(xobject, state);
+                FormDrawn?.Invoke(xobject, state);
             }
             else if (subtype == "/Image")
             {
-                PdfVisualImage image = PdfImageDecoder.Decode(xobject, true, true, IncreaseServer);
+                PdfVisualImage image = PdfImageDecoder.Decode(xobject, true, true, imageDecoderContext);
                 if (image == null)
                 {
                     return;
@@ -539,15 +539,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 if (image.IsImageMask)
                 {
-                    rootVariable?.Invoke(new GraphicImage(new ImageRenderingSurface(image, true)), state);
+                    ImageMaskDrawn?.Invoke(new GraphicImage(new ImageRenderingSurface(image, true)), state);
                 }
                 else if (image.Mask != null)
                 {
-                    cancelDisposed?.Invoke(new GraphicImage(new ImageRenderingSurface(image, false)), state);
+                    MaskedImageDrawn?.Invoke(new GraphicImage(new ImageRenderingSurface(image, false)), state);
                 }
                 else
                 {
-                    optionsHandle?.Invoke(new GraphicImage(new ImageRenderingSurface(image, false)), state);
+                    ImageDrawn?.Invoke(new GraphicImage(new ImageRenderingSurface(image, false)), state);
                 }
             }
         }
@@ -566,9 +566,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             if (!fonts.TryGetValue(fontDictionary, out font))
             {
                 string subtype = fontDictionary.GetKeyValueAsString(PdfNames.Subtype, "");
-                font = subtype == "/Type0" ? AspectDictionary.InsertPath(fontDictionary, logLength)
+                font = subtype == "/Type0" ? AspectDictionary.InsertPath(fontDictionary, fontSubstitution)
                     : subtype == "/Type3" ? AspectDictionary.ConnectCondition(fontDictionary)
-                    : AspectDictionary.RegisterGroup(fontDictionary, logLength);
+                    : AspectDictionary.RegisterGroup(fontDictionary, fontSubstitution);
                 fonts[fontDictionary] = font;
             }
 
@@ -634,7 +634,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             if (state.TextRenderingMode != PdfTextRenderingMode.NoFillNoStrokeText)
             {
-                namesInitialized?.Invoke(state);
+                TextShown?.Invoke(state);
             }
 
             state.GlyphDisplayContextList.Clear();

@@ -7,5 +7,5 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Handler for a path the content clips with.
     /// </summary>
-    internal delegate void TreeNodeConverter(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText);
+    internal delegate void ClipPathHandler(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText);
 }

@@ -7,5 +7,5 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Handler for a path the content fills; isText marks glyph outlines.
     /// </summary>
-    internal delegate void ActivatorQueue(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText);
+    internal delegate void FillPathHandler(GraphicPath path, PdfRenderingGraphicsState state, PdfFillMode fillMode, bool isText);
 }

@@ -5,7 +5,7 @@ using Mivoza.Pdf.Rendering.Core;
 namespace Mivoza.Pdf.Render.NetStandard
 {
     /// <summary>
-    /// Handler for the glyphs a text operator shows.
+    /// Handler for a shading the content paints (the sh operator).
     /// </summary>
-    internal delegate void DomainToken(PdfRenderingGraphicsState state);
+    internal delegate void ShadingHandler(GraphicShading shading, PdfRenderingGraphicsState state);
 }

@@ -7,5 +7,5 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Handler for an image, an image mask or an inline image the content draws.
     /// </summary>
-    internal delegate void SymbolContext(GraphicImage image, PdfRenderingGraphicsState state);
+    internal delegate void ImageHandler(GraphicImage image, PdfRenderingGraphicsState state);
 }

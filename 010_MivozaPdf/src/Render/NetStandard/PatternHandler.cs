@@ -7,5 +7,5 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Handler for a pattern colour the content selects.
     /// </summary>
-    internal delegate void LineAttribute(Mivoza.Pdf.Core.Cos.PdfCosDictionary patternDictionary, PdfRenderingGraphicsState state, bool isStroke);
+    internal delegate void PatternHandler(Mivoza.Pdf.Core.Cos.PdfCosDictionary patternDictionary, PdfRenderingGraphicsState state, bool isStroke);
 }

@@ -5,7 +5,7 @@ using Mivoza.Pdf.Rendering.Core;
 namespace Mivoza.Pdf.Render.NetStandard
 {
     /// <summary>
-    /// Handler for the end of a saved graphics state (the Q operator).
+    /// Handler for a path the content strokes.
     /// </summary>
-    internal delegate void AddinTree();
+    internal delegate void StrokePathHandler(GraphicPath path, PdfRenderingGraphicsState state);
 }

@@ -7,5 +7,5 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Handler for a form XObject the content draws.
     /// </summary>
-    internal delegate void BookmarkToken(Mivoza.Pdf.Core.Cos.PdfCosStream xobjectStream, PdfRenderingGraphicsState state);
+    internal delegate void FormHandler(Mivoza.Pdf.Core.Cos.PdfCosStream xobjectStream, PdfRenderingGraphicsState state);
 }
