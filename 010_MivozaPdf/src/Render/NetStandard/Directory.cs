@@ -600,7 +600,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfRenderingSurface tileSf = pattern.Tile;
 			// Render path.
 			bool notIsolated = (node.Flags & 8) == 8;
-			double[] bbx = RegistryType.RegisterGroup(path.Start, node.CTM, node.StrokeCtx.LineWidth, node.StrokeCtx.MiterLimit, notIsolated, true);
+			double[] bbx = PathBounds.Compute(path.Start, node.CTM, node.StrokeCtx.LineWidth, node.StrokeCtx.MiterLimit, notIsolated, true);
 			PdfMatrix mg = new PdfMatrix(pattern.Matrix);
 			mg.Invert();
 			bbx = mg.TransformRectangle(bbx[0], bbx[1], bbx[2], bbx[3]);
@@ -940,36 +940,36 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// Create pipeline.
 
-			BuilderOptions proc = new BuilderOptions(matrix);
+			ContentBoundsMeasurer proc = new ContentBoundsMeasurer(matrix);
 
 			RenderContentParser rns = new RenderContentParser() { Context = container };
-			rns.PathStroked += new StrokePathHandler(proc.DeployAspect);
-			rns.PathFilled += new FillPathHandler(proc.ReplaceComponent);
-			rns.PathClipped += new ClipPathHandler(proc.ConnectPage);
-			rns.ClipRestored += new RestoreClipHandler(proc.OrderCondition);
-			rns.ShadingPainted += new ShadingHandler(proc.BatchBuildPlugin);
-			rns.ImageDrawn += new ImageHandler(proc.ConnectDatabase);
-			rns.MaskedImageDrawn += new ImageHandler(proc.ConnectCondition);
-			rns.ImageMaskDrawn += new ImageHandler(proc.ReplaceServer);
-			rns.FormDrawn += new FormHandler(proc.TestBitmap);
-			rns.TilingPatternSelected += new PatternHandler(proc.RemoveSolution);
-			rns.TextShown += new GraphicsStateHandler(proc.ReplaceEditor);
+			rns.PathStroked += new StrokePathHandler(proc.StrokePath);
+			rns.PathFilled += new FillPathHandler(proc.FillPath);
+			rns.PathClipped += new ClipPathHandler(proc.ClipPath);
+			rns.ClipRestored += new RestoreClipHandler(proc.RestoreClip);
+			rns.ShadingPainted += new ShadingHandler(proc.PaintShading);
+			rns.ImageDrawn += new ImageHandler(proc.DrawImage);
+			rns.MaskedImageDrawn += new ImageHandler(proc.DrawMaskedImage);
+			rns.ImageMaskDrawn += new ImageHandler(proc.DrawImageMask);
+			rns.FormDrawn += new FormHandler(proc.DrawForm);
+			rns.TilingPatternSelected += new PatternHandler(proc.SelectTilingPattern);
+			rns.TextShown += new GraphicsStateHandler(proc.ShowText);
 
 			rns.ParseContent(stream, true, true);
 
-			rns.PathStroked -= new StrokePathHandler(proc.DeployAspect);
-			rns.PathFilled -= new FillPathHandler(proc.ReplaceComponent);
-			rns.PathClipped -= new ClipPathHandler(proc.ConnectPage);
-			rns.ClipRestored -= new RestoreClipHandler(proc.OrderCondition);
-			rns.ShadingPainted -= new ShadingHandler(proc.BatchBuildPlugin);
-			rns.ImageDrawn -= new ImageHandler(proc.ConnectDatabase);
-			rns.MaskedImageDrawn -= new ImageHandler(proc.ConnectCondition);
-			rns.ImageMaskDrawn -= new ImageHandler(proc.ReplaceServer);
-			rns.FormDrawn -= new FormHandler(proc.TestBitmap);
-			rns.TilingPatternSelected -= new PatternHandler(proc.RemoveSolution);
-			rns.TextShown -= new GraphicsStateHandler(proc.ReplaceEditor);
+			rns.PathStroked -= new StrokePathHandler(proc.StrokePath);
+			rns.PathFilled -= new FillPathHandler(proc.FillPath);
+			rns.PathClipped -= new ClipPathHandler(proc.ClipPath);
+			rns.ClipRestored -= new RestoreClipHandler(proc.RestoreClip);
+			rns.ShadingPainted -= new ShadingHandler(proc.PaintShading);
+			rns.ImageDrawn -= new ImageHandler(proc.DrawImage);
+			rns.MaskedImageDrawn -= new ImageHandler(proc.DrawMaskedImage);
+			rns.ImageMaskDrawn -= new ImageHandler(proc.DrawImageMask);
+			rns.FormDrawn -= new FormHandler(proc.DrawForm);
+			rns.TilingPatternSelected -= new PatternHandler(proc.SelectTilingPattern);
+			rns.TextShown -= new GraphicsStateHandler(proc.ShowText);
 
-			return proc.InsertEditor;
+			return proc.Bounds;
 		}
 	}
 }

@@ -6,22 +6,22 @@ using Mivoza.Pdf.Rendering.Core;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-	class RegistryType
+	class PathBounds
 	{
-		public RegistryType()
+		public PathBounds()
 		{
 		}
 
-		internal static double[] RegisterGroup(GraphicPathItem graphicsPath, Mivoza.Pdf.Graphics.PdfGraphicsState gs, bool stroking)
+		internal static double[] Compute(GraphicPathItem graphicsPath, Mivoza.Pdf.Graphics.PdfGraphicsState gs, bool stroking)
 		{
-			return RegisterGroup(graphicsPath, gs.CTM, gs.LineWidth, gs.MiterLimit, stroking, false);
+			return Compute(graphicsPath, gs.CTM, gs.LineWidth, gs.MiterLimit, stroking, false);
 		}
 
 		/// <summary>
 		/// Returns a device-space box as minX, minY, maxX, maxY. It starts at the first item's
 		/// first point, which must exist, and a null path yields all zeros.
 		/// </summary>
-		internal static double[] RegisterGroup(GraphicPathItem graphicsPath, Mivoza.Pdf.Graphics.PdfMatrix matrix, double lineWidth, double miterLimit, bool stroking, bool clip)
+		internal static double[] Compute(GraphicPathItem graphicsPath, Mivoza.Pdf.Graphics.PdfMatrix matrix, double lineWidth, double miterLimit, bool stroking, bool clip)
 		{
 			double[] bbox = new double[4];
 			Mivoza.Pdf.Graphics.PdfPoint p = new Mivoza.Pdf.Graphics.PdfPoint();
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				p.X = 0;
 				p.Y = 0;
 				p = matrix.TransformPoint(p);
-				bbox = RegisterPoint(bbox, p);
+				bbox = AddPoint(bbox, p);
 			}
 			while (graphicsPath != null)
 			{
@@ -51,21 +51,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 						p.X = graphicsPath.Points[0];
 						p.Y = graphicsPath.Points[1];
 						p = matrix.TransformPoint(p);
-						bbox = RegisterPoint(bbox, p);
+						bbox = AddPoint(bbox, p);
 						break;
 					case GraphicPathItem.CmdCCurve:
 						p.X = graphicsPath.Points[0];
 						p.Y = graphicsPath.Points[1];
 						p = matrix.TransformPoint(p);
-						bbox = RegisterPoint(bbox, p);
+						bbox = AddPoint(bbox, p);
 						p.X = graphicsPath.Points[2];
 						p.Y = graphicsPath.Points[3];
 						p = matrix.TransformPoint(p);
-						bbox = RegisterPoint(bbox, p);
+						bbox = AddPoint(bbox, p);
 						p.X = graphicsPath.Points[4];
 						p.Y = graphicsPath.Points[5];
 						p = matrix.TransformPoint(p);
-						bbox = RegisterPoint(bbox, p);
+						bbox = AddPoint(bbox, p);
 						break;
 					// These shortened curve forms register two points, the first four values.
 					case GraphicPathItem.CmdVCurve:
@@ -73,11 +73,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 						p.X = graphicsPath.Points[0];
 						p.Y = graphicsPath.Points[1];
 						p = matrix.TransformPoint(p);
-						bbox = RegisterPoint(bbox, p);
+						bbox = AddPoint(bbox, p);
 						p.X = graphicsPath.Points[2];
 						p.Y = graphicsPath.Points[3];
 						p = matrix.TransformPoint(p);
-						bbox = RegisterPoint(bbox, p);
+						bbox = AddPoint(bbox, p);
 						break;
 				}
 				graphicsPath = graphicsPath.Next;
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Widens the box in place to include p, and returns the same array.
 		/// </summary>
-		private static double[] RegisterPoint(double[] bbox, Mivoza.Pdf.Graphics.PdfPoint p)
+		private static double[] AddPoint(double[] bbox, Mivoza.Pdf.Graphics.PdfPoint p)
 		{
 			if (p.X < bbox[0])
 				bbox[0] = p.X;

@@ -5,12 +5,12 @@ using Mivoza.Pdf.Rendering.Core;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-	internal class BuilderOptions
+	internal class ContentBoundsMeasurer
 	{
 		BoundingBox boundingBox;
 		PdfMatrix initialMatrix;
 
-		internal BuilderOptions(PdfMatrix initialMatrix)
+		internal ContentBoundsMeasurer(PdfMatrix initialMatrix)
 		{
 			this.initialMatrix = initialMatrix;
 			// Starts as the all-zero box, so the first Union returns the first drawn box in place
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			this.boundingBox = new BoundingBox();
 		}
 
-		internal BoundingBox InsertEditor
+		internal BoundingBox Bounds
 		{
 			get
 			{
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 		}
 
-		internal void DeployAspect(GraphicPath path, PdfGraphicsState gstate)
+		internal void StrokePath(GraphicPath path, PdfGraphicsState gstate)
 		{
 			// Page transform is the current CTM combined with the initial matrix; the copy keeps
 			// gstate.CTM unchanged.
@@ -38,33 +38,33 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pTM.Multiply(this.initialMatrix, true);
 			// The fifth argument is true here and false for the fill variant below; line width and
 			// miter limit are passed in both.
-			double[] r = RegistryType.RegisterGroup(path.Start, pTM, gstate.LineWidth, gstate.MiterLimit, true, false);
+			double[] r = PathBounds.Compute(path.Start, pTM, gstate.LineWidth, gstate.MiterLimit, true, false);
 			BoundingBox pathBbox = new BoundingBox(r[0], r[1], r[2], r[3]);
 			this.boundingBox = BoundingBox.Union(boundingBox, pathBbox);
 		}
 
-		internal void ReplaceComponent(GraphicPath path, PdfGraphicsState gstate, PdfFillMode fillMode, bool strokingColor)
+		internal void FillPath(GraphicPath path, PdfGraphicsState gstate, PdfFillMode fillMode, bool strokingColor)
 		{
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
 			pTM.Multiply(this.initialMatrix, true);
-			double[] r = RegistryType.RegisterGroup(path.Start, pTM, gstate.LineWidth, gstate.MiterLimit, false, false);
+			double[] r = PathBounds.Compute(path.Start, pTM, gstate.LineWidth, gstate.MiterLimit, false, false);
 			BoundingBox pathBbox = new BoundingBox(r[0], r[1], r[2], r[3]);
 			this.boundingBox = BoundingBox.Union(boundingBox, pathBbox);
 		}
 
-		internal void ConnectPage(GraphicPath path, PdfGraphicsState gstate, PdfFillMode fillMode, bool strokingColor)
+		internal void ClipPath(GraphicPath path, PdfGraphicsState gstate, PdfFillMode fillMode, bool strokingColor)
 		{
 		}
 
-		internal void OrderCondition()
+		internal void RestoreClip()
 		{
 		}
 
-		internal void BatchBuildPlugin(GraphicShading gshd, PdfGraphicsState gstate)
+		internal void PaintShading(GraphicShading gshd, PdfGraphicsState gstate)
 		{
 		}
 
-		internal void ConnectDatabase(GraphicImage im, PdfGraphicsState gstate)
+		internal void DrawImage(GraphicImage im, PdfGraphicsState gstate)
 		{
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
 			pTM.Multiply(this.initialMatrix, true);
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			this.boundingBox = BoundingBox.Union(boundingBox, pathBbox);
 		}
 
-		internal void ConnectCondition(GraphicImage im, PdfGraphicsState gstate)
+		internal void DrawMaskedImage(GraphicImage im, PdfGraphicsState gstate)
 		{
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
 			pTM.Multiply(this.initialMatrix, true);
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			this.boundingBox = BoundingBox.Union(boundingBox, pathBbox);
 		}
 
-		internal void ReplaceServer(GraphicImage im, PdfGraphicsState gstate)
+		internal void DrawImageMask(GraphicImage im, PdfGraphicsState gstate)
 		{
 			PdfMatrix pTM = new PdfMatrix(gstate.CTM);
 			pTM.Multiply(this.initialMatrix, true);
@@ -93,15 +93,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 			this.boundingBox = BoundingBox.Union(boundingBox, pathBbox);
 		}
 
-		internal void TestBitmap(PdfCosStream s, PdfGraphicsState gstate)
+		internal void DrawForm(PdfCosStream s, PdfGraphicsState gstate)
 		{
 		}
 
-		internal void RemoveSolution(PdfCosDictionary group, PdfRenderingGraphicsState gstate, bool alpha)
+		internal void SelectTilingPattern(PdfCosDictionary group, PdfRenderingGraphicsState gstate, bool alpha)
 		{
 		}
 
-		internal void ReplaceEditor(PdfRenderingGraphicsState gstate)
+		internal void ShowText(PdfRenderingGraphicsState gstate)
 		{
 		}
 	}
