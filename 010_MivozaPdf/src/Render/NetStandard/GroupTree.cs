@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private PdfPage page;
 		private PdfMatrix pageMatrix;
 
-		private ConditionInfo device;
+		private RenderListBuilder device;
 		private List<RenderContentParser> processors;
 		private PdfFontSubstitution fontSubstitution;
 
@@ -96,11 +96,11 @@ namespace Mivoza.Pdf.Render.NetStandard
             if (renderer != null)
             {
                 decoderContext.UseBuffer = true;
-                this.device = new ReferenceList(renderer, settings);
+                this.device = new FlushingRenderListBuilder(renderer, settings);
             }
             else
             {
-                this.device = new ConditionInfo();
+                this.device = new RenderListBuilder();
             }
 
 
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 {
 
                     // After a cancel, whatever has been drawn so far is returned.
-                    return this.device.ToggleEmulator;
+                    return this.device.Head;
 
                 }
 
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         if (this.cancelled == true)
         {
 
-            return this.device.ToggleEmulator;
+            return this.device.Head;
 
         }
 
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                         if (this.cancelled == true)
                         {
 
-                            return this.device.ToggleEmulator;
+                            return this.device.Head;
 
                         }
 
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 // ignore exception and return as is the result of the rendering so far
             }
 
-            return this.device.ToggleEmulator;
+            return this.device.Head;
         }
         /*------------------------------------------------------------------------------------*/
         private void RenderAnnotation(Mivoza.Pdf.Annotations.PdfAnnotation annotation)
@@ -334,40 +334,40 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// through to the next test.
 			if (state.StrokeColorSpace != null && state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern && state.StrokePattern != null && state.StrokePattern.Shading != null) // sometimes pattern is null or shading is null
 			{
-                double[] bounds = this.device.InsertStub(path, state, pathMatrix, true);
+                double[] bounds = this.device.MeasurePathBounds(path, state, pathMatrix, true);
               
-                // An empty or inverted bound is skipped before SelectAssembly, so no layer is
+                // An empty or inverted bound is skipped before AddBeginGroup, so no layer is
                 // opened that would need closing.
                 if ((bounds[2] - bounds[0]) <= 0 || (bounds[3] - bounds[1]) <= 0)
                     return;
 
-				this.device.SelectAssembly(bounds, state);
+				this.device.AddBeginGroup(bounds, state);
 
-                this.device.BatchBuildPlugin(path, state, pathMatrix);
+                this.device.AddClipStrokePath(path, state, pathMatrix);
 
-                this.device.ConnectCondition(state.StrokePattern.Shading, state, this.pageMatrix, false);
+                this.device.AddFillShading(state.StrokePattern.Shading, state, this.pageMatrix, false);
 
-                this.device.ConnectDatabase();
+                this.device.AddEndClip();
 
-                // In each pattern branch the clip depth is lowered after ConnectDatabase. Keep
+                // In each pattern branch the clip depth is lowered after AddEndClip. Keep
                 // these steps together and in this order.
                 state.ClipDepth--;
 
-				this.device.InsertStream(state);
+				this.device.AddEndGroup(state);
 			}
 			else if (state.StrokeColorSpace != null && state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern && state.StrokePattern != null)
 			{
-				this.device.BatchBuildPlugin(path, state, pathMatrix);
+				this.device.AddClipStrokePath(path, state, pathMatrix);
 
-				this.device.ResolveDisk(path, state, this.pageMatrix, true);
+				this.device.AddRenderPattern(path, state, this.pageMatrix, true);
 
-				this.device.ConnectDatabase();
+				this.device.AddEndClip();
 
 				state.ClipDepth--;
 			}
 			else if (state.StrokeColorSpace != null)
 			{
-				this.device.ReplaceComponent(path, state, pathMatrix);
+				this.device.AddStrokePath(path, state, pathMatrix);
 			}
 		}
 		/*------------------------------------------------------------------------------------*/
@@ -380,33 +380,33 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// through to the next test.
 			if (state.FillColorSpace != null && state.FillColorSpace.Type == PdfColorSpaceType.Pattern && state.FillPattern != null && state.FillPattern.Shading != null) // sometime pattern is null or shading is null
 			{
-                double[] bounds = this.device.InsertStub(path, state, pathMatrix, isText);
+                double[] bounds = this.device.MeasurePathBounds(path, state, pathMatrix, isText);
 
-				this.device.SelectAssembly(bounds, state);
+				this.device.AddBeginGroup(bounds, state);
 
-				this.device.OrderCondition(path, state, pathMatrix, fillMode, isText);
+				this.device.AddClipPath(path, state, pathMatrix, fillMode, isText);
 
-				this.device.ConnectCondition(state.FillPattern.Shading, state, this.pageMatrix, isText);
+				this.device.AddFillShading(state.FillPattern.Shading, state, this.pageMatrix, isText);
 
-				this.device.ConnectDatabase();
+				this.device.AddEndClip();
 
                 state.ClipDepth--;
 
-				this.device.InsertStream(state);
+				this.device.AddEndGroup(state);
 			}
 			else if (state.FillColorSpace != null && state.FillColorSpace.Type == PdfColorSpaceType.Pattern && state.FillPattern != null && state.FillPattern.Shading == null)
 			{
-                this.device.OrderCondition(path, state, pathMatrix, fillMode, isText);
+                this.device.AddClipPath(path, state, pathMatrix, fillMode, isText);
 
-				this.device.ResolveDisk(path, state, this.pageMatrix, isText);
+				this.device.AddRenderPattern(path, state, this.pageMatrix, isText);
 
-				this.device.ConnectDatabase();
+				this.device.AddEndClip();
 
                 state.ClipDepth--;
 			}
 			else if (state.FillColorSpace != null)
 			{
-				this.device.ConnectPage(path, state, pathMatrix, fillMode, isText);
+				this.device.AddFillPath(path, state, pathMatrix, fillMode, isText);
 			}
 		}
 		/*------------------------------------------------------------------------------------*/
@@ -414,12 +414,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
 			pathMatrix.Multiply(this.pageMatrix, true);
-            this.device.OrderCondition(path, state, pathMatrix, fillMode, isText);
+            this.device.AddClipPath(path, state, pathMatrix, fillMode, isText);
 		}
 		/*------------------------------------------------------------------------------------*/
 		private void RestoreGraphicsState()
 		{
-			this.device.ConnectDatabase();
+			this.device.AddEndClip();
 		}
 		/*------------------------------------------------------------------------------------*/
 		private void PaintShading(GraphicShading shading, PdfRenderingGraphicsState state)
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
 			pathMatrix.Multiply(this.pageMatrix, true);
 
-			this.device.ConnectCondition(shading, state, pathMatrix, true);
+			this.device.AddFillShading(shading, state, pathMatrix, true);
 		}
 		/*------------------------------------------------------------------------------------*/
 		private void DrawImage(GraphicImage image, PdfRenderingGraphicsState state)
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// call throws, the CTM stays multiplied.
 			state.CTM.Multiply(this.pageMatrix, true);
 
-			this.device.ReplaceServer(image, state, imageMatrix2);
+			this.device.AddFillImage(image, state, imageMatrix2);
 
 			state.CTM.M11 = M11;
 			state.CTM.M12 = M12;
@@ -470,7 +470,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// Same in-place change and restore of the CTM as in DrawImage.
 			state.CTM.Multiply(this.pageMatrix, true);
 
-			this.device.RemoveSolution(image, state, imageMatrix2);
+			this.device.AddFillImageWithMask(image, state, imageMatrix2);
 
 			state.CTM.M11 = M11;
 			state.CTM.M12 = M12;
@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// Same in-place change and restore of the CTM as in DrawImage.
 			state.CTM.Multiply(this.pageMatrix, true);
 
-			this.device.ReplaceEditor(image, state, imageMatrix2);
+			this.device.AddFillImageMask(image, state, imageMatrix2);
 
 			state.CTM.M11 = M11;
 			state.CTM.M12 = M12;
@@ -602,7 +602,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 SymbolConverter.DeterminePointOrder(baseMatrix, xobjectBBox);
                 SymbolConverter.DeterminePointOrder(this.pageMatrix, xobjectBBox);
 
-				this.device.RegisterOptions(xobjectBBox, state);
+				this.device.AddBeginSoftMask(xobjectBBox, state);
 
 				// The mask is drawn with a normal blend, full opacity and no nested mask.
 				PdfRenderingGraphicsState renderingState = new PdfRenderingGraphicsState(state);
@@ -619,7 +619,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				this.RenderFormXObject(state.SoftMask.Mask.CosDictionary as PdfCosStream, renderingState);
 				state.SoftMask.Mask.TransparencyGroup = transparencyGroup;
 
-				this.device.ShowActivator(state);
+				this.device.AddEndSoftMask(state);
 			}
 		}
 		/*------------------------------------------------------------------------------------*/
@@ -663,12 +663,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
             pathMatrix.Multiply(this.pageMatrix, true);
 
-			this.device.CloneDevice(pattern, state, pathMatrix);
+			this.device.AddBeginPatternTile(pattern, state, pathMatrix);
 		}
 		/*------------------------------------------------------------------------------------*/
 		private void EndPattern(GraphicPattern pattern)
 		{
-			this.device.UpdateBuilder(pattern);
+			this.device.AddEndPatternTile(pattern);
 		}
 		/*------------------------------------------------------------------------------------*/
 		private void LoadPattern(Mivoza.Pdf.Core.Cos.PdfCosDictionary patternDictionary, PdfRenderingGraphicsState state, bool isStroke)
@@ -757,7 +757,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				this.RenderType3Text(state);
 
-				this.device.NavigateDockingPane(state, textMatrix);
+				this.device.AddRenderType3Text(state, textMatrix);
 			}
 			else
 			{
@@ -861,7 +861,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					glyphStream.Position = 0;
 
-					int error = this.device.ListEmulator(glyphStream, state, this.pageMatrix, glyphMatrix);
+					int error = this.device.AddBeginType3Glyph(glyphStream, state, this.pageMatrix, glyphMatrix);
 
 					textMatrix2 = this.pageMatrix;
 
@@ -882,7 +882,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// from ParseContent leaves the glyph matrix in place for later drawing.
 					this.pageMatrix = textMatrix2;
 
-					this.device.DisconnectDrive(state.GlyphDisplayContextList[i]);
+					this.device.AddEndType3Glyph(state.GlyphDisplayContextList[i]);
 				}
 			}
 		}
@@ -897,12 +897,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			Array.Copy(bounds, darkArea, bounds.Length);
 			SymbolConverter.DeterminePointOrder(this.pageMatrix, darkArea);
 
-			this.device.UncheckRegistry(darkArea, state, pathMatrix, transparencyGroup);
+			this.device.AddBeginTransparencyGroup(darkArea, state, pathMatrix, transparencyGroup);
 		}
         /*------------------------------------------------------------------------------------*/
         private void EndTransparencyGroup()
         {
-            this.device.DisposeDockingPane();
+            this.device.AddEndTransparencyGroup();
         }
         /*------------------------------------------------------------------------------------*/
         private void BeginLayer(double[] bounds, PdfRenderingGraphicsState state)
@@ -912,12 +912,12 @@ namespace Mivoza.Pdf.Render.NetStandard
             Array.Copy(bounds, newClipBoundingBox, bounds.Length);
             SymbolConverter.DeterminePointOrder(this.pageMatrix, newClipBoundingBox);
 
-            this.device.SelectAssembly(newClipBoundingBox, state);
+            this.device.AddBeginGroup(newClipBoundingBox, state);
         }
         /*------------------------------------------------------------------------------------*/
         private void EndLayer(PdfRenderingGraphicsState state)
         {
-            this.device.InsertStream(state);
+            this.device.AddEndGroup(state);
         }
         /*------------------------------------------------------------------------------------*/
     }
