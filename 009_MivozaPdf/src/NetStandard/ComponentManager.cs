@@ -50,8 +50,8 @@ namespace Mivoza.Pdf.NetStandard
 
             while (end)
             {
-                int datSize = simpleTextReader.ReplaceComponent();
-                int datType = simpleTextReader.ReplaceComponent();
+                int datSize = simpleTextReader.ReadInt32();
+                int datType = simpleTextReader.ReadInt32();
 
                 if (datType == 0)
                 {
@@ -67,12 +67,12 @@ namespace Mivoza.Pdf.NetStandard
                 switch (datType)
                 {
                     case ProjectType.Ihdr:
-                        width = simpleTextReader.ReplaceComponent();
+                        width = simpleTextReader.ReadInt32();
                         decodeParameters[PdfNames.Columns] = new PdfCosNumber(width);
-                        height = simpleTextReader.ReplaceComponent();
-                        bitsPerComponent = simpleTextReader.OrderCondition();
+                        height = simpleTextReader.ReadInt32();
+                        bitsPerComponent = simpleTextReader.ReadByte();
                         decodeParameters[PdfNames.BitsPerComponent] = new PdfCosNumber(bitsPerComponent);
-                        colorType = simpleTextReader.OrderCondition();
+                        colorType = simpleTextReader.ReadByte();
                         switch (colorType)
                         {
                             case 0: // gray
@@ -89,9 +89,9 @@ namespace Mivoza.Pdf.NetStandard
                                 colors.Value = 4;
                                 break;
                         }
-                        int compression = simpleTextReader.OrderCondition();
-                        int filter = simpleTextReader.OrderCondition();
-                        interlace = simpleTextReader.OrderCondition();
+                        int compression = simpleTextReader.ReadByte();
+                        int filter = simpleTextReader.ReadByte();
+                        interlace = simpleTextReader.ReadByte();
 
                         break;
                     case ProjectType.Plte:

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 handler = new BigEndianDataReader(stream);
             }
-            second = handler.InsertEditor();
+            second = handler.ReadInt16();
             if (second != 42)
             {
                 throw new TiffDecodeException(string.Format("Invalid TIFF marker, expected value 42, actual value: {0}", second));
@@ -46,13 +46,13 @@ namespace Mivoza.Pdf.NetStandard
             HashSet<long> visitedOffsets = new HashSet<long>();
             while (true)
             {
-                uint ifdOffset = handler.ConnectPage();
+                uint ifdOffset = handler.ReadUInt32();
                 if (ifdOffset <= 0L || offset + (long)((ulong)ifdOffset) >= stream.Length || !visitedOffsets.Add(offset + (long)((ulong)ifdOffset)))
                 {
                     break;
                 }
                 long position = stream.Seek(offset + (long)((ulong)ifdOffset), SeekOrigin.Begin);
-                short entryCount = handler.InsertEditor();
+                short entryCount = handler.ReadInt16();
                 if (entryCount < 0)
                 {
                     break;
@@ -97,27 +97,27 @@ namespace Mivoza.Pdf.NetStandard
 
         private IconDesigner DeployAspect(StreamDataReader handler)
         {
-            ushort tag = handler.DeployAspect();
+            ushort tag = handler.ReadUInt16();
             if (tag <= 0)
             {
                 return null;
             }
-            ComponentTable componentTable = (ComponentTable)handler.InsertEditor();
-            int count = handler.ReplaceComponent();
+            ComponentTable componentTable = (ComponentTable)handler.ReadInt16();
+            int count = handler.ReadInt32();
             uint value = 0u;
             if (componentTable == ComponentTable.variableMap && count == 1)
             {
-                value = handler.DeployAspect();
-                short padding = handler.InsertEditor();
+                value = handler.ReadUInt16();
+                short padding = handler.ReadInt16();
             }
             else if (componentTable == ComponentTable.Byte && count == 1)
             {
-                value = (uint)handler.OrderCondition();
-                byte[] padding = handler.ConnectDatabase(3);
+                value = (uint)handler.ReadByte();
+                byte[] padding = handler.ReadBytes(3);
             }
             else
             {
-                value = handler.ConnectPage();
+                value = handler.ReadUInt32();
             }
             return new IconDesigner
             {

@@ -25,15 +25,6 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		// Names under which the TIFF, EXIF and font readers call the same reads.
-		internal Stream BatchBuildPlugin { get { return BaseStream; } }
-		internal int OrderCondition() { return ReadByte(); }
-		internal byte[] ConnectDatabase(int count) { return ReadBytes(count); }
-		internal short InsertEditor() { return ReadInt16(); }
-		internal ushort DeployAspect() { return ReadUInt16(); }
-		internal int ReplaceComponent() { return ReadInt32(); }
-		internal uint ConnectPage() { return ReadUInt32(); }
-
 		internal virtual int ReadByte()
 		{
 			return this.stream.ReadByte();

@@ -163,16 +163,16 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					else
 					{
-						this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+						this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
 						for(int index = 0; index < tileOffsets.Length; index++)
 						{
 							if(pointers.ConnectPage == ComponentTable.idInitialized)
 							{
-								tileOffsets[index] = this.reader.ConnectPage();
+								tileOffsets[index] = this.reader.ReadUInt32();
 							}
 							else
 							{
-								tileOffsets[index] = this.reader.DeployAspect();
+								tileOffsets[index] = this.reader.ReadUInt16();
 							}
 						}
 					}
@@ -189,16 +189,16 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					else
 					{
-						this.reader.BatchBuildPlugin.Seek(counts.OrderCondition, SeekOrigin.Begin);
+						this.reader.BaseStream.Seek(counts.OrderCondition, SeekOrigin.Begin);
 						for(int index = 0; index < tileByteCounts.Length; index++)
 						{
 							if(counts.ConnectPage == ComponentTable.idInitialized)
 							{
-								tileByteCounts[index] = this.reader.ConnectPage();
+								tileByteCounts[index] = this.reader.ReadUInt32();
 							}
 							else
 							{
-								tileByteCounts[index] = this.reader.DeployAspect();
+								tileByteCounts[index] = this.reader.ReadUInt16();
 							}
 						}
 					}
@@ -215,8 +215,8 @@ namespace Mivoza.Pdf.NetStandard
 							return;
 						}
 						byte[] tile = new byte[(int)tileByteCounts[index]];
-						this.reader.BatchBuildPlugin.Seek(tileOffsets[index], SeekOrigin.Begin);
-						if(this.reader.BatchBuildPlugin.Read(tile, 0, tile.Length) != tile.Length)
+						this.reader.BaseStream.Seek(tileOffsets[index], SeekOrigin.Begin);
+						if(this.reader.BaseStream.Read(tile, 0, tile.Length) != tile.Length)
 						{
 							return;
 						}
@@ -246,16 +246,16 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+                        this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
                         for (int index = 0; index < this.stripOffsets.Length; index++)
                         {
                             if (pointers.ConnectPage == ComponentTable.idInitialized)
                             {
-                                stripOffsets[index] = this.reader.ConnectPage();
+                                stripOffsets[index] = this.reader.ReadUInt32();
                             }
                             else
                             {
-                                stripOffsets[index] = this.reader.DeployAspect();
+                                stripOffsets[index] = this.reader.ReadUInt16();
                             }
                         }
                     }
@@ -273,16 +273,16 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        this.reader.BatchBuildPlugin.Seek(counts.OrderCondition, SeekOrigin.Begin);
+                        this.reader.BaseStream.Seek(counts.OrderCondition, SeekOrigin.Begin);
                         for (int index = 0; index < this.stripByteCounts.Length; index++)
                         {
                             if (counts.ConnectPage == ComponentTable.idInitialized)
                             {
-                                stripByteCounts[index] = this.reader.ConnectPage();
+                                stripByteCounts[index] = this.reader.ReadUInt32();
                             }
                             else
                             {
-                                stripByteCounts[index] = this.reader.DeployAspect();
+                                stripByteCounts[index] = this.reader.ReadUInt16();
                             }
                         }
                     }
@@ -308,8 +308,8 @@ namespace Mivoza.Pdf.NetStandard
 						return;
 					}
 					byte[] strip = new byte[(int)this.stripByteCounts[index]];
-					this.reader.BatchBuildPlugin.Seek((long)this.stripOffsets[index], SeekOrigin.Begin);
-					if(this.reader.BatchBuildPlugin.Read(strip, 0, strip.Length) != strip.Length)
+					this.reader.BaseStream.Seek((long)this.stripOffsets[index], SeekOrigin.Begin);
+					if(this.reader.BaseStream.Read(strip, 0, strip.Length) != strip.Length)
 					{
 						return;
 					}
@@ -330,20 +330,20 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				this.ColorMap = new byte[pointers.BatchBuildPlugin];
 				int length = (int)pointers.BatchBuildPlugin / 3;
-				this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+				this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
 				for(int index = 0; index < length; index++)
 				{
-					Int16 data = this.reader.InsertEditor();
+					Int16 data = this.reader.ReadInt16();
 					this.colorMap[3 * index] = (byte)((255 * (ushort)data / 65535d) + 0.5);
 				}
 				for(int index = 0; index < length; index++)
 				{
-					Int16 data = this.reader.InsertEditor();
+					Int16 data = this.reader.ReadInt16();
 					this.colorMap[3 * index + 1] = (byte)((255 * (ushort)data / 65535d) + 0.5);
 				}
 				for(int index = 0; index < length; index++)
 				{
-					Int16 data = this.reader.InsertEditor();
+					Int16 data = this.reader.ReadInt16();
 					this.colorMap[3 * index + 2] = (byte)((255 * (ushort)data / 65535d) + 0.5);
 				}
 			}
@@ -367,17 +367,17 @@ namespace Mivoza.Pdf.NetStandard
 					return;
 				}
 
-				this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+				this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
 				this.RegisterOptions = new uint[pointers.BatchBuildPlugin];
 				for(int index = 0; index < pointers.BatchBuildPlugin; index++)
 				{
 					if(pointers.ConnectPage == ComponentTable.variableMap)
 					{
-						RegisterOptions[index] = this.reader.DeployAspect();
+						RegisterOptions[index] = this.reader.ReadUInt16();
 					}
 					else
 					{
-						RegisterOptions[index] = this.reader.ConnectPage();
+						RegisterOptions[index] = this.reader.ReadUInt32();
 					}
 				}
 			}
@@ -401,17 +401,17 @@ namespace Mivoza.Pdf.NetStandard
 					return;
 				}
 
-				this.reader.BatchBuildPlugin.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+				this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
 				this.ShowActivator = new uint[pointers.BatchBuildPlugin];
 				for(int index = 0; index < pointers.BatchBuildPlugin; index++)
 				{
 					if(pointers.ConnectPage == ComponentTable.variableMap)
 					{
-						ShowActivator[index] = this.reader.DeployAspect();
+						ShowActivator[index] = this.reader.ReadUInt16();
 					}
 					else
 					{
-						ShowActivator[index] = this.reader.ConnectPage();
+						ShowActivator[index] = this.reader.ReadUInt32();
 					}
 				}
 			}
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		private bool FitsInStream(long offset, long length)
 		{
-			long available = this.reader.BatchBuildPlugin.Length;
+			long available = this.reader.BaseStream.Length;
 			return offset >= 0 && length >= 0 && offset <= available && length <= available - offset;
 		}
 
@@ -497,7 +497,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			else
 			{
-                PartitionProvider provider = new PartitionProvider(this.reader.BatchBuildPlugin,
+                PartitionProvider provider = new PartitionProvider(this.reader.BaseStream,
 															this.managerDisposed != null ? false : ownsSource);
                 provider.rootCancel += new MethodScope(this.WriteImageData);
 				stream = provider;
@@ -681,7 +681,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosStream subImage = null;
 				if(this.deferData)
 				{
-                    PartitionProvider provider = new PartitionProvider(this.reader.BatchBuildPlugin, ownsSource);
+                    PartitionProvider provider = new PartitionProvider(this.reader.BaseStream, ownsSource);
                     provider.rootCancel += new MethodScope(this.WriteAlphaData);
 					subImage = provider;
 				}

@@ -78,42 +78,42 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			return new StoreDesigner()
 			{
-				firstWindow = reader.DeployAspect(),
-				variableMap = reader.ConnectPage(),
-				idInitialized = reader.ConnectDatabase(60),
-				propStoreSet = reader.DeployAspect(),
-				windowDisposed = reader.DeployAspect(),
-				sessionHeader = reader.DeployAspect(),
-				nameCollection = reader.DeployAspect(),
-				propStoreHeader = reader.DeployAspect(),
-				activeWrapper = reader.DeployAspect(),
-				rootCancel = reader.DeployAspect(),
-				currentQuery = (byte)reader.OrderCondition(),
-				containerInstance = (byte)reader.OrderCondition(),
-				managerDisposed = (byte)reader.OrderCondition(),
-				currentManager = reader.DeployAspect(),
-				firstUrl = (byte)reader.OrderCondition(),
-				childVariable = reader.DeployAspect(),
-				addressCollection = reader.DeployAspect(),
-				firstVersion = (byte)reader.OrderCondition(),
-				filterAvailable = reader.DeployAspect(),
-				syncObjectID = reader.DeployAspect(),
-				pathCollection = (byte)reader.OrderCondition(),
-				activeOutput = (byte)reader.OrderCondition(),
-				previousId = (byte)reader.OrderCondition(),
-				messageHandle = (byte)reader.OrderCondition(),
-				firstLog = reader.DeployAspect(),
-				variableDisposed = reader.ConnectPage(),
-				outputEnabled = reader.ConnectPage(),
-				colorAvailable = reader.ConnectPage(),
-				reasonHandle = reader.ConnectPage(),
-				firstAddress = reader.DeployAspect(),
-				versionEnabled = reader.ConnectPage(),
-				activeManager = reader.ConnectPage(),
-				firstLock = reader.ConnectPage(),
-				parentData = reader.ConnectPage(),
-				idToken = reader.ConnectPage(),
-				containerInitialized = reader.ConnectPage(),
+				firstWindow = reader.ReadUInt16(),
+				variableMap = reader.ReadUInt32(),
+				idInitialized = reader.ReadBytes(60),
+				propStoreSet = reader.ReadUInt16(),
+				windowDisposed = reader.ReadUInt16(),
+				sessionHeader = reader.ReadUInt16(),
+				nameCollection = reader.ReadUInt16(),
+				propStoreHeader = reader.ReadUInt16(),
+				activeWrapper = reader.ReadUInt16(),
+				rootCancel = reader.ReadUInt16(),
+				currentQuery = (byte)reader.ReadByte(),
+				containerInstance = (byte)reader.ReadByte(),
+				managerDisposed = (byte)reader.ReadByte(),
+				currentManager = reader.ReadUInt16(),
+				firstUrl = (byte)reader.ReadByte(),
+				childVariable = reader.ReadUInt16(),
+				addressCollection = reader.ReadUInt16(),
+				firstVersion = (byte)reader.ReadByte(),
+				filterAvailable = reader.ReadUInt16(),
+				syncObjectID = reader.ReadUInt16(),
+				pathCollection = (byte)reader.ReadByte(),
+				activeOutput = (byte)reader.ReadByte(),
+				previousId = (byte)reader.ReadByte(),
+				messageHandle = (byte)reader.ReadByte(),
+				firstLog = reader.ReadUInt16(),
+				variableDisposed = reader.ReadUInt32(),
+				outputEnabled = reader.ReadUInt32(),
+				colorAvailable = reader.ReadUInt32(),
+				reasonHandle = reader.ReadUInt32(),
+				firstAddress = reader.ReadUInt16(),
+				versionEnabled = reader.ReadUInt32(),
+				activeManager = reader.ReadUInt32(),
+				firstLock = reader.ReadUInt32(),
+				parentData = reader.ReadUInt32(),
+				idToken = reader.ReadUInt32(),
+				containerInitialized = reader.ReadUInt32(),
 			};
 		}
 
@@ -122,22 +122,22 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		private DatabaseManager ReadExtension(StreamDataReader reader, long offset)
 		{
-			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);
+			reader.BaseStream.Seek(offset, SeekOrigin.Begin);
 			var extension = new DatabaseManager
 			{
-				firstWindow = reader.DeployAspect(),
-				variableMap = reader.ConnectDatabase(12),
-				idInitialized = reader.DeployAspect(),
-				propStoreSet = reader.DeployAspect(),
-				windowDisposed = reader.DeployAspect(),
-				sessionHeader = reader.DeployAspect(),
-				nameCollection = reader.InsertEditor(),
-				propStoreHeader = reader.InsertEditor(),
-				activeWrapper = reader.InsertEditor(),
-				rootCancel = reader.InsertEditor(),
-				currentQuery = reader.InsertEditor(),
-				containerInstance = reader.InsertEditor(),
-				managerDisposed = reader.InsertEditor(),
+				firstWindow = reader.ReadUInt16(),
+				variableMap = reader.ReadBytes(12),
+				idInitialized = reader.ReadUInt16(),
+				propStoreSet = reader.ReadUInt16(),
+				windowDisposed = reader.ReadUInt16(),
+				sessionHeader = reader.ReadUInt16(),
+				nameCollection = reader.ReadInt16(),
+				propStoreHeader = reader.ReadInt16(),
+				activeWrapper = reader.ReadInt16(),
+				rootCancel = reader.ReadInt16(),
+				currentQuery = reader.ReadInt16(),
+				containerInstance = reader.ReadInt16(),
+				managerDisposed = reader.ReadInt16(),
 			};
 			return extension;
 		}
@@ -148,8 +148,8 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		private string ReadFaceName(StreamDataReader reader, long offset)
 		{
-			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);
-			byte[] bytes = reader.ConnectDatabase(256);
+			reader.BaseStream.Seek(offset, SeekOrigin.Begin);
+			byte[] bytes = reader.ReadBytes(256);
 			int len = 0;
 			while (len < 256)
 			{
@@ -167,9 +167,9 @@ namespace Mivoza.Pdf.NetStandard
 		private int[] ReadWidths(StreamDataReader reader, long offset, byte start, byte end)
 		{
 			var widths = new int[end - start + 1];
-			reader.BatchBuildPlugin.Seek(offset, SeekOrigin.Begin);
+			reader.BaseStream.Seek(offset, SeekOrigin.Begin);
 			for (int i = 0; i < widths.Length; i++)
-				widths[i] = reader.DeployAspect();
+				widths[i] = reader.ReadUInt16();
 			return widths;
 		}
 	}
