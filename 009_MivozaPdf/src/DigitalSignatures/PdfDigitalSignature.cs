@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 			if (accessInfoData != null)
 			{
-				List<TreeNodeSerializer> nodes = DriveSettings.InsertEditor(accessInfoData);
+				List<Asn1Element> nodes = DriveSettings.InsertEditor(accessInfoData);
 
 				if (nodes.Count > 0)
 				{
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			{
 				QueueConverter request = CreateOcspRequest(certificatePairs[x], certificatePairs[x + 1]);
 
-				PdfOcspEventData eventData = new PdfOcspEventData(ocspUrl, request.ConnectCondition());
+				PdfOcspEventData eventData = new PdfOcspEventData(ocspUrl, request.GetEncoded());
 
 				OnOcspInformationNeeded(eventData);
 				// A callback that leaves OcspResponse null adds nothing, and that response then
@@ -511,7 +511,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 				if (distributionPointsData != null)
 				{
-					List<TreeNodeSerializer> nodes = DriveSettings.InsertEditor(distributionPointsData);
+					List<Asn1Element> nodes = DriveSettings.InsertEditor(distributionPointsData);
 
 					if (nodes.Count > 0)
 					{

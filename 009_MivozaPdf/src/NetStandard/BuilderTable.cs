@@ -6,21 +6,21 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 SET OF: DER orders the element encodings as byte strings.
     /// </summary>
-    internal class BuilderTable : TreeNodeSerializer
+    internal class BuilderTable : Asn1Element
     {
-        private List<TreeNodeSerializer> elements = new List<TreeNodeSerializer>();
+        private List<Asn1Element> elements = new List<Asn1Element>();
 
-        internal List<TreeNodeSerializer> TestBitmap
+        internal List<Asn1Element> TestBitmap
         {
             get { return elements; }
         }
 
-        internal override byte[] ConnectCondition()
+        internal override byte[] GetEncoded()
         {
             List<byte[]> encoded = new List<byte[]>();
-            foreach (TreeNodeSerializer element in elements)
+            foreach (Asn1Element element in elements)
             {
-                encoded.Add(element.ConnectCondition());
+                encoded.Add(element.GetEncoded());
             }
             encoded.Sort(Compare);
             MemoryStream value = new MemoryStream();

@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 OCTET STRING.
     /// </summary>
-    internal class CommandAttribute : TreeNodeSerializer
+    internal class CommandAttribute : Asn1Element
     {
         private byte[] value;
 
@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
             this.value = value;
         }
 
-        internal override byte[] ConnectCondition()
+        internal override byte[] GetEncoded()
         {
             return Encode(0x04, value);
         }

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
                 authAttrSet.TestBitmap.Add(authAttr.TestBitmap[i]);
             }
 
-            byte[] authAttrRaw = authAttrSet.ConnectCondition();
+            byte[] authAttrRaw = authAttrSet.GetEncoded();
 
 			using (var authAttrHash = ListEmulator(digestAlgorithm))
 			{
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			signerInfos.TestBitmap.Add(this.CreateSignerInfo());
 
-			return contentInfo.ConnectCondition();
+			return contentInfo.GetEncoded();
 		}
 
 		private BuilderTable CreateDigestAlgorithmsSet()
@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.NetStandard
 			// The true flag asks the server to include its certificate in the response.
 			tstambreqSeq.TestBitmap.Add(new PartitionCollection(true));
 
-			return new PdfTimeStampEventData(dataHash, tstambreqSeq.ConnectCondition());
+			return new PdfTimeStampEventData(dataHash, tstambreqSeq.GetEncoded());
 		}
 
 		internal byte[] ToggleEmulator(byte[] timeStampResponse)

@@ -49,9 +49,9 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads data into SEQUENCE, SET, [n] and primitive elements.
         /// </summary>
-        internal static List<TreeNodeSerializer> InsertEditor(byte[] data)
+        internal static List<Asn1Element> InsertEditor(byte[] data)
         {
-            List<TreeNodeSerializer> result = new List<TreeNodeSerializer>();
+            List<Asn1Element> result = new List<Asn1Element>();
             int position = 0;
             while (position < data.Length)
             {

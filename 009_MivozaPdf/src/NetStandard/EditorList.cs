@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.NetStandard
     /// An ASN.1 element kept as bytes: either a whole DER encoding that is written as it is
     /// (certificates, names, tokens), or a primitive element read from DER (tag and value).
     /// </summary>
-    internal class EditorList : TreeNodeSerializer
+    internal class EditorList : Asn1Element
     {
         private byte[] encoded;
         private AssemblyLayout tag;
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
             return value;
         }
 
-        internal override byte[] ConnectCondition()
+        internal override byte[] GetEncoded()
         {
             return encoded;
         }

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 OBJECT IDENTIFIER from its dotted form ("1.2.840.113549.1.7.2").
     /// </summary>
-    internal class OptionsDesigner : TreeNodeSerializer
+    internal class OptionsDesigner : Asn1Element
     {
         private string oid;
 
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
             this.oid = oid;
         }
 
-        internal override byte[] ConnectCondition()
+        internal override byte[] GetEncoded()
         {
             string[] parts = oid.Split('.');
             List<byte> value = new List<byte>();

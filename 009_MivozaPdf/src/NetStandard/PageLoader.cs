@@ -3,9 +3,9 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 NULL (algorithm parameters).
     /// </summary>
-    internal class PageLoader : TreeNodeSerializer
+    internal class PageLoader : Asn1Element
     {
-        internal override byte[] ConnectCondition()
+        internal override byte[] GetEncoded()
         {
             return new byte[] { 0x05, 0x00 };
         }

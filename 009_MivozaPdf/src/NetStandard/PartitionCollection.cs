@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 BOOLEAN.
     /// </summary>
-    internal class PartitionCollection : TreeNodeSerializer
+    internal class PartitionCollection : Asn1Element
     {
         private bool value;
 
@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
             this.value = value;
         }
 
-        internal override byte[] ConnectCondition()
+        internal override byte[] GetEncoded()
         {
             return new byte[] { 0x01, 0x01, (byte)(value ? 0xFF : 0x00) };
         }

@@ -5,16 +5,16 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 SEQUENCE: its elements in order.
     /// </summary>
-    internal class QueueConverter : TreeNodeSerializer
+    internal class QueueConverter : Asn1Element
     {
-        private List<TreeNodeSerializer> elements = new List<TreeNodeSerializer>();
+        private List<Asn1Element> elements = new List<Asn1Element>();
 
-        internal List<TreeNodeSerializer> TestBitmap
+        internal List<Asn1Element> TestBitmap
         {
             get { return elements; }
         }
 
-        internal override byte[] ConnectCondition()
+        internal override byte[] GetEncoded()
         {
             return Encode(0x30, EncodeAll(elements));
         }

@@ -6,22 +6,22 @@ namespace Mivoza.Pdf.NetStandard
     /// ASN.1 context-specific constructed element [n] holding its elements (implicit SET or
     /// explicit tagging, as CMS uses them).
     /// </summary>
-    internal class ReferenceLayout : TreeNodeSerializer
+    internal class ReferenceLayout : Asn1Element
     {
         private int number;
-        private List<TreeNodeSerializer> elements = new List<TreeNodeSerializer>();
+        private List<Asn1Element> elements = new List<Asn1Element>();
 
         internal ReferenceLayout(int number)
         {
             this.number = number;
         }
 
-        internal List<TreeNodeSerializer> TestBitmap
+        internal List<Asn1Element> TestBitmap
         {
             get { return elements; }
         }
 
-        internal override byte[] ConnectCondition()
+        internal override byte[] GetEncoded()
         {
             return Encode(0xA0 | number, EncodeAll(elements));
         }

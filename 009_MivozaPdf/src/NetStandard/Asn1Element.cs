@@ -6,12 +6,12 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// An ASN.1 element of the CMS signature, time stamp and OCSP structures, written in DER.
     /// </summary>
-    internal abstract class TreeNodeSerializer
+    internal abstract class Asn1Element
     {
         /// <summary>
         /// Returns the DER encoding of the element (tag, length, value).
         /// </summary>
-        internal abstract byte[] ConnectCondition();
+        internal abstract byte[] GetEncoded();
 
         /// <summary>
         /// Encodes tag, definite length and value.
@@ -43,12 +43,12 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Concatenates the encodings of the elements.
         /// </summary>
-        internal static byte[] EncodeAll(IEnumerable<TreeNodeSerializer> elements)
+        internal static byte[] EncodeAll(IEnumerable<Asn1Element> elements)
         {
             MemoryStream result = new MemoryStream();
-            foreach (TreeNodeSerializer element in elements)
+            foreach (Asn1Element element in elements)
             {
-                byte[] encoded = element.ConnectCondition();
+                byte[] encoded = element.GetEncoded();
                 result.Write(encoded, 0, encoded.Length);
             }
             return result.ToArray();
