@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 				certId.TestBitmap.Add(new CommandAttribute(hash));
 			}
 
-			certId.TestBitmap.Add(new VectorScope(subjectCertificate.SerialNumber));
+			certId.TestBitmap.Add(new Asn1Integer(subjectCertificate.SerialNumber));
 
 			return sequence;
 		}

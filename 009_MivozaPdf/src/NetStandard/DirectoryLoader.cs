@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.NetStandard
 			QueueConverter signedData = new QueueConverter();
 			content.TestBitmap.Add(signedData);
 
-			signedData.TestBitmap.Add(new VectorScope(1));
+			signedData.TestBitmap.Add(new Asn1Integer(1));
 			signedData.TestBitmap.Add(this.CreateDigestAlgorithmsSet());
 
 			QueueConverter encapContentInfo = new QueueConverter();
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.NetStandard
 			QueueConverter signerInfoSeq = new QueueConverter();
 
 			//1.1
-			signerInfoSeq.TestBitmap.Add(new VectorScope(1));
+			signerInfoSeq.TestBitmap.Add(new Asn1Integer(1));
 
 			//1.2
 			QueueConverter issuerSerialSeq = new QueueConverter();
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			// IssuerName.RawData is already DER-encoded, so it is added as raw bytes.
 			issuerSerialSeq.TestBitmap.Add(new EditorList(this.certificate.IssuerName.RawData));
-			issuerSerialSeq.TestBitmap.Add(new VectorScope(this.certificate.SerialNumber));
+			issuerSerialSeq.TestBitmap.Add(new Asn1Integer(this.certificate.SerialNumber));
 
 			//1.3
 			BuilderTable nullDigestOid = this.CreateDigestAlgorithmsSet();
@@ -561,7 +561,7 @@ namespace Mivoza.Pdf.NetStandard
 			messageImprintSeq.TestBitmap.Add(new CommandAttribute(dataHash));
 
 			//1
-			tstambreqSeq.TestBitmap.Add(new VectorScope(1));
+			tstambreqSeq.TestBitmap.Add(new Asn1Integer(1));
 			tstambreqSeq.TestBitmap.Add(messageImprintSeq);
 
 			int nonce;
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.NetStandard
 				// INTEGER.
 				nonce = BitConverter.ToInt32(nonceBytes, 0) & int.MaxValue;
 			}
-			tstambreqSeq.TestBitmap.Add(new VectorScope(nonce));
+			tstambreqSeq.TestBitmap.Add(new Asn1Integer(nonce));
 
 			// The true flag asks the server to include its certificate in the response.
 			tstambreqSeq.TestBitmap.Add(new PartitionCollection(true));
