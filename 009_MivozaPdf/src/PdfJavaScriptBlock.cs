@@ -148,7 +148,7 @@ namespace Mivoza.Pdf
                 // ones are stored raw, and a filter left from an earlier script is removed.
                 if (scriptStream.Length > 32)
                 {
-                    scriptStream = (PdfBlockStream)AddinLoader.BatchBuildPlugin(scriptStream);
+                    scriptStream = (PdfBlockStream)StreamFilters.FlateEncode(scriptStream);
                     scriptCos[PdfNames.Filter] = PdfNames.FlateDecode;
                 }
                 else

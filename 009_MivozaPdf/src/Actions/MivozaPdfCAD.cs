@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Actions
                     // script gives 2 + 64 = 66 bytes and is compressed.
                     if (scriptBytes.Length > 64)
                     {
-                        scriptStream.InternalStream = AddinLoader.BatchBuildPlugin(new MemoryStream(scriptBytes));
+                        scriptStream.InternalStream = StreamFilters.FlateEncode(new MemoryStream(scriptBytes));
                         // The Filter entry must be set together with the compressed data; without
                         // it readers would treat the deflated bytes as raw script text.
                         scriptStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Actions
                 // entry is removed in the else branch.
                 if (scriptBytes.Length > 64)
                 {
-                    scriptStream.InternalStream = AddinLoader.BatchBuildPlugin(new MemoryStream(scriptBytes));
+                    scriptStream.InternalStream = StreamFilters.FlateEncode(new MemoryStream(scriptBytes));
                     scriptStream[PdfNames.Filter] = PdfNames.FlateDecode;
                 }
                 else

@@ -598,7 +598,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 
 			// The content is compressed here, and /Filter must name FlateDecode to match.
-			stream.InternalStream = AddinLoader.BatchBuildPlugin((Stream)stream.InternalStream);
+			stream.InternalStream = StreamFilters.FlateEncode((Stream)stream.InternalStream);
 
 			stream[PdfNames.Filter] = PdfNames.FlateDecode;
 

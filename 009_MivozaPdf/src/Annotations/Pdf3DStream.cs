@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     throw new ArgumentNullException("Content", "Content canot be null.");
                 }
-                (m_cosDic as PdfCosStream).InternalStream = AddinLoader.BatchBuildPlugin(new MemoryStream(value));
+                (m_cosDic as PdfCosStream).InternalStream = StreamFilters.FlateEncode(new MemoryStream(value));
                 m_cosDic[PdfNames.Filter] = PdfNames.FlateDecode;
             }
         }

@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfTokenWriter.WriteString(content.InternalStream, paint[pm] + "\n");
 
                 // The stream is compressed here, and the /Filter value is set to match.
-                content.InternalStream = AddinLoader.BatchBuildPlugin(content.InternalStream);
+                content.InternalStream = StreamFilters.FlateEncode(content.InternalStream);
                 content[PdfNames.Filter] = PdfNames.FlateDecode;
 
                 PdfCosDictionary AP = new PdfCosDictionary();

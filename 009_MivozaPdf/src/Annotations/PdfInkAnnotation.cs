@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 
 			//Compress stream
-			cosStream.InternalStream = AddinLoader.BatchBuildPlugin(cosStream.InternalStream);
+			cosStream.InternalStream = StreamFilters.FlateEncode(cosStream.InternalStream);
 			cosStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary normalAppSet = new PdfCosDictionary();

@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Annotations
 
 			// The stream is encoded before /FlateDecode is declared, so the filter matches the
 			// stored data.
-			cosStream.InternalStream = AddinLoader.BatchBuildPlugin(cosStream.InternalStream);
+			cosStream.InternalStream = StreamFilters.FlateEncode(cosStream.InternalStream);
 			cosStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary appearanceDictionary = new PdfCosDictionary();

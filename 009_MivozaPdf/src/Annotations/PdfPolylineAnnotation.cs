@@ -497,7 +497,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The stream is replaced by its processed form and then tagged as Flate-encoded, so
             // both steps have to stay together.
-            appearanceStream.InternalStream = AddinLoader.BatchBuildPlugin(appearanceStream.InternalStream);
+            appearanceStream.InternalStream = StreamFilters.FlateEncode(appearanceStream.InternalStream);
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
             PdfCosDictionary ap = new PdfCosDictionary();

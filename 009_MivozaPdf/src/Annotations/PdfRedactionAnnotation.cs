@@ -338,7 +338,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         // not painted.
         PdfTokenWriter.WriteString(contentStream.InternalStream, operators[pos] + "\n");
 
-        contentStream.InternalStream = AddinLoader.BatchBuildPlugin(contentStream.InternalStream);
+        contentStream.InternalStream = StreamFilters.FlateEncode(contentStream.InternalStream);
         contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
         var apDic = new PdfCosDictionary();
@@ -424,7 +424,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
             PdfTokenWriter.WriteString(contentStream.InternalStream, op[pos] + "\n");
         }
 
-        contentStream.InternalStream = AddinLoader.BatchBuildPlugin(contentStream.InternalStream);
+        contentStream.InternalStream = StreamFilters.FlateEncode(contentStream.InternalStream);
         contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
         return contentStream;

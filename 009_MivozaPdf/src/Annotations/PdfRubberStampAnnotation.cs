@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Annotations
                 // box height. A box 108 wide and a text form 50 wide give an x scale of 2.0.
                 ContentStreamWriter.DrawImage(appearanceStream.InternalStream, "/StampText", 4.0, 0.0, stamp.Width, stamp.Height, 0.0, (boundingBox[2] - 8) / stamp.Width, boundingBox[3] / stamp.Height, 1, 1);
 
-                appearanceStream.InternalStream = AddinLoader.BatchBuildPlugin(appearanceStream.InternalStream);
+                appearanceStream.InternalStream = StreamFilters.FlateEncode(appearanceStream.InternalStream);
 
                 appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
             }

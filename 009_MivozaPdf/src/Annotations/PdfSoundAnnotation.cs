@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Annotations
                 // The bytes are compressed before storage. /Filter must then be FlateDecode so
                 // that readers decompress them, and the two must change together.
                 MemoryStream memoryStream = new MemoryStream(value);
-                soundStream.InternalStream = AddinLoader.BatchBuildPlugin(memoryStream);
+                soundStream.InternalStream = StreamFilters.FlateEncode(memoryStream);
                 soundStream[PdfNames.Filter] = PdfNames.FlateDecode;
                 // The compressed result is assigned before this point, so disposing the source
                 // stream here does not affect the stored data.

@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Annotations
             PdfTokenWriter.WriteString(pdfCosStream.InternalStream, "re\n");
             PdfTokenWriter.WriteString(pdfCosStream.InternalStream, paintOperators[paintOperatorIndex] + "\n");
             // The content is compressed, and /Filter is set to FlateDecode to match.
-            pdfCosStream.InternalStream = AddinLoader.BatchBuildPlugin(pdfCosStream.InternalStream);
+            pdfCosStream.InternalStream = StreamFilters.FlateEncode(pdfCosStream.InternalStream);
             pdfCosStream[PdfNames.Filter] = PdfNames.FlateDecode;
             PdfCosDictionary pdfCosDictionary4 = new PdfCosDictionary();
             pdfCosDictionary4[PdfNames.N] = pdfCosStream;

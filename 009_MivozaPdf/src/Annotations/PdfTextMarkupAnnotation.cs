@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.Annotations
 
             // Compresses the content, so the /Filter entry written next must stay in step with
             // this call.
-            appearanceStream.InternalStream = AddinLoader.BatchBuildPlugin(appearanceStream.InternalStream);
+            appearanceStream.InternalStream = StreamFilters.FlateEncode(appearanceStream.InternalStream);
 
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 

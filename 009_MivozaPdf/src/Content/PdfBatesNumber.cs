@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Content
                                 // an uncompressed stream stays uncompressed.
                                 if (contentstream[PdfNames.Filter] != null)
                                 {
-                                    contentstream.InternalStream = AddinLoader.BatchBuildPlugin(parser.OutputStream);
+                                    contentstream.InternalStream = StreamFilters.FlateEncode(parser.OutputStream);
                                 }
                                 else
                                 {
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Content
 
                     PdfCosStream mergedstream = new PdfCosStream();
                     mergedstream[PdfNames.Filter] = PdfNames.FlateDecode;
-                    mergedstream.InternalStream = AddinLoader.BatchBuildPlugin(parser.OutputStream);
+                    mergedstream.InternalStream = StreamFilters.FlateEncode(parser.OutputStream);
 
                     // Removing at the same index repeatedly drops the whole merged
                     // run, since later entries move down after each removal.

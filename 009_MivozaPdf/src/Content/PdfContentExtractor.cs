@@ -346,7 +346,7 @@ namespace Mivoza.Pdf.Content
 
                     // The filtered content is compressed and marked FlateDecode, so the filter
                     // entry matches the stored data.
-                    pageContents.InternalStream = AddinLoader.BatchBuildPlugin(parser.ContentBuf);
+                    pageContents.InternalStream = StreamFilters.FlateEncode(parser.ContentBuf);
                     pageContents[PdfNames.Filter] = PdfNames.FlateDecode;
 
                     // The new dictionary reuses the page's boxes and rotation, so the layer keeps

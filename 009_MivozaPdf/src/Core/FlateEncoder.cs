@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Core
         /// </summary>
         internal static PdfBlockStream Encode(Stream data)
         {
-            return AddinLoader.BatchBuildPlugin(data);
+            return StreamFilters.FlateEncode(data);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Core
 
         internal FlateWriter(Stream output)
         {
-            deflater = new PcitureSettings(output, ActivityManager.firstWindow, ClientStack.activeWrapper);
+            deflater = new PcitureSettings(output, FlateMode.Deflate, FlateCompressionLevel.Default);
         }
 
         /// <summary>

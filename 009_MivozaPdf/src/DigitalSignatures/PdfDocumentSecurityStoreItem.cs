@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			cosStream.InternalStream = new PdfBlockStream();
 			cosStream.InternalStream.Write(data, 0, data.Length);
 
-			cosStream.InternalStream = AddinLoader.BatchBuildPlugin(cosStream.InternalStream);
+			cosStream.InternalStream = StreamFilters.FlateEncode(cosStream.InternalStream);
 
 			cosStream[PdfNames.Filter] = PdfNames.FlateDecode;
 		}

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 return;
             }
-            contentStream.InternalStream = AddinLoader.BatchBuildPlugin(contentStream.InternalStream);
+            contentStream.InternalStream = StreamFilters.FlateEncode(contentStream.InternalStream);
             contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
         }
 

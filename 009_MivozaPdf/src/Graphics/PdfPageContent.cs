@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics
                     stream.InternalStream.WriteByte(32);
                 }
 
-                stream.InternalStream = AddinLoader.BatchBuildPlugin(stream.InternalStream);
+                stream.InternalStream = StreamFilters.FlateEncode(stream.InternalStream);
                 stream[PdfNames.Filter] = PdfNames.FlateDecode;
             }
             else

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The source is compressed, so the filter set below must match the encoding this
             // helper applies.
-            CosStream.InternalStream = AddinLoader.BatchBuildPlugin(stream);
+            CosStream.InternalStream = StreamFilters.FlateEncode(stream);
             CosStream[PdfNames.Filter] = PdfNames.FlateDecode;
         }
 

@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
                 int[] chunks = new int[3];
                 var pdfStream = WindowFactory.RegisterGroup(fontStream, out chunks);
                 PdfCosStream cs = new PdfCosStream();
-                cs.InternalStream = AddinLoader.BatchBuildPlugin(pdfStream);
+                cs.InternalStream = StreamFilters.FlateEncode(pdfStream);
                 pdfStream.Dispose();
                 pdfStream = null;
                 cs[PdfNames.Filter] = PdfNames.FlateDecode;

@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Imaging
                     case "/Fl":
                     case "/FlateDecode":
                         {
-                            AddinLoader.OrderCondition((Stream)pdfBlockStream, pdfBlockStream2);
+                            StreamFilters.FlateDecode((Stream)pdfBlockStream, pdfBlockStream2);
                             if (!(pdfCosArray2[j] is PdfCosDictionary decodeParms))
                             {
                                 break;
@@ -254,25 +254,25 @@ namespace Mivoza.Pdf.Imaging
                             pdfBlockStream = pdfBlockStream2;
                             pdfBlockStream2 = pdfBlockStream4;
                             pdfBlockStream2.SetLength(0L, false);
-                            AddinLoader.ConnectDatabase(pdfBlockStream, decodeParms, pdfBlockStream2);
+                            StreamFilters.DecodePredictor(pdfBlockStream, decodeParms, pdfBlockStream2);
                             break;
                         }
                     case "/AHx":
                     case "/ASCIIHexDecode":
                         {
-                            AddinLoader.InsertEditor(pdfBlockStream, pdfBlockStream2);
+                            StreamFilters.DecodeAsciiHex(pdfBlockStream, pdfBlockStream2);
                             break;
                         }
                     case "/A85":
                     case "/ASCII85Decode":
                         {
-                            AddinLoader.DeployAspect(pdfBlockStream, pdfBlockStream2);
+                            StreamFilters.DecodeAscii85(pdfBlockStream, pdfBlockStream2);
                             break;
                         }
                     case "/RL":
                     case "/RunLengthDecode":
                         {
-                            AddinLoader.InsertPath(pdfBlockStream, pdfBlockStream2);
+                            StreamFilters.DecodeRunLength(pdfBlockStream, pdfBlockStream2);
                             break;
                         }
                     case "/CCF":

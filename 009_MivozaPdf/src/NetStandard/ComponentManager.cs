@@ -131,17 +131,17 @@ namespace Mivoza.Pdf.NetStandard
 
             imageData.Position = 0;
 
-            PdfBlockStream compressedStream = AddinLoader.OrderCondition(imageData);
+            PdfBlockStream compressedStream = StreamFilters.FlateDecode(imageData);
             imageData.SetLength(0, false);
 
             if (interlace == 0)
             {
-                AddinLoader.ConnectDatabase(compressedStream, decodeParameters, imageData);
+                StreamFilters.DecodePredictor(compressedStream, decodeParameters, imageData);
             }
             else
             {
                 int bytesPerRow = (bitsPerComponent * (int)colors.Value + 7) / 8;
-                AddinLoader.TestBitmap(compressedStream, width, height, bytesPerRow, imageData);
+                StreamFilters.DeinterlaceAdam7(compressedStream, width, height, bytesPerRow, imageData);
             }
         }
 
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.NetStandard
                     break;
                 case 3: // indexed
                     Core.Cos.PdfCosStream colorTableStream = new PdfCosStream();
-                    colorTableStream.InternalStream = AddinLoader.BatchBuildPlugin(paletteData);
+                    colorTableStream.InternalStream = StreamFilters.FlateEncode(paletteData);
                     colorTableStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
                     Core.Cos.PdfCosArray colorSpaceArray = new PdfCosArray();
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
-            imageStream.InternalStream = AddinLoader.BatchBuildPlugin(imageData);
+            imageStream.InternalStream = StreamFilters.FlateEncode(imageData);
 
             if (softMaskData != null)
             {
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.NetStandard
                     maskStream[PdfNames.Subtype] = PdfNames.Image;
                     maskStream[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 
-                    maskStream.InternalStream = AddinLoader.BatchBuildPlugin(softMaskData);
+                    maskStream.InternalStream = StreamFilters.FlateEncode(softMaskData);
                     imageStream[PdfNames.SMask] = maskStream;
                 }
             }

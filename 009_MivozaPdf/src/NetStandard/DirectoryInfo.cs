@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					else
 					{
-						PdfStream encodedStream = AddinLoader.BatchBuildPlugin(image.ImageStream);
+						PdfStream encodedStream = StreamFilters.FlateEncode(image.ImageStream);
 						imageStream.InternalStream = encodedStream;
 						imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
 						imageStream[PdfNames.DecodeParms] = null;
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				else
 				{
-					PdfStream encodedStream = AddinLoader.BatchBuildPlugin(image.ImageStream);
+					PdfStream encodedStream = StreamFilters.FlateEncode(image.ImageStream);
 					imageStream.InternalStream = encodedStream;
 					imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
 					imageStream[PdfNames.DecodeParms] = null;
@@ -693,7 +693,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			// The rewritten form is always stored Flate-encoded, whatever its filter was before.
 			form[PdfNames.Filter] = PdfNames.FlateDecode;
-			form.InternalStream = AddinLoader.BatchBuildPlugin(formXreader.OutputStream);
+			form.InternalStream = StreamFilters.FlateEncode(formXreader.OutputStream);
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.NetStandard
         internal LineHelper(Stream output)
         {
             this.output = output;
-            compressor = new PcitureSettings(output, ActivityManager.firstWindow, ClientStack.activeWrapper);
+            compressor = new PcitureSettings(output, FlateMode.Deflate, FlateCompressionLevel.Default);
         }
 
         internal void DeployAspect(Stream input)

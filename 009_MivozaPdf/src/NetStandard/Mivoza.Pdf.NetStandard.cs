@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.NetStandard
                 sMask[Mivoza.Pdf.Core.PdfNames.Filter] = Mivoza.Pdf.Core.PdfNames.FlateDecode;
                 sMask[Mivoza.Pdf.Core.PdfNames.Subtype] = Mivoza.Pdf.Core.PdfNames.Image;
                 sMask[Mivoza.Pdf.Core.PdfNames.ColorSpace] = Mivoza.Pdf.Core.PdfNames.DeviceGray;
-                sMask.InternalStream = AddinLoader.BatchBuildPlugin(stream);
+                sMask.InternalStream = StreamFilters.FlateEncode(stream);
                 // Length must follow the compressed data, so it is set after InternalStream is
                 // replaced.
                 sMask[Mivoza.Pdf.Core.PdfNames.Length] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(sMask.Stream.Length);
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                 }
 
-                sMask.InternalStream = AddinLoader.BatchBuildPlugin(stream);
+                sMask.InternalStream = StreamFilters.FlateEncode(stream);
                 sMask[Mivoza.Pdf.Core.PdfNames.Length] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(sMask.Stream.Length);
             }
         }
@@ -403,7 +403,7 @@ namespace Mivoza.Pdf.NetStandard
                             {
                                 dictionary[Mivoza.Pdf.Core.PdfNames.FontName] = new Mivoza.Pdf.Core.Cos.PdfCosName(b2);
                                 Mivoza.Pdf.Core.Cos.PdfCosStream cosObject = new Mivoza.Pdf.Core.Cos.PdfCosStream();
-                                cosObject.InternalStream = AddinLoader.BatchBuildPlugin(stream);
+                                cosObject.InternalStream = StreamFilters.FlateEncode(stream);
                                 cosObject[Mivoza.Pdf.Core.PdfNames.Filter] = Mivoza.Pdf.Core.PdfNames.FlateDecode;
                                 // Length1 records the uncompressed font program length, taken
                                 // before compression.
@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.NetStandard
                                 if (stream2 != null)
                                 {
                                     Mivoza.Pdf.Core.Cos.PdfCosStream stream4 = new Mivoza.Pdf.Core.Cos.PdfCosStream();
-                                    stream4.InternalStream = AddinLoader.BatchBuildPlugin(stream2);
+                                    stream4.InternalStream = StreamFilters.FlateEncode(stream2);
                                     stream4[Mivoza.Pdf.Core.PdfNames.Filter] = Mivoza.Pdf.Core.PdfNames.FlateDecode;
                                     dictionary[Mivoza.Pdf.Core.PdfNames.CIDSet] = stream4;
                                 }

@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     // Stores the data Flate-compressed. /DL and /Params /Size hold the
                     // uncompressed length, for example 1000 for a 1000-byte input.
-                    Mivoza.Pdf.Core.PdfBlockStream compressedData = AddinLoader.BatchBuildPlugin(new System.IO.MemoryStream(value));
+                    Mivoza.Pdf.Core.PdfBlockStream compressedData = StreamFilters.FlateEncode(new System.IO.MemoryStream(value));
                     stream.InternalStream = compressedData;
                     stream[Mivoza.Pdf.Core.PdfNames.Filter] = Mivoza.Pdf.Core.PdfNames.FlateDecode;
                     stream[Mivoza.Pdf.Core.PdfNames.DL] = new PdfCosNumber(value.Length);

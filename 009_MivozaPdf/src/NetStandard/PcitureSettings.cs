@@ -5,8 +5,8 @@ namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
     /// Wraps a stream with a codec: TestBitmap pulls stream bytes through it and RemoveSolution
-    /// pushes caller bytes through it to the stream. Mode 0 uses DisposeDockingPane and any other
-    /// mode uses RegisterOptions.
+    /// pushes caller bytes through it to the stream. Mode 0 uses Inflate and any other
+    /// mode uses Deflate.
     /// </summary>
     internal class PcitureSettings
     {
@@ -14,45 +14,45 @@ namespace Mivoza.Pdf.NetStandard
         private const int StatusStreamEnd = 1;
         private const int StatusBufferError = -5;
 
-        private BitmapSettings codec;
+        private ZlibCodec codec;
         private bool endOfInput = false;
 
         private TextFileContext flushMode = TextFileContext.firstWindow;
-        private ActivityManager mode;
-        private ClientStack level;
+        private FlateMode mode;
+        private FlateCompressionLevel level;
         private byte[] workBuffer;
         private int bufferSize = 16384;
         private Stream stream;
-        private BitmapStack strategy;
+        private FlateStrategy strategy;
 
-        internal PcitureSettings(Stream reader, ActivityManager readMode, ClientStack bufferMode)
+        internal PcitureSettings(Stream reader, FlateMode readMode, FlateCompressionLevel bufferMode)
         {
             stream = reader;
             mode = readMode;
             level = bufferMode;
             // Reading Codec here creates the codec. TestBitmap depends on that, because it uses
             // the field directly.
-            Codec.idInitialized = 0;
+            Codec.InputAvailable = 0;
         }
 
         /// <summary>
         /// The codec is created on first use, and again after CloneDevice drops it.
         /// </summary>
-        private BitmapSettings Codec
+        private ZlibCodec Codec
         {
             get
             {
                 if (codec == null)
                 {
-                    codec = new BitmapSettings();
-                    if (mode == ActivityManager.variableMap)
+                    codec = new ZlibCodec();
+                    if (mode == FlateMode.Inflate)
                     {
-                        codec.ResolveDisk(true);
+                        codec.InflateInit(true);
                     }
                     else
                     {
-                        codec.firstUrl = strategy;
-                        codec.InsertStream(level, true);
+                        codec.Strategy = strategy;
+                        codec.DeflateInit(level, true);
                     }
                 }
 
@@ -99,26 +99,26 @@ namespace Mivoza.Pdf.NetStandard
             // Codec output goes into the caller's range, and nameCollection counts the space still
             // free there.
             int result = StatusOk;
-            codec.windowDisposed = buffer;
-            codec.sessionHeader = offset;
-            codec.nameCollection = count;
-            codec.firstWindow = WorkBuffer;
+            codec.OutputBuffer = buffer;
+            codec.OutputOffset = offset;
+            codec.OutputAvailable = count;
+            codec.InputBuffer = WorkBuffer;
 
             do
             {
                 // The work buffer is refilled only once the codec has consumed all input. A
                 // zero-byte read marks end of input.
-                if (codec.idInitialized == 0 && !endOfInput)
+                if (codec.InputAvailable == 0 && !endOfInput)
                 {
-                    codec.variableMap = 0;
-                    codec.idInitialized = stream.Read(workBuffer, 0, workBuffer.Length);
-                    if (codec.idInitialized == 0)
+                    codec.InputOffset = 0;
+                    codec.InputAvailable = stream.Read(workBuffer, 0, workBuffer.Length);
+                    if (codec.InputAvailable == 0)
                     {
                         endOfInput = true;
                     }
                 }
 
-                result = mode == 0 ? codec.DisposeDockingPane(flushMode) : codec.RegisterOptions(flushMode);
+                result = mode == 0 ? codec.Inflate(flushMode) : codec.Deflate(flushMode);
 
                 if (endOfInput && result == StatusBufferError)
                 {
@@ -133,19 +133,19 @@ namespace Mivoza.Pdf.NetStandard
 
                 // The loop stops when input is exhausted or stream end is reached without a single
                 // byte produced, so it cannot spin forever.
-                if ((endOfInput || result == StatusStreamEnd) && codec.nameCollection == count)
+                if ((endOfInput || result == StatusStreamEnd) && codec.OutputAvailable == count)
                 {
                     break;
                 }
-            } while (codec.nameCollection > 0 && (!endOfInput && result == StatusOk));
+            } while (codec.OutputAvailable > 0 && (!endOfInput && result == StatusOk));
 
-            if (codec.nameCollection > 0)
+            if (codec.OutputAvailable > 0)
             {
                 // If space is left and input is exhausted, one more call with
                 // TextFileContext.windowDisposed drains what the codec still holds.
                 if (endOfInput && mode == 0)
                 {
-                    result = codec.DisposeDockingPane(TextFileContext.windowDisposed);
+                    result = codec.Inflate(TextFileContext.windowDisposed);
                     if (result != StatusOk && result != StatusStreamEnd)
                     {
                         return 0;
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             // This is the number of bytes produced: count 100 with 30 left free returns 70.
-            result = count - codec.nameCollection;
+            result = count - codec.OutputAvailable;
             return result;
         }
 
@@ -167,34 +167,34 @@ namespace Mivoza.Pdf.NetStandard
 
             // The caller's buffer becomes codec input, and workBuffer receives the output one
             // bufferSize chunk per pass.
-            Codec.firstWindow = buffer;
-            codec.variableMap = offset;
-            codec.idInitialized = count;
+            Codec.InputBuffer = buffer;
+            codec.InputOffset = offset;
+            codec.InputAvailable = count;
 
             bool batchMode = false;
 
             do
             {
-                codec.windowDisposed = WorkBuffer;
-                codec.sessionHeader = 0;
-                codec.nameCollection = workBuffer.Length;
+                codec.OutputBuffer = WorkBuffer;
+                codec.OutputOffset = 0;
+                codec.OutputAvailable = workBuffer.Length;
 
-                int result = mode == 0 ? codec.DisposeDockingPane(flushMode) : codec.RegisterOptions(flushMode);
+                int result = mode == 0 ? codec.Inflate(flushMode) : codec.Deflate(flushMode);
 
                 if (result != StatusOk && result != StatusStreamEnd)
                 {
                     return 0;
                 }
 
-                stream.Write(workBuffer, 0, workBuffer.Length - codec.nameCollection);
+                stream.Write(workBuffer, 0, workBuffer.Length - codec.OutputAvailable);
 
                 // The loop stops when all input is consumed and the last chunk did not fill the
                 // work buffer, or when a pass produced nothing.
-                batchMode = codec.idInitialized == 0 && codec.nameCollection != 0 || workBuffer.Length - codec.nameCollection == 0;
+                batchMode = codec.InputAvailable == 0 && codec.OutputAvailable != 0 || workBuffer.Length - codec.OutputAvailable == 0;
             } while (!batchMode);
 
             // This is the number of input bytes left unconsumed, and zero when all were taken.
-            return codec.idInitialized;
+            return codec.InputAvailable;
         }
 
         internal void ReplaceEditor()
@@ -208,23 +208,23 @@ namespace Mivoza.Pdf.NetStandard
             bool batchMode = false;
             do
             {
-                codec.windowDisposed = WorkBuffer;
-                codec.sessionHeader = 0;
-                codec.nameCollection = workBuffer.Length;
+                codec.OutputBuffer = WorkBuffer;
+                codec.OutputOffset = 0;
+                codec.OutputAvailable = workBuffer.Length;
 
-                int result = mode == 0 ? codec.DisposeDockingPane(TextFileContext.windowDisposed) : codec.RegisterOptions(TextFileContext.windowDisposed);
+                int result = mode == 0 ? codec.Inflate(TextFileContext.windowDisposed) : codec.Deflate(TextFileContext.windowDisposed);
 
                 if (result != StatusStreamEnd && result != StatusOk)
                 {
                     return;
                 }
 
-                if (workBuffer.Length - codec.nameCollection > 0)
+                if (workBuffer.Length - codec.OutputAvailable > 0)
                 {
-                    stream.Write(workBuffer, 0, workBuffer.Length - codec.nameCollection);
+                    stream.Write(workBuffer, 0, workBuffer.Length - codec.OutputAvailable);
                 }
 
-                batchMode = codec.idInitialized == 0 && codec.nameCollection != 0 || workBuffer.Length - codec.nameCollection == 0;
+                batchMode = codec.InputAvailable == 0 && codec.OutputAvailable != 0 || workBuffer.Length - codec.OutputAvailable == 0;
             } while (!batchMode);
         }
 
@@ -237,11 +237,11 @@ namespace Mivoza.Pdf.NetStandard
 
             if (mode == 0)
             {
-                int test = codec.NavigateDockingPane();
+                int test = codec.InflateEnd();
             }
             else
             {
-                int test = codec.ShowActivator();
+                int test = codec.DeflateEnd();
             }
             // The next access through Codec builds a fresh codec.
             codec = null;

@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						PdfCosStream internalStream = new PdfCosStream();
 						internalStream[PdfNames.Filter] = PdfNames.FlateDecode;
-                        internalStream.InternalStream = AddinLoader.BatchBuildPlugin(new MemoryStream(this.ColorMap));
+                        internalStream.InternalStream = StreamFilters.FlateEncode(new MemoryStream(this.ColorMap));
 						PdfCosArray list = new PdfCosArray();
 						list.Add(PdfNames.Indexed);
 						list.Add(PdfNames.DeviceRGB);
@@ -552,7 +552,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         attributes.Position = 0;
 
-                        stream.InternalStream = AddinLoader.BatchBuildPlugin(attributes);
+                        stream.InternalStream = StreamFilters.FlateEncode(attributes);
 					}
                     
                     stream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -564,7 +564,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						for(int index = 0; index < this.strips.Count; index++)
 						{
-                            PdfBlockStream packedStream = AddinLoader.OrderCondition(new MemoryStream(this.strips[index]));
+                            PdfBlockStream packedStream = StreamFilters.FlateDecode(new MemoryStream(this.strips[index]));
 
 							if(this.managerDisposed != null)
 							{
@@ -574,7 +574,7 @@ namespace Mivoza.Pdf.NetStandard
 							packedStream.WriteTo(attributes);
 						}
                         attributes.Position = 0;
-                        stream.InternalStream = AddinLoader.BatchBuildPlugin(attributes);
+                        stream.InternalStream = StreamFilters.FlateEncode(attributes);
 					}
                     stream[PdfNames.Filter] = PdfNames.FlateDecode;
 					break;
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.NetStandard
 							if(samplesPerPixel == 2)
 							{
 								PdfBlockStream unpackedStream = new PdfBlockStream();
-                                AddinLoader.ConnectDatabase(packedStream, decodeParams, unpackedStream);
+                                StreamFilters.DecodePredictor(packedStream, decodeParams, unpackedStream);
 								packedStream = unpackedStream;
 							}
 
@@ -607,7 +607,7 @@ namespace Mivoza.Pdf.NetStandard
 							packedStream.WriteTo(attributes);
 						}
                         attributes.Position = 0;
-                        stream.InternalStream = AddinLoader.BatchBuildPlugin(attributes);
+                        stream.InternalStream = StreamFilters.FlateEncode(attributes);
 					}
                     stream[PdfNames.Filter] = PdfNames.FlateDecode;
 					break;
@@ -699,7 +699,7 @@ namespace Mivoza.Pdf.NetStandard
                 subImage[PdfNames.Filter] = PdfNames.FlateDecode;
 				if(!this.deferData)
 				{
-                    subImage.InternalStream = AddinLoader.BatchBuildPlugin(image);
+                    subImage.InternalStream = StreamFilters.FlateEncode(image);
 				}
 				stream[PdfNames.SMask] = subImage;
 			}
@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.NetStandard
 			byte[] colorBuffer = new byte[1 << 20];
 			byte[] outputBuffer = new byte[5 << 20];
 			MemoryStream output = new MemoryStream(outputBuffer);
-			PcitureSettings compressor = new PcitureSettings(output, ActivityManager.firstWindow, ClientStack.activeWrapper);
+			PcitureSettings compressor = new PcitureSettings(output, FlateMode.Deflate, FlateCompressionLevel.Default);
 			int colorLength = 0, readLength = 0;
 			switch(this.compression)
 			{
@@ -817,7 +817,7 @@ namespace Mivoza.Pdf.NetStandard
 					byte[] unpacked = null;
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
-					PcitureSettings decompressor = new PcitureSettings(inflated, ActivityManager.variableMap, ClientStack.activeWrapper);
+					PcitureSettings decompressor = new PcitureSettings(inflated, FlateMode.Inflate, FlateCompressionLevel.Default);
 					pointers.SecurityHandler.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
@@ -1026,7 +1026,7 @@ namespace Mivoza.Pdf.NetStandard
 			int alphaLength = 0;
 			byte[] outputBuffer = new byte[90000];
 			MemoryStream output = new MemoryStream(outputBuffer);
-			PcitureSettings compressor = new PcitureSettings(output, ActivityManager.firstWindow, ClientStack.activeWrapper);
+			PcitureSettings compressor = new PcitureSettings(output, FlateMode.Deflate, FlateCompressionLevel.Default);
 			switch(this.compression)
 			{
 				case TiffCompression.None:
@@ -1063,7 +1063,7 @@ namespace Mivoza.Pdf.NetStandard
 					byte[] unpacked = null;
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
-					PcitureSettings decompressor = new PcitureSettings(inflated, ActivityManager.variableMap, ClientStack.activeWrapper);
+					PcitureSettings decompressor = new PcitureSettings(inflated, FlateMode.Inflate, FlateCompressionLevel.Default);
 					pointers.SecurityHandler.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < stripOffsets.Length; strip++)
 					{

@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Redaction
 
 								stream = new PdfCosStream();
 								stream[PdfNames.Filter] = PdfNames.FlateDecode;
-								stream.InternalStream = AddinLoader.BatchBuildPlugin(reader.OutputStream);
+								stream.InternalStream = StreamFilters.FlateEncode(reader.OutputStream);
 
 								for (; fooundCount > 0; fooundCount--)
 								{
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Redaction
 								// re-encoded with Flate.
 								if (stream[PdfNames.Filter] != null)
 								{
-									stream.InternalStream = AddinLoader.BatchBuildPlugin(reader.OutputStream);
+									stream.InternalStream = StreamFilters.FlateEncode(reader.OutputStream);
 								}
 								else
 								{

@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Transforms
                 // kept in its original encoding.
                 grayImage[PdfNames.Filter] = PdfNames.FlateDecode;
                 grayImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
-                grayImage.InternalStream = AddinLoader.BatchBuildPlugin(image.ImageStream);
+                grayImage.InternalStream = StreamFilters.FlateEncode(image.ImageStream);
             }
             else if (image.ColorSpace.Type == PdfColorSpaceType.Indexed)
             {
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Transforms
                     [PdfNames.Filter] = PdfNames.FlateDecode,
                     [PdfNames.ColorSpace] = PdfNames.DeviceGray,
                     [PdfNames.BitsPerComponent] = new PdfCosNumber(8d),
-                    InternalStream = AddinLoader.BatchBuildPlugin(workStream)
+                    InternalStream = StreamFilters.FlateEncode(workStream)
                 };
 
             return newStream;
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 [PdfNames.Filter] = PdfNames.FlateDecode,
                 [PdfNames.ColorSpace] = indexcs.UncheckRegistry,
-                InternalStream = AddinLoader.BatchBuildPlugin(image.ImageStream)
+                InternalStream = StreamFilters.FlateEncode(image.ImageStream)
             };
 
             return newStream;
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Transforms
                 [PdfNames.Filter] = PdfNames.FlateDecode,
                 [PdfNames.ColorSpace] = PdfNames.DeviceGray,
                 [PdfNames.BitsPerComponent] = new PdfCosNumber(8d),
-                InternalStream = AddinLoader.BatchBuildPlugin(workStream)
+                InternalStream = StreamFilters.FlateEncode(workStream)
             };
 
             return newStream;

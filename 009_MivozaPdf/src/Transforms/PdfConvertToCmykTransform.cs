@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Transforms
 			if (useFlate)
 			{
 				final[PdfNames.Filter] = PdfNames.FlateDecode;
-				final.InternalStream = AddinLoader.BatchBuildPlugin(output);
+				final.InternalStream = StreamFilters.FlateEncode(output);
 			}
 			else
 			{

@@ -444,7 +444,7 @@ namespace Mivoza.Pdf.Transforms
                 // The Filter entry is set only when the data is compressed, so uncompressed output
                 // is read as raw samples.
                 image[PdfNames.Filter] = PdfNames.FlateDecode;
-                image.InternalStream = AddinLoader.BatchBuildPlugin(imageStream);
+                image.InternalStream = StreamFilters.FlateEncode(imageStream);
             }
             else
             {

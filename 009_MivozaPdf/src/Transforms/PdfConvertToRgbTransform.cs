@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 newImageContainer[PdfNames.Filter] = PdfNames.FlateDecode;
                 // The raw RGB data is compressed and labelled FlateDecode to match.
-                newImageContainer.InternalStream = AddinLoader.BatchBuildPlugin(newImageData);
+                newImageContainer.InternalStream = StreamFilters.FlateEncode(newImageData);
             }
             else
             {

@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Transforms
             // FlateDecode.
             if (newContentStream.Length > 16)
             {
-                newContentStream = AddinLoader.BatchBuildPlugin(newContentStream);
+                newContentStream = StreamFilters.FlateEncode(newContentStream);
                 filter = PdfNames.FlateDecode;
             }
             // Containers with /Contents get a single new stream that replaces every original

@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Core.Cos
                 }
 
                 PdfBlockStream decodedStream = new PdfBlockStream();
-                AddinLoader.RegisterGroup(oldStream, filters, decodeParams, keepPosition, ref decodedStream);
+                StreamFilters.Decode(oldStream, filters, decodeParams, keepPosition, ref decodedStream);
 
                 if (keepPosition)
                 {

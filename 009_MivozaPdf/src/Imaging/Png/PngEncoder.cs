@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Imaging.Png
                 pngData.Write(row, 0, row.Length);
             }
 
-            pngData = AddinLoader.BatchBuildPlugin(pngData);
+            pngData = StreamFilters.FlateEncode(pngData);
 
             long length = pngData.Length;
 

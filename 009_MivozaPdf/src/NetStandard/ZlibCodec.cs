@@ -9,23 +9,23 @@ namespace Mivoza.Pdf.NetStandard
     /// output buffers with their positions and free counts, driven by call after call. The
     /// compression itself is done by the framework's DeflateStream.
     /// </summary>
-    internal class BitmapSettings
+    internal class ZlibCodec
     {
         private const int StatusOk = 0;
         private const int StatusStreamEnd = 1;
 
         /// <summary>Input buffer, its position and the bytes left in it.</summary>
-        internal byte[] firstWindow;
-        internal int variableMap;
-        internal int idInitialized;
+        internal byte[] InputBuffer;
+        internal int InputOffset;
+        internal int InputAvailable;
 
         /// <summary>Output buffer, its position and the free space left in it.</summary>
-        internal byte[] windowDisposed;
-        internal int sessionHeader;
-        internal int nameCollection;
+        internal byte[] OutputBuffer;
+        internal int OutputOffset;
+        internal int OutputAvailable;
 
         /// <summary>Encoder strategy.</summary>
-        internal BitmapStack firstUrl;
+        internal FlateStrategy Strategy;
 
         private bool encoding;
         private MemoryStream input = new MemoryStream();
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Starts decoding.
         /// </summary>
-        internal int ResolveDisk(bool zlibHeader)
+        internal int InflateInit(bool zlibHeader)
         {
             encoding = false;
             return StatusOk;
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Starts encoding.
         /// </summary>
-        internal int InsertStream(ClientStack level, bool zlibHeader)
+        internal int DeflateInit(FlateCompressionLevel level, bool zlibHeader)
         {
             encoding = true;
             return StatusOk;
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Decodes: takes all input, and hands out what the data decoded so far holds beyond what
         /// was handed out before.
         /// </summary>
-        internal int DisposeDockingPane(TextFileContext flush)
+        internal int Inflate(TextFileContext flush)
         {
             TakeInput();
             byte[] data = input.ToArray();
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Encodes: input is collected until the finishing call, which compresses it all and hands
         /// out the zlib data (header, deflate data, Adler-32).
         /// </summary>
-        internal int RegisterOptions(TextFileContext flush)
+        internal int Deflate(TextFileContext flush)
         {
             TakeInput();
             if (flush == TextFileContext.windowDisposed && !finished)
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Ends decoding.
         /// </summary>
-        internal int NavigateDockingPane()
+        internal int InflateEnd()
         {
             return Reset();
         }
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Ends encoding.
         /// </summary>
-        internal int ShowActivator()
+        internal int DeflateEnd()
         {
             return Reset();
         }
@@ -149,23 +149,23 @@ namespace Mivoza.Pdf.NetStandard
 
         private void TakeInput()
         {
-            if (idInitialized > 0)
+            if (InputAvailable > 0)
             {
-                input.Write(firstWindow, variableMap, idInitialized);
-                variableMap += idInitialized;
-                idInitialized = 0;
+                input.Write(InputBuffer, InputOffset, InputAvailable);
+                InputOffset += InputAvailable;
+                InputAvailable = 0;
             }
         }
 
         private int HandOut(bool last)
         {
-            int count = Math.Min(nameCollection, output.Length - delivered);
+            int count = Math.Min(OutputAvailable, output.Length - delivered);
             if (count > 0)
             {
-                Array.Copy(output, delivered, windowDisposed, sessionHeader, count);
+                Array.Copy(output, delivered, OutputBuffer, OutputOffset, count);
                 delivered += count;
-                sessionHeader += count;
-                nameCollection -= count;
+                OutputOffset += count;
+                OutputAvailable -= count;
             }
             return last && delivered == output.Length ? StatusStreamEnd : StatusOk;
         }

@@ -5,16 +5,16 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class AddinLoader //filteredstream
+    internal class StreamFilters //filteredstream
     {
-        internal static PdfBlockStream RegisterGroup(Stream input, PdfCosArray filters, PdfCosArray decodeParameters)
+        internal static PdfBlockStream Decode(Stream input, PdfCosArray filters, PdfCosArray decodeParameters)
         {
             PdfBlockStream result = new PdfBlockStream();
-            RegisterGroup(input, filters, decodeParameters, false, ref result);
+            Decode(input, filters, decodeParameters, false, ref result);
             return result;
         }
 
-        internal static void RegisterGroup(Stream input, PdfCosArray filters, PdfCosArray decodeParameters, bool extractOnly, ref PdfBlockStream result)
+        internal static void Decode(Stream input, PdfCosArray filters, PdfCosArray decodeParameters, bool extractOnly, ref PdfBlockStream result)
         {
             Stream output = input;
             if (filters != null)
@@ -48,17 +48,17 @@ namespace Mivoza.Pdf.NetStandard
                         string filterName = filters[index].ToString();
                         if (filterName == "/ASCIIHexDecode" || filterName == "/AHx")
                         {
-                            InsertEditor(source, target);
+                            DecodeAsciiHex(source, target);
                             decoded = true;
                         }
                         else if (filterName == "/ASCII85Decode" || filterName == "/A85")
                         {
-                            DeployAspect(source, target);
+                            DecodeAscii85(source, target);
                             decoded = true;
                         }
                         else if (filterName == "/RunLengthDecode" || filterName == "/RL")
                         {
-                            InsertPath(source, target);
+                            DecodeRunLength(source, target);
                             decoded = true;
                         }
                         else if (filterName == "/FlateDecode" || filterName == "/Fl")
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.NetStandard
                             }
                             else
                             {
-                                OrderCondition(source, target);
+                                FlateDecode(source, target);
                             }
 
                             PdfCosDictionary parameters = decodeParameters[index] as PdfCosDictionary;
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.NetStandard
                                 target = temp;
                                 target.SetLength(0, false);
 
-                                ConnectDatabase(source, parameters, target);
+                                DecodePredictor(source, parameters, target);
                             }
 
                             decoded = true;
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Helper Functions
 
-        internal static void InsertPath(Stream input, PdfBlockStream output)
+        internal static void DecodeRunLength(Stream input, PdfBlockStream output)
         {
             byte[] buffer = new byte[128];
             int length = 0;
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.NetStandard
             output.Position = 0;
         }
 
-        internal static void InsertEditor(Stream input, PdfBlockStream output)
+        internal static void DecodeAsciiHex(Stream input, PdfBlockStream output)
         {
             int high = 0;
             int value = 0;
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.NetStandard
             output.Position = 0;
         }
 
-        internal static void DeployAspect(Stream input, PdfBlockStream output)
+        internal static void DecodeAscii85(Stream input, PdfBlockStream output)
         {
             int count = 0;
             int tuple = 0;
@@ -351,12 +351,12 @@ namespace Mivoza.Pdf.NetStandard
             output.Position = 0;
         }
 
-        private static void Inflate(Stream input, PdfBlockStream output, ActivityManager mode)
+        private static void Inflate(Stream input, PdfBlockStream output, FlateMode mode)
         {
             int bufferSize = 4096;
             byte[] buffer = new byte[bufferSize];
 
-            PcitureSettings inflater = new PcitureSettings(output, mode, ClientStack.activeWrapper);
+            PcitureSettings inflater = new PcitureSettings(output, mode, FlateCompressionLevel.Default);
             try
             {
                 int count = input.Read(buffer, 0, bufferSize);
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.NetStandard
             int remaining = 0;
             byte[] buffer = new byte[bufferSize];
 
-            PcitureSettings inflater = new PcitureSettings(output, ActivityManager.variableMap, ClientStack.activeWrapper);
+            PcitureSettings inflater = new PcitureSettings(output, FlateMode.Inflate, FlateCompressionLevel.Default);
             {
                 int count = input.Read(buffer, 0, bufferSize);
                 while (count > 0)
@@ -404,33 +404,33 @@ namespace Mivoza.Pdf.NetStandard
             output.Position = 0;
         }
 
-        internal static PdfBlockStream OrderCondition(Stream input)
+        internal static PdfBlockStream FlateDecode(Stream input)
         {
             PdfBlockStream output = new PdfBlockStream();
-            Inflate(input, output, ActivityManager.variableMap);
+            Inflate(input, output, FlateMode.Inflate);
             return output;
         }
 
-        internal static void OrderCondition(Stream input, PdfBlockStream output)
+        internal static void FlateDecode(Stream input, PdfBlockStream output)
         {
-            Inflate(input, output, ActivityManager.variableMap);
+            Inflate(input, output, FlateMode.Inflate);
         }
 
-        internal static PdfBlockStream BatchBuildPlugin(Stream input)
+        internal static PdfBlockStream FlateEncode(Stream input)
         {
             input.Position = 0;
             PdfBlockStream output = new PdfBlockStream();
-            Inflate(input, output, ActivityManager.firstWindow);
+            Inflate(input, output, FlateMode.Deflate);
             return output;
         }
 
-        internal static void BatchBuildPlugin(Stream input, PdfBlockStream output)
+        internal static void FlateEncode(Stream input, PdfBlockStream output)
         {
             input.Position = 0;
-            Inflate(input, output, ActivityManager.firstWindow);
+            Inflate(input, output, FlateMode.Deflate);
         }
 
-        internal static void ConnectDatabase(Stream input, PdfCosDictionary parameters, PdfBlockStream output)
+        internal static void DecodePredictor(Stream input, PdfCosDictionary parameters, PdfBlockStream output)
         {
             int predictor = parameters.EditMenu("/Predictor", 0);
             int bitsPerComponent = parameters.EditMenu("/BitsPerComponent", 8);
@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #endregion Helper Functions
 
-        internal static PdfBlockStream TestBitmap(Stream input, int width, int height, int bytesPerPixel, PdfBlockStream output)
+        internal static PdfBlockStream DeinterlaceAdam7(Stream input, int width, int height, int bytesPerPixel, PdfBlockStream output)
         {
             int[] passColumns = new int[7];
             int[] passRows = new int[7];

@@ -3,8 +3,8 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Strategy of the flate encoder; the default value is the default strategy.
     /// </summary>
-    internal enum BitmapStack
+    internal enum FlateStrategy
     {
-        firstWindow = 0,
+        Default = 0,
     }
 }
