@@ -22,7 +22,7 @@ namespace SketchChim.SCDrawables.Images
         /// The owner is the object stored in the base class; the cast throws if that object is not
         /// an IImageFileWatcher.
         /// </summary>
-        protected IImageFileWatcher owner { get { return (IImageFileWatcher)bxd; } }
+        protected IImageFileWatcher owner { get { return (IImageFileWatcher)watcher; } }
        public  ImageFileReceiver(int? width = null, int? height = null) :base()
         {
             this.width = width;
@@ -52,7 +52,7 @@ namespace SketchChim.SCDrawables.Images
         {
 
         }
-        protected IImageFileWatcher owner { get { return (IImageFileWatcher)bxd; } }
+        protected IImageFileWatcher owner { get { return (IImageFileWatcher)watcher; } }
 
         public override bool FillFileContainer(System.IO.Stream file, FileSync.FILETYPE from)
         {

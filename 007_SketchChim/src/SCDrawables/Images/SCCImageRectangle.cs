@@ -113,7 +113,7 @@ namespace SketchChim.SCDrawables.Images
     {
 
         protected ISCFileHelper helper;
-        protected IFileWatcher bxd;
+        protected IFileWatcher watcher;
         protected object loadedFile;
         protected string fileId;
 
@@ -135,7 +135,7 @@ namespace SketchChim.SCDrawables.Images
             this.fileId = fileId;
             this.helper = helper;
             this.FileInfos = fileinfos;
-            this.bxd = owner;
+            this.watcher = owner;
         }
         public void StartLoadFileAsync(ISCFileHelper helper, IFileWatcher owner, string fileId, List<SCFileInfo> fileinfos, CloudLibrary.ICloudConnect icloud = null)
         {
@@ -161,7 +161,7 @@ namespace SketchChim.SCDrawables.Images
 
             File = loadedFile;
             this.Loaded = loaded;
-            bxd?.NotifyFileArrival(fileId);
+            watcher?.NotifyFileArrival(fileId);
         }
 
         /// <summary>
