@@ -11,7 +11,7 @@ namespace SketchChim.Pages.XAMLResources
 
     public partial class PropertyDataTemplates : ResourceDictionary
     {
-        private DataTemplate CreatePropertyTemplate()
+        private DataTemplate CreateDrawPropertyTemplate()
         {
             // The factory runs once for each cell it builds, so every row gets its own label,
             // canvas and paint subscription.

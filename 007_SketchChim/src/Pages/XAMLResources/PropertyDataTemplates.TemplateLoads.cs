@@ -26,7 +26,7 @@ namespace SketchChim.Pages.XAMLResources
         private object LoadDoubleTemplate() => LoadDoublePropertyTemplate();
         private object LoadSliderTemplate() => CreateSliderPropertyCell();
         private object LoadNumericUpDownTemplate() => CreateStepperPropertyTemplate().CreateContent();
-        private object LoadDrawTemplate() => CreatePropertyTemplate().CreateContent();
+        private object LoadDrawTemplate() => CreateDrawPropertyTemplate().CreateContent();
 
         private object LoadBlEmptyTemplate() => AsView(LoadEmptyTemplate());
         private object LoadBlBoolTemplate() => AsView(LoadBoolTemplate());
