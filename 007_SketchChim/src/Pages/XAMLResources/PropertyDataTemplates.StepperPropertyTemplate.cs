@@ -17,7 +17,7 @@ namespace SketchChim.Pages.XAMLResources
             // The factory runs once per cell, so each row gets its own stepper and labels.
             return new DataTemplate(() =>
             {
-                View view = new StackLayout();
+                StackLayout view = new StackLayout();
                 view.StyleId = "sl";
 
                 // The style and converter keys must exist in the application resources.
@@ -33,7 +33,7 @@ namespace SketchChim.Pages.XAMLResources
                 Label propTitle = new Label();
                 propTitle.SetBinding(Label.TextProperty, "PropTitle");
                 propTitle.Style = (Style)Application.Current.Resources["LabelPropStyle"];
-                ((StackLayout)view).Children.Add(propTitle);
+                view.Children.Add(propTitle);
 
                 Stepper stepper = new Stepper();
                 stepper.StyleId = "stepper";
@@ -48,7 +48,7 @@ namespace SketchChim.Pages.XAMLResources
                     });
                 stepper.HorizontalOptions = LayoutOptions.FillAndExpand;
                 stepper.VerticalOptions = LayoutOptions.CenterAndExpand;
-                ((StackLayout)view).Children.Add(stepper);
+                view.Children.Add(stepper);
 
                 Label entryLabel = new Label();
                 // Setting the context explicitly stops it inheriting the cell's item, so "Value"
@@ -59,11 +59,11 @@ namespace SketchChim.Pages.XAMLResources
                 entryLabel.Unfocused += VisualElement_OnUnfocused;
                 entryLabel.Style = (Style)Application.Current.Resources["LabelPropStyle"];
 
-                ((StackLayout)view).Children.Add(entryLabel);
+                view.Children.Add(entryLabel);
 
                 return new ViewCell()
                 {
-                    View = (StackLayout)view
+                    View = view
                 };
             });
         }

@@ -15,8 +15,7 @@ namespace SketchChim.Pages.XAMLResources {
 			// event.
 			try
 			{
-                var vc = (ViewCell)null;
-				GetPage(sender as Xamarin.Forms.Element, out vc)?.VisualElement_OnFocused(vc, e);
+				GetPage(sender as Xamarin.Forms.Element, out var vc)?.VisualElement_OnFocused(vc, e);
 			}
 			catch (Exception ex)
 			{
@@ -40,7 +39,6 @@ namespace SketchChim.Pages.XAMLResources {
 			vc = null;
 			try
 			{
-				vc = (ViewCell)null;
 				// Walk up the parent chain to the first IDataTemplatePage ancestor. Returns null
 				// when the sender is not an Element, has no parent, or has no such ancestor;
 				// callers then drop the event through ?.
@@ -78,8 +76,7 @@ namespace SketchChim.Pages.XAMLResources {
 					slider.Maximum = System.Convert.ToDouble(slider.Maximum);
 				}
 
-                var vc = (ViewCell)null;
-				GetPage(sender as Xamarin.Forms.Element, out vc)?.VisualElement_OnUnfocused(vc, e);
+				GetPage(sender as Xamarin.Forms.Element, out var vc)?.VisualElement_OnUnfocused(vc, e);
 			}
 			catch (Exception ex)
 			{
@@ -89,14 +86,12 @@ namespace SketchChim.Pages.XAMLResources {
 
         public void OnPaintPropView(object sender, SKPaintSurfaceEventArgs e)
 		{
-            ViewCell vc = null;
 			// The page gets the original sender here, not the ViewCell.
-			GetPage(sender as Xamarin.Forms.Element, out vc)?.OnPaintPropView(sender, e);
+			GetPage(sender as Xamarin.Forms.Element, out _)?.OnPaintPropView(sender, e);
 		}
 
 		public void Button_Click(object sender, EventArgs e) {
-			ViewCell vc = null;
-			GetPage(sender as Xamarin.Forms.Element, out vc)?.Button_Click(sender, e);
+			GetPage(sender as Xamarin.Forms.Element, out _)?.Button_Click(sender, e);
 		}
 	}
 }
