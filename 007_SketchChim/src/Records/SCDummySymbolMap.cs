@@ -16,13 +16,13 @@ namespace SketchChim.Records
         /// </summary>
         public override List<SCPropertyDescriptor> PropertyDescriptors { get; } = new List<SCPropertyDescriptor>
         {
-            new SCPropertyDescriptor((SCPropertiesConfiguration)null, StaticPropInfo.SCV_SYMBOLMAP, "Symbol Hinzufügen",
+            new SCPropertyDescriptor(null, StaticPropInfo.SCV_SYMBOLMAP, "Symbol Hinzufügen",
                 new ObservableCollection<Appearance>(new[] { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) }),
                 typeof(SCButton), new SCButtonDummy("Symbol Hinzufügen", new StandardInitValue("AddSelection"))),
-            new SCPropertyDescriptor((SCPropertiesConfiguration)null, StaticPropInfo.SCV_SYMBOLMAP, "Filter Hinzufügen",
+            new SCPropertyDescriptor(null, StaticPropInfo.SCV_SYMBOLMAP, "Filter Hinzufügen",
                 new ObservableCollection<Appearance>(new[] { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) }),
                 typeof(SCButton), new SCButtonDummy("Filter Hinzufügen", new StandardInitValue("AddFilter"))),
-            new SCPropertyDescriptor((SCPropertiesConfiguration)null, StaticPropInfo.SCV_SYMBOLMAP, "Zeitraffer Hinzufügen",
+            new SCPropertyDescriptor(null, StaticPropInfo.SCV_SYMBOLMAP, "Zeitraffer Hinzufügen",
                 new ObservableCollection<Appearance>(new[] { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) }),
                 typeof(SCButton), new SCButtonDummy("Zeitraffer Hinzufügen", new StandardInitValue("AddTime")))
         };
