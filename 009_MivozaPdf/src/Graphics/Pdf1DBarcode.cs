@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Contains the list of encoding symbols.
         /// </summary>
-        internal Dictionary<char, ImageService> wrapperList;
+        internal Dictionary<char, BarcodeSymbol> wrapperList;
 
         /// <summary>
         /// Initializes new instance of the base 1D barcode abstract class.
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics
             startSymbol = '\0';
             stopSymbol = '\0';
             allowedSymbols = "";
-            wrapperList = new Dictionary<char, ImageService>();
+            wrapperList = new Dictionary<char, BarcodeSymbol>();
             barWidthReduction = 0;
             Initialize();
         }
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Contains the list of encoding symbols.
         /// </summary>
-        internal Dictionary<char, ImageService> FindActivity { get => wrapperList; set => wrapperList = value; }
+        internal Dictionary<char, BarcodeSymbol> FindActivity { get => wrapperList; set => wrapperList = value; }
 
         /// <summary>
         /// Initializes all needed properties before rendering. Used in inherited classes only.
@@ -298,25 +298,25 @@ namespace Mivoza.Pdf.Graphics
         {
             // The dictionary indexer throws KeyNotFoundException for a symbol without an encoding,
             // so every emitted symbol needs an entry.
-            ImageService encodingData = wrapperList[symbol];
+            BarcodeSymbol encodingData = wrapperList[symbol];
             double left0 = x;
             x = left + x;
             if (encodingData != null)
             {
-                for (int i = 0; i < encodingData.OrderCondition.Length; i++)
+                for (int i = 0; i < encodingData.Bars.Length; i++)
                 {
                     // Even indices are bars and odd indices are spaces.
                     if (i % 2 == 0)
                     {
                         // barWidthReduction trims each bar, keeping it centred. A bar that would
                         // become zero or negative is skipped, but its full width still advances x.
-                        if (encodingData.OrderCondition[i] * barWidth - barWidthReduction > 0)
+                        if (encodingData.Bars[i] * barWidth - barWidthReduction > 0)
                         {
                             managerEnabled.DeployAspect(x + barWidthReduction / 2, y, 
-                                encodingData.OrderCondition[i] * barWidth - barWidthReduction, barHeight, barColor);
+                                encodingData.Bars[i] * barWidth - barWidthReduction, barHeight, barColor);
                         }
                     }
-                    x += encodingData.OrderCondition[i] * barWidth;
+                    x += encodingData.Bars[i] * barWidth;
                 }
             }
             // Returns the advance from the given x, excluding the left offset.
@@ -331,10 +331,10 @@ namespace Mivoza.Pdf.Graphics
         ///</returns>
         internal virtual double CheckImage(char symbol)
         {
-            ImageService encodingData = wrapperList[symbol];
+            BarcodeSymbol encodingData = wrapperList[symbol];
             if (encodingData == null)
                 return 0;
-            return encodingData.DeployAspect(1);
+            return encodingData.GetWidth(1);
         }
 
         /// <summary>
@@ -368,10 +368,10 @@ namespace Mivoza.Pdf.Graphics
         {
             // Returns the first match in dictionary enumeration order. If several symbols share a
             // value, which one is returned is not fixed by this code.
-            foreach (System.Collections.Generic.KeyValuePair<char, ImageService> keyValuePair in wrapperList)
+            foreach (System.Collections.Generic.KeyValuePair<char, BarcodeSymbol> keyValuePair in wrapperList)
             {
-                if (keyValuePair.Value.ConnectPage == checkValue)
-                    return keyValuePair.Value.ReplaceComponent;
+                if (keyValuePair.Value.Value == checkValue)
+                    return keyValuePair.Value.Symbol;
             }
             return '\0';
         }

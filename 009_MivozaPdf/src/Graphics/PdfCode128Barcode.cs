@@ -76,12 +76,12 @@ namespace Mivoza.Pdf.Graphics
                 // checksumSymbolOffset, so it must run before the lookups below.
                 string dataToEncode = GetDataToEncode(data);
 
-                Mivoza.Pdf.NetStandard.ImageService wrapper = wrapperList[startSymbol];
+                Mivoza.Pdf.NetStandard.BarcodeSymbol wrapper = wrapperList[startSymbol];
 
                 // The checksum starts with the start symbol's value, which has weight 1. Each data
                 // symbol is then weighted by its 1-based position. For example, start 103 with
                 // "AB" (33 and 34) gives 103 + 33·1 + 34·2 = 204, and 204 mod 103 = 101.
-                int value = wrapper.ConnectPage;
+                int value = wrapper.Value;
 
                 for (int index = 0; index < dataToEncode.Length; ++index)
                 {
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics
                     // Characters missing from the table are skipped, but they still take up a
                     // position, so the weights of later characters stay the same.
                     if (wrapper != null)
-                        value += wrapper.ConnectPage * (index + 1);
+                        value += wrapper.Value * (index + 1);
                 }
 
                 // Result is in the range 0 to 102, the values a Code 128 check symbol can take.
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
         protected override string GetDataToEncode(string originalData)
         {
             int checksum = 0;
-            Mivoza.Pdf.NetStandard.ImageService wrapper = null;
+            Mivoza.Pdf.NetStandard.BarcodeSymbol wrapper = null;
             // Builds fresh A, B and C instances only to read their start, stop and alphabet
             // tables, then copies the needed entries into this instance's own table.
             PdfCode128ABarcode barCodeA = new PdfCode128ABarcode();
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Graphics
                     wrapperList[barCodeA.nameCollection] = barCodeA.FindActivity[barCodeA.nameCollection];
                     wrapperList[originalData[0]] = barCodeA.FindActivity[originalData[0]];
                     wrapper = barCodeA.FindActivity[originalData[0]];
-                    checksum = (checksum + wrapper.ConnectPage) % 103;
+                    checksum = (checksum + wrapper.Value) % 103;
                     char symbolByValue = barCodeA.GetSymbolByValue(checksum);
                     wrapperList[symbolByValue] = barCodeA.FindActivity[symbolByValue];
                     return originalData;
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Graphics
                     wrapperList[barCodeB.nameCollection] = barCodeB.FindActivity[barCodeB.nameCollection];
                     wrapperList[originalData[0]] = barCodeB.FindActivity[originalData[0]];
                     wrapper = barCodeB.FindActivity[originalData[0]];
-                    checksum = (checksum + wrapper.ConnectPage) % 103;
+                    checksum = (checksum + wrapper.Value) % 103;
                     char symbolByValue = barCodeB.GetSymbolByValue(checksum);
                     wrapperList[symbolByValue] = barCodeB.FindActivity[symbolByValue];
                     return originalData;
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Graphics
                             wrapperList[GetUniqueSymbol(digitPair)] = barCodeC.FindActivity[digitPair];
                             startIndex += 2;
                             wrapper = barCodeC.FindActivity[digitPair];
-                            checksum += wrapper.ConnectPage * position;
+                            checksum += wrapper.Value * position;
                             ++position;
                         }
                         else if (barCodeB.ChangeActivity.IndexOf(originalData[0]) != -1 && barCodeB.ChangeActivity.IndexOf(originalData[1]) != -1)
@@ -224,10 +224,10 @@ namespace Mivoza.Pdf.Graphics
                             wrapperList[symbol2] = barCodeB.FindActivity[originalData[1]];
                             startIndex += 2;
                             wrapper = barCodeB.FindActivity[originalData[0]];
-                            checksum += wrapper.ConnectPage * position;
+                            checksum += wrapper.Value * position;
                             ++position;
                             wrapper = barCodeB.FindActivity[originalData[1]];
-                            checksum += wrapper.ConnectPage * position;
+                            checksum += wrapper.Value * position;
                             ++position;
                         }
                         else if (barCodeA.ChangeActivity.IndexOf(originalData[0]) != -1 && barCodeA.ChangeActivity.IndexOf(originalData[1]) != -1)
@@ -244,10 +244,10 @@ namespace Mivoza.Pdf.Graphics
                             wrapperList[symbol2] = barCodeA.FindActivity[originalData[1]];
                             startIndex += 2;
                             wrapper = barCodeA.FindActivity[originalData[0]];
-                            checksum += wrapper.ConnectPage * position;
+                            checksum += wrapper.Value * position;
                             ++position;
                             wrapper = barCodeA.FindActivity[originalData[1]];
-                            checksum += wrapper.ConnectPage * position;
+                            checksum += wrapper.Value * position;
                             ++position;
                         }
                         else if (barCodeB.ChangeActivity.IndexOf(originalData[0]) != -1)
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Graphics
                             wrapperList[symbol] = barCodeB.FindActivity[originalData[0]];
                             ++startIndex;
                             wrapper = barCodeB.FindActivity[originalData[0]];
-                            checksum += wrapper.ConnectPage * position;
+                            checksum += wrapper.Value * position;
                             ++position;
                         }
                         else
@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Graphics
                             wrapperList[symbol] = barCodeA.FindActivity[originalData[0]];
                             ++startIndex;
                             wrapper = barCodeA.FindActivity[originalData[0]];
-                            checksum += wrapper.ConnectPage * position;
+                            checksum += wrapper.Value * position;
                             ++position;
                         }
                         // The first pass only picks the start code and takes one or two
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append(PdfCode128ABarcode.CodeCSymbol);
                                 wrapperList[PdfCode128ABarcode.CodeCSymbol] = barCodeA.FindActivity[PdfCode128ABarcode.CodeCSymbol];
                                 wrapper = barCodeA.FindActivity[PdfCode128ABarcode.CodeCSymbol];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                                 break;
                             }
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append(symbol);
                                 wrapperList[symbol] = barCodeA.FindActivity[originalData[startIndex]];
                                 wrapper = barCodeA.FindActivity[originalData[startIndex]];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                                 ++startIndex;
                             }
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf.Graphics
                                     stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
                                     wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeA.FindActivity[PdfCode128ABarcode.CodeBSymbol];
                                     wrapper = barCodeA.FindActivity[PdfCode128ABarcode.CodeBSymbol];
-                                    checksum += wrapper.ConnectPage * position;
+                                    checksum += wrapper.Value * position;
                                     ++position;
                                 }
                                 else
@@ -337,10 +337,10 @@ namespace Mivoza.Pdf.Graphics
                                     stringBuilder.Append(symbol);
                                     wrapperList[symbol] = barCodeB.FindActivity[originalData[startIndex]];
                                     wrapper = barCodeA.FindActivity[PdfCode128ABarcode.ShiftSymbol];
-                                    checksum += wrapper.ConnectPage * position;
+                                    checksum += wrapper.Value * position;
                                     ++position;
                                     wrapper = barCodeB.FindActivity[originalData[startIndex]];
-                                    checksum += wrapper.ConnectPage * position;
+                                    checksum += wrapper.Value * position;
                                     ++position;
                                     ++startIndex;
                                 }
@@ -357,7 +357,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append(PdfCode128ABarcode.CodeCSymbol);
                                 wrapperList[PdfCode128ABarcode.CodeCSymbol] = barCodeB.FindActivity[PdfCode128ABarcode.CodeCSymbol];
                                 wrapper = barCodeB.FindActivity[PdfCode128ABarcode.CodeCSymbol];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                                 break;
                             }
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append(symbol);
                                 wrapperList[symbol] = barCodeB.FindActivity[originalData[startIndex]];
                                 wrapper = barCodeB.FindActivity[originalData[startIndex]];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                                 ++startIndex;
                             }
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Graphics
                                     stringBuilder.Append('ú');
                                     wrapperList['ú'] = barCodeB.FindActivity['ú'];
                                     wrapper = barCodeB.FindActivity['ú'];
-                                    checksum += wrapper.ConnectPage * position;
+                                    checksum += wrapper.Value * position;
                                     ++position;
                                 }
                                 else
@@ -392,10 +392,10 @@ namespace Mivoza.Pdf.Graphics
                                     stringBuilder.Append(symbol);
                                     wrapperList[symbol] = barCodeA.FindActivity[originalData[startIndex]];
                                     wrapper = barCodeB.FindActivity[PdfCode128ABarcode.ShiftSymbol];
-                                    checksum += wrapper.ConnectPage * position;
+                                    checksum += wrapper.Value * position;
                                     ++position;
                                     wrapper = barCodeA.FindActivity[originalData[startIndex]];
-                                    checksum += wrapper.ConnectPage * position;
+                                    checksum += wrapper.Value * position;
                                     ++position;
                                     ++startIndex;
                                 }
@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append(symbol);
                                 startIndex += 2;
                                 wrapper = barCodeC.FindActivity[digitPair];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                             }
                             else if (startIndex + 1 < originalData.Length && barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1 && barCodeB.ChangeActivity.IndexOf(originalData[startIndex + 1]) != -1)
@@ -422,7 +422,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
                                 wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
                                 wrapper = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                             }
                             else if (startIndex + 1 < originalData.Length && barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1 && barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
@@ -431,7 +431,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append('ú');
                                 wrapperList['ú'] = barCodeC.FindActivity['ú'];
                                 wrapper = barCodeC.FindActivity['ú'];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                             }
                             else if (barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
                                 wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
                                 wrapper = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                             }
                             else
@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Graphics
                                 stringBuilder.Append('ú');
                                 wrapperList['ú'] = barCodeC.FindActivity['ú'];
                                 wrapper = barCodeC.FindActivity['ú'];
-                                checksum += wrapper.ConnectPage * position;
+                                checksum += wrapper.Value * position;
                                 ++position;
                             }
                         }

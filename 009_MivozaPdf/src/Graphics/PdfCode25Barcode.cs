@@ -45,18 +45,18 @@ namespace Mivoza.Pdf.Graphics
 
             // Odd positions in each pattern are bars and even positions are spaces. Any element
             // greater than 1 is drawn wide.
-            wrapperList['0'] = new NetStandard.ImageService('0', 0,  new byte[] { 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList['1'] = new NetStandard.ImageService('1', 1, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3 });
-            wrapperList['2'] = new NetStandard.ImageService('2', 2, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3 });
-            wrapperList['3'] = new NetStandard.ImageService('3', 3, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1 });
-            wrapperList['4'] = new NetStandard.ImageService('4', 4, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x3 });
-            wrapperList['5'] = new NetStandard.ImageService('5', 5, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1 });
-            wrapperList['6'] = new NetStandard.ImageService('6', 6, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1 });
-            wrapperList['7'] = new NetStandard.ImageService('7', 7, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x3 });
-            wrapperList['8'] = new NetStandard.ImageService('8', 8, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList['9'] = new NetStandard.ImageService('9', 9, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList[(char)254] = new NetStandard.ImageService((char)254, 0, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList[(char)255] = new NetStandard.ImageService((char)255, 0, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x3 });
+            wrapperList['0'] = new NetStandard.BarcodeSymbol('0', 0,  new byte[] { 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x3, 0x1, 0x1 });
+            wrapperList['1'] = new NetStandard.BarcodeSymbol('1', 1, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3 });
+            wrapperList['2'] = new NetStandard.BarcodeSymbol('2', 2, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3 });
+            wrapperList['3'] = new NetStandard.BarcodeSymbol('3', 3, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1 });
+            wrapperList['4'] = new NetStandard.BarcodeSymbol('4', 4, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x3 });
+            wrapperList['5'] = new NetStandard.BarcodeSymbol('5', 5, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1 });
+            wrapperList['6'] = new NetStandard.BarcodeSymbol('6', 6, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1 });
+            wrapperList['7'] = new NetStandard.BarcodeSymbol('7', 7, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x3 });
+            wrapperList['8'] = new NetStandard.BarcodeSymbol('8', 8, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1 });
+            wrapperList['9'] = new NetStandard.BarcodeSymbol('9', 9, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1 });
+            wrapperList[(char)254] = new NetStandard.BarcodeSymbol((char)254, 0, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x1 });
+            wrapperList[(char)255] = new NetStandard.BarcodeSymbol((char)255, 0, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x3 });
          
         }
 
@@ -109,12 +109,12 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double CheckImage(char symbol)
         {
-            NetStandard.ImageService pattern = wrapperList[symbol];
+            NetStandard.BarcodeSymbol pattern = wrapperList[symbol];
             if (pattern == null)
             {
                 return 0;
             }
-            return pattern.DeployAspect(wideToNarrowRatio);
+            return pattern.GetWidth(wideToNarrowRatio);
         }
 
         /// <summary>
@@ -123,19 +123,19 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double ChangeImage(char symbol, double x, double y, double height, double narrowBarWidth)
         {
-            NetStandard.ImageService pattern = wrapperList[symbol];
+            NetStandard.BarcodeSymbol pattern = wrapperList[symbol];
             double startX = x;
             // left is added only for drawing and taken back out of the return value.
             x += left;
             if (pattern != null)
             {
-                for (int ctr = 0; ctr < pattern.OrderCondition.Length; ctr++)
+                for (int ctr = 0; ctr < pattern.Bars.Length; ctr++)
                 {
                     if (ctr % 2 == 0)
                     {
                         // Any element greater than 1 is drawn at the full wide ratio, whatever its
                         // stored value is.
-                        if (pattern.OrderCondition[ctr] > 1)
+                        if (pattern.Bars[ctr] > 1)
                         {
                             // The bar is moved right by half the reduction and narrowed by the
                             // full reduction, so it stays centred in its slot. x still moves by
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Graphics
                     else
                     {
                         // Spaces only move x forward, by the same narrow or wide rule as bars.
-                        if (pattern.OrderCondition[ctr] > 1)
+                        if (pattern.Bars[ctr] > 1)
                         {
                             x += narrowBarWidth * wideToNarrowRatio;
                         }

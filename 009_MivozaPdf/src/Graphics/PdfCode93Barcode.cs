@@ -38,59 +38,59 @@ namespace Mivoza.Pdf.Graphics
 				// The second argument is the symbol's check value, from 0 to 46. The widths
 				// alternate bar and space, starting with a bar. For example, '0' has widths
 				// 1+3+1+1+1+2 = 9 modules.
-				this.wrapperList['0'] = new ImageService('0', 0, new byte[] { 1, 3, 1, 1, 1, 2 });
-				this.wrapperList['1'] = new ImageService('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
-				this.wrapperList['2'] = new ImageService('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
-				this.wrapperList['3'] = new ImageService('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
-				this.wrapperList['4'] = new ImageService('4', 4, new byte[] { 1, 2, 1, 1, 1, 3 });
-				this.wrapperList['5'] = new ImageService('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
-				this.wrapperList['6'] = new ImageService('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
-				this.wrapperList['7'] = new ImageService('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
-				this.wrapperList['8'] = new ImageService('8', 8, new byte[] { 1, 3, 1, 2, 1, 1 });
-				this.wrapperList['9'] = new ImageService('9', 9, new byte[] { 1, 4, 1, 1, 1, 1 });
-				this.wrapperList['A'] = new ImageService('A', 10, new byte[] { 2, 1, 1, 1, 1, 3 });
-				this.wrapperList['B'] = new ImageService('B', 11, new byte[] { 2, 1, 1, 2, 1, 2 });
-				this.wrapperList['C'] = new ImageService('C', 12, new byte[] { 2, 1, 1, 3, 1, 1 });
-				this.wrapperList['D'] = new ImageService('D', 13, new byte[] { 2, 2, 1, 1, 1, 2 });
-				this.wrapperList['E'] = new ImageService('E', 14, new byte[] { 2, 2, 1, 2, 1, 1 });
-				this.wrapperList['F'] = new ImageService('F', 15, new byte[] { 2, 3, 1, 1, 1, 1 });
-				this.wrapperList['G'] = new ImageService('G', 16, new byte[] { 1, 1, 2, 1, 1, 3 });
-				this.wrapperList['H'] = new ImageService('H', 17, new byte[] { 1, 1, 2, 2, 1, 2 });
-				this.wrapperList['I'] = new ImageService('I', 18, new byte[] { 1, 1, 2, 3, 1, 1 });
-				this.wrapperList['J'] = new ImageService('J', 19, new byte[] { 1, 2, 2, 1, 1, 2 });
-				this.wrapperList['K'] = new ImageService('K', 20, new byte[] { 1, 3, 2, 1, 1, 1 });
-				this.wrapperList['L'] = new ImageService('L', 21, new byte[] { 1, 1, 1, 1, 2, 3 });
-				this.wrapperList['M'] = new ImageService('M', 22, new byte[] { 1, 1, 1, 2, 2, 2 });
-				this.wrapperList['N'] = new ImageService('N', 23, new byte[] { 1, 1, 1, 3, 2, 1 });
-				this.wrapperList['O'] = new ImageService('O', 24, new byte[] { 1, 2, 1, 1, 2, 2 });
-				this.wrapperList['P'] = new ImageService('P', 25, new byte[] { 1, 3, 1, 1, 2, 1 });
-				this.wrapperList['Q'] = new ImageService('Q', 26, new byte[] { 2, 1, 2, 1, 1, 2 });
-				this.wrapperList['R'] = new ImageService('R', 27, new byte[] { 2, 1, 2, 2, 1, 1 });
-				this.wrapperList['S'] = new ImageService('S', 28, new byte[] { 2, 1, 1, 1, 2, 2 });
-				this.wrapperList['T'] = new ImageService('T', 29, new byte[] { 2, 1, 1, 2, 2, 1 });
-				this.wrapperList['U'] = new ImageService('U', 30, new byte[] { 2, 2, 1, 1, 2, 1 });
-				this.wrapperList['V'] = new ImageService('V', 31, new byte[] { 2, 2, 2, 1, 1, 1 });
-				this.wrapperList['W'] = new ImageService('W', 32, new byte[] { 1, 1, 2, 1, 2, 2 });
-				this.wrapperList['X'] = new ImageService('X', 33, new byte[] { 1, 1, 2, 2, 2, 1 });
-				this.wrapperList['Y'] = new ImageService('Y', 34, new byte[] { 1, 2, 2, 1, 2, 1 });
-				this.wrapperList['Z'] = new ImageService('Z', 35, new byte[] { 1, 2, 3, 1, 1, 1 });
-				this.wrapperList['-'] = new ImageService('-', 36, new byte[] { 1, 2, 1, 1, 3, 1 });
-				this.wrapperList['.'] = new ImageService('.', 37, new byte[] { 3, 1, 1, 1, 1, 2 });
-				this.wrapperList[' '] = new ImageService(' ', 38, new byte[] { 3, 1, 1, 2, 1, 1 });
-				this.wrapperList['$'] = new ImageService('$', 39, new byte[] { 3, 2, 1, 1, 1, 1 });
-				this.wrapperList['/'] = new ImageService('/', 40, new byte[] { 1, 1, 2, 1, 3, 1 });
-				this.wrapperList['+'] = new ImageService('+', 41, new byte[] { 1, 1, 3, 1, 2, 1 });
-				this.wrapperList['%'] = new ImageService('%', 42, new byte[] { 2, 1, 1, 1, 3, 1 });
+				this.wrapperList['0'] = new BarcodeSymbol('0', 0, new byte[] { 1, 3, 1, 1, 1, 2 });
+				this.wrapperList['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
+				this.wrapperList['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
+				this.wrapperList['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
+				this.wrapperList['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 1, 3 });
+				this.wrapperList['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
+				this.wrapperList['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
+				this.wrapperList['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
+				this.wrapperList['8'] = new BarcodeSymbol('8', 8, new byte[] { 1, 3, 1, 2, 1, 1 });
+				this.wrapperList['9'] = new BarcodeSymbol('9', 9, new byte[] { 1, 4, 1, 1, 1, 1 });
+				this.wrapperList['A'] = new BarcodeSymbol('A', 10, new byte[] { 2, 1, 1, 1, 1, 3 });
+				this.wrapperList['B'] = new BarcodeSymbol('B', 11, new byte[] { 2, 1, 1, 2, 1, 2 });
+				this.wrapperList['C'] = new BarcodeSymbol('C', 12, new byte[] { 2, 1, 1, 3, 1, 1 });
+				this.wrapperList['D'] = new BarcodeSymbol('D', 13, new byte[] { 2, 2, 1, 1, 1, 2 });
+				this.wrapperList['E'] = new BarcodeSymbol('E', 14, new byte[] { 2, 2, 1, 2, 1, 1 });
+				this.wrapperList['F'] = new BarcodeSymbol('F', 15, new byte[] { 2, 3, 1, 1, 1, 1 });
+				this.wrapperList['G'] = new BarcodeSymbol('G', 16, new byte[] { 1, 1, 2, 1, 1, 3 });
+				this.wrapperList['H'] = new BarcodeSymbol('H', 17, new byte[] { 1, 1, 2, 2, 1, 2 });
+				this.wrapperList['I'] = new BarcodeSymbol('I', 18, new byte[] { 1, 1, 2, 3, 1, 1 });
+				this.wrapperList['J'] = new BarcodeSymbol('J', 19, new byte[] { 1, 2, 2, 1, 1, 2 });
+				this.wrapperList['K'] = new BarcodeSymbol('K', 20, new byte[] { 1, 3, 2, 1, 1, 1 });
+				this.wrapperList['L'] = new BarcodeSymbol('L', 21, new byte[] { 1, 1, 1, 1, 2, 3 });
+				this.wrapperList['M'] = new BarcodeSymbol('M', 22, new byte[] { 1, 1, 1, 2, 2, 2 });
+				this.wrapperList['N'] = new BarcodeSymbol('N', 23, new byte[] { 1, 1, 1, 3, 2, 1 });
+				this.wrapperList['O'] = new BarcodeSymbol('O', 24, new byte[] { 1, 2, 1, 1, 2, 2 });
+				this.wrapperList['P'] = new BarcodeSymbol('P', 25, new byte[] { 1, 3, 1, 1, 2, 1 });
+				this.wrapperList['Q'] = new BarcodeSymbol('Q', 26, new byte[] { 2, 1, 2, 1, 1, 2 });
+				this.wrapperList['R'] = new BarcodeSymbol('R', 27, new byte[] { 2, 1, 2, 2, 1, 1 });
+				this.wrapperList['S'] = new BarcodeSymbol('S', 28, new byte[] { 2, 1, 1, 1, 2, 2 });
+				this.wrapperList['T'] = new BarcodeSymbol('T', 29, new byte[] { 2, 1, 1, 2, 2, 1 });
+				this.wrapperList['U'] = new BarcodeSymbol('U', 30, new byte[] { 2, 2, 1, 1, 2, 1 });
+				this.wrapperList['V'] = new BarcodeSymbol('V', 31, new byte[] { 2, 2, 2, 1, 1, 1 });
+				this.wrapperList['W'] = new BarcodeSymbol('W', 32, new byte[] { 1, 1, 2, 1, 2, 2 });
+				this.wrapperList['X'] = new BarcodeSymbol('X', 33, new byte[] { 1, 1, 2, 2, 2, 1 });
+				this.wrapperList['Y'] = new BarcodeSymbol('Y', 34, new byte[] { 1, 2, 2, 1, 2, 1 });
+				this.wrapperList['Z'] = new BarcodeSymbol('Z', 35, new byte[] { 1, 2, 3, 1, 1, 1 });
+				this.wrapperList['-'] = new BarcodeSymbol('-', 36, new byte[] { 1, 2, 1, 1, 3, 1 });
+				this.wrapperList['.'] = new BarcodeSymbol('.', 37, new byte[] { 3, 1, 1, 1, 1, 2 });
+				this.wrapperList[' '] = new BarcodeSymbol(' ', 38, new byte[] { 3, 1, 1, 2, 1, 1 });
+				this.wrapperList['$'] = new BarcodeSymbol('$', 39, new byte[] { 3, 2, 1, 1, 1, 1 });
+				this.wrapperList['/'] = new BarcodeSymbol('/', 40, new byte[] { 1, 1, 2, 1, 3, 1 });
+				this.wrapperList['+'] = new BarcodeSymbol('+', 41, new byte[] { 1, 1, 3, 1, 2, 1 });
+				this.wrapperList['%'] = new BarcodeSymbol('%', 42, new byte[] { 2, 1, 1, 1, 3, 1 });
 				// The start and stop symbols have value 0 and are outside allowedSymbols, so they
 				// never add to a check sum.
-				this.wrapperList['*'] = new ImageService('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
-				this.wrapperList['ÿ'] = new ImageService('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
+				this.wrapperList['*'] = new BarcodeSymbol('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
+				this.wrapperList['ÿ'] = new BarcodeSymbol('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
 				// Values 43 to 46 are not in allowedSymbols, so these symbols can only appear when
 				// a check sum works out to one of those values.
-				this.wrapperList['û'] = new ImageService('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
-				this.wrapperList['ü'] = new ImageService('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
-				this.wrapperList['ý'] = new ImageService('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
-				this.wrapperList['þ'] = new ImageService('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
+				this.wrapperList['û'] = new BarcodeSymbol('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
+				this.wrapperList['ü'] = new BarcodeSymbol('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
+				this.wrapperList['ý'] = new BarcodeSymbol('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
+				this.wrapperList['þ'] = new BarcodeSymbol('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });
 			}
 
 			/// <summary>
@@ -120,11 +120,11 @@ namespace Mivoza.Pdf.Graphics
 
 						// The indexer throws for a symbol with no entry, so the data must already
 						// hold only allowed symbols.
-						ImageService wrapper = this.wrapperList[data[i]];
+						BarcodeSymbol wrapper = this.wrapperList[data[i]];
 
 						if (wrapper != null)
 						{
-							checkSumValue += wrapper.ConnectPage * weightedValue;
+							checkSumValue += wrapper.Value * weightedValue;
 						}
 					}
 
@@ -156,11 +156,11 @@ namespace Mivoza.Pdf.Graphics
 							weightedValue = 15;
 						}
 
-						ImageService wrapper = this.wrapperList[data[i]];
+						BarcodeSymbol wrapper = this.wrapperList[data[i]];
 
 						if (wrapper != null)
 						{
-							checkSumValue += wrapper.ConnectPage * weightedValue;
+							checkSumValue += wrapper.Value * weightedValue;
 						}
 					}
 

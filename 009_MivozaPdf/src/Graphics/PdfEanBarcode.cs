@@ -141,51 +141,51 @@ namespace Mivoza.Pdf.Graphics
 
             // Codes 0 to 9 are the plain left-half digit patterns; the leading 0 is a zero-width
             // space so that drawing starts on a bar, since even positions are drawn as bars.
-            wrapperList[(char)0] = new ImageService((char)0, 0, new byte[] { 0, 3, 2, 1, 1 });
-            wrapperList[(char)1] = new ImageService((char)1, 1, new byte[] { 0, 2, 2, 2, 1 });
-            wrapperList[(char)2] = new ImageService((char)2, 2, new byte[] { 0, 2, 1, 2, 2 });
-            wrapperList[(char)3] = new ImageService((char)3, 3, new byte[] { 0, 1, 4, 1, 1 });
-            wrapperList[(char)4] = new ImageService((char)4, 4, new byte[] { 0, 1, 1, 3, 2 });
-            wrapperList[(char)5] = new ImageService((char)5, 5, new byte[] { 0, 1, 2, 3, 1 });
-            wrapperList[(char)6] = new ImageService((char)6, 6, new byte[] { 0, 1, 1, 1, 4 });
-            wrapperList[(char)7] = new ImageService((char)7, 7, new byte[] { 0, 1, 3, 1, 2 });
-            wrapperList[(char)8] = new ImageService((char)8, 8, new byte[] { 0, 1, 2, 1, 3 });
-            wrapperList[(char)9] = new ImageService((char)9, 9, new byte[] { 0, 3, 1, 1, 2 });
+            wrapperList[(char)0] = new BarcodeSymbol((char)0, 0, new byte[] { 0, 3, 2, 1, 1 });
+            wrapperList[(char)1] = new BarcodeSymbol((char)1, 1, new byte[] { 0, 2, 2, 2, 1 });
+            wrapperList[(char)2] = new BarcodeSymbol((char)2, 2, new byte[] { 0, 2, 1, 2, 2 });
+            wrapperList[(char)3] = new BarcodeSymbol((char)3, 3, new byte[] { 0, 1, 4, 1, 1 });
+            wrapperList[(char)4] = new BarcodeSymbol((char)4, 4, new byte[] { 0, 1, 1, 3, 2 });
+            wrapperList[(char)5] = new BarcodeSymbol((char)5, 5, new byte[] { 0, 1, 2, 3, 1 });
+            wrapperList[(char)6] = new BarcodeSymbol((char)6, 6, new byte[] { 0, 1, 1, 1, 4 });
+            wrapperList[(char)7] = new BarcodeSymbol((char)7, 7, new byte[] { 0, 1, 3, 1, 2 });
+            wrapperList[(char)8] = new BarcodeSymbol((char)8, 8, new byte[] { 0, 1, 2, 1, 3 });
+            wrapperList[(char)9] = new BarcodeSymbol((char)9, 9, new byte[] { 0, 3, 1, 1, 2 });
 
             // Codes 0x10 to 0x19 hold the alternate-parity left-half patterns, reached by adding
             // 16 to the digit value.
-            wrapperList[(char)0x10] = new ImageService((char)0x10, 0, new byte[] { 0, 1, 1, 2, 3 });
-            wrapperList[(char)0x11] = new ImageService((char)0x11, 1, new byte[] { 0, 1, 2, 2, 2 });
-            wrapperList[(char)0x12] = new ImageService((char)0x12, 2, new byte[] { 0, 2, 2, 1, 2 });
-            wrapperList[(char)0x13] = new ImageService((char)0x13, 3, new byte[] { 0, 1, 1, 4, 1 });
-            wrapperList[(char)0x14] = new ImageService((char)0x14, 4, new byte[] { 0, 2, 3, 1, 1 });
-            wrapperList[(char)0x15] = new ImageService((char)0x15, 5, new byte[] { 0, 1, 3, 2, 1 });
-            wrapperList[(char)0x16] = new ImageService((char)0x16, 6, new byte[] { 0, 4, 1, 1, 1 });
-            wrapperList[(char)0x17] = new ImageService((char)0x17, 7, new byte[] { 0, 2, 1, 3, 1 });
-            wrapperList[(char)0x18] = new ImageService((char)0x18, 8, new byte[] { 0, 3, 1, 2, 1 });
-            wrapperList[(char)0x19] = new ImageService((char)0x19, 9, new byte[] { 0, 2, 1, 1, 3 });
+            wrapperList[(char)0x10] = new BarcodeSymbol((char)0x10, 0, new byte[] { 0, 1, 1, 2, 3 });
+            wrapperList[(char)0x11] = new BarcodeSymbol((char)0x11, 1, new byte[] { 0, 1, 2, 2, 2 });
+            wrapperList[(char)0x12] = new BarcodeSymbol((char)0x12, 2, new byte[] { 0, 2, 2, 1, 2 });
+            wrapperList[(char)0x13] = new BarcodeSymbol((char)0x13, 3, new byte[] { 0, 1, 1, 4, 1 });
+            wrapperList[(char)0x14] = new BarcodeSymbol((char)0x14, 4, new byte[] { 0, 2, 3, 1, 1 });
+            wrapperList[(char)0x15] = new BarcodeSymbol((char)0x15, 5, new byte[] { 0, 1, 3, 2, 1 });
+            wrapperList[(char)0x16] = new BarcodeSymbol((char)0x16, 6, new byte[] { 0, 4, 1, 1, 1 });
+            wrapperList[(char)0x17] = new BarcodeSymbol((char)0x17, 7, new byte[] { 0, 2, 1, 3, 1 });
+            wrapperList[(char)0x18] = new BarcodeSymbol((char)0x18, 8, new byte[] { 0, 3, 1, 2, 1 });
+            wrapperList[(char)0x19] = new BarcodeSymbol((char)0x19, 9, new byte[] { 0, 2, 1, 1, 3 });
 
             // Character digits are used unchanged for the right half; they start on a bar, so
             // there is no leading zero.
-            wrapperList['0'] = new ImageService('0', 0, new byte[] { 3, 2, 1, 1 });
-            wrapperList['1'] = new ImageService('1', 1, new byte[] { 2, 2, 2, 1 });
-            wrapperList['2'] = new ImageService('2', 2, new byte[] { 2, 1, 2, 2 });
-            wrapperList['3'] = new ImageService('3', 3, new byte[] { 1, 4, 1, 1 });
-            wrapperList['4'] = new ImageService('4', 4, new byte[] { 1, 1, 3, 2 });
-            wrapperList['5'] = new ImageService('5', 5, new byte[] { 1, 2, 3, 1 });
-            wrapperList['6'] = new ImageService('6', 6, new byte[] { 1, 1, 1, 4 });
-            wrapperList['7'] = new ImageService('7', 7, new byte[] { 1, 3, 1, 2 });
-            wrapperList['8'] = new ImageService('8', 8, new byte[] { 1, 2, 1, 3 });
-            wrapperList['9'] = new ImageService('9', 9, new byte[] { 3, 1, 1, 2 });
+            wrapperList['0'] = new BarcodeSymbol('0', 0, new byte[] { 3, 2, 1, 1 });
+            wrapperList['1'] = new BarcodeSymbol('1', 1, new byte[] { 2, 2, 2, 1 });
+            wrapperList['2'] = new BarcodeSymbol('2', 2, new byte[] { 2, 1, 2, 2 });
+            wrapperList['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 4, 1, 1 });
+            wrapperList['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 1, 3, 2 });
+            wrapperList['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 3, 1 });
+            wrapperList['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 1, 1, 4 });
+            wrapperList['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 3, 1, 2 });
+            wrapperList['8'] = new BarcodeSymbol('8', 8, new byte[] { 1, 2, 1, 3 });
+            wrapperList['9'] = new BarcodeSymbol('9', 9, new byte[] { 3, 1, 1, 2 });
 
             // 0xF0 is the add-on start guard and 0xF1 the separator placed between add-on digits.
-            wrapperList[(char)0xF0] = new ImageService((char)0xF0, 0, new byte[] { 1, 1, 2 });
-            wrapperList[(char)0xF1] = new ImageService((char)0xF1, 1, new byte[] { 0, 1, 1 });
-            wrapperList[(char)0xFD] = new ImageService((char)0xFD, 0, new byte[] { 1, 1, 1 });
+            wrapperList[(char)0xF0] = new BarcodeSymbol((char)0xF0, 0, new byte[] { 1, 1, 2 });
+            wrapperList[(char)0xF1] = new BarcodeSymbol((char)0xF1, 1, new byte[] { 0, 1, 1 });
+            wrapperList[(char)0xFD] = new BarcodeSymbol((char)0xFD, 0, new byte[] { 1, 1, 1 });
             // The middle guard also starts with a zero-width space, so its first visible element
             // is a space.
-            wrapperList[(char)0xFE] = new ImageService((char)0xFE, 0, new byte[] { 0, 1, 1, 1, 1, 1 });
-            wrapperList[(char)0xFF] = new ImageService((char)0xFF, 0, new byte[] { 1, 1, 1 });
+            wrapperList[(char)0xFE] = new BarcodeSymbol((char)0xFE, 0, new byte[] { 0, 1, 1, 1, 1, 1 });
+            wrapperList[(char)0xFF] = new BarcodeSymbol((char)0xFF, 0, new byte[] { 1, 1, 1 });
         }
 
         /// <summary>
@@ -382,8 +382,8 @@ namespace Mivoza.Pdf.Graphics
                 string symbols = GetSupplementSymbols();
                 for (int i = 0; i < symbols.Length; i++)
                 {
-                    ImageService pattern = wrapperList[symbols[i]];
-                    width += pattern.DeployAspect(1) * xDimension;
+                    BarcodeSymbol pattern = wrapperList[symbols[i]];
+                    width += pattern.GetWidth(1) * xDimension;
                 }
 
                 width = width + supplementGap * xDimension + HidePane * xDimension;
@@ -538,25 +538,25 @@ namespace Mivoza.Pdf.Graphics
                     break;
             }
 
-            ImageService pattern = wrapperList[symbol];
+            BarcodeSymbol pattern = wrapperList[symbol];
             double startX = x;
             x = left + x;
 
             if (pattern != null)
             {
                 double correction = moduleWidth * adjustment;
-                for (int i = 0; i < pattern.OrderCondition.Length; i++)
+                for (int i = 0; i < pattern.Bars.Length; i++)
                 {
                     // Even indices are bars; a bar that would have zero or negative width after
                     // barWidthReduction is skipped, but its space is still advanced.
-                    if (i % 2 == 0 && pattern.OrderCondition[i] * moduleWidth - barWidthReduction > 0)
-                        managerEnabled.DeployAspect(x + barWidthReduction / 2, y, pattern.OrderCondition[i] * moduleWidth - barWidthReduction - correction, height, barColor);
+                    if (i % 2 == 0 && pattern.Bars[i] * moduleWidth - barWidthReduction > 0)
+                        managerEnabled.DeployAspect(x + barWidthReduction / 2, y, pattern.Bars[i] * moduleWidth - barWidthReduction - correction, height, barColor);
 
                     // A zero-length entry does not flip the direction, which keeps the
                     // leading-space patterns in phase.
-                    if (pattern.OrderCondition[i] > 0)
+                    if (pattern.Bars[i] > 0)
                     {
-                        x = x + pattern.OrderCondition[i] * moduleWidth + direction * correction;
+                        x = x + pattern.Bars[i] * moduleWidth + direction * correction;
                         direction = -direction;
                     }
                 }

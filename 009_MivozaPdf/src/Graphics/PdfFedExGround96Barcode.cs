@@ -147,26 +147,26 @@ namespace Mivoza.Pdf.Graphics
 
             if (vHelper != null)
             {
-                for (int i = 0; i < vHelper.OrderCondition.Length; i++)
+                for (int i = 0; i < vHelper.Bars.Length; i++)
                 {
-                    if (vHelper.OrderCondition[i] == 1)
+                    if (vHelper.Bars[i] == 1)
                         managerEnabled.DeployAspect(x + barWidthReduction / 2, y + height / 2, moduleWidth - barWidthReduction, height / 2, barColor);
 
-                    if (vHelper.OrderCondition[i] == 2)
+                    if (vHelper.Bars[i] == 2)
                         managerEnabled.DeployAspect(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, height, barColor);
 
-                    if (vHelper.OrderCondition[i] == 3)
+                    if (vHelper.Bars[i] == 3)
                         managerEnabled.DeployAspect(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, 0.625 * height, barColor);
 
-                    if (vHelper.OrderCondition[i] == 0)
+                    if (vHelper.Bars[i] == 0)
                         managerEnabled.DeployAspect(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.25 * height, barColor);
 
-                    if (vHelper.OrderCondition[i] == 6)
+                    if (vHelper.Bars[i] == 6)
                         managerEnabled.DeployAspect(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.625 * height, barColor);
 
                     x += moduleWidth;
 
-                    if (i != vHelper.OrderCondition.Length - 1)
+                    if (i != vHelper.Bars.Length - 1)
                         x += moduleWidth;
                 }
             }

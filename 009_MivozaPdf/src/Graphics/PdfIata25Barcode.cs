@@ -24,19 +24,19 @@ namespace Mivoza.Pdf.Graphics
 
             // Odd entries are bars and even entries are spaces; a 2 is scaled by
             // wideToNarrowRatio.
-            wrapperList['0'] = new ImageService('0', 0, new byte[] { 1, 1, 1, 1, 2, 1, 2, 1, 1 });
-            wrapperList['1'] = new ImageService('1', 1, new byte[] { 2, 1, 1, 1, 1, 1, 1, 1, 2 });
-            wrapperList['2'] = new ImageService('2', 2, new byte[] { 1, 1, 2, 1, 1, 1, 1, 1, 2 });
-            wrapperList['3'] = new ImageService('3', 3, new byte[] { 2, 1, 2, 1, 1, 1, 1, 1, 1 });
-            wrapperList['4'] = new ImageService('4', 4, new byte[] { 1, 1, 1, 1, 2, 1, 1, 1, 2 });
-            wrapperList['5'] = new ImageService('5', 5, new byte[] { 2, 1, 1, 1, 2, 1, 1, 1, 1 });
-            wrapperList['6'] = new ImageService('6', 6, new byte[] { 1, 1, 2, 1, 2, 1, 1, 1, 1 });
-            wrapperList['7'] = new ImageService('7', 7, new byte[] { 1, 1, 1, 1, 1, 1, 2, 1, 2 });
-            wrapperList['8'] = new ImageService('8', 8, new byte[] { 2, 1, 1, 1, 1, 1, 2, 1, 1 });
-            wrapperList['9'] = new ImageService('9', 9, new byte[] { 1, 1, 2, 1, 1, 1, 2, 1, 1 });
+            wrapperList['0'] = new BarcodeSymbol('0', 0, new byte[] { 1, 1, 1, 1, 2, 1, 2, 1, 1 });
+            wrapperList['1'] = new BarcodeSymbol('1', 1, new byte[] { 2, 1, 1, 1, 1, 1, 1, 1, 2 });
+            wrapperList['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 1, 2, 1, 1, 1, 1, 1, 2 });
+            wrapperList['3'] = new BarcodeSymbol('3', 3, new byte[] { 2, 1, 2, 1, 1, 1, 1, 1, 1 });
+            wrapperList['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 1, 1, 1, 2, 1, 1, 1, 2 });
+            wrapperList['5'] = new BarcodeSymbol('5', 5, new byte[] { 2, 1, 1, 1, 2, 1, 1, 1, 1 });
+            wrapperList['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 1, 2, 1, 2, 1, 1, 1, 1 });
+            wrapperList['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 1, 1, 1, 1, 1, 2, 1, 2 });
+            wrapperList['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 1, 1, 1, 2, 1, 1 });
+            wrapperList['9'] = new BarcodeSymbol('9', 9, new byte[] { 1, 1, 2, 1, 1, 1, 2, 1, 1 });
 
-            wrapperList[(char)0xFE] = new ImageService((char)0xFE, 0, new byte[] { 1, 1, 1 });
-            wrapperList[(char)0xFF] = new ImageService((char)0xFF, 0, new byte[] { 2, 1, 1 });
+            wrapperList[(char)0xFE] = new BarcodeSymbol((char)0xFE, 0, new byte[] { 1, 1, 1 });
+            wrapperList[(char)0xFF] = new BarcodeSymbol((char)0xFF, 0, new byte[] { 2, 1, 1 });
         }
     }
 }

@@ -35,8 +35,8 @@ namespace Mivoza.Pdf.Graphics
             string dataToEncode = this.GetDataToEncode(this.data);
             for (int i = 0; i < dataToEncode.Length; i++)
             {
-                ImageService presentationClass = (ImageService) this.wrapperList[dataToEncode[i]];
-                sum += presentationClass.ConnectPage * index;
+                BarcodeSymbol presentationClass = (BarcodeSymbol) this.wrapperList[dataToEncode[i]];
+                sum += presentationClass.Value * index;
                 index++;
             }
 

@@ -96,8 +96,8 @@ namespace Mivoza.Pdf.Graphics
                     // Both sums are kept separately and reduced only after the loop. Example: "0A"
                     // gives high parts 1 + 2 = 3 and low parts 1 + 5 = 6, so the check character
                     // is checkSumTable[3][0] = 'H'.
-                    k1 += presentationClass.ConnectPage >> 8;
-					k2 += presentationClass.ConnectPage & 0xff;
+                    k1 += presentationClass.Value >> 8;
+					k2 += presentationClass.Value & 0xff;
 				}
 
 				k1 %= 6;

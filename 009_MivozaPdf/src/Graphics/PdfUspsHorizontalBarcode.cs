@@ -30,8 +30,8 @@ namespace Mivoza.Pdf.Graphics
             yDimension = 72;
             intercharacterGapSize = 0;
 
-            wrapperList['1'] = new Mivoza.Pdf.NetStandard.ImageService('1', 1, new byte[] { 1, 1 });
-            wrapperList['E'] = new Mivoza.Pdf.NetStandard.ImageService('E', 1, new byte[] { 1 });
+            wrapperList['1'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('1', 1, new byte[] { 1, 1 });
+            wrapperList['E'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('E', 1, new byte[] { 1 });
         }
 
         protected override double GetActualWidth()

@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class VectorHelper : ImageService
+    internal class VectorHelper : BarcodeSymbol
     {
         internal VectorHelper() : base() { }
 
@@ -10,11 +10,11 @@ namespace Mivoza.Pdf.NetStandard
         /// Ignores the stored widths and the ratio; n elements count as 2n - 1 units, so 4 elements
         /// give 7. Null bars give 0.
         /// </summary>
-        internal override double DeployAspect(double wideBarRatio)
+        internal override double GetWidth(double wideBarRatio)
         {
             double width = 0;
-            if (idInitialized != null)
-                width = 2 * idInitialized.Length - 1;
+            if (m_Bars != null)
+                width = 2 * m_Bars.Length - 1;
 
             return width;
         }
