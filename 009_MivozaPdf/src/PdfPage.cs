@@ -214,8 +214,8 @@ namespace Mivoza.Pdf {
 		/// itself in a document read whole, or a reference to its object number.
 		/// </summary>
 		static bool RefersTo(PdfCosObject item, PdfCosDictionaryContainer container) {
-			PluginSet reference = item as PluginSet;
-			return item == container || (reference != null && reference.DisconnectPage == container.OriginalObjectNumber);
+			PdfCosReference reference = item as PdfCosReference;
+			return item == container || (reference != null && reference.ObjectNumber == container.OriginalObjectNumber);
 		}
 
 		internal void ReadPageContent() {
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf {
 				if (contentItemetStream != null) {
 					contents.Add(contentItemetStream);
 				} else {
-					PluginSet reference = ContentStreamContainer[PdfNames.Contents] as PluginSet;
+					PdfCosReference reference = ContentStreamContainer[PdfNames.Contents] as PdfCosReference;
 
 					if (reference != null) {
 						contents.Add(reference);

@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Core
 					else
 					{
 						// Generation 0 is always assumed when a number is resolved.
-						PluginSet fileReference = new PluginSet((int)objectNumber, 0);
+						PdfCosReference fileReference = new PdfCosReference((int)objectNumber, 0);
 						result = m_FileReader.FindTextFile(fileReference, m_SecurityHandler);
 						fileStructure.BatchBuildPlugin = result;
 					}
@@ -432,10 +432,10 @@ namespace Mivoza.Pdf.Core
 						// A page destination that points to an indirect page object is rewritten
 						// to a page number. It is left unchanged if the reader cannot map it (a
 						// negative result).
-						PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
+						PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
 						if (reference != null)
 						{
-							int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
+							int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 							if (pageNumber >= 0)
 							{
 								pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
@@ -454,10 +454,10 @@ namespace Mivoza.Pdf.Core
 							pageDestination = (action.Destination as PdfPageDirectDestination);
 							if (pageDestination != null)
 							{
-								PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
+								PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
 								if (reference != null)
 								{
-									int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
+									int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 									if (pageNumber >= 0)
 									{
 										pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
@@ -502,11 +502,11 @@ namespace Mivoza.Pdf.Core
 
 				if (pageDestination != null)
 				{
-					PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
+					PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
 
 					if (reference != null)
 					{
-						int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
+						int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 
 						if (pageNumber >= 0)
 						{
@@ -567,10 +567,10 @@ namespace Mivoza.Pdf.Core
 				PdfPageDirectDestination pageDestination = (outlineItem.Destination as PdfPageDirectDestination);
 				if (pageDestination != null)
 				{
-					PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
+					PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
 					if (reference != null)
 					{
-						int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
+						int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 
 						if (pageNumber >= 0)
 						{
@@ -590,10 +590,10 @@ namespace Mivoza.Pdf.Core
 						pageDestination = (action.Destination as PdfPageDirectDestination);
 						if (pageDestination != null)
 						{
-							PluginSet reference = (pageDestination.ConnectPage[0] as PluginSet);
+							PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
 							if (reference != null)
 							{
-								int pageNumber = m_FileReader.CleanPath(reference.DisconnectPage);
+								int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 								if (pageNumber >= 0)
 								{
 									pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);

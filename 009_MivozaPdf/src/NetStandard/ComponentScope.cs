@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.NetStandard
 
         /// <summary>
         /// Parses array items up to the closing token. Up to two integer tokens are held back,
-        /// because "n g R" must become a PluginSet and not two numbers. The counter recoverBoundary
+        /// because "n g R" must become a PdfCosReference and not two numbers. The counter recoverBoundary
         /// is always 0, 1 or 2 and gives how many are held. Returns null on any read error, bad
         /// token or unterminated reference.
         /// </summary>
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
 
                         variableMap1.Add(
-                            new PluginSet(dataContractSerializer,
+                            new PdfCosReference(dataContractSerializer,
                                 maxArrayLength));
 
                         recoverBoundary = 0;
@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.NetStandard
                             }
 
                             registryBackend =
-                                new PluginSet(
+                                new PdfCosReference(
                                     (int)engine1,
                                     dataContractSerializer);
 
@@ -848,7 +848,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
 
                         propStoreSet =
-                            new PluginSet(engine, reference);
+                            new PdfCosReference(engine, reference);
                     }
                     else
                     {

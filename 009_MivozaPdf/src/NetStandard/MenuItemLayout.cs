@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal void UpdateBuilder(string password)
 		{
 			this.idInitialized = new ImageStack();
-			PluginSet encryptReference = this.nameCollection[0]["/Encrypt"] as PluginSet;
+			PdfCosReference encryptReference = this.nameCollection[0]["/Encrypt"] as PdfCosReference;
 			if (encryptReference != null)
 			{
 				PdfCosDictionaryContainer encryptDictionary = this.FindTextFile(encryptReference, this.idInitialized) as PdfCosDictionaryContainer;
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			bool result = true;
 			this.idInitialized = new ImageStack();
-			PluginSet encryptReference = this.nameCollection[0]["/Encrypt"] as PluginSet;
+			PdfCosReference encryptReference = this.nameCollection[0]["/Encrypt"] as PdfCosReference;
 			if (encryptReference != null)
 			{
 				PdfCosDictionaryContainer encryptDictionary = this.FindTextFile(encryptReference, this.idInitialized) as PdfCosDictionaryContainer;
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal void RegisterOptions()
 		{
-			PluginSet rootReference = this.nameCollection[0][PdfNames.Root] as PluginSet;
+			PdfCosReference rootReference = this.nameCollection[0][PdfNames.Root] as PdfCosReference;
 			if (rootReference == null)
 			{
 				throw new PdfInvalidDataException("Root entry is missing in file trailer.");
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.activeWrapper = this.propStoreHeader[PdfNames.OCProperties] as PdfCosDictionary;
 			if (this.activeWrapper == null)
 			{
-				PluginSet propertiesReference = this.propStoreHeader[PdfNames.OCProperties] as PluginSet;
+				PdfCosReference propertiesReference = this.propStoreHeader[PdfNames.OCProperties] as PdfCosReference;
 				if (propertiesReference != null)
 				{
 					this.activeWrapper = this.FindTextFile(propertiesReference, this.idInitialized) as PdfCosDictionary;
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosDictionary defaultConfig = this.activeWrapper[PdfNames.D] as PdfCosDictionary;
 				if (defaultConfig == null)
 				{
-					PluginSet configReference = this.activeWrapper[PdfNames.D] as PluginSet;
+					PdfCosReference configReference = this.activeWrapper[PdfNames.D] as PdfCosReference;
 					if (configReference != null)
 					{
 						defaultConfig = this.FindTextFile(configReference, this.idInitialized) as PdfCosDictionary;
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosArray onArray = defaultConfig[PdfNames.ON] as PdfCosArray;
 					if (onArray == null)
 					{
-						PluginSet onReference = defaultConfig[PdfNames.ON] as PluginSet;
+						PdfCosReference onReference = defaultConfig[PdfNames.ON] as PdfCosReference;
 						if (onReference != null)
 						{
 							onArray = this.FindTextFile(onReference, this.idInitialized) as PdfCosArray;
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosArray offArray = defaultConfig[PdfNames.OFF] as PdfCosArray;
 					if (offArray == null)
 					{
-						PluginSet offReference = defaultConfig[PdfNames.OFF] as PluginSet;
+						PdfCosReference offReference = defaultConfig[PdfNames.OFF] as PdfCosReference;
 						if (offReference != null)
 						{
 							offArray = this.FindTextFile(offReference, this.idInitialized) as PdfCosArray;
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosArray lockedArray = defaultConfig[PdfNames.Locked] as PdfCosArray;
 					if (lockedArray == null)
 					{
-						PluginSet lockedReference = defaultConfig[PdfNames.Locked] as PluginSet;
+						PdfCosReference lockedReference = defaultConfig[PdfNames.Locked] as PdfCosReference;
 						if (lockedReference != null)
 						{
 							lockedArray = this.FindTextFile(lockedReference, this.idInitialized) as PdfCosArray;
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal void SelectAssembly()
 		{
-			PluginSet infoReference = this.nameCollection[0][PdfNames.Info] as PluginSet;
+			PdfCosReference infoReference = this.nameCollection[0][PdfNames.Info] as PdfCosReference;
 			if (infoReference != null)
 			{
 				this.rootCancel = this.FindTextFile(infoReference, this.idInitialized) as PdfCosDictionaryContainer;
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal PdfCosDictionary UncheckRegistry()
 		{
-			PluginSet pagesReference = this.propStoreHeader[PdfNames.Pages] as PluginSet;
+			PdfCosReference pagesReference = this.propStoreHeader[PdfNames.Pages] as PdfCosReference;
 			if (pagesReference == null)
 			{
 				throw new PdfInvalidDataException("Pages entry is missing in document catalog.");
@@ -195,8 +195,8 @@ namespace Mivoza.Pdf.NetStandard
 			if (pagesObject.Type == PdfCosObjectType.Dictionary)
 			{
 				pages = new PdfCosDictionaryContainer(pagesObject as PdfCosDictionary);
-				pages.DeletePackage = pagesReference.DisconnectPage;
-				pages.OriginalObjectNumber = pagesReference.DisconnectPage;
+				pages.DeletePackage = pagesReference.ObjectNumber;
+				pages.OriginalObjectNumber = pagesReference.ObjectNumber;
 			}
 			else
 			{
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.propStoreHeader[PdfNames.Pages] = pages;
 			if (pages[PdfNames.Count] != null && pages[PdfNames.Count].Type == PdfCosObjectType.IndirectReference)
 			{
-				PdfCosObject count = this.FindTextFile(pages[PdfNames.Count] as PluginSet, this.idInitialized);
+				PdfCosObject count = this.FindTextFile(pages[PdfNames.Count] as PdfCosReference, this.idInitialized);
 				pages[PdfNames.Count] = count;
 			}
 			this.currentManager = pages.EditMenu("/Count", 0);
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
 			if (kids == null)
 			{
-				PluginSet kidsReference = node[PdfNames.Kids] as PluginSet;
+				PdfCosReference kidsReference = node[PdfNames.Kids] as PdfCosReference;
 				if (kidsReference != null)
 				{
 					kids = this.FindTextFile(kidsReference, this.idInitialized) as PdfCosArray;
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					for (int i = 0; i < kids.Length; i++)
 					{
-						PluginSet kidReference = kids[i] as PluginSet;
+						PdfCosReference kidReference = kids[i] as PdfCosReference;
 						if (kidReference != null)
 						{
 							PdfCosObject kid = this.FindTextFile(kidReference, this.idInitialized);
@@ -270,13 +270,13 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
 			if (kids == null)
 			{
-				PluginSet kidsReference = node[PdfNames.Kids] as PluginSet;
+				PdfCosReference kidsReference = node[PdfNames.Kids] as PdfCosReference;
 				if (kidsReference != null)
 				{
 					kids = this.FindTextFile(kidsReference, this.idInitialized) as PdfCosArray;
 				}
 			}
-			PluginSet parentReference = node[PdfNames.Parent] as PluginSet;
+			PdfCosReference parentReference = node[PdfNames.Parent] as PdfCosReference;
 			if (parentReference != null)
 			{
 				node[PdfNames.Parent] = this.FindTextFile(parentReference, this.idInitialized);
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosDictionary kid = kids[i] as PdfCosDictionary;
 					if (kid == null)
 					{
-						PluginSet kidReference = kids[i] as PluginSet;
+						PdfCosReference kidReference = kids[i] as PdfCosReference;
 						if (kidReference != null)
 						{
 							kid = this.FindTextFile(kidReference, this.idInitialized) as PdfCosDictionary;
@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.NetStandard
 							PdfCosDictionary parent = ancestor[PdfNames.Parent] as PdfCosDictionary;
 							if (parent == null)
 							{
-								PluginSet ancestorParentReference = ancestor[PdfNames.Parent] as PluginSet;
+								PdfCosReference ancestorParentReference = ancestor[PdfNames.Parent] as PdfCosReference;
 								if (ancestorParentReference != null)
 								{
 									parent = this.FindTextFile(ancestorParentReference, this.idInitialized) as PdfCosDictionary;
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
 			if (kids == null)
 			{
-				PluginSet kidsReference = node[PdfNames.Kids] as PluginSet;
+				PdfCosReference kidsReference = node[PdfNames.Kids] as PdfCosReference;
 				if (kidsReference != null)
 				{
 					kids = this.FindTextFile(kidsReference, this.idInitialized) as PdfCosArray;
@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosDictionary kid = kids[i] as PdfCosDictionary;
 					if (kid == null)
 					{
-						PluginSet kidReference = kids[i] as PluginSet;
+						PdfCosReference kidReference = kids[i] as PdfCosReference;
 						if (kidReference != null)
 						{
 							kid = this.FindTextFile(kidReference, this.idInitialized) as PdfCosDictionary;
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosStream stream = this.currentQuery[i].BatchBuildPlugin as PdfCosStream;
 						if (stream != null && stream.DisposeBitmap > 0L && stream.InternalStream == null)
 						{
-							PluginSet lengthReference = stream[PdfNames.Length] as PluginSet;
+							PdfCosReference lengthReference = stream[PdfNames.Length] as PdfCosReference;
 							if (lengthReference != null)
 							{
 								PdfCosNumber length = this.FindTextFile(lengthReference, this.idInitialized) as PdfCosNumber;
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					case 'o':
 					{
-						PluginSet streamReference = new PluginSet((int)this.currentQuery[i].ReplaceComponent, 0);
+						PdfCosReference streamReference = new PdfCosReference((int)this.currentQuery[i].ReplaceComponent, 0);
 						PdfCosStream objectStream = this.FindTextFile(streamReference, this.idInitialized) as PdfCosStream;
 						this.CheckDirectory(objectStream, i);
 						break;
@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosDictionary names = container[PdfNames.Names] as PdfCosDictionary;
 				if (names == null)
 				{
-					PluginSet namesReference = this.propStoreHeader[PdfNames.Names] as PluginSet;
+					PdfCosReference namesReference = this.propStoreHeader[PdfNames.Names] as PdfCosReference;
 					if (namesReference != null)
 					{
 						names = this.FindTextFile(namesReference, this.idInitialized) as PdfCosDictionary;
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			if (entry != null && entry.Type == PdfCosObjectType.IndirectReference)
 			{
-				entry = this.FindTextFile(entry as PluginSet, this.idInitialized);
+				entry = this.FindTextFile(entry as PdfCosReference, this.idInitialized);
 			}
 			if (entry != null)
 			{
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosDictionary outlines = this.propStoreHeader[PdfNames.Outlines] as PdfCosDictionary;
 			if (outlines == null)
 			{
-				PluginSet outlinesReference = this.propStoreHeader[PdfNames.Outlines] as PluginSet;
+				PdfCosReference outlinesReference = this.propStoreHeader[PdfNames.Outlines] as PdfCosReference;
 				if (outlinesReference != null)
 				{
 					outlines = this.FindTextFile(outlinesReference, this.idInitialized) as PdfCosDictionary;
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosDictionary names = this.propStoreHeader[PdfNames.Names] as PdfCosDictionary;
 			if (names == null)
 			{
-				PluginSet namesReference = this.propStoreHeader[PdfNames.Names] as PluginSet;
+				PdfCosReference namesReference = this.propStoreHeader[PdfNames.Names] as PdfCosReference;
 				if (namesReference != null)
 				{
 					names = this.FindTextFile(namesReference, this.idInitialized) as PdfCosDictionary;
@@ -511,7 +511,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosDictionary javaScript = names[PdfNames.JavaScript] as PdfCosDictionary;
 				if (javaScript == null)
 				{
-					PluginSet javaScriptReference = names[PdfNames.JavaScript] as PluginSet;
+					PdfCosReference javaScriptReference = names[PdfNames.JavaScript] as PdfCosReference;
 					if (javaScriptReference != null)
 					{
 						javaScript = this.FindTextFile(javaScriptReference, this.idInitialized) as PdfCosDictionary;
@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosDictionary names = this.propStoreHeader[PdfNames.Names] as PdfCosDictionary;
 			if (names == null)
 			{
-				PluginSet namesReference = this.propStoreHeader[PdfNames.Names] as PluginSet;
+				PdfCosReference namesReference = this.propStoreHeader[PdfNames.Names] as PdfCosReference;
 				if (namesReference != null)
 				{
 					names = this.FindTextFile(namesReference, this.idInitialized) as PdfCosDictionary;
@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosDictionary embeddedFiles = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
 				if (embeddedFiles == null)
 				{
-					PluginSet embeddedFilesReference = names[PdfNames.EmbeddedFiles] as PluginSet;
+					PdfCosReference embeddedFilesReference = names[PdfNames.EmbeddedFiles] as PdfCosReference;
 					if (embeddedFilesReference != null)
 					{
 						embeddedFiles = this.FindTextFile(embeddedFilesReference, this.idInitialized) as PdfCosDictionary;
@@ -564,7 +564,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosDictionary names = this.propStoreHeader[PdfNames.Names] as PdfCosDictionary;
 			if (names == null)
 			{
-				PluginSet namesReference = this.propStoreHeader[PdfNames.Names] as PluginSet;
+				PdfCosReference namesReference = this.propStoreHeader[PdfNames.Names] as PdfCosReference;
 				if (namesReference != null)
 				{
 					names = this.FindTextFile(namesReference, this.idInitialized) as PdfCosDictionary;
@@ -579,7 +579,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosDictionary dests = names[PdfNames.Dests] as PdfCosDictionary;
 				if (dests == null)
 				{
-					PluginSet destsReference = names[PdfNames.Dests] as PluginSet;
+					PdfCosReference destsReference = names[PdfNames.Dests] as PdfCosReference;
 					if (destsReference != null)
 					{
 						dests = this.FindTextFile(destsReference, this.idInitialized) as PdfCosDictionary;
@@ -616,8 +616,8 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosObject contents = page[PdfNames.Contents];
 						if (contents.Type == PdfCosObjectType.IndirectReference)
 						{
-							PluginSet contentsReference = contents as PluginSet;
-							long objectNumber = contentsReference.DisconnectPage;
+							PdfCosReference contentsReference = contents as PdfCosReference;
+							long objectNumber = contentsReference.ObjectNumber;
 							contents = this.FindTextFile(contentsReference, this.idInitialized);
 							if (contents.Type == PdfCosObjectType.Cos)
 							{
@@ -634,7 +634,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosObject resources = page[PdfNames.Resources];
 					if (resources.Type == PdfCosObjectType.IndirectReference)
 					{
-						resources = this.FindTextFile(resources as PluginSet, this.idInitialized);
+						resources = this.FindTextFile(resources as PdfCosReference, this.idInitialized);
 					}
 					if (resources != null)
 					{
@@ -651,7 +651,7 @@ namespace Mivoza.Pdf.NetStandard
 						};
 						foreach (PdfCosName resourceKind in resourceKinds)
 						{
-							PluginSet resourceReference = resourceDictionary[resourceKind] as PluginSet;
+							PdfCosReference resourceReference = resourceDictionary[resourceKind] as PdfCosReference;
 							if (resourceReference != null)
 							{
 								resourceDictionary[resourceKind] = this.FindTextFile(resourceReference, this.idInitialized);
@@ -666,7 +666,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosObject value = page[key];
 					if (value.Type == PdfCosObjectType.IndirectReference)
 					{
-						value = this.FindTextFile(value as PluginSet, this.idInitialized);
+						value = this.FindTextFile(value as PdfCosReference, this.idInitialized);
 						page[key] = value;
 					}
 					break;
@@ -721,10 +721,10 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosArray box = null;
 				if (page[PdfNames.Parent] != null)
 				{
-					PluginSet parentReference = page[PdfNames.Parent] as PluginSet;
+					PdfCosReference parentReference = page[PdfNames.Parent] as PdfCosReference;
 					while (parentReference != null)
 					{
-						XmlFileDictionary parentEntry = this.FindEntry(parentReference.DisconnectPage);
+						XmlFileDictionary parentEntry = this.FindEntry(parentReference.ObjectNumber);
 						if (parentEntry == null)
 						{
 							break;
@@ -739,7 +739,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							break;
 						}
-						parentReference = parent[PdfNames.Parent] as PluginSet;
+						parentReference = parent[PdfNames.Parent] as PdfCosReference;
 					}
 					PdfCosDictionary parentDictionary = page[PdfNames.Parent] as PdfCosDictionary;
 					while (parentDictionary != null)
@@ -747,10 +747,10 @@ namespace Mivoza.Pdf.NetStandard
 						box = parentDictionary[boxName] as PdfCosArray;
 						if (box == null)
 						{
-							PluginSet boxReference = parentDictionary[boxName] as PluginSet;
+							PdfCosReference boxReference = parentDictionary[boxName] as PdfCosReference;
 							if (boxReference != null)
 							{
-								XmlFileDictionary boxEntry = this.FindEntry(boxReference.DisconnectPage);
+								XmlFileDictionary boxEntry = this.FindEntry(boxReference.ObjectNumber);
 								if (boxEntry == null)
 								{
 									break;
@@ -783,10 +783,10 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosDictionary resources = null;
 				if (page[PdfNames.Parent] != null)
 				{
-					PluginSet parentReference = page[PdfNames.Parent] as PluginSet;
+					PdfCosReference parentReference = page[PdfNames.Parent] as PdfCosReference;
 					while (parentReference != null)
 					{
-						XmlFileDictionary parentEntry = this.FindEntry(parentReference.DisconnectPage);
+						XmlFileDictionary parentEntry = this.FindEntry(parentReference.ObjectNumber);
 						if (parentEntry == null)
 						{
 							break;
@@ -801,7 +801,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							break;
 						}
-						parentReference = parent[PdfNames.Parent] as PluginSet;
+						parentReference = parent[PdfNames.Parent] as PdfCosReference;
 					}
 					PdfCosDictionary parentDictionary = page[PdfNames.Parent] as PdfCosDictionary;
 					while (parentDictionary != null)
@@ -1291,10 +1291,10 @@ namespace Mivoza.Pdf.NetStandard
 			return true;
 		}
 
-		internal PdfCosObject FindTextFile(PluginSet properties, PdfSecurityHandler securityHandler)
+		internal PdfCosObject FindTextFile(PdfCosReference properties, PdfSecurityHandler securityHandler)
 		{
 			PdfCosObject result = null;
-			long disconnectPage = properties.DisconnectPage;
+			long disconnectPage = properties.ObjectNumber;
 			if (disconnectPage > 0L && disconnectPage < (long)this.currentQuery.Length)
 			{
 				XmlFileDictionary xmlFileDictionary = this.currentQuery[(int)disconnectPage];
@@ -1313,7 +1313,7 @@ namespace Mivoza.Pdf.NetStandard
 								PdfCosStream pdfCosStream = result as PdfCosStream;
 								if (pdfCosStream.DisposeBitmap > 0L && pdfCosStream.InternalStream == null)
 								{
-									PluginSet lengthReference = pdfCosStream[PdfNames.Length] as PluginSet;
+									PdfCosReference lengthReference = pdfCosStream[PdfNames.Length] as PdfCosReference;
 									if (lengthReference != null)
 									{
 										PdfCosNumber length = this.FindTextFile(lengthReference, securityHandler) as PdfCosNumber;
@@ -1328,7 +1328,7 @@ namespace Mivoza.Pdf.NetStandard
 							break;
 						case 'o':
 						{
-							PluginSet properties2 = new PluginSet((int)xmlFileDictionary.ReplaceComponent, 0);
+							PdfCosReference properties2 = new PdfCosReference((int)xmlFileDictionary.ReplaceComponent, 0);
 							PdfCosStream streamContainingObject = this.FindTextFile(properties2, securityHandler) as PdfCosStream;
 							this.CheckDirectory(streamContainingObject, (int)disconnectPage);
 							result = this.currentQuery[(int)disconnectPage].BatchBuildPlugin;
@@ -1438,7 +1438,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				else
 				{
-					PdfCosObject pdfCosObject = this.FindTextFile(oDict[key] as PluginSet, this.idInitialized);
+					PdfCosObject pdfCosObject = this.FindTextFile(oDict[key] as PdfCosReference, this.idInitialized);
 					if (pdfCosObject == null)
 					{
 						pdfCosObject = PdfCosNull.RebuildForm;
@@ -1466,7 +1466,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				else
 				{
-					PdfCosObject pdfCosObject = this.FindTextFile(objArray[i] as PluginSet, this.idInitialized);
+					PdfCosObject pdfCosObject = this.FindTextFile(objArray[i] as PdfCosReference, this.idInitialized);
 					if (pdfCosObject == null)
 					{
 						pdfCosObject = PdfCosNull.RebuildForm;
@@ -1505,9 +1505,9 @@ namespace Mivoza.Pdf.NetStandard
 			if (requestedPageNumber >= searchPageNumber && requestedPageNumber < searchPageNumber + num)
 			{
 				PdfCosArray pdfCosArray = objectDictionary[PdfNames.Kids] as PdfCosArray;
-				if (pdfCosArray == null && objectDictionary[PdfNames.Kids] is PluginSet)
+				if (pdfCosArray == null && objectDictionary[PdfNames.Kids] is PdfCosReference)
 				{
-					pdfCosArray = (this.FindTextFile(objectDictionary[PdfNames.Kids] as PluginSet, this.idInitialized) as PdfCosArray);
+					pdfCosArray = (this.FindTextFile(objectDictionary[PdfNames.Kids] as PdfCosReference, this.idInitialized) as PdfCosArray);
 				}
 				if (pdfCosArray == null)
 				{
@@ -1517,9 +1517,9 @@ namespace Mivoza.Pdf.NetStandard
 				for (int i = 0; i < pdfCosArray.Length; i++)
 				{
 					result = (pdfCosArray[i] as PdfCosDictionary);
-					if (result == null && pdfCosArray[i] is PluginSet)
+					if (result == null && pdfCosArray[i] is PdfCosReference)
 					{
-						result = (this.FindTextFile(pdfCosArray[i] as PluginSet, this.idInitialized) as PdfCosDictionary);
+						result = (this.FindTextFile(pdfCosArray[i] as PdfCosReference, this.idInitialized) as PdfCosDictionary);
 					}
 					result = this.InsertDisk(result, requestedPageNumber, ref searchPageNumber);
 					if (result != null)
@@ -1558,7 +1558,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosObjectType type2 = pdfCosObject.Type;
 						if (type2 == PdfCosObjectType.IndirectReference)
 						{
-							pdfCosObject = this.FindTextFile(pdfCosObject as PluginSet, this.idInitialized);
+							pdfCosObject = this.FindTextFile(pdfCosObject as PdfCosReference, this.idInitialized);
 							if (pdfCosObject != null)
 							{
 								PdfCosObject pdfCosObject2 = pdfCosDictionary[keys[i]];
@@ -1593,7 +1593,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosObjectType type3 = pdfCosObject.Type;
 						if (type3 == PdfCosObjectType.IndirectReference)
 						{
-							pdfCosObject = this.FindTextFile(pdfCosObject as PluginSet, this.idInitialized);
+							pdfCosObject = this.FindTextFile(pdfCosObject as PdfCosReference, this.idInitialized);
 							if (pdfCosObject != null)
 							{
 								if (pdfCosObject.Type == PdfCosObjectType.Cos)
@@ -1794,7 +1794,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 				}
 				num = pdfCosDictionary.EditMenu("/Length", 0);
-				if (num == 0L && pdfCosDictionary[PdfNames.Length] is PluginSet)
+				if (num == 0L && pdfCosDictionary[PdfNames.Length] is PdfCosReference)
 				{
 					num += 1L;
 				}
@@ -1867,10 +1867,10 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal void QuoteIcon()
 		{
-			PluginSet pluginSet = this.nameCollection[0][PdfNames.Root] as PluginSet;
-			if (pluginSet != null)
+			PdfCosReference rootReference = this.nameCollection[0][PdfNames.Root] as PdfCosReference;
+			if (rootReference != null)
 			{
-				XmlFileDictionary xmlFileDictionary = this.FindEntry(pluginSet.DisconnectPage);
+				XmlFileDictionary xmlFileDictionary = this.FindEntry(rootReference.ObjectNumber);
 				if (xmlFileDictionary == null)
 				{
 					throw new PdfInvalidDataException("Root object is missing in Pdf file.");

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						// Entries that are neither dictionaries nor references are dropped from
 						// the copied array.
-						PluginSet reference = annots[i] as PluginSet;
+						PdfCosReference reference = annots[i] as PdfCosReference;
 
 						if (reference != null)
 						{

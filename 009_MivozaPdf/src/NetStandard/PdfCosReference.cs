@@ -9,23 +9,23 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Indirect reference to another object, identified by object number and generation.
     /// </summary>
-    internal class PluginSet : PdfCosObject
+    internal class PdfCosReference : PdfCosObject
     {
         long referencedNumber;
         int referencedGeneration;
 
-        public PluginSet()
+        public PdfCosReference()
         {
             messageHandle = PdfCosObjectType.IndirectReference; 
         }
 
-        public PluginSet(int number, int generation) : this()
+        public PdfCosReference(int number, int generation) : this()
         {
             referencedNumber = number;
             referencedGeneration = generation;
         }
 
-        public long DisconnectPage
+        public long ObjectNumber
         {
             get
             {
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        public int DisableReference
+        public int Generation
         {
             get
             {
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        public virtual string ConnectEditor()
+        public virtual string ToReferenceString()
         {
             // Text form of the reference, e.g. number 12 and generation 0 give "12 0 R"; invariant
             // culture keeps digit formatting fixed.
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.NetStandard
         internal override void Save(SaveContext saveContext, long objectNumber)
         {
             // Writes the two numbers before the R keyword, matching the "num gen R" form of
-            // ConnectEditor.
+            // ToReferenceString.
             PdfTokenWriter.WriteInteger(saveContext.Stream, new long[] { referencedNumber, referencedGeneration });
             PdfTokenWriter.WriteString(saveContext.Stream, "R");
         }
@@ -69,13 +69,13 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
         {
-            PluginSet indirectReference = objectToMatch as PluginSet;
+            PdfCosReference indirectReference = objectToMatch as PdfCosReference;
             if (indirectReference == null)
 
                 return false;
 
-            if (indirectReference.DisconnectPage == this.DisconnectPage)
-                return indirectReference.DisableReference == this.DisableReference;
+            if (indirectReference.ObjectNumber == this.ObjectNumber)
+                return indirectReference.Generation == this.Generation;
 
             return false;
         }
