@@ -346,18 +346,18 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 				if (nodes.Count > 0)
 				{
-					QueueConverter accessDescriptions = nodes[0] as QueueConverter;
+					Asn1Sequence accessDescriptions = nodes[0] as Asn1Sequence;
 					if (accessDescriptions != null)
 					{
-						for (Int32 x = 0; x < accessDescriptions.TestBitmap.Count; x++)
+						for (Int32 x = 0; x < accessDescriptions.Elements.Count; x++)
 						{
 							Boolean isOcspMethod = false;
 
-							QueueConverter accessDescription = accessDescriptions.TestBitmap[x] as QueueConverter;
+							Asn1Sequence accessDescription = accessDescriptions.Elements[x] as Asn1Sequence;
 
-							for (Int32 x1 = 0; x1 < accessDescription.TestBitmap.Count; x1++)
+							for (Int32 x1 = 0; x1 < accessDescription.Elements.Count; x1++)
 							{
-								EditorList element = accessDescription.TestBitmap[x1] as EditorList;
+								EditorList element = accessDescription.Elements[x1] as EditorList;
 
 								if (element != null)
 								{
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			// Steps by two because certificatePairs holds subject and issuer entries in turn.
 			for (Int32 x = 0; x < certificatePairs.Count; x += 2)
 			{
-				QueueConverter request = CreateOcspRequest(certificatePairs[x], certificatePairs[x + 1]);
+				Asn1Sequence request = CreateOcspRequest(certificatePairs[x], certificatePairs[x + 1]);
 
 				PdfOcspEventData eventData = new PdfOcspEventData(ocspUrl, request.GetEncoded());
 
@@ -415,41 +415,41 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// Builds a certificate ID from the OCSP digest algorithm, hashes of the issuer name and
 		/// issuer public key, and the subject serial number.
 		/// </summary>
-		private QueueConverter CreateOcspRequest(X509Certificate2 subjectCertificate, X509Certificate2 issuerCertificate)
+		private Asn1Sequence CreateOcspRequest(X509Certificate2 subjectCertificate, X509Certificate2 issuerCertificate)
 		{
-			QueueConverter sequence = new QueueConverter();
+			Asn1Sequence sequence = new Asn1Sequence();
 
-			QueueConverter responseSequence = new QueueConverter();
-			sequence.TestBitmap.Add(responseSequence);
+			Asn1Sequence responseSequence = new Asn1Sequence();
+			sequence.Elements.Add(responseSequence);
 
-			QueueConverter basicOcspResponse = new QueueConverter();
-			responseSequence.TestBitmap.Add(basicOcspResponse);
+			Asn1Sequence basicOcspResponse = new Asn1Sequence();
+			responseSequence.Elements.Add(basicOcspResponse);
 
-			QueueConverter responseData = new QueueConverter();
-			basicOcspResponse.TestBitmap.Add(responseData);
+			Asn1Sequence responseData = new Asn1Sequence();
+			basicOcspResponse.Elements.Add(responseData);
 
-			QueueConverter singleResponses = new QueueConverter();
-			responseData.TestBitmap.Add(singleResponses);
+			Asn1Sequence singleResponses = new Asn1Sequence();
+			responseData.Elements.Add(singleResponses);
 
-			QueueConverter certId = new QueueConverter();
+			Asn1Sequence certId = new Asn1Sequence();
 
-			certId.TestBitmap.Add(new OptionsDesigner(DirectoryLoader.ReplaceEditor(ocspDigestAlgorithm)));
-			certId.TestBitmap.Add(new PageLoader());
+			certId.Elements.Add(new Asn1ObjectIdentifier(DirectoryLoader.ReplaceEditor(ocspDigestAlgorithm)));
+			certId.Elements.Add(new Asn1Null());
 
-			singleResponses.TestBitmap.Add(certId);
+			singleResponses.Elements.Add(certId);
 
 			HashAlgorithm hashAlgorithm = DirectoryLoader.ListEmulator(ocspDigestAlgorithm);
 			// One hash instance is reused for both hashes and is disposed afterwards.
 			using (hashAlgorithm)
 			{
 				Byte[] hash = hashAlgorithm.ComputeHash(issuerCertificate.SubjectName.RawData);
-				certId.TestBitmap.Add(new CommandAttribute(hash));
+				certId.Elements.Add(new CommandAttribute(hash));
 
 				hash = hashAlgorithm.ComputeHash(issuerCertificate.GetPublicKey());
-				certId.TestBitmap.Add(new CommandAttribute(hash));
+				certId.Elements.Add(new CommandAttribute(hash));
 			}
 
-			certId.TestBitmap.Add(new Asn1Integer(subjectCertificate.SerialNumber));
+			certId.Elements.Add(new Asn1Integer(subjectCertificate.SerialNumber));
 
 			return sequence;
 		}
@@ -515,24 +515,24 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 					if (nodes.Count > 0)
 					{
-						QueueConverter distributionPoints = nodes[0] as QueueConverter;
+						Asn1Sequence distributionPoints = nodes[0] as Asn1Sequence;
 						if (distributionPoints != null)
 						{
-							for (Int32 x2 = 0; x2 < distributionPoints.TestBitmap.Count; x2++)
+							for (Int32 x2 = 0; x2 < distributionPoints.Elements.Count; x2++)
 							{
-								QueueConverter distributionPoint = distributionPoints.TestBitmap[x2] as QueueConverter;
+								Asn1Sequence distributionPoint = distributionPoints.Elements[x2] as Asn1Sequence;
 								if (distributionPoint != null)
 								{
-									ReferenceLayout pointName = distributionPoint.TestBitmap.Count > 0 ? distributionPoint.TestBitmap[0] as ReferenceLayout : null;
-									for (Int32 x3 = 0; pointName != null && x3 < pointName.TestBitmap.Count; x3++)
+									Asn1ContextTagged pointName = distributionPoint.Elements.Count > 0 ? distributionPoint.Elements[0] as Asn1ContextTagged : null;
+									for (Int32 x3 = 0; pointName != null && x3 < pointName.Elements.Count; x3++)
 									{
-										ReferenceLayout fullName = pointName.TestBitmap[x3] as ReferenceLayout;
+										Asn1ContextTagged fullName = pointName.Elements[x3] as Asn1ContextTagged;
 
 										if (fullName != null)
 										{
-											for (Int32 x4 = 0; x4 < fullName.TestBitmap.Count; x4++)
+											for (Int32 x4 = 0; x4 < fullName.Elements.Count; x4++)
 											{
-												EditorList generalName = fullName.TestBitmap[x4] as EditorList;
+												EditorList generalName = fullName.Elements[x4] as EditorList;
 
 												if (generalName.BatchBuildPlugin == AssemblyLayout.addressCollection)
 												{

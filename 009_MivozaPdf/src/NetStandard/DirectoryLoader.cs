@@ -38,14 +38,14 @@ namespace Mivoza.Pdf.NetStandard
 			// a fresh position.
 			this.contentHash = this.ComputeStreamHash(this.stream, digestAlgorithm);
 
-            ReferenceLayout authAttr = this.CreateAuthenticatedAttributes(this.contentHash, crls, ocspResponses, signaturePolicy);
+            Asn1ContextTagged authAttr = this.CreateAuthenticatedAttributes(this.contentHash, crls, ocspResponses, signaturePolicy);
             // The signed attributes are re-encoded inside a BuilderTable before hashing, because
             // the signature is computed over their encoding as a set.
             BuilderTable authAttrSet = new BuilderTable();
 
-            for (int i = 0; i < authAttr.TestBitmap.Count; i++)
+            for (int i = 0; i < authAttr.Elements.Count; i++)
             {
-                authAttrSet.TestBitmap.Add(authAttr.TestBitmap[i]);
+                authAttrSet.TestBitmap.Add(authAttr.Elements[i]);
             }
 
             byte[] authAttrRaw = authAttrSet.GetEncoded();
@@ -169,26 +169,26 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		internal byte[] TestBitmap(PdfX509CertificateIncludeOption includeOption)
 		{
-			QueueConverter contentInfo = new QueueConverter();
+			Asn1Sequence contentInfo = new Asn1Sequence();
 
-			contentInfo.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.7.2"));
+			contentInfo.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.7.2"));
 
-			ReferenceLayout content = new ReferenceLayout(0);
-			contentInfo.TestBitmap.Add(content);
+			Asn1ContextTagged content = new Asn1ContextTagged(0);
+			contentInfo.Elements.Add(content);
 
-			QueueConverter signedData = new QueueConverter();
-			content.TestBitmap.Add(signedData);
+			Asn1Sequence signedData = new Asn1Sequence();
+			content.Elements.Add(signedData);
 
-			signedData.TestBitmap.Add(new Asn1Integer(1));
-			signedData.TestBitmap.Add(this.CreateDigestAlgorithmsSet());
+			signedData.Elements.Add(new Asn1Integer(1));
+			signedData.Elements.Add(this.CreateDigestAlgorithmsSet());
 
-			QueueConverter encapContentInfo = new QueueConverter();
-			encapContentInfo.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.7.1"));
+			Asn1Sequence encapContentInfo = new Asn1Sequence();
+			encapContentInfo.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.7.1"));
 
-			signedData.TestBitmap.Add(encapContentInfo);
+			signedData.Elements.Add(encapContentInfo);
 
-			ReferenceLayout certificates = new ReferenceLayout(0);
-			signedData.TestBitmap.Add(certificates);
+			Asn1ContextTagged certificates = new Asn1ContextTagged(0);
+			signedData.Elements.Add(certificates);
 
 			if (includeOption == PdfX509CertificateIncludeOption.None)
 			{ }
@@ -202,26 +202,26 @@ namespace Mivoza.Pdf.NetStandard
 
 				for (int i = 0; i < certificateChain.ChainElements.Count; i++)
 				{
-					certificates.TestBitmap.Add(new EditorList(certificateChain.ChainElements[i].Certificate.RawData));
+					certificates.Elements.Add(new EditorList(certificateChain.ChainElements[i].Certificate.RawData));
 				}
 
 				if (includeOption == PdfX509CertificateIncludeOption.ExcludeRoot)
 				{
 					// The root is the last chain element. It is removed only if at least one other
 					// certificate remains.
-					if (certificates.TestBitmap.Count > 1)
+					if (certificates.Elements.Count > 1)
 					{
-						certificates.TestBitmap.RemoveAt(certificates.TestBitmap.Count - 1);
+						certificates.Elements.RemoveAt(certificates.Elements.Count - 1);
 					}
 				}
 			}
 			else if (includeOption == PdfX509CertificateIncludeOption.EndCertOnly)
 			{
-				certificates.TestBitmap.Add(new EditorList(this.certificate.RawData));
+				certificates.Elements.Add(new EditorList(this.certificate.RawData));
 			}
 
 			BuilderTable signerInfos = new BuilderTable();
-			signedData.TestBitmap.Add(signerInfos);
+			signedData.Elements.Add(signerInfos);
 
 			signerInfos.TestBitmap.Add(this.CreateSignerInfo());
 
@@ -233,12 +233,12 @@ namespace Mivoza.Pdf.NetStandard
 			BuilderTable builderTable = new BuilderTable();
 
 			//1 - signeddata
-			QueueConverter signeddataSeq = new QueueConverter();
+			Asn1Sequence signeddataSeq = new Asn1Sequence();
 
 			var digestOid = ReplaceEditor(this.digestAlgorithm);
 
-			signeddataSeq.TestBitmap.Add(new OptionsDesigner(digestOid));
-			signeddataSeq.TestBitmap.Add(new PageLoader());
+			signeddataSeq.Elements.Add(new Asn1ObjectIdentifier(digestOid));
+			signeddataSeq.Elements.Add(new Asn1Null());
 
 			builderTable.TestBitmap.Add(signeddataSeq);
 
@@ -271,98 +271,98 @@ namespace Mivoza.Pdf.NetStandard
 			return digestOid;
 		}
 
-		private QueueConverter CreateSignerInfo()
+		private Asn1Sequence CreateSignerInfo()
 		{
 			//1
-			QueueConverter signerInfoSeq = new QueueConverter();
+			Asn1Sequence signerInfoSeq = new Asn1Sequence();
 
 			//1.1
-			signerInfoSeq.TestBitmap.Add(new Asn1Integer(1));
+			signerInfoSeq.Elements.Add(new Asn1Integer(1));
 
 			//1.2
-			QueueConverter issuerSerialSeq = new QueueConverter();
-			signerInfoSeq.TestBitmap.Add(issuerSerialSeq);
+			Asn1Sequence issuerSerialSeq = new Asn1Sequence();
+			signerInfoSeq.Elements.Add(issuerSerialSeq);
 
 			// IssuerName.RawData is already DER-encoded, so it is added as raw bytes.
-			issuerSerialSeq.TestBitmap.Add(new EditorList(this.certificate.IssuerName.RawData));
-			issuerSerialSeq.TestBitmap.Add(new Asn1Integer(this.certificate.SerialNumber));
+			issuerSerialSeq.Elements.Add(new EditorList(this.certificate.IssuerName.RawData));
+			issuerSerialSeq.Elements.Add(new Asn1Integer(this.certificate.SerialNumber));
 
 			//1.3
 			BuilderTable nullDigestOid = this.CreateDigestAlgorithmsSet();
-			signerInfoSeq.TestBitmap.Add(nullDigestOid.TestBitmap[0]);
+			signerInfoSeq.Elements.Add(nullDigestOid.TestBitmap[0]);
 
 			//1.4
-			signerInfoSeq.TestBitmap.Add(this.CreateAuthenticatedAttributes(this.contentHash, this.crls, this.ocspResponses, this.signaturePolicy));
+			signerInfoSeq.Elements.Add(this.CreateAuthenticatedAttributes(this.contentHash, this.crls, this.ocspResponses, this.signaturePolicy));
 
 			//1.5
-			QueueConverter signatureAlgOidSeq = new QueueConverter();
-			signatureAlgOidSeq.TestBitmap.Add(new OptionsDesigner(this.certificate.PublicKey.Oid.Value));
-			signatureAlgOidSeq.TestBitmap.Add(new PageLoader());
+			Asn1Sequence signatureAlgOidSeq = new Asn1Sequence();
+			signatureAlgOidSeq.Elements.Add(new Asn1ObjectIdentifier(this.certificate.PublicKey.Oid.Value));
+			signatureAlgOidSeq.Elements.Add(new Asn1Null());
 
-			signerInfoSeq.TestBitmap.Add(signatureAlgOidSeq);
+			signerInfoSeq.Elements.Add(signatureAlgOidSeq);
 
 			//1.6
-			signerInfoSeq.TestBitmap.Add(new CommandAttribute(this.signatureValue));
+			signerInfoSeq.Elements.Add(new CommandAttribute(this.signatureValue));
 
 			//1.7
 			if (this.timestampToken != null)
 			{
-				signerInfoSeq.TestBitmap.Add(this.CreateUnauthenticatedAttributes());
+				signerInfoSeq.Elements.Add(this.CreateUnauthenticatedAttributes());
 			}
 
 			return signerInfoSeq;
 		}
 
-		private ReferenceLayout CreateAuthenticatedAttributes(byte[] messageDigest, List<byte[]> crls, List<byte[]> ocspResponses, byte[] signaturePolicy)
+		private Asn1ContextTagged CreateAuthenticatedAttributes(byte[] messageDigest, List<byte[]> crls, List<byte[]> ocspResponses, byte[] signaturePolicy)
         {
-            ReferenceLayout igArr = new ReferenceLayout(0);
-            igArr.TestBitmap.Add(this.CreateContentTypeAttribute());
-            igArr.TestBitmap.Add(this.CreateMessageDigestAttribute(messageDigest));
-            igArr.TestBitmap.Add(this.ShowActivator(this.certificate, this.digestAlgorithm));
+            Asn1ContextTagged igArr = new Asn1ContextTagged(0);
+            igArr.Elements.Add(this.CreateContentTypeAttribute());
+            igArr.Elements.Add(this.CreateMessageDigestAttribute(messageDigest));
+            igArr.Elements.Add(this.ShowActivator(this.certificate, this.digestAlgorithm));
 
             if (signaturePolicy != null)
             {
-                igArr.TestBitmap.Add(this.CreateSignaturePolicyAttribute(signaturePolicy));
+                igArr.Elements.Add(this.CreateSignaturePolicyAttribute(signaturePolicy));
             }
 
             // Both lists must be non-null here. The revocation attribute is added only when at
             // least one of them is non-empty.
             if (crls.Count > 0 || ocspResponses.Count > 0)
             {
-                igArr.TestBitmap.Add(this.InsertStream(crls, ocspResponses));
+                igArr.Elements.Add(this.InsertStream(crls, ocspResponses));
             }
 
             return igArr;
         }
 
-		private QueueConverter CreateContentTypeAttribute()
+		private Asn1Sequence CreateContentTypeAttribute()
 		{
-			QueueConverter contentTypeAttrSeq = new QueueConverter();
-			contentTypeAttrSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.3"));
+			Asn1Sequence contentTypeAttrSeq = new Asn1Sequence();
+			contentTypeAttrSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.3"));
 
 			BuilderTable contentTypeAttrSet = new BuilderTable();
 
-			contentTypeAttrSet.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.7.1"));
+			contentTypeAttrSet.TestBitmap.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.7.1"));
 
-			contentTypeAttrSeq.TestBitmap.Add(contentTypeAttrSet);
+			contentTypeAttrSeq.Elements.Add(contentTypeAttrSet);
 
 			return contentTypeAttrSeq;
 		}
 
-		private QueueConverter CreateMessageDigestAttribute(byte[] messageDigest)
+		private Asn1Sequence CreateMessageDigestAttribute(byte[] messageDigest)
 		{
-			QueueConverter authAttrSignAttrSeq = new QueueConverter();
-			authAttrSignAttrSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.4"));
+			Asn1Sequence authAttrSignAttrSeq = new Asn1Sequence();
+			authAttrSignAttrSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.4"));
 
 			BuilderTable cmsAttrSignSet = new BuilderTable();
 			cmsAttrSignSet.TestBitmap.Add(new CommandAttribute(messageDigest));
 
-			authAttrSignAttrSeq.TestBitmap.Add(cmsAttrSignSet);
+			authAttrSignAttrSeq.Elements.Add(cmsAttrSignSet);
 
 			return authAttrSignAttrSeq;
 		}
 
-		internal QueueConverter ShowActivator(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		internal Asn1Sequence ShowActivator(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
 		{
 			byte[] certificateHash = null;
 			using (var hashAlgorithm = ListEmulator(digestAlgorithm))
@@ -371,69 +371,69 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			//1
-			QueueConverter boundCertSeq = new QueueConverter();
-			boundCertSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.16.2.47"));
+			Asn1Sequence boundCertSeq = new Asn1Sequence();
+			boundCertSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.47"));
 
 			//1.1
 			BuilderTable signingCertSet = new BuilderTable();
-			boundCertSeq.TestBitmap.Add(signingCertSet);
+			boundCertSeq.Elements.Add(signingCertSet);
 
 			//1.1.1
-			QueueConverter signingCertSeq = new QueueConverter();
+			Asn1Sequence signingCertSeq = new Asn1Sequence();
 			signingCertSet.TestBitmap.Add(signingCertSeq);
 
-			QueueConverter certsSeq = new QueueConverter();
-			signingCertSeq.TestBitmap.Add(certsSeq);
+			Asn1Sequence certsSeq = new Asn1Sequence();
+			signingCertSeq.Elements.Add(certsSeq);
 
-			QueueConverter essCertIdV2Seq = new QueueConverter();
-			certsSeq.TestBitmap.Add(essCertIdV2Seq);
+			Asn1Sequence essCertIdV2Seq = new Asn1Sequence();
+			certsSeq.Elements.Add(essCertIdV2Seq);
 
-			QueueConverter hashAlgSeq = new QueueConverter();
-			hashAlgSeq.TestBitmap.Add(new OptionsDesigner(ReplaceEditor(digestAlgorithm)));
-			essCertIdV2Seq.TestBitmap.Add(hashAlgSeq);
+			Asn1Sequence hashAlgSeq = new Asn1Sequence();
+			hashAlgSeq.Elements.Add(new Asn1ObjectIdentifier(ReplaceEditor(digestAlgorithm)));
+			essCertIdV2Seq.Elements.Add(hashAlgSeq);
 
-			essCertIdV2Seq.TestBitmap.Add(new CommandAttribute(certificateHash));
+			essCertIdV2Seq.Elements.Add(new CommandAttribute(certificateHash));
 
 			return boundCertSeq;
 		}
 
-		private QueueConverter CreateSignaturePolicyAttribute(byte[] signaturePolicy)
+		private Asn1Sequence CreateSignaturePolicyAttribute(byte[] signaturePolicy)
 		{
-			QueueConverter signaturePolicySeq = new QueueConverter();
-			signaturePolicySeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.16.2.15"));
+			Asn1Sequence signaturePolicySeq = new Asn1Sequence();
+			signaturePolicySeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.15"));
 
 			BuilderTable signaturePolicyValue = new BuilderTable();
 			signaturePolicyValue.TestBitmap.Add(new EditorList(signaturePolicy));
 
-			signaturePolicySeq.TestBitmap.Add(signaturePolicyValue);
+			signaturePolicySeq.Elements.Add(signaturePolicyValue);
 
 			return signaturePolicySeq;
 		}
 
-		internal QueueConverter InsertStream(List<byte[]> crls, List<byte[]> ocspResponses)
+		internal Asn1Sequence InsertStream(List<byte[]> crls, List<byte[]> ocspResponses)
 		{
-			QueueConverter revocationAttrSeq = new QueueConverter();
-			revocationAttrSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113583.1.1.8"));
+			Asn1Sequence revocationAttrSeq = new Asn1Sequence();
+			revocationAttrSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113583.1.1.8"));
 
 			BuilderTable revocationAttrSet = new BuilderTable();
-			revocationAttrSeq.TestBitmap.Add(revocationAttrSet);
+			revocationAttrSeq.Elements.Add(revocationAttrSet);
 
-			QueueConverter revocationInfoSeq = new QueueConverter();
+			Asn1Sequence revocationInfoSeq = new Asn1Sequence();
 			revocationAttrSet.TestBitmap.Add(revocationInfoSeq);
 
 			if (crls.Count > 0)
 			{
-				ReferenceLayout crlsObj = new ReferenceLayout(0);
+				Asn1ContextTagged crlsObj = new Asn1ContextTagged(0);
 
-				revocationInfoSeq.TestBitmap.Add(crlsObj);
+				revocationInfoSeq.Elements.Add(crlsObj);
 
-				QueueConverter crlsObjSeq = new QueueConverter();
+				Asn1Sequence crlsObjSeq = new Asn1Sequence();
 
-				crlsObj.TestBitmap.Add(crlsObjSeq);
+				crlsObj.Elements.Add(crlsObjSeq);
 
 				for (int i = 0; i < crls.Count; i++)
 				{
-					crlsObjSeq.TestBitmap.Add(new EditorList(crls[i]));
+					crlsObjSeq.Elements.Add(new EditorList(crls[i]));
 				}
 			}
 
@@ -441,37 +441,37 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				// The CRLs go under tag 0 and the OCSP responses under tag 1. Each list is wrapped
 				// in its own sequence.
-				ReferenceLayout ocspsObj = new ReferenceLayout(1);
+				Asn1ContextTagged ocspsObj = new Asn1ContextTagged(1);
 
-				revocationInfoSeq.TestBitmap.Add(ocspsObj);
+				revocationInfoSeq.Elements.Add(ocspsObj);
 
-				QueueConverter ocspsObjSeq = new QueueConverter();
+				Asn1Sequence ocspsObjSeq = new Asn1Sequence();
 
-				ocspsObj.TestBitmap.Add(ocspsObjSeq);
+				ocspsObj.Elements.Add(ocspsObjSeq);
 
 				for (int i = 0; i < ocspResponses.Count; i++)
 				{
-					ocspsObjSeq.TestBitmap.Add(new EditorList(ocspResponses[i]));
+					ocspsObjSeq.Elements.Add(new EditorList(ocspResponses[i]));
 				}
 			}
 
 			return revocationAttrSeq;
 		}
 
-		private ReferenceLayout CreateUnauthenticatedAttributes()
+		private Asn1ContextTagged CreateUnauthenticatedAttributes()
 		{
-			return new ReferenceLayout(1) { TestBitmap = { this.DisposeDockingPane(this.timestampToken) } };
+			return new Asn1ContextTagged(1) { Elements = { this.DisposeDockingPane(this.timestampToken) } };
 		}
 
-		internal QueueConverter DisposeDockingPane(byte[] timestampToken)
+		internal Asn1Sequence DisposeDockingPane(byte[] timestampToken)
 		{
-			QueueConverter timestampTokenSeq = new QueueConverter();
-			timestampTokenSeq.TestBitmap.Add(new OptionsDesigner("1.2.840.113549.1.9.16.2.14"));
+			Asn1Sequence timestampTokenSeq = new Asn1Sequence();
+			timestampTokenSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.14"));
 
 			BuilderTable timestampTokenSet = new BuilderTable();
 			timestampTokenSet.TestBitmap.Add(new EditorList(timestampToken));
 
-			timestampTokenSeq.TestBitmap.Add(timestampTokenSet);
+			timestampTokenSeq.Elements.Add(timestampTokenSet);
 
 			return timestampTokenSeq;
 		}
@@ -542,27 +542,27 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			//1
-			QueueConverter tstambreqSeq = new QueueConverter();
+			Asn1Sequence tstambreqSeq = new Asn1Sequence();
 
 			//1.1
-			QueueConverter messageImprintSeq = new QueueConverter();
+			Asn1Sequence messageImprintSeq = new Asn1Sequence();
 
 			//1.1.1
-			QueueConverter hashAlgSeq = new QueueConverter();
+			Asn1Sequence hashAlgSeq = new Asn1Sequence();
 
 			var digestOidStr = ReplaceEditor(digestAlgorithm);
 
-			hashAlgSeq.TestBitmap.Add(new OptionsDesigner(digestOidStr));
-			hashAlgSeq.TestBitmap.Add(new PageLoader());
+			hashAlgSeq.Elements.Add(new Asn1ObjectIdentifier(digestOidStr));
+			hashAlgSeq.Elements.Add(new Asn1Null());
 
-			messageImprintSeq.TestBitmap.Add(hashAlgSeq);
+			messageImprintSeq.Elements.Add(hashAlgSeq);
 
 			//1.1.2
-			messageImprintSeq.TestBitmap.Add(new CommandAttribute(dataHash));
+			messageImprintSeq.Elements.Add(new CommandAttribute(dataHash));
 
 			//1
-			tstambreqSeq.TestBitmap.Add(new Asn1Integer(1));
-			tstambreqSeq.TestBitmap.Add(messageImprintSeq);
+			tstambreqSeq.Elements.Add(new Asn1Integer(1));
+			tstambreqSeq.Elements.Add(messageImprintSeq);
 
 			int nonce;
 			using (var rng = RandomNumberGenerator.Create())
@@ -573,10 +573,10 @@ namespace Mivoza.Pdf.NetStandard
 				// INTEGER.
 				nonce = BitConverter.ToInt32(nonceBytes, 0) & int.MaxValue;
 			}
-			tstambreqSeq.TestBitmap.Add(new Asn1Integer(nonce));
+			tstambreqSeq.Elements.Add(new Asn1Integer(nonce));
 
 			// The true flag asks the server to include its certificate in the response.
-			tstambreqSeq.TestBitmap.Add(new PartitionCollection(true));
+			tstambreqSeq.Elements.Add(new Asn1Boolean(true));
 
 			return new PdfTimeStampEventData(dataHash, tstambreqSeq.GetEncoded());
 		}

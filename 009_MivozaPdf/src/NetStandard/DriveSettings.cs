@@ -60,8 +60,8 @@ namespace Mivoza.Pdf.NetStandard
                 byte[] value = Copy(data, start, length);
                 if (tag == 0x30)
                 {
-                    QueueConverter sequence = new QueueConverter();
-                    sequence.TestBitmap.AddRange(InsertEditor(value));
+                    Asn1Sequence sequence = new Asn1Sequence();
+                    sequence.Elements.AddRange(InsertEditor(value));
                     result.Add(sequence);
                 }
                 else if (tag == 0x31)
@@ -72,8 +72,8 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else if ((tag & 0xE0) == 0xA0)
                 {
-                    ReferenceLayout tagged = new ReferenceLayout(tag & 0x1F);
-                    tagged.TestBitmap.AddRange(InsertEditor(value));
+                    Asn1ContextTagged tagged = new Asn1ContextTagged(tag & 0x1F);
+                    tagged.Elements.AddRange(InsertEditor(value));
                     result.Add(tagged);
                 }
                 else

@@ -5,11 +5,11 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 SEQUENCE: its elements in order.
     /// </summary>
-    internal class QueueConverter : Asn1Element
+    internal class Asn1Sequence : Asn1Element
     {
         private List<Asn1Element> elements = new List<Asn1Element>();
 
-        internal List<Asn1Element> TestBitmap
+        internal List<Asn1Element> Elements
         {
             get { return elements; }
         }

@@ -3,11 +3,11 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 BOOLEAN.
     /// </summary>
-    internal class PartitionCollection : Asn1Element
+    internal class Asn1Boolean : Asn1Element
     {
         private bool value;
 
-        internal PartitionCollection(bool value)
+        internal Asn1Boolean(bool value)
         {
             this.value = value;
         }

@@ -6,17 +6,17 @@ namespace Mivoza.Pdf.NetStandard
     /// ASN.1 context-specific constructed element [n] holding its elements (implicit SET or
     /// explicit tagging, as CMS uses them).
     /// </summary>
-    internal class ReferenceLayout : Asn1Element
+    internal class Asn1ContextTagged : Asn1Element
     {
         private int number;
         private List<Asn1Element> elements = new List<Asn1Element>();
 
-        internal ReferenceLayout(int number)
+        internal Asn1ContextTagged(int number)
         {
             this.number = number;
         }
 
-        internal List<Asn1Element> TestBitmap
+        internal List<Asn1Element> Elements
         {
             get { return elements; }
         }

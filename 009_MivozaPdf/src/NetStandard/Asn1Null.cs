@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 NULL (algorithm parameters).
     /// </summary>
-    internal class PageLoader : Asn1Element
+    internal class Asn1Null : Asn1Element
     {
         internal override byte[] GetEncoded()
         {

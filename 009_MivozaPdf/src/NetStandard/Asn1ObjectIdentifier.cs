@@ -6,11 +6,11 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 OBJECT IDENTIFIER from its dotted form ("1.2.840.113549.1.7.2").
     /// </summary>
-    internal class OptionsDesigner : Asn1Element
+    internal class Asn1ObjectIdentifier : Asn1Element
     {
         private string oid;
 
-        internal OptionsDesigner(string oid)
+        internal Asn1ObjectIdentifier(string oid)
         {
             this.oid = oid;
         }
