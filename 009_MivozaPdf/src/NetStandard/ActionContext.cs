@@ -9,15 +9,15 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Each static offset is computed from the one declared above it, and static fields are
         /// initialized in textual order. Moving a declaration above the one it uses would make it
-        /// read 0. With OutlineInfo.firstWindow = 4, the offsets run 0, 4, 8 and then 12.
+        /// read 0. With IccVersion.Size = 4, the offsets run 0, 4, 8 and then 12.
         /// </summary>
         private static readonly int s_variableMapOffset = s_syncObjectIDOffset + 4;
         private static readonly int s_firstUrlOffset = s_variableMapOffset + 4;
         /// <summary>
-        /// The block read at s_firstUrlOffset is OutlineInfo.firstWindow bytes wide, so the next
+        /// The block read at s_firstUrlOffset is IccVersion.Size bytes wide, so the next
         /// 4-byte field starts after it.
         /// </summary>
-        private static readonly int s_managerDisabledOffset = s_firstUrlOffset + OutlineInfo.firstWindow;
+        private static readonly int s_managerDisabledOffset = s_firstUrlOffset + IccVersion.Size;
         private static readonly int s_idInitializedOffset = s_managerDisabledOffset + 4;
         private static readonly int s_currentQueryOffset = s_idInitializedOffset + 4;
         private static readonly int s_windowDisposedOffset = s_currentQueryOffset + 4;
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.NetStandard
         internal int parentData;
         internal int idToken;
         internal BookmarkStream containerInitialized;
-        internal OutlineInfo managerEnabled;
+        internal IccVersion managerEnabled;
 
         internal ActionContext()
         {
@@ -68,25 +68,25 @@ namespace Mivoza.Pdf.NetStandard
             // The other offsets were fixed from this field when the type was initialized.
             // Assigning it here moves none of them.
             s_syncObjectIDOffset = 0;
-            parentData = MethodConverter.CheckDirectory(baseBuffer, s_syncObjectIDOffset);
-            previousId = MethodConverter.CheckDirectory(baseBuffer, s_variableMapOffset);
-            activeManager = MethodConverter.CheckDirectory(baseBuffer, s_managerDisabledOffset);
-            messageHandle = MethodConverter.CheckDirectory(baseBuffer, s_idInitializedOffset);
-            firstAddress = MethodConverter.CheckDirectory(baseBuffer, s_currentQueryOffset);
-            firstLock = MethodConverter.CheckDirectory(baseBuffer, s_currentManagerOffset);
-            versionEnabled = MethodConverter.CheckDirectory(baseBuffer, s_containerInstanceOffset);
-            activeOutput = MethodConverter.CheckDirectory(baseBuffer, s_firstWindowOffset);
-            colorAvailable = MethodConverter.CheckDirectory(baseBuffer, s_propStoreHeaderOffset);
-            reasonHandle = MethodConverter.CheckDirectory(baseBuffer, s_activeWrapperOffset);
-            variableDisposed = MethodConverter.CheckDirectory(baseBuffer, s_sessionHeaderOffset);
-            outputEnabled = MethodConverter.CheckDirectory(baseBuffer, s_nameCollectionOffset);
-            idToken = MethodConverter.CheckDirectory(baseBuffer, s_childVariableOffset);
-            firstLog = MethodConverter.CheckDirectory(baseBuffer, s_propStoreSetOffset);
+            parentData = IccByteConverter.ReadInt32(baseBuffer, s_syncObjectIDOffset);
+            previousId = IccByteConverter.ReadInt32(baseBuffer, s_variableMapOffset);
+            activeManager = IccByteConverter.ReadInt32(baseBuffer, s_managerDisabledOffset);
+            messageHandle = IccByteConverter.ReadInt32(baseBuffer, s_idInitializedOffset);
+            firstAddress = IccByteConverter.ReadInt32(baseBuffer, s_currentQueryOffset);
+            firstLock = IccByteConverter.ReadInt32(baseBuffer, s_currentManagerOffset);
+            versionEnabled = IccByteConverter.ReadInt32(baseBuffer, s_containerInstanceOffset);
+            activeOutput = IccByteConverter.ReadInt32(baseBuffer, s_firstWindowOffset);
+            colorAvailable = IccByteConverter.ReadInt32(baseBuffer, s_propStoreHeaderOffset);
+            reasonHandle = IccByteConverter.ReadInt32(baseBuffer, s_activeWrapperOffset);
+            variableDisposed = IccByteConverter.ReadInt32(baseBuffer, s_sessionHeaderOffset);
+            outputEnabled = IccByteConverter.ReadInt32(baseBuffer, s_nameCollectionOffset);
+            idToken = IccByteConverter.ReadInt32(baseBuffer, s_childVariableOffset);
+            firstLog = IccByteConverter.ReadInt32(baseBuffer, s_propStoreSetOffset);
             // The three composite fields are read at the offsets of the gaps left between the
             // 4-byte fields.
-            managerEnabled = MethodConverter.CopyBookmark(baseBuffer, s_firstUrlOffset);
-            pathCollection = MethodConverter.ChangeImage(baseBuffer, s_windowDisposedOffset);
-            containerInitialized = MethodConverter.ReduceTemplate(baseBuffer, s_rootCancelOffset);
+            managerEnabled = IccByteConverter.ReadVersion(baseBuffer, s_firstUrlOffset);
+            pathCollection = IccByteConverter.ReadDateTime(baseBuffer, s_windowDisposedOffset);
+            containerInitialized = IccByteConverter.ReadXyzNumber(baseBuffer, s_rootCancelOffset);
 
             // Copies the trailing 44 bytes so that they can be written back unchanged.
             for (int idx = 0; idx < lastCaption.Length; idx++) lastCaption[idx] = baseBuffer[s_addressCollectionOffset + idx];
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.NetStandard
             outputStream.Seek(s_firstUrlOffset, SeekOrigin.Begin);
             // Writes the block at its own offset. The fields that follow then seek to their own
             // positions, so write order does not affect placement.
-            managerEnabled.ConnectPage(outputStream);
+            managerEnabled.WriteTo(outputStream);
 
             outputStream.Seek(s_managerDisabledOffset, SeekOrigin.Begin);
             WriteField(outputStream, activeManager);
@@ -157,15 +157,15 @@ namespace Mivoza.Pdf.NetStandard
 
         private static void WriteField(Stream outputStream, int value)
         {
-            // Big-endian, the byte order that MethodConverter.CheckDirectory reads back.
-            outputStream.Write(MethodConverter.FindTextFile(value), 0, 4);
+            // Big-endian, the byte order that IccByteConverter.ReadInt32 reads back.
+            outputStream.Write(IccByteConverter.ToBigEndianBytes(value), 0, 4);
         }
 
         /// <summary>
         /// Produced by the same reader as the header fields, so it uses the same byte
         /// interpretation as a value read from a buffer.
         /// </summary>
-        internal static int firstVersion = MethodConverter.CheckDirectory(Encoding.UTF8.GetBytes("psca"), 0);
+        internal static int firstVersion = IccByteConverter.ReadInt32(Encoding.UTF8.GetBytes("psca"), 0);
         /// <summary>
         /// Total header size, meaning the end of the trailing 44-byte block. It must stay declared
         /// after s_addressCollectionOffset, or it would evaluate to 44.

@@ -18,13 +18,13 @@ namespace Mivoza.Pdf.NetStandard
 		
 		protected internal AssistantManager(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
 		{
-			this.propStoreSet = MethodConverter.CheckDirectory(data, offset);
-			this.idInitialized = MethodConverter.CheckDirectory(data, offset + 4);
-			this.rootCancel = MethodConverter.CheckDirectory(data, offset + 4);
-			this.sessionHeader = MethodConverter.ReduceTemplate(data, offset + 4);
-			this.propStoreHeader = MethodConverter.CheckDirectory(data, offset + 12);
-			this.nameCollection = MethodConverter.CheckDirectory(data, offset + 4);
-			this.activeWrapper = MethodConverter.CheckDirectory(data, offset + 4);
+			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
+			this.idInitialized = IccByteConverter.ReadInt32(data, offset + 4);
+			this.rootCancel = IccByteConverter.ReadInt32(data, offset + 4);
+			this.sessionHeader = IccByteConverter.ReadXyzNumber(data, offset + 4);
+			this.propStoreHeader = IccByteConverter.ReadInt32(data, offset + 12);
+			this.nameCollection = IccByteConverter.ReadInt32(data, offset + 4);
+			this.activeWrapper = IccByteConverter.ReadInt32(data, offset + 4);
 		}
 	}
 }

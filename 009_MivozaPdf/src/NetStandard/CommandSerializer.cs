@@ -21,13 +21,13 @@ namespace Mivoza.Pdf.NetStandard
 		
 		protected internal CommandSerializer(byte[] data)
 		{
-			this.idInitialized = MethodConverter.CheckDirectory(data, CommandSerializer.firstWindow);
+			this.idInitialized = IccByteConverter.ReadInt32(data, CommandSerializer.firstWindow);
 			int position = CommandSerializer.variableMap;
 			for (int i = 0; i < this.idInitialized; i++)
 			{
-				int tag = MethodConverter.CheckDirectory(data, position);
-				int offset = MethodConverter.CheckDirectory(data, position + 4);
-				int size = MethodConverter.CheckDirectory(data, position + 8);
+				int tag = IccByteConverter.ReadInt32(data, position);
+				int offset = IccByteConverter.ReadInt32(data, position + 4);
+				int size = IccByteConverter.ReadInt32(data, position + 8);
 				this.propStoreSet.Add(new ActivatorType(tag, offset, size));
 				position += 12;
 			}

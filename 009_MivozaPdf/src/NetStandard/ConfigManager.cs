@@ -14,9 +14,9 @@ namespace Mivoza.Pdf.NetStandard
 
 		protected internal ConfigManager(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
 		{
-			this.propStoreSet = MethodConverter.CheckDirectory(data, offset);
-			this.idInitialized = MethodConverter.CheckDirectory(data, offset + 4);
-			this.variableMap = MethodConverter.CheckDirectory(data, offset + 8);
+			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
+			this.idInitialized = IccByteConverter.ReadInt32(data, offset + 4);
+			this.variableMap = IccByteConverter.ReadInt32(data, offset + 8);
 			if (this.variableMap < 0 || this.variableMap > (data.Length - offset - 12) / 2)
 			{
 				throw new ArgumentOutOfRangeException("data", "Curve entry count exceeds the tag data.");
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.firstWindow = new int[this.variableMap];
 			for (int index = 0; index < this.variableMap; index++)
 			{
-				this.firstWindow[index] = ((int)(MethodConverter.AllocateClient(data, offset + 12 + (index * 2)) & 0xFFFF));
+				this.firstWindow[index] = ((int)(IccByteConverter.ReadInt16(data, offset + 12 + (index * 2)) & 0xFFFF));
 			}
 		}
 		

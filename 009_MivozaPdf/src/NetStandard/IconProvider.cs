@@ -14,11 +14,11 @@ namespace Mivoza.Pdf.NetStandard
 		
 		protected internal IconProvider(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
 		{
-			this.propStoreSet = MethodConverter.CheckDirectory(data, offset);
-			this.idInitialized = MethodConverter.CheckDirectory(data, offset + 4);
-			this.nameHandle = MethodConverter.ReduceTemplate(data, offset + 4);
-			this.firstWrapper = MethodConverter.ReduceTemplate(data, offset + 12);
-			this.activeWrapper = MethodConverter.CheckDirectory(data, offset + 12);
+			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
+			this.idInitialized = IccByteConverter.ReadInt32(data, offset + 4);
+			this.nameHandle = IccByteConverter.ReadXyzNumber(data, offset + 4);
+			this.firstWrapper = IccByteConverter.ReadXyzNumber(data, offset + 12);
+			this.activeWrapper = IccByteConverter.ReadInt32(data, offset + 12);
 		}
 	}
 }

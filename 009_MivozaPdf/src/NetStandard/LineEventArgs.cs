@@ -14,12 +14,12 @@ namespace Mivoza.Pdf.NetStandard
 		
 		protected internal LineEventArgs(int tag, byte[] data, int offset, int end) : base(tag, data, offset, end)
 		{
-			this.propStoreSet = MethodConverter.CheckDirectory(data, offset);
+			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
 			offset += 4;
-			this.idInitialized = MethodConverter.CheckDirectory(data, offset);
+			this.idInitialized = IccByteConverter.ReadInt32(data, offset);
 			offset += 4;
 			
-			this.fontSet = MethodConverter.CheckDirectory(data, offset);
+			this.fontSet = IccByteConverter.ReadInt32(data, offset);
 			offset += 4;
 			
 			if (fontSet < 1 || fontSet - 1 > data.Length - offset)

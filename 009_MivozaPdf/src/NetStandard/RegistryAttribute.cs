@@ -12,9 +12,9 @@ namespace Mivoza.Pdf.NetStandard
 		
 		protected internal RegistryAttribute(int tag, byte[] data, int offset, int end) : base(tag, data, offset, end)
 		{
-			this.propStoreSet = MethodConverter.CheckDirectory(data, offset);
+			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
 			offset += 4;
-			this.idInitialized = MethodConverter.CheckDirectory(data, offset);
+			this.idInitialized = IccByteConverter.ReadInt32(data, offset);
 			offset += 4;
 			int length = 0;
 			while (data[offset + length] != 0)

@@ -13,9 +13,9 @@ namespace Mivoza.Pdf.NetStandard
 		
 		protected internal SelectionQueue(int tag, byte[] data, int offset, int end) : base(tag, data, offset, end)
 		{
-			this.queryInstance = MethodConverter.CheckDirectory(data, offset + 8);
-			this.messageInstance = MethodConverter.CheckDirectory(data, offset + 12);
-			this.reasonEnabled = MethodConverter.CheckDirectory(data, offset + 16);
+			this.queryInstance = IccByteConverter.ReadInt32(data, offset + 8);
+			this.messageInstance = IccByteConverter.ReadInt32(data, offset + 12);
+			this.reasonEnabled = IccByteConverter.ReadInt32(data, offset + 16);
 		}
 		
 		internal static long DetachVector(double value)
@@ -30,9 +30,9 @@ namespace Mivoza.Pdf.NetStandard
 		
 		internal virtual void OpenPath(Stream stream)
 		{
-			byte[] first = MethodConverter.FindTextFile(this.queryInstance);
-			byte[] second = MethodConverter.FindTextFile(this.messageInstance);
-			byte[] third = MethodConverter.FindTextFile(this.reasonEnabled);
+			byte[] first = IccByteConverter.ToBigEndianBytes(this.queryInstance);
+			byte[] second = IccByteConverter.ToBigEndianBytes(this.messageInstance);
+			byte[] third = IccByteConverter.ToBigEndianBytes(this.reasonEnabled);
 
 			stream.Write(first, 0, 4);
 			stream.Write(second, 0, 4);

@@ -10,9 +10,9 @@ namespace Mivoza.Pdf.NetStandard
 		
 		protected internal SymbolQueue(int tag, byte[] data, int offset, int end) : base(tag, data, offset, end)
 		{
-			this.reasonEnabled = MethodConverter.CheckDirectory(data, offset + 8);
-			this.messageInstance = MethodConverter.CheckDirectory(data, offset + 12); 
-			this.queryInstance = MethodConverter.CheckDirectory(data, offset + 16);
+			this.reasonEnabled = IccByteConverter.ReadInt32(data, offset + 8);
+			this.messageInstance = IccByteConverter.ReadInt32(data, offset + 12); 
+			this.queryInstance = IccByteConverter.ReadInt32(data, offset + 16);
 		}
 	}
 }

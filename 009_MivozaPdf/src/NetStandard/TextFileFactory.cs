@@ -10,9 +10,9 @@ namespace Mivoza.Pdf.NetStandard
 
 		protected internal TextFileFactory(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
 		{
-			this.propStoreSet = MethodConverter.CheckDirectory(data, offset);
-			this.idInitialized = MethodConverter.CheckDirectory(data, offset + 4);
-			this.currentQuery = MethodConverter.CheckDirectory(data, offset + 4);
+			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
+			this.idInitialized = IccByteConverter.ReadInt32(data, offset + 4);
+			this.currentQuery = IccByteConverter.ReadInt32(data, offset + 4);
 		}
 	}
 }

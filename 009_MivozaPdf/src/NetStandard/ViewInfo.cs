@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal static ViewInfo DisposeBitmap(int tag, byte[] data, int offset, int size)
 		{
 			ViewInfo item;
-			switch (MethodConverter.CheckDirectory(data, offset))
+			switch (IccByteConverter.ReadInt32(data, offset))
 			{
 				case 0x63757276: // 'curv'
 					item = new TreeNodeType(tag, data, offset);
