@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Rendering
 
             PdfTileRenderer tileRenderer = new PdfTileRenderer();
             tileRenderer.Init(surface, surface.Bounds, box, box, settings, this.page.Rotation);
-            new GroupTree(this.page).OrderCondition(tileRenderer, surface.Width, surface.Height, settings, new Dictionary<string, string>());
+            new PageContentRenderer(this.page).BuildRenderList(tileRenderer, surface.Width, surface.Height, settings, new Dictionary<string, string>());
             tileRenderer.Release();
 
             if (blackWhiteSurface != null)
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Rendering
             }
 
             PdfSize size = this.GetPageImageSize(72, 72);
-            PdfRenderNode root = new GroupTree(this.page).OrderCondition(null, size.Width, size.Height, settings, new Dictionary<string, string>());
+            PdfRenderNode root = new PageContentRenderer(this.page).BuildRenderList(null, size.Width, size.Height, settings, new Dictionary<string, string>());
             PdfRenderList renderList = new PdfRenderList(root);
             renderList.PdfRenderNodeRuntimeIdentity = this.page.Rotation;
             return renderList;

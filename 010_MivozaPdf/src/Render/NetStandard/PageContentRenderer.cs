@@ -14,7 +14,7 @@ using Mivoza.Pdf.Rendering.Core;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-    internal class GroupTree
+    internal class PageContentRenderer
 	{
 		/*------------------------------------------------------------------------------------*/
 
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         private bool cancelled;
 
-        internal GroupTree(PdfPage page)
+        internal PageContentRenderer(PdfPage page)
 		{
 			this.page = page;
 
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             this.cancelled = false;
 		}
 		/*------------------------------------------------------------------------------------*/
-		internal PdfRenderNode OrderCondition(PdfTileRenderer renderer, double width, double height, PdfRendererSettings settings, Dictionary<string, string> options)
+		internal PdfRenderNode BuildRenderList(PdfTileRenderer renderer, double width, double height, PdfRendererSettings settings, Dictionary<string, string> options)
 		{
 			PdfStandardRectangle mediaBox = this.page.CropBox;
 			if (mediaBox == null)
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return rootNode;
 		}
         /*------------------------------------------------------------------------------------*/
-        internal void BatchBuildPlugin()
+        internal void Cancel()
         {
             // Cancellation sets the flag checked between content streams and between annotations,
             // and stops every processor still in the list.
@@ -298,12 +298,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			processor.PathStroked += this.StrokePath;
 			processor.PathFilled += this.FillPath;
 			processor.PathClipped += this.ClipPath;
-			processor.ClipRestored += this.RestoreGraphicsState;
+			processor.ClipRestored += this.RestoreClip;
 			processor.ShadingPainted += this.PaintShading;
 			processor.SoftMaskSet += this.ApplySoftMask;
 			processor.ImageDrawn += this.DrawImage;
-			processor.MaskedImageDrawn += this.DrawImageMask;
-			processor.ImageMaskDrawn += this.DrawInlineImage;
+			processor.MaskedImageDrawn += this.DrawMaskedImage;
+			processor.ImageMaskDrawn += this.DrawImageMask;
 			processor.FormDrawn += this.RenderFormXObject;
 			processor.TilingPatternSelected += this.LoadPattern;
 			processor.TextShown += this.RenderText;
@@ -314,12 +314,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			processor.PathStroked -= this.StrokePath;
 			processor.PathFilled -= this.FillPath;
 			processor.PathClipped -= this.ClipPath;
-			processor.ClipRestored -= this.RestoreGraphicsState;
+			processor.ClipRestored -= this.RestoreClip;
 			processor.ShadingPainted -= this.PaintShading;
 			processor.SoftMaskSet -= this.ApplySoftMask;
 			processor.ImageDrawn -= this.DrawImage;
-			processor.MaskedImageDrawn -= this.DrawImageMask;
-			processor.ImageMaskDrawn -= this.DrawInlineImage;
+			processor.MaskedImageDrawn -= this.DrawMaskedImage;
+			processor.ImageMaskDrawn -= this.DrawImageMask;
 			processor.FormDrawn -= this.RenderFormXObject;
 			processor.TilingPatternSelected -= this.LoadPattern;
 			processor.TextShown -= this.RenderText;
@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             this.device.AddClipPath(path, state, pathMatrix, fillMode, isText);
 		}
 		/*------------------------------------------------------------------------------------*/
-		private void RestoreGraphicsState()
+		private void RestoreClip()
 		{
 			this.device.AddEndClip();
 		}
@@ -456,7 +456,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			state.CTM.TY = TY;
 		}
 		/*------------------------------------------------------------------------------------*/
-		private void DrawImageMask(GraphicImage image, PdfRenderingGraphicsState state)
+		private void DrawMaskedImage(GraphicImage image, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix imageMatrix2 = new PdfMatrix(state.CTM);
 
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			state.CTM.TY = TY;
 		}
 		/*------------------------------------------------------------------------------------*/
-		private void DrawInlineImage(GraphicImage image, PdfRenderingGraphicsState state)
+		private void DrawImageMask(GraphicImage image, PdfRenderingGraphicsState state)
 		{
 			PdfMatrix imageMatrix2 = new PdfMatrix(state.CTM);
 			double M11 = state.CTM.M11;
@@ -572,7 +572,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					this.DetachHandlers(processorContext);
 					bool removeSuccess = this.processors.Remove(processorContext);
 
-                    this.RestoreGraphicsState();
+                    this.RestoreClip();
 
 					if (transparencyGroup != null)
 					{
