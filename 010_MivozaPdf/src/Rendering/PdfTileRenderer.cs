@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Rendering
 			{
 				canvas = new PdfArgbIntRenderingSurface(tileSurface, x, y, width, height);
 
-				this.graphicRenderer = new Mivoza.Pdf.Render.NetStandard.Directory(canvas, clipBound);
+				this.graphicRenderer = new Mivoza.Pdf.Render.NetStandard.SurfaceGraphicRenderer(canvas, clipBound);
 			}
 			else
 			{
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Rendering
             // clipped to the full surface bounds.
             if (this.graphicRenderer == null)
             {
-                this.graphicRenderer = new Mivoza.Pdf.Render.NetStandard.Directory(rs, left);
+                this.graphicRenderer = new Mivoza.Pdf.Render.NetStandard.SurfaceGraphicRenderer(rs, left);
             }
             // 72 DPI is scale 1. For example, 150 DPI gives 2.0833 on that axis.
             this.graphicRenderer.Init(rs, pageImageBounds, pageBox, rotation, settings.DpiX / 72.0, settings.DpiY / 72.0, settings.SnapRectanglesToGrid);

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					for (index = 0; index < 256; index++)
 					{
-						ServerTable.ConnectCondition(shading.ColorSpace, shading.Function[index], 0, surface.ColorSpace, color,
+						ColorConversion.Convert(shading.ColorSpace, shading.Function[index], 0, surface.ColorSpace, color,
 							0);
 						for (component = 0; component < surface.ColorSpace.ColorComponentCount; ++component)
 						{
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 						else
 						{
-							ServerTable.ConnectCondition(shading.ColorSpace, mesh, position, surface.ColorSpace, vertices[vertex], 2);
+							ColorConversion.Convert(shading.ColorSpace, mesh, position, surface.ColorSpace, vertices[vertex], 2);
 							for (component = 0; component < surface.ColorSpace.ColorComponentCount; ++component)
 							{
 								vertices[vertex][component + 2] *= 255;

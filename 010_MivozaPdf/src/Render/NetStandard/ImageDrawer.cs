@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Draws an image on a surface. The image matrix maps the unit square to surface pixels; the
     /// image's first row lies at the top of the square (y = 1).
     /// </summary>
-    internal static class IconDictionary
+    internal static class ImageDrawer
     {
         /// <summary>
         /// Each surface pixel inside the clip box takes the image pixel under its centre. With a
@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// single-channel target gets the coverage itself. Otherwise the image's own colour is
         /// blended, its alpha times the given alpha (0 to 255).
         /// </summary>
-        internal static void SelectAssembly(GraphicImage image, PdfRenderingSurface surface, BoundingBox clip, PdfMatrix imageMatrix, byte[] color, int colorOffset, int alpha)
+        internal static void DrawImage(GraphicImage image, PdfRenderingSurface surface, BoundingBox clip, PdfMatrix imageMatrix, byte[] color, int colorOffset, int alpha)
         {
             if (image == null || image.Image == null || image.Image.Width == 0 || image.Image.Height == 0)
             {
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             bool sourceGray = sourceChannels <= 2;
             if (targetChannels == 2)
             {
-                paint[0] = sourceGray ? pixel[0] : ServerTable.ReplaceServer(pixel, 0);
+                paint[0] = sourceGray ? pixel[0] : ColorConversion.RgbToGray(pixel, 0);
             }
             else
             {

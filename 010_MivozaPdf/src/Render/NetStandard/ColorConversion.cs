@@ -5,12 +5,12 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Colour conversions between the spaces of a page and of a surface.
     /// </summary>
-    internal static class ServerTable
+    internal static class ColorConversion
     {
         /// <summary>
         /// Gray value of the R, G, B bytes at the offset.
         /// </summary>
-        internal static byte ReplaceServer(byte[] rgb, int offset)
+        internal static byte RgbToGray(byte[] rgb, int offset)
         {
             return (byte)((rgb[offset] * 77 + rgb[offset + 1] * 150 + rgb[offset + 2] * 29) >> 8);
         }
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Converts a colour (components 0 to 1) from one space into another, through RGB.
         /// </summary>
-        internal static void ConnectCondition(PdfColorSpace source, double[] color, int colorOffset, PdfColorSpace target, double[] result, int resultOffset)
+        internal static void Convert(PdfColorSpace source, double[] color, int colorOffset, PdfColorSpace target, double[] result, int resultOffset)
         {
             byte[] rgb = new byte[4];
             source.ConvertToRgb(color, colorOffset, rgb, 0);
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             switch (target.Type)
             {
                 case PdfColorSpaceType.Gray:
-                    result[resultOffset] = ReplaceServer(rgb, 0) / 255.0;
+                    result[resultOffset] = RgbToGray(rgb, 0) / 255.0;
                     break;
                 case PdfColorSpaceType.Cmyk:
                     double k = 1 - System.Math.Max(r, System.Math.Max(g, b));

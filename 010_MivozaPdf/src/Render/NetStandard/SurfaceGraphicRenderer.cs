@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 	/// <summary>
 	/// Represent internal IGraphicRenderer implementation.
 	/// </summary>
-	internal class Directory : IGraphicRenderer
+	internal class SurfaceGraphicRenderer : IGraphicRenderer
 	{
 		private BoundingBox   currentBounds;
 		private PathSite pathRasterizer = new PathSite();
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		#region Constructor
 
-		internal Directory(PdfRenderingSurface surface, BoundingBox bounds)
+		internal SurfaceGraphicRenderer(PdfRenderingSurface surface, BoundingBox bounds)
 		{
 			this.currentSurface = surface;
 			this.currentBounds = new BoundingBox(bounds.X1, bounds.Y1, bounds.X2, bounds.Y2);
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				colorBuffer[3] = (byte)(node.Alpha * 255);
 				if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ChannelCount == 2)
 				{
-					colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
+					colorBuffer[0] = ColorConversion.RgbToGray(colorBuffer, 0);
 					colorBuffer[1] = (byte)(node.Alpha * 255);
 				}
 				// Render path.
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				colorBuffer[3] = (byte)(node.Alpha * 255);
 				if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ChannelCount == 2)
 				{
-					colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
+					colorBuffer[0] = ColorConversion.RgbToGray(colorBuffer, 0);
 					colorBuffer[1] = (byte)(node.Alpha * 255);
 				}
 				// Render path.
@@ -325,7 +325,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				colorBuffer[3] = 255;
 				if(tmpSsf.Type == PdfRenderingSurfaceType.GrayscaleByte || tmpSsf.ChannelCount == 2)
 				{
-					colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
+					colorBuffer[0] = ColorConversion.RgbToGray(colorBuffer, 0);
 					// Alpha.
 					colorBuffer[1] = 255;
 				}
@@ -396,7 +396,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			double[] bbx = renderingMatrix.TransformRectangle(0, 0, 1, 1);
 			BeginGroup(bbx, node.SoftMask, node.BlendMode);
-			IconDictionary.SelectAssembly(img,
+			ImageDrawer.DrawImage(img,
 				currentSurface, this.currentBounds,
 				imageMatrix, null, 0,
 				(int)(node.Alpha * 255));
@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			maskBounds = BoundingBox.Intersect(maskBounds, currentBounds);
 			wStore.ReplaceEditor = new SingleChannelRenderingSurface(maskBounds.X1, maskBounds.Y1, maskBounds.X2 - maskBounds.X1, maskBounds.Y2 - maskBounds.Y1);
 			PdfRenderingSurface tmpSf = currentSurface.CreateCompatibleSurface(maskBounds.X1, maskBounds.Y1, maskBounds.X2 - maskBounds.X1, maskBounds.Y2 - maskBounds.Y1);
-			IconDictionary.SelectAssembly(imgMask, wStore.ReplaceEditor, wStore.ReplaceEditor.Bounds, imageMatrix, null, 0, 255);
+			ImageDrawer.DrawImage(imgMask, wStore.ReplaceEditor, wStore.ReplaceEditor.Bounds, imageMatrix, null, 0, 255);
 			wStore.TestBitmap = currentBounds;
 			wStore.RemoveSolution = currentSurface;
 			currentBounds = maskBounds;
@@ -507,10 +507,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			colorBuffer[3] = (byte)(node.Alpha * 255);
 			if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ColorSpace.Type == PdfColorSpaceType.Gray)
 			{
-				colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
+				colorBuffer[0] = ColorConversion.RgbToGray(colorBuffer, 0);
 				colorBuffer[1] = (byte)(node.Alpha * 255);
 			}
-			IconDictionary.SelectAssembly(img,
+			ImageDrawer.DrawImage(img,
 				currentSurface, currentSurface.Bounds,
 				imageMatrix, colorBuffer, 0,
 				(int)(node.Alpha * 255));
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public void BatchBuildPlugin(PdfRenderNode node, PdfMatrix imageMatrix)
+		public void ScaleAndRenderImageMask(PdfRenderNode node, PdfMatrix imageMatrix)
 		{
 			GraphicImage graphicImage = node.DisplayItem as GraphicImage;
 			if(graphicImage.Image.pixelWidth == 0 || graphicImage.Image.pixelHeight == 0) return;
@@ -544,10 +544,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			colorBuffer[3] = (byte)(node.Alpha * 255);
 			if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ColorSpace.Type == PdfColorSpaceType.Gray)
 			{
-				colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
+				colorBuffer[0] = ColorConversion.RgbToGray(colorBuffer, 0);
 				colorBuffer[1] = (byte)(node.Alpha * 255);
 			}
-			IconDictionary.SelectAssembly(
+			ImageDrawer.DrawImage(
 				graphicImage,
 				currentSurface, currentSurface.Bounds,
 				destinationMatrix, colorBuffer, 0,
@@ -651,7 +651,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				PdfColorSpace bgColSpace = (softMask.Mask.TransparencyGroup as PdfTransparencyGroup).ColorSpace;
 				if(bgColSpace == null) bgColSpace = new PdfGrayColorSpace();
 				double[] outV = new double[1];
-				ServerTable.ConnectCondition(bgColSpace, softMask.BackdropColor, 0, new PdfGrayColorSpace(), outV, 0);
+				ColorConversion.Convert(bgColSpace, softMask.BackdropColor, 0, new PdfGrayColorSpace(), outV, 0);
 				tmpSf.Clear((int)(outV[0] * 255 + 0.5));
 			}
 			WindowEditor wStore = new WindowEditor();
@@ -838,7 +838,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				colorBuffer[3] = (byte)(node.Alpha * 255);
 				if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte)
 				{
-					colorBuffer[0] = ServerTable.ReplaceServer(colorBuffer, 0);
+					colorBuffer[0] = ColorConversion.RgbToGray(colorBuffer, 0);
 					colorBuffer[1] = (byte)(node.Alpha * 255);
 				}
 				int x, y;
