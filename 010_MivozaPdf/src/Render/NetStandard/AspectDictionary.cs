@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 			}
 
-			if (!isCidFont && PaneQueue.CopyAction (name)) {
+			if (!isCidFont && StandardFontProgram.CopyAction (name)) {
 
 				LoadStandardFont (renFont, baseFontName, true);
 
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// which changes the symbolic test in LoadEncoding. A program that failed to load is
 			// left for the caller's check, which drops the font.
 			if (renFont.ListEmulator.ConnectDatabase != null) {
-				renFont.RegisterOptions = renFont.ListEmulator.ConnectDatabase.DisableServer;
+				renFont.RegisterOptions = renFont.ListEmulator.ConnectDatabase.Flags;
 			}
 		}
 
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		static void LoadEncoding (ConfigService renFont, PdfCosDictionary fontDictionary)
 		{
-			EmulatorFactory fontLoader = renFont.ListEmulator.ConnectDatabase;
+			FontProgram fontLoader = renFont.ListEmulator.ConnectDatabase;
 
 			int i = 0;
 
@@ -239,19 +239,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			EncodingRecord encoding = null;
 
-			if (fontLoader.RebuildResource != null && fontLoader.RebuildResource.Length > 0) {
-				encoding = fontLoader.RebuildResource [0];
+			if (fontLoader.EncodingRecords != null && fontLoader.EncodingRecords.Length > 0) {
+				encoding = fontLoader.EncodingRecords [0];
 			}
 
-			NodeLayout fontType = fontLoader.SortProject;
+			FontProgramKind fontType = fontLoader.Kind;
 
 			// Later matches override earlier ones, so the last qualifying record wins, not the
 			// first.
-			for (i = 0; fontLoader.RebuildResource != null && i < fontLoader.RebuildResource.Length; i++) {
+			for (i = 0; fontLoader.EncodingRecords != null && i < fontLoader.EncodingRecords.Length; i++) {
 
-				EncodingRecord record = fontLoader.RebuildResource [i];
+				EncodingRecord record = fontLoader.EncodingRecords [i];
 
-				if (fontType == NodeLayout.variableMap) {
+				if (fontType == FontProgramKind.Type1) {
 					if (record.PlatformID == 7) {
 						encoding = record;
 					}
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 
 			if (encoding != null) {
-				fontLoader.PrintAddin = encoding;
+				fontLoader.EncodingRecord = encoding;
 			}
 
 			int lsb = 0;
@@ -329,9 +329,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				} else {
 
-					if (renFont.DisconnectDrive && renFont.ListEmulator.ConnectDatabase.SortProject == NodeLayout.variableMap) {
+					if (renFont.DisconnectDrive && renFont.ListEmulator.ConnectDatabase.Kind == FontProgramKind.Type1) {
 
-						names = (renFont.ListEmulator.ConnectDatabase as TypeBuilder).FreeMenuItem;
+						names = (renFont.ListEmulator.ConnectDatabase as Type1FontProgram).GlyphNames;
 
 					} else if (!renFont.DisconnectDrive && !isSymbolic) {
 
@@ -339,11 +339,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					} else {
 
-						if (renFont.ListEmulator.ConnectDatabase.FormatSelection == "Symbol") {
+						if (renFont.ListEmulator.ConnectDatabase.FontName == "Symbol") {
 
 							names = PartitionTable.OrderCondition ("/Symbol");
 
-						} else if (renFont.ListEmulator.ConnectDatabase.FormatSelection == "ZapfDingbats") {
+						} else if (renFont.ListEmulator.ConnectDatabase.FontName == "ZapfDingbats") {
 
 							names = PartitionTable.OrderCondition ("/ZapfDingbats");
 						}
@@ -351,12 +351,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 			}
 
-			fontLoader.FreeMenuItem = names;
+			fontLoader.GlyphNames = names;
 
 			// Starting values map codes straight through the loaded program; the name-based passes
 			// below may replace them.
 			for (i = 0; i < 256; i++) {
-				indexes [i] = (ushort)fontLoader.UnregisterOptions (i);
+				indexes [i] = (ushort)fontLoader.GlyphIndexOfCode (i);
 			}
 
 			string subtype = fontDictionary.GetKeyValueAsString (PdfNames.Subtype, "");
@@ -364,50 +364,50 @@ namespace Mivoza.Pdf.Render.NetStandard
 			switch (subtype) {
 			case "/Type1":
 
-				fontType = NodeLayout.variableMap;
+				fontType = FontProgramKind.Type1;
 
-				if (fontLoader is AssemblySettings) {
-					fontType = ((AssemblySettings)fontLoader).DisableDisk;
+				if (fontLoader is SubstituteTrueTypeProgram) {
+					fontType = ((SubstituteTrueTypeProgram)fontLoader).SubstitutedKind;
 				}
 
 				break;
 			case "/MMType1":
 
-				fontType = NodeLayout.variableMap;
+				fontType = FontProgramKind.Type1;
 
 				break;
 			case "/TrueType":
 
-				if (fontLoader is PaneQueue || fontLoader is StreamResolver) {
+				if (fontLoader is StandardFontProgram || fontLoader is CffFontProgram) {
 
-					fontType = NodeLayout.variableMap;
+					fontType = FontProgramKind.Type1;
 
 				} else {
 
-					fontType = NodeLayout.firstWindow;
+					fontType = FontProgramKind.TrueType;
 				}
 
 				break;
 			case "/CIDFontType0":
 
-				fontType = NodeLayout.variableMap;
+				fontType = FontProgramKind.Type1;
 
 				break;
 			case "/CIDFontType2":
 
-				fontType = NodeLayout.firstWindow;
+				fontType = FontProgramKind.TrueType;
 
 				break;
 			}
 
 			// Name-keyed programs resolve every named code by glyph name.
-			if (fontType == NodeLayout.variableMap) {
+			if (fontType == FontProgramKind.Type1) {
 
 				for (i = 0; i < 256; i++) {
 
 					if (names [i] != null) {
 
-						indexes[i] = (ushort)fontLoader.DisconnectFile (names [i]);
+						indexes[i] = (ushort)fontLoader.GlyphIndexOfName (names [i]);
 					}
 				}
 
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				// For a (3,1)-style cmap, names go through the Adobe Glyph List to Unicode;
 				// unknown names map to glyph 0.
-				if (!isSymbolic && fontLoader.PrintAddin != null && fontLoader.PrintAddin.PlatformID == 3) {
+				if (!isSymbolic && fontLoader.EncodingRecord != null && fontLoader.EncodingRecord.PlatformID == 3) {
 					
 					for (i = 0; i < 256; i++) {
 						if (names [i] != null) {
@@ -426,12 +426,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 								indexes [i] = 0;
 							} else {
 
-								indexes [i] = (ushort)fontLoader.UnregisterOptions (glyphCode);
+								indexes [i] = (ushort)fontLoader.GlyphIndexOfCode (glyphCode);
 							}
 						}
 					}
 
-				} else if (!isSymbolic && fontLoader.PrintAddin != null && fontLoader.PrintAddin.PlatformID == 1) {
+				} else if (!isSymbolic && fontLoader.EncodingRecord != null && fontLoader.EncodingRecord.PlatformID == 1) {
 
 					for (i = 0; i < 256; i++) {
 
@@ -444,27 +444,27 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 							if (lsb <= 0) {
 								
-								indexes [i] = (ushort)fontLoader.DisconnectFile (names [i]);
+								indexes [i] = (ushort)fontLoader.GlyphIndexOfName (names [i]);
 
 							} else {
 
-								indexes [i] = (ushort)fontLoader.UnregisterOptions (lsb);
+								indexes [i] = (ushort)fontLoader.GlyphIndexOfCode (lsb);
 							}
 						}
 					}
 
-				} else if (fontLoader.PrintAddin == null || fontLoader.PrintAddin.Encoding != PdfFontEncoding.MacRoman) {
+				} else if (fontLoader.EncodingRecord == null || fontLoader.EncodingRecord.Encoding != PdfFontEncoding.MacRoman) {
 
 					for (i = 0; i < 256; i++) {
 
 						if (names [i] != null) {
 							
-							indexes [i] = (ushort)fontLoader.DisconnectFile (names [i]);
+							indexes [i] = (ushort)fontLoader.GlyphIndexOfName (names [i]);
 
 							// If the name lookup finds nothing, the raw byte code is tried as a
 							// character code.
 							if (indexes [i] == 0) {
-								indexes [i] = (ushort)fontLoader.UnregisterOptions (i);
+								indexes [i] = (ushort)fontLoader.GlyphIndexOfCode (i);
 							}
 						}
 					}
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 			}
 
-			fontLoader.FreeMenuItem = names;
+			fontLoader.GlyphNames = names;
 
 			renFont.OrderStore = indexes;
 
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				string baseFontNameObj = fontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "");
 
-				renFont.GenerateOptions = PaneQueue.CloneControl (baseFontNameObj, renFont.ListEmulator.ConnectDatabase.FreeMenuItem);
+				renFont.GenerateOptions = StandardFontProgram.CloneControl (baseFontNameObj, renFont.ListEmulator.ConnectDatabase.GlyphNames);
 			}
 		}
 
@@ -626,13 +626,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			AspectDictionary.LoadFontDescriptor (RenFont, fontDescriptor, "", cidFontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "") , subtype, true, substitution);
 
-			EmulatorFactory loader = RenFont.ListEmulator != null ? RenFont.ListEmulator.ConnectDatabase : null;
+			FontProgram loader = RenFont.ListEmulator != null ? RenFont.ListEmulator.ConnectDatabase : null;
 
 			if(loader == null) {
 				return null;
 			}
 
-			NodeLayout fontType = loader.SortProject;
+			FontProgramKind fontType = loader.Kind;
 
 			PdfCosStream cidMapStrm;
 			if ((cidMapStrm = cidFontDictionary [PdfNames.CIDToGIDMap] as PdfCosStream) != null) {
@@ -651,7 +651,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				 
 				// Only when not embedded and no explicit map exists, a Unicode CMap for the
 				// ordering is attached for the substitute font.
-				loader.JoinToolbar ();
+				loader.OnEncodingKnown ();
 
 				switch (ordering) {
 				case "Adobe-CNS1":
@@ -685,7 +685,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// stream leaves it null.
 			RenFont.ToggleEmulator = RenFont.GenerateContext.ConnectDatabase;
 
-			if (fontType == 0 || fontType == NodeLayout.idInitialized) {
+			if (fontType == 0 || fontType == FontProgramKind.idInitialized) {
 
 				//Optional character names (CIDs) correspondance
 				PdfCosStream cidMap;
@@ -793,7 +793,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			ConfigService RenFont = new ConfigService () { ListEmulator = DiskTree.RegisterOptions (null, "/Type3", "", 0, false, false) };
 
-			CommandEventArgs cff = RenFont.ListEmulator.ConnectDatabase as CommandEventArgs;
+			Type3FontProgram cff = RenFont.ListEmulator.ConnectDatabase as Type3FontProgram;
 
 			PdfCosArray fontMatrixArray;
 			if ((fontMatrixArray = fontDictionary [PdfNames.FontMatrix] as PdfCosArray) != null) {

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private System.Collections.Generic.Dictionary<int, int> visitedSubrs;
         private int recursionDepth;
         private byte[] buffer;
-        private TypeBuilder font;
+        private Type1FontProgram font;
         /// <summary>
         /// Backing store for Put and Get. Indices outside 0..63 are ignored rather than rejected.
         /// </summary>
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private PdfPoint[] flexPoints;
         private int flexIndex;
 
-        internal AssistantResolver(TypeBuilder font)
+        internal AssistantResolver(Type1FontProgram font)
         {
             this.font = font;
             this.buffer = new byte[32];
@@ -76,9 +76,9 @@ namespace Mivoza.Pdf.Render.NetStandard
                 this.Interpret(charString, 0, operandStack, psStack, path, this.visitedSubrs);
 
                 // Coordinates come out of the charstring in the font's own units and are divided
-                // by DisposeForm. For example, with DisposeForm at 1000, a point at x = 500 ends
+                // by UnitsPerEm. For example, with UnitsPerEm at 1000, a point at x = 500 ends
                 // up at 0.5.
-                PdfMatrix scale = new PdfMatrix(1.0 / this.font.DisposeForm, 0, 0, 1.0 / this.font.DisposeForm, 0, 0);
+                PdfMatrix scale = new PdfMatrix(1.0 / this.font.UnitsPerEm, 0, 0, 1.0 / this.font.UnitsPerEm, 0, 0);
 
                 path.TransformPath(scale);
 

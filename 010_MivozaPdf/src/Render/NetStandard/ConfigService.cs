@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// The code is passed through both mappings in turn, each taking the previous
 					// result.
 					firstWindow = this.managerDisposed.RegisterOptions(firstWindow);
-					firstWindow = this.propStoreHeader.ConnectDatabase.UnregisterOptions(firstWindow);
+					firstWindow = this.propStoreHeader.ConnectDatabase.GlyphIndexOfCode(firstWindow);
 				}
 				// A table lookup happens only for an index in bounds; otherwise the mapped code is
 				// returned unchanged.

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 {
 	class DiskTree
 	{
-		EmulatorFactory firstWindow;
+		FontProgram firstWindow;
 		bool variableMap;
 		bool idInitialized;
 		bool propStoreSet;
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		BoundingBox[] nameCollection;
 		int[] propStoreHeader;
 
-		internal EmulatorFactory ConnectDatabase { get => firstWindow; set => firstWindow = value; }
+		internal FontProgram ConnectDatabase { get => firstWindow; set => firstWindow = value; }
 
 		internal bool ConnectCondition { get => variableMap; set => variableMap = value; }
 
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// EnableQueue does.
 			try
 			{
-				propStoreHeader.ConnectDatabase = EmulatorFactory.UncheckAction(firstWindow, variableMap, idInitialized, propStoreSet, sessionHeader);
+				propStoreHeader.ConnectDatabase = FontProgram.Load(firstWindow, variableMap, idInitialized, propStoreSet, sessionHeader);
 			}
 			catch
 			{

@@ -599,8 +599,8 @@ namespace Mivoza.Pdf.Render.NetStandard
                 return;
             }
 
-            EmulatorFactory loader = font.ListEmulator.ConnectDatabase;
-            bool isType3 = loader.SortProject == NodeLayout.windowDisposed;
+            FontProgram loader = font.ListEmulator.ConnectDatabase;
+            bool isType3 = loader.Kind == FontProgramKind.Type3;
             bool twoBytes = state.FontDictionary != null && state.FontDictionary.GetKeyValueAsString(PdfNames.Subtype, "") == "/Type0";
             double scaling = state.HorizontalScaling;
             byte[] bytes = text.BinaryValue;

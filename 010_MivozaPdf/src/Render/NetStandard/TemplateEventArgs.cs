@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         byte[] workBuffer;
 
-        StreamResolver fontProgram;
+        CffFontProgram fontProgram;
 
         /// <summary>
         /// Transient array for put/get. It keeps values between glyphs because it is never cleared,
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         int nestingDepth;
 
-        internal TemplateEventArgs(StreamResolver fontProgram)
+        internal TemplateEventArgs(CffFontProgram fontProgram)
         {
             this.fontProgram = fontProgram;
             this.workBuffer = new byte[32];
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     }
                 }
             }
-            else if (glyphIndex >= this.fontProgram.DeleteIcon)
+            else if (glyphIndex >= this.fontProgram.glyphCount)
             {
                 return glyph;
             }

@@ -12,9 +12,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 	internal class TrueTypeGlyphReader
 	{
 		private byte[] buffer;
-		private ProcessLoader fontData;
+		private TrueTypeFontProgram fontData;
 
-		internal TrueTypeGlyphReader(ProcessLoader fontData)
+		internal TrueTypeGlyphReader(TrueTypeFontProgram fontData)
 		{
 			this.fontData = fontData;
 			this.buffer = new byte[2*16];
@@ -38,9 +38,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 					{
 						this.fontData.IncreaseAspect.Seek((long)this.fontData.RegisterServer[glyphIndex], SeekOrigin.Begin);
 						short contourCount = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
-						// Scales font units down by DisposeForm. For example, with DisposeForm
+						// Scales font units down by UnitsPerEm. For example, with UnitsPerEm
 						// 2048 a coordinate of 1024 becomes 0.5.
-						PdfMatrix scaleMatrix = new PdfMatrix(1.0 / this.fontData.DisposeForm, 0.0, 0.0, 1.0 / this.fontData.DisposeForm, 0.0, 0.0);
+						PdfMatrix scaleMatrix = new PdfMatrix(1.0 / this.fontData.UnitsPerEm, 0.0, 0.0, 1.0 / this.fontData.UnitsPerEm, 0.0, 0.0);
 						// A positive contour count means a simple glyph. Otherwise the stream is
 						// left just after the count, so ReadCompositeGlyph starts at the bounding
 						// box.

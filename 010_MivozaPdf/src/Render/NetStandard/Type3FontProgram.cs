@@ -10,16 +10,16 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Resource context for drawing a form. It caches the decoded XObject streams by slot index and
     /// carries the form matrix and bounding box.
     /// </summary>
-    internal class CommandEventArgs : EmulatorFactory
+    internal class Type3FontProgram : FontProgram
     {     
         private Dictionary<int, Core.PdfStream> xObjectCache;
         private PdfMatrix initialMatrix;
         private double[] bBox;
         private EncodingRecord[] effectiveResources;
 
-        internal CommandEventArgs()
+        internal Type3FontProgram()
         {
-            this.filterAvailable = NodeLayout.windowDisposed;
+            this.programKind = FontProgramKind.Type3;
             this.initialMatrix = new PdfMatrix();
             // Unit square until a caller sets VisibleRegion.
             this.bBox = new double[] { 0, 0, 1 , 1};
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             set { this.bBox = value; }
         }
 
-        internal override EncodingRecord[] RebuildResource
+        internal override EncodingRecord[] EncodingRecords
         {
             get { return this.effectiveResources; }
         }
@@ -57,18 +57,18 @@ namespace Mivoza.Pdf.Render.NetStandard
             return XObjectStream;
         }
 
-        internal override int UnregisterStub(int index)
+        internal override int GlyphIndexOfCid(int index)
         {
             return index;
         }     
 
 
-        protected override GlyphDefinition AllocateToolbox(int index)
+        protected override GlyphDefinition LoadGlyph(int index)
         {
             return null;    
         }
 
-        internal override int DisconnectFile(string name)
+        internal override int GlyphIndexOfName(string name)
         { 
             return -1;                               
         }
@@ -80,11 +80,11 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         internal void RenamePath(PdfCosDictionary dictionary)
         {      
-            for (int i = 0; i < this.reasonHandle.Length; i++)
+            for (int i = 0; i < this.glyphNames.Length; i++)
             {
-                if (this.reasonHandle[i] != null)
+                if (this.glyphNames[i] != null)
                 {
-                    PdfCosStream XObjectStream = dictionary["/" + this.reasonHandle[i]] as PdfCosStream;
+                    PdfCosStream XObjectStream = dictionary["/" + this.glyphNames[i]] as PdfCosStream;
                     if (XObjectStream != null)
                     {
                         this.xObjectCache[i] = XObjectStream.DecodedStream;

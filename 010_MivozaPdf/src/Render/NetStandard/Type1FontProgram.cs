@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     using global::Mivoza.Pdf.Rendering.Core;
     using global::Mivoza.Pdf.Rendering.Core.Fonts;
 
-    internal class TypeBuilder : EmulatorFactory
+    internal class Type1FontProgram : FontProgram
     {
         private bool m_encodingDynamic;
         private PdfMatrix m_fontMatrix;
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private Dictionary<string, byte[]> m_charStrings;
         private EncodingRecord[] m_encodings;
 
-        internal TypeBuilder()
+        internal Type1FontProgram()
         {
             this.m_fontMatrix = new PdfMatrix();
             this.m_fileBuffer = new byte[1024];
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             this.m_subrs = new Dictionary<int, byte[]>();
             this.m_charStrings = new Dictionary<string, byte[]>();
 
-            this.filterAvailable = NodeLayout.variableMap;
+            this.programKind = FontProgramKind.Type1;
 
             this.m_encoding = GetStandardEncoding();
         }
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             get { return this.m_encoding; }
         }
 
-        internal override EncodingRecord[] RebuildResource
+        internal override EncodingRecord[] EncodingRecords
         {
             get { return this.m_encodings; }
         }
@@ -235,25 +235,25 @@ namespace Mivoza.Pdf.Render.NetStandard
             return encoding;
         }
 
-        internal override int UnregisterStub(int cid)
+        internal override int GlyphIndexOfCid(int cid)
         {
             return cid;
         }
 
-        protected override GlyphDefinition AllocateToolbox(int glyph)
+        protected override GlyphDefinition LoadGlyph(int glyph)
         {
             AssistantResolver parser = new AssistantResolver(this);
 
             return parser.ConnectDatabase(glyph);
         }
 
-        internal override int DisconnectFile(string s)
+        internal override int GlyphIndexOfName(string s)
         {
             int index = 0;
 
-            for (int i = 0; i < this.reasonHandle.Length; i++)
+            for (int i = 0; i < this.glyphNames.Length; i++)
             {
-                if (this.reasonHandle[i] == s)
+                if (this.glyphNames[i] == s)
                 {
                     index = i;
                     break;
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             if (index < 256)
             {
-                string name = this.reasonHandle[index];
+                string name = this.glyphNames[index];
 
                 if (name != null)
                 {
@@ -323,11 +323,11 @@ namespace Mivoza.Pdf.Render.NetStandard
             CloneSelection(eexecData, eexecLength);
             DisposeCommand(eexecData, eexecLength);
 
-            this.DeleteIcon = this.m_charStrings.Count;
+            this.glyphCount = this.m_charStrings.Count;
             if (this.m_fontMatrix == null)
-                this.versionEnabled = 1000;
+                this.unitsPerEm = 1000;
             else
-                this.versionEnabled = (ushort)(1.0d / this.m_fontMatrix.M11 + 0.5d);
+                this.unitsPerEm = (ushort)(1.0d / this.m_fontMatrix.M11 + 0.5d);
 
             this.m_encodings = new EncodingRecord[1];
             EncodingRecord encodingMap = new EncodingRecord();
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             encodingMap.EncodingID = 1;
             encodingMap.Encoding = PdfFontEncoding.Unicode;
             this.m_encodings[0] = encodingMap;
-            this.colorAvailable = encodingMap;
+            this.encodingRecord = encodingMap;
         }
 
         private int DetachToolbox(Stream data, byte[] dss)
@@ -624,7 +624,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                     if (box.Length >= 4)
                     {
-                        this.firstAddress = new BoundingBox(box[0], box[1], box[2], box[3]);
+                        this.fontBBox = new BoundingBox(box[0], box[1], box[2], box[3]);
                     }
                 }
                 else if (CloneEmulator(this.m_fileBuffer, rdLen, "/Encoding"))

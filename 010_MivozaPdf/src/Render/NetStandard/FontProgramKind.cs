@@ -3,11 +3,11 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Kind of font program a loader reads; each loader sets its own kind.
     /// </summary>
-    internal enum NodeLayout
+    internal enum FontProgramKind
     {
-        firstWindow,
-        variableMap,
+        TrueType,
+        Type1,
         idInitialized,
-        windowDisposed
+        Type3
     }
 }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// OpenType font): its charstrings, subroutines, charset, encoding and font DICTs. Outlines
     /// are drawn by the Type 2 charstring interpreter.
     /// </summary>
-    internal class StreamResolver : EmulatorFactory
+    internal class CffFontProgram : FontProgram
     {
         private static string[] standardStrings;
 
@@ -44,10 +44,10 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        internal StreamResolver(byte[] data)
+        internal CffFontProgram(byte[] data)
         {
             this.data = data;
-            filterAvailable = NodeLayout.variableMap;
+            programKind = FontProgramKind.Type1;
             Read();
         }
 
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             get { return fontDictionaries; }
         }
 
-        internal override EncodingRecord[] RebuildResource
+        internal override EncodingRecord[] EncodingRecords
         {
             get { return encodings; }
         }
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal int PublishPackage(int code)
         {
             string[] names = PartitionTable.OrderCondition("/StandardEncoding");
-            return code >= 0 && code < 256 && names[code] != null ? DisconnectFile(names[code]) : 0;
+            return code >= 0 && code < 256 && names[code] != null ? GlyphIndexOfName(names[code]) : 0;
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return Subroutine(globalSubrs, index, biased);
         }
 
-        internal override int DisconnectFile(string name)
+        internal override int GlyphIndexOfName(string name)
         {
             for (int glyph = 0; charset.idInitialized != null && glyph < charset.idInitialized.Length; glyph++)
             {
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return 0;
         }
 
-        protected override GlyphDefinition AllocateToolbox(int glyph)
+        protected override GlyphDefinition LoadGlyph(int glyph)
         {
             return new TemplateEventArgs(this).DeployAspect(glyph);
         }
@@ -173,8 +173,8 @@ namespace Mivoza.Pdf.Render.NetStandard
                 charStrings = ReadIndex(ref offset);
             }
 
-            DeleteIcon = charStrings.Count;
-            versionEnabled = (int)Math.Round(1 / top.managerDisposed.M11);
+            glyphCount = charStrings.Count;
+            unitsPerEm = (int)Math.Round(1 / top.managerDisposed.M11);
             ReadPrivate(top);
             if (top.outputEnabled != 65535 && top.fdArray >= 0)
             {
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     {
                         if (standard[code] != null)
                         {
-                            int glyph = DisconnectFile(standard[code]);
+                            int glyph = GlyphIndexOfName(standard[code]);
                             if (glyph != 0)
                             {
                                 record.EncodingMap[(char)code] = glyph;
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             encodings = new EncodingRecord[] { record };
-            colorAvailable = record;
+            encodingRecord = record;
         }
 
         private static string[] StandardStrings()

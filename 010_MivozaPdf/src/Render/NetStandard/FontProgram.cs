@@ -11,67 +11,67 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Base of the font program readers: the kind of program, its glyph names and metrics, the
     /// code-to-glyph lookups and the glyph outlines, each built once and kept.
     /// </summary>
-    internal abstract class EmulatorFactory
+    internal abstract class FontProgram
     {
         /// <summary>
         /// Kind of font program.
         /// </summary>
-        protected NodeLayout filterAvailable;
+        protected FontProgramKind programKind;
         /// <summary>
         /// Glyph names by code, or by glyph index for name-keyed programs.
         /// </summary>
-        protected string[] reasonHandle;
+        protected string[] glyphNames;
         /// <summary>
         /// The cmap record the encoding uses.
         /// </summary>
-        protected EncodingRecord colorAvailable;
-        protected internal int DeleteIcon;
-        protected BoundingBox firstAddress;
+        protected EncodingRecord encodingRecord;
+        protected internal int glyphCount;
+        protected BoundingBox fontBBox;
         /// <summary>
         /// Font units per em.
         /// </summary>
-        protected int versionEnabled = 1000;
-        protected int activeManager;
-        protected int firstLock;
+        protected int unitsPerEm = 1000;
+        protected int ascent;
+        protected int descent;
         protected int ViewTreeNode;
-        protected int parentData;
-        protected int idToken;
+        protected int lineSpacing;
+        protected int maxAdvanceWidth;
         protected int containerInitialized;
-        protected int managerEnabled;
-        protected int lastCaption;
-        protected int FreeGroup;
-        protected int CloseStub;
+        protected int underlinePosition;
+        protected int underlineThickness;
+        protected int faceCount;
+        protected int faceIndex;
         protected PdfMatrix captionSet;
         private string fontName = "";
         private int flags;
         private Dictionary<int, GlyphDefinition> glyphs = new Dictionary<int, GlyphDefinition>();
 
-        internal NodeLayout SortProject
+        internal FontProgramKind Kind
         {
-            get { return filterAvailable; }
+            get { return programKind; }
         }
 
-        internal string[] FreeMenuItem
+        internal string[] GlyphNames
         {
-            get { return reasonHandle; }
-            set { reasonHandle = value; }
+            get { return glyphNames; }
+            set { glyphNames = value; }
         }
 
-        internal EncodingRecord PrintAddin
+        internal EncodingRecord EncodingRecord
         {
-            get { return colorAvailable; }
-            set { colorAvailable = value; }
+            get { return encodingRecord; }
+            set { encodingRecord = value; }
         }
 
-        internal int DisposeForm
+        internal int UnitsPerEm
         {
-            get { return versionEnabled; }
+            get { return unitsPerEm; }
         }
 
         /// <summary>
         /// Name of the font the program was loaded for.
         /// </summary>
-        internal string FormatSelection
+        internal string FontName
         {
             get { return fontName; }
         }
@@ -79,25 +79,25 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Font descriptor flags the program stands for (4 marks a symbolic font).
         /// </summary>
-        internal int DisableServer
+        internal int Flags
         {
             get { return flags; }
             set { flags = value; }
         }
 
-        internal abstract EncodingRecord[] RebuildResource { get; }
+        internal abstract EncodingRecord[] EncodingRecords { get; }
 
         /// <summary>
         /// Glyph index of a character code through the program's own encoding.
         /// </summary>
-        internal virtual int UnregisterOptions(int code)
+        internal virtual int GlyphIndexOfCode(int code)
         {
             int glyph;
-            if (colorAvailable != null && colorAvailable.EncodingMap.Count > 0)
+            if (encodingRecord != null && encodingRecord.EncodingMap.Count > 0)
             {
                 // A (3,0) symbol cmap keeps its codes at 0xF000 and up.
-                if (colorAvailable.EncodingMap.TryGetValue((char)code, out glyph)
-                    || (code < 256 && colorAvailable.EncodingMap.TryGetValue((char)(0xF000 + code), out glyph)))
+                if (encodingRecord.EncodingMap.TryGetValue((char)code, out glyph)
+                    || (code < 256 && encodingRecord.EncodingMap.TryGetValue((char)(0xF000 + code), out glyph)))
                 {
                     return glyph;
                 }
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Glyph index of a CID.
         /// </summary>
-        internal virtual int UnregisterStub(int cid)
+        internal virtual int GlyphIndexOfCid(int cid)
         {
             return cid;
         }
@@ -119,13 +119,13 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Glyph index of a glyph name; 0 (the missing glyph) when the name is unknown.
         /// </summary>
-        internal virtual int DisconnectFile(string name)
+        internal virtual int GlyphIndexOfName(string name)
         {
-            if (reasonHandle != null)
+            if (glyphNames != null)
             {
-                for (int i = 0; i < reasonHandle.Length; i++)
+                for (int i = 0; i < glyphNames.Length; i++)
                 {
-                    if (reasonHandle[i] == name)
+                    if (glyphNames[i] == name)
                     {
                         return i;
                     }
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Called once the encoding is known; programs that need no more work keep this empty.
         /// </summary>
-        internal virtual void JoinToolbar()
+        internal virtual void OnEncodingKnown()
         {
         }
 
@@ -150,51 +150,51 @@ namespace Mivoza.Pdf.Render.NetStandard
             GlyphDefinition glyph;
             if (!glyphs.TryGetValue(glyphIndex, out glyph))
             {
-                glyph = AllocateToolbox(glyphIndex);
+                glyph = LoadGlyph(glyphIndex);
                 glyphs[glyphIndex] = glyph;
             }
 
             return glyph;
         }
 
-        protected abstract GlyphDefinition AllocateToolbox(int glyphIndex);
+        protected abstract GlyphDefinition LoadGlyph(int glyphIndex);
 
         /// <summary>
         /// Reads a font program. A Type 3 font has no program; a missing stream means a standard
         /// or substitute font, read from the standard font files. Type 1 programs, TrueType
         /// (with TrueType or CFF outlines) and bare CFF programs each get their reader.
         /// </summary>
-        internal static EmulatorFactory UncheckAction(Stream stream, string subtype, string name, int faceIndex, bool isCidFont)
+        internal static FontProgram Load(Stream stream, string subtype, string name, int faceIndex, bool isCidFont)
         {
-            EmulatorFactory loader = null;
+            FontProgram loader = null;
             if (subtype == "/Type3")
             {
-                loader = new CommandEventArgs();
+                loader = new Type3FontProgram();
             }
             else if (stream == null)
             {
-                loader = PaneQueue.ConnectPage(name);
+                loader = StandardFontProgram.ConnectPage(name);
             }
             else
             {
                 // The program's first bytes tell Type 1 from TrueType, whatever the subtype says.
                 long position = stream.Position;
-                bool isType1 = TypeBuilder.IsEncrepted(stream);
+                bool isType1 = Type1FontProgram.IsEncrepted(stream);
                 stream.Position = position;
-                bool isTrueType = !isType1 && ProcessLoader.SearchAspect(stream);
+                bool isTrueType = !isType1 && TrueTypeFontProgram.SearchAspect(stream);
                 stream.Position = position;
                 if (isType1)
                 {
-                    TypeBuilder type1 = new TypeBuilder();
+                    Type1FontProgram type1 = new Type1FontProgram();
                     type1.DisposeProcess(stream);
                     loader = type1;
                 }
                 else if (isTrueType)
                 {
                     // An OpenType font with CFF outlines hands back its CFF table.
-                    ProcessLoader trueType = new ProcessLoader();
+                    TrueTypeFontProgram trueType = new TrueTypeFontProgram();
                     byte[] cff = trueType.DisposeProcess(stream, faceIndex);
-                    loader = cff == null ? (EmulatorFactory)trueType : new StreamResolver(cff);
+                    loader = cff == null ? (FontProgram)trueType : new CffFontProgram(cff);
                 }
                 else if (stream.ReadByte() == 1)
                 {
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     stream.Position = position;
                     MemoryStream copy = new MemoryStream();
                     stream.CopyTo(copy);
-                    loader = new StreamResolver(copy.ToArray());
+                    loader = new CffFontProgram(copy.ToArray());
                 }
             }
 

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// (Debian's fonts-liberation folder when it is not set). Glyphs are found by name, as for a
     /// Type 1 font, through the Adobe Glyph List and the font's Unicode cmap.
     /// </summary>
-    internal class PaneQueue : AssemblySettings
+    internal class StandardFontProgram : SubstituteTrueTypeProgram
     {
         private const string DefaultFolder = "/usr/share/fonts/truetype/liberation";
 
@@ -24,12 +24,12 @@ namespace Mivoza.Pdf.Render.NetStandard
             "Symbol", "ZapfDingbats"
         };
 
-        private static Dictionary<string, PaneQueue> loaded = new Dictionary<string, PaneQueue>();
+        private static Dictionary<string, StandardFontProgram> loaded = new Dictionary<string, StandardFontProgram>();
 
         private EncodingRecord unicode;
 
-        private PaneQueue()
-            : base(NodeLayout.variableMap)
+        private StandardFontProgram()
+            : base(FontProgramKind.Type1)
         {
         }
 
@@ -46,21 +46,21 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Loads the file standing in for the font; every name that is no standard font gets the
         /// sans serif face of its weight and slant. Null when the file cannot be read.
         /// </summary>
-        internal static PaneQueue ConnectPage(string name)
+        internal static StandardFontProgram ConnectPage(string name)
         {
             string file = FileName(StandardName(name));
             lock (loaded)
             {
-                PaneQueue font;
+                StandardFontProgram font;
                 if (!loaded.TryGetValue(file, out font))
                 {
                     string folder = Environment.GetEnvironmentVariable("SKETCHCHIM_STANDARD_FONTS");
                     string path = Path.Combine(string.IsNullOrEmpty(folder) ? DefaultFolder : folder, file);
-                    font = new PaneQueue();
+                    font = new StandardFontProgram();
                     // The reader keeps the stream for the glyphs it reads later.
                     font.DisposeProcess(new MemoryStream(File.ReadAllBytes(path)), 0);
 
-                    foreach (EncodingRecord record in font.RebuildResource ?? new EncodingRecord[0])
+                    foreach (EncodingRecord record in font.EncodingRecords ?? new EncodingRecord[0])
                     {
                         if (record.PlatformID == 3 && record.EncodingID == 1 || record.PlatformID == 0 && font.unicode == null)
                         {
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         internal static ushort[] CloneControl(string name, string[] glyphNames)
         {
-            PaneQueue font = ConnectPage(name);
+            StandardFontProgram font = ConnectPage(name);
             List<ushort> widths = new List<ushort>();
             for (int code = 0; glyphNames != null && code < glyphNames.Length; code++)
             {
@@ -90,18 +90,18 @@ namespace Mivoza.Pdf.Render.NetStandard
                     continue;
                 }
 
-                int glyph = font.DisconnectFile(glyphNames[code]);
+                int glyph = font.GlyphIndexOfName(glyphNames[code]);
                 ushort[] advances = font.RebuildPciture.AdvanceWidth;
                 int advance = advances[Math.Min(glyph, advances.Length - 1)];
                 widths.Add((ushort)code);
                 widths.Add((ushort)code);
-                widths.Add((ushort)Math.Round(advance * 1000.0 / font.DisposeForm));
+                widths.Add((ushort)Math.Round(advance * 1000.0 / font.UnitsPerEm));
             }
 
             return widths.ToArray();
         }
 
-        internal override int DisconnectFile(string name)
+        internal override int GlyphIndexOfName(string name)
         {
             int code = PdfAdobeGlyphList.LookupGlyphCode(name);
             int glyph;

@@ -4,11 +4,11 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// A TrueType program standing in for a font of another kind; its codes are looked up the way
     /// that kind's are.
     /// </summary>
-    internal abstract class AssemblySettings : ProcessLoader
+    internal abstract class SubstituteTrueTypeProgram : TrueTypeFontProgram
     {
-        private NodeLayout kind;
+        private FontProgramKind kind;
 
-        protected AssemblySettings(NodeLayout kind)
+        protected SubstituteTrueTypeProgram(FontProgramKind kind)
         {
             this.kind = kind;
         }
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Kind of font the program stands in for.
         /// </summary>
-        internal NodeLayout DisableDisk
+        internal FontProgramKind SubstitutedKind
         {
             get { return kind; }
         }

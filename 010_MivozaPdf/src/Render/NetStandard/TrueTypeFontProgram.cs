@@ -9,8 +9,8 @@ using Mivoza.Pdf.Services;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-    #region internal class ProcessLoader   
-    internal class ProcessLoader : EmulatorFactory
+    #region internal class TrueTypeFontProgram   
+    internal class TrueTypeFontProgram : FontProgram
     {
         #region private fields
 
@@ -32,12 +32,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         #region internal constructors
 
-        #region internal ProcessLoader()
-        internal ProcessLoader()
+        #region internal TrueTypeFontProgram()
+        internal TrueTypeFontProgram()
         {
             firstWindow = new byte[1024];
             previousValues = new MemoryManager();
-            filterAvailable = NodeLayout.firstWindow;
+            programKind = FontProgramKind.TrueType;
         }
         #endregion    
 
@@ -75,8 +75,8 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
         #endregion
 
-        #region internal override EncodingRecord[] RebuildResource
-        internal override EncodingRecord[] RebuildResource
+        #region internal override EncodingRecord[] EncodingRecords
+        internal override EncodingRecord[] EncodingRecords
         {
             get
             {
@@ -133,51 +133,51 @@ namespace Mivoza.Pdf.Render.NetStandard
                 return QuotePane(firstWindow);
             }
 
-            FreeGroup = previousValues.ConnectPage.Length;
-            CloseStub = variableMap;
+            faceCount = previousValues.ConnectPage.Length;
+            faceIndex = variableMap;
 
             CheckDomain(firstWindow);
 
-            DeleteIcon = (int)managerMap.NumGlyphs;
+            glyphCount = (int)managerMap.NumGlyphs;
 
-            firstAddress = new BoundingBox(lineCount.Bounds[0], lineCount.Bounds[1], lineCount.Bounds[2], lineCount.Bounds[3]);
+            fontBBox = new BoundingBox(lineCount.Bounds[0], lineCount.Bounds[1], lineCount.Bounds[2], lineCount.Bounds[3]);
 
-            versionEnabled = lineCount.UnitsPerEm;
+            unitsPerEm = lineCount.UnitsPerEm;
 
-            activeManager = filterToken.Ascender;
-            firstLock = filterToken.Descender;
-            parentData = (short)(activeManager - firstLock + filterToken.LineGap);
+            ascent = filterToken.Ascender;
+            descent = filterToken.Descender;
+            lineSpacing = (short)(ascent - descent + filterToken.LineGap);
 
             //If hhea ascender and descender are zero and OS/2 table is present, then use OS/2 values.
 
-            if (activeManager == 0 && firstLock == 0 && currentCancel != null)
+            if (ascent == 0 && descent == 0 && currentCancel != null)
             {
                 if ((currentCancel.TypoAscender != 0 || currentCancel.TypoDescender != 0))
                 {
-                    activeManager = currentCancel.TypoAscender;
-                    firstLock = currentCancel.TypoDescender;
-                    parentData = (short)(activeManager - firstLock + currentCancel.TypoLineGap);
+                    ascent = currentCancel.TypoAscender;
+                    descent = currentCancel.TypoDescender;
+                    lineSpacing = (short)(ascent - descent + currentCancel.TypoLineGap);
                 }
                 else
                 {
-                    activeManager = (short)currentCancel.WinAscent;
-                    firstLock = (short)-currentCancel.WinDescent;
-                    parentData = (short)(activeManager - firstLock);
+                    ascent = (short)currentCancel.WinAscent;
+                    descent = (short)-currentCancel.WinDescent;
+                    lineSpacing = (short)(ascent - descent);
                 }
             }
 
-            idToken = (short)filterToken.AdvanceWidthMax;
-            containerInitialized = parentData;
+            maxAdvanceWidth = (short)filterToken.AdvanceWidthMax;
+            containerInitialized = lineSpacing;
 
             if (rootUrl != null)
             {
-                managerEnabled = (short)(rootUrl.UnderlinePosition - rootUrl.UnderlineThickness / 2);
-                lastCaption = rootUrl.UnderlineThickness;
+                underlinePosition = (short)(rootUrl.UnderlinePosition - rootUrl.UnderlineThickness / 2);
+                underlineThickness = rootUrl.UnderlineThickness;
             }
 
             captionSet = new PdfMatrix();
 
-            JoinToolbar();
+            OnEncodingKnown();
             return null;
         }
         #endregion
@@ -821,8 +821,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         #endregion
 
-        #region protected override GlyphDefinition AllocateToolbox(int firstWindow)
-        protected override GlyphDefinition AllocateToolbox(int firstWindow)
+        #region protected override GlyphDefinition LoadGlyph(int firstWindow)
+        protected override GlyphDefinition LoadGlyph(int firstWindow)
         {
             return new TrueTypeGlyphReader(this).ReadGlyph(firstWindow);
         }
