@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Annotations
         public string StampName
         {
             // The /Name value is read with its leading slash removed by Substring(1).
-            get { return AspectResolver.ConnectPage(DetachVector.CleanPath("/Name", "/").Substring(1)); }
+            get { return PdfSyntax.UnescapeName(DetachVector.CleanPath("/Name", "/").Substring(1)); }
             set
             {
                 // An empty name is rejected too, with ArgumentNullException, not only null.
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Annotations
                     }
                     else
                     {
-                        DetachVector[PdfNames.Name] = PdfNames.GetMatchingName("/" + AspectResolver.ReplaceComponent(value));
+                        DetachVector[PdfNames.Name] = PdfNames.GetMatchingName("/" + PdfSyntax.EscapeName(value));
                     }
                 }
             }

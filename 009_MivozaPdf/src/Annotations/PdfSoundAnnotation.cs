@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The stored name comes back with its leading slash, and Substring(1) drops it. A
                 // missing /Name falls back to "/", which gives an empty string before ConnectPage.
-                return AspectResolver.ConnectPage((DetachVector.CleanPath("/Name" , "/")).Substring(1));
+                return PdfSyntax.UnescapeName((DetachVector.CleanPath("/Name" , "/")).Substring(1));
             }
             set
             {
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Annotations
                     // appearance is left as it was.
                     if (!PdfTextAnnotationName.RegisterGroup(value))
                     {
-                        DetachVector[PdfNames.Name] = new PdfCosName("/" + AspectResolver.ReplaceComponent(value));
+                        DetachVector[PdfNames.Name] = new PdfCosName("/" + PdfSyntax.EscapeName(value));
                         return;
                     }
                     DetachVector[PdfNames.Name] = new PdfCosName("/" + value);

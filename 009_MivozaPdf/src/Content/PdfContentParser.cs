@@ -1116,7 +1116,7 @@ namespace Mivoza.Pdf.Content
             }
 
             // This scans for the 'E' 'I' pair that ends the inline image. It counts only when the
-            // byte after 'I' passes AspectResolver.InsertEditor and the byte before 'E' passes it
+            // byte after 'I' passes PdfSyntax.IsWhiteSpace and the byte before 'E' passes it
             // too or is '>' or '~'. This keeps an "EI" inside the binary data from ending the
             // image early. At the end of the stream the loop stops without finding a marker.
             while (b != -1)
@@ -1127,9 +1127,9 @@ namespace Mivoza.Pdf.Content
 
                     if (b == 73)
                     {
-                        if (AspectResolver.InsertEditor(reasonHandle.DeployAspect.Peek()))
+                        if (PdfSyntax.IsWhiteSpace(reasonHandle.DeployAspect.Peek()))
                         {
-                            if (AspectResolver.InsertEditor(prevB) || prevB == '>' || prevB == '~')
+                            if (PdfSyntax.IsWhiteSpace(prevB) || prevB == '>' || prevB == '~')
                             {
                                 break;
                             }

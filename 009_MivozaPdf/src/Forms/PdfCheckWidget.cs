@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Forms
 					{
 						if (key == "/Off") continue;
 
-						this.exportValue = AspectResolver.ConnectPage(key.Substring(1));
+						this.exportValue = PdfSyntax.UnescapeName(key.Substring(1));
 
 						PdfCosDictionary parent = this.DetachVector[PdfNames.Parent] as PdfCosDictionary;
 						if (parent == null) break;
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				String retVal = "";
 				if (this.optionIndex == -1)
-					retVal = "/" + AspectResolver.ReplaceComponent(this.ExportValue);
+					retVal = "/" + PdfSyntax.EscapeName(this.ExportValue);
 				else
 					retVal = "/" + this.optionIndex;
 				return retVal;
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Forms
 						PdfCheckWidget widget = this.Field.Widgets[i] as PdfCheckWidget;
 						if (widget.ExportValue == this.ExportValue)
 						{
-							widget.QuoteIcon = AspectResolver.ConnectPage(widget.HideTreeNode);
+							widget.QuoteIcon = PdfSyntax.UnescapeName(widget.HideTreeNode);
 							parentFieldBuilder[PdfNames.V] = new PdfCosName(widget.QuoteIcon);
 						}
 						else
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		private void SetStateAppearance(string appearanceKey, string stateName, PdfAnnotationAppearance stateAppearance)
 		{
-			stateName = AspectResolver.ConnectPage(stateName.Substring(1));
+			stateName = PdfSyntax.UnescapeName(stateName.Substring(1));
 			stateName = "/" + stateName;
 
 			if (stateAppearance != null)

@@ -712,7 +712,7 @@ namespace Mivoza.Pdf.Forms
                     if (fieldValue.StartsWith("/"))
                     {
                         fieldValue = fieldValue.Substring(1);
-                        fieldValue = AspectResolver.ConnectPage(fieldValue);
+                        fieldValue = PdfSyntax.UnescapeName(fieldValue);
                     }
                     xmlWriter.WriteString(fieldValue);
                     xmlWriter.WriteEndElement();
@@ -784,7 +784,7 @@ namespace Mivoza.Pdf.Forms
                     if (fieldValue.StartsWith("/"))
                     {
                         fieldValue = fieldValue.Substring(1);
-                        fieldValue = AspectResolver.ConnectPage(fieldValue);
+                        fieldValue = PdfSyntax.UnescapeName(fieldValue);
                     }
 
                     xmlWriter.WriteString(fieldValue);

@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Graphics
             string tagName = tag.Value;
             // The raw tag value is passed through the resolver before being written, so a tag read
             // from a PdfCosName is emitted in the form the stream expects rather than as stored.
-            tagName = AspectResolver.ReplaceComponent(tagName, true);
+            tagName = PdfSyntax.EscapeName(tagName, true);
 
             PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, tagName + " BMC ");
         }
@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.Graphics
             string tagName = tag.Value;
             // Same tag conversion as BeginMarkedContent, so MP and BMC tags are written
             // identically.
-            tagName = AspectResolver.ReplaceComponent(tagName, true);
+            tagName = PdfSyntax.EscapeName(tagName, true);
 
             PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, tagName + " MP ");
         }

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				// Substring(1) drops the leading slash of the stored name.
-				return NetStandard.AspectResolver.ConnectPage(m_cosArray.GetElementAsString(1).Substring(1));
+				return NetStandard.PdfSyntax.UnescapeName(m_cosArray.GetElementAsString(1).Substring(1));
 			}
 
 			set
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new System.ArgumentNullException("Colorant", "Colorant cannot be null or empty.");
 				}
 				// The name is stored with a leading slash, which the getter strips off again.
-				m_cosArray[1] = new PdfCosName("/" + NetStandard.AspectResolver.ReplaceComponent(value));
+				m_cosArray[1] = new PdfCosName("/" + NetStandard.PdfSyntax.EscapeName(value));
 			}
 		}
 

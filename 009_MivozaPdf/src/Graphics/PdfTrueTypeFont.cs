@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics {
 				}
 			}
 			if (fontDescriptor != null) {
-				string fontName = AspectResolver.ConnectPage (fontDescriptor.CleanPath ("/FontName", "/").Substring (1));
+				string fontName = PdfSyntax.UnescapeName (fontDescriptor.CleanPath ("/FontName", "/").Substring (1));
 				PdfCosArray fontBBox = fontDescriptor [PdfNames.FontBBox] as PdfCosArray;
 				if (fontBBox == null) {
 					fontBBox = new PdfCosArray (new double [4]);

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
 
             var fontDescriptor = new PdfCosDictionaryContainer();
             fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + AspectResolver.ReplaceComponent(afm.DisposeDockingPane));
+            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.DisposeDockingPane));
             fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(afm.GenerateOptions);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(afm.ChangeForm);
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(afm.EnableQueue);
@@ -115,8 +115,8 @@ namespace Mivoza.Pdf.Graphics
                 [PdfNames.Type] = PdfNames.Font,
                 [PdfNames.Subtype] = PdfNames.Type1
             };
-            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + AspectResolver.ReplaceComponent(afm.DisposeDockingPane));
-            fontDictionary[PdfNames.Name] = new PdfCosName("/" + AspectResolver.ReplaceComponent(afm.DisposeDockingPane));
+            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.DisposeDockingPane));
+            fontDictionary[PdfNames.Name] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.DisposeDockingPane));
             fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
             fontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
             fontDictionary[PdfNames.LastChar] = new PdfCosNumber(255);
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics
             var fontDescriptor = this.SearchResource[PdfNames.FontDescriptor] as PdfCosDictionary;
             if (fontDescriptor != null)
             {
-                string fontName = AspectResolver.ConnectPage(fontDescriptor.CleanPath("/FontName", "/").Substring(1));
+                string fontName = PdfSyntax.UnescapeName(fontDescriptor.CleanPath("/FontName", "/").Substring(1));
                 var fontBBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray;
                 if (fontBBox == null)
                 {

@@ -133,9 +133,9 @@ namespace Mivoza.Pdf.NetStandard
             val = reasonHandle.DeployAspect.ReadByte();
             // EI ends inline image data only when followed by a delimiter and preceded by a
             // delimiter, '>' or '~', so those bytes inside the data are skipped.
-            if (val == 'I' && AspectResolver.InsertEditor(reasonHandle.DeployAspect.Peek()))
+            if (val == 'I' && PdfSyntax.IsWhiteSpace(reasonHandle.DeployAspect.Peek()))
             {
-              if (AspectResolver.InsertEditor(prevValue) || prevValue == '>' || prevValue == '~')
+              if (PdfSyntax.IsWhiteSpace(prevValue) || prevValue == '>' || prevValue == '~')
               {
                 return;
               }

@@ -406,7 +406,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal PdfCosDictionaryContainer ChangeForm(bool embedded, bool random)
         {
-            string baseFont = "/" + AspectResolver.ReplaceComponent(fontName);
+            string baseFont = "/" + PdfSyntax.EscapeName(fontName);
             if (embedded && subset)
             {
                 Random generator = new Random();

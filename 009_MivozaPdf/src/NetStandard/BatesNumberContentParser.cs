@@ -134,9 +134,9 @@ namespace Mivoza.Pdf.NetStandard
                         currentChar = reasonHandle.DeployAspect.ReadByte();
                         if (currentChar == 'I')
                         {
-                            if (AspectResolver.InsertEditor(reasonHandle.DeployAspect.Peek()))
+                            if (PdfSyntax.IsWhiteSpace(reasonHandle.DeployAspect.Peek()))
                             {
-                                if (AspectResolver.InsertEditor(previousChar) || previousChar == '>' || previousChar == '~')
+                                if (PdfSyntax.IsWhiteSpace(previousChar) || previousChar == '>' || previousChar == '~')
                                 {
                                     break;
                                 }

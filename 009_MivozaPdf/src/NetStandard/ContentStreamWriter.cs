@@ -1168,7 +1168,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal static void BeginMarkedContent(Stream stream, string name)
         {
-            var result = AspectResolver.ReplaceComponent(name, name.StartsWith("/"));
+            var result = PdfSyntax.EscapeName(name, name.StartsWith("/"));
 
             PdfTokenWriter.WriteString(stream, result + " BMC\n");
         }
@@ -1178,7 +1178,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal static void BeginMarkedContent(Stream stream, string name, PdfCosDictionary dictionary)
         {
-            var result = AspectResolver.ReplaceComponent(name, name.StartsWith("/"));
+            var result = PdfSyntax.EscapeName(name, name.StartsWith("/"));
 
             PdfTokenWriter.WriteString(stream, result + " ");
 

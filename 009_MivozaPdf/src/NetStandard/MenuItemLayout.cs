@@ -1000,7 +1000,7 @@ namespace Mivoza.Pdf.NetStandard
 				70,
 				45
 			};
-			int num = AspectResolver.RegisterGroup(this.firstUrl, 0, navigateServer);
+			int num = PdfSyntax.IndexOf(this.firstUrl, 0, navigateServer);
 			if (num >= 0)
 			{
 				this.propStoreSet = WinAnsiEncoding.Instance.ConnectDatabase(this.firstUrl, num + 5, 3);
@@ -1031,10 +1031,10 @@ namespace Mivoza.Pdf.NetStandard
 				};
 				for (int i = bytesRead - toolbarControl.Length; i >= 0; i--)
 				{
-					if (AspectResolver.InsertPath(data, i, toolbarControl, 0, toolbarControl.Length))
+					if (PdfSyntax.BytesEqual(data, i, toolbarControl, 0, toolbarControl.Length))
 					{
 						i += 9;
-						while (i < bytesRead && AspectResolver.InsertEditor(data[i]))
+						while (i < bytesRead && PdfSyntax.IsWhiteSpace(data[i]))
 						{
 							i++;
 						}
@@ -1085,7 +1085,7 @@ namespace Mivoza.Pdf.NetStandard
 			bool result = false;
 			long currentPosition = this.firstWindow.Seek(startOffset, SeekOrigin.Begin);
 			int value = this.firstWindow.ReadByte();
-			while (AspectResolver.InsertEditor(value))
+			while (PdfSyntax.IsWhiteSpace(value))
 			{
 				value = this.firstWindow.ReadByte();
 			}
@@ -1111,7 +1111,7 @@ namespace Mivoza.Pdf.NetStandard
 				102
 			};
 			int num = this.firstWindow.ShowActivator(buffer);
-			if (AspectResolver.RegisterGroup(buffer, 0, navigateServer) == -1)
+			if (PdfSyntax.IndexOf(buffer, 0, navigateServer) == -1)
 			{
 				return false;
 			}
@@ -1635,7 +1635,7 @@ namespace Mivoza.Pdf.NetStandard
 				70,
 				45
 			};
-			int num = AspectResolver.RegisterGroup(this.firstUrl, 0, find);
+			int num = PdfSyntax.IndexOf(this.firstUrl, 0, find);
 			if (num >= 0)
 			{
 				this.firstWindow.Position = position + (long)num + 8L;
@@ -1845,7 +1845,7 @@ namespace Mivoza.Pdf.NetStandard
 						};
 						int num3 = find2.Length;
 						this.firstWindow.Read(this.firstUrl, 0, num3);
-						while (!AspectResolver.InsertPath(this.firstUrl, 0, find, 0, num3) && !AspectResolver.InsertPath(this.firstUrl, 0, find2, 0, num3))
+						while (!PdfSyntax.BytesEqual(this.firstUrl, 0, find, 0, num3) && !PdfSyntax.BytesEqual(this.firstUrl, 0, find2, 0, num3))
 						{
 							variableMap = this.firstWindow.ReadByte();
 							if (variableMap == -1)

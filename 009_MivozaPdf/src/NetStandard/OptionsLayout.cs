@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.NetStandard
 		private void LoadFontMetrics()
 		{
 			PdfCosDictionary fontDescriptorDict = ((SearchResource[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary)[PdfNames.FontDescriptor] as PdfCosDictionary;
-			string fontName = AspectResolver.ConnectPage(fontDescriptorDict.CleanPath("/FontName", "/").Substring(1));
+			string fontName = PdfSyntax.UnescapeName(fontDescriptorDict.CleanPath("/FontName", "/").Substring(1));
 			PdfCosArray fontBBox = fontDescriptorDict[PdfNames.FontBBox] as PdfCosArray;
 			if (fontBBox == null)
 			{

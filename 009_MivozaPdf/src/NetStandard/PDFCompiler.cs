@@ -120,14 +120,14 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     // Drops the leading slash of the stored name before mapping it back to a MIME
                     // type.
-                    mimeType = AspectResolver.ConnectPage(mimeType.Substring(1));
+                    mimeType = PdfSyntax.UnescapeName(mimeType.Substring(1));
                 }
                 return mimeType;
             }
             set
             {
-                // The value is passed to AspectResolver before it is written as /Subtype.
-                AspectResolver.ReplaceComponent(value);
+                // The value is passed to PdfSyntax.EscapeName before it is written as /Subtype.
+                PdfSyntax.EscapeName(value);
                 stream[Mivoza.Pdf.Core.PdfNames.Subtype] = new Mivoza.Pdf.Core.Cos.PdfCosName("/" + value);
             }
         }

@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.NetStandard
                     output.WriteByte((byte)value);
                     break;
                 }
-                else if (!AspectResolver.InsertEditor(ch))
+                else if (!PdfSyntax.IsWhiteSpace(ch))
                 {
                     break;
                 }
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     break;
                 }
-                else if (!AspectResolver.InsertEditor(ch))
+                else if (!PdfSyntax.IsWhiteSpace(ch))
                 {
                     break;
                 }

@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Skips every byte for which AspectResolver.InsertEditor holds, then steps back one byte.
+        /// Skips every byte for which PdfSyntax.IsWhiteSpace holds, then steps back one byte.
         /// The next read therefore returns the first byte that did not match. At end of stream
         /// there is nothing to un-read, so no seek is made.
         /// </summary>
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.NetStandard
             do
             {
                 cachedResult = firstWindow.ReadByte();
-            } while (AspectResolver.InsertEditor(cachedResult));
+            } while (PdfSyntax.IsWhiteSpace(cachedResult));
 
             if (cachedResult != -1)
             {

@@ -716,7 +716,7 @@ namespace Mivoza.Pdf.Portfolios
 
           // Lookups and stores both build the same "/"-prefixed key after ReplaceComponent, and
           // Keys reverses this with ConnectPage after removing the "/".
-          key = "/" + AspectResolver.ReplaceComponent(key);
+          key = "/" + PdfSyntax.EscapeName(key);
           if (definitions.ContainsKey(key))
           {
 
@@ -744,7 +744,7 @@ namespace Mivoza.Pdf.Portfolios
         if (!(key == "Type"))
         {
 
-          key = "/" + AspectResolver.ReplaceComponent(key);
+          key = "/" + PdfSyntax.EscapeName(key);
           if (value != null)
           {
 
@@ -781,7 +781,7 @@ namespace Mivoza.Pdf.Portfolios
         for (int i = 0; i < array.Length; i++)
         {
 
-          array[i] = AspectResolver.ConnectPage(array[i].Substring(1));
+          array[i] = PdfSyntax.UnescapeName(array[i].Substring(1));
         }
 
         return array;

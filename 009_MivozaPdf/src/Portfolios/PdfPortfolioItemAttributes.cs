@@ -47,9 +47,9 @@ namespace Mivoza.Pdf.Portfolios
                     throw new ArgumentNullException("attributeKey", "Attribute key cannot be null or empty.");
                 }
 
-                // Keys are passed through AspectResolver and prefixed with "/" to form the stored
+                // Keys are passed through PdfSyntax.EscapeName and prefixed with "/" to form the stored
                 // name, so callers use bare keys without a slash.
-                attributeKey = "/" + AspectResolver.ReplaceComponent(attributeKey);
+                attributeKey = "/" + PdfSyntax.EscapeName(attributeKey);
 
                 return m_PdfCosDictionary[attributeKey];
             }
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Portfolios
                     throw new ArgumentException("attributeKey", "'Type' is a reserved key, it cannot be used as an attribute key.");
                 }
 
-                attributeKey = "/" + AspectResolver.ReplaceComponent(attributeKey);
+                attributeKey = "/" + PdfSyntax.EscapeName(attributeKey);
 
                 if (value != null )
                 {
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Portfolios
 
                     // Strips the leading "/" and reverses the key encoding, so Keys returns the
                     // same form the indexer accepts.
-                    string key = AspectResolver.ConnectPage(cosKeys[i].Substring(1));
+                    string key = PdfSyntax.UnescapeName(cosKeys[i].Substring(1));
 
                     keys.Add(key);
                 }

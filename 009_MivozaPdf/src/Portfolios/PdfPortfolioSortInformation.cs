@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Portfolios
                             @field = @field.Substring(1);
                         }
 
-                        @field = AspectResolver.ConnectPage(@field);
+                        @field = PdfSyntax.UnescapeName(@field);
 
                         sortFields[i] = @field;
                     }
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Portfolios
 
                 for (int i = 0; i < value.Length; i++)
                 {
-                    string key = "/" + AspectResolver.ReplaceComponent(value[i]);
+                    string key = "/" + PdfSyntax.EscapeName(value[i]);
                     fields.Add(new PdfCosName(key));
                 }
 

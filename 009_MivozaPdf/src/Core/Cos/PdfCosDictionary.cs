@@ -592,7 +592,7 @@ namespace Mivoza.Pdf.Core.Cos
             foreach (KeyValuePair<PdfCosName, PdfCosObject> entry in items)
             {
                 //normalize key string: ensure special chars are normalized.
-                PdfTokenWriter.WriteString(saveContext.Stream, AspectResolver.ReplaceComponent(entry.Key.Value, true));
+                PdfTokenWriter.WriteString(saveContext.Stream, PdfSyntax.EscapeName(entry.Key.Value, true));
 
                 //key and value are prefixed by a blank space char (0x20)
                 saveContext.Stream.WriteByte((byte)' ');

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Core.Cos
         internal override void Save(SaveContext saveContext, long objectNumber)
         {
 			// The name is passed through ReplaceComponent before writing rather than written raw.
-			PdfTokenWriter.WriteString(saveContext.Stream, AspectResolver.ReplaceComponent(name, true));
+			PdfTokenWriter.WriteString(saveContext.Stream, PdfSyntax.EscapeName(name, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -8,21 +8,21 @@ namespace Mivoza.Pdf.NetStandard
     /// Helpers for PDF name syntax and raw bytes: escaping and unescaping names (#xx), white-space
     /// test and byte sequence search.
     /// </summary>
-    internal static class AspectResolver
+    internal static class PdfSyntax
     {
         /// <summary>
         /// Escapes the characters a name cannot hold as #xx.
         /// </summary>
-        internal static string ReplaceComponent(string name)
+        internal static string EscapeName(string name)
         {
-            return ReplaceComponent(name, false);
+            return EscapeName(name, false);
         }
 
         /// <summary>
         /// Escapes the characters a name cannot hold as #xx; with keepSlash a leading "/" is kept
         /// as the name marker.
         /// </summary>
-        internal static string ReplaceComponent(string name, bool keepSlash)
+        internal static string EscapeName(string name, bool keepSlash)
         {
             StringBuilder result = new StringBuilder();
             int start = 0;
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Turns the #xx escapes of a name back into characters.
         /// </summary>
-        internal static string ConnectPage(string name)
+        internal static string UnescapeName(string name)
         {
             if (name.IndexOf('#') < 0)
             {
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// True for the PDF white-space characters.
         /// </summary>
-        internal static bool InsertEditor(int value)
+        internal static bool IsWhiteSpace(int value)
         {
             return value == 0 || value == 9 || value == 10 || value == 12 || value == 13 || value == 32;
         }
@@ -84,11 +84,11 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Index of the first occurrence of pattern in buffer from start, or -1.
         /// </summary>
-        internal static int RegisterGroup(byte[] buffer, int start, byte[] pattern)
+        internal static int IndexOf(byte[] buffer, int start, byte[] pattern)
         {
             for (int i = start; i <= buffer.Length - pattern.Length; i++)
             {
-                if (InsertPath(buffer, i, pattern, 0, pattern.Length))
+                if (BytesEqual(buffer, i, pattern, 0, pattern.Length))
                 {
                     return i;
                 }
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// True when count bytes of first from firstOffset equal those of second from secondOffset.
         /// </summary>
-        internal static bool InsertPath(byte[] first, int firstOffset, byte[] second, int secondOffset, int count)
+        internal static bool BytesEqual(byte[] first, int firstOffset, byte[] second, int secondOffset, int count)
         {
             if (firstOffset + count > first.Length || secondOffset + count > second.Length)
             {
