@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.NetStandard
             for (int i = 0; i < name.Length; i++)
             {
                 int value;
-                if (name[i] == '#' && i + 2 < name.Length + 0 && int.TryParse(name.Substring(i + 1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
+                if (name[i] == '#' && i + 2 < name.Length && int.TryParse(name.Substring(i + 1, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
                 {
                     bytes[count++] = (byte)value;
                     i += 2;
