@@ -806,12 +806,12 @@ namespace Mivoza.Pdf {
 
 			// Objects are numbered in one pass and written in a second, so a reference to an
 			// object later in the set already has its number when written.
-			Dictionary<BitmapDesigner, bool> mem = _document.QuotePlugin.DocumentCatalog.HideEditor(contentStreamContainer);
+			Dictionary<IIndirectObject, bool> mem = _document.QuotePlugin.DocumentCatalog.HideEditor(contentStreamContainer);
 
 			//Assign object numbers to corresponding dictionaries and save the objects.
 			long nextObjectNumber = _document.WriterInternal.NextObjectNumber;
 
-			foreach (KeyValuePair<BitmapDesigner, bool> pair in mem) {
+			foreach (KeyValuePair<IIndirectObject, bool> pair in mem) {
 				nextObjectNumber = pair.Key.AssignObjectNumber(_document.WriterInternal, nextObjectNumber);
 			}
 
@@ -819,7 +819,7 @@ namespace Mivoza.Pdf {
 			// starting at 10 with three objects gives 10, 11, 12 and passes 12.
 			_document.WriterInternal.StartSecondaryRun(nextObjectNumber - 1);
 
-			foreach (KeyValuePair<BitmapDesigner, bool> pair in mem) {
+			foreach (KeyValuePair<IIndirectObject, bool> pair in mem) {
 				PdfCosDictionaryContainer dictionary = pair.Key as PdfCosDictionaryContainer;
 
 				if (dictionary != null) {
@@ -875,7 +875,7 @@ namespace Mivoza.Pdf {
 				throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
 			}
 
-			List<BitmapDesigner> mem = new List<BitmapDesigner>();
+			List<IIndirectObject> mem = new List<IIndirectObject>();
 			PdfCosDictionary store = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
 			if (store != null) {
@@ -886,7 +886,7 @@ namespace Mivoza.Pdf {
 						PdfCosStream stream = xObjects[key] as PdfCosStream;
 
 						if (stream != null) {
-							foreach (KeyValuePair<BitmapDesigner, bool> pair in _document.QuotePlugin.DocumentCatalog.HideEditor(stream)) {
+							foreach (KeyValuePair<IIndirectObject, bool> pair in _document.QuotePlugin.DocumentCatalog.HideEditor(stream)) {
 								mem.Add(pair.Key);
 							}
 						}

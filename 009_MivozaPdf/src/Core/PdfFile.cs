@@ -889,9 +889,9 @@ namespace Mivoza.Pdf.Core
 				referenceHighNumber = m_EncryptDictionary.AssignIndirectObjectNumber(documentEditor, referenceHighNumber);
 			}
 
-			Dictionary<BitmapDesigner, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
+			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
 
-			foreach (BitmapDesigner indirectObject in indirectObjects.Keys)
+			foreach (IIndirectObject indirectObject in indirectObjects.Keys)
 			{
 				referenceHighNumber = indirectObject.AssignObjectNumber(documentEditor, referenceHighNumber);
 			}
@@ -920,17 +920,17 @@ namespace Mivoza.Pdf.Core
 
 			if (useObjectStreams)
 			{
-				List<BitmapDesigner> packedObjects = new List<BitmapDesigner>();
-				List<BitmapDesigner> streamObjects = new List<BitmapDesigner>();
+				List<IIndirectObject> packedObjects = new List<IIndirectObject>();
+				List<IIndirectObject> streamObjects = new List<IIndirectObject>();
 
 				// Streams cannot be packed into object streams, so they are written as top-level
 				// objects.
-				foreach(KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
+				foreach(KeyValuePair<IIndirectObject, bool> p in indirectObjects)
 				{
 					PdfCosStream cosStream = (p.Key as PdfCosStream);
 					if (cosStream != null)
 					{
-						streamObjects.Add((BitmapDesigner)cosStream);
+						streamObjects.Add((IIndirectObject)cosStream);
 					}
 					else
 					{
@@ -957,7 +957,7 @@ namespace Mivoza.Pdf.Core
 			}
 			else
 			{
-				foreach (KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
+				foreach (KeyValuePair<IIndirectObject, bool> p in indirectObjects)
 				{
 					p.Key.Write(documentEditor, p.Key.Number);
 				}
@@ -1113,9 +1113,9 @@ namespace Mivoza.Pdf.Core
 				startReference = m_EncryptDictionary.AssignIndirectObjectNumber(documentEditor, startReference);
 			}
 
-			Dictionary<BitmapDesigner, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
+			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
 
-			foreach (BitmapDesigner indirectObject in indirectObjects.Keys)
+			foreach (IIndirectObject indirectObject in indirectObjects.Keys)
 			{
 				startReference = indirectObject.AssignObjectNumber(documentEditor, startReference);
 			}
@@ -1139,7 +1139,7 @@ namespace Mivoza.Pdf.Core
 				documentEditor.SecurityHandler = securityHandlerLocal;
 			}
 
-			foreach (KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
+			foreach (KeyValuePair<IIndirectObject, bool> p in indirectObjects)
 			{
 				p.Key.Write(documentEditor, p.Key.Number);
 			}
@@ -1191,9 +1191,9 @@ namespace Mivoza.Pdf.Core
 				reference = m_DocumentInformationDictionary.AssignIndirectObjectNumber(documentEditor, reference);
 			}
 
-			Dictionary<BitmapDesigner, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
+			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
 
-			foreach (BitmapDesigner indirectObject in indirectObjects.Keys)
+			foreach (IIndirectObject indirectObject in indirectObjects.Keys)
 			{
 				reference = indirectObject.AssignObjectNumber(documentEditor, reference);
 			}
@@ -1215,7 +1215,7 @@ namespace Mivoza.Pdf.Core
 				m_DocumentInformationDictionary.Save(documentEditor, m_DocumentInformationDictionary.ObjectNumber);
 			}
 
-			foreach (KeyValuePair<BitmapDesigner, bool> p in indirectObjects)
+			foreach (KeyValuePair<IIndirectObject, bool> p in indirectObjects)
 			{
 				p.Key.Write(documentEditor, p.Key.Number);
 			}
@@ -1442,7 +1442,7 @@ namespace Mivoza.Pdf.Core
 			return refStream;
 		}
 
-		private List<PdfCosStream> WriteObjectStreams(SaveContext documentEditor, List<BitmapDesigner> designators, ref long startReference)
+		private List<PdfCosStream> WriteObjectStreams(SaveContext documentEditor, List<IIndirectObject> designators, ref long startReference)
 		{
 			List<PdfCosStream> objectStreams = new List<PdfCosStream>();
 

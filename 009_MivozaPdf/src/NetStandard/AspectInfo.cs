@@ -27,11 +27,11 @@ namespace Mivoza.Pdf.NetStandard
         /// so deep nesting cannot overflow the call stack; the result dictionary doubles as the
         /// visited set.
         /// </summary>
-        internal Dictionary<BitmapDesigner, bool> ViewNetwork()
+        internal Dictionary<IIndirectObject, bool> ViewNetwork()
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push((PdfCosObject)this);
-            Dictionary<BitmapDesigner, bool> result = new Dictionary<BitmapDesigner, bool>();
+            Dictionary<IIndirectObject, bool> result = new Dictionary<IIndirectObject, bool>();
             while (stack.Count > 0)
             {
                 PdfCosObject pdfCosObject = stack.Pop();
@@ -129,14 +129,14 @@ namespace Mivoza.Pdf.NetStandard
         /// /Pages nodes, so the result holds only what this page uses rather than the whole page
         /// tree reached through /Parent.
         /// </summary>
-        internal Dictionary<BitmapDesigner, bool> HideEditor(PdfCosDictionary page)
+        internal Dictionary<IIndirectObject, bool> HideEditor(PdfCosDictionary page)
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push((PdfCosObject)page);
             // The page's own /Type is cleared first so that the /Page test below does not stop the
             // walk at the starting page itself; the entry is restored before returning.
             page[PdfNames.Type] = null;
-            Dictionary<BitmapDesigner, bool> result = new Dictionary<BitmapDesigner, bool>();
+            Dictionary<IIndirectObject, bool> result = new Dictionary<IIndirectObject, bool>();
             while (stack.Count > 0)
             {
                 PdfCosObject pdfCosObject = stack.Pop();

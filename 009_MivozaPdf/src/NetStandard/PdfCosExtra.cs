@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Encapsulates an indirectly referenced COS object.
     /// </summary>
-    internal class StreamInfo : PdfCosObject, BitmapDesigner
+    internal class StreamInfo : PdfCosObject, IIndirectObject
     {
         /// <summary>
         /// Wrapped object, written between the obj and endobj lines under this object's number.

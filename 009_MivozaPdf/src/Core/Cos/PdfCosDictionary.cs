@@ -597,11 +597,11 @@ namespace Mivoza.Pdf.Core.Cos
                 //key and value are prefixed by a blank space char (0x20)
                 saveContext.Stream.WriteByte((byte)' ');
 
-                // Values that implement BitmapDesigner are written as references ("n 0 R") instead
+                // Values that implement IIndirectObject are written as references ("n 0 R") instead
                 // of inline, and only their Number is used.
-                BitmapDesigner bitmapDesigner = entry.Value as BitmapDesigner;
+                IIndirectObject bitmapDesigner = entry.Value as IIndirectObject;
 
-                //Dictionaries container are indirect BitmapDesigner references prone to be modified by xref setup or multiple dictionaries encountered.
+                //Dictionaries container are indirect IIndirectObject references prone to be modified by xref setup or multiple dictionaries encountered.
                 if (bitmapDesigner != null)
                 {
                     //save the indirect reference
@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Core.Cos
     /// <summary>
     /// Represents a map of <see cref="PdfCosName"/> and <see cref="PdfCosObject"/> objects.
     /// </summary>
-    public class PdfCosDictionaryContainer : PdfCosDictionary, BitmapDesigner
+    public class PdfCosDictionaryContainer : PdfCosDictionary, IIndirectObject
     {
         #region Protected Fields
         /// <summary>
@@ -739,11 +739,11 @@ namespace Mivoza.Pdf.Core.Cos
         #region Implementation
 
         /// <summary>
-        /// Assigns a unique objectnumber for this <see cref="BitmapDesigner"/> object..
+        /// Assigns a unique objectnumber for this <see cref="IIndirectObject"/> object..
         /// </summary>
         /// <param name="saveContext"></param>
         /// <param name="objectNumber">Current assigned objectnumber, see notes below.</param>
-        /// <returns>Returns new objectnumber, container objectnumber is incremented on PdfCosDictionaryContainer only. Other BitmapDesigner objects wont change objectNumber</returns>
+        /// <returns>Returns new objectnumber, container objectnumber is incremented on PdfCosDictionaryContainer only. Other IIndirectObject objects wont change objectNumber</returns>
         internal virtual long ChangeForm(SaveContext saveContext, long objectNumber)
         {
             // A number is assigned once per ContextId value, so the same container reached
@@ -785,14 +785,14 @@ namespace Mivoza.Pdf.Core.Cos
 
         #endregion Implementation
 
-        #region BitmapDesigner members
+        #region IIndirectObject members
 
         /// <summary>
-        /// Assigns a unique objectnumber for this <see cref="BitmapDesigner"/> object.
+        /// Assigns a unique objectnumber for this <see cref="IIndirectObject"/> object.
         /// </summary>
         /// <param name="saveContext"></param>
         /// <param name="objectNumber">Current assigned objectnumber, see notes below.</param>
-        /// <returns>Returns new objectnumber, container objectnumber is incremented on PdfCosDictionaryContainer only. Other BitmapDesigner objects wont change objectNumber</returns>
+        /// <returns>Returns new objectnumber, container objectnumber is incremented on PdfCosDictionaryContainer only. Other IIndirectObject objects wont change objectNumber</returns>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
@@ -834,7 +834,7 @@ namespace Mivoza.Pdf.Core.Cos
             this.Save(saveContext as SaveContext, objectNumber);
         }
 
-        #endregion BitmapDesigner members
+        #endregion IIndirectObject members
     }
 
     #endregion DictionaryContainer

@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.NetStandard
     /// An object written as an indirect object ("n 0 obj ... endobj") and referenced as "n 0 R":
     /// it takes a number before the save and writes itself under it.
     /// </summary>
-    internal interface BitmapDesigner
+    internal interface IIndirectObject
     {
         /// <summary>
         /// The object number given for the current save.
