@@ -61,19 +61,17 @@ namespace CloudLibrary.Windows
                     return ConnectResult.Failed;
                 }
 
-                var scopename = SCPath;
-
                 // Blocks on the browser authorization. The broker's FileDataStore under SCPath
                 // keeps its own copy of the token alongside token.json.
                 var credential = GoogleWebAuthorizationBroker.AuthorizeAsync(Owner.GetClientSecret(GetCloudType()),
                         Scopes,
                         this.user,
                         CancellationToken.None,
-                        new FileDataStore(scopename, true)).Result;
+                        new FileDataStore(SCPath, true)).Result;
                 // The token is also written as plain JSON so the refresh path can rebuild a
                 // credential without the broker.
-                string serializationTestForRefreshToken = JsonConvert.SerializeObject(credential.Token);
-                System.IO.File.WriteAllText(Path.Combine(SCPath, "token.json"), serializationTestForRefreshToken);
+                string tokenSerialized = JsonConvert.SerializeObject(credential.Token);
+                System.IO.File.WriteAllText(Path.Combine(SCPath, "token.json"), tokenSerialized);
 
                 ds = new DriveService(new Google.Apis.Services.BaseClientService.Initializer
                 {
