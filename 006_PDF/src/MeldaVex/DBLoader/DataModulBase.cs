@@ -24,7 +24,7 @@ namespace MeldaVex.DBLoader
 				ReloadTables();
 			if (e.ChangeId == 3002)
 				SystemTableChanged(e.Parameter as short?);
-            if (e.ChangeId == 313)
+            if (e.ChangeId == UnitTypeDefs.SRV_RESET)
                 ReloadTables();
 		}
 		protected virtual void SystemTableChanged(short? tableId)

@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using PDF.Parser.Interfaces;
 using LorleVel;
+using ElreFen;
 using MeldaVex.DBLoader;
 
 namespace PDF.Engine
@@ -107,7 +108,7 @@ namespace PDF.Engine
         {
             ParserFileInfo parserFile = this.Parser.Fill(fi, target, masterRec, (IProgressHandler)progressHandler);
             // The controller is notified only after Fill has returned.
-            Controller.InvokeNotifyChange(10005, 0);
+            Controller.InvokeNotifyChange(UnitGlobals.DE_PDFLOADED, 0);
             return parserFile;
         }
 
