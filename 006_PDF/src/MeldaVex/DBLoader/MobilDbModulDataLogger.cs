@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using LorleVel;
+using ElreFen;
 using QuaneNo.Base;
 using MeldaVex.DBConnection;
 
@@ -151,14 +152,14 @@ namespace MeldaVex.DBLoader
                 if (rc.Tabid > 1000)
                     rc.Tabid -= 1000;
                 // For any other update state Msg stays null, and that null is still sent with
-                // status message 101.
+                // status message STATUSID_OBJEKT.
                 if (record.UpdateState == RecordBase.UpdateStates.Inserted)
                     rc.Msg = "Neuanlage " + record.Table?.Tablename + ": " + record.GetChangeInfo();
                 else if (record.UpdateState == RecordBase.UpdateStates.Deleted)
                     rc.Msg = "Gelöscht " + record.Table?.Tablename + ": " + record.GetChangeInfo();
                 else if (record.UpdateState == RecordBase.UpdateStates.Updated)
                     rc.Msg = "Änderung " + record.Table?.Tablename + ": " + record.GetChangeInfo();
-                InvokeStatusMessage(101, rc.Msg);
+                InvokeStatusMessage(UnitGlobals.STATUSID_OBJEKT, rc.Msg);
                 return rc;
             }
             catch (Exception e)
