@@ -128,13 +128,13 @@ namespace QuaneNo.Records {
           wgsnr = Convert.IsDBNull(reader.GetValue(index)) ? "" : reader.GetString(index);
           return true;
         case "LFDNR":
-          lfdnr = (short?) (Convert.IsDBNull(reader.GetValue(index)) ? (short?) null : reader.GetInt16(index));
+          lfdnr = Convert.IsDBNull(reader.GetValue(index)) ? (short?) null : reader.GetInt16(index);
           return true;
         case "OBJEKTTYP":
           objekttyp = Convert.IsDBNull(reader.GetValue(index)) ? "" : reader.GetString(index);
           return true;
         case "PERSON":
-          person = (int?) (Convert.IsDBNull(reader.GetValue(index)) ? (int?) null : reader.GetInt32(index));
+          person = Convert.IsDBNull(reader.GetValue(index)) ? (int?) null : reader.GetInt32(index);
           return true;
         case "KEHRKARTE":
           // Stored as text: only exactly "J" means true; NULL or any other value means false.

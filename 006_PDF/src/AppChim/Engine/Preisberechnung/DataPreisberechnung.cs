@@ -636,7 +636,7 @@ namespace AppChim.Engine.Preisberechnung {
 						} else {
 						    // Gm becomes the number of started steps of ten: 5 gives 1, 10 gives
 						    // 2, 25 gives 3.
-						    monatspreise.Gm = (float)((int)monatspreise.Gm / 10 + 1);
+						    monatspreise.Gm = (int)monatspreise.Gm / 10 + 1;
 						}
 						break;
 					case 21: //Salzburg
@@ -1125,7 +1125,7 @@ namespace AppChim.Engine.Preisberechnung {
 		}
 
 		string GetValidObjGebChars(short? tariftyp, bool hasVerbundtarif) {
-			if ((int?)tariftyp == 26 && !hasVerbundtarif) {
+			if (tariftyp == 26 && !hasVerbundtarif) {
 				// Vorarlberg without a Verbund tariff does not count 'O'. 'V' counts when refusals
 				// are billed in either way.
 				return !optionen.VerweigerungVerrechnen && !optionen.VerweigerungObjektgebuehr ? "TS2" : "TS2V";

@@ -113,7 +113,7 @@ namespace PDF.Engine.FunctionHandler
                 return false;
 
             // The property is listed once in ChangedRecords, even when SetValueIC returns false.
-            var ret = ((IRec)rec).SetValueIC(val, prop);
+            var ret = rec.SetValueIC(val, prop);
             if  (!rec.ChangedRecords.Contains(prop))
                 rec.ChangedRecords.Add(prop);
             return ret;

@@ -508,7 +508,7 @@ namespace PDF.Parser.FunctionHandler
 			try
 			{
 				var image = Data.GetObject(1, parameter) as MemoryStream;
-				return ((IImageHelper)new ImageHelper()).BmptoPng(image);
+				return new ImageHelper().BmptoPng(image);
 			}
 			catch (Exception ex)
 			{

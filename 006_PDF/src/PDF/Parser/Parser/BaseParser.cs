@@ -420,16 +420,15 @@ namespace PDF.Parser.Parser
         /// <returns> The Templatefield with given name</returns>
         public TemplateField GetTemplateField(string fieldname)
         {
-            // Requires the document to implement IConfigFilesHolder, and always searches config 0.
-            return ((IConfigFilesHolder)Doc).GetTemplateField(fieldname, 0);
+            // Always searches config 0.
+            return Doc.GetTemplateField(fieldname, 0);
         }
 
         private void LoadDataModul(string dataModulName)
         {
             // A module that is not an IParserData leaves Data null, and PrepareDataModul turns
             // that into an error.
-            var baseobj = dataProv.CreateDataModul(dataModulName) as IParserData;
-            data = baseobj as IParserData;
+            data = dataProv.CreateDataModul(dataModulName) as IParserData;
             dataProv.UsedDataModul = Data;
         }
         
@@ -881,7 +880,7 @@ namespace PDF.Parser.Parser
                         else if ("GLOBAL".Equals(prop.FromTable)) prop.Value = GetGlobalParam(prop.NameInOtherTable);
                         else if (!string.IsNullOrEmpty(prop.FromTable))
                         {
-                            var valueTable = ((IScriptData)Data).GetTable(prop.FromTable) as IList;
+                            var valueTable = Data.GetTable(prop.FromTable);
                             if (valueTable != null && valueTable.Count > 0)
                             {
                                 var value = (valueTable[0] as IRecBase)?.GetValueIC(prop.NameInOtherTable.ToUpper());

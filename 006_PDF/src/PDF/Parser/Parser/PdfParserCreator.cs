@@ -18,7 +18,7 @@ namespace PDF.Parser.Parser
 
             foreach (var page in this.Pdf.Document.PdfPages)
             {
-                foreach (var con in ((PdfTab)page).GetAllControls())
+                foreach (var con in page.GetAllControls())
                 {
                     // Names match ignoring case and surrounding spaces; the first matching radio
                     // or tick-box control wins.
@@ -31,20 +31,20 @@ namespace PDF.Parser.Parser
                             foreach (var item in ((Mivoza.Pdf.Forms.PdfField)con.Control).Widgets)
                             {
                                 var wiget = (Mivoza.Pdf.Forms.PdfRadioButtonWidget)item;
-                                string value = ((Mivoza.Pdf.Forms.PdfCheckWidget)wiget).ExportValue;
+                                string value = wiget.ExportValue;
 
                                 // Keys keep the raw export value; only the display text changes,
                                 // so "j" also shows as "Ja".
-                                if ((((Mivoza.Pdf.Forms.PdfCheckWidget)wiget).ExportValue.ToUpper().Trim() == "J"))
+                                if ((wiget.ExportValue.ToUpper().Trim() == "J"))
                                 {
                                     value = "Ja";
                                 }
-                                else if ((((Mivoza.Pdf.Forms.PdfCheckWidget)wiget).ExportValue.ToUpper().Trim() == "N"))
+                                else if ((wiget.ExportValue.ToUpper().Trim() == "N"))
                                 {
                                     value = "Nein";
                                 }
 
-                                ret.Add(((Mivoza.Pdf.Forms.PdfCheckWidget)wiget).ExportValue, value);
+                                ret.Add(wiget.ExportValue, value);
                             }
 
                             return ret;
@@ -56,11 +56,11 @@ namespace PDF.Parser.Parser
                             foreach (var item in ((Mivoza.Pdf.Forms.PdfField)con.Control).Widgets)
                             {
                                 var wiget = (Mivoza.Pdf.Forms.PdfCheckBoxWidget)item;
-                                string value = ((Mivoza.Pdf.Forms.PdfCheckWidget)wiget).ExportValue;
+                                string value = wiget.ExportValue;
 
                                 
 
-                                ret.Add(((Mivoza.Pdf.Forms.PdfCheckWidget)wiget).ExportValue, value);
+                                ret.Add(wiget.ExportValue, value);
                             }
 
                             return ret;

@@ -29,13 +29,13 @@ namespace QuaneNo.Records.Rechnung.EntityEnhanced {
     /// A null Summe reaches Convert.ToDecimal(object) as null and yields 0. Math.Round on decimal
     /// rounds half to even.
     /// </summary>
-    public decimal Netto => Math.Round(Convert.ToDecimal((double?) Summe), 2);
+    public decimal Netto => Math.Round(Convert.ToDecimal(Summe), 2);
 
     /// <summary>
     /// A null Ust_proz counts as 0 percent, so Brutto equals Netto. For example, Summe 100
     /// with Ust_proz 20 gives 120.00.
     /// </summary>
-    public decimal Brutto => Math.Round(Convert.ToDecimal((double?) Summe * (1 + (Ust_proz ?? 0f) / 100d)), 2);
+    public decimal Brutto => Math.Round(Convert.ToDecimal(Summe * (1 + (Ust_proz ?? 0f) / 100d)), 2);
 
     /// <summary>
     /// Derived from the two rounded values, so Netto + Ust always equals Brutto exactly.
@@ -45,7 +45,7 @@ namespace QuaneNo.Records.Rechnung.EntityEnhanced {
     /// An Anzahl of 0 means Stk alone counts, e.g. Anzahl 2 with Stk 3 gives 6, while Anzahl 0 with
     /// Stk 3 gives 3.
     /// </summary>
-    public decimal Stueck => Convert.ToDecimal((float?) (Anzahl != 0f ? Anzahl * Stk : Stk));
+    public decimal Stueck => Convert.ToDecimal(Anzahl != 0f ? Anzahl * Stk : Stk);
 
     /// <summary>
     /// A Stueck of 0 falls back to Netto instead of dividing by zero. For example, Netto 12.00 over
@@ -88,13 +88,13 @@ namespace QuaneNo.Records.Rechnung.EntityEnhanced {
           stgrundlage = Convert.IsDBNull(reader.GetValue(index)) ? null : reader.GetString(index);
           return true;
         case "UST_PROZ":
-          ust_proz = (float?) (Convert.IsDBNull(reader.GetValue(index)) ? (float?) null : reader.GetFloat(index));
+          ust_proz = Convert.IsDBNull(reader.GetValue(index)) ? (float?) null : reader.GetFloat(index);
           return true;
         case "ZUSATZPROZ":
-          zusatz_proz = (float?) (Convert.IsDBNull(reader.GetValue(index)) ? (float?) null : reader.GetFloat(index));
+          zusatz_proz = Convert.IsDBNull(reader.GetValue(index)) ? (float?) null : reader.GetFloat(index);
           return true;
         case "VERRECHNUNGSART":
-          verrechnungsart = (short?) (Convert.IsDBNull(reader.GetValue(index)) ? (short?) null : reader.GetInt16(index));
+          verrechnungsart = Convert.IsDBNull(reader.GetValue(index)) ? (short?) null : reader.GetInt16(index);
           return true;
         default:
           return base.LoadProperty(reader, propName, index);
