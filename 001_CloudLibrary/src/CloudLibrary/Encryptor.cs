@@ -118,7 +118,7 @@ namespace CloudLibrary
 
         private string GetDefaultSalt()
         {
-            return _password.Length.ToString((System.IFormatProvider)CultureInfo.InvariantCulture);
+            return _password.Length.ToString(CultureInfo.InvariantCulture);
         }
     }
 }
