@@ -19,7 +19,7 @@ namespace DropboxLibrary
         {
             // The stored sign-in token comes from settings read on the main thread, and is then
             // passed to the client as its access token.
-            string stage1Code = await (await Owner!.GetCloudContext()).SetSettingsOnMainThread();
+            string stage1Code = await (await Owner.GetCloudContext()).SetSettingsOnMainThread();
 
             // Each call builds a fresh config, with separate HTTP clients for normal and long-poll
             // requests, retrying failed requests up to two times.
@@ -39,8 +39,7 @@ namespace DropboxLibrary
                     }),
                 };
 
-            // Owner must also be an ICloudProgressManager, or this cast throws.
-            ClientSecrets clientSecrets = ((ICloudProgressManager)Owner!).GetClientSecret(CloudType.Dropbox);
+            ClientSecrets clientSecrets = Owner.GetClientSecret(CloudType.Dropbox);
             return new DropboxClient(
                 stage1Code,
                 clientSecrets.ClientId,
