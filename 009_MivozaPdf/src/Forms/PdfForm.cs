@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Forms
             // The FDF body is a single indirect object numbered 1, which the trailer names as
             // /Root. A save context of 0 would match the container's unset context and write
             // nothing, and the object needs its offset slot.
-            SaveContext writer = new SaveContext(1, stream, new ImageStack(), false);
+            SaveContext writer = new SaveContext(1, stream, new PassThroughSecurityHandler(), false);
             writer.ResizeOffsets(1);
 
             PdfTokenWriter.WriteString(stream, "%FDF-1.2\n");

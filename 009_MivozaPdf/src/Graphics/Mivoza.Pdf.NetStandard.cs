@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics
             // The writer is built fresh on the same stream so the tag and property list are
             // serialized in COS syntax directly ahead of the operator; with a leading space before
             // BDC the operands stay separated from the keyword.
-            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new ImageStack(), false);
+            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new PassThroughSecurityHandler(), false);
 
             // Order matters: content-stream operators take their operands first, so the tag must
             // precede the property list, and both must precede BDC.
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Graphics
 
             // Same serialization pattern as the BDC case: tag, then property list, then the DP
             // keyword, each separated by whitespace.
-            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new ImageStack(), false);
+            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new PassThroughSecurityHandler(), false);
 
             tag.Save(writer, 0);
             properties.Save(writer, 0);
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new System.ArgumentNullException("text");
             }
 
-            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new ImageStack(), false);
+            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new PassThroughSecurityHandler(), false);
 
             text.Save(writer, 0);
 
@@ -555,7 +555,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new System.ArgumentNullException("textArray");
             }
 
-            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new ImageStack(), false);
+            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new PassThroughSecurityHandler(), false);
 
             textArray.Save(writer, 0);
 

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
             variableMap = new ToolboxCollection(firstWindow);
             // A default handler is set up so strings and streams can be processed before the
             // document's real security handler is assigned through ConnectPage.
-            idInitialized = (PdfSecurityHandler)new ImageStack();
+            idInitialized = (PdfSecurityHandler)new PassThroughSecurityHandler();
         }
 
         internal PdfStream DeployAspect =>

@@ -1182,7 +1182,7 @@ namespace Mivoza.Pdf.NetStandard
 
             PdfTokenWriter.WriteString(stream, result + " ");
 
-            SaveContext serializer = new SaveContext(0, stream, new ImageStack(), false);
+            SaveContext serializer = new SaveContext(0, stream, new PassThroughSecurityHandler(), false);
 
             dictionary.Save(serializer, 0L);
 

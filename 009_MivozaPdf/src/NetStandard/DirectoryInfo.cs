@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					PdfTokenWriter.WriteString(outputStream, "\nT*\n");
 				}
-				SaveContext seqSaveCont = new SaveContext(0, outputStream, new ImageStack(), false);
+				SaveContext seqSaveCont = new SaveContext(0, outputStream, new PassThroughSecurityHandler(), false);
 				newPDFStringAray.Save(seqSaveCont, 0);
 				PdfTokenWriter.WriteString(outputStream, "TJ\n");
 			}
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 			}
 
-			SaveContext seqSaveCont = new SaveContext(0, outputStream, new ImageStack(), false);
+			SaveContext seqSaveCont = new SaveContext(0, outputStream, new PassThroughSecurityHandler(), false);
 
 			originalTextArray.Save(seqSaveCont, 0);
 			PdfTokenWriter.WriteString(outputStream, "TJ\n");

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal void UpdateBuilder(string password)
 		{
-			this.idInitialized = new ImageStack();
+			this.idInitialized = new PassThroughSecurityHandler();
 			PdfCosReference encryptReference = this.nameCollection[0]["/Encrypt"] as PdfCosReference;
 			if (encryptReference != null)
 			{
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal bool ResolveDisk(string password, int checkMode)
 		{
 			bool result = true;
-			this.idInitialized = new ImageStack();
+			this.idInitialized = new PassThroughSecurityHandler();
 			PdfCosReference encryptReference = this.nameCollection[0]["/Encrypt"] as PdfCosReference;
 			if (encryptReference != null)
 			{

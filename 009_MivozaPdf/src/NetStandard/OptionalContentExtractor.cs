@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.NetStandard
             _contentBuffer = new PdfBlockStream();
             // Every operand and inline image dictionary is saved through this writer, so it has to
             // target the same buffer the operators go to.
-            _objectWriter = new SaveContext(0, _contentBuffer, new ImageStack(), false);
+            _objectWriter = new SaveContext(0, _contentBuffer, new PassThroughSecurityHandler(), false);
             _ocgContentLevel = 0;
             _textBlock = false;
             _xObjects = new PdfCosDictionary();

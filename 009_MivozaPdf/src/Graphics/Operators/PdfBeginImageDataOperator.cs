@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             if (m_imageDictionary != null)
             {
                 PdfTokenWriter.WriteString(a_stream, "BI\n");
-                SaveContext saveSettings = new SaveContext(0, a_stream, new ImageStack(), false);
+                SaveContext saveSettings = new SaveContext(0, a_stream, new PassThroughSecurityHandler(), false);
 
                 foreach (var item in m_imageDictionary.QuoteIcon)
                 {

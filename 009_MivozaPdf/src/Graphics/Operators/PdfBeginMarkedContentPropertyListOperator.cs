@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             {
                 // The properties object is written directly into the content stream with a fresh
                 // layout and image stack.
-                propertyList.Save(new SaveContext(0, stream, new ImageStack(), false), 0L);
+                propertyList.Save(new SaveContext(0, stream, new PassThroughSecurityHandler(), false), 0L);
                 stream.WriteByte((byte)32);
             }
             base.ViewNetwork(stream);

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
             if (propertyList != (PdfCosObject)null)
             {
-                propertyList.Save(new SaveContext(0, stream, new ImageStack(), false), 0L);
+                propertyList.Save(new SaveContext(0, stream, new PassThroughSecurityHandler(), false), 0L);
                 stream.WriteByte((byte)32);
             }
             base.ViewNetwork(stream);

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
     /// Pass-through handler for objects written outside a file save (inline dictionaries in
     /// content streams, copies): nothing is encrypted.
     /// </summary>
-    internal class ImageStack : PdfNullSecurityHandler
+    internal class PassThroughSecurityHandler : PdfNullSecurityHandler
     {
     }
 }
