@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 long position = stream.Position;
                 bool isType1 = Type1FontProgram.IsEncrepted(stream);
                 stream.Position = position;
-                bool isTrueType = !isType1 && TrueTypeFontProgram.SearchAspect(stream);
+                bool isTrueType = !isType1 && TrueTypeFontProgram.IsTrueType(stream);
                 stream.Position = position;
                 if (isType1)
                 {
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 {
                     // An OpenType font with CFF outlines hands back its CFF table.
                     TrueTypeFontProgram trueType = new TrueTypeFontProgram();
-                    byte[] cff = trueType.DisposeProcess(stream, faceIndex);
+                    byte[] cff = trueType.Read(stream, faceIndex);
                     loader = cff == null ? (FontProgram)trueType : new CffFontProgram(cff);
                 }
                 else if (stream.ReadByte() == 1)

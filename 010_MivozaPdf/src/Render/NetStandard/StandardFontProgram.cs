@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     string path = Path.Combine(string.IsNullOrEmpty(folder) ? DefaultFolder : folder, file);
                     font = new StandardFontProgram();
                     // The reader keeps the stream for the glyphs it reads later.
-                    font.DisposeProcess(new MemoryStream(File.ReadAllBytes(path)), 0);
+                    font.Read(new MemoryStream(File.ReadAllBytes(path)), 0);
 
                     foreach (EncodingRecord record in font.EncodingRecords ?? new EncodingRecord[0])
                     {
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
 
                 int glyph = font.GlyphIndexOfName(glyphNames[code]);
-                ushort[] advances = font.RebuildPciture.AdvanceWidth;
+                ushort[] advances = font.Hmtx.AdvanceWidth;
                 int advance = advances[Math.Min(glyph, advances.Length - 1)];
                 widths.Add((ushort)code);
                 widths.Add((ushort)code);

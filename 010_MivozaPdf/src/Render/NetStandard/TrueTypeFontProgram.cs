@@ -14,19 +14,19 @@ namespace Mivoza.Pdf.Render.NetStandard
     {
         #region private fields
 
-        private byte[] firstWindow;
-        private MemoryManager previousValues;
-        private OffsetTable namesList;
-        private HeadTable lineCount;
-        private MaxpTable managerMap;
-        private CmapTable reason;
-        private PostTable rootUrl;
-        private HheaTable filterToken;
-        private HmtxTable activeCaption;
-        private OS2Table currentCancel;
-        private System.Collections.Generic.Dictionary<PdfTrueTypeTags, DirectoryEntry> nextPropStore;
-        private int[] messagePosition;
-        private MemoryStream categoryCache;
+        private byte[] buffer;
+        private CollectionHeader collectionHeader;
+        private OffsetTable offsetTable;
+        private HeadTable head;
+        private MaxpTable maxp;
+        private CmapTable cmap;
+        private PostTable post;
+        private HheaTable hhea;
+        private HmtxTable hmtx;
+        private OS2Table os2;
+        private System.Collections.Generic.Dictionary<PdfTrueTypeTags, DirectoryEntry> tableDirectory;
+        private int[] glyphOffsets;
+        private MemoryStream glyfStream;
 
         #endregion
 
@@ -35,8 +35,8 @@ namespace Mivoza.Pdf.Render.NetStandard
         #region internal TrueTypeFontProgram()
         internal TrueTypeFontProgram()
         {
-            firstWindow = new byte[1024];
-            previousValues = new MemoryManager();
+            buffer = new byte[1024];
+            collectionHeader = new CollectionHeader();
             programKind = FontProgramKind.TrueType;
         }
         #endregion    
@@ -45,32 +45,32 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         #region internal properties
 
-        #region internal HmtxTable RebuildPciture
-        internal HmtxTable RebuildPciture
+        #region internal HmtxTable Hmtx
+        internal HmtxTable Hmtx
         {
             get
             {
-                return activeCaption;
+                return hmtx;
             }
         }
         #endregion
 
-        #region internal int[] RegisterServer
-        internal int[] RegisterServer
+        #region internal int[] GlyphOffsets
+        internal int[] GlyphOffsets
         {
             get
             {
-                return messagePosition;
+                return glyphOffsets;
             }
         }
         #endregion
 
-        #region internal MemoryStream IncreaseAspect
-        internal MemoryStream IncreaseAspect
+        #region internal MemoryStream GlyfStream
+        internal MemoryStream GlyfStream
         {
             get
             {
-                return categoryCache;
+                return glyfStream;
             }
         }
         #endregion
@@ -80,12 +80,12 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             get
             {
-                if (reason == null)
+                if (cmap == null)
                 {
                     return null;
                 }
 
-                return reason.EncodingRecords;
+                return cmap.EncodingRecords;
             }
         }
 
@@ -95,10 +95,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         #region internal methods
 
-        #region internal static bool SearchAspect(Stream firstWindow)
-        internal static bool SearchAspect(Stream firstWindow)
+        #region internal static bool IsTrueType(Stream stream)
+        internal static bool IsTrueType(Stream stream)
         {
-            long offsetTable = PdfNumberReader.ReadUInt(firstWindow, new byte[8]);
+            long offsetTable = PdfNumberReader.ReadUInt(stream, new byte[8]);
             if (offsetTable == 65536 || offsetTable == 1953784678 || offsetTable == 1330926671 || offsetTable == 1953658213 || offsetTable == 1954115633 || offsetTable == 131072)
             {
                 return true;
@@ -108,71 +108,71 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
         #endregion
 
-        #region internal byte[] DisposeProcess(Stream firstWindow, int variableMap)
-        internal byte[] DisposeProcess(Stream firstWindow, int variableMap)
+        #region internal byte[] Read(Stream stream, int face)
+        internal byte[] Read(Stream stream, int face)
         {
-            ResolveContext(firstWindow);
+            ReadCollectionHeader(stream);
 
-            if (variableMap < 0)
+            if (face < 0)
             {
-                variableMap = 0;
+                face = 0;
             }
 
-            if (variableMap >= previousValues.ConnectPage.Length)
+            if (face >= collectionHeader.FaceOffsets.Length)
             {
                 throw new ArgumentOutOfRangeException("faceIndex");
             }
 
-            firstWindow.Seek(previousValues.ConnectPage[variableMap], SeekOrigin.Begin);
-            SaveToolbox(firstWindow);
-            BuildDrive(firstWindow);
+            stream.Seek(collectionHeader.FaceOffsets[face], SeekOrigin.Begin);
+            ReadOffsetTable(stream);
+            ReadTableDirectory(stream);
 
             // Check if file is OpenType file with CFF data.
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Cff))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Cff))
             {
-                return QuotePane(firstWindow);
+                return ReadCff(stream);
             }
 
-            faceCount = previousValues.ConnectPage.Length;
-            faceIndex = variableMap;
+            faceCount = collectionHeader.FaceOffsets.Length;
+            faceIndex = face;
 
-            CheckDomain(firstWindow);
+            ReadTables(stream);
 
-            glyphCount = (int)managerMap.NumGlyphs;
+            glyphCount = (int)maxp.NumGlyphs;
 
-            fontBBox = new BoundingBox(lineCount.Bounds[0], lineCount.Bounds[1], lineCount.Bounds[2], lineCount.Bounds[3]);
+            fontBBox = new BoundingBox(head.Bounds[0], head.Bounds[1], head.Bounds[2], head.Bounds[3]);
 
-            unitsPerEm = lineCount.UnitsPerEm;
+            unitsPerEm = head.UnitsPerEm;
 
-            ascent = filterToken.Ascender;
-            descent = filterToken.Descender;
-            lineSpacing = (short)(ascent - descent + filterToken.LineGap);
+            ascent = hhea.Ascender;
+            descent = hhea.Descender;
+            lineSpacing = (short)(ascent - descent + hhea.LineGap);
 
             //If hhea ascender and descender are zero and OS/2 table is present, then use OS/2 values.
 
-            if (ascent == 0 && descent == 0 && currentCancel != null)
+            if (ascent == 0 && descent == 0 && os2 != null)
             {
-                if ((currentCancel.TypoAscender != 0 || currentCancel.TypoDescender != 0))
+                if ((os2.TypoAscender != 0 || os2.TypoDescender != 0))
                 {
-                    ascent = currentCancel.TypoAscender;
-                    descent = currentCancel.TypoDescender;
-                    lineSpacing = (short)(ascent - descent + currentCancel.TypoLineGap);
+                    ascent = os2.TypoAscender;
+                    descent = os2.TypoDescender;
+                    lineSpacing = (short)(ascent - descent + os2.TypoLineGap);
                 }
                 else
                 {
-                    ascent = (short)currentCancel.WinAscent;
-                    descent = (short)-currentCancel.WinDescent;
+                    ascent = (short)os2.WinAscent;
+                    descent = (short)-os2.WinDescent;
                     lineSpacing = (short)(ascent - descent);
                 }
             }
 
-            maxAdvanceWidth = (short)filterToken.AdvanceWidthMax;
+            maxAdvanceWidth = (short)hhea.AdvanceWidthMax;
             containerInitialized = lineSpacing;
 
-            if (rootUrl != null)
+            if (post != null)
             {
-                underlinePosition = (short)(rootUrl.UnderlinePosition - rootUrl.UnderlineThickness / 2);
-                underlineThickness = rootUrl.UnderlineThickness;
+                underlinePosition = (short)(post.UnderlinePosition - post.UnderlineThickness / 2);
+                underlineThickness = post.UnderlineThickness;
             }
 
             captionSet = new PdfMatrix();
@@ -186,119 +186,119 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         #region private methods
 
-        #region private void ResolveContext(Stream firstWindow)
-        private void ResolveContext(Stream firstWindow)
+        #region private void ReadCollectionHeader(Stream stream)
+        private void ReadCollectionHeader(Stream stream)
         {
-            previousValues.DeployAspect = 1953784678; // 'ttcf'
+            collectionHeader.Tag = 1953784678; // 'ttcf'
 
-            long originalOffset = firstWindow.Position;
+            long originalOffset = stream.Position;
 
-            if (PdfNumberReader.ReadUInt(firstWindow, this.firstWindow) != 1953784678) // 'ttcf'
+            if (PdfNumberReader.ReadUInt(stream, this.buffer) != 1953784678) // 'ttcf'
             {
-                previousValues.ReplaceComponent = 65536;
-                previousValues.ConnectPage = new long[1];
-                previousValues.ConnectPage[0] = originalOffset;
+                collectionHeader.Version = 65536;
+                collectionHeader.FaceOffsets = new long[1];
+                collectionHeader.FaceOffsets[0] = originalOffset;
             }
             else
             {
-                PdfNumberReader.ReadUInt(firstWindow, this.firstWindow); // version
-                uint numFonts = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                previousValues.ConnectPage = new long[numFonts];
+                PdfNumberReader.ReadUInt(stream, this.buffer); // version
+                uint numFonts = PdfNumberReader.ReadUInt(stream, this.buffer);
+                collectionHeader.FaceOffsets = new long[numFonts];
                 for (int i = 0; i < numFonts; i++)
                 {
-                    previousValues.ConnectPage[i] = originalOffset + PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
+                    collectionHeader.FaceOffsets[i] = originalOffset + PdfNumberReader.ReadUInt(stream, this.buffer);
                 }
             }
         }
         #endregion
 
-        #region private void SaveToolbox(Stream firstWindow)
-        private void SaveToolbox(Stream firstWindow)
+        #region private void ReadOffsetTable(Stream stream)
+        private void ReadOffsetTable(Stream stream)
         {
-            namesList = new OffsetTable();
+            offsetTable = new OffsetTable();
 
-            namesList.SfntVersion = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-            namesList.NumTables = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-            namesList.SearchRange = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-            namesList.EntryRange = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-            namesList.RangeShift = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+            offsetTable.SfntVersion = PdfNumberReader.ReadUInt(stream, this.buffer);
+            offsetTable.NumTables = PdfNumberReader.ReadUShort(stream, this.buffer);
+            offsetTable.SearchRange = PdfNumberReader.ReadUShort(stream, this.buffer);
+            offsetTable.EntryRange = PdfNumberReader.ReadUShort(stream, this.buffer);
+            offsetTable.RangeShift = PdfNumberReader.ReadUShort(stream, this.buffer);
         }
         #endregion
 
-        #region private void BuildDrive(Stream firstWindow)
-        private void BuildDrive(Stream firstWindow)
+        #region private void ReadTableDirectory(Stream stream)
+        private void ReadTableDirectory(Stream stream)
         {
-            nextPropStore = new System.Collections.Generic.Dictionary<PdfTrueTypeTags, DirectoryEntry>();
+            tableDirectory = new System.Collections.Generic.Dictionary<PdfTrueTypeTags, DirectoryEntry>();
 
-            for (int i = 0; i < namesList.NumTables; i++)
+            for (int i = 0; i < offsetTable.NumTables; i++)
             {
                 DirectoryEntry currentDirectory = new DirectoryEntry();
 
-                currentDirectory.Tag = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                currentDirectory.CheckSum = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                currentDirectory.Offset = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                currentDirectory.Length = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
+                currentDirectory.Tag = PdfNumberReader.ReadUInt(stream, this.buffer);
+                currentDirectory.CheckSum = PdfNumberReader.ReadUInt(stream, this.buffer);
+                currentDirectory.Offset = PdfNumberReader.ReadUInt(stream, this.buffer);
+                currentDirectory.Length = PdfNumberReader.ReadUInt(stream, this.buffer);
 
                 ulong endPos = (ulong)currentDirectory.Offset + (ulong)currentDirectory.Length;
-                long size = firstWindow.Length;
+                long size = stream.Length;
                 if (endPos <= (ulong)size)
                 {
-                    nextPropStore[(PdfTrueTypeTags)currentDirectory.Tag] = currentDirectory;
+                    tableDirectory[(PdfTrueTypeTags)currentDirectory.Tag] = currentDirectory;
                 }
             }
         }
         #endregion
 
-        #region private void CheckDomain(Stream firstWindow)
-        private void CheckDomain(Stream firstWindow)
+        #region private void ReadTables(Stream stream)
+        private void ReadTables(Stream stream)
         {
-            ResolveConnection(firstWindow);
-            BatchBuildPage(firstWindow);
-            RegisterMenuItem(firstWindow);
-            ConnectVector(firstWindow);
-            CheckForm(firstWindow);
-            ConnectXmlFile(firstWindow);
-            ClearCommand(firstWindow);
-            AddBitmap(firstWindow);
-            CopyDialog(firstWindow);
+            ReadHead(stream);
+            ReadMaxp(stream);
+            ReadCmap(stream);
+            ReadPost(stream);
+            ReadHhea(stream);
+            ReadHmtx(stream);
+            ReadOs2(stream);
+            ReadLoca(stream);
+            ReadGlyf(stream);
         }
         #endregion
 
-        #region private void ResolveConnection(Stream firstWindow)
-        private void ResolveConnection(Stream firstWindow)
+        #region private void ReadHead(Stream stream)
+        private void ReadHead(Stream stream)
         {
-            lineCount = new HeadTable();
+            head = new HeadTable();
 
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Head))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Head))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Head];
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Head];
 
-                long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
+                long offset = stream.Seek(directory.Offset, SeekOrigin.Begin);
 
-                lineCount.Version = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                lineCount.FontRevision = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                uint checkSumAdjustment = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                uint magicNumber = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                lineCount.Flags = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                lineCount.UnitsPerEm = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                if (lineCount.UnitsPerEm == 0)
+                head.Version = PdfNumberReader.ReadUInt(stream, this.buffer);
+                head.FontRevision = PdfNumberReader.ReadUInt(stream, this.buffer);
+                uint checkSumAdjustment = PdfNumberReader.ReadUInt(stream, this.buffer);
+                uint magicNumber = PdfNumberReader.ReadUInt(stream, this.buffer);
+                head.Flags = PdfNumberReader.ReadUShort(stream, this.buffer);
+                head.UnitsPerEm = PdfNumberReader.ReadUShort(stream, this.buffer);
+                if (head.UnitsPerEm == 0)
                 {
                     throw new System.InvalidOperationException("Invalid UnitsPerEm entry in head table in TrueType font.");
                 }
-                lineCount.Created1 = PdfNumberReader.ReadInt(firstWindow, this.firstWindow);
-                lineCount.Created2 = PdfNumberReader.ReadInt(firstWindow, this.firstWindow);
-                lineCount.Modified1 = PdfNumberReader.ReadInt(firstWindow, this.firstWindow);
-                lineCount.Modified2 = PdfNumberReader.ReadInt(firstWindow, this.firstWindow);
-                lineCount.Bounds = new double[4];
-                lineCount.Bounds[0] = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                lineCount.Bounds[1] = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                lineCount.Bounds[2] = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                lineCount.Bounds[3] = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                lineCount.MacStyle = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                ushort lowestRecPPEM = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                lineCount.FontDirection = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                lineCount.IndexToLocFormat = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                lineCount.GlyphDataFormat = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
+                head.Created1 = PdfNumberReader.ReadInt(stream, this.buffer);
+                head.Created2 = PdfNumberReader.ReadInt(stream, this.buffer);
+                head.Modified1 = PdfNumberReader.ReadInt(stream, this.buffer);
+                head.Modified2 = PdfNumberReader.ReadInt(stream, this.buffer);
+                head.Bounds = new double[4];
+                head.Bounds[0] = PdfNumberReader.ReadShort(stream, this.buffer);
+                head.Bounds[1] = PdfNumberReader.ReadShort(stream, this.buffer);
+                head.Bounds[2] = PdfNumberReader.ReadShort(stream, this.buffer);
+                head.Bounds[3] = PdfNumberReader.ReadShort(stream, this.buffer);
+                head.MacStyle = PdfNumberReader.ReadUShort(stream, this.buffer);
+                ushort lowestRecPPEM = PdfNumberReader.ReadUShort(stream, this.buffer);
+                head.FontDirection = PdfNumberReader.ReadShort(stream, this.buffer);
+                head.IndexToLocFormat = PdfNumberReader.ReadShort(stream, this.buffer);
+                head.GlyphDataFormat = PdfNumberReader.ReadShort(stream, this.buffer);
             }
             else
             {
@@ -307,69 +307,69 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
         #endregion
 
-        #region private void BatchBuildPage(Stream firstWindow)
-        private void BatchBuildPage(Stream firstWindow)
+        #region private void ReadMaxp(Stream stream)
+        private void ReadMaxp(Stream stream)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Maxp))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Maxp))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Maxp];
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Maxp];
 
-                managerMap = new MaxpTable();
+                maxp = new MaxpTable();
 
-                long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
+                long offset = stream.Seek(directory.Offset, SeekOrigin.Begin);
 
-                managerMap.Version = PdfNumberReader.ReadInt(firstWindow, this.firstWindow);
-                managerMap.NumGlyphs = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                maxp.Version = PdfNumberReader.ReadInt(stream, this.buffer);
+                maxp.NumGlyphs = PdfNumberReader.ReadUShort(stream, this.buffer);
 
             }
         }
         #endregion
 
-        #region private void RegisterMenuItem(Stream firstWindow)
-        private void RegisterMenuItem(Stream firstWindow)
+        #region private void ReadCmap(Stream stream)
+        private void ReadCmap(Stream stream)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Cmap))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Cmap))
             {
-                reason = new CmapTable();
+                cmap = new CmapTable();
 
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Cmap];
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Cmap];
 
-                long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
+                long offset = stream.Seek(directory.Offset, SeekOrigin.Begin);
 
-                reason.Version = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                reason.NumTables = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                cmap.Version = PdfNumberReader.ReadUShort(stream, this.buffer);
+                cmap.NumTables = PdfNumberReader.ReadUShort(stream, this.buffer);
 
-                reason.EncodingRecords = new EncodingRecord[reason.NumTables];
+                cmap.EncodingRecords = new EncodingRecord[cmap.NumTables];
 
-                for (int i = 0; i < reason.NumTables; i++)
+                for (int i = 0; i < cmap.NumTables; i++)
                 {
-                    reason.EncodingRecords[i] = new EncodingRecord();
+                    cmap.EncodingRecords[i] = new EncodingRecord();
 
-                    reason.EncodingRecords[i].PlatformID = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                    reason.EncodingRecords[i].EncodingID = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                    reason.EncodingRecords[i].Offset = PdfNumberReader.ReadInt(firstWindow, this.firstWindow);
-                    reason.EncodingRecords[i].Encoding = CloneDeployment(reason.EncodingRecords[i].PlatformID, reason.EncodingRecords[i].EncodingID);
+                    cmap.EncodingRecords[i].PlatformID = PdfNumberReader.ReadUShort(stream, this.buffer);
+                    cmap.EncodingRecords[i].EncodingID = PdfNumberReader.ReadUShort(stream, this.buffer);
+                    cmap.EncodingRecords[i].Offset = PdfNumberReader.ReadInt(stream, this.buffer);
+                    cmap.EncodingRecords[i].Encoding = GetFontEncoding(cmap.EncodingRecords[i].PlatformID, cmap.EncodingRecords[i].EncodingID);
                 }
 
-                for (int i = 0; i < reason.NumTables; i++)
+                for (int i = 0; i < cmap.NumTables; i++)
                 {
-                    if ((long)directory.Offset + reason.EncodingRecords[i].Offset >= 0)
+                    if ((long)directory.Offset + cmap.EncodingRecords[i].Offset >= 0)
                     {
-                        if (directory.Offset + reason.EncodingRecords[i].Offset < firstWindow.Length)
+                        if (directory.Offset + cmap.EncodingRecords[i].Offset < stream.Length)
                         {
-                            long encOffset = firstWindow.Seek(directory.Offset + reason.EncodingRecords[i].Offset, SeekOrigin.Begin);
+                            long encOffset = stream.Seek(directory.Offset + cmap.EncodingRecords[i].Offset, SeekOrigin.Begin);
 
-                            reason.EncodingRecords[i].Format = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                            int length = (int)PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                            reason.EncodingRecords[i].Language = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                            cmap.EncodingRecords[i].Format = PdfNumberReader.ReadUShort(stream, this.buffer);
+                            int length = (int)PdfNumberReader.ReadUShort(stream, this.buffer);
+                            cmap.EncodingRecords[i].Language = PdfNumberReader.ReadUShort(stream, this.buffer);
 
-                            switch (reason.EncodingRecords[i].Format)
+                            switch (cmap.EncodingRecords[i].Format)
                             {
                                 case 0:
                                     {
                                         for (ushort k = 0; k < 256; k++)
                                         {
-                                            reason.EncodingRecords[i].EncodingMap[(char)k] = PdfNumberReader.ReadByte(firstWindow);
+                                            cmap.EncodingRecords[i].EncodingMap[(char)k] = PdfNumberReader.ReadByte(stream);
                                         }
                                         break;
                                     }
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                                         int maxSubHeadersNumber = 0;
                                         for (int k = 0; k < subHeadersKeys.Length; k++)
                                         {
-                                            subHeadersKeys[k] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                            subHeadersKeys[k] = PdfNumberReader.ReadUShort(stream, this.buffer);
                                             maxSubHeadersNumber = (int)Math.Max(maxSubHeadersNumber, subHeadersKeys[k] / 8);
                                         }
 
@@ -393,25 +393,25 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                                         for (int k = 0; k <= maxSubHeadersNumber; k++)
                                         {
-                                            firstCodes[k] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                                            entryCounts[k] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                                            idDeltas[k] = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                                            idRangePositions[k] = firstWindow.Position;
-                                            idRangeOffsets[k] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                            firstCodes[k] = PdfNumberReader.ReadUShort(stream, this.buffer);
+                                            entryCounts[k] = PdfNumberReader.ReadUShort(stream, this.buffer);
+                                            idDeltas[k] = PdfNumberReader.ReadShort(stream, this.buffer);
+                                            idRangePositions[k] = stream.Position;
+                                            idRangeOffsets[k] = PdfNumberReader.ReadUShort(stream, this.buffer);
                                         }
 
                                         for (int k = 0; k <= maxSubHeadersNumber; k++)
                                         {
                                             int j = firstCodes[k];
 
-                                            long idRangeOffset = firstWindow.Seek(idRangePositions[k] + idRangeOffsets[k], SeekOrigin.Begin);
+                                            long idRangeOffset = stream.Seek(idRangePositions[k] + idRangeOffsets[k], SeekOrigin.Begin);
                                             for (int n = 0; n < entryCounts[k]; n++)
                                             {
                                                 int charCode = (k * 8 << 8) + (j + n);
-                                                int charGlyphIndex = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                                int charGlyphIndex = PdfNumberReader.ReadUShort(stream, this.buffer);
                                                 charGlyphIndex += idDeltas[k] % 65536;
 
-                                                reason.EncodingRecords[i].EncodingMap[(char)charCode] = charGlyphIndex;
+                                                cmap.EncodingRecords[i].EncodingMap[(char)charCode] = charGlyphIndex;
                                             }
                                         }
                                         break;
@@ -419,10 +419,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                                 case 4:
                                     {
-                                        ushort segCountX2 = (ushort)(PdfNumberReader.ReadUShort(firstWindow, this.firstWindow) / 2);
-                                        ushort searchRange = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                                        ushort entrySelector = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                                        ushort rngeShift = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                        ushort segCountX2 = (ushort)(PdfNumberReader.ReadUShort(stream, this.buffer) / 2);
+                                        ushort searchRange = PdfNumberReader.ReadUShort(stream, this.buffer);
+                                        ushort entrySelector = PdfNumberReader.ReadUShort(stream, this.buffer);
+                                        ushort rngeShift = PdfNumberReader.ReadUShort(stream, this.buffer);
 
                                         ushort[] start = new ushort[segCountX2];
                                         ushort[] end = new ushort[segCountX2];
@@ -431,15 +431,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                                         for (int j = 0; j < segCountX2; j++)
                                         {
-                                            end[j] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                            end[j] = PdfNumberReader.ReadUShort(stream, this.buffer);
                                         }
 
-                                        ushort reservedPad = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                        ushort reservedPad = PdfNumberReader.ReadUShort(stream, this.buffer);
 
                                         ushort charCount = 0;
                                         for (int j = 0; j < segCountX2; j++)
                                         {
-                                            start[j] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                            start[j] = PdfNumberReader.ReadUShort(stream, this.buffer);
 
                                             if (end[j] != 0xFFFF)
                                             {
@@ -449,12 +449,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                                         for (int j = 0; j < segCountX2; j++)
                                         {
-                                            idDelta[j] = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
+                                            idDelta[j] = PdfNumberReader.ReadShort(stream, this.buffer);
                                         }
 
                                         for (int j = 0; j < segCountX2; j++)
                                         {
-                                            idRangeOffset[j] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                            idRangeOffset[j] = PdfNumberReader.ReadUShort(stream, this.buffer);
                                         }
                                         length -= segCountX2 * 8 + 16;
                                         if (length <= 0)
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                                         for (int j = 0; j < glyphData.Length; j++)
                                         {
-                                            glyphData[j] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                            glyphData[j] = PdfNumberReader.ReadUShort(stream, this.buffer);
                                         }
 
                                         int mappings = 0;
@@ -495,14 +495,14 @@ namespace Mivoza.Pdf.Render.NetStandard
                                                         charGlyphIndex = (ushort)((k + idDelta[j]) % 0x10000);
                                                     }
 
-                                                    reason.EncodingRecords[i].EncodingMap[(char)k] = charGlyphIndex;
+                                                    cmap.EncodingRecords[i].EncodingMap[(char)k] = charGlyphIndex;
                                                     // re map symbol font to standard range
                                                     if (k >= 0xF001 && k < 0xF900)
                                                     {
                                                         ushort charCode = (ushort)(k & 0xff);
-                                                        if (!reason.EncodingRecords[i].EncodingMap.ContainsKey((char)charCode))
+                                                        if (!cmap.EncodingRecords[i].EncodingMap.ContainsKey((char)charCode))
                                                         {
-                                                            reason.EncodingRecords[i].EncodingMap[(char)charCode] = charGlyphIndex;
+                                                            cmap.EncodingRecords[i].EncodingMap[(char)charCode] = charGlyphIndex;
                                                         }
 
                                                     }
@@ -516,12 +516,12 @@ namespace Mivoza.Pdf.Render.NetStandard
                                     }
                                 case 6:
                                     {
-                                        ushort firstCode = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                                        ushort entryCount = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                        ushort firstCode = PdfNumberReader.ReadUShort(stream, this.buffer);
+                                        ushort entryCount = PdfNumberReader.ReadUShort(stream, this.buffer);
 
                                         for (ushort j = 0; j < entryCount; j++)
                                         {
-                                            reason.EncodingRecords[i].EncodingMap[(char)(j + firstCode)] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                                            cmap.EncodingRecords[i].EncodingMap[(char)(j + firstCode)] = PdfNumberReader.ReadUShort(stream, this.buffer);
                                         }
                                         break;
                                     }
@@ -549,61 +549,61 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
         #endregion
 
-        #region private void ConnectVector(Stream firstWindow)
-        private void ConnectVector(Stream firstWindow)
+        #region private void ReadPost(Stream stream)
+        private void ReadPost(Stream stream)
         {
 
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Post))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Post))
             {
-                rootUrl = new PostTable();
+                post = new PostTable();
 
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Post];
-                rootUrl.GlyphNames = new string[managerMap.NumGlyphs];
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Post];
+                post.GlyphNames = new string[maxp.NumGlyphs];
 
-                long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
+                long offset = stream.Seek(directory.Offset, SeekOrigin.Begin);
 
-                rootUrl.Version = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                rootUrl.ItalicAngle = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                rootUrl.UnderlinePosition = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                rootUrl.UnderlineThickness = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                rootUrl.IsFixedPitch = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
+                post.Version = PdfNumberReader.ReadUInt(stream, this.buffer);
+                post.ItalicAngle = PdfNumberReader.ReadUInt(stream, this.buffer);
+                post.UnderlinePosition = PdfNumberReader.ReadShort(stream, this.buffer);
+                post.UnderlineThickness = PdfNumberReader.ReadShort(stream, this.buffer);
+                post.IsFixedPitch = PdfNumberReader.ReadUInt(stream, this.buffer);
 
-                uint minMemType42 = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                uint maxMemType42 = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                uint minMemType1 = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                uint maxMemType1 = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
+                uint minMemType42 = PdfNumberReader.ReadUInt(stream, this.buffer);
+                uint maxMemType42 = PdfNumberReader.ReadUInt(stream, this.buffer);
+                uint minMemType1 = PdfNumberReader.ReadUInt(stream, this.buffer);
+                uint maxMemType1 = PdfNumberReader.ReadUInt(stream, this.buffer);
             }
         }
         #endregion
 
-        #region private void CheckForm(Stream firstWindow)
-        private void CheckForm(Stream firstWindow)
+        #region private void ReadHhea(Stream stream)
+        private void ReadHhea(Stream stream)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Hhea))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Hhea))
             {
-                filterToken = new HheaTable();
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Hhea];
+                hhea = new HheaTable();
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Hhea];
 
-                long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
+                long offset = stream.Seek(directory.Offset, SeekOrigin.Begin);
 
-                filterToken.Version = PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                filterToken.Ascender = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.Descender = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.LineGap = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.AdvanceWidthMax = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                filterToken.MinLeftSideBearing = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.MinRightSideBearing = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.XMaxExtent = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.CaretSlopRise = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.CaretSlopRun = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.CaretOffset = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
+                hhea.Version = PdfNumberReader.ReadUInt(stream, this.buffer);
+                hhea.Ascender = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.Descender = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.LineGap = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.AdvanceWidthMax = PdfNumberReader.ReadUShort(stream, this.buffer);
+                hhea.MinLeftSideBearing = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.MinRightSideBearing = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.XMaxExtent = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.CaretSlopRise = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.CaretSlopRun = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.CaretOffset = PdfNumberReader.ReadShort(stream, this.buffer);
 
-                short reserved1 = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                PdfNumberReader.ReadShort(firstWindow, this.firstWindow); //reserved
-                short reserved3 = PdfNumberReader.ReadShort(firstWindow, this.firstWindow); //reserved
-                short reserved4 = PdfNumberReader.ReadShort(firstWindow, this.firstWindow); //reserved
-                filterToken.MetricDataFormat = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                filterToken.NumberOfHMetrics = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                short reserved1 = PdfNumberReader.ReadShort(stream, this.buffer);
+                PdfNumberReader.ReadShort(stream, this.buffer); //reserved
+                short reserved3 = PdfNumberReader.ReadShort(stream, this.buffer); //reserved
+                short reserved4 = PdfNumberReader.ReadShort(stream, this.buffer); //reserved
+                hhea.MetricDataFormat = PdfNumberReader.ReadShort(stream, this.buffer);
+                hhea.NumberOfHMetrics = PdfNumberReader.ReadUShort(stream, this.buffer);
             }
             else
             {
@@ -612,204 +612,204 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
         #endregion
 
-        #region private void ConnectXmlFile(Stream firstWindow)
-        private void ConnectXmlFile(Stream firstWindow)
+        #region private void ReadHmtx(Stream stream)
+        private void ReadHmtx(Stream stream)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Hmtx))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Hmtx))
             {
-                activeCaption = new HmtxTable();
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Hmtx];
+                hmtx = new HmtxTable();
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Hmtx];
 
-                long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
+                long offset = stream.Seek(directory.Offset, SeekOrigin.Begin);
 
-                activeCaption.Widths = new ushort[filterToken.NumberOfHMetrics];
-                activeCaption.AdvanceWidth = new ushort[filterToken.NumberOfHMetrics];
-                activeCaption.LeftSideBearing = new short[filterToken.NumberOfHMetrics];
-                for (int i = 0; i < activeCaption.Widths.Length; i++)
+                hmtx.Widths = new ushort[hhea.NumberOfHMetrics];
+                hmtx.AdvanceWidth = new ushort[hhea.NumberOfHMetrics];
+                hmtx.LeftSideBearing = new short[hhea.NumberOfHMetrics];
+                for (int i = 0; i < hmtx.Widths.Length; i++)
                 {
-                    ushort advanceWidth = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                    activeCaption.Widths[i] = (ushort)(advanceWidth * 1000d / lineCount.UnitsPerEm + 0.5d);
-                    activeCaption.AdvanceWidth[i] = advanceWidth;
-                    activeCaption.LeftSideBearing[i] = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
+                    ushort advanceWidth = PdfNumberReader.ReadUShort(stream, this.buffer);
+                    hmtx.Widths[i] = (ushort)(advanceWidth * 1000d / head.UnitsPerEm + 0.5d);
+                    hmtx.AdvanceWidth[i] = advanceWidth;
+                    hmtx.LeftSideBearing[i] = PdfNumberReader.ReadShort(stream, this.buffer);
                 }
             }
         }
         #endregion
 
-        #region private void ClearCommand(Stream firstWindow)
-        private void ClearCommand(Stream firstWindow)
+        #region private void ReadOs2(Stream stream)
+        private void ReadOs2(Stream stream)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Os2))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Os2))
             {
-                currentCancel = new OS2Table();
+                os2 = new OS2Table();
 
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Os2];
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Os2];
 
-                long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
+                long offset = stream.Seek(directory.Offset, SeekOrigin.Begin);
 
-                ushort version = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                ushort version = PdfNumberReader.ReadUShort(stream, this.buffer);
 
-                currentCancel.AvgCharWidth = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.WeightClass = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                currentCancel.WidthClass = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                currentCancel.Type = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.SubscriptXSize = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.SubscriptYSize = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.SubscriptXOffset = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.SubscriptYOffset = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.SuperscriptXSize = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.SuperscriptYSize = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.SuperscriptXOffset = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.SuperscriptYOffset = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.StrikeoutSize = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.StrikeoutPosition = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.FamilyClass = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.Panose = new byte[10];
-                int val = firstWindow.Read(currentCancel.Panose, 0, 10);
+                os2.AvgCharWidth = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.WeightClass = PdfNumberReader.ReadUShort(stream, this.buffer);
+                os2.WidthClass = PdfNumberReader.ReadUShort(stream, this.buffer);
+                os2.Type = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.SubscriptXSize = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.SubscriptYSize = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.SubscriptXOffset = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.SubscriptYOffset = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.SuperscriptXSize = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.SuperscriptYSize = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.SuperscriptXOffset = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.SuperscriptYOffset = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.StrikeoutSize = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.StrikeoutPosition = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.FamilyClass = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.Panose = new byte[10];
+                int val = stream.Read(os2.Panose, 0, 10);
 
-                long pos = firstWindow.Seek(16, SeekOrigin.Current);
-                currentCancel.VendorID = new byte[4];
+                long pos = stream.Seek(16, SeekOrigin.Current);
+                os2.VendorID = new byte[4];
 
-                val = (int)firstWindow.Read(currentCancel.VendorID, 0, 4);
+                val = (int)stream.Read(os2.VendorID, 0, 4);
 
-                currentCancel.Selection = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                currentCancel.FirstCharIndex = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                currentCancel.LastCharIndex = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                os2.Selection = PdfNumberReader.ReadUShort(stream, this.buffer);
+                os2.FirstCharIndex = PdfNumberReader.ReadUShort(stream, this.buffer);
+                os2.LastCharIndex = PdfNumberReader.ReadUShort(stream, this.buffer);
 
-                currentCancel.TypoAscender = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.TypoDescender = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.TypoLineGap = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                currentCancel.TypoLeading = (short)(currentCancel.TypoAscender - currentCancel.TypoDescender + currentCancel.TypoLineGap);
+                os2.TypoAscender = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.TypoDescender = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.TypoLineGap = PdfNumberReader.ReadShort(stream, this.buffer);
+                os2.TypoLeading = (short)(os2.TypoAscender - os2.TypoDescender + os2.TypoLineGap);
 
-                currentCancel.WinAscent = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
-                currentCancel.WinDescent = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow);
+                os2.WinAscent = PdfNumberReader.ReadUShort(stream, this.buffer);
+                os2.WinDescent = PdfNumberReader.ReadUShort(stream, this.buffer);
 
-                currentCancel.CodePageRange1 = 0;
-                currentCancel.CodePageRange2 = 0;
+                os2.CodePageRange1 = 0;
+                os2.CodePageRange2 = 0;
 
                 if (version > 0)
                 {
-                    currentCancel.CodePageRange1 = (int)PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
-                    currentCancel.CodePageRange2 = (int)PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
+                    os2.CodePageRange1 = (int)PdfNumberReader.ReadUInt(stream, this.buffer);
+                    os2.CodePageRange2 = (int)PdfNumberReader.ReadUInt(stream, this.buffer);
                 }
 
                 if (version > 1)
                 {
-                    currentCancel.XHeight = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
-                    currentCancel.CapHeight = PdfNumberReader.ReadShort(firstWindow, this.firstWindow);
+                    os2.XHeight = PdfNumberReader.ReadShort(stream, this.buffer);
+                    os2.CapHeight = PdfNumberReader.ReadShort(stream, this.buffer);
                 }
                 else
                 {
-                    currentCancel.CapHeight = (int)(0.7 * lineCount.UnitsPerEm);
+                    os2.CapHeight = (int)(0.7 * head.UnitsPerEm);
                 }
             }
         }
         #endregion
 
-        #region private void AddBitmap(Stream firstWindow)
-        private void AddBitmap(Stream firstWindow)
+        #region private void ReadLoca(Stream stream)
+        private void ReadLoca(Stream stream)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Loca))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Loca))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Loca];
-                messagePosition = new int[managerMap.NumGlyphs + 1];
-                long offset = firstWindow.Seek(directory.Offset, SeekOrigin.Begin);
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Loca];
+                glyphOffsets = new int[maxp.NumGlyphs + 1];
+                long offset = stream.Seek(directory.Offset, SeekOrigin.Begin);
 
-                if (lineCount.IndexToLocFormat == 0)
+                if (head.IndexToLocFormat == 0)
                 {
-                    for (int i = 0; i < messagePosition.Length; i++)
+                    for (int i = 0; i < glyphOffsets.Length; i++)
                     {
-                        messagePosition[i] = PdfNumberReader.ReadUShort(firstWindow, this.firstWindow) * 2;
+                        glyphOffsets[i] = PdfNumberReader.ReadUShort(stream, this.buffer) * 2;
                     }
                 }
-                else if (lineCount.IndexToLocFormat == 1)
+                else if (head.IndexToLocFormat == 1)
                 {
-                    for (int i = 0; i < messagePosition.Length; i++)
+                    for (int i = 0; i < glyphOffsets.Length; i++)
                     {
-                        messagePosition[i] = (int)PdfNumberReader.ReadUInt(firstWindow, this.firstWindow);
+                        glyphOffsets[i] = (int)PdfNumberReader.ReadUInt(stream, this.buffer);
                     }
                 }
             }
         }
         #endregion
 
-        #region private void CopyDialog(Stream firstWindow)
-        private void CopyDialog(Stream firstWindow)
+        #region private void ReadGlyf(Stream stream)
+        private void ReadGlyf(Stream stream)
         {
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Glyf))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Glyf))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Glyf];
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Glyf];
                 byte[] glyphData = new byte[directory.Length];
-                firstWindow.Seek((long)directory.Offset, SeekOrigin.Begin);
-                firstWindow.Read(glyphData, 0, glyphData.Length);
+                stream.Seek((long)directory.Offset, SeekOrigin.Begin);
+                stream.Read(glyphData, 0, glyphData.Length);
 
-                categoryCache = new MemoryStream(glyphData);
+                glyfStream = new MemoryStream(glyphData);
             }
         }
         #endregion
 
-        #region private byte[] QuotePane(Stream firstWindow)
-        private byte[] QuotePane(Stream firstWindow)
+        #region private byte[] ReadCff(Stream stream)
+        private byte[] ReadCff(Stream stream)
         {
             byte[] cffData = null;
-            if (nextPropStore.ContainsKey(PdfTrueTypeTags.Cff))
+            if (tableDirectory.ContainsKey(PdfTrueTypeTags.Cff))
             {
-                DirectoryEntry directory = nextPropStore[PdfTrueTypeTags.Cff];
+                DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Cff];
 
                 cffData = new byte[directory.Length];
-                ulong offset = (ulong)firstWindow.Seek((long)directory.Offset, SeekOrigin.Begin);
-                int read = firstWindow.Read(cffData, 0, cffData.Length);
+                ulong offset = (ulong)stream.Seek((long)directory.Offset, SeekOrigin.Begin);
+                int read = stream.Read(cffData, 0, cffData.Length);
             }
 
             return cffData;
         }
         #endregion
 
-        #region internal static PdfFontEncoding CloneDeployment(int firstWindow, int variableMap)
+        #region internal static PdfFontEncoding GetFontEncoding(int platformId, int encodingId)
 
-        internal static PdfFontEncoding CloneDeployment(int firstWindow, int variableMap)
+        internal static PdfFontEncoding GetFontEncoding(int platformId, int encodingId)
         {
-            if (firstWindow == 2 && variableMap == -1)
+            if (platformId == 2 && encodingId == -1)
             {
                 return PdfFontEncoding.MicrosoftSymbol;
             }
-            else if (firstWindow == 0 && variableMap == -1)
+            else if (platformId == 0 && encodingId == -1)
             {
                 return PdfFontEncoding.MicrosoftSymbol;
             }
-            else if (firstWindow == 1 && variableMap == 0)
+            else if (platformId == 1 && encodingId == 0)
             {
                 return PdfFontEncoding.AdobeStandard;
             }
-            else if (firstWindow == 3 && variableMap == 0)
+            else if (platformId == 3 && encodingId == 0)
             {
                 return PdfFontEncoding.AdobeLatin1;
             }
-            else if (firstWindow == 3 && variableMap == 10)
+            else if (platformId == 3 && encodingId == 10)
             {
                 return PdfFontEncoding.MicrosoftSymbol;
             }
-            else if (firstWindow == 3 && variableMap == 1)
+            else if (platformId == 3 && encodingId == 1)
             {
                 return PdfFontEncoding.MicrosoftSymbol;
             }
-            else if (firstWindow == 3 && variableMap == 2)
+            else if (platformId == 3 && encodingId == 2)
             {
                 return PdfFontEncoding.ShiftJis;
             }
-            else if (firstWindow == 3 && variableMap == 3)
+            else if (platformId == 3 && encodingId == 3)
             {
                 return PdfFontEncoding.Big5;
             }
-            else if (firstWindow == 3 && variableMap == 4)
+            else if (platformId == 3 && encodingId == 4)
             {
                 return PdfFontEncoding.GB2312;
             }
-            else if (firstWindow == 3 && variableMap == 5)
+            else if (platformId == 3 && encodingId == 5)
             {
                 return PdfFontEncoding.Wansung;
             }
-            else if (firstWindow == 3 && variableMap == 6)
+            else if (platformId == 3 && encodingId == 6)
             {
                 return PdfFontEncoding.Johab;
             }
@@ -821,10 +821,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         #endregion
 
-        #region protected override GlyphDefinition LoadGlyph(int firstWindow)
-        protected override GlyphDefinition LoadGlyph(int firstWindow)
+        #region protected override GlyphDefinition LoadGlyph(int glyphIndex)
+        protected override GlyphDefinition LoadGlyph(int glyphIndex)
         {
-            return new TrueTypeGlyphReader(this).ReadGlyph(firstWindow);
+            return new TrueTypeGlyphReader(this).ReadGlyph(glyphIndex);
         }
         #endregion
 

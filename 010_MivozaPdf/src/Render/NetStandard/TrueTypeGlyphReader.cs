@@ -27,17 +27,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				// The upper bound is Length - 1 because a glyph's length is taken from the next
 				// offset in the table.
-				if (glyphIndex >= 0 && this.fontData.RegisterServer != null && glyphIndex < this.fontData.RegisterServer.Length - 1)
+				if (glyphIndex >= 0 && this.fontData.GlyphOffsets != null && glyphIndex < this.fontData.GlyphOffsets.Length - 1)
 				{
-					int glyphOffset = this.fontData.RegisterServer[glyphIndex];
-					int glyphLength = this.fontData.RegisterServer[glyphIndex + 1] - glyphOffset;
+					int glyphOffset = this.fontData.GlyphOffsets[glyphIndex];
+					int glyphLength = this.fontData.GlyphOffsets[glyphIndex + 1] - glyphOffset;
 					// Ten bytes is the header (contour count plus four bounding-box shorts). A
 					// glyph of that size or less gets no outline, and an empty definition is
 					// returned.
 					if (glyphLength > 10)
 					{
-						this.fontData.IncreaseAspect.Seek((long)this.fontData.RegisterServer[glyphIndex], SeekOrigin.Begin);
-						short contourCount = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
+						this.fontData.GlyfStream.Seek((long)this.fontData.GlyphOffsets[glyphIndex], SeekOrigin.Begin);
+						short contourCount = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
 						// Scales font units down by UnitsPerEm. For example, with UnitsPerEm
 						// 2048 a coordinate of 1024 becomes 0.5.
 						PdfMatrix scaleMatrix = new PdfMatrix(1.0 / this.fontData.UnitsPerEm, 0.0, 0.0, 1.0 / this.fontData.UnitsPerEm, 0.0, 0.0);
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						// box.
 						if (contourCount > 0)
 						{
-							long position = this.fontData.IncreaseAspect.Seek(-2L, SeekOrigin.Current);
+							long position = this.fontData.GlyfStream.Seek(-2L, SeekOrigin.Current);
 							this.ReadSimpleGlyph(glyphIndex, glyphDefinition, null);
 						}
 						else
@@ -70,21 +70,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		private void ReadSimpleGlyph(int glyphIndex, GlyphDefinition glyph, PdfMatrix transform)
 		{
-			MemoryStream stream = this.fontData.IncreaseAspect;
-			if (glyphIndex < 0 || glyphIndex >= this.fontData.RegisterServer.Length - 1 || this.fontData.RegisterServer[glyphIndex + 1] - this.fontData.RegisterServer[glyphIndex] <= 10)
+			MemoryStream stream = this.fontData.GlyfStream;
+			if (glyphIndex < 0 || glyphIndex >= this.fontData.GlyphOffsets.Length - 1 || this.fontData.GlyphOffsets[glyphIndex + 1] - this.fontData.GlyphOffsets[glyphIndex] <= 10)
 			{
 				return;
 			}
-			this.fontData.IncreaseAspect.Seek((long)this.fontData.RegisterServer[glyphIndex], SeekOrigin.Begin);
-			short contourCount = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
+			this.fontData.GlyfStream.Seek((long)this.fontData.GlyphOffsets[glyphIndex], SeekOrigin.Begin);
+			short contourCount = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
 			if (contourCount <= 0)
 			{
 				return;
 			}
-			short xMin = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
-			short yMin = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
-			short xMax = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
-			short yMax = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
+			short xMin = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
+			short yMin = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
+			short xMax = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
+			short yMax = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
 			PdfPoint[] phantomPoints = new PdfPoint[]
 			{
 				new PdfPoint(),
@@ -210,14 +210,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		private void ReadCompositeGlyph(GlyphDefinition glyph)
 		{
-			MemoryStream stream = this.fontData.IncreaseAspect;
+			MemoryStream stream = this.fontData.GlyfStream;
 			CompositeGlyph component = null;
 			ushort componentFlags = 0;
 			List<CompositeGlyph> components = new List<CompositeGlyph>();
-			short xMin = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
-			short yMin = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
-			short xMax = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
-			short yMax = PdfNumberReader.ReadShort(this.fontData.IncreaseAspect, this.buffer);
+			short xMin = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
+			short yMin = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
+			short xMax = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
+			short yMax = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
 			do
 			{
 				component = new CompositeGlyph();

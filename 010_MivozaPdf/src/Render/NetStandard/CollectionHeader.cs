@@ -3,10 +3,10 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Header of a TrueType file or collection: its tag, version and the offsets of its faces.
     /// </summary>
-    internal class MemoryManager
+    internal class CollectionHeader
     {
-        internal long DeployAspect;
-        internal long ReplaceComponent;
-        internal long[] ConnectPage;
+        internal long Tag;
+        internal long Version;
+        internal long[] FaceOffsets;
     }
 }
