@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 			}
 
-			if (!isCidFont && StandardFontProgram.CopyAction (name)) {
+			if (!isCidFont && StandardFontProgram.IsStandardFont (name)) {
 
 				LoadStandardFont (renFont, baseFontName, true);
 
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				string baseFontNameObj = fontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "");
 
-				renFont.GenerateOptions = StandardFontProgram.CloneControl (baseFontNameObj, renFont.ListEmulator.ConnectDatabase.GlyphNames);
+				renFont.GenerateOptions = StandardFontProgram.GlyphWidths (baseFontNameObj, renFont.ListEmulator.ConnectDatabase.GlyphNames);
 			}
 		}
 
@@ -802,7 +802,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					double[] matrix = NodeHelper.InsertPath (fontMatrixArray);
 
-					cff.RenderPage = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
+					cff.FontMatrix = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
 				}
 			}
 
@@ -810,21 +810,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if ((fontBBoxArray = fontDictionary [PdfNames.FontBBox] as PdfCosArray) != null) {
 
 				if (fontBBoxArray.Length == 4) {
-					cff.VisibleRegion = NodeHelper.InsertPath (fontBBoxArray);
+					cff.FontBBox = NodeHelper.InsertPath (fontBBoxArray);
 				}
 			}
 
 			// FontBBox is taken into text space via FontMatrix; this runs even when FontBBox is
 			// absent, using whatever UncheckDisk already holds.
-			cff.VisibleRegion = cff.RenderPage.TransformRectangle (cff.VisibleRegion [0], cff.VisibleRegion [1], cff.VisibleRegion [2], cff.VisibleRegion [3]);
+			cff.FontBBox = cff.FontMatrix.TransformRectangle (cff.FontBBox [0], cff.FontBBox [1], cff.FontBBox [2], cff.FontBBox [3]);
 
 			LoadEncoding (RenFont, fontDictionary);
 
-			LoadWidths (RenFont, fontDictionary, cff.RenderPage.M11 * 1000);
+			LoadWidths (RenFont, fontDictionary, cff.FontMatrix.M11 * 1000);
 
 			PdfCosDictionary charProcsObj;
 			if ((charProcsObj = fontDictionary [PdfNames.CharProcs] as PdfCosDictionary) != null) {
-				cff.RenamePath (charProcsObj);
+				cff.LoadCharProcs (charProcsObj);
 			}
 
 			return RenFont;

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 return glyph;
             }
 
-            byte[] charString = this.font.DeployCommand(charCode);
+            byte[] charString = this.font.CharString(charCode);
 
             if (charString != null)
             {
@@ -852,8 +852,8 @@ namespace Mivoza.Pdf.Render.NetStandard
                 x1 = (int)stack.PopBottom();
                 x2 = (int)stack.PopBottom();
 
-                accent = this.font.DeployCommand(x2);
-                baseChar = this.font.DeployCommand(x1);
+                accent = this.font.CharString(x2);
+                baseChar = this.font.CharString(x1);
             }
         }
 
@@ -877,7 +877,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             visited[subrIndex] = subrIndex;
 
-            byte[] subr = this.font.HidePath(subrIndex);
+            byte[] subr = this.font.Subr(subrIndex);
 
             if (subr != null)
             {

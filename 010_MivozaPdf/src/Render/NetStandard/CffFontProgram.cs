@@ -18,8 +18,8 @@ namespace Mivoza.Pdf.Render.NetStandard
         private static string[] standardStrings;
 
         private byte[] data;
-        private FunctionHelper top = new FunctionHelper();
-        private List<FunctionHelper> fontDictionaries = new List<FunctionHelper>();
+        private CffFontDict top = new CffFontDict();
+        private List<CffFontDict> fontDictionaries = new List<CffFontDict>();
         private List<byte[]> charStrings = new List<byte[]>();
         private List<byte[]> globalSubrs = new List<byte[]>();
         private List<string> strings = new List<string>();
@@ -32,14 +32,14 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         internal class Charset
         {
-            internal ushort[] idInitialized;
+            internal ushort[] ids;
 
             /// <summary>
             /// Glyph of a SID or CID; 0 when no glyph has it.
             /// </summary>
-            internal int ReplaceComponent(ushort id)
+            internal int GlyphOf(ushort id)
             {
-                int glyph = idInitialized != null ? Array.IndexOf(idInitialized, id) : -1;
+                int glyph = ids != null ? Array.IndexOf(ids, id) : -1;
                 return glyph < 0 ? 0 : glyph;
             }
         }
@@ -51,17 +51,17 @@ namespace Mivoza.Pdf.Render.NetStandard
             Read();
         }
 
-        internal FunctionHelper ConnectMenuItem
+        internal CffFontDict TopDict
         {
             get { return top; }
         }
 
-        internal Charset FormatConnection
+        internal Charset GlyphCharset
         {
             get { return charset; }
         }
 
-        internal List<FunctionHelper> PrintQueue
+        internal List<CffFontDict> FontDicts
         {
             get { return fontDictionaries; }
         }
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             get { return encodings; }
         }
 
-        internal byte[] DeployCommand(int glyph)
+        internal byte[] CharString(int glyph)
         {
             return glyph >= 0 && glyph < charStrings.Count ? charStrings[glyph] : null;
         }
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Font DICT of a glyph of a CID-keyed font.
         /// </summary>
-        internal int AllocateDialog(int glyph)
+        internal int FontDictOf(int glyph)
         {
             return fdSelect != null && glyph >= 0 && glyph < fdSelect.Length ? fdSelect[glyph] : 0;
         }
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Glyph of a standard encoding code, as seac names its base and accent.
         /// </summary>
-        internal int PublishPackage(int code)
+        internal int StandardEncodingGlyph(int code)
         {
             string[] names = PartitionTable.OrderCondition("/StandardEncoding");
             return code >= 0 && code < 256 && names[code] != null ? GlyphIndexOfName(names[code]) : 0;
@@ -96,10 +96,10 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Local subroutine of a font DICT; biased numbers are made plain first when asked.
         /// </summary>
-        internal byte[] CheckGroup(int fontDictionary, int index, bool biased)
+        internal byte[] LocalSubr(int fontDictionary, int index, bool biased)
         {
             List<byte[]> subrs = top.subrs;
-            if (top.outputEnabled != 65535 && fontDictionary >= 0 && fontDictionary < fontDictionaries.Count)
+            if (top.cidCount != 65535 && fontDictionary >= 0 && fontDictionary < fontDictionaries.Count)
             {
                 subrs = fontDictionaries[fontDictionary].subrs;
             }
@@ -107,16 +107,16 @@ namespace Mivoza.Pdf.Render.NetStandard
             return Subroutine(subrs, index, biased);
         }
 
-        internal byte[] CloseEditor(int index, bool biased)
+        internal byte[] GlobalSubr(int index, bool biased)
         {
             return Subroutine(globalSubrs, index, biased);
         }
 
         internal override int GlyphIndexOfName(string name)
         {
-            for (int glyph = 0; charset.idInitialized != null && glyph < charset.idInitialized.Length; glyph++)
+            for (int glyph = 0; charset.ids != null && glyph < charset.ids.Length; glyph++)
             {
-                if (String(charset.idInitialized[glyph]) == name)
+                if (String(charset.ids[glyph]) == name)
                 {
                     return glyph;
                 }
@@ -174,14 +174,14 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             glyphCount = charStrings.Count;
-            unitsPerEm = (int)Math.Round(1 / top.managerDisposed.M11);
+            unitsPerEm = (int)Math.Round(1 / top.fontMatrix.M11);
             ReadPrivate(top);
-            if (top.outputEnabled != 65535 && top.fdArray >= 0)
+            if (top.cidCount != 65535 && top.fdArray >= 0)
             {
                 int offset = top.fdArray;
                 foreach (byte[] dictionary in ReadIndex(ref offset))
                 {
-                    FunctionHelper fontDictionary = new FunctionHelper();
+                    CffFontDict fontDictionary = new CffFontDict();
                     ReadDictionary(dictionary, fontDictionary);
                     ReadPrivate(fontDictionary);
                     fontDictionaries.Add(fontDictionary);
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return value;
         }
 
-        private void ReadDictionary(byte[] dictionary, FunctionHelper target)
+        private void ReadDictionary(byte[] dictionary, CffFontDict target)
         {
             List<double> operands = new List<double>();
             int i = 0;
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return 0;
         }
 
-        private void Apply(int op, List<double> operands, FunctionHelper target)
+        private void Apply(int op, List<double> operands, CffFontDict target)
         {
             if (operands.Count == 0)
             {
@@ -330,18 +330,18 @@ namespace Mivoza.Pdf.Render.NetStandard
                 case 1207:
                     if (operands.Count >= 6)
                     {
-                        target.managerDisposed = new PdfMatrix(operands[0], operands[1], operands[2], operands[3], operands[4], operands[5]);
+                        target.fontMatrix = new PdfMatrix(operands[0], operands[1], operands[2], operands[3], operands[4], operands[5]);
                     }
                     break;
                 case 1230:
                     // ROS makes the font CID-keyed; CIDCount may follow and replace the marker.
-                    if (target.outputEnabled == 65535)
+                    if (target.cidCount == 65535)
                     {
-                        target.outputEnabled = 8720;
+                        target.cidCount = 8720;
                     }
                     break;
                 case 1234:
-                    target.outputEnabled = (ushort)Math.Min(65534, last);
+                    target.cidCount = (ushort)Math.Min(65534, last);
                     break;
                 case 1236:
                     target.fdArray = (int)last;
@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Reads the Private DICT of a font DICT and its local subroutines, whose offset counts
         /// from the Private DICT.
         /// </summary>
-        private void ReadPrivate(FunctionHelper dictionary)
+        private void ReadPrivate(CffFontDict dictionary)
         {
             if (dictionary.privateOffset < 0 || dictionary.privateSize <= 0 || dictionary.privateOffset + dictionary.privateSize > data.Length)
             {
@@ -444,7 +444,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             // Name-keyed fonts give SIDs, CID-keyed fonts CIDs; the interpreter remaps CIDs only.
-            charset.idInitialized = ids;
+            charset.ids = ids;
         }
 
         /// <summary>
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             EncodingRecord record = new EncodingRecord();
             record.PlatformID = 7;
-            if (top.outputEnabled == 65535)
+            if (top.cidCount == 65535)
             {
                 int position = top.encoding;
                 if (position > 1)

@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
             else if (stream == null)
             {
-                loader = StandardFontProgram.ConnectPage(name);
+                loader = StandardFontProgram.LoadFont(name);
             }
             else
             {
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 if (isType1)
                 {
                     Type1FontProgram type1 = new Type1FontProgram();
-                    type1.DisposeProcess(stream);
+                    type1.Read(stream);
                     loader = type1;
                 }
                 else if (isTrueType)

@@ -854,7 +854,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				glyphMatrix.TX = (int)(((glyphMatrix.TX - Math.Floor(glyphMatrix.TX)) + 0.001) * 5) / 5.0;
 				glyphMatrix.TY = (int)(((glyphMatrix.TY - Math.Floor(glyphMatrix.TY)) + 0.001) * 5) / 5.0;
 
-                    glyphMatrix.Multiply(fontInfo.RenderPage);
+                    glyphMatrix.Multiply(fontInfo.FontMatrix);
 
 				PdfStream glyphStream = fontInfo.GetXObject(state.GlyphDisplayContextList[i].GlyphIndex);
 				if (glyphStream != null)

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Whether the name is one of the standard 14 fonts; a leading slash and the usual
         /// alternative names (Arial, TimesNewRoman, CourierNew) count too.
         /// </summary>
-        internal static bool CopyAction(string name)
+        internal static bool IsStandardFont(string name)
         {
             return Array.IndexOf(StandardNames, StandardName(name)) >= 0;
         }
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Loads the file standing in for the font; every name that is no standard font gets the
         /// sans serif face of its weight and slant. Null when the file cannot be read.
         /// </summary>
-        internal static StandardFontProgram ConnectPage(string name)
+        internal static StandardFontProgram LoadFont(string name)
         {
             string file = FileName(StandardName(name));
             lock (loaded)
@@ -79,9 +79,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Width triples (code, code, width in thousandths of an em) for the codes whose glyph
         /// names are given, read from the standing-in font.
         /// </summary>
-        internal static ushort[] CloneControl(string name, string[] glyphNames)
+        internal static ushort[] GlyphWidths(string name, string[] glyphNames)
         {
-            StandardFontProgram font = ConnectPage(name);
+            StandardFontProgram font = LoadFont(name);
             List<ushort> widths = new List<ushort>();
             for (int code = 0; glyphNames != null && code < glyphNames.Length; code++)
             {

@@ -47,11 +47,11 @@ namespace Mivoza.Pdf.Render.NetStandard
             // index is remapped first, and a remap to 0 yields an empty glyph. Otherwise the index
             // is bounds-checked against the glyph count, and an index past the end also yields an
             // empty glyph.
-            if (this.fontProgram.ConnectMenuItem.outputEnabled != 65535 && this.fontProgram.FormatConnection.idInitialized != null)
+            if (this.fontProgram.TopDict.cidCount != 65535 && this.fontProgram.GlyphCharset.ids != null)
             {
                 if (glyphIndex != 0)
                 {
-                    glyphIndex = this.fontProgram.FormatConnection.ReplaceComponent((ushort)glyphIndex);
+                    glyphIndex = this.fontProgram.GlyphCharset.GlyphOf((ushort)glyphIndex);
                     if (glyphIndex == 0)
                     {
                         return glyph;
@@ -63,10 +63,10 @@ namespace Mivoza.Pdf.Render.NetStandard
                 return glyph;
             }
 
-            var charString = this.fontProgram.DeployCommand(glyphIndex);
+            var charString = this.fontProgram.CharString(glyphIndex);
             if (charString != null)
             {
-                var fontDictIndex = this.fontProgram.AllocateDialog(glyphIndex);
+                var fontDictIndex = this.fontProgram.FontDictOf(glyphIndex);
                 var stemCount = 0;
                 // The path starts with a move to the origin, because every charstring coordinate
                 // is relative to the current point.
@@ -76,22 +76,22 @@ namespace Mivoza.Pdf.Render.NetStandard
                 var path = new GraphicPath(startItem);
                 var stack = new OperandStack();
                 Execute(charString, fontDictIndex, stack, ref stemCount, path);
-                PdfMatrix matrix = this.fontProgram.ConnectMenuItem.managerDisposed;
+                PdfMatrix matrix = this.fontProgram.TopDict.fontMatrix;
                 // The first font dictionary's matrix replaces the top-level one only when it
                 // actually scales, meaning M11 or M22 differs from 1. An identity-scale dictionary
                 // matrix leaves the top matrix in force.
-                if (this.fontProgram.PrintQueue != null)
+                if (this.fontProgram.FontDicts != null)
                 {
-                    if (this.fontProgram.PrintQueue.Count > 0)
+                    if (this.fontProgram.FontDicts.Count > 0)
                     {
-                        FunctionHelper fontDict = this.fontProgram.PrintQueue[0];
+                        CffFontDict fontDict = this.fontProgram.FontDicts[0];
                         if (fontDict != null)
                         {
-                            if ((Object)(fontDict.managerDisposed) != null)
+                            if ((Object)(fontDict.fontMatrix) != null)
                             {
-                                if (fontDict.managerDisposed.M11 != 1 || fontDict.managerDisposed.M22 != 1)
+                                if (fontDict.fontMatrix.M11 != 1 || fontDict.fontMatrix.M22 != 1)
                                 {
-                                    matrix = fontDict.managerDisposed;
+                                    matrix = fontDict.fontMatrix;
                                 }
                             }
                         }
@@ -926,17 +926,17 @@ namespace Mivoza.Pdf.Render.NetStandard
                 offsetY = stack.PopBottom();
                 baseChar = (int)stack.PopBottom();
                 accentChar = (int)stack.PopBottom();
-                accentChar = this.fontProgram.PublishPackage(accentChar);
-                accentCode = this.fontProgram.DeployCommand(accentChar);
-                baseChar = this.fontProgram.PublishPackage(baseChar);
-                baseCode = this.fontProgram.DeployCommand(baseChar);
+                accentChar = this.fontProgram.StandardEncodingGlyph(accentChar);
+                accentCode = this.fontProgram.CharString(accentChar);
+                baseChar = this.fontProgram.StandardEncodingGlyph(baseChar);
+                baseCode = this.fontProgram.CharString(baseChar);
             }
         }
 
         void CallSubr(int fontDictIndex, OperandStack stack, ref int stemCount, GraphicPath path)
         {
             var subrIndex = (int)stack.Pop();
-            var subrCode = this.fontProgram.CheckGroup(fontDictIndex, subrIndex, true);
+            var subrCode = this.fontProgram.LocalSubr(fontDictIndex, subrIndex, true);
             // A missing subroutine or the depth limit makes the call a no-op. The index has
             // already been consumed, and execution continues with the caller's stack.
             if (subrCode != null && nestingDepth < MaxSubrNesting)
@@ -958,7 +958,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         void CallGSubr(int fontDictIndex, OperandStack stack, ref int stemCount, GraphicPath path)
         {
             var subrIndex = (int)stack.Pop();
-            var subrCode = this.fontProgram.CloseEditor(subrIndex, true);
+            var subrCode = this.fontProgram.GlobalSubr(subrIndex, true);
             if (subrCode != null && nestingDepth < MaxSubrNesting)
             {
                 nestingDepth++;

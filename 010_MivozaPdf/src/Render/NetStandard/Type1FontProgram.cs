@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return index;
         }
 
-        internal byte[] DeployCommand(int index)
+        internal byte[] CharString(int index)
         {
             byte[] subr = null;
 
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return subr;
         }
 
-        internal byte[] HidePath(int index)
+        internal byte[] Subr(int index)
         {
             byte[] subr = null;
 
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Parse font data.
         /// </summary>
         /// <param name="data">Type 1 Font data.</param>
-        internal void DisposeProcess(Stream data)
+        internal void Read(Stream data)
         {
             byte[] binaryData = new byte[0x4000];
 

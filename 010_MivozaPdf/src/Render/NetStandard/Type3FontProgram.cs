@@ -21,19 +21,19 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             this.programKind = FontProgramKind.Type3;
             this.initialMatrix = new PdfMatrix();
-            // Unit square until a caller sets VisibleRegion.
+            // Unit square until a caller sets FontBBox.
             this.bBox = new double[] { 0, 0, 1 , 1};
             this.xObjectCache = new Dictionary<int, Core.PdfStream>();
             this.effectiveResources = new EncodingRecord[1];           
         }
     
-        internal PdfMatrix RenderPage
+        internal PdfMatrix FontMatrix
         {
             get { return this.initialMatrix; }
             set { this.initialMatrix = value; }
         }
 
-        internal double[] VisibleRegion
+        internal double[] FontBBox
         {
             get { return this.bBox; }
             set { this.bBox = value; }
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
 
         /// <summary>
-        /// Returns null when RenamePath stored nothing for the slot.
+        /// Returns null when LoadCharProcs stored nothing for the slot.
         /// </summary>
         internal Core.PdfStream GetXObject(int index)
         {
@@ -74,11 +74,11 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
 
         /// <summary>
-        /// For each non-null entry of reasonHandle, looks up "/" plus that name in the dictionary.
+        /// For each non-null entry of glyphNames, looks up "/" plus that name in the dictionary.
         /// Only entries that are streams are cached, under the same index. Slots that don't match
         /// keep any older value.
         /// </summary>
-        internal void RenamePath(PdfCosDictionary dictionary)
+        internal void LoadCharProcs(PdfCosDictionary dictionary)
         {      
             for (int i = 0; i < this.glyphNames.Length; i++)
             {

@@ -7,16 +7,16 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// One font DICT of a CFF program (the top DICT or an entry of a CID font's FDArray): the
     /// values the outlines need.
     /// </summary>
-    internal class FunctionHelper
+    internal class CffFontDict
     {
         /// <summary>
         /// FontMatrix; the CFF default maps 1000 units to the em.
         /// </summary>
-        internal PdfMatrix managerDisposed = new PdfMatrix(0.001, 0, 0, 0.001, 0, 0);
+        internal PdfMatrix fontMatrix = new PdfMatrix(0.001, 0, 0, 0.001, 0, 0);
         /// <summary>
         /// 65535 for a name-keyed font; a CID-keyed font (one with ROS) holds its CIDCount.
         /// </summary>
-        internal ushort outputEnabled = 65535;
+        internal ushort cidCount = 65535;
         internal int charStrings = -1;
         internal int charset;
         internal int encoding;
