@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Rendering
     public class PdfFontSubstitution
     {
         // Fields
-        private System.Collections.Generic.Dictionary<string, Render.NetStandard.ConfigService> fontCache;
+        private System.Collections.Generic.Dictionary<string, Render.NetStandard.RenderFont> fontCache;
         /// <summary>
         /// Maps a font name to a stream holding the substitute font's data. Callers fill this table
         /// directly through the property.
@@ -259,10 +259,10 @@ namespace Mivoza.Pdf.Rendering
         public PdfFontSubstitution()
         {
             this.mappings = new System.Collections.Generic.Dictionary<string, System.IO.Stream>();
-            this.fontCache = new System.Collections.Generic.Dictionary<string, Render.NetStandard.ConfigService>();
+            this.fontCache = new System.Collections.Generic.Dictionary<string, Render.NetStandard.RenderFont>();
         }
 
-        internal System.Collections.Generic.Dictionary<string, Render.NetStandard.ConfigService> FontCache
+        internal System.Collections.Generic.Dictionary<string, Render.NetStandard.RenderFont> FontCache
         {
             get
             {

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Rendering
 		private GraphicSoftMask softMask;
 		private bool textRenderingModeInitialized;
 		private int blankPageCount;
-		private ConfigService graphicsAnnotation;
+		private RenderFont graphicsAnnotation;
 		private List<GlyphDisplayContext> glyphDisplayContextList;
 		private PdfMatrix textMatrix;
 		private PdfMatrix textLineMatrix;
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Rendering
 			}
 		}
 
-		internal ConfigService GraphicsAnnotation
+		internal RenderFont GraphicsAnnotation
 		{
 			get
 			{

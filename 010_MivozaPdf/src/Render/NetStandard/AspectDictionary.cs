@@ -24,11 +24,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// otherwise the base name is treated as a standard font. Encoding must be loaded before
 		/// widths, because the AFM width fallback reads the glyph names set by LoadEncoding.
 		/// </summary>
-		internal static ConfigService RegisterGroup (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
+		internal static RenderFont RegisterGroup (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
 		{
 			string baseFontName = fontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "");
 
-			ConfigService RenFontEntity = new ConfigService ();
+			RenderFont RenFontEntity = new RenderFont ();
 
 			PdfCosDictionary fontDescriptor;
 
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			// Without a loaded program there are no glyphs or encoding tables to map into, so the
 			// font is dropped instead of half-built.
-			if (RenFontEntity.ListEmulator == null || RenFontEntity.ListEmulator.ConnectDatabase == null) {
+			if (RenFontEntity.Program == null || RenFontEntity.Program.ConnectDatabase == null) {
 				return null;
 			}
 
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Composite fonts: only the first DescendantFonts entry is used, and only CIDFontType0 or
 		/// CIDFontType2 subtypes are accepted; anything else yields null.
 		/// </summary>
-		internal static ConfigService InsertPath (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
+		internal static RenderFont InsertPath (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
 		{
 			PdfCosArray descendantFonts = fontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
 
@@ -91,20 +91,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// substitution mapped for this base name, then the "/Default" mapping, then a standard
 		/// font (non-CID only), and finally a generic substitute.
 		/// </summary>
-		static void LoadFontDescriptor (ConfigService renFont, PdfCosDictionary fontDescriptor, string fontFileName, string baseFontName, string fontSubtype, bool isCidFont, PdfFontSubstitution substitution)
+		static void LoadFontDescriptor (RenderFont renFont, PdfCosDictionary fontDescriptor, string fontFileName, string baseFontName, string fontSubtype, bool isCidFont, PdfFontSubstitution substitution)
 		{
 			string name = baseFontName;
 			if (name == "") {
 				name = fontDescriptor.GetKeyValueAsString (PdfNames.FontName, "");
 			}
 
-			renFont.RegisterOptions = (int)fontDescriptor.GetKeyValueAsNumber(PdfNames.Flags, 0);
-			renFont.ShowActivator = fontDescriptor.GetKeyValueAsNumber (PdfNames.ItalicAngle, 0);
-			renFont.SelectAssembly = fontDescriptor.GetKeyValueAsNumber (PdfNames.Ascent, 0);
-			renFont.InsertStream = fontDescriptor.GetKeyValueAsNumber (PdfNames.Descent, 0);
-			renFont.UncheckRegistry = fontDescriptor.GetKeyValueAsNumber (PdfNames.CapHeight, 0);
-			renFont.DisposeDockingPane = fontDescriptor.GetKeyValueAsNumber (PdfNames.XHeight, 0);
-			renFont.NavigateDockingPane = fontDescriptor.GetKeyValueAsNumber (PdfNames.MissingWidth, 0);
+			renFont.Flags = (int)fontDescriptor.GetKeyValueAsNumber(PdfNames.Flags, 0);
+			renFont.ItalicAngle = fontDescriptor.GetKeyValueAsNumber (PdfNames.ItalicAngle, 0);
+			renFont.Ascent = fontDescriptor.GetKeyValueAsNumber (PdfNames.Ascent, 0);
+			renFont.Descent = fontDescriptor.GetKeyValueAsNumber (PdfNames.Descent, 0);
+			renFont.CapHeight = fontDescriptor.GetKeyValueAsNumber (PdfNames.CapHeight, 0);
+			renFont.XHeight = fontDescriptor.GetKeyValueAsNumber (PdfNames.XHeight, 0);
+			renFont.MissingWidth = fontDescriptor.GetKeyValueAsNumber (PdfNames.MissingWidth, 0);
 
 			PdfCosStream font1 = fontDescriptor[PdfNames.FontFile] as PdfCosStream;
 			PdfCosStream font2 = fontDescriptor[PdfNames.FontFile2] as PdfCosStream;
@@ -127,9 +127,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// later fonts share its ListEmulator and are marked as not embedded.
 					if (substitution.FontCache.ContainsKey (baseFontName)) {
 
-						renFont.ListEmulator = substitution.FontCache [baseFontName].ListEmulator;
+						renFont.Program = substitution.FontCache [baseFontName].Program;
 
-						renFont.DisconnectDrive = false;
+						renFont.IsEmbedded = false;
 
 						return;
 					}
@@ -150,9 +150,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					if (substitution.FontCache.ContainsKey ("/Default")) {
 
-						renFont.ListEmulator = substitution.FontCache ["/Default"].ListEmulator;
+						renFont.Program = substitution.FontCache ["/Default"].Program;
 
-						renFont.DisconnectDrive = false;
+						renFont.IsEmbedded = false;
 
 						return;
 					}
@@ -175,28 +175,28 @@ namespace Mivoza.Pdf.Render.NetStandard
 			LoadSubstituteFont (renFont, baseFontName, true, isCidFont);
 		}
 
-		static void LoadStandardFont (ConfigService renFont, string fontName, bool isSubstitute)
+		static void LoadStandardFont (RenderFont renFont, string fontName, bool isSubstitute)
 		{
-			renFont.DisconnectDrive = false;
+			renFont.IsEmbedded = false;
 
-			renFont.ListEmulator = DiskTree.RegisterOptions (null, "", fontName, 0, true, false);
+			renFont.Program = DiskTree.RegisterOptions (null, "", fontName, 0, true, false);
 
 			// Standard fonts overwrite the descriptor Flags with the loaded program's own value,
 			// which changes the symbolic test in LoadEncoding. A program that failed to load is
 			// left for the caller's check, which drops the font.
-			if (renFont.ListEmulator.ConnectDatabase != null) {
-				renFont.RegisterOptions = renFont.ListEmulator.ConnectDatabase.Flags;
+			if (renFont.Program.ConnectDatabase != null) {
+				renFont.Flags = renFont.Program.ConnectDatabase.Flags;
 			}
 		}
 
-		static void LoadSubstituteFont (ConfigService renFont, string fontName, bool isSubstitute, bool isCidFont)
+		static void LoadSubstituteFont (RenderFont renFont, string fontName, bool isSubstitute, bool isCidFont)
 		{
-			renFont.DisconnectDrive = false;
+			renFont.IsEmbedded = false;
 
-			renFont.ListEmulator = DiskTree.RegisterOptions (null, "", fontName, 0, true, isCidFont);
+			renFont.Program = DiskTree.RegisterOptions (null, "", fontName, 0, true, isCidFont);
 		}
 
-		static bool LoadFontProgram (ConfigService renFont, string fontName, string subtype, PdfCosStream fontFile, bool isCidFont)
+		static bool LoadFontProgram (RenderFont renFont, string fontName, string subtype, PdfCosStream fontFile, bool isCidFont)
 		{
 			subtype = fontFile.GetKeyValueAsString (PdfNames.Subtype, subtype);
 
@@ -209,17 +209,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Restores the stream position after parsing, so the same stream, such as a shared
 		/// substitution stream, can be parsed again from the same offset.
 		/// </summary>
-		static bool LoadFontProgram (ConfigService renFont, string fontName, string subtype, Stream fontStream, bool isEmbedded, bool isCidFont)
+		static bool LoadFontProgram (RenderFont renFont, string fontName, string subtype, Stream fontStream, bool isEmbedded, bool isCidFont)
 		{
 			long position = fontStream.Position;
 
-			renFont.DisconnectDrive = isEmbedded;
+			renFont.IsEmbedded = isEmbedded;
 
-			renFont.ListEmulator = DiskTree.RegisterOptions (fontStream, subtype, fontName, 0, true, isCidFont);
+			renFont.Program = DiskTree.RegisterOptions (fontStream, subtype, fontName, 0, true, isCidFont);
 
 			fontStream.Position = position;
 
-			return renFont.ListEmulator != null;
+			return renFont.Program != null;
 		}
 
 		/// <summary>
@@ -227,15 +227,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// names come from the Encoding name, from BaseEncoding plus Differences, or from a
 		/// built-in fallback.
 		/// </summary>
-		static void LoadEncoding (ConfigService renFont, PdfCosDictionary fontDictionary)
+		static void LoadEncoding (RenderFont renFont, PdfCosDictionary fontDictionary)
 		{
-			FontProgram fontLoader = renFont.ListEmulator.ConnectDatabase;
+			FontProgram fontLoader = renFont.Program.ConnectDatabase;
 
 			int i = 0;
 
 			// Bit 3 of Flags (value 4) is the symbolic flag; symbolic fonts skip StandardEncoding
 			// defaults.
-			bool isSymbolic = (renFont.RegisterOptions & 0x04) == 0x04;
+			bool isSymbolic = (renFont.Flags & 0x04) == 0x04;
 
 			EncodingRecord encoding = null;
 
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 						names = PartitionTable.OrderCondition (baseEncodingName.Value);
 
-					} else if (!renFont.DisconnectDrive && !isSymbolic) {
+					} else if (!renFont.IsEmbedded && !isSymbolic) {
 
 						names = PartitionTable.OrderCondition ("/StandardEncoding");
 					}
@@ -329,21 +329,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				} else {
 
-					if (renFont.DisconnectDrive && renFont.ListEmulator.ConnectDatabase.Kind == FontProgramKind.Type1) {
+					if (renFont.IsEmbedded && renFont.Program.ConnectDatabase.Kind == FontProgramKind.Type1) {
 
-						names = (renFont.ListEmulator.ConnectDatabase as Type1FontProgram).GlyphNames;
+						names = (renFont.Program.ConnectDatabase as Type1FontProgram).GlyphNames;
 
-					} else if (!renFont.DisconnectDrive && !isSymbolic) {
+					} else if (!renFont.IsEmbedded && !isSymbolic) {
 
 						names = PartitionTable.OrderCondition ("/StandardEncoding");
 
 					} else {
 
-						if (renFont.ListEmulator.ConnectDatabase.FontName == "Symbol") {
+						if (renFont.Program.ConnectDatabase.FontName == "Symbol") {
 
 							names = PartitionTable.OrderCondition ("/Symbol");
 
-						} else if (renFont.ListEmulator.ConnectDatabase.FontName == "ZapfDingbats") {
+						} else if (renFont.Program.ConnectDatabase.FontName == "ZapfDingbats") {
 
 							names = PartitionTable.OrderCondition ("/ZapfDingbats");
 						}
@@ -482,16 +482,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			fontLoader.GlyphNames = names;
 
-			renFont.OrderStore = indexes;
+			renFont.CidToGidMap = indexes;
 
-			renFont.GenerateContext = GroupScope.SelectAssembly (true, 1);
+			renFont.EncodingCMap = CMap.Identity (true, 1);
 
 			if (encodingNameObj != null) {
-				renFont.GenerateContext.OrderCondition = encodingNameObj.Value;
+				renFont.EncodingCMap.Name = encodingNameObj.Value;
 			}
 		}
 
-		static void LoadWidths (ConfigService renFont, PdfCosDictionary fontDictionary)
+		static void LoadWidths (RenderFont renFont, PdfCosDictionary fontDictionary)
 		{
 			LoadWidths (renFont, fontDictionary, 1);
 		}
@@ -500,11 +500,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Widths become triples (first code, last code, width), one triple per code. widthScale
 		/// lets Type 3 convert glyph-space widths into thousandths.
 		/// </summary>
-		static void LoadWidths (ConfigService renFont, PdfCosDictionary fontDictionary, double widthScale)
+		static void LoadWidths (RenderFont renFont, PdfCosDictionary fontDictionary, double widthScale)
 		{
 			// The MissingWidth slot is written before TestMenuItem may be replaced below, so it is
 			// lost on the no-Widths path.
-			renFont.TestMenuItem[2] = (ushort)renFont.NavigateDockingPane;
+			renFont.DefaultWidth[2] = (ushort)renFont.MissingWidth;
 
 			PdfCosArray widthArray = fontDictionary [PdfNames.Widths] as PdfCosArray;
 
@@ -523,7 +523,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				ushort width = 0;
 
-				renFont.GenerateOptions = new ushort[3 * (lastChar - firstChar + 1)];
+				renFont.Widths = new ushort[3 * (lastChar - firstChar + 1)];
 
 				int len = lastChar - firstChar + 1;
 
@@ -536,18 +536,18 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					width = (ushort)(widthArray.GetElementAsNumber (i) * widthScale);
 
-					renFont.GenerateOptions [3 * i] = (ushort)(i + firstChar);
-					renFont.GenerateOptions [3 * i + 1] = (ushort)(i + firstChar);
-					renFont.GenerateOptions [3 * i + 2] = (ushort)width;
+					renFont.Widths [3 * i] = (ushort)(i + firstChar);
+					renFont.Widths [3 * i + 1] = (ushort)(i + firstChar);
+					renFont.Widths [3 * i + 2] = (ushort)width;
 				}
 
 			} else { //no widths in the PDF, use AFM widths.
 
-				renFont.TestMenuItem = new ushort[3] { 0, 65535, 1000 };
+				renFont.DefaultWidth = new ushort[3] { 0, 65535, 1000 };
 
 				string baseFontNameObj = fontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "");
 
-				renFont.GenerateOptions = StandardFontProgram.GlyphWidths (baseFontNameObj, renFont.ListEmulator.ConnectDatabase.GlyphNames);
+				renFont.Widths = StandardFontProgram.GlyphWidths (baseFontNameObj, renFont.Program.ConnectDatabase.GlyphNames);
 			}
 		}
 
@@ -555,9 +555,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Builds a CID font: CMap selection, descriptor/program loading, CIDToGIDMap, and DW/W
 		/// widths. Returns null when FontDescriptor is missing or no program loads.
 		/// </summary>
-		static ConfigService LoadCidFont (PdfCosDictionary cidFontDictionary, PdfCosObject encoding, PdfCosStream toUnicode, PdfFontSubstitution substitution)
+		static RenderFont LoadCidFont (PdfCosDictionary cidFontDictionary, PdfCosObject encoding, PdfCosStream toUnicode, PdfFontSubstitution substitution)
 		{
-			ConfigService RenFont = new ConfigService ();
+			RenderFont RenFont = new RenderFont ();
 
 			PdfCosDictionary fontDescriptor;
 			if ((fontDescriptor = cidFontDictionary [PdfNames.FontDescriptor] as PdfCosDictionary) == null) {
@@ -585,15 +585,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				if (encodingName.Value == "/Identity-H") {
 
-					RenFont.GenerateContext = GroupScope.SelectAssembly (true, 2);
+					RenFont.EncodingCMap = CMap.Identity (true, 2);
 
 				} else if (encodingName.Value == "/Identity-V") {
 
-					RenFont.GenerateContext = GroupScope.SelectAssembly (false, 2);
+					RenFont.EncodingCMap = CMap.Identity (false, 2);
 
 				} else {
 
-					RenFont.GenerateContext = GroupScope.ListEmulator (encodingName.Value);
+					RenFont.EncodingCMap = CMap.Predefined (encodingName.Value);
 				}
 
 			} else if (encoding is PdfCosStream) {
@@ -606,19 +606,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// Identity-H.
 					if (cmapName.Value == "/GB-EUC-H") {
 
-						RenFont.GenerateContext = GroupScope.ListEmulator ("/GBK-EUC-H");
+						RenFont.EncodingCMap = CMap.Predefined ("/GBK-EUC-H");
 
 					} else if (cmapName.Value == "/DLIdent-H") {
 
-						RenFont.GenerateContext = GroupScope.SelectAssembly (true, 2);
+						RenFont.EncodingCMap = CMap.Identity (true, 2);
 
 					} else {
 
-						RenFont.GenerateContext = GroupScope.InsertStream (encoding as PdfCosStream);
+						RenFont.EncodingCMap = CMap.Parse (encoding as PdfCosStream);
 					}
 				} else {
 
-					RenFont.GenerateContext = GroupScope.InsertStream (encoding as PdfCosStream);
+					RenFont.EncodingCMap = CMap.Parse (encoding as PdfCosStream);
 				}
 			}
 
@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			AspectDictionary.LoadFontDescriptor (RenFont, fontDescriptor, "", cidFontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "") , subtype, true, substitution);
 
-			FontProgram loader = RenFont.ListEmulator != null ? RenFont.ListEmulator.ConnectDatabase : null;
+			FontProgram loader = RenFont.Program != null ? RenFont.Program.ConnectDatabase : null;
 
 			if(loader == null) {
 				return null;
@@ -641,13 +641,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				// CIDToGIDMap stores big-endian 16-bit glyph ids indexed by CID; an odd trailing
 				// byte is ignored.
-				RenFont.OrderStore = new ushort[stream.Length / 2];
+				RenFont.CidToGidMap = new ushort[stream.Length / 2];
 
-				for (int i = 0; i < RenFont.OrderStore.Length; i++) {
-					RenFont.OrderStore [i] = (ushort)((stream.ReadByte () << 8) + stream.ReadByte ());
+				for (int i = 0; i < RenFont.CidToGidMap.Length; i++) {
+					RenFont.CidToGidMap [i] = (ushort)((stream.ReadByte () << 8) + stream.ReadByte ());
 				}
 
-			} else if (!RenFont.DisconnectDrive) {
+			} else if (!RenFont.IsEmbedded) {
 				 
 				// Only when not embedded and no explicit map exists, a Unicode CMap for the
 				// ordering is attached for the substitute font.
@@ -656,34 +656,34 @@ namespace Mivoza.Pdf.Render.NetStandard
 				switch (ordering) {
 				case "Adobe-CNS1":
 
-					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-CNS1-UCS2");
+					RenFont.UnicodeCMap = CMap.Predefined ("/Adobe-CNS1-UCS2");
 					break;
 
 				case "Adobe-GB1":
 
-					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-GB1-UCS2");
+					RenFont.UnicodeCMap = CMap.Predefined ("/Adobe-GB1-UCS2");
 					break;
 
 				case "Adobe-Japan1":
 
-					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-Japan1-UCS2");
+					RenFont.UnicodeCMap = CMap.Predefined ("/Adobe-Japan1-UCS2");
 					break;
 
 				case "Adobe-Japan2":
 
-					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-Japan2-UCS2");
+					RenFont.UnicodeCMap = CMap.Predefined ("/Adobe-Japan2-UCS2");
 					break;
 
 				case "Adobe-Korea1":
 
-					RenFont.UncheckCommand = GroupScope.ListEmulator ("/Adobe-Korea1-UCS2");
+					RenFont.UnicodeCMap = CMap.Predefined ("/Adobe-Korea1-UCS2");
 					break;
 				}
 			}
 
 			// Assumes GenerateContext was set above; an encoding that is neither a name nor a
 			// stream leaves it null.
-			RenFont.ToggleEmulator = RenFont.GenerateContext.ConnectDatabase;
+			RenFont.IsHorizontal = RenFont.EncodingCMap.IsHorizontal;
 
 			if (fontType == 0 || fontType == FontProgramKind.idInitialized) {
 
@@ -695,10 +695,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					PdfStream stream = cidMap.DecodedStream;
 
-					RenFont.OrderStore = new ushort[stream.Length / 2];
+					RenFont.CidToGidMap = new ushort[stream.Length / 2];
 
-					for (int i = 0; i < RenFont.OrderStore.Length; i++) {
-						RenFont.OrderStore [i] = PdfNumberReader.ReadUShort (stream, buffer);
+					for (int i = 0; i < RenFont.CidToGidMap.Length; i++) {
+						RenFont.CidToGidMap [i] = PdfNumberReader.ReadUShort (stream, buffer);
 					}
 				}
 			}
@@ -706,7 +706,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// DW defaults to 1000 when absent.
 			ushort defaultWidth = (ushort)cidFontDictionary.GetKeyValueAsNumber (PdfNames.DW, 1000);
 
-			RenFont.TestMenuItem = new ushort[3] { 0, 65535, defaultWidth };
+			RenFont.DefaultWidth = new ushort[3] { 0, 65535, defaultWidth };
 
 			PdfCosArray widthArray;
 
@@ -779,7 +779,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 				}
 
-				RenFont.GenerateOptions = wa.ToArray ();
+				RenFont.Widths = wa.ToArray ();
 			}
 
 			return RenFont;
@@ -789,11 +789,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Type 3 fonts: glyphs come from CharProcs streams. Widths are scaled by FontMatrix
 		/// a·1000; for example a = 0.001 gives scale 1, so widths stay as written.
 		/// </summary>
-		internal static ConfigService ConnectCondition (PdfCosDictionary fontDictionary)
+		internal static RenderFont ConnectCondition (PdfCosDictionary fontDictionary)
 		{
-			ConfigService RenFont = new ConfigService () { ListEmulator = DiskTree.RegisterOptions (null, "/Type3", "", 0, false, false) };
+			RenderFont RenFont = new RenderFont () { Program = DiskTree.RegisterOptions (null, "/Type3", "", 0, false, false) };
 
-			Type3FontProgram cff = RenFont.ListEmulator.ConnectDatabase as Type3FontProgram;
+			Type3FontProgram cff = RenFont.Program.ConnectDatabase as Type3FontProgram;
 
 			PdfCosArray fontMatrixArray;
 			if ((fontMatrixArray = fontDictionary [PdfNames.FontMatrix] as PdfCosArray) != null) {

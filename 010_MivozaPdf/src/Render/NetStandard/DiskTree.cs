@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			var propStoreHeader = new DiskTree();
 			// A load failure is swallowed, leaving ConnectDatabase null; callers must check it, as
-			// EnableQueue does.
+			// GlyphIndex does.
 			try
 			{
 				propStoreHeader.ConnectDatabase = FontProgram.Load(firstWindow, variableMap, idInitialized, propStoreSet, sessionHeader);

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private bool hasClip;
         private int initialClipDepth;
         private PdfFillMode clipMode;
-        private Dictionary<PdfCosDictionary, ConfigService> fonts = new Dictionary<PdfCosDictionary, ConfigService>();
+        private Dictionary<PdfCosDictionary, RenderFont> fonts = new Dictionary<PdfCosDictionary, RenderFont>();
 
         internal RenderContentParser()
         {
@@ -562,7 +562,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             state.FontDictionary = fontDictionary;
-            ConfigService font;
+            RenderFont font;
             if (!fonts.TryGetValue(fontDictionary, out font))
             {
                 string subtype = fontDictionary.GetKeyValueAsString(PdfNames.Subtype, "");
@@ -593,13 +593,13 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         private void ShowText(PdfRenderingGraphicsState state, PdfCosString text)
         {
-            ConfigService font = state.GraphicsAnnotation;
-            if (text == null || font == null || font.ListEmulator == null || font.ListEmulator.ConnectDatabase == null)
+            RenderFont font = state.GraphicsAnnotation;
+            if (text == null || font == null || font.Program == null || font.Program.ConnectDatabase == null)
             {
                 return;
             }
 
-            FontProgram loader = font.ListEmulator.ConnectDatabase;
+            FontProgram loader = font.Program.ConnectDatabase;
             bool isType3 = loader.Kind == FontProgramKind.Type3;
             bool twoBytes = state.FontDictionary != null && state.FontDictionary.GetKeyValueAsString(PdfNames.Subtype, "") == "/Type0";
             double scaling = state.HorizontalScaling;
@@ -614,7 +614,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 GlyphDisplayContext glyph = new GlyphDisplayContext();
                 glyph.X = origin.TX;
                 glyph.Y = origin.TY;
-                glyph.GlyphIndex = isType3 ? code : font.EnableQueue(code);
+                glyph.GlyphIndex = isType3 ? code : font.GlyphIndex(code);
                 if (!isType3)
                 {
                     glyph.VectorGlyph = loader.GetGlyph(glyph.GlyphIndex);
@@ -622,7 +622,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 state.GlyphDisplayContextList.Add(glyph);
 
-                font.ConnectEditor(code, width);
+                font.GetWidth(code, width);
                 double advance = width[2] / 1000 * state.FontSize + state.CharacterSpacing;
                 if (!twoBytes && code == 32)
                 {

@@ -3,11 +3,11 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Kind of a segment in a code range table.
     /// </summary>
-    internal enum BookmarkService
+    internal enum CodeRangeKind
     {
-        firstWindow,
-        variableMap,
-        idInitialized,
-        propStoreSet
+        Single,
+        Range,
+        Indexed,
+        MultiValue
     }
 }

@@ -1,0 +1,588 @@
+using System;
+using DockingPaneAttribute = Mivoza.Pdf.NetStandard.SelectionService;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace Mivoza.Pdf.Render.NetStandard
+{
+	internal partial class CMap
+	{
+		private string name;
+
+		private CMap useCMap;
+
+		private bool isHorizontal;
+
+		private List<CodespaceRange> codespaceRanges;
+
+		private List<CodeRange> ranges;
+
+		private List<ushort> values;
+
+		internal string Name
+		{
+			get
+			{
+				return name;
+			}
+			set
+			{
+				name = value;
+			}
+		}
+
+		internal CMap UseCMap
+		{
+			get
+			{
+				return useCMap;
+			}
+			set
+			{
+				useCMap = value;
+			}
+		}
+
+		internal bool IsHorizontal
+		{
+			get
+			{
+				return isHorizontal;
+			}
+			set
+			{
+				isHorizontal = value;
+			}
+		}
+
+		internal List<CodespaceRange> CodespaceRanges => codespaceRanges;
+
+		internal List<CodeRange> Ranges => ranges;
+
+		internal List<ushort> Values => values;
+
+		internal CMap()
+		{
+			codespaceRanges = new List<CodespaceRange>();
+			ranges = new List<CodeRange>();
+			values = new List<ushort>();
+		}
+
+		private bool AddValue(ushort firstWindow)
+		{
+			if (values.Count >= 65536)
+			{
+				return false;
+			}
+			values.Add(firstWindow);
+			return true;
+		}
+
+		internal void AddRange(ushort firstWindow, ushort variableMap, CodeRangeKind idInitialized, ushort propStoreSet)
+		{
+			if (firstWindow > variableMap)
+			{
+				return;
+			}
+			if (variableMap - firstWindow > 16383)
+			{
+				AddRange(firstWindow, (ushort)(firstWindow + 16383), idInitialized, propStoreSet);
+				AddRange((ushort)(firstWindow + 16383), variableMap, idInitialized, (ushort)(propStoreSet + 16383));
+				return;
+			}
+			CodeRange item = new CodeRange
+			{
+				First = firstWindow,
+				Length = (ushort)(variableMap - firstWindow),
+				Kind = idInitialized,
+				Value = propStoreSet
+			};
+			ranges.Add(item);
+		}
+
+		internal void AddMapping(ushort firstWindow, ushort variableMap, ushort idInitialized)
+		{
+			CodeRangeKind num;
+			if (variableMap - firstWindow != 0)
+			{
+				num = CodeRangeKind.Range;
+			}
+			else
+			{
+				num = CodeRangeKind.Single;
+			}
+			AddRange(firstWindow, variableMap, num, idInitialized);
+		}
+
+		internal void Compact()
+		{
+			if (ranges.Count <= 1)
+			{
+				return;
+			}
+			ranges.Sort(CodeRange.CompareByFirst);
+			int num = 0;
+			int num2 = 1;
+			CodeRange diskSite2 = ranges[num2];
+			while (num2 < ranges.Count)
+			{
+				if (ranges[num2].Kind == CodeRangeKind.MultiValue)
+				{
+					ranges[++num] = ranges[num2];
+				}
+				else if (ranges[num].Last + 1 == ranges[num2].First)
+				{
+					if (ranges[num].Last - ranges[num].First + ranges[num].Value + 1 == ranges[num2].Value)
+					{
+						if ((ranges[num].Kind == CodeRangeKind.Single || ranges[num].Kind == CodeRangeKind.Range) && ranges[num2].Last - ranges[num].First <= 16383)
+						{
+							ranges[num].Kind = CodeRangeKind.Range;
+							ranges[num].Length = (ushort)(ranges[num2].Last - ranges[num].First);
+						}
+						else if (ranges[num].Kind == CodeRangeKind.Indexed && ranges[num2].Kind == CodeRangeKind.Single && ranges[num2].Last - ranges[num].First <= 16383)
+						{
+							if (AddValue(ranges[num2].Value))
+							{
+								ranges[num].Length = (ushort)(ranges[num2].Last - ranges[num].First);
+							}
+							else
+							{
+								ranges[++num] = ranges[num2];
+							}
+						}
+						else if (ranges[num].Kind == CodeRangeKind.Indexed && ranges[num2].Kind == CodeRangeKind.Range)
+						{
+							ranges[++num] = ranges[num2];
+						}
+						else
+						{
+							ranges[++num] = ranges[num2];
+						}
+					}
+					else if (ranges[num].Kind == CodeRangeKind.Single && ranges[num2].Kind == CodeRangeKind.Single)
+					{
+						if (!AddValue(ranges[num].Value) | !AddValue(ranges[num2].Value))
+						{
+							ranges[++num] = ranges[num2];
+						}
+						else
+						{
+							ranges[num].Kind = CodeRangeKind.Indexed;
+							ranges[num].Length = (ushort)(ranges[num2].Last - ranges[num].First);
+							ranges[num].Value = (ushort)(values.Count - 2);
+						}
+					}
+					else if (ranges[num].Kind == CodeRangeKind.Indexed && ranges[num2].Kind == CodeRangeKind.Single && ranges[num2].Last - ranges[num].First <= 16383)
+					{
+						if (!AddValue(ranges[num2].Value))
+						{
+							ranges[++num] = ranges[num2];
+						}
+						else
+						{
+							ranges[num].Length = (ushort)(ranges[num2].Last - ranges[num].First);
+						}
+					}
+					else
+					{
+						ranges[++num] = ranges[num2];
+					}
+				}
+				else
+				{
+					ranges[++num] = ranges[num2];
+				}
+				num2++;
+			}
+			ranges.RemoveRange(num + 1, ranges.Count - num - 1);
+		}
+
+		internal int ReadCode(byte[] firstWindow, int variableMap, out int idInitialized)
+		{
+			int num = 0;
+			int num2 = Math.Min(firstWindow.Length - variableMap, 4);
+			for (int i = 0; i < num2; i++)
+			{
+				num = (num << 8) | firstWindow[i + variableMap];
+				for (int j = 0; j < codespaceRanges.Count; j++)
+				{
+					if (codespaceRanges[j].ByteLength == i + 1 && num >= codespaceRanges[j].Low && num <= codespaceRanges[j].High)
+					{
+						idInitialized = i + 1;
+						return num;
+					}
+				}
+			}
+			idInitialized = 1;
+			return 0;
+		}
+
+		internal int Lookup(int firstWindow)
+		{
+			int num = 0;
+			int num2 = ranges.Count - 1;
+			while (num <= num2)
+			{
+				int num3 = (num + num2) >> 1;
+				if (firstWindow < ranges[num3].First)
+				{
+					num2 = num3 - 1;
+				}
+				else if (firstWindow > ranges[num3].Last)
+				{
+					num = num3 + 1;
+				}
+				else
+				{
+					int num4 = firstWindow - ranges[num3].First + ranges[num3].Value;
+					if (ranges[num3].Kind == CodeRangeKind.Indexed)
+					{
+						if (num4 >= values.Count)
+						{
+							return -1;
+						}
+						return values[num4];
+					}
+					if (ranges[num3].Kind == CodeRangeKind.MultiValue)
+					{
+						return -1;
+					}
+					return num4;
+				}
+			}
+			if (useCMap != null)
+			{
+				return useCMap.Lookup(firstWindow);
+			}
+			return -1;
+		}
+
+		internal int LookupValues(int firstWindow, int[] variableMap)
+		{
+			int num = 0;
+			int num2 = ranges.Count - 1;
+			while (num <= num2)
+			{
+				int num3 = (num + num2) >> 1;
+				if (firstWindow < ranges[num3].First)
+				{
+					num2 = num3 - 1;
+				}
+				else if (firstWindow > ranges[num3].Last)
+				{
+					num = num3 + 1;
+				}
+				else
+				{
+					int num4 = firstWindow - ranges[num3].First + ranges[num3].Value;
+					if (ranges[num3].Kind == CodeRangeKind.Indexed)
+					{
+						if (num4 >= values.Count)
+						{
+							return 0;
+						}
+						variableMap[0] = values[num4];
+						return 1;
+					}
+					if (ranges[num3].Kind != CodeRangeKind.MultiValue)
+					{
+						variableMap[0] = num4;
+						return 1;
+					}
+					int connectDatabase = ranges[num3].Value;
+					if (connectDatabase >= values.Count)
+					{
+						return 0;
+					}
+					int num5 = Math.Min(values[connectDatabase], Math.Min(values.Count - connectDatabase - 1, variableMap.Length));
+					for (int i = 0; i < num5; i++)
+					{
+						variableMap[i] = values[connectDatabase + i + 1];
+					}
+					return num5;
+				}
+			}
+			if (this.useCMap != null)
+			{
+				return this.useCMap.LookupValues(firstWindow, variableMap);
+			}
+			return 0;
+		}
+
+		internal static CMap Identity(bool firstWindow, int variableMap)
+		{
+			CMap groupScope = new CMap();
+			string obj2 = "Identity-";
+			string text;
+			if (!firstWindow)
+			{
+				text = "V";
+			}
+			else
+			{
+				text = "H";
+			}
+			groupScope.Name = obj2 + text;
+			groupScope.IsHorizontal = firstWindow;
+			groupScope.CodespaceRanges.Add(new CodespaceRange((ushort)variableMap, 0, ushort.MaxValue));
+			groupScope.AddMapping(0, ushort.MaxValue, 0);
+			groupScope.Compact();
+			return groupScope;
+		}
+
+		internal static CMap Parse(Mivoza.Pdf.Core.Cos.PdfCosStream firstWindow)
+		{
+			CMap groupScope = new CMap();
+			groupScope.IsHorizontal = true;
+			byte[] array = new byte[16384];
+			bool flag = false;
+			bool flag2 = false;
+			bool flag3 = false;
+			Mivoza.Pdf.Core.PdfBlockStream pdfBlockStream = firstWindow.DecodedStream as Mivoza.Pdf.Core.PdfBlockStream;
+			bool flag4 = false;
+			int num = 0;
+			int num2 = 0;
+			ushort[] array2 = new ushort[128];
+			BookmarkInfo bookmarkInfo = new BookmarkInfo(pdfBlockStream);
+			DockingPaneAttribute dockingPaneAttribute = DockingPaneAttribute.firstUrl;
+			while (!flag4)
+			{
+				num = bookmarkInfo.ReadTokenData(array, out dockingPaneAttribute);
+				if (num < 0 || dockingPaneAttribute == DockingPaneAttribute.firstUrl)
+				{
+					flag4 = true;
+					break;
+				}
+				string text = Encoding.UTF8.GetString(array, 0, num).Trim();
+				if (text == "begincodespacerange")
+				{
+					flag3 = true;
+					num2 = 0;
+					continue;
+				}
+				if (text == "endcodespacerange")
+				{
+					flag3 = false;
+					continue;
+				}
+				if (text == "begincidchar")
+				{
+					flag = true;
+					num2 = 0;
+					continue;
+				}
+				if (text == "begincidrange")
+				{
+					flag2 = true;
+					num2 = 0;
+					continue;
+				}
+				if (text == "endcidchar")
+				{
+					flag = false;
+					continue;
+				}
+				if (text == "endcidrange")
+				{
+					flag2 = false;
+					continue;
+				}
+				if (flag3)
+				{
+					array2[num2++] = ToUInt16(array, num);
+					array2[num2++] = (ushort)num;
+					if (num2 == 4)
+					{
+						groupScope.CodespaceRanges.Add(new CodespaceRange(array2[1], array2[0], array2[2]));
+						num2 = 0;
+					}
+					continue;
+				}
+				if (!flag && !flag2)
+				{
+					continue;
+				}
+				if (dockingPaneAttribute == DockingPaneAttribute.messageHandle)
+				{
+					array2[num2++] = ToUInt16(array, num);
+				}
+				else
+				{
+					array2[num2++] = (ushort)ParseDecimal(array, num);
+				}
+				array2[num2++] = (ushort)num;
+				if (num2 == 4)
+				{
+					if (flag)
+					{
+						groupScope.AddRange(array2[0], array2[0], CodeRangeKind.Single, array2[2]);
+						num2 = 0;
+					}
+					else if (!flag2)
+					{
+						num2 = 0;
+					}
+				}
+				if (num2 == 6)
+				{
+					if (flag2)
+					{
+						groupScope.AddRange(array2[0], array2[2], CodeRangeKind.Range, array2[4]);
+					}
+					num2 = 0;
+				}
+			}
+			groupScope.Compact();
+			return groupScope;
+		}
+
+		private static int ReadToken(Stream firstWindow, byte[] variableMap)
+		{
+			int num = 0;
+			int num2 = 0;
+			bool num3 = false;
+			while (num < variableMap.Length)
+			{
+				num2 = firstWindow.ReadByte();
+				if (num2 == -1)
+				{
+					break;
+				}
+				if (num2 == 32 || num2 == 10 || num2 == 13 || num2 == 9)
+				{
+					if (num3)
+					{
+						break;
+					}
+					continue;
+				}
+				variableMap[num++] = (byte)num2;
+				num3 = true;
+			}
+			return num;
+		}
+
+		private static ushort ToUInt16(byte[] firstWindow, int variableMap)
+		{
+			ushort num = 0;
+			if (variableMap == 1)
+			{
+				return firstWindow[0];
+			}
+			if (variableMap == 2)
+			{
+				return (ushort)((firstWindow[0] << 8) | firstWindow[1]);
+			}
+			return num;
+		}
+
+		private static int ParseDecimal(byte[] firstWindow, int variableMap)
+		{
+			int num = 0;
+			int num2 = 1;
+			for (int num3 = variableMap - 1; num3 >= 0; num3--)
+			{
+				num += (firstWindow[num3] - 48) * num2;
+				num2 *= 10;
+			}
+			return num;
+		}
+
+		internal static CMap Predefined(string firstWindow)
+		{
+			CMap result = null;
+			switch (firstWindow)
+			{
+			case "/Adobe-CNS1-UCS2":
+				result = LoadAdobeCns1Ucs2();
+				break;
+			case "/90ms-RKSJ-V":
+				result = Load90msRksjH();
+				break;
+			case "/Adobe-Korea1-UCS2":
+				result = LoadAdobeKorea1Ucs2();
+				break;
+			case "/Adobe-Japan1-UCS2":
+			case "/Adobe-Japan2-UCS2":
+				result = LoadAdobeJapan1Ucs2();
+				break;
+			case "/GBK-EUC-H":
+				result = LoadGbkEucH();
+				break;
+			case "/UniKS-UTF16-H":
+				result = LoadUniKsUtf16H();
+				break;
+			case "/Adobe-GB1-UCS2":
+				result = LoadAdobeGb1Ucs2();
+				break;
+			case "/KSCpc-EUC-H":
+				result = LoadKscpcEucH();
+				break;
+			case "/UniJIS-UTF16-H":
+				result = LoadUniJisUcs2H();
+				break;
+			case "/83pv-RKSJ-H":
+				result = Load83pvRksjH();
+				break;
+			case "/UniGB-UTF16-H":
+				result = LoadUniGbUtf16H();
+				break;
+			case "/UniJIS-UCS2-H":
+				result = LoadUniJisUcs2H();
+				break;
+			case "/UniGB-UCS2-H":
+				result = LoadUniGbUcs2H();
+				break;
+			case "/90ms-RKSJ-H":
+				result = Load90msRksjH();
+				break;
+			default:
+				throw new NotSupportedException();
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The predefined CMaps are read from Adobe's CMap files in the folder the environment
+		/// variable SKETCHCHIM_CMAPS names (Debian's poppler-data folder when it is not set), one
+		/// subfolder per character collection.
+		/// </summary>
+		private static CMap LoadPredefined(string collection, string name)
+		{
+			string folder = Environment.GetEnvironmentVariable("SKETCHCHIM_CMAPS");
+			string path = Path.Combine(string.IsNullOrEmpty(folder) ? "/usr/share/poppler/cMap" : folder, collection, name);
+			Mivoza.Pdf.Core.PdfBlockStream data = new Mivoza.Pdf.Core.PdfBlockStream();
+			byte[] bytes = File.ReadAllBytes(path);
+			data.Write(bytes, 0, bytes.Length);
+			data.Position = 0;
+			Mivoza.Pdf.Core.Cos.PdfCosStream stream = new Mivoza.Pdf.Core.Cos.PdfCosStream();
+			stream.InternalStream = data;
+			return Parse(stream);
+		}
+
+		private static CMap LoadAdobeCns1Ucs2() => LoadPredefined("Adobe-CNS1", "Adobe-CNS1-UCS2");
+
+		private static CMap Load90msRksjH() => LoadPredefined("Adobe-Japan1", "90ms-RKSJ-H");
+
+		private static CMap LoadAdobeKorea1Ucs2() => LoadPredefined("Adobe-Korea1", "Adobe-Korea1-UCS2");
+
+		private static CMap LoadAdobeJapan1Ucs2() => LoadPredefined("Adobe-Japan1", "Adobe-Japan1-UCS2");
+
+		private static CMap LoadGbkEucH() => LoadPredefined("Adobe-GB1", "GBK-EUC-H");
+
+		private static CMap LoadUniKsUtf16H() => LoadPredefined("Adobe-Korea1", "UniKS-UTF16-H");
+
+		private static CMap LoadAdobeGb1Ucs2() => LoadPredefined("Adobe-GB1", "Adobe-GB1-UCS2");
+
+		private static CMap LoadKscpcEucH() => LoadPredefined("Adobe-Korea1", "KSCpc-EUC-H");
+
+		private static CMap LoadUniJisUcs2H() => LoadPredefined("Adobe-Japan1", "UniJIS-UCS2-H");
+
+		private static CMap Load83pvRksjH() => LoadPredefined("Adobe-Japan1", "83pv-RKSJ-H");
+
+		private static CMap LoadUniGbUtf16H() => LoadPredefined("Adobe-GB1", "UniGB-UTF16-H");
+
+		private static CMap LoadUniGbUcs2H() => LoadPredefined("Adobe-GB1", "UniGB-UCS2-H");
+	}
+}
