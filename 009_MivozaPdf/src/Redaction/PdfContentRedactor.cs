@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Redaction
 			PdfCosArray contents = page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			if (contents != null)
 			{
-				DirectoryInfo reader = new DirectoryInfo();
+				ContentStreamRedactor reader = new ContentStreamRedactor();
 				ControlOptions processor = new ControlOptions(page.ContentStreamContainer);
 
 				processor.RedactionAreas.AddRange(areas);

@@ -14,19 +14,19 @@ namespace Mivoza.Pdf.NetStandard
 	/// into OutputStream or re-emitted in redacted form, so the output keeps the original operator
 	/// order.
 	/// </summary>
-	class DirectoryInfo : XmlFileTable
+	class ContentStreamRedactor : XmlFileTable
 	{
 		private PdfContentStreamOperatorType lastOperator;
 		private byte[] copyBuffer;
 		private PdfBlockStream outputStream;
 
-		internal DirectoryInfo()
+		internal ContentStreamRedactor()
 		{
 			outputStream = new PdfBlockStream();
 			copyBuffer = new byte[0x4000];
 		}
 
-		internal DirectoryInfo(PdfGraphicsState state)
+		internal ContentStreamRedactor(PdfGraphicsState state)
 			: base(state)
 		{
 			outputStream = new PdfBlockStream();
@@ -679,7 +679,7 @@ namespace Mivoza.Pdf.NetStandard
 				state.CTM.Multiply(garntMatrix);
 			}
 
-			DirectoryInfo formXreader = new DirectoryInfo(state);
+			ContentStreamRedactor formXreader = new ContentStreamRedactor(state);
 			ControlOptions formXprocessor = new ControlOptions(form);
 
 			formXprocessor.RedactionAreas.AddRange(processor.RedactionAreas);
