@@ -125,12 +125,12 @@ namespace Mivoza.Pdf
                 {
                     return DateTime.MinValue;
                 }
-                return ProjectHelper.OrderCondition(text);
+                return PdfStringHelper.ParsePdfDate(text);
             }
             set
             {
                 // DateTime.MinValue removes the entry, which matches the getter's empty result.
-                string text = value == DateTime.MinValue ? null : ProjectHelper.ConnectPage(value);
+                string text = value == DateTime.MinValue ? null : PdfStringHelper.FormatPdfDate(value);
                 InsertEditor(PdfNames.CreationDate, text);
             }
         }
@@ -144,11 +144,11 @@ namespace Mivoza.Pdf
                 {
                     return DateTime.MinValue;
                 }
-                return ProjectHelper.OrderCondition(text);
+                return PdfStringHelper.ParsePdfDate(text);
             }
             set
             {
-                string text = value == DateTime.MinValue ? null : ProjectHelper.ConnectPage(value);
+                string text = value == DateTime.MinValue ? null : PdfStringHelper.FormatPdfDate(value);
                 InsertEditor(PdfNames.ModDate, text);
             }
         }

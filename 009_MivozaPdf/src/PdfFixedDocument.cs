@@ -385,7 +385,7 @@ namespace Mivoza.Pdf
             stream.Position = signature.DisconnectPackage;
             FileWriter.WriteString(stream, byteRange.PadRight(34));
             byte[] cms = signature.UncheckCommand(new DeviceSite(stream, ranges));
-            string hex = ProjectHelper.InsertEditor(cms);
+            string hex = PdfStringHelper.ToHexString(cms);
             stream.Position = contentsStart;
             FileWriter.WriteString(stream, hex.Substring(0, hex.Length - 1));
             stream.Flush();

@@ -125,7 +125,7 @@ namespace Mivoza.Pdf
 
                 byte[] scriptBin = decodedScript.ResolveDisk();
 
-                return ProjectHelper.InsertPath(scriptBin, 0, scriptBin.Length);
+                return PdfStringHelper.DecodeTextString(scriptBin, 0, scriptBin.Length);
             }
             set
             {

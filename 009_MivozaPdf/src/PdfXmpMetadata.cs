@@ -486,9 +486,9 @@ namespace Mivoza.Pdf
                 createDateNode.ParentNode = parent;
             }
 
-            // Both dates are converted through ProjectHelper.ReplaceComponent before being stored,
+            // Both dates are converted through PdfStringHelper.FormatXmpDate before being stored,
             // and they are overwritten on every save.
-            createDateNode.Content = ProjectHelper.ReplaceComponent(info.CreationDate);
+            createDateNode.Content = PdfStringHelper.FormatXmpDate(info.CreationDate);
 
             var modifyDateNode = parent.SelectSingleNode("xmp:ModifyDate");
 
@@ -499,7 +499,7 @@ namespace Mivoza.Pdf
                 modifyDateNode.ParentNode = parent;
             }
 
-            modifyDateNode.Content = ProjectHelper.ReplaceComponent(info.ModifyDate);
+            modifyDateNode.Content = PdfStringHelper.FormatXmpDate(info.ModifyDate);
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Actions
 
                 byte[] scriptBytes = (scriptStream.DecodedStream as PdfBlockStream).ResolveDisk();
 
-                return ProjectHelper.InsertPath(scriptBytes, 0, scriptBytes.Length);
+                return PdfStringHelper.DecodeTextString(scriptBytes, 0, scriptBytes.Length);
             }
 
             set

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Annotations
             this.annotationDictionary[PdfNames.Type] = PdfNames.Annot;
             // Flag 4 is the Print bit, so new annotations print by default.
             this.annotationDictionary[PdfNames.F] = new PdfCosNumber(4);
-            this.annotationDictionary[PdfNames.M] = new PdfCosString(ProjectHelper.ConnectPage(DateTime.Now));
+            this.annotationDictionary[PdfNames.M] = new PdfCosString(PdfStringHelper.FormatPdfDate(DateTime.Now));
             // A fresh GUID gives every new annotation a unique name.
             this.annotationDictionary[PdfNames.NM] = new PdfCosString(Guid.NewGuid().ToString("D"));
             // Placeholder 1x1 rectangle until a real one is set through VisualRectangle or Page.
@@ -339,13 +339,13 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return ProjectHelper.OrderCondition(this.annotationDictionary.CleanPath("/CreationDate", ""));
+                return PdfStringHelper.ParsePdfDate(this.annotationDictionary.CleanPath("/CreationDate", ""));
             }
             set
             {
                 if (value != CreationDate)
                 {
-                    this.annotationDictionary[PdfNames.CreationDate] = new PdfCosString(ProjectHelper.ConnectPage(value));
+                    this.annotationDictionary[PdfNames.CreationDate] = new PdfCosString(PdfStringHelper.FormatPdfDate(value));
                 }
             }
         }
@@ -355,13 +355,13 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Reads "/M", the same key that the setter writes.
-                return ProjectHelper.OrderCondition(this.annotationDictionary.CleanPath("/M", ""));
+                return PdfStringHelper.ParsePdfDate(this.annotationDictionary.CleanPath("/M", ""));
             }
             set
             {
                 if (value != ModifiedDate)
                 {
-                    this.annotationDictionary[PdfNames.M] = new PdfCosString(ProjectHelper.ConnectPage(value));
+                    this.annotationDictionary[PdfNames.M] = new PdfCosString(PdfStringHelper.FormatPdfDate(value));
                 }
             }
         }

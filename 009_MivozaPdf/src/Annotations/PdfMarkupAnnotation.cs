@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Annotations
 		protected PdfMarkupAnnotation()
 		{
 			// New markup annotations are stamped with the current local time.
-			DetachVector[PdfNames.CreationDate] = new PdfCosString(ProjectHelper.ConnectPage(DateTime.Now));
+			DetachVector[PdfNames.CreationDate] = new PdfCosString(PdfStringHelper.FormatPdfDate(DateTime.Now));
 			// The subject defaults to the name of the concrete runtime type.
 			Subject = this.GetType().Name;
 		}

@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Content
                 // This key is overwritten on every run, so a page holds only the latest Bates
                 // settings.
                 pieceInfo["/MIVOZAPDF:BatesNumber"] = app;
-                app["/LastModified"] = new PdfCosString(ProjectHelper.ConnectPage(DateTime.Now));
+                app["/LastModified"] = new PdfCosString(PdfStringHelper.FormatPdfDate(DateTime.Now));
                 // RemoveBatesNumberPieceInfo finds this entry by the /Private value, not by the
                 // key name.
                 app["/Private"] = new PdfCosName("/BatesN");

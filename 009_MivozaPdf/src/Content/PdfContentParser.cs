@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Content
                         // The count is bumped first so that the value lands in the next free slot.
                         // For example, after "1 2" the array holds count 2 at index 0, 1 at index
                         // 1 and 2 at index 2.
-                        doubleOperands[(int)doubleOperands[0]] = ProjectHelper.DeployAspect(workBuffer, 0, tokenLen);
+                        doubleOperands[(int)doubleOperands[0]] = PdfStringHelper.ParseNumber(workBuffer, 0, tokenLen);
 
                         break;
 

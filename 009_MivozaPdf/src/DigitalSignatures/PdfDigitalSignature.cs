@@ -53,11 +53,11 @@ namespace Mivoza.Pdf.DigitalSignatures
 			dictionary[PdfNames.Type] = PdfNames.Sig;
 			dictionary[PdfNames.Filter] = new PdfCosName("/Adobe.PPKLite");
 			dictionary[PdfNames.SubFilter] = new PdfCosName("/adbe.pkcs7.detached");
-			dictionary[PdfNames.M] = new PdfCosString(ProjectHelper.ConnectPage(DateTime.Now));
+			dictionary[PdfNames.M] = new PdfCosString(PdfStringHelper.FormatPdfDate(DateTime.Now));
 
 			// Contents starts as a placeholder sized from contentsLength; SearchResource resizes
 			// that length before signing.
-			string defaultContents = ProjectHelper.InsertEditor(new Byte[contentsLength]);
+			string defaultContents = PdfStringHelper.ToHexString(new Byte[contentsLength]);
 			dictionary[PdfNames.Contents] = new PdfCosRawString(defaultContents);
 
 			digestAlgorithm = PdfDigitalSignatureDigestAlgorithm.Sha256;

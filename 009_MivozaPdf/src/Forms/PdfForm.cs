@@ -590,7 +590,7 @@ namespace Mivoza.Pdf.Forms
 
             // The same document ID string is written as both the original and modified entries of
             // /ID.
-            PdfCosRawString raw = new PdfCosRawString(ProjectHelper.InsertEditor(_document.ID));
+            PdfCosRawString raw = new PdfCosRawString(PdfStringHelper.ToHexString(_document.ID));
             id.Add(raw);
             id.Add(raw);
             fdf[PdfNames.ID] = id;
@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.Forms
                 xmlWriter.WriteAttributeString("href", pdfFileName);
                 xmlWriter.WriteEndElement();
                 xmlWriter.WriteStartElement("ids");
-                string id = ProjectHelper.InsertEditor(_document.ID);
+                string id = PdfStringHelper.ToHexString(_document.ID);
                 // Strips the first and last characters of the ID text, the delimiters that
                 // InsertEditor wraps around it.
                 id = id.Substring(1, id.Length - 2);

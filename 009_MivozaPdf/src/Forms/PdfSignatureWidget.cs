@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Forms
 			PdfCosString signingDate = this.DisposeBitmap.Signature.EnableQueue[PdfNames.M] as PdfCosString;
 			if (signingDate != null)
 			{
-				dateText = string.Format(CultureInfo.InvariantCulture, "{0}", ProjectHelper.OrderCondition(signingDate.Value));
+				dateText = string.Format(CultureInfo.InvariantCulture, "{0}", PdfStringHelper.ParsePdfDate(signingDate.Value));
 			}
 
 			double signedByWidth = font.DisconnectDrive(signedByText);

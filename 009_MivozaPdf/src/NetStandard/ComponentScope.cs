@@ -138,13 +138,13 @@ namespace Mivoza.Pdf.NetStandard
                         if (recoverBoundary == 0)
                         {
                             dataContractSerializer =
-                                (int)ProjectHelper.DeployAspect(firstWindow, 0, idInitialized1);
+                                (int)PdfStringHelper.ParseNumber(firstWindow, 0, idInitialized1);
                         }
 
                         if (recoverBoundary == 1)
                         {
                             maxArrayLength =
-                                (int)ProjectHelper.DeployAspect(firstWindow, 0, idInitialized1);
+                                (int)PdfStringHelper.ParseNumber(firstWindow, 0, idInitialized1);
                         }
 
                         // The integer is only held here. Whether it becomes a number or part of a
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         variableMap1.Add(
                             new PdfCosNumber(
-                                ProjectHelper.DeployAspect(firstWindow, 0, idInitialized1)));
+                                PdfStringHelper.ParseNumber(firstWindow, 0, idInitialized1)));
 
                         continue;
                     }
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.NetStandard
                         // text, so binary string content is not lost.
                         var pdfCosNumber =
                             new PdfCosString(
-                                ProjectHelper.InsertPath(idInitialized2, 0,
+                                PdfStringHelper.DecodeTextString(idInitialized2, 0,
                                     idInitialized2.Length))
                             {
                                 BinaryValue = idInitialized2
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             registryBackend =
                                 new PdfCosNumber(
-                                    ProjectHelper.DeployAspect(firstWindow, 0, transformList));
+                                    PdfStringHelper.ParseNumber(firstWindow, 0, transformList));
 
                             break;
                         }
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.NetStandard
                             {
                                 registryBackend =
                                     new PdfCosString(
-                                        ProjectHelper.InsertPath(idInitialized2, 0,
+                                        PdfStringHelper.DecodeTextString(idInitialized2, 0,
                                             idInitialized2.Length));
 
                                 ((PdfCosString)registryBackend)
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.NetStandard
                         case SelectionService.firstWindow:
                         {
                             var engine1 =
-                                (long)ProjectHelper.DeployAspect(firstWindow, 0, transformList);
+                                (long)PdfStringHelper.ParseNumber(firstWindow, 0, transformList);
 
                             transformList =
                                 this.variableMap.ReplaceServer(firstWindow,
@@ -490,8 +490,8 @@ namespace Mivoza.Pdf.NetStandard
                                 return null;
                             }
 
-                            var dataContractSerializer = (int)ProjectHelper
-                                .DeployAspect(firstWindow, 0, transformList);
+                            var dataContractSerializer = (int)PdfStringHelper
+                                .ParseNumber(firstWindow, 0, transformList);
 
                             transformList =
                                 this.variableMap.ReplaceServer(firstWindow,
@@ -606,7 +606,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         new PdfCosNumber(
-                            ProjectHelper.DeployAspect(firstWindow, 0, defineItem));
+                            PdfStringHelper.ParseNumber(firstWindow, 0, defineItem));
 
                     break;
                 }
@@ -614,7 +614,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         new PdfCosString(
-                            ProjectHelper.InsertPath(firstWindow, 0, defineItem));
+                            PdfStringHelper.DecodeTextString(firstWindow, 0, defineItem));
 
                     break;
                 }
@@ -679,7 +679,7 @@ namespace Mivoza.Pdf.NetStandard
                 // The object number is cast through int, so numbers beyond the int range wrap
                 // before they are widened back to long.
                 variableMap1 =
-                    (int)ProjectHelper.DeployAspect(firstWindow, 0, defineItem);
+                    (int)PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
             }
 
             defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
@@ -696,7 +696,7 @@ namespace Mivoza.Pdf.NetStandard
             else
             {
                 reference1 =
-                    (int)ProjectHelper.DeployAspect(firstWindow, 0, defineItem);
+                    (int)PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
             }
 
             defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
@@ -760,7 +760,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         new PdfCosNumber(
-                            ProjectHelper.DeployAspect(firstWindow,
+                            PdfStringHelper.ParseNumber(firstWindow,
                                 0, defineItem));
 
                     break;
@@ -780,7 +780,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         propStoreSet =
                             new PdfCosString(
-                                ProjectHelper.InsertPath(idInitialized2, 0,
+                                PdfStringHelper.DecodeTextString(idInitialized2, 0,
                                     idInitialized2.Length));
                     }
                     else
@@ -811,7 +811,7 @@ namespace Mivoza.Pdf.NetStandard
                 case SelectionService.firstWindow:
                 {
                     int engine = (int)
-                        ProjectHelper.DeployAspect(firstWindow, 0, defineItem);
+                        PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
 
                     defineItem =
                         this.variableMap.ReplaceServer(firstWindow, out idInitialized);
@@ -832,7 +832,7 @@ namespace Mivoza.Pdf.NetStandard
                     else if (idInitialized == SelectionService.firstWindow)
                     {
                         var reference = (int)
-                            ProjectHelper.DeployAspect(firstWindow, 0, defineItem);
+                            PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
 
                         defineItem =
                             this.variableMap.ReplaceServer(firstWindow, out idInitialized);

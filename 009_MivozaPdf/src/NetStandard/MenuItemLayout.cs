@@ -1043,7 +1043,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							i++;
 						}
-						result = (long)ProjectHelper.DeployAspect(data, num, i - num);
+						result = (long)PdfStringHelper.ParseNumber(data, num, i - num);
 						break;
 					}
 				}
@@ -1130,13 +1130,13 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					return false;
 				}
-				int num4 = (int)ProjectHelper.DeployAspect(buffer, 0, num2);
+				int num4 = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
 				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
 				if (selectionService != SelectionService.firstWindow)
 				{
 					return false;
 				}
-				int num5 = (int)ProjectHelper.DeployAspect(buffer, 0, num2);
+				int num5 = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
 				if (num4 < 0 || num5 < 0)
 				{
 					return false;
@@ -1149,13 +1149,13 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						return false;
 					}
-					long num6 = (long)ProjectHelper.DeployAspect(buffer, 0, num2);
+					long num6 = (long)PdfStringHelper.ParseNumber(buffer, 0, num2);
 					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
 					if (selectionService != SelectionService.firstWindow)
 					{
 						return false;
 					}
-					int generation = (int)ProjectHelper.DeployAspect(buffer, 0, num2);
+					int generation = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
 					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
 					char orderCondition = (char)buffer[0];
 					if (num6 == 0L && generation == 65535 && orderCondition == 'f' && i == 1)
@@ -1378,12 +1378,12 @@ namespace Mivoza.Pdf.NetStandard
 				int num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
 				if (selectionService == SelectionService.firstWindow)
 				{
-					array[i] = (int)ProjectHelper.DeployAspect(this.firstUrl, 0, num3);
+					array[i] = (int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num3);
 				}
 				num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
 				if (selectionService == SelectionService.firstWindow)
 				{
-					array2[i] = (int)ProjectHelper.DeployAspect(this.firstUrl, 0, num3);
+					array2[i] = (int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num3);
 				}
 			}
 			for (int j = 0; j < num; j++)
@@ -1662,7 +1662,7 @@ namespace Mivoza.Pdf.NetStandard
 					num6 = num7;
 					num3 = num5;
 					num7 = num2;
-					num5 = (long)((int)ProjectHelper.DeployAspect(this.firstUrl, 0, num8));
+					num5 = (long)((int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num8));
 				}
 				if (selectionService == SelectionService.nameCollection)
 				{

@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.NetStandard
                     string value = entryMap.CleanPath("/CreationDate", "");
                     if (value != "")
                     {
-                        creationDate = ProjectHelper.OrderCondition(value);
+                        creationDate = PdfStringHelper.ParsePdfDate(value);
                     }
                 }
                 return creationDate;
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.NetStandard
                     entryMap = new PdfCosDictionary();
                     stream[Mivoza.Pdf.Core.PdfNames.Params] = entryMap;
                 }
-                entryMap[Mivoza.Pdf.Core.PdfNames.CreationDate] = new PdfCosString(ProjectHelper.ConnectPage(value));
+                entryMap[Mivoza.Pdf.Core.PdfNames.CreationDate] = new PdfCosString(PdfStringHelper.FormatPdfDate(value));
             }
         }
 
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.NetStandard
                     string value = entryMap.CleanPath("/ModDate", "");
                     if (value != "")
                     {
-                        modDate = ProjectHelper.OrderCondition(value);
+                        modDate = PdfStringHelper.ParsePdfDate(value);
                     }
                 }
                 return modDate;
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.NetStandard
                     entryMap = new PdfCosDictionary();
                     stream[Mivoza.Pdf.Core.PdfNames.Params] = entryMap;
                 }
-                entryMap[Mivoza.Pdf.Core.PdfNames.ModDate] = new PdfCosString(ProjectHelper.ConnectPage(value));
+                entryMap[Mivoza.Pdf.Core.PdfNames.ModDate] = new PdfCosString(PdfStringHelper.FormatPdfDate(value));
             }
         }
 

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.NetStandard
             if (content != null)
             {
                 //create a new instance
-                String cms = ProjectHelper.InsertEditor(content.BinaryValue); //create placeholder
+                String cms = PdfStringHelper.ToHexString(content.BinaryValue); //create placeholder
                 this[PdfNames.Contents] = new PdfCosRawString(cms);
             }
 
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.NetStandard
             // offsets stay valid.
             if (m_signature != null)
             {
-                String cms = ProjectHelper.InsertEditor(new Byte[m_signature.SearchResource()]);
+                String cms = PdfStringHelper.ToHexString(new Byte[m_signature.SearchResource()]);
                 this[PdfNames.Contents] = new PdfCosRawString(cms);
             }
 

@@ -942,14 +942,14 @@ namespace Mivoza.Pdf.Portfolios
         if (text != string.Empty)
         {
 
-          result = ProjectHelper.OrderCondition(text);
+          result = PdfStringHelper.ParsePdfDate(text);
         }
         return result;
       }
       set
       {
 
-        dictionary[PdfNames.CreationDate] = new PdfCosString(ProjectHelper.ConnectPage(value));
+        dictionary[PdfNames.CreationDate] = new PdfCosString(PdfStringHelper.FormatPdfDate(value));
       }
     }
     /// <summary>
@@ -966,14 +966,14 @@ namespace Mivoza.Pdf.Portfolios
         if (text != string.Empty)
         {
 
-          result = ProjectHelper.OrderCondition(text);
+          result = PdfStringHelper.ParsePdfDate(text);
         }
         return result;
       }
       set
       {
 
-        dictionary[PdfNames.ModDate] = new PdfCosString(ProjectHelper.ConnectPage(value));
+        dictionary[PdfNames.ModDate] = new PdfCosString(PdfStringHelper.FormatPdfDate(value));
       }
     }
     /// <summary>

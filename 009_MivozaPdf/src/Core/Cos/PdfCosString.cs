@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
 
             // Text is converted first, then replaced by raw bytes when present.
-            byte[] buffer = ProjectHelper.RegisterGroup(text);
+            byte[] buffer = PdfStringHelper.EncodeTextString(text);
 
             if (bytes != null)
             {

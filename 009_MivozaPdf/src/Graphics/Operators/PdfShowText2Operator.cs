@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					PdfCosString pdfCosString = textArray[i] as PdfCosString;
 					// Raw bytes take priority; the text value is converted only when no binary
 					// value is set.
-					byte[] array = ((pdfCosString.BinaryValue == null) ? ProjectHelper.RegisterGroup(pdfCosString.Value) : pdfCosString.BinaryValue);
+					byte[] array = ((pdfCosString.BinaryValue == null) ? PdfStringHelper.EncodeTextString(pdfCosString.Value) : pdfCosString.BinaryValue);
 					pdfCosString.ResolvePciture(stream, array);
 				}
 				stream.WriteByte(93);

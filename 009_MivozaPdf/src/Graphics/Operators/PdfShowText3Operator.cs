@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			if (textValue != null)
 			{
 				// Binary content is preferred over the text value when both exist.
-				byte[] array = ((textValue.BinaryValue == null) ? ProjectHelper.RegisterGroup(textValue.Value) : textValue.BinaryValue);
+				byte[] array = ((textValue.BinaryValue == null) ? PdfStringHelper.EncodeTextString(textValue.Value) : textValue.BinaryValue);
 				textValue.ResolvePciture(stream, array);
 				base.ViewNetwork(stream);
 			}

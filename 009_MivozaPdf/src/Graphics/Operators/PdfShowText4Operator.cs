@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// Word spacing comes first, then character spacing; swapping them changes the
 				// operator's meaning.
 				PdfTokenWriter.WriteNumbers(stream, new double[2] { wordSpacingValue, characterSpacingValue });
-				byte[] array = ((textValue.BinaryValue == null) ? ProjectHelper.RegisterGroup(textValue.Value) : textValue.BinaryValue);
+				byte[] array = ((textValue.BinaryValue == null) ? PdfStringHelper.EncodeTextString(textValue.Value) : textValue.BinaryValue);
 				textValue.ResolvePciture(stream, array);
 				base.ViewNetwork(stream);
 			}

@@ -4,9 +4,9 @@ using System.Text;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class ProjectHelper
+    internal class PdfStringHelper
     {
-        public ProjectHelper()
+        public PdfStringHelper()
         {
         }
 
@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Strings needing Unicode get the FE FF byte order mark and UTF-16BE; all others use the
         /// single-byte encoding. A null input gives null.
         /// </summary>
-        internal static byte[] RegisterGroup(string value)
+        internal static byte[] EncodeTextString(string value)
         {
             byte[] result = null;
 
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.NetStandard
         /// little-endian UTF-16. Without a mark the single-byte encoding is used. A null or empty
         /// input gives "".
         /// </summary>
-        internal static string InsertPath(byte[] value, int startIndex, int count)
+        internal static string DecodeTextString(byte[] value, int startIndex, int count)
         {
             if (value != null)
             {
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Builds a hex string such as &lt;0AFF&gt;, two uppercase digits per byte; null gives
         /// "&lt;&gt;".
         /// </summary>
-        internal static string InsertEditor(byte[] value)
+        internal static string ToHexString(byte[] value)
         {
             StringBuilder builder = new StringBuilder();
 
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Parses a decimal number by scanning from right to left: digits build the value, a point
         /// divides by the scale reached so far, and a minus negates it.
         /// </summary>
-        internal static double DeployAspect(byte[] buffer, int startIndex, int count)
+        internal static double ParseNumber(byte[] buffer, int startIndex, int count)
         {
             double result = 0;
 
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.NetStandard
             return result;
         }
 
-        internal static string ReplaceComponent(DateTime value)
+        internal static string FormatXmpDate(DateTime value)
         {
             // MinValue is taken to mean unset and is replaced by the current time.
             if (value == DateTime.MinValue)
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.NetStandard
             return result;
         }
 
-        internal static string ConnectPage(DateTime value)
+        internal static string FormatPdfDate(DateTime value)
         {
             if (value == DateTime.MinValue)
             {
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Parses a PDF date and converts it to local time. An empty, null or malformed value gives
         /// MinValue.
         /// </summary>
-        internal static DateTime OrderCondition(string value)
+        internal static DateTime ParsePdfDate(string value)
         {
             DateTime result = DateTime.MinValue;
 
