@@ -448,7 +448,7 @@ namespace Mivoza.Pdf.Graphics
 					font = new PdfTrueTypeFont(fontDictionary, false);
 					break;
 				case "/Type0":
-					if (System.Array.IndexOf(NodeManager.firstWindow, BaseFont) >= 0)
+					if (System.Array.IndexOf(CjkFontData.FontNames, BaseFont) >= 0)
 					{
 						font = new OptionsLayout(fontDictionary);
 					}

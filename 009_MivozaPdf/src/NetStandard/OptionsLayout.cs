@@ -93,47 +93,47 @@ namespace Mivoza.Pdf.NetStandard
 			int fontIndex = fontFace / 4;
 
 			PdfCosDictionary panoseDict = new PdfCosDictionary();
-			panoseDict[PdfNames.Panose] = new PdfCosString(NodeManager.variableMap[fontIndex][3]);
+			panoseDict[PdfNames.Panose] = new PdfCosString(CjkFontData.CidSystemInfos[fontIndex][3]);
 			PdfCosDictionary styleDict = panoseDict;
 
 			PdfCosDictionaryContainer fontDescriptorDict = new PdfCosDictionaryContainer();
 			fontDescriptorDict[PdfNames.Type] = PdfNames.FontDescriptor;
-			fontDescriptorDict[PdfNames.FontName] = new PdfCosName(NodeManager.firstWindow[fontFace]);
-			fontDescriptorDict[PdfNames.Flags] = new PdfCosNumber(NodeManager.windowDisposed[fontIndex]);
-			fontDescriptorDict[PdfNames.FontBBox] = new PdfCosRawString(NodeManager.sessionHeader[fontIndex]);
-			fontDescriptorDict[PdfNames.ItalicAngle] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][0]);
-			fontDescriptorDict[PdfNames.Ascent] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][1]);
-			fontDescriptorDict[PdfNames.Descent] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][2]);
-			fontDescriptorDict[PdfNames.Leading] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][3]);
-			fontDescriptorDict[PdfNames.CapHeight] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][4]);
-			fontDescriptorDict[PdfNames.XHeight] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][5]);
-			fontDescriptorDict[PdfNames.StemV] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][6]);
-			fontDescriptorDict[PdfNames.StemH] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][7]);
-			fontDescriptorDict[PdfNames.AvgWidth] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][8]);
-			fontDescriptorDict[PdfNames.MaxWidth] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][9]);
-			fontDescriptorDict[PdfNames.MissingWidth] = new PdfCosNumber(NodeManager.nameCollection[fontIndex][10]);
+			fontDescriptorDict[PdfNames.FontName] = new PdfCosName(CjkFontData.FontNames[fontFace]);
+			fontDescriptorDict[PdfNames.Flags] = new PdfCosNumber(CjkFontData.Flags[fontIndex]);
+			fontDescriptorDict[PdfNames.FontBBox] = new PdfCosRawString(CjkFontData.FontBBoxes[fontIndex]);
+			fontDescriptorDict[PdfNames.ItalicAngle] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][0]);
+			fontDescriptorDict[PdfNames.Ascent] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][1]);
+			fontDescriptorDict[PdfNames.Descent] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][2]);
+			fontDescriptorDict[PdfNames.Leading] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][3]);
+			fontDescriptorDict[PdfNames.CapHeight] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][4]);
+			fontDescriptorDict[PdfNames.XHeight] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][5]);
+			fontDescriptorDict[PdfNames.StemV] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][6]);
+			fontDescriptorDict[PdfNames.StemH] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][7]);
+			fontDescriptorDict[PdfNames.AvgWidth] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][8]);
+			fontDescriptorDict[PdfNames.MaxWidth] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][9]);
+			fontDescriptorDict[PdfNames.MissingWidth] = new PdfCosNumber(CjkFontData.Metrics[fontIndex][10]);
 			fontDescriptorDict[PdfNames.Style] = styleDict;
 
 			PdfCosDictionary cidSystemInfoDict = new PdfCosDictionary();
-			cidSystemInfoDict[PdfNames.Registry] = new PdfCosString(NodeManager.variableMap[fontIndex][0]);
-			cidSystemInfoDict[PdfNames.Ordering] = new PdfCosString(NodeManager.variableMap[fontIndex][1]);
-			cidSystemInfoDict[PdfNames.Supplement] = new PdfCosRawString(NodeManager.variableMap[fontIndex][2]);
+			cidSystemInfoDict[PdfNames.Registry] = new PdfCosString(CjkFontData.CidSystemInfos[fontIndex][0]);
+			cidSystemInfoDict[PdfNames.Ordering] = new PdfCosString(CjkFontData.CidSystemInfos[fontIndex][1]);
+			cidSystemInfoDict[PdfNames.Supplement] = new PdfCosRawString(CjkFontData.CidSystemInfos[fontIndex][2]);
 
 			PdfCosDictionaryContainer fontGroup = new PdfCosDictionaryContainer();
 			fontGroup[PdfNames.Type] = PdfNames.Font;
 			fontGroup[PdfNames.Subtype] = PdfNames.CIDFontType2;
-			fontGroup[PdfNames.BaseFont] = new PdfCosName(NodeManager.firstWindow[fontFace]);
+			fontGroup[PdfNames.BaseFont] = new PdfCosName(CjkFontData.FontNames[fontFace]);
 			fontGroup[PdfNames.CIDSystemInfo] = cidSystemInfoDict;
 			fontGroup[PdfNames.FontDescriptor] = fontDescriptorDict;
-			fontGroup[PdfNames.W] = new PdfCosRawString(NodeManager.propStoreSet[fontIndex]);
+			fontGroup[PdfNames.W] = new PdfCosRawString(CjkFontData.Widths[fontIndex]);
 			fontGroup[PdfNames.DW] = new PdfCosNumber(1000);
 
 			PdfCosDictionaryContainer fontDict = new PdfCosDictionaryContainer
 			{
 				[PdfNames.Type] = PdfNames.Font,
 				[PdfNames.Subtype] = PdfNames.Type0,
-				[PdfNames.Encoding] = new PdfCosName(NodeManager.idInitialized[fontIndex]),
-				[PdfNames.BaseFont] = new PdfCosName(NodeManager.firstWindow[fontFace])
+				[PdfNames.Encoding] = new PdfCosName(CjkFontData.CMapNames[fontIndex]),
+				[PdfNames.BaseFont] = new PdfCosName(CjkFontData.FontNames[fontFace])
 			};
 			PdfCosArray descendantFonts = new PdfCosArray();
 			descendantFonts.Add(fontGroup);
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.NetStandard
             get
             {
                 int fontIndex = ((int)type0Face) / 4;
-                return this.Size * NodeManager.nameCollection[fontIndex][4] / 1000;
+                return this.Size * CjkFontData.Metrics[fontIndex][4] / 1000;
             }
         }
 

@@ -1,8 +1,8 @@
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class NodeManager
+    internal class CjkFontData
     {
-        internal static string[] firstWindow = new string[]
+        internal static string[] FontNames = new string[]
         {
             "/HeiseiKakuGo-W5",
             "/HeiseiKakuGo-W5,Bold",
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
             "/STSong-Light,BoldItalic"
         };
 
-        internal static string[][] variableMap = new string[][]
+        internal static string[][] CidSystemInfos = new string[][]
         {
             new string[] { "Adobe", "Japan1", "2", "" },
             new string[] { "Adobe", "Japan1", "2", "" },
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.NetStandard
             new string[] { "Adobe", "GB1", "2", "" }
         };
 
-        internal static string[] idInitialized = new string[]
+        internal static string[] CMapNames = new string[]
         {
             "/UniJIS-UCS2-H",
             "/UniJIS-UCS2-H",
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.NetStandard
             "/UniGB-UCS2-H"
         };
 
-        internal static string[] propStoreSet = new string[]
+        internal static string[] Widths = new string[]
         {
             "[ 1 95 500 231 632 500 ]",
             "[ 1 95 500 231 632 500 ]",
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
             "[ 1 95 500 814 939 500 7712 [ 500 ] 7716 [ 500 ] ]"
         };
 
-        internal static int[] windowDisposed = new int[]
+        internal static int[] Flags = new int[]
         {
             4,
             6,
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard
             6
         };
 
-        internal static string[] sessionHeader = new string[]
+        internal static string[] FontBBoxes = new string[]
         {
             "[-92 -250 1010 922]",
             "[-123 -257 1001 910]",
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.NetStandard
 
 
 
-        internal static double[][] nameCollection = new double[][]
+        internal static double[][] Metrics = new double[][]
         {
             new double[]{0, 875, -125, 250, 718, 500, 93, 93, 689, 1000, 500},
             new double[]{0, 857, -143, 250, 718, 500, 93, 93, 702, 1000, 500},
