@@ -450,7 +450,7 @@ namespace Mivoza.Pdf.Graphics
 				case "/Type0":
 					if (System.Array.IndexOf(CjkFontData.FontNames, BaseFont) >= 0)
 					{
-						font = new OptionsLayout(fontDictionary);
+						font = new PdfType0Font(fontDictionary);
 					}
 					else
 					{

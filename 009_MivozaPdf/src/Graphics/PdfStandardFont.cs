@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Graphics
 {
     public class PdfStandardFont : PdfFont
     {
-        private OptionsLayout embeddedFont;
+        private PdfType0Font embeddedFont;
         private PdfStandardFontFace fontFace;
 
         internal PdfStandardFont(PdfCosDictionary fontDictionary)
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Graphics
                 byte[] bytes = WinAnsiEncoding.Instance.BatchBuildPlugin(c.ToString());
                 return StreamList.childVariable[(int)fontFace][bytes[0]];
             }
-            return embeddedFont.GenerateContext(c);
+            return embeddedFont.GetCharWidth(c);
         }
 
         internal override double ShowActivator
@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.Graphics
             }
             else
             {
-                embeddedFont = new OptionsLayout(fontFace, Size);
+                embeddedFont = new PdfType0Font(fontFace, Size);
                 fontDictionary = embeddedFont.SearchResource as PdfCosDictionaryContainer;
                 encoding = new WindowInvoker();
             }

@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.NetStandard
                     case 2:
                         {
                             // Fonts whose OrderStore is already a WindowInvoker are kept; others
-                            // are replaced by a shared cached OptionsLayout of the same size.
+                            // are replaced by a shared cached PdfType0Font of the same size.
                             if (firstWindow.OrderStore is WindowInvoker)
                             {
                                 ret_val = firstWindow;
@@ -539,11 +539,11 @@ namespace Mivoza.Pdf.NetStandard
                             {
                                 if (idInitialized.ContainsKey("Font:HanyangSystemsGothicMedium"))
                                 {
-                                    ret_val = idInitialized["Font:HanyangSystemsGothicMedium"] as OptionsLayout;
+                                    ret_val = idInitialized["Font:HanyangSystemsGothicMedium"] as PdfType0Font;
                                 }
                                 else
                                 {
-                                    ret_val = new OptionsLayout(PackageEditor.managerDisposed, firstWindow.Size);
+                                    ret_val = new PdfType0Font(CjkFontFace.HYGoThicMedium, firstWindow.Size);
                                     idInitialized["Font:HanyangSystemsGothicMedium"] = ret_val;
                                 }
                             }
@@ -559,11 +559,11 @@ namespace Mivoza.Pdf.NetStandard
                             {
                                 if (idInitialized.ContainsKey("Font:SinoTypeSongLight"))
                                 {
-                                    ret_val = idInitialized["Font:SinoTypeSongLight"] as OptionsLayout;
+                                    ret_val = idInitialized["Font:SinoTypeSongLight"] as PdfType0Font;
                                 }
                                 else
                                 {
-                                    ret_val = new OptionsLayout(PackageEditor.reasonHandle, firstWindow.Size);
+                                    ret_val = new PdfType0Font(CjkFontFace.STSongLight, firstWindow.Size);
                                     idInitialized["Font:SinoTypeSongLight"] = ret_val;
                                 }
                             }
@@ -579,11 +579,11 @@ namespace Mivoza.Pdf.NetStandard
                             {
                                 if (idInitialized.ContainsKey("Font:KozMinProVIRegular"))
                                 {
-                                    ret_val = idInitialized["Font:KozMinProVIRegular"] as OptionsLayout;
+                                    ret_val = idInitialized["Font:KozMinProVIRegular"] as PdfType0Font;
                                 }
                                 else
                                 {
-                                    ret_val = new OptionsLayout(PackageEditor.activeWrapper, firstWindow.Size);
+                                    ret_val = new PdfType0Font(CjkFontFace.KozMinPr6NRegular, firstWindow.Size);
                                     idInitialized["Font:KozMinProVIRegular"] = ret_val;
                                 }
                             }

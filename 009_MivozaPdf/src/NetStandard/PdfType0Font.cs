@@ -11,19 +11,19 @@ namespace Mivoza.Pdf.NetStandard
 	/// <summary>
 	/// Represents built-in Type0 font of PDF document.
 	/// </summary>
-	internal class OptionsLayout : PdfFont
+	internal class PdfType0Font : PdfFont
 	{
-		private PackageEditor type0Face;
+		private CjkFontFace type0Face;
 
 		/// <summary>
 		/// Initializes a new instance of this class with specified a font face and font size in points.
 		/// </summary>
 		/// <param name="standardFontFace">The standard font face.</param>
 		/// <param name="size">The font size in points.</param>
-		internal OptionsLayout(PdfStandardFontFace standardFontFace, double size)
+		internal PdfType0Font(PdfStandardFontFace standardFontFace, double size)
 		{
 			int panose = (int) standardFontFace;
-			this.type0Face = (PackageEditor) (panose - 100);
+			this.type0Face = (CjkFontFace) (panose - 100);
 			this.Size = size;
 			this.SearchResource = this.CreateFontDictionary();
 			LoadFontMetrics();
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		/// <param name="fontFace">The type0 font face.</param>
 		/// <param name="size">The font size in points.</param>
-		internal OptionsLayout(PackageEditor fontFace, double size)
+		internal PdfType0Font(CjkFontFace fontFace, double size)
 		{
 			this.type0Face = fontFace;
 			this.Size = size;
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// Initializes a new instance of PdfType0Font class and sets specified COS dictionary.
 		/// </summary>
 		/// <param name="fontDictionary">COS font dictionary.</param>
-		internal OptionsLayout(PdfCosDictionary fontDictionary)
+		internal PdfType0Font(PdfCosDictionary fontDictionary)
 		{
 			this.SearchResource = fontDictionary;
 			LoadFontMetrics();
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets the type0 font face of this font.
 		/// </summary>
-		internal PackageEditor ToggleEmulator
+		internal CjkFontFace FontFace
 		{
 			get { return type0Face; }
 			set
@@ -75,10 +75,10 @@ namespace Mivoza.Pdf.NetStandard
 		/// <returns>The glyph internalWidth in text space units.</returns>
 		internal override double RegisterOptions(char ch)
 		{
-			return this.GenerateContext(ch);
+			return this.GetCharWidth(ch);
 		}
 
-		internal double GenerateContext(char ch)
+		internal double GetCharWidth(char ch)
 		{
 			if (ch < 256)
 			{

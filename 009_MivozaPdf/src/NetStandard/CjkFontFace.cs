@@ -4,10 +4,10 @@ namespace Mivoza.Pdf.NetStandard
     /// The CJK fonts of the standard font faces, numbered as PdfStandardFontFace minus 100 (four
     /// styles per family); the members name the regular style of the families looked up by name.
     /// </summary>
-    internal enum PackageEditor
+    internal enum CjkFontFace
     {
-        activeWrapper = 8,
-        managerDisposed = 12,
-        reasonHandle = 28,
+        KozMinPr6NRegular = 8,
+        HYGoThicMedium = 12,
+        STSongLight = 28,
     }
 }
