@@ -797,7 +797,7 @@ namespace SketchChim
             try
             {
                 VMBase.PageDisappearingAllowed = true;
-                csc?.HandleAction(60004, null);
+                csc?.HandleAction(ConstSCViewType.TESTER, null);
             }
             catch(Exception x)
             {
@@ -844,7 +844,7 @@ namespace SketchChim
             {
                 // The redraw loop is cancelled before the page is popped.
                 cancellationTokenSource?.Cancel();
-                csc?.PopPage(60000);
+                csc?.PopPage(ConstSCViewType.SKETCH);
             }
             catch(Exception x)
             {

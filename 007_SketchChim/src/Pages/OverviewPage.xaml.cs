@@ -131,6 +131,6 @@ namespace SketchChim.Pages
 
 
 	    public void Close() { 
-			csc.PopPage(60003); }
+			csc.PopPage(ConstSCViewType.OVERVIEW); }
 	}
 }

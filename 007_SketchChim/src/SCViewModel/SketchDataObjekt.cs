@@ -74,17 +74,17 @@ namespace SketchChim.SCViewModel
         {
             switch (id)
             {
-                case 60000:
+                case ConstSCViewType.SKETCH:
                     return VMmain;
-                case 60006:
+                case ConstSCViewType.OBJEKTLIST:
                     return VMol;
-                case 60003:
+                case ConstSCViewType.OVERVIEW:
                     return VMoverview;
-                case 60001:
+                case ConstSCViewType.SETTINGS:
                     return VMsettings;
-                case 60004:
+                case ConstSCViewType.TESTER:
                     return VMmain;
-                case 60002:
+                case ConstSCViewType.PROPERTY:
                     return VMpropsettings;
                 default:
                     return null;

@@ -435,7 +435,7 @@ namespace SketchChim.SCViewModel
         {
             try
             {
-                ctrl.HandleAction(60000, null);
+                ctrl.HandleAction(ConstSCViewType.SKETCH, null);
             }
             catch (Exception ex)
             {
@@ -578,7 +578,7 @@ namespace SketchChim.SCViewModel
 
         public void OpenCloudView()
         {
-            ctrl.HandleAction(60008, null);
+            ctrl.HandleAction(ConstSCViewType.CLOUDCONNECT, null);
         }
 
         public void OpenOverview()
@@ -592,7 +592,7 @@ namespace SketchChim.SCViewModel
                     return;
                 }
                 vm.VMsettings.LoadSettings();
-                ctrl.HandleAction(60003, null);
+                ctrl.HandleAction(ConstSCViewType.OVERVIEW, null);
             }
             catch (Exception ex)
             {
@@ -623,7 +623,7 @@ namespace SketchChim.SCViewModel
 
         public void OpenSettings()
         {
-            ctrl.HandleAction(60001, null);
+            ctrl.HandleAction(ConstSCViewType.SETTINGS, null);
         }
 
         [NotifyPropertyChangedInvocator]
