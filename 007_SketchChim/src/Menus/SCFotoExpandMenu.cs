@@ -73,7 +73,7 @@ namespace SketchChim.Menus
             srch.Initialize(null);
             srch.Reload();
             iar.ImageDialog(ALERTID.FULLSCREEN_IMAGE, DependencyService.Get<ISCPlatformAdapter>().FileHelper.GetImage(srch));
-            ((LorleVel.ControllerBase)SketchDataObjekt.Controller).HandleAction(ConstSCViewType.TESTER, null);
+            SketchDataObjekt.Controller.HandleAction(ConstSCViewType.TESTER, null);
 
             // After the dialog, navigation goes up one level unless already decided.
             if (!menuParams.Handled)
