@@ -54,7 +54,7 @@ namespace SketchChim.Menus
                 List<SCPoint> path = Reference.GetPath(ViewType.Grundriss, out ISCPathTraceable marker1);
                 // The tap is mapped into the path's own coordinates through the inverse of its
                 // final matrix.
-                SCPoint inverse = ((ISCDrawable)marker1).GetInversePoint(skp, MATRIXTYPE.FINAL); 
+                SCPoint inverse = marker1.GetInversePoint(skp, MATRIXTYPE.FINAL); 
   
                 if (inverse == null)
                     return;

@@ -203,7 +203,7 @@ namespace SketchChim.Menus
 
 					// The tap is mapped into the owner's local frame. P1 is set only if the
 					// inversion succeeded.
-					var tm = ((ISCDrawable)traceableOwner).GetInverseMatrix(out bool worked, MATRIXTYPE.FINAL);
+					var tm = traceableOwner.GetInverseMatrix(out bool worked, MATRIXTYPE.FINAL);
 					var p1 = new SCPoint(tm.MapPoint(clicked.GetSKP()));
 					if (worked) orientateP1 = p1;
 
@@ -239,7 +239,7 @@ namespace SketchChim.Menus
 					if (orientateP2 == null)
 					{
 						// The second tap is mapped into the footprint container's frame.
-						var tm = ((ISCDrawable)grundrissVP.GetContainer()).GetInverseMatrix(out bool worked, MATRIXTYPE.FINAL);
+						var tm = grundrissVP.GetContainer().GetInverseMatrix(out bool worked, MATRIXTYPE.FINAL);
 						var p2 = new SCPoint(tm.MapPoint(clicked.GetSKP()));
 						if (worked)
 						{

@@ -351,7 +351,7 @@ namespace SketchChim.Records
                 // The returned menu is cast directly, so anything other than an ISCActionMenu or
                 // null throws. The previous selection must be read before SelectedMenu is
                 // overwritten.
-                var action = (ISCActionMenu)VMMain.TemplView.SwitchToMenu(MENUSWITCHER.SHOW_SUBMENUS, CurrentViewProperty().GetMenu());
+                var action = VMMain.TemplView.SwitchToMenu(MENUSWITCHER.SHOW_SUBMENUS, CurrentViewProperty().GetMenu());
                 var eventArgs = new SCMenuEventParams()
                 {
                     PreviousSelected = VMViewBase.Selection.SelectedMenu
@@ -428,7 +428,7 @@ namespace SketchChim.Records
                 return false;
 
             // The container must implement ISCBaseDrawRec, otherwise the cast throws.
-            return ((ISCBaseDrawRec)BaseContainer).GetsClicked(point, out clickedDrawable, sel);
+            return BaseContainer.GetsClicked(point, out clickedDrawable, sel);
         }
 
         /// <summary>

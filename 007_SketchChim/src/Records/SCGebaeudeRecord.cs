@@ -946,7 +946,7 @@ namespace SketchChim.Records
             }
             else
             {
-                Markers = (SCCGebaeudeEcke)AddEcken(ViewType.Grundriss);
+                Markers = AddEcken(ViewType.Grundriss);
             }
             ecke = Markers;
             List<SCPoint> path = GetPath(ViewType.Grundriss, out var drawable);

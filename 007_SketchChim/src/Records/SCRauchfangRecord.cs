@@ -150,7 +150,7 @@ namespace SketchChim.Records
 
                         if (Kehrtuerchen != null)
                         {
-                            ((SCKehrtuerchen) Kehrtuerchen).GetProperty("Gebäude").Value = ((SCPicker) prop).Value;
+                            Kehrtuerchen.GetProperty("Gebäude").Value = ((SCPicker) prop).Value;
                             if (Kehrtuerchen.AufrissVP != null)
                             {
                                 Kehrtuerchen.SetInView(ViewType.Aufriss, !showKehrtuerchen, true);

@@ -488,7 +488,7 @@ namespace SketchChim.SCDrawables
             ClickedPoint = null;
             foreach (ISCDrawable s in Drawables)
             {
-                if (((ISCBaseDrawRec)s).GetsClicked(point, out clickedDrawable, sel))
+                if (s.GetsClicked(point, out clickedDrawable, sel))
                 {
                     ClickedPoint = point;
                     return true;

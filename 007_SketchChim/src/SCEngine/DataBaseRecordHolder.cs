@@ -107,7 +107,7 @@ namespace SketchChim.SCEngine
         public int GetNextDBId()
         {
             short idRang = SketchDataObjekt.Controller?.DevInfo?.DbLoader?.DieserAnwender?.Idrange ?? 0;
-            int? i = DependencyService.Get<MDSharedContent.IContentReceiver>()?.GetNextId((int)idRang, DbConn);
+            int? i = DependencyService.Get<MDSharedContent.IContentReceiver>()?.GetNextId(idRang, DbConn);
             if (!i.HasValue)
                 throw new InvalidOperationException("Can't receive next ID");
             return i.Value;

@@ -276,7 +276,7 @@ namespace SketchChim.SCProperties
                         // This branch is the only numeric one that keeps null rather than mapping
                         // it to a sentinel.
                         if (value == null)
-                            val = (int?)null;
+                            val = null;
                         else
                             val = Convert.ToInt32(value);
                     }

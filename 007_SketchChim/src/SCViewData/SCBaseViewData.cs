@@ -196,7 +196,7 @@ namespace SketchChim.SCViewData {
                         bool anyDrawn = false;
                         // The inverse of InitialMatrix takes the merged centre back from drawn to
                         // sketch coordinates.
-                        SKMatrix mx = (SKMatrix)matrix.Invert();
+                        SKMatrix mx = matrix.Invert();
                         foreach (SCGebaeudeRecord g in gebs) {
                             List<SCPoint> pathPoints = g.GetPath(viewType, out ISCPathTraceable path);
                             if (pathPoints != null && pathPoints.Count != 0) {
@@ -485,7 +485,7 @@ namespace SketchChim.SCViewData {
             // A null point gives null; otherwise the point is mapped back through the inverse of
             // InitialMatrix.
             if (point == null) return null;
-            ((SKMatrix)InitialMatrix).TryInvert(out SKMatrix mx);
+            InitialMatrix.TryInvert(out SKMatrix mx);
             return new SCPoint(mx.MapPoint(point.GetSKP()));
         }
     }

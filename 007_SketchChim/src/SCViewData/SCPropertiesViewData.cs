@@ -141,7 +141,7 @@ namespace SketchChim.SCViewData
         {
             try
             {
-                ((IViewDependency?)DependencyService.Get<IViewDependency>())?.Dispatch(() =>
+                DependencyService.Get<IViewDependency>()?.Dispatch(() =>
                 {
                     try
                     {
@@ -164,7 +164,7 @@ namespace SketchChim.SCViewData
         {
             try
             {
-                ((IViewDependency?)DependencyService.Get<IViewDependency>())?.Dispatch(() =>
+                DependencyService.Get<IViewDependency>()?.Dispatch(() =>
                 {
                     DispatchPropertyChanged(name);
                 });

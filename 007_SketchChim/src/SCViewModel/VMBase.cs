@@ -102,7 +102,7 @@ namespace SketchChim.SCViewModel
             {
                 if (selectedMenu != null && selectedMenu is ISCActionMenu)
                 {
-                    return (ISCActionMenu)selectedMenu;
+                    return selectedMenu;
                 }
                 return null;
             }

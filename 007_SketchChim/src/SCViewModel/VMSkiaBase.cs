@@ -947,7 +947,7 @@ namespace SketchChim.SCViewModel
                         }
                         // Only the first hit is clicked, and only when no record is already
                         // clicked. Dummies count toward i but are never hit.
-                        if (((ISCBaseDrawRec)record).GetsClicked(point, SELECTIONTYPE.Click) && clickedRecord == null)
+                        if (record.GetsClicked(point, SELECTIONTYPE.Click) && clickedRecord == null)
                         {
                             foundRecordToClick = true;
                             RecordGetsClicked(record, i, point);

@@ -36,7 +36,7 @@ namespace SketchChim.SCDrawables.Images
         {
             base.Initialize(owner);
             // A null value means nothing was deserialized, so the inner icon is created once here.
-            if ((SCCInnerTrashCan)scc == null)
+            if (scc == null)
             {
                 scc = new SCCInnerTrashCan(BaseViewType, handler);
                 AddToDrawables(scc);

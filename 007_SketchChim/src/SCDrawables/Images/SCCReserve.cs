@@ -34,7 +34,7 @@ namespace SketchChim.SCDrawables.Images
         public override void Initialize(ISCDrawRecord owner)
         {
             base.Initialize(owner);
-            if ((SCCInnerReserve)scc == null)
+            if (scc == null)
             {
                 scc = new SCCInnerReserve(BaseViewType, handler);
                 AddToDrawables(scc);

@@ -160,7 +160,7 @@ namespace SketchChim.SCDrawables.Images
                                     path += ".jpg";
                                 }
                                 using (var image = SKImage.FromBitmap(bitmap))
-                                using (var data = image.Encode(SKEncodedImageFormat.Jpeg, (int)40))
+                                using (var data = image.Encode(SKEncodedImageFormat.Jpeg, 40))
                                 using (var stream = System.IO.File.Create(path))
                                 {
                                     data.SaveTo(stream);
