@@ -64,7 +64,7 @@ namespace MeldaVex.DBConnection
         /// </summary>
         public void Dispose()
         {
-            ((IDbConnection)connection).Dispose();
+            connection.Dispose();
         }
 
         public DataTable GetSchema(string collectionName)
