@@ -10,13 +10,13 @@ namespace PDF.Parser.Frm.Formfields
         /// </summary>
         public ButtonFormField(Interfaces.IParserField copy) : base(copy)
         {
-            var test = copy as Interfaces.IParserButtonControl;
-            if (test == null)
+            var control = copy as Interfaces.IParserButtonControl;
+            if (control == null)
             {
                 return;
             }
 
-            IconFile = test.IconFile;
+            IconFile = control.IconFile;
         }
 
         public ButtonFormField()

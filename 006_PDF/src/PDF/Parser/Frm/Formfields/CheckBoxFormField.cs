@@ -11,9 +11,9 @@ namespace PDF.Parser.Frm.Formfields
         /// </summary>
         public CheckBoxFormField(Interfaces.IParserField copy) : base(copy)
         {
-            var test = copy as Interfaces.IParserCheckBoxControl;
-            ValueChecked = test?.ValueChecked;
-            ValueUnchecked = test?.ValueUnChecked;
+            var control = copy as Interfaces.IParserCheckBoxControl;
+            ValueChecked = control?.ValueChecked;
+            ValueUnchecked = control?.ValueUnChecked;
         }
 
         public CheckBoxFormField()

@@ -17,10 +17,10 @@ namespace PDF.Parser.Frm.Formfields
         public ComboBoxFormField(Interfaces.IParserField copy) : base(copy)
         {
             Values = new PropertyList();
-            var test = copy as Interfaces.IParserComboBoxControl;
-            if (test != null)
+            var control = copy as Interfaces.IParserComboBoxControl;
+            if (control != null)
             {
-                foreach (string item in test.Items)
+                foreach (string item in control.Items)
                 {
                     Values.Add(item,item);
                 }

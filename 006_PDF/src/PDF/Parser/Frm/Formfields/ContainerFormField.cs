@@ -68,12 +68,12 @@ namespace PDF.Parser.Frm.Formfields
         public bool DeleteItem(IParserField item)
         {
             // Only FormField items can be removed; anything else returns false.
-            var test = item as FormField;
-            if (test == null)
+            var field = item as FormField;
+            if (field == null)
             {
                 return false;
             }
-            if (Controls.Remove(test))
+            if (Controls.Remove(field))
             {
                 return true;
             }
@@ -91,15 +91,15 @@ namespace PDF.Parser.Frm.Formfields
         {
             // Items that are not FormField are ignored silently. A position other than -1 must lie
             // between 0 and Controls.Count.
-            if (item is FormField test)
+            if (item is FormField field)
             {
                 if (pos == -1)
                 {
-                    Controls.Add(test);
+                    Controls.Add(field);
                 }
                 else
                 {
-                    Controls.Insert(pos, test);
+                    Controls.Insert(pos, field);
                 }
             }
         }

@@ -97,8 +97,8 @@ namespace PDF.Parser.Frm.Formfields
         {
             // A non-tab item casts to null, Remove(null) finds nothing, and the tabs are then
             // searched.
-            var test = item as FormTab;
-            if (Tabs.Remove(test))
+            var tab = item as FormTab;
+            if (Tabs.Remove(tab))
             {
                 return true;
             }
@@ -120,16 +120,16 @@ namespace PDF.Parser.Frm.Formfields
         /// <param name="pos">insert position, -1 appends</param>
         public void AddItem(IParserField item, int pos = -1)
         {
-            if (item is FormTab test)
+            if (item is FormTab tab)
             {
                 if (pos == -1)
                 {
-                    Tabs.Add(test);
+                    Tabs.Add(tab);
                 }
                 else
                 {
                     // A position other than -1 must lie between 0 and Tabs.Count.
-                    Tabs.Insert(pos, test);
+                    Tabs.Insert(pos, tab);
                 }
             }
         }

@@ -58,12 +58,12 @@ namespace PDF.Parser.Frm.Formfields
         public bool DeleteItem(IParserField item)
         {
             // Only FormField items can be removed; anything else returns false.
-            var test = item as FormField;
-            if (test == null)
+            var field = item as FormField;
+            if (field == null)
             {
                 return false;
             }
-            if (Fields.Remove(test))
+            if (Fields.Remove(field))
             {
                 return true;
             }
@@ -81,18 +81,18 @@ namespace PDF.Parser.Frm.Formfields
         {
             // Items that are not FormField are ignored. A position other than -1 must lie between
             // 0 and Fields.Count.
-            if (!(item is FormField test))
+            if (!(item is FormField field))
             {
                 return;
             }
 
             if (pos == -1)
             {
-                Fields.Add(test);
+                Fields.Add(field);
             }
             else
             {
-                Fields.Insert(pos, test);
+                Fields.Insert(pos, field);
             }
         }
 
