@@ -655,9 +655,9 @@ namespace MeldaVex.DBConnection
       {
       if (properties == null)
         return null;
-      var REcords = record as IRecordList;
-      if (REcords != null && REcords.Count > 0)
-        record = REcords[0];
+      var recordList = record as IRecordList;
+      if (recordList != null && recordList.Count > 0)
+        record = recordList[0];
 
       if ((record == null) || (properties.Count == 0))
         return null;

@@ -909,20 +909,20 @@ namespace QuaneNo.Records
       {
         string monate = GetExternalObject("Kehrmonate").ToString();
 
-        var etup = mon - 1;
+        var monthIndex = mon - 1;
 
         // The search starts at index mon, so a hit is always at least 1 and cannot be confused
         // with the 0 result. The first hit may be any of T, 2, G or O; later hits are only 'T'.
-        etup = monate.IndexOfAny("T2GO".ToCharArray(), etup + 1);
+        monthIndex = monate.IndexOfAny("T2GO".ToCharArray(), monthIndex + 1);
 
-        while (etup >= 0)
+        while (monthIndex >= 0)
         {
           // Returns the first matching position where Kehrung is still 'F', i.e. a free month to
           // move the mark into.
-          if (Kehrung[etup] != 'F')
-            etup = monate.IndexOf("T", etup + 1, StringComparison.Ordinal);
+          if (Kehrung[monthIndex] != 'F')
+            monthIndex = monate.IndexOf("T", monthIndex + 1, StringComparison.Ordinal);
           else
-            return etup;
+            return monthIndex;
         }
 
         return 0;

@@ -166,7 +166,7 @@ namespace ScriptEngine.FunctionHandlers
         }
       }
 
-      var test = unformatedDouble.ToString();
+      var text = unformatedDouble.ToString();
 
       try
       {
@@ -176,12 +176,12 @@ namespace ScriptEngine.FunctionHandlers
         for (int i = 0; i < digits; i++)
           gk += "0";
 
-        var x = test.ToDouble().ToString("0." + gk, CultureInfo.CurrentCulture);
+        var x = text.ToDouble().ToString("0." + gk, CultureInfo.CurrentCulture);
         return x;
       }
       catch (System.FormatException)
       {
-        return test;
+        return text;
       }
     }
   }
