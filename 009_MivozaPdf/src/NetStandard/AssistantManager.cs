@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class AssistantManager : ViewInfo
+	internal class AssistantManager : IccTag
 	{
 		internal BookmarkStream sessionHeader;
 

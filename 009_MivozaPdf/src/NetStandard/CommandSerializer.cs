@@ -33,8 +33,8 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			foreach (ActivatorType entry in this.propStoreSet)
 			{
-				ViewInfo item = ViewInfo.DisposeBitmap(entry.propStoreSet, data, entry.idInitialized, entry.variableMap);
-				this[item.currentQuery] = item;
+				IccTag item = IccTag.Create(entry.propStoreSet, data, entry.idInitialized, entry.variableMap);
+				this[item.signature] = item;
 			}
 		}
 		
@@ -55,15 +55,15 @@ namespace Mivoza.Pdf.NetStandard
 			int dataOffset = dataStart;
 			foreach (ActivatorType entry in this.propStoreSet)
 			{
-				ViewInfo item = (ViewInfo)this[entry.propStoreSet];
+				IccTag item = (IccTag)this[entry.propStoreSet];
 				long entryPosition = stream.Seek((long)entryOffset, SeekOrigin.Begin);
-				new BinaryWriter(stream).Write(item.currentQuery);
+				new BinaryWriter(stream).Write(item.signature);
 				new BinaryWriter(stream).Write(dataOffset);
-				new BinaryWriter(stream).Write(item.idHeader);
+				new BinaryWriter(stream).Write(item.size);
 				entryOffset += ActivatorType.firstWindow;
 				stream.Seek((long)dataOffset, SeekOrigin.Begin);
-				stream.Write(item.parentWindow, item.propStoreHandle, item.idHeader);
-				dataOffset += item.idHeader;
+				stream.Write(item.data, item.offset, item.size);
+				dataOffset += item.size;
 			}
 		}
 		private class ActivatorType

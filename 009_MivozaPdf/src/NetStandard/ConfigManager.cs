@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.NetStandard
 {
 	using System;
 
-	internal class ConfigManager : ViewInfo
+	internal class ConfigManager : IccTag
 	{
 		internal int[] firstWindow;
 		

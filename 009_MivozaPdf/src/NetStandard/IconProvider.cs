@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class IconProvider : ViewInfo
+	internal class IconProvider : IccTag
 	{
 		internal BookmarkStream nameHandle;
 		

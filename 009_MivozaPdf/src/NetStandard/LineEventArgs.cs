@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.NetStandard
 {
 	using System;
 	
-	internal class LineEventArgs : ViewInfo
+	internal class LineEventArgs : IccTag
 	{
 		internal byte[] generator;
 

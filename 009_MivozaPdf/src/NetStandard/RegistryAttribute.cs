@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.NetStandard
 {
 	using System;
 
-	internal class RegistryAttribute : ViewInfo
+	internal class RegistryAttribute : IccTag
 	{
 		internal byte[] generator;
 

@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.NetStandard
 	using System;
 	using System.IO;
 	
-	internal class SelectionQueue : ViewInfo
+	internal class SelectionQueue : IccTag
 	{
 		internal long queryInstance;
 

@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class TextFileFactory : ViewInfo
+	internal class TextFileFactory : IccTag
 	{
 		internal int idInitialized;
 

@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class ToolboxConverter : ViewInfo
+	internal class ToolboxConverter : IccTag
 	{
 		internal int windowDisposed;
 		

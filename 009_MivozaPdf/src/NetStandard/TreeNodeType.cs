@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.NetStandard
 {
 	using System;
 
-	internal class TreeNodeType : ViewInfo
+	internal class TreeNodeType : IccTag
 	{
 		internal int[] firstWindow;
 		

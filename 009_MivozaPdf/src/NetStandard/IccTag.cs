@@ -4,34 +4,34 @@ namespace Mivoza.Pdf.NetStandard
 	/// One tag of an ICC colour profile: its signature and the bytes of its data. The derived
 	/// classes decode the tag types they know; any other tag is kept as raw bytes.
 	/// </summary>
-	internal class ViewInfo
+	internal class IccTag
 	{
-		internal int currentQuery;
+		internal int signature;
 
-		internal byte[] parentWindow;
+		internal byte[] data;
 
-		internal int propStoreHandle;
+		internal int offset;
 
-		internal int idHeader;
+		internal int size;
 
-		internal int dataStart;
+		internal int dataEnd;
 
-		protected internal ViewInfo(int tag, byte[] data, int offset, int end)
+		protected internal IccTag(int tag, byte[] data, int offset, int end)
 		{
-			this.currentQuery = tag;
-			this.parentWindow = data;
-			this.propStoreHandle = offset;
-			this.dataStart = end;
-			this.idHeader = end - offset;
+			this.signature = tag;
+			this.data = data;
+			this.offset = offset;
+			this.dataEnd = end;
+			this.size = end - offset;
 		}
 
 		/// <summary>
 		/// Creates the tag read from the profile's tag table, chosen by the type signature that
 		/// starts the tag data.
 		/// </summary>
-		internal static ViewInfo DisposeBitmap(int tag, byte[] data, int offset, int size)
+		internal static IccTag Create(int tag, byte[] data, int offset, int size)
 		{
-			ViewInfo item;
+			IccTag item;
 			switch (IccByteConverter.ReadInt32(data, offset))
 			{
 				case 0x63757276: // 'curv'
@@ -56,10 +56,10 @@ namespace Mivoza.Pdf.NetStandard
 					item = new TextFileFactory(tag, data, offset);
 					break;
 				default:
-					item = new ViewInfo(tag, data, offset, offset + 8);
+					item = new IccTag(tag, data, offset, offset + 8);
 					break;
 			}
-			item.idHeader = size;
+			item.size = size;
 			return item;
 		}
 	}
