@@ -30,17 +30,17 @@ namespace Mivoza.Pdf.NetStandard
 		
 		internal static double DeletePackage(int value)
 		{
-			return TreeNodeType.DeletePackage(value);
+			return IccCurveTag.FromUInt16Fraction(value);
 		}
 		
 		internal static short ViewNetwork(int value)
 		{
-			return TreeNodeType.ViewNetwork(value);
+			return IccCurveTag.ToUInt16Fraction(value);
 		}
 		
 		internal static double HideEditor(int value)
 		{
-			return TreeNodeType.HideEditor(value);
+			return IccCurveTag.FromU8Fixed8(value);
 		}
 		
 		internal int RebuildForm(int index)

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.NetStandard
 			switch (IccByteConverter.ReadInt32(data, offset))
 			{
 				case 0x63757276: // 'curv'
-					item = new TreeNodeType(tag, data, offset);
+					item = new IccCurveTag(tag, data, offset);
 					break;
 				case 0x58595A20: // 'XYZ '
 					item = new SelectionQueue(tag, data, offset, offset + size);

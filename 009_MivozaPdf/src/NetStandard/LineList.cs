@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.NetStandard
 	
 	internal class LineList : StreamSerializer
 	{
-		internal LineList(TreeNodeType source, int count, int scale) : base(source, count, scale)
+		internal LineList(IccCurveTag source, int count, int scale) : base(source, count, scale)
 		{
 			int lower, upper;
 			
@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
 			
 			double floor, position;
 			
-			double step = (float)(source.variableMap - 1) / (float)(count - 1);
+			double step = (float)(source.count - 1) / (float)(count - 1);
 
 			double lowerValue, upperValue;
 
@@ -24,12 +24,12 @@ namespace Mivoza.Pdf.NetStandard
 				upper = (int)Math.Ceiling(position);
 				if (lower == upper)
 				{
-					value = TreeNodeType.DeletePackage(source.RebuildForm(lower));
+					value = IccCurveTag.FromUInt16Fraction(source.GetEntry(lower));
 				}
 				else
 				{
-					lowerValue = TreeNodeType.DeletePackage(source.RebuildForm(lower));
-					upperValue = TreeNodeType.DeletePackage(source.RebuildForm(upper));
+					lowerValue = IccCurveTag.FromUInt16Fraction(source.GetEntry(lower));
+					upperValue = IccCurveTag.FromUInt16Fraction(source.GetEntry(upper));
 					value = lowerValue + ((upperValue - lowerValue) * (position - floor));
 				}
 				windowDisposed[i] = (int)Math.Floor(value * scale + 0.5d);

@@ -4,7 +4,7 @@
 namespace Mivoza.Pdf.NetStandard {
     internal abstract class MenuItemSerializer : PackageOptions {
         internal double[] windowDisposed;
-        protected internal MenuItemSerializer(TreeNodeType firstWindow, int variableMap) : base(firstWindow, variableMap) {
+        protected internal MenuItemSerializer(IccCurveTag firstWindow, int variableMap) : base(firstWindow, variableMap) {
             windowDisposed = new double[variableMap];
         }
         
@@ -12,8 +12,8 @@ namespace Mivoza.Pdf.NetStandard {
         /// When the source's variableMap is 1, a gamma table is built; otherwise values are
         /// resampled by interpolation.
         /// </summary>
-        internal static MenuItemSerializer OrderCondition(TreeNodeType firstWindow, int variableMap) {
-            if(firstWindow.variableMap == 1) {
+        internal static MenuItemSerializer OrderCondition(IccCurveTag firstWindow, int variableMap) {
+            if(firstWindow.count == 1) {
                 return new ResourceInvoker(firstWindow, variableMap);
             }
             

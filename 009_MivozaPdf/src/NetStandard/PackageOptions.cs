@@ -2,11 +2,11 @@ namespace Mivoza.Pdf.NetStandard
 {
 	internal abstract class PackageOptions
 	{
-		internal TreeNodeType variableMap;
+		internal IccCurveTag variableMap;
 
 		internal int idInitialized;
 		
-		protected internal PackageOptions(TreeNodeType source, int count)
+		protected internal PackageOptions(IccCurveTag source, int count)
 		{
 			this.variableMap = source;
 			this.idInitialized = count;

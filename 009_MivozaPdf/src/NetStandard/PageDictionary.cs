@@ -4,9 +4,9 @@ namespace Mivoza.Pdf.NetStandard
 	
 	internal class PageDictionary : StreamSerializer
 	{
-		internal PageDictionary(TreeNodeType source, int count, int scale) : base(source, count, scale)
+		internal PageDictionary(IccCurveTag source, int count, int scale) : base(source, count, scale)
 		{
-			double gamma = TreeNodeType.HideEditor(source.RebuildForm(0));
+			double gamma = IccCurveTag.FromU8Fixed8(source.GetEntry(0));
 			for (int i = 0; i < count; i++)
 			{
 				windowDisposed[i] = (int)Math.Floor(Math.Pow((float)i / (float)(count - 1), gamma) * scale + 0.5d);

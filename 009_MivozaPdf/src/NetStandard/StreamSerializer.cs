@@ -12,15 +12,15 @@ namespace Mivoza.Pdf.NetStandard
 			this.propStoreSet = scale;
 		}
 		
-		protected internal StreamSerializer(TreeNodeType source, int count, int scale) : base(source, count)
+		protected internal StreamSerializer(IccCurveTag source, int count, int scale) : base(source, count)
 		{
 			this.propStoreSet = scale;
 			this.windowDisposed = new int[count];
 		}
 		
-		internal static StreamSerializer OrderCondition(TreeNodeType source, int count, int scale)
+		internal static StreamSerializer OrderCondition(IccCurveTag source, int count, int scale)
 		{
-			if (source.variableMap == 1)
+			if (source.count == 1)
 			{
 				return new PageDictionary(source, count, scale);
 			}
