@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
 					item = new IccCurveTag(tag, data, offset);
 					break;
 				case 0x58595A20: // 'XYZ '
-					item = new SelectionQueue(tag, data, offset, offset + size);
+					item = new IccXyzTag(tag, data, offset, offset + size);
 					break;
 				case 0x64657363: // 'desc'
 					item = new LineEventArgs(tag, data, offset, offset + size);

@@ -1,18 +1,18 @@
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class SymbolQueue : SelectionQueue
+	internal class SymbolQueue : IccXyzTag
 	{
-		internal long queryInstance;
+		internal long z;
 
-		internal long messageInstance;
+		internal long y;
 		
-		internal long reasonEnabled;
+		internal long x;
 		
 		protected internal SymbolQueue(int tag, byte[] data, int offset, int end) : base(tag, data, offset, end)
 		{
-			this.reasonEnabled = IccByteConverter.ReadInt32(data, offset + 8);
-			this.messageInstance = IccByteConverter.ReadInt32(data, offset + 12); 
-			this.queryInstance = IccByteConverter.ReadInt32(data, offset + 16);
+			this.x = IccByteConverter.ReadInt32(data, offset + 8);
+			this.y = IccByteConverter.ReadInt32(data, offset + 12); 
+			this.z = IccByteConverter.ReadInt32(data, offset + 16);
 		}
 	}
 }
