@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.NetStandard
 					item = new IconProvider(tag, data, offset);
 					break;
 				case 0x73696720: // 'sig '
-					item = new TextFileFactory(tag, data, offset);
+					item = new IccSignatureTag(tag, data, offset);
 					break;
 				default:
 					item = new IccTag(tag, data, offset, offset + 8);
