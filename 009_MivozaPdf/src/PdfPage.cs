@@ -322,10 +322,10 @@ namespace Mivoza.Pdf {
 		internal void UpdateFields() {
 			for (int i = 0; i < _annotations.Count; i++) {
 				if (_annotations[i].DetachVector.GetNameValue("/Subtype", "") == "/Widget") {
-					PdfCosDictionary annotationDictionary = AssistantList.ReplaceComponent(_annotations[i].DetachVector);
+					PdfCosDictionary annotationDictionary = FormFieldHelper.ResolveInherited(_annotations[i].DetachVector);
 
 					if (annotationDictionary != null) {
-						PdfField field = AssistantList.BatchBuildPlugin(annotationDictionary, true);
+						PdfField field = FormFieldHelper.CreateField(annotationDictionary, true);
 						// The XFA field replaces the annotation in place, keeping its index, and
 						// its first widget stands for it.
 						_annotations[i] = (PdfAnnotation)field.Widgets[0];

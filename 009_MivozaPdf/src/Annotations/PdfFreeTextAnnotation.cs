@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                string resultString = AssistantList.InsertEditor(DetachVector);
+                string resultString = FormFieldHelper.FindDefaultAppearance(DetachVector);
                 if (resultString != "")
                 {
                     string[] tokens = resultString.Split(" \n\r".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Annotations
             base.CheckDirectory();
             string fontName = "";
             double fontSize = 0.0d;
-            var resultString = AssistantList.InsertEditor(DetachVector);
+            var resultString = FormFieldHelper.FindDefaultAppearance(DetachVector);
             if (resultString != "")
             {
                 // Splitting on '/' as well removes the slash from the font name, so it is added
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The font is used only if a resource can be found for the name in DA. Otherwise
                 // the font field keeps its previous value.
-                PdfCosDictionary fontResource = AssistantList.DeployAspect(DetachVector, fontName);
+                PdfCosDictionary fontResource = FormFieldHelper.FindFontResource(DetachVector, fontName);
                 if (fontResource != null)
                 {
                     font = PdfFont.ConnectEditor(fontResource);
@@ -522,7 +522,7 @@ namespace Mivoza.Pdf.Annotations
             DetachVector[PdfNames.DA] = new PdfCosString(fontTemplate);
 
             string resultString = Contents;
-            PdfFont pdfFont = AssistantList.ConnectCondition(Font, resultString, null);
+            PdfFont pdfFont = FormFieldHelper.SelectFontForText(Font, resultString, null);
             if (pdfFont != Font)
             {
                 pdfFont.ListEmulator(resultString);

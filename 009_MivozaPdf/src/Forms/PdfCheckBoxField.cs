@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Forms
             // Create widget appearance dictionary.
             widget[PdfNames.AP] = apDictionary;
 
-            ResolveDisk = AssistantList.OrderCondition(widget);
+            ResolveDisk = FormFieldHelper.SplitDottedName(widget);
 
             DisposeDockingPane();
 
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Forms
             if (fieldInfo)
             {
                 this.name = name;
-                ResolveDisk = AssistantList.OrderCondition(UpdateBuilder);
+                ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
             }
 
             DisposeDockingPane();

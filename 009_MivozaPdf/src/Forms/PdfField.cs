@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Forms
 				UpdateBuilder[PdfNames.T] = new PdfCosString(value);
 				// The parent dictionary is rebuilt after T is written, so it reflects the new
 				// name.
-				parentFieldDictionary = AssistantList.OrderCondition(fieldDictionary);
+				parentFieldDictionary = FormFieldHelper.SplitDottedName(fieldDictionary);
 
                 if (Form != null)
                 {
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Forms
 					}
 				}
 
-				PdfCosDictionary nlist = AssistantList.RegisterGroup(fieldDictionary);
+				PdfCosDictionary nlist = FormFieldHelper.SplitWidget(fieldDictionary);
 				if (nlist != null)
 				{
 					widgets[0].DetachVector = nlist;

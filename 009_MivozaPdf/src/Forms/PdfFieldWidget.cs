@@ -220,7 +220,7 @@ public class PdfFieldWidget : PdfAnnotation
             PdfColor result = null;
             // The colour is read from the default appearance string by scanning operators from the
             // end, so the last colour operator set wins.
-            string text = AssistantList.InsertEditor(DetachVector);
+            string text = FormFieldHelper.FindDefaultAppearance(DetachVector);
             if (text != "")
             {
                 string[] array = text.Split(new char[3] { ' ', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
@@ -528,7 +528,7 @@ public class PdfFieldWidget : PdfAnnotation
         base.CheckDirectory();
         string text = "";
         double num = 0.0;
-        string text2 = AssistantList.InsertEditor(DetachVector);
+        string text2 = FormFieldHelper.FindDefaultAppearance(DetachVector);
         if (text2 != "")
         {
             string[] array = text2.Split(new char[1] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -551,7 +551,7 @@ public class PdfFieldWidget : PdfAnnotation
         {
             return;
         }
-        PdfCosDictionary pdfCosDictionary = AssistantList.DeployAspect(DetachVector, text);
+        PdfCosDictionary pdfCosDictionary = FormFieldHelper.FindFontResource(DetachVector, text);
         if (pdfCosDictionary != null)
         {
             currentQuery = PdfFont.ConnectEditor(pdfCosDictionary);

@@ -205,8 +205,8 @@ namespace Mivoza.Pdf.Forms
                             // node's kids merged into it, each re-parented to the existing node.
                             if (j + 1 == names.Count)
                             {
-                                PdfCosDictionary existParent = AssistantList.RegisterGroup(parent);
-                                AssistantList.RegisterGroup(names[j]);
+                                PdfCosDictionary existParent = FormFieldHelper.SplitWidget(parent);
+                                FormFieldHelper.SplitWidget(names[j]);
 
                                 PdfCosArray existKids = parent[PdfNames.Kids] as PdfCosArray;
                                 PdfCosArray kids2 = names[j][PdfNames.Kids] as PdfCosArray;
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Forms
                     }
                 }
 
-                AssistantList.ConnectPage(fields, _fields);
+                FormFieldHelper.CollectFields(fields, _fields);
             }
 
             for (int i = 0; i < _fields.Count; i++)

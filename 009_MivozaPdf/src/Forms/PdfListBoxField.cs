@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Forms
             border[PdfNames.W] = new PdfCosNumber(1);
             UpdateBuilder[PdfNames.BS] = border;
 
-            ResolveDisk = AssistantList.OrderCondition(UpdateBuilder);
+            ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
 
             DisposeDockingPane();
 
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Forms
             {
                 this.name = name;
 
-                ResolveDisk = AssistantList.OrderCondition(UpdateBuilder);
+                ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
             }
 
             DisposeDockingPane();

@@ -7,7 +7,7 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class AssistantList
+    internal class FormFieldHelper
     {
 
         #region Fields
@@ -21,31 +21,31 @@ namespace Mivoza.Pdf.NetStandard
         #region Constructors
 
 
-        public AssistantList()
+        public FormFieldHelper()
         {
 
         }
         #endregion
 
         #region Methods
-        internal static PdfCosDictionary RegisterGroup(PdfCosDictionary firstWindow)
+        internal static PdfCosDictionary SplitWidget(PdfCosDictionary field)
         {
             // check if field is widget
 
-            string subtype = firstWindow.CleanPath("/Subtype", "");
-            string type = firstWindow.CleanPath("/FT", "");
+            string subtype = field.CleanPath("/Subtype", "");
+            string type = field.CleanPath("/FT", "");
 
             PdfCosDictionaryContainer widget = null;
 
             // field is widget
-            PdfCosArray kids = firstWindow[PdfNames.Kids] as PdfCosArray;
+            PdfCosArray kids = field[PdfNames.Kids] as PdfCosArray;
 
             // A bare widget with no kids and no /FT is returned as is; it needs no split.
             if (kids == null && subtype == "/Widget")
             {
                 if ((type == ""))
                 {
-                    widget = firstWindow as PdfCosDictionaryContainer;
+                    widget = field as PdfCosDictionaryContainer;
                     return widget;
                 }
             }
@@ -55,29 +55,29 @@ namespace Mivoza.Pdf.NetStandard
                 if (kids == null)
                 {
                     kids = new PdfCosArray();
-                    firstWindow[PdfNames.Kids] = kids;
+                    field[PdfNames.Kids] = kids;
                 }
 
                 widget = new PdfCosDictionaryContainer();
 
                 widget[PdfNames.Type] = PdfNames.Annot;
                 widget[PdfNames.Subtype] = PdfNames.Widget;
-                widget[PdfNames.Parent] = firstWindow;
+                widget[PdfNames.Parent] = field;
 
                 kids.Add(widget);
 
                 // These keys are moved, not copied, so after the split they live only on the
                 // widget and the field keeps just its field keys.
-                InsertPath("/Type", firstWindow, widget);
-                InsertPath("/Subtype", firstWindow, widget);
-                InsertPath("/Rect", firstWindow, widget);
-                InsertPath("/AP", firstWindow, widget);
-                InsertPath("/AA", firstWindow, widget);
-                InsertPath("/AS", firstWindow, widget);
-                InsertPath("/F", firstWindow, widget);
-                InsertPath("/MK", firstWindow, widget);
-                InsertPath("/BS", firstWindow, widget);
-                InsertPath("/P", firstWindow, widget);
+                MoveKey("/Type", field, widget);
+                MoveKey("/Subtype", field, widget);
+                MoveKey("/Rect", field, widget);
+                MoveKey("/AP", field, widget);
+                MoveKey("/AA", field, widget);
+                MoveKey("/AS", field, widget);
+                MoveKey("/F", field, widget);
+                MoveKey("/MK", field, widget);
+                MoveKey("/BS", field, widget);
+                MoveKey("/P", field, widget);
             }
 
             return widget;
@@ -87,13 +87,13 @@ namespace Mivoza.Pdf.NetStandard
         /// Moves one key from source to target, removing it from the source; an absent key leaves
         /// both unchanged.
         /// </summary>
-        private static void InsertPath(string firstWindow, PdfCosDictionary variableMap, PdfCosDictionary idInitialized)
+        private static void MoveKey(string key, PdfCosDictionary source, PdfCosDictionary target)
         {
-            PdfCosObject value = variableMap[firstWindow];
+            PdfCosObject value = source[key];
             if (value != null)
             {
-                variableMap[firstWindow] = null;
-                idInitialized[firstWindow] = value;
+                source[key] = null;
+                target[key] = value;
             }
         }
 
@@ -101,10 +101,10 @@ namespace Mivoza.Pdf.NetStandard
         /// /DA is inherited, so the nearest ancestor that sets it wins; an empty result means none
         /// was found on the whole chain.
         /// </summary>
-        internal static string InsertEditor(PdfCosDictionary firstWindow)
+        internal static string FindDefaultAppearance(PdfCosDictionary field)
         {
-            PdfCosDictionary parent = firstWindow[PdfNames.Parent] as PdfCosDictionary;
-            string font = firstWindow.CleanPath("/DA", "");
+            PdfCosDictionary parent = field[PdfNames.Parent] as PdfCosDictionary;
+            string font = field.CleanPath("/DA", "");
             while (font == "" && parent != null)
             {
                 font = parent.CleanPath("/DA", "");
@@ -117,10 +117,10 @@ namespace Mivoza.Pdf.NetStandard
         /// Looks first in the normal appearance's own font resources, then in /DR up the parent
         /// chain.
         /// </summary>
-        internal static PdfCosDictionary DeployAspect(PdfCosDictionary firstWindow, string variableMap)
+        internal static PdfCosDictionary FindFontResource(PdfCosDictionary field, string fontName)
         {
             PdfCosDictionary font = null;
-            PdfCosDictionary ap = firstWindow[PdfNames.AP] as PdfCosDictionary;
+            PdfCosDictionary ap = field[PdfNames.AP] as PdfCosDictionary;
             if (ap != null)
             {
                 PdfCosDictionary n = ap[PdfNames.N] as PdfCosDictionary;
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.NetStandard
                         PdfCosDictionary fonts = resources[PdfNames.Font] as PdfCosDictionary;
                         if (fonts != null)
                         {
-                            font = fonts[variableMap] as PdfCosDictionary;
+                            font = fonts[fontName] as PdfCosDictionary;
                         }
                     }
                 }
@@ -140,12 +140,12 @@ namespace Mivoza.Pdf.NetStandard
 
             // Fallback names tried in order: the requested name, then /Helv, then /Helvetica; each
             // pass walks the whole parent chain before the next name is tried.
-            string[] idInitialized = { variableMap, "/Helv", "/Helvetica" };
+            string[] fallbackNames = { fontName, "/Helv", "/Helvetica" };
             int i = 0;
 
             do
             {
-                PdfCosDictionary tmp = firstWindow;
+                PdfCosDictionary tmp = field;
 
                 if (font == null)
                 {
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.NetStandard
                             PdfCosDictionary fonts = dr[PdfNames.Font] as PdfCosDictionary;
                             if (fonts != null)
                             {
-                                font = fonts[idInitialized[i]] as PdfCosDictionary;
+                                font = fonts[fallbackNames[i]] as PdfCosDictionary;
                             }
                         }
 
@@ -175,13 +175,13 @@ namespace Mivoza.Pdf.NetStandard
                     break;
                 }
                 i++;
-            } while (i != idInitialized.Length);
+            } while (i != fallbackNames.Length);
 
             // With nothing found, a few common names get a built-in Type1 font with
             // WinAnsiEncoding; any other name still returns null.
             if (font == null)
             {
-                if (variableMap == "/Arial" || variableMap == "/ArialMT" || variableMap == "/Helv" || variableMap == "/Helvetica")
+                if (fontName == "/Arial" || fontName == "/ArialMT" || fontName == "/Helv" || fontName == "/Helvetica")
                 {
                     font = new PdfCosDictionaryContainer();
                     font[PdfNames.Type] = PdfNames.Font;
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.NetStandard
                     font[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
                     font[PdfNames.BaseFont] = PdfNames.Helvetica;
                 }
-                else if (variableMap == "/Cour" || variableMap == "/Courier")
+                else if (fontName == "/Cour" || fontName == "/Courier")
                 {
                     font = new PdfCosDictionaryContainer();
                     font[PdfNames.Type] = PdfNames.Font;
@@ -202,22 +202,22 @@ namespace Mivoza.Pdf.NetStandard
             return font;
         }
 
-        internal static PdfCosDictionary ReplaceComponent(PdfCosDictionary firstWindow)
+        internal static PdfCosDictionary ResolveInherited(PdfCosDictionary field)
         {
-            if (firstWindow == null)
+            if (field == null)
             {
                 return null;
             }
 
             // The copy is detached from its parent so the result is a standalone field dictionary
             // holding the inherited values.
-            PdfCosDictionaryContainer ret_val = new PdfCosDictionaryContainer(firstWindow);
+            PdfCosDictionaryContainer ret_val = new PdfCosDictionaryContainer(field);
             ret_val[PdfNames.Parent] = null;
 
-            string name = firstWindow.CleanPath("/T", "");
-            string type = firstWindow.CleanPath("/FT", "");
+            string name = field.CleanPath("/T", "");
+            string type = field.CleanPath("/FT", "");
 
-            PdfCosDictionary parent = firstWindow[PdfNames.Parent] as PdfCosDictionary;
+            PdfCosDictionary parent = field[PdfNames.Parent] as PdfCosDictionary;
             while (parent != null)
             {
                 if (type == "")
@@ -295,11 +295,11 @@ namespace Mivoza.Pdf.NetStandard
             return ret_val;
         }
 
-        internal static void ConnectPage(PdfCosArray firstWindow, PdfFieldCollection variableMap)
+        internal static void CollectFields(PdfCosArray items, PdfFieldCollection fields)
         {
-            for (int i = 0; i < firstWindow.Length; i++)
+            for (int i = 0; i < items.Length; i++)
             {
-                PdfCosDictionary item = firstWindow[i] as PdfCosDictionary;
+                PdfCosDictionary item = items[i] as PdfCosDictionary;
                 if (item != null)
                 {
                     PdfCosArray kids = item[PdfNames.Kids] as PdfCosArray;
@@ -326,12 +326,12 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         // Named children form a subtree that is walked recursively; only terminal
                         // items are added to the collection.
-                        ConnectPage(kids, variableMap);
+                        CollectFields(kids, fields);
                     }
                     else
                     {
-                        PdfField field = BatchBuildPlugin(item, false);
-                        variableMap.AddFieldFromPage(field);
+                        PdfField field = CreateField(item, false);
+                        fields.AddFieldFromPage(field);
                     }
                 }
             }
@@ -341,13 +341,13 @@ namespace Mivoza.Pdf.NetStandard
         /// Turns a dotted /T such as "a.b.c" into a chain: the field keeps "c" and new parents "b"
         /// and then "a" are built above it; the topmost new node is returned.
         /// </summary>
-        internal static PdfCosDictionary OrderCondition(PdfCosDictionary firstWindow)
+        internal static PdfCosDictionary SplitDottedName(PdfCosDictionary field)
         {
             // build T hierarchy
-            string[] parts = firstWindow.CleanPath("/T", "").Split('.');
+            string[] parts = field.CleanPath("/T", "").Split('.');
 
-            PdfCosDictionary parent = firstWindow;
-            firstWindow[PdfNames.T] = new PdfCosString(parts[parts.Length - 1]);
+            PdfCosDictionary parent = field;
+            field[PdfNames.T] = new PdfCosString(parts[parts.Length - 1]);
 
             // A name with no dot gives one part, so no parents are made and the field itself is
             // returned.
@@ -367,40 +367,40 @@ namespace Mivoza.Pdf.NetStandard
             return parent;
         }
 
-        internal static PdfField BatchBuildPlugin(PdfCosDictionary firstWindow, bool variableMap)
+        internal static PdfField CreateField(PdfCosDictionary field, bool initializeState)
         {
-            string type = firstWindow.CleanPath("/FT", "");
+            string type = field.CleanPath("/FT", "");
             // /Ff defaults to 0 when absent, which makes /Btn a checkbox and /Ch a list box.
-            int ff = firstWindow.EditMenu("/Ff", 0);
+            int ff = field.EditMenu("/Ff", 0);
 
-            PdfFieldType fieldType = ConnectDatabase(type, ff);
+            PdfFieldType fieldType = GetFieldType(type, ff);
 
-            string name = firstWindow.CleanPath("/T", "");
+            string name = field.CleanPath("/T", "");
 
             PdfField ret_val = null;
 
             switch (fieldType)
             {
                 case PdfFieldType.TextBox:
-                    ret_val = new PdfTextBoxField(name, firstWindow, variableMap);
+                    ret_val = new PdfTextBoxField(name, field, initializeState);
                     break;
                 case PdfFieldType.PushButton:
-                    ret_val = new PdfPushButtonField(name, firstWindow, variableMap);
+                    ret_val = new PdfPushButtonField(name, field, initializeState);
                     break;
                 case PdfFieldType.CheckBox:
-                    ret_val = new PdfCheckBoxField(name, firstWindow, variableMap);
+                    ret_val = new PdfCheckBoxField(name, field, initializeState);
                     break;
                 case PdfFieldType.RadioButton:
-                    ret_val = new PdfRadioButtonField(name, firstWindow, variableMap);
+                    ret_val = new PdfRadioButtonField(name, field, initializeState);
                     break;
                 case PdfFieldType.ComboBox:
-                    ret_val = new PdfComboBoxField(name, firstWindow, variableMap);
+                    ret_val = new PdfComboBoxField(name, field, initializeState);
                     break;
                 case PdfFieldType.ListBox:
-                    ret_val = new PdfListBoxField(name, firstWindow, variableMap);
+                    ret_val = new PdfListBoxField(name, field, initializeState);
                     break;
                 case PdfFieldType.Signature:
-                    ret_val = new PdfSignatureField(name, firstWindow, variableMap);
+                    ret_val = new PdfSignatureField(name, field, initializeState);
                     break;
                 // Unknown field types get a plain field holding only the name.
                 case PdfFieldType.Unknown:
@@ -411,43 +411,43 @@ namespace Mivoza.Pdf.NetStandard
             return ret_val;
         }
 
-        private static PdfFieldType ConnectDatabase(string firstWindow, int variableMap)
+        private static PdfFieldType GetFieldType(string type, int flags)
         {
             PdfFieldType fieldType = PdfFieldType.Unknown;
 
-            if (firstWindow == "/Tx")
+            if (type == "/Tx")
             {
                 fieldType = PdfFieldType.TextBox;
             }
 
             // Bit 65536 marks a push button and takes priority over bit 32768, the radio flag.
-            if (firstWindow == "/Btn" && (variableMap & 65536) == 65536)
+            if (type == "/Btn" && (flags & 65536) == 65536)
             {
                 fieldType = PdfFieldType.PushButton;
             }
 
-            if (firstWindow == "/Btn" && (variableMap & 65536) != 65536 && (variableMap & 32768) != 32768)
+            if (type == "/Btn" && (flags & 65536) != 65536 && (flags & 32768) != 32768)
             {
                 fieldType = PdfFieldType.CheckBox;
             }
 
-            if (firstWindow == "/Btn" && (variableMap & 65536) != 65536 && (variableMap & 32768) == 32768)
+            if (type == "/Btn" && (flags & 65536) != 65536 && (flags & 32768) == 32768)
             {
                 fieldType = PdfFieldType.RadioButton;
             }
 
             // Bit 131072 marks a combo; without it a /Ch field is a list box.
-            if (firstWindow == "/Ch" && (variableMap & 131072) == 131072)
+            if (type == "/Ch" && (flags & 131072) == 131072)
             {
                 fieldType = PdfFieldType.ComboBox;
             }
 
-            if (firstWindow == "/Ch" && (variableMap & 131072) != 131072)
+            if (type == "/Ch" && (flags & 131072) != 131072)
             {
                 fieldType = PdfFieldType.ListBox;
             }
 
-            if (firstWindow == "/Sig")
+            if (type == "/Sig")
             {
                 fieldType = PdfFieldType.Signature;
             }
@@ -458,21 +458,21 @@ namespace Mivoza.Pdf.NetStandard
         /// Picks a font able to show the text and caches every built replacement in the dictionary
         /// under "Font:" plus its name, so repeated fields share one instance.
         /// </summary>
-        internal static PdfFont ConnectCondition(PdfFont firstWindow, string variableMap, Dictionary<string, object> idInitialized)
+        internal static PdfFont SelectFontForText(PdfFont currentFont, string text, Dictionary<string, object> cache)
         {
-            PdfFont ret_val = firstWindow;
+            PdfFont ret_val = currentFont;
 
             // A null or empty text needs no replacement, so the given font is returned as is.
-            if (!String.IsNullOrEmpty(variableMap))
+            if (!String.IsNullOrEmpty(text))
             {
-                int fontType = TextLayoutHelper.ClassifyScript(variableMap);
+                int fontType = TextLayoutHelper.ClassifyScript(text);
                 switch (fontType)
                 {
                     // Standard faces are mapped to a TrueType font with the matching look; a face
                     // not listed falls back to "Arial".
                     case 1:
                         {
-                            PdfStandardFont standard_font = firstWindow as PdfStandardFont;
+                            PdfStandardFont standard_font = currentFont as PdfStandardFont;
                             if (standard_font != null)
                             {
                                 string font = "Arial";
@@ -488,9 +488,9 @@ namespace Mivoza.Pdf.NetStandard
                                         font = "Times New Roman";
                                         break;
                                 }
-                                if (idInitialized.ContainsKey("Font:" + font))
+                                if (cache.ContainsKey("Font:" + font))
                                 {
-                                    ret_val = idInitialized["Font:" + font] as PdfTrueTypeFont;
+                                    ret_val = cache["Font:" + font] as PdfTrueTypeFont;
                                 }
                                 else
                                 {
@@ -501,27 +501,27 @@ namespace Mivoza.Pdf.NetStandard
                                         ret_val = new PdfTrueTypeFont(stream, 10, true, true);
                                         // The new font starts at size 10, so the size is copied
                                         // from the original font.
-                                        ret_val.Size = firstWindow.Size;
+                                        ret_val.Size = currentFont.Size;
                                         stream = null;
-                                        idInitialized["Font:" + font] = ret_val;
+                                        cache["Font:" + font] = ret_val;
                                     }
                                 }
                             }
                             else
                             {
-                                PdfTrueTypeFont ttf = firstWindow as PdfTrueTypeFont;
+                                PdfTrueTypeFont ttf = currentFont as PdfTrueTypeFont;
                                 // For TrueType fonts only those with InsertStream set are
                                 // replaced; the rest are returned unchanged.
                                 if (ttf != null && ttf.InsertStream)
                                 {
-                                    if (idInitialized.ContainsKey("Font:" + ttf.TestMenuItem))
+                                    if (cache.ContainsKey("Font:" + ttf.TestMenuItem))
                                     {
-                                        ret_val = idInitialized["Font:" + ttf.TestMenuItem] as PdfTrueTypeFont;
+                                        ret_val = cache["Font:" + ttf.TestMenuItem] as PdfTrueTypeFont;
                                     }
                                     else
                                     {
                                         ret_val = ttf.ReducePane();
-                                        idInitialized["Font:" + ttf.TestMenuItem] = ret_val;
+                                        cache["Font:" + ttf.TestMenuItem] = ret_val;
                                     }
                                 }
                             }
@@ -531,60 +531,60 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             // Fonts whose OrderStore is already a WindowInvoker are kept; others
                             // are replaced by a shared cached PdfType0Font of the same size.
-                            if (firstWindow.OrderStore is WindowInvoker)
+                            if (currentFont.OrderStore is WindowInvoker)
                             {
-                                ret_val = firstWindow;
+                                ret_val = currentFont;
                             }
                             else
                             {
-                                if (idInitialized.ContainsKey("Font:HanyangSystemsGothicMedium"))
+                                if (cache.ContainsKey("Font:HanyangSystemsGothicMedium"))
                                 {
-                                    ret_val = idInitialized["Font:HanyangSystemsGothicMedium"] as PdfType0Font;
+                                    ret_val = cache["Font:HanyangSystemsGothicMedium"] as PdfType0Font;
                                 }
                                 else
                                 {
-                                    ret_val = new PdfType0Font(CjkFontFace.HYGoThicMedium, firstWindow.Size);
-                                    idInitialized["Font:HanyangSystemsGothicMedium"] = ret_val;
+                                    ret_val = new PdfType0Font(CjkFontFace.HYGoThicMedium, currentFont.Size);
+                                    cache["Font:HanyangSystemsGothicMedium"] = ret_val;
                                 }
                             }
                         }
                         break;
                     case 3:
                         {
-                            if (firstWindow.OrderStore is WindowInvoker)
+                            if (currentFont.OrderStore is WindowInvoker)
                             {
-                                ret_val = firstWindow;
+                                ret_val = currentFont;
                             }
                             else
                             {
-                                if (idInitialized.ContainsKey("Font:SinoTypeSongLight"))
+                                if (cache.ContainsKey("Font:SinoTypeSongLight"))
                                 {
-                                    ret_val = idInitialized["Font:SinoTypeSongLight"] as PdfType0Font;
+                                    ret_val = cache["Font:SinoTypeSongLight"] as PdfType0Font;
                                 }
                                 else
                                 {
-                                    ret_val = new PdfType0Font(CjkFontFace.STSongLight, firstWindow.Size);
-                                    idInitialized["Font:SinoTypeSongLight"] = ret_val;
+                                    ret_val = new PdfType0Font(CjkFontFace.STSongLight, currentFont.Size);
+                                    cache["Font:SinoTypeSongLight"] = ret_val;
                                 }
                             }
                         }
                         break;
                     case 4:
                         {
-                            if (firstWindow.OrderStore is WindowInvoker)
+                            if (currentFont.OrderStore is WindowInvoker)
                             {
-                                ret_val = firstWindow;
+                                ret_val = currentFont;
                             }
                             else
                             {
-                                if (idInitialized.ContainsKey("Font:KozMinProVIRegular"))
+                                if (cache.ContainsKey("Font:KozMinProVIRegular"))
                                 {
-                                    ret_val = idInitialized["Font:KozMinProVIRegular"] as PdfType0Font;
+                                    ret_val = cache["Font:KozMinProVIRegular"] as PdfType0Font;
                                 }
                                 else
                                 {
-                                    ret_val = new PdfType0Font(CjkFontFace.KozMinPr6NRegular, firstWindow.Size);
-                                    idInitialized["Font:KozMinProVIRegular"] = ret_val;
+                                    ret_val = new PdfType0Font(CjkFontFace.KozMinPr6NRegular, currentFont.Size);
+                                    cache["Font:KozMinProVIRegular"] = ret_val;
                                 }
                             }
                         }
