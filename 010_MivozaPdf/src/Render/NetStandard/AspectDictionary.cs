@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			// Without a loaded program there are no glyphs or encoding tables to map into, so the
 			// font is dropped instead of half-built.
-			if (RenFontEntity.Program == null || RenFontEntity.Program.ConnectDatabase == null) {
+			if (RenFontEntity.FontFile == null || RenFontEntity.FontFile.Program == null) {
 				return null;
 			}
 
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// later fonts share its ListEmulator and are marked as not embedded.
 					if (substitution.FontCache.ContainsKey (baseFontName)) {
 
-						renFont.Program = substitution.FontCache [baseFontName].Program;
+						renFont.FontFile = substitution.FontCache [baseFontName].FontFile;
 
 						renFont.IsEmbedded = false;
 
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					if (substitution.FontCache.ContainsKey ("/Default")) {
 
-						renFont.Program = substitution.FontCache ["/Default"].Program;
+						renFont.FontFile = substitution.FontCache ["/Default"].FontFile;
 
 						renFont.IsEmbedded = false;
 
@@ -179,13 +179,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			renFont.IsEmbedded = false;
 
-			renFont.Program = DiskTree.RegisterOptions (null, "", fontName, 0, true, false);
+			renFont.FontFile = FontFile.Load (null, "", fontName, 0, true, false);
 
 			// Standard fonts overwrite the descriptor Flags with the loaded program's own value,
 			// which changes the symbolic test in LoadEncoding. A program that failed to load is
 			// left for the caller's check, which drops the font.
-			if (renFont.Program.ConnectDatabase != null) {
-				renFont.Flags = renFont.Program.ConnectDatabase.Flags;
+			if (renFont.FontFile.Program != null) {
+				renFont.Flags = renFont.FontFile.Program.Flags;
 			}
 		}
 
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			renFont.IsEmbedded = false;
 
-			renFont.Program = DiskTree.RegisterOptions (null, "", fontName, 0, true, isCidFont);
+			renFont.FontFile = FontFile.Load (null, "", fontName, 0, true, isCidFont);
 		}
 
 		static bool LoadFontProgram (RenderFont renFont, string fontName, string subtype, PdfCosStream fontFile, bool isCidFont)
@@ -215,11 +215,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			renFont.IsEmbedded = isEmbedded;
 
-			renFont.Program = DiskTree.RegisterOptions (fontStream, subtype, fontName, 0, true, isCidFont);
+			renFont.FontFile = FontFile.Load (fontStream, subtype, fontName, 0, true, isCidFont);
 
 			fontStream.Position = position;
 
-			return renFont.Program != null;
+			return renFont.FontFile != null;
 		}
 
 		/// <summary>
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		static void LoadEncoding (RenderFont renFont, PdfCosDictionary fontDictionary)
 		{
-			FontProgram fontLoader = renFont.Program.ConnectDatabase;
+			FontProgram fontLoader = renFont.FontFile.Program;
 
 			int i = 0;
 
@@ -329,9 +329,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				} else {
 
-					if (renFont.IsEmbedded && renFont.Program.ConnectDatabase.Kind == FontProgramKind.Type1) {
+					if (renFont.IsEmbedded && renFont.FontFile.Program.Kind == FontProgramKind.Type1) {
 
-						names = (renFont.Program.ConnectDatabase as Type1FontProgram).GlyphNames;
+						names = (renFont.FontFile.Program as Type1FontProgram).GlyphNames;
 
 					} else if (!renFont.IsEmbedded && !isSymbolic) {
 
@@ -339,11 +339,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					} else {
 
-						if (renFont.Program.ConnectDatabase.FontName == "Symbol") {
+						if (renFont.FontFile.Program.FontName == "Symbol") {
 
 							names = PartitionTable.OrderCondition ("/Symbol");
 
-						} else if (renFont.Program.ConnectDatabase.FontName == "ZapfDingbats") {
+						} else if (renFont.FontFile.Program.FontName == "ZapfDingbats") {
 
 							names = PartitionTable.OrderCondition ("/ZapfDingbats");
 						}
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				string baseFontNameObj = fontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "");
 
-				renFont.Widths = StandardFontProgram.GlyphWidths (baseFontNameObj, renFont.Program.ConnectDatabase.GlyphNames);
+				renFont.Widths = StandardFontProgram.GlyphWidths (baseFontNameObj, renFont.FontFile.Program.GlyphNames);
 			}
 		}
 
@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			AspectDictionary.LoadFontDescriptor (RenFont, fontDescriptor, "", cidFontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "") , subtype, true, substitution);
 
-			FontProgram loader = RenFont.Program != null ? RenFont.Program.ConnectDatabase : null;
+			FontProgram loader = RenFont.FontFile != null ? RenFont.FontFile.Program : null;
 
 			if(loader == null) {
 				return null;
@@ -791,9 +791,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal static RenderFont ConnectCondition (PdfCosDictionary fontDictionary)
 		{
-			RenderFont RenFont = new RenderFont () { Program = DiskTree.RegisterOptions (null, "/Type3", "", 0, false, false) };
+			RenderFont RenFont = new RenderFont () { FontFile = FontFile.Load (null, "/Type3", "", 0, false, false) };
 
-			Type3FontProgram cff = RenFont.Program.ConnectDatabase as Type3FontProgram;
+			Type3FontProgram cff = RenFont.FontFile.Program as Type3FontProgram;
 
 			PdfCosArray fontMatrixArray;
 			if ((fontMatrixArray = fontDictionary [PdfNames.FontMatrix] as PdfCosArray) != null) {

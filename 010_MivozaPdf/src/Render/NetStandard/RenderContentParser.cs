@@ -594,12 +594,12 @@ namespace Mivoza.Pdf.Render.NetStandard
         private void ShowText(PdfRenderingGraphicsState state, PdfCosString text)
         {
             RenderFont font = state.GraphicsAnnotation;
-            if (text == null || font == null || font.Program == null || font.Program.ConnectDatabase == null)
+            if (text == null || font == null || font.FontFile == null || font.FontFile.Program == null)
             {
                 return;
             }
 
-            FontProgram loader = font.Program.ConnectDatabase;
+            FontProgram loader = font.FontFile.Program;
             bool isType3 = loader.Kind == FontProgramKind.Type3;
             bool twoBytes = state.FontDictionary != null && state.FontDictionary.GetKeyValueAsString(PdfNames.Subtype, "") == "/Type0";
             double scaling = state.HorizontalScaling;

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		double capHeight;
 		double xHeight;
 		double missingWidth;
-		DiskTree program;
+		FontFile fontFile;
 		bool isEmbedded;
 		bool isHorizontal;
 		CMap encodingCMap;
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		internal double MissingWidth { get => missingWidth; set => missingWidth = value; }
 
-		internal DiskTree Program { get => program; set => program = value; }
+		internal FontFile FontFile { get => fontFile; set => fontFile = value; }
 
 		internal bool IsEmbedded { get => isEmbedded; set => isEmbedded = value; }
 
@@ -152,14 +152,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal Int32 GlyphIndex(int code)
 		{
-			if (this.program.ConnectDatabase != null)
+			if (this.fontFile.Program != null)
 			{
 				if (this.unicodeCMap != null)
 				{
 					// The code is passed through both mappings in turn, each taking the previous
 					// result.
 					code = this.unicodeCMap.Lookup(code);
-					code = this.program.ConnectDatabase.GlyphIndexOfCode(code);
+					code = this.fontFile.Program.GlyphIndexOfCode(code);
 				}
 				// A table lookup happens only for an index in bounds; otherwise the mapped code is
 				// returned unchanged.

@@ -4,7 +4,7 @@ using Mivoza.Pdf.Graphics;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-	class DiskTree
+	class FontFile
 	{
 		FontProgram firstWindow;
 		bool variableMap;
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		BoundingBox[] nameCollection;
 		int[] propStoreHeader;
 
-		internal FontProgram ConnectDatabase { get => firstWindow; set => firstWindow = value; }
+		internal FontProgram Program { get => firstWindow; set => firstWindow = value; }
 
 		internal bool ConnectCondition { get => variableMap; set => variableMap = value; }
 
@@ -40,21 +40,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 			return idInitialized;
 		}
 
-		internal static DiskTree RegisterOptions(Stream firstWindow, string variableMap, string idInitialized, int propStoreSet, bool windowDisposed, bool sessionHeader)
+		internal static FontFile Load(Stream stream, string subtype, string name, int faceIndex, bool windowDisposed, bool isCidFont)
 		{
-			var propStoreHeader = new DiskTree();
-			// A load failure is swallowed, leaving ConnectDatabase null; callers must check it, as
+			var fontFile = new FontFile();
+			// A load failure is swallowed, leaving Program null; callers must check it, as
 			// GlyphIndex does.
 			try
 			{
-				propStoreHeader.ConnectDatabase = FontProgram.Load(firstWindow, variableMap, idInitialized, propStoreSet, sessionHeader);
+				fontFile.Program = FontProgram.Load(stream, subtype, name, faceIndex, isCidFont);
 			}
 			catch
 			{
 			}
 			// Set whether or not loading succeeded.
-			propStoreHeader.ReplaceEditor = windowDisposed;
-			return propStoreHeader;
+			fontFile.ReplaceEditor = windowDisposed;
+			return fontFile;
 		}
 	}
 }
