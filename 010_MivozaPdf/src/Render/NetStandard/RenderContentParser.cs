@@ -566,9 +566,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             if (!fonts.TryGetValue(fontDictionary, out font))
             {
                 string subtype = fontDictionary.GetKeyValueAsString(PdfNames.Subtype, "");
-                font = subtype == "/Type0" ? AspectDictionary.InsertPath(fontDictionary, fontSubstitution)
-                    : subtype == "/Type3" ? AspectDictionary.ConnectCondition(fontDictionary)
-                    : AspectDictionary.RegisterGroup(fontDictionary, fontSubstitution);
+                font = subtype == "/Type0" ? RenderFontBuilder.LoadType0Font(fontDictionary, fontSubstitution)
+                    : subtype == "/Type3" ? RenderFontBuilder.LoadType3Font(fontDictionary)
+                    : RenderFontBuilder.LoadSimpleFont(fontDictionary, fontSubstitution);
                 fonts[fontDictionary] = font;
             }
 

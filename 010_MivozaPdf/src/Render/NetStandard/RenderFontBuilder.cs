@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 	/// Builds font entities for simple, composite (CID) and Type 3 fonts from PDF font
 	/// dictionaries; each entry point returns null when no usable font program could be attached.
 	/// </summary>
-	class AspectDictionary
+	class RenderFontBuilder
 	{
 		#region PROTECTED_AREA METHODS
 
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// otherwise the base name is treated as a standard font. Encoding must be loaded before
 		/// widths, because the AFM width fallback reads the glyph names set by LoadEncoding.
 		/// </summary>
-		internal static RenderFont RegisterGroup (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
+		internal static RenderFont LoadSimpleFont (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
 		{
 			string baseFontName = fontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "");
 
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Composite fonts: only the first DescendantFonts entry is used, and only CIDFontType0 or
 		/// CIDFontType2 subtypes are accepted; anything else yields null.
 		/// </summary>
-		internal static RenderFont InsertPath (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
+		internal static RenderFont LoadType0Font (PdfCosDictionary fontDictionary, PdfFontSubstitution substitution)
 		{
 			PdfCosArray descendantFonts = fontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
 
@@ -624,7 +624,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			string subtype = cidFontDictionary.GetKeyValueAsString (PdfNames.Subtype, "");
 
-			AspectDictionary.LoadFontDescriptor (RenFont, fontDescriptor, "", cidFontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "") , subtype, true, substitution);
+			RenderFontBuilder.LoadFontDescriptor (RenFont, fontDescriptor, "", cidFontDictionary.GetKeyValueAsString (PdfNames.BaseFont, "") , subtype, true, substitution);
 
 			FontProgram loader = RenFont.FontFile != null ? RenFont.FontFile.Program : null;
 
@@ -789,7 +789,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Type 3 fonts: glyphs come from CharProcs streams. Widths are scaled by FontMatrix
 		/// a·1000; for example a = 0.001 gives scale 1, so widths stay as written.
 		/// </summary>
-		internal static RenderFont ConnectCondition (PdfCosDictionary fontDictionary)
+		internal static RenderFont LoadType3Font (PdfCosDictionary fontDictionary)
 		{
 			RenderFont RenFont = new RenderFont () { FontFile = FontFile.Load (null, "/Type3", "", 0, false, false) };
 
