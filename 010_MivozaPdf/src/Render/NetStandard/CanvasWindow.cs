@@ -202,9 +202,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal static PdfRenderingSurface InsertPath(PdfRenderingSurface firstWindow, double variableMap, double idInitialized, double propStoreSet, double windowDisposed, bool sessionHeader)
 		{
-			CommandLoader commandLoader = CommandLoader.RemoveSolution;
-			RegistryLoader registryLoader1 = null;
-			RegistryLoader registryLoader2 = null;
+			ResamplingFilter commandLoader = ResamplingFilter.HermiteFilter;
+			ContributionList registryLoader1 = null;
+			ContributionList registryLoader2 = null;
 			PdfRenderingSurface toInsert = null;
 			double v;
 			int[] numArray1 = null;
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				registryLoader2 = RegistryLoader.RegisterOptions(firstWindow.Width, variableMap, propStoreSet, commandLoader, 0, num4, firstWindow.ChannelCount, flag1);
+				registryLoader2 = ContributionList.Build(firstWindow.Width, variableMap, propStoreSet, commandLoader, 0, num4, firstWindow.ChannelCount, flag1);
 				if (registryLoader2 == null)
 				{
 					return null;
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				registryLoader1 = RegistryLoader.RegisterOptions(firstWindow.Height, idInitialized, windowDisposed, commandLoader, 1, num5, firstWindow.ChannelCount, flag2);
+				registryLoader1 = ContributionList.Build(firstWindow.Height, idInitialized, windowDisposed, commandLoader, 1, num5, firstWindow.ChannelCount, flag2);
 				if (registryLoader1 == null)
 				{
 					return null;
@@ -299,11 +299,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				ToolbarEventArgs toolbarEventArgs = null;
+				RowResampler toolbarEventArgs = null;
 				// num6 is the int count of one horizontally filtered row. num7 is the number of
 				// rows the buffer keeps; rows are stored cyclically (row index modulo num7).
-				num6 = registryLoader2.OrderCondition * firstWindow.ChannelCount;
-				num7 = registryLoader1.BatchBuildPlugin;
+				num6 = registryLoader2.RowIndex * firstWindow.ChannelCount;
+				num7 = registryLoader1.WindowSize;
 				if (num6 > 0)
 				{
 					// Guards num6 * num7 against int overflow. When the product would overflow,
@@ -316,16 +316,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 						switch (firstWindow.ChannelCount)
 						{
 							case 1:
-							toolbarEventArgs = new ToolbarEventArgs(OrderCondition);
+							toolbarEventArgs = new RowResampler(OrderCondition);
 							break;
 							case 2:
-							toolbarEventArgs = new ToolbarEventArgs(BatchBuildPlugin);
+							toolbarEventArgs = new RowResampler(BatchBuildPlugin);
 							break;
 							case 4:
-							toolbarEventArgs = new ToolbarEventArgs(ConnectDatabase);
+							toolbarEventArgs = new RowResampler(ConnectDatabase);
 							break;
 							default:
-							toolbarEventArgs = new ToolbarEventArgs(ConnectPage);
+							toolbarEventArgs = new RowResampler(ConnectPage);
 							break;
 						}
 						num3 = 0;
@@ -333,11 +333,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 						// For each destination row, source rows are filtered horizontally up to
 						// the last one its vertical taps reach. num3 carries over, so a source row
 						// shared by neighbouring destination rows is filtered only once.
-						while (num8 < registryLoader1.OrderCondition)
+						while (num8 < registryLoader1.RowIndex)
 						{
-							int num9 = registryLoader1.TestBitmap[num8];
-							int num10 = registryLoader1.TestBitmap[num9++];
-							int num11 = registryLoader1.TestBitmap[num9++];
+							int num9 = registryLoader1.Entries[num8];
+							int num10 = registryLoader1.Entries[num9++];
+							int num11 = registryLoader1.Entries[num9++];
 							for (; num3 < num10 + num11; num3++)
 							{
 								// With a vertical mirror, source rows are read from the bottom up.
@@ -375,12 +375,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Horizontal-only filtering. Only row 0 is filtered from the source, and it is then copied
 		/// into every other row. This relies on the source being one pixel high.
 		/// </summary>
-		private static void DeployAspect(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, RegistryLoader idInitialized, int propStoreSet, int windowDisposed)
+		private static void DeployAspect(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, ContributionList idInitialized, int propStoreSet, int windowDisposed)
 		{
 			// Filter table layout: entry 0 is the index where the records begin. Each destination
 			// pixel has a record made of a first source index, a tap count and that many weights.
-			int[] numArray = idInitialized.TestBitmap;
-			int num1 = idInitialized.TestBitmap[0];
+			int[] numArray = idInitialized.Entries;
+			int num1 = idInitialized.Entries[0];
 			int num2;
 			int num3;
 			int num4;
@@ -388,15 +388,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num5;
 			// Per-byte accumulators; a pixel may be at most 32 bytes.
 			int[] numArray2 = new int[32];
-			int num7 = idInitialized.ConnectDatabase;
+			int num7 = idInitialized.Tag;
 			byte[] dibBitsSrcOffs = new byte[num7];
 			int num8 = 0;
 			// Mirrored: destination pixels are written from the last index down to 0, so the first
 			// record lands rightmost.
-			if (idInitialized.ConnectCondition)
+			if (idInitialized.Flag)
 			{
-				num8 += idInitialized.OrderCondition - 1;
-				num4 = idInitialized.OrderCondition;
+				num8 += idInitialized.RowIndex - 1;
+				num4 = idInitialized.RowIndex;
 				for (; num4 > 0; num4--)
 				{
 					num2 = numArray[num1];
@@ -443,7 +443,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				num4 = idInitialized.OrderCondition;
+				num4 = idInitialized.RowIndex;
 				for (; num4 > 0; num4--)
 				{
 					num2 = numArray[num1];
@@ -498,10 +498,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Vertical-only filtering of a one-pixel-wide source. Each filtered pixel is then
 		/// replicated across the destination row, windowDisposed - 1 more times.
 		/// </summary>
-		private static void ReplaceComponent(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, RegistryLoader idInitialized, int propStoreSet, int windowDisposed, bool sessionHeader)
+		private static void ReplaceComponent(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, ContributionList idInitialized, int propStoreSet, int windowDisposed, bool sessionHeader)
 		{
-			int[] numArray1 = idInitialized.TestBitmap;
-			int num1 = idInitialized.TestBitmap[0];
+			int[] numArray1 = idInitialized.Entries;
+			int num1 = idInitialized.Entries[0];
 			int num2;
 			int num3;
 			int num4;
@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				// propStoreSet - 1.
 				propStoreSet -= 1;
 				windowDisposed -= 1;
-				num4 = idInitialized.OrderCondition;
+				num4 = idInitialized.RowIndex;
 				for (; num4 > 0; num4--)
 				{
 					num2 = numArray1[num1];
@@ -571,7 +571,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			else
 			{
 				windowDisposed -= 1;
-				num4 = idInitialized.OrderCondition;
+				num4 = idInitialized.RowIndex;
 				for (; num4 > 0; num4--)
 				{
 					num2 = numArray1[num1];
@@ -626,20 +626,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// scaled by the weights, into firstWindow starting at variableMap. Mirroring writes pixels
 		/// from the row end backwards.
 		/// </summary>
-		private static void ConnectPage(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
+		private static void ConnectPage(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
 		{
-			int[] numArray = windowDisposed.TestBitmap;
-			int num1 = windowDisposed.TestBitmap[0];
+			int[] numArray = windowDisposed.Entries;
+			int num1 = windowDisposed.Entries[0];
 			int num2;
 			int num3;
 			int num4;
-			int numBytes = windowDisposed.ConnectDatabase;
+			int numBytes = windowDisposed.Tag;
 			int num5;
 			byte[] dibBitsSrcOffs = new byte[numBytes];
-			if (windowDisposed.ConnectCondition)
+			if (windowDisposed.Flag)
 			{
-				variableMap += (windowDisposed.OrderCondition - 1) * numBytes;
-				num3 = windowDisposed.OrderCondition;
+				variableMap += (windowDisposed.RowIndex - 1) * numBytes;
+				num3 = windowDisposed.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num5 = numArray[num1++];
@@ -669,7 +669,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				num3 = windowDisposed.OrderCondition;
+				num3 = windowDisposed.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num5 = numArray[num1++];
@@ -700,21 +700,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// One byte per pixel. The source run is read with GetNthPixels into a buffer that holds
 		/// one full source row.
 		/// </summary>
-		private static void OrderCondition(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
+		private static void OrderCondition(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
 		{
-			int[] numArray = windowDisposed.TestBitmap;
-			int num1 = windowDisposed.TestBitmap[0];
+			int[] numArray = windowDisposed.Entries;
+			int num1 = windowDisposed.Entries[0];
 			int num2;
 			int num3;
 			int num4;
 			int num5;
-			byte[] dibSrcOffs = new byte[windowDisposed.ConnectDatabase];
+			byte[] dibSrcOffs = new byte[windowDisposed.Tag];
 			int num6;
 			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
-			if (windowDisposed.ConnectCondition)
+			if (windowDisposed.Flag)
 			{
-				variableMap += windowDisposed.OrderCondition;
-				num3 = windowDisposed.OrderCondition;
+				variableMap += windowDisposed.RowIndex;
+				num3 = windowDisposed.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num6 = 0;
@@ -732,7 +732,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				num3 = windowDisposed.OrderCondition;
+				num3 = windowDisposed.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num6 = 0;
@@ -754,24 +754,24 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Two bytes per pixel, accumulated as two separate channel sums. The read buffer holds one
 		/// full source row.
 		/// </summary>
-		private static void BatchBuildPlugin(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
+		private static void BatchBuildPlugin(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
 		{
-			int[] numArray = windowDisposed.TestBitmap;
-			int num1 = windowDisposed.TestBitmap[0];
+			int[] numArray = windowDisposed.Entries;
+			int num1 = windowDisposed.Entries[0];
 			int num2;
 			int num3;
 			int num4;
 			int num5;
-			byte[] dibSrcOffs = new byte[windowDisposed.ConnectDatabase];
+			byte[] dibSrcOffs = new byte[windowDisposed.Tag];
 			int num6;
 			int num7;
 			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
-			if (windowDisposed.ConnectCondition)
+			if (windowDisposed.Flag)
 			{
 				// Mirrored: the output starts past the row end and moves backwards, two ints per
 				// pixel, with the second channel stored first.
-				variableMap += 2 * windowDisposed.OrderCondition;
-				num3 = windowDisposed.OrderCondition;
+				variableMap += 2 * windowDisposed.RowIndex;
+				num3 = windowDisposed.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num6 = 0;
@@ -794,7 +794,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				num3 = windowDisposed.OrderCondition;
+				num3 = windowDisposed.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num6 = 0;
@@ -819,10 +819,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Four bytes per pixel with four channel sums. The read buffer holds one full source row.
 		/// </summary>
-		private static void ConnectDatabase(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, RegistryLoader windowDisposed)
+		private static void ConnectDatabase(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
 		{
-			int[] numArray = windowDisposed.TestBitmap;
-			int num1 = windowDisposed.TestBitmap[0];
+			int[] numArray = windowDisposed.Entries;
+			int num1 = windowDisposed.Entries[0];
 			int num2;
 			int num3;
 			int num4;
@@ -831,14 +831,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num7;
 			int num8;
 			int num9;
-			int numBytes = windowDisposed.ConnectDatabase;
+			int numBytes = windowDisposed.Tag;
 			int num10;
 			byte[] dibSrcOffs = new byte[numBytes];
 			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
-			if (windowDisposed.ConnectCondition)
+			if (windowDisposed.Flag)
 			{
-				variableMap += 4 * windowDisposed.OrderCondition;
-				num3 = windowDisposed.OrderCondition;
+				variableMap += 4 * windowDisposed.RowIndex;
+				num3 = windowDisposed.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num9 = 0;
@@ -869,7 +869,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				num3 = windowDisposed.OrderCondition;
+				num3 = windowDisposed.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num9 = 0;
@@ -901,10 +901,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// sessionHeader. windowDisposed is the int count of one row. Each output byte combines the
 		/// same column from the tap rows, which lie windowDisposed ints apart.
 		/// </summary>
-		private static void ConnectCondition(PdfRenderingSurface firstWindow, int variableMap, int[] idInitialized, RegistryLoader propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
+		private static void ConnectCondition(PdfRenderingSurface firstWindow, int variableMap, int[] idInitialized, ContributionList propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
 		{
-			int[] numArray = propStoreSet.TestBitmap;
-			int switchCommand = propStoreSet.TestBitmap[sessionHeader];
+			int[] numArray = propStoreSet.Entries;
+			int switchCommand = propStoreSet.Entries[sessionHeader];
 			int num1 = 0;
 			int length;
 			int num2;

@@ -3,5 +3,5 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Weight of a resampling filter at a distance from the sample.
     /// </summary>
-    internal delegate double SolutionDictionary(double distance);
+    internal delegate double FilterKernel(double distance);
 }

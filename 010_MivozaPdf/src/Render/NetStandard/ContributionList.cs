@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// which is also row 0's offset. Slots 0..count-1 hold each row's offset, and each row record
     /// is start, length, then the weights in fixed point, where 256 means 1.0.
     /// </summary>
-    internal class RegistryLoader
+    internal class ContributionList
     {
         private int rowIndex; 
         private int windowSize; 
@@ -19,48 +19,48 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         private int[] entries;
 
-        public RegistryLoader()
+        public ContributionList()
         {
         }
 
-        internal int OrderCondition
+        internal int RowIndex
         {
             get { return rowIndex; }
             set { rowIndex = value; }
         }
 
-        internal int BatchBuildPlugin
+        internal int WindowSize
         {
             get { return windowSize; }
             set { windowSize = value; }
         }
 
-        internal int ConnectDatabase
+        internal int Tag
         {
             get { return tag; }
             set { tag = value; }
         }
 
-        internal bool ConnectCondition
+        internal bool Flag
         {
             get { return flag; }
             set { flag = value; }
         }
 
-        internal int ReplaceServer
+        internal int PendingStart
         {
             get { return pendingStart; }
             set { pendingStart = value; }
         }
 
-        internal int[] TestBitmap
+        internal int[] Entries
         {
             get { return entries; }
             set { entries = value; }
         }
 
-        internal static RegistryLoader RemoveSolution(
-            CommandLoader filter,
+        internal static ContributionList Create(
+            ResamplingFilter filter,
             int sourceSize,
             double destinationSize,
             int count,
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             {
                 // Downscaling widens the window by the ratio: support 1 and 1000 to 250 give
                 // ceil(2·1000/250) = 8, capped at sourceSize.
-                size = (int)Math.Ceiling((2 * filter.ConnectDatabase) * sourceSize / destinationSize);
+                size = (int)Math.Ceiling((2 * filter.Support) * sourceSize / destinationSize);
                 if (size > sourceSize)
                 {
                     size = sourceSize;
@@ -80,48 +80,48 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
             else
             {
-                size = 2 * filter.ConnectDatabase;
+                size = 2 * filter.Support;
             }
 
-            RegistryLoader list = new RegistryLoader
+            ContributionList list = new ContributionList
             {
-                OrderCondition = -1,
-                BatchBuildPlugin = size,
-                TestBitmap = new int[1 + (size + 3) * (count + 1)],
+                RowIndex = -1,
+                WindowSize = size,
+                Entries = new int[1 + (size + 3) * (count + 1)],
             };
 
-            list.TestBitmap[0] = count;
+            list.Entries[0] = count;
 
-            list.ConnectDatabase = tagValue;
+            list.Tag = tagValue;
 
-            list.ConnectCondition = flagValue;
+            list.Flag = flagValue;
             return list;
         }
 
-        internal static void ReplaceEditor(RegistryLoader list, int index)
+        internal static void OpenRow(ContributionList list, int index)
         {
-            list.OrderCondition++;
-            // Marks the row as empty, so the first CloneDevice call sets start.
-            list.ReplaceServer = 1;
+            list.RowIndex++;
+            // Marks the row as empty, so the first AddTap call sets start.
+            list.PendingStart = 1;
             int pos;
             if (index == 0)
             {
-                pos = list.TestBitmap[0];
+                pos = list.Entries[0];
             }
             else
             {
-                pos = list.TestBitmap[index - 1];
+                pos = list.Entries[index - 1];
                 // Rows lie back to back: row i begins 2 + length(i-1) slots after row i-1, so rows
                 // must be opened in order.
-                pos += 2 + list.TestBitmap[pos + 1];
+                pos += 2 + list.Entries[pos + 1];
             }
 
-            list.TestBitmap[index] = pos;
-            list.TestBitmap[pos] = 0;
-            list.TestBitmap[pos + 1] = 0;
+            list.Entries[index] = pos;
+            list.Entries[pos] = 0;
+            list.Entries[pos + 1] = 0;
         }
 
-        internal static void CloneDevice(RegistryLoader list, int index, int sourceIndex, CommandLoader filter, double offset, double weightScale, double distanceScale, int sourceSize, double destinationSize)
+        internal static void AddTap(ContributionList list, int index, int sourceIndex, ResamplingFilter filter, double offset, double weightScale, double distanceScale, int sourceSize, double destinationSize)
         {
             // Distance between the destination pixel center and the source pixel center mapped
             // into destination space, scaled into source pixels when upscaling.
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 distance = -distance;
             }
 
-            double weight = (filter.ConnectCondition( distance) * weightScale);
+            double weight = (filter.Kernel( distance) * weightScale);
             // Weights that round to zero in fixed point are dropped.
             int value = (int)(256.0 * weight + 0.5);
             if (value == 0)
@@ -156,17 +156,17 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             int pos;
-            if (list.ReplaceServer != 0)
+            if (list.PendingStart != 0)
             {
-                list.ReplaceServer = 0;
-                pos = list.TestBitmap[index];
-                list.TestBitmap[pos] = sourceIndex;
-                list.TestBitmap[pos + 1] = 0;
+                list.PendingStart = 0;
+                pos = list.Entries[index];
+                list.Entries[pos] = sourceIndex;
+                list.Entries[pos + 1] = 0;
             }
 
-            pos = list.TestBitmap[index];
-            int start = list.TestBitmap[pos++];
-            int length = list.TestBitmap[pos++];
+            pos = list.Entries[index];
+            int start = list.Entries[pos++];
+            int length = list.Entries[pos++];
             while (sourceIndex < start)
             {
                 for (int k = length; k > 0; k--)
@@ -200,26 +200,26 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        internal static void UpdateBuilder(RegistryLoader list, int index, int sourceSize)
+        internal static void WrapRow(ContributionList list, int index, int sourceSize)
         {
             // Rearranges a row into a full window of size weights, each at its source index modulo
             // size. With size 4, start 6, weights a b c and sourceSize 8, start moves to 4 and a,
             // b, c, 0 land in slots 2, 3, 0, 1.
-            int pos = list.TestBitmap[index];
-            int start = list.TestBitmap[pos++];
-            int length = list.TestBitmap[pos++];
-            int size = list.BatchBuildPlugin;
+            int pos = list.Entries[index];
+            int start = list.Entries[pos++];
+            int length = list.Entries[pos++];
+            int size = list.WindowSize;
             int copyPos = pos + size;
             int i = 0;
             for(; i < length; ++i)
             {
-                list.TestBitmap[copyPos + i] = list.TestBitmap[pos + i];
+                list.Entries[copyPos + i] = list.Entries[pos + i];
             }
 
             int shift = 0;
             if (length < size)
             {
-                Array.Clear(list.TestBitmap, copyPos + length, size - length);
+                Array.Clear(list.Entries, copyPos + length, size - length);
                 length = size;
                 if (start + length > sourceSize)
                 {
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        internal static void ResolveDisk(RegistryLoader list, int index, int count)
+        internal static void NormalizeRow(ContributionList list, int index, int count)
         {            
             int pos;
             int sum = 0;
@@ -245,13 +245,13 @@ namespace Mivoza.Pdf.Render.NetStandard
             // one slot past that weight.
             int maxItem = -256;
             int maxLoc = 0;
-            pos = list.TestBitmap[index];            
+            pos = list.Entries[index];            
             pos++;
             {
-                int length = list.TestBitmap[pos++];
+                int length = list.Entries[pos++];
                 for (int i = 0; i < length; i++)
                 {
-                    int item = list.TestBitmap[pos++];
+                    int item = list.Entries[pos++];
                     sum += item;
                     if (item > maxItem)
                     {
@@ -273,13 +273,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             if (maxLoc - 1 >= 0)
             {
-                list.TestBitmap[maxLoc - 1] += (256 - sum);
+                list.Entries[maxLoc - 1] += (256 - sum);
             }
         }
 
-        internal static RegistryLoader RegisterOptions(int sourceSize, double offset, double destinationSize, CommandLoader filter, int wrap, int count, int tagValue, bool flagValue)
+        internal static ContributionList Build(int sourceSize, double offset, double destinationSize, ResamplingFilter filter, int wrap, int count, int tagValue, bool flagValue)
         {
-            RegistryLoader list;
+            ContributionList list;
             double weightScale, distanceScale;
             if (destinationSize < sourceSize)
             {
@@ -293,8 +293,8 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             // Downscaling by 2 with support 1 gives a radius of 2 source pixels.
-            double radius = filter.ConnectDatabase / weightScale;
-            list = RemoveSolution(filter, sourceSize, destinationSize, count, tagValue, flagValue);
+            double radius = filter.Support / weightScale;
+            list = Create(filter, sourceSize, destinationSize, count, tagValue, flagValue);
 
             if (list == null)
             {
@@ -309,21 +309,21 @@ namespace Mivoza.Pdf.Render.NetStandard
                 double center = ((i - offset + 0.5) * sourceSize) / destinationSize - 0.5;
                 first = (int)Math.Ceiling(center - radius);
                 last = (int)Math.Floor(center + radius);
-                ReplaceEditor(list, i);
+                OpenRow(list, i);
                 for (; first <= last; first += 1)
                 {
-                    CloneDevice(list, i, first, filter, offset, weightScale, distanceScale, sourceSize, destinationSize);
+                    AddTap(list, i, first, filter, offset, weightScale, distanceScale, sourceSize, destinationSize);
                 }
 
-                ResolveDisk(list, i, count);
+                NormalizeRow(list, i, count);
                 if (wrap != 0)
                 {
-                    UpdateBuilder(list, i, sourceSize);
+                    WrapRow(list, i, sourceSize);
                 }
             }
 
-            // OrderCondition started at -1 and rose once per row, so it now equals count.
-            list.OrderCondition++;
+            // RowIndex started at -1 and rose once per row, so it now equals count.
+            list.RowIndex++;
             return list;
         }
     }

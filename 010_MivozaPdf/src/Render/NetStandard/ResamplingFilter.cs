@@ -6,52 +6,52 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Resampling filter made of a kernel and its support, the distance at and beyond which the
     /// kernel returns zero. The static instances are built on first access and then reused.
     /// </summary>
-    internal class CommandLoader
+    internal class ResamplingFilter
     {
         private int support;
 
-        private SolutionDictionary filter;
+        private FilterKernel filter;
 
-        private static CommandLoader triangleFilter;
-        private static CommandLoader boxFilter;
-        private static CommandLoader hermiteFilter;
-        private static CommandLoader lanczos2Filter;
-        private static CommandLoader lanczos3Filter;
-        private static CommandLoader mitchellFilter;
+        private static ResamplingFilter triangleFilter;
+        private static ResamplingFilter boxFilter;
+        private static ResamplingFilter hermiteFilter;
+        private static ResamplingFilter lanczos2Filter;
+        private static ResamplingFilter lanczos3Filter;
+        private static ResamplingFilter mitchellFilter;
 
 
-        internal CommandLoader(int support, SolutionDictionary filter)
+        internal ResamplingFilter(int support, FilterKernel filter)
         {
             this.support = support;
             this.filter = filter;
         }
 
-        internal int ConnectDatabase
+        internal int Support
         {
             get { return support; }
             set { support = value; }
         }
 
-        internal SolutionDictionary ConnectCondition
+        internal FilterKernel Kernel
         {
             get { return filter; }
             set { filter = value; }
         }
 
-        internal static CommandLoader ReplaceServer => triangleFilter ?? (triangleFilter = new CommandLoader(1, Triangle));
+        internal static ResamplingFilter TriangleFilter => triangleFilter ?? (triangleFilter = new ResamplingFilter(1, Triangle));
 
-        internal static CommandLoader TestBitmap => boxFilter ?? (boxFilter = new CommandLoader(1, Box));
+        internal static ResamplingFilter BoxFilter => boxFilter ?? (boxFilter = new ResamplingFilter(1, Box));
         
-        internal static CommandLoader RemoveSolution => hermiteFilter ?? (hermiteFilter = new CommandLoader(1, Hermite));
+        internal static ResamplingFilter HermiteFilter => hermiteFilter ?? (hermiteFilter = new ResamplingFilter(1, Hermite));
         
-        internal static CommandLoader ReplaceEditor => lanczos2Filter ?? (lanczos2Filter = new CommandLoader(2, Lanczos2));
+        internal static ResamplingFilter Lanczos2Filter => lanczos2Filter ?? (lanczos2Filter = new ResamplingFilter(2, Lanczos2));
         
-        internal static CommandLoader CloneDevice => lanczos3Filter ?? (lanczos3Filter = new CommandLoader(3, Lanczos3));
+        internal static ResamplingFilter Lanczos3Filter => lanczos3Filter ?? (lanczos3Filter = new ResamplingFilter(3, Lanczos3));
         
-        internal static CommandLoader UpdateBuilder => mitchellFilter ?? (mitchellFilter = new CommandLoader(2, Mitchell));        
+        internal static ResamplingFilter MitchellFilter => mitchellFilter ?? (mitchellFilter = new ResamplingFilter(2, Mitchell));        
         
         /// <summary>
-        /// Kernels expect a non-negative distance; CloneDevice passes the absolute value.
+        /// Kernels expect a non-negative distance; ContributionList.AddTap passes the absolute value.
         /// </summary>
         private static double Triangle(double x)
         {
