@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		private BoundingBox   currentBounds;
 		private PathSite pathRasterizer = new PathSite();
 		private PdfRenderingSurface  currentSurface;
-		private Stack<WindowEditor>  stateStack = new Stack<WindowEditor>();
+		private Stack<SavedState>  stateStack = new Stack<SavedState>();
 
 		private byte[] colorBuffer     = new byte[65536];
 
@@ -167,16 +167,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 				pathRasterizer.ResolveDisk((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
 			}
 			pathRasterizer.ConnectCondition();
-			WindowEditor tmpIn = new WindowEditor();
+			SavedState tmpIn = new SavedState();
 			stateStack.Push(tmpIn);
 			BoundingBox tmpBbx = pathRasterizer.OrderCondition;
 			tmpBbx = BoundingBox.Intersect(tmpBbx, currentBounds);
-			tmpIn.ReplaceEditor = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
+			tmpIn.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			PdfRenderingSurface tmpSf = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			// Render path.
-			ProjectOptions.RegisterGroup(pathRasterizer, PdfFillMode.EvenOdd, tmpBbx, tmpIn.ReplaceEditor, null, false);
-			tmpIn.TestBitmap = currentBounds;
-			tmpIn.RemoveSolution = currentSurface;
+			ProjectOptions.RegisterGroup(pathRasterizer, PdfFillMode.EvenOdd, tmpBbx, tmpIn.Mask, null, false);
+			tmpIn.Bounds = currentBounds;
+			tmpIn.Surface = currentSurface;
 			currentBounds = tmpBbx;
 			currentSurface = tmpSf;
 		}
@@ -227,60 +227,60 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pathRasterizer.ReplaceEditor((node.DisplayItem as GraphicPath).Start, renderingMatrix, flatness);
 			pathRasterizer.ConnectCondition();
 			BoundingBox tmpBbx = pathRasterizer.OrderCondition;
-			WindowEditor tmpIn = null;
+			SavedState tmpIn = null;
 			if(notIsolated)
 			{
 				if(stateStack.Count > 0)
 				{
 					tmpIn = stateStack.Peek();
-					if(tmpIn.InsertStream == 0) tmpIn = null;
+					if(tmpIn.ClipGroupId == 0) tmpIn = null;
 				}
 			}
 			int nextStream = (((int)node.Flags >> 24) & 255);
 			if(!notIsolated || tmpIn == null)
 			{
-				tmpIn = new WindowEditor();
+				tmpIn = new SavedState();
 				stateStack.Push(tmpIn);
-				tmpIn.InsertStream = notIsolated ? nextStream + 1 : 0;
-				tmpIn.TestBitmap = currentBounds;
+				tmpIn.ClipGroupId = notIsolated ? nextStream + 1 : 0;
+				tmpIn.Bounds = currentBounds;
 				tmpBbx = BoundingBox.Intersect(tmpBbx, currentBounds);
 				currentBounds = tmpBbx;
 				if(tmpBbx.X1 == tmpBbx.X2 || pathRasterizer.BatchBuildPlugin)
 				{
 					if(!notIsolated) return;
 				}
-				tmpIn.RemoveSolution = currentSurface;
-				tmpIn.ReplaceEditor = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
+				tmpIn.Surface = currentSurface;
+				tmpIn.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 				currentSurface = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1, true);
 			}
 			else
 			{
-				if(tmpIn == null || tmpIn.InsertStream != nextStream + 1)
+				if(tmpIn == null || tmpIn.ClipGroupId != nextStream + 1)
 				{
-					tmpIn = new WindowEditor();
+					tmpIn = new SavedState();
 					stateStack.Push(tmpIn);
-					tmpIn.InsertStream = nextStream + 1;
-					tmpIn.RemoveSolution = currentSurface;
-					tmpIn.TestBitmap = currentBounds;
+					tmpIn.ClipGroupId = nextStream + 1;
+					tmpIn.Surface = currentSurface;
+					tmpIn.Bounds = currentBounds;
 				}
 
 				tmpBbx = BoundingBox.Union(tmpBbx, currentBounds);
 				currentBounds = tmpBbx;
-				if(tmpIn.ReplaceEditor == null)
+				if(tmpIn.Mask == null)
 				{
-					tmpIn.ReplaceEditor = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
+					tmpIn.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 					currentSurface = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1, true);
 				}
 				else
 				{
-					tmpIn.ReplaceEditor.GrowToInclude(tmpBbx);
+					tmpIn.Mask.GrowToInclude(tmpBbx);
 					currentSurface.GrowToInclude(tmpBbx);
 				}
-				tmpBbx = BoundingBox.Intersect(pathRasterizer.OrderCondition, tmpIn.TestBitmap);
+				tmpBbx = BoundingBox.Intersect(pathRasterizer.OrderCondition, tmpIn.Bounds);
 			}
 			PdfFillMode fillMode = (node.Flags & 2) == 2 ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 			// Render clipping path.
-			ProjectOptions.RegisterGroup(pathRasterizer, fillMode, tmpBbx, tmpIn.ReplaceEditor, null, false);
+			ProjectOptions.RegisterGroup(pathRasterizer, fillMode, tmpBbx, tmpIn.Mask, null, false);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -288,12 +288,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			if(stateStack.Count > 0)
 			{
-				WindowEditor pop = stateStack.Pop();
-				if(pop.TestBitmap != null)
+				SavedState pop = stateStack.Pop();
+				if(pop.Bounds != null)
 				{
-					currentBounds = pop.TestBitmap;
-					PdfRenderingSurface msk = pop.ReplaceEditor;
-					PdfRenderingSurface tmp = pop.RemoveSolution;
+					currentBounds = pop.Bounds;
+					PdfRenderingSurface msk = pop.Mask;
+					PdfRenderingSurface tmp = pop.Surface;
 					if(msk != null && tmp != null)
 					{
 						PdfRenderingSurface src = currentSurface;
@@ -434,24 +434,24 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void RenderClipImageMask(PdfRenderNode node, GraphicImage imgMask, PdfMatrix renderingMatrix, PdfMatrix imageMatrix)
 		{
-			WindowEditor wStore = new WindowEditor();
+			SavedState wStore = new SavedState();
 			stateStack.Push(wStore);
 			if(imgMask == null)
 			{
-				wStore.TestBitmap = currentBounds;
-				wStore.ReplaceEditor = null;
-				wStore.RemoveSolution = null;
+				wStore.Bounds = currentBounds;
+				wStore.Mask = null;
+				wStore.Surface = null;
 				currentBounds = new BoundingBox(0, 0, 0, 0);
 				return;
 			}
 			double[] bbx = imageMatrix.TransformRectangle(0, 0, 1, 1);
 			BoundingBox maskBounds = new BoundingBox(bbx[0], bbx[1], bbx[2], bbx[3]);
 			maskBounds = BoundingBox.Intersect(maskBounds, currentBounds);
-			wStore.ReplaceEditor = new SingleChannelRenderingSurface(maskBounds.X1, maskBounds.Y1, maskBounds.X2 - maskBounds.X1, maskBounds.Y2 - maskBounds.Y1);
+			wStore.Mask = new SingleChannelRenderingSurface(maskBounds.X1, maskBounds.Y1, maskBounds.X2 - maskBounds.X1, maskBounds.Y2 - maskBounds.Y1);
 			PdfRenderingSurface tmpSf = currentSurface.CreateCompatibleSurface(maskBounds.X1, maskBounds.Y1, maskBounds.X2 - maskBounds.X1, maskBounds.Y2 - maskBounds.Y1);
-			ImageDrawer.DrawImage(imgMask, wStore.ReplaceEditor, wStore.ReplaceEditor.Bounds, imageMatrix, null, 0, 255);
-			wStore.TestBitmap = currentBounds;
-			wStore.RemoveSolution = currentSurface;
+			ImageDrawer.DrawImage(imgMask, wStore.Mask, wStore.Mask.Bounds, imageMatrix, null, 0, 255);
+			wStore.Bounds = currentBounds;
+			wStore.Surface = currentSurface;
 			currentBounds = maskBounds;
 			currentSurface = tmpSf;
 		}
@@ -561,12 +561,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			double[] bbx = (node.DisplayItem as GraphicPattern).Bbox;
 			bbx = renderingMatrix.TransformRectangle(bbx[0], bbx[1], bbx[2], bbx[3]);
-			WindowEditor wStore = new WindowEditor();
+			SavedState wStore = new SavedState();
 			stateStack.Push(wStore);
 			BoundingBox tmpBbx = new BoundingBox(bbx[0], bbx[1], bbx[2], bbx[3]);
 			PdfRenderingSurface tmpSs = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
-			wStore.TestBitmap = currentBounds;
-			wStore.RemoveSolution = currentSurface;
+			wStore.Bounds = currentBounds;
+			wStore.Surface = currentSurface;
 			currentBounds = tmpBbx;
 			currentSurface = tmpSs;
 		}
@@ -578,12 +578,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfRenderingSurface tmp = null;
 			if(stateStack.Count > 0)
 			{
-				WindowEditor popVl = stateStack.Pop();
-				currentBounds = popVl.TestBitmap;
+				SavedState popVl = stateStack.Pop();
+				currentBounds = popVl.Bounds;
 				tmp = currentSurface;
-				if(popVl.RemoveSolution != null)
+				if(popVl.Surface != null)
 				{
-					currentSurface = popVl.RemoveSolution;
+					currentSurface = popVl.Surface;
 				}
 			}
 			gp.Tile = tmp;
@@ -654,10 +654,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 				ColorConversion.Convert(bgColSpace, softMask.BackdropColor, 0, new PdfGrayColorSpace(), outV, 0);
 				tmpSf.Clear((int)(outV[0] * 255 + 0.5));
 			}
-			WindowEditor wStore = new WindowEditor();
+			SavedState wStore = new SavedState();
 			stateStack.Push(wStore);
-			wStore.TestBitmap = currentBounds;
-			wStore.RemoveSolution = currentSurface;
+			wStore.Bounds = currentBounds;
+			wStore.Surface = currentSurface;
 			currentBounds = bgnd;
 			currentSurface = tmpSf;
 		}
@@ -669,7 +669,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			NChannelRenderingSurface tmpSf = null;
 			if(stateStack.Count > 0)
 			{
-				WindowEditor popVl = stateStack.Pop();
+				SavedState popVl = stateStack.Pop();
 				tmpSf = currentSurface as NChannelRenderingSurface;
 				SingleChannelRenderingSurface mask = new SingleChannelRenderingSurface(tmpSf.X, tmpSf.Y, tmpSf.Width, tmpSf.Height);
 				int addr = softMask.Luminosity ? 0 : 1;
@@ -703,8 +703,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 				}
 				softMask.SoftMaskSurface = mask;
-				currentBounds = popVl.TestBitmap;
-				currentSurface = popVl.RemoveSolution;
+				currentBounds = popVl.Bounds;
+				currentSurface = popVl.Surface;
 			}
 		}
 
@@ -727,11 +727,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// Soft Mask strictly defines transparency group.
 			if(softMask != null)
 			{
-				WindowEditor wStore = new WindowEditor();
+				SavedState wStore = new SavedState();
 				stateStack.Push(wStore);
-				wStore.TestBitmap = currentBounds;
-				wStore.ReplaceEditor = softMask.SoftMaskSurface;
-				wStore.RemoveSolution = currentSurface;
+				wStore.Bounds = currentBounds;
+				wStore.Mask = softMask.SoftMaskSurface;
+				wStore.Surface = currentSurface;
 				BoundingBox mskBounds = softMask.SoftMaskSurface.Bounds;
 				PdfRenderingSurface tmpSs = currentSurface.CreateCompatibleSurface(mskBounds.X1, mskBounds.Y1, mskBounds.X2 - mskBounds.X1, mskBounds.Y2 - mskBounds.Y1);
 				currentBounds = mskBounds;
@@ -742,14 +742,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				// Blend mode requires to create different surface for further rendering.
 				bbox = new double[] { bbox[0] * sx, bbox[1] * sy, bbox[2] * sx, bbox[3] * sy };
-				WindowEditor wStore2 = new WindowEditor();
+				SavedState wStore2 = new SavedState();
 				stateStack.Push(wStore2);
 
 				BoundingBox bgnd = new BoundingBox(bbox[0], bbox[1], bbox[2], bbox[3]);
 				bgnd = BoundingBox.Intersect(bgnd, currentBounds);
 				PdfRenderingSurface tmpSs2 = currentSurface.CreateCompatibleSurface(bgnd.X1, bgnd.Y1, bgnd.X2 - bgnd.X1, bgnd.Y2 - bgnd.Y1);
-				wStore2.TestBitmap = currentBounds;
-				wStore2.RemoveSolution = currentSurface;
+				wStore2.Bounds = currentBounds;
+				wStore2.Surface = currentSurface;
 				currentBounds = bgnd;
 				currentSurface = tmpSs2;
 			}
@@ -767,12 +767,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 					PdfRenderingSurface src = null;
 					if(stateStack.Count > 0)
 					{
-						WindowEditor pop = stateStack.Pop();
+						SavedState pop = stateStack.Pop();
 						src = currentSurface;
-						if(pop.RemoveSolution != null)
+						if(pop.Surface != null)
 						{
-							currentBounds = pop.TestBitmap;
-							currentSurface = pop.RemoveSolution;
+							currentBounds = pop.Bounds;
+							currentSurface = pop.Surface;
 							// Blend.
 							ProcessInfo.SelectAssembly(currentSurface, src, (int)(src.Alpha * 255 + 0.5), colorBuffer, blendMode);
 						}
@@ -794,7 +794,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			double[] bbx = obj[1] as double[];
 			bbx = new double[] { bbx[0] * sx, bbx[1] * sy, bbx[2] * sx, bbx[3] * sy };
 
-			WindowEditor wStore = new WindowEditor();
+			SavedState wStore = new SavedState();
 			stateStack.Push(wStore);
 
 			BoundingBox bgnd = new BoundingBox(bbx[0], bbx[1], bbx[2], bbx[3]);
@@ -804,8 +804,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			tmpSs.IsIsolated = gr.Isolated;
 			tmpSs.IsKnockout = gr.Knockout;
 			tmpSs.Alpha = node.Alpha;
-			wStore.TestBitmap = currentBounds;
-			wStore.RemoveSolution = currentSurface;
+			wStore.Bounds = currentBounds;
+			wStore.Surface = currentSurface;
 			currentBounds = bgnd;
 			currentSurface = tmpSs;
 		}
@@ -816,12 +816,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfRenderingSurface src = null;
 			if(stateStack.Count > 0)
 			{
-				WindowEditor pop = stateStack.Pop();
+				SavedState pop = stateStack.Pop();
 				src = currentSurface;
-				if(pop.RemoveSolution != null)
+				if(pop.Surface != null)
 				{
-					currentBounds = pop.TestBitmap;
-					currentSurface = pop.RemoveSolution;
+					currentBounds = pop.Bounds;
+					currentSurface = pop.Surface;
 					ProcessInfo.RegisterGroup(currentSurface, src, (int)(src.Alpha * 255 + 0.5), colorBuffer);
 				}
 			}
@@ -896,11 +896,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			posBox.X2++;
 			posBox.Y2++;
 
-			WindowEditor wStor = new WindowEditor();
+			SavedState wStor = new SavedState();
 			stateStack.Push(wStor);
 			PdfRenderingSurface tmpSsf2 = new NChannelRenderingSurface(posBox.X1, posBox.Y1, posBox.X2 - posBox.X1, posBox.Y2 - posBox.Y1, 2);
-			wStor.TestBitmap = currentBounds;
-			wStor.RemoveSolution = currentSurface;
+			wStor.Bounds = currentBounds;
+			wStor.Surface = currentSurface;
 			currentBounds = posBox;
 			currentSurface = tmpSsf2;
 			return posBox.Y2 - posBox.Y1;
@@ -912,12 +912,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			NChannelRenderingSurface tmpSs = null;
 			if(stateStack.Count > 0)
 			{
-				WindowEditor pop = stateStack.Pop();
-				currentBounds = pop.TestBitmap;
+				SavedState pop = stateStack.Pop();
+				currentBounds = pop.Bounds;
 				tmpSs = currentSurface as NChannelRenderingSurface;
-				if(pop.RemoveSolution != null)
+				if(pop.Surface != null)
 				{
-					currentSurface = pop.RemoveSolution;
+					currentSurface = pop.Surface;
 				}
 				SingleChannelRenderingSurface trs = new SingleChannelRenderingSurface(tmpSs.X, tmpSs.Y, tmpSs.Width, tmpSs.Height);
 				for(int i = 0; i < trs.Bitmap.Length; i++)

@@ -5,25 +5,25 @@ using Mivoza.Pdf.Rendering.RenderingSurfaces;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-	internal class WindowEditor
+	internal class SavedState
 	{
-		internal WindowEditor() : base()
+		internal SavedState() : base()
 		{
 		}
 
-		internal BoundingBox TestBitmap
+		internal BoundingBox Bounds
 		{
 			get => this.firstWindow;
 			set => this.firstWindow = value;
 		}
 
-		internal PdfRenderingSurface RemoveSolution
+		internal PdfRenderingSurface Surface
 		{
 			get => this.variableMap;
 			set => this.variableMap = value;
 		}
 
-		internal PdfRenderingSurface ReplaceEditor
+		internal PdfRenderingSurface Mask
 		{
 			get => this.idInitialized;
 			set => this.idInitialized = value;
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			set => this.activeWrapper = value;
 		}
 
-		internal int InsertStream
+		internal int ClipGroupId
 		{
 			get => this.rootCancel;
 			set => this.rootCancel = value;
@@ -103,37 +103,37 @@ namespace Mivoza.Pdf.Render.NetStandard
 	/// <summary>
 	/// Stack of saved drawing states; the most recently saved state is restored first.
 	/// </summary>
-	internal class SymbolDesigner
+	internal class SavedStateStack
 	{
-		internal SymbolDesigner() : base()
+		internal SavedStateStack() : base()
 		{
-			firstWindow = new Stack<WindowEditor>();
+			firstWindow = new Stack<SavedState>();
 		}
 
-		internal int InsertPath => firstWindow.Count;
+		internal int Count => firstWindow.Count;
 
-		internal void InsertEditor(WindowEditor firstWindow)
+		internal void Push(SavedState firstWindow)
 		{
 			this.firstWindow.Push(firstWindow);
 		}
 
-		internal WindowEditor DeployAspect()
+		internal SavedState Pop()
 		{
 			// Stack.Pop and Peek throw InvalidOperationException when nothing has been saved.
 			return firstWindow.Pop();
 		}
 
-		internal WindowEditor ReplaceComponent()
+		internal SavedState Peek()
 		{
 			return firstWindow.Peek();
 		}
 
-		private Stack<WindowEditor> firstWindow;
+		private Stack<SavedState> firstWindow;
 	}
 
-	internal class StreamSite
+	internal class ImageScaler
 	{
-		public StreamSite() : base()
+		public ImageScaler() : base()
 		{
 		}
 
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// exchanged. Any other matrix falls back to a plain scale to windowDisposed by
 		/// sessionHeader. Returns null when that size is not positive or when filtering fails.
 		/// </summary>
-		internal static PdfRenderingSurface RegisterGroup(PdfRenderingSurface firstWindow, Mivoza.Pdf.Graphics.PdfMatrix variableMap, int idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
+		internal static PdfRenderingSurface ScaleToMatrix(PdfRenderingSurface firstWindow, Mivoza.Pdf.Graphics.PdfMatrix variableMap, int idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
 		{
 			PdfRenderingSurface toInsert = null;
 			// Entries below 1e-8 count as zero, so rounding noise in the matrix does not block the
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				if (!flag4)
 				{
-					toInsert = InsertPath(firstWindow, variableMap.TX, variableMap.TY, variableMap.M11, variableMap.M22, nameCollection);
+					toInsert = Scale(firstWindow, variableMap.TX, variableMap.TY, variableMap.M11, variableMap.M22, nameCollection);
 					if (toInsert == null)
 					{
 						return null;
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				// Swapped case: TY feeds the horizontal offset and TX the vertical one. The
 				// results are written back to the swapped entries the same way.
-				toInsert = InsertPath(firstWindow, variableMap.TY, variableMap.TX, variableMap.M12, variableMap.M21, nameCollection);
+				toInsert = Scale(firstWindow, variableMap.TY, variableMap.TX, variableMap.M12, variableMap.M21, nameCollection);
 				if (toInsert == null)
 				{
 					return null;
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				return toInsert;
 			}
-			toInsert = InsertPath(firstWindow, 0.0, 0.0, windowDisposed, sessionHeader, nameCollection);
+			toInsert = Scale(firstWindow, 0.0, 0.0, windowDisposed, sessionHeader, nameCollection);
 			return toInsert;
 		}
 
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// sized propStoreSet by windowDisposed in destination units. A negative extent mirrors
 		/// that axis. The result covers the whole pixels touched, from floor(start) to ceil(end).
 		/// </summary>
-		internal static PdfRenderingSurface InsertPath(PdfRenderingSurface firstWindow, double variableMap, double idInitialized, double propStoreSet, double windowDisposed, bool sessionHeader)
+		internal static PdfRenderingSurface Scale(PdfRenderingSurface firstWindow, double variableMap, double idInitialized, double propStoreSet, double windowDisposed, bool sessionHeader)
 		{
 			ResamplingFilter commandLoader = ResamplingFilter.HermiteFilter;
 			ContributionList registryLoader1 = null;
@@ -286,16 +286,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				if (registryLoader2 == null)
 				{
-					InsertEditor(toInsert, firstWindow, num4, num5);
+					FillWithFirstPixel(toInsert, firstWindow, num4, num5);
 				}
 				else
 				{
-					DeployAspect(toInsert, firstWindow, registryLoader2, firstWindow.Width, num5);
+					FilterRowsOnly(toInsert, firstWindow, registryLoader2, firstWindow.Width, num5);
 				}
 			}
 			else if (registryLoader2 == null)
 			{
-				ReplaceComponent(toInsert, firstWindow, registryLoader1, firstWindow.Height, num4, flag2);
+				FilterColumnsOnly(toInsert, firstWindow, registryLoader1, firstWindow.Height, num4, flag2);
 			}
 			else
 			{
@@ -316,16 +316,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 						switch (firstWindow.ChannelCount)
 						{
 							case 1:
-							toolbarEventArgs = new RowResampler(OrderCondition);
+							toolbarEventArgs = new RowResampler(ResampleRow1);
 							break;
 							case 2:
-							toolbarEventArgs = new RowResampler(BatchBuildPlugin);
+							toolbarEventArgs = new RowResampler(ResampleRow2);
 							break;
 							case 4:
-							toolbarEventArgs = new RowResampler(ConnectDatabase);
+							toolbarEventArgs = new RowResampler(ResampleRow4);
 							break;
 							default:
-							toolbarEventArgs = new RowResampler(ConnectPage);
+							toolbarEventArgs = new RowResampler(ResampleRow);
 							break;
 						}
 						num3 = 0;
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 								// With a vertical mirror, source rows are read from the bottom up.
 								toolbarEventArgs.Invoke(numArray1, num6 * (num3 % num7), firstWindow, (flag2 ? firstWindow.Height - 1 - num3 : num3) * firstWindow.Width, registryLoader2);
 							}
-							ConnectCondition(toInsert, num8 * toInsert.Width, numArray1, registryLoader1, num6, num8, sessionHeader);
+							ResampleColumn(toInsert, num8 * toInsert.Width, numArray1, registryLoader1, num6, num8, sessionHeader);
 							num8++;
 						}
 					}
@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Fills the whole idInitialized by propStoreSet destination area with pixel (0,0) of the
 		/// source. This is only reached for a 1x1 source.
 		/// </summary>
-		private static void InsertEditor(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, int propStoreSet)
+		private static void FillWithFirstPixel(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, int propStoreSet)
 		{
 			byte[] dibBitsDestOffs = new byte[variableMap.ChannelCount];
 			int num1 = variableMap.GetPixel(0, 0, dibBitsDestOffs, 0);
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Horizontal-only filtering. Only row 0 is filtered from the source, and it is then copied
 		/// into every other row. This relies on the source being one pixel high.
 		/// </summary>
-		private static void DeployAspect(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, ContributionList idInitialized, int propStoreSet, int windowDisposed)
+		private static void FilterRowsOnly(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, ContributionList idInitialized, int propStoreSet, int windowDisposed)
 		{
 			// Filter table layout: entry 0 is the index where the records begin. Each destination
 			// pixel has a record made of a first source index, a tap count and that many weights.
@@ -498,7 +498,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Vertical-only filtering of a one-pixel-wide source. Each filtered pixel is then
 		/// replicated across the destination row, windowDisposed - 1 more times.
 		/// </summary>
-		private static void ReplaceComponent(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, ContributionList idInitialized, int propStoreSet, int windowDisposed, bool sessionHeader)
+		private static void FilterColumnsOnly(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, ContributionList idInitialized, int propStoreSet, int windowDisposed, bool sessionHeader)
 		{
 			int[] numArray1 = idInitialized.Entries;
 			int num1 = idInitialized.Entries[0];
@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// scaled by the weights, into firstWindow starting at variableMap. Mirroring writes pixels
 		/// from the row end backwards.
 		/// </summary>
-		private static void ConnectPage(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
+		private static void ResampleRow(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
 		{
 			int[] numArray = windowDisposed.Entries;
 			int num1 = windowDisposed.Entries[0];
@@ -700,7 +700,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// One byte per pixel. The source run is read with GetNthPixels into a buffer that holds
 		/// one full source row.
 		/// </summary>
-		private static void OrderCondition(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
+		private static void ResampleRow1(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
 		{
 			int[] numArray = windowDisposed.Entries;
 			int num1 = windowDisposed.Entries[0];
@@ -754,7 +754,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Two bytes per pixel, accumulated as two separate channel sums. The read buffer holds one
 		/// full source row.
 		/// </summary>
-		private static void BatchBuildPlugin(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
+		private static void ResampleRow2(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
 		{
 			int[] numArray = windowDisposed.Entries;
 			int num1 = windowDisposed.Entries[0];
@@ -819,7 +819,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Four bytes per pixel with four channel sums. The read buffer holds one full source row.
 		/// </summary>
-		private static void ConnectDatabase(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
+		private static void ResampleRow4(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
 		{
 			int[] numArray = windowDisposed.Entries;
 			int num1 = windowDisposed.Entries[0];
@@ -901,7 +901,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// sessionHeader. windowDisposed is the int count of one row. Each output byte combines the
 		/// same column from the tap rows, which lie windowDisposed ints apart.
 		/// </summary>
-		private static void ConnectCondition(PdfRenderingSurface firstWindow, int variableMap, int[] idInitialized, ContributionList propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
+		private static void ResampleColumn(PdfRenderingSurface firstWindow, int variableMap, int[] idInitialized, ContributionList propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
 		{
 			int[] numArray = propStoreSet.Entries;
 			int switchCommand = propStoreSet.Entries[sessionHeader];
