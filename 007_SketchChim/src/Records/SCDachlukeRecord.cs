@@ -59,13 +59,13 @@ namespace SketchChim.Records
 
                     if (GrundrissVP.GetContainer() != null)
                     {
-                        var gdrivecour = (SCCGDachluke)this.GrundrissVP.GetContainer();
+                        var gdachlukecour = (SCCGDachluke)this.GrundrissVP.GetContainer();
 
                         // Names are compared upper-cased, so the property's spelling case does not
                         // matter.
                         if (prop.Name.ToString().ToUpper() == "BREITE")
                         {
-                            gdrivecour.SetSize(new SCSize((float)(int)(float)GetProperty("Breite").Value, this.GrundrissVP.GetContainer().GetSize().Height), ViewType.Auto);
+                            gdachlukecour.SetSize(new SCSize((float)(int)(float)GetProperty("Breite").Value, this.GrundrissVP.GetContainer().GetSize().Height), ViewType.Auto);
                             // Flags the image as changed after its size changes.
                             this.handler.ImageChanged = true;
                         }
@@ -73,7 +73,7 @@ namespace SketchChim.Records
 
                         if (prop.Name.ToString().ToUpper() == "HÖHE")
                         {
-                            gdrivecour.SetSize(new SCSize(this.GrundrissVP.GetContainer().GetSize().Width, (float)(int)(float)GetProperty("Höhe").Value), ViewType.Auto);
+                            gdachlukecour.SetSize(new SCSize(this.GrundrissVP.GetContainer().GetSize().Width, (float)(int)(float)GetProperty("Höhe").Value), ViewType.Auto);
                             this.handler.ImageChanged = true;
                         }
 
