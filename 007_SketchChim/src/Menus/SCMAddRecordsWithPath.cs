@@ -59,8 +59,7 @@ namespace SketchChim.Menus
         {
 			// Null while no marker container exists. SCMAddZeichnung treats null as "no stroke
 			// started yet".
-			var ret = Markers?.GetPath(out ISCPathTraceable traceable);
-			return ret;
+			return Markers?.GetPath(out ISCPathTraceable _);
 		}
 
 		public SCMAddRecordsWithPath(MENUACTIONID actionID, ISCActionMenu parent, string Name, SCFileInfo File, ISCDummyRecord rec) : base(actionID, parent, Name, File, rec)

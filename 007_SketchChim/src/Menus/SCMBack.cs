@@ -37,8 +37,7 @@ namespace SketchChim.Menus
 				menuParams.goTo = SCViewData.MENUSWITCHER.STAY;
 				menuParams.Handled = true;
 			}
-			var res = await base.DoOnSelect(iar, menuParams);
-			return res;
+			return await base.DoOnSelect(iar, menuParams);
 		}
 
 		#region Base Menu Methods -> Overwritten

@@ -675,8 +675,7 @@ namespace SketchChim.Records
         {
             // This returns null when the holder has no view of the current type. Children are the
             // shown records whose parent in their own current view is this record.
-            var intres = SketchDataObjekt.Dbrh.Views.FirstOrDefault(x => x.ViewType == CurrentViewType)?.GetShownRecords()?.Where(x => x.GetParent() == this).ToList();
-            return intres;
+            return SketchDataObjekt.Dbrh.Views.FirstOrDefault(x => x.ViewType == CurrentViewType)?.GetShownRecords()?.Where(x => x.GetParent() == this).ToList();
         }
 
         /// <summary>

@@ -39,8 +39,7 @@ namespace SketchChim.SCProperties.InitValues
                 // the result is null.
                 var recs = drawables.FirstOrDefault(x => x.GetPropInfoType() == this.whichTable);
                 var prop = recs?.GetProperty(this.whichProperty);
-                var obj = prop?.Value;
-                return obj;
+                return prop?.Value;
             }
 
             catch (Exception ex) {
