@@ -78,8 +78,7 @@ namespace MeldaVex.DBConnection
             // NoWait makes a conflicting lock fail at once instead of blocking; ReadCommitted with
             // RecVersion reads the latest committed row version.
             var tp = new FbTransactionOptions { TransactionBehavior = FbTransactionBehavior.NoWait | FbTransactionBehavior.Write | FbTransactionBehavior.ReadCommitted | FbTransactionBehavior.RecVersion };
-            var ret = ((EFbConnection) dbConn).BeginTransaction(tp);
-            return ret;
+            return ((EFbConnection) dbConn).BeginTransaction(tp);
         }
 
         protected override bool ChangeDatabaseFile(FileInfo[] files, string dbName)
