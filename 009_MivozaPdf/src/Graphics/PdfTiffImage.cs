@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
                 // accepted.
                 if (directory.Entries.ContainsKey(TiffTag.Compression))
                 {
-                    TiffCompression compression = (TiffCompression)(int)directory.Entries[TiffTag.Compression].OrderCondition;
+                    TiffCompression compression = (TiffCompression)(int)directory.Entries[TiffTag.Compression].Value;
                     if (compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg || compression == TiffCompression.PackBits)
                     {
                         throw new TiffDecodeException("Unsupported compression mode in TIFF image.");

@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics
 			// A missing compression tag passes this check; only the three listed modes throw.
 			if (directory.Entries.ContainsKey(TiffTag.Compression))
 			{
-				TiffCompression compression = (TiffCompression)(int)directory.Entries[TiffTag.Compression].OrderCondition;
+				TiffCompression compression = (TiffCompression)(int)directory.Entries[TiffTag.Compression].Value;
 				if (compression == TiffCompression.OldJpeg || compression == TiffCompression.Jpeg || compression == TiffCompression.PackBits)
 				{
 					throw new TiffDecodeException("Unsupported compression mode in TIFF image.");

@@ -61,12 +61,12 @@ namespace Mivoza.Pdf.NetStandard
                 this.m_InsertPath.Add(tiffFileDirectory);
                 while (entryCount > 0)
                 {
-                    IconDesigner entry = this.DeployAspect(handler);
+                    TiffEntry entry = this.DeployAspect(handler);
                     if (entry == null)
                     {
                         break;
                     }
-                    tiffFileDirectory.Entries[entry.ReplaceComponent] = entry;
+                    tiffFileDirectory.Entries[entry.Tag] = entry;
                     entryCount -= 1;
                 }
             }
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        private IconDesigner DeployAspect(StreamDataReader handler)
+        private TiffEntry DeployAspect(StreamDataReader handler)
         {
             ushort tag = handler.ReadUInt16();
             if (tag <= 0)
@@ -119,12 +119,12 @@ namespace Mivoza.Pdf.NetStandard
             {
                 value = handler.ReadUInt32();
             }
-            return new IconDesigner
+            return new TiffEntry
             {
-                ReplaceComponent = (TiffTag)tag,
-                ConnectPage = componentTable,
-                OrderCondition = value,
-                BatchBuildPlugin = count
+                Tag = (TiffTag)tag,
+                FieldType = componentTable,
+                Value = value,
+                Count = count
             };
         }
     }

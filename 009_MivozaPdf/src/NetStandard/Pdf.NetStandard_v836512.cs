@@ -1668,10 +1668,10 @@ namespace Mivoza.Pdf.NetStandard {
 			long position = stream.Position;
 			DirectoryList directories = new DirectoryList();
 			directories.InsertEditor(stream, position, false, false);
-			IconDesigner entry = null;
+			TiffEntry entry = null;
 			if (directories.InsertPath[0].Entries.TryGetValue(TiffTag.Orientation, out entry))
 			{
-				optionsHandle = (int)entry.OrderCondition;
+				optionsHandle = (int)entry.Value;
 			}
 		}
 

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard
 		private ClientToken photometric;
 		private int samplesPerPixel;
 		private StreamDataReader reader;
-		private Dictionary<TiffTag, IconDesigner> entries;
+		private Dictionary<TiffTag, TiffEntry> entries;
 		private uint[] stripOffsets;
 		private uint[] stripByteCounts;
 		private List<byte[]> strips;
@@ -30,13 +30,13 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			this.reader = reader;
 			this.deferData = deferData;
-			entries = new Dictionary<TiffTag, IconDesigner>();
+			entries = new Dictionary<TiffTag, TiffEntry>();
 			strips = new List<byte[]>();
 			tiles = new List<byte[]>();
 		}
 
 		/// <summary />
-		internal Dictionary<TiffTag, IconDesigner> Entries
+		internal Dictionary<TiffTag, TiffEntry> Entries
 		{
 			get { return entries; }
 		}
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.NetStandard
 				int result = -1;
 				if(this.Entries.ContainsKey(TiffTag.ImageWidth))
 				{
-					result = (int)this.Entries[TiffTag.ImageWidth].OrderCondition;
+					result = (int)this.Entries[TiffTag.ImageWidth].Value;
 				}
 				return result;
 			}
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.NetStandard
 				int result = -1;
 				if(this.Entries.ContainsKey(TiffTag.ImageLength))
 				{
-					result = (int)this.Entries[TiffTag.ImageLength].OrderCondition;
+					result = (int)this.Entries[TiffTag.ImageLength].Value;
 				}
 				return result;
 			}
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.NetStandard
 				int result = -1;
 				if(this.Entries.ContainsKey(TiffTag.BitsPerSample))
 				{
-					result = (int)this.Entries[TiffTag.BitsPerSample].OrderCondition;
+					result = (int)this.Entries[TiffTag.BitsPerSample].Value;
 				}
 				return result;
 			}
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.NetStandard
 				int result = -1;
 				if(this.Entries.ContainsKey(TiffTag.PlanarConfiguration))
 				{
-					result = (int)this.Entries[TiffTag.PlanarConfiguration].OrderCondition;
+					result = (int)this.Entries[TiffTag.PlanarConfiguration].Value;
 				}
 				return result;
 			}
@@ -151,22 +151,22 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				if(this.Entries.ContainsKey(TiffTag.TileByteCounts))
 				{
-					IconDesigner pointers = this.Entries[TiffTag.TileOffsets];
-					if(pointers.BatchBuildPlugin > 1 && !this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
+					TiffEntry pointers = this.Entries[TiffTag.TileOffsets];
+					if(pointers.Count > 1 && !this.FitsInStream(pointers.Value, pointers.Count))
 					{
 						return;
 					}
-					uint[] tileOffsets = new uint[pointers.BatchBuildPlugin];
+					uint[] tileOffsets = new uint[pointers.Count];
 					if(tileOffsets.Length == 1)
 					{
-						tileOffsets[0] = pointers.OrderCondition;
+						tileOffsets[0] = pointers.Value;
 					}
 					else
 					{
-						this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+						this.reader.BaseStream.Seek(pointers.Value, SeekOrigin.Begin);
 						for(int index = 0; index < tileOffsets.Length; index++)
 						{
-							if(pointers.ConnectPage == ComponentTable.idInitialized)
+							if(pointers.FieldType == ComponentTable.idInitialized)
 							{
 								tileOffsets[index] = this.reader.ReadUInt32();
 							}
@@ -177,22 +177,22 @@ namespace Mivoza.Pdf.NetStandard
 						}
 					}
 
-					IconDesigner counts = this.Entries[TiffTag.TileByteCounts];
-					if(counts.BatchBuildPlugin > 1 && !this.FitsInStream(counts.OrderCondition, counts.BatchBuildPlugin))
+					TiffEntry counts = this.Entries[TiffTag.TileByteCounts];
+					if(counts.Count > 1 && !this.FitsInStream(counts.Value, counts.Count))
 					{
 						return;
 					}
-					uint[] tileByteCounts = new uint[counts.BatchBuildPlugin];
+					uint[] tileByteCounts = new uint[counts.Count];
 					if(tileByteCounts.Length == 1)
 					{
-						tileByteCounts[0] = counts.OrderCondition;
+						tileByteCounts[0] = counts.Value;
 					}
 					else
 					{
-						this.reader.BaseStream.Seek(counts.OrderCondition, SeekOrigin.Begin);
+						this.reader.BaseStream.Seek(counts.Value, SeekOrigin.Begin);
 						for(int index = 0; index < tileByteCounts.Length; index++)
 						{
-							if(counts.ConnectPage == ComponentTable.idInitialized)
+							if(counts.FieldType == ComponentTable.idInitialized)
 							{
 								tileByteCounts[index] = this.reader.ReadUInt32();
 							}
@@ -233,23 +233,23 @@ namespace Mivoza.Pdf.NetStandard
             {
                 if (this.Entries.ContainsKey(TiffTag.StripByteCounts))
                 {
-                    IconDesigner pointers = this.Entries[TiffTag.StripOffsets];
-                    if (pointers.BatchBuildPlugin > 1 && !this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
+                    TiffEntry pointers = this.Entries[TiffTag.StripOffsets];
+                    if (pointers.Count > 1 && !this.FitsInStream(pointers.Value, pointers.Count))
                     {
                         this.stripOffsets = null;
                         return;
                     }
-                    this.stripOffsets = new uint[pointers.BatchBuildPlugin];
+                    this.stripOffsets = new uint[pointers.Count];
                     if (stripOffsets.Length == 1)
                     {
-                        stripOffsets[0] = pointers.OrderCondition;
+                        stripOffsets[0] = pointers.Value;
                     }
                     else
                     {
-                        this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+                        this.reader.BaseStream.Seek(pointers.Value, SeekOrigin.Begin);
                         for (int index = 0; index < this.stripOffsets.Length; index++)
                         {
-                            if (pointers.ConnectPage == ComponentTable.idInitialized)
+                            if (pointers.FieldType == ComponentTable.idInitialized)
                             {
                                 stripOffsets[index] = this.reader.ReadUInt32();
                             }
@@ -260,23 +260,23 @@ namespace Mivoza.Pdf.NetStandard
                         }
                     }
 
-                    IconDesigner counts = this.Entries[TiffTag.StripByteCounts];
-                    if (counts.BatchBuildPlugin > 1 && !this.FitsInStream(counts.OrderCondition, counts.BatchBuildPlugin))
+                    TiffEntry counts = this.Entries[TiffTag.StripByteCounts];
+                    if (counts.Count > 1 && !this.FitsInStream(counts.Value, counts.Count))
                     {
                         this.stripOffsets = null;
                         return;
                     }
-                    this.stripByteCounts = new uint[counts.BatchBuildPlugin];
+                    this.stripByteCounts = new uint[counts.Count];
                     if (stripByteCounts.Length == 1)
                     {
-                        stripByteCounts[0] = counts.OrderCondition;
+                        stripByteCounts[0] = counts.Value;
                     }
                     else
                     {
-                        this.reader.BaseStream.Seek(counts.OrderCondition, SeekOrigin.Begin);
+                        this.reader.BaseStream.Seek(counts.Value, SeekOrigin.Begin);
                         for (int index = 0; index < this.stripByteCounts.Length; index++)
                         {
-                            if (counts.ConnectPage == ComponentTable.idInitialized)
+                            if (counts.FieldType == ComponentTable.idInitialized)
                             {
                                 stripByteCounts[index] = this.reader.ReadUInt32();
                             }
@@ -323,14 +323,14 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			if(this.Entries.ContainsKey(TiffTag.ColorMap))
 			{
-				IconDesigner pointers = this.Entries[TiffTag.ColorMap];
-				if(!this.FitsInStream(pointers.OrderCondition, (long)pointers.BatchBuildPlugin * 2))
+				TiffEntry pointers = this.Entries[TiffTag.ColorMap];
+				if(!this.FitsInStream(pointers.Value, (long)pointers.Count * 2))
 				{
 					return;
 				}
-				this.ColorMap = new byte[pointers.BatchBuildPlugin];
-				int length = (int)pointers.BatchBuildPlugin / 3;
-				this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
+				this.ColorMap = new byte[pointers.Count];
+				int length = (int)pointers.Count / 3;
+				this.reader.BaseStream.Seek(pointers.Value, SeekOrigin.Begin);
 				for(int index = 0; index < length; index++)
 				{
 					Int16 data = this.reader.ReadInt16();
@@ -354,24 +354,24 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			if(this.Entries.ContainsKey(TiffTag.TileOffsets))
 			{
-				IconDesigner pointers = this.Entries[TiffTag.TileOffsets];
-				if(pointers.BatchBuildPlugin == 1)
+				TiffEntry pointers = this.Entries[TiffTag.TileOffsets];
+				if(pointers.Count == 1)
 				{
 					this.RegisterOptions = new uint[1];
-					this.RegisterOptions[0] = pointers.OrderCondition;
+					this.RegisterOptions[0] = pointers.Value;
 					return;
 				}
 
-				if(!this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
+				if(!this.FitsInStream(pointers.Value, pointers.Count))
 				{
 					return;
 				}
 
-				this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
-				this.RegisterOptions = new uint[pointers.BatchBuildPlugin];
-				for(int index = 0; index < pointers.BatchBuildPlugin; index++)
+				this.reader.BaseStream.Seek(pointers.Value, SeekOrigin.Begin);
+				this.RegisterOptions = new uint[pointers.Count];
+				for(int index = 0; index < pointers.Count; index++)
 				{
-					if(pointers.ConnectPage == ComponentTable.variableMap)
+					if(pointers.FieldType == ComponentTable.variableMap)
 					{
 						RegisterOptions[index] = this.reader.ReadUInt16();
 					}
@@ -388,24 +388,24 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			if(this.Entries.ContainsKey(TiffTag.TileByteCounts))
 			{
-				IconDesigner pointers = this.Entries[TiffTag.TileByteCounts];
-				if(pointers.BatchBuildPlugin == 1)
+				TiffEntry pointers = this.Entries[TiffTag.TileByteCounts];
+				if(pointers.Count == 1)
 				{
 					this.ShowActivator = new uint[1];
-					this.ShowActivator[0] = pointers.OrderCondition;
+					this.ShowActivator[0] = pointers.Value;
 					return;
 				}
 
-				if(!this.FitsInStream(pointers.OrderCondition, pointers.BatchBuildPlugin))
+				if(!this.FitsInStream(pointers.Value, pointers.Count))
 				{
 					return;
 				}
 
-				this.reader.BaseStream.Seek(pointers.OrderCondition, SeekOrigin.Begin);
-				this.ShowActivator = new uint[pointers.BatchBuildPlugin];
-				for(int index = 0; index < pointers.BatchBuildPlugin; index++)
+				this.reader.BaseStream.Seek(pointers.Value, SeekOrigin.Begin);
+				this.ShowActivator = new uint[pointers.Count];
+				for(int index = 0; index < pointers.Count; index++)
 				{
-					if(pointers.ConnectPage == ComponentTable.variableMap)
+					if(pointers.FieldType == ComponentTable.variableMap)
 					{
 						ShowActivator[index] = this.reader.ReadUInt16();
 					}
@@ -427,25 +427,25 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary />
 		internal PdfCosStream CreateImageStream(bool ownsSource)
 		{
-			IconDesigner photometricEntry = null;
+			TiffEntry photometricEntry = null;
 			this.photometric = ClientToken.firstWindow;
 			if(!this.Entries.ContainsKey(TiffTag.PhotometricInterpretation))
 			{
 				throw new TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
 			photometricEntry = this.Entries[TiffTag.PhotometricInterpretation];
-			this.photometric = (ClientToken)photometricEntry.OrderCondition;
+			this.photometric = (ClientToken)photometricEntry.Value;
 			this.compression = TiffCompression.None;
 			if(this.Entries.ContainsKey(TiffTag.Compression))
 			{
-				IconDesigner compressionEntry = this.Entries[TiffTag.Compression];
-				this.compression = (TiffCompression)compressionEntry.OrderCondition;
+				TiffEntry compressionEntry = this.Entries[TiffTag.Compression];
+				this.compression = (TiffCompression)compressionEntry.Value;
 			}
 			this.samplesPerPixel = 1;
 			if(this.Entries.ContainsKey(TiffTag.SamplesPerPixel))
 			{
-				IconDesigner samplesPerPixelEntry = this.Entries[TiffTag.SamplesPerPixel];
-				this.samplesPerPixel = (int)samplesPerPixelEntry.OrderCondition;
+				TiffEntry samplesPerPixelEntry = this.Entries[TiffTag.SamplesPerPixel];
+				this.samplesPerPixel = (int)samplesPerPixelEntry.Value;
 			}
 
 			PdfCosStream stream = this.BuildImageStream(this.compression, this.samplesPerPixel, this.photometric, ownsSource);
@@ -631,11 +631,11 @@ namespace Mivoza.Pdf.NetStandard
 							int fillOrder = 1;
 							if(this.Entries.ContainsKey(TiffTag.RowsPerStrip))
 							{
-								rowsPerStrip = (int)this.Entries[TiffTag.RowsPerStrip].OrderCondition;
+								rowsPerStrip = (int)this.Entries[TiffTag.RowsPerStrip].Value;
 							}
 							if(this.Entries.ContainsKey(TiffTag.FillOrder))
 							{
-								fillOrder = (int)this.Entries[TiffTag.FillOrder].OrderCondition;
+								fillOrder = (int)this.Entries[TiffTag.FillOrder].Value;
 							}
 
 							ActionEditor decoder = new ActionEditor(compression,
@@ -650,7 +650,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							if(this.Entries.ContainsKey(TiffTag.RowsPerStrip))
 							{
-								parameters[PdfNames.Rows] = new PdfCosNumber(this.Entries[TiffTag.RowsPerStrip].OrderCondition);
+								parameters[PdfNames.Rows] = new PdfCosNumber(this.Entries[TiffTag.RowsPerStrip].Value);
 							}
 
                             DeploymentHelper decoder = new DeploymentHelper(parameters);
