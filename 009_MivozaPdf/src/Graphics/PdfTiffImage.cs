@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics
     /// </summary>
     public class PdfTiffImage : PdfImage
     {
-        private DirectoryList tiffDirectories;
+        private TiffFile tiffDirectories;
 
         private int frameCount;
 
@@ -31,9 +31,9 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadImage(Stream stream, int frameIndex)
         {
-            tiffDirectories = new DirectoryList();
-            tiffDirectories.InsertEditor(stream);
-            frameCount = tiffDirectories.InsertPath.Count;
+            tiffDirectories = new TiffFile();
+            tiffDirectories.Read(stream);
+            frameCount = tiffDirectories.Directories.Count;
             // -1 cannot equal any index, so the setter below never skips the first load, even for
             // frame 0.
             activeFrame = -1;
@@ -64,15 +64,15 @@ namespace Mivoza.Pdf.Graphics
                 // Out-of-range values are clamped, e.g. 10 on a 4-frame file selects frame 3, and
                 // the stored value becomes the clamped one.
                 activeFrame = value;
-                if (activeFrame > tiffDirectories.InsertPath.Count - 1)
+                if (activeFrame > tiffDirectories.Directories.Count - 1)
                 {
-                    activeFrame = tiffDirectories.InsertPath.Count - 1;
+                    activeFrame = tiffDirectories.Directories.Count - 1;
                 }
                 if (activeFrame < 0)
                 {
                     activeFrame = 0;
                 }
-                TiffDirectory directory = tiffDirectories.InsertPath[activeFrame];
+                TiffDirectory directory = tiffDirectories.Directories[activeFrame];
                 // Frames using one of these three compression modes throw, and the other modes are
                 // accepted.
                 if (directory.Entries.ContainsKey(TiffTag.Compression))

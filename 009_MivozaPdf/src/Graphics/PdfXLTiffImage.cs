@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Graphics
 	/// </summary>
 	public class PdfXLTiffImage : PdfImage
 	{
-		private DirectoryList tiffDirectories;
+		private TiffFile tiffDirectories;
 
 		private int frameCount;
 
@@ -40,10 +40,10 @@ namespace Mivoza.Pdf.Graphics
 
 		private void LoadImage(Stream stream, int frameIndex, bool disposeStream)
 		{
-			tiffDirectories = new DirectoryList();
+			tiffDirectories = new TiffFile();
 			// Only the directory list is read at load, starting at offset 0.
-			tiffDirectories.InsertEditor(stream, 0L, false, true);
-			frameCount = tiffDirectories.InsertPath.Count;
+			tiffDirectories.Read(stream, 0L, false, true);
+			frameCount = tiffDirectories.Directories.Count;
 			// The frame is fixed at construction; there is no way to switch frames later.
 			LoadFrame(frameIndex, disposeStream);
 		}
@@ -94,15 +94,15 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		private void LoadFrame(int frameIndex, bool disposeStream)
 		{
-			if (frameIndex > tiffDirectories.InsertPath.Count - 1)
+			if (frameIndex > tiffDirectories.Directories.Count - 1)
 			{
-				frameIndex = tiffDirectories.InsertPath.Count - 1;
+				frameIndex = tiffDirectories.Directories.Count - 1;
 			}
 			if (frameIndex < 0)
 			{
 				frameIndex = 0;
 			}
-			TiffDirectory directory = tiffDirectories.InsertPath[frameIndex];
+			TiffDirectory directory = tiffDirectories.Directories[frameIndex];
 			// A missing compression tag passes this check; only the three listed modes throw.
 			if (directory.Entries.ContainsKey(TiffTag.Compression))
 			{

@@ -1666,10 +1666,10 @@ namespace Mivoza.Pdf.NetStandard {
 				return;
 			}
 			long position = stream.Position;
-			DirectoryList directories = new DirectoryList();
-			directories.InsertEditor(stream, position, false, false);
+			TiffFile directories = new TiffFile();
+			directories.Read(stream, position, false, false);
 			TiffEntry entry = null;
-			if (directories.InsertPath[0].Entries.TryGetValue(TiffTag.Orientation, out entry))
+			if (directories.Directories[0].Entries.TryGetValue(TiffTag.Orientation, out entry))
 			{
 				optionsHandle = (int)entry.Value;
 			}

@@ -5,23 +5,23 @@ using Mivoza.Pdf.Imaging.Tiff;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class DirectoryList
+    internal class TiffFile
     {
-        private List<TiffDirectory> m_InsertPath;
-        internal DirectoryList()
+        private List<TiffDirectory> m_Directories;
+        internal TiffFile()
         {
-            this.m_InsertPath = new List<TiffDirectory>();
+            this.m_Directories = new List<TiffDirectory>();
             
         }
 
-        internal List<TiffDirectory> InsertPath { get { return this.m_InsertPath; } }
+        internal List<TiffDirectory> Directories { get { return this.m_Directories; } }
 
-        internal void InsertEditor(Stream stream)
+        internal void Read(Stream stream)
         {
-            InsertEditor(stream, 0L, true, true);
+            Read(stream, 0L, true, true);
         }
 
-        internal void InsertEditor(Stream stream, long offset, bool parseIFD, bool populateData)
+        internal void Read(Stream stream, long offset, bool parseIFD, bool populateData)
         {
             StreamDataReader handler = null;
             int first = stream.ReadByte();
@@ -58,10 +58,10 @@ namespace Mivoza.Pdf.NetStandard
                     break;
                 }
                 TiffDirectory tiffFileDirectory = new TiffDirectory(handler, !parseIFD);
-                this.m_InsertPath.Add(tiffFileDirectory);
+                this.m_Directories.Add(tiffFileDirectory);
                 while (entryCount > 0)
                 {
-                    TiffEntry entry = this.DeployAspect(handler);
+                    TiffEntry entry = this.ReadEntry(handler);
                     if (entry == null)
                     {
                         break;
@@ -71,31 +71,31 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
             int i;
-            for (i = 0; i < this.m_InsertPath.Count; i++)
+            for (i = 0; i < this.m_Directories.Count; i++)
             {
-                this.m_InsertPath[i].InsertStub();
+                this.m_Directories[i].InsertStub();
             }
-            for (i = 0; i < this.m_InsertPath.Count; i++)
+            for (i = 0; i < this.m_Directories.Count; i++)
             {
-                this.m_InsertPath[i].UncheckCommand();
+                this.m_Directories[i].UncheckCommand();
             }
             if (parseIFD)
             {
-                for (i = 0; i < this.m_InsertPath.Count; i++)
+                for (i = 0; i < this.m_Directories.Count; i++)
                 {
-                    this.m_InsertPath[i].ReadImageData();
+                    this.m_Directories[i].ReadImageData();
                 }
             }
             if (populateData)
             {
-                for (i = 0; i < this.m_InsertPath.Count; i++)
+                for (i = 0; i < this.m_Directories.Count; i++)
                 {
-                    this.m_InsertPath[i].ReadColorMap();
+                    this.m_Directories[i].ReadColorMap();
                 }
             }
         }
 
-        private TiffEntry DeployAspect(StreamDataReader handler)
+        private TiffEntry ReadEntry(StreamDataReader handler)
         {
             ushort tag = handler.ReadUInt16();
             if (tag <= 0)
