@@ -80,100 +80,100 @@ namespace JALVORO.Engine
 		public TablesChanges(bool isPc)
 		{
 			// "CHANGES"
-			var _tdCC = AddNewItem("CHANGES");
-			_tdCC.SqlSelect = "SELECT ID, TABID, TRANSID, STATE, ERRORMESS, REFERENZID, Cnt, DATA FROM CHANGES";
+			var changes = AddNewItem("CHANGES");
+			changes.SqlSelect = "SELECT ID, TABID, TRANSID, STATE, ERRORMESS, REFERENZID, Cnt, DATA FROM CHANGES";
 			// Only states below 10 are loaded. Higher states stay parked until one of the updates
 			// above lowers them.
-			_tdCC.SqlCondition = "WHERE State<10";
-			_tdCC.PrimaryKey = "ID";
-			_tdCC.SqlOrder = "ORDER BY ID";
-			_tdCC.SqlUpdate = "UPDATE Changes SET State=@State, ErrorMess=@ErrorMess, Cnt=@Cnt WHERE ID=@Id";
-			_tdCC.SqlInsert = @"INSERT INTO Changes (ID, TABID, TRANSID, STATE, REFERENZID, DATA)
+			changes.SqlCondition = "WHERE State<10";
+			changes.PrimaryKey = "ID";
+			changes.SqlOrder = "ORDER BY ID";
+			changes.SqlUpdate = "UPDATE Changes SET State=@State, ErrorMess=@ErrorMess, Cnt=@Cnt WHERE ID=@Id";
+			changes.SqlInsert = @"INSERT INTO Changes (ID, TABID, TRANSID, STATE, REFERENZID, DATA)
                                           VALUES (@Id, @Tabid, @Transid, @State, @Referenzid, @Data)";
-			_tdCC.SqlDelete = "DELETE FROM Changes WHERE Id=@Id";
-			_tdCC.Parameters.Add(new SqlParameterData("@Id", System.Data.DbType.Int32));
-			_tdCC.Parameters.Add(new SqlParameterData("@Tabid", System.Data.DbType.Int16));
-			_tdCC.Parameters.Add(new SqlParameterData("@Transid", System.Data.DbType.Int32));
-			_tdCC.Parameters.Add(new SqlParameterData("@State", System.Data.DbType.Int16));
-			_tdCC.Parameters.Add(new SqlParameterData("@Cnt", System.Data.DbType.Int16));
-			_tdCC.Parameters.Add(new SqlParameterData("@Referenzid", System.Data.DbType.Int32));
+			changes.SqlDelete = "DELETE FROM Changes WHERE Id=@Id";
+			changes.Parameters.Add(new SqlParameterData("@Id", System.Data.DbType.Int32));
+			changes.Parameters.Add(new SqlParameterData("@Tabid", System.Data.DbType.Int16));
+			changes.Parameters.Add(new SqlParameterData("@Transid", System.Data.DbType.Int32));
+			changes.Parameters.Add(new SqlParameterData("@State", System.Data.DbType.Int16));
+			changes.Parameters.Add(new SqlParameterData("@Cnt", System.Data.DbType.Int16));
+			changes.Parameters.Add(new SqlParameterData("@Referenzid", System.Data.DbType.Int32));
 			// Only the mobile side passes the 32000 length.
-			_tdCC.Parameters.Add(new SqlParameterData("@Data", System.Data.DbType.String, isPc ? 0 : 32000));    // max. 32k, kein Blobfeld!
-			_tdCC.Parameters.Add(new SqlParameterData("@ErrorMess", System.Data.DbType.String));
+			changes.Parameters.Add(new SqlParameterData("@Data", System.Data.DbType.String, isPc ? 0 : 32000));    // max. 32k, kein Blobfeld!
+			changes.Parameters.Add(new SqlParameterData("@ErrorMess", System.Data.DbType.String));
 
 
 			// "TRANSID" abarbeitung
-			var _td3 = AddNewItem("TRANSID");
+			var transId = AddNewItem("TRANSID");
 			// Gets the highest activity id below the upper bound (BIS) of the given range,
 			// together with the current transaction.
-			_td3.SqlSelect = "SELECT MAX(ID), CURRENT_TRANSACTION FROM LOG_ACTIVITIES\r\n                            WHERE ID < (Select BIS FROM GetRange(@Idrange))";
-			_td3.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
+			transId.SqlSelect = "SELECT MAX(ID), CURRENT_TRANSACTION FROM LOG_ACTIVITIES\r\n                            WHERE ID < (Select BIS FROM GetRange(@Idrange))";
+			transId.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
 
 			// REWRITESTATUS
-			var _td4 = AddNewItem("REWRITESTATUS");
-			_td4.SqlSelect = "Select ObjektID ID, Arbeitsstatus, Terminstatus FROM Objekt_Jahr WHERE Jahr=@Jahr";
-			_td4.Parameters.Add(new SqlParameterData("@Jahr", System.Data.DbType.Int16));
+			var rewriteStatus = AddNewItem("REWRITESTATUS");
+			rewriteStatus.SqlSelect = "Select ObjektID ID, Arbeitsstatus, Terminstatus FROM Objekt_Jahr WHERE Jahr=@Jahr";
+			rewriteStatus.Parameters.Add(new SqlParameterData("@Jahr", System.Data.DbType.Int16));
 
 			// "LOGACTIVITIES" (Deleted Records)
-			var _td6 = AddNewItem("LOGACTIVITIES");
+			var logActivities = AddNewItem("LOGACTIVITIES");
 			// bin_and keeps only the low three bits of Activity_Mode as State. Only entries still
 			// at Status 0 for this IDRANGE are returned.
-			_td6.SqlSelect = "SELECT LA.ID, LA.LOGID REFERENZID, bin_and(7, LA.Activity_Mode) State, LA.TABID, LA.TRANSID, LA.KEYVALUE DATA, LT.TABNAME, LA.JAHR\r\n                            FROM LOG_ACTIVITIES LA\r\n                            JOIN LOG_TOSYNC LS ON LA.ID=LS.ID AND LS.Status=0 AND LS.IDRANGE=@IDRange\r\n                            JOIN LOG_TABLES LT ON LA.TABID=LT.TABID";
-			_td6.SqlOrder = "ORDER BY LS.ID";
-			_td6.PrimaryKey = "ID";
-			_td6.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
+			logActivities.SqlSelect = "SELECT LA.ID, LA.LOGID REFERENZID, bin_and(7, LA.Activity_Mode) State, LA.TABID, LA.TRANSID, LA.KEYVALUE DATA, LT.TABNAME, LA.JAHR\r\n                            FROM LOG_ACTIVITIES LA\r\n                            JOIN LOG_TOSYNC LS ON LA.ID=LS.ID AND LS.Status=0 AND LS.IDRANGE=@IDRange\r\n                            JOIN LOG_TABLES LT ON LA.TABID=LT.TABID";
+			logActivities.SqlOrder = "ORDER BY LS.ID";
+			logActivities.PrimaryKey = "ID";
+			logActivities.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
 
 			// "LOGFIELDS" (Altered Records)
-			var _td7 = AddNewItem("LOGFIELDS");
+			var logFields = AddNewItem("LOGFIELDS");
 			// ORDER BY 1 sorts by LS.ID. Only entries from @Id onward for the same LOGID and TABID
 			// are read.
-			_td7.SqlSelect = "SELECT LS.ID, bin_and(7, LA.Activity_Mode) State, LF.FieldName, LF.NewValue\r\n                                         FROM Log_Activities LA\r\n                                         JOIN log_Fields LF ON LF.ID=LA.ID\r\n                                         JOIN LOG_TOSYNC LS ON LA.ID=LS.ID AND LS.Status=0 AND LS.IDRANGE=@IdRange\r\n                                         WHERE LA.LOGID=@Logid\r\n                                         AND LS.ID>=@Id\r\n                                         AND LA.TABID=@Tabid";
-			_td7.SqlOrder = "ORDER BY 1";
-			_td7.PrimaryKey = "ID";
-			_td7.Parameters.Add(new SqlParameterData("@Id", System.Data.DbType.Int32));
-			_td7.Parameters.Add(new SqlParameterData("@Logid", System.Data.DbType.Int32));
-			_td7.Parameters.Add(new SqlParameterData("@Tabid", System.Data.DbType.Int32));
-			_td7.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
+			logFields.SqlSelect = "SELECT LS.ID, bin_and(7, LA.Activity_Mode) State, LF.FieldName, LF.NewValue\r\n                                         FROM Log_Activities LA\r\n                                         JOIN log_Fields LF ON LF.ID=LA.ID\r\n                                         JOIN LOG_TOSYNC LS ON LA.ID=LS.ID AND LS.Status=0 AND LS.IDRANGE=@IdRange\r\n                                         WHERE LA.LOGID=@Logid\r\n                                         AND LS.ID>=@Id\r\n                                         AND LA.TABID=@Tabid";
+			logFields.SqlOrder = "ORDER BY 1";
+			logFields.PrimaryKey = "ID";
+			logFields.Parameters.Add(new SqlParameterData("@Id", System.Data.DbType.Int32));
+			logFields.Parameters.Add(new SqlParameterData("@Logid", System.Data.DbType.Int32));
+			logFields.Parameters.Add(new SqlParameterData("@Tabid", System.Data.DbType.Int32));
+			logFields.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
 
 			// "LOGBLOBFIELDS" (Altered Records)
-			var _td8 = AddNewItem("LOGBLOBFIELDS");
-			_td8.SqlSelect = "SELECT LS.ID, bin_and(7, LA.Activity_Mode) State, LF.FieldName, LF.NewValue\r\n                             FROM Log_Activities LA\r\n                             JOIN log_BlobFields LF ON LF.ID=LA.ID\r\n                             JOIN LOG_TOSYNC LS ON LA.ID=LS.ID AND LS.Status=0 AND LS.IDRANGE=@IdRange\r\n                             WHERE LA.LOGID=@Logid \r\n                             AND LS.ID>=@Id\r\n                             AND LA.TABID=@Tabid";
-			_td8.SqlOrder = "ORDER BY 1";
-			_td8.PrimaryKey = "ID";
-			_td8.Parameters.Add(new SqlParameterData("@Id", System.Data.DbType.Int32));
-			_td8.Parameters.Add(new SqlParameterData("@Logid", System.Data.DbType.Int32));
-			_td8.Parameters.Add(new SqlParameterData("@Tabid", System.Data.DbType.Int32));
-			_td8.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
+			var logBlobFields = AddNewItem("LOGBLOBFIELDS");
+			logBlobFields.SqlSelect = "SELECT LS.ID, bin_and(7, LA.Activity_Mode) State, LF.FieldName, LF.NewValue\r\n                             FROM Log_Activities LA\r\n                             JOIN log_BlobFields LF ON LF.ID=LA.ID\r\n                             JOIN LOG_TOSYNC LS ON LA.ID=LS.ID AND LS.Status=0 AND LS.IDRANGE=@IdRange\r\n                             WHERE LA.LOGID=@Logid \r\n                             AND LS.ID>=@Id\r\n                             AND LA.TABID=@Tabid";
+			logBlobFields.SqlOrder = "ORDER BY 1";
+			logBlobFields.PrimaryKey = "ID";
+			logBlobFields.Parameters.Add(new SqlParameterData("@Id", System.Data.DbType.Int32));
+			logBlobFields.Parameters.Add(new SqlParameterData("@Logid", System.Data.DbType.Int32));
+			logBlobFields.Parameters.Add(new SqlParameterData("@Tabid", System.Data.DbType.Int32));
+			logBlobFields.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
 
 			// "SERVER"
-			var _tdSE = AddNewItem("SERVER");
+			var server = AddNewItem("SERVER");
 			// Only active users with IDRANGE 0 are listed.
-			_tdSE.SqlSelect = "SELECT ID, NAME, Typ FROM ANWENDER WHERE Aktiv='J' AND IDRANGE=0";
+			server.SqlSelect = "SELECT ID, NAME, Typ FROM ANWENDER WHERE Aktiv='J' AND IDRANGE=0";
 
 			// "OPTIONS"
-			var _tdOP = AddNewItem("OPTIONS");
-			_tdOP.SqlSelect = "SELECT ID, Name Kennung, Wert Text FROM Options WHERE Name='USERNAME'";
+			var options = AddNewItem("OPTIONS");
+			options.SqlSelect = "SELECT ID, Name Kennung, Wert Text FROM Options WHERE Name='USERNAME'";
 
-			var _tdOPM = AddNewItem("MOBILEOPTIONS");
-			_tdOPM.SqlSelect = "SELECT ID, Name Kennung, Wert Text FROM Options WHERE Name LIKE  'MOBILE%'";
+			var mobileOptions = AddNewItem("MOBILEOPTIONS");
+			mobileOptions.SqlSelect = "SELECT ID, Name Kennung, Wert Text FROM Options WHERE Name LIKE  'MOBILE%'";
 
 			// "OPTIONSDBVERSION" (DB_VERSION)
-			var _tdOPV = AddNewItem("OPTIONSDBVERSION");
-			_tdOPV.SqlSelect = "SELECT ID, Name Kennung, Wert Text FROM Options";
+			var optionsDbVersion = AddNewItem("OPTIONSDBVERSION");
+			optionsDbVersion.SqlSelect = "SELECT ID, Name Kennung, Wert Text FROM Options";
 			// Reads only the options row with ID 1.
-			_tdOPV.SqlCondition = "WHERE ID=1";
+			optionsDbVersion.SqlCondition = "WHERE ID=1";
 
 			// "REWRITEPOOLLEISTUNG"
-			var _tdRPL = AddNewItem("REWRITEPOOLLEISTUNG");
+			var rewritePoolLeistung = AddNewItem("REWRITEPOOLLEISTUNG");
 			// For @Jahr N, reads activated Kehrbuch rows of year N-1 whose object belonged to a
 			// pool of year N-1.
-			_tdRPL.SqlSelect = "SELECT K.KBID, P.Objekt, K.Jahr, K.Tarif, P.KehrungPlan, K.Kehrung, K.Mitarbeiter, K.Plantag, K.Kehrtag, K.Versuche,\r\n                            K.Erschwernis, K.Brennstoff, K.Kehrinfo,\r\n                            K.Stk, K.GM, K.Pauschale, K.Zuschlag, K.GebZuschlag, K.Planleistung,\r\n                            K.Planmitarbeiter, P.LfdNr, P.Bezeichnung, P.Text, P.Rechnungstext, P.Jahresmodus, P.JahrNext,\r\n                            P.Kunde, P.ParteiID, P.Rauchfang, P.Feuerstaette, P.LetzteKehrung,\r\n                            P.KURZTEXT, P.TEXTFELD1, P.TEXTFELD2, P.TEXTFELD3, P.GRUPPE\r\n                            FROM Kehrbuch K\r\n                            JOIN Planleistung P ON K.Planleistung=P.ID\r\n                            WHERE K.Aktiviert='J' AND K.Jahr=(@Jahr-1)\r\n                            AND EXISTS (\r\n                               SELECT * FROM PoolObjekt PO\r\n                               JOIN Pool ON PO.PoolID=Pool.ID\r\n                               WHERE PO.Objekt=P.Objekt AND Pool.Jahr=(@Jahr-1))";
-			_tdRPL.Parameters.Add(new SqlParameterData("@Jahr", System.Data.DbType.Int16));
+			rewritePoolLeistung.SqlSelect = "SELECT K.KBID, P.Objekt, K.Jahr, K.Tarif, P.KehrungPlan, K.Kehrung, K.Mitarbeiter, K.Plantag, K.Kehrtag, K.Versuche,\r\n                            K.Erschwernis, K.Brennstoff, K.Kehrinfo,\r\n                            K.Stk, K.GM, K.Pauschale, K.Zuschlag, K.GebZuschlag, K.Planleistung,\r\n                            K.Planmitarbeiter, P.LfdNr, P.Bezeichnung, P.Text, P.Rechnungstext, P.Jahresmodus, P.JahrNext,\r\n                            P.Kunde, P.ParteiID, P.Rauchfang, P.Feuerstaette, P.LetzteKehrung,\r\n                            P.KURZTEXT, P.TEXTFELD1, P.TEXTFELD2, P.TEXTFELD3, P.GRUPPE\r\n                            FROM Kehrbuch K\r\n                            JOIN Planleistung P ON K.Planleistung=P.ID\r\n                            WHERE K.Aktiviert='J' AND K.Jahr=(@Jahr-1)\r\n                            AND EXISTS (\r\n                               SELECT * FROM PoolObjekt PO\r\n                               JOIN Pool ON PO.PoolID=Pool.ID\r\n                               WHERE PO.Objekt=P.Objekt AND Pool.Jahr=(@Jahr-1))";
+			rewritePoolLeistung.Parameters.Add(new SqlParameterData("@Jahr", System.Data.DbType.Int16));
 
-			var _tdRPT = AddNewItem("REWRITETERMINLEISTUNG");
+			var rewriteTerminLeistung = AddNewItem("REWRITETERMINLEISTUNG");
 			// For @Jahr N, reads activated Kehrbuch rows of year N-1 that have a Termin dated in
 			// year N.
-			_tdRPT.SqlSelect = @"SELECT K.KBID, P.Objekt, K.Jahr, K.Tarif, P.KehrungPlan, K.Kehrung, K.Mitarbeiter, K.Plantag, K.Kehrtag, K.Versuche,
+			rewriteTerminLeistung.SqlSelect = @"SELECT K.KBID, P.Objekt, K.Jahr, K.Tarif, P.KehrungPlan, K.Kehrung, K.Mitarbeiter, K.Plantag, K.Kehrtag, K.Versuche,
                             K.Erschwernis, K.Brennstoff, K.Kehrinfo,
                             K.Stk, K.GM, K.Pauschale, K.Zuschlag, K.GebZuschlag, K.Planleistung,
                             K.Planmitarbeiter, P.LfdNr, P.Bezeichnung, P.Text, P.Rechnungstext, P.Jahresmodus, P.JahrNext,
@@ -184,15 +184,15 @@ namespace JALVORO.Engine
                             JOIN Kehrbuch_Termin KT ON KT.KBID=K.KBID
                             JOIN  Termin T ON T.ID=KT.TerminID
                             WHERE K.Jahr=(@Jahr-1) and U_Year(T.Datum)=@Jahr AND K.Aktiviert='J'";
-			_tdRPT.Parameters.Add(new SqlParameterData("@Jahr", System.Data.DbType.Int16));
+			rewriteTerminLeistung.Parameters.Add(new SqlParameterData("@Jahr", System.Data.DbType.Int16));
 
-			var _tdSC = AddNewItem("SCRIPT");
-			_tdSC.SqlSelect = "SELECT ID, Typ, Data FROM Script";
+			var script = AddNewItem("SCRIPT");
+			script.SqlSelect = "SELECT ID, Typ, Data FROM Script";
 			// The range is inclusive at both ends, from 20 to 100.
-			_tdSC.SqlCondition = "WHERE Typ>=20 AND Typ<=100";
+			script.SqlCondition = "WHERE Typ>=20 AND Typ<=100";
 			// Deletes every script of the given Typ, not just one ID.
-			_tdSC.SqlDelete = "DELETE FROM Script WHERE Typ=@Typ";
-			_tdSC.Parameters.Add(new SqlParameterData("@Typ", System.Data.DbType.Int32));
+			script.SqlDelete = "DELETE FROM Script WHERE Typ=@Typ";
+			script.Parameters.Add(new SqlParameterData("@Typ", System.Data.DbType.Int32));
 		}
     }
 }
