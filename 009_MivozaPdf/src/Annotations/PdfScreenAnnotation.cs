@@ -27,10 +27,10 @@ namespace Mivoza.Pdf.Annotations
             renditionAction.ConnectCondition = this;
 
             renditionAction.ConnectDatabase = new ToolbarProvider();
-            renditionAction.ConnectDatabase.ReplaceComponent = new ConditionType();
-            renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage = new VectorList();
-            renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage = new AssemblyTable();
-            renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect = new BookmarkSerializer();
+            renditionAction.ConnectDatabase.ReplaceComponent = new MediaClipData();
+            renditionAction.ConnectDatabase.ReplaceComponent.Data = new VectorList();
+            renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage = new AssemblyTable();
+            renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect = new BookmarkSerializer();
 
             // The action dictionary becomes the annotation's /A entry, so later changes made
             // through the chain end up in this annotation.
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    payload = renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect.InsertEditor;
+                    payload = renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect.InsertEditor;
                 }
 
                 return payload;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect.InsertEditor = value;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect.InsertEditor = value;
                 }
             }
         }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    mimeType = renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect.DeployAspect;
+                    mimeType = renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect.DeployAspect;
                 }
 
                 return mimeType;
@@ -148,9 +148,9 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The MIME type is written to two levels of the chain so that both carry the
                     // same value.
-                    renditionAction.ConnectDatabase.ReplaceComponent.ReplaceComponent = value;
+                    renditionAction.ConnectDatabase.ReplaceComponent.ContentType = value;
 
-                    renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.ConnectPage.DeployAspect.DeployAspect = value;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect.DeployAspect = value;
                 }
             }
         }
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    movieFile = renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.DeployAspect;
+                    movieFile = renditionAction.ConnectDatabase.ReplaceComponent.Data.DeployAspect;
                 }
 
                 return movieFile;
@@ -325,11 +325,11 @@ namespace Mivoza.Pdf.Annotations
 
                     // The same file name is written to three places in the chain so that all of
                     // them stay consistent.
-                    renditionAction.ConnectDatabase.ReplaceComponent.ConnectPage.DeployAspect = movieFile;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Data.DeployAspect = movieFile;
 
                     renditionAction.ConnectDatabase.DeployAspect = movieFile;
 
-                    renditionAction.ConnectDatabase.ReplaceComponent.DeployAspect = movieFile;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Name = movieFile;
                 }
             }
         }

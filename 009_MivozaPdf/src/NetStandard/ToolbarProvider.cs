@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
     internal class ToolbarProvider
     {
         private PdfCosDictionaryContainer cosDictionaryContainer;
-        private ConditionType conditionType;
+        private MediaClipData conditionType;
 
         internal ToolbarProvider() :
             this(new PdfCosDictionaryContainer())
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
               cosDictionaryContainer[PdfNames.S] = PdfNames.MR;
 
               // Goes through the property setter so the clip's dictionary is stored under /C.
-              ReplaceComponent = new ConditionType();
+              ReplaceComponent = new MediaClipData();
               // Writes nothing on a fresh dictionary, because the setter skips a value equal to
               // the current one and the getter already reports false.
               ConnectPage = false;
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Assigning null removes /C from the dictionary along with the field.
         /// </summary>
-        internal ConditionType ReplaceComponent
+        internal MediaClipData ReplaceComponent
         {
             get
             {
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.NetStandard
                 conditionType = value;
                 if (conditionType != null)
                 {
-                    cosDictionaryContainer[PdfNames.C] = conditionType.InsertEditor;
+                    cosDictionaryContainer[PdfNames.C] = conditionType.Dictionary;
                 }
                 else
                 {

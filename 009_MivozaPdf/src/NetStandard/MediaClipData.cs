@@ -9,12 +9,12 @@ namespace Mivoza.Pdf.NetStandard
     /// Wraps a media clip data dictionary; /S is fixed to /MCD and the /P permissions entry is
     /// created up front with /TF set to TEMPACCESS.
     /// </summary>
-    internal class ConditionType
+    internal class MediaClipData
     {
         private PdfCosDictionaryContainer cosDictionaryContainer;
         private VectorList associatedNumberList;
 
-        internal ConditionType()
+        internal MediaClipData()
         {
             cosDictionaryContainer = new PdfCosDictionaryContainer();
             cosDictionaryContainer[PdfNames.S] = PdfNames.MCD;
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
             cosDictionaryContainer[PdfNames.P] = pdfCosDictionary;
         }
 
-        internal PdfCosDictionaryContainer InsertEditor
+        internal PdfCosDictionaryContainer Dictionary
         {
             get
             {
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string DeployAspect
+        internal string Name
         {
             get
             {
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        public string ReplaceComponent
+        public string ContentType
         {
             get
             {
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.NetStandard
         /// The list object and the /D entry are kept in step: assigning null clears /D as well as
         /// the field.
         /// </summary>
-        internal VectorList ConnectPage
+        internal VectorList Data
         {
             get
             {
