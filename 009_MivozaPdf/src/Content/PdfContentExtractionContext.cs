@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.Content
     /// </summary>
     public class PdfContentExtractionContext
     {
-        private ActionHelper _textExtractionContext;
+        private ContentParserContext _textExtractionContext;
         private ServerDesigner _graphicsExtractionContext;
 
         /// <summary>
@@ -17,11 +17,11 @@ namespace Mivoza.Pdf.Content
         {
             // Both contexts are created with no argument, so TextExtractionOptions can be read or
             // set right away; it stays tied to whatever the text context holds.
-            _textExtractionContext = new ActionHelper(null);
+            _textExtractionContext = new ContentParserContext(null);
             _graphicsExtractionContext = new ServerDesigner(null);
         }
 
-        internal ActionHelper TextExtractionContext
+        internal ContentParserContext TextExtractionContext
         {
             get { return _textExtractionContext; }
         }
@@ -33,8 +33,8 @@ namespace Mivoza.Pdf.Content
         {
             // Forwards straight to the text context, so options set here apply to any extraction
             // that uses this context.
-            get { return _textExtractionContext.UpdateBuilder; }
-            set { _textExtractionContext.UpdateBuilder = value; }
+            get { return _textExtractionContext.Options; }
+            set { _textExtractionContext.Options = value; }
         }
 
         internal ServerDesigner GraphicsExtractionContext

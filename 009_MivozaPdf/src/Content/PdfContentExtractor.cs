@@ -130,8 +130,8 @@ namespace Mivoza.Pdf.Content
             {
                 DatabaseToken visualContentParser = new DatabaseToken();
 
-                context.GraphicsExtractionContext.TestBitmap = m_page.ContentStreamContainer;
-                context.GraphicsExtractionContext.CloneDevice = m_encodings;
+                context.GraphicsExtractionContext.Resources = m_page.ContentStreamContainer;
+                context.GraphicsExtractionContext.Encodings = m_encodings;
                 context.GraphicsExtractionContext.ResolveDisk = includeImageData;
                 context.GraphicsExtractionContext.RegisterOptions = keepGraphicContainers;
 
@@ -399,20 +399,20 @@ namespace Mivoza.Pdf.Content
 
             if (contentsArray != null)
             {
-                if (context.TextExtractionContext.UpdateBuilder != null)
+                if (context.TextExtractionContext.Options != null)
                 {
-                    if (context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.Options.VisualExtractionBounds != null)
                     {
                         // The bounds are converted into the form the parser checks against, before
                         // parsing begins.
-                        context.TextExtractionContext.UpdateBuilder.StandardExtractionBounds = PdfPageHelper.ConvertVisualRectangleToStandard(context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds, m_page);
+                        context.TextExtractionContext.Options.StandardExtractionBounds = PdfPageHelper.ConvertVisualRectangleToStandard(context.TextExtractionContext.Options.VisualExtractionBounds, m_page);
                     }
                 }
 
                 TParser visualContentParser = new TParser();
 
-                context.TextExtractionContext.TestBitmap = m_page.ContentStreamContainer;
-                context.TextExtractionContext.CloneDevice = m_encodings;
+                context.TextExtractionContext.Resources = m_page.ContentStreamContainer;
+                context.TextExtractionContext.Encodings = m_encodings;
 
                 visualContentParser.Context = context.TextExtractionContext;
 
@@ -437,9 +437,9 @@ namespace Mivoza.Pdf.Content
 
                 visualContentParser.ParseContent(memoryStream, true, true);
 
-                if (context.TextExtractionContext.UpdateBuilder != null)
+                if (context.TextExtractionContext.Options != null)
                 {
-                    if (context.TextExtractionContext.UpdateBuilder.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.Options.VisualExtractionBounds != null)
                     {
                         // With extraction bounds set, the parser can leave fragments with no
                         // glyphs, and those are dropped. The loop runs backwards so removals are

@@ -63,13 +63,13 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					// A text array is rebuilt string by string, with the kerning numbers kept,
 					// instead of being copied.
-					RedactTextArray(graphicsState.Peek(), context as ActionHelper, objectOperands[0] as PdfCosArray);
+					RedactTextArray(graphicsState.Peek(), context as ContentParserContext, objectOperands[0] as PdfCosArray);
 				}
 				else
 				{
 					if (op == PdfContentStreamOperatorType.DisplayXObject)
 					{
-						PdfCosDictionary bitmap = (context as ActionHelper).TestBitmap;
+						PdfCosDictionary bitmap = (context as ContentParserContext).Resources;
 						PdfCosName xObjectName = objectOperands[0] as PdfCosName;
 						PdfCosStream xObject = FindXObjectInResources(bitmap, xObjectName);
 						// An XObject name not found in the resources writes nothing, so its Do
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.NetStandard
 							string subtype = xObject.CleanPath("/Subtype", "");
 							if (subtype == "/Image")
 							{
-								RedactImage(graphicsState.Peek(), context as ControlOptions, xObject);
+								RedactImage(graphicsState.Peek(), context as RedactionContext, xObject);
 								// The image stream is changed in place, so the original Do
 								// operator can be written out unchanged after redaction.
 								PdfTokenWriter.WriteString(outputStream, xObjectName.Value + " Do\n");
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.NetStandard
 								{
 									// Forms are rewritten recursively with the current graphics
 									// state, so marks inside nested forms are removed too.
-									RedactForm(graphicsState.Peek(), context as ControlOptions, xObject);
+									RedactForm(graphicsState.Peek(), context as RedactionContext, xObject);
 									PdfTokenWriter.WriteString(outputStream, xObjectName.Value + " Do\n");
 								}
 							}
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.NetStandard
 			lastOperator = op;
 		}
 
-		protected internal override void FindTextFile(PdfGraphicsState state, ActionHelper helper, PdfCosString text, PdfContentStreamOperatorType operatorType)
+		protected internal override void FindTextFile(PdfGraphicsState state, ContentParserContext helper, PdfCosString text, PdfContentStreamOperatorType operatorType)
 		{
 			// A null result means no glyph of this string falls in a text area, so the original
 			// operator bytes are copied unchanged.
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		private void RedactTextArray(PdfGraphicsState state, ActionHelper helper, PdfCosArray textArray)
+		private void RedactTextArray(PdfGraphicsState state, ContentParserContext helper, PdfCosArray textArray)
 		{
 			// The leading newline keeps the new array apart from the previous operator's bytes.
 			PdfTokenWriter.WriteString(outputStream, "\n");
@@ -207,15 +207,15 @@ namespace Mivoza.Pdf.NetStandard
 		/// otherwise returns an array of kept strings with negative numbers standing in for the
 		/// removed glyphs, so later text keeps its position.
 		/// </summary>
-		private PdfCosArray RedactString(PdfGraphicsState state, ActionHelper helper, PdfCosString text, double startOffset)
+		private PdfCosArray RedactString(PdfGraphicsState state, ContentParserContext helper, PdfCosString text, double startOffset)
 		{
 			PdfCosArray newPDFStringAray = null;
 			byte[] decodedStringBytes = text.BinaryValue;
 
-			ControlOptions processor = helper as ControlOptions;
-			if (helper.RemoveSolution.ContainsKey(state.FontDictionary))
+			RedactionContext processor = helper as RedactionContext;
+			if (helper.FontDecoders.ContainsKey(state.FontDictionary))
 			{
-				List<Content.PdfTextGlyph> textGlyphs = helper.RemoveSolution[state.FontDictionary].GetGlyphs(decodedStringBytes);
+				List<Content.PdfTextGlyph> textGlyphs = helper.FontDecoders[state.FontDictionary].GetGlyphs(decodedStringBytes);
 
 				for (int i = 0; i < textGlyphs.Count; i++)
 				{
@@ -226,9 +226,9 @@ namespace Mivoza.Pdf.NetStandard
 				textFragment.FontSize = state.FontSize;
 				textFragment.Glyphs = new Content.PdfTextGlyphCollection(textGlyphs);
 
-				if (helper.ReplaceEditor.ContainsKey(state.FontDictionary))
+				if (helper.FontMetrics.ContainsKey(state.FontDictionary))
 				{
-					PdfFontMetrics fontMetrics = helper.ReplaceEditor[state.FontDictionary];
+					PdfFontMetrics fontMetrics = helper.FontMetrics[state.FontDictionary];
 					AttachStub(textFragment, state, fontMetrics, null);
 
 					// Walks backwards so removing an entry does not shift the indexes still to be
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// pixel coordinates, and the covered pixels are cleared. The stream is then re-encoded
 		/// only if some area hit it.
 		/// </summary>
-		private void RedactImage(PdfGraphicsState state, ControlOptions processor, PdfCosStream imageStream)
+		private void RedactImage(PdfGraphicsState state, RedactionContext processor, PdfCosStream imageStream)
 		{
 			PdfPoint[] imageCorners = new PdfPoint[] { new PdfPoint(0, 0), new PdfPoint(1, 0), new PdfPoint(1, 1), new PdfPoint(0, 1) };
 			state.CTM.TransformPoints(imageCorners);
@@ -666,7 +666,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		private void RedactForm(PdfGraphicsState state, ControlOptions processor, PdfCosStream form)
+		private void RedactForm(PdfGraphicsState state, RedactionContext processor, PdfCosStream form)
 		{
 			PdfCosArray garntMatrixArray = form[PdfNames.Matrix] as PdfCosArray;
 
@@ -680,7 +680,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			ContentStreamRedactor formXreader = new ContentStreamRedactor(state);
-			ControlOptions formXprocessor = new ControlOptions(form);
+			RedactionContext formXprocessor = new RedactionContext(form);
 
 			formXprocessor.RedactionAreas.AddRange(processor.RedactionAreas);
 			formXprocessor.RedactTypes.AddRange(processor.RedactTypes);

@@ -39,9 +39,9 @@ namespace Mivoza.Pdf.NetStandard {
 			if (!IsValidOperator(op, doubleOperands, objectOperands)) {
 				return;
 			}
-			// Operators that read resources or fonts assume the context is an ActionHelper; any
+			// Operators that read resources or fonts assume the context is a ContentParserContext; any
 			// other context makes those branches fail on a null helper.
-			ActionHelper helper = context as ActionHelper;
+			ContentParserContext helper = context as ContentParserContext;
 			PdfGraphicsState state = graphicsState.Peek();
 			if (op == PdfContentStreamOperatorType.SaveGraphicsState) {
 				graphicsState.Push(new PdfGraphicsState(state));
@@ -72,10 +72,10 @@ namespace Mivoza.Pdf.NetStandard {
 			} else if (op == PdfContentStreamOperatorType.SetTextRise) {
 				HandleSetTextRise(state, doubleOperands);
 			} else if (op == PdfContentStreamOperatorType.BeginImage) {
-				PdfVisualImage inlineImage = HandleInlineImage(new PdfContentStreamContainer(helper.TestBitmap as PdfCosDictionaryContainer), null, false);
+				PdfVisualImage inlineImage = HandleInlineImage(new PdfContentStreamContainer(helper.Resources as PdfCosDictionaryContainer), null, false);
 			} else if (op == PdfContentStreamOperatorType.DisplayXObject) {
-				helper = context as ActionHelper;
-				PdfCosDictionary resources = helper.TestBitmap;
+				helper = context as ContentParserContext;
+				PdfCosDictionary resources = helper.Resources;
 				PdfCosName xobjectName = objectOperands[0] as PdfCosName;
 				PdfCosStream xobject = FindXObjectInResources(resources, xobjectName);
 				if (xobject != null && !openForms.Contains(xobject)) {
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.NetStandard {
 						xobject[PdfNames.Parent] = resources;
 						// Resource lookups inside the form use the form itself; the caller's
 						// resources are put back once parsing ends.
-						helper.TestBitmap = xobject;
+						helper.Resources = xobject;
 						formParser.Context = helper;
 						// Added before parsing and removed in finally, so a failing nested parse
 						// never leaves the form marked as open.
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.NetStandard {
 							openForms.Remove(xobject);
 						}
 						xobject[PdfNames.Parent] = null;
-						helper.TestBitmap = resources;
+						helper.Resources = resources;
 						int index = 0;
 						while (index < formParser.CopyMemory.Count) {
 							firstLock.Add(formParser.CopyMemory[index]);
@@ -121,46 +121,46 @@ namespace Mivoza.Pdf.NetStandard {
 					}
 				}
 			} else if (op == PdfContentStreamOperatorType.SetTextFontAndSize) {
-				helper = context as ActionHelper;
+				helper = context as ContentParserContext;
 				state.FontSize = doubleOperands[1];
 				PdfCosName fontName = objectOperands[0] as PdfCosName;
 				state.FontDictionaryID = fontName != null ? fontName.Value : "";
-				state.FontDictionary = FindFontInResources(helper.TestBitmap, fontName);
+				state.FontDictionary = FindFontInResources(helper.Resources, fontName);
 				if (state.FontDictionary != null) {
 					// Decoders and metrics are cached per font dictionary for the whole context,
 					// so a font reused across pages and forms is built only once.
-					if (!helper.RemoveSolution.ContainsKey(state.FontDictionary)) {
-						helper.RemoveSolution[state.FontDictionary] = new PdfTextExtractor(state.FontDictionary, helper.CloneDevice);
+					if (!helper.FontDecoders.ContainsKey(state.FontDictionary)) {
+						helper.FontDecoders[state.FontDictionary] = new PdfTextExtractor(state.FontDictionary, helper.Encodings);
 					}
-					if (!helper.ReplaceEditor.ContainsKey(state.FontDictionary)) {
-						PdfFontMetrics fontMetrics = PdfFontMetrics.CloneDevice(state.FontDictionary, helper.RemoveSolution[state.FontDictionary].FontEncoding);
+					if (!helper.FontMetrics.ContainsKey(state.FontDictionary)) {
+						PdfFontMetrics fontMetrics = PdfFontMetrics.CloneDevice(state.FontDictionary, helper.FontDecoders[state.FontDictionary].FontEncoding);
 						// A font without metrics still gets glyphs decoded, but AttachStub is then
 						// skipped and the fragment gets no positions or text.
 						if (fontMetrics != null) {
-							helper.ReplaceEditor[state.FontDictionary] = fontMetrics;
+							helper.FontMetrics[state.FontDictionary] = fontMetrics;
 						}
 					}
 				}
 			} else if (op == PdfContentStreamOperatorType.ShowText) {
 				PdfCosString text = objectOperands[0] as PdfCosString;
-				FindTextFile(state, context as ActionHelper, text, op);
+				FindTextFile(state, context as ContentParserContext, text, op);
 			} else if (op == PdfContentStreamOperatorType.ShowText3) {
 				HandleMoveStartNextTextLine(state);
 				PdfCosString text = objectOperands[0] as PdfCosString;
-				FindTextFile(state, context as ActionHelper, text, op);
+				FindTextFile(state, context as ContentParserContext, text, op);
 			} else if (op == PdfContentStreamOperatorType.ShowText4) {
 				state.WordSpacing = doubleOperands[1];
 				state.CharacterSpacing = doubleOperands[2];
 				HandleMoveStartNextTextLine(state);
 				PdfCosString text = objectOperands[0] as PdfCosString;
-				FindTextFile(state, context as ActionHelper, text, op);
+				FindTextFile(state, context as ContentParserContext, text, op);
 			} else if (op == PdfContentStreamOperatorType.ShowText2) {
 				PdfCosArray textArray = objectOperands[0] as PdfCosArray;
-				helper = context as ActionHelper;
+				helper = context as ContentParserContext;
 				if (state.FontDictionary != null) {
-					if (helper.RemoveSolution.ContainsKey(state.FontDictionary)) {
+					if (helper.FontDecoders.ContainsKey(state.FontDictionary)) {
 						List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
-						PdfTextExtractor fontDecoder = helper.RemoveSolution[state.FontDictionary];
+						PdfTextExtractor fontDecoder = helper.FontDecoders[state.FontDictionary];
 						double offset = 0d;
 						double pendingAdjustment = 0d;
 						PdfPoint scale;
@@ -202,9 +202,9 @@ namespace Mivoza.Pdf.NetStandard {
 						fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 						firstLock.Add(fragment);
 						CheckDirectory(fragment, state);
-						if (helper.ReplaceEditor.ContainsKey(state.FontDictionary)) {
-							PdfFontMetrics metrics = helper.ReplaceEditor[state.FontDictionary];
-							AttachStub(fragment, state, metrics, helper.UpdateBuilder);
+						if (helper.FontMetrics.ContainsKey(state.FontDictionary)) {
+							PdfFontMetrics metrics = helper.FontMetrics[state.FontDictionary];
+							AttachStub(fragment, state, metrics, helper.Options);
 						}
 						// AttachStub advances Tlm only to the end of the last glyph, so
 						// adjustments after it are applied here. Adjustments are subtracted: 200
@@ -221,11 +221,11 @@ namespace Mivoza.Pdf.NetStandard {
 		/// Decodes one string in the current font into a fragment. Nothing is recorded when no font
 		/// is set or no decoder was made for it.
 		/// </summary>
-		protected internal virtual void FindTextFile(PdfGraphicsState state, ActionHelper helper, PdfCosString text, PdfContentStreamOperatorType op) {
+		protected internal virtual void FindTextFile(PdfGraphicsState state, ContentParserContext helper, PdfCosString text, PdfContentStreamOperatorType op) {
 			byte[] bytes = text.BinaryValue;
 			if (state.FontDictionary != null) {
-				if (helper.RemoveSolution.ContainsKey(state.FontDictionary)) {
-					List<PdfTextGlyph> glyphs = helper.RemoveSolution[state.FontDictionary].GetGlyphs(bytes);
+				if (helper.FontDecoders.ContainsKey(state.FontDictionary)) {
+					List<PdfTextGlyph> glyphs = helper.FontDecoders[state.FontDictionary].GetGlyphs(bytes);
 					PdfMatrix matrix = new PdfMatrix(state.CTM);
 					matrix.Multiply(state.Tm);
 					PdfPoint scale = matrix.ReplaceServer();
@@ -237,9 +237,9 @@ namespace Mivoza.Pdf.NetStandard {
 					fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 					firstLock.Add(fragment);
 					CheckDirectory(fragment, state);
-					if (helper.ReplaceEditor.ContainsKey(state.FontDictionary)) {
-						PdfFontMetrics metrics = helper.ReplaceEditor[state.FontDictionary];
-						AttachStub(fragment, state, metrics, helper.UpdateBuilder);
+					if (helper.FontMetrics.ContainsKey(state.FontDictionary)) {
+						PdfFontMetrics metrics = helper.FontMetrics[state.FontDictionary];
+						AttachStub(fragment, state, metrics, helper.Options);
 					}
 				}
 			}

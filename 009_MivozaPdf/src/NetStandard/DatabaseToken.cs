@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.NetStandard
 				var cosName = objectOperands[0] as PdfCosName;
 				item.FindPciture = cosName.Value;
 
-				var globalState = FindExtGStateInResources((context as ServerDesigner).TestBitmap, cosName);
+				var globalState = FindExtGStateInResources((context as ServerDesigner).Resources, cosName);
 
 				if (globalState != null)
 				{
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.NetStandard
 			else if (op == PdfContentStreamOperatorType.DisplayXObject)
 			{
 				var cosName2 = objectOperands[0] as PdfCosName;
-				var pdfCosStream = FindXObjectInResources(serverDesigner.TestBitmap, cosName2);
+				var pdfCosStream = FindXObjectInResources(serverDesigner.Resources, cosName2);
 
 				if (pdfCosStream != null)
 				{
@@ -267,9 +267,9 @@ namespace Mivoza.Pdf.NetStandard
 						// Parent and TestBitmap are pointed at the form while it is parsed, so
 						// resource lookups inside the form start from its own resources. Both are
 						// put back once parsing returns.
-						pdfCosStream[PdfNames.Parent] = serverDesigner.TestBitmap;
-						var pdfCosStream2 = serverDesigner.TestBitmap;
-						serverDesigner.TestBitmap = pdfCosStream;
+						pdfCosStream[PdfNames.Parent] = serverDesigner.Resources;
+						var pdfCosStream2 = serverDesigner.Resources;
+						serverDesigner.Resources = pdfCosStream;
 						databaseToken.Context = serverDesigner;
 						try
 						{
@@ -283,7 +283,7 @@ namespace Mivoza.Pdf.NetStandard
 							activeForms.RemoveAt(activeForms.Count - 1);
 						}
 						pdfCosStream[PdfNames.Parent] = null;
-						serverDesigner.TestBitmap = pdfCosStream2;
+						serverDesigner.Resources = pdfCosStream2;
 
 						// With RegisterOptions set, the form's objects are wrapped in a single
 						// form object with its corners and size. Without it, they are copied
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				// Pixel data, colour space and bit depth come from the inline image handler. When
 				// it returns null, the object still carries size and placement.
-				var pdfVisualImage3 = HandleInlineImage(new PdfContentStreamContainer(serverDesigner.TestBitmap as PdfCosDictionaryContainer), cosDictionary2, serverDesigner.ResolveDisk);
+				var pdfVisualImage3 = HandleInlineImage(new PdfContentStreamContainer(serverDesigner.Resources as PdfCosDictionaryContainer), cosDictionary2, serverDesigner.ResolveDisk);
 
 				if (pdfVisualImage3 != null)
 				{
@@ -421,11 +421,11 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			else if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
 			{
-				HandleSetStrokeColorSpace(item, serverDesigner.TestBitmap, objectOperands[0] as PdfCosName);
+				HandleSetStrokeColorSpace(item, serverDesigner.Resources, objectOperands[0] as PdfCosName);
 			}
 			else if (op == PdfContentStreamOperatorType.SetFillColorSpace)
 			{
-				HandleSetFillColorSpace(item, serverDesigner.TestBitmap, objectOperands[0] as PdfCosName);
+				HandleSetFillColorSpace(item, serverDesigner.Resources, objectOperands[0] as PdfCosName);
 			}
 			else if (op == PdfContentStreamOperatorType.SetStrokeColor)
 			{
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.NetStandard
 
 					// A shading name that does not resolve to a dictionary is ignored, and nothing
 					// is drawn.
-					if (FindShadingInResources(serverDesigner.TestBitmap, pdfCosName5) is PdfCosDictionaryContainer shading)
+					if (FindShadingInResources(serverDesigner.Resources, pdfCosName5) is PdfCosDictionaryContainer shading)
 					{
 						PdfShading pdfShading = new PdfShading(shading);
 						var pdfShadingVisualObject = new PdfShadingVisualObject();

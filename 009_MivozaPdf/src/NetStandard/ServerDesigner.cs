@@ -4,10 +4,10 @@ using Mivoza.Pdf.Core.Cos;
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Holds two flags on top of the dictionary wrapper from ActionHelper; neither is written to
+    /// Holds two flags on top of the dictionary wrapper from ContentParserContext; neither is written to
     /// the dictionary by this class.
     /// </summary>
-    internal class ServerDesigner : ActionHelper
+    internal class ServerDesigner : ContentParserContext
     {
         private bool propStoreHeader;
         private bool activeWrapper;

@@ -20,14 +20,14 @@ namespace Mivoza.Pdf.NetStandard {
 			if (!IsValidOperator(op, doubleOperands, objectOperands)) {
 				return;
 			}
-			ActionHelper helper = context as ActionHelper;
+			ContentParserContext helper = context as ContentParserContext;
 			PdfGraphicsState state = graphicsState.Peek();
 			if (op == PdfContentStreamOperatorType.SetStrokeColorSpace) {
-				HandleSetStrokeColorSpace(state, helper.TestBitmap, objectOperands[0] as Mivoza.Pdf.Core.Cos.PdfCosName);
+				HandleSetStrokeColorSpace(state, helper.Resources, objectOperands[0] as Mivoza.Pdf.Core.Cos.PdfCosName);
 				return;
 			}
 			if (op == PdfContentStreamOperatorType.SetFillColorSpace) {
-				HandleSetFillColorSpace(state, helper.TestBitmap, objectOperands[0] as Mivoza.Pdf.Core.Cos.PdfCosName);
+				HandleSetFillColorSpace(state, helper.Resources, objectOperands[0] as Mivoza.Pdf.Core.Cos.PdfCosName);
 				return;
 			}
 			if (op == PdfContentStreamOperatorType.SetStrokeColor || op == PdfContentStreamOperatorType.SetStrokeColorN) {

@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Redaction
 			if (contents != null)
 			{
 				ContentStreamRedactor reader = new ContentStreamRedactor();
-				ControlOptions processor = new ControlOptions(page.ContentStreamContainer);
+				RedactionContext processor = new RedactionContext(page.ContentStreamContainer);
 
 				processor.RedactionAreas.AddRange(areas);
 				processor.RedactTypes.AddRange(types);

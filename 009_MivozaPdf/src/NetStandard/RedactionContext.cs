@@ -10,16 +10,16 @@ namespace Mivoza.Pdf.NetStandard
 	/// Processor context holding the redaction areas and their content types as parallel lists:
 	/// index i of RedactTypes applies to RedactionAreas[i].
 	/// </summary>
-	class ControlOptions : ActionHelper
+	class RedactionContext : ContentParserContext
 	{
 		private List<PdfStandardRectangle> redactionAreas;
 		private List<PdfContentRedactType> redactTypes;
 
-		internal ControlOptions(PdfCosDictionary container)
+		internal RedactionContext(PdfCosDictionary container)
 			: base(container)
 		{
 			this.redactionAreas = new List<PdfStandardRectangle>();
-			CloneDevice = new PdfEncodingCollection();
+			Encodings = new PdfEncodingCollection();
 			redactTypes = new List<PdfContentRedactType>();
 		}
 

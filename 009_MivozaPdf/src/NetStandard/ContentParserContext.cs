@@ -9,13 +9,13 @@ namespace Mivoza.Pdf.NetStandard {
 	/// Per-run state shared by a parser and all nested form parsers: the current resources, font
 	/// decoders and metrics per font dictionary, encodings and extraction options.
 	/// </summary>
-	internal class ActionHelper {
+	internal class ContentParserContext {
 		private PdfCosDictionary resources;
 		private Dictionary<PdfCosDictionary, PdfTextExtractor> fontDecoders;
 		private Dictionary<PdfCosDictionary, PdfFontMetrics> fontMetrics;
 		private PdfEncodingCollection encodings;
 		private PdfTextExtractionOptions options;
-		internal ActionHelper(PdfCosDictionary resourceDictionary) {
+		internal ContentParserContext(PdfCosDictionary resourceDictionary) {
 			resources = resourceDictionary;
 			fontDecoders = new Dictionary<PdfCosDictionary, PdfTextExtractor>();
 			fontMetrics = new Dictionary<PdfCosDictionary, PdfFontMetrics>();
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard {
 		/// Changed while a form is parsed and restored afterwards, so it always holds the resources
 		/// of the stream being parsed.
 		/// </summary>
-		internal PdfCosDictionary TestBitmap {
+		internal PdfCosDictionary Resources {
 			get {
 				return resources;
 			}
@@ -32,17 +32,17 @@ namespace Mivoza.Pdf.NetStandard {
 				resources = value;
 			}
 		}
-		internal Dictionary<PdfCosDictionary, PdfTextExtractor> RemoveSolution {
+		internal Dictionary<PdfCosDictionary, PdfTextExtractor> FontDecoders {
 			get {
 				return fontDecoders;
 			}
 		}
-		internal Dictionary<PdfCosDictionary, PdfFontMetrics> ReplaceEditor {
+		internal Dictionary<PdfCosDictionary, PdfFontMetrics> FontMetrics {
 			get {
 				return fontMetrics;
 			}
 		}
-		internal PdfEncodingCollection CloneDevice {
+		internal PdfEncodingCollection Encodings {
 			get {
 				return encodings;
 			}
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.NetStandard {
 				encodings = value;
 			}
 		}
-		internal PdfTextExtractionOptions UpdateBuilder {
+		internal PdfTextExtractionOptions Options {
 			get {
 				return options;
 			}
