@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Content
         [ComponentOwnerAttribute(ComponentState.Never)]
         public void ParseContent(PdfStream stream, bool clearOperandsList, bool notifyEndParsing)
         {
-            SelectionService token;
+            PdfTokenKind token;
             int tokenLen = 0;
             bool endOfPage = false;
 
@@ -133,25 +133,25 @@ namespace Mivoza.Pdf.Content
 
                 switch (token)
                 {
-                    case SelectionService.currentQuery:
-                    case SelectionService.firstUrl:
+                    case PdfTokenKind.EndStream:
+                    case PdfTokenKind.EndOfFile:
                         endOfPage = true;
 
                         break;
 
-                    case SelectionService.filterAvailable:
+                    case PdfTokenKind.ArrayStart:
                         obj = reasonHandle.OrderCondition(workBuffer, 0, 0);
                         objectOperands.Add(obj);
 
                         break;
 
-                    case SelectionService.addressCollection:
+                    case PdfTokenKind.DictionaryStart:
                         obj = reasonHandle.BatchBuildPlugin(workBuffer, 0, 0);
                         objectOperands.Add(obj);
 
                         break;
 
-                    case SelectionService.previousId:
+                    case PdfTokenKind.Name:
                         // Name tokens arrive without their leading slash, so it is added back
                         // before the name is looked up.
                         obj = PdfNames.GetMatchingName("/" +
@@ -160,8 +160,8 @@ namespace Mivoza.Pdf.Content
 
                         break;
 
-                    case SelectionService.firstWindow:
-                    case SelectionService.variableMap:
+                    case PdfTokenKind.Integer:
+                    case PdfTokenKind.Real:
                         // Slot 0 of doubleOperands holds the count of numeric operands and slots 1
                         // to 64 hold their values. So once 64 numbers are waiting for an operator,
                         // the 65th throws instead of writing past the end of the array.
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Content
 
                         break;
 
-                    case SelectionService.messageHandle:
+                    case PdfTokenKind.String:
                         // The bytes are copied because workBuffer is overwritten by the next
                         // token.
                         byte[] data = new byte[tokenLen];
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Content
 
                         break;
 
-                    case SelectionService.currentManager:
+                    case PdfTokenKind.Keyword:
                         // This records where the previous operator ended and where this one ends,
                         // so handlers can see the byte range of the current operator in the
                         // stream.

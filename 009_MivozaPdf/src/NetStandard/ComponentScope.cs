@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.NetStandard
 
             int recoverBoundary = 0;
 
-            SelectionService BXmlCommandState_1;
+            PdfTokenKind BXmlCommandState_1;
             int idInitialized1;
 
             var variableMap1 = new PdfCosArray();
@@ -75,8 +75,8 @@ namespace Mivoza.Pdf.NetStandard
 
                 switch (BXmlCommandState_1)
                 {
-                    case SelectionService.firstWindow:
-                    case SelectionService.idInitialized:
+                    case PdfTokenKind.Integer:
+                    case PdfTokenKind.Reference:
                         break;
                     default:
                     {
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.NetStandard
                 // pending one is flushed as a plain number. The second one then moves into the
                 // first slot and the count drops to 1. For example, with tokens 1 2 3 R: the 1 is
                 // emitted here, and 2 3 R becomes the reference.
-                if (BXmlCommandState_1 == SelectionService.firstWindow
+                if (BXmlCommandState_1 == PdfTokenKind.Integer
                     && recoverBoundary == 2)
                 {
                     variableMap1.Add(
@@ -118,14 +118,14 @@ namespace Mivoza.Pdf.NetStandard
                 switch (BXmlCommandState_1)
                 {
                     // These token kinds are skipped without adding anything to the array.
-                    case SelectionService.sessionHeader:
-                    case SelectionService.nameCollection:
-                    case SelectionService.propStoreHeader:
-                    case SelectionService.firstVersion:
-                    case SelectionService.pathCollection:
-                    case SelectionService.activeOutput:
+                    case PdfTokenKind.Trailer:
+                    case PdfTokenKind.Obj:
+                    case PdfTokenKind.EndObj:
+                    case PdfTokenKind.DictionaryEnd:
+                    case PdfTokenKind.ProcedureStart:
+                    case PdfTokenKind.ProcedureEnd:
                         break;
-                    case SelectionService.syncObjectID:
+                    case PdfTokenKind.ArrayEnd:
                     {
                         // Reaching the closing token ends the array normally. Any integers still
                         // held were already flushed by the default branch above.
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         return variableMap1;
                     }
-                    case SelectionService.firstWindow:
+                    case PdfTokenKind.Integer:
                     {
                         if (recoverBoundary == 0)
                         {
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         continue;
                     }
-                    case SelectionService.idInitialized:
+                    case PdfTokenKind.Reference:
                     {
                         // A reference marker is only valid straight after exactly two held
                         // integers; anything else makes the whole array invalid.
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         continue;
                     }
-                    case SelectionService.filterAvailable
+                    case PdfTokenKind.ArrayStart
                         : //[ (start array)
                     {
                         // Nested arrays recurse with the same object and generation numbers, so
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         continue;
                     }
-                    case SelectionService.addressCollection
+                    case PdfTokenKind.DictionaryStart
                         : //< (dictionary " << ")
                     {
                         var engine =
@@ -204,8 +204,8 @@ namespace Mivoza.Pdf.NetStandard
 
                         continue;
                     }
-                    case SelectionService
-                        .previousId: // / (name(with leading /) e.g. /FontFile3)
+                    case PdfTokenKind
+                        .Name: // / (name(with leading /) e.g. /FontFile3)
                     {
                         variableMap1.Add(
                             PdfNames.GetMatchingName(
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         continue;
                     }
-                    case SelectionService.variableMap: // number
+                    case PdfTokenKind.Real: // number
                     {
                         variableMap1.Add(
                             new PdfCosNumber(
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         continue;
                     }
-                    case SelectionService.messageHandle: // (string)
+                    case PdfTokenKind.String: // (string)
                     {
                         var idInitialized2 =
                             new byte[idInitialized1];
@@ -255,17 +255,17 @@ namespace Mivoza.Pdf.NetStandard
                         variableMap1.Add(pdfCosNumber);
                         continue;
                     }
-                    case SelectionService.propStoreSet: // true
+                    case PdfTokenKind.True: // true
                     {
                         variableMap1.Add(new PdfCosBoolean(true));
                         continue;
                     }
-                    case SelectionService.windowDisposed: // false
+                    case PdfTokenKind.False: // false
                     {
                         variableMap1.Add(new PdfCosBoolean(false));
                         continue;
                     }
-                    case SelectionService.activeWrapper: // null
+                    case PdfTokenKind.Null: // null
                     {
                         variableMap1.Add(PdfCosNull.RebuildForm);
                         continue;
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.NetStandard
             Dictionary<PdfCosName, PdfCosObject>
             ConnectDatabase(byte[] firstWindow, long variableMap, int idInitialized)
         {
-            SelectionService BXmlCommandState_1;
+            PdfTokenKind BXmlCommandState_1;
 
             string dsAccess = null;
             PdfCosObject registryBackend = null;
@@ -327,14 +327,14 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     atom = false;
 
-                    if (BXmlCommandState_1 == SelectionService.firstVersion)
+                    if (BXmlCommandState_1 == PdfTokenKind.DictionaryEnd)
                     {
                         return engine;
                     }
 
                     // A two-byte token made of the bytes 73 and 68 also ends the dictionary. This
                     // lets parsing stop there when no closing token comes first.
-                    if (BXmlCommandState_1 == SelectionService.currentManager &&
+                    if (BXmlCommandState_1 == PdfTokenKind.Keyword &&
                         transformList == 2 &&
                         firstWindow[0] == 73 && firstWindow[1] == 68)
                     {
@@ -344,7 +344,7 @@ namespace Mivoza.Pdf.NetStandard
                     // Every pair must start with a name. Any other token makes the whole
                     // dictionary invalid.
                     if (BXmlCommandState_1 !=
-                        SelectionService.previousId)
+                        PdfTokenKind.Name)
                     {
                         return null;
                     }
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     switch (BXmlCommandState_1)
                     {
-                        case SelectionService.filterAvailable:
+                        case PdfTokenKind.ArrayStart:
                             registryBackend =
                                 OrderCondition(firstWindow,
                                     variableMap, idInitialized);
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.NetStandard
                             }
 
                             break;
-                        case SelectionService.addressCollection:
+                        case PdfTokenKind.DictionaryStart:
 
                             registryBackend =
                                 BatchBuildPlugin(firstWindow, variableMap, idInitialized);
@@ -384,13 +384,13 @@ namespace Mivoza.Pdf.NetStandard
                             }
 
                             break;
-                        case SelectionService.previousId:
+                        case PdfTokenKind.Name:
                             registryBackend =
                                 PdfNames.GetMatchingName(
                                     "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, transformList));
 
                             break;
-                        case SelectionService.variableMap
+                        case PdfTokenKind.Real
                             : // number
                         {
                             registryBackend =
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.NetStandard
 
                             break;
                         }
-                        case SelectionService.messageHandle
+                        case PdfTokenKind.String
                             : // (string)
                         {
                             var idInitialized2
@@ -432,24 +432,24 @@ namespace Mivoza.Pdf.NetStandard
 
                             break;
                         }
-                        case SelectionService.propStoreSet: // true
+                        case PdfTokenKind.True: // true
                         {
                             registryBackend = new PdfCosBoolean(true);
                             break;
                         }
-                        case SelectionService.windowDisposed: // false
+                        case PdfTokenKind.False: // false
                         {
                             registryBackend = new PdfCosBoolean(false);
                             break;
                         }
-                        case SelectionService.activeWrapper: // null
+                        case PdfTokenKind.Null: // null
                         {
                             registryBackend = PdfCosNull.RebuildForm;
                             break;
                         }
                         // An integer value is ambiguous: it is either a plain number or the start
                         // of "n g R". The next token decides which.
-                        case SelectionService.firstWindow:
+                        case PdfTokenKind.Integer:
                         {
                             var engine1 =
                                 (long)PdfStringHelper.ParseNumber(firstWindow, 0, transformList);
@@ -466,9 +466,9 @@ namespace Mivoza.Pdf.NetStandard
                             // If the next token ends the dictionary or begins another key, the
                             // integer was a plain number. It is stored now, and atom replays the
                             // loop with that token already read, so it is not read a second time.
-                            if (BXmlCommandState_1 == SelectionService.firstVersion ||
-                                BXmlCommandState_1 == SelectionService.previousId ||
-                                (BXmlCommandState_1 == SelectionService.currentManager &&
+                            if (BXmlCommandState_1 == PdfTokenKind.DictionaryEnd ||
+                                BXmlCommandState_1 == PdfTokenKind.Name ||
+                                (BXmlCommandState_1 == PdfTokenKind.Keyword &&
                                  transformList == 2 &&
                                  firstWindow[0] == 73 &&
                                  firstWindow[1] == 68))
@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.NetStandard
 
                             // Otherwise the value must be a full reference: two integers followed
                             // by the reference marker.
-                            if (BXmlCommandState_1 != SelectionService.firstWindow)
+                            if (BXmlCommandState_1 != PdfTokenKind.Integer)
                             {
                                 return null;
                             }
@@ -503,7 +503,7 @@ namespace Mivoza.Pdf.NetStandard
                             }
 
                             if (BXmlCommandState_1 !=
-                                SelectionService.idInitialized)
+                                PdfTokenKind.Reference)
                             {
                                 return null;
                             }
@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.NetStandard
         internal PdfCosObject
         ConnectCondition(byte[] firstWindow, int variableMap)
         {
-            SelectionService idInitialized;
+            PdfTokenKind idInitialized;
             PdfCosObject propStoreSet = null;
 
             int defineItem =
@@ -559,7 +559,7 @@ namespace Mivoza.Pdf.NetStandard
 
             switch (idInitialized)
             {
-                case SelectionService.filterAvailable: // [ (start array)
+                case PdfTokenKind.ArrayStart: // [ (start array)
                 {
                     propStoreSet = OrderCondition(firstWindow, 0, 0);
 
@@ -570,8 +570,8 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService
-                    .addressCollection: // < (dictionary " << ")
+                case PdfTokenKind
+                    .DictionaryStart: // < (dictionary " << ")
                 {
                     var windowDisposed =
                         ConnectDatabase(firstWindow, 0, 0);
@@ -590,8 +590,8 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService
-                    .previousId: // / (name(with leading /) e.g. /FontFile3)
+                case PdfTokenKind
+                    .Name: // / (name(with leading /) e.g. /FontFile3)
                 {
                     propStoreSet =
                         PdfNames.GetMatchingName(
@@ -601,8 +601,8 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 // Here both number token kinds become plain numbers, because no reference
                 // lookahead is done.
-                case SelectionService.firstWindow: // number
-                case SelectionService.variableMap: // number
+                case PdfTokenKind.Integer: // number
+                case PdfTokenKind.Real: // number
                 {
                     propStoreSet =
                         new PdfCosNumber(
@@ -610,7 +610,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService.messageHandle: // (string)
+                case PdfTokenKind.String: // (string)
                 {
                     propStoreSet =
                         new PdfCosString(
@@ -618,17 +618,17 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService.propStoreSet: // true
+                case PdfTokenKind.True: // true
                 {
                     propStoreSet = new PdfCosBoolean(true);
                     break;
                 }
-                case SelectionService.windowDisposed: // false
+                case PdfTokenKind.False: // false
                 {
                     propStoreSet = new PdfCosBoolean(false);
                     break;
                 }
-                case SelectionService.activeWrapper: // null
+                case PdfTokenKind.Null: // null
                 {
                     propStoreSet = new PdfCosNull();
                     break;
@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.NetStandard
 
             long reserveList = 0;
 
-            SelectionService idInitialized;
+            PdfTokenKind idInitialized;
 
             int defineItem;
 
@@ -670,7 +670,7 @@ namespace Mivoza.Pdf.NetStandard
                 return null;
             }
 
-            if (idInitialized != SelectionService.firstWindow)
+            if (idInitialized != PdfTokenKind.Integer)
             {
                 return null;
             }
@@ -689,7 +689,7 @@ namespace Mivoza.Pdf.NetStandard
                 return null;
             }
 
-            if (idInitialized != SelectionService.firstWindow)
+            if (idInitialized != PdfTokenKind.Integer)
             {
                 return null;
             }
@@ -706,7 +706,7 @@ namespace Mivoza.Pdf.NetStandard
                 return null;
             }
 
-            if (idInitialized != SelectionService.nameCollection
+            if (idInitialized != PdfTokenKind.Obj
             ) //obj
             {
                 return null;
@@ -723,7 +723,7 @@ namespace Mivoza.Pdf.NetStandard
 
             switch (idInitialized)
             {
-                case SelectionService.filterAvailable: // [ (start array)
+                case PdfTokenKind.ArrayStart: // [ (start array)
                 {
                     propStoreSet =
                         OrderCondition(firstWindow, variableMap1, reference1);
@@ -735,7 +735,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService.addressCollection: // < (dictionary " << ")
+                case PdfTokenKind.DictionaryStart: // < (dictionary " << ")
                 {
                     propStoreSet =
                         BatchBuildPlugin(firstWindow, variableMap1, reference1);
@@ -747,8 +747,8 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService
-                    .previousId: // / (name(with leading /) e.g. /FontFile3
+                case PdfTokenKind
+                    .Name: // / (name(with leading /) e.g. /FontFile3
                 {
                     propStoreSet =
                         PdfNames.GetMatchingName(
@@ -756,7 +756,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService.variableMap: // number
+                case PdfTokenKind.Real: // number
                 {
                     propStoreSet =
                         new PdfCosNumber(
@@ -765,7 +765,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService.messageHandle: // (string)
+                case PdfTokenKind.String: // (string)
                 {
                     var idInitialized2 = new byte[defineItem];
 
@@ -790,17 +790,17 @@ namespace Mivoza.Pdf.NetStandard
 
                     break;
                 }
-                case SelectionService.propStoreSet: // true
+                case PdfTokenKind.True: // true
                 {
                     propStoreSet = new PdfCosBoolean(true);
                     break;
                 }
-                case SelectionService.windowDisposed: // false
+                case PdfTokenKind.False: // false
                 {
                     propStoreSet = new PdfCosBoolean(false);
                     break;
                 }
-                case SelectionService.activeWrapper: // null
+                case PdfTokenKind.Null: // null
                 {
                     propStoreSet = PdfCosNull.RebuildForm;
                     break;
@@ -808,7 +808,7 @@ namespace Mivoza.Pdf.NetStandard
                 // A top-level integer needs lookahead. It stays a number if the object ends or a
                 // stream keyword follows, and becomes a reference if another integer and the
                 // marker follow. Anything else is invalid.
-                case SelectionService.firstWindow:
+                case PdfTokenKind.Integer:
                 {
                     int engine = (int)
                         PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
@@ -821,15 +821,15 @@ namespace Mivoza.Pdf.NetStandard
                         return null;
                     }
 
-                    if (idInitialized == SelectionService.rootCancel ||
-                        idInitialized == SelectionService.propStoreHeader)
+                    if (idInitialized == PdfTokenKind.Stream ||
+                        idInitialized == PdfTokenKind.EndObj)
                     {
                         propStoreSet = new PdfCosNumber(engine);
                         // done records that the token after the value was already read by the
                         // lookahead, so it must not be read again below.
                         done = true;
                     }
-                    else if (idInitialized == SelectionService.firstWindow)
+                    else if (idInitialized == PdfTokenKind.Integer)
                     {
                         var reference = (int)
                             PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
@@ -842,7 +842,7 @@ namespace Mivoza.Pdf.NetStandard
                             return null;
                         }
 
-                        if (idInitialized != SelectionService.idInitialized)
+                        if (idInitialized != PdfTokenKind.Reference)
                         {
                             return null;
                         }
@@ -858,7 +858,7 @@ namespace Mivoza.Pdf.NetStandard
                     break;
                 }
                 // An empty object body is read as null.
-                case SelectionService.propStoreHeader:
+                case PdfTokenKind.EndObj:
                 {
                     propStoreSet = PdfCosNull.RebuildForm;
                     done = true;
@@ -883,7 +883,7 @@ namespace Mivoza.Pdf.NetStandard
 
             // Stream data begins after the keyword. Spaces are skipped and a single CR or CR LF is
             // consumed, so the recorded position points at the first data byte.
-            if (idInitialized == SelectionService.rootCancel)
+            if (idInitialized == PdfTokenKind.Stream)
             {
                 int caption = this.firstWindow.ReadByte();
 
@@ -918,7 +918,7 @@ namespace Mivoza.Pdf.NetStandard
                             firstWindow);
                 }
             }
-            else if (idInitialized == SelectionService.propStoreHeader)
+            else if (idInitialized == PdfTokenKind.EndObj)
             {
                 reserveList = 0;
             }

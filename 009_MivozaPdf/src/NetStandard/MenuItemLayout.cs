@@ -1115,7 +1115,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				return false;
 			}
-			SelectionService selectionService = SelectionService.firstWindow;
+			PdfTokenKind tokenKind = PdfTokenKind.Integer;
 			int num2;
 			while (true)
 			{
@@ -1125,14 +1125,14 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					break;
 				}
-				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-				if (selectionService != SelectionService.firstWindow)
+				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+				if (tokenKind != PdfTokenKind.Integer)
 				{
 					return false;
 				}
 				int num4 = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
-				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-				if (selectionService != SelectionService.firstWindow)
+				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+				if (tokenKind != PdfTokenKind.Integer)
 				{
 					return false;
 				}
@@ -1144,19 +1144,19 @@ namespace Mivoza.Pdf.NetStandard
 				this.CleanRegistry((long)num4 + (long)num5);
 				for (int i = num4; i < num4 + num5; i++)
 				{
-					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-					if (selectionService != SelectionService.firstWindow)
+					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+					if (tokenKind != PdfTokenKind.Integer)
 					{
 						return false;
 					}
 					long num6 = (long)PdfStringHelper.ParseNumber(buffer, 0, num2);
-					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-					if (selectionService != SelectionService.firstWindow)
+					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+					if (tokenKind != PdfTokenKind.Integer)
 					{
 						return false;
 					}
 					int generation = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
-					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
+					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
 					char orderCondition = (char)buffer[0];
 					if (num6 == 0L && generation == 65535 && orderCondition == 'f' && i == 1)
 					{
@@ -1168,13 +1168,13 @@ namespace Mivoza.Pdf.NetStandard
 					}
 				}
 			}
-			num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-			if (selectionService != SelectionService.sessionHeader)
+			num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+			if (tokenKind != PdfTokenKind.Trailer)
 			{
 				return false;
 			}
-			num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out selectionService);
-			if (selectionService != SelectionService.addressCollection)
+			num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+			if (tokenKind != PdfTokenKind.DictionaryStart)
 			{
 				return false;
 			}
@@ -1372,16 +1372,16 @@ namespace Mivoza.Pdf.NetStandard
 			int[] array2 = new int[num];
 			PdfBlockStream locatedEditor = streamContainingObject.DecodedStream as PdfBlockStream;
 			ComponentScope controlScope = new ComponentScope(locatedEditor);
-			SelectionService selectionService = SelectionService.firstWindow;
+			PdfTokenKind tokenKind = PdfTokenKind.Integer;
 			for (int i = 0; i < num; i++)
 			{
-				int num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
-				if (selectionService == SelectionService.firstWindow)
+				int num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+				if (tokenKind == PdfTokenKind.Integer)
 				{
 					array[i] = (int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num3);
 				}
-				num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
-				if (selectionService == SelectionService.firstWindow)
+				num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+				if (tokenKind == PdfTokenKind.Integer)
 				{
 					array2[i] = (int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num3);
 				}
@@ -1652,19 +1652,19 @@ namespace Mivoza.Pdf.NetStandard
 			long num6 = 0L;
 			long num7 = 0L;
 			List<long[]> list = new List<long[]>();
-			SelectionService selectionService = SelectionService.firstWindow;
+			PdfTokenKind tokenKind = PdfTokenKind.Integer;
 			do
 			{
 				num2 = this.firstWindow.Position;
-				int num8 = this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
-				if (selectionService == SelectionService.firstWindow)
+				int num8 = this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+				if (tokenKind == PdfTokenKind.Integer)
 				{
 					num6 = num7;
 					num3 = num5;
 					num7 = num2;
 					num5 = (long)((int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num8));
 				}
-				if (selectionService == SelectionService.nameCollection)
+				if (tokenKind == PdfTokenKind.Obj)
 				{
 					long[] value = new long[]
 					{
@@ -1710,7 +1710,7 @@ namespace Mivoza.Pdf.NetStandard
 						this.nameCollection.Insert(0, pdfCosStream);
 					}
 				}
-				if (selectionService == SelectionService.addressCollection)
+				if (tokenKind == PdfTokenKind.DictionaryStart)
 				{
 					PdfCosDictionary pdfCosDictionary2 = this.variableMap.BatchBuildPlugin(this.firstUrl, 0L, 0);
 					if (pdfCosDictionary2[PdfNames.Encrypt] != null)
@@ -1742,12 +1742,12 @@ namespace Mivoza.Pdf.NetStandard
 					pdfCosStream2[PdfNames.ID] = pdfCosObject2;
 					this.nameCollection.Insert(0, pdfCosStream2);
 				}
-				if (selectionService == SelectionService.childVariable)
+				if (tokenKind == PdfTokenKind.Invalid)
 				{
 					this.firstWindow.ReadByte();
 				}
 			}
-			while (selectionService != SelectionService.firstUrl);
+			while (tokenKind != PdfTokenKind.EndOfFile);
 			if (this.nameCollection.Count == 0)
 			{
 				throw new PdfInvalidDataException("Trailer is missing in Pdf file.");
@@ -1773,9 +1773,9 @@ namespace Mivoza.Pdf.NetStandard
 			long num = 0L;
 			long num2 = 0L;
 			PdfCosDictionary pdfCosDictionary = null;
-			SelectionService selectionService;
-			this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
-			if (selectionService == SelectionService.addressCollection)
+			PdfTokenKind tokenKind;
+			this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+			if (tokenKind == PdfTokenKind.DictionaryStart)
 			{
 				pdfCosDictionary = this.variableMap.BatchBuildPlugin(this.firstUrl, 0L, 0);
 				if (pdfCosDictionary == null)
@@ -1799,11 +1799,11 @@ namespace Mivoza.Pdf.NetStandard
 					num += 1L;
 				}
 			}
-			while (selectionService != SelectionService.rootCancel && selectionService != SelectionService.propStoreHeader && selectionService != SelectionService.childVariable && selectionService != SelectionService.firstUrl)
+			while (tokenKind != PdfTokenKind.Stream && tokenKind != PdfTokenKind.EndObj && tokenKind != PdfTokenKind.Invalid && tokenKind != PdfTokenKind.EndOfFile)
 			{
-				this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
+				this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
 			}
-			if (selectionService == SelectionService.rootCancel)
+			if (tokenKind == PdfTokenKind.Stream)
 			{
 				int variableMap = this.firstWindow.ReadByte();
 				if (variableMap == 13)
@@ -1818,8 +1818,8 @@ namespace Mivoza.Pdf.NetStandard
 				if (num > 0L)
 				{
 					this.firstWindow.Position = num2 + num;
-					this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out selectionService);
-					if (selectionService != SelectionService.currentQuery)
+					this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+					if (tokenKind != PdfTokenKind.EndStream)
 					{
 						this.firstWindow.Position = num2;
 						byte[] find = new byte[]

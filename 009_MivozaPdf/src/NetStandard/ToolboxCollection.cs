@@ -51,9 +51,9 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Maps the first variableMap bytes of a bare word to a keyword kind. The length must match
         /// exactly, so "trueX" or "tru" falls through. An empty or unknown word gives
-        /// SelectionService.currentManager.
+        /// PdfTokenKind.Keyword.
         /// </summary>
-        internal static SelectionService DeployAspect(byte[] firstWindow, int variableMap)
+        internal static PdfTokenKind DeployAspect(byte[] firstWindow, int variableMap)
         {
             if (variableMap > 0)
             {
@@ -64,78 +64,78 @@ namespace Mivoza.Pdf.NetStandard
                     case 'R':
                         if (variableMap == 1 && firstWindow[0] == 'R')
                         {
-                            return SelectionService.idInitialized;
+                            return PdfTokenKind.Reference;
                         }
 
                         break;
                     case 't':
                         if (variableMap == 4 && firstWindow[0] == 't' && firstWindow[1] == 'r' && firstWindow[2] == 'u' && firstWindow[3] == 'e')
                         {
-                            return SelectionService.propStoreSet;
+                            return PdfTokenKind.True;
                         }
 
                         if (variableMap == 7 && firstWindow[0] == 't' && firstWindow[1] == 'r' && firstWindow[2] == 'a' && firstWindow[3] == 'i' && firstWindow[4] == 'l' && firstWindow[5] == 'e' && firstWindow[6] == 'r')
                         {
-                            return SelectionService.sessionHeader;
+                            return PdfTokenKind.Trailer;
                         }
 
                         break;
                     case 'f':
                         if (variableMap == 5 && firstWindow[0] == 'f' && firstWindow[1] == 'a' && firstWindow[2] == 'l' && firstWindow[3] == 's' && firstWindow[4] == 'e')
                         {
-                            return SelectionService.windowDisposed;
+                            return PdfTokenKind.False;
                         }
 
                         break;
                     case 'n':
                         if (variableMap == 4 && firstWindow[0] == 'n' && firstWindow[1] == 'u' && firstWindow[2] == 'l' && firstWindow[3] == 'l')
                         {
-                            return SelectionService.activeWrapper;
+                            return PdfTokenKind.Null;
                         }
 
                         break;
                     case 'o':
                         if (variableMap == 3 && firstWindow[0] == 'o' && firstWindow[1] == 'b' && firstWindow[2] == 'j')
                         {
-                            return SelectionService.nameCollection;
+                            return PdfTokenKind.Obj;
                         }
 
                         break;
                     case 'e':
                         if (variableMap == 6 && firstWindow[0] == 'e' && firstWindow[1] == 'n' && firstWindow[2] == 'd' && firstWindow[3] == 'o' && firstWindow[4] == 'b' && firstWindow[5] == 'j')
                         {
-                            return SelectionService.propStoreHeader;
+                            return PdfTokenKind.EndObj;
                         }
 
                         if (variableMap == 9 && firstWindow[0] == 'e' && firstWindow[1] == 'n' && firstWindow[2] == 'd' && firstWindow[3] == 's' && firstWindow[4] == 't' && firstWindow[5] == 'r' && firstWindow[6] == 'e' && firstWindow[7] == 'a' && firstWindow[8] == 'm')
                         {
-                            return SelectionService.currentQuery;
+                            return PdfTokenKind.EndStream;
                         }
 
                         break;
                     case 's':
                         if (variableMap == 6 && firstWindow[0] == 's' && firstWindow[1] == 't' && firstWindow[2] == 'r' && firstWindow[3] == 'e' && firstWindow[4] == 'a' && firstWindow[5] == 'm')
                         {
-                            return SelectionService.rootCancel;
+                            return PdfTokenKind.Stream;
                         }
 
                         if (variableMap == 9 && firstWindow[0] == 's' && firstWindow[1] == 't' && firstWindow[2] == 'a' && firstWindow[3] == 'r' && firstWindow[4] == 't' && firstWindow[5] == 'x' && firstWindow[6] == 'r' && firstWindow[7] == 'e' && firstWindow[8] == 'f')
                         {
-                            return SelectionService.containerInstance;
+                            return PdfTokenKind.StartXref;
                         }
 
                         break;
                     case 'x':
                         if (variableMap == 4 && firstWindow[0] == 'x' && firstWindow[1] == 'r' && firstWindow[2] == 'e' && firstWindow[3] == 'f')
                         {
-                            return SelectionService.managerDisposed;
+                            return PdfTokenKind.Xref;
                         }
 
                         break;
                 }
             }
 
-            return SelectionService.currentManager;
+            return PdfTokenKind.Keyword;
         }
 
         /// <summary>
@@ -178,14 +178,14 @@ namespace Mivoza.Pdf.NetStandard
 
         /// <summary>
         /// Reads a number into the buffer and returns its length. A leading '.' or any '.' after
-        /// the digits switches the kind to SelectionService.variableMap. Without a dot, the kind
-        /// stays SelectionService.firstWindow. For example, "-12.5" stores five bytes and yields
-        /// variableMap, while "42" stores two bytes.
+        /// the digits switches the kind to PdfTokenKind.Real. Without a dot, the kind
+        /// stays PdfTokenKind.Integer. For example, "-12.5" stores five bytes and yields
+        /// Real, while "42" stores two bytes.
         /// </summary>
-        internal int OrderCondition(Byte[] firstWindow, out SelectionService variableMap)
+        internal int OrderCondition(Byte[] firstWindow, out PdfTokenKind variableMap)
         {
             int parentPath = 0;
-            variableMap = SelectionService.firstWindow;
+            variableMap = PdfTokenKind.Integer;
 
             bool endIndex = false;
             bool pathSegments = false;
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     case '.':
                         firstWindow[parentPath++] = (Byte)cachedResult;
-                        variableMap = SelectionService.variableMap;
+                        variableMap = PdfTokenKind.Real;
                         endIndex = true;
                         break;
                     case '+':
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.NetStandard
                         if (cachedResult == '.')
                         {
                             firstWindow[parentPath++] = (Byte)cachedResult;
-                            variableMap = SelectionService.variableMap;
+                            variableMap = PdfTokenKind.Real;
                             endIndex = true;
                             lastIndex = true;
                         }
@@ -711,7 +711,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         // reads next token into 'firstWindow', returns its length, out variableMap - token type
-        internal int ReplaceServer(byte[] firstWindow, out SelectionService variableMap)
+        internal int ReplaceServer(byte[] firstWindow, out PdfTokenKind variableMap)
         {
             int parentPath = 0;
             int cachedResult = 0;
@@ -725,9 +725,9 @@ namespace Mivoza.Pdf.NetStandard
                 switch (cachedResult)
                 {
                     case -1:
-                        // At end of stream the kind is SelectionService.firstUrl and the length is
+                        // At end of stream the kind is PdfTokenKind.EndOfFile and the length is
                         // 0.
-                        variableMap = SelectionService.firstUrl;
+                        variableMap = PdfTokenKind.EndOfFile;
                         return parentPath;
                     case 0:
                     case 9:
@@ -743,62 +743,62 @@ namespace Mivoza.Pdf.NetStandard
                     // The '/' is consumed here, so the stored name does not include it.
                     case '/':
                         parentPath = BatchBuildPlugin(firstWindow);
-                        variableMap = SelectionService.previousId;
+                        variableMap = PdfTokenKind.Name;
                         return parentPath;
                     case '(':
                         parentPath = ConnectDatabase(firstWindow);
-                        variableMap = SelectionService.messageHandle;
+                        variableMap = PdfTokenKind.String;
                         return parentPath;
-                    // A stray ')' is reported as SelectionService.childVariable with length -1.
+                    // A stray ')' is reported as PdfTokenKind.Invalid with length -1.
                     // The loop is left through the flag rather than returning directly.
                     case ')':
-                        variableMap = SelectionService.childVariable;
+                        variableMap = PdfTokenKind.Invalid;
                         lastIndex = false;
                         break;
                     case '<':
                         // "<<" opens a dictionary and consumes both bytes. A single '<' begins a
                         // hex string, so the peeked byte is pushed back for the hex reader. Hex
-                        // strings share the messageHandle kind with literal strings.
+                        // strings share the String kind with literal strings.
                         cachedResult = this.firstWindow.ReadByte();
                         if (cachedResult == '<')
                         {
-                            variableMap = SelectionService.addressCollection;
+                            variableMap = PdfTokenKind.DictionaryStart;
                         }
                         else
                         {
                             this.firstWindow.Seek(-1, SeekOrigin.Current);
                             parentPath = ConnectCondition(firstWindow);
-                            variableMap = SelectionService.messageHandle;
+                            variableMap = PdfTokenKind.String;
                         }
 
                         return parentPath;
                     case '>':
-                        // A lone '>' is treated like a stray ')', giving kind childVariable and
+                        // A lone '>' is treated like a stray ')', giving kind Invalid and
                         // length -1. The byte after it stays consumed.
                         cachedResult = this.firstWindow.ReadByte();
                         if (cachedResult == '>')
                         {
-                            variableMap = SelectionService.firstVersion;
+                            variableMap = PdfTokenKind.DictionaryEnd;
                             return parentPath;
                         }
                         else
                         {
-                            variableMap = SelectionService.childVariable;
+                            variableMap = PdfTokenKind.Invalid;
                             lastIndex = false;
                         }
 
                         break;
                     case '[':
-                        variableMap = SelectionService.filterAvailable;
+                        variableMap = PdfTokenKind.ArrayStart;
                         return parentPath;
                     case ']':
-                        variableMap = SelectionService.syncObjectID;
+                        variableMap = PdfTokenKind.ArrayEnd;
                         return parentPath;
                     case '{':
-                        variableMap = SelectionService.pathCollection;
+                        variableMap = PdfTokenKind.ProcedureStart;
                         return parentPath;
                     case '}':
-                        variableMap = SelectionService.activeOutput;
+                        variableMap = PdfTokenKind.ProcedureEnd;
                         return parentPath;
                     case '+':
                     case '-':
@@ -828,7 +828,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            variableMap = SelectionService.childVariable;
+            variableMap = PdfTokenKind.Invalid;
             return -1;
         }
     }

@@ -1,5 +1,5 @@
 using System;
-using DockingPaneAttribute = Mivoza.Pdf.NetStandard.SelectionService;
+using DockingPaneAttribute = Mivoza.Pdf.NetStandard.PdfTokenKind;
 using System.IO;
 namespace Mivoza.Pdf.Render.NetStandard
 {
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 1 && buffer[0] == 'R')
                         {
-                            return DockingPaneAttribute.idInitialized;
+                            return DockingPaneAttribute.Reference;
                         }
 
                         break;
@@ -59,12 +59,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 4 && buffer[0] == 't' && buffer[1] == 'r' && buffer[2] == 'u' && buffer[3] == 'e')
                         {
-                            return DockingPaneAttribute.propStoreSet;
+                            return DockingPaneAttribute.True;
                         }
 
                         if (length == 7 && buffer[0] == 't' && buffer[1] == 'r' && buffer[2] == 'a' && buffer[3] == 'i' && buffer[4] == 'l' && buffer[5] == 'e' && buffer[6] == 'r')
                         {
-                            return DockingPaneAttribute.sessionHeader;
+                            return DockingPaneAttribute.Trailer;
                         }
 
                         break;
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 5 && buffer[0] == 'f' && buffer[1] == 'a' && buffer[2] == 'l' && buffer[3] == 's' && buffer[4] == 'e')
                         {
-                            return DockingPaneAttribute.windowDisposed;
+                            return DockingPaneAttribute.False;
                         }
 
                         break;
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 4 && buffer[0] == 'n' && buffer[1] == 'u' && buffer[2] == 'l' && buffer[3] == 'l')
                         {
-                            return DockingPaneAttribute.activeWrapper;
+                            return DockingPaneAttribute.Null;
                         }
 
                         break;
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 3 && buffer[0] == 'o' && buffer[1] == 'b' && buffer[2] == 'j')
                         {
-                            return DockingPaneAttribute.nameCollection;
+                            return DockingPaneAttribute.Obj;
                         }
 
                         break;
@@ -96,12 +96,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 6 && buffer[0] == 'e' && buffer[1] == 'n' && buffer[2] == 'd' && buffer[3] == 'o' && buffer[4] == 'b' && buffer[5] == 'j')
                         {
-                            return DockingPaneAttribute.propStoreHeader;
+                            return DockingPaneAttribute.EndObj;
                         }
 
                         if (length == 9 && buffer[0] == 'e' && buffer[1] == 'n' && buffer[2] == 'd' && buffer[3] == 's' && buffer[4] == 't' && buffer[5] == 'r' && buffer[6] == 'e' && buffer[7] == 'a' && buffer[8] == 'm')
                         {
-                            return DockingPaneAttribute.currentQuery;
+                            return DockingPaneAttribute.EndStream;
                         }
 
                         break;
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 4 && buffer[0] == 'x' && buffer[1] == 'r' && buffer[2] == 'e' && buffer[3] == 'f')
                         {
-                            return DockingPaneAttribute.managerDisposed;
+                            return DockingPaneAttribute.Xref;
                         }
 
                         break;
@@ -117,19 +117,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 6 && buffer[0] == 's' && buffer[1] == 't' && buffer[2] == 'r' && buffer[3] == 'e' && buffer[4] == 'a' && buffer[5] == 'm')
                         {
-                            return DockingPaneAttribute.rootCancel;
+                            return DockingPaneAttribute.Stream;
                         }
 
                         if (length == 9 && buffer[0] == 's' && buffer[1] == 't' && buffer[2] == 'a' && buffer[3] == 'r' && buffer[4] == 't' && buffer[5] == 'x' && buffer[6] == 'r' && buffer[7] == 'e' && buffer[8] == 'f')
                         {
-                            return DockingPaneAttribute.containerInstance;
+                            return DockingPaneAttribute.StartXref;
                         }
 
                         break;
                 }
             }
 
-            return DockingPaneAttribute.currentManager;
+            return DockingPaneAttribute.Keyword;
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         internal int ReadNumber(byte[] buffer, out DockingPaneAttribute token)
         {
             int index = 0;
-            token = DockingPaneAttribute.firstWindow;
+            token = DockingPaneAttribute.Integer;
             bool fraction = false;
             bool integer = false;
             int c = this.stream.ReadByte();
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     break;
                 case '.':
                     buffer[index++] = (byte)c;
-                    token = DockingPaneAttribute.variableMap;
+                    token = DockingPaneAttribute.Real;
                     fraction = true;
                     break;
                 case '+':
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     if (c == '.')
                     {
                         buffer[index++] = (byte)c;
-                        token = DockingPaneAttribute.variableMap;
+                        token = DockingPaneAttribute.Real;
                         fraction = true;
                     }
                     else if (c != -1)
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 switch (c)
                 {
                     case -1:
-                        token = DockingPaneAttribute.firstUrl;
+                        token = DockingPaneAttribute.EndOfFile;
                         return index;
                     case 0:
                     case '\t':
@@ -613,14 +613,14 @@ namespace Mivoza.Pdf.Render.NetStandard
                     case '/':
 
                         index = this.ReadRegularChars(buffer);
-                        token = DockingPaneAttribute.previousId;
+                        token = DockingPaneAttribute.Name;
                         return index;
                     case '(':
                         index = this.ReadLiteralString(buffer);
-                        token = DockingPaneAttribute.messageHandle;
+                        token = DockingPaneAttribute.String;
                         return index;
                     case ')':
-                        token = DockingPaneAttribute.childVariable;
+                        token = DockingPaneAttribute.Invalid;
                         return -1;
                     case '<':
                         // "<<" opens a dictionary. Any other byte is pushed back and read as the
@@ -628,13 +628,13 @@ namespace Mivoza.Pdf.Render.NetStandard
                         c = this.stream.ReadByte();
                         if (c == '<')
                         {
-                            token = DockingPaneAttribute.addressCollection;
+                            token = DockingPaneAttribute.DictionaryStart;
                         }
                         else
                         {
                             this.stream.Seek(-1, SeekOrigin.Current);
                             index = this.ReadHexadecimalString(buffer);
-                            token = DockingPaneAttribute.messageHandle;
+                            token = DockingPaneAttribute.String;
                         }
                         return index;
                     case '>':
@@ -642,22 +642,22 @@ namespace Mivoza.Pdf.Render.NetStandard
                         c = this.stream.ReadByte();
                         if (c == '>')
                         {
-                            token = DockingPaneAttribute.firstVersion;
+                            token = DockingPaneAttribute.DictionaryEnd;
                             return index;
                         }
-                        token = DockingPaneAttribute.childVariable;
+                        token = DockingPaneAttribute.Invalid;
                         return -1;
                     case '[':
-                        token = DockingPaneAttribute.filterAvailable;
+                        token = DockingPaneAttribute.ArrayStart;
                         return index;
                     case ']':
-                        token = DockingPaneAttribute.syncObjectID;
+                        token = DockingPaneAttribute.ArrayEnd;
                         return index;
                     case '{':
-                        token = DockingPaneAttribute.pathCollection;
+                        token = DockingPaneAttribute.ProcedureStart;
                         return index;
                     case '}':
-                        token = DockingPaneAttribute.activeOutput;
+                        token = DockingPaneAttribute.ProcedureEnd;
                         return index;
                     case '+':
                     case '-':
