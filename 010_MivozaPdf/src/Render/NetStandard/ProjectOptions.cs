@@ -8,12 +8,12 @@ namespace Mivoza.Pdf.Render.NetStandard
         private ProjectOptions()
         { }
 
-        internal static void RegisterGroup(PathSite path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
+        internal static void RegisterGroup(PathEdgeBuilder path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
         {
             InsertPath(path, fillMode, clip, surface, mask, fillSolid);
         }
 
-        internal static void InsertPath(PathSite path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
+        internal static void InsertPath(PathEdgeBuilder path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
         {
             int i; // current reference Y coordinate
             int temp2;
@@ -22,10 +22,10 @@ namespace Mivoza.Pdf.Render.NetStandard
             // Floor division by 17, the horizontal subsample count per pixel: plain C# division
             // truncates toward zero, so -1 would give 0; here it gives -1. E.g. X1 = -20 gives
             // (-20-16)/17 = -2.
-            var begmget = path.variableMap.X1 < 0 ? (path.variableMap.X1 - (17) + 1) / (17) : path.variableMap.X1 / (17);
+            var begmget = path.subsampleBox.X1 < 0 ? (path.subsampleBox.X1 - (17) + 1) / (17) : path.subsampleBox.X1 / (17);
             // One past the floor column of X2, so the accumulator has a slot for the delta written
             // just right of the last span.
-            var endmget = (path.variableMap.X2 < 0 ? (path.variableMap.X2 - (17) + 1) / (17) : path.variableMap.X2 / (17)) + 1;
+            var endmget = (path.subsampleBox.X2 < 0 ? (path.subsampleBox.X2 - (17) + 1) / (17) : path.subsampleBox.X2 / (17)) + 1;
 
             var bl_offset = (begmget * 17);
 
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             var bl_width = clip.X2 - clip.X1;
 
             // Nothing to scan; return before allocating the row buffers.
-            if (path.idInitialized.Count == 0)
+            if (path.edges.Count == 0)
             {
                 return;
             }
@@ -44,14 +44,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             var i2 = 0;
 
-            temp2 = path.idInitialized[0].variableMap;
+            temp2 = path.edges[0].startRow;
             // Rows are subsampled 15 times per pixel; the same floor division maps a subsample Y
             // to its pixel row.
             i = temp2 < 0 ? (temp2 - (15) + 1) / (15) : temp2 / (15);
 
             // Runs while edges are active or edges remain to be activated; temp2 steps one
             // subsample row at a time.
-            while (path.propStoreSet.Count > 0 || i2 < path.idInitialized.Count)
+            while (path.crossings.Count > 0 || i2 < path.edges.Count)
             {
                 int y2 = temp2 < 0 ? (temp2 - (15) + 1) / (15) : temp2 / (15);
                 // A pixel row is emitted only when the scan has left it and it lies inside the
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 i = y2;
 
-                path.ReplaceServer(temp2, ref i2);
+                path.BeginRow(temp2, ref i2);
 
                 if (i >= clip.Y1 && i < clip.Y2)
                 {
@@ -83,17 +83,17 @@ namespace Mivoza.Pdf.Render.NetStandard
                     }
                 }
 
-                path.RemoveSolution();
+                path.EndRow();
 
-                if (path.propStoreSet.Count > 0)
+                if (path.crossings.Count > 0)
                 {
                     // Active edges remain, so advance to the next subsample row; otherwise jump
                     // straight to the next edge's start row.
                     temp2++;
                 }
-                else if (i2 < path.idInitialized.Count)
+                else if (i2 < path.edges.Count)
                 {
-                    temp2 = path.idInitialized[i2].variableMap;
+                    temp2 = path.edges[i2].startRow;
                 }
             }
 
@@ -110,28 +110,28 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Nonzero rule: a span opens when the winding sum leaves zero and closes when it returns
         /// to zero.
         /// </summary>
-        internal static void InsertEditor(PathSite path, int[] accumulator, int offset)
+        internal static void InsertEditor(PathEdgeBuilder path, int[] accumulator, int offset)
         {
             int lv_ti;
             int e1x = 0;
             var flag1 = 0;
             int i, j, k, w;
 
-            for (lv_ti = 0; lv_ti < path.propStoreSet.Count; lv_ti++)
+            for (lv_ti = 0; lv_ti < path.crossings.Count; lv_ti++)
             {
                 if (flag1 == 0)
                 {
-                    if (flag1 + path.propStoreSet[lv_ti].activeWrapper != 0)
+                    if (flag1 + path.crossings[lv_ti].direction != 0)
                     {
-                        e1x = path.propStoreSet[lv_ti].firstWindow;
+                        e1x = path.crossings[lv_ti].x;
                     }
                 }
                 if (flag1 != 0)
                 {
-                    if (flag1 + path.propStoreSet[lv_ti].activeWrapper == 0)
+                    if (flag1 + path.crossings[lv_ti].direction == 0)
                     {
                         var y1 = e1x - offset;
-                        var y2 = path.propStoreSet[lv_ti].firstWindow - offset;
+                        var y2 = path.crossings[lv_ti].x - offset;
                         if (y1 != y2)
                         {
                             // Split each end into pixel column and subsample within it. E.g. y1 =
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                         }
                     }
                 }
-                flag1 += path.propStoreSet[lv_ti].activeWrapper;
+                flag1 += path.crossings[lv_ti].direction;
             }
         }
 
@@ -167,23 +167,23 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Even-odd rule: edges pair up in order, each pair bounding one filled span; crossing
         /// direction is ignored.
         /// </summary>
-        internal static void DeployAspect(PathSite path, int[] accumulator, int offset)
+        internal static void DeployAspect(PathEdgeBuilder path, int[] accumulator, int offset)
         {
             int lv_ti;
             int e1x = 0;
             bool flag1 = false;
             int i, j, k, w;
 
-            for (lv_ti = 0; lv_ti < path.propStoreSet.Count; lv_ti++)
+            for (lv_ti = 0; lv_ti < path.crossings.Count; lv_ti++)
             {
                 if (flag1 == false)
                 {
-                    e1x = path.propStoreSet[lv_ti].firstWindow;
+                    e1x = path.crossings[lv_ti].x;
                 }
                 else
                 {
                     var y1 = e1x - offset;
-                    var y2 = path.propStoreSet[lv_ti].firstWindow - offset;
+                    var y2 = path.crossings[lv_ti].x - offset;
                     if (y1 != y2)
                     {
                         i = y1 / 17;

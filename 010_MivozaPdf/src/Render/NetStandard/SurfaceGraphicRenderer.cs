@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 	internal class SurfaceGraphicRenderer : IGraphicRenderer
 	{
 		private BoundingBox   currentBounds;
-		private PathSite pathRasterizer = new PathSite();
+		private PathEdgeBuilder pathRasterizer = new PathEdgeBuilder();
 		private PdfRenderingSurface  currentSurface;
 		private Stack<SavedState>  stateStack = new Stack<SavedState>();
 
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			double sx = SymbolConverter.MatrixScale(renderingMatrix);
 			double flatness = 0.3 / sx;
-			pathRasterizer.ConnectDatabase(currentBounds);
+			pathRasterizer.Begin(currentBounds);
 			if(isStroke)
 			{
 				double lineWidth = gs.LineWidth;
@@ -88,19 +88,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				if(gs.DashPattern != null && gs.DashPattern.Length > 0)
 				{
-					pathRasterizer.UpdateBuilder(path.Start, gs, renderingMatrix, flatness, lineWidth);
+					pathRasterizer.AddDashedStroke(path.Start, gs, renderingMatrix, flatness, lineWidth);
 				}
 				else
 				{
-					pathRasterizer.CloneDevice(path.Start, gs, renderingMatrix, flatness, lineWidth);
+					pathRasterizer.AddStroke(path.Start, gs, renderingMatrix, flatness, lineWidth);
 				}
 			}
 			else
 			{
-				pathRasterizer.ReplaceEditor(path.Start, renderingMatrix, flatness);
+				pathRasterizer.AddFill(path.Start, renderingMatrix, flatness);
 			}
-			pathRasterizer.ConnectCondition();
-			return pathRasterizer.OrderCondition.ToArray();
+			pathRasterizer.End();
+			return pathRasterizer.Bounds.ToArray();
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -114,19 +114,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 				lineWidth = 1d / sx;
 			}
 			node.StrokeCtx.Flatness = flatness;
-			pathRasterizer.ConnectDatabase(currentBounds);
+			pathRasterizer.Begin(currentBounds);
 			node.StrokeCtx.Ctm = renderingMatrix;
 			StrokeContext tmpSt = new StrokeContext(node.StrokeCtx);
 			if(node.StrokeCtx.DashPattern != null && node.StrokeCtx.DashPattern.Length > 0)
 			{
-				pathRasterizer.RegisterOptions((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
+				pathRasterizer.AddDashedStroke((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
 			}
 			else
 			{
-				pathRasterizer.ResolveDisk((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
+				pathRasterizer.AddStroke((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
 			}
-			pathRasterizer.ConnectCondition();
-			BoundingBox tmpBbx = pathRasterizer.OrderCondition;
+			pathRasterizer.End();
+			BoundingBox tmpBbx = pathRasterizer.Bounds;
 			BeginGroup(tmpBbx.ToArray(), node.SoftMask, node.BlendMode);
 			BoundingBox tmpIBbx = BoundingBox.Intersect(tmpBbx, currentBounds);
 			if(tmpIBbx.X1 < tmpIBbx.X2)
@@ -155,21 +155,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 				lineWidth = 1d / sx;
 			}
 			node.StrokeCtx.Flatness = flatness;
-			pathRasterizer.ConnectDatabase(currentBounds);
+			pathRasterizer.Begin(currentBounds);
 			node.StrokeCtx.Ctm = renderingMatrix;
 			StrokeContext tmpSt = new StrokeContext(node.StrokeCtx);
 			if(node.StrokeCtx.DashPattern != null && node.StrokeCtx.DashPattern.Length > 0)
 			{
-				pathRasterizer.RegisterOptions((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
+				pathRasterizer.AddDashedStroke((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
 			}
 			else
 			{
-				pathRasterizer.ResolveDisk((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
+				pathRasterizer.AddStroke((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
 			}
-			pathRasterizer.ConnectCondition();
+			pathRasterizer.End();
 			SavedState tmpIn = new SavedState();
 			stateStack.Push(tmpIn);
-			BoundingBox tmpBbx = pathRasterizer.OrderCondition;
+			BoundingBox tmpBbx = pathRasterizer.Bounds;
 			tmpBbx = BoundingBox.Intersect(tmpBbx, currentBounds);
 			tmpIn.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			PdfRenderingSurface tmpSf = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
@@ -186,16 +186,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			double sx = SymbolConverter.MatrixScale(renderingMatrix);
 			double flatness =  0.3 / sx;
-			pathRasterizer.ConnectDatabase(currentBounds);
-			pathRasterizer.ReplaceEditor((node.DisplayItem as GraphicPath).Start, renderingMatrix, flatness);
-			pathRasterizer.ConnectCondition();
-			BoundingBox tmpBbx = pathRasterizer.OrderCondition;
+			pathRasterizer.Begin(currentBounds);
+			pathRasterizer.AddFill((node.DisplayItem as GraphicPath).Start, renderingMatrix, flatness);
+			pathRasterizer.End();
+			BoundingBox tmpBbx = pathRasterizer.Bounds;
 			BeginGroup(tmpBbx.ToArray(), node.SoftMask, node.BlendMode);
 			BoundingBox tmpIBbx = BoundingBox.Intersect(tmpBbx, currentBounds);
 			if(tmpIBbx.X1 < tmpIBbx.X2)
 			{
 				bool noIsolated = (node.Flags & 1) == 1;
-				bool useAlphaFlag = pathRasterizer.BatchBuildPlugin && this.snapToGrid && !noIsolated;
+				bool useAlphaFlag = pathRasterizer.IsRectangle && this.snapToGrid && !noIsolated;
 				node.ColorSpace.ConvertToRgb(node.Color, 0, colorBuffer, 0);
 				colorBuffer[3] = (byte)(node.Alpha * 255);
 				if(currentSurface.Type == PdfRenderingSurfaceType.GrayscaleByte || currentSurface.ChannelCount == 2)
@@ -218,15 +218,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 			bool notIsolated = (node.Flags & 1) == 1;
 			if(notIsolated)
 			{
-				pathRasterizer.ConnectDatabase(new BoundingBox(-65536, -65536, 65536, 65536));
+				pathRasterizer.Begin(new BoundingBox(-65536, -65536, 65536, 65536));
 			}
 			else
 			{
-				pathRasterizer.ConnectDatabase(currentBounds);
+				pathRasterizer.Begin(currentBounds);
 			}
-			pathRasterizer.ReplaceEditor((node.DisplayItem as GraphicPath).Start, renderingMatrix, flatness);
-			pathRasterizer.ConnectCondition();
-			BoundingBox tmpBbx = pathRasterizer.OrderCondition;
+			pathRasterizer.AddFill((node.DisplayItem as GraphicPath).Start, renderingMatrix, flatness);
+			pathRasterizer.End();
+			BoundingBox tmpBbx = pathRasterizer.Bounds;
 			SavedState tmpIn = null;
 			if(notIsolated)
 			{
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				tmpIn.Bounds = currentBounds;
 				tmpBbx = BoundingBox.Intersect(tmpBbx, currentBounds);
 				currentBounds = tmpBbx;
-				if(tmpBbx.X1 == tmpBbx.X2 || pathRasterizer.BatchBuildPlugin)
+				if(tmpBbx.X1 == tmpBbx.X2 || pathRasterizer.IsRectangle)
 				{
 					if(!notIsolated) return;
 				}
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					tmpIn.Mask.GrowToInclude(tmpBbx);
 					currentSurface.GrowToInclude(tmpBbx);
 				}
-				tmpBbx = BoundingBox.Intersect(pathRasterizer.OrderCondition, tmpIn.Bounds);
+				tmpBbx = BoundingBox.Intersect(pathRasterizer.Bounds, tmpIn.Bounds);
 			}
 			PdfFillMode fillMode = (node.Flags & 2) == 2 ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 			// Render clipping path.

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Fills keep the path's own edges; strokes are built as one polygon per segment, join and
     /// cap, and their crossings are merged per row so the pieces never cancel each other.
     /// </summary>
-    internal class PathSite
+    internal class PathEdgeBuilder
     {
         private const int SubX = 17;
         private const int SubY = 15;
@@ -19,15 +19,15 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Subsample box of the edges; X1 and X2 size the scan converter's row buffer.
         /// </summary>
-        internal BoundingBox variableMap;
+        internal BoundingBox subsampleBox;
         /// <summary>
         /// Every edge, sorted by its first subsample row.
         /// </summary>
-        internal List<Edge> idInitialized = new List<Edge>();
+        internal List<Edge> edges = new List<Edge>();
         /// <summary>
         /// Crossings of the current row, sorted by x.
         /// </summary>
-        internal List<Edge> propStoreSet = new List<Edge>();
+        internal List<Edge> crossings = new List<Edge>();
 
         private List<Edge> active = new List<Edge>();
         private int currentRow;
@@ -38,14 +38,14 @@ namespace Mivoza.Pdf.Render.NetStandard
         private double minX, minY, maxX, maxY;
 
         /// <summary>
-        /// One edge, or one crossing of the current row: firstWindow is x in subsamples,
-        /// variableMap the first row, activeWrapper the direction (+1 downwards, -1 upwards).
+        /// One edge, or one crossing of the current row: x in subsamples, the first row and the
+        /// direction (+1 downwards, -1 upwards).
         /// </summary>
         internal class Edge
         {
-            internal int firstWindow;
-            internal int variableMap;
-            internal int activeWrapper;
+            internal int x;
+            internal int startRow;
+            internal int direction;
             internal int endRow;
             internal double x0;
             internal double y0;
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Pixel box of the path inside the clip box.
         /// </summary>
-        internal BoundingBox OrderCondition
+        internal BoundingBox Bounds
         {
             get { return bounds; }
         }
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// True when the path is one axis-aligned rectangle, which may be filled solid.
         /// </summary>
-        internal bool BatchBuildPlugin
+        internal bool IsRectangle
         {
             get { return isRectangle; }
         }
@@ -71,11 +71,11 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Starts a new path clipped to the given pixel box.
         /// </summary>
-        internal void ConnectDatabase(BoundingBox clipBox)
+        internal void Begin(BoundingBox clipBox)
         {
             clip = new BoundingBox(clipBox.X1, clipBox.Y1, clipBox.X2, clipBox.Y2);
-            idInitialized.Clear();
-            propStoreSet.Clear();
+            edges.Clear();
+            crossings.Clear();
             active.Clear();
             isStroke = false;
             minX = minY = double.MaxValue;
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Adds the filled outline of the path; every subpath is closed.
         /// </summary>
-        internal void ReplaceEditor(GraphicPathItem start, PdfMatrix matrix, double flatness)
+        internal void AddFill(GraphicPathItem start, PdfMatrix matrix, double flatness)
         {
             foreach (List<double[]> polyline in Flatten(start, matrix, flatness, null))
             {
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Adds the outline of the stroked path.
         /// </summary>
-        internal void ResolveDisk(GraphicPathItem start, StrokeContext context, PdfMatrix matrix, double flatness, double lineWidth)
+        internal void AddStroke(GraphicPathItem start, StrokeContext context, PdfMatrix matrix, double flatness, double lineWidth)
         {
             Stroke(start, context, matrix, flatness, lineWidth, false);
         }
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Adds the outline of the stroked path with the context's dash pattern.
         /// </summary>
-        internal void RegisterOptions(GraphicPathItem start, StrokeContext context, PdfMatrix matrix, double flatness, double lineWidth)
+        internal void AddDashedStroke(GraphicPathItem start, StrokeContext context, PdfMatrix matrix, double flatness, double lineWidth)
         {
             Stroke(start, context, matrix, flatness, lineWidth, true);
         }
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Stroke outline with the line settings of a graphics state, dashed.
         /// </summary>
-        internal void UpdateBuilder(GraphicPathItem start, PdfGraphicsState state, PdfMatrix matrix, double flatness, double lineWidth)
+        internal void AddDashedStroke(GraphicPathItem start, PdfGraphicsState state, PdfMatrix matrix, double flatness, double lineWidth)
         {
             Stroke(start, ToContext(state), matrix, flatness, lineWidth, true);
         }
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Stroke outline with the line settings of a graphics state, solid.
         /// </summary>
-        internal void CloneDevice(GraphicPathItem start, PdfGraphicsState state, PdfMatrix matrix, double flatness, double lineWidth)
+        internal void AddStroke(GraphicPathItem start, PdfGraphicsState state, PdfMatrix matrix, double flatness, double lineWidth)
         {
             Stroke(start, ToContext(state), matrix, flatness, lineWidth, false);
         }
@@ -128,14 +128,14 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Ends the path: sorts the edges and computes the boxes.
         /// </summary>
-        internal void ConnectCondition()
+        internal void End()
         {
-            idInitialized.Sort((a, b) => a.variableMap.CompareTo(b.variableMap));
-            isRectangle = !isStroke && idInitialized.Count == 2 && idInitialized[0].slope == 0 && idInitialized[1].slope == 0;
-            if (idInitialized.Count == 0)
+            edges.Sort((a, b) => a.startRow.CompareTo(b.startRow));
+            isRectangle = !isStroke && edges.Count == 2 && edges[0].slope == 0 && edges[1].slope == 0;
+            if (edges.Count == 0)
             {
                 bounds = new BoundingBox(0, 0, 0, 0);
-                variableMap = new BoundingBox(0, 0, 0, 0);
+                subsampleBox = new BoundingBox(0, 0, 0, 0);
                 return;
             }
 
@@ -144,17 +144,17 @@ namespace Mivoza.Pdf.Render.NetStandard
             int y1 = Math.Max((int)Math.Floor(minY), clip.Y1);
             int y2 = Math.Min((int)Math.Ceiling(maxY), clip.Y2);
             bounds = BoundingBox.Intersect(new BoundingBox(x1, y1, Math.Max(x1, x2), Math.Max(y1, y2)), clip);
-            variableMap = new BoundingBox(x1 * SubX, y1 * SubY, (x2 + 1) * SubX, y2 * SubY);
+            subsampleBox = new BoundingBox(x1 * SubX, y1 * SubY, (x2 + 1) * SubX, y2 * SubY);
         }
 
         /// <summary>
         /// Activates the edges that start at or before the row and computes the row's crossings.
         /// </summary>
-        internal void ReplaceServer(int row, ref int next)
+        internal void BeginRow(int row, ref int next)
         {
-            while (next < idInitialized.Count && idInitialized[next].variableMap <= row)
+            while (next < edges.Count && edges[next].startRow <= row)
             {
-                active.Add(idInitialized[next]);
+                active.Add(edges[next]);
                 next++;
             }
 
@@ -165,14 +165,14 @@ namespace Mivoza.Pdf.Render.NetStandard
             {
                 Edge edge = active[i];
                 double x = edge.x0 + (row + 0.5 - edge.y0) * edge.slope;
-                edge.firstWindow = (int)Math.Floor(Math.Max(low, Math.Min(high, x)) + 0.5);
+                edge.x = (int)Math.Floor(Math.Max(low, Math.Min(high, x)) + 0.5);
             }
 
-            active.Sort((a, b) => a.firstWindow.CompareTo(b.firstWindow));
-            propStoreSet.Clear();
+            active.Sort((a, b) => a.x.CompareTo(b.x));
+            crossings.Clear();
             if (!isStroke)
             {
-                propStoreSet.AddRange(active);
+                crossings.AddRange(active);
                 return;
             }
 
@@ -182,29 +182,29 @@ namespace Mivoza.Pdf.Render.NetStandard
             for (int i = 0; i < active.Count; i++)
             {
                 int before = winding;
-                winding += active[i].activeWrapper;
+                winding += active[i].direction;
                 if ((before == 0) != (winding == 0))
                 {
-                    propStoreSet.Add(new Edge { firstWindow = active[i].firstWindow, activeWrapper = before == 0 ? 1 : -1 });
+                    crossings.Add(new Edge { x = active[i].x, direction = before == 0 ? 1 : -1 });
                 }
             }
 
-            if (propStoreSet.Count == 0 && active.Count > 0)
+            if (crossings.Count == 0 && active.Count > 0)
             {
-                propStoreSet.Add(new Edge { firstWindow = active[0].firstWindow, activeWrapper = 1 });
-                propStoreSet.Add(new Edge { firstWindow = active[0].firstWindow, activeWrapper = -1 });
+                crossings.Add(new Edge { x = active[0].x, direction = 1 });
+                crossings.Add(new Edge { x = active[0].x, direction = -1 });
             }
         }
 
         /// <summary>
         /// Drops the edges that end with the current row.
         /// </summary>
-        internal void RemoveSolution()
+        internal void EndRow()
         {
             active.RemoveAll(edge => edge.endRow <= currentRow + 1);
             if (active.Count == 0)
             {
-                propStoreSet.Clear();
+                crossings.Clear();
             }
         }
 
@@ -642,13 +642,13 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
 
             Edge edge = new Edge();
-            edge.variableMap = first;
+            edge.startRow = first;
             edge.endRow = end;
-            edge.activeWrapper = direction;
+            edge.direction = direction;
             edge.slope = (x1 - x0) / (y1 - y0);
             edge.x0 = x0;
             edge.y0 = y0;
-            idInitialized.Add(edge);
+            edges.Add(edge);
         }
     }
 }
