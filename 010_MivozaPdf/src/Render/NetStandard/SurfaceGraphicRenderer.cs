@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					colorBuffer[1] = (byte)(node.Alpha * 255);
 				}
 				// Render path.
-				ProjectOptions.RegisterGroup(pathRasterizer, PdfFillMode.EvenOdd, tmpIBbx, currentSurface, colorBuffer, false);
+				PathScanConverter.Fill(pathRasterizer, PdfFillMode.EvenOdd, tmpIBbx, currentSurface, colorBuffer, false);
 			}
 			EndGroup(node.SoftMask, node.BlendMode);
 		}
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			tmpIn.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			PdfRenderingSurface tmpSf = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			// Render path.
-			ProjectOptions.RegisterGroup(pathRasterizer, PdfFillMode.EvenOdd, tmpBbx, tmpIn.Mask, null, false);
+			PathScanConverter.Fill(pathRasterizer, PdfFillMode.EvenOdd, tmpBbx, tmpIn.Mask, null, false);
 			tmpIn.Bounds = currentBounds;
 			tmpIn.Surface = currentSurface;
 			currentBounds = tmpBbx;
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				// Render path.
 				PdfFillMode flm = (node.Flags & 2) == 2 ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
-				ProjectOptions.RegisterGroup(pathRasterizer, flm, tmpIBbx, currentSurface, colorBuffer, useAlphaFlag);
+				PathScanConverter.Fill(pathRasterizer, flm, tmpIBbx, currentSurface, colorBuffer, useAlphaFlag);
 			}
 			EndGroup(node.SoftMask, node.BlendMode);
 		}
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			PdfFillMode fillMode = (node.Flags & 2) == 2 ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 			// Render clipping path.
-			ProjectOptions.RegisterGroup(pathRasterizer, fillMode, tmpBbx, tmpIn.Mask, null, false);
+			PathScanConverter.Fill(pathRasterizer, fillMode, tmpBbx, tmpIn.Mask, null, false);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -3,17 +3,17 @@ using System.Linq;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-    internal class ProjectOptions
+    internal class PathScanConverter
     {
-        private ProjectOptions()
+        private PathScanConverter()
         { }
 
-        internal static void RegisterGroup(PathEdgeBuilder path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
+        internal static void Fill(PathEdgeBuilder path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
         {
-            InsertPath(path, fillMode, clip, surface, mask, fillSolid);
+            ScanConvert(path, fillMode, clip, surface, mask, fillSolid);
         }
 
-        internal static void InsertPath(PathEdgeBuilder path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
+        internal static void ScanConvert(PathEdgeBuilder path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
         {
             int i; // current reference Y coordinate
             int temp2;
@@ -60,8 +60,8 @@ namespace Mivoza.Pdf.Render.NetStandard
                     && i >= clip.Y1
                     && i < clip.Y2)
                 {
-                    ReplaceComponent(bl_data, dataacm, bl_topgap + bl_width, fillSolid);
-                    ConnectPage(surface, (begmget) + bl_topgap, i, bl_data, bl_topgap, bl_width, mask, row2);
+                    ToCoverage(bl_data, dataacm, bl_topgap + bl_width, fillSolid);
+                    DrawRow(surface, (begmget) + bl_topgap, i, bl_data, bl_topgap, bl_width, mask, row2);
                     // Only the used prefix is cleared; the next pixel row starts its deltas from
                     // zero.
                     System.Array.Clear(dataacm, 0, bl_topgap + bl_width);
@@ -75,11 +75,11 @@ namespace Mivoza.Pdf.Render.NetStandard
                 {
                     if (fillMode == Mivoza.Pdf.Graphics.PdfFillMode.EvenOdd)
                     {
-                        DeployAspect(path, dataacm, bl_offset);
+                        AccumulateEvenOdd(path, dataacm, bl_offset);
                     }
                     else
                     {
-                        InsertEditor(path, dataacm, bl_offset);
+                        AccumulateNonZero(path, dataacm, bl_offset);
                     }
                 }
 
@@ -101,8 +101,8 @@ namespace Mivoza.Pdf.Render.NetStandard
             // flushed here.
             if (i >= clip.Y1 && i < clip.Y2)
             {
-                ReplaceComponent(bl_data, dataacm, bl_topgap + bl_width, fillSolid);
-                ConnectPage(surface, (begmget) + bl_topgap, i, bl_data, bl_topgap, bl_width, mask, row2);
+                ToCoverage(bl_data, dataacm, bl_topgap + bl_width, fillSolid);
+                DrawRow(surface, (begmget) + bl_topgap, i, bl_data, bl_topgap, bl_width, mask, row2);
             }
         }
 
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Nonzero rule: a span opens when the winding sum leaves zero and closes when it returns
         /// to zero.
         /// </summary>
-        internal static void InsertEditor(PathEdgeBuilder path, int[] accumulator, int offset)
+        internal static void AccumulateNonZero(PathEdgeBuilder path, int[] accumulator, int offset)
         {
             int lv_ti;
             int e1x = 0;
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Even-odd rule: edges pair up in order, each pair bounding one filled span; crossing
         /// direction is ignored.
         /// </summary>
-        internal static void DeployAspect(PathEdgeBuilder path, int[] accumulator, int offset)
+        internal static void AccumulateEvenOdd(PathEdgeBuilder path, int[] accumulator, int offset)
         {
             int lv_ti;
             int e1x = 0;
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Prefix-sums the deltas into per-pixel coverage; the cast keeps only the low byte of the
         /// sum. fillSolid skips the sum and writes 255 to every pixel.
         /// </summary>
-        internal static void ReplaceComponent(byte[] row, int[] accumulator, int width, bool fillSolid)
+        internal static void ToCoverage(byte[] row, int[] accumulator, int width, bool fillSolid)
         {
             int t_total = 0, t_indexer = 0, t_shifter = 0;
             if (fillSolid)
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// With a mask the row goes through the masked path; otherwise it is drawn with a fixed
         /// alpha of 255 using the scratch buffer.
         /// </summary>
-        internal static void ConnectPage(Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, int x, int y, byte[] row, int rowOffset, int width, byte[] mask, byte[] buffer)
+        internal static void DrawRow(Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, int x, int y, byte[] row, int rowOffset, int width, byte[] mask, byte[] buffer)
         {
             if (mask != null)
             {
