@@ -294,10 +294,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			while (i < sessionHeader)
 			{
 				// The single channel is its own alpha and gives the inverse weight.
-				f = TemplateStream.RegisterGroup(255 - propStoreSet[windowDisposed]);
+				f = TransparencyMath.AlphaTo256(255 - propStoreSet[windowDisposed]);
 				// Source-over on premultiplied values: result = src + dst * (255 - srcAlpha) /
 				// 255.
-				nameCollection[i] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(nameCollection[i], f));
+				nameCollection[i] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[i], f));
 				++i;
 			}
 
@@ -317,9 +317,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			while (i < sessionHeader)
 			{
-				f = TemplateStream.RegisterGroup(255 - propStoreSet[windowDisposed + 1]);
-				nameCollection[2 * i] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(nameCollection[2 * i], f));
-				nameCollection[2 * i + 1] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(nameCollection[2 * i + 1], f));
+				f = TransparencyMath.AlphaTo256(255 - propStoreSet[windowDisposed + 1]);
+				nameCollection[2 * i] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[2 * i], f));
+				nameCollection[2 * i + 1] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[2 * i + 1], f));
 				++i;
 			}
 
@@ -341,12 +341,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				// The offset +3 is taken before windowDisposed moves, so it always addresses the
 				// alpha of the current pixel.
-				f = TemplateStream.RegisterGroup(255 - propStoreSet[windowDisposed + 3]);
+				f = TransparencyMath.AlphaTo256(255 - propStoreSet[windowDisposed + 3]);
 
-				nameCollection[4 * i] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(nameCollection[4 * i], f));
-				nameCollection[4 * i + 1] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(nameCollection[4 * i + 1], f));
-				nameCollection[4 * i + 2] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(nameCollection[4 * i + 2], f));
-				nameCollection[4 * i + 3] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(nameCollection[4 * i + 3], f));
+				nameCollection[4 * i] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[4 * i], f));
+				nameCollection[4 * i + 1] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[4 * i + 1], f));
+				nameCollection[4 * i + 2] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[4 * i + 2], f));
+				nameCollection[4 * i + 3] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[4 * i + 3], f));
 				++i;
 			}
 
@@ -365,13 +365,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			while (nameCollection-- > 0)
 			{
-				f = TemplateStream.RegisterGroup(255 - propStoreSet[windowDisposed + sessionHeader - 1]);
+				f = TransparencyMath.AlphaTo256(255 - propStoreSet[windowDisposed + sessionHeader - 1]);
 				i = 0;
 				// As in the span paths, coordinates are made relative to the surface origin.
 				firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 128);
 				while (i < sessionHeader)
 				{
-					propStoreHeader[i] = (byte)(propStoreSet[windowDisposed++] + TemplateStream.InsertPath(propStoreHeader[128 + i], f));
+					propStoreHeader[i] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(propStoreHeader[128 + i], f));
 					++i;
 				}
 				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
@@ -386,17 +386,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// Opacity is converted once to the weight form used by InsertPath and ConnectPage
 			// below.
-			nameCollection = TemplateStream.RegisterGroup(nameCollection);
+			nameCollection = TransparencyMath.AlphaTo256(nameCollection);
 
 			int f = 0;
 			while (sessionHeader-- > 0)
 			{
 				// The scaled source alpha is derived before either channel is consumed so it
 				// belongs to the current pixel.
-				f = TemplateStream.InsertPath(propStoreSet[windowDisposed + 1], nameCollection);
+				f = TransparencyMath.ScaleByAlpha(propStoreSet[windowDisposed + 1], nameCollection);
 				int value = firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
-				propStoreHeader[0] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], propStoreHeader[0], f);
-				propStoreHeader[1] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], propStoreHeader[1], f);
+				propStoreHeader[0] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[0], f);
+				propStoreHeader[1] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[1], f);
 				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
 				variableMap++;
 			}
@@ -408,17 +408,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal static void RemoveSolution(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
 		{
-			nameCollection = TemplateStream.RegisterGroup(nameCollection);
+			nameCollection = TransparencyMath.AlphaTo256(nameCollection);
 
 			int f = 0;
 			while (sessionHeader-- > 0)
 			{
-				f = TemplateStream.InsertPath(propStoreSet[windowDisposed + 3], nameCollection);
+				f = TransparencyMath.ScaleByAlpha(propStoreSet[windowDisposed + 3], nameCollection);
 				int value = firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
-				propStoreHeader[0] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], propStoreHeader[0], f);
-				propStoreHeader[1] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], propStoreHeader[1], f);
-				propStoreHeader[2] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], propStoreHeader[2], f);
-				propStoreHeader[3] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], propStoreHeader[3], f);
+				propStoreHeader[0] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[0], f);
+				propStoreHeader[1] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[1], f);
+				propStoreHeader[2] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[2], f);
+				propStoreHeader[3] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[3], f);
 				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
 				variableMap++;
 			}
@@ -433,18 +433,18 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			int propStoreHeader7 = 0;
 
-			propStoreHeader = TemplateStream.RegisterGroup(propStoreHeader);
+			propStoreHeader = TransparencyMath.AlphaTo256(propStoreHeader);
 
 			int propStoreHeader11 = 0;
 
 			while (nameCollection-- > 0)
 			{
-				propStoreHeader11 = TemplateStream.InsertPath(propStoreSet[windowDisposed + sessionHeader - 1], propStoreHeader);
+				propStoreHeader11 = TransparencyMath.ScaleByAlpha(propStoreSet[windowDisposed + sessionHeader - 1], propStoreHeader);
 				propStoreHeader7 = 0;
 				int value = firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, activeWrapper, 128);
 				while (propStoreHeader7 < sessionHeader)
 				{
-					activeWrapper[propStoreHeader7] = (byte)TemplateStream.ConnectPage(propStoreSet[windowDisposed++], activeWrapper[128 + propStoreHeader7], propStoreHeader11);
+					activeWrapper[propStoreHeader7] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], activeWrapper[128 + propStoreHeader7], propStoreHeader11);
 					++propStoreHeader7;
 				}
 				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, activeWrapper, 0);
@@ -516,17 +516,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 				int ixxSet = idInitialized.GetPixel(propStoreSet - idInitialized.X, windowDisposed - idInitialized.Y, lengthVSet, 0);
 
 				int idxSet1 = lengthVSet[0];
-				idxSet1 = TemplateStream.RegisterGroup(idxSet1);
+				idxSet1 = TransparencyMath.AlphaTo256(idxSet1);
 
-				int idxSet2 = TemplateStream.InsertPath(propStoreSet2[1], idxSet1);
+				int idxSet2 = TransparencyMath.ScaleByAlpha(propStoreSet2[1], idxSet1);
 				// The inverse of the masked source alpha weights the existing destination.
 				idxSet2 = 255 - idxSet2;
-				idxSet2 = TemplateStream.RegisterGroup(idxSet2);
+				idxSet2 = TransparencyMath.AlphaTo256(idxSet2);
 
 				// Alpha channel is updated before the colour channel; both use the same weights
 				// computed from the unmodified source alpha.
-				indexVSet[1] = (byte)TemplateStream.InsertEditor(propStoreSet2[1], idxSet1, indexVSet[1], idxSet2);
-				indexVSet[0] = (byte)TemplateStream.InsertEditor(propStoreSet2[0], idxSet1, indexVSet[0], idxSet2);
+				indexVSet[1] = (byte)TransparencyMath.AddScaled(propStoreSet2[1], idxSet1, indexVSet[1], idxSet2);
+				indexVSet[0] = (byte)TransparencyMath.AddScaled(propStoreSet2[0], idxSet1, indexVSet[0], idxSet2);
 
 				firstWindow.SetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet, 0);
 
@@ -575,15 +575,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					else
 					{
-						f1 = TemplateStream.RegisterGroup(f1);
-						f2 = TemplateStream.InsertPath(propStoreSet4[h + 3], f1);
+						f1 = TransparencyMath.AlphaTo256(f1);
+						f2 = TransparencyMath.ScaleByAlpha(propStoreSet4[h + 3], f1);
 						f2 = 255 - f2;
-						f2 = TemplateStream.RegisterGroup(f2);
+						f2 = TransparencyMath.AlphaTo256(f2);
 
-						indexVSet4[j + 3] = (byte)TemplateStream.InsertEditor(propStoreSet4[h + 3], f1, indexVSet4[j + 3], f2);
-						indexVSet4[j] = (byte)TemplateStream.InsertEditor(propStoreSet4[h], f1, indexVSet4[j], f2);
-						indexVSet4[j + 1] = (byte)TemplateStream.InsertEditor(propStoreSet4[h + 1], f1, indexVSet4[j + 1], f2);
-						indexVSet4[j + 2] = (byte)TemplateStream.InsertEditor(propStoreSet4[h + 2], f1, indexVSet4[j + 2], f2);
+						indexVSet4[j + 3] = (byte)TransparencyMath.AddScaled(propStoreSet4[h + 3], f1, indexVSet4[j + 3], f2);
+						indexVSet4[j] = (byte)TransparencyMath.AddScaled(propStoreSet4[h], f1, indexVSet4[j], f2);
+						indexVSet4[j + 1] = (byte)TransparencyMath.AddScaled(propStoreSet4[h + 1], f1, indexVSet4[j + 1], f2);
+						indexVSet4[j + 2] = (byte)TransparencyMath.AddScaled(propStoreSet4[h + 2], f1, indexVSet4[j + 2], f2);
 					}
 				}
 				// The three indices advance together whether or not the mask was zero, keeping
@@ -618,13 +618,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 				int jxsGet = firstWindow.GetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet4, 0);
 				int jxxGet = idInitialized.GetPixel(propStoreSet - idInitialized.X, windowDisposed - idInitialized.Y, lengthVSet, 0);
 				f1 = lengthVSet[0];
-				f1 = TemplateStream.RegisterGroup(f1);
-				f2 = TemplateStream.InsertPath(propStoreSet4[(propStoreSet4).Length - 1], f1);
+				f1 = TransparencyMath.AlphaTo256(f1);
+				f2 = TransparencyMath.ScaleByAlpha(propStoreSet4[(propStoreSet4).Length - 1], f1);
 				f2 = 255 - f2;
-				f2 = TemplateStream.RegisterGroup(f2);
+				f2 = TransparencyMath.AlphaTo256(f2);
 				while (k < sessionHeader)
 				{
-					indexVSet4[k] = (byte)TemplateStream.InsertEditor(propStoreSet4[k], f1, indexVSet4[k], f2);
+					indexVSet4[k] = (byte)TransparencyMath.AddScaled(propStoreSet4[k], f1, indexVSet4[k], f2);
 					++k;
 				}
 				firstWindow.SetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet4, 0);
@@ -693,7 +693,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				int fAlpha = propStoreSet[windowDisposed + alphaShape];
 				int oAlpha = propStoreHeader[bottomRight + alphaShape];
 				// cAlpha is the product of the two alphas on the 0..255 scale.
-				int cAlpha = TemplateStream.OrderCondition(fAlpha, oAlpha);
+				int cAlpha = TransparencyMath.Multiply(fAlpha, oAlpha);
 				// 0xFF00 / alpha is a fixed-point reciprocal: with alpha 128, 65280 / 128 = 510,
 				// so a premultiplied 64 becomes (64 * 510) >> 8 = 127. Zero alpha yields zero
 				// instead of dividing by zero.
@@ -712,14 +712,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 							cc = fc;
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.Multiply:
-							cc = TemplateStream.OrderCondition(oc, fc);
+							cc = TransparencyMath.Multiply(oc, fc);
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.Screen:
-							cc = TemplateStream.BatchBuildPlugin(oc, fc);
+							cc = TransparencyMath.Screen(oc, fc);
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.Overlay:
 							// Overlay is HardLight with the operands swapped.
-							cc = TemplateStream.ConnectDatabase(fc, oc);
+							cc = TransparencyMath.HardLight(fc, oc);
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.Darken:
 							cc = oc < fc ? oc : fc;
@@ -728,28 +728,28 @@ namespace Mivoza.Pdf.Render.NetStandard
 							cc = oc > fc ? oc : fc;
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.ColorDodge:
-							cc = TemplateStream.ConnectCondition(oc, fc);
+							cc = TransparencyMath.ColorDodge(oc, fc);
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.ColorBurn:
-							cc = TemplateStream.ReplaceServer(oc, fc);
+							cc = TransparencyMath.ColorBurn(oc, fc);
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.HardLight:
-							cc = TemplateStream.ConnectDatabase(oc, fc);
+							cc = TransparencyMath.HardLight(oc, fc);
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.SoftLight:
-							cc = TemplateStream.TestBitmap(oc, fc);
+							cc = TransparencyMath.SoftLight(oc, fc);
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.Difference:
 							cc = System.Math.Abs(oc - fc);
 							break;
 						case Mivoza.Pdf.Graphics.PdfBlendMode.Exclusion:
 							// Exclusion: a + b - 2ab on the 0..255 scale.
-							cc = (oc + fc - ((TemplateStream.OrderCondition(oc, fc)) << 1));
+							cc = (oc + fc - ((TransparencyMath.Multiply(oc, fc)) << 1));
 							break;
 					}
-					propStoreHeader[bottomRight + f] = (byte)(TemplateStream.OrderCondition(255 - fAlpha, propStoreHeader[bottomRight + f])
-							+ TemplateStream.OrderCondition(255 - oAlpha, propStoreSet[windowDisposed + f])
-							+ TemplateStream.OrderCondition(cAlpha, cc));
+					propStoreHeader[bottomRight + f] = (byte)(TransparencyMath.Multiply(255 - fAlpha, propStoreHeader[bottomRight + f])
+							+ TransparencyMath.Multiply(255 - oAlpha, propStoreSet[windowDisposed + f])
+							+ TransparencyMath.Multiply(cAlpha, cc));
 				}
 
 				// After the loop f equals alphaShape, so this writes the alpha channel.
@@ -779,7 +779,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				int f = propStoreSet[windowDisposed + 3];
 				int o = propStoreHeader[k + 3];
-				int c = TemplateStream.OrderCondition(f, o);
+				int c = TransparencyMath.Multiply(f, o);
 				int s = f != 0 ? 0xFF00 / f : 0;
 				int d = o != 0 ? 0xFF00 / o : 0;
 
@@ -793,29 +793,29 @@ namespace Mivoza.Pdf.Render.NetStandard
 				switch (nameCollection)
 				{
 					case Mivoza.Pdf.Graphics.PdfBlendMode.Saturation:
-						TemplateStream.UpdateBuilder(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
+						TransparencyMath.SetSaturation(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
 						break;
 					case Mivoza.Pdf.Graphics.PdfBlendMode.Color:
-						TemplateStream.RemoveSolution(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
+						TransparencyMath.ApplyLuminosity(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
 						break;
 					case Mivoza.Pdf.Graphics.PdfBlendMode.Luminosity:
-						TemplateStream.CloneDevice(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
+						TransparencyMath.SetLuminosity(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
 						break;
 					case Mivoza.Pdf.Graphics.PdfBlendMode.Hue:
 					// Hue and any other mode that reaches here share the Hue computation.
 					default:
-						TemplateStream.ReplaceEditor(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
+						TransparencyMath.ApplyLuminosityAndSaturation(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
 						break;
 				}
-				propStoreHeader[k + 2] = (byte)(TemplateStream.OrderCondition(255 - f, propStoreHeader[k + 2])
-						+ TemplateStream.OrderCondition(255 - o, propStoreSet[windowDisposed + 2])
-						+ TemplateStream.OrderCondition(c, rc));
-				propStoreHeader[k + 1] = (byte)(TemplateStream.OrderCondition(255 - f, propStoreHeader[k + 1])
-						+ TemplateStream.OrderCondition(255 - o, propStoreSet[windowDisposed + 1])
-						+ TemplateStream.OrderCondition(c, gc));
-				propStoreHeader[k + 0] = (byte)(TemplateStream.OrderCondition(255 - f, propStoreHeader[k + 0])
-						+ TemplateStream.OrderCondition(255 - o, propStoreSet[windowDisposed + 0])
-						+ TemplateStream.OrderCondition(c, bc));
+				propStoreHeader[k + 2] = (byte)(TransparencyMath.Multiply(255 - f, propStoreHeader[k + 2])
+						+ TransparencyMath.Multiply(255 - o, propStoreSet[windowDisposed + 2])
+						+ TransparencyMath.Multiply(c, rc));
+				propStoreHeader[k + 1] = (byte)(TransparencyMath.Multiply(255 - f, propStoreHeader[k + 1])
+						+ TransparencyMath.Multiply(255 - o, propStoreSet[windowDisposed + 1])
+						+ TransparencyMath.Multiply(c, gc));
+				propStoreHeader[k + 0] = (byte)(TransparencyMath.Multiply(255 - f, propStoreHeader[k + 0])
+						+ TransparencyMath.Multiply(255 - o, propStoreSet[windowDisposed + 0])
+						+ TransparencyMath.Multiply(c, bc));
 				// Union of alphas: o + f - o·f.
 				propStoreHeader[k + 3] = (byte)(o + f - c);
 

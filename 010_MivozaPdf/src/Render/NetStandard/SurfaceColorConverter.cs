@@ -279,9 +279,9 @@ namespace Mivoza.Pdf.Render.NetStandard
                     {
                         // The weights 77, 150 and 28 sum to 255 and match ComputeLuminance, so the
                         // ink coverage is weighted like RGB luminance before black is added.
-                        cyanPart = TemplateStream.OrderCondition(sourceRow[5 * x], 77);
-                        magentaPart = TemplateStream.OrderCondition(sourceRow[5 * x + 1], 150);
-                        yellowPart = TemplateStream.OrderCondition(sourceRow[5 * x + 2], 28);
+                        cyanPart = TransparencyMath.Multiply(sourceRow[5 * x], 77);
+                        magentaPart = TransparencyMath.Multiply(sourceRow[5 * x + 1], 150);
+                        yellowPart = TransparencyMath.Multiply(sourceRow[5 * x + 2], 28);
                         // The sum can exceed 255 when K is added, so it is clamped before
                         // inverting to keep the grey byte in 0-255.
                         targetRow[2 * x] = (byte)(255 - Math.Min(cyanPart + magentaPart + yellowPart + sourceRow[5 * x + 3], 255));

@@ -105,12 +105,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 							int value = sourcePixel[0];
 							// Channel 0 is the painted parameter and channel 1 its coverage; the
 							// coverage is combined with the table's alpha for that parameter.
-							int alpha = TemplateStream.OrderCondition(sourcePixel[1], colorTable[value][result.ChannelCount - 1]);
+							int alpha = TransparencyMath.Multiply(sourcePixel[1], colorTable[value][result.ChannelCount - 1]);
 							for (component = 0; component < result.ChannelCount - 1; ++component)
 							{
 								// Colours are combined with the same alpha, so the result surface
 								// holds premultiplied values.
-								resultPixel[index++] = (byte)TemplateStream.OrderCondition(colorTable[value][component], alpha);
+								resultPixel[index++] = (byte)TransparencyMath.Multiply(colorTable[value][component], alpha);
 							}
 							resultPixel[index] = (byte)alpha;
 							result.SetPixel(x - result.Bounds.X1, y - result.Bounds.Y1, resultPixel, 0);

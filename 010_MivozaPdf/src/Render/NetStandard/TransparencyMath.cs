@@ -5,15 +5,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 	/// <summary>
 	/// This class implements PDF 1.7 transparency model as defined in the ISO 32000 specification.
 	/// </summary>
-	internal class TemplateStream
+	internal class TransparencyMath
 	{
-		public TemplateStream() { }
+		public TransparencyMath() { }
 
 		/// <summary>
 		/// Converts an 8-bit alpha value to the 0..256 range.
 		/// </summary>
 		/// <param name="alpha">Alpha value.</param>
-		internal static int RegisterGroup(int alpha)
+		internal static int AlphaTo256(int alpha)
 		{
 			// Maps 0..255 onto 0..256 so a shift by 8 can stand in for division by 255, for
 			// example 255 becomes 256 and 127 stays 127.
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		/// <param name="value">Value.</param>
 		/// <param name="alpha">Alpha.</param>
-		internal static int InsertPath(int value, int alpha)
+		internal static int ScaleByAlpha(int value, int alpha)
 		{
 			// Expects alpha already in 0..256; with 256 the value comes back unchanged, for
 			// example 200 * 256 >> 8 = 200.
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <param name="alpha1">First alpha.</param>
 		/// <param name="value2">Second value.</param>
 		/// <param name="alpha2">Second alpha.</param>
-		internal static int InsertEditor(int value1, int alpha1, int value2, int alpha2)
+		internal static int AddScaled(int value1, int alpha1, int value2, int alpha2)
 		{
 			return ((value1 * alpha1) >> 8) + ((value2 * alpha2) >> 8);
 		}
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <param name="source">Source value.</param>
 		/// <param name="backdrop">Backdrop value.</param>
 		/// <param name="alpha">Alpha.</param>
-		internal static int ConnectPage(int source, int backdrop, int alpha)
+		internal static int Interpolate(int source, int backdrop, int alpha)
 		{
 			// Lerp in 8.8 fixed point, with the backdrop shifted up so one final shift rounds both
 			// terms, for example source 200, backdrop 100, alpha 128 gives 150.
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		/// <param name="first">First value.</param>
 		/// <param name="second">Second value.</param>
-		internal static int OrderCondition(int first, int second)
+		internal static int Multiply(int first, int second)
 		{
 			// Rounded divide by 255 without a division: add 128, then add the high byte before
 			// shifting, for example 255 * 255 gives 255 and 128 * 128 gives 64.
@@ -111,10 +111,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		/// <param name="first">First value.</param>
 		/// <param name="second">Second value.</param>
-		internal static int BatchBuildPlugin(int first, int second)
+		internal static int Screen(int first, int second)
 		{
 			// Screen is a + b - a*b, so a zero input returns the other value and 255 returns 255.
-			return (first + second) - OrderCondition(first, second);
+			return (first + second) - Multiply(first, second);
 		}
 
 		/// <summary>
@@ -122,18 +122,18 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		/// <param name="backdrop">Backdrop value.</param>
 		/// <param name="source">Source value.</param>
-		internal static int ConnectDatabase(int backdrop, int source)
+		internal static int HardLight(int backdrop, int source)
 		{
 			// The source is doubled so each half of its range spans 0..255 again; the upper half
 			// subtracts 255 to give 1..255.
 			int temp = (source << 1);
 			if (source <= 0x7f)
 			{
-				return OrderCondition(backdrop, temp);
+				return Multiply(backdrop, temp);
 			}
 			else
 			{
-				return BatchBuildPlugin(backdrop, temp - 0xff);
+				return Screen(backdrop, temp - 0xff);
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		/// <param name="backdrop">Backdrop value.</param>
 		/// <param name="source">Source value.</param>
-		internal static int ConnectCondition(int backdrop, int source)
+		internal static int ColorDodge(int backdrop, int source)
 		{
 			// Inverting the source makes the test backdrop >= 255 - source equivalent to backdrop
 			// + source >= 255, which saturates to white.
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		/// <param name="backdrop">Backdrop value.</param>
 		/// <param name="source">Source value.</param>
-		internal static int ReplaceServer(int backdrop, int source)
+		internal static int ColorBurn(int backdrop, int source)
 		{
 			// Mirror of color dodge on the inverted backdrop; a white backdrop always stays white.
 			backdrop = 0xff - backdrop;
@@ -193,12 +193,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		/// <param name="backdrop">Backdrop value.</param>
 		/// <param name="source">Source value.</param>
-		internal static int TestBitmap(int backdrop, int source)
+		internal static int SoftLight(int backdrop, int source)
 		{
 			if (source < 0x80)
 			{
 				// Darkening branch: backdrop minus (1 - 2s) * b * (1 - b) in 0..255 units.
-				return backdrop - OrderCondition(OrderCondition((0xff - (source << 1)), backdrop), (0xff - backdrop));
+				return backdrop - Multiply(Multiply((0xff - (source << 1)), backdrop), (0xff - backdrop));
 			}
 			else
 			{
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					// For dark backdrops a polynomial ((16b - 12) * b + 4) * b in 0..255 units is
 					// used instead of the square root.
-					temp = OrderCondition(OrderCondition((backdrop << 4) - 3060, backdrop) + 1020, backdrop);
+					temp = Multiply(Multiply((backdrop << 4) - 3060, backdrop) + 1020, backdrop);
 				}
 				else
 				{
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// sqrt(b / 255), for example b 255 gives 255.
 					temp = (int)Math.Sqrt(255.0 * backdrop);
 				}
-				return backdrop + OrderCondition((source << 1) - 0xff, temp - backdrop);
+				return backdrop + Multiply((source << 1) - 0xff, temp - backdrop);
 			}
 		}
 
@@ -231,11 +231,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <param name="resultR">Resulting red.</param>
 		/// <param name="resultG">Resulting green.</param>
 		/// <param name="resultB">Resulting blue.</param>
-		internal static void RemoveSolution(int lumR, int lumG, int lumB, int colorR, int colorG, int colorB, out int resultR, out int resultG, out int resultB)
+		internal static void ApplyLuminosity(int lumR, int lumG, int lumB, int colorR, int colorG, int colorB, out int resultR, out int resultG, out int resultB)
 		{
 			// The argument order is swapped so the luminosity comes from the first color and the
 			// hue and saturation from the second.
-			CloneDevice(colorR, colorG, colorB, lumR, lumG, lumB, out resultR, out resultG, out resultB);
+			SetLuminosity(colorR, colorG, colorB, lumR, lumG, lumB, out resultR, out resultG, out resultB);
 		}
 
 		/// <summary>
@@ -250,13 +250,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <param name="resultR">Resulting red.</param>
 		/// <param name="resultG">Resulting green.</param>
 		/// <param name="resultB">Resulting blue.</param>
-		internal static void ReplaceEditor(int refR, int refG, int refB, int colorR, int colorG, int colorB, out int resultR, out int resultG, out int resultB)
+		internal static void ApplyLuminosityAndSaturation(int refR, int refG, int refB, int colorR, int colorG, int colorB, out int resultR, out int resultG, out int resultB)
 		{
 			int temp1, temp2, temp3;
 			// Luminosity is applied first, then the saturation is taken from the reference color;
 			// the order of the two calls matters.
-			CloneDevice(colorR, colorG, colorB, refR, refG, refB, out temp1, out temp2, out temp3);
-			UpdateBuilder(temp1, temp2, temp3, refR, refG, refB, out resultR, out resultG, out resultB);
+			SetLuminosity(colorR, colorG, colorB, refR, refG, refB, out temp1, out temp2, out temp3);
+			SetSaturation(temp1, temp2, temp3, refR, refG, refB, out resultR, out resultG, out resultB);
 		}
 
 		/// <summary>
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <param name="resultR">Resulting red.</param>
 		/// <param name="resultG">Resulting green.</param>
 		/// <param name="resultB">Resulting blue.</param>
-		internal static void CloneDevice(int colorR, int colorG, int colorB, int lumR, int lumG, int lumB, out int resultR, out int resultG, out int resultB)
+		internal static void SetLuminosity(int colorR, int colorG, int colorB, int lumR, int lumG, int lumB, out int resultR, out int resultG, out int resultB)
 		{
 			// Weights 77, 151 and 28 add up to 256, so the shift by 8 gives a rounded luminosity
 			// difference in 0..255 units.
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <param name="resultR">Resulting red.</param>
 		/// <param name="resultG">Resulting green.</param>
 		/// <param name="resultB">Resulting blue.</param>
-		internal static void UpdateBuilder(int colorR, int colorG, int colorB, int satR, int satG, int satB, out int resultR, out int resultG, out int resultB)
+		internal static void SetSaturation(int colorR, int colorG, int colorB, int satR, int satG, int satB, out int resultR, out int resultG, out int resultB)
 		{
 			int min = Math.Min(colorR, Math.Min(colorG, colorB));
 			int max = Math.Max(colorR, Math.Max(colorG, colorB));
