@@ -236,11 +236,11 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             if (mask != null)
             {
-                ProcessInfo.DeployAspect(surface, x, y, row, rowOffset, surface.ChannelCount, width, mask);
+                Compositor.FillRow(surface, x, y, row, rowOffset, surface.ChannelCount, width, mask);
             }
             else
             {
-                ProcessInfo.OrderCondition(surface, x, y, row, rowOffset, 1, width, 255, buffer);
+                Compositor.CompositeRow(surface, x, y, row, rowOffset, 1, width, 255, buffer);
             }
         }
     }

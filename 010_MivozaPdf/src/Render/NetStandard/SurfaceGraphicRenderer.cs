@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					if(msk != null && tmp != null)
 					{
 						PdfRenderingSurface src = currentSurface;
-						ProcessInfo.CloneDevice(tmp, src, msk);
+						Compositor.CompositeMasked(tmp, src, msk);
 
 						currentSurface = tmp;
 					}
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			if(node.Alpha < 1)
 			{
-				ProcessInfo.RegisterGroup(currentSurface, tmpSsf, (int)(node.Alpha * 255), colorBuffer);
+				Compositor.CompositeAll(currentSurface, tmpSsf, (int)(node.Alpha * 255), colorBuffer);
 			}
 			if(groupTransp) EndGroup(node.SoftMask, node.BlendMode);
 		}
@@ -631,7 +631,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					{
 						continue;
 					}
-					ProcessInfo.InsertEditor(currentSurface, activeLayer, 255, bgIn, colorBuffer);
+					Compositor.CompositeInBox(currentSurface, activeLayer, 255, bgIn, colorBuffer);
 				}
 			}
 		}
@@ -774,7 +774,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							currentBounds = pop.Bounds;
 							currentSurface = pop.Surface;
 							// Blend.
-							ProcessInfo.SelectAssembly(currentSurface, src, (int)(src.Alpha * 255 + 0.5), colorBuffer, blendMode);
+							Compositor.CompositeBlended(currentSurface, src, (int)(src.Alpha * 255 + 0.5), colorBuffer, blendMode);
 						}
 					}
 				}
@@ -822,7 +822,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					currentBounds = pop.Bounds;
 					currentSurface = pop.Surface;
-					ProcessInfo.RegisterGroup(currentSurface, src, (int)(src.Alpha * 255 + 0.5), colorBuffer);
+					Compositor.CompositeAll(currentSurface, src, (int)(src.Alpha * 255 + 0.5), colorBuffer);
 				}
 			}
 		}
@@ -853,7 +853,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					dm.TY = (int)((dm.TY - y) * 5) / 5d;
 					if(glyphRctc[i].BitmapGlyph != null)
 					{
-						ProcessInfo.InsertPath(currentSurface, glyphRctc[i].BitmapGlyph, x, y, colorBuffer);
+						Compositor.CompositeAt(currentSurface, glyphRctc[i].BitmapGlyph, x, y, colorBuffer);
 					}
 				}
 			}

@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							result.SetPixel(x - result.Bounds.X1, y - result.Bounds.Y1, resultPixel, 0);
 						}
 					}
-					ProcessInfo.RegisterGroup(surface, result, 255, buffer);
+					Compositor.CompositeAll(surface, result, 255, buffer);
 				}
 			}
 			/// <summary>

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 	/// ChannelCount channels, alpha in the last channel when present; spans are read with
 	/// GetSpan, modified in place and written back with SetSpan.
 	/// </summary>
-	internal class ProcessInfo
+	internal class Compositor
 	{
 		#region Methods
 
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Composites the whole overlap of the two surfaces from variableMap onto firstWindow, one
 		/// row at a time, with opacity idInitialized (0..255).
 		/// </summary>
-		internal static void RegisterGroup(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, byte[] propStoreSet)
+		internal static void CompositeAll(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, byte[] propStoreSet)
 		{
 			int x, y, width, height;
 			BoundingBox bounds = BoundingBox.Intersect(firstWindow.Bounds, variableMap.Bounds);
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propStoreSet2, 0);
 
-				OrderCondition(firstWindow, x, y, propStoreSet2, 0, firstWindow.ChannelCount, width, idInitialized, propStoreSet);
+				CompositeRow(firstWindow, x, y, propStoreSet2, 0, firstWindow.ChannelCount, width, idInitialized, propStoreSet);
 
 				y++;
 			}
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// colour space on the destination the source is treated as a coverage mask that is filled
 		/// with the colour in windowDisposed; otherwise it is composited at full opacity.
 		/// </summary>
-		internal static void InsertPath(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, int propStoreSet, byte[] windowDisposed)
+		internal static void CompositeAt(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, int propStoreSet, byte[] windowDisposed)
 		{
 			int x, y, width, height;
 			// The shift is applied to a copy of the source bounds so the source surface itself is
@@ -82,11 +82,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 				variableMap.GetSpan(x - variableMap.X - idInitialized, y - variableMap.Y - propStoreSet, width, propValues, 0);
 				if (firstWindow.ColorSpace != null)
 				{
-					DeployAspect(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, windowDisposed);
+					FillRow(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, windowDisposed);
 				}
 				else
 				{
-					OrderCondition(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, 255, windowDisposed);
+					CompositeRow(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, 255, windowDisposed);
 				}
 				y++;
 			}
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Composites variableMap onto firstWindow only inside propStoreSet, clipped to both
 		/// surfaces, with opacity idInitialized.
 		/// </summary>
-		internal static void InsertEditor(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, BoundingBox propStoreSet, byte[] windowDisposed)
+		internal static void CompositeInBox(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, BoundingBox propStoreSet, byte[] windowDisposed)
 		{
 			BoundingBox.Intersect(propStoreSet, firstWindow.Bounds, ref propStoreSet);
 			BoundingBox.Intersect(propStoreSet, variableMap.Bounds, ref propStoreSet);
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propValues, 0);
 
-				OrderCondition(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, idInitialized, windowDisposed);
+				CompositeRow(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, idInitialized, windowDisposed);
 
 				y++;
 			}
@@ -133,15 +133,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// 2- and 4-channel destinations are supported; any other count throws
 		/// NotSupportedException.
 		/// </summary>
-		internal static void DeployAspect(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
+		internal static void FillRow(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
 		{
 			if (sessionHeader == 4)
 			{
-				ConnectPage(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader);
+				FillRow4(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader);
 			}
 			else if (sessionHeader == 2)
 			{
-				ReplaceComponent(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader);
+				FillRow2(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader);
 			}
 			else
 			{
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Two-channel solid fill: nameCollection[0] is the colour value and nameCollection[1] its
 		/// opacity. The destination alpha is pushed toward 255 by the same factor.
 		/// </summary>
-		internal static void ReplaceComponent(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void FillRow2(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
 		{
 			int x;
 
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Four-channel solid fill: nameCollection holds three colour channels followed by opacity;
 		/// the fourth destination channel is treated as alpha and blended toward 255.
 		/// </summary>
-		internal static void ConnectPage(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void FillRow4(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
 		{
 			int x = nameCollection[3] + (nameCollection[3] >> 7);
 			int f1 = (nameCollection[0]);
@@ -242,40 +242,40 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Dispatches a source-over composite of a premultiplied row by channel count. Opacity 255
 		/// takes the unscaled paths; opacity 0 or below writes nothing at all.
 		/// </summary>
-		internal static void OrderCondition(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, int propStoreHeader, byte[] activeWrapper)
+		internal static void CompositeRow(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, int propStoreHeader, byte[] activeWrapper)
 		{
 			if (propStoreHeader == 255)
 			{
 				if (sessionHeader == 1)
 				{
-					BatchBuildPlugin(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
+					CompositeRow1(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
 				}
 				else if (sessionHeader == 2)
 				{
-					ConnectDatabase(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
+					CompositeRow2(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
 				}
 				else if (sessionHeader == 4)
 				{
-					ConnectCondition(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
+					CompositeRow4(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
 				}
 				else
 				{
-					ReplaceServer(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection, activeWrapper);
+					CompositeRowN(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection, activeWrapper);
 				}
 			}
 			else if (propStoreHeader > 0)
 			{
 				if (sessionHeader == 2)
 				{
-					TestBitmap(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader, activeWrapper);
+					CompositeRow2WithOpacity(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader, activeWrapper);
 				}
 				else if (sessionHeader == 4)
 				{
-					RemoveSolution(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader, activeWrapper);
+					CompositeRow4WithOpacity(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader, activeWrapper);
 				}
 				else
 				{
-					ReplaceEditor(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection, propStoreHeader, activeWrapper);
+					CompositeRowNWithOpacity(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection, propStoreHeader, activeWrapper);
 				}
 			}
 		}
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// One-channel composite. The scratch buffer nameCollection receives the destination row
 		/// and is overwritten in place before writing back.
 		/// </summary>
-		internal static void BatchBuildPlugin(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void CompositeRow1(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
 		{
 			int f = 0;
 			int i = 0;
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Two-channel source-over; the second channel of each source pixel is its alpha and both
 		/// channels are scaled by the same inverse alpha.
 		/// </summary>
-		internal static void ConnectDatabase(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void CompositeRow2(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
 		{
 			int f = 0;
 			int i = 0;
@@ -330,7 +330,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Four-channel source-over with alpha in the fourth byte; the inverse alpha is computed
 		/// once per pixel before the index advances.
 		/// </summary>
-		internal static void ConnectCondition(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void CompositeRow4(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
 		{
 			int f = 0;
 			int i = 0;
@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// hold at least 128 + sessionHeader bytes: the destination pixel is read at offset 128 and
 		/// the result built at offset 0 so the two never overlap.
 		/// </summary>
-		internal static void ReplaceServer(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
+		internal static void CompositeRowN(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
 		{
 			int f = 0;
 			int i;
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Two-channel composite with the source scaled by opacity nameCollection first.
 		/// </summary>
-		internal static void TestBitmap(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
+		internal static void CompositeRow2WithOpacity(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
 		{
 			// Opacity is converted once to the weight form used by InsertPath and ConnectPage
 			// below.
@@ -406,7 +406,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Four-channel composite with opacity, alpha in the fourth byte.
 		/// </summary>
-		internal static void RemoveSolution(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
+		internal static void CompositeRow4WithOpacity(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
 		{
 			nameCollection = TransparencyMath.AlphaTo256(nameCollection);
 
@@ -429,7 +429,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Generic channel count with opacity; activeWrapper needs 128 + sessionHeader bytes, the
 		/// destination pixel being read into offset 128 and the result built at offset 0.
 		/// </summary>
-		internal static void ReplaceEditor(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, int propStoreHeader, byte[] activeWrapper)
+		internal static void CompositeRowNWithOpacity(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, int propStoreHeader, byte[] activeWrapper)
 		{
 			int propStoreHeader7 = 0;
 
@@ -456,7 +456,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Composites variableMap onto firstWindow through the single-channel mask idInitialized,
 		/// over the intersection of all three surfaces.
 		/// </summary>
-		internal static void CloneDevice(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized)
+		internal static void CompositeMasked(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized)
 		{
 			BoundingBox boundsSet = BoundingBox.Intersect(firstWindow.Bounds, variableMap.Bounds);
 			boundsSet = BoundingBox.Intersect(boundsSet, idInitialized.Bounds);
@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			while (height-- > 0)
 			{
-				UpdateBuilder(firstWindow, variableMap, idInitialized, x, y, sourceChannels, width);
+				CompositeMaskedRow(firstWindow, variableMap, idInitialized, x, y, sourceChannels, width);
 				y++;
 			}
 		}
@@ -483,19 +483,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Picks the masked-composite routine for the source channel count; 2 and 4 have dedicated
 		/// paths, everything else goes per pixel.
 		/// </summary>
-		internal static void UpdateBuilder(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, int nameCollection)
+		internal static void CompositeMaskedRow(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, int nameCollection)
 		{
 			if (sessionHeader == 2)
 			{
-				ResolveDisk(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection);
+				CompositeMaskedRow2(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection);
 			}
 			else if (sessionHeader == 4)
 			{
-				RegisterOptions(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection);
+				CompositeMaskedRow4(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection);
 			}
 			else
 			{
-				ShowActivator(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection);
+				CompositeMaskedRowN(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection);
 			}
 		}
 
@@ -503,7 +503,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Two-channel masked composite: mask value scales the source, then the result is blended
 		/// over the destination using the scaled source alpha.
 		/// </summary>
-		internal static void ResolveDisk(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader)
+		internal static void CompositeMaskedRow2(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader)
 		{
 			byte[] propStoreSet2 = new byte[2];
 			byte[] indexVSet = new byte[2];
@@ -539,7 +539,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Four-channel masked composite over a span; all three rows are read once and the
 		/// destination written back once.
 		/// </summary>
-		internal static void RegisterOptions(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader)
+		internal static void CompositeMaskedRow4(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader)
 		{
 			int f1, f2;
 
@@ -600,7 +600,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Generic masked composite; source alpha is the last source channel whatever the channel
 		/// count.
 		/// </summary>
-		internal static void ShowActivator(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, int nameCollection)
+		internal static void CompositeMaskedRowN(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, int nameCollection)
 		{
 			int f1, f2;
 
@@ -637,7 +637,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// and later) need three colour channels plus alpha, so they are used only for 4-channel
 		/// sources; otherwise the separable path runs.
 		/// </summary>
-		internal static void SelectAssembly(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, byte[] propStoreSet, Mivoza.Pdf.Graphics.PdfBlendMode windowDisposed)
+		internal static void CompositeBlended(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, byte[] propStoreSet, Mivoza.Pdf.Graphics.PdfBlendMode windowDisposed)
 		{
 			int x, y, width, height;
 			BoundingBox bounds = BoundingBox.Intersect(firstWindow.Bounds, variableMap.Bounds);
@@ -658,7 +658,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				while (height-- > 0)
 				{
 					variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propStoreSet2, 0);
-					UncheckRegistry(firstWindow, x, y, propStoreSet2, 0, width, windowDisposed, propStoreSet);
+					BlendNonSeparableRow(firstWindow, x, y, propStoreSet2, 0, width, windowDisposed, propStoreSet);
 					y++;
 				}
 			}
@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				while (height-- > 0)
 				{
 					variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propStoreSet2, 0);
-					InsertStream(firstWindow, x, y, propStoreSet2, 0, width, windowDisposed, propStoreSet);
+					BlendSeparableRow(firstWindow, x, y, propStoreSet2, 0, width, windowDisposed, propStoreSet);
 					y++;
 				}
 			}
@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// recombined as (1 - αs)·Cb + (1 - αb)·Cs + αs·αb·B(cb, cs), with result alpha αb + αs -
 		/// αs·αb.
 		/// </summary>
-		internal static void InsertStream(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, Mivoza.Pdf.Graphics.PdfBlendMode nameCollection, byte[] propStoreHeader)
+		internal static void BlendSeparableRow(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, Mivoza.Pdf.Graphics.PdfBlendMode nameCollection, byte[] propStoreHeader)
 		{
 			int sDepthSet = firstWindow.ChannelCount;
 			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreHeader, 0);
@@ -766,7 +766,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Non-separable blend for four-channel pixels stored with colour bytes in reverse order
 		/// (offset 2, 1, 0) and alpha at offset 3.
 		/// </summary>
-		internal static void UncheckRegistry(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, Mivoza.Pdf.Graphics.PdfBlendMode nameCollection, byte[] propStoreHeader)
+		internal static void BlendNonSeparableRow(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, Mivoza.Pdf.Graphics.PdfBlendMode nameCollection, byte[] propStoreHeader)
 		{
 			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreHeader, 0);
 
