@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// The base class produces no signature bytes; subclasses return the encoded signature for
 		/// the given context.
 		/// </summary>
-		internal virtual Byte[] UncheckCommand(DeviceSite context)
+		internal virtual Byte[] UncheckCommand(ByteRangeReader context)
 		{
 			return null;
 		}

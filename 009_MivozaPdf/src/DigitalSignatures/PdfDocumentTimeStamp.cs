@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// Returns only the timestamp token over the document, using the timestamp digest
 		/// algorithm.
 		/// </summary>
-		internal override byte[] UncheckCommand(DeviceSite context)
+		internal override byte[] UncheckCommand(ByteRangeReader context)
 		{
 			DirectoryLoader signer = new DirectoryLoader(context);
 			return signer.ReplaceServer(timeStampDigestAlgorithm, OnSignatureTimestampNeeded);

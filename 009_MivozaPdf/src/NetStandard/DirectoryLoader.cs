@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// Constructor.
 		/// </summary>
 		/// <param name="stream">Stream to generate signature for.</param>
-		internal DirectoryLoader(DeviceSite stream)
+		internal DirectoryLoader(ByteRangeReader stream)
 		{
 			this.stream = stream;
 		}
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		#region other private methods
 
-		private byte[] ComputeStreamHash(DeviceSite stream, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		private byte[] ComputeStreamHash(ByteRangeReader stream, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
 		{
 			byte[] result;
 
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.NetStandard
 				byte[] buffer = new byte[16384];
 				int bytesRead;
 
-				while ((bytesRead = stream.ReplaceComponent(buffer, 0, buffer.Length)) > 0)
+				while ((bytesRead = stream.Read(buffer, 0, buffer.Length)) > 0)
 				{
 					hashAlg.TransformBlock(buffer, 0, bytesRead, buffer, 0);
 				}
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		#region fields
 
-		private DeviceSite stream;
+		private ByteRangeReader stream;
 
 		private X509Certificate2 certificate;
 		private PdfDigitalSignatureDigestAlgorithm digestAlgorithm;

@@ -7,14 +7,14 @@ namespace Mivoza.Pdf.NetStandard
     /// Reads the bytes a signature covers: the saved file without the /Contents value, as the
     /// /ByteRange pairs (offset, length) give them.
     /// </summary>
-    internal class DeviceSite
+    internal class ByteRangeReader
     {
         private Stream stream;
         private long[] ranges;
         private int range;
         private long offset;
 
-        internal DeviceSite(Stream stream, long[] ranges)
+        internal ByteRangeReader(Stream stream, long[] ranges)
         {
             this.stream = stream;
             this.ranges = ranges;
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Reads up to count covered bytes into buffer and returns how many were read (0 at the
         /// end).
         /// </summary>
-        internal int ReplaceComponent(byte[] buffer, int bufferOffset, int count)
+        internal int Read(byte[] buffer, int bufferOffset, int count)
         {
             int total = 0;
             while (total < count && range + 1 < ranges.Length)
