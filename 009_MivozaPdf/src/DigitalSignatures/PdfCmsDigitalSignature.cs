@@ -23,12 +23,12 @@ namespace Mivoza.Pdf.DigitalSignatures
 		{
 			// Passes the collected CRL and OCSP data and the timestamp callback to the signer. Run
 			// the revocation collection first, or those lists stay empty.
-			DirectoryLoader signer = new DirectoryLoader(context);
-			signer.ConnectCondition(certificate, digestAlgorithm, signaturePolicyIdentifier, crlInformation,
+			CmsSignatureBuilder signer = new CmsSignatureBuilder(context);
+			signer.Sign(certificate, digestAlgorithm, signaturePolicyIdentifier, crlInformation,
 										ocspInformation, timeStampDigestAlgorithm, OnSignatureTimestampNeeded);
 
 			// The include option decides which certificates are embedded in the signature.
-			Byte[] signature = signer.TestBitmap(certificateIncludeOption);
+			Byte[] signature = signer.CreateContentInfo(certificateIncludeOption);
 			return signature;
 		}
 

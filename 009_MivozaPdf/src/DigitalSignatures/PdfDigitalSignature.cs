@@ -433,12 +433,12 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 			Asn1Sequence certId = new Asn1Sequence();
 
-			certId.Elements.Add(new Asn1ObjectIdentifier(DirectoryLoader.ReplaceEditor(ocspDigestAlgorithm)));
+			certId.Elements.Add(new Asn1ObjectIdentifier(CmsSignatureBuilder.GetDigestOid(ocspDigestAlgorithm)));
 			certId.Elements.Add(new Asn1Null());
 
 			singleResponses.Elements.Add(certId);
 
-			HashAlgorithm hashAlgorithm = DirectoryLoader.ListEmulator(ocspDigestAlgorithm);
+			HashAlgorithm hashAlgorithm = CmsSignatureBuilder.CreateHashAlgorithm(ocspDigestAlgorithm);
 			// One hash instance is reused for both hashes and is disposed afterwards.
 			using (hashAlgorithm)
 			{

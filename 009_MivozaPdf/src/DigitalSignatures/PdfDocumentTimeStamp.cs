@@ -40,8 +40,8 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// </summary>
 		internal override byte[] UncheckCommand(ByteRangeReader context)
 		{
-			DirectoryLoader signer = new DirectoryLoader(context);
-			return signer.ReplaceServer(timeStampDigestAlgorithm, OnSignatureTimestampNeeded);
+			CmsSignatureBuilder signer = new CmsSignatureBuilder(context);
+			return signer.RequestTimestampToken(timeStampDigestAlgorithm, OnSignatureTimestampNeeded);
 		}
 
 		#endregion

@@ -11,13 +11,13 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Generates PKCS#7 detached signature.
     /// </summary>
-    internal class DirectoryLoader
+    internal class CmsSignatureBuilder
 	{
 		/// <summary>
 		/// Constructor.
 		/// </summary>
 		/// <param name="stream">Stream to generate signature for.</param>
-		internal DirectoryLoader(ByteRangeReader stream)
+		internal CmsSignatureBuilder(ByteRangeReader stream)
 		{
 			this.stream = stream;
 		}
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Prepare cms signed data.
 		/// </summary>
-		internal void ConnectCondition(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm, byte[] signaturePolicy, List<byte[]> crls, List<byte[]> ocspResponses, PdfDigitalSignatureDigestAlgorithm timestampDigestAlgorithm, SignatureTimestampNeeded timestampNeeded)
+		internal void Sign(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm, byte[] signaturePolicy, List<byte[]> crls, List<byte[]> ocspResponses, PdfDigitalSignatureDigestAlgorithm timestampDigestAlgorithm, SignatureTimestampNeeded timestampNeeded)
 		{
             this.certificate = certificate;
             this.digestAlgorithm = digestAlgorithm;
@@ -50,11 +50,11 @@ namespace Mivoza.Pdf.NetStandard
 
             byte[] authAttrRaw = authAttrSet.GetEncoded();
 
-			using (var authAttrHash = ListEmulator(digestAlgorithm))
+			using (var authAttrHash = CreateHashAlgorithm(digestAlgorithm))
 			{
 				var authAttrHashBytes = authAttrHash.ComputeHash(authAttrRaw);
 
-				var hashAlgOid = ReplaceEditor(digestAlgorithm);
+				var hashAlgOid = GetDigestOid(digestAlgorithm);
 
 				AsymmetricAlgorithm privateKey = certificate.PrivateKey;
 				bool signatureCreated = false;
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				// The timestamp request covers the hash of the signature value, so computeHash is
 				// true here.
-				var eventArgs = this.DisconnectDrive(this.signatureValue, timestampDigestAlgorithm, true);
+				var eventArgs = this.CreateTimestampRequest(this.signatureValue, timestampDigestAlgorithm, true);
 
 				timestampNeeded(eventArgs);
 
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					// If the response cannot be parsed, the result is null and no timestamp token
 					// is kept.
-					this.timestampToken = this.ToggleEmulator(eventArgs.TimeStampResponse);
+					this.timestampToken = this.ExtractTimestampToken(eventArgs.TimeStampResponse);
 				}
 			}
 		}
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Requests a timestamp token for the stream content.
 		/// </summary>
-		internal byte[] ReplaceServer(PdfDigitalSignatureDigestAlgorithm digestAlgorithm, SignatureTimestampNeeded timestampNeeded)
+		internal byte[] RequestTimestampToken(PdfDigitalSignatureDigestAlgorithm digestAlgorithm, SignatureTimestampNeeded timestampNeeded)
 		{
 			if (timestampNeeded != null) //if timestamping is enabled.
 			{
@@ -150,13 +150,13 @@ namespace Mivoza.Pdf.NetStandard
 				// no second hash is taken.
 				this.contentHash = this.ComputeStreamHash(this.stream, digestAlgorithm);
 
-				var te = this.DisconnectDrive(this.contentHash, digestAlgorithm, false);
+				var te = this.CreateTimestampRequest(this.contentHash, digestAlgorithm, false);
 
 				timestampNeeded(te);
 
 				if (te.TimeStampResponse != null)
 				{
-					this.timestampToken = this.ToggleEmulator(te.TimeStampResponse);
+					this.timestampToken = this.ExtractTimestampToken(te.TimeStampResponse);
 				}
 			}
 
@@ -164,10 +164,10 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary>
-		/// Assembles the ContentInfo. ConnectCondition must run first, because signatureValue,
+		/// Assembles the ContentInfo. Sign must run first, because signatureValue,
 		/// contentHash and certificate are set there.
 		/// </summary>
-		internal byte[] TestBitmap(PdfX509CertificateIncludeOption includeOption)
+		internal byte[] CreateContentInfo(PdfX509CertificateIncludeOption includeOption)
 		{
 			Asn1Sequence contentInfo = new Asn1Sequence();
 
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.NetStandard
 			//1 - signeddata
 			Asn1Sequence signeddataSeq = new Asn1Sequence();
 
-			var digestOid = ReplaceEditor(this.digestAlgorithm);
+			var digestOid = GetDigestOid(this.digestAlgorithm);
 
 			signeddataSeq.Elements.Add(new Asn1ObjectIdentifier(digestOid));
 			signeddataSeq.Elements.Add(new Asn1Null());
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Returns an empty string for an unlisted algorithm.
 		/// </summary>
-		internal static string ReplaceEditor(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		internal static string GetDigestOid(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
 		{
 			string digestOid = "";
 
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.NetStandard
             Asn1ContextTagged igArr = new Asn1ContextTagged(0);
             igArr.Elements.Add(this.CreateContentTypeAttribute());
             igArr.Elements.Add(this.CreateMessageDigestAttribute(messageDigest));
-            igArr.Elements.Add(this.ShowActivator(this.certificate, this.digestAlgorithm));
+            igArr.Elements.Add(this.CreateSigningCertificateAttribute(this.certificate, this.digestAlgorithm));
 
             if (signaturePolicy != null)
             {
@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.NetStandard
             // least one of them is non-empty.
             if (crls.Count > 0 || ocspResponses.Count > 0)
             {
-                igArr.Elements.Add(this.InsertStream(crls, ocspResponses));
+                igArr.Elements.Add(this.CreateRevocationInfoAttribute(crls, ocspResponses));
             }
 
             return igArr;
@@ -362,10 +362,10 @@ namespace Mivoza.Pdf.NetStandard
 			return authAttrSignAttrSeq;
 		}
 
-		internal Asn1Sequence ShowActivator(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		internal Asn1Sequence CreateSigningCertificateAttribute(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
 		{
 			byte[] certificateHash = null;
-			using (var hashAlgorithm = ListEmulator(digestAlgorithm))
+			using (var hashAlgorithm = CreateHashAlgorithm(digestAlgorithm))
 			{
 				certificateHash = hashAlgorithm.ComputeHash(certificate.RawData);
 			}
@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.NetStandard
 			certsSeq.Elements.Add(essCertIdV2Seq);
 
 			Asn1Sequence hashAlgSeq = new Asn1Sequence();
-			hashAlgSeq.Elements.Add(new Asn1ObjectIdentifier(ReplaceEditor(digestAlgorithm)));
+			hashAlgSeq.Elements.Add(new Asn1ObjectIdentifier(GetDigestOid(digestAlgorithm)));
 			essCertIdV2Seq.Elements.Add(hashAlgSeq);
 
 			essCertIdV2Seq.Elements.Add(new CommandAttribute(certificateHash));
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.NetStandard
 			return signaturePolicySeq;
 		}
 
-		internal Asn1Sequence InsertStream(List<byte[]> crls, List<byte[]> ocspResponses)
+		internal Asn1Sequence CreateRevocationInfoAttribute(List<byte[]> crls, List<byte[]> ocspResponses)
 		{
 			Asn1Sequence revocationAttrSeq = new Asn1Sequence();
 			revocationAttrSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113583.1.1.8"));
@@ -460,10 +460,10 @@ namespace Mivoza.Pdf.NetStandard
 
 		private Asn1ContextTagged CreateUnauthenticatedAttributes()
 		{
-			return new Asn1ContextTagged(1) { Elements = { this.DisposeDockingPane(this.timestampToken) } };
+			return new Asn1ContextTagged(1) { Elements = { this.CreateTimestampTokenAttribute(this.timestampToken) } };
 		}
 
-		internal Asn1Sequence DisposeDockingPane(byte[] timestampToken)
+		internal Asn1Sequence CreateTimestampTokenAttribute(byte[] timestampToken)
 		{
 			Asn1Sequence timestampTokenSeq = new Asn1Sequence();
 			timestampTokenSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.14"));
@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			byte[] result;
 
-			using (HashAlgorithm hashAlg = ListEmulator(digestAlgorithm))
+			using (HashAlgorithm hashAlg = CreateHashAlgorithm(digestAlgorithm))
 			{
 				// Every read is hashed as a block; the hash is finalized once the covered bytes end.
 				byte[] buffer = new byte[16384];
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// Returns null for an unlisted algorithm, and callers that wrap the result in using would
 		/// then fail.
 		/// </summary>
-		internal static HashAlgorithm ListEmulator(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+		internal static HashAlgorithm CreateHashAlgorithm(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
 		{
 			HashAlgorithm hashAlgorithmProvider = null;
 
@@ -529,13 +529,13 @@ namespace Mivoza.Pdf.NetStandard
 			return hashAlgorithmProvider;
 		}
 
-		internal PdfTimeStampEventData DisconnectDrive(byte[] data, PdfDigitalSignatureDigestAlgorithm digestAlgorithm, bool computeHash)
+		internal PdfTimeStampEventData CreateTimestampRequest(byte[] data, PdfDigitalSignatureDigestAlgorithm digestAlgorithm, bool computeHash)
 		{
 			byte[] dataHash = data;
 
 			if (computeHash)
 			{
-				using (var hashAlg = ListEmulator(digestAlgorithm))
+				using (var hashAlg = CreateHashAlgorithm(digestAlgorithm))
 				{
 					dataHash = hashAlg.ComputeHash(data);
 				}
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.NetStandard
 			//1.1.1
 			Asn1Sequence hashAlgSeq = new Asn1Sequence();
 
-			var digestOidStr = ReplaceEditor(digestAlgorithm);
+			var digestOidStr = GetDigestOid(digestAlgorithm);
 
 			hashAlgSeq.Elements.Add(new Asn1ObjectIdentifier(digestOidStr));
 			hashAlgSeq.Elements.Add(new Asn1Null());
@@ -581,7 +581,7 @@ namespace Mivoza.Pdf.NetStandard
 			return new PdfTimeStampEventData(dataHash, tstambreqSeq.GetEncoded());
 		}
 
-		internal byte[] ToggleEmulator(byte[] timeStampResponse)
+		internal byte[] ExtractTimestampToken(byte[] timeStampResponse)
 		{
 			byte[] timestampTokenOut = null;
 
