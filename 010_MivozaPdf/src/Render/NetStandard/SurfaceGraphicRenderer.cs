@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 				}
 			}
-			VectorQueue.ConnectDatabase(shading, renderingMatrix, tmpSsf, bbx);
+			ShadingPainter.RenderShading(shading, renderingMatrix, tmpSsf, bbx);
 
 			if(node.Alpha < 1)
 			{

@@ -609,7 +609,7 @@ namespace Mivoza.Pdf.Rendering.Core
 		internal static void FillBitmapTypeSix(PdfCosDictionary dict, GraphicShading cb, List<PdfFunction> functions, Stream dataStream)
 		{
 			bool emitPatch;
-			double[][] previousColors = VectorQueue.BatchBuildPlugin<double>(4, 32);
+			double[][] previousColors = ShadingPainter.NewJaggedArray<double>(4, 32);
 			AssistantSerializer[] previousPoints = new AssistantSerializer[12];
 			for (int i = 0; i < previousPoints.Length; i++)
 			{
@@ -633,7 +633,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			{
 				points[i] = new AssistantSerializer();
 			}
-			double[][] colors = VectorQueue.BatchBuildPlugin<double>(4, 32);
+			double[][] colors = ShadingPainter.NewJaggedArray<double>(4, 32);
 			while (bitStreamReader.MoreData)
 			{
 				int pointStart, colorStart;
@@ -719,7 +719,7 @@ namespace Mivoza.Pdf.Rendering.Core
 		internal static void FillBitmapTypeSeven(PdfCosDictionary dict, GraphicShading cb, List<PdfFunction> functions, Stream dataStream)
 		{
 			bool emitPatch;
-			double[][] previousColors = VectorQueue.BatchBuildPlugin<double>(4, 32);
+			double[][] previousColors = ShadingPainter.NewJaggedArray<double>(4, 32);
 			AssistantSerializer[] previousPoints = new AssistantSerializer[16];
 			for (int i = 0; i < previousPoints.Length; i++)
 			{
@@ -743,7 +743,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			{
 				points[i] = new AssistantSerializer();
 			}
-			double[][] colors = VectorQueue.BatchBuildPlugin<double>(4, 32);
+			double[][] colors = ShadingPainter.NewJaggedArray<double>(4, 32);
 			while (bitStreamReader.MoreData)
 			{
 				int pointStart, colorStart;

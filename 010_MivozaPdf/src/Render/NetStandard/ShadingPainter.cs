@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Paints shading fills by clipping triangles to the bounds and scanning them row by row in
 		/// 16.16 fixed point; quads and radial bands are split into triangles first.
 		/// </summary>
-		internal class VectorQueue
+		internal class ShadingPainter
 		{
 			/// <summary>
 			/// Large enough that offset edges and extensions leave any realistic bounds; clipping
@@ -21,14 +21,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 			const int ClipOutside = 1;
 			const int ClipEntering = 2;
 			const int ClipLeaving = 3;
-			public VectorQueue()
+			public ShadingPainter()
 			{
 			}
 			/// <summary>
 			/// Allocates a rows-by-columns jagged array with every row filled, so callers can index
 			/// any cell without null checks.
 			/// </summary>
-			internal static T[][] BatchBuildPlugin<T>(int rows, int columns)
+			internal static T[][] NewJaggedArray<T>(int rows, int columns)
 			{
 				T[][] result = new T[rows][];
 				for (int row = 0; row < rows; row++)
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				return result;
 			}
-			internal static void ConnectDatabase(GraphicShading shading,
+			internal static void RenderShading(GraphicShading shading,
 				PdfMatrix matrix,
 				PdfRenderingSurface surface,
 				BoundingBox bounds)
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				// With a function the shading is first painted as a 0..255 parameter into a
 				// two-channel surface, then each parameter value is mapped through this 256-entry
 				// table; the last used slot of each row holds the function's alpha.
-				byte[][] colorTable = BatchBuildPlugin<byte>(256, 32);
+				byte[][] colorTable = NewJaggedArray<byte>(256, 32);
 				double[] color = new double[32];
 				byte[] buffer = new byte[4 * 4 * 1024];
 				// Copied before multiplying so the caller's matrix is left unchanged.
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				if (shading.Type == 0)
 				{
-					ConnectCondition(shading, matrix, target, bounds, buffer);
+					RenderAxialShading(shading, matrix, target, bounds, buffer);
 				}
 				else if (shading.Type == 1)
 				{
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			/// Axial fill: a strip perpendicular to the axis runs from value 0 at the start point
 			/// to 255 at the end point, plus optional constant-valued extensions beyond each end.
 			/// </summary>
-			internal static void ConnectCondition(GraphicShading shading,
+			internal static void RenderAxialShading(GraphicShading shading,
 				PdfMatrix matrix,
 				PdfRenderingSurface surface,
 				BoundingBox bounds,
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				BoundingBox bounds,
 				byte[] buffer)
 			{
-				double[][] vertices = BatchBuildPlugin<double>(3, VectorQueue.MaxVertexValues);
+				double[][] vertices = NewJaggedArray<double>(3, ShadingPainter.MaxVertexValues);
 				PdfPoint point = new PdfPoint();
 				int position = 0;
 				int triangleCount, component, vertex;
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				int valueCount,
 				BoundingBox bounds, byte[] buffer)
 			{
-				double[][] corners = BatchBuildPlugin<double>(4, 3);
+				double[][] corners = NewJaggedArray<double>(4, 3);
 				corners[0][0] = point0.X; corners[0][1] = point0.Y; corners[0][2] = value0;
 				corners[1][0] = point1.X; corners[1][1] = point1.Y; corners[1][2] = value1;
 				corners[2][0] = point2.X; corners[2][1] = point2.Y; corners[2][2] = value2;
@@ -336,17 +336,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 				double[] vertex0, double[] vertex1, double[] vertex2, int valueCount,
 				BoundingBox bounds, byte[] buffer)
 			{
-				double[][] polygon = BatchBuildPlugin<double>(MaxPolygonVertices, MaxVertexValues);
+				double[][] polygon = NewJaggedArray<double>(MaxPolygonVertices, MaxVertexValues);
 				// Clipping a triangle against four edges can add at most one vertex per edge,
 				// giving at most 7 vertices.
-				double[][] clipped = BatchBuildPlugin<double>(7, VectorQueue.MaxVertexValues);
+				double[][] clipped = NewJaggedArray<double>(7, ShadingPainter.MaxVertexValues);
 				double minX = bounds.X1;
 				double minY = bounds.Y1;
 				double maxX = bounds.X2;
 				double maxY = bounds.Y2;
-				int[][] points = BatchBuildPlugin<int>(MaxPolygonVertices, MaxVertexValues);
-				int[][] edges = BatchBuildPlugin<int>(2, MaxVertexValues);
-				int[][] steps = BatchBuildPlugin<int>(2, MaxVertexValues);
+				int[][] points = NewJaggedArray<int>(MaxPolygonVertices, MaxVertexValues);
+				int[][] edges = NewJaggedArray<int>(2, MaxVertexValues);
+				int[][] steps = NewJaggedArray<int>(2, MaxVertexValues);
 				int y;
 				int leftStart = 0;
 				int rightStart = 0;
