@@ -301,12 +301,12 @@ namespace Mivoza.Pdf.Rendering.Core
 
 		private static void FillBitmapTypeOne(PdfCosDictionary dict, GraphicShading cb, PdfFunction function)
 		{
-			PcitureLoader[] corners = new PcitureLoader[4]
+			MeshVertex[] corners = new MeshVertex[4]
 			{
-				new PcitureLoader(),
-				new PcitureLoader(),
-				new PcitureLoader(),
-				new PcitureLoader()
+				new MeshVertex(),
+				new MeshVertex(),
+				new MeshVertex(),
+				new MeshVertex()
 			};
 			double left, bottom;
 			left = bottom = 0.0;
@@ -344,24 +344,24 @@ namespace Mivoza.Pdf.Rendering.Core
 				{
 					double left2 = left + (right - left) * (double)j / 32.0;
 					double right2 = left + (right - left) * (double)(j + 1) / 32.0;
-					corners[0].firstWindow = left2;
-					corners[0].variableMap = bottom2;
-					corners[1].firstWindow = right2;
-					corners[1].variableMap = bottom2;
-					corners[2].firstWindow = right2;
-					corners[2].variableMap = top2;
-					corners[3].firstWindow = left2;
-					corners[3].variableMap = top2;
+					corners[0].x = left2;
+					corners[0].y = bottom2;
+					corners[1].x = right2;
+					corners[1].y = bottom2;
+					corners[2].x = right2;
+					corners[2].y = top2;
+					corners[3].x = left2;
+					corners[3].y = top2;
 					for (int k = 0; k < 4; k++)
 					{
-						input[0] = corners[k].firstWindow;
-						input[1] = corners[k].variableMap;
-						corners[k].idInitialized = function.Calculate(input);
-						pdfPoint.firstWindow = corners[k].firstWindow;
-						pdfPoint.variableMap = corners[k].variableMap;
+						input[0] = corners[k].x;
+						input[1] = corners[k].y;
+						corners[k].color = function.Calculate(input);
+						pdfPoint.firstWindow = corners[k].x;
+						pdfPoint.variableMap = corners[k].y;
 						pdfPoint = pdfMatrix.TransformPoint(pdfPoint.X, pdfPoint.Y);
-						corners[k].firstWindow = pdfPoint.firstWindow;
-						corners[k].variableMap = pdfPoint.variableMap;
+						corners[k].x = pdfPoint.firstWindow;
+						corners[k].y = pdfPoint.variableMap;
 					}
 					WriteVertex(cb, corners[0], corners[1], corners[2], corners[3]);
 				}
@@ -413,15 +413,15 @@ namespace Mivoza.Pdf.Rendering.Core
 			cb.Type = 0;
 			cb.Extend[0] = extendStart;
 			cb.Extend[1] = extendEnd;
-			PcitureLoader pdfCbVertex = new PcitureLoader();
-			pdfCbVertex.firstWindow = x;
-			pdfCbVertex.variableMap = y;
-			pdfCbVertex.idInitialized[0] = 0.0;
+			MeshVertex pdfCbVertex = new MeshVertex();
+			pdfCbVertex.x = x;
+			pdfCbVertex.y = y;
+			pdfCbVertex.color[0] = 0.0;
 			WriteVertex(cb, pdfCbVertex);
-			PcitureLoader pdfCbVertex2 = new PcitureLoader();
-			pdfCbVertex2.firstWindow = x2;
-			pdfCbVertex2.variableMap = y2;
-			pdfCbVertex2.idInitialized[0] = 0.0;
+			MeshVertex pdfCbVertex2 = new MeshVertex();
+			pdfCbVertex2.x = x2;
+			pdfCbVertex2.y = y2;
+			pdfCbVertex2.color[0] = 0.0;
 			WriteVertex(cb, pdfCbVertex2);
 		}
 
@@ -474,61 +474,61 @@ namespace Mivoza.Pdf.Rendering.Core
 			cb.Type = 1;
 			cb.Extend[0] = extendStart;
 			cb.Extend[1] = extendEnd;
-			PcitureLoader pdfCbVertex = new PcitureLoader();
-			pdfCbVertex.firstWindow = x;
-			pdfCbVertex.variableMap = y;
-			pdfCbVertex.idInitialized[0] = r;
+			MeshVertex pdfCbVertex = new MeshVertex();
+			pdfCbVertex.x = x;
+			pdfCbVertex.y = y;
+			pdfCbVertex.color[0] = r;
 			WriteVertex(cb, pdfCbVertex);
-			PcitureLoader pdfCbVertex2 = new PcitureLoader();
-			pdfCbVertex2.firstWindow = x2;
-			pdfCbVertex2.variableMap = y2;
-			pdfCbVertex2.idInitialized[0] = r2;
+			MeshVertex pdfCbVertex2 = new MeshVertex();
+			pdfCbVertex2.x = x2;
+			pdfCbVertex2.y = y2;
+			pdfCbVertex2.color[0] = r2;
 			WriteVertex(cb, pdfCbVertex2);
 		}
 
 		internal static void FillBitmapTypeFour(PdfCosDictionary dict, GraphicShading cb, List<PdfFunction> functions, Stream dataStream)
 		{
 			int componentCount;
-			ReferenceContext decode = DisconnectDrive(dict);
+			MeshDecode decode = ReadMeshDecode(dict);
 			if (functions.Count > 0)
 			{
 				componentCount = 1;
-				FillSmoothFunction(cb, functions, decode.activeWrapper[0], decode.rootCancel[0]);
+				FillSmoothFunction(cb, functions, decode.componentMin[0], decode.componentMax[0]);
 			}
 			else
 			{
 				componentCount = cb.ColorSpace.ColorComponentCount;
 			}
-			PcitureLoader pdfCbVertex = new PcitureLoader();
-			PcitureLoader pdfCbVertex2 = new PcitureLoader();
-			PcitureLoader pdfCbVertex3 = new PcitureLoader();
+			MeshVertex pdfCbVertex = new MeshVertex();
+			MeshVertex pdfCbVertex2 = new MeshVertex();
+			MeshVertex pdfCbVertex3 = new MeshVertex();
 			BitStreamReader bitStreamReader = new BitStreamReader(dataStream);
 			while (bitStreamReader.MoreData)
 			{
-				PcitureLoader pdfCbVertex4 = new PcitureLoader();
-				int edgeFlag = bitStreamReader.ReadBits(decode.idInitialized);
-				pdfCbVertex4.firstWindow = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
-				pdfCbVertex4.variableMap = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
+				MeshVertex pdfCbVertex4 = new MeshVertex();
+				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
+				pdfCbVertex4.x = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
+				pdfCbVertex4.y = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
 				for (int i = 0; i < componentCount; i++)
 				{
-					pdfCbVertex4.idInitialized[i] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[i], decode.rootCancel[i]);
+					pdfCbVertex4.color[i] = ReadDecoded(bitStreamReader, decode.bitsPerComponent, decode.componentMin[i], decode.componentMax[i]);
 				}
 				if (edgeFlag == 0)
 				{
 					pdfCbVertex = pdfCbVertex4;
-					bitStreamReader.ReadBits(decode.idInitialized);
-					pdfCbVertex2.firstWindow = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
-					pdfCbVertex2.variableMap = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
+					bitStreamReader.ReadBits(decode.bitsPerFlag);
+					pdfCbVertex2.x = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
+					pdfCbVertex2.y = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
 					for (int j = 0; j < componentCount; j++)
 					{
-						pdfCbVertex2.idInitialized[j] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[j], decode.rootCancel[j]);
+						pdfCbVertex2.color[j] = ReadDecoded(bitStreamReader, decode.bitsPerComponent, decode.componentMin[j], decode.componentMax[j]);
 					}
-					bitStreamReader.ReadBits(decode.idInitialized);
-					pdfCbVertex3.firstWindow = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
-					pdfCbVertex3.variableMap = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
+					bitStreamReader.ReadBits(decode.bitsPerFlag);
+					pdfCbVertex3.x = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
+					pdfCbVertex3.y = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
 					for (int k = 0; k < componentCount; k++)
 					{
-						pdfCbVertex3.idInitialized[k] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[k], decode.rootCancel[k]);
+						pdfCbVertex3.color[k] = ReadDecoded(bitStreamReader, decode.bitsPerComponent, decode.componentMin[k], decode.componentMax[k]);
 					}
 					WriteVertex(cb, pdfCbVertex, pdfCbVertex2, pdfCbVertex3);
 				}
@@ -550,14 +550,14 @@ namespace Mivoza.Pdf.Rendering.Core
 
 		internal static void FillBitmapTypeFive(PdfCosDictionary dict, GraphicShading cb, List<PdfFunction> functions, Stream dataStream)
 		{
-			PcitureLoader[] currentRow;
-			PcitureLoader[] previousRow;
+			MeshVertex[] currentRow;
+			MeshVertex[] previousRow;
 			int componentCount;
-			ReferenceContext decode = DisconnectDrive(dict);
+			MeshDecode decode = ReadMeshDecode(dict);
 			if (functions.Count > 0)
 			{
 				componentCount = 1;
-				FillSmoothFunction(cb, functions, decode.activeWrapper[0], decode.rootCancel[0]);
+				FillSmoothFunction(cb, functions, decode.componentMin[0], decode.componentMax[0]);
 			}
 			else
 			{
@@ -565,41 +565,41 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 			if (dataStream.CanSeek)
 			{
-				long bitsPerVertex = 2L * decode.firstWindow + (long)componentCount * decode.variableMap;
+				long bitsPerVertex = 2L * decode.bitsPerCoordinate + (long)componentCount * decode.bitsPerComponent;
 				long availableVertices = Math.Max(0L, dataStream.Length - dataStream.Position) * 8L / bitsPerVertex;
-				if (decode.propStoreSet > availableVertices)
+				if (decode.verticesPerRow > availableVertices)
 				{
 					return;
 				}
 			}
-			currentRow = new PcitureLoader[decode.propStoreSet];
-			previousRow = new PcitureLoader[decode.propStoreSet];
-			for (int i = 0; i < decode.propStoreSet; i++)
+			currentRow = new MeshVertex[decode.verticesPerRow];
+			previousRow = new MeshVertex[decode.verticesPerRow];
+			for (int i = 0; i < decode.verticesPerRow; i++)
 			{
-				currentRow[i] = new PcitureLoader();
-				previousRow[i] = new PcitureLoader();
+				currentRow[i] = new MeshVertex();
+				previousRow[i] = new MeshVertex();
 			}
 			bool firstRow = true;
 			BitStreamReader bitStreamReader = new BitStreamReader(dataStream);
 			while (bitStreamReader.MoreData)
 			{
-				for (int j = 0; j < decode.propStoreSet; j++)
+				for (int j = 0; j < decode.verticesPerRow; j++)
 				{
-					currentRow[j].firstWindow = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
-					currentRow[j].variableMap = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
+					currentRow[j].x = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
+					currentRow[j].y = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
 					for (int k = 0; k < componentCount; k++)
 					{
-						currentRow[j].idInitialized[k] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[k], decode.rootCancel[k]);
+						currentRow[j].color[k] = ReadDecoded(bitStreamReader, decode.bitsPerComponent, decode.componentMin[k], decode.componentMax[k]);
 					}
 				}
 				if (!firstRow)
 				{
-					for (int j = 0; j < decode.propStoreSet - 1; j++)
+					for (int j = 0; j < decode.verticesPerRow - 1; j++)
 					{
 						WriteVertex(cb, previousRow[j], previousRow[j + 1], currentRow[j + 1], currentRow[j]);
 					}
 				}
-				PcitureLoader[] swapRow = previousRow;
+				MeshVertex[] swapRow = previousRow;
 				previousRow = currentRow;
 				currentRow = swapRow;
 				firstRow = false;
@@ -610,17 +610,17 @@ namespace Mivoza.Pdf.Rendering.Core
 		{
 			bool emitPatch;
 			double[][] previousColors = ShadingPainter.NewJaggedArray<double>(4, 32);
-			AssistantSerializer[] previousPoints = new AssistantSerializer[12];
+			PatchPoint[] previousPoints = new PatchPoint[12];
 			for (int i = 0; i < previousPoints.Length; i++)
 			{
-				previousPoints[i] = new AssistantSerializer();
+				previousPoints[i] = new PatchPoint();
 			}
-			ReferenceContext decode = DisconnectDrive(dict);
+			MeshDecode decode = ReadMeshDecode(dict);
 			int componentCount;
 			if (functions.Count > 0)
 			{
 				componentCount = 1;
-				FillSmoothFunction(cb, functions, decode.activeWrapper[0], decode.rootCancel[0]);
+				FillSmoothFunction(cb, functions, decode.componentMin[0], decode.componentMax[0]);
 			}
 			else
 			{
@@ -628,16 +628,16 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 			bool hasPrevious = false;
 			BitStreamReader bitStreamReader = new BitStreamReader(dataStream);
-			AssistantSerializer[] points = new AssistantSerializer[12];
+			PatchPoint[] points = new PatchPoint[12];
 			for (int i = 0; i < points.Length; i++)
 			{
-				points[i] = new AssistantSerializer();
+				points[i] = new PatchPoint();
 			}
 			double[][] colors = ShadingPainter.NewJaggedArray<double>(4, 32);
 			while (bitStreamReader.MoreData)
 			{
 				int pointStart, colorStart;
-				int edgeFlag = bitStreamReader.ReadBits(decode.idInitialized);
+				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
 				if (edgeFlag == 0)
 				{
 					pointStart = 0;
@@ -650,14 +650,14 @@ namespace Mivoza.Pdf.Rendering.Core
 				}
 				for (int i = pointStart; i < 12; i++)
 				{
-					points[i].InsertEditor = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
-					points[i].DeployAspect = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
+					points[i].X = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
+					points[i].Y = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
 				}
 				for (int i = colorStart; i < 4; i++)
 				{
 					for (int j = 0; j < componentCount; j++)
 					{
-						colors[i][j] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[j], decode.rootCancel[j]);
+						colors[i][j] = ReadDecoded(bitStreamReader, decode.bitsPerComponent, decode.componentMin[j], decode.componentMax[j]);
 					}
 				}
 				emitPatch = false;
@@ -697,10 +697,10 @@ namespace Mivoza.Pdf.Rendering.Core
 				}
 				if (emitPatch)
 				{
-					PathOptions pathOptions = GenerateContext(6, points);
+					CoonsPatch pathOptions = BuildPatch(6, points);
 					for (int i = 0; i < 4; i++)
 					{
-						Array.Copy(colors[i], pathOptions.variableMap[i], componentCount);
+						Array.Copy(colors[i], pathOptions.colors[i], componentCount);
 					}
 					UncheckCommand(cb, pathOptions, 3, 3);
 					for (int i = 0; i < 12; i++)
@@ -720,17 +720,17 @@ namespace Mivoza.Pdf.Rendering.Core
 		{
 			bool emitPatch;
 			double[][] previousColors = ShadingPainter.NewJaggedArray<double>(4, 32);
-			AssistantSerializer[] previousPoints = new AssistantSerializer[16];
+			PatchPoint[] previousPoints = new PatchPoint[16];
 			for (int i = 0; i < previousPoints.Length; i++)
 			{
-				previousPoints[i] = new AssistantSerializer();
+				previousPoints[i] = new PatchPoint();
 			}
-			ReferenceContext decode = DisconnectDrive(dict);
+			MeshDecode decode = ReadMeshDecode(dict);
 			int componentCount;
 			if (functions.Count > 0)
 			{
 				componentCount = 1;
-				FillSmoothFunction(cb, functions, decode.activeWrapper[0], decode.rootCancel[0]);
+				FillSmoothFunction(cb, functions, decode.componentMin[0], decode.componentMax[0]);
 			}
 			else
 			{
@@ -738,16 +738,16 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 			bool hasPrevious = false;
 			BitStreamReader bitStreamReader = new BitStreamReader(dataStream);
-			AssistantSerializer[] points = new AssistantSerializer[16];
+			PatchPoint[] points = new PatchPoint[16];
 			for (int i = 0; i < points.Length; i++)
 			{
-				points[i] = new AssistantSerializer();
+				points[i] = new PatchPoint();
 			}
 			double[][] colors = ShadingPainter.NewJaggedArray<double>(4, 32);
 			while (bitStreamReader.MoreData)
 			{
 				int pointStart, colorStart;
-				int edgeFlag = bitStreamReader.ReadBits(decode.idInitialized);
+				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
 				if (edgeFlag == 0)
 				{
 					pointStart = 0;
@@ -760,14 +760,14 @@ namespace Mivoza.Pdf.Rendering.Core
 				}
 				for (int i = pointStart; i < 16; i++)
 				{
-					points[i].InsertEditor = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.windowDisposed, decode.sessionHeader);
-					points[i].DeployAspect = ToggleEmulator(bitStreamReader, decode.firstWindow, decode.nameCollection, decode.propStoreHeader);
+					points[i].X = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.xMin, decode.xMax);
+					points[i].Y = ReadDecoded(bitStreamReader, decode.bitsPerCoordinate, decode.yMin, decode.yMax);
 				}
 				for (int i = colorStart; i < 4; i++)
 				{
 					for (int j = 0; j < componentCount; j++)
 					{
-						colors[i][j] = ToggleEmulator(bitStreamReader, decode.variableMap, decode.activeWrapper[j], decode.rootCancel[j]);
+						colors[i][j] = ReadDecoded(bitStreamReader, decode.bitsPerComponent, decode.componentMin[j], decode.componentMax[j]);
 					}
 				}
 				emitPatch = false;
@@ -807,10 +807,10 @@ namespace Mivoza.Pdf.Rendering.Core
 				}
 				if (emitPatch)
 				{
-					PathOptions pathOptions = GenerateContext(7, points);
+					CoonsPatch pathOptions = BuildPatch(7, points);
 					for (int i = 0; i < 4; i++)
 					{
-						Array.Copy(colors[i], pathOptions.variableMap[i], componentCount);
+						Array.Copy(colors[i], pathOptions.colors[i], componentCount);
 					}
 					UncheckCommand(cb, pathOptions, 3, 3);
 					for (int i = 0; i < 16; i++)
@@ -826,18 +826,18 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 		}
 
-		private static void WriteVertex(GraphicShading cb, PcitureLoader pdfCbVertex)
+		private static void WriteVertex(GraphicShading cb, MeshVertex pdfCbVertex)
 		{
 			int componentCount = ((!cb.UseFunction) ? cb.ColorSpace.ColorComponentCount : 1);
-			cb.Mesh.Add(pdfCbVertex.firstWindow);
-			cb.Mesh.Add(pdfCbVertex.variableMap);
+			cb.Mesh.Add(pdfCbVertex.x);
+			cb.Mesh.Add(pdfCbVertex.y);
 			for (int i = 0; i < componentCount; i++)
 			{
-				cb.Mesh.Add(pdfCbVertex.idInitialized[i]);
+				cb.Mesh.Add(pdfCbVertex.color[i]);
 			}
 		}
 
-		private static void WriteVertex(GraphicShading cb, PcitureLoader pdfVertex1, PcitureLoader pdfVertex2, PcitureLoader pdfVertex3)
+		private static void WriteVertex(GraphicShading cb, MeshVertex pdfVertex1, MeshVertex pdfVertex2, MeshVertex pdfVertex3)
 		{
 			WriteVertex(cb, pdfVertex1);
 			WriteVertex(cb, pdfVertex2);
@@ -885,23 +885,23 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 		}
 
-		internal static ReferenceContext DisconnectDrive(PdfCosDictionary dict)
+		internal static MeshDecode ReadMeshDecode(PdfCosDictionary dict)
 		{
 			int index;
-			ReferenceContext pdfCbDecode = new ReferenceContext();
-			pdfCbDecode.windowDisposed = (pdfCbDecode.nameCollection = 0.0);
-			pdfCbDecode.sessionHeader = (pdfCbDecode.propStoreHeader = 1.0);
+			MeshDecode pdfCbDecode = new MeshDecode();
+			pdfCbDecode.xMin = (pdfCbDecode.yMin = 0.0);
+			pdfCbDecode.xMax = (pdfCbDecode.yMax = 1.0);
 			index = 0;
-			while (index < pdfCbDecode.activeWrapper.Length)
+			while (index < pdfCbDecode.componentMin.Length)
 			{
-				pdfCbDecode.activeWrapper[index] = 0.0;
-				pdfCbDecode.rootCancel[index] = 1.0;
+				pdfCbDecode.componentMin[index] = 0.0;
+				pdfCbDecode.componentMax[index] = 1.0;
 				index++;
 			}
-			pdfCbDecode.propStoreSet = (int)dict.GetKeyValueAsNumber(PdfNames.VerticesPerRow, 0.0);
-			pdfCbDecode.idInitialized = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerFlag, 0.0);
-			pdfCbDecode.firstWindow = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerCoordinate, 0.0);
-			pdfCbDecode.variableMap = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerComponent, 0.0);
+			pdfCbDecode.verticesPerRow = (int)dict.GetKeyValueAsNumber(PdfNames.VerticesPerRow, 0.0);
+			pdfCbDecode.bitsPerFlag = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerFlag, 0.0);
+			pdfCbDecode.bitsPerCoordinate = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerCoordinate, 0.0);
+			pdfCbDecode.bitsPerComponent = (int)dict.GetKeyValueAsNumber(PdfNames.BitsPerComponent, 0.0);
 			if (dict[PdfNames.Decode] is PdfCosArray)
 			{
 				PdfCosArray decodeArray = (PdfCosArray)dict[PdfNames.Decode];
@@ -909,109 +909,109 @@ namespace Mivoza.Pdf.Rendering.Core
 				{
 					double[] values = NodeHelper.InsertPath(decodeArray);
 					int rangeCount = (values.Length - 4) / 2;
-					pdfCbDecode.windowDisposed = values[0];
-					pdfCbDecode.sessionHeader = values[1];
-					pdfCbDecode.nameCollection = values[2];
-					pdfCbDecode.propStoreHeader = values[3];
+					pdfCbDecode.xMin = values[0];
+					pdfCbDecode.xMax = values[1];
+					pdfCbDecode.yMin = values[2];
+					pdfCbDecode.yMax = values[3];
 					index = 0;
-					while (index < rangeCount && index < pdfCbDecode.activeWrapper.Length)
+					while (index < rangeCount && index < pdfCbDecode.componentMin.Length)
 					{
-						pdfCbDecode.activeWrapper[index] = values[4 + index * 2];
-						pdfCbDecode.rootCancel[index] = values[5 + index * 2];
+						pdfCbDecode.componentMin[index] = values[4 + index * 2];
+						pdfCbDecode.componentMax[index] = values[5 + index * 2];
 						index++;
 					}
 				}
 			}
-			if (pdfCbDecode.propStoreSet < 2)
+			if (pdfCbDecode.verticesPerRow < 2)
 			{
-				pdfCbDecode.propStoreSet = 2;
+				pdfCbDecode.verticesPerRow = 2;
 			}
-			if (pdfCbDecode.idInitialized != 2 && pdfCbDecode.idInitialized != 4 && pdfCbDecode.idInitialized != 8)
+			if (pdfCbDecode.bitsPerFlag != 2 && pdfCbDecode.bitsPerFlag != 4 && pdfCbDecode.bitsPerFlag != 8)
 			{
-				pdfCbDecode.idInitialized = 8;
+				pdfCbDecode.bitsPerFlag = 8;
 			}
-			if (pdfCbDecode.firstWindow != 1 && pdfCbDecode.firstWindow != 2 && pdfCbDecode.firstWindow != 4 && pdfCbDecode.firstWindow != 8 && pdfCbDecode.firstWindow != 12 && pdfCbDecode.firstWindow != 16 && pdfCbDecode.firstWindow != 24 && pdfCbDecode.firstWindow != 32)
+			if (pdfCbDecode.bitsPerCoordinate != 1 && pdfCbDecode.bitsPerCoordinate != 2 && pdfCbDecode.bitsPerCoordinate != 4 && pdfCbDecode.bitsPerCoordinate != 8 && pdfCbDecode.bitsPerCoordinate != 12 && pdfCbDecode.bitsPerCoordinate != 16 && pdfCbDecode.bitsPerCoordinate != 24 && pdfCbDecode.bitsPerCoordinate != 32)
 			{
-				pdfCbDecode.firstWindow = 8;
+				pdfCbDecode.bitsPerCoordinate = 8;
 			}
-			if (pdfCbDecode.variableMap != 1 && pdfCbDecode.variableMap != 2 && pdfCbDecode.variableMap != 4 && pdfCbDecode.variableMap != 8 && pdfCbDecode.variableMap != 12 && pdfCbDecode.variableMap != 16)
+			if (pdfCbDecode.bitsPerComponent != 1 && pdfCbDecode.bitsPerComponent != 2 && pdfCbDecode.bitsPerComponent != 4 && pdfCbDecode.bitsPerComponent != 8 && pdfCbDecode.bitsPerComponent != 12 && pdfCbDecode.bitsPerComponent != 16)
 			{
-				pdfCbDecode.variableMap = 8;
+				pdfCbDecode.bitsPerComponent = 8;
 			}
 			return pdfCbDecode;
 		}
 
-		internal static double ToggleEmulator(BitStreamReader stream, int bitsPerComponent, double decodeMin, double decodeMax)
+		internal static double ReadDecoded(BitStreamReader stream, int bitsPerComponent, double decodeMin, double decodeMax)
 		{
 			double scale = 1.0 / (Math.Pow(2.0, bitsPerComponent) - 1.0);
 			return decodeMin + (double)stream.ReadBits(bitsPerComponent) * (decodeMax - decodeMin) * scale;
 		}
 
-		internal static PathOptions GenerateContext(int shadingType, AssistantSerializer[] buffer)
+		internal static CoonsPatch BuildPatch(int shadingType, PatchPoint[] buffer)
 		{
-			PathOptions result = new PathOptions();
+			CoonsPatch result = new CoonsPatch();
 			if (shadingType == 6)
 			{
-				result.firstWindow[0][0] = buffer[0];
-				result.firstWindow[0][1] = buffer[1];
-				result.firstWindow[0][2] = buffer[2];
-				result.firstWindow[0][3] = buffer[3];
-				result.firstWindow[1][3] = buffer[4];
-				result.firstWindow[2][3] = buffer[5];
-				result.firstWindow[3][3] = buffer[6];
-				result.firstWindow[3][2] = buffer[7];
-				result.firstWindow[3][1] = buffer[8];
-				result.firstWindow[3][0] = buffer[9];
-				result.firstWindow[2][0] = buffer[10];
-				result.firstWindow[1][0] = buffer[11];
-				result.firstWindow[1][1] = InsertStub(result.firstWindow[0][0], result.firstWindow[0][1], result.firstWindow[1][0], result.firstWindow[0][3], result.firstWindow[3][0], result.firstWindow[3][1], result.firstWindow[1][3], result.firstWindow[3][3]);
-				result.firstWindow[1][2] = InsertStub(result.firstWindow[0][3], result.firstWindow[0][2], result.firstWindow[1][3], result.firstWindow[0][0], result.firstWindow[3][3], result.firstWindow[3][2], result.firstWindow[1][0], result.firstWindow[3][0]);
-				result.firstWindow[2][1] = InsertStub(result.firstWindow[3][0], result.firstWindow[3][1], result.firstWindow[2][0], result.firstWindow[3][3], result.firstWindow[0][0], result.firstWindow[0][1], result.firstWindow[2][3], result.firstWindow[0][3]);
-				result.firstWindow[2][2] = InsertStub(result.firstWindow[3][3], result.firstWindow[3][2], result.firstWindow[2][3], result.firstWindow[3][0], result.firstWindow[0][3], result.firstWindow[0][2], result.firstWindow[2][0], result.firstWindow[0][0]);
+				result.points[0][0] = buffer[0];
+				result.points[0][1] = buffer[1];
+				result.points[0][2] = buffer[2];
+				result.points[0][3] = buffer[3];
+				result.points[1][3] = buffer[4];
+				result.points[2][3] = buffer[5];
+				result.points[3][3] = buffer[6];
+				result.points[3][2] = buffer[7];
+				result.points[3][1] = buffer[8];
+				result.points[3][0] = buffer[9];
+				result.points[2][0] = buffer[10];
+				result.points[1][0] = buffer[11];
+				result.points[1][1] = InsertStub(result.points[0][0], result.points[0][1], result.points[1][0], result.points[0][3], result.points[3][0], result.points[3][1], result.points[1][3], result.points[3][3]);
+				result.points[1][2] = InsertStub(result.points[0][3], result.points[0][2], result.points[1][3], result.points[0][0], result.points[3][3], result.points[3][2], result.points[1][0], result.points[3][0]);
+				result.points[2][1] = InsertStub(result.points[3][0], result.points[3][1], result.points[2][0], result.points[3][3], result.points[0][0], result.points[0][1], result.points[2][3], result.points[0][3]);
+				result.points[2][2] = InsertStub(result.points[3][3], result.points[3][2], result.points[2][3], result.points[3][0], result.points[0][3], result.points[0][2], result.points[2][0], result.points[0][0]);
 			}
 			else if (shadingType == 7)
 			{
-				result.firstWindow[0][0] = buffer[0];
-				result.firstWindow[0][1] = buffer[1];
-				result.firstWindow[0][2] = buffer[2];
-				result.firstWindow[0][3] = buffer[3];
-				result.firstWindow[1][3] = buffer[4];
-				result.firstWindow[2][3] = buffer[5];
-				result.firstWindow[3][3] = buffer[6];
-				result.firstWindow[3][2] = buffer[7];
-				result.firstWindow[3][1] = buffer[8];
-				result.firstWindow[3][0] = buffer[9];
-				result.firstWindow[2][0] = buffer[10];
-				result.firstWindow[1][0] = buffer[11];
-				result.firstWindow[1][1] = buffer[12];
-				result.firstWindow[1][2] = buffer[13];
-				result.firstWindow[2][2] = buffer[14];
-				result.firstWindow[2][1] = buffer[15];
+				result.points[0][0] = buffer[0];
+				result.points[0][1] = buffer[1];
+				result.points[0][2] = buffer[2];
+				result.points[0][3] = buffer[3];
+				result.points[1][3] = buffer[4];
+				result.points[2][3] = buffer[5];
+				result.points[3][3] = buffer[6];
+				result.points[3][2] = buffer[7];
+				result.points[3][1] = buffer[8];
+				result.points[3][0] = buffer[9];
+				result.points[2][0] = buffer[10];
+				result.points[1][0] = buffer[11];
+				result.points[1][1] = buffer[12];
+				result.points[1][2] = buffer[13];
+				result.points[2][2] = buffer[14];
+				result.points[2][1] = buffer[15];
 			}
 			return result;
 		}
 
-		internal static AssistantSerializer InsertStub(AssistantSerializer v0, AssistantSerializer v1, AssistantSerializer v2, AssistantSerializer v3, AssistantSerializer b0, AssistantSerializer b1, AssistantSerializer b2, AssistantSerializer b3)
+		internal static PatchPoint InsertStub(PatchPoint v0, PatchPoint v1, PatchPoint v2, PatchPoint v3, PatchPoint b0, PatchPoint b1, PatchPoint b2, PatchPoint b3)
 		{
-			AssistantSerializer pdfPoint = new AssistantSerializer();
-			pdfPoint.InsertEditor = -4.0 * v0.InsertEditor;
-			pdfPoint.InsertEditor += 6.0 * (v1.InsertEditor + v2.InsertEditor);
-			pdfPoint.InsertEditor += -2.0 * (v3.InsertEditor + b0.InsertEditor);
-			pdfPoint.InsertEditor += 3.0 * (b1.InsertEditor + b2.InsertEditor);
-			pdfPoint.InsertEditor += -1.0 * b3.InsertEditor;
-			pdfPoint.InsertEditor /= 9.0;
-			pdfPoint.DeployAspect = -4.0 * v0.DeployAspect;
-			pdfPoint.DeployAspect += 6.0 * (v1.DeployAspect + v2.DeployAspect);
-			pdfPoint.DeployAspect += -2.0 * (v3.DeployAspect + b0.DeployAspect);
-			pdfPoint.DeployAspect += 3.0 * (b1.DeployAspect + b2.DeployAspect);
-			pdfPoint.DeployAspect += -1.0 * b3.DeployAspect;
-			pdfPoint.DeployAspect /= 9.0;
+			PatchPoint pdfPoint = new PatchPoint();
+			pdfPoint.X = -4.0 * v0.X;
+			pdfPoint.X += 6.0 * (v1.X + v2.X);
+			pdfPoint.X += -2.0 * (v3.X + b0.X);
+			pdfPoint.X += 3.0 * (b1.X + b2.X);
+			pdfPoint.X += -1.0 * b3.X;
+			pdfPoint.X /= 9.0;
+			pdfPoint.Y = -4.0 * v0.Y;
+			pdfPoint.Y += 6.0 * (v1.Y + v2.Y);
+			pdfPoint.Y += -2.0 * (v3.Y + b0.Y);
+			pdfPoint.Y += 3.0 * (b1.Y + b2.Y);
+			pdfPoint.Y += -1.0 * b3.Y;
+			pdfPoint.Y /= 9.0;
 			return pdfPoint;
 		}
-		internal static void UncheckCommand(GraphicShading cb, PathOptions pc, int iDepth, int numvars)
+		internal static void UncheckCommand(GraphicShading cb, CoonsPatch pc, int iDepth, int numvars)
 		{
-			PathOptions pdfPatch = new PathOptions();
-			PathOptions pdfPatch2 = new PathOptions();
+			CoonsPatch pdfPatch = new CoonsPatch();
+			CoonsPatch pdfPatch2 = new CoonsPatch();
 			OrderStore(pc, pdfPatch, pdfPatch2);
 			iDepth--;
 			if (iDepth == 0)
@@ -1026,20 +1026,20 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 		}
 
-		internal static void OrderStore(PathOptions p0, PathOptions pl, PathOptions pr)
+		internal static void OrderStore(CoonsPatch p0, CoonsPatch pl, CoonsPatch pr)
 		{
-			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 1);
-			TestMenuItem(p0.firstWindow[1], pl.firstWindow[1], pr.firstWindow[1], 1);
-			TestMenuItem(p0.firstWindow[2], pl.firstWindow[2], pr.firstWindow[2], 1);
-			TestMenuItem(p0.firstWindow[3], pl.firstWindow[3], pr.firstWindow[3], 1);
-			Array.Copy(p0.variableMap[0], pl.variableMap[0], p0.variableMap[0].Length);
-			SearchResource(pl.variableMap[1], p0.variableMap[0], p0.variableMap[1]);
-			SearchResource(pl.variableMap[2], p0.variableMap[2], p0.variableMap[3]);
-			Array.Copy(p0.variableMap[3], pl.variableMap[3], p0.variableMap[3].Length);
-			Array.Copy(pl.variableMap[1], pr.variableMap[0], pl.variableMap[1].Length);
-			Array.Copy(p0.variableMap[1], pr.variableMap[1], p0.variableMap[1].Length);
-			Array.Copy(p0.variableMap[2], pr.variableMap[2], p0.variableMap[2].Length);
-			Array.Copy(pl.variableMap[2], pr.variableMap[3], pl.variableMap[2].Length);
+			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 1);
+			TestMenuItem(p0.points[1], pl.points[1], pr.points[1], 1);
+			TestMenuItem(p0.points[2], pl.points[2], pr.points[2], 1);
+			TestMenuItem(p0.points[3], pl.points[3], pr.points[3], 1);
+			Array.Copy(p0.colors[0], pl.colors[0], p0.colors[0].Length);
+			SearchResource(pl.colors[1], p0.colors[0], p0.colors[1]);
+			SearchResource(pl.colors[2], p0.colors[2], p0.colors[3]);
+			Array.Copy(p0.colors[3], pl.colors[3], p0.colors[3].Length);
+			Array.Copy(pl.colors[1], pr.colors[0], pl.colors[1].Length);
+			Array.Copy(p0.colors[1], pr.colors[1], p0.colors[1].Length);
+			Array.Copy(p0.colors[2], pr.colors[2], p0.colors[2].Length);
+			Array.Copy(pl.colors[2], pr.colors[3], pl.colors[2].Length);
 		}
 
 		internal static void SearchResource(double[] rgb, double[] rgb_start, double[] rgb_end)
@@ -1050,32 +1050,32 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 		}
 
-		internal static void TestMenuItem(AssistantSerializer[] p0, AssistantSerializer[] pl, AssistantSerializer[] pr, int d)
+		internal static void TestMenuItem(PatchPoint[] p0, PatchPoint[] pl, PatchPoint[] pr, int d)
 		{
-			double midX = (p0[d].InsertEditor + p0[2 * d].InsertEditor) * 0.5;
-			double midY = (p0[d].DeployAspect + p0[2 * d].DeployAspect) * 0.5;
-			pl[d].InsertEditor = (p0[0].InsertEditor + p0[d].InsertEditor) * 0.5;
-			pl[d].DeployAspect = (p0[0].DeployAspect + p0[d].DeployAspect) * 0.5;
-			pr[2 * d].InsertEditor = (p0[2 * d].InsertEditor + p0[3 * d].InsertEditor) * 0.5;
-			pr[2 * d].DeployAspect = (p0[2 * d].DeployAspect + p0[3 * d].DeployAspect) * 0.5;
-			pl[2 * d].InsertEditor = (pl[d].InsertEditor + midX) * 0.5;
-			pl[2 * d].DeployAspect = (pl[d].DeployAspect + midY) * 0.5;
-			pr[d].InsertEditor = (midX + pr[2 * d].InsertEditor) * 0.5;
-			pr[d].DeployAspect = (midY + pr[2 * d].DeployAspect) * 0.5;
-			pl[3 * d].InsertEditor = (pl[2 * d].InsertEditor + pr[d].InsertEditor) * 0.5;
-			pl[3 * d].DeployAspect = (pl[2 * d].DeployAspect + pr[d].DeployAspect) * 0.5;
-			pr[0].InsertEditor = (pl[2 * d].InsertEditor + pr[d].InsertEditor) * 0.5;
-			pr[0].DeployAspect = (pl[2 * d].DeployAspect + pr[d].DeployAspect) * 0.5;
-			pl[0].InsertEditor = p0[0].InsertEditor;
-			pl[0].DeployAspect = p0[0].DeployAspect;
-			pr[3 * d].InsertEditor = p0[3 * d].InsertEditor;
-			pr[3 * d].DeployAspect = p0[3 * d].DeployAspect;
+			double midX = (p0[d].X + p0[2 * d].X) * 0.5;
+			double midY = (p0[d].Y + p0[2 * d].Y) * 0.5;
+			pl[d].X = (p0[0].X + p0[d].X) * 0.5;
+			pl[d].Y = (p0[0].Y + p0[d].Y) * 0.5;
+			pr[2 * d].X = (p0[2 * d].X + p0[3 * d].X) * 0.5;
+			pr[2 * d].Y = (p0[2 * d].Y + p0[3 * d].Y) * 0.5;
+			pl[2 * d].X = (pl[d].X + midX) * 0.5;
+			pl[2 * d].Y = (pl[d].Y + midY) * 0.5;
+			pr[d].X = (midX + pr[2 * d].X) * 0.5;
+			pr[d].Y = (midY + pr[2 * d].Y) * 0.5;
+			pl[3 * d].X = (pl[2 * d].X + pr[d].X) * 0.5;
+			pl[3 * d].Y = (pl[2 * d].Y + pr[d].Y) * 0.5;
+			pr[0].X = (pl[2 * d].X + pr[d].X) * 0.5;
+			pr[0].Y = (pl[2 * d].Y + pr[d].Y) * 0.5;
+			pl[0].X = p0[0].X;
+			pl[0].Y = p0[0].Y;
+			pr[3 * d].X = p0[3 * d].X;
+			pr[3 * d].Y = p0[3 * d].Y;
 		}
 
-		internal static void GenerateOptions(PathOptions Pn, GraphicShading cb, int iDepth)
+		internal static void GenerateOptions(CoonsPatch Pn, GraphicShading cb, int iDepth)
 		{
-			PathOptions pdfPatch = new PathOptions();
-			PathOptions pdfPatch2 = new PathOptions();
+			CoonsPatch pdfPatch = new CoonsPatch();
+			CoonsPatch pdfPatch2 = new CoonsPatch();
 			ConnectEditor(Pn, pdfPatch, pdfPatch2);
 			iDepth--;
 			if (iDepth == 0)
@@ -1090,44 +1090,44 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 		}
 
-		internal static void ConnectEditor(PathOptions p0, PathOptions pl, PathOptions pr)
+		internal static void ConnectEditor(CoonsPatch p0, CoonsPatch pl, CoonsPatch pr)
 		{
-			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 4);
-			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 4);
-			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 4);
-			TestMenuItem(p0.firstWindow[0], pl.firstWindow[0], pr.firstWindow[0], 4);
-			Array.Copy(p0.variableMap[0], pl.variableMap[0], p0.variableMap[0].Length);
-			Array.Copy(p0.variableMap[1], pl.variableMap[1], p0.variableMap[1].Length);
-			SearchResource(pl.variableMap[2], p0.variableMap[1], p0.variableMap[2]);
-			SearchResource(pl.variableMap[3], p0.variableMap[0], p0.variableMap[3]);
-			Array.Copy(pl.variableMap[3], pr.variableMap[0], pl.variableMap[3].Length);
-			Array.Copy(pl.variableMap[2], pr.variableMap[1], pl.variableMap[2].Length);
-			Array.Copy(p0.variableMap[2], pr.variableMap[2], p0.variableMap[2].Length);
-			Array.Copy(p0.variableMap[3], pr.variableMap[3], p0.variableMap[3].Length);
+			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
+			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
+			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
+			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
+			Array.Copy(p0.colors[0], pl.colors[0], p0.colors[0].Length);
+			Array.Copy(p0.colors[1], pl.colors[1], p0.colors[1].Length);
+			SearchResource(pl.colors[2], p0.colors[1], p0.colors[2]);
+			SearchResource(pl.colors[3], p0.colors[0], p0.colors[3]);
+			Array.Copy(pl.colors[3], pr.colors[0], pl.colors[3].Length);
+			Array.Copy(pl.colors[2], pr.colors[1], pl.colors[2].Length);
+			Array.Copy(p0.colors[2], pr.colors[2], p0.colors[2].Length);
+			Array.Copy(p0.colors[3], pr.colors[3], p0.colors[3].Length);
 		}
 
-		internal static void ChangeForm(PathOptions pc, GraphicShading cb)
+		internal static void ChangeForm(CoonsPatch pc, GraphicShading cb)
 		{
-			PcitureLoader pcitureLoader = new PcitureLoader();
-			PcitureLoader pcitureLoader2 = new PcitureLoader();
-			PcitureLoader pcitureLoader3 = new PcitureLoader();
-			PcitureLoader pcitureLoader4 = new PcitureLoader();
-			pcitureLoader.firstWindow = pc.firstWindow[0][0].InsertEditor;
-			pcitureLoader.variableMap = pc.firstWindow[0][0].DeployAspect;
-			Array.Copy(pc.variableMap[0], pcitureLoader.idInitialized, pcitureLoader.idInitialized.Length);
-			pcitureLoader2.firstWindow = pc.firstWindow[0][3].InsertEditor;
-			pcitureLoader2.variableMap = pc.firstWindow[0][3].DeployAspect;
-			Array.Copy(pc.variableMap[1], pcitureLoader2.idInitialized, pcitureLoader2.idInitialized.Length);
-			pcitureLoader3.firstWindow = pc.firstWindow[3][3].InsertEditor;
-			pcitureLoader3.variableMap = pc.firstWindow[3][3].DeployAspect;
-			Array.Copy(pc.variableMap[2], pcitureLoader3.idInitialized, pcitureLoader3.idInitialized.Length);
-			pcitureLoader4.firstWindow = pc.firstWindow[3][0].InsertEditor;
-			pcitureLoader4.variableMap = pc.firstWindow[3][0].DeployAspect;
-			Array.Copy(pc.variableMap[3], pcitureLoader4.idInitialized, pcitureLoader4.idInitialized.Length);
+			MeshVertex pcitureLoader = new MeshVertex();
+			MeshVertex pcitureLoader2 = new MeshVertex();
+			MeshVertex pcitureLoader3 = new MeshVertex();
+			MeshVertex pcitureLoader4 = new MeshVertex();
+			pcitureLoader.x = pc.points[0][0].X;
+			pcitureLoader.y = pc.points[0][0].Y;
+			Array.Copy(pc.colors[0], pcitureLoader.color, pcitureLoader.color.Length);
+			pcitureLoader2.x = pc.points[0][3].X;
+			pcitureLoader2.y = pc.points[0][3].Y;
+			Array.Copy(pc.colors[1], pcitureLoader2.color, pcitureLoader2.color.Length);
+			pcitureLoader3.x = pc.points[3][3].X;
+			pcitureLoader3.y = pc.points[3][3].Y;
+			Array.Copy(pc.colors[2], pcitureLoader3.color, pcitureLoader3.color.Length);
+			pcitureLoader4.x = pc.points[3][0].X;
+			pcitureLoader4.y = pc.points[3][0].Y;
+			Array.Copy(pc.colors[3], pcitureLoader4.color, pcitureLoader4.color.Length);
 			WriteVertex(cb, pcitureLoader, pcitureLoader2, pcitureLoader3, pcitureLoader4);
 		}
 
-		private static void WriteVertex(GraphicShading cb, PcitureLoader pdfVertex1, PcitureLoader pdfVertex2, PcitureLoader pdfVertex3, PcitureLoader pdfVertex4)
+		private static void WriteVertex(GraphicShading cb, MeshVertex pdfVertex1, MeshVertex pdfVertex2, MeshVertex pdfVertex3, MeshVertex pdfVertex4)
 		{
 			WriteVertex(cb, pdfVertex1, pdfVertex2, pdfVertex4);
 			WriteVertex(cb, pdfVertex2, pdfVertex4, pdfVertex3);
