@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     PdfCosDictionary shading = Container != null ? Container.GetShadingResource(Name(objectOperands)) : null;
                     if (shading != null)
                     {
-                        ShadingPainted?.Invoke(GraphicShading.TestBitmap(shading), state);
+                        ShadingPainted?.Invoke(GraphicShading.FromDictionary(shading), state);
                     }
                     break;
                 case PdfContentStreamOperatorType.DisplayXObject:
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     // A shading pattern paints its shading through the pattern's matrix.
                     GraphicPattern shadingPattern = new GraphicPattern();
                     PdfCosDictionary shading = pattern[PdfNames.Shading] as PdfCosDictionary;
-                    shadingPattern.Shading = shading != null ? GraphicShading.TestBitmap(shading) : null;
+                    shadingPattern.Shading = shading != null ? GraphicShading.FromDictionary(shading) : null;
                     PdfCosArray matrix = pattern[PdfNames.Matrix] as PdfCosArray;
                     shadingPattern.Matrix = matrix != null && matrix.Length == 6 ? new PdfMatrix(matrix.ToDoubleArray()) : new PdfMatrix();
                     if (shadingPattern.Shading != null)

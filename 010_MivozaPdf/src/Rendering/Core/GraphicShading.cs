@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			return new BoundingBox(minX, minY, maxX, maxY);
 		}
 
-		internal static GraphicShading TestBitmap(PdfCosDictionary dict)
+		internal static GraphicShading FromDictionary(PdfCosDictionary dict)
 		{
 			List<PdfFunction> functions = new List<PdfFunction>();
 			GraphicShading graphicShading = new GraphicShading();
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.Rendering.Core
 					{
 						Array.Copy(colors[i], pathOptions.colors[i], componentCount);
 					}
-					UncheckCommand(cb, pathOptions, 3, 3);
+					SubdivideFirstDirection(cb, pathOptions, 3, 3);
 					for (int i = 0; i < 12; i++)
 					{
 						previousPoints[i] = points[i];
@@ -812,7 +812,7 @@ namespace Mivoza.Pdf.Rendering.Core
 					{
 						Array.Copy(colors[i], pathOptions.colors[i], componentCount);
 					}
-					UncheckCommand(cb, pathOptions, 3, 3);
+					SubdivideFirstDirection(cb, pathOptions, 3, 3);
 					for (int i = 0; i < 16; i++)
 					{
 						previousPoints[i] = points[i];
@@ -964,10 +964,10 @@ namespace Mivoza.Pdf.Rendering.Core
 				result.points[3][0] = buffer[9];
 				result.points[2][0] = buffer[10];
 				result.points[1][0] = buffer[11];
-				result.points[1][1] = InsertStub(result.points[0][0], result.points[0][1], result.points[1][0], result.points[0][3], result.points[3][0], result.points[3][1], result.points[1][3], result.points[3][3]);
-				result.points[1][2] = InsertStub(result.points[0][3], result.points[0][2], result.points[1][3], result.points[0][0], result.points[3][3], result.points[3][2], result.points[1][0], result.points[3][0]);
-				result.points[2][1] = InsertStub(result.points[3][0], result.points[3][1], result.points[2][0], result.points[3][3], result.points[0][0], result.points[0][1], result.points[2][3], result.points[0][3]);
-				result.points[2][2] = InsertStub(result.points[3][3], result.points[3][2], result.points[2][3], result.points[3][0], result.points[0][3], result.points[0][2], result.points[2][0], result.points[0][0]);
+				result.points[1][1] = InteriorControlPoint(result.points[0][0], result.points[0][1], result.points[1][0], result.points[0][3], result.points[3][0], result.points[3][1], result.points[1][3], result.points[3][3]);
+				result.points[1][2] = InteriorControlPoint(result.points[0][3], result.points[0][2], result.points[1][3], result.points[0][0], result.points[3][3], result.points[3][2], result.points[1][0], result.points[3][0]);
+				result.points[2][1] = InteriorControlPoint(result.points[3][0], result.points[3][1], result.points[2][0], result.points[3][3], result.points[0][0], result.points[0][1], result.points[2][3], result.points[0][3]);
+				result.points[2][2] = InteriorControlPoint(result.points[3][3], result.points[3][2], result.points[2][3], result.points[3][0], result.points[0][3], result.points[0][2], result.points[2][0], result.points[0][0]);
 			}
 			else if (shadingType == 7)
 			{
@@ -991,7 +991,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			return result;
 		}
 
-		internal static PatchPoint InsertStub(PatchPoint v0, PatchPoint v1, PatchPoint v2, PatchPoint v3, PatchPoint b0, PatchPoint b1, PatchPoint b2, PatchPoint b3)
+		internal static PatchPoint InteriorControlPoint(PatchPoint v0, PatchPoint v1, PatchPoint v2, PatchPoint v3, PatchPoint b0, PatchPoint b1, PatchPoint b2, PatchPoint b3)
 		{
 			PatchPoint pdfPoint = new PatchPoint();
 			pdfPoint.X = -4.0 * v0.X;
@@ -1008,33 +1008,33 @@ namespace Mivoza.Pdf.Rendering.Core
 			pdfPoint.Y /= 9.0;
 			return pdfPoint;
 		}
-		internal static void UncheckCommand(GraphicShading cb, CoonsPatch pc, int iDepth, int numvars)
+		internal static void SubdivideFirstDirection(GraphicShading cb, CoonsPatch pc, int iDepth, int numvars)
 		{
 			CoonsPatch pdfPatch = new CoonsPatch();
 			CoonsPatch pdfPatch2 = new CoonsPatch();
-			OrderStore(pc, pdfPatch, pdfPatch2);
+			SplitFirstDirection(pc, pdfPatch, pdfPatch2);
 			iDepth--;
 			if (iDepth == 0)
 			{
-				GenerateOptions(pdfPatch, cb, numvars);
-				GenerateOptions(pdfPatch2, cb, numvars);
+				SubdivideSecondDirection(pdfPatch, cb, numvars);
+				SubdivideSecondDirection(pdfPatch2, cb, numvars);
 			}
 			else
 			{
-				UncheckCommand(cb, pdfPatch, iDepth, numvars);
-				UncheckCommand(cb, pdfPatch2, iDepth, numvars);
+				SubdivideFirstDirection(cb, pdfPatch, iDepth, numvars);
+				SubdivideFirstDirection(cb, pdfPatch2, iDepth, numvars);
 			}
 		}
 
-		internal static void OrderStore(CoonsPatch p0, CoonsPatch pl, CoonsPatch pr)
+		internal static void SplitFirstDirection(CoonsPatch p0, CoonsPatch pl, CoonsPatch pr)
 		{
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 1);
-			TestMenuItem(p0.points[1], pl.points[1], pr.points[1], 1);
-			TestMenuItem(p0.points[2], pl.points[2], pr.points[2], 1);
-			TestMenuItem(p0.points[3], pl.points[3], pr.points[3], 1);
+			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 1);
+			SplitCurve(p0.points[1], pl.points[1], pr.points[1], 1);
+			SplitCurve(p0.points[2], pl.points[2], pr.points[2], 1);
+			SplitCurve(p0.points[3], pl.points[3], pr.points[3], 1);
 			Array.Copy(p0.colors[0], pl.colors[0], p0.colors[0].Length);
-			SearchResource(pl.colors[1], p0.colors[0], p0.colors[1]);
-			SearchResource(pl.colors[2], p0.colors[2], p0.colors[3]);
+			AverageColor(pl.colors[1], p0.colors[0], p0.colors[1]);
+			AverageColor(pl.colors[2], p0.colors[2], p0.colors[3]);
 			Array.Copy(p0.colors[3], pl.colors[3], p0.colors[3].Length);
 			Array.Copy(pl.colors[1], pr.colors[0], pl.colors[1].Length);
 			Array.Copy(p0.colors[1], pr.colors[1], p0.colors[1].Length);
@@ -1042,7 +1042,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			Array.Copy(pl.colors[2], pr.colors[3], pl.colors[2].Length);
 		}
 
-		internal static void SearchResource(double[] rgb, double[] rgb_start, double[] rgb_end)
+		internal static void AverageColor(double[] rgb, double[] rgb_start, double[] rgb_end)
 		{
 			for (int i = 0; i < rgb.Length; i++)
 			{
@@ -1050,7 +1050,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 		}
 
-		internal static void TestMenuItem(PatchPoint[] p0, PatchPoint[] pl, PatchPoint[] pr, int d)
+		internal static void SplitCurve(PatchPoint[] p0, PatchPoint[] pl, PatchPoint[] pr, int d)
 		{
 			double midX = (p0[d].X + p0[2 * d].X) * 0.5;
 			double midY = (p0[d].Y + p0[2 * d].Y) * 0.5;
@@ -1072,59 +1072,59 @@ namespace Mivoza.Pdf.Rendering.Core
 			pr[3 * d].Y = p0[3 * d].Y;
 		}
 
-		internal static void GenerateOptions(CoonsPatch Pn, GraphicShading cb, int iDepth)
+		internal static void SubdivideSecondDirection(CoonsPatch Pn, GraphicShading cb, int iDepth)
 		{
 			CoonsPatch pdfPatch = new CoonsPatch();
 			CoonsPatch pdfPatch2 = new CoonsPatch();
-			ConnectEditor(Pn, pdfPatch, pdfPatch2);
+			SplitSecondDirection(Pn, pdfPatch, pdfPatch2);
 			iDepth--;
 			if (iDepth == 0)
 			{
-				ChangeForm(pdfPatch, cb);
-				ChangeForm(pdfPatch2, cb);
+				WritePatch(pdfPatch, cb);
+				WritePatch(pdfPatch2, cb);
 			}
 			else
 			{
-				GenerateOptions(pdfPatch, cb, iDepth);
-				GenerateOptions(pdfPatch2, cb, iDepth);
+				SubdivideSecondDirection(pdfPatch, cb, iDepth);
+				SubdivideSecondDirection(pdfPatch2, cb, iDepth);
 			}
 		}
 
-		internal static void ConnectEditor(CoonsPatch p0, CoonsPatch pl, CoonsPatch pr)
+		internal static void SplitSecondDirection(CoonsPatch p0, CoonsPatch pl, CoonsPatch pr)
 		{
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
-			TestMenuItem(p0.points[0], pl.points[0], pr.points[0], 4);
+			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 4);
+			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 4);
+			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 4);
+			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 4);
 			Array.Copy(p0.colors[0], pl.colors[0], p0.colors[0].Length);
 			Array.Copy(p0.colors[1], pl.colors[1], p0.colors[1].Length);
-			SearchResource(pl.colors[2], p0.colors[1], p0.colors[2]);
-			SearchResource(pl.colors[3], p0.colors[0], p0.colors[3]);
+			AverageColor(pl.colors[2], p0.colors[1], p0.colors[2]);
+			AverageColor(pl.colors[3], p0.colors[0], p0.colors[3]);
 			Array.Copy(pl.colors[3], pr.colors[0], pl.colors[3].Length);
 			Array.Copy(pl.colors[2], pr.colors[1], pl.colors[2].Length);
 			Array.Copy(p0.colors[2], pr.colors[2], p0.colors[2].Length);
 			Array.Copy(p0.colors[3], pr.colors[3], p0.colors[3].Length);
 		}
 
-		internal static void ChangeForm(CoonsPatch pc, GraphicShading cb)
+		internal static void WritePatch(CoonsPatch pc, GraphicShading cb)
 		{
-			MeshVertex pcitureLoader = new MeshVertex();
-			MeshVertex pcitureLoader2 = new MeshVertex();
-			MeshVertex pcitureLoader3 = new MeshVertex();
-			MeshVertex pcitureLoader4 = new MeshVertex();
-			pcitureLoader.x = pc.points[0][0].X;
-			pcitureLoader.y = pc.points[0][0].Y;
-			Array.Copy(pc.colors[0], pcitureLoader.color, pcitureLoader.color.Length);
-			pcitureLoader2.x = pc.points[0][3].X;
-			pcitureLoader2.y = pc.points[0][3].Y;
-			Array.Copy(pc.colors[1], pcitureLoader2.color, pcitureLoader2.color.Length);
-			pcitureLoader3.x = pc.points[3][3].X;
-			pcitureLoader3.y = pc.points[3][3].Y;
-			Array.Copy(pc.colors[2], pcitureLoader3.color, pcitureLoader3.color.Length);
-			pcitureLoader4.x = pc.points[3][0].X;
-			pcitureLoader4.y = pc.points[3][0].Y;
-			Array.Copy(pc.colors[3], pcitureLoader4.color, pcitureLoader4.color.Length);
-			WriteVertex(cb, pcitureLoader, pcitureLoader2, pcitureLoader3, pcitureLoader4);
+			MeshVertex vertex1 = new MeshVertex();
+			MeshVertex vertex2 = new MeshVertex();
+			MeshVertex vertex3 = new MeshVertex();
+			MeshVertex vertex4 = new MeshVertex();
+			vertex1.x = pc.points[0][0].X;
+			vertex1.y = pc.points[0][0].Y;
+			Array.Copy(pc.colors[0], vertex1.color, vertex1.color.Length);
+			vertex2.x = pc.points[0][3].X;
+			vertex2.y = pc.points[0][3].Y;
+			Array.Copy(pc.colors[1], vertex2.color, vertex2.color.Length);
+			vertex3.x = pc.points[3][3].X;
+			vertex3.y = pc.points[3][3].Y;
+			Array.Copy(pc.colors[2], vertex3.color, vertex3.color.Length);
+			vertex4.x = pc.points[3][0].X;
+			vertex4.y = pc.points[3][0].Y;
+			Array.Copy(pc.colors[3], vertex4.color, vertex4.color.Length);
+			WriteVertex(cb, vertex1, vertex2, vertex3, vertex4);
 		}
 
 		private static void WriteVertex(GraphicShading cb, MeshVertex pdfVertex1, MeshVertex pdfVertex2, MeshVertex pdfVertex3, MeshVertex pdfVertex4)
