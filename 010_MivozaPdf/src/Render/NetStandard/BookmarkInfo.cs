@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             do
             {
                 c = this.stream.ReadByte();
-            } while (ViewService.IsWhiteSpace(c));
+            } while (PdfByteHelper.IsWhiteSpace(c));
 
             if (c != -1)
             {

@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         internal int StandardEncodingGlyph(int code)
         {
-            string[] names = PartitionTable.OrderCondition("/StandardEncoding");
+            string[] names = SimpleEncodings.GlyphNames("/StandardEncoding");
             return code >= 0 && code < 256 && names[code] != null ? GlyphIndexOfName(names[code]) : 0;
         }
 
@@ -486,7 +486,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
                 else
                 {
-                    string[] standard = PartitionTable.OrderCondition("/StandardEncoding");
+                    string[] standard = SimpleEncodings.GlyphNames("/StandardEncoding");
                     for (int code = 0; code < 256; code++)
                     {
                         if (standard[code] != null)

@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					{
 						double[] bbox = new double[] { contentMatrixArray.GetElementAsNumber(0), contentMatrixArray.GetElementAsNumber(1), contentMatrixArray.GetElementAsNumber(2), contentMatrixArray.GetElementAsNumber(3) };
 						PdfCosArray matrixArray = normalAppearanceStream[PdfNames.Matrix] as PdfCosArray;
-						SymbolConverter.DeterminePointOrder(matrixArray != null ? SymbolConverter.ContstructMatrix(matrixArray) : new PdfMatrix(), bbox);
+						MatrixHelper.DeterminePointOrder(matrixArray != null ? MatrixHelper.ContstructMatrix(matrixArray) : new PdfMatrix(), bbox);
                     
 						// A degenerate BBox gives a scale of 0, so the appearance draws nothing
 						// instead of dividing by zero.
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             PdfCosArray xobjectBBox = xobjectStream[PdfNames.BBox] as PdfCosArray;
 			if (xobjectBBox != null)
 			{
-				double[] bounds = NodeHelper.InsertPath(xobjectBBox);
+				double[] bounds = NumberArrays.ToDoubles(xobjectBBox);
 
 				if (bounds[0] == 0x8000 && bounds[1] == 0x8000 && bounds[2] == -0x8000 && bounds[3] == -0x8000)
 				{
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// both tests in step.
 					if (state.BlendMode != PdfBlendMode.Normal || state.SoftMask != null)
 					{
-                        SymbolConverter.DeterminePointOrder(baseMatrix, bounds);
+                        MatrixHelper.DeterminePointOrder(baseMatrix, bounds);
 
                         this.BeginLayer(bounds, renderingState);
 					}
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						// or a soft mask it has already run in the layer branch.
 						if (state.BlendMode == PdfBlendMode.Normal && state.SoftMask == null)
 						{
-                            SymbolConverter.DeterminePointOrder(baseMatrix, bounds);
+                            MatrixHelper.DeterminePointOrder(baseMatrix, bounds);
                         }
 
 						this.BeginTransparencyGroup(bounds, renderingState, transparencyGroup);
@@ -592,15 +592,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// Does nothing when the state has no soft mask.
 			if (state.SoftMask != null)
 			{
-				double[] xobjectBBox = NodeHelper.InsertPath(state.SoftMask.Mask.CosDictionary[PdfNames.BBox] as PdfCosArray);
+				double[] xobjectBBox = NumberArrays.ToDoubles(state.SoftMask.Mask.CosDictionary[PdfNames.BBox] as PdfCosArray);
 				PdfMatrix baseMatrix = new PdfMatrix(state.CTM);
 				if (state.SoftMask.Mask.Matrix != null)
 				{
 					baseMatrix.Multiply(state.SoftMask.Mask.Matrix, false);
 				}
 
-                SymbolConverter.DeterminePointOrder(baseMatrix, xobjectBBox);
-                SymbolConverter.DeterminePointOrder(this.pageMatrix, xobjectBBox);
+                MatrixHelper.DeterminePointOrder(baseMatrix, xobjectBBox);
+                MatrixHelper.DeterminePointOrder(this.pageMatrix, xobjectBBox);
 
 				this.device.AddBeginSoftMask(xobjectBBox, state);
 
@@ -701,7 +701,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					PdfCosArray matrixArray = patternDictionary[PdfNames.Matrix] as PdfCosArray;
 					if (matrixArray != null)
 					{
-						patternMatrix = NodeHelper.InsertPath(matrixArray);
+						patternMatrix = NumberArrays.ToDoubles(matrixArray);
 					}
 
 					PdfMatrix matrix = new PdfMatrix(patternMatrix[0], patternMatrix[1], patternMatrix[2], patternMatrix[3], patternMatrix[4], patternMatrix[5]);
@@ -713,7 +713,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					PdfCosArray bBoxArray = patternDictionary[PdfNames.BBox] as PdfCosArray;
 					if (bBoxArray != null)
 					{
-						double[] bounds = NodeHelper.InsertPath(bBoxArray);
+						double[] bounds = NumberArrays.ToDoubles(bBoxArray);
 						if (bounds.Length >= 4)
 						{
 							gp.Bbox = bounds;
@@ -895,7 +895,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// The bounds are copied so the caller's array is not changed by DeployAspect.
 			double[] darkArea = new double[bounds.Length];
 			Array.Copy(bounds, darkArea, bounds.Length);
-			SymbolConverter.DeterminePointOrder(this.pageMatrix, darkArea);
+			MatrixHelper.DeterminePointOrder(this.pageMatrix, darkArea);
 
 			this.device.AddBeginTransparencyGroup(darkArea, state, pathMatrix, transparencyGroup);
 		}
@@ -910,7 +910,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             // The bounds are copied so the caller's array is not changed by DeployAspect.
             double[] newClipBoundingBox = new double[bounds.Length];
             Array.Copy(bounds, newClipBoundingBox, bounds.Length);
-            SymbolConverter.DeterminePointOrder(this.pageMatrix, newClipBoundingBox);
+            MatrixHelper.DeterminePointOrder(this.pageMatrix, newClipBoundingBox);
 
             this.device.AddBeginGroup(newClipBoundingBox, state);
         }

@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			if (encodingNameObj != null) {
 
-				names = PartitionTable.OrderCondition (encodingNameObj.Value);
+				names = SimpleEncodings.GlyphNames (encodingNameObj.Value);
 
 			} else {
 
@@ -292,11 +292,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					if (baseEncodingName != null) {
 
-						names = PartitionTable.OrderCondition (baseEncodingName.Value);
+						names = SimpleEncodings.GlyphNames (baseEncodingName.Value);
 
 					} else if (!renFont.IsEmbedded && !isSymbolic) {
 
-						names = PartitionTable.OrderCondition ("/StandardEncoding");
+						names = SimpleEncodings.GlyphNames ("/StandardEncoding");
 					}
 
 					PdfCosArray differences = encodingDict [PdfNames.Differences] as PdfCosArray;
@@ -335,17 +335,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					} else if (!renFont.IsEmbedded && !isSymbolic) {
 
-						names = PartitionTable.OrderCondition ("/StandardEncoding");
+						names = SimpleEncodings.GlyphNames ("/StandardEncoding");
 
 					} else {
 
 						if (renFont.FontFile.Program.FontName == "Symbol") {
 
-							names = PartitionTable.OrderCondition ("/Symbol");
+							names = SimpleEncodings.GlyphNames ("/Symbol");
 
 						} else if (renFont.FontFile.Program.FontName == "ZapfDingbats") {
 
-							names = PartitionTable.OrderCondition ("/ZapfDingbats");
+							names = SimpleEncodings.GlyphNames ("/ZapfDingbats");
 						}
 					}
 				}
@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							// An index of 0 or less (not found, or the first table entry) falls
 							// back to a name lookup; otherwise the Mac table position is used as
 							// the character code.
-							lsb = Array.IndexOf (PartitionTable.variableMap, names [i]);
+							lsb = Array.IndexOf (SimpleEncodings.MacGlyphOrder, names [i]);
 
 							if (lsb <= 0) {
 								
@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			for (i = 0; i < 256; i++) {
 
 				if (indexes [i] != 0 && names [i] == null) {
-					names [i] = PartitionTable.propStoreSet [i];
+					names [i] = SimpleEncodings.FallbackNames [i];
 				}
 			}
 
@@ -800,7 +800,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				if (fontMatrixArray.Length == 6) {
 
-					double[] matrix = NodeHelper.InsertPath (fontMatrixArray);
+					double[] matrix = NumberArrays.ToDoubles (fontMatrixArray);
 
 					cff.FontMatrix = new Mivoza.Pdf.Graphics.PdfMatrix (matrix [0], matrix [1], matrix [2], matrix [3], matrix [4], matrix [5]);
 				}
@@ -810,7 +810,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if ((fontBBoxArray = fontDictionary [PdfNames.FontBBox] as PdfCosArray) != null) {
 
 				if (fontBBoxArray.Length == 4) {
-					cff.FontBBox = NodeHelper.InsertPath (fontBBoxArray);
+					cff.FontBBox = NumberArrays.ToDoubles (fontBBoxArray);
 				}
 			}
 

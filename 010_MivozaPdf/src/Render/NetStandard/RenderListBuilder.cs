@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// The scale factor of the transform is used to pick a flattening tolerance of 0.3
 			// device units. For example, a scale of 2 gives a tolerance of 0.15 in user space.
-			var num = SymbolConverter.MatrixScale(matrix);
+			var num = MatrixHelper.MatrixScale(matrix);
 			var num2 = 0.3 / num;
 			var graphicPathProcessor = new PathEdgeBuilder();
 			// The clip box is very large, so in practice no segment is clipped away during

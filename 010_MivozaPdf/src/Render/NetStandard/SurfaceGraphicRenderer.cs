@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public double[] ComputePathBounds(GraphicPath path, PdfGraphicsState gs, PdfMatrix renderingMatrix, bool isStroke)
 		{
-			double sx = SymbolConverter.MatrixScale(renderingMatrix);
+			double sx = MatrixHelper.MatrixScale(renderingMatrix);
 			double flatness = 0.3 / sx;
 			pathRasterizer.Begin(currentBounds);
 			if(isStroke)
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void StrokePath(PdfRenderNode node, PdfMatrix renderingMatrix)
 		{
-			double sx = SymbolConverter.MatrixScale(renderingMatrix);
+			double sx = MatrixHelper.MatrixScale(renderingMatrix);
 			double flatness = 0.3 / sx;
 			double lineWidth = node.StrokeCtx.LineWidth;
 			if(lineWidth * sx < 0.3)
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void ClipStrokePath(PdfRenderNode node, PdfMatrix renderingMatrix)
 		{
-			double sx = SymbolConverter.MatrixScale(renderingMatrix);
+			double sx = MatrixHelper.MatrixScale(renderingMatrix);
 			double flatness = 0.3 / sx;
 			double lineWidth = node.StrokeCtx.LineWidth;
 			if(lineWidth * sx < 0.3)
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void FillPath(PdfRenderNode node, PdfMatrix renderingMatrix)
 		{
-			double sx = SymbolConverter.MatrixScale(renderingMatrix);
+			double sx = MatrixHelper.MatrixScale(renderingMatrix);
 			double flatness =  0.3 / sx;
 			pathRasterizer.Begin(currentBounds);
 			pathRasterizer.AddFill((node.DisplayItem as GraphicPath).Start, renderingMatrix, flatness);
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void ClipPath(PdfRenderNode node, PdfMatrix renderingMatrix)
 		{
-			double sx = SymbolConverter.MatrixScale(renderingMatrix);
+			double sx = MatrixHelper.MatrixScale(renderingMatrix);
 			double flatness = 0.3 / sx;
 			bool notIsolated = (node.Flags & 1) == 1;
 			if(notIsolated)

@@ -233,11 +233,11 @@ namespace Mivoza.Pdf.Rendering.Core
 			if (dict[PdfNames.Background] is PdfCosArray)
 			{
 				graphicShading.UseBackground = true;
-				graphicShading.Background = NodeHelper.InsertPath((PdfCosArray)dict[PdfNames.Background]);
+				graphicShading.Background = NumberArrays.ToDoubles((PdfCosArray)dict[PdfNames.Background]);
 			}
 			if (dict[PdfNames.BBox] is PdfCosArray)
 			{
-				graphicShading.Bbox = NodeHelper.InsertPath((PdfCosArray)dict[PdfNames.BBox]);
+				graphicShading.Bbox = NumberArrays.ToDoubles((PdfCosArray)dict[PdfNames.BBox]);
 			}
 			if (dict[PdfNames.Function] is PdfCosDictionary)
 			{
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfCosArray domainArray = (PdfCosArray)dict[PdfNames.Domain];
 				if (domainArray.Length == 4)
 				{
-					double[] domain = NodeHelper.InsertPath(domainArray);
+					double[] domain = NumberArrays.ToDoubles(domainArray);
 					left = domain[0];
 					right = domain[1];
 					bottom = domain[2];
@@ -330,7 +330,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfCosArray matrixArray = (PdfCosArray)dict[PdfNames.Matrix];
 				if (matrixArray.Length == 6)
 				{
-					double[] values = NodeHelper.InsertPath(matrixArray);
+					double[] values = NumberArrays.ToDoubles(matrixArray);
 					pdfMatrix = new PdfMatrix(values[0], values[1], values[2], values[3], values[4], values[5]);
 				}
 			}
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfCosArray coordsArray = (PdfCosArray)dict[PdfNames.Coords];
 				if (coordsArray.Length == 4)
 				{
-					double[] coords = NodeHelper.InsertPath(coordsArray);
+					double[] coords = NumberArrays.ToDoubles(coordsArray);
 					x = coords[0];
 					y = coords[1];
 					x2 = coords[2];
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfCosArray domainArray = (PdfCosArray)dict[PdfNames.Domain];
 				if (domainArray.Length == 2)
 				{
-					double[] domain = NodeHelper.InsertPath(domainArray);
+					double[] domain = NumberArrays.ToDoubles(domainArray);
 					t0 = domain[0];
 					t1 = domain[1];
 				}
@@ -438,7 +438,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfCosArray coordsArray = (PdfCosArray)dict[PdfNames.Coords];
 				if (coordsArray.Length == 6)
 				{
-					double[] coords = NodeHelper.InsertPath(coordsArray);
+					double[] coords = NumberArrays.ToDoubles(coordsArray);
 					x = coords[0];
 					y = coords[1];
 					r = coords[2];
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfCosArray domainArray = (PdfCosArray)dict[PdfNames.Domain];
 				if (domainArray.Length == 2)
 				{
-					double[] domain = NodeHelper.InsertPath(domainArray);
+					double[] domain = NumberArrays.ToDoubles(domainArray);
 					t0 = domain[0];
 					t1 = domain[1];
 				}
@@ -907,7 +907,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfCosArray decodeArray = (PdfCosArray)dict[PdfNames.Decode];
 				if (decodeArray.Length >= 6)
 				{
-					double[] values = NodeHelper.InsertPath(decodeArray);
+					double[] values = NumberArrays.ToDoubles(decodeArray);
 					int rangeCount = (values.Length - 4) / 2;
 					pdfCbDecode.xMin = values[0];
 					pdfCbDecode.xMax = values[1];

@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				PdfCosArray backdrop = dictionary[PdfNames.BC] as PdfCosArray;
 				if (backdrop != null)
 				{
-					softMask.BackdropColor = NodeHelper.InsertPath(backdrop);
+					softMask.BackdropColor = NumberArrays.ToDoubles(backdrop);
 				}
 				else
 				{

@@ -5,9 +5,9 @@ using System.Text;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-    internal class ViewService
+    internal class PdfByteHelper
     {
-        private ViewService()
+        private PdfByteHelper()
         {
         }
 

@@ -6,12 +6,12 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Glyph names of the predefined simple-font encodings, and the Macintosh standard glyph
     /// order of TrueType fonts.
     /// </summary>
-    internal static class PartitionTable
+    internal static class SimpleEncodings
     {
         /// <summary>
         /// The 258 glyph names of the Macintosh standard order, by glyph index.
         /// </summary>
-        internal static readonly string[] variableMap = (
+        internal static readonly string[] MacGlyphOrder = (
             ".notdef .null nonmarkingreturn space exclam quotedbl numbersign dollar percent ampersand quotesingle " +
             "parenleft parenright asterisk plus comma hyphen period slash zero one two three four five six seven eight " +
             "nine colon semicolon less equal greater question at A B C D E F G H I J K L M N O P Q R S T U V W X Y Z " +
@@ -34,13 +34,13 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// <summary>
         /// Names a code falls back to when its encoding gives none: the WinAnsi names.
         /// </summary>
-        internal static readonly string[] propStoreSet = WinAnsi();
+        internal static readonly string[] FallbackNames = WinAnsi();
 
         /// <summary>
         /// The 256 glyph names of the encoding; an encoding that is not predefined here gives no
         /// names.
         /// </summary>
-        internal static string[] OrderCondition(string encodingName)
+        internal static string[] GlyphNames(string encodingName)
         {
             switch (encodingName)
             {
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             string[] result = new string[256];
             for (int code = 32; code < 127; code++)
             {
-                result[code] = variableMap[code - 29];
+                result[code] = MacGlyphOrder[code - 29];
             }
 
             string[] windows = (
@@ -101,11 +101,11 @@ namespace Mivoza.Pdf.Render.NetStandard
             {
                 if (code < 127)
                 {
-                    result[code] = variableMap[code - 29];
+                    result[code] = MacGlyphOrder[code - 29];
                 }
                 else if (code >= 128)
                 {
-                    result[code] = variableMap[code - 30];
+                    result[code] = MacGlyphOrder[code - 30];
                 }
             }
 
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             string[] result = new string[256];
             for (int code = 32; code < 127; code++)
             {
-                result[code] = variableMap[code - 29];
+                result[code] = MacGlyphOrder[code - 29];
             }
 
             result[0x27] = "quoteright";

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// <summary>
     /// Matrix helpers for transforming form bounding boxes.
     /// </summary>
-    internal class SymbolConverter
+    internal class MatrixHelper
     {
         /// <summary>
         /// Equals double machine epsilon, so only components that are practically zero count as
