@@ -16,9 +16,9 @@ namespace Mivoza.Pdf
         /// </summary>
         public PdfDocumentFileAttachment()
         {
-            BookmarkSerializer fileAttachmentParams = new BookmarkSerializer();
-            AssemblyTable fileSpec = new AssemblyTable();
-            fileSpec.DeployAspect = fileAttachmentParams;
+            PdfEmbeddedFile fileAttachmentParams = new PdfEmbeddedFile();
+            PdfFileSpecification fileSpec = new PdfFileSpecification();
+            fileSpec.EmbeddedFile = fileAttachmentParams;
             fileSpecification = new VectorList();
             fileSpecification.ConnectPage = fileSpec;
             RelationshipToOwner = PdfFileAttachmentRelationship.Unspecified;
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf
         {
             attachmentName = new PdfCosString();
             fileSpecification = new VectorList(theFileSpec);
-            if (fileSpecification.ConnectPage == null || fileSpecification.ConnectPage.DeployAspect == null)
+            if (fileSpecification.ConnectPage == null || fileSpecification.ConnectPage.EmbeddedFile == null)
             {
                 DateTime tmpDate = DateTime.Now;
                 CreationDate = tmpDate;
@@ -119,9 +119,9 @@ namespace Mivoza.Pdf
                 {
                     if (fileSpecification.ConnectPage != null)
                     {
-                        if (fileSpecification.ConnectPage.DeployAspect != null)
+                        if (fileSpecification.ConnectPage.EmbeddedFile != null)
                         {
-                            data = fileSpecification.ConnectPage.DeployAspect.InsertEditor;
+                            data = fileSpecification.ConnectPage.EmbeddedFile.Data;
                         }
                     }
                 }
@@ -139,15 +139,15 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.ConnectPage == null)
                 {
-                    fileSpecification.ConnectPage = new AssemblyTable();
+                    fileSpecification.ConnectPage = new PdfFileSpecification();
                 }
-                if (fileSpecification.ConnectPage.DeployAspect == null)
+                if (fileSpecification.ConnectPage.EmbeddedFile == null)
                 {
-                    fileSpecification.ConnectPage.DeployAspect = new BookmarkSerializer();
+                    fileSpecification.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
                 }
-                fileSpecification.ConnectPage.DeployAspect.InsertEditor = value;
-                fileSpecification.ConnectPage.DeployAspect.ReplaceComponent = DateTime.Now;
-                fileSpecification.ConnectPage.DeployAspect.ConnectPage = DateTime.Now;
+                fileSpecification.ConnectPage.EmbeddedFile.Data = value;
+                fileSpecification.ConnectPage.EmbeddedFile.CreationDate = DateTime.Now;
+                fileSpecification.ConnectPage.EmbeddedFile.ModificationDate = DateTime.Now;
             }
         }
 
@@ -180,9 +180,9 @@ namespace Mivoza.Pdf
                 {
                     if (fileSpecification.ConnectPage != null)
                     {
-                        if (fileSpecification.ConnectPage.DeployAspect != null)
+                        if (fileSpecification.ConnectPage.EmbeddedFile != null)
                         {
-                            mimeType = fileSpecification.ConnectPage.DeployAspect.DeployAspect;
+                            mimeType = fileSpecification.ConnectPage.EmbeddedFile.MimeType;
                         }
                     }
                 }
@@ -196,14 +196,14 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.ConnectPage == null)
                 {
-                    fileSpecification.ConnectPage = new AssemblyTable();
+                    fileSpecification.ConnectPage = new PdfFileSpecification();
                 }
-                if (fileSpecification.ConnectPage.DeployAspect == null)
+                if (fileSpecification.ConnectPage.EmbeddedFile == null)
                 {
-                    fileSpecification.ConnectPage.DeployAspect = new BookmarkSerializer();
+                    fileSpecification.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
                 }
-                fileSpecification.ConnectPage.DeployAspect.DeployAspect = value;
-                fileSpecification.ConnectPage.DeployAspect.ConnectPage = DateTime.Now;
+                fileSpecification.ConnectPage.EmbeddedFile.MimeType = value;
+                fileSpecification.ConnectPage.EmbeddedFile.ModificationDate = DateTime.Now;
             }
         }
 
@@ -234,9 +234,9 @@ namespace Mivoza.Pdf
                 {
                     if (fileSpecification.ConnectPage != null)
                     {
-                        if (fileSpecification.ConnectPage.DeployAspect != null)
+                        if (fileSpecification.ConnectPage.EmbeddedFile != null)
                         {
-                            creationDate = fileSpecification.ConnectPage.DeployAspect.ReplaceComponent;
+                            creationDate = fileSpecification.ConnectPage.EmbeddedFile.CreationDate;
                         }
                     }
                 }
@@ -250,13 +250,13 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.ConnectPage == null)
                 {
-                    fileSpecification.ConnectPage = new AssemblyTable();
+                    fileSpecification.ConnectPage = new PdfFileSpecification();
                 }
-                if (fileSpecification.ConnectPage.DeployAspect == null)
+                if (fileSpecification.ConnectPage.EmbeddedFile == null)
                 {
-                    fileSpecification.ConnectPage.DeployAspect = new BookmarkSerializer();
+                    fileSpecification.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
                 }
-                fileSpecification.ConnectPage.DeployAspect.ReplaceComponent = value;
+                fileSpecification.ConnectPage.EmbeddedFile.CreationDate = value;
             }
         }
 
@@ -269,9 +269,9 @@ namespace Mivoza.Pdf
                 {
                     if (fileSpecification.ConnectPage != null)
                     {
-                        if (fileSpecification.ConnectPage.DeployAspect != null)
+                        if (fileSpecification.ConnectPage.EmbeddedFile != null)
                         {
-                            modDate = fileSpecification.ConnectPage.DeployAspect.ConnectPage;
+                            modDate = fileSpecification.ConnectPage.EmbeddedFile.ModificationDate;
                         }
                     }
                 }
@@ -285,13 +285,13 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification.ConnectPage == null)
                 {
-                    fileSpecification.ConnectPage = new AssemblyTable();
+                    fileSpecification.ConnectPage = new PdfFileSpecification();
                 }
-                if (fileSpecification.ConnectPage.DeployAspect == null)
+                if (fileSpecification.ConnectPage.EmbeddedFile == null)
                 {
-                    fileSpecification.ConnectPage.DeployAspect = new BookmarkSerializer();
+                    fileSpecification.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
                 }
-                fileSpecification.ConnectPage.DeployAspect.ConnectPage = value;
+                fileSpecification.ConnectPage.EmbeddedFile.ModificationDate = value;
             }
         }
 

@@ -140,7 +140,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                         {
                             // Only the first asset is read, and it returns null when there is no
                             // content, no assets or no embedded file.
-                            data = richMediaContent.Assets[0].InsertPath.ConnectPage.DeployAspect.InsertEditor;
+                            data = richMediaContent.Assets[0].InsertPath.ConnectPage.EmbeddedFile.Data;
                         }
                     }
                 }

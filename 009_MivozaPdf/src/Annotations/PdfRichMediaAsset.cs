@@ -23,8 +23,8 @@ namespace Mivoza.Pdf.Annotations
             // setters can write without null checks.
             cosDictionary = new VectorList();
 
-            cosDictionary.ConnectPage = new AssemblyTable();
-            cosDictionary.ConnectPage.DeployAspect = new BookmarkSerializer();
+            cosDictionary.ConnectPage = new PdfFileSpecification();
+            cosDictionary.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return cosDictionary.ConnectPage.DeployAspect.InsertEditor;
+                return cosDictionary.ConnectPage.EmbeddedFile.Data;
             }
             set
             {
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException();
                 }
 
-                cosDictionary.ConnectPage.DeployAspect.InsertEditor = value;
+                cosDictionary.ConnectPage.EmbeddedFile.Data = value;
             }
         }
 
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return cosDictionary.ConnectPage.DeployAspect.DeployAspect;
+                return cosDictionary.ConnectPage.EmbeddedFile.MimeType;
             }
             set
             {
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException("MimeType", "MimeType cannot be null or empty.");
                 }
 
-                cosDictionary.ConnectPage.DeployAspect.DeployAspect = value;
+                cosDictionary.ConnectPage.EmbeddedFile.MimeType = value;
             }
         }
 

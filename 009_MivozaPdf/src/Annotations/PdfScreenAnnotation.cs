@@ -29,8 +29,8 @@ namespace Mivoza.Pdf.Annotations
             renditionAction.ConnectDatabase = new ToolbarProvider();
             renditionAction.ConnectDatabase.ReplaceComponent = new MediaClipData();
             renditionAction.ConnectDatabase.ReplaceComponent.Data = new VectorList();
-            renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage = new AssemblyTable();
-            renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect = new BookmarkSerializer();
+            renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage = new PdfFileSpecification();
+            renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
 
             // The action dictionary becomes the annotation's /A entry, so later changes made
             // through the chain end up in this annotation.
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    payload = renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect.InsertEditor;
+                    payload = renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile.Data;
                 }
 
                 return payload;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect.InsertEditor = value;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile.Data = value;
                 }
             }
         }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    mimeType = renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect.DeployAspect;
+                    mimeType = renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile.MimeType;
                 }
 
                 return mimeType;
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Annotations
                     // same value.
                     renditionAction.ConnectDatabase.ReplaceComponent.ContentType = value;
 
-                    renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.DeployAspect.DeployAspect = value;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile.MimeType = value;
                 }
             }
         }

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     internal class VectorList
     {
         private PdfCosDictionary dictionary;
-        private AssemblyTable embeddedFiles;
+        private PdfFileSpecification embeddedFiles;
 
         /// <summary>
         /// A new file specification gets its /Type set here; the wrapping constructor leaves an
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (embeddedFilesDictionary != null)
             {
-                embeddedFiles = new AssemblyTable(embeddedFilesDictionary);
+                embeddedFiles = new PdfFileSpecification(embeddedFilesDictionary);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal AssemblyTable ConnectPage
+        internal PdfFileSpecification ConnectPage
         {
             get
             {
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (embeddedFiles != null)
                 {
-                    dictionary[PdfNames.EF] = embeddedFiles.InsertEditor;
+                    dictionary[PdfNames.EF] = embeddedFiles.Dictionary;
                 }
                 else
                 {

@@ -20,10 +20,10 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         public PdfPortfolioItem()
         {
-            BookmarkSerializer bookmark = new BookmarkSerializer();
+            PdfEmbeddedFile bookmark = new PdfEmbeddedFile();
 
-            AssemblyTable members = new AssemblyTable();
-            members.DeployAspect = bookmark;
+            PdfFileSpecification members = new PdfFileSpecification();
+            members.EmbeddedFile = bookmark;
 
             m_VectorList = new NetStandard.VectorList();
             m_VectorList.ConnectPage = members;
@@ -92,9 +92,9 @@ namespace Mivoza.Pdf.Portfolios
                 byte[] raw = null;
 
                 // Returns null when any part of the embedded-file chain is absent.
-                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.DeployAspect != null)
+                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.EmbeddedFile != null)
                 {
-                    raw = m_VectorList.ConnectPage.DeployAspect.InsertEditor;
+                    raw = m_VectorList.ConnectPage.EmbeddedFile.Data;
                 }
 
                 return raw; 
@@ -111,16 +111,16 @@ namespace Mivoza.Pdf.Portfolios
                     m_VectorList = new NetStandard.VectorList();
 
                 if (m_VectorList.ConnectPage == null)
-                    m_VectorList.ConnectPage = new AssemblyTable();
+                    m_VectorList.ConnectPage = new PdfFileSpecification();
 
-                if (m_VectorList.ConnectPage.DeployAspect == null)
-                    m_VectorList.ConnectPage.DeployAspect = new BookmarkSerializer();
+                if (m_VectorList.ConnectPage.EmbeddedFile == null)
+                    m_VectorList.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
 
-                m_VectorList.ConnectPage.DeployAspect.InsertEditor = value;
+                m_VectorList.ConnectPage.EmbeddedFile.Data = value;
 
                 //sets datetimes
-                m_VectorList.ConnectPage.DeployAspect.ReplaceComponent = DateTime.Now;
-                m_VectorList.ConnectPage.DeployAspect.ConnectPage = DateTime.Now;
+                m_VectorList.ConnectPage.EmbeddedFile.CreationDate = DateTime.Now;
+                m_VectorList.ConnectPage.EmbeddedFile.ModificationDate = DateTime.Now;
             }
         }
 
@@ -155,9 +155,9 @@ namespace Mivoza.Pdf.Portfolios
             {
                 string mimeType = null;
 
-                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.DeployAspect != null)
+                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.EmbeddedFile != null)
                 {
-                    mimeType = m_VectorList.ConnectPage.DeployAspect.DeployAspect;
+                    mimeType = m_VectorList.ConnectPage.EmbeddedFile.MimeType;
                 }
 
                 return mimeType; 
@@ -168,14 +168,14 @@ namespace Mivoza.Pdf.Portfolios
                     m_VectorList = new NetStandard.VectorList();
 
                 if (m_VectorList.ConnectPage == null)
-                    m_VectorList.ConnectPage = new AssemblyTable();
+                    m_VectorList.ConnectPage = new PdfFileSpecification();
 
-                if (m_VectorList.ConnectPage.DeployAspect == null)
-                    m_VectorList.ConnectPage.DeployAspect = new BookmarkSerializer();
+                if (m_VectorList.ConnectPage.EmbeddedFile == null)
+                    m_VectorList.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
 
-                m_VectorList.ConnectPage.DeployAspect.DeployAspect = value;
+                m_VectorList.ConnectPage.EmbeddedFile.MimeType = value;
                 // Changing the MIME type also updates the stored modification date.
-                m_VectorList.ConnectPage.DeployAspect.ConnectPage = DateTime.Now;
+                m_VectorList.ConnectPage.EmbeddedFile.ModificationDate = DateTime.Now;
             }
         }
 
@@ -202,9 +202,9 @@ namespace Mivoza.Pdf.Portfolios
                 DateTime date = DateTime.MinValue;
                 
                 // Returns DateTime.MinValue when the date cannot be reached, not an exception.
-                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.DeployAspect != null)
+                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.EmbeddedFile != null)
                 {
-                    date = m_VectorList.ConnectPage.DeployAspect.ReplaceComponent; 
+                    date = m_VectorList.ConnectPage.EmbeddedFile.CreationDate; 
                 }
 
                 return date;
@@ -215,12 +215,12 @@ namespace Mivoza.Pdf.Portfolios
                     m_VectorList = new NetStandard.VectorList();
 
                 if (m_VectorList.ConnectPage == null)
-                    m_VectorList.ConnectPage = new AssemblyTable();
+                    m_VectorList.ConnectPage = new PdfFileSpecification();
 
-                if (m_VectorList.ConnectPage.DeployAspect == null)
-                    m_VectorList.ConnectPage.DeployAspect = new BookmarkSerializer();
+                if (m_VectorList.ConnectPage.EmbeddedFile == null)
+                    m_VectorList.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
 
-                m_VectorList.ConnectPage.DeployAspect.ReplaceComponent = value;
+                m_VectorList.ConnectPage.EmbeddedFile.CreationDate = value;
             }
         }
 
@@ -233,9 +233,9 @@ namespace Mivoza.Pdf.Portfolios
             {
                 DateTime date = DateTime.MinValue;
                 
-                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.DeployAspect != null)
+                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.EmbeddedFile != null)
                 {
-                    date = m_VectorList.ConnectPage.DeployAspect.ConnectPage; 
+                    date = m_VectorList.ConnectPage.EmbeddedFile.ModificationDate; 
                 }
 
                 return date;
@@ -247,12 +247,12 @@ namespace Mivoza.Pdf.Portfolios
                     m_VectorList = new NetStandard.VectorList();
 
                 if (m_VectorList.ConnectPage == null)
-                    m_VectorList.ConnectPage = new AssemblyTable();
+                    m_VectorList.ConnectPage = new PdfFileSpecification();
 
-                if (m_VectorList.ConnectPage.DeployAspect == null)
-                    m_VectorList.ConnectPage.DeployAspect = new BookmarkSerializer();
+                if (m_VectorList.ConnectPage.EmbeddedFile == null)
+                    m_VectorList.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
 
-                m_VectorList.ConnectPage.DeployAspect.ConnectPage = value;
+                m_VectorList.ConnectPage.EmbeddedFile.ModificationDate = value;
             }
         }
 

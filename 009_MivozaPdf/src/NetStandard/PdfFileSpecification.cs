@@ -6,24 +6,24 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Wraps a file specification dictionary; the embedded stream is kept under /F.
     /// </summary>
-    internal class AssemblyTable
+    internal class PdfFileSpecification
     {
-        internal AssemblyTable()
+        internal PdfFileSpecification()
         {
             dictionary = new PdfCosDictionary();
         }
 
-        internal AssemblyTable(PdfCosDictionary fileSpec)
+        internal PdfFileSpecification(PdfCosDictionary fileSpec)
         {
             this.dictionary = fileSpec;
             PdfCosStream theFile = fileSpec[Mivoza.Pdf.Core.PdfNames.F] as PdfCosStream;
             if (theFile != null)
             {
-                embeddedFile = new BookmarkSerializer(theFile);
+                embeddedFile = new PdfEmbeddedFile(theFile);
             }
         }
 
-        internal PdfCosDictionary InsertEditor
+        internal PdfCosDictionary Dictionary
         {
             get
             {
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal BookmarkSerializer DeployAspect
+        internal PdfEmbeddedFile EmbeddedFile
         {
             get
             {
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.NetStandard
                 embeddedFile = value;
                 if (embeddedFile != null)
                 {
-                    dictionary[Mivoza.Pdf.Core.PdfNames.F] = embeddedFile.InsertPath;
+                    dictionary[Mivoza.Pdf.Core.PdfNames.F] = embeddedFile.Stream;
                 }
                 else
                 {
@@ -54,22 +54,22 @@ namespace Mivoza.Pdf.NetStandard
 
         private PdfCosDictionary dictionary;
 
-        private BookmarkSerializer embeddedFile;
+        private PdfEmbeddedFile embeddedFile;
 
     }
-    internal class BookmarkSerializer
+    internal class PdfEmbeddedFile
     {
-        internal BookmarkSerializer()
+        internal PdfEmbeddedFile()
         {
             stream = new PdfCosStream();
         }
 
-        internal BookmarkSerializer(PdfCosStream fileStream)
+        internal PdfEmbeddedFile(PdfCosStream fileStream)
         {
             this.stream = fileStream;
         }
 
-        internal PdfCosStream InsertPath
+        internal PdfCosStream Stream
         {
             get
             {
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal byte[] InsertEditor
+        internal byte[] Data
         {
             get
             {
@@ -106,12 +106,12 @@ namespace Mivoza.Pdf.NetStandard
                         stream[Mivoza.Pdf.Core.PdfNames.Params] = entryMap;
                     }
                     entryMap[Mivoza.Pdf.Core.PdfNames.Size] = new PdfCosNumber(value.Length);
-                    ConnectPage = DateTime.Now;
+                    ModificationDate = DateTime.Now;
                 }
             }
         }
 
-        internal string DeployAspect
+        internal string MimeType
         {
             get
             {
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Dates live in the stream's /Params dictionary, which the setters create on demand.
         /// </summary>
-        internal DateTime ReplaceComponent
+        internal DateTime CreationDate
         {
             get
             {
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        public DateTime ConnectPage
+        public DateTime ModificationDate
         {
             get
             {
