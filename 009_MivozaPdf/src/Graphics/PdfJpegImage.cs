@@ -42,13 +42,13 @@ namespace Mivoza.Pdf.Graphics
                 CosStream.InternalStream.Position = 0L;
             }
             CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
-            TextFileDictionary window = new TextFileDictionary(CosStream.InternalStream);
-            window.HideEditor();
+            JpegDecoder window = new JpegDecoder(CosStream.InternalStream);
+            window.ReadHeaders();
             int value = 0;
             int value2 = 1;
             // With this flag set and four components, each Decode pair becomes 1 0 instead of 0 1,
             // inverting CMYK values.
-            if (window.AllocateClient && window.ChangeImage == 4)
+            if (window.InvertedCmyk && window.ComponentCount == 4)
             {
                 value = 1;
                 value2 = 0;
@@ -56,20 +56,20 @@ namespace Mivoza.Pdf.Graphics
             // One pair per component, e.g. 3 components give 0 1 0 1 0 1.
             PdfCosArray pdfCosArray = new PdfCosArray();
             int windowType = 0;
-            while (windowType < window.ChangeImage)
+            while (windowType < window.ComponentCount)
             {
                 pdfCosArray.Add(new PdfCosNumber(value));
                 pdfCosArray.Add(new PdfCosNumber(value2));
                 windowType++;
             }
             CosStream[PdfNames.Decode] = pdfCosArray;
-            Rotation = (WindowResolver)window.CheckImage;
-            Width = window.ReduceTemplate;
-            Height = window.CopyBookmark;
+            Rotation = (WindowResolver)window.Rotation;
+            Width = window.Width;
+            Height = window.Height;
             // Always 8 bits per component, whatever the header says.
             CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
             // Component counts other than 1, 3 or 4 leave ColorSpace unset.
-            switch (window.ChangeImage)
+            switch (window.ComponentCount)
             {
                 case 1:
                     ColorSpace = new PdfGrayColorSpace();

@@ -37,29 +37,29 @@ namespace Mivoza.Pdf.Graphics
             CosStream = pdfStream;
             CosStream[PdfNames.Subtype] = PdfNames.Image;
             CosStream[PdfNames.Filter] = PdfNames.DCTDecode;
-            TextFileDictionary window = new TextFileDictionary(stream);
-            bool value = window.HideEditor();
+            JpegDecoder window = new JpegDecoder(stream);
+            bool value = window.ReadHeaders();
             stream.Position = position;
             int value2 = 0;
             int value3 = 1;
             // Inverted Decode pairs for this flagged four-component case, as in PdfJpegImage.
-            if (window.AllocateClient && window.ChangeImage == 4)
+            if (window.InvertedCmyk && window.ComponentCount == 4)
             {
                 value2 = 1;
                 value3 = 0;
             }
             PdfCosArray pdfCosArray = new PdfCosArray();
-            for (int i = 0; i < window.ChangeImage; i++)
+            for (int i = 0; i < window.ComponentCount; i++)
             {
                 pdfCosArray.Add(new PdfCosNumber(value2));
                 pdfCosArray.Add(new PdfCosNumber(value3));
             }
             CosStream[PdfNames.Decode] = pdfCosArray;
-            Rotation = (WindowResolver)window.CheckImage;
-            Width = window.ReduceTemplate;
-            Height = window.CopyBookmark;
+            Rotation = (WindowResolver)window.Rotation;
+            Width = window.Width;
+            Height = window.Height;
             CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
-            switch (window.ChangeImage)
+            switch (window.ComponentCount)
             {
                 case 1:
                     ColorSpace = new PdfGrayColorSpace();

@@ -428,8 +428,8 @@ namespace Mivoza.Pdf.Imaging
             PdfArgbStream pdfArgbStream = new PdfArgbStream(checked(variableMap * idInitialized));
             (firstWindow.InternalStream as PdfStream).Position = 0L;
 
-            NodeAttribute nodeAttribute = new NodeAttribute(firstWindow) { DeployAspect = false };
-            nodeAttribute.ConnectPage(firstWindow.InternalStream, pdfArgbStream, true);
+            DctDecodeFilter dctFilter = new DctDecodeFilter(firstWindow) { ExtractOnly = false };
+            dctFilter.Decode(firstWindow.InternalStream, pdfArgbStream, true);
             return pdfArgbStream;
         }
 

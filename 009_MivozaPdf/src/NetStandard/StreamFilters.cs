@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         else if (filterName == "/DCTDecode" || filterName == "/DCT")
                         {
-                            new NodeAttribute(decodeParameters[index] as PdfCosDictionary) { DeployAspect = extractOnly }.ConnectPage(source, target, false);
+                            new DctDecodeFilter(decodeParameters[index] as PdfCosDictionary) { ExtractOnly = extractOnly }.Decode(source, target, false);
                             decoded = true;
                         }
                         else if (filterName == "/JPXDecode" || filterName == "/JPX")

@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.NetStandard {
 	using Mivoza.Pdf.Graphics;
 	using Mivoza.Pdf.Services;
 
-	internal class TextFileDictionary
+	internal class JpegDecoder
 	{
 		private bool firstWindow;
 
@@ -118,17 +118,17 @@ namespace Mivoza.Pdf.NetStandard {
 			47, 55, 62, 63
 		};
 
-		internal int ReduceTemplate => wrapperHeader;
+		internal int Width => wrapperHeader;
 
-		internal int CopyBookmark => parentTimer;
+		internal int Height => parentTimer;
 
-		internal int ChangeImage => variableCache;
+		internal int ComponentCount => variableCache;
 
-		internal int CheckImage => optionsHandle;
+		internal int Rotation => optionsHandle;
 
-		internal bool AllocateClient => currentQuery;
+		internal bool InvertedCmyk => currentQuery;
 
-		internal TextFileDictionary(Stream firstWindow)
+		internal JpegDecoder(Stream firstWindow)
 		{
 			firstAddress = firstWindow;
 			activeWrapper = -1;
@@ -182,9 +182,9 @@ namespace Mivoza.Pdf.NetStandard {
 			}
 		}
 
-		internal void ViewQueue(bool firstWindow)
+		internal void BeginDecode(bool cmyk)
 		{
-			versionEnabled = firstWindow;
+			versionEnabled = cmyk;
 			this.firstWindow = (variableMap = false);
 			wrapperHeader = (parentTimer = 0);
 			variableCache = 0;
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.NetStandard {
 			rootCancel = false;
 			currentQuery = false;
 			containerInstance = 0;
-			if (!HideEditor())
+			if (!ReadHeaders())
 			{
 				previousId = parentTimer;
 				return;
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.NetStandard {
 					CleanPath();
 					ExtractDatabase();
 				}
-				while (HideEditor());
+				while (ReadHeaders());
 				QuoteIcon();
 				pathCollection = (activeOutput = (previousId = 0));
 				return;
@@ -273,13 +273,13 @@ namespace Mivoza.Pdf.NetStandard {
 			CleanPath();
 		}
 
-		internal void FindTextFile(Stream firstWindow, bool variableMap)
+		internal void DecodeTo(Stream output, bool toArgb)
 		{
 			int componentCount = ((variableCache == 3 && versionEnabled) ? 4 : variableCache);
-			if (variableMap)
+			if (toArgb)
 			{
 				byte[] pixel = new byte[componentCount];
-				int[] buffer = ((object)firstWindow as PdfArgbStream).Buffer;
+				int[] buffer = ((object)output as PdfArgbStream).Buffer;
 				if (versionEnabled)
 				{
 					double red = 0.0;
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.NetStandard {
 					double[] cmyk = new double[4];
 					for (int i = 0; i < wrapperHeader * parentTimer; i++)
 					{
-						AttachTemplate(pixel, 0);
+						ReadPixel(pixel, 0);
 						cmyk[0] = pixel[0] / 255.0;
 						cmyk[1] = pixel[1] / 255.0;
 						cmyk[2] = pixel[2] / 255.0;
@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.NetStandard {
 				}
 				for (int i = 0; i < wrapperHeader * parentTimer; i++)
 				{
-					AttachTemplate(pixel, 0);
+					ReadPixel(pixel, 0);
 					buffer[i] = -16777216 + (pixel[0] << 16) + (pixel[1] << 8) + pixel[2];
 				}
 				return;
@@ -314,10 +314,10 @@ namespace Mivoza.Pdf.NetStandard {
 				int offset = 0;
 				for (int x = 0; x < wrapperHeader; x++)
 				{
-					AttachTemplate(row, offset);
+					ReadPixel(row, offset);
 					offset += componentCount;
 				}
-				firstWindow.Write(row, 0, row.Length);
+				output.Write(row, 0, row.Length);
 			}
 		}
 
@@ -385,7 +385,7 @@ namespace Mivoza.Pdf.NetStandard {
 			return value;
 		}
 
-		internal void AttachTemplate(byte[] firstWindow, int variableMap)
+		internal void ReadPixel(byte[] firstWindow, int variableMap)
 		{
 			if (previousId >= parentTimer)
 			{
@@ -1255,7 +1255,7 @@ namespace Mivoza.Pdf.NetStandard {
 			return result;
 		}
 
-		internal bool HideEditor()
+		internal bool ReadHeaders()
 		{
 			bool scanFound = false;
 			while (!scanFound)

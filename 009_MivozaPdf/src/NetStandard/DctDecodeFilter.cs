@@ -4,13 +4,13 @@ using System.IO;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class NodeAttribute // jpeg decoder
+    internal class DctDecodeFilter
     {
         PdfCosDictionary decodeParameters;
         bool isCmyk;
         bool deployAspect;
 
-        internal NodeAttribute(PdfCosDictionary decodeParameters)
+        internal DctDecodeFilter(PdfCosDictionary decodeParameters)
         {
             this.decodeParameters = decodeParameters;
             if (this.decodeParameters != null)
@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal bool DeployAspect { get { return deployAspect; } set { deployAspect = value; } }
+        internal bool ExtractOnly { get { return deployAspect; } set { deployAspect = value; } }
 
         private bool IsCmykColorSpace(PdfCosDictionary parameters)
         {
@@ -56,11 +56,11 @@ namespace Mivoza.Pdf.NetStandard
             return result;
         }
 
-        internal void ConnectPage(Stream input, PdfStream output, bool flag)
+        internal void Decode(Stream input, PdfStream output, bool flag)
         {
-            TextFileDictionary decoder = new TextFileDictionary(input);
-            decoder.ViewQueue(this.isCmyk);
-            decoder.FindTextFile(output, flag);
+            JpegDecoder decoder = new JpegDecoder(input);
+            decoder.BeginDecode(this.isCmyk);
+            decoder.DecodeTo(output, flag);
         }
     }
 }
