@@ -17,9 +17,9 @@ namespace DropboxLibrary
 
         public override async Task<DropboxClient> AuthorizedDropboxClientAsync()
         {
-            // The stored sign-in token comes from settings read on the main thread, and is then
-            // passed to the client as its access token.
-            string stage1Code = await (await Owner.GetCloudContext()).SetSettingsOnMainThread();
+            // The stored refresh token comes from settings read on the main thread, and is then
+            // passed to the client as its refresh token.
+            string refreshToken = await (await Owner.GetCloudContext()).SetSettingsOnMainThread();
 
             // Each call builds a fresh config, with separate HTTP clients for normal and long-poll
             // requests, retrying failed requests up to two times.
@@ -41,7 +41,7 @@ namespace DropboxLibrary
 
             ClientSecrets clientSecrets = Owner.GetClientSecret(CloudType.Dropbox);
             return new DropboxClient(
-                stage1Code,
+                refreshToken,
                 clientSecrets.ClientId,
                 clientSecrets.ClientSecret,
                 dropboxClientConfig);
