@@ -502,19 +502,19 @@ namespace QuaneNo.Base
                     case "ZAHLUNGSART":
                         // object.Equals compares the type as well as the value. Only the string
                         // "0" matches, and a boxed number 0 does not.
-                        if (object.Equals(value, (object)"0"))
+                        if (object.Equals(value, "0"))
                             return true;
                         break;
                     // Dunning type accepts only the strings "0" to "3". For example, "4" or an
                     // empty string is rejected.
                     case "MAHNTYP":
-                        if (!object.Equals(value, (object)"0"))
+                        if (!object.Equals(value, "0"))
                         {
-                            if (object.Equals(value, (object)"1"))
+                            if (object.Equals(value, "1"))
                                 return true;
-                            if (object.Equals(value, (object)"2"))
+                            if (object.Equals(value, "2"))
                                 return true;
-                            if (object.Equals(value, (object)"3"))
+                            if (object.Equals(value, "3"))
                                 return true;
                             return false;
                         }
@@ -531,15 +531,15 @@ namespace QuaneNo.Base
                 }
                 // Only the Zahlungsart case reaches this point, because every other case returns
                 // inside the switch. Here, too, only string values can match.
-                if (object.Equals(value, (object)"1"))
+                if (object.Equals(value, "1"))
                     return true;
-                if (object.Equals(value, (object)"2"))
+                if (object.Equals(value, "2"))
                     return true;
-                if (object.Equals(value, (object)"3"))
+                if (object.Equals(value, "3"))
                     return true;
-                if (object.Equals(value, (object)"4"))
+                if (object.Equals(value, "4"))
                     return true;
-                if (object.Equals(value, (object)"5"))
+                if (object.Equals(value, "5"))
                     return true;
                 return false;
             }

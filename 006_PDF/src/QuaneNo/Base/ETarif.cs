@@ -726,7 +726,7 @@ namespace QuaneNo.Base
                     // Numeric columns use typed getters, so the column must be readable by this
                     // reader as the matching type. That is Int16 here, and Int32, Float or Double
                     // in the other numeric cases. A NULL column becomes null rather than zero.
-                    this.Ditem.Firma = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Firma = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "MITARBEITER":
                     this.Ditem.Mitarbeiter = reader.IsDBNull(index) ? null : reader.GetString(index);
@@ -753,7 +753,7 @@ namespace QuaneNo.Base
                     this.Ditem.Verwendemindest = !reader.IsDBNull(index) && reader.GetString(index) == "J";
                     break;
                 case "JAHRESMODUS":
-                    this.Ditem.Jahresmodus = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Jahresmodus = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "KEHRSCHEMA":
                     this.Ditem.Kehrschema = reader.IsDBNull(index) ? null : reader.GetString(index);
@@ -777,7 +777,7 @@ namespace QuaneNo.Base
                     this.Ditem.Name = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "ROUTE":
-                    this.Ditem.Route = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    this.Ditem.Route = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "TERMINEVERGEBEN":
                     this.Ditem.Terminevergeben = !reader.IsDBNull(index) && reader.GetString(index) == "J";
@@ -789,7 +789,7 @@ namespace QuaneNo.Base
                     this.Ditem.Kategorie = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "GRUNDGESCHOSSE":
-                    this.Ditem.Grundgeschosse = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Grundgeschosse = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "NAMERECH":
                     this.Ditem.Namerech = reader.IsDBNull(index) ? null : reader.GetString(index);
@@ -809,31 +809,31 @@ namespace QuaneNo.Base
                     this.Ditem.Gruppentext = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "FILTERNR":
-                    this.Ditem.Filternr = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Filternr = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "TARIFTYP":
-                    this.Ditem.Tariftyp = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Tariftyp = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "KONTONAME":
-                    this.Ditem.Kontoname = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    this.Ditem.Kontoname = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "ARTIKELMATCHCODE":
                     this.Ditem.Artikelmatchcode = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "LIEFERID":
-                    this.Ditem.Lieferid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    this.Ditem.Lieferid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "EKPREIS":
-                    this.Ditem.Ekpreis = reader.IsDBNull(index) ? (double?)null : (double?)reader.GetDouble(index);
+                    this.Ditem.Ekpreis = reader.IsDBNull(index) ? (double?)null : reader.GetDouble(index);
                     break;
                 case "EKNEBENPREIS":
-                    this.Ditem.Eknebenpreis = reader.IsDBNull(index) ? (double?)null : (double?)reader.GetDouble(index);
+                    this.Ditem.Eknebenpreis = reader.IsDBNull(index) ? (double?)null : reader.GetDouble(index);
                     break;
                 case "BESTELLMENGE":
-                    this.Ditem.Bestellmenge = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Bestellmenge = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "LAGERMENGE":
-                    this.Ditem.Lagermenge = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Lagermenge = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "LAGERBAR":
                     this.Ditem.Lagerbar = !reader.IsDBNull(index) && reader.GetString(index) == "J";
@@ -842,16 +842,16 @@ namespace QuaneNo.Base
                     this.Ditem.Lagerort = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "ZUSCHLAG":
-                    this.Ditem.Zuschlag = reader.IsDBNull(index) ? (float?)null : (float?)reader.GetFloat(index);
+                    this.Ditem.Zuschlag = reader.IsDBNull(index) ? (float?)null : reader.GetFloat(index);
                     break;
                 case "STATUSID":
-                    this.Ditem.Statusid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    this.Ditem.Statusid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "SONDERZEIT":
-                    this.Ditem.Sonderzeit = reader.IsDBNull(index) ? (float?)null : (float?)reader.GetFloat(index);
+                    this.Ditem.Sonderzeit = reader.IsDBNull(index) ? (float?)null : reader.GetFloat(index);
                     break;
                 case "SCHMUTZARBEIT":
-                    this.Ditem.Schmutzarbeit = reader.IsDBNull(index) ? (float?)null : (float?)reader.GetFloat(index);
+                    this.Ditem.Schmutzarbeit = reader.IsDBNull(index) ? (float?)null : reader.GetFloat(index);
                     break;
                 case "FUERLEISTUNG":
                     this.Ditem.Fuerleistung = !reader.IsDBNull(index) && reader.GetString(index) == "J";
@@ -860,13 +860,13 @@ namespace QuaneNo.Base
                     this.Ditem.Ean = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "PALMENGE":
-                    this.Ditem.Palmenge = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Palmenge = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "RABGRUPPE":
-                    this.Ditem.Rabgruppe = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Rabgruppe = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "GEWICHT":
-                    this.Ditem.Gewicht = reader.IsDBNull(index) ? (float?)null : (float?)reader.GetFloat(index);
+                    this.Ditem.Gewicht = reader.IsDBNull(index) ? (float?)null : reader.GetFloat(index);
                     break;
                 case "TEXT":
                     this.Ditem.Text = reader.IsDBNull(index) ? null : reader.GetString(index);
@@ -893,7 +893,7 @@ namespace QuaneNo.Base
                     this.Ditem.Arttxt3 = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "LASTCHANGEID":
-                    this.Ditem.Lastchangeid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    this.Ditem.Lastchangeid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "BRENNSTOFF":
                     this.Ditem.Brennstoff = reader.IsDBNull(index) ? null : reader.GetString(index);
@@ -905,7 +905,7 @@ namespace QuaneNo.Base
                     this.Ditem.Routenindex = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "RABATTID":
-                    this.Ditem.Rabattid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    this.Ditem.Rabattid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "MOBILEPFLICHT":
                     this.Ditem.Mobilepflicht = reader.IsDBNull(index) ? null : reader.GetString(index);
@@ -914,16 +914,16 @@ namespace QuaneNo.Base
                     this.Ditem.Verbundtarif = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "TERMINTYP":
-                    this.Ditem.Termintyp = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Termintyp = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "RECHTEXTTYP":
-                    this.Ditem.Rechtexttyp = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Rechtexttyp = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "FORMULAR":
                     this.Ditem.Formular = reader.IsDBNull(index) ? null : reader.GetString(index);
                     break;
                 case "KATART":
-                    this.Ditem.Katart = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    this.Ditem.Katart = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 // Columns not listed are handed to the base class, and its result is returned as
                 // is.

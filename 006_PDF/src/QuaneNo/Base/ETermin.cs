@@ -260,96 +260,96 @@ namespace QuaneNo.Base
                 case "DATUM":
                     // NULL columns become null. Each typed getter must match the column's type:
                     // short fields use GetInt16 and int fields use GetInt32.
-                    Ditem.Datum = reader.IsDBNull(index) ? (DateTime?)null : (DateTime?)reader.GetDateTime(index);
+                    Ditem.Datum = reader.IsDBNull(index) ? (DateTime?)null : reader.GetDateTime(index);
                     break;
                 case "OBJEKT":
-                    Ditem.Objekt = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Objekt = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "HK":
                     // HK is stored as text. Only an exact "J" gives true; NULL, "N", lowercase "j"
                     // or any other value all give false.
-                    Ditem.Hk = !reader.IsDBNull(index) && (string)reader.GetString(index) == "J";
+                    Ditem.Hk = !reader.IsDBNull(index) && reader.GetString(index) == "J";
                     break;
                 case "MITARBEITER":
-                    Ditem.Mitarbeiter = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Mitarbeiter = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "MONAT":
-                    Ditem.Monat = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Monat = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "STERN":
-                    Ditem.Stern = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Stern = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "TERMINTYP":
-                    Ditem.Termintyp = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Termintyp = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "PFLICHTTERMIN":
-                    Ditem.Pflichttermin = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Pflichttermin = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "BEZEICHNUNG":
-                    Ditem.Bezeichnung = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Bezeichnung = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "TEXT":
-                    Ditem.Text = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Text = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "BASISDATUM":
-                    Ditem.Basisdatum = reader.IsDBNull(index) ? (DateTime?)null : (DateTime?)reader.GetDateTime(index);
+                    Ditem.Basisdatum = reader.IsDBNull(index) ? (DateTime?)null : reader.GetDateTime(index);
                     break;
                 case "PERIODE":
-                    Ditem.Periode = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Periode = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "ZEIT":
-                    Ditem.Zeit = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Zeit = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "REFERENZID":
-                    Ditem.Referenzid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    Ditem.Referenzid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "VONZEIT":
-                    Ditem.Vonzeit = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Vonzeit = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "BISZEIT":
-                    Ditem.Biszeit = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Biszeit = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "ERLEDIGTID":
-                    Ditem.Erledigtid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    Ditem.Erledigtid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "JAHR":
-                    Ditem.Jahr = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Jahr = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "DRINGLICHKEIT":
-                    Ditem.Dringlichkeit = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Dringlichkeit = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "PARTEIID":
-                    Ditem.Parteiid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    Ditem.Parteiid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "LASTCHANGEID":
-                    Ditem.Lastchangeid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    Ditem.Lastchangeid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "STRINGFELD":
-                    Ditem.Stringfeld = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Stringfeld = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "RECHID":
-                    Ditem.Rechid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    Ditem.Rechid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "REMINDER":
-                    Ditem.Reminder = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Reminder = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "RECHSTAT":
-                    Ditem.Rechstat = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Rechstat = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "ARCHIVID":
-                    Ditem.Archivid = reader.IsDBNull(index) ? (short?)null : (short?)reader.GetInt16(index);
+                    Ditem.Archivid = reader.IsDBNull(index) ? (short?)null : reader.GetInt16(index);
                     break;
                 case "PDFID":
-                    Ditem.Pdfid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    Ditem.Pdfid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "REFERENZ":
-                    Ditem.Referenz = reader.IsDBNull(index) ? (string)null : (string)reader.GetString(index);
+                    Ditem.Referenz = reader.IsDBNull(index) ? (string)null : reader.GetString(index);
                     break;
                 case "AUFGABENID":
-                    Ditem.Aufgabenid = reader.IsDBNull(index) ? (int?)null : (int?)reader.GetInt32(index);
+                    Ditem.Aufgabenid = reader.IsDBNull(index) ? (int?)null : reader.GetInt32(index);
                     break;
                 case "DATUMALT":
-                    Ditem.Datumalt = reader.IsDBNull(index) ? (DateTime?)null : (DateTime?)reader.GetDateTime(index);
+                    Ditem.Datumalt = reader.IsDBNull(index) ? (DateTime?)null : reader.GetDateTime(index);
                     break;
                 default:
                     return base.LoadProperty(reader, propName, index);

@@ -297,16 +297,16 @@ namespace QuaneNo.Base
                 case "PERSON":
                     // Integer columns are read with GetInt32, so the column has to deliver a value
                     // that GetInt32 accepts.
-                    Ditem.Person =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Person = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "EINTRAGSTYP":
                     Ditem.Eintragstyp =(reader.IsDBNull(index) ? null : reader.GetString(index));
                     return true;
                 case "VERWENDUNG":
-                    Ditem.Verwendung =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Verwendung = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "PERSONHISTORYID":
-                    Ditem.Personhistoryid =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Personhistoryid = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "TITELNAME":
                     Ditem.Titelname =(reader.IsDBNull(index) ? null : reader.GetString(index));
@@ -330,7 +330,7 @@ namespace QuaneNo.Base
                     Ditem.Anrede =(reader.IsDBNull(index) ? null : reader.GetString(index));
                     return true;
                 case "ADRESSEID":
-                    Ditem.Adresseid =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Adresseid = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "TEL1":
                     Ditem.Tel1 =(reader.IsDBNull(index) ? null : reader.GetString(index));
@@ -357,16 +357,16 @@ namespace QuaneNo.Base
                     // Emailpermission, Smsindex and Hnr are read with GetInt16, so their columns
                     // have to deliver a value that GetInt16 accepts; nothing here narrows a wider
                     // integer.
-                    Ditem.Emailpermission =(short?)(reader.IsDBNull(index) ? null : (short?)reader.GetInt16(index));
+                    Ditem.Emailpermission = reader.IsDBNull(index) ? null : (short?)reader.GetInt16(index);
                     return true;
                 case "SMSINDEX":
-                    Ditem.Smsindex =(short?)(reader.IsDBNull(index) ? null : (short?)reader.GetInt16(index));
+                    Ditem.Smsindex = reader.IsDBNull(index) ? null : (short?)reader.GetInt16(index);
                     return true;
                 case "STRASSE":
                     Ditem.Strasse =(reader.IsDBNull(index) ? null : reader.GetString(index));
                     return true;
                 case "HNR":
-                    Ditem.Hnr =(short?)(reader.IsDBNull(index) ? null : (short?)reader.GetInt16(index));
+                    Ditem.Hnr = reader.IsDBNull(index) ? null : (short?)reader.GetInt16(index);
                     return true;
                 case "HNRTXT":
                     Ditem.Hnrtxt =(reader.IsDBNull(index) ? null : reader.GetString(index));
@@ -378,7 +378,7 @@ namespace QuaneNo.Base
                     Ditem.Anschrift =(reader.IsDBNull(index) ? null : reader.GetString(index));
                     return true;
                 case "ORTID":
-                    Ditem.Ortid =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Ortid = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "PLZ":
                     Ditem.Plz =(reader.IsDBNull(index) ? null : reader.GetString(index));
@@ -393,13 +393,13 @@ namespace QuaneNo.Base
                     Ditem.Bezirk =(reader.IsDBNull(index) ? null : reader.GetString(index));
                     return true;
                 case "GEMEINDENR":
-                    Ditem.Gemeindenr =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Gemeindenr = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "STRASSENKENNZIFFER":
-                    Ditem.Strassenkennziffer =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Strassenkennziffer = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "ORTKENNZIFFER":
-                    Ditem.Ortkennziffer =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Ortkennziffer = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 // An unknown name is not an error at this point; the base class decides, and its
                 // result is returned unchanged.

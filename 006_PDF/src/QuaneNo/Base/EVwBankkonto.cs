@@ -128,13 +128,13 @@ namespace QuaneNo.Base
             switch (CheckPrefix(propName))
             {
                 case "BLZ":
-                    Ditem.Blz =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Blz = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "KTONR":
                     Ditem.Ktonr =(reader.IsDBNull(index) ? null : reader.GetString(index));
                     return true;
                 case "KONTO":
-                    Ditem.Konto =(int?)(reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index));
+                    Ditem.Konto = reader.IsDBNull(index) ? null : (int?)reader.GetInt32(index);
                     return true;
                 case "IBAN":
                     Ditem.Iban =(reader.IsDBNull(index) ? null : reader.GetString(index));
