@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 								if (element != null)
 								{
-									if (element.BatchBuildPlugin == AssemblyLayout.nameCollection)
+									if (element.BatchBuildPlugin == Asn1Tag.ObjectIdentifier)
 									{
 										Byte[] methodOid = element.ConnectDatabase();
 
@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 									}
 								}
 
-								if (element.BatchBuildPlugin == AssemblyLayout.addressCollection && isOcspMethod)
+								if (element.BatchBuildPlugin == Asn1Tag.UniformResourceIdentifier && isOcspMethod)
 								{
 									Byte[] location = element.ConnectDatabase();
 									ocspUrl = System.Text.Encoding.UTF8.GetString(location);
@@ -534,7 +534,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 											{
 												EditorList generalName = fullName.Elements[x4] as EditorList;
 
-												if (generalName.BatchBuildPlugin == AssemblyLayout.addressCollection)
+												if (generalName.BatchBuildPlugin == Asn1Tag.UniformResourceIdentifier)
 												{
 													Byte[] location = generalName.ConnectDatabase();
 													crlUrl = System.Text.Encoding.UTF8.GetString(location);

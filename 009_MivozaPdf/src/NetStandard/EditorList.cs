@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
     internal class EditorList : Asn1Element
     {
         private byte[] encoded;
-        private AssemblyLayout tag;
+        private Asn1Tag tag;
         private byte[] value;
 
         internal EditorList(byte[] encoded)
@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal EditorList(int tag, byte[] value, byte[] encoded)
         {
-            this.tag = (AssemblyLayout)tag;
+            this.tag = (Asn1Tag)tag;
             this.value = value;
             this.encoded = encoded;
         }
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The tag of an element read from DER.
         /// </summary>
-        internal AssemblyLayout BatchBuildPlugin
+        internal Asn1Tag BatchBuildPlugin
         {
             get { return tag; }
         }

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
 	{
 		private bool deferData;
 		private TiffCompression compression;
-		private ClientToken photometric;
+		private TiffPhotometric photometric;
 		private int samplesPerPixel;
 		private StreamDataReader reader;
 		private Dictionary<TiffTag, TiffEntry> entries;
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.NetStandard
 						this.reader.BaseStream.Seek(pointers.Value, SeekOrigin.Begin);
 						for(int index = 0; index < tileOffsets.Length; index++)
 						{
-							if(pointers.FieldType == ComponentTable.idInitialized)
+							if(pointers.FieldType == TiffFieldKind.Long)
 							{
 								tileOffsets[index] = this.reader.ReadUInt32();
 							}
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.NetStandard
 						this.reader.BaseStream.Seek(counts.Value, SeekOrigin.Begin);
 						for(int index = 0; index < tileByteCounts.Length; index++)
 						{
-							if(counts.FieldType == ComponentTable.idInitialized)
+							if(counts.FieldType == TiffFieldKind.Long)
 							{
 								tileByteCounts[index] = this.reader.ReadUInt32();
 							}
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.NetStandard
                         this.reader.BaseStream.Seek(pointers.Value, SeekOrigin.Begin);
                         for (int index = 0; index < this.stripOffsets.Length; index++)
                         {
-                            if (pointers.FieldType == ComponentTable.idInitialized)
+                            if (pointers.FieldType == TiffFieldKind.Long)
                             {
                                 stripOffsets[index] = this.reader.ReadUInt32();
                             }
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.NetStandard
                         this.reader.BaseStream.Seek(counts.Value, SeekOrigin.Begin);
                         for (int index = 0; index < this.stripByteCounts.Length; index++)
                         {
-                            if (counts.FieldType == ComponentTable.idInitialized)
+                            if (counts.FieldType == TiffFieldKind.Long)
                             {
                                 stripByteCounts[index] = this.reader.ReadUInt32();
                             }
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.NetStandard
 				this.RegisterOptions = new uint[pointers.Count];
 				for(int index = 0; index < pointers.Count; index++)
 				{
-					if(pointers.FieldType == ComponentTable.variableMap)
+					if(pointers.FieldType == TiffFieldKind.Short)
 					{
 						RegisterOptions[index] = this.reader.ReadUInt16();
 					}
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.NetStandard
 				this.ShowActivator = new uint[pointers.Count];
 				for(int index = 0; index < pointers.Count; index++)
 				{
-					if(pointers.FieldType == ComponentTable.variableMap)
+					if(pointers.FieldType == TiffFieldKind.Short)
 					{
 						ShowActivator[index] = this.reader.ReadUInt16();
 					}
@@ -428,13 +428,13 @@ namespace Mivoza.Pdf.NetStandard
 		internal PdfCosStream CreateImageStream(bool ownsSource)
 		{
 			TiffEntry photometricEntry = null;
-			this.photometric = ClientToken.firstWindow;
+			this.photometric = TiffPhotometric.WhiteIsZero;
 			if(!this.Entries.ContainsKey(TiffTag.PhotometricInterpretation))
 			{
 				throw new TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
 			photometricEntry = this.Entries[TiffTag.PhotometricInterpretation];
-			this.photometric = (ClientToken)photometricEntry.Value;
+			this.photometric = (TiffPhotometric)photometricEntry.Value;
 			this.compression = TiffCompression.None;
 			if(this.Entries.ContainsKey(TiffTag.Compression))
 			{
@@ -452,16 +452,16 @@ namespace Mivoza.Pdf.NetStandard
 
 			switch(this.photometric)
 			{
-				case ClientToken.firstWindow:
-				case ClientToken.variableMap:
+				case TiffPhotometric.WhiteIsZero:
+				case TiffPhotometric.BlackIsZero:
 					stream[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 					break;
 
-				case ClientToken.idInitialized:
+				case TiffPhotometric.Rgb:
                     stream[PdfNames.ColorSpace] = PdfNames.DeviceRGB;
 					break;
 
-				case ClientToken.propStoreSet:
+				case TiffPhotometric.Palette:
 					if(this.ColorMap != null)
 					{
 						PdfCosStream internalStream = new PdfCosStream();
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					break;
 
-				case ClientToken.sessionHeader:
+				case TiffPhotometric.Separated:
                     stream[PdfNames.ColorSpace] = PdfNames.DeviceCMYK;
 					break;
 			}
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-		private PdfCosStream BuildImageStream(TiffCompression compression, int samplesPerPixel, ClientToken photometric, bool ownsSource)
+		private PdfCosStream BuildImageStream(TiffCompression compression, int samplesPerPixel, TiffPhotometric photometric, bool ownsSource)
 		{
 			PdfCosStream stream = null;
 			if(!this.deferData)
@@ -618,7 +618,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosDictionary parameters = new PdfCosDictionary();
 					parameters[PdfNames.Columns] = new PdfCosNumber(this.Width);
 					parameters[PdfNames.K] = new PdfCosNumber(compression == TiffCompression.CcittRle ? 0 : compression == TiffCompression.CcittGroup3Fax ? 1 : -1);
-					if(photometric == ClientToken.firstWindow)
+					if(photometric == TiffPhotometric.WhiteIsZero)
 					{
 						parameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
 					}
@@ -707,14 +707,14 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary />
-		private PdfBlockStream SplitAlpha(Stream packedStream, ClientToken photometric, Stream image)
+		private PdfBlockStream SplitAlpha(Stream packedStream, TiffPhotometric photometric, Stream image)
 		{
 			PdfBlockStream unpackedStream = new PdfBlockStream();
 			int pbufSize = 0;
 			int ubufSize = 0;
 			int uwidth = this.Width;
 			bool bImageIs00 = false;
-			if(photometric == ClientToken.idInitialized)
+			if(photometric == TiffPhotometric.Rgb)
 			{
 				pbufSize = this.RegisterOptions.Length * uwidth;
 				ubufSize = 3 * uwidth;
@@ -913,13 +913,13 @@ namespace Mivoza.Pdf.NetStandard
 					int rowPosition = 0, sampleIndex = 0;
 					int pbufSize = 1;
 
-					ClientToken colorSpace = this.photometric;
+					TiffPhotometric colorSpace = this.photometric;
 					switch(colorSpace)
 					{
-						case ClientToken.idInitialized:
+						case TiffPhotometric.Rgb:
 							pbufSize = 3;
 							break;
-						case ClientToken.sessionHeader:
+						case TiffPhotometric.Separated:
 							pbufSize = 4;
 							break;
 					}

@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.NetStandard
     internal class TiffEntry
     {
         private TiffTag tag;
-        private ComponentTable fieldType;
+        private TiffFieldKind fieldType;
         private uint unsignedValue;
         private int count;
 
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
             get { return tag; }
             set { tag = value; }
         }
-        internal ComponentTable FieldType
+        internal TiffFieldKind FieldType
         {
             get { return fieldType; }
             set { fieldType = value; }

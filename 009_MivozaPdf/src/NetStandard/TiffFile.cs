@@ -102,15 +102,15 @@ namespace Mivoza.Pdf.NetStandard
             {
                 return null;
             }
-            ComponentTable componentTable = (ComponentTable)handler.ReadInt16();
+            TiffFieldKind fieldKind = (TiffFieldKind)handler.ReadInt16();
             int count = handler.ReadInt32();
             uint value = 0u;
-            if (componentTable == ComponentTable.variableMap && count == 1)
+            if (fieldKind == TiffFieldKind.Short && count == 1)
             {
                 value = handler.ReadUInt16();
                 short padding = handler.ReadInt16();
             }
-            else if (componentTable == ComponentTable.Byte && count == 1)
+            else if (fieldKind == TiffFieldKind.Byte && count == 1)
             {
                 value = (uint)handler.ReadByte();
                 byte[] padding = handler.ReadBytes(3);
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.NetStandard
             return new TiffEntry
             {
                 Tag = (TiffTag)tag,
-                FieldType = componentTable,
+                FieldType = fieldKind,
                 Value = value,
                 Count = count
             };

@@ -3,10 +3,10 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// The TIFF field types the TIFF and EXIF readers tell apart, by their type numbers.
     /// </summary>
-    internal enum ComponentTable
+    internal enum TiffFieldKind
     {
         Byte = TiffFieldType.Byte,
-        variableMap = TiffFieldType.Short,
-        idInitialized = TiffFieldType.Long,
+        Short = TiffFieldType.Short,
+        Long = TiffFieldType.Long,
     }
 }

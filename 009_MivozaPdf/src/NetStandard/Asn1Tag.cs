@@ -3,12 +3,12 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Tags of the primitive ASN.1 elements read from certificate extensions.
     /// </summary>
-    internal enum AssemblyLayout
+    internal enum Asn1Tag
     {
         /// <summary>OBJECT IDENTIFIER.</summary>
-        nameCollection = 0x06,
+        ObjectIdentifier = 0x06,
 
         /// <summary>GeneralName uniformResourceIdentifier [6].</summary>
-        addressCollection = 0x86,
+        UniformResourceIdentifier = 0x86,
     }
 }
