@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Core.Security
         /// </summary>
         private static byte[] PasswordBytes(string password)
         {
-            byte[] passwordBytes = Encoding.UTF8.GetBytes(ContextProvider.RegisterGroup(password ?? ""));
+            byte[] passwordBytes = Encoding.UTF8.GetBytes(SaslPrep.Prepare(password ?? ""));
             if (passwordBytes.Length > 127)
             {
                 Array.Resize(ref passwordBytes, 127);

@@ -557,7 +557,7 @@ namespace Mivoza.Pdf.Core.Security
                 Array.Copy(uKey, 32, vsalt, 0, 8);
                 Array.Copy(uKey, 40, ksalt, 0, 8);
 
-                string normalized = ContextProvider.RegisterGroup(userPassword ?? "");
+                string normalized = SaslPrep.Prepare(userPassword ?? "");
                 var ba = Encoding.UTF8.GetBytes(normalized);
                 // Passwords are cut to 127 UTF-8 bytes before hashing with the 8-byte validation
                 // salt at offset 32 of U.
@@ -622,7 +622,7 @@ namespace Mivoza.Pdf.Core.Security
                 Array.Copy(oKey, 32, vsalt, 0, 8);
                 Array.Copy(oKey, 40, ksalt, 0, 8);
 
-                string normalized = ContextProvider.RegisterGroup(ownerPassword ?? "");
+                string normalized = SaslPrep.Prepare(ownerPassword ?? "");
                 var ba = Encoding.UTF8.GetBytes(normalized);
                 int normalizedLength = ba.Length > 127 ? 127 : ba.Length;
 

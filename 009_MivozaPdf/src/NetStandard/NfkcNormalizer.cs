@@ -2,7 +2,7 @@ using System.Text;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class AssemblyProvider
+    internal class NfkcNormalizer
     {
         // from http://www.unicode.org/unicode/reports/tr15/#Hangul
 
@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
 
         private const int TCount = 28;
 
-        internal static string ConnectCondition(string text)
+        internal static string Normalize(string text)
         {
             StringBuilder input = new StringBuilder();
 
@@ -165,10 +165,10 @@ namespace Mivoza.Pdf.NetStandard
         {
             int firstDecomChar = ch >> 8;
             // High bytes beyond the row table have no composition entry.
-            if (firstDecomChar >= AssemblyToken.nameCollection.Length) return -1;
-            int firstArrayIndex = AssemblyToken.nameCollection[firstDecomChar];
+            if (firstDecomChar >= CompositionTable.HighByteRows.Length) return -1;
+            int firstArrayIndex = CompositionTable.HighByteRows[firstDecomChar];
             if (firstArrayIndex == -1) return -1;
-            int result = AssemblyToken.propStoreHeader[firstArrayIndex, ch & 0xff];
+            int result = CompositionTable.Indexes[firstArrayIndex, ch & 0xff];
             return result;
         }
 
@@ -182,33 +182,33 @@ namespace Mivoza.Pdf.NetStandard
             // propStoreSet to windowDisposed a second character, windowDisposed to sessionHeader a
             // first character with exactly one partner, and above that a second character with
             // exactly one partner.
-            if (firstArrayIndex >= AssemblyToken.windowDisposed)
+            if (firstArrayIndex >= CompositionTable.SecondsEnd)
             {
-                if (firstArrayIndex < AssemblyToken.sessionHeader)
+                if (firstArrayIndex < CompositionTable.SingleFirstsEnd)
                 {
-                    if (secondChar == AssemblyToken.variableMap[firstArrayIndex - AssemblyToken.windowDisposed, 0])
+                    if (secondChar == CompositionTable.SingleFirsts[firstArrayIndex - CompositionTable.SecondsEnd, 0])
                     {
-                        return AssemblyToken.variableMap[firstArrayIndex - AssemblyToken.windowDisposed, 1];
+                        return CompositionTable.SingleFirsts[firstArrayIndex - CompositionTable.SecondsEnd, 1];
                     }
                     return -1;
                 }
             }
             int secondArrayIndex = GetCompositionIndex(secondChar);
-            if (secondArrayIndex >= AssemblyToken.sessionHeader)
+            if (secondArrayIndex >= CompositionTable.SingleFirstsEnd)
             {
-                if (firstChar == AssemblyToken.idInitialized[secondArrayIndex - AssemblyToken.sessionHeader, 0])
+                if (firstChar == CompositionTable.SingleSeconds[secondArrayIndex - CompositionTable.SingleFirstsEnd, 0])
                 {
-                    return AssemblyToken.idInitialized[secondArrayIndex - AssemblyToken.sessionHeader, 1];
+                    return CompositionTable.SingleSeconds[secondArrayIndex - CompositionTable.SingleFirstsEnd, 1];
                 }
                 return -1;
             }
-            if (firstArrayIndex >= 0 && firstArrayIndex < AssemblyToken.propStoreSet && secondArrayIndex >= AssemblyToken.propStoreSet && secondArrayIndex < AssemblyToken.windowDisposed)
+            if (firstArrayIndex >= 0 && firstArrayIndex < CompositionTable.FirstsEnd && secondArrayIndex >= CompositionTable.FirstsEnd && secondArrayIndex < CompositionTable.SecondsEnd)
             {
                 char[] a;
-                a = AssemblyToken.firstWindow[firstArrayIndex];
-                if (secondArrayIndex - AssemblyToken.propStoreSet < a.Length)
+                a = CompositionTable.Composites[firstArrayIndex];
+                if (secondArrayIndex - CompositionTable.FirstsEnd < a.Length)
                 {
-                    char combinedChar = a[secondArrayIndex - AssemblyToken.propStoreSet];
+                    char combinedChar = a[secondArrayIndex - CompositionTable.FirstsEnd];
                     // A zero cell means the pair does not compose.
                     if (combinedChar == 0)
                     {

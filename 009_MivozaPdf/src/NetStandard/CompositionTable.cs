@@ -6,32 +6,32 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// The canonical compositions of the Basic Multilingual Plane, taken from the platform's
     /// Unicode data when first used (Hangul syllables are composed by rule). Each character that
-    /// takes part gets one index through nameCollection (high byte: the row of propStoreHeader,
-    /// or -1) and propStoreHeader (low byte; -1 for none). The indexes run in four ranges:
-    /// below propStoreSet a first character and its row of firstWindow; up to windowDisposed a
-    /// second character and its column of firstWindow; up to sessionHeader a first character with
-    /// one composition only (variableMap: second, composite); above that a second character with
-    /// one composition only (idInitialized: first, composite).
+    /// takes part gets one index through HighByteRows (high byte: the row of Indexes, or -1) and
+    /// Indexes (low byte; -1 for none). The indexes run in four ranges: below FirstsEnd a first
+    /// character and its row of Composites; up to SecondsEnd a second character and its column of
+    /// Composites; up to SingleFirstsEnd a first character with one composition only
+    /// (SingleFirsts: second, composite); above that a second character with one composition only
+    /// (SingleSeconds: first, composite).
     /// </summary>
-    internal static class AssemblyToken
+    internal static class CompositionTable
     {
-        internal static readonly int[] nameCollection = new int[256];
+        internal static readonly int[] HighByteRows = new int[256];
 
-        internal static readonly int[,] propStoreHeader;
+        internal static readonly int[,] Indexes;
 
-        internal static readonly int propStoreSet;
+        internal static readonly int FirstsEnd;
 
-        internal static readonly int windowDisposed;
+        internal static readonly int SecondsEnd;
 
-        internal static readonly int sessionHeader;
+        internal static readonly int SingleFirstsEnd;
 
-        internal static readonly char[][] firstWindow;
+        internal static readonly char[][] Composites;
 
-        internal static readonly int[,] variableMap;
+        internal static readonly int[,] SingleFirsts;
 
-        internal static readonly int[,] idInitialized;
+        internal static readonly int[,] SingleSeconds;
 
-        static AssemblyToken()
+        static CompositionTable()
         {
             // Every primary composite, as (first, second, composite).
             List<char[]> pairs = new List<char[]>();
@@ -73,57 +73,57 @@ namespace Mivoza.Pdf.NetStandard
                     matrixFirsts.Add(p[0]);
                 }
             }
-            propStoreSet = matrixFirsts.Count;
+            FirstsEnd = matrixFirsts.Count;
             foreach (char[] p in matrix)
             {
                 if (!indexes.ContainsKey(p[1]))
                 {
-                    indexes[p[1]] = propStoreSet + matrixSeconds.Count;
+                    indexes[p[1]] = FirstsEnd + matrixSeconds.Count;
                     matrixSeconds.Add(p[1]);
                 }
             }
-            windowDisposed = propStoreSet + matrixSeconds.Count;
-            firstWindow = new char[matrixFirsts.Count][];
-            for (int i = 0; i < firstWindow.Length; i++)
+            SecondsEnd = FirstsEnd + matrixSeconds.Count;
+            Composites = new char[matrixFirsts.Count][];
+            for (int i = 0; i < Composites.Length; i++)
             {
-                firstWindow[i] = new char[matrixSeconds.Count];
+                Composites[i] = new char[matrixSeconds.Count];
             }
             foreach (char[] p in matrix)
             {
-                if (indexes[p[1]] >= propStoreSet && indexes[p[0]] < propStoreSet)
+                if (indexes[p[1]] >= FirstsEnd && indexes[p[0]] < FirstsEnd)
                 {
-                    firstWindow[indexes[p[0]]][indexes[p[1]] - propStoreSet] = p[2];
+                    Composites[indexes[p[0]]][indexes[p[1]] - FirstsEnd] = p[2];
                 }
             }
 
-            variableMap = Singles(singleFirsts, 0, indexes, windowDisposed);
-            sessionHeader = windowDisposed + variableMap.GetLength(0);
-            idInitialized = Singles(singleSeconds, 1, indexes, sessionHeader);
+            SingleFirsts = Singles(singleFirsts, 0, indexes, SecondsEnd);
+            SingleFirstsEnd = SecondsEnd + SingleFirsts.GetLength(0);
+            SingleSeconds = Singles(singleSeconds, 1, indexes, SingleFirstsEnd);
 
-            for (int i = 0; i < nameCollection.Length; i++)
+            for (int i = 0; i < HighByteRows.Length; i++)
             {
-                nameCollection[i] = -1;
+                HighByteRows[i] = -1;
             }
             List<int> rows = new List<int>();
             foreach (char ch in indexes.Keys)
             {
-                if (nameCollection[ch >> 8] == -1)
+                if (HighByteRows[ch >> 8] == -1)
                 {
-                    nameCollection[ch >> 8] = rows.Count;
+                    HighByteRows[ch >> 8] = rows.Count;
                     rows.Add(ch >> 8);
                 }
             }
-            propStoreHeader = new int[rows.Count, 256];
+            Indexes = new int[rows.Count, 256];
             for (int row = 0; row < rows.Count; row++)
             {
                 for (int low = 0; low < 256; low++)
                 {
-                    propStoreHeader[row, low] = -1;
+                    Indexes[row, low] = -1;
                 }
             }
             foreach (KeyValuePair<char, int> entry in indexes)
             {
-                propStoreHeader[nameCollection[entry.Key >> 8], entry.Key & 0xFF] = entry.Value;
+                Indexes[HighByteRows[entry.Key >> 8], entry.Key & 0xFF] = entry.Value;
             }
         }
 
