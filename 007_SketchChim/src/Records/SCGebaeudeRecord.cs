@@ -424,19 +424,19 @@ namespace SketchChim.Records
         {
             if (!AufrissVP.ReconstructRequested) return;
             if (AufrissVP.GetContainer() == null) return;
-            var gebadrivingtext = (SCCAGebaeude)AufrissVP.GetContainer();
+            var aufrissContainer = (SCCAGebaeude)AufrissVP.GetContainer();
             int howManyStockwerke = SketchDataObjekt.GetRecordsAsList().OfType<SCStockwerkRecord>()?.Where(x => x.GetPicker("Gebäude")?.GetChosenRec(true) == this)?.Count() ?? 0;
 
             // Height is one border stroke plus one storey height per storey whose picker points
             // here. Roof levels are included, because no CountsAsStockwerk filter is applied.
-            gebadrivingtext.SetSize(new Size(SpaceRequiredX, DependencyService.Get<ISCPlatformAdapter>(DependencyFetchTarget.GlobalInstance).GetPaint(PAINT.GEBAEUDE_BORDER_GRUNDRISS).StrokeWidth + howManyStockwerke * SCStockwerkRecord.GetStockwerkhoehe()), ViewType.Auto);
-            gebadrivingtext.ResetLokalTransformations();
+            aufrissContainer.SetSize(new Size(SpaceRequiredX, DependencyService.Get<ISCPlatformAdapter>(DependencyFetchTarget.GlobalInstance).GetPaint(PAINT.GEBAEUDE_BORDER_GRUNDRISS).StrokeWidth + howManyStockwerke * SCStockwerkRecord.GetStockwerkhoehe()), ViewType.Auto);
+            aufrissContainer.ResetLokalTransformations();
             int K = (int)PelbeTra.ConvertObjectToInt(GetProperty("AnzahlKeller").Value);
             int floorheight = K * SCStockwerkRecord.GetStockwerkhoehe();
             // The box's bottom edge ends up at y = 480 + cellars * storey height. Example: a
             // storey height of 100, one cellar and a box height of 304 give a top y of 100 + 480 -
             // 304 = 276.
-            gebadrivingtext.SetTransformation(new SCTransRotScale(new SCTranslation(AufrissXStart, (floorheight) + 480 - gebadrivingtext.GetSize(ViewType.Auto).Height)), GetDummyPropInfoType());
+            aufrissContainer.SetTransformation(new SCTransRotScale(new SCTranslation(AufrissXStart, (floorheight) + 480 - aufrissContainer.GetSize(ViewType.Auto).Height)), GetDummyPropInfoType());
 
             AufrissVP.ReconstructRequested = false;
 
