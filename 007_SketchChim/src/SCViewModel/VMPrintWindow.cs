@@ -205,9 +205,9 @@ namespace SketchChim.SCViewModel
                 if (ShowGrundriss)
                 {
                     string grundrissPath = Path.Combine(objektPath, Enum.GetName(typeof(SketchChim.SCViewData.ViewType), SketchChim.SCViewData.ViewType.Grundriss) + "_Snapshot.png");
-                    var pdfimageBackground = new PdfFlowTextContent(new PdfFormattedContent("Grundriss:"));
-                    pdfimageBackground.OuterMargins = new PdfFlowContentMargins(5d, 5d, 5d, 5d);
-                    pdfDocument.AddContent(pdfimageBackground);
+                    var pdfimageTitle = new PdfFlowTextContent(new PdfFormattedContent("Grundriss:"));
+                    pdfimageTitle.OuterMargins = new PdfFlowContentMargins(5d, 5d, 5d, 5d);
+                    pdfDocument.AddContent(pdfimageTitle);
                     var pdfimage = new PdfFlowImageContent(GetPdfImage(grundrissPath), 500d, 500d);
                     pdfimage.OuterMargins = new PdfFlowContentMargins(10d, 10d, 10d, 10d);
                     pdfDocument.AddContent(pdfimage);
@@ -222,9 +222,9 @@ namespace SketchChim.SCViewModel
                     }
 
                     string aufrissPath = Path.Combine(objektPath, Enum.GetName(typeof(SketchChim.SCViewData.ViewType), SketchChim.SCViewData.ViewType.Aufriss) + "_Snapshot.png");
-                    var pdfimageBackground = new PdfFlowTextContent(new PdfFormattedContent("Aufriss:"));
-                    pdfimageBackground.OuterMargins = new PdfFlowContentMargins(5d, 5d, 5d, 5d);
-                    pdfDocument.AddContent(pdfimageBackground);
+                    var pdfimageTitle = new PdfFlowTextContent(new PdfFormattedContent("Aufriss:"));
+                    pdfimageTitle.OuterMargins = new PdfFlowContentMargins(5d, 5d, 5d, 5d);
+                    pdfDocument.AddContent(pdfimageTitle);
                     var pdfimage = new PdfFlowImageContent(GetPdfImage(aufrissPath), 500d, 500d);
                     pdfimage.OuterMargins = new PdfFlowContentMargins(10d, 10d, 10d, 10d);
                     pdfDocument.AddContent(pdfimage);
