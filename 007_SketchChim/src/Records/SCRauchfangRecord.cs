@@ -134,18 +134,18 @@ namespace SketchChim.Records
                             // InitRecord runs under the FROMDB load type. The pop restores the
                             // previous type before any property of the new door is set.
                             SCViewModel.SketchDataObjekt.Dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
-                            SCKehrtuerchen window = new SCKehrtuerchen(null);
-                            window.InitRecord();
+                            SCKehrtuerchen newKehrtuerchen = new SCKehrtuerchen(null);
+                            newKehrtuerchen.InitRecord();
                             SCViewModel.SketchDataObjekt.Dbrh.PopLoadType();
                             // Linking by Bezeichnung is what lets the Kehrtuerchen getter find
                             // this door, so the check below sees a door created just above.
-                            window.GetProperty("Rauchfang").Value = GetProperty("Bezeichnung").Value;
+                            newKehrtuerchen.GetProperty("Rauchfang").Value = GetProperty("Bezeichnung").Value;
                             // The cleaning door defaults to the roof storey (istDach) of the
                             // chosen building. Yellow marks the storey as filled in automatically.
-                            window.GetProperty("Stockwerk").Value =
+                            newKehrtuerchen.GetProperty("Stockwerk").Value =
                                 ((SCGebaeudeRecord) GetPicker("Gebäude")?.GetChosenRec())?.MyStockwerke?
                                 .FirstOrDefault(x => x.istDach)?.GetProperty("Bezeichnung")?.Value;
-                            window.GetProperty("Stockwerk").Background = SCColor.SCYellow;
+                            newKehrtuerchen.GetProperty("Stockwerk").Background = SCColor.SCYellow;
                         }
 
                         if (Kehrtuerchen != null)
@@ -160,14 +160,14 @@ namespace SketchChim.Records
                         if (Putztuerchen == null)
                         {
                             SCViewModel.SketchDataObjekt.Dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
-                            SCPutztuerchen window = new SCPutztuerchen(null);
-                            window.InitRecord();
+                            SCPutztuerchen newPutztuerchen = new SCPutztuerchen(null);
+                            newPutztuerchen.InitRecord();
                             SCViewModel.SketchDataObjekt.Dbrh.PopLoadType();
-                            window.GetProperty("Rauchfang").Value = GetProperty("Bezeichnung").Value;
+                            newPutztuerchen.GetProperty("Rauchfang").Value = GetProperty("Bezeichnung").Value;
                             // The sweeping door takes the chimney's own storey, unlike the
                             // cleaning door.
-                            window.GetProperty("Stockwerk").Value = GetProperty("Stockwerk").Value;
-                            window.GetProperty("Stockwerk").Background = SCColor.SCYellow;
+                            newPutztuerchen.GetProperty("Stockwerk").Value = GetProperty("Stockwerk").Value;
+                            newPutztuerchen.GetProperty("Stockwerk").Background = SCColor.SCYellow;
                         }
 
                         if (Putztuerchen != null)
