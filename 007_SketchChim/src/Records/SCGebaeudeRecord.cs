@@ -213,9 +213,9 @@ namespace SketchChim.Records
                     var point = ParsePoint(item);
                     points.Add(point);
                 }
-                LongLatPoint expert = new LongLatPoint();
-                expert.latitude = points.Average(r => r.latitude);
-                expert.longitude = points.Average(r => r.longitude);
+                LongLatPoint center = new LongLatPoint();
+                center.latitude = points.Average(r => r.latitude);
+                center.longitude = points.Average(r => r.longitude);
 
                 // The first coordinate is appended again to close the ring. This happens after the
                 // average is taken, so the duplicate does not shift the centre.
