@@ -1,5 +1,5 @@
 using System;
-using DockingPaneAttribute = Mivoza.Pdf.NetStandard.PdfTokenKind;
+using PdfTokenKind = Mivoza.Pdf.NetStandard.PdfTokenKind;
 using System.IO;
 namespace Mivoza.Pdf.Render.NetStandard
 {
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Maps a bare keyword to its token kind by exact length and bytes, so "truex" or "Obj"
         /// fall through to the default. An empty buffer also gets the default.
         /// </summary>
-        internal static DockingPaneAttribute GetToken(byte[] buffer, int length)
+        internal static PdfTokenKind GetToken(byte[] buffer, int length)
         {
             if (length > 0)
             {
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 1 && buffer[0] == 'R')
                         {
-                            return DockingPaneAttribute.Reference;
+                            return PdfTokenKind.Reference;
                         }
 
                         break;
@@ -59,12 +59,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 4 && buffer[0] == 't' && buffer[1] == 'r' && buffer[2] == 'u' && buffer[3] == 'e')
                         {
-                            return DockingPaneAttribute.True;
+                            return PdfTokenKind.True;
                         }
 
                         if (length == 7 && buffer[0] == 't' && buffer[1] == 'r' && buffer[2] == 'a' && buffer[3] == 'i' && buffer[4] == 'l' && buffer[5] == 'e' && buffer[6] == 'r')
                         {
-                            return DockingPaneAttribute.Trailer;
+                            return PdfTokenKind.Trailer;
                         }
 
                         break;
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 5 && buffer[0] == 'f' && buffer[1] == 'a' && buffer[2] == 'l' && buffer[3] == 's' && buffer[4] == 'e')
                         {
-                            return DockingPaneAttribute.False;
+                            return PdfTokenKind.False;
                         }
 
                         break;
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 4 && buffer[0] == 'n' && buffer[1] == 'u' && buffer[2] == 'l' && buffer[3] == 'l')
                         {
-                            return DockingPaneAttribute.Null;
+                            return PdfTokenKind.Null;
                         }
 
                         break;
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 3 && buffer[0] == 'o' && buffer[1] == 'b' && buffer[2] == 'j')
                         {
-                            return DockingPaneAttribute.Obj;
+                            return PdfTokenKind.Obj;
                         }
 
                         break;
@@ -96,12 +96,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 6 && buffer[0] == 'e' && buffer[1] == 'n' && buffer[2] == 'd' && buffer[3] == 'o' && buffer[4] == 'b' && buffer[5] == 'j')
                         {
-                            return DockingPaneAttribute.EndObj;
+                            return PdfTokenKind.EndObj;
                         }
 
                         if (length == 9 && buffer[0] == 'e' && buffer[1] == 'n' && buffer[2] == 'd' && buffer[3] == 's' && buffer[4] == 't' && buffer[5] == 'r' && buffer[6] == 'e' && buffer[7] == 'a' && buffer[8] == 'm')
                         {
-                            return DockingPaneAttribute.EndStream;
+                            return PdfTokenKind.EndStream;
                         }
 
                         break;
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 4 && buffer[0] == 'x' && buffer[1] == 'r' && buffer[2] == 'e' && buffer[3] == 'f')
                         {
-                            return DockingPaneAttribute.Xref;
+                            return PdfTokenKind.Xref;
                         }
 
                         break;
@@ -117,19 +117,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (length == 6 && buffer[0] == 's' && buffer[1] == 't' && buffer[2] == 'r' && buffer[3] == 'e' && buffer[4] == 'a' && buffer[5] == 'm')
                         {
-                            return DockingPaneAttribute.Stream;
+                            return PdfTokenKind.Stream;
                         }
 
                         if (length == 9 && buffer[0] == 's' && buffer[1] == 't' && buffer[2] == 'a' && buffer[3] == 'r' && buffer[4] == 't' && buffer[5] == 'x' && buffer[6] == 'r' && buffer[7] == 'e' && buffer[8] == 'f')
                         {
-                            return DockingPaneAttribute.StartXref;
+                            return PdfTokenKind.StartXref;
                         }
 
                         break;
                 }
             }
 
-            return DockingPaneAttribute.Keyword;
+            return PdfTokenKind.Keyword;
         }
 
         /// <summary>
@@ -173,10 +173,10 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// fractional kind only when a '.' is seen, so "-12" and "-12.5" differ. A leading byte
         /// that cannot start a number is pushed back and 0 is returned.
         /// </summary>
-        internal int ReadNumber(byte[] buffer, out DockingPaneAttribute token)
+        internal int ReadNumber(byte[] buffer, out PdfTokenKind token)
         {
             int index = 0;
-            token = DockingPaneAttribute.Integer;
+            token = PdfTokenKind.Integer;
             bool fraction = false;
             bool integer = false;
             int c = this.stream.ReadByte();
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     break;
                 case '.':
                     buffer[index++] = (byte)c;
-                    token = DockingPaneAttribute.Real;
+                    token = PdfTokenKind.Real;
                     fraction = true;
                     break;
                 case '+':
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     if (c == '.')
                     {
                         buffer[index++] = (byte)c;
-                        token = DockingPaneAttribute.Real;
+                        token = PdfTokenKind.Real;
                         fraction = true;
                     }
                     else if (c != -1)
@@ -585,7 +585,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// strings, numbers and keywords, 0 for structural tokens, and -1 with the same error kind
         /// for a stray ')' or a single '&gt;'.
         /// </summary>
-        internal int ReadTokenData(byte[] buffer, out DockingPaneAttribute token)
+        internal int ReadTokenData(byte[] buffer, out PdfTokenKind token)
         {
             int c;
             int index = 0;
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 switch (c)
                 {
                     case -1:
-                        token = DockingPaneAttribute.EndOfFile;
+                        token = PdfTokenKind.EndOfFile;
                         return index;
                     case 0:
                     case '\t':
@@ -613,14 +613,14 @@ namespace Mivoza.Pdf.Render.NetStandard
                     case '/':
 
                         index = this.ReadRegularChars(buffer);
-                        token = DockingPaneAttribute.Name;
+                        token = PdfTokenKind.Name;
                         return index;
                     case '(':
                         index = this.ReadLiteralString(buffer);
-                        token = DockingPaneAttribute.String;
+                        token = PdfTokenKind.String;
                         return index;
                     case ')':
-                        token = DockingPaneAttribute.Invalid;
+                        token = PdfTokenKind.Invalid;
                         return -1;
                     case '<':
                         // "<<" opens a dictionary. Any other byte is pushed back and read as the
@@ -628,13 +628,13 @@ namespace Mivoza.Pdf.Render.NetStandard
                         c = this.stream.ReadByte();
                         if (c == '<')
                         {
-                            token = DockingPaneAttribute.DictionaryStart;
+                            token = PdfTokenKind.DictionaryStart;
                         }
                         else
                         {
                             this.stream.Seek(-1, SeekOrigin.Current);
                             index = this.ReadHexadecimalString(buffer);
-                            token = DockingPaneAttribute.String;
+                            token = PdfTokenKind.String;
                         }
                         return index;
                     case '>':
@@ -642,22 +642,22 @@ namespace Mivoza.Pdf.Render.NetStandard
                         c = this.stream.ReadByte();
                         if (c == '>')
                         {
-                            token = DockingPaneAttribute.DictionaryEnd;
+                            token = PdfTokenKind.DictionaryEnd;
                             return index;
                         }
-                        token = DockingPaneAttribute.Invalid;
+                        token = PdfTokenKind.Invalid;
                         return -1;
                     case '[':
-                        token = DockingPaneAttribute.ArrayStart;
+                        token = PdfTokenKind.ArrayStart;
                         return index;
                     case ']':
-                        token = DockingPaneAttribute.ArrayEnd;
+                        token = PdfTokenKind.ArrayEnd;
                         return index;
                     case '{':
-                        token = DockingPaneAttribute.ProcedureStart;
+                        token = PdfTokenKind.ProcedureStart;
                         return index;
                     case '}':
-                        token = DockingPaneAttribute.ProcedureEnd;
+                        token = PdfTokenKind.ProcedureEnd;
                         return index;
                     case '+':
                     case '-':

@@ -1,5 +1,5 @@
 using System;
-using DockingPaneAttribute = Mivoza.Pdf.NetStandard.PdfTokenKind;
+using PdfTokenKind = Mivoza.Pdf.NetStandard.PdfTokenKind;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -345,11 +345,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num2 = 0;
 			ushort[] array2 = new ushort[128];
 			BookmarkInfo bookmarkInfo = new BookmarkInfo(pdfBlockStream);
-			DockingPaneAttribute dockingPaneAttribute = DockingPaneAttribute.EndOfFile;
+			PdfTokenKind tokenKind = PdfTokenKind.EndOfFile;
 			while (!flag4)
 			{
-				num = bookmarkInfo.ReadTokenData(array, out dockingPaneAttribute);
-				if (num < 0 || dockingPaneAttribute == DockingPaneAttribute.EndOfFile)
+				num = bookmarkInfo.ReadTokenData(array, out tokenKind);
+				if (num < 0 || tokenKind == PdfTokenKind.EndOfFile)
 				{
 					flag4 = true;
 					break;
@@ -403,7 +403,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					continue;
 				}
-				if (dockingPaneAttribute == DockingPaneAttribute.String)
+				if (tokenKind == PdfTokenKind.String)
 				{
 					array2[num2++] = ToUInt16(array, num);
 				}
