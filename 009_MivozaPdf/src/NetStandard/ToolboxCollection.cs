@@ -10,123 +10,123 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class ToolboxCollection
     {
-        private PdfStream firstWindow;
+        private PdfStream stream;
 
-        internal ToolboxCollection(PdfStream firstWindow) { this.firstWindow = firstWindow; }
+        internal ToolboxCollection(PdfStream stream) { this.stream = stream; }
 
         /// <summary>
         /// Tests whether the value is an ASCII hex digit, accepting both upper and lower case.
         /// </summary>
-        internal static bool InsertPath(int firstWindow)
+        internal static bool InsertPath(int value)
         {
-            return (firstWindow >= '0' && firstWindow <= '9')
-            || (firstWindow >= 'A' && firstWindow <= 'F')
-            || (firstWindow >= 'a' && firstWindow <= 'f');
+            return (value >= '0' && value <= '9')
+            || (value >= 'A' && value <= 'F')
+            || (value >= 'a' && value <= 'f');
         }
 
         /// <summary>
         /// Converts an ASCII hex digit to its value, for example 'c' → 12 and '7' → 7. Anything
         /// that is not a hex digit yields 0 rather than an error.
         /// </summary>
-        internal static int InsertEditor(int firstWindow)
+        internal static int InsertEditor(int value)
         {
-            if (firstWindow >= '0' && firstWindow <= '9')
+            if (value >= '0' && value <= '9')
             {
-                return firstWindow - '0';
+                return value - '0';
             }
 
-            if (firstWindow >= 'A' && firstWindow <= 'F')
+            if (value >= 'A' && value <= 'F')
             {
-                return (firstWindow - 'A') + 10;
+                return (value - 'A') + 10;
             }
 
-            if (firstWindow >= 'a' && firstWindow <= 'f')
+            if (value >= 'a' && value <= 'f')
             {
-                return (firstWindow - 'a') + 10;
+                return (value - 'a') + 10;
             }
 
             return 0;
         }
 
         /// <summary>
-        /// Maps the first variableMap bytes of a bare word to a keyword kind. The length must match
+        /// Maps the first length bytes of a bare word to a keyword kind. The length must match
         /// exactly, so "trueX" or "tru" falls through. An empty or unknown word gives
         /// PdfTokenKind.Keyword.
         /// </summary>
-        internal static PdfTokenKind DeployAspect(byte[] firstWindow, int variableMap)
+        internal static PdfTokenKind DeployAspect(byte[] buffer, int length)
         {
-            if (variableMap > 0)
+            if (length > 0)
             {
-                int firstByte = firstWindow[0];
+                int firstByte = buffer[0];
 
                 switch (firstByte)
                 {
                     case 'R':
-                        if (variableMap == 1 && firstWindow[0] == 'R')
+                        if (length == 1 && buffer[0] == 'R')
                         {
                             return PdfTokenKind.Reference;
                         }
 
                         break;
                     case 't':
-                        if (variableMap == 4 && firstWindow[0] == 't' && firstWindow[1] == 'r' && firstWindow[2] == 'u' && firstWindow[3] == 'e')
+                        if (length == 4 && buffer[0] == 't' && buffer[1] == 'r' && buffer[2] == 'u' && buffer[3] == 'e')
                         {
                             return PdfTokenKind.True;
                         }
 
-                        if (variableMap == 7 && firstWindow[0] == 't' && firstWindow[1] == 'r' && firstWindow[2] == 'a' && firstWindow[3] == 'i' && firstWindow[4] == 'l' && firstWindow[5] == 'e' && firstWindow[6] == 'r')
+                        if (length == 7 && buffer[0] == 't' && buffer[1] == 'r' && buffer[2] == 'a' && buffer[3] == 'i' && buffer[4] == 'l' && buffer[5] == 'e' && buffer[6] == 'r')
                         {
                             return PdfTokenKind.Trailer;
                         }
 
                         break;
                     case 'f':
-                        if (variableMap == 5 && firstWindow[0] == 'f' && firstWindow[1] == 'a' && firstWindow[2] == 'l' && firstWindow[3] == 's' && firstWindow[4] == 'e')
+                        if (length == 5 && buffer[0] == 'f' && buffer[1] == 'a' && buffer[2] == 'l' && buffer[3] == 's' && buffer[4] == 'e')
                         {
                             return PdfTokenKind.False;
                         }
 
                         break;
                     case 'n':
-                        if (variableMap == 4 && firstWindow[0] == 'n' && firstWindow[1] == 'u' && firstWindow[2] == 'l' && firstWindow[3] == 'l')
+                        if (length == 4 && buffer[0] == 'n' && buffer[1] == 'u' && buffer[2] == 'l' && buffer[3] == 'l')
                         {
                             return PdfTokenKind.Null;
                         }
 
                         break;
                     case 'o':
-                        if (variableMap == 3 && firstWindow[0] == 'o' && firstWindow[1] == 'b' && firstWindow[2] == 'j')
+                        if (length == 3 && buffer[0] == 'o' && buffer[1] == 'b' && buffer[2] == 'j')
                         {
                             return PdfTokenKind.Obj;
                         }
 
                         break;
                     case 'e':
-                        if (variableMap == 6 && firstWindow[0] == 'e' && firstWindow[1] == 'n' && firstWindow[2] == 'd' && firstWindow[3] == 'o' && firstWindow[4] == 'b' && firstWindow[5] == 'j')
+                        if (length == 6 && buffer[0] == 'e' && buffer[1] == 'n' && buffer[2] == 'd' && buffer[3] == 'o' && buffer[4] == 'b' && buffer[5] == 'j')
                         {
                             return PdfTokenKind.EndObj;
                         }
 
-                        if (variableMap == 9 && firstWindow[0] == 'e' && firstWindow[1] == 'n' && firstWindow[2] == 'd' && firstWindow[3] == 's' && firstWindow[4] == 't' && firstWindow[5] == 'r' && firstWindow[6] == 'e' && firstWindow[7] == 'a' && firstWindow[8] == 'm')
+                        if (length == 9 && buffer[0] == 'e' && buffer[1] == 'n' && buffer[2] == 'd' && buffer[3] == 's' && buffer[4] == 't' && buffer[5] == 'r' && buffer[6] == 'e' && buffer[7] == 'a' && buffer[8] == 'm')
                         {
                             return PdfTokenKind.EndStream;
                         }
 
                         break;
                     case 's':
-                        if (variableMap == 6 && firstWindow[0] == 's' && firstWindow[1] == 't' && firstWindow[2] == 'r' && firstWindow[3] == 'e' && firstWindow[4] == 'a' && firstWindow[5] == 'm')
+                        if (length == 6 && buffer[0] == 's' && buffer[1] == 't' && buffer[2] == 'r' && buffer[3] == 'e' && buffer[4] == 'a' && buffer[5] == 'm')
                         {
                             return PdfTokenKind.Stream;
                         }
 
-                        if (variableMap == 9 && firstWindow[0] == 's' && firstWindow[1] == 't' && firstWindow[2] == 'a' && firstWindow[3] == 'r' && firstWindow[4] == 't' && firstWindow[5] == 'x' && firstWindow[6] == 'r' && firstWindow[7] == 'e' && firstWindow[8] == 'f')
+                        if (length == 9 && buffer[0] == 's' && buffer[1] == 't' && buffer[2] == 'a' && buffer[3] == 'r' && buffer[4] == 't' && buffer[5] == 'x' && buffer[6] == 'r' && buffer[7] == 'e' && buffer[8] == 'f')
                         {
                             return PdfTokenKind.StartXref;
                         }
 
                         break;
                     case 'x':
-                        if (variableMap == 4 && firstWindow[0] == 'x' && firstWindow[1] == 'r' && firstWindow[2] == 'e' && firstWindow[3] == 'f')
+                        if (length == 4 && buffer[0] == 'x' && buffer[1] == 'r' && buffer[2] == 'e' && buffer[3] == 'f')
                         {
                             return PdfTokenKind.Xref;
                         }
@@ -145,16 +145,16 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal void ReplaceComponent()
         {
-            int cachedResult;
+            int current;
 
             do
             {
-                cachedResult = firstWindow.ReadByte();
-            } while (PdfSyntax.IsWhiteSpace(cachedResult));
+                current = stream.ReadByte();
+            } while (PdfSyntax.IsWhiteSpace(current));
 
-            if (cachedResult != -1)
+            if (current != -1)
             {
-                firstWindow.Seek(-1, SeekOrigin.Current);
+                stream.Seek(-1, SeekOrigin.Current);
             }
         }
 
@@ -164,16 +164,16 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal void ConnectPage()
         {
-            int cachedResult;
+            int current;
 
             do
             {
-                cachedResult = firstWindow.ReadByte();
-                if (cachedResult == 0x0A)
+                current = stream.ReadByte();
+                if (current == 0x0A)
                 {
                     break;
                 }
-            } while (cachedResult != 0x0D && cachedResult != -1);
+            } while (current != 0x0D && current != -1);
         }
 
         /// <summary>
@@ -182,23 +182,23 @@ namespace Mivoza.Pdf.NetStandard
         /// stays PdfTokenKind.Integer. For example, "-12.5" stores five bytes and yields
         /// Real, while "42" stores two bytes.
         /// </summary>
-        internal int OrderCondition(Byte[] firstWindow, out PdfTokenKind variableMap)
+        internal int OrderCondition(Byte[] buffer, out PdfTokenKind kind)
         {
-            int parentPath = 0;
-            variableMap = PdfTokenKind.Integer;
+            int length = 0;
+            kind = PdfTokenKind.Integer;
 
             bool endIndex = false;
             bool pathSegments = false;
 
-            int cachedResult = this.firstWindow.ReadByte();
+            int current = this.stream.ReadByte();
 
-            if (cachedResult != -1)
+            if (current != -1)
             {
-                switch (cachedResult)
+                switch (current)
                 {
                     case '.':
-                        firstWindow[parentPath++] = (Byte)cachedResult;
-                        variableMap = PdfTokenKind.Real;
+                        buffer[length++] = (Byte)current;
+                        kind = PdfTokenKind.Real;
                         endIndex = true;
                         break;
                     case '+':
@@ -213,13 +213,13 @@ namespace Mivoza.Pdf.NetStandard
                     case '7':
                     case '8':
                     case '9':
-                        firstWindow[parentPath++] = (Byte)cachedResult;
+                        buffer[length++] = (Byte)current;
                         pathSegments = true;
                         break;
                     default:
                         // The first byte cannot start a number, so it is pushed back and 0 is
                         // returned. The stream is left unchanged.
-                        this.firstWindow.Seek(-1, SeekOrigin.Current);
+                        this.stream.Seek(-1, SeekOrigin.Current);
                         break;
                 }
             }
@@ -231,28 +231,28 @@ namespace Mivoza.Pdf.NetStandard
                 // Reading of the integer part stops at a dot, a non-digit or end of stream. A
                 // filled buffer also ends it silently, leaving the rest of the digits in the
                 // stream.
-                while (parentPath < firstWindow.Length)
+                while (length < buffer.Length)
                 {
-                    cachedResult = this.firstWindow.ReadByte();
+                    current = this.stream.ReadByte();
 
-                    if (cachedResult != -1)
+                    if (current != -1)
                     {
-                        if (cachedResult == '.')
+                        if (current == '.')
                         {
-                            firstWindow[parentPath++] = (Byte)cachedResult;
-                            variableMap = PdfTokenKind.Real;
+                            buffer[length++] = (Byte)current;
+                            kind = PdfTokenKind.Real;
                             endIndex = true;
                             lastIndex = true;
                         }
                         else
                         {
-                            if (cachedResult >= '0' && cachedResult <= '9')
+                            if (current >= '0' && current <= '9')
                             {
-                                firstWindow[parentPath++] = (Byte)cachedResult;
+                                buffer[length++] = (Byte)current;
                             }
                             else
                             {
-                                this.firstWindow.Seek(-1, SeekOrigin.Current);
+                                this.stream.Seek(-1, SeekOrigin.Current);
                                 lastIndex = true;
                             }
                         }
@@ -275,19 +275,19 @@ namespace Mivoza.Pdf.NetStandard
             {
                 bool startIndex = false;
 
-                while (parentPath < firstWindow.Length)
+                while (length < buffer.Length)
                 {
-                    cachedResult = this.firstWindow.ReadByte();
+                    current = this.stream.ReadByte();
 
-                    if (cachedResult != -1)
+                    if (current != -1)
                     {
-                        if (cachedResult >= '0' && cachedResult <= '9')
+                        if (current >= '0' && current <= '9')
                         {
-                            firstWindow[parentPath++] = (Byte)cachedResult;
+                            buffer[length++] = (Byte)current;
                         }
                         else
                         {
-                            this.firstWindow.Seek(-1, SeekOrigin.Current);
+                            this.stream.Seek(-1, SeekOrigin.Current);
                             startIndex = true;
                         }
                     }
@@ -303,23 +303,23 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            return parentPath;
+            return length;
         }
 
         /// <summary>
         /// Reads a name body, which comes after '/' or is a bare word, up to a whitespace or
         /// delimiter byte. That byte is pushed back so the next token starts on it.
         /// </summary>
-        internal int BatchBuildPlugin(byte[] firstWindow)
+        internal int BatchBuildPlugin(byte[] buffer)
         {
-            int parentPath = 0;
+            int length = 0;
             bool lastIndex = false;
 
-            while (parentPath < firstWindow.Length)
+            while (length < buffer.Length)
             {
-                int cachedResult = this.firstWindow.ReadByte();
+                int current = this.stream.ReadByte();
 
-                switch (cachedResult)
+                switch (current)
                 {
                     case -1:
                         lastIndex = true;
@@ -340,7 +340,7 @@ namespace Mivoza.Pdf.NetStandard
                     case ']':
                     case '{':
                     case '}':
-                        this.firstWindow.Seek(-1, SeekOrigin.Current);
+                        this.stream.Seek(-1, SeekOrigin.Current);
                         lastIndex = true;
                         break;
                     // A '#' followed by two hex digits produces one byte; for example, "#41"
@@ -348,32 +348,32 @@ namespace Mivoza.Pdf.NetStandard
                     // dropped, that byte is pushed back, and the name ends.
                     case '#':
                         int endIndex = 0;
-                        cachedResult = this.firstWindow.ReadByte();
-                        if (cachedResult >= '0' && cachedResult <= '9')
+                        current = this.stream.ReadByte();
+                        if (current >= '0' && current <= '9')
                         {
-                            endIndex = (cachedResult - '0') << 4;
+                            endIndex = (current - '0') << 4;
                         }
                         else
                         {
-                            if (cachedResult >= 'a' && cachedResult <= 'f')
+                            if (current >= 'a' && current <= 'f')
                             {
-                                endIndex = ((cachedResult - 'a') + 10) << 4;
+                                endIndex = ((current - 'a') + 10) << 4;
                             }
                             else
                             {
-                                if (cachedResult >= 'A' && cachedResult <= 'F')
+                                if (current >= 'A' && current <= 'F')
                                 {
-                                    endIndex = ((cachedResult - 'A') + 10) << 4;
+                                    endIndex = ((current - 'A') + 10) << 4;
                                 }
                                 else
                                 {
-                                    if (cachedResult == -1)
+                                    if (current == -1)
                                     {
                                         lastIndex = true;
                                     }
                                     else
                                     {
-                                        this.firstWindow.Seek(-1, SeekOrigin.Current);
+                                        this.stream.Seek(-1, SeekOrigin.Current);
                                         lastIndex = true;
                                     }
                                 }
@@ -382,23 +382,23 @@ namespace Mivoza.Pdf.NetStandard
 
                         if (!lastIndex)
                         {
-                            cachedResult = this.firstWindow.ReadByte();
+                            current = this.stream.ReadByte();
 
-                            if (cachedResult >= '0' && cachedResult <= '9')
+                            if (current >= '0' && current <= '9')
                             {
-                                cachedResult = (cachedResult - '0');
+                                current = (current - '0');
                             }
                             else
                             {
-                                if (cachedResult >= 'a' && cachedResult <= 'f')
+                                if (current >= 'a' && current <= 'f')
                                 {
-                                    cachedResult = (cachedResult - 'a') + 10;
+                                    current = (current - 'a') + 10;
                                 }
                                 else
                                 {
-                                    if (cachedResult >= 'A' && cachedResult <= 'F')
+                                    if (current >= 'A' && current <= 'F')
                                     {
-                                        cachedResult = (cachedResult - 'A') + 10;
+                                        current = (current - 'A') + 10;
                                     }
                                     else
                                     {
@@ -406,13 +406,13 @@ namespace Mivoza.Pdf.NetStandard
                                         // nibble; for example, "#4" then EOF stores 0x40. A
                                         // non-hex second byte is pushed back and nothing is
                                         // stored.
-                                        if (cachedResult == -1)
+                                        if (current == -1)
                                         {
-                                            firstWindow[parentPath++] = (Byte)endIndex;
+                                            buffer[length++] = (Byte)endIndex;
                                         }
                                         else
                                         {
-                                            this.firstWindow.Seek(-1, SeekOrigin.Current);
+                                            this.stream.Seek(-1, SeekOrigin.Current);
                                         }
 
                                         lastIndex = true;
@@ -422,13 +422,13 @@ namespace Mivoza.Pdf.NetStandard
 
                             if (!lastIndex)
                             {
-                                firstWindow[parentPath++] = (Byte)(endIndex + cachedResult);
+                                buffer[length++] = (Byte)(endIndex + current);
                             }
                         }
 
                         break;
                     default:
-                        firstWindow[parentPath++] = (Byte)cachedResult;
+                        buffer[length++] = (Byte)current;
                         break;
                 }
 
@@ -438,82 +438,82 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            return parentPath;
+            return length;
         }
 
-        // read string value eg: "(A(B)C)A" whereas "A"= trash. fill 'firstWindow' array with readed content, stop once parenthesis count came to null, return readed count, stream pointer stick just after closing parenthesis
-        internal int ConnectDatabase(byte[] firstWindow)
+        // read string value eg: "(A(B)C)A" whereas "A"= trash. fill 'buffer' array with readed content, stop once parenthesis count came to null, return readed count, stream pointer stick just after closing parenthesis
+        internal int ConnectDatabase(byte[] buffer)
         {
             // pendingPath carries the returned length. It is set when the closing parenthesis or
-            // end of stream is reached, because parentPath is forced to the buffer length to
+            // end of stream is reached, because length is forced to the buffer length to
             // leave the loop, or after the loop when the buffer has filled.
-            int parentPath = 0;
+            int length = 0;
             int pendingPath = -1;
             // Starts at 1 because the caller has already consumed the opening '('. Balanced inner
             // parentheses are kept as data, and only the ')' that brings the count to zero ends
             // the string.
             int nestingLevel = 1;
 
-            int cachedResult;
+            int current;
 
-            while (parentPath < firstWindow.Length)
+            while (length < buffer.Length)
             {
-                cachedResult = this.firstWindow.ReadByte();
+                current = this.stream.ReadByte();
 
-                switch (cachedResult)
+                switch (current)
                 {
                     case -1:
-                        pendingPath = parentPath;
-                        parentPath = firstWindow.Length;
+                        pendingPath = length;
+                        length = buffer.Length;
                         break;
                     case ')':
                         --nestingLevel;
 
                         if (nestingLevel == 0)
                         {
-                            pendingPath = parentPath;
-                            parentPath = firstWindow.Length;
+                            pendingPath = length;
+                            length = buffer.Length;
                             break;
                         }
 
-                        firstWindow[parentPath++] = (Byte)cachedResult;
+                        buffer[length++] = (Byte)current;
                         break;
                     case '\\':
-                        cachedResult = this.firstWindow.ReadByte();
+                        current = this.stream.ReadByte();
 
-                        switch (cachedResult)
+                        switch (current)
                         {
                             case -1:
-                                pendingPath = parentPath;
-                                parentPath = firstWindow.Length;
+                                pendingPath = length;
+                                length = buffer.Length;
                                 break;
                             // A backslash followed by a line break is a continuation. Neither byte
                             // is stored.
                             case '\n':
                                 break;
                             case 'n':
-                                firstWindow[parentPath++] = 10;
+                                buffer[length++] = 10;
                                 break;
                             case 'r':
-                                firstWindow[parentPath++] = 13;
+                                buffer[length++] = 13;
                                 break;
                             case 't':
-                                firstWindow[parentPath++] = 9;
+                                buffer[length++] = 9;
                                 break;
                             case 'b':
-                                firstWindow[parentPath++] = 8;
+                                buffer[length++] = 8;
                                 break;
                             case 'f':
-                                firstWindow[parentPath++] = 12;
+                                buffer[length++] = 12;
                                 break;
                             case '(':
-                                firstWindow[parentPath++] = (Byte)'(';
+                                buffer[length++] = (Byte)'(';
                                 break;
                             case ')':
-                                firstWindow[parentPath++] = (Byte)')';
+                                buffer[length++] = (Byte)')';
                                 break;
                             case '\\':
-                                firstWindow[parentPath++] = (Byte)'\\';
+                                buffer[length++] = (Byte)'\\';
                                 break;
                             case '0':
                             case '1':
@@ -529,69 +529,69 @@ namespace Mivoza.Pdf.NetStandard
                                 // gives 65 and "\7" gives 7. A shorter run pushes back the byte
                                 // that ended it. The (Byte) cast keeps only the low 8 bits of
                                 // larger values.
-                                int endIndex = cachedResult - '0';
+                                int endIndex = current - '0';
 
-                                cachedResult = this.firstWindow.ReadByte();
+                                current = this.stream.ReadByte();
 
-                                if (cachedResult >= '0' && cachedResult <= '9')
+                                if (current >= '0' && current <= '9')
                                 {
-                                    endIndex = (endIndex * 8) + (cachedResult - '0');
+                                    endIndex = (endIndex * 8) + (current - '0');
 
-                                    cachedResult = this.firstWindow.ReadByte();
+                                    current = this.stream.ReadByte();
 
-                                    if (cachedResult >= '0' && cachedResult <= '9')
+                                    if (current >= '0' && current <= '9')
                                     {
-                                        endIndex = (endIndex * 8) + (cachedResult - '0');
+                                        endIndex = (endIndex * 8) + (current - '0');
                                     }
                                     else
                                     {
-                                        if (cachedResult != -1)
+                                        if (current != -1)
                                         {
-                                            this.firstWindow.Seek(-1, SeekOrigin.Current);
+                                            this.stream.Seek(-1, SeekOrigin.Current);
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    if (cachedResult != -1)
+                                    if (current != -1)
                                     {
-                                        this.firstWindow.Seek(-1, SeekOrigin.Current);
+                                        this.stream.Seek(-1, SeekOrigin.Current);
                                     }
                                 }
 
-                                firstWindow[parentPath++] = (Byte)endIndex;
+                                buffer[length++] = (Byte)endIndex;
                                 break;
                             // A backslash before CR or CRLF is also a continuation. An LF directly
                             // after the CR is consumed, and any other byte is pushed back.
                             case '\r':
-                                cachedResult = this.firstWindow.ReadByte();
-                                if (cachedResult != 10 && cachedResult != -1)
+                                current = this.stream.ReadByte();
+                                if (current != 10 && current != -1)
                                 {
-                                    this.firstWindow.Seek(-1, SeekOrigin.Current);
+                                    this.stream.Seek(-1, SeekOrigin.Current);
                                 }
 
                                 break;
                             // An unknown escape keeps the following byte and drops the backslash;
                             // for example, "\q" stores 'q'.
                             default:
-                                firstWindow[parentPath++] = (Byte)cachedResult;
+                                buffer[length++] = (Byte)current;
                                 break;
                         }
 
                         break;
                     case '(':
                         ++nestingLevel;
-                        firstWindow[parentPath++] = (Byte)cachedResult;
+                        buffer[length++] = (Byte)current;
                         break;
                     default:
-                        firstWindow[parentPath++] = (Byte)cachedResult;
+                        buffer[length++] = (Byte)current;
                         break;
                 }
             }
 
             if (pendingPath < 0)
             {
-                pendingPath = parentPath;
+                pendingPath = length;
                 SkipLiteralString(nestingLevel);
             }
 
@@ -601,48 +601,48 @@ namespace Mivoza.Pdf.NetStandard
         // Consumes the rest of a literal string up to the parenthesis that closes it.
         private void SkipLiteralString(int nestingLevel)
         {
-            int cachedResult;
+            int current;
 
-            while (nestingLevel > 0 && (cachedResult = this.firstWindow.ReadByte()) != -1)
+            while (nestingLevel > 0 && (current = this.stream.ReadByte()) != -1)
             {
-                if (cachedResult == '\\')
+                if (current == '\\')
                 {
-                    if (this.firstWindow.ReadByte() == -1)
+                    if (this.stream.ReadByte() == -1)
                     {
                         break;
                     }
                 }
-                else if (cachedResult == '(')
+                else if (current == '(')
                 {
                     ++nestingLevel;
                 }
-                else if (cachedResult == ')')
+                else if (current == ')')
                 {
                     --nestingLevel;
                 }
             }
         }
 
-        // Reads hex string value eg: "<02D2BB>" fills 'firstWindow' array with readed content, returns readed count, stream pointer stick just after closing ">"
-        internal int ConnectCondition(byte[] firstWindow)
+        // Reads hex string value eg: "<02D2BB>" fills 'buffer' array with readed content, returns readed count, stream pointer stick just after closing ">"
+        internal int ConnectCondition(byte[] buffer)
         {
             // The caller has already consumed '<'. Each pair of hex digits forms one byte, and
             // whitespace between digits is ignored. Other bytes are also skipped silently.
-            int parentPath = 0;
+            int length = 0;
             int pendingPath = -1;
 
             bool endIndex = false;
             int startIndex = 0;
 
-            while (parentPath < firstWindow.Length)
+            while (length < buffer.Length)
             {
-                int cachedResult = this.firstWindow.ReadByte();
+                int current = this.stream.ReadByte();
 
-                switch (cachedResult)
+                switch (current)
                 {
                     case -1:
-                        pendingPath = parentPath;
-                        parentPath = firstWindow.Length;
+                        pendingPath = length;
+                        length = buffer.Length;
                         break;
                     case 0:
                     case 9:
@@ -678,57 +678,57 @@ namespace Mivoza.Pdf.NetStandard
                         // dropped.
                         if (endIndex)
                         {
-                            firstWindow[parentPath] = (Byte)((startIndex) * 16 + InsertEditor(cachedResult));
-                            ++parentPath;
+                            buffer[length] = (Byte)((startIndex) * 16 + InsertEditor(current));
+                            ++length;
                         }
                         else
                         {
-                            startIndex = InsertEditor(cachedResult);
+                            startIndex = InsertEditor(current);
                         }
 
                         endIndex = !endIndex;
                         break;
                     // Returns the count of complete bytes. The stream is left just after '>'.
                     case '>':
-                        pendingPath = parentPath;
-                        parentPath = firstWindow.Length;
+                        pendingPath = length;
+                        length = buffer.Length;
                         break;
                 }
             }
 
             if (pendingPath < 0)
             {
-                pendingPath = parentPath;
+                pendingPath = length;
                 int trailingByte;
 
                 do
                 {
-                    trailingByte = this.firstWindow.ReadByte();
+                    trailingByte = this.stream.ReadByte();
                 } while (trailingByte != '>' && trailingByte != -1);
             }
 
             return pendingPath;
         }
 
-        // reads next token into 'firstWindow', returns its length, out variableMap - token type
-        internal int ReplaceServer(byte[] firstWindow, out PdfTokenKind variableMap)
+        // reads next token into 'buffer', returns its length, out kind - token type
+        internal int ReplaceServer(byte[] buffer, out PdfTokenKind kind)
         {
-            int parentPath = 0;
-            int cachedResult = 0;
+            int length = 0;
+            int current = 0;
 
             bool lastIndex = true;
 
             while (lastIndex)
             {
-                cachedResult = this.firstWindow.ReadByte();
+                current = this.stream.ReadByte();
 
-                switch (cachedResult)
+                switch (current)
                 {
                     case -1:
                         // At end of stream the kind is PdfTokenKind.EndOfFile and the length is
                         // 0.
-                        variableMap = PdfTokenKind.EndOfFile;
-                        return parentPath;
+                        kind = PdfTokenKind.EndOfFile;
+                        return length;
                     case 0:
                     case 9:
                     case 10:
@@ -742,64 +742,64 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                     // The '/' is consumed here, so the stored name does not include it.
                     case '/':
-                        parentPath = BatchBuildPlugin(firstWindow);
-                        variableMap = PdfTokenKind.Name;
-                        return parentPath;
+                        length = BatchBuildPlugin(buffer);
+                        kind = PdfTokenKind.Name;
+                        return length;
                     case '(':
-                        parentPath = ConnectDatabase(firstWindow);
-                        variableMap = PdfTokenKind.String;
-                        return parentPath;
+                        length = ConnectDatabase(buffer);
+                        kind = PdfTokenKind.String;
+                        return length;
                     // A stray ')' is reported as PdfTokenKind.Invalid with length -1.
                     // The loop is left through the flag rather than returning directly.
                     case ')':
-                        variableMap = PdfTokenKind.Invalid;
+                        kind = PdfTokenKind.Invalid;
                         lastIndex = false;
                         break;
                     case '<':
                         // "<<" opens a dictionary and consumes both bytes. A single '<' begins a
                         // hex string, so the peeked byte is pushed back for the hex reader. Hex
                         // strings share the String kind with literal strings.
-                        cachedResult = this.firstWindow.ReadByte();
-                        if (cachedResult == '<')
+                        current = this.stream.ReadByte();
+                        if (current == '<')
                         {
-                            variableMap = PdfTokenKind.DictionaryStart;
+                            kind = PdfTokenKind.DictionaryStart;
                         }
                         else
                         {
-                            this.firstWindow.Seek(-1, SeekOrigin.Current);
-                            parentPath = ConnectCondition(firstWindow);
-                            variableMap = PdfTokenKind.String;
+                            this.stream.Seek(-1, SeekOrigin.Current);
+                            length = ConnectCondition(buffer);
+                            kind = PdfTokenKind.String;
                         }
 
-                        return parentPath;
+                        return length;
                     case '>':
                         // A lone '>' is treated like a stray ')', giving kind Invalid and
                         // length -1. The byte after it stays consumed.
-                        cachedResult = this.firstWindow.ReadByte();
-                        if (cachedResult == '>')
+                        current = this.stream.ReadByte();
+                        if (current == '>')
                         {
-                            variableMap = PdfTokenKind.DictionaryEnd;
-                            return parentPath;
+                            kind = PdfTokenKind.DictionaryEnd;
+                            return length;
                         }
                         else
                         {
-                            variableMap = PdfTokenKind.Invalid;
+                            kind = PdfTokenKind.Invalid;
                             lastIndex = false;
                         }
 
                         break;
                     case '[':
-                        variableMap = PdfTokenKind.ArrayStart;
-                        return parentPath;
+                        kind = PdfTokenKind.ArrayStart;
+                        return length;
                     case ']':
-                        variableMap = PdfTokenKind.ArrayEnd;
-                        return parentPath;
+                        kind = PdfTokenKind.ArrayEnd;
+                        return length;
                     case '{':
-                        variableMap = PdfTokenKind.ProcedureStart;
-                        return parentPath;
+                        kind = PdfTokenKind.ProcedureStart;
+                        return length;
                     case '}':
-                        variableMap = PdfTokenKind.ProcedureEnd;
-                        return parentPath;
+                        kind = PdfTokenKind.ProcedureEnd;
+                        return length;
                     case '+':
                     case '-':
                     case '.':
@@ -815,20 +815,20 @@ namespace Mivoza.Pdf.NetStandard
                     case '9':
                         // The first byte is pushed back because OrderCondition must see the sign,
                         // dot or first digit itself.
-                        this.firstWindow.Seek(-1, SeekOrigin.Current);
-                        parentPath = OrderCondition(firstWindow, out variableMap);
-                        return parentPath;
+                        this.stream.Seek(-1, SeekOrigin.Current);
+                        length = OrderCondition(buffer, out kind);
+                        return length;
                     default:
                         // Any other byte begins a bare word. It is read with the name reader and
                         // then classified as a keyword by its exact bytes.
-                        this.firstWindow.Seek(-1, SeekOrigin.Current);
-                        parentPath = BatchBuildPlugin(firstWindow);
-                        variableMap = DeployAspect(firstWindow, parentPath);
-                        return parentPath;
+                        this.stream.Seek(-1, SeekOrigin.Current);
+                        length = BatchBuildPlugin(buffer);
+                        kind = DeployAspect(buffer, length);
+                        return length;
                 }
             }
 
-            variableMap = PdfTokenKind.Invalid;
+            kind = PdfTokenKind.Invalid;
             return -1;
         }
     }
