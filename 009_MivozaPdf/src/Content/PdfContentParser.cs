@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Content
 
                 // workBuffer is reused for every token, so any token text that must outlive this
                 // iteration has to be copied out of it.
-                tokenLen = reasonHandle.ReplaceComponent.ReplaceServer(workBuffer, out token);
+                tokenLen = reasonHandle.ReplaceComponent.ReadToken(workBuffer, out token);
 
 
                 // A negative length from the lexer means the token could not be read, and the

@@ -49,17 +49,17 @@ namespace Mivoza.Pdf.Core
                 int high = -1;
                 while ((c = input.ReadByte()) >= 0 && c != '>')
                 {
-                    if (!ToolboxCollection.InsertPath(c))
+                    if (!PdfLexer.IsHexDigit(c))
                     {
                         continue;
                     }
                     if (high < 0)
                     {
-                        high = ToolboxCollection.InsertEditor(c);
+                        high = PdfLexer.HexDigitValue(c);
                     }
                     else if (length < token.Length)
                     {
-                        token[length++] = (byte)((high << 4) | ToolboxCollection.InsertEditor(c));
+                        token[length++] = (byte)((high << 4) | PdfLexer.HexDigitValue(c));
                         high = -1;
                     }
                 }

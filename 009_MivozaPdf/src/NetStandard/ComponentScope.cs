@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     {
         private PdfStream firstWindow;
 
-        private ToolboxCollection variableMap;
+        private PdfLexer variableMap;
 
         private PdfSecurityHandler idInitialized;
 
@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             this.firstWindow = firstWindow;
 
-            variableMap = new ToolboxCollection(firstWindow);
+            variableMap = new PdfLexer(firstWindow);
             // A default handler is set up so strings and streams can be processed before the
             // document's real security handler is assigned through ConnectPage.
             idInitialized = (PdfSecurityHandler)new PassThroughSecurityHandler();
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
         internal PdfStream DeployAspect =>
             firstWindow;
 
-        internal ToolboxCollection ReplaceComponent =>
+        internal PdfLexer ReplaceComponent =>
             variableMap;
 
         internal PdfSecurityHandler ConnectPage
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.NetStandard
                 // ReplaceServer writes the token bytes into the buffer and returns their length. A
                 // negative length means the read failed, and every caller gives up with null.
                 idInitialized1 =
-                    this.variableMap.ReplaceServer(firstWindow, out BXmlCommandState_1);
+                    this.variableMap.ReadToken(firstWindow, out BXmlCommandState_1);
 
                 if (idInitialized1 < 0)
                 {
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.NetStandard
             while (true)
             {
                 transformList =
-                    this.variableMap.ReplaceServer(firstWindow, out BXmlCommandState_1);
+                    this.variableMap.ReadToken(firstWindow, out BXmlCommandState_1);
 
                 if (transformList < 0)
                 {
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.NetStandard
                         WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, transformList);
 
                     transformList =
-                        this.variableMap.ReplaceServer(firstWindow, out BXmlCommandState_1);
+                        this.variableMap.ReadToken(firstWindow, out BXmlCommandState_1);
 
                     if (transformList < 0)
                     {
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.NetStandard
                                 (long)PdfStringHelper.ParseNumber(firstWindow, 0, transformList);
 
                             transformList =
-                                this.variableMap.ReplaceServer(firstWindow,
+                                this.variableMap.ReadToken(firstWindow,
                                     out BXmlCommandState_1);
 
                             if (transformList < 0)
@@ -494,7 +494,7 @@ namespace Mivoza.Pdf.NetStandard
                                 .ParseNumber(firstWindow, 0, transformList);
 
                             transformList =
-                                this.variableMap.ReplaceServer(firstWindow,
+                                this.variableMap.ReadToken(firstWindow,
                                     out BXmlCommandState_1);
 
                             if (transformList < 0)
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.NetStandard
             PdfCosObject propStoreSet = null;
 
             int defineItem =
-                this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+                this.variableMap.ReadToken(firstWindow, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.NetStandard
 
             PdfBlockStream recoverTransformation = null;
 
-            defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+            defineItem = this.variableMap.ReadToken(firstWindow, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -682,7 +682,7 @@ namespace Mivoza.Pdf.NetStandard
                     (int)PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
             }
 
-            defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+            defineItem = this.variableMap.ReadToken(firstWindow, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -699,7 +699,7 @@ namespace Mivoza.Pdf.NetStandard
                     (int)PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
             }
 
-            defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+            defineItem = this.variableMap.ReadToken(firstWindow, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -712,7 +712,7 @@ namespace Mivoza.Pdf.NetStandard
                 return null;
             }
 
-            defineItem = this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+            defineItem = this.variableMap.ReadToken(firstWindow, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -814,7 +814,7 @@ namespace Mivoza.Pdf.NetStandard
                         PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
 
                     defineItem =
-                        this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+                        this.variableMap.ReadToken(firstWindow, out idInitialized);
 
                     if (defineItem < 0)
                     {
@@ -835,7 +835,7 @@ namespace Mivoza.Pdf.NetStandard
                             PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
 
                         defineItem =
-                            this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+                            this.variableMap.ReadToken(firstWindow, out idInitialized);
 
                         if (defineItem < 0)
                         {
@@ -873,7 +873,7 @@ namespace Mivoza.Pdf.NetStandard
             if (!done)
             {
                 defineItem =
-                    this.variableMap.ReplaceServer(firstWindow, out idInitialized);
+                    this.variableMap.ReadToken(firstWindow, out idInitialized);
 
                 if (defineItem < 0)
                 {

@@ -1119,19 +1119,19 @@ namespace Mivoza.Pdf.NetStandard
 			int num2;
 			while (true)
 			{
-				this.variableMap.ReplaceComponent.ReplaceComponent();
+				this.variableMap.ReplaceComponent.SkipWhiteSpace();
 				int num3 = this.firstWindow.Peek();
 				if (num3 < 48 || num3 > 57)
 				{
 					break;
 				}
-				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+				num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
 				if (tokenKind != PdfTokenKind.Integer)
 				{
 					return false;
 				}
 				int num4 = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
-				num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+				num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
 				if (tokenKind != PdfTokenKind.Integer)
 				{
 					return false;
@@ -1144,19 +1144,19 @@ namespace Mivoza.Pdf.NetStandard
 				this.CleanRegistry((long)num4 + (long)num5);
 				for (int i = num4; i < num4 + num5; i++)
 				{
-					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+					num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
 					if (tokenKind != PdfTokenKind.Integer)
 					{
 						return false;
 					}
 					long num6 = (long)PdfStringHelper.ParseNumber(buffer, 0, num2);
-					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+					num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
 					if (tokenKind != PdfTokenKind.Integer)
 					{
 						return false;
 					}
 					int generation = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
-					num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+					num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
 					char orderCondition = (char)buffer[0];
 					if (num6 == 0L && generation == 65535 && orderCondition == 'f' && i == 1)
 					{
@@ -1168,12 +1168,12 @@ namespace Mivoza.Pdf.NetStandard
 					}
 				}
 			}
-			num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+			num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
 			if (tokenKind != PdfTokenKind.Trailer)
 			{
 				return false;
 			}
-			num2 = this.variableMap.ReplaceComponent.ReplaceServer(buffer, out tokenKind);
+			num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
 			if (tokenKind != PdfTokenKind.DictionaryStart)
 			{
 				return false;
@@ -1375,12 +1375,12 @@ namespace Mivoza.Pdf.NetStandard
 			PdfTokenKind tokenKind = PdfTokenKind.Integer;
 			for (int i = 0; i < num; i++)
 			{
-				int num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+				int num3 = controlScope.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
 				if (tokenKind == PdfTokenKind.Integer)
 				{
 					array[i] = (int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num3);
 				}
-				num3 = controlScope.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+				num3 = controlScope.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
 				if (tokenKind == PdfTokenKind.Integer)
 				{
 					array2[i] = (int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num3);
@@ -1656,7 +1656,7 @@ namespace Mivoza.Pdf.NetStandard
 			do
 			{
 				num2 = this.firstWindow.Position;
-				int num8 = this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+				int num8 = this.variableMap.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
 				if (tokenKind == PdfTokenKind.Integer)
 				{
 					num6 = num7;
@@ -1774,7 +1774,7 @@ namespace Mivoza.Pdf.NetStandard
 			long num2 = 0L;
 			PdfCosDictionary pdfCosDictionary = null;
 			PdfTokenKind tokenKind;
-			this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+			this.variableMap.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
 			if (tokenKind == PdfTokenKind.DictionaryStart)
 			{
 				pdfCosDictionary = this.variableMap.BatchBuildPlugin(this.firstUrl, 0L, 0);
@@ -1801,7 +1801,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			while (tokenKind != PdfTokenKind.Stream && tokenKind != PdfTokenKind.EndObj && tokenKind != PdfTokenKind.Invalid && tokenKind != PdfTokenKind.EndOfFile)
 			{
-				this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+				this.variableMap.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
 			}
 			if (tokenKind == PdfTokenKind.Stream)
 			{
@@ -1818,7 +1818,7 @@ namespace Mivoza.Pdf.NetStandard
 				if (num > 0L)
 				{
 					this.firstWindow.Position = num2 + num;
-					this.variableMap.ReplaceComponent.ReplaceServer(this.firstUrl, out tokenKind);
+					this.variableMap.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
 					if (tokenKind != PdfTokenKind.EndStream)
 					{
 						this.firstWindow.Position = num2;

@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else if (isCharHex)
                 {
-                    number = (number << 4) + ToolboxCollection.InsertEditor(raw[i]);
+                    number = (number << 4) + PdfLexer.HexDigitValue(raw[i]);
                     hexCount++;
 
                     if (hexCount == 4 & okcaraymiz)
@@ -608,7 +608,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else if (isCharHex)
                 {
-                    number = (number << 4) + ToolboxCollection.InsertEditor(raw[i]);
+                    number = (number << 4) + PdfLexer.HexDigitValue(raw[i]);
                     hexCount++;
 
                     if (hexCount == 4 & okchar)

@@ -232,16 +232,16 @@ namespace Mivoza.Pdf.NetStandard
                     break;
                 }
 
-                if (ToolboxCollection.InsertPath(ch))
+                if (PdfLexer.IsHexDigit(ch))
                 {
                     if (!hasHigh)
                     {
-                        high = ToolboxCollection.InsertEditor(ch);
+                        high = PdfLexer.HexDigitValue(ch);
                         hasHigh = true;
                     }
                     else
                     {
-                        value = ToolboxCollection.InsertEditor(ch);
+                        value = PdfLexer.HexDigitValue(ch);
                         value = (high << 4) | value;
                         output.WriteByte((byte)value);
                         hasHigh = false;

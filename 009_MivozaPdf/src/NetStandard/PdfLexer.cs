@@ -8,16 +8,16 @@ namespace Mivoza.Pdf.NetStandard
     /// Reads the low-level tokens of a document from the wrapped PdfStream. Each reader leaves the
     /// stream positioned on the first byte it did not consume.
     /// </summary>
-    internal class ToolboxCollection
+    internal class PdfLexer
     {
         private PdfStream stream;
 
-        internal ToolboxCollection(PdfStream stream) { this.stream = stream; }
+        internal PdfLexer(PdfStream stream) { this.stream = stream; }
 
         /// <summary>
         /// Tests whether the value is an ASCII hex digit, accepting both upper and lower case.
         /// </summary>
-        internal static bool InsertPath(int value)
+        internal static bool IsHexDigit(int value)
         {
             return (value >= '0' && value <= '9')
             || (value >= 'A' && value <= 'F')
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Converts an ASCII hex digit to its value, for example 'c' → 12 and '7' → 7. Anything
         /// that is not a hex digit yields 0 rather than an error.
         /// </summary>
-        internal static int InsertEditor(int value)
+        internal static int HexDigitValue(int value)
         {
             if (value >= '0' && value <= '9')
             {
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.NetStandard
         /// exactly, so "trueX" or "tru" falls through. An empty or unknown word gives
         /// PdfTokenKind.Keyword.
         /// </summary>
-        internal static PdfTokenKind DeployAspect(byte[] buffer, int length)
+        internal static PdfTokenKind GetKeywordKind(byte[] buffer, int length)
         {
             if (length > 0)
             {
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.NetStandard
         /// The next read therefore returns the first byte that did not match. At end of stream
         /// there is nothing to un-read, so no seek is made.
         /// </summary>
-        internal void ReplaceComponent()
+        internal void SkipWhiteSpace()
         {
             int current;
 
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Consumes bytes up to and including the first LF or CR. After a CR, a following LF is
         /// left in the stream; the caller's whitespace skipping then takes care of it.
         /// </summary>
-        internal void ConnectPage()
+        internal void SkipComment()
         {
             int current;
 
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.NetStandard
         /// stays PdfTokenKind.Integer. For example, "-12.5" stores five bytes and yields
         /// Real, while "42" stores two bytes.
         /// </summary>
-        internal int OrderCondition(Byte[] buffer, out PdfTokenKind kind)
+        internal int ReadNumber(Byte[] buffer, out PdfTokenKind kind)
         {
             int length = 0;
             kind = PdfTokenKind.Integer;
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Reads a name body, which comes after '/' or is a bare word, up to a whitespace or
         /// delimiter byte. That byte is pushed back so the next token starts on it.
         /// </summary>
-        internal int BatchBuildPlugin(byte[] buffer)
+        internal int ReadName(byte[] buffer)
         {
             int length = 0;
             bool lastIndex = false;
@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         // read string value eg: "(A(B)C)A" whereas "A"= trash. fill 'buffer' array with readed content, stop once parenthesis count came to null, return readed count, stream pointer stick just after closing parenthesis
-        internal int ConnectDatabase(byte[] buffer)
+        internal int ReadLiteralString(byte[] buffer)
         {
             // pendingPath carries the returned length. It is set when the closing parenthesis or
             // end of stream is reached, because length is forced to the buffer length to
@@ -624,7 +624,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         // Reads hex string value eg: "<02D2BB>" fills 'buffer' array with readed content, returns readed count, stream pointer stick just after closing ">"
-        internal int ConnectCondition(byte[] buffer)
+        internal int ReadHexString(byte[] buffer)
         {
             // The caller has already consumed '<'. Each pair of hex digits forms one byte, and
             // whitespace between digits is ignored. Other bytes are also skipped silently.
@@ -678,12 +678,12 @@ namespace Mivoza.Pdf.NetStandard
                         // dropped.
                         if (endIndex)
                         {
-                            buffer[length] = (Byte)((startIndex) * 16 + InsertEditor(current));
+                            buffer[length] = (Byte)((startIndex) * 16 + HexDigitValue(current));
                             ++length;
                         }
                         else
                         {
-                            startIndex = InsertEditor(current);
+                            startIndex = HexDigitValue(current);
                         }
 
                         endIndex = !endIndex;
@@ -711,7 +711,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         // reads next token into 'buffer', returns its length, out kind - token type
-        internal int ReplaceServer(byte[] buffer, out PdfTokenKind kind)
+        internal int ReadToken(byte[] buffer, out PdfTokenKind kind)
         {
             int length = 0;
             int current = 0;
@@ -735,18 +735,18 @@ namespace Mivoza.Pdf.NetStandard
                     case 12:
                     case 13:
                     case 32:
-                        ReplaceComponent();
+                        SkipWhiteSpace();
                         break;
                     case '%':
-                        ConnectPage();
+                        SkipComment();
                         break;
                     // The '/' is consumed here, so the stored name does not include it.
                     case '/':
-                        length = BatchBuildPlugin(buffer);
+                        length = ReadName(buffer);
                         kind = PdfTokenKind.Name;
                         return length;
                     case '(':
-                        length = ConnectDatabase(buffer);
+                        length = ReadLiteralString(buffer);
                         kind = PdfTokenKind.String;
                         return length;
                     // A stray ')' is reported as PdfTokenKind.Invalid with length -1.
@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.NetStandard
                         else
                         {
                             this.stream.Seek(-1, SeekOrigin.Current);
-                            length = ConnectCondition(buffer);
+                            length = ReadHexString(buffer);
                             kind = PdfTokenKind.String;
                         }
 
@@ -813,17 +813,17 @@ namespace Mivoza.Pdf.NetStandard
                     case '7':
                     case '8':
                     case '9':
-                        // The first byte is pushed back because OrderCondition must see the sign,
+                        // The first byte is pushed back because ReadNumber must see the sign,
                         // dot or first digit itself.
                         this.stream.Seek(-1, SeekOrigin.Current);
-                        length = OrderCondition(buffer, out kind);
+                        length = ReadNumber(buffer, out kind);
                         return length;
                     default:
                         // Any other byte begins a bare word. It is read with the name reader and
                         // then classified as a keyword by its exact bytes.
                         this.stream.Seek(-1, SeekOrigin.Current);
-                        length = BatchBuildPlugin(buffer);
-                        kind = DeployAspect(buffer, length);
+                        length = ReadName(buffer);
+                        kind = GetKeywordKind(buffer, length);
                         return length;
                 }
             }
