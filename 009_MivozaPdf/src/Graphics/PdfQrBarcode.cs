@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Graphics
 			this._errorCorrectionLevel = PdfQrBarcodeErrorCorrectionLevel.L;
 			this._characterSet = PdfQrBarcodeCharacterSet.ISO88591;
 			this.data = " ";
-			this._encoder = new GroupList();
+			this._encoder = new QrCodeEncoder();
 		}
 
 		
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
 			// set.
 			if (binaryData != null)
             {
-                encoder = _encoder.InsertPath(binaryData, _errorCorrectionLevel);
+                encoder = _encoder.Encode(binaryData, _errorCorrectionLevel);
             }
             else if (_characterSet == PdfQrBarcodeCharacterSet.UTF8)
             {
@@ -66,15 +66,15 @@ namespace Mivoza.Pdf.Graphics
                 var arraAll = new byte[preamble.Length + source.Length];
                 System.Array.Copy(preamble, arraAll, preamble.Length);
                 System.Array.Copy(source, 0, arraAll, preamble.Length, source.Length);
-                encoder = _encoder.InsertPath(arraAll, _errorCorrectionLevel);
+                encoder = _encoder.Encode(arraAll, _errorCorrectionLevel);
             }
             else
             {
-                encoder = _encoder.InsertPath(Data, _errorCorrectionLevel, _characterSet);
+                encoder = _encoder.Encode(Data, _errorCorrectionLevel, _characterSet);
             }
             // Height is the ReplaceComponent() count times the module size; for example, 25
             // modules at xDimension 2 gives 50.
-            double num = (double) xDimension * (double) encoder.ReplaceComponent();
+            double num = (double) xDimension * (double) encoder.GetHeight();
 
             return num;
 		}
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			if (binaryData != null)
             {
-                encoder = _encoder.InsertPath(binaryData, _errorCorrectionLevel);
+                encoder = _encoder.Encode(binaryData, _errorCorrectionLevel);
             }
             else if (_characterSet == PdfQrBarcodeCharacterSet.UTF8)
             {
@@ -93,14 +93,14 @@ namespace Mivoza.Pdf.Graphics
                 var arraAll = new byte[preamble.Length + source.Length];
                 System.Array.Copy(preamble, arraAll, preamble.Length);
                 System.Array.Copy(source, 0, arraAll, preamble.Length, source.Length);
-                encoder = _encoder.InsertPath(arraAll, _errorCorrectionLevel);
+                encoder = _encoder.Encode(arraAll, _errorCorrectionLevel);
             }
             else
             {
-                encoder = _encoder.InsertPath(Data, _errorCorrectionLevel, _characterSet);
+                encoder = _encoder.Encode(Data, _errorCorrectionLevel, _characterSet);
             }
             // Width uses the ConnectPage() count instead.
-            double num = (double) xDimension * (double) encoder.ConnectPage();
+            double num = (double) xDimension * (double) encoder.GetWidth();
 
             return num;
         }
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			if (binaryData != null)
             {
-                encoder = _encoder.InsertPath(binaryData, _errorCorrectionLevel);
+                encoder = _encoder.Encode(binaryData, _errorCorrectionLevel);
             }
             else if (_characterSet == PdfQrBarcodeCharacterSet.UTF8)
             {
@@ -118,19 +118,19 @@ namespace Mivoza.Pdf.Graphics
                 var arraAll = new byte[preamble.Length + source.Length];
                 System.Array.Copy(preamble, arraAll, preamble.Length);
                 System.Array.Copy(source, 0, arraAll, preamble.Length, source.Length);
-                encoder = _encoder.InsertPath(arraAll, _errorCorrectionLevel);
+                encoder = _encoder.Encode(arraAll, _errorCorrectionLevel);
             }
             else
             {
-                encoder = _encoder.InsertPath(Data, _errorCorrectionLevel, _characterSet);
+                encoder = _encoder.Encode(Data, _errorCorrectionLevel, _characterSet);
             }
-            sbyte[][] matrix = encoder.BatchBuildPlugin();
+            sbyte[][] matrix = encoder.GetModules();
 
             // The whole code area is filled first so that modules drawn afterwards land on top of
             // it.
             if (backgroundColor != null)
             {
-                managerEnabled.DeployAspect(left, lastCaption, encoder.ConnectPage() * xDimension, encoder.ReplaceComponent() * xDimension, backgroundColor);
+                managerEnabled.DeployAspect(left, lastCaption, encoder.GetWidth() * xDimension, encoder.GetHeight() * xDimension, backgroundColor);
             }
 
             // y walks the outer array, placed downward from lastCaption; x walks the inner array,
@@ -150,10 +150,10 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 		
-		private Mivoza.Pdf.NetStandard.GroupList _encoder;
+		private Mivoza.Pdf.NetStandard.QrCodeEncoder _encoder;
 
 		
-		private Mivoza.Pdf.NetStandard.LineDictionary encoder;
+		private Mivoza.Pdf.NetStandard.QrCodeMatrix encoder;
 
 		
 		private PdfQrBarcodeErrorCorrectionLevel _errorCorrectionLevel;

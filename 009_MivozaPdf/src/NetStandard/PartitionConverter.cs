@@ -4,8 +4,8 @@ using System;
 namespace Mivoza.Pdf.NetStandard
 {
 	/// <summary>
-	/// Static penalty scoring and mask tests over a LineDictionary matrix. ReplaceComponent()
-	/// bounds the first index and ConnectPage() the second, as the loops below use them.
+	/// Static penalty scoring and mask tests over a QrCodeMatrix. GetHeight()
+	/// bounds the first index and GetWidth() the second, as the loops below use them.
 	/// </summary>
 	internal sealed class PartitionConverter
 	{
@@ -17,17 +17,17 @@ namespace Mivoza.Pdf.NetStandard
 		/// The run penalty is summed over both directions: first along the first index, then along
 		/// the second.
 		/// </summary>
-		internal static int RegisterGroup(LineDictionary firstWindow)
+		internal static int RegisterGroup(QrCodeMatrix firstWindow)
 		{
 			return PartitionConverter.ConnectPage(firstWindow, true) + PartitionConverter.ConnectPage(firstWindow, false);
 		}
 
-		internal static int InsertPath(LineDictionary firstWindow)
+		internal static int InsertPath(QrCodeMatrix firstWindow)
 		{
 			int num = 0;
-			sbyte[][] array = firstWindow.BatchBuildPlugin();
-			int num2 = firstWindow.ConnectPage();
-			int num3 = firstWindow.ReplaceComponent();
+			sbyte[][] array = firstWindow.GetModules();
+			int num2 = firstWindow.GetWidth();
+			int num3 = firstWindow.GetHeight();
 			// Both loops stop one short so the [i + 1][j + 1] neighbour stays in bounds.
 			// Overlapping 2x2 blocks each count, so a uniform 3x3 area scores 4 * 3 = 12.
 			for (int i = 0; i < num3 - 1; i++)
@@ -44,12 +44,12 @@ namespace Mivoza.Pdf.NetStandard
 			return num;
 		}
 
-		internal static int InsertEditor(LineDictionary firstWindow)
+		internal static int InsertEditor(QrCodeMatrix firstWindow)
 		{
 			int num = 0;
-			sbyte[][] array = firstWindow.BatchBuildPlugin();
-			int num2 = firstWindow.ConnectPage();
-			int num3 = firstWindow.ReplaceComponent();
+			sbyte[][] array = firstWindow.GetModules();
+			int num2 = firstWindow.GetWidth();
+			int num3 = firstWindow.GetHeight();
 			for (int i = 0; i < num3; i++)
 			{
 				for (int j = 0; j < num2; j++)
@@ -71,15 +71,15 @@ namespace Mivoza.Pdf.NetStandard
 			return num;
 		}
 
-		internal static int DeployAspect(LineDictionary firstWindow)
+		internal static int DeployAspect(QrCodeMatrix firstWindow)
 		{
 			int num = 0;
-			sbyte[][] array = firstWindow.BatchBuildPlugin();
-			int num2 = firstWindow.ConnectPage();
+			sbyte[][] array = firstWindow.GetModules();
+			int num2 = firstWindow.GetWidth();
 			int num3;
 			int num4;
 			{
-				num3 = firstWindow.ReplaceComponent();
+				num3 = firstWindow.GetHeight();
 				int num5 = 0;
 				while (num5 < num3)
 				{
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.NetStandard
 					num5++;
 				}
 			}
-			num4 = firstWindow.ReplaceComponent() * firstWindow.ConnectPage();
+			num4 = firstWindow.GetHeight() * firstWindow.GetWidth();
 			// Takes the percentage of cells holding 1 and its distance from 50, truncated to whole
 			// percent, then gives 10 points per full 5 percent. For example, 60 percent gives 10,
 			// 10 / 5 = 2, score 20; 53 percent gives 0.
@@ -154,15 +154,15 @@ namespace Mivoza.Pdf.NetStandard
 			return num == 0;
 		}
 
-		private static int ConnectPage(LineDictionary firstWindow, bool variableMap)
+		private static int ConnectPage(QrCodeMatrix firstWindow, bool variableMap)
 		{
 			int num = 0;
 			int num2 = 0;
 			// The count starts at 0, so the first cell becomes a run of 1 whichever branch runs.
 			int num3 = -1;
-			int num4 = variableMap ? firstWindow.ReplaceComponent() : firstWindow.ConnectPage();
-			int num5 = variableMap ? firstWindow.ConnectPage() : firstWindow.ReplaceComponent();
-			sbyte[][] array = firstWindow.BatchBuildPlugin();
+			int num4 = variableMap ? firstWindow.GetHeight() : firstWindow.GetWidth();
+			int num5 = variableMap ? firstWindow.GetWidth() : firstWindow.GetHeight();
+			sbyte[][] array = firstWindow.GetModules();
 			for (int i = 0; i < num4; i++)
 			{
 				for (int j = 0; j < num5; j++)

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.NetStandard
     /// correction level, Reed-Solomon error correction over GF(256), and the mask with the lowest
     /// penalty.
     /// </summary>
-    internal class GroupList
+    internal class QrCodeEncoder
     {
         private const string AlphanumericCharacters = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ $%*+-./:";
 
@@ -37,14 +37,14 @@ namespace Mivoza.Pdf.NetStandard
         private bool[,] dark;
         private bool[,] function;
 
-        internal GroupList()
+        internal QrCodeEncoder()
         {
         }
 
         /// <summary>
         /// Encodes bytes in byte mode.
         /// </summary>
-        internal LineDictionary InsertPath(byte[] data, PdfQrBarcodeErrorCorrectionLevel level)
+        internal QrCodeMatrix Encode(byte[] data, PdfQrBarcodeErrorCorrectionLevel level)
         {
             List<bool> bits = new List<bool>();
             int version = ChooseVersion(level, 4, data.Length, v => ByteCountBits(v), 8 * data.Length);
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Encodes text in numeric mode when it is all digits, in alphanumeric mode when it uses
         /// only the 45 alphanumeric characters, and otherwise as bytes in the character set.
         /// </summary>
-        internal LineDictionary InsertPath(string text, PdfQrBarcodeErrorCorrectionLevel level, PdfQrBarcodeCharacterSet characterSet)
+        internal QrCodeMatrix Encode(string text, PdfQrBarcodeErrorCorrectionLevel level, PdfQrBarcodeCharacterSet characterSet)
         {
             text = text ?? "";
             bool numeric = text.Length > 0;
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.NetStandard
                 return Build(bits, version, level);
             }
 
-            return InsertPath(GetEncoding(characterSet).GetBytes(text), level);
+            return Encode(GetEncoding(characterSet).GetBytes(text), level);
         }
 
         private static Encoding GetEncoding(PdfQrBarcodeCharacterSet characterSet)
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.NetStandard
             return RawDataModules(version) / 8 - EccCodewordsPerBlock[l][version] * EccBlocks[l][version];
         }
 
-        private LineDictionary Build(List<bool> bits, int version, PdfQrBarcodeErrorCorrectionLevel level)
+        private QrCodeMatrix Build(List<bool> bits, int version, PdfQrBarcodeErrorCorrectionLevel level)
         {
             // Terminator, byte alignment and the alternating pad codewords.
             int capacity = DataCodewords(version, level) * 8;
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.NetStandard
                     modules[y][x] = (sbyte)(dark[x, y] ? 0 : 1);
                 }
             }
-            return new LineDictionary(modules);
+            return new QrCodeMatrix(modules);
         }
 
         /// <summary>

@@ -4,11 +4,11 @@ namespace Mivoza.Pdf.NetStandard
     /// An encoded QR code symbol: its modules row by row, 0 for a dark module and 1 for a light
     /// one, without a quiet zone.
     /// </summary>
-    internal class LineDictionary
+    internal class QrCodeMatrix
     {
         private sbyte[][] modules;
 
-        internal LineDictionary(sbyte[][] modules)
+        internal QrCodeMatrix(sbyte[][] modules)
         {
             this.modules = modules;
         }
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The number of module rows (the symbol height).
         /// </summary>
-        internal int ReplaceComponent()
+        internal int GetHeight()
         {
             return modules.Length;
         }
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The number of module columns (the symbol width).
         /// </summary>
-        internal int ConnectPage()
+        internal int GetWidth()
         {
             return modules.Length > 0 ? modules[0].Length : 0;
         }
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The modules, [row][column], 0 dark and 1 light.
         /// </summary>
-        internal sbyte[][] BatchBuildPlugin()
+        internal sbyte[][] GetModules()
         {
             return modules;
         }
