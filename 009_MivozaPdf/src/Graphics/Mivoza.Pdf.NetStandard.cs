@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The operator writes itself to the underlying stream, so it is responsible for its
             // own operand order and separators.
-            op.ViewNetwork(this.graphics.OrderCondition.InternalStream);
+            op.WriteTo(this.graphics.OrderCondition.InternalStream);
         }
 
         public void Clear()

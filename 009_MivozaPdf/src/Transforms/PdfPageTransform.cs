@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 // Output is written in order, one operator per line, to the stream of the
                 // container now being rewritten.
-                outputOperators[i].ViewNetwork(newContentStream);
+                outputOperators[i].WriteTo(newContentStream);
                 newContentStream.WriteByte((byte)'\n');
             }
             PdfDisplayFormXObjectOperator displayFormOp = contentOperator as PdfDisplayFormXObjectOperator;

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// Writes the inline image as BI, then one "key value" line for each dictionary entry, then
         /// ID followed by the raw bytes, then EI. Nothing is written when there is no dictionary.
         /// </summary>
-        internal override void ViewNetwork(Stream a_stream)
+        internal override void WriteTo(Stream a_stream)
         {
             if (m_imageDictionary != null)
             {

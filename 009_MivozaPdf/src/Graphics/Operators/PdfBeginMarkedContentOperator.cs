@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// Writes the tag followed by a space, then the operator keyword from the base class. With
         /// no tag, only the keyword is written.
         /// </summary>
-        internal override void ViewNetwork(Stream a_stream)
+        internal override void WriteTo(Stream a_stream)
         {
             if (m_tag != null)
             {
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 a_stream.WriteByte((byte)' ');
             }
 
-            base.ViewNetwork(a_stream);
+            base.WriteTo(a_stream);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 propertyList = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // Each operand is written only when present and is followed by one space (byte 32), so
             // operands stay apart from the operator.
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 propertyList.Save(new SaveContext(0, stream, new PassThroughSecurityHandler(), false), 0L);
                 stream.WriteByte((byte)32);
             }
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

@@ -99,12 +99,12 @@ namespace Mivoza.Pdf.Graphics.Operators
                 endY = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // The operand order x1 y1 x2 y2 x3 y3 is the order a reader expects. Swapping pairs
             // changes the curve's shape.
             PdfTokenWriter.WriteNumbers(stream, new double[6] { controlX1, controlY1, controlX2, controlY2, endX, endY });
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

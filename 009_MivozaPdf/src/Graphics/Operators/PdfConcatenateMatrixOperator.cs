@@ -99,11 +99,11 @@ namespace Mivoza.Pdf.Graphics.Operators
                 offsetY = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // The array order must stay fixed because readers take the six operands positionally.
             PdfTokenWriter.WriteNumbers(stream, new double[6] { matrixM11, matrixM12, matrixM21, matrixM22, offsetX, offsetY });
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// Subclasses write their operands first, each followed by a space, and then call this
         /// method. The operator always comes last.
         /// </summary>
-        internal virtual void ViewNetwork(Stream stream)
+        internal virtual void WriteTo(Stream stream)
         {
             PdfTokenWriter.WriteString(stream, opCodes[operatorType]);
         }

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 tagName = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // The tag is followed by a space so it does not run into the operator text.
             if (tagName != (PdfCosName)null)
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 PdfTokenWriter.WriteString(stream, tagName.Value);
                 stream.WriteByte((byte)32);
             }
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

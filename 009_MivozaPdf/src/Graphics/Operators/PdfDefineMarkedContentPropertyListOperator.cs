@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// Output is tag, space, properties, space, then the operator. Missing operands are
         /// skipped.
         /// </summary>
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             if (tagName != (PdfCosName)null)
             {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 propertyList.Save(new SaveContext(0, stream, new PassThroughSecurityHandler(), false), 0L);
                 stream.WriteByte((byte)32);
             }
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

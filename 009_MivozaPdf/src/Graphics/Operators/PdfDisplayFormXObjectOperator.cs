@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 formXObject = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // Without a name nothing is written, not even the operator, because the operator
             // cannot stand without its operand.
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             {
                 PdfTokenWriter.WriteString(stream, formId.Value);
                 stream.WriteByte((byte)32);
-                base.ViewNetwork(stream);
+                base.WriteTo(stream);
             }
         }
     }

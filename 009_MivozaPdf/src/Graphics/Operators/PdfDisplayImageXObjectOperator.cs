@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 return visualImage;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // Nothing is written when there is no name, so the operator never appears without its
             // operand.
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             {
                 PdfTokenWriter.WriteString(stream, imageName.Value);
                 stream.WriteByte((byte)32);
-                base.ViewNetwork(stream);
+                base.WriteTo(stream);
             }
         }
     }

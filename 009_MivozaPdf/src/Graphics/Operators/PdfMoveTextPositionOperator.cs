@@ -45,11 +45,11 @@ namespace Mivoza.Pdf.Graphics.Operators
                 offsetY = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // The offsets are written in the order TX, TY.
             PdfTokenWriter.WriteNumbers(stream, new double[2] { offsetX, offsetY });
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

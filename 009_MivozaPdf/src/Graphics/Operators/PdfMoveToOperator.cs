@@ -42,11 +42,11 @@ namespace Mivoza.Pdf.Graphics.Operators
                 pointY = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // X must come before Y, since a reader takes the operands by position.
             PdfTokenWriter.WriteNumbers(stream, new double[2] { pointX, pointY });
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

@@ -71,12 +71,12 @@ namespace Mivoza.Pdf.Graphics.Operators
                 rectHeight = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // The order is x, y, width, height. For example, (10, 20, 100, 50) spans from x 10 to
             // 110 and y 20 to 70.
             PdfTokenWriter.WriteNumbers(stream, new double[4] { rectX, rectY, rectWidth, rectHeight });
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

@@ -30,11 +30,11 @@ namespace Mivoza.Pdf.Graphics.Operators
                 spacing = value;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // The single operand is written before the operator.
             PdfTokenWriter.WriteNumbers(stream, new double[1] { spacing });
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

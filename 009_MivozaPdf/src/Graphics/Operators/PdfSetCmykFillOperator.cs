@@ -110,12 +110,12 @@ namespace Mivoza.Pdf.Graphics.Operators
                 black = clamped;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // Components are written in the order C, M, Y, K. The stored values are already
             // clamped.
             PdfTokenWriter.WriteNumbers(stream, new double[4] { cyan, magenta, yellow, black });
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

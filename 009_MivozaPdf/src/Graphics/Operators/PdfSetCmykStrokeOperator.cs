@@ -121,11 +121,11 @@ namespace Mivoza.Pdf.Graphics.Operators
                 black = clamped;
             }
         }
-        internal override void ViewNetwork(Stream stream)
+        internal override void WriteTo(Stream stream)
         {
             // The stored values are always clamped and are written in the order C, M, Y, K.
             PdfTokenWriter.WriteNumbers(stream, new double[4] { cyan, magenta, yellow, black });
-            base.ViewNetwork(stream);
+            base.WriteTo(stream);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => patternID = value;
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Check the color operands parameter
 			if (colorComponents != null)
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write color space id
 			if (colorSpaceID != null)
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				output.WriteByte(32);
 
                 // Write this operator
-                base.ViewNetwork(output);
+                base.WriteTo(output);
 
 				// Add resources
 				if ((colorSpaceChanged == true) && (colorSpace != null))

@@ -26,13 +26,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => flatness = value < 0 ? 0 : value > 100 ? 100 : value;
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the flatness
 			PdfTokenWriter.WriteNumbers(output, new double[] { flatness });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// If the ID is null, nothing at all is written, neither the operand nor the operator
 			// keyword.
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				output.WriteByte(32);
 
 				// Write this operator
-				base.ViewNetwork(output);
+				base.WriteTo(output);
 			}
 		}
 	}

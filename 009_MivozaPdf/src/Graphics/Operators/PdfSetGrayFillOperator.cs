@@ -26,13 +26,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => gray = value < 0 ? 0 : (value > 1 ? 1 : value);
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the gray
 			PdfTokenWriter.WriteNumbers(output, new double[] { gray });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

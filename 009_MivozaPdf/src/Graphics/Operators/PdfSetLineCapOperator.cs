@@ -28,13 +28,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the line Cap
 			PdfTokenWriter.WriteInteger(output, new long[] { (int)lineCap });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the dash array
 			output.WriteByte(91);
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             PdfTokenWriter.WriteNumbers(output, new double[] { dashPhase });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// If the intent is null, nothing is written, not even the operator keyword.
 			if (renderingIntent != null)
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				output.WriteByte(32);
 
 				// Write this operator
-				base.ViewNetwork(output);
+				base.WriteTo(output);
 			}
 		}
 	}

@@ -41,13 +41,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => blue = value < 0 ? 0 : (value > 1 ? 1 : value);
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the rgb values
             PdfTokenWriter.WriteNumbers(output, new double[] { red, green, blue });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// If the ID is null, nothing is written, not even the operator keyword.
 			if (shadingID != null)
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				output.WriteByte(32);
 
 				// Write this operator
-				base.ViewNetwork(output);
+				base.WriteTo(output);
 			}
 		}
 	}

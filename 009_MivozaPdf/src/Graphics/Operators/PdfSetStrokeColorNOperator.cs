@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => patternID = value;
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the color operands
 			if (colorComponents != null)
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the color operands
 			if (colorComponents != null) {
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Without a font ID nothing is written, including the size and the resource entry.
 			if (fontID != null)
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 PdfTokenWriter.WriteNumbers(output, new double[] { fontSize });
 
 				// write this operator
-				base.ViewNetwork(output);
+				base.WriteTo(output);
 
 				// Write font resources
 				if ((fontChanged == true) && (font != null))

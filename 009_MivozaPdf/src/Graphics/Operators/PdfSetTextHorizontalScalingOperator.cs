@@ -26,13 +26,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => horizontalScaling = value;
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the horizontal scaling 
             PdfTokenWriter.WriteNumbers(output, new double[] { horizontalScaling });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

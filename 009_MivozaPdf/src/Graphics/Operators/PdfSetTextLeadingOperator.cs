@@ -26,13 +26,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => textLeading = value;
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the text leading
             PdfTokenWriter.WriteNumbers(output, new double[] { textLeading });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -64,13 +64,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => dy = value;
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the text matrix
             PdfTokenWriter.WriteNumbers(output, new double[] { m11, m12, m21, m22, dx, dy });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -26,13 +26,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => textRendering = value < 0 ? 0 : value > 7 ? 7 : value;
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the text rendering mode
 			PdfTokenWriter.WriteInteger(output, new long[] { textRendering });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -28,13 +28,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			set => textRise = value;
 		}
 
-		internal override void ViewNetwork(Stream output)
+		internal override void WriteTo(Stream output)
 		{
 			// Write the text rise
             PdfTokenWriter.WriteNumbers(output, new double[] { textRise });
 
 			// Write this operator
-			base.ViewNetwork(output);
+			base.WriteTo(output);
 		}
 	}
 }

@@ -104,12 +104,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 			upperRightY = ury;
 		}
 
-		internal override void ViewNetwork(Stream stream)
+		internal override void WriteTo(Stream stream)
 		{
 			// The six numbers are written in d1 operand order (wx wy llx lly urx ury), then the
 			// operator itself from the base class.
 			PdfTokenWriter.WriteNumbers(stream, new double[6] { widthX, widthY, lowerLeftX, lowerLeftY, upperRightX, upperRightY });
-			base.ViewNetwork(stream);
+			base.WriteTo(stream);
 		}
 	}
 }

@@ -47,11 +47,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 			widthY = wy;
 		}
 
-		internal override void ViewNetwork(Stream stream)
+		internal override void WriteTo(Stream stream)
 		{
 			// Operands are written before the operator keyword, as content streams are postfix.
 			PdfTokenWriter.WriteNumbers(stream, new double[2] { widthX, widthY });
-			base.ViewNetwork(stream);
+			base.WriteTo(stream);
 		}
 	}
 }

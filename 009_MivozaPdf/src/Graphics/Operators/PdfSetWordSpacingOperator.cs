@@ -33,11 +33,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 			spacing = wordSpacing;
 		}
 
-		internal override void ViewNetwork(Stream stream)
+		internal override void WriteTo(Stream stream)
 		{
 			// The spacing operand must precede the operator keyword emitted by the base class.
 			PdfTokenWriter.WriteNumbers(stream, new double[1] { spacing });
-			base.ViewNetwork(stream);
+			base.WriteTo(stream);
 		}
 	}
 }

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			textArray = text;
 		}
 
-		internal override void ViewNetwork(Stream stream)
+		internal override void WriteTo(Stream stream)
 		{
 			// With no array nothing is written at all, not even the operator, so the stream stays
 			// well formed.
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					pdfCosString.ResolvePciture(stream, array);
 				}
 				stream.WriteByte(93);
-				base.ViewNetwork(stream);
+				base.WriteTo(stream);
 			}
 		}
 	}

@@ -34,14 +34,14 @@ namespace Mivoza.Pdf.Graphics.Operators
 			textValue = text;
 		}
 
-		internal override void ViewNetwork(Stream stream)
+		internal override void WriteTo(Stream stream)
 		{
 			if (textValue != null)
 			{
 				// Binary content is preferred over the text value when both exist.
 				byte[] array = ((textValue.BinaryValue == null) ? PdfStringHelper.EncodeTextString(textValue.Value) : textValue.BinaryValue);
 				textValue.ResolvePciture(stream, array);
-				base.ViewNetwork(stream);
+				base.WriteTo(stream);
 			}
 		}
 	}

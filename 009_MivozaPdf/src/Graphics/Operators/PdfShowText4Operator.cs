@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			characterSpacingValue = characterSpacing;
 		}
 
-		internal override void ViewNetwork(Stream stream)
+		internal override void WriteTo(Stream stream)
 		{
 			// A null text suppresses the spacing operands too, so no dangling operands are left in
 			// the stream.
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				PdfTokenWriter.WriteNumbers(stream, new double[2] { wordSpacingValue, characterSpacingValue });
 				byte[] array = ((textValue.BinaryValue == null) ? PdfStringHelper.EncodeTextString(textValue.Value) : textValue.BinaryValue);
 				textValue.ResolvePciture(stream, array);
-				base.ViewNetwork(stream);
+				base.WriteTo(stream);
 			}
 		}
 	}

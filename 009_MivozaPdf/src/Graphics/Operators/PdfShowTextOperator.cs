@@ -34,14 +34,14 @@ namespace Mivoza.Pdf.Graphics.Operators
 			textValue = text;
 		}
 
-		internal override void ViewNetwork(Stream stream)
+		internal override void WriteTo(Stream stream)
 		{
 			if (textValue != null)
 			{
 				// Uses the binary value when present, else converts the text value.
 				byte[] array = ((textValue.BinaryValue == null) ? PdfStringHelper.EncodeTextString(textValue.Value) : textValue.BinaryValue);
 				textValue.ResolvePciture(stream, array);
-				base.ViewNetwork(stream);
+				base.WriteTo(stream);
 			}
 		}
 	}

@@ -79,11 +79,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 			pointY3 = y3;
 		}
 
-		internal override void ViewNetwork(Stream stream)
+		internal override void WriteTo(Stream stream)
 		{
 			// Operand order is x2 y2 x3 y3.
 			PdfTokenWriter.WriteNumbers(stream, new double[4] { pointX2, pointY2, pointX3, pointY3 });
-			base.ViewNetwork(stream);
+			base.WriteTo(stream);
 		}
 	}
 }
