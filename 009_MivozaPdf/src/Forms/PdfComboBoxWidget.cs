@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Forms
         {
         }
 
-        internal PdfComboBoxField ViewNetwork
+        internal PdfComboBoxField ComboBoxField
         {
             get
             {
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Forms
             {
                 // With no selected item only the border and background are drawn and the stream is
                 // left uncompressed.
-                if (ViewNetwork.SelectedIndex == -1)
+                if (ComboBoxField.SelectedIndex == -1)
                 {
 					return;
 				}
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Forms
                 PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
                 // The selected item's name is encoded by the font before being written as the Tj
                 // string.
-                byte[] txt = Font.UncheckRegistry(ViewNetwork.SelectedItem.Name);
+                byte[] txt = Font.UncheckRegistry(ComboBoxField.SelectedItem.Name);
                 appearance.Graphics.OrderCondition.InternalStream.Write(txt, 0, txt.Length);
 
                 PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
