@@ -137,7 +137,7 @@ namespace Mivoza.Pdf
             while (enumerator.MoveNext())
             {
                 KeyValuePair<PdfCosName, PdfCosObject> pair = (KeyValuePair<PdfCosName, PdfCosObject>)enumerator.Current;
-                if (pair.Value == colorSpace.UncheckRegistry)
+                if (pair.Value == colorSpace.CosObject)
                 {
                     resourceName = pair.Key.Value;
                     break;
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf
                     index++;
                     resourceName = String.Format("/CS{0}", index);
                 }
-                categoryResources[resourceName] = colorSpace.UncheckRegistry;
+                categoryResources[resourceName] = colorSpace.CosObject;
             }
 
             return resourceName;

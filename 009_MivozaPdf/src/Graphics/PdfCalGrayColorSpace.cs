@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfCosArray RegisterOptions
         {
-            get { return this.UncheckRegistry as PdfCosArray; }
+            get { return this.CosObject as PdfCosArray; }
         }
 
         /// <summary>

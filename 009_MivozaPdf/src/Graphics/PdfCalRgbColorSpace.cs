@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfCosArray ShowActivator
         {
-            get { return this.UncheckRegistry as PdfCosArray; }
+            get { return this.CosObject as PdfCosArray; }
         }
 
         /// <summary>

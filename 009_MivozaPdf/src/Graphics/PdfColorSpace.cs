@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The PDF object written for the colour space (name or array).
         /// </summary>
-        internal PdfCosObject UncheckRegistry
+        internal PdfCosObject CosObject
         {
             get { return _cosObject; }
         }

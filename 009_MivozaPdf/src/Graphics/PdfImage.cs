@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // Null removes the entry from the stream.
                 if (colorSpace != null)
-                    CosStream[PdfNames.ColorSpace] = colorSpace.UncheckRegistry;
+                    CosStream[PdfNames.ColorSpace] = colorSpace.CosObject;
                 else
                     CosStream[PdfNames.ColorSpace] = null;
             }

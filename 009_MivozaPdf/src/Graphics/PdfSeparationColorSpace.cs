@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
 			m_cosArray.Add(PdfNames.Separation);
 			m_cosArray.Add(PdfNames.All);
 			m_alternateColorSpace = new PdfCmykColorSpace();
-			m_cosArray.Add(m_alternateColorSpace.UncheckRegistry);
+			m_cosArray.Add(m_alternateColorSpace.CosObject);
 			m_tintTransformFunction = new PdfPostScriptFunction();
 			// The default transform maps one input in 0 to 1 onto four outputs, matching the four
 			// CMYK components of the alternate space.
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return UncheckRegistry as PdfCosArray;
+				return CosObject as PdfCosArray;
 			}
 		}
 
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics
 				}
 				m_alternateColorSpace = value;
 				// Index 2 of the array must always mirror the alternate space object.
-				m_cosArray[2] = m_alternateColorSpace.UncheckRegistry;
+				m_cosArray[2] = m_alternateColorSpace.CosObject;
 			}
 		}
 

@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Transforms
             PdfCosStream newStream = new PdfCosStream(image.ResolveDisk.QuoteIcon)
             {
                 [PdfNames.Filter] = PdfNames.FlateDecode,
-                [PdfNames.ColorSpace] = indexcs.UncheckRegistry,
+                [PdfNames.ColorSpace] = indexcs.CosObject,
                 InternalStream = StreamFilters.FlateEncode(image.ImageStream)
             };
 

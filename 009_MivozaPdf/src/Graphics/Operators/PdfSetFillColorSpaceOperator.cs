@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 						// Setting the same ID again overwrites the earlier entry rather than
 						// adding a duplicate.
-						colorSpaces[colorSpaceID] = colorSpace.UncheckRegistry;
+						colorSpaces[colorSpaceID] = colorSpace.CosObject;
 					}
 				}
 			}
