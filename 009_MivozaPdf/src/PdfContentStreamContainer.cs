@@ -115,7 +115,7 @@ namespace Mivoza.Pdf
                 colorSpace.Type == PdfColorSpaceType.Cmyk ||
                 colorSpace.Type == PdfColorSpaceType.Gray)
             {
-                return colorSpace.UpdateBuilder;
+                return colorSpace.ResourceName;
             }
 
             // Only color spaces of the other kinds reach this point, so the Resources dictionary

@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.Annotations
                     ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, width / 2, formHeight - (width / 2));
                     ContentStreamWriter.ClosePath(appearance.Graphics.OrderCondition.InternalStream);
 
-                    ContentStreamWriter.SetStrokeColorSpace(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace.UpdateBuilder);
+                    ContentStreamWriter.SetStrokeColorSpace(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace.ResourceName);
                     int strokeComponentCount = color.RegisterOptions(doubleBuffer, 0);
                     ContentStreamWriter.SetStrokeColor(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace, doubleBuffer, 0, strokeComponentCount);
                     ContentStreamWriter.SetLineWidth(appearance.Graphics.OrderCondition.InternalStream, width);
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Annotations
             ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, 0, formHeight);
             ContentStreamWriter.ClosePath(appearance.Graphics.OrderCondition.InternalStream);
 
-            ContentStreamWriter.SetFillColorSpace(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace.UpdateBuilder);
+            ContentStreamWriter.SetFillColorSpace(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace.ResourceName);
             int fillComponentCount = interiorColor.RegisterOptions(doubleBuffer, 0);
             ContentStreamWriter.SetFillColor(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace, doubleBuffer, 0, fillComponentCount);
             ContentStreamWriter.Fill(appearance.Graphics.OrderCondition.InternalStream);

@@ -147,11 +147,11 @@ namespace Mivoza.Pdf.Annotations
             {
                 int offset = Color.RegisterOptions(doubleBuffer, 0);
 
-                ContentStreamWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.UpdateBuilder);
+                ContentStreamWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.ResourceName);
 
                 ContentStreamWriter.SetStrokeColor(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, offset);
 
-                ContentStreamWriter.SetFillColorSpace(appearanceStream.InternalStream, Color.ColorSpace.UpdateBuilder);
+                ContentStreamWriter.SetFillColorSpace(appearanceStream.InternalStream, Color.ColorSpace.ResourceName);
 
                 ContentStreamWriter.SetFillColor(appearanceStream.InternalStream, Color.ColorSpace, doubleBuffer, 0, offset);
 

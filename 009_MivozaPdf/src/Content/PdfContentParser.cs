@@ -713,7 +713,7 @@ namespace Mivoza.Pdf.Content
 
                 if (gs.StrokeColorSpace != null)
                 {
-                    gs.StrokeColorSpace.UpdateBuilder = colorSpaceID.Value;
+                    gs.StrokeColorSpace.ResourceName = colorSpaceID.Value;
                 }
             }
             else
@@ -724,7 +724,7 @@ namespace Mivoza.Pdf.Content
                 {
                     gs.StrokePatternColorID = "/Pattern";
                     gs.StrokeColorSpace = new PdfPatternColorSpace(null);
-                    gs.StrokeColorSpace.UpdateBuilder = colorSpaceID.Value;
+                    gs.StrokeColorSpace.ResourceName = colorSpaceID.Value;
                 }
             }
         }
@@ -741,7 +741,7 @@ namespace Mivoza.Pdf.Content
 
                 if (gs.FillColorSpace != null)
                 {
-                    gs.FillColorSpace.UpdateBuilder = colorSpaceID.Value;
+                    gs.FillColorSpace.ResourceName = colorSpaceID.Value;
                 }
             }
             else
@@ -750,7 +750,7 @@ namespace Mivoza.Pdf.Content
                 {
                     gs.FillPatternColorID = "/Pattern";
                     gs.FillColorSpace = new PdfPatternColorSpace(null);
-                    gs.FillColorSpace.UpdateBuilder = colorSpaceID.Value;
+                    gs.FillColorSpace.ResourceName = colorSpaceID.Value;
                 }
             }
         }

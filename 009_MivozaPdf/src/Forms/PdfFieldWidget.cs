@@ -640,7 +640,7 @@ public class PdfFieldWidget : PdfAnnotation
             ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width, height);
             ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, 0.0, height);
             ContentStreamWriter.ClosePath(firstWindow.Graphics.OrderCondition.InternalStream);
-            ContentStreamWriter.SetFillColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace.UpdateBuilder);
+            ContentStreamWriter.SetFillColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace.ResourceName);
             int num = backgroundColor.RegisterOptions(doubleBuffer, 0);
             ContentStreamWriter.SetFillColor(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, num);
             ContentStreamWriter.Fill(firstWindow.Graphics.OrderCondition.InternalStream);
@@ -670,7 +670,7 @@ public class PdfFieldWidget : PdfAnnotation
             ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width - borderWidth / 2.0, height - borderWidth / 2.0);
             ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth / 2.0, height - borderWidth / 2.0);
             ContentStreamWriter.ClosePath(firstWindow.Graphics.OrderCondition.InternalStream);
-            ContentStreamWriter.SetStrokeColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace.UpdateBuilder);
+            ContentStreamWriter.SetStrokeColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace.ResourceName);
             int num5 = borderColor.RegisterOptions(doubleBuffer, 0);
             ContentStreamWriter.SetStrokeColor(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, num5);
             ContentStreamWriter.SetLineWidth(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth);

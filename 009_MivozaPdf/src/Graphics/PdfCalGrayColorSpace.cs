@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets a base color space.
         /// </summary>
-        internal override PdfColorSpaceType RemoveSolution
+        internal override PdfColorSpaceType ProcessColorSpaceType
         {
             get { return PdfColorSpaceType.Gray; }
         }
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorOffset">Color offset in the array.</param>
         /// <param name="gray">Array to store luminance.</param>
         /// <param name="grayOffset">Offset in the luminance array.</param>
-        internal override void ReplaceEditor(double[] color, int colorOffset, double[] gray, int grayOffset)
+        internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] gray, int grayOffset)
         {
             double[] wp = this.WhitePoint;
             double a = wp[0] * color[colorOffset];
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="values">Array containing color components.</param>
         /// <returns>Created color.</returns>
-        internal override PdfColor CloneDevice(double[] values)
+        internal override PdfColor CreateColor(double[] values)
         {
             // The Gray setter throws when values[0] is outside [0, 1].
             return new PdfCalGrayColor(this) { Gray = values[0] };

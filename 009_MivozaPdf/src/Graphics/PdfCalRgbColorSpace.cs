@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets a base color space.
         /// </summary>
-        internal override PdfColorSpaceType RemoveSolution
+        internal override PdfColorSpaceType ProcessColorSpaceType
         {
             get { return PdfColorSpaceType.Rgb; }
         }
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorOffset">Color offset in the array.</param>
         /// <param name="result">Array to store the rgb components.</param>
         /// <param name="resultOffset">Offset in the result array.</param>
-        internal override void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset)
+        internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] result, int resultOffset)
         {
             double[] gamma = this.Gamma;
             if (gamma == null)
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="values">Array containing color components.</param>
         /// <returns>Created color.</returns>
-        internal override PdfColor CloneDevice(double[] values)
+        internal override PdfColor CreateColor(double[] values)
         {
             // Each setter throws when its value is outside [0, 1].
             return new PdfCalRgbColor(this) { Red = values[0], Green = values[1], Blue = values[2] };

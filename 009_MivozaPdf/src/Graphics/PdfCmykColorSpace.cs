@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
 			return base.GetHashCode();
 		}
 
-		internal override string UpdateBuilder
+		internal override string ResourceName
 		{
 			get { return "/DeviceCMYK"; }
 		}
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
 			get { return 4; }
 		}
 
-		internal override PdfColorSpaceType RemoveSolution
+		internal override PdfColorSpaceType ProcessColorSpaceType
 		{
 			get { return PdfColorSpaceType.Cmyk; }
 		}
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] result, int resultOffset)
 		{
 			for (int i = 0; i < 4; i++)
 			{
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColor CloneDevice(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			if (components == null || components.Length != 4)
 			{

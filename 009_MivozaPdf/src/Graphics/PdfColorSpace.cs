@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics
         /// The name of the space in a content stream: the device space name, or the resource name
         /// a read content stream gave it.
         /// </summary>
-        internal virtual string UpdateBuilder
+        internal virtual string ResourceName
         {
             get { return resourceName; }
             set { resourceName = value; }
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
 
         private string resourceName;
 
-        internal virtual PdfColorSpaceType RemoveSolution
+        internal virtual PdfColorSpaceType ProcessColorSpaceType
         {
             get { return type; }
         }
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The operator that sets a stroking colour of this space.
         /// </summary>
-        internal virtual string SelectAssembly
+        internal virtual string StrokeOperator
         {
             get
             {
@@ -133,9 +133,9 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The operator that sets a non-stroking (fill) colour of this space.
         /// </summary>
-        internal virtual string InsertStream
+        internal virtual string FillOperator
         {
-            get { return fillOperator ?? SelectAssembly.ToLowerInvariant(); }
+            get { return fillOperator ?? StrokeOperator.ToLowerInvariant(); }
         }
 
         /// <summary>
@@ -151,11 +151,11 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Converts the components at colorOffset to the components of the base (device) space.
         /// </summary>
-        internal abstract void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset);
+        internal abstract void ConvertToProcessColor(double[] color, int colorOffset, double[] result, int resultOffset);
 
         /// <summary>
         /// Creates a colour of this space from its components.
         /// </summary>
-        internal abstract PdfColor CloneDevice(double[] components);
+        internal abstract PdfColor CreateColor(double[] components);
     }
 }

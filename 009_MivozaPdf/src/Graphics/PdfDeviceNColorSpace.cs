@@ -53,17 +53,17 @@ namespace Mivoza.Pdf.Graphics
 			alternateColorSpace.ConvertToRgb(Alternate(color, colorOffset), 0, rgb, rgbOffset);
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] result, int resultOffset)
 		{
-			alternateColorSpace.ReplaceEditor(Alternate(color, colorOffset), 0, result, resultOffset);
+			alternateColorSpace.ConvertToProcessColor(Alternate(color, colorOffset), 0, result, resultOffset);
 		}
 
 		/// <summary>
 		/// The colour in the alternate space.
 		/// </summary>
-		internal override PdfColor CloneDevice(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
-			return alternateColorSpace.CloneDevice(Alternate(components, 0));
+			return alternateColorSpace.CreateColor(Alternate(components, 0));
 		}
 
 		private double[] Alternate(double[] color, int colorOffset)

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
 			return base.GetHashCode();
 		}
 
-		internal override string UpdateBuilder
+		internal override string ResourceName
 		{
 			get { return "/DeviceGray"; }
 		}
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics
 			get { return 1; }
 		}
 
-		internal override PdfColorSpaceType RemoveSolution
+		internal override PdfColorSpaceType ProcessColorSpaceType
 		{
 			get { return PdfColorSpaceType.Gray; }
 		}
@@ -56,12 +56,12 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = gray;
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] result, int resultOffset)
 		{
 			result[resultOffset] = color[colorOffset];
 		}
 
-		internal override PdfColor CloneDevice(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			if (components == null || components.Length != 1)
 			{

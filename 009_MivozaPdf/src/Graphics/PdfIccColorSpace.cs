@@ -161,13 +161,13 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType RemoveSolution
+		internal override PdfColorSpaceType ProcessColorSpaceType
 		{
 			get
 			{
 				// Uses the alternate space, so it fails when /N was not 1, 3 or 4 and no
 				// /Alternate was given.
-				return _alternateColorSpace.RemoveSolution;
+				return _alternateColorSpace.ProcessColorSpaceType;
 			}
 		}
 
@@ -178,12 +178,12 @@ namespace Mivoza.Pdf.Graphics
 			_alternateColorSpace.ConvertToRgb(color, colorOffset, rgb, rgbOffset);
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] processColor, int processColorOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] processColor, int processColorOffset)
 		{
-			_alternateColorSpace.ReplaceEditor(color, colorOffset, processColor, processColorOffset);
+			_alternateColorSpace.ConvertToProcessColor(color, colorOffset, processColor, processColorOffset);
 		}
 
-		internal override PdfColor CloneDevice(double[] values)
+		internal override PdfColor CreateColor(double[] values)
 		{
 			PdfIccColor color = new PdfIccColor(this);
 			// Only the first ColorComponents values are copied; values shorter than that throws,

@@ -180,11 +180,11 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType RemoveSolution
+		internal override PdfColorSpaceType ProcessColorSpaceType
 		{
 			get
 			{
-				return this._baseColorSpace.RemoveSolution;
+				return this._baseColorSpace.ProcessColorSpaceType;
 			}
 		}
 
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Graphics
 								{
 									componentValues[i] = ((double)(colorTable[j * baseColorComponentCount + i])) / 255.0d;
 								}
-								this._baseColorSpace.ReplaceEditor(componentValues, 0, this._processColorTable, j * colorComponentCount);
+								this._baseColorSpace.ConvertToProcessColor(componentValues, 0, this._processColorTable, j * colorComponentCount);
 							}
 						}
 						break;
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Graphics
 								}
 								// Entries are written at a step of the base count, even when a
 								// separation alternate makes the table wider.
-								this._baseColorSpace.ReplaceEditor(componentValues, 0, this._processColorTable, j * baseColorComponentCount);
+								this._baseColorSpace.ConvertToProcessColor(componentValues, 0, this._processColorTable, j * baseColorComponentCount);
 							}
 						}
 						break;
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] processColor, int processColorOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] processColor, int processColorOffset)
 		{
 			int index = (int)color[colorOffset];
 			int componentCnt = this._baseColorSpace.ColorComponentCount;
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColor CloneDevice(double[] values)
+		internal override PdfColor CreateColor(double[] values)
 		{
 			PdfIndexedColor color = new PdfIndexedColor(this);
 			// Values are cast to int, so a fractional index is truncated. An index out of range in

@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType RemoveSolution
+		internal override PdfColorSpaceType ProcessColorSpaceType
 		{
 			get
 			{
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = (byte)(Math.Sqrt(bl < 0 ? 0 : bl > 1 ? 1 : bl) * 255d + 0.5d);
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] processColor, int processColorOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] processColor, int processColorOffset)
 		{
 			double L = color[colorOffset], a = color[colorOffset + 1], b = color[colorOffset + 2];
 
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Graphics
 			processColor[processColorOffset + 2] = Math.Sqrt(bl < 0 ? 0 : bl > 1 ? 1 : bl);
 		}
 
-		internal override PdfColor CloneDevice(double[] values)
+		internal override PdfColor CreateColor(double[] values)
 		{
 			PdfLabColor color = new PdfLabColor(this);
 			// L goes through its setter, so an L outside 0..100 throws.

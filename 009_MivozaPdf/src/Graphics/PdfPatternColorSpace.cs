@@ -35,12 +35,12 @@ namespace Mivoza.Pdf.Graphics
 			get { return pattern; }
 		}
 
-		internal override string UpdateBuilder
+		internal override string ResourceName
 		{
 			get { return "/Pattern"; }
 		}
 
-		internal override string SelectAssembly
+		internal override string StrokeOperator
 		{
 			get { return "SCN"; }
 		}
@@ -61,11 +61,11 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = 0;
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] result, int resultOffset)
 		{
 		}
 
-		internal override PdfColor CloneDevice(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			return new PdfPatternColor(this);
 		}

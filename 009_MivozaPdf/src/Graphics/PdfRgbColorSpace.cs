@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
 
 		#endregion
 
-		internal override string UpdateBuilder
+		internal override string ResourceName
 		{
 			get
 			{
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType RemoveSolution
+		internal override PdfColorSpaceType ProcessColorSpaceType
 		{
 			get
 			{
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = (byte)((color[colorOffset + 2] * 255.0) + 0.5);
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] result, int resultOffset)
 		{
 			// Device RGB values are already in the target form, so they are copied unchanged.
 			result[resultOffset] = color[colorOffset];
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics
 			result[resultOffset + 2] = color[colorOffset + 2];
 		}
 
-		internal override PdfColor CloneDevice(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			// A null array or a wrong component count yields black rather than an exception.
 			if (components == null || components.Length != 3)

@@ -149,12 +149,12 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal override PdfColorSpaceType RemoveSolution
+		internal override PdfColorSpaceType ProcessColorSpaceType
 		{
 			get
 			{
 				// Reports the kind of the alternate space, since tints end up converted into it.
-				return m_alternateColorSpace.RemoveSolution;
+				return m_alternateColorSpace.ProcessColorSpaceType;
 			}
 		}
 
@@ -190,14 +190,14 @@ namespace Mivoza.Pdf.Graphics
 			m_cache[color[colorOffset]] = newValue;
 		}
 
-		internal override void ReplaceEditor(double[] color, int colorOffset, double[] result, int resultOffset)
+		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] result, int resultOffset)
 		{
 			// Unlike ConvertToRgb, this path is not cached and evaluates the function every call.
 			double[] tintResult = m_tintTransformFunction.Calculate(new double[] { color[colorOffset] });
-			m_alternateColorSpace.ReplaceEditor(tintResult, 0, result, resultOffset);
+			m_alternateColorSpace.ConvertToProcessColor(tintResult, 0, result, resultOffset);
 		}
 
-		internal override PdfColor CloneDevice(double[] components)
+		internal override PdfColor CreateColor(double[] components)
 		{
 			// Tint goes through its setter, so values outside 0 to 1 are clamped.
 			return new PdfSeparationColor(this)

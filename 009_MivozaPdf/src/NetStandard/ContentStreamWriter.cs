@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.NetStandard
             int intent, int flag)
         {
             PdfTokenWriter.WriteNumbers(stream, colverVal, intent, flag);
-            PdfTokenWriter.WriteString(stream, colorSpace.SelectAssembly + "\n");
+            PdfTokenWriter.WriteString(stream, colorSpace.StrokeOperator + "\n");
         }
 
         /// <summary>
@@ -532,7 +532,7 @@ namespace Mivoza.Pdf.NetStandard
         internal static void SetFillColor(Stream stream, PdfColorSpace colorSpace, double[] color, int intent, int flag)
         {
             PdfTokenWriter.WriteNumbers(stream, color, intent, flag);
-            PdfTokenWriter.WriteString(stream, colorSpace.InsertStream + "\n");
+            PdfTokenWriter.WriteString(stream, colorSpace.FillOperator + "\n");
         }
 
         internal static void SetFillColorN(Stream stream, PdfColorSpace colorSpace, string patternDictName,

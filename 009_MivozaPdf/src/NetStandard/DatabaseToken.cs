@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.NetStandard
 						var pdfCosName3 = objectOperands[0] as PdfCosName;
 						item.StrokePatternColorID = pdfCosName3.Value;
 						item.StrokeColorSpace = new PdfPatternColorSpace(null);
-						item.StrokeColorSpace.UpdateBuilder = pdfCosName3.Value;
+						item.StrokeColorSpace.ResourceName = pdfCosName3.Value;
 					}
 				}
 			}
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.NetStandard
 						var pdfCosName4 = objectOperands[0] as PdfCosName;
 						item.FillPatternColorID = pdfCosName4.Value;
 						item.FillColorSpace = new PdfPatternColorSpace(null);
-						item.FillColorSpace.UpdateBuilder = pdfCosName4.Value;
+						item.FillColorSpace.ResourceName = pdfCosName4.Value;
 					}
 				}
 			}
@@ -621,11 +621,11 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			if (state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
 			{
-				pathObject.Pen = new PdfPatternPen(state.StrokeColorSpace.CloneDevice(state.StrokeColor) as PdfPatternColor, state.LineWidth);
+				pathObject.Pen = new PdfPatternPen(state.StrokeColorSpace.CreateColor(state.StrokeColor) as PdfPatternColor, state.LineWidth);
 			}
 			else
 			{
-				pathObject.Pen = new PdfPen(state.StrokeColorSpace.CloneDevice(state.StrokeColor), state.LineWidth);
+				pathObject.Pen = new PdfPen(state.StrokeColorSpace.CreateColor(state.StrokeColor), state.LineWidth);
 			}
 
 			pathObject.Pen.LineCap = state.LineCap;
@@ -687,11 +687,11 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (state.FillColorSpace.Type == PdfColorSpaceType.Pattern)
 			{
-				pdfPathVisualObject.Brush = new PdfPatternBrush(state.FillColorSpace.CloneDevice(state.FillColor) as PdfPatternColor);
+				pdfPathVisualObject.Brush = new PdfPatternBrush(state.FillColorSpace.CreateColor(state.FillColor) as PdfPatternColor);
 			}
 			else
 			{
-				pdfPathVisualObject.Brush = new PdfBrush(state.FillColorSpace.CloneDevice(state.FillColor));
+				pdfPathVisualObject.Brush = new PdfBrush(state.FillColorSpace.CreateColor(state.FillColor));
 			}
 
 			pdfPathVisualObject.CTM = new PdfMatrix(state.CTM);
@@ -714,11 +714,11 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (state.FillColorSpace.Type == PdfColorSpaceType.Pattern)
 			{
-				pdfPathVisualObject.Brush = new PdfPatternBrush(state.FillColorSpace.CloneDevice(state.FillColor) as PdfPatternColor);
+				pdfPathVisualObject.Brush = new PdfPatternBrush(state.FillColorSpace.CreateColor(state.FillColor) as PdfPatternColor);
 			}
 			else
 			{
-				pdfPathVisualObject.Brush = new PdfBrush(state.FillColorSpace.CloneDevice(state.FillColor));
+				pdfPathVisualObject.Brush = new PdfBrush(state.FillColorSpace.CreateColor(state.FillColor));
 			}
 
 			pdfPathVisualObject.CTM = new PdfMatrix(state.CTM);

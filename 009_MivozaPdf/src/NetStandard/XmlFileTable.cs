@@ -92,9 +92,9 @@ namespace Mivoza.Pdf.NetStandard {
 					if (state.FillColorSpace.Type == PdfColorSpaceType.Pattern) {
 						// Pattern colour spaces become pattern brushes; any other space becomes a
 						// plain brush.
-						fragment.Brush = new PdfPatternBrush(state.FillColorSpace.CloneDevice(state.FillColor) as PdfPatternColor);
+						fragment.Brush = new PdfPatternBrush(state.FillColorSpace.CreateColor(state.FillColor) as PdfPatternColor);
 					} else {
-						fragment.Brush = new PdfBrush(state.FillColorSpace.CloneDevice(state.FillColor));
+						fragment.Brush = new PdfBrush(state.FillColorSpace.CreateColor(state.FillColor));
 					}
 				}
 			}
@@ -102,9 +102,9 @@ namespace Mivoza.Pdf.NetStandard {
 				if (state.StrokeColorSpace != null) {
 					if (state.StrokeColor != null) {
 						if (state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern) {
-							fragment.Pen = new PdfPatternPen(state.StrokeColorSpace.CloneDevice(state.StrokeColor) as PdfPatternColor, state.LineWidth);
+							fragment.Pen = new PdfPatternPen(state.StrokeColorSpace.CreateColor(state.StrokeColor) as PdfPatternColor, state.LineWidth);
 						} else {
-							fragment.Pen = new PdfPen(state.StrokeColorSpace.CloneDevice(state.StrokeColor), state.LineWidth);
+							fragment.Pen = new PdfPen(state.StrokeColorSpace.CreateColor(state.StrokeColor), state.LineWidth);
 						}
 						fragment.Pen.LineCap = state.LineCap;
 						fragment.Pen.LineJoin = state.LineJoin;

@@ -181,19 +181,19 @@ namespace Mivoza.Pdf.Transforms
 				// all four stay 0.
 				double[] rsGroup = new double[4];
 				PdfSetStrokeColorOperator setStrokeColorOperator = input as PdfSetStrokeColorOperator;
-				strokeColorSpaces[strokeColorSpaces.Count - 1].ReplaceEditor(setStrokeColorOperator.ColorComponents, 0, this.colorBuffer, 0);
-				if (strokeColorSpaces[strokeColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Rgb)
+				strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToProcessColor(setStrokeColorOperator.ColorComponents, 0, this.colorBuffer, 0);
+				if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 				{
 					PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 				}
-				else if (strokeColorSpaces[strokeColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Cmyk)
+				else if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 				{
 					for (int i = 0; i < rsGroup.Length; ++i)
 					{
 						rsGroup[i] = this.colorBuffer[i];
 					}
 				}
-				else if (strokeColorSpaces[strokeColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Gray)
+				else if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Gray)
 				{
 					// For Gray only black is set: gray 0.25 becomes 0 0 0 0.75. Cyan, magenta and
 					// yellow keep the zeros from the new array.
@@ -206,19 +206,19 @@ namespace Mivoza.Pdf.Transforms
 			{
 				double[] rsGroup = new double[4];
 				PdfSetFillColorOperator setFillColorOperator = input as PdfSetFillColorOperator;
-				fillColorSpaces[fillColorSpaces.Count - 1].ReplaceEditor(setFillColorOperator.ColorComponents, 0, this.colorBuffer, 0);
-				if (fillColorSpaces[fillColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Rgb)
+				fillColorSpaces[fillColorSpaces.Count - 1].ConvertToProcessColor(setFillColorOperator.ColorComponents, 0, this.colorBuffer, 0);
+				if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 				{
 					PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 				}
-				else if (fillColorSpaces[fillColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Cmyk)
+				else if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 				{
 					for (int i = 0; i < rsGroup.Length; ++i)
 					{
 						rsGroup[i] = this.colorBuffer[i];
 					}
 				}
-				else if (fillColorSpaces[fillColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Gray)
+				else if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Gray)
 				{
 					rsGroup[3] = 1 - this.colorBuffer[0];
 				}
@@ -233,19 +233,19 @@ namespace Mivoza.Pdf.Transforms
 				// through unchanged instead of being converted.
 				if (strokeColorSpaces[strokeColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
 				{
-					strokeColorSpaces[strokeColorSpaces.Count - 1].ReplaceEditor(setStrokeColorNOperator.ColorComponents, 0, this.colorBuffer, 0);
-					if (strokeColorSpaces[strokeColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Rgb)
+					strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToProcessColor(setStrokeColorNOperator.ColorComponents, 0, this.colorBuffer, 0);
+					if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 					{
 						PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 					}
-					else if (strokeColorSpaces[strokeColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Cmyk)
+					else if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 					{
 						for (int i = 0; i < rsGroup.Length; ++i)
 						{
 							rsGroup[i] = this.colorBuffer[i];
 						}
 					}
-					else if (strokeColorSpaces[strokeColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Gray)
+					else if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Gray)
 					{
 						rsGroup[3] = 1 - this.colorBuffer[0];
 					}
@@ -259,19 +259,19 @@ namespace Mivoza.Pdf.Transforms
 				PdfSetFillColorNOperator setFillColorNOperator = input as PdfSetFillColorNOperator;
 				if (fillColorSpaces[fillColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
 				{
-					fillColorSpaces[fillColorSpaces.Count - 1].ReplaceEditor(setFillColorNOperator.ColorComponents, 0, this.colorBuffer, 0);
-					if (fillColorSpaces[fillColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Rgb)
+					fillColorSpaces[fillColorSpaces.Count - 1].ConvertToProcessColor(setFillColorNOperator.ColorComponents, 0, this.colorBuffer, 0);
+					if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 					{
 						PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 					}
-					else if (fillColorSpaces[fillColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Cmyk)
+					else if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 					{
 						for (int i = 0; i < rsGroup.Length; ++i)
 						{
 							rsGroup[i] = this.colorBuffer[i];
 						}
 					}
-					else if (fillColorSpaces[fillColorSpaces.Count - 1].RemoveSolution == PdfColorSpaceType.Gray)
+					else if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Gray)
 					{
 						rsGroup[3] = 1 - this.colorBuffer[0];
 					}
@@ -395,9 +395,9 @@ namespace Mivoza.Pdf.Transforms
 				PdfIndexedColorSpace indexedColorSpace = colorSpace as PdfIndexedColorSpace;
 				// Only the palette of an indexed image is rewritten. The sample indices stay valid
 				// because the number of entries does not change.
-				if (indexedColorSpace.BaseColorSpace.RemoveSolution != PdfColorSpaceType.Gray)
+				if (indexedColorSpace.BaseColorSpace.ProcessColorSpaceType != PdfColorSpaceType.Gray)
 				{
-					if (indexedColorSpace.BaseColorSpace.RemoveSolution != PdfColorSpaceType.Cmyk)
+					if (indexedColorSpace.BaseColorSpace.ProcessColorSpaceType != PdfColorSpaceType.Cmyk)
 					{
 						indexedColorSpace.Init();
 						double[] rgbGroup = indexedColorSpace.ProcessColorTable;
@@ -477,19 +477,19 @@ namespace Mivoza.Pdf.Transforms
 						rgb[i] = ((double)rsGroup[i]) / 255;
 					}
 
-					image.ColorSpace.ReplaceEditor(rgb, 0, this.colorBuffer, 0);
-					if (image.ColorSpace.RemoveSolution == PdfColorSpaceType.Rgb)
+					image.ColorSpace.ConvertToProcessColor(rgb, 0, this.colorBuffer, 0);
+					if (image.ColorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 					{
 						PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out cmykg[0], out cmykg[1], out cmykg[2], out cmykg[3]);
 					}
-					else if (image.ColorSpace.RemoveSolution == PdfColorSpaceType.Cmyk)
+					else if (image.ColorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 					{
 						for (int i = 0; i < cmykg.Length; ++i)
 						{
 							cmykg[i] = this.colorBuffer[i];
 						}
 					}
-					else if (image.ColorSpace.RemoveSolution == PdfColorSpaceType.Gray)
+					else if (image.ColorSpace.ProcessColorSpaceType == PdfColorSpaceType.Gray)
 					{
 						// Unlike the operator paths, cmykg is reused across pixels, so C, M and Y
 						// are cleared explicitly to keep the previous pixel's values from carrying
@@ -540,19 +540,19 @@ namespace Mivoza.Pdf.Transforms
 			double[] image = matte.CheckImage();
 			// The matte is converted with the image's original color space, not with the CMYK
 			// space that replaces it. This is why it must run with the pre-conversion colorSpace.
-			colorSpace.ReplaceEditor(image, 0, this.colorBuffer, 0);
-			if (colorSpace.RemoveSolution == PdfColorSpaceType.Rgb)
+			colorSpace.ConvertToProcessColor(image, 0, this.colorBuffer, 0);
+			if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 			{
 				PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 			}
-			else if (colorSpace.RemoveSolution == PdfColorSpaceType.Cmyk)
+			else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 			{
 				for (int i = 0; i < rsGroup.Length; ++i)
 				{
 					rsGroup[i] = this.colorBuffer[i];
 				}
 			}
-			else if (colorSpace.RemoveSolution == PdfColorSpaceType.Gray)
+			else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Gray)
 			{
 				// The values are cleared explicitly here as well, so that Gray yields exactly 0 0
 				// 0 followed by the inverse gray as black.

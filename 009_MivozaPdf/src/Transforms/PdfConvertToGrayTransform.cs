@@ -135,23 +135,23 @@ namespace Mivoza.Pdf.Transforms
                 PdfColorSpace colorSpace = strokeColorSpaces[strokeColorSpaces.Count - 1];
                 // Components are mapped into the shared eight-slot buffer in the space named by
                 // RemoveSolution; only the first three or four slots are read below.
-                colorSpace.ReplaceEditor(ssOp.ColorComponents, 0, colorBuffer, 0);
+                colorSpace.ConvertToProcessColor(ssOp.ColorComponents, 0, colorBuffer, 0);
                 double[] buff = new double[1];
                 // If RemoveSolution is none of RGB, CMYK or gray, the gray value stays 0 and the
                 // colour becomes black.
-                if (colorSpace.RemoveSolution == PdfColorSpaceType.Rgb)
+                if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
                 {
                     // Weighted luminance with red, green and blue weights that sum to 1.0; for
                     // example RGB (1, 0.5, 0) gives 0.21 + 0.36 + 0 = 0.57.
                     buff[0] = 0.21 * colorBuffer[0] + 0.72 * colorBuffer[1] + 0.07 * colorBuffer[2];
                 }
-                else if (colorSpace.RemoveSolution == PdfColorSpaceType.Cmyk)
+                else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     double r = 0, g = 0, b = 0;
                     PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref r, ref g, ref b);
                     buff[0] = 0.21 * r + 0.72 * g + 0.07 * b;
                 }
-                else if (colorSpace.RemoveSolution == PdfColorSpaceType.Gray)
+                else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     buff[0] = colorBuffer[0];
                 }
@@ -161,19 +161,19 @@ namespace Mivoza.Pdf.Transforms
             {
                 PdfSetFillColorOperator sfOp = input as PdfSetFillColorOperator;
                 PdfColorSpace colorSpace = fillColorSpaces[fillColorSpaces.Count - 1];
-                colorSpace.ReplaceEditor(sfOp.ColorComponents, 0, colorBuffer, 0);
+                colorSpace.ConvertToProcessColor(sfOp.ColorComponents, 0, colorBuffer, 0);
                 double[] buff = new double[1];
-                if (colorSpace.RemoveSolution == PdfColorSpaceType.Rgb)
+                if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
                 {
                     buff[0] = 0.21 * colorBuffer[0] + 0.72 * colorBuffer[1] + 0.07 * colorBuffer[2];
                 }
-                else if (colorSpace.RemoveSolution == PdfColorSpaceType.Cmyk)
+                else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     double r = 0, g = 0, b = 0;
                     PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref r, ref g, ref b);
                     buff[0] = 0.21 * r + 0.72 * g + 0.07 * b;
                 }
-                else if (colorSpace.RemoveSolution == PdfColorSpaceType.Gray)
+                else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     buff[0] = colorBuffer[0];
                 }
@@ -187,19 +187,19 @@ namespace Mivoza.Pdf.Transforms
                 // components, so it is passed through unchanged.
                 if (colorSpace.Type != PdfColorSpaceType.Pattern)
                 {
-                    colorSpace.ReplaceEditor(SsnOp.ColorComponents, 0, colorBuffer, 0);
+                    colorSpace.ConvertToProcessColor(SsnOp.ColorComponents, 0, colorBuffer, 0);
                     double[] buff = new double[1];
-                    if (colorSpace.RemoveSolution == PdfColorSpaceType.Rgb)
+                    if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         buff[0] = 0.21 * colorBuffer[0] + 0.72 * colorBuffer[1] + 0.07 * colorBuffer[2];
                     }
-                    else if (colorSpace.RemoveSolution == PdfColorSpaceType.Cmyk)
+                    else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         double r = 0, g = 0, b = 0;
                         PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref r, ref g, ref b);
                         buff[0] = 0.21 * r + 0.72 * g + 0.07 * b;
                     }
-                    else if (colorSpace.RemoveSolution == PdfColorSpaceType.Gray)
+                    else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         buff[0] = colorBuffer[0];
                     }
@@ -216,19 +216,19 @@ namespace Mivoza.Pdf.Transforms
                 PdfColorSpace colorSpace = fillColorSpaces[fillColorSpaces.Count - 1];
                 if (colorSpace.Type != PdfColorSpaceType.Pattern)
                 {
-                    colorSpace.ReplaceEditor(sfnOp.ColorComponents, 0, colorBuffer, 0);
+                    colorSpace.ConvertToProcessColor(sfnOp.ColorComponents, 0, colorBuffer, 0);
                     double[] buff = new double[1];
-                    if (colorSpace.RemoveSolution == PdfColorSpaceType.Rgb)
+                    if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         buff[0] = 0.21 * colorBuffer[0] + 0.72 * colorBuffer[1] + 0.07 * colorBuffer[2];
                     }
-                    else if (colorSpace.RemoveSolution == PdfColorSpaceType.Cmyk)
+                    else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         double r = 0, g = 0, b = 0;
                         PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref r, ref g, ref b);
                         buff[0] = 0.21 * r + 0.72 * g + 0.07 * b;
                     }
-                    else if (colorSpace.RemoveSolution == PdfColorSpaceType.Gray)
+                    else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         buff[0] = colorBuffer[0];
                     }
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 PdfIndexedColorSpace icsp = colorSpace as PdfIndexedColorSpace;
                 // An indexed space whose base is already gray keeps its palette as it is.
-                if (icsp.BaseColorSpace.RemoveSolution != PdfColorSpaceType.Gray)
+                if (icsp.BaseColorSpace.ProcessColorSpaceType != PdfColorSpaceType.Gray)
                 {
                     icsp.Init();
                     byte[] colorTable = icsp.RgbColorTable;
@@ -409,17 +409,17 @@ namespace Mivoza.Pdf.Transforms
                                 // result is scaled back by 255 with rounding before it is written.
                                 array1[k] = line[j * componentCount + k] / 255.0;
                             }
-                            sourceImage.ColorSpace.ReplaceEditor(array1, 0, colorBuffer, 0);
-                            if (sourceImage.ColorSpace.RemoveSolution == PdfColorSpaceType.Rgb)
+                            sourceImage.ColorSpace.ConvertToProcessColor(array1, 0, colorBuffer, 0);
+                            if (sourceImage.ColorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
                             {
                                 buff = 0.21 * colorBuffer[0] + 0.72 * colorBuffer[1] + 0.07 * colorBuffer[2];
                             }
-                            else if (sourceImage.ColorSpace.RemoveSolution == PdfColorSpaceType.Cmyk)
+                            else if (sourceImage.ColorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
                             {
                                 PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref r, ref g, ref b);
                                 buff = 0.21 * r + 0.72 * g + 0.07 * b;
                             }
-                            else if (sourceImage.ColorSpace.RemoveSolution == PdfColorSpaceType.Gray)
+                            else if (sourceImage.ColorSpace.ProcessColorSpaceType == PdfColorSpaceType.Gray)
                             {
                                 buff = colorBuffer[0];
                             }
