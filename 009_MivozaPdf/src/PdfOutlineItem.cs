@@ -195,7 +195,7 @@ namespace Mivoza.Pdf
             {
                 if (value != null)
                 {
-                    dictionary[PdfNames.C] = new PdfCosArray(value.ShowActivator);
+                    dictionary[PdfNames.C] = new PdfCosArray(value.Components);
                 }
                 else
                 {

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Annotations
 							throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 						}
 
-						double[] vertices = value.ShowActivator;
+						double[] vertices = value.Components;
 						this.DetachVector[PdfNames.IC] = new PdfCosArray(vertices);
 					}
 					else
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("LineColor", "LineColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] vertices = value.ShowActivator;
+					double[] vertices = value.Components;
 					this.DetachVector[PdfNames.C] = new PdfCosArray(vertices);
 				}
 				else
@@ -555,14 +555,14 @@ namespace Mivoza.Pdf.Annotations
 			// with an interior colour fills without stroking.
 			if(this.LineColor != null && lineWidth > 0)
 			{
-				int colorLength = this.LineColor.RegisterOptions(doubleBuffer, 0);
+				int colorLength = this.LineColor.GetComponents(doubleBuffer, 0);
 				PdfTokenWriter.WriteDeviceColor(stream.InternalStream, doubleBuffer, 0, colorLength, true);
 				opIndex = 2;
 			}
 
 			if(this.InteriorColor != null)
 			{
-				int colorLength = this.InteriorColor.RegisterOptions(doubleBuffer, 0);
+				int colorLength = this.InteriorColor.GetComponents(doubleBuffer, 0);
 				PdfTokenWriter.WriteDeviceColor(stream.InternalStream, doubleBuffer, 0, colorLength, false);
 				opIndex++;
 			}

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Annotations
                         {
                             throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                         }
-                        double[] codes = value.ShowActivator;
+                        double[] codes = value.Components;
                         DetachVector[PdfNames.IC] = new PdfCosArray(codes);
                     }
                     else
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new System.ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
-                    double[] codes = value.ShowActivator;
+                    double[] codes = value.Components;
                     DetachVector[PdfNames.C] = new PdfCosArray(codes);
                 }
                 else
@@ -219,13 +219,13 @@ namespace Mivoza.Pdf.Annotations
                 // A border with zero width is not stroked even when it has a colour.
                 if ((BorderColor != null) && (width2 > 0))
                 {
-                    int length = BorderColor.RegisterOptions(doubleBuffer, 0);
+                    int length = BorderColor.GetComponents(doubleBuffer, 0);
                     PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, length, true);
                     pm = 2;
                 }
                 if (InteriorColor != null)
                 {
-                    int length = InteriorColor.RegisterOptions(doubleBuffer, 0);
+                    int length = InteriorColor.GetComponents(doubleBuffer, 0);
                     PdfTokenWriter.WriteDeviceColor(content.InternalStream, doubleBuffer, 0, length, false);
                     pm += 1;
                 }

@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                     }
-                    double[] colorArray = value.ShowActivator;
+                    double[] colorArray = value.Components;
                     DetachVector[PdfNames.C] = new PdfCosArray(colorArray);
                 }
                 else
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Annotations
             string fontColor = "";
             if (color != null)
             {
-                double[] colorArray = color.ShowActivator;
+                double[] colorArray = color.Components;
                 switch (colorArray.Length)
                 {
                     case 1:
@@ -627,7 +627,7 @@ namespace Mivoza.Pdf.Annotations
                     ContentStreamWriter.ClosePath(appearance.Graphics.OrderCondition.InternalStream);
 
                     ContentStreamWriter.SetStrokeColorSpace(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace.ResourceName);
-                    int strokeComponentCount = color.RegisterOptions(doubleBuffer, 0);
+                    int strokeComponentCount = color.GetComponents(doubleBuffer, 0);
                     ContentStreamWriter.SetStrokeColor(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace, doubleBuffer, 0, strokeComponentCount);
                     ContentStreamWriter.SetLineWidth(appearance.Graphics.OrderCondition.InternalStream, width);
                     ContentStreamWriter.Stroke(appearance.Graphics.OrderCondition.InternalStream);
@@ -654,7 +654,7 @@ namespace Mivoza.Pdf.Annotations
             ContentStreamWriter.ClosePath(appearance.Graphics.OrderCondition.InternalStream);
 
             ContentStreamWriter.SetFillColorSpace(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace.ResourceName);
-            int fillComponentCount = interiorColor.RegisterOptions(doubleBuffer, 0);
+            int fillComponentCount = interiorColor.GetComponents(doubleBuffer, 0);
             ContentStreamWriter.SetFillColor(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace, doubleBuffer, 0, fillComponentCount);
             ContentStreamWriter.Fill(appearance.Graphics.OrderCondition.InternalStream);
         }

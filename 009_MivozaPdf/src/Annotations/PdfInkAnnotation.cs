@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("InkColor", "InkColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] colors = value.ShowActivator;
+					double[] colors = value.Components;
 					DetachVector[PdfNames.C] = new PdfCosArray(colors);
 				}
 				else
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Annotations
 			// and draws nothing.
 			if (lineColor != null && lineWidth > 0)
 			{
-				int colorOptions = lineColor.RegisterOptions(doubleBuffer, 0);
+				int colorOptions = lineColor.GetComponents(doubleBuffer, 0);
 				PdfTokenWriter.WriteDeviceColor(cosStream.InternalStream, doubleBuffer, 0, colorOptions, true);
 
 				PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { lineWidth });

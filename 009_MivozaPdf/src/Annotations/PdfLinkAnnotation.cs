@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (value != null)
 				{
-					double[] colorComponents = value.ShowActivator;
+					double[] colorComponents = value.Components;
 					DetachVector[PdfNames.C] = new PdfCosArray(colorComponents);
 				}
 				else
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Annotations
 			// A missing colour or zero width produces an empty appearance stream.
 			if ((BorderColor != null) && (lineWidth > 0))
 			{
-				int colorOperator = BorderColor.RegisterOptions(doubleBuffer, 0);
+				int colorOperator = BorderColor.GetComponents(doubleBuffer, 0);
 				PdfTokenWriter.WriteDeviceColor(cosStream.InternalStream, doubleBuffer, 0, colorOperator, true);
 				PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { lineWidth });
 				PdfTokenWriter.WriteString(cosStream.InternalStream, "w\n");

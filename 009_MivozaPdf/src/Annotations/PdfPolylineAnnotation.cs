@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Annotations
                             }
                         }
 
-                        double[] iColor = value.ShowActivator;
+                        double[] iColor = value.Components;
                         DetachVector[PdfNames.IC] = new PdfCosArray(iColor);
                     }
                     else
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.Annotations
                         }
                     }
 
-                    double[] lColor = value.ShowActivator;
+                    double[] lColor = value.Components;
                     DetachVector[PdfNames.C] = new PdfCosArray(lColor);
                 }
                 else
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Annotations
             // operator.
             if ((LineColor != null) && (lWidth > 0))
             {
-                int pathDouble = LineColor.RegisterOptions(doubleBuffer, 0);
+                int pathDouble = LineColor.GetComponents(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, pathDouble, true);
                 pathIndex = 2;
             }
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Annotations
             // adds 1 for the fill.
             if (InteriorColor != null)
             {
-                int pathIndexD = InteriorColor.RegisterOptions(doubleBuffer, 0);
+                int pathIndexD = InteriorColor.GetComponents(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, pathIndexD, false);
                 pathIndex++;
             }

@@ -92,7 +92,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
             {
                 if (value != null)
                 {
-                    double[] c = value.ShowActivator;
+                    double[] c = value.Components;
 
                     // Any change rebuilds both appearances, because the overlay stream fills with
                     // this color.
@@ -151,7 +151,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
                     throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                 }
 
-                double[] c = value.ShowActivator;
+                double[] c = value.Components;
 
                 DetachVector[PdfNames.C] = new PdfCosArray(c);
             }
@@ -317,7 +317,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
         if ( (BorderColor != null) && (bw > 0))
         {
-            int color = BorderColor.RegisterOptions(doubleBuffer, 0);
+            int color = BorderColor.GetComponents(doubleBuffer, 0);
             PdfTokenWriter.WriteDeviceColor(contentStream.InternalStream, doubleBuffer, 0, color, true);
             // The border color is set as a stroking color, which is the true argument, so the path
             // is only outlined.
@@ -412,7 +412,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
             if (OverlayInteriorColor != null)
             {
-                int color = OverlayInteriorColor.RegisterOptions(doubleBuffer, 0);
+                int color = OverlayInteriorColor.GetComponents(doubleBuffer, 0);
                 // The false argument sets a non-stroking color, which sets the fill bit, so the
                 // operator becomes f.
                 PdfTokenWriter.WriteDeviceColor(contentStream.InternalStream, doubleBuffer, 0, color, false);

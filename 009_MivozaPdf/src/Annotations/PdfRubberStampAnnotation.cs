@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Annotations
             // opacity prefix, if any, is written.
             if (Color != null)
             {
-                int offset = Color.RegisterOptions(doubleBuffer, 0);
+                int offset = Color.GetComponents(doubleBuffer, 0);
 
                 ContentStreamWriter.SetStrokeColorSpace(appearanceStream.InternalStream, Color.ColorSpace.ResourceName);
 
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Annotations
                         }
                     }
 
-                    double[] components = value.ShowActivator;
+                    double[] components = value.Components;
 
                     DetachVector[PdfNames.C] = new PdfCosArray(components);
                 }

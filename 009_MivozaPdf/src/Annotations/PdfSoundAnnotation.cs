@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                     }
-                    double[] colorComponents = value.ShowActivator;
+                    double[] colorComponents = value.Components;
                     DetachVector[PdfNames.C] = new PdfCosArray(colorComponents);
                 }
                 else
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     throw new ArgumentOutOfRangeException("OutlineColor", "OutlineColor must be Gray, RGB or CMYK.");
                 }
-                double[] colorComponents = value.ShowActivator;
+                double[] colorComponents = value.Components;
                 DetachVector["/XFPDF:OC"] = new PdfCosArray(colorComponents);
                 FormatOutline();
             }

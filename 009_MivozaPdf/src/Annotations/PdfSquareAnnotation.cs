@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Annotations
                         {
                             throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                         }
-                        double[] colorComponents = value.ShowActivator;
+                        double[] colorComponents = value.Components;
                         DetachVector[PdfNames.IC] = new PdfCosArray(colorComponents);
                     }
                     else
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
-                    double[] colorComponents = value.ShowActivator;
+                    double[] colorComponents = value.Components;
                     DetachVector[PdfNames.C] = new PdfCosArray(colorComponents);
                 }
                 else
@@ -289,13 +289,13 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The color components are written into a shared buffer. The returned count limits
                 // how many of them are emitted.
-                int componentCount = BorderColor.RegisterOptions(doubleBuffer, 0);
+                int componentCount = BorderColor.GetComponents(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(pdfCosStream.InternalStream, doubleBuffer, 0, componentCount, true);
                 paintOperatorIndex = 2;
             }
             if (InteriorColor != null)
             {
-                int componentCount = InteriorColor.RegisterOptions(doubleBuffer, 0);
+                int componentCount = InteriorColor.GetComponents(doubleBuffer, 0);
                 PdfTokenWriter.WriteDeviceColor(pdfCosStream.InternalStream, doubleBuffer, 0, componentCount, false);
                 paintOperatorIndex++;
             }

@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("TextMarkupColor", @"TextMarkupColor must be Gray, RGB or CMYK.");
                     }
 
-                    double[] colorValues = value.ShowActivator;
+                    double[] colorValues = value.Components;
 
                     DetachVector[PdfNames.C] = new PdfCosArray(colorValues);
                 }
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Annotations
                 // Writes the color operands into the shared buffer and returns the operator. The
                 // bool passed below chooses the stroke or fill form: fill for highlight, stroke
                 // for the line types.
-                int colorOperator = color.RegisterOptions(doubleBuffer, 0);
+                int colorOperator = color.GetComponents(doubleBuffer, 0);
 
                 switch (TextMarkupType)
                 {

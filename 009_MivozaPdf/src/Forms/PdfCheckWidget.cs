@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				// The color components are written into doubleBuffer, and componentCount tells the
 				// operators how many of them to use.
-				int componentCount = textColor.RegisterOptions(this.doubleBuffer, 0);
+				int componentCount = textColor.GetComponents(this.doubleBuffer, 0);
 				ContentStreamWriter.SetFillColorSpace(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace.ResourceName);
 				ContentStreamWriter.SetFillColor(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
 				ContentStreamWriter.SetStrokeColorSpace(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace.ResourceName);

@@ -108,7 +108,7 @@ public class PdfFieldWidget : PdfAnnotation
                     pdfCosDictionary = new PdfCosDictionary();
                     DetachVector[PdfNames.MK] = pdfCosDictionary;
                 }
-                PdfCosArray value2 = new PdfCosArray(value.ShowActivator);
+                PdfCosArray value2 = new PdfCosArray(value.Components);
                 pdfCosDictionary[PdfNames.BC] = value2;
             }
             else if (DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary2)
@@ -198,7 +198,7 @@ public class PdfFieldWidget : PdfAnnotation
                     pdfCosDictionary = new PdfCosDictionary();
                     DetachVector[PdfNames.MK] = pdfCosDictionary;
                 }
-                PdfCosArray value2 = new PdfCosArray(value.ShowActivator);
+                PdfCosArray value2 = new PdfCosArray(value.Components);
                 pdfCosDictionary[PdfNames.BG] = value2;
             }
             else if (DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary2)
@@ -585,7 +585,7 @@ public class PdfFieldWidget : PdfAnnotation
         if (variableMap != null)
         {
             // Colours with component counts other than 1, 3 or 4 add no colour operator.
-            switch (variableMap.RegisterOptions(doubleBuffer, 0))
+            switch (variableMap.GetComponents(doubleBuffer, 0))
             {
                 case 1:
                     text2 = string.Format(CultureInfo.InvariantCulture, "{0:0.######} g ", doubleBuffer[0]);
@@ -641,7 +641,7 @@ public class PdfFieldWidget : PdfAnnotation
             ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, 0.0, height);
             ContentStreamWriter.ClosePath(firstWindow.Graphics.OrderCondition.InternalStream);
             ContentStreamWriter.SetFillColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace.ResourceName);
-            int num = backgroundColor.RegisterOptions(doubleBuffer, 0);
+            int num = backgroundColor.GetComponents(doubleBuffer, 0);
             ContentStreamWriter.SetFillColor(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, num);
             ContentStreamWriter.Fill(firstWindow.Graphics.OrderCondition.InternalStream);
         }
@@ -671,7 +671,7 @@ public class PdfFieldWidget : PdfAnnotation
             ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth / 2.0, height - borderWidth / 2.0);
             ContentStreamWriter.ClosePath(firstWindow.Graphics.OrderCondition.InternalStream);
             ContentStreamWriter.SetStrokeColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace.ResourceName);
-            int num5 = borderColor.RegisterOptions(doubleBuffer, 0);
+            int num5 = borderColor.GetComponents(doubleBuffer, 0);
             ContentStreamWriter.SetStrokeColor(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, num5);
             ContentStreamWriter.SetLineWidth(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth);
             ContentStreamWriter.Stroke(firstWindow.Graphics.OrderCondition.InternalStream);

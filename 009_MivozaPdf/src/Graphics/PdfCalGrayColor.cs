@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="options">Colors array.</param>
         /// <param name="counter">Current counter value.</param>
         /// <returns>Counter increment.</returns>
-        internal override int RegisterOptions(double[] options, int counter)
+        internal override int GetComponents(double[] options, int counter)
         {
             // Writes a single component, and the return value of 1 tells the caller how far to
             // advance the counter.

@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="options">Colors array.</param>
         /// <param name="counter">Current counter value.</param>
         /// <returns>Counter increment.</returns>
-        internal override int RegisterOptions(double[] options, int counter)
+        internal override int GetComponents(double[] options, int counter)
         {
             options[counter] = this.red;
             options[counter + 1] = this.green;

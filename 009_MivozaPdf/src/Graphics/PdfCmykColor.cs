@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics
 			return new PdfCmykColor(cyan, magenta, yellow, black);
 		}
 
-		internal override int RegisterOptions(double[] values, int offset)
+		internal override int GetComponents(double[] values, int offset)
 		{
 			values[offset] = cyan;
 			values[offset + 1] = magenta;

@@ -23,12 +23,12 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The colour components, as a PDF colour array holds them.
         /// </summary>
-        internal double[] ShowActivator
+        internal double[] Components
         {
             get
             {
                 double[] values = new double[32];
-                int count = RegisterOptions(values, 0);
+                int count = GetComponents(values, 0);
                 System.Array.Resize(ref values, count);
                 return values;
             }
@@ -37,9 +37,9 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// True when the given components are this colour's components.
         /// </summary>
-        internal bool SelectAssembly(double[] components)
+        internal bool HasComponents(double[] components)
         {
-            double[] own = ShowActivator;
+            double[] own = Components;
             if (components == null || components.Length != own.Length)
             {
                 return false;
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
         public virtual PdfRgbColor ToRgbColor()
         {
             byte[] rgb = new byte[3];
-            colorSpace.ConvertToRgb(ShowActivator, 0, rgb, 0);
+            colorSpace.ConvertToRgb(Components, 0, rgb, 0);
             return new PdfRgbColor(rgb[0], rgb[1], rgb[2]);
         }
 
@@ -72,6 +72,6 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Writes the colour components to values from offset and returns their count.
         /// </summary>
-        internal abstract int RegisterOptions(double[] values, int offset);
+        internal abstract int GetComponents(double[] values, int offset);
     }
 }

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (m_StartColor != null && m_EndColor != null)
             {
-                double[] startComponents = m_StartColor.ShowActivator;
+                double[] startComponents = m_StartColor.Components;
                 // RGB components are scaled to 0–255 and rounded, e.g. 0.5 becomes 128.
                 if (m_StartColor.ColorSpace.Type == PdfColorSpaceType.Rgb)
                 {
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
                     };
                 }
 
-                double[] endComponents = m_EndColor.ShowActivator;
+                double[] endComponents = m_EndColor.Components;
                 if (m_EndColor.ColorSpace.Type == PdfColorSpaceType.Rgb)
                 {
                     endComponents = new double[]

@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Graphics
 							throw new ArgumentException("The pattern pen uses an uncolored pattern but it does not specify a color for painting the pattern.");
 						}
 
-						patternPaintColor = patternPen.UncoloredPatternPaintColor.ShowActivator;
+						patternPaintColor = patternPen.UncoloredPatternPaintColor.Components;
 						string baseColorSpaceGenerationStream = container.GenerateOptions(patternPen.UncoloredPatternPaintColor.ColorSpace);
 						// The base colour space name is obtained first so it can be stored at
 						// index 1 of the pattern space's GenerateContext. This changes the colour
@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.Graphics
 
 				// When SelectAssembly accepts the current stroke colour, nothing is written and
 				// the tracked colour and space stay as they were.
-				if (!pen.Color.SelectAssembly(strokeColor))
+				if (!pen.Color.HasComponents(strokeColor))
 				{
 					// The colour space is written only when it differs, so repeated colours in one
 					// space emit just the colour values.
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.Graphics
 
 					// The pen's array is kept as returned, not cloned, unlike the dash pattern
 					// below.
-					strokeColor = pen.Color.ShowActivator;
+					strokeColor = pen.Color.Components;
 
 					strokeColorSpace = pen.Color.ColorSpace;
 
@@ -568,7 +568,7 @@ namespace Mivoza.Pdf.Graphics
 						throw new ArgumentException("The pattern brush uses an uncolored pattern but it does not specify a color for painting the pattern.");
 					}
 
-					patternPaintColor = patternBrush.UncoloredPatternPaintColor.ShowActivator;
+					patternPaintColor = patternBrush.UncoloredPatternPaintColor.Components;
 					string baseColorSpaceGenerationStream = container.GenerateOptions(patternBrush.UncoloredPatternPaintColor.ColorSpace);
 					colorSpaceGenerationStream = container.GenerateOptions(brush.Color.ColorSpace);
 					(brush.Color.ColorSpace as PdfPatternColorSpace).GenerateContext[1] = new PdfCosName(baseColorSpaceGenerationStream);
@@ -586,14 +586,14 @@ namespace Mivoza.Pdf.Graphics
 
 			// Both the fill colour and the fill space are left untouched when SelectAssembly
 			// accepts the current fill colour.
-			if (!brush.Color.SelectAssembly(fillColor))
+			if (!brush.Color.HasComponents(fillColor))
 			{
 				if (!brush.Color.ColorSpace.Equals(fillColorSpace))
 				{
 					ContentStreamWriter.SetFillColorSpace(stream, colorSpaceGenerationStream);
 				}
 
-				fillColor = brush.Color.ShowActivator;
+				fillColor = brush.Color.Components;
 
 				fillColorSpace = brush.Color.ColorSpace;
 

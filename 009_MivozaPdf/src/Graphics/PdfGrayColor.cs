@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
 			return new PdfGrayColor(gray);
 		}
 
-		internal override int RegisterOptions(double[] values, int offset)
+		internal override int GetComponents(double[] values, int offset)
 		{
 			values[offset] = gray;
 			return 1;

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Graphics
 			return color;
 		}
 
-		internal override int RegisterOptions(double[] values, int offset)
+		internal override int GetComponents(double[] values, int offset)
 		{
 			ColorComponents.CopyTo(values, offset);
 			return ColorComponents.Length;

@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Graphics
 			return new PdfIndexedColor(ColorSpace as PdfIndexedColorSpace) { ColorIndex = this.ColorIndex };
 		}
 
-		internal override int RegisterOptions(double[] values, int offset)
+		internal override int GetComponents(double[] values, int offset)
 		{
 			values[offset] = _colorIndex;
 			// An indexed colour always writes a single value, the index.

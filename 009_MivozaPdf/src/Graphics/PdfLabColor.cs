@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
 			return new PdfLabColor(ColorSpace as PdfLabColorSpace) { L = this.L, A = this.A, B = this.B };
 		}
 
-		internal override int RegisterOptions(double[] values, int offset)
+		internal override int GetComponents(double[] values, int offset)
 		{
 			values[offset] = _l;
 			values[offset + 1] = _a;

@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Graphics
 			return new PdfPatternColor(ColorSpace as PdfPatternColorSpace);
 		}
 
-		internal override int RegisterOptions(double[] values, int offset)
+		internal override int GetComponents(double[] values, int offset)
 		{
 			return 0;
 		}

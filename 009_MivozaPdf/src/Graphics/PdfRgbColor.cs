@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Graphics
 			return this;
 		}
 
-		internal override int RegisterOptions(double[] i_Options, int i_Index)
+		internal override int GetComponents(double[] i_Options, int i_Index)
 		{
 			// Writes three values at i_Index, so the array needs room for i_Index + 3 entries;
 			// e.g. 128 becomes about 0.502.

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
 
 		#region [ PdfColor ]
 
-		internal override int RegisterOptions(double[] i_Options, int i_Index)
+		internal override int GetComponents(double[] i_Options, int i_Index)
 		{
 			// A separation color has a single component, so exactly one slot is written.
 			i_Options[i_Index] = m_tint;
