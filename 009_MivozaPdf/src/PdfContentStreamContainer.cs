@@ -184,7 +184,7 @@ namespace Mivoza.Pdf
             while (enumerator.MoveNext())
             {
                 KeyValuePair<PdfCosName, PdfCosObject> pair = (KeyValuePair<PdfCosName, PdfCosObject>)enumerator.Current;
-                if (pair.Value == font.SearchResource)
+                if (pair.Value == font.FontDictionary)
                 {
                     resourceName = pair.Key.Value;
                     break;
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf
                     index++;
                     resourceName = String.Format("/F{0}", index);
                 }
-                categoryResources[resourceName] = font.SearchResource;
+                categoryResources[resourceName] = font.FontDictionary;
             }
 
             return resourceName;

@@ -346,7 +346,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary fontResource = FormFieldHelper.FindFontResource(DetachVector, fontName);
                 if (fontResource != null)
                 {
-                    font = PdfFont.ConnectEditor(fontResource);
+                    font = PdfFont.CreateFromDictionary(fontResource);
                     if (font != null)
                     {
                         font.Size = fontSize;
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.Annotations
                     DetachVector[PdfNames.DR] = dr;
                 }
                 PdfCosDictionary fontDict = new PdfCosDictionary();
-                fontDict[font.TestMenuItem] = font.SearchResource;
+                fontDict[font.FontName] = font.FontDictionary;
                 dr[PdfNames.Font] = fontDict;
             }
         }
@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.Annotations
             string fontTemplate = "";
             if (font != null)
             {
-                fontTemplate = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.TestMenuItem, font.Size);
+                fontTemplate = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.FontName, font.Size);
             }
             string fontColor = "";
             if (color != null)
@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Annotations
             // The DR font dictionary is replaced, so it holds only the current font and no fonts
             // from earlier assignments.
             dr[PdfNames.Font] = originalFontDict;
-            originalFontDict[Font.TestMenuItem] = Font.SearchResource;
+            originalFontDict[Font.FontName] = Font.FontDictionary;
 
             string fontTemplate = BuildDefaultAppearance(Font, TextColor);
             // DA is rewritten on every redraw so that it matches the font and colour used in the
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Annotations
             PdfFont pdfFont = FormFieldHelper.SelectFontForText(Font, resultString, null);
             if (pdfFont != Font)
             {
-                pdfFont.ListEmulator(resultString);
+                pdfFont.MarkUsedCharacters(resultString);
             }
 
             PdfCosDictionary fontDict = resources[PdfNames.Font] as PdfCosDictionary;
@@ -534,7 +534,7 @@ namespace Mivoza.Pdf.Annotations
                 fontDict = new PdfCosDictionary();
                 resources[PdfNames.Font] = fontDict;
             }
-            fontDict[pdfFont.TestMenuItem] = pdfFont.SearchResource;
+            fontDict[pdfFont.FontName] = pdfFont.FontDictionary;
 
             // The text is wrapped in a Tx marked-content section and a BT/ET text object. Both are
             // closed together after the loop.
@@ -583,7 +583,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // Line breaks left by the wrapping are removed so they are not encoded into the
                 // shown string.
-                var lineBytes = pdfFont.UncheckRegistry(textLines[i].TrimEnd('\r', '\n'));
+                var lineBytes = pdfFont.EncodePdfString(textLines[i].TrimEnd('\r', '\n'));
                 appearance.Graphics.OrderCondition.InternalStream.Write(lineBytes, 0, lineBytes.Length);
                 PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
 

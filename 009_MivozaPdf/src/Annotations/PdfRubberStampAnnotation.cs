@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Annotations
             string text = stampName.ToUpper();
 
             PdfStandardFont font = new PdfStandardFont(PdfStandardFontFace.HelveticaBold, 10.0);
-            PdfFormXObject stamp = new PdfFormXObject(font.DisconnectDrive(text), font.Size);
+            PdfFormXObject stamp = new PdfFormXObject(font.GetTextWidth(text), font.Size);
 
             PdfStringAppearanceOptions stringOptions = new PdfStringAppearanceOptions();
             stringOptions.Font = font;

@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Forms
                 // The default resources keep only the current font, replacing any font dictionary
                 // already there.
                 dr[PdfNames.Font] = fontDR;
-                fontDR[Font.TestMenuItem] = Font.SearchResource;
+                fontDR[Font.FontName] = Font.FontDictionary;
 
                 string drVariableMap = AttachTemplate(Font, TextColor);
                 DetachVector[PdfNames.DA] = new PdfCosString(drVariableMap);
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Forms
 					r[PdfNames.Font] = fr;
 				}
 
-                fr[Font.TestMenuItem] = Font.SearchResource;
+                fr[Font.FontName] = Font.FontDictionary;
                 PdfCosArray procSet = new PdfCosArray();
                 procSet.Add(PdfNames.PDF);
                 procSet.Add(PdfNames.Text);
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Forms
 
                 // Centres the text vertically, e.g. a height of 20 and a font value of 12 give 4;
                 // when the font is taller than the box, 1 is used instead.
-                double translateY = (height - Font.ShowActivator) / 2.0;
+                double translateY = (height - Font.ScaledAscent) / 2.0;
 
                 if (translateY < 0)
                 {
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Forms
                 PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
                 // The selected item's name is encoded by the font before being written as the Tj
                 // string.
-                byte[] txt = Font.UncheckRegistry(ComboBoxField.SelectedItem.Name);
+                byte[] txt = Font.EncodePdfString(ComboBoxField.SelectedItem.Name);
                 appearance.Graphics.OrderCondition.InternalStream.Write(txt, 0, txt.Length);
 
                 PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");

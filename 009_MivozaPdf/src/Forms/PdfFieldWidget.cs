@@ -554,7 +554,7 @@ public class PdfFieldWidget : PdfAnnotation
         PdfCosDictionary pdfCosDictionary = FormFieldHelper.FindFontResource(DetachVector, text);
         if (pdfCosDictionary != null)
         {
-            currentQuery = PdfFont.ConnectEditor(pdfCosDictionary);
+            currentQuery = PdfFont.CreateFromDictionary(pdfCosDictionary);
             if (currentQuery != null)
             {
                 currentQuery.Size = num;
@@ -579,7 +579,7 @@ public class PdfFieldWidget : PdfAnnotation
         {
             // Size is written with up to six decimals in invariant culture, e.g. 12.5 gives "/F1
             // 12.5 Tf " if the resource name is /F1.
-            text = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", firstWindow.TestMenuItem, firstWindow.Size);
+            text = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", firstWindow.FontName, firstWindow.Size);
         }
         string text2 = "";
         if (variableMap != null)
@@ -621,7 +621,7 @@ public class PdfFieldWidget : PdfAnnotation
             DetachVector[PdfNames.DR] = pdfCosDictionary;
         }
         PdfCosDictionary pdfCosDictionary2 = new PdfCosDictionary();
-        pdfCosDictionary2[firstWindow.TestMenuItem] = firstWindow.SearchResource;
+        pdfCosDictionary2[firstWindow.FontName] = firstWindow.FontDictionary;
         // The font dictionary in DR is replaced and holds only the current font.
         pdfCosDictionary[PdfNames.Font] = pdfCosDictionary2;
     }

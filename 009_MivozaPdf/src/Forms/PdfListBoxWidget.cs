@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Forms
 			// The font entry under DR is replaced with a dictionary holding only this font.
 			PdfCosDictionary drFont = new PdfCosDictionary();
 			dr[PdfNames.Font] = drFont;
-			drFont[Font.TestMenuItem] = Font.SearchResource;
+			drFont[Font.FontName] = Font.FontDictionary;
 
 			string daStr = AttachTemplate(Font, TextColor);
 			DetachVector[PdfNames.DA] = new PdfCosString(daStr);
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Forms
 				apResources[PdfNames.Font] = apFont;
 			}
 
-			apFont[Font.TestMenuItem] = Font.SearchResource;
+			apFont[Font.FontName] = Font.FontDictionary;
 
 			PdfCosArray apProcSet = new PdfCosArray();
 			apProcSet.Add(PdfNames.PDF);
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				PdfTokenWriter.WriteNumbers(appearance.Graphics.OrderCondition.InternalStream, new[] { horiz, vert });
 				PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
-				byte[] temp = Font.UncheckRegistry(ListField.Items[i].Name);
+				byte[] temp = Font.EncodePdfString(ListField.Items[i].Name);
 				appearance.Graphics.OrderCondition.InternalStream.Write(temp, 0, temp.Length);
 				PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
 				horiz = 0.0f;

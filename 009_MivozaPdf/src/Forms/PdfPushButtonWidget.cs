@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Forms
 			if (Font != null && !string.IsNullOrEmpty(text))
 			{
 				PdfFont fontToUse = appearanceFont ?? Font;
-				fontToUse.ListEmulator(text);
+				fontToUse.MarkUsedCharacters(text);
 				PdfCosDictionary resources = targetAppearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 				if (resources == null)
 				{
@@ -447,7 +447,7 @@ namespace Mivoza.Pdf.Forms
 				}
 				// The font has to be registered in the appearance's own /Resources, so that the Tf
 				// operator emitted below resolves when the stream is rendered on its own.
-				fonts[fontToUse.TestMenuItem] = fontToUse.SearchResource;
+				fonts[fontToUse.FontName] = fontToUse.FontDictionary;
 				PdfCosArray procset = new PdfCosArray();
 				procset.Add(PdfNames.PDF);
 				procset.Add(PdfNames.Text);
@@ -467,13 +467,13 @@ namespace Mivoza.Pdf.Forms
 				PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, fontString + "\n");
 				// Vertical centring uses Font, not fontToUse. For a height of 20 and a value of 8,
 				// y = 6. A negative result is clamped to 1.
-				double y = (height - Font.ShowActivator)/2;
+				double y = (height - Font.ScaledAscent)/2;
 				if (y < 0)
 				{
 					y = 1;
 				}
 				// This default x applies only when Align matches none of the cases below.
-				double x = (width - (border[0] + 2) - (border[1] + 2) - Font.DisconnectDrive(text))/2;
+				double x = (width - (border[0] + 2) - (border[1] + 2) - Font.GetTextWidth(text))/2;
 				switch (Align)
 				{
 				case PdfStringHorizontalAlign.Left:
@@ -483,10 +483,10 @@ namespace Mivoza.Pdf.Forms
 					x = Math.Max(border[0]*2, 2);
 					break;
 				case PdfStringHorizontalAlign.Center:
-					x = (width - Font.DisconnectDrive(text))/2;
+					x = (width - Font.GetTextWidth(text))/2;
 					break;
 				case PdfStringHorizontalAlign.Right:
-					x = width - (border[2] + 2) - Font.DisconnectDrive(text);
+					x = width - (border[2] + 2) - Font.GetTextWidth(text);
 					break;
 				}
 				// The icon is drawn only when both dimensions of iconSize are positive. In the
@@ -504,16 +504,16 @@ namespace Mivoza.Pdf.Forms
 								// Icon and text are centred as a stack. For a height of 40, text
 								// height 8 and icon height 20, iconY = 6 and the text baseline
 								// lands at 35.
-								double iconY = (height - Font.ShowActivator - iconSize.Height)/2;
+								double iconY = (height - Font.ScaledAscent - iconSize.Height)/2;
 								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
-								y = iconY + iconSize.Height + Font.ShowActivator + 1;
+								y = iconY + iconSize.Height + Font.ScaledAscent + 1;
 								break;
 							}
 							case PdfPushButtonIconLayout.IconBottom:
 							{
-								double iconY = (height - Font.ShowActivator - iconSize.Height)/2 + Font.ShowActivator + 1;
+								double iconY = (height - Font.ScaledAscent - iconSize.Height)/2 + Font.ScaledAscent + 1;
 								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
-								y = iconY - Font.ShowActivator;
+								y = iconY - Font.ScaledAscent;
 								break;
 							}
 							case PdfPushButtonIconLayout.IconLeft:
@@ -546,15 +546,15 @@ namespace Mivoza.Pdf.Forms
 								{
 								case PdfStringHorizontalAlign.Left:
 								case PdfStringHorizontalAlign.Justified:
-									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.DisconnectDrive(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 								case PdfStringHorizontalAlign.Center:
 									x = x - iconSize.Width/2;
-									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.DisconnectDrive(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 								case PdfStringHorizontalAlign.Right:
 									x = x - iconSize.Width;
-									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.DisconnectDrive(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
 									break;
 								}
 								break;
@@ -575,7 +575,7 @@ namespace Mivoza.Pdf.Forms
 				{
 					PdfTokenWriter.WriteNumbers(targetAppearance.Graphics.OrderCondition.InternalStream, new double[2]{x, y});
 					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, "Td\n");
-					byte[] selection = fontToUse.UncheckRegistry(text);
+					byte[] selection = fontToUse.EncodePdfString(text);
 					targetAppearance.Graphics.OrderCondition.InternalStream.Write(selection, 0, selection.Length);
 					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, " Tj\n");
 					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, "ET\n");

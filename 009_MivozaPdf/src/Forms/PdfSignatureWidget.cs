@@ -86,10 +86,10 @@ namespace Mivoza.Pdf.Forms
 				dateText = string.Format(CultureInfo.InvariantCulture, "{0}", PdfStringHelper.ParsePdfDate(signingDate.Value));
 			}
 
-			double signedByWidth = font.DisconnectDrive(signedByText);
-			double reasonWidth = font.DisconnectDrive(reasonText);
-			double locationWidth = font.DisconnectDrive(locationText);
-			double dateWidth = font.DisconnectDrive(dateText);
+			double signedByWidth = font.GetTextWidth(signedByText);
+			double reasonWidth = font.GetTextWidth(reasonText);
+			double locationWidth = font.GetTextWidth(locationText);
+			double dateWidth = font.GetTextWidth(dateText);
 
 			// The layer is as wide as the longest line plus 1 point of margin on each side.
 			double textWidth = Math.Max(Math.Max(Math.Max(signedByWidth, reasonWidth), locationWidth), dateWidth) + 2;

@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Forms
         // The DR font dictionary is replaced each time, so it holds only the current field font.
         PdfCosDictionary drdict = new PdfCosDictionary();
         dr[PdfNames.Font] = drdict;
-        drdict[this.Font.TestMenuItem] = this.Font.SearchResource;
+        drdict[this.Font.FontName] = this.Font.FontDictionary;
 
         string daString = this.AttachTemplate(this.Font, this.TextColor);
 
@@ -181,16 +181,16 @@ namespace Mivoza.Pdf.Forms
                 break;
               }
             }
-            if (isExtended == true || (ttf.OrderStore.ReplaceServer(text) == false))
+            if (isExtended == true || (ttf.FontEncoding.ReplaceServer(text) == false))
             {
               textFont = ttf.ReducePane();
-              textFont.ListEmulator(text);
+              textFont.MarkUsedCharacters(text);
             }
           }
         }
         else
         {
-          textFont.ListEmulator(text);
+          textFont.MarkUsedCharacters(text);
         }
 
         PdfCosDictionary resources = this.appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Forms
           resources[PdfNames.Font] = fontsArray;
         }
 
-        fontsArray[textFont.TestMenuItem] = textFont.SearchResource;
+        fontsArray[textFont.FontName] = textFont.FontDictionary;
 
         PdfCosArray procset = new PdfCosArray();
         procset.Add(PdfNames.PDF);
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Forms
           {
             if (text != "") // no shrink for empty text
             {
-              double tw = textFont.DisconnectDrive(text);
+              double tw = textFont.GetTextWidth(text);
 
               // The usable width leaves 2 units on each side; e.g. width 104 with text measuring
               // 50 at size 10 gives a factor of 2 and a size of 20.
@@ -288,14 +288,14 @@ namespace Mivoza.Pdf.Forms
           }
           else
           {
-            ytext = (height - 1) - textFont.ShowActivator;
+            ytext = (height - 1) - textFont.ScaledAscent;
           }
         }
         else
         {
           lines = new List<string>();
           lines.Add(text);
-          ytext = (height - textFont.ShowActivator) / 2;
+          ytext = (height - textFont.ScaledAscent) / 2;
         }
 
         // A negative baseline would put the text below the box, so it is clamped to 1.
@@ -322,12 +322,12 @@ namespace Mivoza.Pdf.Forms
               }
               case PdfStringHorizontalAlign.Center:
               {
-                x = (width - textFont.DisconnectDrive(lines[i])) / 2;
+                x = (width - textFont.GetTextWidth(lines[i])) / 2;
                 break;
               }
               case PdfStringHorizontalAlign.Right:
               {
-                x = width - (borderwidths[2] + 2) - textFont.DisconnectDrive(lines[i]);
+                x = width - (borderwidths[2] + 2) - textFont.GetTextWidth(lines[i]);
                 break;
               }
             }
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Forms
             // the last x, and y after the first line is one negative line step.
             PdfTokenWriter.WriteNumbers(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { x - tx, y });
             PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
-            byte[] bytes = textFont.UncheckRegistry(lines[i].TrimEnd(new char[] { '\r', '\n' }));
+            byte[] bytes = textFont.EncodePdfString(lines[i].TrimEnd(new char[] { '\r', '\n' }));
 
             this.appearance.Graphics.OrderCondition.InternalStream.Write(bytes, 0, bytes.Length);
             PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Forms
           for (int i = 0; i < text.Length; i++)
           {
             string chstr = this.ResolvePciture.Text.Substring(i, 1);
-            double charWidth = textFont.DisconnectDrive(chstr);
+            double charWidth = textFont.GetTextWidth(chstr);
             // Each character is centred in its cell, e.g. cell 20 and glyph 8 give an offset of 6
             // within the cell; dx is taken from the previous character because Td is relative.
             double charX = ((tstart + i) * charsWidth) + ((charsWidth - charWidth) / 2);
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Forms
             PdfTokenWriter.WriteNumbers(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { dx, y });
             PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
 
-            byte[] bytes = textFont.UncheckRegistry(text.Substring(i, 1));
+            byte[] bytes = textFont.EncodePdfString(text.Substring(i, 1));
 
             this.appearance.Graphics.OrderCondition.InternalStream.Write(bytes, 0, bytes.Length);
             PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");

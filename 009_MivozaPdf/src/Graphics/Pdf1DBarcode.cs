@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
-                textHeight = font.DisconnectDrive(barcodeText);
+                textHeight = font.GetTextWidth(barcodeText);
                 textHeightWithPadding = font.Size;
             }
             // A null background means only the background fill is skipped; the same value is still

@@ -207,16 +207,16 @@ namespace Mivoza.Pdf.Graphics
             {
                 string firstDigit = GetFirstDigit();
                 if (firstDigit.Length > 0)
-                    width += font.DisconnectDrive(firstDigit);
+                    width += font.GetTextWidth(firstDigit);
 
                 if (separateCheckDigit)
                 {
                     char[] checkSum = GetCheckSumSymbols();
-                    width += font.DisconnectDrive(new string(checkSum));
+                    width += font.GetTextWidth(new string(checkSum));
                 }
                 else if (firstDigit.Length > 0)
                 {
-                    width += font.DisconnectDrive(firstDigit);
+                    width += font.GetTextWidth(firstDigit);
                 }
             }
 
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Graphics
             double fontSize = 0;
 
             string barcodeText = GetBarcodeText();
-            textWidth = font.DisconnectDrive(barcodeText);
+            textWidth = font.GetTextWidth(barcodeText);
             fontSize = font.Size;
 
             // For non-embedded text the base renderer draws the bars, and only the add-on is drawn
@@ -426,12 +426,12 @@ namespace Mivoza.Pdf.Graphics
 
             height -= (DisconnectLine + BuildDirectory) * moduleWidth;
 
-            double firstDigitWidth = font.DisconnectDrive(GetFirstDigit());
+            double firstDigitWidth = font.GetTextWidth(GetFirstDigit());
             double checkDigitWidth = 0;
             if (separateCheckDigit)
             {
                 char[] checkSum = GetCheckSumSymbols();
-                checkDigitWidth = font.DisconnectDrive(new string(checkSum));
+                checkDigitWidth = font.GetTextWidth(new string(checkSum));
             }
 
             // The bars are shifted right by the first-digit text column and by the left quiet
@@ -474,13 +474,13 @@ namespace Mivoza.Pdf.Graphics
                 double groupWidth = modulesPerDigit * moduleWidth * groupEncodeCount;
 
                 string firstGroup = barcodeText.Substring(startIndex, groupDisplayCount);
-                textWidth = font.DisconnectDrive(firstGroup);
+                textWidth = font.GetTextWidth(firstGroup);
                 managerEnabled.ReplaceComponent(firstGroup, font, left + IncreaseServer * moduleWidth + firstDigitWidth + guardWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
 
                 string secondGroup = barcodeText.Substring(groupDisplayCount + startIndex);
                 if (separateCheckDigit)
                     secondGroup = secondGroup.Substring(0, secondGroup.Length - 1);
-                textWidth = font.DisconnectDrive(secondGroup);
+                textWidth = font.GetTextWidth(secondGroup);
                 // The second group starts after the start guard, the first group and the 5-module
                 // middle guard (3 modules plus 1 plus the extra moduleWidth).
                 managerEnabled.ReplaceComponent(secondGroup, font, left + IncreaseServer * moduleWidth + firstDigitWidth + guardWidth + groupWidth + guardWidth + moduleWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.Graphics
                 if (supplementTextPosition != PdfBarcodeTextPosition.None)
                 {
                     PdfStringVerticalAlign align = supplementTextPosition == PdfBarcodeTextPosition.TopEmbedded || supplementTextPosition == PdfBarcodeTextPosition.Top ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-                    double textWidth = font.DisconnectDrive(supplement);
+                    double textWidth = font.GetTextWidth(supplement);
                     managerEnabled.ReplaceComponent(supplement, font, left + Width - supplementWidth, textY, supplementWidth, supplementHeight, textWidth, align, textColor, (PdfColor)null);
                 }
             }

@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
-                textWidth = font.DisconnectDrive(name);
+                textWidth = font.GetTextWidth(name);
                 fontSize = font.Size;
                 barHeight = barHeight - fontSize - 1;
 

@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets or sets  internalEncoding of the font.
 		/// </summary>
-		internal PdfEncoding OrderStore
+		internal PdfEncoding FontEncoding
 		{
 			get { return encoding; }
 			set { encoding = value; }
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets the dictionary of this font COS dictionary.
 		/// </summary>
-		internal PdfCosDictionary SearchResource
+		internal PdfCosDictionary FontDictionary
 		{
 			get { return fontDictionary; }
 			set { fontDictionary = value; }
@@ -90,11 +90,11 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets or sets font Name.
 		/// </summary>
-		internal string TestMenuItem
+		internal string FontName
 		{
 			get
 			{
-				string bfName = this.GenerateOptions;
+				string bfName = this.BaseFontName;
 				int plusIndex = bfName.IndexOf("+");
 				if (plusIndex >= 0)
 				{
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets or sets font base Name.
 		/// </summary>
-		internal string GenerateOptions
+		internal string BaseFontName
 		{
 			get { return fontDictionary.CleanPath("/BaseFont", ""); }
 		}
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets font size in points.
 		/// </summary>
-		internal virtual double ShowActivator
+		internal virtual double ScaledAscent
 		{
 			get { throw new NotSupportedException(); }
 		}
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets the actual font size for text rendering operator Tf.
 		/// </summary>
-		internal virtual double SelectAssembly
+		internal virtual double LineHeight
 		{
 			get { throw new NotSupportedException(); }
 		}
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Graphics
 				throw new ArgumentNullException("text");
 			}
 
-			byte[] stringValue = this.UncheckRegistry(text);
+			byte[] stringValue = this.EncodePdfString(text);
 			byte[] encodedText = new byte[stringValue.Length - 2];
 			Array.Copy(stringValue, 1, encodedText, 0, encodedText.Length);
 
@@ -152,17 +152,17 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// Gets value indicating whether is this font embedded font (true) or built-in font (false).
 		/// </summary>
-		internal virtual bool InsertStream
+		internal virtual bool IsEmbedded
 		{
 			get { throw new NotSupportedException(); }
 		}
 
-		internal virtual byte[] UncheckRegistry(string text)
+		internal virtual byte[] EncodePdfString(string text)
 		{
 			throw new NotSupportedException();
 		}
 
-		internal virtual byte[] DisposeDockingPane(string text, double width)
+		internal virtual byte[] EncodeJustifiedPdfString(string text, double width)
 		{
 			int wcount = 0;
 			for (int i = 0; i < text.Length; ++i)
@@ -173,12 +173,12 @@ namespace Mivoza.Pdf.Graphics
 				}
 			}
 
-			text = NavigateDockingPane(text);
+			text = EscapeString(text);
 
 			double twidth = 0;
 			if (wcount > 0)
 			{
-				twidth = (1000 * (width - DisconnectDrive(text))) / wcount / this.Size;
+				twidth = (1000 * (width - GetTextWidth(text))) / wcount / this.Size;
 				string swin = String.Format(CultureInfo.InvariantCulture, ")-{0:0.######}( ", twidth);
 				text = text.Replace(" ", swin);
 			}
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Graphics
 			return WinAnsiEncoding.Instance.BatchBuildPlugin(text);
 		}
 
-		internal virtual string NavigateDockingPane(string text)
+		internal virtual string EscapeString(string text)
 		{
 			StringBuilder sb = new StringBuilder(text);
 			StringBuilder r1 = sb.Replace(@"\", @"\\");
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Graphics
 			return sb.ToString();
 		}
 
-		internal virtual void ListEmulator(string text)
+		internal virtual void MarkUsedCharacters(string text)
 		{
 
 		}
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Graphics
 					wcExists = true;
 				}
 
-				l = this.DisconnectDrive(t);
+				l = this.GetTextWidth(t);
 
 				// if end of subtext exist and widthes are overflow
 				if (wcExists && length + l > width && !first)
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf.Graphics
 							realStart = 0;
 							for (realStart = 0; realStart < t.Length; realStart++)
 							{
-								cw = this.DisconnectDrive(t.Substring(realStart, 1));
+								cw = this.GetTextWidth(t.Substring(realStart, 1));
 								if (width2 + cw > width)
 								{
 									break;
@@ -377,10 +377,10 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public double GetStringWidth(string text)
 		{
-			return DisconnectDrive(text);
+			return GetTextWidth(text);
 		}
 
-		internal virtual double DisconnectDrive(string text)
+		internal virtual double GetTextWidth(string text)
 		{
 			double width = 0;
 
@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				for (int i = 0; i < text.Length; ++i)
 				{
-					width += this.RegisterOptions(text[i]);
+					width += this.GetGlyphWidth(text[i]);
 				}
 			}
 			double synthWidth = 0;
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		/// <param name="ch">The character to determine the glyph internalWidth.</param>
 		/// <returns>The glyph internalWidth in text space units.</returns>
-		internal virtual double RegisterOptions(char ch)
+		internal virtual double GetGlyphWidth(char ch)
 		{
 			throw new NotSupportedException();
 		}
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		/// <param name="fontDictionary">PDF font Dictionary.</param>
 		/// <returns>Returns instance of PdfFont actual class.</returns>
-		internal static PdfFont ConnectEditor(PdfCosDictionary fontDictionary)
+		internal static PdfFont CreateFromDictionary(PdfCosDictionary fontDictionary)
 		{
 			PdfFont font = null;
 			string subtype = fontDictionary.CleanPath("/Subtype", "");

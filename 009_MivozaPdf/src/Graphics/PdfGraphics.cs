@@ -407,11 +407,11 @@ namespace Mivoza.Pdf.Graphics
                 return;
             }
 
-            double lineStep = font.SelectAssembly + layout.LineSpacingAdjustment;
+            double lineStep = font.LineHeight + layout.LineSpacingAdjustment;
             for (int i = 0; i < lines.Count; i++)
             {
                 string line = lines[i].TrimEnd(' ');
-                double lineWidth = font.DisconnectDrive(line);
+                double lineWidth = font.GetTextWidth(line);
                 double dx;
                 if (layout.Width > 0)
                 {
@@ -503,7 +503,7 @@ namespace Mivoza.Pdf.Graphics
             }
             if (textBlock.BackgroundColor != null)
             {
-                DrawRectangle(textBlock.BackgroundColor, x, baseline - textBlock.Font.ShowActivator + textBlock.BackgroundBaselineOffset, textBlock.Font.DisconnectDrive(textBlock.Text), textBlock.Font.SelectAssembly);
+                DrawRectangle(textBlock.BackgroundColor, x, baseline - textBlock.Font.ScaledAscent + textBlock.BackgroundBaselineOffset, textBlock.Font.GetTextWidth(textBlock.Text), textBlock.Font.LineHeight);
             }
             PdfBrush brush = textBlock.TextColor ?? new PdfBrush(new PdfRgbColor(0, 0, 0));
             ShowText(textBlock.Text, textBlock.Font, null, brush, x, baseline, 0);
@@ -519,15 +519,15 @@ namespace Mivoza.Pdf.Graphics
             {
                 return;
             }
-            font.ListEmulator(text);
+            font.MarkUsedCharacters(text);
             string name = container.ConnectEditor(font);
             graphicsState.CopyConnection(Output, pen, container);
             graphicsState.CopyConnection(Output, brush, container);
-            ContentStreamWriter.DrawText(Output, font.UncheckRegistry(text), name, font.Size, mode, x, y, angle);
+            ContentStreamWriter.DrawText(Output, font.EncodePdfString(text), name, font.Size, mode, x, y, angle);
             if (font.Underline || font.Strikethrough)
             {
                 PdfPen line = new PdfPen(brush != null ? brush.Color : pen.Color, font.Size / 15);
-                double width = font.DisconnectDrive(text);
+                double width = font.GetTextWidth(text);
                 double offset = font.Underline ? font.Size / 10 : -font.StrikethroughOffset;
                 double x2, y2, x1, y1;
                 ContentStreamWriter.RotatePoint(x, y, x, y + offset, angle, out x1, out y1);

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfStandardFont(PdfCosDictionary fontDictionary)
         {
-            SearchResource = fontDictionary;
+            FontDictionary = fontDictionary;
             string baseFont = fontDictionary.CleanPath("/BaseFont", null);
             if (baseFont == "/Helvetica")
             {
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
             this.fontFace = fontFace;
             Underline = false;
             Strikethrough = false;
-            SearchResource = CreateFontDictionary();
+            FontDictionary = CreateFontDictionary();
         }
 
         public PdfStandardFont(PdfStandardFont font)
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics
             Bold = font.Bold;
             Underline = font.Underline;
             Strikethrough = font.Strikethrough;
-            SearchResource = CreateFontDictionary();
+            FontDictionary = CreateFontDictionary();
         }
 
         public PdfStandardFontFace FontFace
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Graphics
                 if (fontFace != value)
                 {
                     fontFace = value;
-                    SearchResource = CreateFontDictionary();
+                    FontDictionary = CreateFontDictionary();
                 }
             }
         }
@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double RegisterOptions(char c)
+        internal override double GetGlyphWidth(char c)
         {
             if (embeddedFont == null)
             {
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.Graphics
             return embeddedFont.GetCharWidth(c);
         }
 
-        internal override double ShowActivator
+        internal override double ScaledAscent
         {
             get
             {
@@ -350,11 +350,11 @@ namespace Mivoza.Pdf.Graphics
                 {
                     return Size * StreamList.filterAvailable[(int)fontFace] / 1000d;
                 }
-                return embeddedFont.ShowActivator;
+                return embeddedFont.ScaledAscent;
             }
         }
 
-        internal override double SelectAssembly
+        internal override double LineHeight
         {
             get
             {
@@ -362,11 +362,11 @@ namespace Mivoza.Pdf.Graphics
                 {
                     return Size;
                 }
-                return embeddedFont.SelectAssembly;
+                return embeddedFont.LineHeight;
             }
         }
 
-        internal override bool InsertStream
+        internal override bool IsEmbedded
         {
             get
             {
@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     return true;
                 }
-                return embeddedFont.InsertStream;
+                return embeddedFont.IsEmbedded;
             }
         }
 
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Graphics
             else
             {
                 embeddedFont = new PdfType0Font(fontFace, Size);
-                fontDictionary = embeddedFont.SearchResource as PdfCosDictionaryContainer;
+                fontDictionary = embeddedFont.FontDictionary as PdfCosDictionaryContainer;
                 encoding = new WindowInvoker();
             }
             UpdateMetrics();
@@ -427,14 +427,14 @@ namespace Mivoza.Pdf.Graphics
             fontMetrics = embeddedFont.Metrics;
         }
 
-        internal override byte[] UncheckRegistry(string text)
+        internal override byte[] EncodePdfString(string text)
         {
             if (embeddedFont == null)
             {
-                text = "(" + NavigateDockingPane(text) + ")";
+                text = "(" + EscapeString(text) + ")";
                 return WinAnsiEncoding.Instance.BatchBuildPlugin(text);
             }
-            return embeddedFont.UncheckRegistry(text);
+            return embeddedFont.EncodePdfString(text);
         }
     }
 }

@@ -19,8 +19,8 @@ namespace Mivoza.Pdf.Graphics {
 		private bool embeddedFlag;
 		private string m_fontName;
 		internal PdfTrueTypeFont(PdfCosDictionary fontDictionary, bool embedded) {
-			SearchResource = fontDictionary;
-			PdfCosDictionary m_fontDescriptor = SearchResource [PdfNames.FontDescriptor] as PdfCosDictionary;
+			FontDictionary = fontDictionary;
+			PdfCosDictionary m_fontDescriptor = FontDictionary [PdfNames.FontDescriptor] as PdfCosDictionary;
 			if (m_fontDescriptor != null) {
 				PdfCosStream fontFile2 = m_fontDescriptor [PdfNames.FontFile2] as PdfCosStream;
 				// The name is read from the font program only when it is embedded and FontFile2 is
@@ -61,9 +61,9 @@ namespace Mivoza.Pdf.Graphics {
 		internal PdfTrueTypeFont(PdfTrueTypeFont source) {
 			Size = source.Size;
 			m_ttfImplementation = source.m_ttfImplementation;
-			SearchResource = source.SearchResource;
+			FontDictionary = source.FontDictionary;
 			fontMetrics = source.fontMetrics;
-			encoding = source.OrderStore;
+			encoding = source.FontEncoding;
 		}
 		internal PdfTrueTypeFont (Stream stream, int subtype, double size, bool embedded, bool unicode) {
 			Size = size;
@@ -86,31 +86,31 @@ namespace Mivoza.Pdf.Graphics {
 					if (!embeddedFlag) {
 						// When embedding is turned off, the subset tag before "+" is removed so
 						// that the name refers to the full font.
-						string baseFont = SearchResource.CleanPath ("/BaseFont", "");
+						string baseFont = FontDictionary.CleanPath ("/BaseFont", "");
 						int index = baseFont.IndexOf ("+");
 						if (index >= 0) {
 							// remove sub font name
 							baseFont = "/" + baseFont.Substring (index + 1);
 						}
-						SearchResource [PdfNames.BaseFont] = new PdfCosName (baseFont);
-						SearchResource [PdfNames.Name] = new PdfCosName (baseFont);
+						FontDictionary [PdfNames.BaseFont] = new PdfCosName (baseFont);
+						FontDictionary [PdfNames.Name] = new PdfCosName (baseFont);
 					}
 				}
 			}
 		}
-		internal override double ShowActivator {
+		internal override double ScaledAscent {
 			get {
 				// The ascent falls back to CapHeight when /Ascent is missing or negative, and then
 				// to 750 units per 1000 em. The result is in user space, so Size 12 with Ascent
 				// 800 gives 9.6.
 				double ascent = 750d;
 				PdfCosDictionary descriptor = null;
-				if (InsertStream) {
-					descriptor = SearchResource [PdfNames.FontDescriptor] as PdfCosDictionary;
+				if (IsEmbedded) {
+					descriptor = FontDictionary [PdfNames.FontDescriptor] as PdfCosDictionary;
 				} else {
 					// A font that is not simple TrueType is taken to be composite, and its
 					// descriptor lives in the first descendant font.
-					descriptor = ((SearchResource [PdfNames.DescendantFonts] as PdfCosArray) [0] as PdfCosDictionary)[PdfNames.FontDescriptor] as PdfCosDictionary;
+					descriptor = ((FontDictionary [PdfNames.DescendantFonts] as PdfCosArray) [0] as PdfCosDictionary)[PdfNames.FontDescriptor] as PdfCosDictionary;
 				}
 				ascent = descriptor.AttachTemplate ("/Ascent", -1);
 				if (ascent < 0) {
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Graphics {
 				return Size * ascent / 1000d;
 			}
 		}
-		internal override double SelectAssembly {
+		internal override double LineHeight {
 			get {
 				double fontHeight = Size;
 				double lineHeight = fontMetrics.Ascent + Math.Abs (fontMetrics.Descent);
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics {
 				return fontHeight;
 			}
 		}
-		internal override bool InsertStream { get { return SearchResource.CleanPath ("/Subtype", "") == "/TrueType"; } }
+		internal override bool IsEmbedded { get { return FontDictionary.CleanPath ("/Subtype", "") == "/TrueType"; } }
 		/// <summary>
 		/// Gets the font name.
 		/// </summary>
@@ -146,14 +146,14 @@ namespace Mivoza.Pdf.Graphics {
 			// EnableQueue runs before ListEmulator and ChangeForm read from the font program.
 			m_ttfImplementation.EnableQueue ();
 			m_fontName = m_ttfImplementation.ListEmulator;
-			SearchResource = m_ttfImplementation.ChangeForm (embedded, random);
+			FontDictionary = m_ttfImplementation.ChangeForm (embedded, random);
 			UncheckCommand ();
 		}
 		private void UncheckCommand () {
 			RebuildWindow ();
-			PdfCosDictionary fontDescriptor = SearchResource [PdfNames.FontDescriptor] as PdfCosDictionary;
+			PdfCosDictionary fontDescriptor = FontDictionary [PdfNames.FontDescriptor] as PdfCosDictionary;
 			if (fontDescriptor == null) {
-				PdfCosArray descendantFonts = SearchResource [PdfNames.DescendantFonts] as PdfCosArray;
+				PdfCosArray descendantFonts = FontDictionary [PdfNames.DescendantFonts] as PdfCosArray;
 				if (descendantFonts != null) {
 					PdfCosDictionary descendantFont = descendantFonts [0] as PdfCosDictionary;
 					if (descendantFont != null) {
@@ -185,9 +185,9 @@ namespace Mivoza.Pdf.Graphics {
 			List<ushort> unicodeWidths = new List<ushort> ();
 			PdfCosArray arrayOfWidthArrays = null;
 			PdfCosNumber defaultWidthNumber = null;
-			PdfCosArray stackWidths = SearchResource [PdfNames.Widths] as PdfCosArray;
+			PdfCosArray stackWidths = FontDictionary [PdfNames.Widths] as PdfCosArray;
 			if (stackWidths == null) {
-				PdfCosArray descendantFonts = SearchResource [PdfNames.DescendantFonts] as PdfCosArray;
+				PdfCosArray descendantFonts = FontDictionary [PdfNames.DescendantFonts] as PdfCosArray;
 				if (descendantFonts != null) {
 					PdfCosDictionary descendantFont = descendantFonts [0] as PdfCosDictionary;
 					if (descendantFont != null) {
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Graphics {
 				// Simple /Widths array: entry x is the width of code FirstChar + x, stored as a
 				// one-code range. For example, FirstChar 32 with widths [250, 333] gives the
 				// triples (32,32,250) and (33,33,333).
-				int firstChar = SearchResource.EditMenu ("/FirstChar", 0);
+				int firstChar = FontDictionary.EditMenu ("/FirstChar", 0);
 				for (int x = 0; x < stackWidths.Length; ++x) {
 					double width = stackWidths.GetElementAsNumber (x);
 					unicodeWidths.Add ((ushort)firstChar);
@@ -251,14 +251,14 @@ namespace Mivoza.Pdf.Graphics {
 			// If there is no font program, one is loaded from FontFile2 or from the stream that
 			// HideTreeNode returns. When neither exists, this same instance is returned.
 			if (m_ttfImplementation == null) {
-				PdfCosDictionary fontDescriptor = SearchResource [PdfNames.FontDescriptor] as PdfCosDictionary;
+				PdfCosDictionary fontDescriptor = FontDictionary [PdfNames.FontDescriptor] as PdfCosDictionary;
 				if (fontDescriptor != null) {
 					PdfCosStream fontFile2 = fontDescriptor [PdfNames.FontFile2] as PdfCosStream;
 					if (fontFile2 != null) {
 						m_ttfImplementation = new FileEditor (fontFile2.DecodedStream);
 						m_ttfImplementation.EnableQueue ();
 					} else {
-						Stream ttfStream = AddinResolver.HideTreeNode (TestMenuItem, 0);
+						Stream ttfStream = AddinResolver.HideTreeNode (FontName, 0);
 						if (ttfStream != null) {
 							m_ttfImplementation = new FileEditor (ttfStream);
 							m_ttfImplementation.EnableQueue ();
@@ -269,9 +269,9 @@ namespace Mivoza.Pdf.Graphics {
 			if (m_ttfImplementation != null) {
 				// The copy gets a newly built resource dictionary from the font program, and its
 				// metrics are then rebuilt from that dictionary.
-				retVal = new PdfTrueTypeFont (SearchResource, false);
+				retVal = new PdfTrueTypeFont (FontDictionary, false);
 				retVal.ChangeForm = m_ttfImplementation;
-				retVal.SearchResource = m_ttfImplementation.ChangeForm (true, true);
+				retVal.FontDictionary = m_ttfImplementation.ChangeForm (true, true);
 				retVal.Size = Size;
 				retVal.UncheckCommand ();
 			}
@@ -287,10 +287,10 @@ namespace Mivoza.Pdf.Graphics {
 				throw new ArgumentNullException ("text");
 			}
 			byte[] encodedText = null;
-			if (InsertStream) {
+			if (IsEmbedded) {
 				// A simple TrueType font takes single-byte literal text. Other fonts take two
 				// bytes per glyph id, with the high byte first.
-				text = NavigateDockingPane (text);
+				text = EscapeString (text);
 				encodedText = encoding.BatchBuildPlugin (text);
 			}
 			else if (m_ttfImplementation != null) {
@@ -310,10 +310,10 @@ namespace Mivoza.Pdf.Graphics {
 			}
 			return encodedText;
 		}
-		internal override byte[] UncheckRegistry (string escapedString) {
+		internal override byte[] EncodePdfString (string escapedString) {
 			byte[] encodedText = null;
-			if (InsertStream) {
-				escapedString = "(" + NavigateDockingPane (escapedString) + ")";
+			if (IsEmbedded) {
+				escapedString = "(" + EscapeString (escapedString) + ")";
 				encodedText = encoding.BatchBuildPlugin (escapedString);
 			}
 			else {
@@ -349,10 +349,10 @@ namespace Mivoza.Pdf.Graphics {
 			result.Append (">");
 			return WinAnsiEncoding.Instance.BatchBuildPlugin (result.ToString ());
 		}
-		internal override byte[] DisposeDockingPane (string line, double wordSpacing) {
+		internal override byte[] EncodeJustifiedPdfString (string line, double wordSpacing) {
 			byte[] encodedText = null;
-			if (InsertStream) {
-				encodedText = base.DisposeDockingPane (line, wordSpacing);
+			if (IsEmbedded) {
+				encodedText = base.EncodeJustifiedPdfString (line, wordSpacing);
 			}
 			else {
 				int spaceCount = 0;
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Graphics {
 					// thousandths of text space, negated so that it widens the gap. For example,
 					// wordSpacing 110, natural width 100, 2 spaces and Size 10 give adjust 500,
 					// which produces ">-500<" before each space.
-					double adjust = 1000 * (wordSpacing - DisconnectDrive (line)) / spaceCount / Size;
+					double adjust = 1000 * (wordSpacing - GetTextWidth (line)) / spaceCount / Size;
 					space = string.Format (CultureInfo.InvariantCulture, ">-{0:0.######}<", adjust);
 				}
 				StringBuilder result = new StringBuilder ("<");
@@ -396,11 +396,11 @@ namespace Mivoza.Pdf.Graphics {
 		}
 		internal void FindConnection (int[] glyphIndices) {
 			m_ttfImplementation.QuotePlugin (glyphIndices);
-			if (!InsertStream) {
+			if (!IsEmbedded) {
 				// Every glyph in the subset needs an entry in the descendant font's /W array. Only
 				// glyphs not yet covered by a range or a group are added, each as "glyph [width]",
 				// so repeated calls never add duplicates.
-				PdfCosArray fw = ((SearchResource [PdfNames.DescendantFonts] as PdfCosArray) [0] as PdfCosDictionary) [PdfNames.W] as PdfCosArray;
+				PdfCosArray fw = ((FontDictionary [PdfNames.DescendantFonts] as PdfCosArray) [0] as PdfCosDictionary) [PdfNames.W] as PdfCosArray;
 				for (int x = 0; x < glyphIndices.Length; ++x) {
 					bool found = false;
 					int glyph = glyphIndices [x];
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Graphics {
 				}
 			}
 		}
-		internal override void ListEmulator (string line) {
+		internal override void MarkUsedCharacters (string line) {
 			if (m_ttfImplementation != null) {
 				List<int> glyphs = new List<int> ();
 				for (int x = 0, y = line.Length; x < y; ++x) {
@@ -497,7 +497,7 @@ namespace Mivoza.Pdf.Graphics {
 		/// <param name="chars">The chars array that constitutes a subset.</param>
 		public void UpdateCharsSubset (char[] chars) {
 			string text = new string (chars);
-			ListEmulator (text);
+			MarkUsedCharacters (text);
 		}
 		/// <summary>
 		/// Updates the glyphs subset.
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Graphics {
 		public void UpdateGlyphsSubset (int[] glyphs) {
 			FindConnection (glyphs);
 		}
-		internal override double RegisterOptions (char c) {
+		internal override double GetGlyphWidth (char c) {
 			double width = 0;
 			if (m_ttfImplementation != null) {
 				int glyph = m_ttfImplementation.ViewQueue (c);

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Graphics
                 TreeNodeTree tree = new TreeNodeTree("");
                 afm = tree.InsertPath(metricsStream);
             }
-            this.SearchResource = this.CreateFontDictionary(afm, embed ? fontStream : null);
+            this.FontDictionary = this.CreateFontDictionary(afm, embed ? fontStream : null);
 
             encoding = WinAnsiEncoding.Instance;
 
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfType1Font(PdfCosDictionary fontDictionary)
         {
-            this.SearchResource = fontDictionary;
+            this.FontDictionary = fontDictionary;
             PdfCosArray ws = fontDictionary[PdfNames.Widths] as PdfCosArray;
             if (ws != null)
             {
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadFontMetrics()
         {
-            var fontDescriptor = this.SearchResource[PdfNames.FontDescriptor] as PdfCosDictionary;
+            var fontDescriptor = this.FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
             if (fontDescriptor != null)
             {
                 string fontName = PdfSyntax.UnescapeName(fontDescriptor.CleanPath("/FontName", "/").Substring(1));
@@ -152,12 +152,12 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double ShowActivator
+        internal override double ScaledAscent
         {
             get
             {
                 double result = 750;
-                var fontDescriptor = this.SearchResource[PdfNames.FontDescriptor] as PdfCosDictionary;
+                var fontDescriptor = this.FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                 result = fontDescriptor == null ? 750 : fontDescriptor.AttachTemplate("/CapHeight", -1);
                 if (result < 0)
                 {
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double SelectAssembly
+        internal override double LineHeight
         {
             get
             {
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override bool InsertStream
+        internal override bool IsEmbedded
         {
             get
             {
@@ -189,13 +189,13 @@ namespace Mivoza.Pdf.Graphics
 
         private double[] glyphWidths;
 
-        internal override byte[] UncheckRegistry(string text)
+        internal override byte[] EncodePdfString(string text)
         {
-            text = "(" + this.NavigateDockingPane(text)+ ")";
+            text = "(" + this.EscapeString(text)+ ")";
             return encoding.BatchBuildPlugin(text);
         }
 
-        internal override double RegisterOptions(char ch)
+        internal override double GetGlyphWidth(char ch)
         {
             byte[] ba = encoding.BatchBuildPlugin(ch.ToString());
             double retVal = 0;

@@ -31,17 +31,17 @@ namespace Mivoza.Pdf.Graphics
             if (String.IsNullOrEmpty(name.Trim()))
                 name = "Unknown";
 
-            SearchResource = new PdfCosDictionaryContainer();
+            FontDictionary = new PdfCosDictionaryContainer();
 
-            SearchResource[PdfNames.Name] = new PdfCosName("/" + name);
-            SearchResource[PdfNames.Type] = PdfNames.Font;
-            SearchResource[PdfNames.Subtype] = PdfNames.Type3;
+            FontDictionary[PdfNames.Name] = new PdfCosName("/" + name);
+            FontDictionary[PdfNames.Type] = PdfNames.Font;
+            FontDictionary[PdfNames.Subtype] = PdfNames.Type3;
 
             // Defaults cover every byte code 0 to 255 with 256 zero widths, matching the encoding
             // built below.
-            SearchResource[PdfNames.FirstChar] = new PdfCosNumber(0);
-            SearchResource[PdfNames.LastChar] = new PdfCosNumber(255);
-            SearchResource[PdfNames.Widths] = new PdfCosArray(new double[256]);
+            FontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
+            FontDictionary[PdfNames.LastChar] = new PdfCosNumber(255);
+            FontDictionary[PdfNames.Widths] = new PdfCosArray(new double[256]);
 
             // Set through the properties so the dictionary receives array entries in the form the
             // getters read back.
@@ -50,8 +50,8 @@ namespace Mivoza.Pdf.Graphics
 
             // The encoding maps each code to a name that the glyph collection uses as its
             // CharProcs key, so both must format names identically.
-            SearchResource[PdfNames.Encoding] = CreateType3Encoding();
-            SearchResource[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
+            FontDictionary[PdfNames.Encoding] = CreateType3Encoding();
+            FontDictionary[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
 
             // Created after CharProcs is stored, since the collection captures that dictionary in
             // its constructor.
@@ -74,8 +74,8 @@ namespace Mivoza.Pdf.Graphics
         public byte FirstChar
         {
             // Falls back to 0 when the entry is absent.
-            get { return (byte)SearchResource.EditMenu(PdfNames.FirstChar, 0); }
-            set { SearchResource[PdfNames.FirstChar] = new PdfCosNumber(value); }
+            get { return (byte)FontDictionary.EditMenu(PdfNames.FirstChar, 0); }
+            set { FontDictionary[PdfNames.FirstChar] = new PdfCosNumber(value); }
         }
 
         /// <summary>
@@ -84,8 +84,8 @@ namespace Mivoza.Pdf.Graphics
         public byte LastChar
         {
             // Falls back to 255 when the entry is absent.
-            get { return (byte)SearchResource.EditMenu(PdfNames.LastChar, 255); }
-            set { SearchResource[PdfNames.LastChar] = new PdfCosNumber(value); }
+            get { return (byte)FontDictionary.EditMenu(PdfNames.LastChar, 255); }
+            set { FontDictionary[PdfNames.LastChar] = new PdfCosNumber(value); }
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics
                 double[] widths = null;
 
                 // Returns null when the entry is missing or not an array.
-                PdfCosArray widthsArray = SearchResource[PdfNames.Widths] as PdfCosArray;
+                PdfCosArray widthsArray = FontDictionary[PdfNames.Widths] as PdfCosArray;
 
                 if (widthsArray != null)
                     widths = widthsArray.CheckImage();
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Graphics
                 if (value == null)
                     throw new ArgumentNullException("Widths");
 
-                SearchResource[PdfNames.Widths] = new PdfCosArray(value);
+                FontDictionary[PdfNames.Widths] = new PdfCosArray(value);
             }
         }
 
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfStandardRectangle fontBBox = null;
 
-                PdfCosArray bboxArray = SearchResource[PdfNames.FontBBox] as PdfCosArray;
+                PdfCosArray bboxArray = FontDictionary[PdfNames.FontBBox] as PdfCosArray;
                 if (bboxArray != null)
                 {
                     // Fewer than four numbers yields null instead of a partial rectangle.
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Graphics
                 if (value == null)
                     throw new ArgumentNullException("FontBBox");
 
-                SearchResource[PdfNames.FontBBox] = value.InsertPath;
+                FontDictionary[PdfNames.FontBBox] = value.InsertPath;
             }
         }
 
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfMatrix fontMatrix = null;
 
-                PdfCosArray matrixArray = SearchResource[PdfNames.FontMatrix] as PdfCosArray;
+                PdfCosArray matrixArray = FontDictionary[PdfNames.FontMatrix] as PdfCosArray;
 
                 if (matrixArray != null)
                 {
@@ -168,30 +168,30 @@ namespace Mivoza.Pdf.Graphics
                 if (value == null)
                     throw new ArgumentNullException("FontMatrix");
 
-                SearchResource[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
+                FontDictionary[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
             }
 
         }
 
-        internal override bool InsertStream
+        internal override bool IsEmbedded
         {
             get { return true; }
         }
 
-        internal override double ShowActivator
+        internal override double ScaledAscent
         {
             get { return this.Size; }
         }
 
-        internal override double SelectAssembly
+        internal override double LineHeight
         {
             get { return this.Size; }
         }
 
-        internal override Byte[] UncheckRegistry(String text)
+        internal override Byte[] EncodePdfString(String text)
         {
             // Text is escaped and wrapped in parentheses to form a string operand.
-            text = "(" + NavigateDockingPane(text) + ")";
+            text = "(" + EscapeString(text) + ")";
             return Mivoza.Pdf.NetStandard.WinAnsiEncoding.Instance.BatchBuildPlugin(text);
         }
 
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Graphics
         /// Returns the width in thousandths of text space; codes outside the FirstChar to LastChar
         /// range or beyond the width array give 0.
         /// </summary>
-        internal override double RegisterOptions(char symbol)
+        internal override double GetGlyphWidth(char symbol)
         {
             double width = 0.0;
 

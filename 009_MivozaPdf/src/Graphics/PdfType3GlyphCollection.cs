@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics
         {
             m_Type3Font = type3Font;
 
-            m_CosDictionary = m_Type3Font.SearchResource[PdfNames.CharProcs] as PdfCosDictionary;
+            m_CosDictionary = m_Type3Font.FontDictionary[PdfNames.CharProcs] as PdfCosDictionary;
         }
 
         #region "protected"

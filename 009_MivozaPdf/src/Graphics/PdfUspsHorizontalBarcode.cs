@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Text is only measured when a position is set. With None, font may be null and is
                 // never touched.
-                rotatedTextHeight = font.DisconnectDrive(barcodeText);
+                rotatedTextHeight = font.GetTextWidth(barcodeText);
                 rotatedTextWidth = font.Size;
             }
 

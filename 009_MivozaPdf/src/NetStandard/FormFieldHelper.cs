@@ -512,16 +512,16 @@ namespace Mivoza.Pdf.NetStandard
                                 PdfTrueTypeFont ttf = currentFont as PdfTrueTypeFont;
                                 // For TrueType fonts only those with InsertStream set are
                                 // replaced; the rest are returned unchanged.
-                                if (ttf != null && ttf.InsertStream)
+                                if (ttf != null && ttf.IsEmbedded)
                                 {
-                                    if (cache.ContainsKey("Font:" + ttf.TestMenuItem))
+                                    if (cache.ContainsKey("Font:" + ttf.FontName))
                                     {
-                                        ret_val = cache["Font:" + ttf.TestMenuItem] as PdfTrueTypeFont;
+                                        ret_val = cache["Font:" + ttf.FontName] as PdfTrueTypeFont;
                                     }
                                     else
                                     {
                                         ret_val = ttf.ReducePane();
-                                        cache["Font:" + ttf.TestMenuItem] = ret_val;
+                                        cache["Font:" + ttf.FontName] = ret_val;
                                     }
                                 }
                             }
@@ -531,7 +531,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             // Fonts whose OrderStore is already a WindowInvoker are kept; others
                             // are replaced by a shared cached PdfType0Font of the same size.
-                            if (currentFont.OrderStore is WindowInvoker)
+                            if (currentFont.FontEncoding is WindowInvoker)
                             {
                                 ret_val = currentFont;
                             }
@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                     case 3:
                         {
-                            if (currentFont.OrderStore is WindowInvoker)
+                            if (currentFont.FontEncoding is WindowInvoker)
                             {
                                 ret_val = currentFont;
                             }
@@ -571,7 +571,7 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                     case 4:
                         {
-                            if (currentFont.OrderStore is WindowInvoker)
+                            if (currentFont.FontEncoding is WindowInvoker)
                             {
                                 ret_val = currentFont;
                             }

@@ -637,7 +637,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal static void AlignAnchor(string key, Mivoza.Pdf.Graphics.PdfFont a, Mivoza.Pdf.Graphics.PdfStringHorizontalAlign number, Mivoza.Pdf.Graphics.PdfStringVerticalAlign stringKey, ref double _left, ref double _top, double count)
         {
-            AlignAnchor(a.DisconnectDrive(key), a, number, stringKey, ref _left, ref _top, count);
+            AlignAnchor(a.GetTextWidth(key), a, number, stringKey, ref _left, ref _top, count);
         }
 
         /// <summary>
@@ -651,12 +651,12 @@ namespace Mivoza.Pdf.NetStandard
 
             if (stringKey == Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top)
             {
-                v = a.ShowActivator;
+                v = a.ScaledAscent;
             }
 
             if (stringKey == Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Middle)
             {
-                v = a.ShowActivator / 2;
+                v = a.ScaledAscent / 2;
             }
 
             if (stringKey == Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Bottom)
@@ -749,14 +749,14 @@ namespace Mivoza.Pdf.NetStandard
         {
             p = double.NaN;
 
-            double d = _appearance.Font.SelectAssembly;
+            double d = _appearance.Font.LineHeight;
             bool flag = _layout.Height <= 0;
 
             System.Collections.Generic.List<string> result = new System.Collections.Generic.List<string>();
 
             if (_layout.VerticalAlign == Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top)
             {
-                p = _appearance.Font.ShowActivator;
+                p = _appearance.Font.ScaledAscent;
                 double v = 0;
 
                 for (int x = 0; x < id.Count; x++)
@@ -782,7 +782,7 @@ namespace Mivoza.Pdf.NetStandard
                     // From the second line on, the step includes the line spacing adjustment.
                     if (x > 0)
                     {
-                        d = _appearance.Font.SelectAssembly + _layout.LineSpacingAdjustment;
+                        d = _appearance.Font.LineHeight + _layout.LineSpacingAdjustment;
                     }
                 }
             }
@@ -791,30 +791,30 @@ namespace Mivoza.Pdf.NetStandard
             {
                 // Total block height: one ascent plus a full line step for each further line; h
                 // centers it in the layout height.
-                double z = _appearance.Font.ShowActivator + (id.Count - 1) * (d + _layout.LineSpacingAdjustment);
+                double z = _appearance.Font.ScaledAscent + (id.Count - 1) * (d + _layout.LineSpacingAdjustment);
                 double h = (_layout.Height - z) / 2;
                 double v = d;
 
                 for (int x = 0; x < id.Count; x++)
                 {
-                    v = x == 0 ? _appearance.Font.ShowActivator : d;
+                    v = x == 0 ? _appearance.Font.ScaledAscent : d;
 
                     if (flag)
                     {
                         if (double.IsNaN(p))
                         {
-                            p = h + _appearance.Font.ShowActivator;
+                            p = h + _appearance.Font.ScaledAscent;
                         }
 
                         result.Add(id[x]);
                         continue;
                     }
 
-                    if (h + d > _appearance.Font.ShowActivator)
+                    if (h + d > _appearance.Font.ScaledAscent)
                     {
                         if (double.IsNaN(p))
                         {
-                            p = h + _appearance.Font.ShowActivator;
+                            p = h + _appearance.Font.ScaledAscent;
                         }
 
                         if (h + v > _layout.Height)
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     if (x > 0)
                     {
-                        d = _appearance.Font.SelectAssembly + _layout.LineSpacingAdjustment;
+                        d = _appearance.Font.LineHeight + _layout.LineSpacingAdjustment;
                     }
                 }
             }
@@ -854,7 +854,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else 
                     {
-                        if (v - _appearance.Font.ShowActivator > 0)
+                        if (v - _appearance.Font.ScaledAscent > 0)
                         {
                             result.Insert(0, id[x]);
                             v = v - d;
@@ -873,7 +873,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         if (x > 0)
                         {
-                            d = _appearance.Font.SelectAssembly + _layout.LineSpacingAdjustment;
+                            d = _appearance.Font.LineHeight + _layout.LineSpacingAdjustment;
                         }
                     }
                 }

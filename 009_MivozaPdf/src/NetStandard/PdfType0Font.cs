@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard
 			int panose = (int) standardFontFace;
 			this.type0Face = (CjkFontFace) (panose - 100);
 			this.Size = size;
-			this.SearchResource = this.CreateFontDictionary();
+			this.FontDictionary = this.CreateFontDictionary();
 			LoadFontMetrics();
 		}
 
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			this.type0Face = fontFace;
 			this.Size = size;
-			this.SearchResource = this.CreateFontDictionary();
+			this.FontDictionary = this.CreateFontDictionary();
 			LoadFontMetrics();
 		}
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <param name="fontDictionary">COS font dictionary.</param>
 		internal PdfType0Font(PdfCosDictionary fontDictionary)
 		{
-			this.SearchResource = fontDictionary;
+			this.FontDictionary = fontDictionary;
 			LoadFontMetrics();
 		}
 
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.NetStandard
 				if (value != this.type0Face)
 				{
 					this.type0Face = value;
-					this.SearchResource = this.CreateFontDictionary();
+					this.FontDictionary = this.CreateFontDictionary();
 				}
 			}
 		}
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		/// <param name="ch">The character to determine the glyph internalWidth.</param>
 		/// <returns>The glyph internalWidth in text space units.</returns>
-		internal override double RegisterOptions(char ch)
+		internal override double GetGlyphWidth(char ch)
 		{
 			return this.GetCharWidth(ch);
 		}
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private void LoadFontMetrics()
 		{
-			PdfCosDictionary fontDescriptorDict = ((SearchResource[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary)[PdfNames.FontDescriptor] as PdfCosDictionary;
+			PdfCosDictionary fontDescriptorDict = ((FontDictionary[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary)[PdfNames.FontDescriptor] as PdfCosDictionary;
 			string fontName = PdfSyntax.UnescapeName(fontDescriptorDict.CleanPath("/FontName", "/").Substring(1));
 			PdfCosArray fontBBox = fontDescriptorDict[PdfNames.FontBBox] as PdfCosArray;
 			if (fontBBox == null)
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the font cap height in points.
         /// </summary>
-        internal override double ShowActivator
+        internal override double ScaledAscent
         {
             get
             {
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the actual font size for text rendering operator Tf.
         /// </summary>
-        internal override double SelectAssembly
+        internal override double LineHeight
         {
             get { return this.Size; }
         }
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets value indicating whether is this font embedded font (true) or built-in font (false).
         /// </summary>
-        internal override bool InsertStream
+        internal override bool IsEmbedded
         {
             get { return false; }
         }
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 				}
 
-				charwidth = this.RegisterOptions(text[i]) * this.Size / 1000;
+				charwidth = this.GetGlyphWidth(text[i]) * this.Size / 1000;
 				if (w + charwidth > width)
 				{
 					break;
@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.NetStandard
 			return textlength;
 		}
 
-		internal override byte[] UncheckRegistry(string text)
+		internal override byte[] EncodePdfString(string text)
 		{
 			StringBuilder sb = new StringBuilder("<");
 			for (int i = 0; i < text.Length; ++i)
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.NetStandard
 			return WinAnsiEncoding.Instance.BatchBuildPlugin(sb.ToString());
 		}
 
-		internal override byte[] DisposeDockingPane(string text, double width)
+		internal override byte[] EncodeJustifiedPdfString(string text, double width)
 		{
 			int wcount = 0;
 			for (int i = 0; i < text.Length; ++i)
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.NetStandard
 			string swin = "";
 			if (wcount > 0)
 			{
-				double swidth = (1000 * (width - DisconnectDrive(text))) / wcount / this.Size;
+				double swidth = (1000 * (width - GetTextWidth(text))) / wcount / this.Size;
 				swin = String.Format(CultureInfo.InvariantCulture, ">-{0:0.######}<", swidth);
 			}
 

@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             {
                 // Returns 0 when there is no font, so a block built with a null font measures as
                 // empty.
-                return m_Font != null ? m_Font.SelectAssembly : 0;
+                return m_Font != null ? m_Font.LineHeight : 0;
             }
         }
 
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         {
             get
             {
-                return m_Font != null ? m_Font.ShowActivator : 0;
+                return m_Font != null ? m_Font.ScaledAscent : 0;
             }
         }
 
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                 double width = 0;
                 if (m_Font != null && text != null)
                 {
-                    width = m_Font.DisconnectDrive(text);
+                    width = m_Font.GetTextWidth(text);
                 }
 
                 // Superscripts and subscripts are stacked above and below the same point, so only

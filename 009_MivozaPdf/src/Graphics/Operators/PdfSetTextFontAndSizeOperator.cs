@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 						}
 
 						// Reusing a font ID replaces the earlier font entry under that key.
-						fonts[fontID] = font.SearchResource;
+						fonts[fontID] = font.FontDictionary;
 					}
 				}
 			}

@@ -1432,7 +1432,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 PdfPen pen;
                 PdfBrush brush;
-                FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, font.DisconnectDrive(node.Content), fontSize), out pen, out brush);
+                FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, font.GetTextWidth(node.Content), fontSize), out pen, out brush);
 
                 PdfStringLayoutOptions options = new PdfStringLayoutOptions();
                 options.X = x;
@@ -1449,7 +1449,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 // span starts after a gap.
                 graphics.DrawString(node.Content + " ", appearance, options);
 
-                double tx = font.DisconnectDrive(node.Content + " ");
+                double tx = font.GetTextWidth(node.Content + " ");
 
                 // The returned size holds the horizontal advance, dx plus the measured text width,
                 // and the vertical shift dy. The caller adds these to the running position.
