@@ -22,7 +22,7 @@ namespace QuaneNo.Base
 		/// The key lives in Ditem.Id, so IdGetter and IdSetter keep the record id and the data item
 		/// in step.
 		/// </summary>
-		protected override int? IdGetter() => (int?)Ditem.Id;
+		protected override int? IdGetter() => Ditem.Id;
 		protected override void IdSetter(int? value) => Ditem.Id = value;
 		/// <summary>
 		/// Defaults are written to Ditem directly, not through SetPropValue or InternalCheckValue.

@@ -127,7 +127,7 @@ namespace QuaneNo.Base
 		/// <summary>
 		/// The id is kept in the data item, so the record key and Ditem.Id always agree.
 		/// </summary>
-		protected override int? IdGetter() => (int?)Ditem.Id;
+		protected override int? IdGetter() => Ditem.Id;
 		protected override void IdSetter(int? value) => Ditem.Id = value;
 		/// <summary>
 		/// Defaults go straight into Ditem, outside SetPropValue. Gruppe and Katalogid start at 0

@@ -80,7 +80,7 @@ namespace QuaneNo.Base
 		public DiMessgeraet Ditem => ditem ??= CreateDataItem() as DiMessgeraet;
 		protected override DiBase CreateDataItem()  { return new DiMessgeraet(); }
 		public override T GetData<T>() { return Ditem as T; }
-		protected override int? IdGetter() => (int?)Ditem.Id;
+		protected override int? IdGetter() => Ditem.Id;
 		protected override void IdSetter(int? value) => Ditem.Id = value;
 		/// <summary>
 		/// Only Zweck, Name and Aktiv get explicit defaults, written directly to Ditem outside
