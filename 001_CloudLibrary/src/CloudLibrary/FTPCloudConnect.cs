@@ -64,15 +64,15 @@ namespace CloudLibrary
 
             using (var client = new MyWebClient() { Path = file })
             {
-                Uri remoteloginfileUri = null;
+                Uri remoteFileUri = null;
                 try
                 {
                     IEnumerable<string> filesOnFTP = GetFilesOnFTP(targetFolder);
 
                     if (filesOnFTP.Contains(Path.GetFileName(file)))
                     {
-                        remoteloginfileUri = new Uri(@"ftp://" + mwc.FtpServer + mwc.WebPath + dbg + targetFolder + "/" + Path.GetFileName(file));
-                        FtpWebRequest reqFTP = (FtpWebRequest)WebRequest.Create(remoteloginfileUri);
+                        remoteFileUri = new Uri(@"ftp://" + mwc.FtpServer + mwc.WebPath + dbg + targetFolder + "/" + Path.GetFileName(file));
+                        FtpWebRequest reqFTP = (FtpWebRequest)WebRequest.Create(remoteFileUri);
                         reqFTP.Credentials = new NetworkCredential(mwc.WebUser, FTPStaticHelper.Decrypt(mwc.WebPassword));
                         reqFTP.Method = WebRequestMethods.Ftp.GetDateTimestamp;
                         FtpWebResponse response = (FtpWebResponse)reqFTP.GetResponse();
@@ -130,8 +130,8 @@ namespace CloudLibrary
                     dbg += @"/";
                 }
 
-                Uri remoteloginfileUri = new Uri(@"ftp://" + mwc.FtpServer + mwc.WebPath + dbg + targetFolder + "/" + Path.GetFileName(file));
-                FtpWebRequest reqFTP = (FtpWebRequest)WebRequest.Create(remoteloginfileUri);
+                Uri remoteFileUri = new Uri(@"ftp://" + mwc.FtpServer + mwc.WebPath + dbg + targetFolder + "/" + Path.GetFileName(file));
+                FtpWebRequest reqFTP = (FtpWebRequest)WebRequest.Create(remoteFileUri);
                 reqFTP.Method = WebRequestMethods.Ftp.DeleteFile;
                 reqFTP.Credentials = new NetworkCredential(mwc.WebUser, FTPStaticHelper.Decrypt(mwc.WebPassword));
 
@@ -272,11 +272,11 @@ namespace CloudLibrary
                 byte[] result = null;
                 using (WebClient wb = new WebClient())
                 {
-                    MD5Stamp mds5 = (MD5Stamp)e.UserState;
+                    MD5Stamp stamp = (MD5Stamp)e.UserState;
                     var data = new System.Collections.Specialized.NameValueCollection();
-                    data["table"] = mds5.type;
-                    data["tstamp"] = mds5.tstamp;
-                    data["md5"] = mds5.md5;
+                    data["table"] = stamp.type;
+                    data["tstamp"] = stamp.tstamp;
+                    data["md5"] = stamp.md5;
                     result = wb.UploadValues("http://" + mwc.WebSite + "/SetHash.php", "POST", data);
                     string md5web = System.Text.Encoding.UTF8.GetString(result);
                 }
