@@ -37,15 +37,15 @@ namespace DropboxLibrary
 				var listedFiles = new List<ServerFile>();
 				// Calls are made with recursive set to false, so each folder is listed on its own
 				// and the walk recurses here.
-				var folder = await dc.Files.ListFolderAsync(parentFolder.FilePath, false, false, false, false, true);
-				var items = folder.Entries;
+				var listing = await dc.Files.ListFolderAsync(parentFolder.FilePath, false, false, false, false, true);
+				var items = listing.Entries;
 
 				// The API pages results; the cursor is followed until HasMore is false so no
 				// entries are lost.
-				while (folder.HasMore)
+				while (listing.HasMore)
 				{
-					folder = await dc.Files.ListFolderContinueAsync(folder.Cursor);
-					foreach(var fm in folder.Entries)
+					listing = await dc.Files.ListFolderContinueAsync(listing.Cursor);
+					foreach(var fm in listing.Entries)
 						items.Add(fm);
 				}
 
