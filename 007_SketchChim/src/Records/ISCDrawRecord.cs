@@ -81,7 +81,7 @@ namespace SketchChim.Records
 		bool AddProperty(SCPropertyDescriptor propDescriptor, bool replace = true);
 		bool IsInvisible(ViewType vp);
 		bool ButtonFunction(SCProperty dataContext);
-		bool Overlap(ISCDrawRecord point);
+		bool Overlap(ISCDrawRecord otherRecord);
 		bool Move(SCPoint movedPoint);
 		bool MouseMoveWithActiveMenu(SCPoint movedPoint);
 		bool IsOnUI (ViewType? vt = null);

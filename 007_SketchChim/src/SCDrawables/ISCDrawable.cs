@@ -29,7 +29,7 @@ namespace SketchChim.SCDrawables
 		/// </summary>
 		void SetInvisible(Boolean invisible, ViewType vt = ViewType.Current,
 						INVISIBILITY_TYPE invType = INVISIBILITY_TYPE.DEFAULT);
-		Boolean Overlap (ISCDrawable point);
+		Boolean Overlap (ISCDrawable otherDrawable);
 
 		Boolean GetInvisible(ViewType vt = ViewType.Current);
 		Single GetBorderWidth();

@@ -179,7 +179,7 @@ namespace SketchChim.Records.SCVisualizations
         bool ISCDrawRecord.AddProperty(SCPropertyDescriptor propDescriptor, bool replace) { return default; }
         bool ISCDrawRecord.IsInvisible(ViewType vp) { return default; }
         bool ISCDrawRecord.ButtonFunction(SCProperty dataContext) { return default; }
-        bool ISCDrawRecord.Overlap(ISCDrawRecord point) { return default; }
+        bool ISCDrawRecord.Overlap(ISCDrawRecord otherRecord) { return default; }
         bool ISCDrawRecord.Move(SCPoint movedPoint) { return default; }
         bool ISCDrawRecord.MouseMoveWithActiveMenu(SCPoint movedPoint) { return default; }
         bool ISCDrawRecord.IsOnUI(ViewType? vt) { return default; }
