@@ -443,10 +443,10 @@ namespace Mivoza.Pdf.DigitalSignatures
 			using (hashAlgorithm)
 			{
 				Byte[] hash = hashAlgorithm.ComputeHash(issuerCertificate.SubjectName.RawData);
-				certId.Elements.Add(new CommandAttribute(hash));
+				certId.Elements.Add(new Asn1OctetString(hash));
 
 				hash = hashAlgorithm.ComputeHash(issuerCertificate.GetPublicKey());
-				certId.Elements.Add(new CommandAttribute(hash));
+				certId.Elements.Add(new Asn1OctetString(hash));
 			}
 
 			certId.Elements.Add(new Asn1Integer(subjectCertificate.SerialNumber));

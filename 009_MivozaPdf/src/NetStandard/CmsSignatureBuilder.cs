@@ -39,13 +39,13 @@ namespace Mivoza.Pdf.NetStandard
 			this.contentHash = this.ComputeStreamHash(this.stream, digestAlgorithm);
 
             Asn1ContextTagged authAttr = this.CreateAuthenticatedAttributes(this.contentHash, crls, ocspResponses, signaturePolicy);
-            // The signed attributes are re-encoded inside a BuilderTable before hashing, because
+            // The signed attributes are re-encoded inside an Asn1Set before hashing, because
             // the signature is computed over their encoding as a set.
-            BuilderTable authAttrSet = new BuilderTable();
+            Asn1Set authAttrSet = new Asn1Set();
 
             for (int i = 0; i < authAttr.Elements.Count; i++)
             {
-                authAttrSet.TestBitmap.Add(authAttr.Elements[i]);
+                authAttrSet.Elements.Add(authAttr.Elements[i]);
             }
 
             byte[] authAttrRaw = authAttrSet.GetEncoded();
@@ -220,17 +220,17 @@ namespace Mivoza.Pdf.NetStandard
 				certificates.Elements.Add(new EditorList(this.certificate.RawData));
 			}
 
-			BuilderTable signerInfos = new BuilderTable();
+			Asn1Set signerInfos = new Asn1Set();
 			signedData.Elements.Add(signerInfos);
 
-			signerInfos.TestBitmap.Add(this.CreateSignerInfo());
+			signerInfos.Elements.Add(this.CreateSignerInfo());
 
 			return contentInfo.GetEncoded();
 		}
 
-		private BuilderTable CreateDigestAlgorithmsSet()
+		private Asn1Set CreateDigestAlgorithmsSet()
 		{
-			BuilderTable builderTable = new BuilderTable();
+			Asn1Set digestAlgorithms = new Asn1Set();
 
 			//1 - signeddata
 			Asn1Sequence signeddataSeq = new Asn1Sequence();
@@ -240,9 +240,9 @@ namespace Mivoza.Pdf.NetStandard
 			signeddataSeq.Elements.Add(new Asn1ObjectIdentifier(digestOid));
 			signeddataSeq.Elements.Add(new Asn1Null());
 
-			builderTable.TestBitmap.Add(signeddataSeq);
+			digestAlgorithms.Elements.Add(signeddataSeq);
 
-			return builderTable;
+			return digestAlgorithms;
 		}
 
 		/// <summary>
@@ -288,8 +288,8 @@ namespace Mivoza.Pdf.NetStandard
 			issuerSerialSeq.Elements.Add(new Asn1Integer(this.certificate.SerialNumber));
 
 			//1.3
-			BuilderTable nullDigestOid = this.CreateDigestAlgorithmsSet();
-			signerInfoSeq.Elements.Add(nullDigestOid.TestBitmap[0]);
+			Asn1Set nullDigestOid = this.CreateDigestAlgorithmsSet();
+			signerInfoSeq.Elements.Add(nullDigestOid.Elements[0]);
 
 			//1.4
 			signerInfoSeq.Elements.Add(this.CreateAuthenticatedAttributes(this.contentHash, this.crls, this.ocspResponses, this.signaturePolicy));
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.NetStandard
 			signerInfoSeq.Elements.Add(signatureAlgOidSeq);
 
 			//1.6
-			signerInfoSeq.Elements.Add(new CommandAttribute(this.signatureValue));
+			signerInfoSeq.Elements.Add(new Asn1OctetString(this.signatureValue));
 
 			//1.7
 			if (this.timestampToken != null)
@@ -340,9 +340,9 @@ namespace Mivoza.Pdf.NetStandard
 			Asn1Sequence contentTypeAttrSeq = new Asn1Sequence();
 			contentTypeAttrSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.3"));
 
-			BuilderTable contentTypeAttrSet = new BuilderTable();
+			Asn1Set contentTypeAttrSet = new Asn1Set();
 
-			contentTypeAttrSet.TestBitmap.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.7.1"));
+			contentTypeAttrSet.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.7.1"));
 
 			contentTypeAttrSeq.Elements.Add(contentTypeAttrSet);
 
@@ -354,8 +354,8 @@ namespace Mivoza.Pdf.NetStandard
 			Asn1Sequence authAttrSignAttrSeq = new Asn1Sequence();
 			authAttrSignAttrSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.4"));
 
-			BuilderTable cmsAttrSignSet = new BuilderTable();
-			cmsAttrSignSet.TestBitmap.Add(new CommandAttribute(messageDigest));
+			Asn1Set cmsAttrSignSet = new Asn1Set();
+			cmsAttrSignSet.Elements.Add(new Asn1OctetString(messageDigest));
 
 			authAttrSignAttrSeq.Elements.Add(cmsAttrSignSet);
 
@@ -375,12 +375,12 @@ namespace Mivoza.Pdf.NetStandard
 			boundCertSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.47"));
 
 			//1.1
-			BuilderTable signingCertSet = new BuilderTable();
+			Asn1Set signingCertSet = new Asn1Set();
 			boundCertSeq.Elements.Add(signingCertSet);
 
 			//1.1.1
 			Asn1Sequence signingCertSeq = new Asn1Sequence();
-			signingCertSet.TestBitmap.Add(signingCertSeq);
+			signingCertSet.Elements.Add(signingCertSeq);
 
 			Asn1Sequence certsSeq = new Asn1Sequence();
 			signingCertSeq.Elements.Add(certsSeq);
@@ -392,7 +392,7 @@ namespace Mivoza.Pdf.NetStandard
 			hashAlgSeq.Elements.Add(new Asn1ObjectIdentifier(GetDigestOid(digestAlgorithm)));
 			essCertIdV2Seq.Elements.Add(hashAlgSeq);
 
-			essCertIdV2Seq.Elements.Add(new CommandAttribute(certificateHash));
+			essCertIdV2Seq.Elements.Add(new Asn1OctetString(certificateHash));
 
 			return boundCertSeq;
 		}
@@ -402,8 +402,8 @@ namespace Mivoza.Pdf.NetStandard
 			Asn1Sequence signaturePolicySeq = new Asn1Sequence();
 			signaturePolicySeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.15"));
 
-			BuilderTable signaturePolicyValue = new BuilderTable();
-			signaturePolicyValue.TestBitmap.Add(new EditorList(signaturePolicy));
+			Asn1Set signaturePolicyValue = new Asn1Set();
+			signaturePolicyValue.Elements.Add(new EditorList(signaturePolicy));
 
 			signaturePolicySeq.Elements.Add(signaturePolicyValue);
 
@@ -415,11 +415,11 @@ namespace Mivoza.Pdf.NetStandard
 			Asn1Sequence revocationAttrSeq = new Asn1Sequence();
 			revocationAttrSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113583.1.1.8"));
 
-			BuilderTable revocationAttrSet = new BuilderTable();
+			Asn1Set revocationAttrSet = new Asn1Set();
 			revocationAttrSeq.Elements.Add(revocationAttrSet);
 
 			Asn1Sequence revocationInfoSeq = new Asn1Sequence();
-			revocationAttrSet.TestBitmap.Add(revocationInfoSeq);
+			revocationAttrSet.Elements.Add(revocationInfoSeq);
 
 			if (crls.Count > 0)
 			{
@@ -468,8 +468,8 @@ namespace Mivoza.Pdf.NetStandard
 			Asn1Sequence timestampTokenSeq = new Asn1Sequence();
 			timestampTokenSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.14"));
 
-			BuilderTable timestampTokenSet = new BuilderTable();
-			timestampTokenSet.TestBitmap.Add(new EditorList(timestampToken));
+			Asn1Set timestampTokenSet = new Asn1Set();
+			timestampTokenSet.Elements.Add(new EditorList(timestampToken));
 
 			timestampTokenSeq.Elements.Add(timestampTokenSet);
 
@@ -558,7 +558,7 @@ namespace Mivoza.Pdf.NetStandard
 			messageImprintSeq.Elements.Add(hashAlgSeq);
 
 			//1.1.2
-			messageImprintSeq.Elements.Add(new CommandAttribute(dataHash));
+			messageImprintSeq.Elements.Add(new Asn1OctetString(dataHash));
 
 			//1
 			tstambreqSeq.Elements.Add(new Asn1Integer(1));

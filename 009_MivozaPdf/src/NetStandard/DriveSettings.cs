@@ -66,8 +66,8 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else if (tag == 0x31)
                 {
-                    BuilderTable set = new BuilderTable();
-                    set.TestBitmap.AddRange(InsertEditor(value));
+                    Asn1Set set = new Asn1Set();
+                    set.Elements.AddRange(InsertEditor(value));
                     result.Add(set);
                 }
                 else if ((tag & 0xE0) == 0xA0)

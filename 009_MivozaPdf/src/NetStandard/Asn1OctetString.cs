@@ -3,11 +3,11 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 OCTET STRING.
     /// </summary>
-    internal class CommandAttribute : Asn1Element
+    internal class Asn1OctetString : Asn1Element
     {
         private byte[] value;
 
-        internal CommandAttribute(byte[] value)
+        internal Asn1OctetString(byte[] value)
         {
             this.value = value;
         }

@@ -6,11 +6,11 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// ASN.1 SET OF: DER orders the element encodings as byte strings.
     /// </summary>
-    internal class BuilderTable : Asn1Element
+    internal class Asn1Set : Asn1Element
     {
         private List<Asn1Element> elements = new List<Asn1Element>();
 
-        internal List<Asn1Element> TestBitmap
+        internal List<Asn1Element> Elements
         {
             get { return elements; }
         }
