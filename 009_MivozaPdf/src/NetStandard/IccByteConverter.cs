@@ -15,9 +15,9 @@ namespace Mivoza.Pdf.NetStandard
 			return (short)((data[offset] << 8) | data[offset + 1]);
 		}
 
-		internal static BookmarkStream ReadXyzNumber(byte[] data, int offset)
+		internal static IccXyzNumber ReadXyzNumber(byte[] data, int offset)
 		{
-			return new BookmarkStream(ReadInt32(data, offset), ReadInt32(data, offset + 4), ReadInt32(data, offset + 8));
+			return new IccXyzNumber(ReadInt32(data, offset), ReadInt32(data, offset + 4), ReadInt32(data, offset + 8));
 		}
 
 		internal static IccVersion ReadVersion(byte[] data, int offset)
@@ -25,14 +25,14 @@ namespace Mivoza.Pdf.NetStandard
 			return new IccVersion(data[offset], data[offset + 1], data[offset + 2], data[offset + 3]);
 		}
 
-		internal static BuilderInfo ReadDateTime(byte[] data, int offset)
+		internal static IccDateTime ReadDateTime(byte[] data, int offset)
 		{
 			int[] values = new int[6];
 			for (int i = 0; i < values.Length; i++)
 			{
 				values[i] = ReadInt16(data, offset + (i * 2)) & 0xFFFF;
 			}
-			return new BuilderInfo(values);
+			return new IccDateTime(values);
 		}
 
 		internal static byte[] ToBigEndianBytes(long value)

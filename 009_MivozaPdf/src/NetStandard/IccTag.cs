@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.NetStandard
 					item = new RegistryAttribute(tag, data, offset, offset + size);
 					break;
 				case 0x6D656173: // 'meas'
-					item = new AssistantManager(tag, data, offset);
+					item = new IccMeasurementTag(tag, data, offset);
 					break;
 				case 0x76696577: // 'view'
 					item = new IconProvider(tag, data, offset);

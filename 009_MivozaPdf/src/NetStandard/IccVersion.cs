@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
     {
         /// <summary>
         /// Width of the block in bytes. It matches the four bytes WriteTo writes, and
-        /// ActionContext uses it to place the following field.
+        /// IccHeader uses it to place the following field.
         /// </summary>
         internal static readonly int Size = 4;
         private readonly byte reserved1;

@@ -2,9 +2,9 @@ namespace Mivoza.Pdf.NetStandard
 {
 	internal class IconProvider : IccTag
 	{
-		internal BookmarkStream nameHandle;
+		internal IccXyzNumber nameHandle;
 		
-		internal BookmarkStream firstWrapper;
+		internal IccXyzNumber firstWrapper;
 
 		internal int activeWrapper;
 		

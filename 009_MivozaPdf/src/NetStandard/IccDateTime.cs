@@ -6,20 +6,20 @@ namespace Mivoza.Pdf.NetStandard
 	/// The date and time of an ICC profile header: year, month, day, hours, minutes and seconds,
 	/// two bytes each.
 	/// </summary>
-	internal class BuilderInfo
+	internal class IccDateTime
 	{
-		internal static readonly int firstWindow = 12;
+		internal static readonly int Size = 12;
 
-		internal int[] variableMap;
+		internal int[] values;
 
-		internal BuilderInfo(int[] values)
+		internal IccDateTime(int[] values)
 		{
-			this.variableMap = values;
+			this.values = values;
 		}
 
-		internal virtual void BatchBuildPlugin(Stream stream)
+		internal virtual void WriteTo(Stream stream)
 		{
-			foreach (int value in this.variableMap)
+			foreach (int value in this.values)
 			{
 				stream.WriteByte((byte)(value >> 8));
 				stream.WriteByte((byte)value);

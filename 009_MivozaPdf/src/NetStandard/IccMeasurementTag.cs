@@ -1,8 +1,8 @@
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class AssistantManager : IccTag
+	internal class IccMeasurementTag : IccTag
 	{
-		internal BookmarkStream sessionHeader;
+		internal IccXyzNumber sessionHeader;
 
 		internal int nameCollection;
 		
@@ -12,14 +12,14 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal int rootCancel;
 		
-		internal int idInitialized;
+		internal int reserved;
 
-		internal int propStoreSet;
+		internal int typeSignature;
 		
-		protected internal AssistantManager(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
+		protected internal IccMeasurementTag(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
 		{
-			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
-			this.idInitialized = IccByteConverter.ReadInt32(data, offset + 4);
+			this.typeSignature = IccByteConverter.ReadInt32(data, offset);
+			this.reserved = IccByteConverter.ReadInt32(data, offset + 4);
 			this.rootCancel = IccByteConverter.ReadInt32(data, offset + 4);
 			this.sessionHeader = IccByteConverter.ReadXyzNumber(data, offset + 4);
 			this.propStoreHeader = IccByteConverter.ReadInt32(data, offset + 12);
