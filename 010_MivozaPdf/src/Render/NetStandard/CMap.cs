@@ -344,7 +344,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num = 0;
 			int num2 = 0;
 			ushort[] array2 = new ushort[128];
-			BookmarkInfo bookmarkInfo = new BookmarkInfo(pdfBlockStream);
+			PdfTokenizer bookmarkInfo = new PdfTokenizer(pdfBlockStream);
 			PdfTokenKind tokenKind = PdfTokenKind.EndOfFile;
 			while (!flag4)
 			{

@@ -7,11 +7,11 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// Tokenizer over a PDF byte stream. Each Read method fills the caller's buffer and returns the
     /// number of bytes written, stopping silently when the buffer is full.
     /// </summary>
-    internal class BookmarkInfo
+    internal class PdfTokenizer
     {
         private Mivoza.Pdf.Core.PdfStream stream;
 
-        internal BookmarkInfo(Mivoza.Pdf.Core.PdfStream stream)
+        internal PdfTokenizer(Mivoza.Pdf.Core.PdfStream stream)
         {
             this.stream = stream;
         }
