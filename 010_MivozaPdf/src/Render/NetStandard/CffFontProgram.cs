@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         protected override GlyphDefinition LoadGlyph(int glyph)
         {
-            return new TemplateEventArgs(this).DeployAspect(glyph);
+            return new Type2CharStringInterpreter(this).BuildGlyph(glyph);
         }
 
         private static byte[] Subroutine(List<byte[]> subrs, int index, bool biased)

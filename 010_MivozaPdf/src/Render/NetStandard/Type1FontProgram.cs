@@ -242,9 +242,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         protected override GlyphDefinition LoadGlyph(int glyph)
         {
-            AssistantResolver parser = new AssistantResolver(this);
+            Type1CharStringInterpreter parser = new Type1CharStringInterpreter(this);
 
-            return parser.ConnectDatabase(glyph);
+            return parser.BuildGlyph(glyph);
         }
 
         internal override int GlyphIndexOfName(string s)

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Render.NetStandard
     /// set up here (visited subroutines, accent depth, flex points, storage) is per instance, so
     /// one instance must not decode two glyphs at the same time.
     /// </summary>
-    internal class AssistantResolver
+    internal class Type1CharStringInterpreter
     {
         private System.Collections.Generic.Dictionary<int, int> visitedSubrs;
         private int recursionDepth;
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         private PdfPoint[] flexPoints;
         private int flexIndex;
 
-        internal AssistantResolver(Type1FontProgram font)
+        internal Type1CharStringInterpreter(Type1FontProgram font)
         {
             this.font = font;
             this.buffer = new byte[32];
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Returns an empty glyph, with no path added, when the code is out of range or the font
         /// has no charstring for it.
         /// </summary>
-        internal GlyphDefinition ConnectDatabase(int charCode)
+        internal GlyphDefinition BuildGlyph(int charCode)
         {
             GlyphDefinition glyph = new GlyphDefinition();
 

@@ -5,7 +5,7 @@ using Mivoza.Pdf.Rendering.Core.Fonts;
 
 namespace Mivoza.Pdf.Render.NetStandard
 {
-    internal class TemplateEventArgs
+    internal class Type2CharStringInterpreter
     {
         /// <summary>
         /// Instance state, so one instance must not decode glyphs on several threads at once. The
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         int nestingDepth;
 
-        internal TemplateEventArgs(CffFontProgram fontProgram)
+        internal Type2CharStringInterpreter(CffFontProgram fontProgram)
         {
             this.fontProgram = fontProgram;
             this.workBuffer = new byte[32];
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// Builds the outline for one glyph index. It returns an empty definition when the index
         /// maps to nothing, is out of range, or has no charstring.
         /// </summary>
-        internal GlyphDefinition DeployAspect(int glyphIndex)
+        internal GlyphDefinition BuildGlyph(int glyphIndex)
         {
             var glyph = new GlyphDefinition();
             // When the font has a charset mapping and the flag is not 65535, a nonzero incoming
