@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Rendering
                     // A new black-and-white surface is made per page at the rendered surface's
                     // dimensions, and its pixels are CCITT-encoded for the frame.
                     var blackWhiteSurface = new Rendering.RenderingSurfaces.PdfBlackWhiteByteRenderingSurface(renderingSurface.pixelWidth, renderingSurface.pixelHeight);
-                    binarizationFilter.ConnectPage(renderingSurface as Rendering.RenderingSurfaces.PdfGrayscaleByteRenderingSurface, blackWhiteSurface);
+                    binarizationFilter.Binarize(renderingSurface as Rendering.RenderingSurfaces.PdfGrayscaleByteRenderingSurface, blackWhiteSurface);
                     // After this, renderingSurface points to the black-and-white surface, so the
                     // width, height and alpha flag below come from it. settings still holds the
                     // grayscale surface for reuse.

@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Rendering
             if (blackWhiteSurface != null)
             {
                 blackWhiteSurface.Clear(0);
-                blackWhiteSurface.BinarizationFilter.ConnectPage(surface as PdfGrayscaleByteRenderingSurface, blackWhiteSurface);
+                blackWhiteSurface.BinarizationFilter.Binarize(surface as PdfGrayscaleByteRenderingSurface, blackWhiteSurface);
                 surface = blackWhiteSurface;
             }
 

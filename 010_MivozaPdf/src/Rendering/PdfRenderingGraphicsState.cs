@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Rendering
 			}
 		}
 
-		internal RenderFont GraphicsAnnotation
+		internal RenderFont RenderFont
 		{
 			get
 			{

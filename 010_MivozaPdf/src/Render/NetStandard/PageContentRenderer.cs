@@ -753,7 +753,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// This branch handles Type 3 glyphs, which are drawn by running their own content
 			// streams; other glyphs are merged into one path and painted by the text rendering
 			// mode.
-			if (state.GraphicsAnnotation.FontFile.Program.Kind == FontProgramKind.Type3)
+			if (state.RenderFont.FontFile.Program.Kind == FontProgramKind.Type3)
 			{
 				this.RenderType3Text(state);
 
@@ -833,7 +833,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			PdfMatrix textMatrix2 = null;
 
-			Type3FontProgram fontInfo = state.GraphicsAnnotation.FontFile.Program as Type3FontProgram;
+			Type3FontProgram fontInfo = state.RenderFont.FontFile.Program as Type3FontProgram;
             PdfContentStreamContainer contentStreamContainer = new PdfContentStreamContainer(state.FontDictionary as PdfCosDictionaryContainer);
 
 			if (state.FontDictionary[PdfNames.Resources] == null)

@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             PdfCosObject softMask = parameters[PdfNames.SMask];
             if (softMask is PdfCosDictionary)
             {
-                state.SoftMask = GraphicSoftMask.ConnectPage(softMask as PdfCosDictionary);
+                state.SoftMask = GraphicSoftMask.FromDictionary(softMask as PdfCosDictionary);
                 SoftMaskSet?.Invoke(state);
             }
             else if (softMask is PdfCosName)
@@ -572,7 +572,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 fonts[fontDictionary] = font;
             }
 
-            state.GraphicsAnnotation = font;
+            state.RenderFont = font;
         }
 
         private static void MoveText(PdfRenderingGraphicsState state, double tx, double ty)
@@ -593,7 +593,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// </summary>
         private void ShowText(PdfRenderingGraphicsState state, PdfCosString text)
         {
-            RenderFont font = state.GraphicsAnnotation;
+            RenderFont font = state.RenderFont;
             if (text == null || font == null || font.FontFile == null || font.FontFile.Program == null)
             {
                 return;

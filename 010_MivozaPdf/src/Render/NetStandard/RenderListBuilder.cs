@@ -557,7 +557,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.RenderType3Text);
 			pdfRenderNode.RenderingMatrix = matrix;
 			pdfRenderNode.CTM = new PdfMatrix(state.CTM);
-			pdfRenderNode.DisplayItem = new object[3] { state.GraphicsAnnotation.FontFile.Program, state.GlyphDisplayContextList, state.TextMatrix };
+			pdfRenderNode.DisplayItem = new object[3] { state.RenderFont.FontFile.Program, state.GlyphDisplayContextList, state.TextMatrix };
 			pdfRenderNode.ColorSpace = state.FillColorSpace;
 			pdfRenderNode.Color = state.FillColor;
 			pdfRenderNode.Alpha = state.FillAlpha;

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Rendering.Core
 		/// Builds mask settings from a soft-mask dictionary and returns null when the mask group
 		/// stream /G is missing.
 		/// </summary>
-		internal static GraphicSoftMask ConnectPage(PdfCosDictionary dictionary)
+		internal static GraphicSoftMask FromDictionary(PdfCosDictionary dictionary)
 		{
 			GraphicSoftMask softMask = null;
 			PdfCosStream maskStream = dictionary[PdfNames.G] as PdfCosStream;

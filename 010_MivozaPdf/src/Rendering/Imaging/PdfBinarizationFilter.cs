@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Rendering.Imaging
         /// Implementations only set bits in the destination and never clear them, so the
         /// destination must start all zeros.
         /// </summary>
-        internal virtual void ConnectPage(PdfGrayscaleByteRenderingSurface source, PdfBlackWhiteByteRenderingSurface destination)
+        internal virtual void Binarize(PdfGrayscaleByteRenderingSurface source, PdfBlackWhiteByteRenderingSurface destination)
         { 
             
         }

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Rendering.Imaging
         /// Changes the source bitmap in place, because later pixels read values that already
         /// include the spread error.
         /// </summary>
-        internal override void ConnectPage(PdfGrayscaleByteRenderingSurface source, PdfBlackWhiteByteRenderingSurface destination)
+        internal override void Binarize(PdfGrayscaleByteRenderingSurface source, PdfBlackWhiteByteRenderingSurface destination)
         {
             int x, y;
 

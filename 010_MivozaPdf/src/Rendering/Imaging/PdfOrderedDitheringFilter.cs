@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Rendering.Imaging
             matrixColumns = matrix.GetLength(1);
         }
 
-        internal override void ConnectPage(PdfGrayscaleByteRenderingSurface source, PdfBlackWhiteByteRenderingSurface destination)
+        internal override void Binarize(PdfGrayscaleByteRenderingSurface source, PdfBlackWhiteByteRenderingSurface destination)
         {
             int x, y;
 

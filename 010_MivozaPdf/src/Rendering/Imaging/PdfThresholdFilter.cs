@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Rendering.Imaging
         /// Gray values at or above the threshold become white bits. Black pixels rely on the
         /// destination already being all zeros.
         /// </summary>
-        internal override void ConnectPage(PdfGrayscaleByteRenderingSurface source, PdfBlackWhiteByteRenderingSurface destination)
+        internal override void Binarize(PdfGrayscaleByteRenderingSurface source, PdfBlackWhiteByteRenderingSurface destination)
         {
             int x, y;
 

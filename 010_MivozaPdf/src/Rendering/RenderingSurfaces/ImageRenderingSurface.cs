@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 			this.Bounds = new BoundingBox(0, 0, pixelWidth, pixelHeight);
 
 			this.interpolate = image.Interpolate;
-            this.pixelProvider = PixelProvider.ConnectCondition(image, isMask);
+            this.pixelProvider = PixelProvider.Create(image, isMask);
 		}
 
 		/// <summary>
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		{
 			// Reading is delegated to the pixel provider. The return value is the channel count,
 			// which includes the added alpha channel for non-masks.
-			pixelProvider.ConnectPage(x, y, color, colorOffset);
+			pixelProvider.GetPixel(x, y, color, colorOffset);
 			return this.channelCount;
 		}
 
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public override void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
 		{
-			pixelProvider.OrderCondition(x, y, width, span, spanOffset);
+			pixelProvider.GetSpan(x, y, width, span, spanOffset);
 		}
 
 		/// <exclude/>
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         public ImageRenderingSurface Copy()
 		{
 			// BatchBuildPlugin is passed where the constructor expects the mask flag.
-			return new ImageRenderingSurface(new PdfVisualImage(this.pixelProvider.Image), this.pixelProvider.BatchBuildPlugin);
+			return new ImageRenderingSurface(new PdfVisualImage(this.pixelProvider.Image), this.pixelProvider.IsMask);
 		}
 	}
 }

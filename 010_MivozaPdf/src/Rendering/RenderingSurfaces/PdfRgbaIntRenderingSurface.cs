@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
         public PdfRgbaIntRenderingSurface(int[] bitmap, int x, int y, int width, int height)
         {
             // A caller-supplied array is used directly, not copied; null gets a new zeroed array.
-            SelectAssembly(bitmap, x, y, width, height);
+            InitializeWithBitmap(bitmap, x, y, width, height);
         }
 
         internal PdfRgbaIntRenderingSurface(int x, int y, int width, int height)
@@ -41,10 +41,10 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 
         internal override void Initialize(int x, int y, int width, int height)
         {
-            SelectAssembly(new int[width * height], x, y, width, height);
+            InitializeWithBitmap(new int[width * height], x, y, width, height);
         }
 
-        internal void SelectAssembly(int[] bitmap, int x, int y, int width,
+        internal void InitializeWithBitmap(int[] bitmap, int x, int y, int width,
             int height)
         {
             hasAlphaChannel = true;

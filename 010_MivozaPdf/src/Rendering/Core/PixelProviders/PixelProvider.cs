@@ -48,12 +48,12 @@ namespace Mivoza.Pdf.Rendering.Core.PixelProviders
         /// <summary>
         /// Gets whether the pixels are read as a mask.
         /// </summary>
-        internal bool BatchBuildPlugin
+        internal bool IsMask
         {
             get { return this.isMask; }
         }
 
-        internal static PixelProvider ConnectCondition(PdfVisualImage image, bool isMask)
+        internal static PixelProvider Create(PdfVisualImage image, bool isMask)
         {
             return new PixelProvider(image, isMask);
         }
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Rendering.Core.PixelProviders
         /// <summary>
         /// Writes the pixel at (x, y) to color; samples past the end of the data read as 0.
         /// </summary>
-        internal void ConnectPage(int x, int y, byte[] color, int colorOffset)
+        internal void GetPixel(int x, int y, byte[] color, int colorOffset)
         {
             for (int i = 0; i < this.components; i++)
             {
@@ -85,12 +85,12 @@ namespace Mivoza.Pdf.Rendering.Core.PixelProviders
             }
         }
 
-        internal void OrderCondition(int x, int y, int width, byte[] span, int spanOffset)
+        internal void GetSpan(int x, int y, int width, byte[] span, int spanOffset)
         {
             int channels = this.isMask ? 1 : this.components + 1;
             for (int i = 0; i < width; i++)
             {
-                this.ConnectPage(x + i, y, span, spanOffset);
+                this.GetPixel(x + i, y, span, spanOffset);
                 spanOffset += channels;
             }
         }
