@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
     internal class Type1FontProgram : FontProgram
     {
-        private bool m_encodingDynamic;
+        private bool m_standardEncoding;
         private PdfMatrix m_fontMatrix;
         private byte[] m_fileBuffer;
 
@@ -42,9 +42,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             this.m_encoding = GetStandardEncoding();
         }
 
-        internal bool EncodingTable
+        internal bool UsesStandardEncoding
         {
-            get { return this.m_encodingDynamic; }
+            get { return this.m_standardEncoding; }
         }
 
         internal string[] Encoding
@@ -298,11 +298,11 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             byte[] binaryData = new byte[0x4000];
 
-            int binaryLength = DetachToolbox(data, binaryData);
+            int binaryLength = ReadClearText(data, binaryData);
 
             byte[] eexecData = new byte[0x3E800];
 
-            int eexecLength = ExtractMenuItem(data, eexecData);
+            int eexecLength = ReadEncryptedPortion(data, eexecData);
 
             int prefix = 0;
 
@@ -314,14 +314,14 @@ namespace Mivoza.Pdf.Render.NetStandard
                 }
             }
 
-            eexecData = CheckToolbox(eexecData, prefix, eexecLength, 55665, 4);
+            eexecData = Decrypt(eexecData, prefix, eexecLength, 55665, 4);
 
             eexecLength -= 4;
 
-            OrderBitmap(binaryData, binaryLength);
-            DisableSelection(eexecData, eexecLength);
-            CloneSelection(eexecData, eexecLength);
-            DisposeCommand(eexecData, eexecLength);
+            ParseClearText(binaryData, binaryLength);
+            ParseLenIV(eexecData, eexecLength);
+            ParseSubrs(eexecData, eexecLength);
+            ParseCharStrings(eexecData, eexecLength);
 
             this.glyphCount = this.m_charStrings.Count;
             if (this.m_fontMatrix == null)
@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             this.encodingRecord = encodingMap;
         }
 
-        private int DetachToolbox(Stream data, byte[] dss)
+        private int ReadClearText(Stream data, byte[] dss)
         {
             int idx = 0;
 
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return idx;
         }
 
-        private int ExtractMenuItem(Stream data, byte[] buf)
+        private int ReadEncryptedPortion(Stream data, byte[] buf)
         {
             int chr;
 
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return data.Read(buf, 0, Math.Min(rdLen, buf.Length));
         }
 
-        private byte[] CheckToolbox(byte[] eexecData, int offset, int bufferLength, int c1, int r)
+        private byte[] Decrypt(byte[] eexecData, int offset, int bufferLength, int c1, int r)
         {
             byte[] buf = new byte[bufferLength - r];
 
@@ -422,7 +422,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return buf;
         }
 
-        private int SavePane(byte[] textBytes, int start, int length, string pattern)
+        private int Find(byte[] textBytes, int start, int length, string pattern)
         {
             int i, j, k;
 
@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return i;
         }
 
-        private int PublishOutline(byte[] bytes, int start, int length, byte[] buffer, out int bytesRead)
+        private int ReadToken(byte[] bytes, int start, int length, byte[] buffer, out int bytesRead)
         {
             int rdLen = 0;
 
@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return start;
         }
 
-        private int ShowIcon(byte[] bytes, int start, int length, byte[] buffer, out int value)
+        private int ReadInteger(byte[] bytes, int start, int length, byte[] buffer, out int value)
         {
             int rdLen = 0;
 
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return start;
         }
 
-        private double[] ListAspect(byte[] bytes, int start, int length, char open, char end)
+        private double[] ReadNumberArray(byte[] bytes, int start, int length, char open, char end)
         {
             List<double> doubleValues = new List<double>();
 
@@ -548,7 +548,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 do
                 {
-                    start = PublishOutline(bytes, start, length, this.m_fileBuffer, out rdLen);
+                    start = ReadToken(bytes, start, length, this.m_fileBuffer, out rdLen);
 
                     if (rdLen == 0 || start >= length)
                     {
@@ -577,7 +577,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             return doubleValues.ToArray();
         }
 
-        private bool CloneEmulator(byte[] bytes, int size, string value)
+        private bool TokenEquals(byte[] bytes, int size, string value)
         {
             if (size != value.Length)
             {
@@ -595,48 +595,48 @@ namespace Mivoza.Pdf.Render.NetStandard
             return true;
         }
 
-        private void OrderBitmap(byte[] bytes, int size)
+        private void ParseClearText(byte[] bytes, int size)
         {
             int rdLen = 0;
             int idx = 0;
 
             while (true)
             {
-                idx = PublishOutline(bytes, idx, size, this.m_fileBuffer, out rdLen);
+                idx = ReadToken(bytes, idx, size, this.m_fileBuffer, out rdLen);
 
                 if (rdLen == 0 || idx >= size)
                 {
                     break;
                 }
 
-                if (CloneEmulator(this.m_fileBuffer, rdLen, "/FontMatrix"))
+                if (TokenEquals(this.m_fileBuffer, rdLen, "/FontMatrix"))
                 {
-                    var matrix = ListAspect(bytes, idx, size, '[', ']');
+                    var matrix = ReadNumberArray(bytes, idx, size, '[', ']');
 
                     if (matrix.Length >= 6)
                     {
                         this.m_fontMatrix = new PdfMatrix(matrix[0], matrix[1], matrix[2], matrix[3], matrix[4], matrix[5]);
                     }
                 }
-                else if (CloneEmulator(this.m_fileBuffer, rdLen, "/FontBBox"))
+                else if (TokenEquals(this.m_fileBuffer, rdLen, "/FontBBox"))
                 {
-                    var box = ListAspect(bytes, idx, size, '{', '}');
+                    var box = ReadNumberArray(bytes, idx, size, '{', '}');
 
                     if (box.Length >= 4)
                     {
                         this.fontBBox = new BoundingBox(box[0], box[1], box[2], box[3]);
                     }
                 }
-                else if (CloneEmulator(this.m_fileBuffer, rdLen, "/Encoding"))
+                else if (TokenEquals(this.m_fileBuffer, rdLen, "/Encoding"))
                 {
-                    idx = PublishOutline(bytes, idx, size, this.m_fileBuffer, out rdLen);
+                    idx = ReadToken(bytes, idx, size, this.m_fileBuffer, out rdLen);
 
                     int look = -1;
                     int idxR = 0;
 
-                    this.m_encodingDynamic = CloneEmulator(this.m_fileBuffer, rdLen, "StandardEncoding");
+                    this.m_standardEncoding = TokenEquals(this.m_fileBuffer, rdLen, "StandardEncoding");
 
-                    if (!this.m_encodingDynamic)
+                    if (!this.m_standardEncoding)
                     {
                         int count = 0;
 
@@ -646,14 +646,14 @@ namespace Mivoza.Pdf.Render.NetStandard
                         {
                             do
                             {
-                                idx = PublishOutline(bytes, idx, size, this.m_fileBuffer, out rdLen);
+                                idx = ReadToken(bytes, idx, size, this.m_fileBuffer, out rdLen);
 
                                 if (rdLen == 0 || idx >= size)
                                 {
                                     break;
                                 }
 
-                                if (CloneEmulator(this.m_fileBuffer, rdLen, "dup"))
+                                if (TokenEquals(this.m_fileBuffer, rdLen, "dup"))
                                 {
                                     look = 1;
                                 }
@@ -676,7 +676,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                                     }
                                     look = -1;
                                 }
-                                else if (CloneEmulator(this.m_fileBuffer, rdLen, "readonly"))
+                                else if (TokenEquals(this.m_fileBuffer, rdLen, "readonly"))
                                 {
                                     break;
                                 }
@@ -688,9 +688,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        private void DisableSelection(byte[] bytes, int size)
+        private void ParseLenIV(byte[] bytes, int size)
         {
-            int start = SavePane(bytes, 0, size, "/lenIV");
+            int start = Find(bytes, 0, size, "/lenIV");
 
             if (start == -1)
             {
@@ -700,7 +700,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             start += 6;
 
             int bytesRead = 0;
-            start = PublishOutline(bytes, start, size, this.m_fileBuffer, out bytesRead);
+            start = ReadToken(bytes, start, size, this.m_fileBuffer, out bytesRead);
 
             if (bytesRead > 0)
             {
@@ -708,9 +708,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        private void CloneSelection(byte[] bytes, int size)
+        private void ParseSubrs(byte[] bytes, int size)
         {
-            int start = SavePane(bytes, 0, size, "/Subrs");
+            int start = Find(bytes, 0, size, "/Subrs");
 
             if (start == -1)
             {
@@ -721,7 +721,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             int value = 0;
 
-            start = ShowIcon(bytes, start, size, this.m_fileBuffer, out value);
+            start = ReadInteger(bytes, start, size, this.m_fileBuffer, out value);
 
             int bytesRead = 0;
 
@@ -729,14 +729,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             do
             {
-                start = PublishOutline(bytes, start, size, this.m_fileBuffer, out bytesRead);
+                start = ReadToken(bytes, start, size, this.m_fileBuffer, out bytesRead);
 
                 if (bytesRead == 0 || start >= size)
                 {
                     break;
                 }
 
-                ending = CloneEmulator(this.m_fileBuffer, bytesRead, "dup");
+                ending = TokenEquals(this.m_fileBuffer, bytesRead, "dup");
             }
             while (!ending);
 
@@ -746,35 +746,35 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                 for (int i = 0; i < value && start < size; i++)
                 {
-                    ShowPlugin(bytes, size, ref start);
+                    ParseSubr(bytes, size, ref start);
                 }
             }
         }
 
-        private void ShowPlugin(byte[] bytes, int size, ref int start)
+        private void ParseSubr(byte[] bytes, int size, ref int start)
         {
             int bytesRead = 0;
 
-            start = PublishOutline(bytes, start, size, this.m_fileBuffer, out bytesRead);
+            start = ReadToken(bytes, start, size, this.m_fileBuffer, out bytesRead);
 
             if (bytesRead == 0 || start >= size)
             {
                 return;
             }
 
-            if (!CloneEmulator(this.m_fileBuffer, bytesRead, "dup"))
+            if (!TokenEquals(this.m_fileBuffer, bytesRead, "dup"))
             {
                 return;
             }
 
             int index = 0;
 
-            start = ShowIcon(bytes, start, size, this.m_fileBuffer, out index);
+            start = ReadInteger(bytes, start, size, this.m_fileBuffer, out index);
 
             int cost = 0;
 
-            start = ShowIcon(bytes, start, size, this.m_fileBuffer, out cost);
-            start = PublishOutline(bytes, start, size, this.m_fileBuffer, out bytesRead);
+            start = ReadInteger(bytes, start, size, this.m_fileBuffer, out cost);
+            start = ReadToken(bytes, start, size, this.m_fileBuffer, out bytesRead);
 
             start = start + 1;
 
@@ -784,7 +784,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 return;
             }
 
-            byte[] subrObject = CheckToolbox(bytes, start, cost, 4330, this.m_lenIV);
+            byte[] subrObject = Decrypt(bytes, start, cost, 4330, this.m_lenIV);
 
             this.m_subrs[index] = subrObject;
 
@@ -796,9 +796,9 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        private void DisposeCommand(byte[] bytes, int size)
+        private void ParseCharStrings(byte[] bytes, int size)
         {
-            int start = SavePane(bytes, 0, size, "/CharStrings");
+            int start = Find(bytes, 0, size, "/CharStrings");
 
             if (start == -1)
             {
@@ -809,18 +809,18 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             int value = 0;
 
-            start = ShowIcon(bytes, start, size, this.m_fileBuffer, out value);
+            start = ReadInteger(bytes, start, size, this.m_fileBuffer, out value);
 
             //Seek for first key
             for (; start < size && bytes[start] != 0x2F; start++);
 
             for (int i = 0; i < value && start < size; i++)
             {
-                DisposeDatabase(bytes, size, ref start);
+                ParseCharString(bytes, size, ref start);
             }
         }
 
-        private void DisposeDatabase(byte[] bytes, int size, ref int start)
+        private void ParseCharString(byte[] bytes, int size, ref int start)
         {
             if (start >= bytes.Length || bytes[start] != 0x2F)
             {
@@ -829,7 +829,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             int bytesRead = 0;
 
-            start = PublishOutline(bytes, start, size, this.m_fileBuffer, out bytesRead);
+            start = ReadToken(bytes, start, size, this.m_fileBuffer, out bytesRead);
 
             string name = System.Text.Encoding.UTF8.GetString(this.m_fileBuffer, 0, bytesRead);
 
@@ -837,8 +837,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             int cost = 0;
 
-            start = ShowIcon(bytes, start, size, this.m_fileBuffer, out cost);
-            start = PublishOutline(bytes, start, size, this.m_fileBuffer, out bytesRead);
+            start = ReadInteger(bytes, start, size, this.m_fileBuffer, out cost);
+            start = ReadToken(bytes, start, size, this.m_fileBuffer, out bytesRead);
 
             start = start + 1;
 
@@ -848,13 +848,13 @@ namespace Mivoza.Pdf.Render.NetStandard
                 return;
             }
 
-            byte[] glyphObject = CheckToolbox(bytes, start, cost, 4330, this.m_lenIV);
+            byte[] glyphObject = Decrypt(bytes, start, cost, 4330, this.m_lenIV);
 
             this.m_charStrings[name] = glyphObject;
 
             start = start + cost;
 
-            start = PublishOutline(bytes, start, size, this.m_fileBuffer, out bytesRead);
+            start = ReadToken(bytes, start, size, this.m_fileBuffer, out bytesRead);
 
             while (start < size && (bytes[start] == ' ' || bytes[start] == 0x0D || bytes[start] == 0x0A))
             {
