@@ -171,21 +171,21 @@ namespace DriveLibrary
                 // entries with a non-root parent, remain in the listing.
                 IEnumerable<ServerFile> otherRootFolders = listedResults.Where(x => x.ParentId == null && x.Filename != Owner.GetApplicationName());
                 listedResults = listedResults.Except(otherRootFolders).ToList<ServerFile>();
-                IEnumerable<ServerFile> temp = new List<ServerFile>();
+                IEnumerable<ServerFile> underDroppedRoots = new List<ServerFile>();
                 // Repeats until a pass removes nothing, so descendants of dropped root folders are
                 // pruned one level per pass; a tree three levels deep under a dropped root takes
                 // three removing passes plus one empty pass.
                 do
                 {
-                    // The query is deferred, so temp.Count() below re-evaluates it against the
-                    // already reduced listedResults and otherRootFolders; the loop ends once no
-                    // remaining entry has a dropped folder as its parent.
-                    temp = (from x in listedResults
+                    // The query is deferred, so underDroppedRoots.Count() below re-evaluates it
+                    // against the already reduced listedResults and otherRootFolders; the loop ends
+                    // once no remaining entry has a dropped folder as its parent.
+                    underDroppedRoots = (from x in listedResults
                             where (from a in otherRootFolders where a.Id == x.ParentId select a).FirstOrDefault() != null
                             select x);
-                    listedResults = listedResults.Except(temp).ToList();
+                    listedResults = listedResults.Except(underDroppedRoots).ToList();
                 }
-                while (temp.Count() > 0);
+                while (underDroppedRoots.Count() > 0);
                 // Paths are built only after pruning, so a parent lookup never resolves to a
                 // folder outside the kept tree; GetFilePath also fills in parents' paths, which is
                 // why entries already set are skipped.
