@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Graphics
 					}
 					else
 					{
-						if (System.Array.IndexOf(StreamList.firstWindow, BaseFont) != -1 && fontDictionary[PdfNames.Widths] == null)
+						if (System.Array.IndexOf(StandardFontMetrics.BaseFontNames, BaseFont) != -1 && fontDictionary[PdfNames.Widths] == null)
 						{
 							font = new PdfStandardFont(fontDictionary);
 						}

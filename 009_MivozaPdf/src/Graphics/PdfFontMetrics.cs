@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Graphics
 
                 DockingPaneSerializer type3Metrics = new DockingPaneSerializer(baseFont, ascent, descent, 0d, capHeight, 0d, 0d, 0d, 0d, 0d, new double[4]);
                 type3Metrics.UpdateBuilder = new int[256];
-                int[] widths = StreamList.childVariable[8];
+                int[] widths = StandardFontMetrics.Widths[8];
                 PdfCosArray widthsArray = fontDictionary[PdfNames.Widths] as PdfCosArray;
                 if (widthsArray != null)
                 {
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Graphics
                     fontDescriptor = fontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                     if (fontDescriptor == null)
                     {
-                        int faceIndex = Array.IndexOf<string>(StreamList.firstWindow, baseFont);
+                        int faceIndex = Array.IndexOf<string>(StandardFontMetrics.BaseFontNames, baseFont);
                         if (faceIndex == -1)
                         {
                             if (baseFont == "/Arial")
@@ -186,11 +186,11 @@ namespace Mivoza.Pdf.Graphics
 
                         if (faceIndex != -1)
                         {
-                            DockingPaneSerializer standardMetrics = new DockingPaneSerializer(baseFont, StreamList.addressCollection[faceIndex], StreamList.firstVersion[faceIndex], 0d, StreamList.filterAvailable[faceIndex], StreamList.syncObjectID[faceIndex], 0d, 0d, StreamList.pathCollection[faceIndex], 0d, StreamList.activeOutput[faceIndex]);
-                            standardMetrics.UpdateBuilder = (int[])StreamList.childVariable[faceIndex].Clone();
+                            DockingPaneSerializer standardMetrics = new DockingPaneSerializer(baseFont, StandardFontMetrics.Ascent[faceIndex], StandardFontMetrics.Descent[faceIndex], 0d, StandardFontMetrics.CapHeight[faceIndex], StandardFontMetrics.XHeight[faceIndex], 0d, 0d, StandardFontMetrics.AverageWidth[faceIndex], 0d, StandardFontMetrics.BoundingBox[faceIndex]);
+                            standardMetrics.UpdateBuilder = (int[])StandardFontMetrics.Widths[faceIndex].Clone();
                             if (faceIndex >= 0 && faceIndex < 8)
                             {
-                                Dictionary<char, int> charWidths = StreamList.EnableQueue(faceIndex);
+                                Dictionary<char, int> charWidths = StandardFontMetrics.GetWidths(faceIndex);
                                 for (int code = 0; code < 256; code++)
                                 {
                                     char[] chars = encoding.OrderCondition(code);
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Graphics
                         double capHeight = fontDescriptor.AttachTemplate("/CapHeight", 750d);
                         DockingPaneSerializer simpleMetrics = new DockingPaneSerializer(baseFont, ascent, descent, 0d, capHeight, 0d, 0d, 0d, 0d, 0d, new double[4]);
                         simpleMetrics.UpdateBuilder = new int[256];
-                        int[] widths = StreamList.childVariable[0];
+                        int[] widths = StandardFontMetrics.Widths[0];
                         PdfCosArray widthsArray = fontDictionary[PdfNames.Widths] as PdfCosArray;
                         if (widthsArray != null)
                         {

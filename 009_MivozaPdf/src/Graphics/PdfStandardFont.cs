@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Graphics
             if (embeddedFont == null)
             {
                 byte[] bytes = WinAnsiEncoding.Instance.BatchBuildPlugin(c.ToString());
-                return StreamList.childVariable[(int)fontFace][bytes[0]];
+                return StandardFontMetrics.Widths[(int)fontFace][bytes[0]];
             }
             return embeddedFont.GetCharWidth(c);
         }
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 if (embeddedFont == null)
                 {
-                    return Size * StreamList.filterAvailable[(int)fontFace] / 1000d;
+                    return Size * StandardFontMetrics.CapHeight[(int)fontFace] / 1000d;
                 }
                 return embeddedFont.ScaledAscent;
             }
@@ -392,7 +392,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
                 }
-                fontDictionary[PdfNames.BaseFont] = new PdfCosName(StreamList.firstWindow[faceIndex]);
+                fontDictionary[PdfNames.BaseFont] = new PdfCosName(StandardFontMetrics.BaseFontNames[faceIndex]);
                 encoding = new WinAnsiEncoding();
             }
             else
@@ -410,16 +410,16 @@ namespace Mivoza.Pdf.Graphics
             if (embeddedFont == null)
             {
                 int faceIndex = (int)fontFace;
-                string name = StreamList.firstWindow[faceIndex].Substring(1);
-                double[] boundingBox = StreamList.activeOutput[faceIndex];
-                double ascent = StreamList.addressCollection[faceIndex];
-                double descent = StreamList.firstVersion[faceIndex];
+                string name = StandardFontMetrics.BaseFontNames[faceIndex].Substring(1);
+                double[] boundingBox = StandardFontMetrics.BoundingBox[faceIndex];
+                double ascent = StandardFontMetrics.Ascent[faceIndex];
+                double descent = StandardFontMetrics.Descent[faceIndex];
                 double leading = 0d;
-                double capHeight = StreamList.filterAvailable[faceIndex];
-                double xHeight = StreamList.syncObjectID[faceIndex];
+                double capHeight = StandardFontMetrics.CapHeight[faceIndex];
+                double xHeight = StandardFontMetrics.XHeight[faceIndex];
                 double stemV = 0d;
                 double stemH = 0d;
-                double averageWidth = StreamList.pathCollection[faceIndex];
+                double averageWidth = StandardFontMetrics.AverageWidth[faceIndex];
                 double maxWidth = 0d;
                 fontMetrics = new PdfFontMetrics(name, ascent, descent, leading, capHeight, xHeight, stemV, stemH, averageWidth, maxWidth, boundingBox);
                 return;
