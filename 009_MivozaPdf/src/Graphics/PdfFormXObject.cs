@@ -102,55 +102,55 @@ namespace Mivoza.Pdf.Graphics
             ContentStreamWriter.PageRotationTransform(_graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
             // The image's orientation is saved and cleared while drawing, so DrawImage does not
             // apply it a second time; it is restored afterwards.
-            WindowResolver rotation = image.Rotation;
-            image.Rotation = WindowResolver.firstWindow;
+            ExifOrientation rotation = image.Rotation;
+            image.Rotation = ExifOrientation.None;
             switch (rotation)
             {
                 // Unknown orientations fall through to a plain draw, so the image is never left
                 // undrawn.
                 default:
-                case WindowResolver.firstWindow:
+                case ExifOrientation.None:
                 {
                     _graphics.DrawImage(image, 0, 0, width, height);
                 }
                 break;
-                case WindowResolver.variableMap:
+                case ExifOrientation.Mirror:
                 {
                     _graphics.DrawImage(image, 0, 0, width, height, 0, PdfFlipDirection.HorizontalFlip);
                 }
                 break;
-                case WindowResolver.idInitialized:
+                case ExifOrientation.Rotate180:
                 {
                     // A 180 degree turn pivots about the placement point, so drawing at (width,
                     // height) brings the image back into the 0..width, 0..height box.
                     _graphics.DrawImage(image, width, height, width, height, 180);
                 }
                 break;
-                case WindowResolver.propStoreSet:
+                case ExifOrientation.MirrorAndRotate180:
                 {
                     _graphics.DrawImage(image, width, height, width, height, 180, PdfFlipDirection.HorizontalFlip);
                 }
                 break;
-                case WindowResolver.windowDisposed:
+                case ExifOrientation.MirrorAndRotate270:
                 {
                     // Rotation by -90 about (width, 0) with a horizontal flip swaps the image's
                     // axes within the box.
                     _graphics.DrawImage(image, width, 0, width, height, -90, PdfFlipDirection.HorizontalFlip);
                 }
                 break;
-                case WindowResolver.sessionHeader:
+                case ExifOrientation.Rotate90:
                 {
                     // Width and height are passed swapped here because a quarter turn exchanges
                     // the drawn extents.
                     _graphics.DrawImage(image, width, 0, height, width, -90);
                 }
                 break;
-                case WindowResolver.nameCollection:
+                case ExifOrientation.MirrorAndRotate90:
                 {
                     _graphics.DrawImage(image, 0, height, width, height, 90, PdfFlipDirection.HorizontalFlip);
                 }
                 break;
-                case WindowResolver.propStoreHeader:
+                case ExifOrientation.Rotate270:
                 {
                     _graphics.DrawImage(image, 0, height, width, height, 90);
                 }

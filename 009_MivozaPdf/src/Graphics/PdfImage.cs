@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics
     public class PdfImage
     {
         private PdfCosStream m_CosStream;
-        private WindowResolver m_Rotation;
+        private ExifOrientation m_Rotation;
         /// <summary>
         /// ColorSpace object.
         /// </summary>
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Graphics
             m_CosStream = new PdfCosStream();
             m_CosStream[PdfNames.Subtype] = PdfNames.Image;            
 
-            m_Rotation = WindowResolver.None;
+            m_Rotation = ExifOrientation.None;
         }
 
         internal PdfCosStream CosStream
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics
             set { m_CosStream = value; }
         }
 
-        internal WindowResolver Rotation
+        internal ExifOrientation Rotation
         {
             get { return m_Rotation; }
             set { m_Rotation = value; }
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                if ((m_Rotation == WindowResolver.None) || (m_Rotation == WindowResolver.Rotate180) || (m_Rotation == WindowResolver.Mirror) || (m_Rotation == WindowResolver.MirrorAndRotate180))
+                if ((m_Rotation == ExifOrientation.None) || (m_Rotation == ExifOrientation.Rotate180) || (m_Rotation == ExifOrientation.Mirror) || (m_Rotation == ExifOrientation.MirrorAndRotate180))
                     return Width;
                 else
                     return Height;
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                if ((m_Rotation == WindowResolver.None) || (m_Rotation == WindowResolver.Rotate180) || (m_Rotation == WindowResolver.Mirror) || (m_Rotation == WindowResolver.MirrorAndRotate180))
+                if ((m_Rotation == ExifOrientation.None) || (m_Rotation == ExifOrientation.Rotate180) || (m_Rotation == ExifOrientation.Mirror) || (m_Rotation == ExifOrientation.MirrorAndRotate180))
                     return Height;
                 else
                     return Width;

@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics
                 windowType++;
             }
             CosStream[PdfNames.Decode] = pdfCosArray;
-            Rotation = (WindowResolver)window.Rotation;
+            Rotation = (ExifOrientation)window.Rotation;
             Width = window.Width;
             Height = window.Height;
             // Always 8 bits per component, whatever the header says.

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
                 pdfCosArray.Add(new PdfCosNumber(value3));
             }
             CosStream[PdfNames.Decode] = pdfCosArray;
-            Rotation = (WindowResolver)window.Rotation;
+            Rotation = (ExifOrientation)window.Rotation;
             Width = window.Width;
             Height = window.Height;
             CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);
