@@ -69,8 +69,8 @@ namespace SketchChim.Records
                     {
                         // A 50 × 50 image from the app resources, created only if the view
                         // property has no container yet.
-                        var dill = new SCImageDrawableData(Id, new SCFileInfo(FILETYPE.FROMRESOURCES, "Kehrtürchen.png"), 50, 50, ViewType.Aufriss, CLICKTYPE.All, null, null, PAINT.TRANSPARENT_FILL, PAINT.FANG_BORDER_GRUNDRISS);
-                        AufrissVP.SetContainer(new SCCAKehrtuerchen(ViewType.Aufriss, dill), this);
+                        var imageData = new SCImageDrawableData(Id, new SCFileInfo(FILETYPE.FROMRESOURCES, "Kehrtürchen.png"), 50, 50, ViewType.Aufriss, CLICKTYPE.All, null, null, PAINT.TRANSPARENT_FILL, PAINT.FANG_BORDER_GRUNDRISS);
+                        AufrissVP.SetContainer(new SCCAKehrtuerchen(ViewType.Aufriss, imageData), this);
                     }
                 }
                 // Runs on every initialisation, including records that already had a container.

@@ -32,8 +32,8 @@ namespace SketchChim.SCDrawables.Images
         {
             // Image data for the resource with -1 width and height, no click handling and
             // Error.png from resources as the error file.
-            var meth = new SCImageDrawableData(new FileSync.SCFileInfo(FileSync.FILETYPE.FROMRESOURCES, file), -1, -1,SCViewData.ViewType.None, SCViewData.CLICKTYPE.None, null, new FileSync.SCFileInfo(FileSync.FILETYPE.FROMRESOURCES, "Error.png"));
-            var img = new SCImage(SCViewData.ViewType.None, meth);
+            var imageData = new SCImageDrawableData(new FileSync.SCFileInfo(FileSync.FILETYPE.FROMRESOURCES, file), -1, -1,SCViewData.ViewType.None, SCViewData.CLICKTYPE.None, null, new FileSync.SCFileInfo(FileSync.FILETYPE.FROMRESOURCES, "Error.png"));
+            var img = new SCImage(SCViewData.ViewType.None, imageData);
             img.GetAssemblyFileStream(file);
             loadedFile = helper?.GetImage(img,width,height);
             // Without a helper loadedFile stays null and the method reports false.
