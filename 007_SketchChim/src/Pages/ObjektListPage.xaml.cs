@@ -22,7 +22,7 @@ namespace SketchChim.Pages
         /// <summary>
         /// Key the controller uses to pop this page in Close.
         /// </summary>
-        public const int ID = 60006;
+        public const int ID = ConstSCViewType.OBJEKTLIST;
 
         public ObjektListPage(LorleVel.ControllerBase controller)
         {
