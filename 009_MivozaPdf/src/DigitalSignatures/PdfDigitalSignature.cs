@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 			if (accessInfoData != null)
 			{
-				List<Asn1Element> nodes = DriveSettings.InsertEditor(accessInfoData);
+				List<Asn1Element> nodes = DerElement.ReadAsn1Elements(accessInfoData);
 
 				if (nodes.Count > 0)
 				{
@@ -357,13 +357,13 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 							for (Int32 x1 = 0; x1 < accessDescription.Elements.Count; x1++)
 							{
-								EditorList element = accessDescription.Elements[x1] as EditorList;
+								Asn1EncodedElement element = accessDescription.Elements[x1] as Asn1EncodedElement;
 
 								if (element != null)
 								{
-									if (element.BatchBuildPlugin == Asn1Tag.ObjectIdentifier)
+									if (element.Tag == Asn1Tag.ObjectIdentifier)
 									{
-										Byte[] methodOid = element.ConnectDatabase();
+										Byte[] methodOid = element.GetValue();
 
 										// Compares the DER-encoded access method OID byte by byte;
 										// only an exact 8-byte match marks the following location
@@ -380,9 +380,9 @@ namespace Mivoza.Pdf.DigitalSignatures
 									}
 								}
 
-								if (element.BatchBuildPlugin == Asn1Tag.UniformResourceIdentifier && isOcspMethod)
+								if (element.Tag == Asn1Tag.UniformResourceIdentifier && isOcspMethod)
 								{
-									Byte[] location = element.ConnectDatabase();
+									Byte[] location = element.GetValue();
 									ocspUrl = System.Text.Encoding.UTF8.GetString(location);
 
 									break;
@@ -511,7 +511,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 				if (distributionPointsData != null)
 				{
-					List<Asn1Element> nodes = DriveSettings.InsertEditor(distributionPointsData);
+					List<Asn1Element> nodes = DerElement.ReadAsn1Elements(distributionPointsData);
 
 					if (nodes.Count > 0)
 					{
@@ -532,11 +532,11 @@ namespace Mivoza.Pdf.DigitalSignatures
 										{
 											for (Int32 x4 = 0; x4 < fullName.Elements.Count; x4++)
 											{
-												EditorList generalName = fullName.Elements[x4] as EditorList;
+												Asn1EncodedElement generalName = fullName.Elements[x4] as Asn1EncodedElement;
 
-												if (generalName.BatchBuildPlugin == Asn1Tag.UniformResourceIdentifier)
+												if (generalName.Tag == Asn1Tag.UniformResourceIdentifier)
 												{
-													Byte[] location = generalName.ConnectDatabase();
+													Byte[] location = generalName.GetValue();
 													crlUrl = System.Text.Encoding.UTF8.GetString(location);
 													break;
 												}

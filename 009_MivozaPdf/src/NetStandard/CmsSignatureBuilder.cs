@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				for (int i = 0; i < certificateChain.ChainElements.Count; i++)
 				{
-					certificates.Elements.Add(new EditorList(certificateChain.ChainElements[i].Certificate.RawData));
+					certificates.Elements.Add(new Asn1EncodedElement(certificateChain.ChainElements[i].Certificate.RawData));
 				}
 
 				if (includeOption == PdfX509CertificateIncludeOption.ExcludeRoot)
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			else if (includeOption == PdfX509CertificateIncludeOption.EndCertOnly)
 			{
-				certificates.Elements.Add(new EditorList(this.certificate.RawData));
+				certificates.Elements.Add(new Asn1EncodedElement(this.certificate.RawData));
 			}
 
 			Asn1Set signerInfos = new Asn1Set();
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.NetStandard
 			signerInfoSeq.Elements.Add(issuerSerialSeq);
 
 			// IssuerName.RawData is already DER-encoded, so it is added as raw bytes.
-			issuerSerialSeq.Elements.Add(new EditorList(this.certificate.IssuerName.RawData));
+			issuerSerialSeq.Elements.Add(new Asn1EncodedElement(this.certificate.IssuerName.RawData));
 			issuerSerialSeq.Elements.Add(new Asn1Integer(this.certificate.SerialNumber));
 
 			//1.3
@@ -403,7 +403,7 @@ namespace Mivoza.Pdf.NetStandard
 			signaturePolicySeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.15"));
 
 			Asn1Set signaturePolicyValue = new Asn1Set();
-			signaturePolicyValue.Elements.Add(new EditorList(signaturePolicy));
+			signaturePolicyValue.Elements.Add(new Asn1EncodedElement(signaturePolicy));
 
 			signaturePolicySeq.Elements.Add(signaturePolicyValue);
 
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				for (int i = 0; i < crls.Count; i++)
 				{
-					crlsObjSeq.Elements.Add(new EditorList(crls[i]));
+					crlsObjSeq.Elements.Add(new Asn1EncodedElement(crls[i]));
 				}
 			}
 
@@ -451,7 +451,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				for (int i = 0; i < ocspResponses.Count; i++)
 				{
-					ocspsObjSeq.Elements.Add(new EditorList(ocspResponses[i]));
+					ocspsObjSeq.Elements.Add(new Asn1EncodedElement(ocspResponses[i]));
 				}
 			}
 
@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.NetStandard
 			timestampTokenSeq.Elements.Add(new Asn1ObjectIdentifier("1.2.840.113549.1.9.16.2.14"));
 
 			Asn1Set timestampTokenSet = new Asn1Set();
-			timestampTokenSet.Elements.Add(new EditorList(timestampToken));
+			timestampTokenSet.Elements.Add(new Asn1EncodedElement(timestampToken));
 
 			timestampTokenSeq.Elements.Add(timestampTokenSet);
 
@@ -587,16 +587,16 @@ namespace Mivoza.Pdf.NetStandard
 
 			try
 			{
-				var cd20 = DriveSettings.RegisterGroup(timeStampResponse, 2);
-				var container110 = DriveSettings.RegisterGroup(cd20[0].ConnectDatabase[0].BatchBuildPlugin, 1);
+				var cd20 = DerElement.ReadElements(timeStampResponse, 2);
+				var container110 = DerElement.ReadElements(cd20[0].Elements[0].Value, 1);
 
 				// The token is returned only when the status field has the expected form and the
 				// status value is 0. Any other case, or any parse error, gives null.
-				if (container110[0].ConnectPage == 2)
+				if (container110[0].Tag == 2)
 				{
-					if (container110[0].OrderCondition[2] == 0)
+					if (container110[0].Encoded[2] == 0)
 					{
-						timestampTokenOut = cd20[0].ConnectDatabase[1].OrderCondition;
+						timestampTokenOut = cd20[0].Elements[1].Encoded;
 					}
 				}
 			}

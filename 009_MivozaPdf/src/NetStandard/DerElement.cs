@@ -7,38 +7,38 @@ namespace Mivoza.Pdf.NetStandard
     /// An element read from DER (tag, whole encoding, value and, when constructed, its elements),
     /// and the readers of DER data.
     /// </summary>
-    internal class DriveSettings
+    internal class DerElement
     {
         /// <summary>Tag.</summary>
-        internal int ConnectPage;
+        internal int Tag;
 
         /// <summary>Whole encoding: tag, length, value.</summary>
-        internal byte[] OrderCondition;
+        internal byte[] Encoded;
 
         /// <summary>Value.</summary>
-        internal byte[] BatchBuildPlugin;
+        internal byte[] Value;
 
         /// <summary>Elements of a constructed element read to the requested depth.</summary>
-        internal List<DriveSettings> ConnectDatabase = new List<DriveSettings>();
+        internal List<DerElement> Elements = new List<DerElement>();
 
         /// <summary>
         /// Reads the elements of data; constructed elements are read depth levels deep.
         /// </summary>
-        internal static List<DriveSettings> RegisterGroup(byte[] data, int depth)
+        internal static List<DerElement> ReadElements(byte[] data, int depth)
         {
-            List<DriveSettings> result = new List<DriveSettings>();
+            List<DerElement> result = new List<DerElement>();
             int position = 0;
             while (position < data.Length)
             {
                 int tag, start, length;
                 position = ReadHeader(data, position, out tag, out start, out length);
-                DriveSettings element = new DriveSettings();
-                element.ConnectPage = tag;
-                element.BatchBuildPlugin = Copy(data, start, length);
-                element.OrderCondition = Copy(data, position, start + length - position);
+                DerElement element = new DerElement();
+                element.Tag = tag;
+                element.Value = Copy(data, start, length);
+                element.Encoded = Copy(data, position, start + length - position);
                 if (depth > 1 && (tag & 0x20) != 0)
                 {
-                    element.ConnectDatabase = RegisterGroup(element.BatchBuildPlugin, depth - 1);
+                    element.Elements = ReadElements(element.Value, depth - 1);
                 }
                 result.Add(element);
                 position = start + length;
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads data into SEQUENCE, SET, [n] and primitive elements.
         /// </summary>
-        internal static List<Asn1Element> InsertEditor(byte[] data)
+        internal static List<Asn1Element> ReadAsn1Elements(byte[] data)
         {
             List<Asn1Element> result = new List<Asn1Element>();
             int position = 0;
@@ -61,24 +61,24 @@ namespace Mivoza.Pdf.NetStandard
                 if (tag == 0x30)
                 {
                     Asn1Sequence sequence = new Asn1Sequence();
-                    sequence.Elements.AddRange(InsertEditor(value));
+                    sequence.Elements.AddRange(ReadAsn1Elements(value));
                     result.Add(sequence);
                 }
                 else if (tag == 0x31)
                 {
                     Asn1Set set = new Asn1Set();
-                    set.Elements.AddRange(InsertEditor(value));
+                    set.Elements.AddRange(ReadAsn1Elements(value));
                     result.Add(set);
                 }
                 else if ((tag & 0xE0) == 0xA0)
                 {
                     Asn1ContextTagged tagged = new Asn1ContextTagged(tag & 0x1F);
-                    tagged.Elements.AddRange(InsertEditor(value));
+                    tagged.Elements.AddRange(ReadAsn1Elements(value));
                     result.Add(tagged);
                 }
                 else
                 {
-                    result.Add(new EditorList(tag, value, Copy(data, position, start + length - position)));
+                    result.Add(new Asn1EncodedElement(tag, value, Copy(data, position, start + length - position)));
                 }
                 position = start + length;
             }

@@ -4,18 +4,18 @@ namespace Mivoza.Pdf.NetStandard
     /// An ASN.1 element kept as bytes: either a whole DER encoding that is written as it is
     /// (certificates, names, tokens), or a primitive element read from DER (tag and value).
     /// </summary>
-    internal class EditorList : Asn1Element
+    internal class Asn1EncodedElement : Asn1Element
     {
         private byte[] encoded;
         private Asn1Tag tag;
         private byte[] value;
 
-        internal EditorList(byte[] encoded)
+        internal Asn1EncodedElement(byte[] encoded)
         {
             this.encoded = encoded;
         }
 
-        internal EditorList(int tag, byte[] value, byte[] encoded)
+        internal Asn1EncodedElement(int tag, byte[] value, byte[] encoded)
         {
             this.tag = (Asn1Tag)tag;
             this.value = value;
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The tag of an element read from DER.
         /// </summary>
-        internal Asn1Tag BatchBuildPlugin
+        internal Asn1Tag Tag
         {
             get { return tag; }
         }
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The value of an element read from DER.
         /// </summary>
-        internal byte[] ConnectDatabase()
+        internal byte[] GetValue()
         {
             return value;
         }
