@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.NetStandard
 				int offset = IccByteConverter.ReadInt32(data, position + 4);
 				int size = IccByteConverter.ReadInt32(data, position + 8);
 				this.entries.Add(new TagEntry(tag, offset, size));
-				position += 12;
+				position += TagEntry.Size;
 			}
 			foreach (TagEntry entry in this.entries)
 			{
