@@ -71,7 +71,7 @@ namespace Mivoza.Pdf
         protected override void InitDocument(PdfFile file)
         {
             base.InitDocument(file);
-            AspectInfo catalog = file.DocumentCatalog;
+            PdfCatalog catalog = file.DocumentCatalog;
             pages = new PdfPageCollection(this, true, true, true);
             form = new PdfForm(this, catalog);
             outline = new PdfOutlineItemCollection(null);
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf
         /// </summary>
         internal Writer WriterInternal { get; set; }
 
-        private AspectInfo Catalog
+        private PdfCatalog Catalog
         {
             get { return pdfFile.DocumentCatalog; }
         }

@@ -806,7 +806,7 @@ namespace Mivoza.Pdf {
 
 			// Objects are numbered in one pass and written in a second, so a reference to an
 			// object later in the set already has its number when written.
-			Dictionary<IIndirectObject, bool> mem = _document.QuotePlugin.DocumentCatalog.HideEditor(contentStreamContainer);
+			Dictionary<IIndirectObject, bool> mem = _document.QuotePlugin.DocumentCatalog.CollectPageObjects(contentStreamContainer);
 
 			//Assign object numbers to corresponding dictionaries and save the objects.
 			long nextObjectNumber = _document.WriterInternal.NextObjectNumber;
@@ -886,7 +886,7 @@ namespace Mivoza.Pdf {
 						PdfCosStream stream = xObjects[key] as PdfCosStream;
 
 						if (stream != null) {
-							foreach (KeyValuePair<IIndirectObject, bool> pair in _document.QuotePlugin.DocumentCatalog.HideEditor(stream)) {
+							foreach (KeyValuePair<IIndirectObject, bool> pair in _document.QuotePlugin.DocumentCatalog.CollectPageObjects(stream)) {
 								mem.Add(pair.Key);
 							}
 						}

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Core
 
 		private long m_OriginalTrailerReference;
 
-		private AspectInfo m_CatalogDictionary;
+		private PdfCatalog m_CatalogDictionary;
 
 		private PdfCosDictionaryContainer m_DocumentInformationDictionary;
 
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Core
 			pagesDictionary[PdfNames.Type] = PdfNames.Pages;
 			pagesDictionary[PdfNames.Count] = new PdfCosNumber(0);
 
-			m_CatalogDictionary = new AspectInfo();
+			m_CatalogDictionary = new PdfCatalog();
 			m_CatalogDictionary[PdfNames.Type] = PdfNames.Catalog;
 			m_CatalogDictionary[PdfNames.Version] = new PdfCosName("/1.4");
 			m_CatalogDictionary[PdfNames.Pages] = pagesDictionary;
@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 
-		internal AspectInfo DocumentCatalog
+		internal PdfCatalog DocumentCatalog
 		{
 			get
 			{
@@ -889,7 +889,7 @@ namespace Mivoza.Pdf.Core
 				referenceHighNumber = m_EncryptDictionary.AssignIndirectObjectNumber(documentEditor, referenceHighNumber);
 			}
 
-			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
+			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.CollectIndirectObjects();
 
 			foreach (IIndirectObject indirectObject in indirectObjects.Keys)
 			{
@@ -1113,7 +1113,7 @@ namespace Mivoza.Pdf.Core
 				startReference = m_EncryptDictionary.AssignIndirectObjectNumber(documentEditor, startReference);
 			}
 
-			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
+			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.CollectIndirectObjects();
 
 			foreach (IIndirectObject indirectObject in indirectObjects.Keys)
 			{
@@ -1191,7 +1191,7 @@ namespace Mivoza.Pdf.Core
 				reference = m_DocumentInformationDictionary.AssignIndirectObjectNumber(documentEditor, reference);
 			}
 
-			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.ViewNetwork();
+			Dictionary<IIndirectObject, bool> indirectObjects = m_CatalogDictionary.CollectIndirectObjects();
 
 			foreach (IIndirectObject indirectObject in indirectObjects.Keys)
 			{

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				throw new PdfInvalidDataException("Root object is missing in Pdf file.");
 			}
-			this.propStoreHeader = new AspectInfo(rootDictionary);
+			this.propStoreHeader = new PdfCatalog(rootDictionary);
 			this.propStoreHeader.DeletePackage = rootDictionary.DeletePackage;
 			this.propStoreHeader.OriginalObjectNumber = rootDictionary.DeletePackage;
 			this.currentQuery[rootDictionary.DeletePackage].BatchBuildPlugin = this.propStoreHeader;
@@ -882,7 +882,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal AspectInfo FindConnection
+		internal PdfCatalog FindConnection
 		{
 			get
 			{
@@ -1875,7 +1875,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					throw new PdfInvalidDataException("Root object is missing in Pdf file.");
 				}
-				this.propStoreHeader = new AspectInfo(xmlFileDictionary.BatchBuildPlugin as PdfCosDictionary);
+				this.propStoreHeader = new PdfCatalog(xmlFileDictionary.BatchBuildPlugin as PdfCosDictionary);
 			}
 		}
 
@@ -1895,7 +1895,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private List<PdfCosStream> nameCollection;
 
-		private AspectInfo propStoreHeader;
+		private PdfCatalog propStoreHeader;
 
 		private PdfCosDictionary activeWrapper;
 

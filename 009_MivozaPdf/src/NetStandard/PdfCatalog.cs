@@ -7,13 +7,13 @@ namespace Mivoza.Pdf.NetStandard
     /// Dictionary-backed container that collects every object reachable from itself or from a page,
     /// for use when objects are gathered for saving or copying.
     /// </summary>
-    internal class AspectInfo : PdfCosDictionaryContainer
+    internal class PdfCatalog : PdfCosDictionaryContainer
     {
-        internal AspectInfo()
+        internal PdfCatalog()
         {
         }
 
-        internal AspectInfo(PdfCosDictionary dictionary) : base(dictionary)
+        internal PdfCatalog(PdfCosDictionary dictionary) : base(dictionary)
         {
         }
 
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard
         /// so deep nesting cannot overflow the call stack; the result dictionary doubles as the
         /// visited set.
         /// </summary>
-        internal Dictionary<IIndirectObject, bool> ViewNetwork()
+        internal Dictionary<IIndirectObject, bool> CollectIndirectObjects()
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push((PdfCosObject)this);
@@ -125,11 +125,11 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Same walk as ViewNetwork, but starting from a page and refusing to enter other /Page or
+        /// Same walk as CollectIndirectObjects, but starting from a page and refusing to enter other /Page or
         /// /Pages nodes, so the result holds only what this page uses rather than the whole page
         /// tree reached through /Parent.
         /// </summary>
-        internal Dictionary<IIndirectObject, bool> HideEditor(PdfCosDictionary page)
+        internal Dictionary<IIndirectObject, bool> CollectPageObjects(PdfCosDictionary page)
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push((PdfCosObject)page);
