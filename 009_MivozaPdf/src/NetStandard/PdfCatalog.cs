@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
         internal Dictionary<IIndirectObject, bool> CollectIndirectObjects()
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
-            stack.Push((PdfCosObject)this);
+            stack.Push(this);
             Dictionary<IIndirectObject, bool> result = new Dictionary<IIndirectObject, bool>();
             while (stack.Count > 0)
             {
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.NetStandard
         internal Dictionary<IIndirectObject, bool> CollectPageObjects(PdfCosDictionary page)
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
-            stack.Push((PdfCosObject)page);
+            stack.Push(page);
             // The page's own /Type is cleared first so that the /Page test below does not stop the
             // walk at the starting page itself; the entry is restored before returning.
             page[PdfNames.Type] = null;
