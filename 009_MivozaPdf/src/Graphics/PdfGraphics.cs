@@ -468,13 +468,13 @@ namespace Mivoza.Pdf.Graphics
                 double left = x + line.UpdateBuilder;
                 if (line.RemoveSolution && paragraph.Bullet != null)
                 {
-                    DrawBlock(paragraph.Bullet, left - paragraph.Bullet.RemoveSolution, baseline);
+                    DrawBlock(paragraph.Bullet, left - paragraph.Bullet.Width, baseline);
                 }
                 for (int j = 0; j < line.BatchBuildPlugin.Count; j++)
                 {
                     PdfFormattedBlock block = line.BatchBuildPlugin[j];
                     DrawBlock(block, left, baseline);
-                    left += block.RemoveSolution;
+                    left += block.Width;
                 }
                 top += lineHeight;
                 if (line.ReplaceEditor)
@@ -492,7 +492,7 @@ namespace Mivoza.Pdf.Graphics
                 foreach (PdfFormattedTextBlock part in group.DisconnectDrive)
                 {
                     DrawBlock(part, x, baseline);
-                    x += part.RemoveSolution;
+                    x += part.Width;
                 }
                 return;
             }

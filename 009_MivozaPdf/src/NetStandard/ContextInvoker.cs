@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.NetStandard
             set { character = value; }
         }
 
-        internal override PdfFormattedTextBlock RegisterOptions(int start, int length)
+        internal override PdfFormattedTextBlock CopyPiece(int start, int length)
         {
             // Throws ArgumentOutOfRangeException when start and length fall outside Text.
             var subText = Text.Substring(start, length);

@@ -46,14 +46,14 @@ namespace Mivoza.Pdf.NetStandard
         /// The word's width is the sum of its piece widths, each including the wider of its
         /// superscript or subscript runs.
         /// </summary>
-        internal override double RemoveSolution
+        internal override double Width
         {
             get
             {
                 double width = 0;
                 for (int i = 0; i < m_TextBlocks.Count; ++i)
                 {
-                    width += m_TextBlocks[i].RemoveSolution;
+                    width += m_TextBlocks[i].Width;
                 }
                 return width;
             }

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.NetStandard
 				double num = 0.0;
 				for (int i = 0; i < blocks.Count; i++)
 				{
-					num = Math.Max(num, blocks[i].ReplaceServer);
+					num = Math.Max(num, blocks[i].Height);
 				}
 				return num;
 			}
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
 				double num = 0.0;
 				for (int i = 0; i < blocks.Count; i++)
 				{
-					num = Math.Max(num, blocks[i].TestBitmap);
+					num = Math.Max(num, blocks[i].Ascent);
 				}
 				return num;
 			}
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.NetStandard
 				double num = 0.0;
 				for (int i = 0; i < blocks.Count; i++)
 				{
-					num += blocks[i].RemoveSolution;
+					num += blocks[i].Width;
 				}
 				return num;
 			}
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		internal static double RegisterOptions(MethodType line, double width)
 		{
-			double num = ((line.CloneDevice.Bullet == null || line.RemoveSolution) ? 0.0 : line.CloneDevice.Bullet.RemoveSolution);
+			double num = ((line.CloneDevice.Bullet == null || line.RemoveSolution) ? 0.0 : line.CloneDevice.Bullet.Width);
 			double num2 = width - line.CloneDevice.LeftIndentation - line.CloneDevice.RightIndentation - num;
 			double num3 = line.CloneDevice.LeftIndentation + num;
 			if (line.RemoveSolution && line.CloneDevice.FirstLineIndent >= 0.0)
@@ -183,9 +183,9 @@ namespace Mivoza.Pdf.NetStandard
 			int num2 = 1;
 			while (num2 < blocks.Count)
 			{
-				if (blocks[num].UpdateBuilder(blocks[num2]))
+				if (blocks[num].CanMerge(blocks[num2]))
 				{
-					blocks[num].ResolveDisk(blocks[num2]);
+					blocks[num].Merge(blocks[num2]);
 					blocks.RemoveAt(num2);
 					continue;
 				}

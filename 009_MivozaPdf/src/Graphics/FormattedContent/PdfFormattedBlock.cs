@@ -10,35 +10,35 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		{
 		}
 
-		internal virtual double ReplaceServer => 0.0;
+		internal virtual double Height => 0.0;
 
-		internal virtual double TestBitmap => ReplaceServer;
+		internal virtual double Ascent => Height;
 
-		internal virtual double RemoveSolution => 0.0;
+		internal virtual double Width => 0.0;
 
-		internal virtual double ReplaceEditor
+		internal virtual double LayoutWidth
 		{
 			get
 			{
-				return RemoveSolution;
+				return Width;
 			}
 			set
 			{
 			}
 		}
 
-		internal virtual bool CloneDevice => false;
+		internal virtual bool IsStretchable => false;
 
 		/// <summary>
 		/// Subclasses return true when the given block can be merged into this one; ResolveDisk
 		/// then performs the merge.
 		/// </summary>
-		internal virtual bool UpdateBuilder(PdfFormattedBlock block)
+		internal virtual bool CanMerge(PdfFormattedBlock block)
 		{
 			return false;
 		}
 
-		internal virtual void ResolveDisk(PdfFormattedBlock block)
+		internal virtual void Merge(PdfFormattedBlock block)
 		{
 		}
 	}

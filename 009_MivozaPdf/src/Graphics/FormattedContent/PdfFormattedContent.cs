@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			// under the bulleted text.
 			if (cloneDevice.Bullet != null)
 			{
-				pdfFormattedParagraph.LeftIndentation += cloneDevice.Bullet.ReplaceEditor;
+				pdfFormattedParagraph.LeftIndentation += cloneDevice.Bullet.LayoutWidth;
 			}
 			paragraphs.RemoveAt(0);
 			paragraphs.Insert(0, pdfFormattedParagraph);
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				num2 = width - paragraphs[i].LeftIndentation - paragraphs[i].RightIndentation;
 				if (paragraphs[i].Bullet != null)
 				{
-					num2 -= paragraphs[i].Bullet.RemoveSolution;
+					num2 -= paragraphs[i].Bullet.Width;
 					lines[lines.Count - 1].BatchBuildPlugin.Add(paragraphs[i].Bullet);
 				}
 				num3 = num2;
@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					editorSite = list[num];
 					// A new line starts when the chunk does not fit, except as the first chunk on
 					// a line, or after a chunk ending in a line break.
-					if ((editorSite.RemoveSolution > num3 && num > 0) || flag2)
+					if ((editorSite.Width > num3 && num > 0) || flag2)
 					{
 						lines.Add(new MethodType());
 						lines[lines.Count - 1].CloneDevice = paragraphs[i];
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					{
 						pdfFormattedTextBlock.Text = pdfFormattedTextBlock.Text.TrimStart('\r', '\n', ' ', '\t');
 					}
-					num3 -= editorSite.RemoveSolution;
+					num3 -= editorSite.Width;
 					flag = false;
 					MethodType methodType = lines[lines.Count - 1];
 					methodType.CloneDevice = paragraphs[i];
@@ -389,31 +389,31 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				if (lines[k].RemoveSolution && lines[k].CloneDevice.Bullet != null)
 				{
 					num5 = 1;
-					lines[k].BatchBuildPlugin[0].ReplaceEditor = lines[k].BatchBuildPlugin[0].RemoveSolution;
+					lines[k].BatchBuildPlugin[0].LayoutWidth = lines[k].BatchBuildPlugin[0].Width;
 				}
 				for (int l = num5; l < pdfFormattedBlockCollection.Count; l++)
 				{
 					// Stretchable blocks share the leftover width in proportion to their size;
 					// e.g. leftover 30 with stretchable widths 10 and 20 gives 10 and 20.
-					array[l] = pdfFormattedBlockCollection[l].CloneDevice;
+					array[l] = pdfFormattedBlockCollection[l].IsStretchable;
 					if (!array[l])
 					{
-						num3 -= pdfFormattedBlockCollection[l].RemoveSolution;
+						num3 -= pdfFormattedBlockCollection[l].Width;
 					}
 					else
 					{
-						num4 += pdfFormattedBlockCollection[l].RemoveSolution;
+						num4 += pdfFormattedBlockCollection[l].Width;
 					}
 				}
 				for (int m = num5; m < pdfFormattedBlockCollection.Count; m++)
 				{
 					if (array[m])
 					{
-						pdfFormattedBlockCollection[m].ReplaceEditor = num3 * (pdfFormattedBlockCollection[m].RemoveSolution / num4);
+						pdfFormattedBlockCollection[m].LayoutWidth = num3 * (pdfFormattedBlockCollection[m].Width / num4);
 					}
 					else
 					{
-						pdfFormattedBlockCollection[m].ReplaceEditor = pdfFormattedBlockCollection[m].RemoveSolution;
+						pdfFormattedBlockCollection[m].LayoutWidth = pdfFormattedBlockCollection[m].Width;
 					}
 				}
 			}

@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                 {
                     for (int i = 0; i < m_Blocks.Count; i++)
                     {
-                        List<PdfFormattedTextBlock> splitBlocks = (m_Blocks[i] as PdfFormattedTextBlock).ListEmulator();
+                        List<PdfFormattedTextBlock> splitBlocks = (m_Blocks[i] as PdfFormattedTextBlock).SplitIntoWords();
                         if (splitBlocks.Count > 0)
                         {
                             int j = 0;

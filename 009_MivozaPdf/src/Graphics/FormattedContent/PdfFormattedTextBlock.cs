@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Layout height set from outside through ReplaceEditor. It is not computed from the font.
         /// </summary>
-        double m_Height;
+        double m_LayoutWidth;
         protected string text;
         private PdfFont m_Font;
         private PdfBrush m_TextColor;
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             m_Subscript.AddRange(source.Subscript);
         }
 
-        internal override double ReplaceServer
+        internal override double Height
         {
             get
             {
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             }
         }
 
-        internal override double TestBitmap
+        internal override double Ascent
         {
             get
             {
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             }
         }
 
-        internal override double RemoveSolution
+        internal override double Width
         {
             get
             {
@@ -113,61 +113,61 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                 // Superscripts and subscripts are stacked above and below the same point, so only
                 // the wider of the two adds to the width. For example, a superscript 6 wide and a
                 // subscript 4 wide add 6.
-                width += Math.Max(InsertStream, DisposeDockingPane);
+                width += Math.Max(SuperscriptWidth, SubscriptWidth);
                 return width;
             }
         }
 
-        internal double InsertStream
+        internal double SuperscriptWidth
         {
             get
             {
                 double width = 0;
                 for (int i = 0; i < m_Superscript.Count; ++i)
                 {
-                    width += m_Superscript[i].RemoveSolution;
+                    width += m_Superscript[i].Width;
                 }
                 return width;
             }
         }
 
-        internal double UncheckRegistry
+        internal double SuperscriptBaseline
         {
             get
             {
                 double maxHeight = 0;
                 for (int i = 0; i < m_Superscript.Count; ++i)
                 {
-                    maxHeight = Math.Max(m_Superscript[i].TestBitmap, maxHeight);
+                    maxHeight = Math.Max(m_Superscript[i].Ascent, maxHeight);
                 }
                 // The superscript baseline is the block's own value minus 0.65 of the tallest
                 // superscript. For example, 10 - 0.65*6 = 6.1. With no superscripts the result is
                 // just the block's own value.
-                return TestBitmap - 0.65 * maxHeight;
+                return Ascent - 0.65 * maxHeight;
             }
         }
 
-        internal double DisposeDockingPane
+        internal double SubscriptWidth
         {
             get
             {
                 double width = 0;
                 for (int i = 0; i < m_Subscript.Count; ++i)
                 {
-                    width += m_Subscript[i].RemoveSolution;
+                    width += m_Subscript[i].Width;
                 }
                 return width;
             }
         }
 
-        internal double NavigateDockingPane
+        internal double SubscriptOffset
         {
             get
             {
                 double maxHeight = 0;
                 for (int i = 0; i < m_Subscript.Count; ++i)
                 {
-                    maxHeight = Math.Max(m_Subscript[i].TestBitmap, maxHeight);
+                    maxHeight = Math.Max(m_Subscript[i].Ascent, maxHeight);
                 }
                 // The subscript offset is -0.3 of the tallest subscript. For example, a tallest
                 // subscript of 10 gives -3. With no subscripts it is 0.
@@ -175,19 +175,19 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             }
         }
 
-        internal override double ReplaceEditor
+        internal override double LayoutWidth
         {
             get
             {
-                return m_Height;
+                return m_LayoutWidth;
             }
             set
             {
-                m_Height = value;
+                m_LayoutWidth = value;
             }
         }
 
-        internal override bool CloneDevice
+        internal override bool IsStretchable
         {
             get
             {
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// split block does not repeat them on every piece. Throws when startIndex or len fall
         /// outside the text.
         /// </summary>
-        internal virtual PdfFormattedTextBlock RegisterOptions(int startIndex, int len)
+        internal virtual PdfFormattedTextBlock CopyPiece(int startIndex, int len)
         {
             PdfFormattedTextBlock textBlock = new PdfFormattedTextBlock(this);
             textBlock.Text = Text.Substring(startIndex, len);
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// newline that directly follows them. For example, "ab  cd\nx" gives "ab  ", "cd\n" and
         /// "x".
         /// </summary>
-        internal List<PdfFormattedTextBlock> ListEmulator()
+        internal List<PdfFormattedTextBlock> SplitIntoWords()
         {
             List<PdfFormattedTextBlock> splittedTextBlocks = new List<PdfFormattedTextBlock>();
             PdfFormattedTextBlock subTextBlock = null;
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             text = text.Replace("\t", "    ");
             // Builds a styled copy that holds the cleaned text. The pieces are then cut from this
             // copy instead of from Text, whose indices no longer match.
-            PdfFormattedTextBlock formattedTextBlock = RegisterOptions(0, Text.Length);
+            PdfFormattedTextBlock formattedTextBlock = CopyPiece(0, Text.Length);
             formattedTextBlock.Text = text;
             char[] sectChar = new char[] { ' ', '\n' };
             // The loop ends when no separator remains. The last piece then sets endIndex equal to
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                 endIndex = text.IndexOfAny(sectChar, offset);
                 if (endIndex == -1)
                 {
-                    subTextBlock = formattedTextBlock.RegisterOptions(offset, (text.Length - offset));
+                    subTextBlock = formattedTextBlock.CopyPiece(offset, (text.Length - offset));
                     endIndex = offset;
                 }
                 else
@@ -346,7 +346,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                     {
                         --endIndex;
                     }
-                    subTextBlock = formattedTextBlock.RegisterOptions(offset, endIndex - offset + 1);
+                    subTextBlock = formattedTextBlock.CopyPiece(offset, endIndex - offset + 1);
                     offset = endIndex + 1;
                 }
                 splittedTextBlocks.Add(subTextBlock);
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             return splittedTextBlocks;
         }
 
-        internal override bool UpdateBuilder(PdfFormattedBlock source)
+        internal override bool CanMerge(PdfFormattedBlock source)
         {
             bool result = false;
             if (source is PdfFormattedTextBlock)
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// Appends the source text and its scripts to this block. A source that is not a text block
         /// is ignored.
         /// </summary>
-        internal override void ResolveDisk(PdfFormattedBlock source)
+        internal override void Merge(PdfFormattedBlock source)
         {
             PdfFormattedTextBlock sourceText = source as PdfFormattedTextBlock;
             if (sourceText != null)
