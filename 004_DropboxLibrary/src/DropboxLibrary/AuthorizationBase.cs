@@ -79,8 +79,8 @@ namespace DropboxLibrary
 
 						// Generate the CSRF token
 						StatePKCE = Guid.NewGuid().ToString("N");
-						ClientSecrets client = Owner.GetClientSecret(CloudType.Dropbox);
-						context.OpenBrowser(pkce, StatePKCE, client.ClientId, context.GetRedirectUrl(CloudType.Dropbox));
+						ClientSecrets clientSecrets = Owner.GetClientSecret(CloudType.Dropbox);
+						context.OpenBrowser(pkce, StatePKCE, clientSecrets.ClientId, context.GetRedirectUrl(CloudType.Dropbox));
 						browserOpened = true;
 
 						await context.HandleHandshake(pkce, StatePKCE);
@@ -138,10 +138,10 @@ namespace DropboxLibrary
 
 				LongPollHttpClient = new HttpClient(new HttpClientHandler()),
 			};
-			ClientSecrets client = Owner.GetClientSecret(CloudType.Dropbox);
+			ClientSecrets clientSecrets = Owner.GetClientSecret(CloudType.Dropbox);
 			// Only the refresh token is passed in; the client gets fresh access tokens itself
 			// using the app key and secret.
-			return new DropboxClient(refreshToken, client.ClientId, client.ClientSecret, dropboxClientConfig);
+			return new DropboxClient(refreshToken, clientSecrets.ClientId, clientSecrets.ClientSecret, dropboxClientConfig);
 		}
 
 		/// <summary>
