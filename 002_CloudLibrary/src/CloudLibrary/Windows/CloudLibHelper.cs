@@ -15,13 +15,13 @@ namespace CloudLibrary.Windows
         /// </summary>
         public static ClientSecrets GetClientSecret(string clientSecretName)
         {
-            var thisAssembly = Assembly.GetEntryAssembly();
-            if (thisAssembly == null)
+            var entryAssembly = Assembly.GetEntryAssembly();
+            if (entryAssembly == null)
                 return null;
-            var resourceName = thisAssembly.GetManifestResourceNames().FirstOrDefault(p => p.Contains(clientSecretName));
+            var resourceName = entryAssembly.GetManifestResourceNames().FirstOrDefault(p => p.Contains(clientSecretName));
             if (resourceName != null)
             {
-                using (Stream stream = thisAssembly.GetManifestResourceStream(resourceName))
+                using (Stream stream = entryAssembly.GetManifestResourceStream(resourceName))
                 {
                     return GoogleClientSecrets.FromStream(stream).Secrets;
                 }
