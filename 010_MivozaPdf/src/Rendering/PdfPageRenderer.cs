@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Rendering
             PdfSize size = this.GetPageImageSize(72, 72);
             PdfRenderNode root = new PageContentRenderer(this.page).BuildRenderList(null, size.Width, size.Height, settings, new Dictionary<string, string>());
             PdfRenderList renderList = new PdfRenderList(root);
-            renderList.PdfRenderNodeRuntimeIdentity = this.page.Rotation;
+            renderList.Rotation = this.page.Rotation;
             return renderList;
         }
 

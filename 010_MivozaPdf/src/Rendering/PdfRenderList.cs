@@ -3,7 +3,7 @@ using Mivoza.Pdf.Rendering.Core;
 namespace Mivoza.Pdf.Rendering
 {
 	/// <summary>
-	/// Holds one render node and a numeric identity for it.
+	/// Holds one render node and the page rotation it was built for.
 	/// </summary>
 	public class PdfRenderList
 	{
@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Rendering
 		/// <summary>
 		/// This is zero until it is assigned; the constructor does not set it.
 		/// </summary>
-		private int pdfRenderNodeRuntimeIdentity;
+		private int rotation;
 
 		internal PdfRenderList(PdfRenderNode pdfRenderNode)
 		{
@@ -31,16 +31,16 @@ namespace Mivoza.Pdf.Rendering
 			}
 		}
 
-		internal int PdfRenderNodeRuntimeIdentity
+		internal int Rotation
 		{
 			get
 			{
-				return this.pdfRenderNodeRuntimeIdentity;
+				return this.rotation;
 			}
 
 			set
 			{
-				this.pdfRenderNodeRuntimeIdentity = value;
+				this.rotation = value;
 			}
 		}
 	}

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Rendering
 		private GraphicSoftMask softMask;
 		private bool textRenderingModeInitialized;
 		private int blankPageCount;
-		private RenderFont graphicsAnnotation;
+		private RenderFont renderFont;
 		private List<GlyphDisplayContext> glyphDisplayContextList;
 		private PdfMatrix textMatrix;
 		private PdfMatrix textLineMatrix;
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Rendering
 			this.strokePattern = sourceState.StrokePattern;
 			this.fillPattern = sourceState.FillPattern;
 
-			this.graphicsAnnotation = sourceState.graphicsAnnotation;
+			this.renderFont = sourceState.renderFont;
 
 			// A fresh list keeps glyphs added after this state is saved out of the saved state's
 			// list.
@@ -160,11 +160,11 @@ namespace Mivoza.Pdf.Rendering
 		{
 			get
 			{
-				return this.graphicsAnnotation;
+				return this.renderFont;
 			}
 			set
 			{
-				this.graphicsAnnotation = value;
+				this.renderFont = value;
 			}
 		}
 

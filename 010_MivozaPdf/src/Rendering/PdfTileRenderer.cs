@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Rendering
 
 			// Rotation is taken from the render list rather than passed in. Rectangles are always
 			// snapped to the grid for tiles.
-			this.graphicRenderer.Init(canvas, pageImageBounds, pageBox, renderList.PdfRenderNodeRuntimeIdentity, scale, scale, true);
+			this.graphicRenderer.Init(canvas, pageImageBounds, pageBox, renderList.Rotation, scale, scale, true);
 
 			// Scale is converted to DPI because ProcessCommands divides by 72 again. For example,
 			// scale 2 gives 144 DPI, which becomes a factor of 2 inside the loop.
