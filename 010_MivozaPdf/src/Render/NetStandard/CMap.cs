@@ -69,42 +69,42 @@ namespace Mivoza.Pdf.Render.NetStandard
 			values = new List<ushort>();
 		}
 
-		private bool AddValue(ushort firstWindow)
+		private bool AddValue(ushort value)
 		{
 			if (values.Count >= 65536)
 			{
 				return false;
 			}
-			values.Add(firstWindow);
+			values.Add(value);
 			return true;
 		}
 
-		internal void AddRange(ushort firstWindow, ushort variableMap, CodeRangeKind idInitialized, ushort propStoreSet)
+		internal void AddRange(ushort first, ushort last, CodeRangeKind kind, ushort value)
 		{
-			if (firstWindow > variableMap)
+			if (first > last)
 			{
 				return;
 			}
-			if (variableMap - firstWindow > 16383)
+			if (last - first > 16383)
 			{
-				AddRange(firstWindow, (ushort)(firstWindow + 16383), idInitialized, propStoreSet);
-				AddRange((ushort)(firstWindow + 16383), variableMap, idInitialized, (ushort)(propStoreSet + 16383));
+				AddRange(first, (ushort)(first + 16383), kind, value);
+				AddRange((ushort)(first + 16383), last, kind, (ushort)(value + 16383));
 				return;
 			}
 			CodeRange item = new CodeRange
 			{
-				First = firstWindow,
-				Length = (ushort)(variableMap - firstWindow),
-				Kind = idInitialized,
-				Value = propStoreSet
+				First = first,
+				Length = (ushort)(last - first),
+				Kind = kind,
+				Value = value
 			};
 			ranges.Add(item);
 		}
 
-		internal void AddMapping(ushort firstWindow, ushort variableMap, ushort idInitialized)
+		internal void AddMapping(ushort first, ushort last, ushort value)
 		{
 			CodeRangeKind num;
-			if (variableMap - firstWindow != 0)
+			if (last - first != 0)
 			{
 				num = CodeRangeKind.Range;
 			}
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				num = CodeRangeKind.Single;
 			}
-			AddRange(firstWindow, variableMap, num, idInitialized);
+			AddRange(first, last, num, value);
 		}
 
 		internal void Compact()
@@ -198,44 +198,44 @@ namespace Mivoza.Pdf.Render.NetStandard
 			ranges.RemoveRange(num + 1, ranges.Count - num - 1);
 		}
 
-		internal int ReadCode(byte[] firstWindow, int variableMap, out int idInitialized)
+		internal int ReadCode(byte[] bytes, int offset, out int length)
 		{
 			int num = 0;
-			int num2 = Math.Min(firstWindow.Length - variableMap, 4);
+			int num2 = Math.Min(bytes.Length - offset, 4);
 			for (int i = 0; i < num2; i++)
 			{
-				num = (num << 8) | firstWindow[i + variableMap];
+				num = (num << 8) | bytes[i + offset];
 				for (int j = 0; j < codespaceRanges.Count; j++)
 				{
 					if (codespaceRanges[j].ByteLength == i + 1 && num >= codespaceRanges[j].Low && num <= codespaceRanges[j].High)
 					{
-						idInitialized = i + 1;
+						length = i + 1;
 						return num;
 					}
 				}
 			}
-			idInitialized = 1;
+			length = 1;
 			return 0;
 		}
 
-		internal int Lookup(int firstWindow)
+		internal int Lookup(int code)
 		{
 			int num = 0;
 			int num2 = ranges.Count - 1;
 			while (num <= num2)
 			{
 				int num3 = (num + num2) >> 1;
-				if (firstWindow < ranges[num3].First)
+				if (code < ranges[num3].First)
 				{
 					num2 = num3 - 1;
 				}
-				else if (firstWindow > ranges[num3].Last)
+				else if (code > ranges[num3].Last)
 				{
 					num = num3 + 1;
 				}
 				else
 				{
-					int num4 = firstWindow - ranges[num3].First + ranges[num3].Value;
+					int num4 = code - ranges[num3].First + ranges[num3].Value;
 					if (ranges[num3].Kind == CodeRangeKind.Indexed)
 					{
 						if (num4 >= values.Count)
@@ -253,41 +253,41 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			if (useCMap != null)
 			{
-				return useCMap.Lookup(firstWindow);
+				return useCMap.Lookup(code);
 			}
 			return -1;
 		}
 
-		internal int LookupValues(int firstWindow, int[] variableMap)
+		internal int LookupValues(int code, int[] result)
 		{
 			int num = 0;
 			int num2 = ranges.Count - 1;
 			while (num <= num2)
 			{
 				int num3 = (num + num2) >> 1;
-				if (firstWindow < ranges[num3].First)
+				if (code < ranges[num3].First)
 				{
 					num2 = num3 - 1;
 				}
-				else if (firstWindow > ranges[num3].Last)
+				else if (code > ranges[num3].Last)
 				{
 					num = num3 + 1;
 				}
 				else
 				{
-					int num4 = firstWindow - ranges[num3].First + ranges[num3].Value;
+					int num4 = code - ranges[num3].First + ranges[num3].Value;
 					if (ranges[num3].Kind == CodeRangeKind.Indexed)
 					{
 						if (num4 >= values.Count)
 						{
 							return 0;
 						}
-						variableMap[0] = values[num4];
+						result[0] = values[num4];
 						return 1;
 					}
 					if (ranges[num3].Kind != CodeRangeKind.MultiValue)
 					{
-						variableMap[0] = num4;
+						result[0] = num4;
 						return 1;
 					}
 					int connectDatabase = ranges[num3].Value;
@@ -295,27 +295,27 @@ namespace Mivoza.Pdf.Render.NetStandard
 					{
 						return 0;
 					}
-					int num5 = Math.Min(values[connectDatabase], Math.Min(values.Count - connectDatabase - 1, variableMap.Length));
+					int num5 = Math.Min(values[connectDatabase], Math.Min(values.Count - connectDatabase - 1, result.Length));
 					for (int i = 0; i < num5; i++)
 					{
-						variableMap[i] = values[connectDatabase + i + 1];
+						result[i] = values[connectDatabase + i + 1];
 					}
 					return num5;
 				}
 			}
 			if (this.useCMap != null)
 			{
-				return this.useCMap.LookupValues(firstWindow, variableMap);
+				return this.useCMap.LookupValues(code, result);
 			}
 			return 0;
 		}
 
-		internal static CMap Identity(bool firstWindow, int variableMap)
+		internal static CMap Identity(bool horizontal, int byteLength)
 		{
 			CMap groupScope = new CMap();
 			string obj2 = "Identity-";
 			string text;
-			if (!firstWindow)
+			if (!horizontal)
 			{
 				text = "V";
 			}
@@ -324,14 +324,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 				text = "H";
 			}
 			groupScope.Name = obj2 + text;
-			groupScope.IsHorizontal = firstWindow;
-			groupScope.CodespaceRanges.Add(new CodespaceRange((ushort)variableMap, 0, ushort.MaxValue));
+			groupScope.IsHorizontal = horizontal;
+			groupScope.CodespaceRanges.Add(new CodespaceRange((ushort)byteLength, 0, ushort.MaxValue));
 			groupScope.AddMapping(0, ushort.MaxValue, 0);
 			groupScope.Compact();
 			return groupScope;
 		}
 
-		internal static CMap Parse(Mivoza.Pdf.Core.Cos.PdfCosStream firstWindow)
+		internal static CMap Parse(Mivoza.Pdf.Core.Cos.PdfCosStream stream)
 		{
 			CMap groupScope = new CMap();
 			groupScope.IsHorizontal = true;
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			bool flag = false;
 			bool flag2 = false;
 			bool flag3 = false;
-			Mivoza.Pdf.Core.PdfBlockStream pdfBlockStream = firstWindow.DecodedStream as Mivoza.Pdf.Core.PdfBlockStream;
+			Mivoza.Pdf.Core.PdfBlockStream pdfBlockStream = stream.DecodedStream as Mivoza.Pdf.Core.PdfBlockStream;
 			bool flag4 = false;
 			int num = 0;
 			int num2 = 0;
@@ -437,14 +437,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 			return groupScope;
 		}
 
-		private static int ReadToken(Stream firstWindow, byte[] variableMap)
+		private static int ReadToken(Stream stream, byte[] buffer)
 		{
 			int num = 0;
 			int num2 = 0;
 			bool num3 = false;
-			while (num < variableMap.Length)
+			while (num < buffer.Length)
 			{
-				num2 = firstWindow.ReadByte();
+				num2 = stream.ReadByte();
 				if (num2 == -1)
 				{
 					break;
@@ -457,42 +457,42 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					continue;
 				}
-				variableMap[num++] = (byte)num2;
+				buffer[num++] = (byte)num2;
 				num3 = true;
 			}
 			return num;
 		}
 
-		private static ushort ToUInt16(byte[] firstWindow, int variableMap)
+		private static ushort ToUInt16(byte[] bytes, int length)
 		{
 			ushort num = 0;
-			if (variableMap == 1)
+			if (length == 1)
 			{
-				return firstWindow[0];
+				return bytes[0];
 			}
-			if (variableMap == 2)
+			if (length == 2)
 			{
-				return (ushort)((firstWindow[0] << 8) | firstWindow[1]);
+				return (ushort)((bytes[0] << 8) | bytes[1]);
 			}
 			return num;
 		}
 
-		private static int ParseDecimal(byte[] firstWindow, int variableMap)
+		private static int ParseDecimal(byte[] digits, int length)
 		{
 			int num = 0;
 			int num2 = 1;
-			for (int num3 = variableMap - 1; num3 >= 0; num3--)
+			for (int num3 = length - 1; num3 >= 0; num3--)
 			{
-				num += (firstWindow[num3] - 48) * num2;
+				num += (digits[num3] - 48) * num2;
 				num2 *= 10;
 			}
 			return num;
 		}
 
-		internal static CMap Predefined(string firstWindow)
+		internal static CMap Predefined(string name)
 		{
 			CMap result = null;
-			switch (firstWindow)
+			switch (name)
 			{
 			case "/Adobe-CNS1-UCS2":
 				result = LoadAdobeCns1Ucs2();
