@@ -13,13 +13,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 		#region Methods
 
 		/// <summary>
-		/// Composites the whole overlap of the two surfaces from variableMap onto firstWindow, one
-		/// row at a time, with opacity idInitialized (0..255).
+		/// Composites the whole overlap of the two surfaces from source onto destination, one
+		/// row at a time, with the given opacity (0..255).
 		/// </summary>
-		internal static void CompositeAll(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, byte[] propStoreSet)
+		internal static void CompositeAll(PdfRenderingSurface destination, PdfRenderingSurface source, int opacity, byte[] buffer)
 		{
 			int x, y, width, height;
-			BoundingBox bounds = BoundingBox.Intersect(firstWindow.Bounds, variableMap.Bounds);
+			BoundingBox bounds = BoundingBox.Intersect(destination.Bounds, source.Bounds);
 			x = bounds.X1;
 			y = bounds.Y1;
 			width = bounds.X2 - bounds.X1;
@@ -34,13 +34,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			// One row of source pixels, reused for every row; its size follows the source's
 			// channel count, not the destination's.
-			byte[] propStoreSet2 = new byte[width * variableMap.ChannelCount];
+			byte[] propStoreSet2 = new byte[width * source.ChannelCount];
 
 			while (height-- > 0)
 			{
-				variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propStoreSet2, 0);
+				source.GetSpan(x - source.X, y - source.Y, width, propStoreSet2, 0);
 
-				CompositeRow(firstWindow, x, y, propStoreSet2, 0, firstWindow.ChannelCount, width, idInitialized, propStoreSet);
+				CompositeRow(destination, x, y, propStoreSet2, 0, destination.ChannelCount, width, opacity, buffer);
 
 				y++;
 			}
@@ -48,21 +48,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Draws variableMap onto firstWindow shifted by (idInitialized, propStoreSet). With a
+		/// Draws source onto destination shifted by (offsetX, offsetY). With a
 		/// colour space on the destination the source is treated as a coverage mask that is filled
-		/// with the colour in windowDisposed; otherwise it is composited at full opacity.
+		/// with the colour in color; otherwise it is composited at full opacity.
 		/// </summary>
-		internal static void CompositeAt(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, int propStoreSet, byte[] windowDisposed)
+		internal static void CompositeAt(PdfRenderingSurface destination, PdfRenderingSurface source, int offsetX, int offsetY, byte[] color)
 		{
 			int x, y, width, height;
 			// The shift is applied to a copy of the source bounds so the source surface itself is
 			// not moved.
-			BoundingBox vs = new BoundingBox(variableMap.Bounds);
-			vs.X1 += idInitialized;
-			vs.Y1 += propStoreSet;
-			vs.X2 += idInitialized;
-			vs.Y2 += propStoreSet;
-			vs = BoundingBox.Intersect(vs, firstWindow.Bounds);
+			BoundingBox vs = new BoundingBox(source.Bounds);
+			vs.X1 += offsetX;
+			vs.Y1 += offsetY;
+			vs.X2 += offsetX;
+			vs.Y2 += offsetY;
+			vs = BoundingBox.Intersect(vs, destination.Bounds);
 			x = vs.X1;
 			y = vs.Y1;
 			width = vs.X2 - vs.X1;
@@ -73,20 +73,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 
-			byte[] propValues = new byte[width * variableMap.ChannelCount];
+			byte[] propValues = new byte[width * source.ChannelCount];
 
 			while (height-- > 0)
 			{
 				// Subtracting the shift maps a destination coordinate back into the unshifted
 				// source.
-				variableMap.GetSpan(x - variableMap.X - idInitialized, y - variableMap.Y - propStoreSet, width, propValues, 0);
-				if (firstWindow.ColorSpace != null)
+				source.GetSpan(x - source.X - offsetX, y - source.Y - offsetY, width, propValues, 0);
+				if (destination.ColorSpace != null)
 				{
-					FillRow(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, windowDisposed);
+					FillRow(destination, x, y, propValues, 0, destination.ChannelCount, width, color);
 				}
 				else
 				{
-					CompositeRow(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, 255, windowDisposed);
+					CompositeRow(destination, x, y, propValues, 0, destination.ChannelCount, width, 255, color);
 				}
 				y++;
 			}
@@ -94,35 +94,35 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Composites variableMap onto firstWindow only inside propStoreSet, clipped to both
-		/// surfaces, with opacity idInitialized.
+		/// Composites source onto destination only inside box, clipped to both
+		/// surfaces, with the given opacity.
 		/// </summary>
-		internal static void CompositeInBox(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, BoundingBox propStoreSet, byte[] windowDisposed)
+		internal static void CompositeInBox(PdfRenderingSurface destination, PdfRenderingSurface source, int opacity, BoundingBox box, byte[] buffer)
 		{
-			BoundingBox.Intersect(propStoreSet, firstWindow.Bounds, ref propStoreSet);
-			BoundingBox.Intersect(propStoreSet, variableMap.Bounds, ref propStoreSet);
+			BoundingBox.Intersect(box, destination.Bounds, ref box);
+			BoundingBox.Intersect(box, source.Bounds, ref box);
 
 			int x, y, width, height;
 
-			x = propStoreSet.X1;
-			y = propStoreSet.Y1;
+			x = box.X1;
+			y = box.Y1;
 
-			width = propStoreSet.X2 - propStoreSet.X1;
+			width = box.X2 - box.X1;
 
-			height = propStoreSet.Y2 - propStoreSet.Y1;
+			height = box.Y2 - box.Y1;
 
 			if (width == 0 || height == 0)
 			{
 				return;
 			}
 
-			byte[] propValues = new byte[width * variableMap.ChannelCount];
+			byte[] propValues = new byte[width * source.ChannelCount];
 
 			while (height-- > 0)
 			{
-				variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propValues, 0);
+				source.GetSpan(x - source.X, y - source.Y, width, propValues, 0);
 
-				CompositeRow(firstWindow, x, y, propValues, 0, firstWindow.ChannelCount, width, idInitialized, windowDisposed);
+				CompositeRow(destination, x, y, propValues, 0, destination.ChannelCount, width, opacity, buffer);
 
 				y++;
 			}
@@ -133,15 +133,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// 2- and 4-channel destinations are supported; any other count throws
 		/// NotSupportedException.
 		/// </summary>
-		internal static void FillRow(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
+		internal static void FillRow(PdfRenderingSurface destination, int left, int top, byte[] coverage, int offset, int channels, int width, byte[] color)
 		{
-			if (sessionHeader == 4)
+			if (channels == 4)
 			{
-				FillRow4(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader);
+				FillRow4(destination, left, top, coverage, offset, width, color);
 			}
-			else if (sessionHeader == 2)
+			else if (channels == 2)
 			{
-				FillRow2(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader);
+				FillRow2(destination, left, top, coverage, offset, width, color);
 			}
 			else
 			{
@@ -150,26 +150,26 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Two-channel solid fill: nameCollection[0] is the colour value and nameCollection[1] its
+		/// Two-channel solid fill: color[0] is the colour value and color[1] its
 		/// opacity. The destination alpha is pushed toward 255 by the same factor.
 		/// </summary>
-		internal static void FillRow2(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void FillRow2(PdfRenderingSurface destination, int left, int top, byte[] coverage, int offset, int width, byte[] color)
 		{
 			int x;
 
 			// Maps opacity from 0..255 to 0..256 so that 255 becomes exactly 256: 255 + (255 >> 7)
 			// = 256, 128 + 1 = 129, 127 + 0 = 127.
-			x = nameCollection[1] + (nameCollection[1] >> 7);
-			int f1 = (nameCollection[0]);
+			x = color[1] + (color[1] >> 7);
+			int f1 = (color[0]);
 			int f2 = 0;
 
 			// Scratch row is width * 2 bytes, matching the two destination channels.
-			byte[] propStoreSet42 = new byte[sessionHeader * 2];
-			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreSet42, 0);
+			byte[] propStoreSet42 = new byte[width * 2];
+			destination.GetSpan(left - destination.X, top - destination.Y, width, propStoreSet42, 0);
 
-			for (int i = 0; i < sessionHeader; i++)
+			for (int i = 0; i < width; i++)
 			{
-				f2 = propStoreSet[windowDisposed++];
+				f2 = coverage[offset++];
 				// Effective weight = coverage * opacity on a 0..256 scale; full coverage at full
 				// opacity gives (256 * 256) >> 8 = 256.
 				f2 = ((f2 + (f2 >> 7)) * x) >> 8;
@@ -193,27 +193,27 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 			}
 
-			firstWindow.SetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreSet42, 0);
+			destination.SetSpan(left - destination.X, top - destination.Y, width, propStoreSet42, 0);
 		}
 
 		/// <summary>
-		/// Four-channel solid fill: nameCollection holds three colour channels followed by opacity;
+		/// Four-channel solid fill: color holds three colour channels followed by opacity;
 		/// the fourth destination channel is treated as alpha and blended toward 255.
 		/// </summary>
-		internal static void FillRow4(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void FillRow4(PdfRenderingSurface destination, int left, int top, byte[] coverage, int offset, int width, byte[] color)
 		{
-			int x = nameCollection[3] + (nameCollection[3] >> 7);
-			int f1 = (nameCollection[0]);
-			int f2 = (nameCollection[1]);
-			int f3 = (nameCollection[2]);
+			int x = color[3] + (color[3] >> 7);
+			int f1 = (color[0]);
+			int f2 = (color[1]);
+			int f3 = (color[2]);
 			int f4 = 0;
 
-			byte[] propStoreSet4 = new byte[sessionHeader * 4];
-			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreSet4, 0);
+			byte[] propStoreSet4 = new byte[width * 4];
+			destination.GetSpan(left - destination.X, top - destination.Y, width, propStoreSet4, 0);
 
-			for (int i = 0; i < sessionHeader; i++)
+			for (int i = 0; i < width; i++)
 			{
-				f4 = propStoreSet[windowDisposed++];
+				f4 = coverage[offset++];
 				f4 = ((f4 + (f4 >> 7)) * x) >> 8;
 				if (f4 > 0)
 				{
@@ -226,15 +226,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					else
 					{
-						propStoreSet4[4 * i] = nameCollection[0];
-						propStoreSet4[4 * i + 1] = nameCollection[1];
-						propStoreSet4[4 * i + 2] = nameCollection[2];
+						propStoreSet4[4 * i] = color[0];
+						propStoreSet4[4 * i + 1] = color[1];
+						propStoreSet4[4 * i + 2] = color[2];
 						propStoreSet4[4 * i + 3] = 255;
 					}
 				}
 			}
 
-			firstWindow.SetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreSet4, 0);
+			destination.SetSpan(left - destination.X, top - destination.Y, width, propStoreSet4, 0);
 
 		}
 
@@ -242,163 +242,163 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Dispatches a source-over composite of a premultiplied row by channel count. Opacity 255
 		/// takes the unscaled paths; opacity 0 or below writes nothing at all.
 		/// </summary>
-		internal static void CompositeRow(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, int propStoreHeader, byte[] activeWrapper)
+		internal static void CompositeRow(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int channels, int width, int opacity, byte[] buffer)
 		{
-			if (propStoreHeader == 255)
+			if (opacity == 255)
 			{
-				if (sessionHeader == 1)
+				if (channels == 1)
 				{
-					CompositeRow1(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
+					CompositeRow1(destination, x, y, source, offset, width, buffer);
 				}
-				else if (sessionHeader == 2)
+				else if (channels == 2)
 				{
-					CompositeRow2(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
+					CompositeRow2(destination, x, y, source, offset, width, buffer);
 				}
-				else if (sessionHeader == 4)
+				else if (channels == 4)
 				{
-					CompositeRow4(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, activeWrapper);
+					CompositeRow4(destination, x, y, source, offset, width, buffer);
 				}
 				else
 				{
-					CompositeRowN(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection, activeWrapper);
+					CompositeRowN(destination, x, y, source, offset, channels, width, buffer);
 				}
 			}
-			else if (propStoreHeader > 0)
+			else if (opacity > 0)
 			{
-				if (sessionHeader == 2)
+				if (channels == 2)
 				{
-					CompositeRow2WithOpacity(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader, activeWrapper);
+					CompositeRow2WithOpacity(destination, x, y, source, offset, width, opacity, buffer);
 				}
-				else if (sessionHeader == 4)
+				else if (channels == 4)
 				{
-					CompositeRow4WithOpacity(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection, propStoreHeader, activeWrapper);
+					CompositeRow4WithOpacity(destination, x, y, source, offset, width, opacity, buffer);
 				}
 				else
 				{
-					CompositeRowNWithOpacity(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection, propStoreHeader, activeWrapper);
+					CompositeRowNWithOpacity(destination, x, y, source, offset, channels, width, opacity, buffer);
 				}
 			}
 		}
 
 		/// <summary>
-		/// One-channel composite. The scratch buffer nameCollection receives the destination row
+		/// One-channel composite. The scratch buffer buffer receives the destination row
 		/// and is overwritten in place before writing back.
 		/// </summary>
-		internal static void CompositeRow1(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void CompositeRow1(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int width, byte[] buffer)
 		{
 			int f = 0;
 			int i = 0;
 
-			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, nameCollection, 0);
+			destination.GetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 
-			while (i < sessionHeader)
+			while (i < width)
 			{
 				// The single channel is its own alpha and gives the inverse weight.
-				f = TransparencyMath.AlphaTo256(255 - propStoreSet[windowDisposed]);
+				f = TransparencyMath.AlphaTo256(255 - source[offset]);
 				// Source-over on premultiplied values: result = src + dst * (255 - srcAlpha) /
 				// 255.
-				nameCollection[i] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[i], f));
+				buffer[i] = (byte)(source[offset++] + TransparencyMath.ScaleByAlpha(buffer[i], f));
 				++i;
 			}
 
-			firstWindow.SetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, nameCollection, 0);
+			destination.SetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 		}
 
 		/// <summary>
 		/// Two-channel source-over; the second channel of each source pixel is its alpha and both
 		/// channels are scaled by the same inverse alpha.
 		/// </summary>
-		internal static void CompositeRow2(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void CompositeRow2(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int width, byte[] buffer)
 		{
 			int f = 0;
 			int i = 0;
 
-			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, nameCollection, 0);
+			destination.GetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 
-			while (i < sessionHeader)
+			while (i < width)
 			{
-				f = TransparencyMath.AlphaTo256(255 - propStoreSet[windowDisposed + 1]);
-				nameCollection[2 * i] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[2 * i], f));
-				nameCollection[2 * i + 1] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[2 * i + 1], f));
+				f = TransparencyMath.AlphaTo256(255 - source[offset + 1]);
+				buffer[2 * i] = (byte)(source[offset++] + TransparencyMath.ScaleByAlpha(buffer[2 * i], f));
+				buffer[2 * i + 1] = (byte)(source[offset++] + TransparencyMath.ScaleByAlpha(buffer[2 * i + 1], f));
 				++i;
 			}
 
-			firstWindow.SetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, nameCollection, 0);
+			destination.SetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 		}
 
 		/// <summary>
 		/// Four-channel source-over with alpha in the fourth byte; the inverse alpha is computed
 		/// once per pixel before the index advances.
 		/// </summary>
-		internal static void CompositeRow4(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, byte[] nameCollection)
+		internal static void CompositeRow4(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int width, byte[] buffer)
 		{
 			int f = 0;
 			int i = 0;
 
-			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, nameCollection, 0);
+			destination.GetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 
-			while (i < sessionHeader)
+			while (i < width)
 			{
 				// The offset +3 is taken before windowDisposed moves, so it always addresses the
 				// alpha of the current pixel.
-				f = TransparencyMath.AlphaTo256(255 - propStoreSet[windowDisposed + 3]);
+				f = TransparencyMath.AlphaTo256(255 - source[offset + 3]);
 
-				nameCollection[4 * i] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[4 * i], f));
-				nameCollection[4 * i + 1] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[4 * i + 1], f));
-				nameCollection[4 * i + 2] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[4 * i + 2], f));
-				nameCollection[4 * i + 3] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(nameCollection[4 * i + 3], f));
+				buffer[4 * i] = (byte)(source[offset++] + TransparencyMath.ScaleByAlpha(buffer[4 * i], f));
+				buffer[4 * i + 1] = (byte)(source[offset++] + TransparencyMath.ScaleByAlpha(buffer[4 * i + 1], f));
+				buffer[4 * i + 2] = (byte)(source[offset++] + TransparencyMath.ScaleByAlpha(buffer[4 * i + 2], f));
+				buffer[4 * i + 3] = (byte)(source[offset++] + TransparencyMath.ScaleByAlpha(buffer[4 * i + 3], f));
 				++i;
 			}
 
-			firstWindow.SetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, nameCollection, 0);
+			destination.SetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 		}
 
 		/// <summary>
-		/// Generic source-over for any channel count, one pixel at a time. propStoreHeader must
-		/// hold at least 128 + sessionHeader bytes: the destination pixel is read at offset 128 and
+		/// Generic source-over for any channel count, one pixel at a time. buffer must
+		/// hold at least 128 + channels bytes: the destination pixel is read at offset 128 and
 		/// the result built at offset 0 so the two never overlap.
 		/// </summary>
-		internal static void CompositeRowN(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
+		internal static void CompositeRowN(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int channels, int width, byte[] buffer)
 		{
 			int f = 0;
 			int i;
 
-			while (nameCollection-- > 0)
+			while (width-- > 0)
 			{
-				f = TransparencyMath.AlphaTo256(255 - propStoreSet[windowDisposed + sessionHeader - 1]);
+				f = TransparencyMath.AlphaTo256(255 - source[offset + channels - 1]);
 				i = 0;
 				// As in the span paths, coordinates are made relative to the surface origin.
-				firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 128);
-				while (i < sessionHeader)
+				destination.GetPixel(x - destination.X, y - destination.Y, buffer, 128);
+				while (i < channels)
 				{
-					propStoreHeader[i] = (byte)(propStoreSet[windowDisposed++] + TransparencyMath.ScaleByAlpha(propStoreHeader[128 + i], f));
+					buffer[i] = (byte)(source[offset++] + TransparencyMath.ScaleByAlpha(buffer[128 + i], f));
 					++i;
 				}
-				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
-				variableMap++;
+				destination.SetPixel(x - destination.X, y - destination.Y, buffer, 0);
+				x++;
 			}
 		}
 
 		/// <summary>
-		/// Two-channel composite with the source scaled by opacity nameCollection first.
+		/// Two-channel composite with the source scaled by opacity opacity first.
 		/// </summary>
-		internal static void CompositeRow2WithOpacity(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
+		internal static void CompositeRow2WithOpacity(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int width, int opacity, byte[] buffer)
 		{
 			// Opacity is converted once to the weight form used by InsertPath and ConnectPage
 			// below.
-			nameCollection = TransparencyMath.AlphaTo256(nameCollection);
+			opacity = TransparencyMath.AlphaTo256(opacity);
 
 			int f = 0;
-			while (sessionHeader-- > 0)
+			while (width-- > 0)
 			{
 				// The scaled source alpha is derived before either channel is consumed so it
 				// belongs to the current pixel.
-				f = TransparencyMath.ScaleByAlpha(propStoreSet[windowDisposed + 1], nameCollection);
-				int value = firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
-				propStoreHeader[0] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[0], f);
-				propStoreHeader[1] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[1], f);
-				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
-				variableMap++;
+				f = TransparencyMath.ScaleByAlpha(source[offset + 1], opacity);
+				int value = destination.GetPixel(x - destination.X, y - destination.Y, buffer, 0);
+				buffer[0] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[0], f);
+				buffer[1] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[1], f);
+				destination.SetPixel(x - destination.X, y - destination.Y, buffer, 0);
+				x++;
 			}
 
 		}
@@ -406,60 +406,60 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Four-channel composite with opacity, alpha in the fourth byte.
 		/// </summary>
-		internal static void CompositeRow4WithOpacity(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, byte[] propStoreHeader)
+		internal static void CompositeRow4WithOpacity(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int width, int opacity, byte[] buffer)
 		{
-			nameCollection = TransparencyMath.AlphaTo256(nameCollection);
+			opacity = TransparencyMath.AlphaTo256(opacity);
 
 			int f = 0;
-			while (sessionHeader-- > 0)
+			while (width-- > 0)
 			{
-				f = TransparencyMath.ScaleByAlpha(propStoreSet[windowDisposed + 3], nameCollection);
-				int value = firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
-				propStoreHeader[0] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[0], f);
-				propStoreHeader[1] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[1], f);
-				propStoreHeader[2] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[2], f);
-				propStoreHeader[3] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], propStoreHeader[3], f);
-				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, propStoreHeader, 0);
-				variableMap++;
+				f = TransparencyMath.ScaleByAlpha(source[offset + 3], opacity);
+				int value = destination.GetPixel(x - destination.X, y - destination.Y, buffer, 0);
+				buffer[0] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[0], f);
+				buffer[1] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[1], f);
+				buffer[2] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[2], f);
+				buffer[3] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[3], f);
+				destination.SetPixel(x - destination.X, y - destination.Y, buffer, 0);
+				x++;
 			}
 
 		}
 
 		/// <summary>
-		/// Generic channel count with opacity; activeWrapper needs 128 + sessionHeader bytes, the
+		/// Generic channel count with opacity; buffer needs 128 + channels bytes, the
 		/// destination pixel being read into offset 128 and the result built at offset 0.
 		/// </summary>
-		internal static void CompositeRowNWithOpacity(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, int nameCollection, int propStoreHeader, byte[] activeWrapper)
+		internal static void CompositeRowNWithOpacity(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int channels, int width, int opacity, byte[] buffer)
 		{
 			int propStoreHeader7 = 0;
 
-			propStoreHeader = TransparencyMath.AlphaTo256(propStoreHeader);
+			opacity = TransparencyMath.AlphaTo256(opacity);
 
 			int propStoreHeader11 = 0;
 
-			while (nameCollection-- > 0)
+			while (width-- > 0)
 			{
-				propStoreHeader11 = TransparencyMath.ScaleByAlpha(propStoreSet[windowDisposed + sessionHeader - 1], propStoreHeader);
+				propStoreHeader11 = TransparencyMath.ScaleByAlpha(source[offset + channels - 1], opacity);
 				propStoreHeader7 = 0;
-				int value = firstWindow.GetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, activeWrapper, 128);
-				while (propStoreHeader7 < sessionHeader)
+				int value = destination.GetPixel(x - destination.X, y - destination.Y, buffer, 128);
+				while (propStoreHeader7 < channels)
 				{
-					activeWrapper[propStoreHeader7] = (byte)TransparencyMath.Interpolate(propStoreSet[windowDisposed++], activeWrapper[128 + propStoreHeader7], propStoreHeader11);
+					buffer[propStoreHeader7] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[128 + propStoreHeader7], propStoreHeader11);
 					++propStoreHeader7;
 				}
-				firstWindow.SetPixel(variableMap - firstWindow.X, idInitialized - firstWindow.Y, activeWrapper, 0);
-				variableMap++;
+				destination.SetPixel(x - destination.X, y - destination.Y, buffer, 0);
+				x++;
 			}
 		}
 
 		/// <summary>
-		/// Composites variableMap onto firstWindow through the single-channel mask idInitialized,
+		/// Composites source onto destination through the single-channel mask mask,
 		/// over the intersection of all three surfaces.
 		/// </summary>
-		internal static void CompositeMasked(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized)
+		internal static void CompositeMasked(PdfRenderingSurface destination, PdfRenderingSurface source, PdfRenderingSurface mask)
 		{
-			BoundingBox boundsSet = BoundingBox.Intersect(firstWindow.Bounds, variableMap.Bounds);
-			boundsSet = BoundingBox.Intersect(boundsSet, idInitialized.Bounds);
+			BoundingBox boundsSet = BoundingBox.Intersect(destination.Bounds, source.Bounds);
+			boundsSet = BoundingBox.Intersect(boundsSet, mask.Bounds);
 			int x = boundsSet.X1;
 			int y = boundsSet.Y1;
 			int width = boundsSet.X2 - boundsSet.X1;
@@ -470,11 +470,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 
-			int sourceChannels = variableMap.ChannelCount;
+			int sourceChannels = source.ChannelCount;
 
 			while (height-- > 0)
 			{
-				CompositeMaskedRow(firstWindow, variableMap, idInitialized, x, y, sourceChannels, width);
+				CompositeMaskedRow(destination, source, mask, x, y, sourceChannels, width);
 				y++;
 			}
 		}
@@ -483,19 +483,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Picks the masked-composite routine for the source channel count; 2 and 4 have dedicated
 		/// paths, everything else goes per pixel.
 		/// </summary>
-		internal static void CompositeMaskedRow(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, int nameCollection)
+		internal static void CompositeMaskedRow(PdfRenderingSurface destination, PdfRenderingSurface source, PdfRenderingSurface mask, int x, int y, int channels, int width)
 		{
-			if (sessionHeader == 2)
+			if (channels == 2)
 			{
-				CompositeMaskedRow2(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection);
+				CompositeMaskedRow2(destination, source, mask, x, y, width);
 			}
-			else if (sessionHeader == 4)
+			else if (channels == 4)
 			{
-				CompositeMaskedRow4(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, nameCollection);
+				CompositeMaskedRow4(destination, source, mask, x, y, width);
 			}
 			else
 			{
-				CompositeMaskedRowN(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection);
+				CompositeMaskedRowN(destination, source, mask, x, y, channels, width);
 			}
 		}
 
@@ -503,17 +503,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Two-channel masked composite: mask value scales the source, then the result is blended
 		/// over the destination using the scaled source alpha.
 		/// </summary>
-		internal static void CompositeMaskedRow2(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader)
+		internal static void CompositeMaskedRow2(PdfRenderingSurface destination, PdfRenderingSurface source, PdfRenderingSurface mask, int x, int y, int width)
 		{
 			byte[] propStoreSet2 = new byte[2];
 			byte[] indexVSet = new byte[2];
 			byte[] lengthVSet = new byte[1];
 
-			while (sessionHeader-- > 0)
+			while (width-- > 0)
 			{
-				variableMap.GetPixel(propStoreSet - variableMap.X, windowDisposed - variableMap.Y, propStoreSet2, 0);
-				int ixvSet = firstWindow.GetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet, 0);
-				int ixxSet = idInitialized.GetPixel(propStoreSet - idInitialized.X, windowDisposed - idInitialized.Y, lengthVSet, 0);
+				source.GetPixel(x - source.X, y - source.Y, propStoreSet2, 0);
+				int ixvSet = destination.GetPixel(x - destination.X, y - destination.Y, indexVSet, 0);
+				int ixxSet = mask.GetPixel(x - mask.X, y - mask.Y, lengthVSet, 0);
 
 				int idxSet1 = lengthVSet[0];
 				idxSet1 = TransparencyMath.AlphaTo256(idxSet1);
@@ -528,9 +528,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 				indexVSet[1] = (byte)TransparencyMath.AddScaled(propStoreSet2[1], idxSet1, indexVSet[1], idxSet2);
 				indexVSet[0] = (byte)TransparencyMath.AddScaled(propStoreSet2[0], idxSet1, indexVSet[0], idxSet2);
 
-				firstWindow.SetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet, 0);
+				destination.SetPixel(x - destination.X, y - destination.Y, indexVSet, 0);
 
-				propStoreSet++;
+				x++;
 			}
 
 		}
@@ -539,24 +539,24 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Four-channel masked composite over a span; all three rows are read once and the
 		/// destination written back once.
 		/// </summary>
-		internal static void CompositeMaskedRow4(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader)
+		internal static void CompositeMaskedRow4(PdfRenderingSurface destination, PdfRenderingSurface source, PdfRenderingSurface mask, int x, int y, int width)
 		{
 			int f1, f2;
 
-			byte[] propStoreSet4 = new byte[sessionHeader * variableMap.ChannelCount];
-			byte[] indexVSet4 = new byte[sessionHeader * firstWindow.ChannelCount];
-			byte[] lengthVSet = new byte[sessionHeader];
+			byte[] propStoreSet4 = new byte[width * source.ChannelCount];
+			byte[] indexVSet4 = new byte[width * destination.ChannelCount];
+			byte[] lengthVSet = new byte[width];
 
-			variableMap.GetSpan(propStoreSet - variableMap.X, windowDisposed - variableMap.Y, sessionHeader, propStoreSet4, 0);
+			source.GetSpan(x - source.X, y - source.Y, width, propStoreSet4, 0);
 
 			int h = 0;
-			firstWindow.GetSpan(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, sessionHeader, indexVSet4, 0);
+			destination.GetSpan(x - destination.X, y - destination.Y, width, indexVSet4, 0);
 
 			int j = 0;
-			idInitialized.GetSpan(propStoreSet - idInitialized.X, windowDisposed - idInitialized.Y, sessionHeader, lengthVSet, 0);
+			mask.GetSpan(x - mask.X, y - mask.Y, width, lengthVSet, 0);
 			int Lc1CountSet = 0;
 
-			int i = sessionHeader;
+			int i = width;
 
 			while (i-- > 0)
 			{
@@ -593,54 +593,54 @@ namespace Mivoza.Pdf.Render.NetStandard
 				j = j + 4;
 			}
 
-			firstWindow.SetSpan(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, sessionHeader, indexVSet4, 0);
+			destination.SetSpan(x - destination.X, y - destination.Y, width, indexVSet4, 0);
 		}
 
 		/// <summary>
 		/// Generic masked composite; source alpha is the last source channel whatever the channel
 		/// count.
 		/// </summary>
-		internal static void CompositeMaskedRowN(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, PdfRenderingSurface idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, int nameCollection)
+		internal static void CompositeMaskedRowN(PdfRenderingSurface destination, PdfRenderingSurface source, PdfRenderingSurface mask, int x, int y, int channels, int width)
 		{
 			int f1, f2;
 
-			byte[] propStoreSet4 = new byte[variableMap.ChannelCount];
-			byte[] indexVSet4 = new byte[firstWindow.ChannelCount];
+			byte[] propStoreSet4 = new byte[source.ChannelCount];
+			byte[] indexVSet4 = new byte[destination.ChannelCount];
 			byte[] lengthVSet = new byte[1];
 
 			int k = 0;
 
-			while (nameCollection-- > 0)
+			while (width-- > 0)
 			{
 				k = 0;
 				// Coordinates are made relative to each surface's origin.
-				variableMap.GetPixel(propStoreSet - variableMap.X, windowDisposed - variableMap.Y, propStoreSet4, 0);
-				int jxsGet = firstWindow.GetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet4, 0);
-				int jxxGet = idInitialized.GetPixel(propStoreSet - idInitialized.X, windowDisposed - idInitialized.Y, lengthVSet, 0);
+				source.GetPixel(x - source.X, y - source.Y, propStoreSet4, 0);
+				int jxsGet = destination.GetPixel(x - destination.X, y - destination.Y, indexVSet4, 0);
+				int jxxGet = mask.GetPixel(x - mask.X, y - mask.Y, lengthVSet, 0);
 				f1 = lengthVSet[0];
 				f1 = TransparencyMath.AlphaTo256(f1);
 				f2 = TransparencyMath.ScaleByAlpha(propStoreSet4[(propStoreSet4).Length - 1], f1);
 				f2 = 255 - f2;
 				f2 = TransparencyMath.AlphaTo256(f2);
-				while (k < sessionHeader)
+				while (k < channels)
 				{
 					indexVSet4[k] = (byte)TransparencyMath.AddScaled(propStoreSet4[k], f1, indexVSet4[k], f2);
 					++k;
 				}
-				firstWindow.SetPixel(propStoreSet - firstWindow.X, windowDisposed - firstWindow.Y, indexVSet4, 0);
-				propStoreSet++;
+				destination.SetPixel(x - destination.X, y - destination.Y, indexVSet4, 0);
+				x++;
 			}
 		}
 
 		/// <summary>
-		/// Composites variableMap onto firstWindow with a blend mode. The non-separable modes (Hue
+		/// Composites source onto destination with a blend mode. The non-separable modes (Hue
 		/// and later) need three colour channels plus alpha, so they are used only for 4-channel
 		/// sources; otherwise the separable path runs.
 		/// </summary>
-		internal static void CompositeBlended(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, byte[] propStoreSet, Mivoza.Pdf.Graphics.PdfBlendMode windowDisposed)
+		internal static void CompositeBlended(PdfRenderingSurface destination, PdfRenderingSurface source, int opacity, byte[] buffer, Mivoza.Pdf.Graphics.PdfBlendMode blendMode)
 		{
 			int x, y, width, height;
-			BoundingBox bounds = BoundingBox.Intersect(firstWindow.Bounds, variableMap.Bounds);
+			BoundingBox bounds = BoundingBox.Intersect(destination.Bounds, source.Bounds);
 			x = bounds.X1;
 			y = bounds.Y1;
 			width = bounds.X2 - bounds.X1;
@@ -651,14 +651,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 
-			byte[] propStoreSet2 = new byte[width * variableMap.ChannelCount];
+			byte[] propStoreSet2 = new byte[width * source.ChannelCount];
 
-			if (variableMap.ChannelCount == 4 && windowDisposed >= Mivoza.Pdf.Graphics.PdfBlendMode.Hue)
+			if (source.ChannelCount == 4 && blendMode >= Mivoza.Pdf.Graphics.PdfBlendMode.Hue)
 			{
 				while (height-- > 0)
 				{
-					variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propStoreSet2, 0);
-					BlendNonSeparableRow(firstWindow, x, y, propStoreSet2, 0, width, windowDisposed, propStoreSet);
+					source.GetSpan(x - source.X, y - source.Y, width, propStoreSet2, 0);
+					BlendNonSeparableRow(destination, x, y, propStoreSet2, 0, width, blendMode, buffer);
 					y++;
 				}
 			}
@@ -666,8 +666,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				while (height-- > 0)
 				{
-					variableMap.GetSpan(x - variableMap.X, y - variableMap.Y, width, propStoreSet2, 0);
-					BlendSeparableRow(firstWindow, x, y, propStoreSet2, 0, width, windowDisposed, propStoreSet);
+					source.GetSpan(x - source.X, y - source.Y, width, propStoreSet2, 0);
+					BlendSeparableRow(destination, x, y, propStoreSet2, 0, width, blendMode, buffer);
 					y++;
 				}
 			}
@@ -678,20 +678,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// recombined as (1 - αs)·Cb + (1 - αb)·Cs + αs·αb·B(cb, cs), with result alpha αb + αs -
 		/// αs·αb.
 		/// </summary>
-		internal static void BlendSeparableRow(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, Mivoza.Pdf.Graphics.PdfBlendMode nameCollection, byte[] propStoreHeader)
+		internal static void BlendSeparableRow(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int width, Mivoza.Pdf.Graphics.PdfBlendMode blendMode, byte[] buffer)
 		{
-			int sDepthSet = firstWindow.ChannelCount;
-			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreHeader, 0);
+			int sDepthSet = destination.ChannelCount;
+			destination.GetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 
 			int bottomRight = 0;
 			int f;
 			int alphaShape = sDepthSet - 1;
 
-			int i = sessionHeader;
+			int i = width;
 			while (i-- > 0)
 			{
-				int fAlpha = propStoreSet[windowDisposed + alphaShape];
-				int oAlpha = propStoreHeader[bottomRight + alphaShape];
+				int fAlpha = source[offset + alphaShape];
+				int oAlpha = buffer[bottomRight + alphaShape];
 				// cAlpha is the product of the two alphas on the 0..255 scale.
 				int cAlpha = TransparencyMath.Multiply(fAlpha, oAlpha);
 				// 0xFF00 / alpha is a fixed-point reciprocal: with alpha 128, 65280 / 128 = 510,
@@ -702,11 +702,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				for (f = 0; f < alphaShape; f++)
 				{
-					int fc = (propStoreSet[windowDisposed + f] * sAlpha) >> 8;
-					int oc = (propStoreHeader[bottomRight + f] * dAlpha) >> 8;
+					int fc = (source[offset + f] * sAlpha) >> 8;
+					int oc = (buffer[bottomRight + f] * dAlpha) >> 8;
 					// Default of 255 is kept for any mode not listed in the switch.
 					int cc = 255;
-					switch (nameCollection)
+					switch (blendMode)
 					{
 						case Mivoza.Pdf.Graphics.PdfBlendMode.None:
 							cc = fc;
@@ -747,50 +747,50 @@ namespace Mivoza.Pdf.Render.NetStandard
 							cc = (oc + fc - ((TransparencyMath.Multiply(oc, fc)) << 1));
 							break;
 					}
-					propStoreHeader[bottomRight + f] = (byte)(TransparencyMath.Multiply(255 - fAlpha, propStoreHeader[bottomRight + f])
-							+ TransparencyMath.Multiply(255 - oAlpha, propStoreSet[windowDisposed + f])
+					buffer[bottomRight + f] = (byte)(TransparencyMath.Multiply(255 - fAlpha, buffer[bottomRight + f])
+							+ TransparencyMath.Multiply(255 - oAlpha, source[offset + f])
 							+ TransparencyMath.Multiply(cAlpha, cc));
 				}
 
 				// After the loop f equals alphaShape, so this writes the alpha channel.
-				propStoreHeader[bottomRight + f] = (byte)(oAlpha + fAlpha - cAlpha);
+				buffer[bottomRight + f] = (byte)(oAlpha + fAlpha - cAlpha);
 
-				windowDisposed += sDepthSet;
+				offset += sDepthSet;
 				bottomRight += sDepthSet;
 			}
 
-			firstWindow.SetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreHeader, 0);
+			destination.SetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 		}
 
 		/// <summary>
 		/// Non-separable blend for four-channel pixels stored with colour bytes in reverse order
 		/// (offset 2, 1, 0) and alpha at offset 3.
 		/// </summary>
-		internal static void BlendNonSeparableRow(PdfRenderingSurface firstWindow, int variableMap, int idInitialized, byte[] propStoreSet, int windowDisposed, int sessionHeader, Mivoza.Pdf.Graphics.PdfBlendMode nameCollection, byte[] propStoreHeader)
+		internal static void BlendNonSeparableRow(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int width, Mivoza.Pdf.Graphics.PdfBlendMode blendMode, byte[] buffer)
 		{
-			firstWindow.GetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreHeader, 0);
+			destination.GetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 
 			int k = 0;
 			int rc, gc, bc;
 			rc = gc = bc = 255;
 
-			int i = sessionHeader;
+			int i = width;
 			while (i-- > 0)
 			{
-				int f = propStoreSet[windowDisposed + 3];
-				int o = propStoreHeader[k + 3];
+				int f = source[offset + 3];
+				int o = buffer[k + 3];
 				int c = TransparencyMath.Multiply(f, o);
 				int s = f != 0 ? 0xFF00 / f : 0;
 				int d = o != 0 ? 0xFF00 / o : 0;
 
-				int fr = (propStoreSet[windowDisposed + 2] * s) >> 8;
-				int fg = (propStoreSet[windowDisposed + 1] * s) >> 8;
-				int fb = (propStoreSet[windowDisposed + 0] * s) >> 8;
-				int or = (propStoreHeader[k + 2] * d) >> 8;
-				int og = (propStoreHeader[k + 1] * d) >> 8;
-				int ob = (propStoreHeader[k + 0] * d) >> 8;
+				int fr = (source[offset + 2] * s) >> 8;
+				int fg = (source[offset + 1] * s) >> 8;
+				int fb = (source[offset + 0] * s) >> 8;
+				int or = (buffer[k + 2] * d) >> 8;
+				int og = (buffer[k + 1] * d) >> 8;
+				int ob = (buffer[k + 0] * d) >> 8;
 
-				switch (nameCollection)
+				switch (blendMode)
 				{
 					case Mivoza.Pdf.Graphics.PdfBlendMode.Saturation:
 						TransparencyMath.SetSaturation(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
@@ -807,23 +807,23 @@ namespace Mivoza.Pdf.Render.NetStandard
 						TransparencyMath.ApplyLuminosityAndSaturation(or, og, ob, fr, fg, fb, out rc, out gc, out bc);
 						break;
 				}
-				propStoreHeader[k + 2] = (byte)(TransparencyMath.Multiply(255 - f, propStoreHeader[k + 2])
-						+ TransparencyMath.Multiply(255 - o, propStoreSet[windowDisposed + 2])
+				buffer[k + 2] = (byte)(TransparencyMath.Multiply(255 - f, buffer[k + 2])
+						+ TransparencyMath.Multiply(255 - o, source[offset + 2])
 						+ TransparencyMath.Multiply(c, rc));
-				propStoreHeader[k + 1] = (byte)(TransparencyMath.Multiply(255 - f, propStoreHeader[k + 1])
-						+ TransparencyMath.Multiply(255 - o, propStoreSet[windowDisposed + 1])
+				buffer[k + 1] = (byte)(TransparencyMath.Multiply(255 - f, buffer[k + 1])
+						+ TransparencyMath.Multiply(255 - o, source[offset + 1])
 						+ TransparencyMath.Multiply(c, gc));
-				propStoreHeader[k + 0] = (byte)(TransparencyMath.Multiply(255 - f, propStoreHeader[k + 0])
-						+ TransparencyMath.Multiply(255 - o, propStoreSet[windowDisposed + 0])
+				buffer[k + 0] = (byte)(TransparencyMath.Multiply(255 - f, buffer[k + 0])
+						+ TransparencyMath.Multiply(255 - o, source[offset + 0])
 						+ TransparencyMath.Multiply(c, bc));
 				// Union of alphas: o + f - o·f.
-				propStoreHeader[k + 3] = (byte)(o + f - c);
+				buffer[k + 3] = (byte)(o + f - c);
 
-				windowDisposed = windowDisposed + 4;
+				offset = offset + 4;
 				k = k + 4;
 			}
 
-			firstWindow.SetSpan(variableMap - firstWindow.X, idInitialized - firstWindow.Y, sessionHeader, propStoreHeader, 0);
+			destination.SetSpan(x - destination.X, y - destination.Y, width, buffer, 0);
 		}
 
 		#endregion Methods
