@@ -34,13 +34,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			// One row of source pixels, reused for every row; its size follows the source's
 			// channel count, not the destination's.
-			byte[] propStoreSet2 = new byte[width * source.ChannelCount];
+			byte[] sourceRow = new byte[width * source.ChannelCount];
 
 			while (height-- > 0)
 			{
-				source.GetSpan(x - source.X, y - source.Y, width, propStoreSet2, 0);
+				source.GetSpan(x - source.X, y - source.Y, width, sourceRow, 0);
 
-				CompositeRow(destination, x, y, propStoreSet2, 0, destination.ChannelCount, width, opacity, buffer);
+				CompositeRow(destination, x, y, sourceRow, 0, destination.ChannelCount, width, opacity, buffer);
 
 				y++;
 			}
@@ -164,8 +164,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int f2 = 0;
 
 			// Scratch row is width * 2 bytes, matching the two destination channels.
-			byte[] propStoreSet42 = new byte[width * 2];
-			destination.GetSpan(left - destination.X, top - destination.Y, width, propStoreSet42, 0);
+			byte[] destinationRow = new byte[width * 2];
+			destination.GetSpan(left - destination.X, top - destination.Y, width, destinationRow, 0);
 
 			for (int i = 0; i < width; i++)
 			{
@@ -180,20 +180,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 					{
 						// Linear interpolation dst + (colour - dst) * w / 256. Example: dst 0,
 						// colour 200, w 128 gives (200 * 128) >> 8 = 100.
-						propStoreSet42[2 * i] = (byte)(((f1 - propStoreSet42[2 * i]) * f2 + (propStoreSet42[2 * i] << 8)) >> 8);
-						propStoreSet42[2 * i + 1] = (byte)(((255 - propStoreSet42[2 * i + 1]) * f2 + (propStoreSet42[2 * i + 1] << 8)) >> 8);
+						destinationRow[2 * i] = (byte)(((f1 - destinationRow[2 * i]) * f2 + (destinationRow[2 * i] << 8)) >> 8);
+						destinationRow[2 * i + 1] = (byte)(((255 - destinationRow[2 * i + 1]) * f2 + (destinationRow[2 * i + 1] << 8)) >> 8);
 					}
 					else
 					{
 						// At weight 256 the colour is written directly, avoiding rounding in the
 						// interpolation.
-						propStoreSet42[2 * i] = (byte)f1;
-						propStoreSet42[2 * i + 1] = 255;
+						destinationRow[2 * i] = (byte)f1;
+						destinationRow[2 * i + 1] = 255;
 					}
 				}
 			}
 
-			destination.SetSpan(left - destination.X, top - destination.Y, width, propStoreSet42, 0);
+			destination.SetSpan(left - destination.X, top - destination.Y, width, destinationRow, 0);
 		}
 
 		/// <summary>
@@ -208,8 +208,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int f3 = (color[2]);
 			int f4 = 0;
 
-			byte[] propStoreSet4 = new byte[width * 4];
-			destination.GetSpan(left - destination.X, top - destination.Y, width, propStoreSet4, 0);
+			byte[] destinationRow = new byte[width * 4];
+			destination.GetSpan(left - destination.X, top - destination.Y, width, destinationRow, 0);
 
 			for (int i = 0; i < width; i++)
 			{
@@ -219,22 +219,22 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					if (f4 < 256)
 					{
-						propStoreSet4[4 * i] = (byte)(((f1 - propStoreSet4[4 * i]) * f4 + (propStoreSet4[4 * i] << 8)) >> 8);
-						propStoreSet4[4 * i + 1] = (byte)(((f2 - propStoreSet4[4 * i + 1]) * f4 + (propStoreSet4[4 * i + 1] << 8)) >> 8);
-						propStoreSet4[4 * i + 2] = (byte)(((f3 - propStoreSet4[4 * i + 2]) * f4 + (propStoreSet4[4 * i + 2] << 8)) >> 8);
-						propStoreSet4[4 * i + 3] = (byte)(((255 - propStoreSet4[4 * i + 3]) * f4 + (propStoreSet4[4 * i + 3] << 8)) >> 8);
+						destinationRow[4 * i] = (byte)(((f1 - destinationRow[4 * i]) * f4 + (destinationRow[4 * i] << 8)) >> 8);
+						destinationRow[4 * i + 1] = (byte)(((f2 - destinationRow[4 * i + 1]) * f4 + (destinationRow[4 * i + 1] << 8)) >> 8);
+						destinationRow[4 * i + 2] = (byte)(((f3 - destinationRow[4 * i + 2]) * f4 + (destinationRow[4 * i + 2] << 8)) >> 8);
+						destinationRow[4 * i + 3] = (byte)(((255 - destinationRow[4 * i + 3]) * f4 + (destinationRow[4 * i + 3] << 8)) >> 8);
 					}
 					else
 					{
-						propStoreSet4[4 * i] = color[0];
-						propStoreSet4[4 * i + 1] = color[1];
-						propStoreSet4[4 * i + 2] = color[2];
-						propStoreSet4[4 * i + 3] = 255;
+						destinationRow[4 * i] = color[0];
+						destinationRow[4 * i + 1] = color[1];
+						destinationRow[4 * i + 2] = color[2];
+						destinationRow[4 * i + 3] = 255;
 					}
 				}
 			}
 
-			destination.SetSpan(left - destination.X, top - destination.Y, width, propStoreSet4, 0);
+			destination.SetSpan(left - destination.X, top - destination.Y, width, destinationRow, 0);
 
 		}
 
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			while (i < width)
 			{
-				// The offset +3 is taken before windowDisposed moves, so it always addresses the
+				// The offset +3 is taken before offset moves, so it always addresses the
 				// alpha of the current pixel.
 				f = TransparencyMath.AlphaTo256(255 - source[offset + 3]);
 
@@ -431,21 +431,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal static void CompositeRowNWithOpacity(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int channels, int width, int opacity, byte[] buffer)
 		{
-			int propStoreHeader7 = 0;
+			int channel = 0;
 
 			opacity = TransparencyMath.AlphaTo256(opacity);
 
-			int propStoreHeader11 = 0;
+			int sourceAlpha = 0;
 
 			while (width-- > 0)
 			{
-				propStoreHeader11 = TransparencyMath.ScaleByAlpha(source[offset + channels - 1], opacity);
-				propStoreHeader7 = 0;
+				sourceAlpha = TransparencyMath.ScaleByAlpha(source[offset + channels - 1], opacity);
+				channel = 0;
 				int value = destination.GetPixel(x - destination.X, y - destination.Y, buffer, 128);
-				while (propStoreHeader7 < channels)
+				while (channel < channels)
 				{
-					buffer[propStoreHeader7] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[128 + propStoreHeader7], propStoreHeader11);
-					++propStoreHeader7;
+					buffer[channel] = (byte)TransparencyMath.Interpolate(source[offset++], buffer[128 + channel], sourceAlpha);
+					++channel;
 				}
 				destination.SetPixel(x - destination.X, y - destination.Y, buffer, 0);
 				x++;
@@ -505,30 +505,30 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal static void CompositeMaskedRow2(PdfRenderingSurface destination, PdfRenderingSurface source, PdfRenderingSurface mask, int x, int y, int width)
 		{
-			byte[] propStoreSet2 = new byte[2];
-			byte[] indexVSet = new byte[2];
-			byte[] lengthVSet = new byte[1];
+			byte[] sourcePixel = new byte[2];
+			byte[] destinationPixel = new byte[2];
+			byte[] maskValue = new byte[1];
 
 			while (width-- > 0)
 			{
-				source.GetPixel(x - source.X, y - source.Y, propStoreSet2, 0);
-				int ixvSet = destination.GetPixel(x - destination.X, y - destination.Y, indexVSet, 0);
-				int ixxSet = mask.GetPixel(x - mask.X, y - mask.Y, lengthVSet, 0);
+				source.GetPixel(x - source.X, y - source.Y, sourcePixel, 0);
+				int destinationChannels = destination.GetPixel(x - destination.X, y - destination.Y, destinationPixel, 0);
+				int ixxSet = mask.GetPixel(x - mask.X, y - mask.Y, maskValue, 0);
 
-				int idxSet1 = lengthVSet[0];
+				int idxSet1 = maskValue[0];
 				idxSet1 = TransparencyMath.AlphaTo256(idxSet1);
 
-				int idxSet2 = TransparencyMath.ScaleByAlpha(propStoreSet2[1], idxSet1);
+				int idxSet2 = TransparencyMath.ScaleByAlpha(sourcePixel[1], idxSet1);
 				// The inverse of the masked source alpha weights the existing destination.
 				idxSet2 = 255 - idxSet2;
 				idxSet2 = TransparencyMath.AlphaTo256(idxSet2);
 
 				// Alpha channel is updated before the colour channel; both use the same weights
 				// computed from the unmodified source alpha.
-				indexVSet[1] = (byte)TransparencyMath.AddScaled(propStoreSet2[1], idxSet1, indexVSet[1], idxSet2);
-				indexVSet[0] = (byte)TransparencyMath.AddScaled(propStoreSet2[0], idxSet1, indexVSet[0], idxSet2);
+				destinationPixel[1] = (byte)TransparencyMath.AddScaled(sourcePixel[1], idxSet1, destinationPixel[1], idxSet2);
+				destinationPixel[0] = (byte)TransparencyMath.AddScaled(sourcePixel[0], idxSet1, destinationPixel[0], idxSet2);
 
-				destination.SetPixel(x - destination.X, y - destination.Y, indexVSet, 0);
+				destination.SetPixel(x - destination.X, y - destination.Y, destinationPixel, 0);
 
 				x++;
 			}
@@ -543,47 +543,47 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			int f1, f2;
 
-			byte[] propStoreSet4 = new byte[width * source.ChannelCount];
-			byte[] indexVSet4 = new byte[width * destination.ChannelCount];
-			byte[] lengthVSet = new byte[width];
+			byte[] sourceRow = new byte[width * source.ChannelCount];
+			byte[] destinationRow = new byte[width * destination.ChannelCount];
+			byte[] maskRow = new byte[width];
 
-			source.GetSpan(x - source.X, y - source.Y, width, propStoreSet4, 0);
+			source.GetSpan(x - source.X, y - source.Y, width, sourceRow, 0);
 
 			int h = 0;
-			destination.GetSpan(x - destination.X, y - destination.Y, width, indexVSet4, 0);
+			destination.GetSpan(x - destination.X, y - destination.Y, width, destinationRow, 0);
 
 			int j = 0;
-			mask.GetSpan(x - mask.X, y - mask.Y, width, lengthVSet, 0);
+			mask.GetSpan(x - mask.X, y - mask.Y, width, maskRow, 0);
 			int Lc1CountSet = 0;
 
 			int i = width;
 
 			while (i-- > 0)
 			{
-				f1 = lengthVSet[Lc1CountSet];
+				f1 = maskRow[Lc1CountSet];
 
 				if (f1 > 0)
 				{
 					// Full mask over a fully opaque source copies the source pixel unchanged,
 					// skipping the arithmetic.
-					if (f1 == 255 && propStoreSet4[h + 3] == 255)
+					if (f1 == 255 && sourceRow[h + 3] == 255)
 					{
-						indexVSet4[j + 3] = propStoreSet4[h + 3];
-						indexVSet4[j] = propStoreSet4[h];
-						indexVSet4[j + 1] = propStoreSet4[h + 1];
-						indexVSet4[j + 2] = propStoreSet4[h + 2];
+						destinationRow[j + 3] = sourceRow[h + 3];
+						destinationRow[j] = sourceRow[h];
+						destinationRow[j + 1] = sourceRow[h + 1];
+						destinationRow[j + 2] = sourceRow[h + 2];
 					}
 					else
 					{
 						f1 = TransparencyMath.AlphaTo256(f1);
-						f2 = TransparencyMath.ScaleByAlpha(propStoreSet4[h + 3], f1);
+						f2 = TransparencyMath.ScaleByAlpha(sourceRow[h + 3], f1);
 						f2 = 255 - f2;
 						f2 = TransparencyMath.AlphaTo256(f2);
 
-						indexVSet4[j + 3] = (byte)TransparencyMath.AddScaled(propStoreSet4[h + 3], f1, indexVSet4[j + 3], f2);
-						indexVSet4[j] = (byte)TransparencyMath.AddScaled(propStoreSet4[h], f1, indexVSet4[j], f2);
-						indexVSet4[j + 1] = (byte)TransparencyMath.AddScaled(propStoreSet4[h + 1], f1, indexVSet4[j + 1], f2);
-						indexVSet4[j + 2] = (byte)TransparencyMath.AddScaled(propStoreSet4[h + 2], f1, indexVSet4[j + 2], f2);
+						destinationRow[j + 3] = (byte)TransparencyMath.AddScaled(sourceRow[h + 3], f1, destinationRow[j + 3], f2);
+						destinationRow[j] = (byte)TransparencyMath.AddScaled(sourceRow[h], f1, destinationRow[j], f2);
+						destinationRow[j + 1] = (byte)TransparencyMath.AddScaled(sourceRow[h + 1], f1, destinationRow[j + 1], f2);
+						destinationRow[j + 2] = (byte)TransparencyMath.AddScaled(sourceRow[h + 2], f1, destinationRow[j + 2], f2);
 					}
 				}
 				// The three indices advance together whether or not the mask was zero, keeping
@@ -593,7 +593,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				j = j + 4;
 			}
 
-			destination.SetSpan(x - destination.X, y - destination.Y, width, indexVSet4, 0);
+			destination.SetSpan(x - destination.X, y - destination.Y, width, destinationRow, 0);
 		}
 
 		/// <summary>
@@ -604,9 +604,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			int f1, f2;
 
-			byte[] propStoreSet4 = new byte[source.ChannelCount];
-			byte[] indexVSet4 = new byte[destination.ChannelCount];
-			byte[] lengthVSet = new byte[1];
+			byte[] sourcePixel = new byte[source.ChannelCount];
+			byte[] destinationPixel = new byte[destination.ChannelCount];
+			byte[] maskValue = new byte[1];
 
 			int k = 0;
 
@@ -614,20 +614,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				k = 0;
 				// Coordinates are made relative to each surface's origin.
-				source.GetPixel(x - source.X, y - source.Y, propStoreSet4, 0);
-				int jxsGet = destination.GetPixel(x - destination.X, y - destination.Y, indexVSet4, 0);
-				int jxxGet = mask.GetPixel(x - mask.X, y - mask.Y, lengthVSet, 0);
-				f1 = lengthVSet[0];
+				source.GetPixel(x - source.X, y - source.Y, sourcePixel, 0);
+				int jxsGet = destination.GetPixel(x - destination.X, y - destination.Y, destinationPixel, 0);
+				int jxxGet = mask.GetPixel(x - mask.X, y - mask.Y, maskValue, 0);
+				f1 = maskValue[0];
 				f1 = TransparencyMath.AlphaTo256(f1);
-				f2 = TransparencyMath.ScaleByAlpha(propStoreSet4[(propStoreSet4).Length - 1], f1);
+				f2 = TransparencyMath.ScaleByAlpha(sourcePixel[(sourcePixel).Length - 1], f1);
 				f2 = 255 - f2;
 				f2 = TransparencyMath.AlphaTo256(f2);
 				while (k < channels)
 				{
-					indexVSet4[k] = (byte)TransparencyMath.AddScaled(propStoreSet4[k], f1, indexVSet4[k], f2);
+					destinationPixel[k] = (byte)TransparencyMath.AddScaled(sourcePixel[k], f1, destinationPixel[k], f2);
 					++k;
 				}
-				destination.SetPixel(x - destination.X, y - destination.Y, indexVSet4, 0);
+				destination.SetPixel(x - destination.X, y - destination.Y, destinationPixel, 0);
 				x++;
 			}
 		}
@@ -651,14 +651,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 
-			byte[] propStoreSet2 = new byte[width * source.ChannelCount];
+			byte[] sourceRow = new byte[width * source.ChannelCount];
 
 			if (source.ChannelCount == 4 && blendMode >= Mivoza.Pdf.Graphics.PdfBlendMode.Hue)
 			{
 				while (height-- > 0)
 				{
-					source.GetSpan(x - source.X, y - source.Y, width, propStoreSet2, 0);
-					BlendNonSeparableRow(destination, x, y, propStoreSet2, 0, width, blendMode, buffer);
+					source.GetSpan(x - source.X, y - source.Y, width, sourceRow, 0);
+					BlendNonSeparableRow(destination, x, y, sourceRow, 0, width, blendMode, buffer);
 					y++;
 				}
 			}
@@ -666,8 +666,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				while (height-- > 0)
 				{
-					source.GetSpan(x - source.X, y - source.Y, width, propStoreSet2, 0);
-					BlendSeparableRow(destination, x, y, propStoreSet2, 0, width, blendMode, buffer);
+					source.GetSpan(x - source.X, y - source.Y, width, sourceRow, 0);
+					BlendSeparableRow(destination, x, y, sourceRow, 0, width, blendMode, buffer);
 					y++;
 				}
 			}
