@@ -60,7 +60,7 @@ namespace SketchChim.Wpf.Windows
             if(e.AddedItems != null && e.AddedItems.Count > 0 && e.AddedItems[0] != null)
             {
                 ((SketchDataObjekt)DataContext).VMpropsettings.SelectedPropertyDescriptor = (SCPropertyDescriptor)e.AddedItems[0];
-                ((ControllerBase)ctrl).HandleAction(60002, null);
+                ((ControllerBase)ctrl).HandleAction(ConstSCViewType.PROPERTY, null);
                 await Task.CompletedTask;
             }
         }
@@ -72,7 +72,7 @@ namespace SketchChim.Wpf.Windows
             var descr = new SCPropertyDescriptor(vm.SCPropConf, ((RecType)RecordTypes.SelectedItem)?.Reference, "", null, null);
             vm.SCPropConf.Configurations.Add(descr);
             ((SketchDataObjekt)DataContext).VMpropsettings.SelectedPropertyDescriptor = descr;
-            ((ControllerBase)ctrl).HandleAction(60002, null);
+            ((ControllerBase)ctrl).HandleAction(ConstSCViewType.PROPERTY, null);
         }
 
 
