@@ -278,8 +278,8 @@ namespace Mivoza.Pdf.Imaging
                     case "/CCF":
                     case "/CCITTFaxDecode":
                         {
-                            DeploymentHelper deploymentHelper = new DeploymentHelper(pdfCosArray2[j] as PdfCosDictionary);
-                            deploymentHelper.ShowClient(pdfBlockStream, pdfBlockStream2);
+                            CcittDecoder ccittDecoder = new CcittDecoder(pdfCosArray2[j] as PdfCosDictionary);
+                            ccittDecoder.Decode(pdfBlockStream, pdfBlockStream2);
                             break;
                         }
                     case "/JBIG2":

@@ -92,8 +92,8 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         else if (filterName == "/CCITTFaxDecode" || filterName == "/CCF")
                         {
-                            DeploymentHelper faxDecoder = new DeploymentHelper(decodeParameters[index] as PdfCosDictionary);
-                            faxDecoder.ShowClient(source, target);
+                            CcittDecoder faxDecoder = new CcittDecoder(decodeParameters[index] as PdfCosDictionary);
+                            faxDecoder.Decode(source, target);
                             decoded = true;
                         }
                         else if (filterName == "/JBIG2Decode" || filterName == "/JBIG2")

@@ -653,13 +653,13 @@ namespace Mivoza.Pdf.NetStandard
 								parameters[PdfNames.Rows] = new PdfCosNumber(this.Entries[TiffTag.RowsPerStrip].Value);
 							}
 
-                            DeploymentHelper decoder = new DeploymentHelper(parameters);
+                            CcittDecoder decoder = new CcittDecoder(parameters);
 							for(int index = 0; index < this.strips.Count; index++)
 							{
 								PdfBlockStream unpackedStream = new PdfBlockStream();
-                                decoder.ShowClient(new MemoryStream(this.strips[index]), unpackedStream);
+                                decoder.Decode(new MemoryStream(this.strips[index]), unpackedStream);
 								unpackedStream.WriteTo(attributes);
-                                decoder.ReducePane();
+                                decoder.Reset();
 							}
 							parameters[PdfNames.Rows] = null;
 						}

@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Core.Filters
         {
             while (run >= 2560)
             {
-                WriteBits(DeploymentHelper.extendedMakeUpCodes[DeploymentHelper.extendedMakeUpCodes.Length - 1]);
+                WriteBits(CcittDecoder.extendedMakeUpCodes[CcittDecoder.extendedMakeUpCodes.Length - 1]);
                 run -= 2560;
             }
             if (run >= 64)
@@ -170,15 +170,15 @@ namespace Mivoza.Pdf.Core.Filters
                 int makeUp = run / 64;
                 if (makeUp <= 27)
                 {
-                    WriteBits(white ? DeploymentHelper.whiteMakeUpCodes[makeUp - 1] : DeploymentHelper.blackMakeUpCodes[makeUp - 1]);
+                    WriteBits(white ? CcittDecoder.whiteMakeUpCodes[makeUp - 1] : CcittDecoder.blackMakeUpCodes[makeUp - 1]);
                 }
                 else
                 {
-                    WriteBits(DeploymentHelper.extendedMakeUpCodes[makeUp - 28]);
+                    WriteBits(CcittDecoder.extendedMakeUpCodes[makeUp - 28]);
                 }
                 run -= makeUp * 64;
             }
-            WriteBits(white ? DeploymentHelper.whiteCodes[run] : DeploymentHelper.blackCodes[run]);
+            WriteBits(white ? CcittDecoder.whiteCodes[run] : CcittDecoder.blackCodes[run]);
         }
 
         private void WriteBits(string bits)

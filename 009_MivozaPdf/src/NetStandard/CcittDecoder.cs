@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.NetStandard
     /// T.6 define them, with the Columns, Rows, BlackIs1, EncodedByteAlign and EndOfBlock
     /// parameters. The rows are written packed, 1 bit a pixel, 0 for black unless BlackIs1.
     /// </summary>
-    internal class DeploymentHelper
+    internal class CcittDecoder
     {
         private const int EndOfLine = -1;
         private const int Pass = -2;
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.NetStandard
         private byte[] data;
         private int bitPosition;
 
-        internal DeploymentHelper(PdfCosDictionary parameters)
+        internal CcittDecoder(PdfCosDictionary parameters)
         {
             if (whiteTable == null)
             {
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Decodes the coded rows of source into target: Rows rows when the parameters give them,
         /// else until the data, an end-of-block or a bad code ends them.
         /// </summary>
-        internal void ShowClient(Stream source, PdfBlockStream target)
+        internal void Decode(Stream source, PdfBlockStream target)
         {
             MemoryStream buffer = new MemoryStream();
             source.CopyTo(buffer);
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Starts a new strip: the next data begins with an all-white reference row.
         /// </summary>
-        internal void ReducePane()
+        internal void Reset()
         {
             data = null;
             bitPosition = 0;
