@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
             int value2 = 1;
             // With this flag set and four components, each Decode pair becomes 1 0 instead of 0 1,
             // inverting CMYK values.
-            if (window.InvertedCmyk && window.ComponentCount == 4)
+            if (window.HasAdobeMarker && window.ComponentCount == 4)
             {
                 value = 1;
                 value2 = 0;
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Graphics
                 windowType++;
             }
             CosStream[PdfNames.Decode] = pdfCosArray;
-            Rotation = (ExifOrientation)window.Rotation;
+            Rotation = (ExifOrientation)window.Orientation;
             Width = window.Width;
             Height = window.Height;
             // Always 8 bits per component, whatever the header says.

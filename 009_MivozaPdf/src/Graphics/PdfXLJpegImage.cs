@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
             int value2 = 0;
             int value3 = 1;
             // Inverted Decode pairs for this flagged four-component case, as in PdfJpegImage.
-            if (window.InvertedCmyk && window.ComponentCount == 4)
+            if (window.HasAdobeMarker && window.ComponentCount == 4)
             {
                 value2 = 1;
                 value3 = 0;
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
                 pdfCosArray.Add(new PdfCosNumber(value3));
             }
             CosStream[PdfNames.Decode] = pdfCosArray;
-            Rotation = (ExifOrientation)window.Rotation;
+            Rotation = (ExifOrientation)window.Orientation;
             Width = window.Width;
             Height = window.Height;
             CosStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0);

@@ -19,13 +19,13 @@ namespace Mivoza.Pdf.NetStandard {
 
 		private int sessionHeader;
 
-		private int activeWrapper;
+		private int adobeTransform;
 
-		private bool rootCancel;
+		private bool jfifMarker;
 
-		private bool currentQuery;
+		private bool adobeMarker;
 
-		private int containerInstance;
+		private int restartInterval;
 
 		private int currentManager;
 
@@ -51,9 +51,9 @@ namespace Mivoza.Pdf.NetStandard {
 
 		private int reasonHandle;
 
-		private Stream firstAddress;
+		private Stream input;
 
-		private bool versionEnabled;
+		private bool cmykOutput;
 
 		private const int activeManager = 4017;
 
@@ -83,23 +83,23 @@ namespace Mivoza.Pdf.NetStandard {
 
 		private int logCollection;
 
-		private int wrapperHeader;
+		private int width;
 
-		private int parentTimer;
+		private int height;
 
-		private int variableCache;
+		private int numComponents;
 
-		private int optionsHandle;
+		private int orientation;
 
-		private TemplateInvoker[] nameCollection = new TemplateInvoker[4];
+		private JpegComponent[] frameComponents = new JpegComponent[4];
 
-		private DockingPaneType propStoreHeader = new DockingPaneType();
+		private JpegScan scan = new JpegScan();
 
-		private short[][] managerDisposed = new short[4][];
+		private short[][] quantizationTables = new short[4][];
 
-		private AssemblyOptions[] firstUrl = new AssemblyOptions[4];
+		private JpegHuffmanTable[] dcTables = new JpegHuffmanTable[4];
 
-		private AssemblyOptions[] childVariable = new AssemblyOptions[4];
+		private JpegHuffmanTable[] acTables = new JpegHuffmanTable[4];
 
 		private int[][][] filterAvailable = new int[4][][];
 
@@ -118,43 +118,43 @@ namespace Mivoza.Pdf.NetStandard {
 			47, 55, 62, 63
 		};
 
-		internal int Width => wrapperHeader;
+		internal int Width => width;
 
-		internal int Height => parentTimer;
+		internal int Height => height;
 
-		internal int ComponentCount => variableCache;
+		internal int ComponentCount => numComponents;
 
-		internal int Rotation => optionsHandle;
+		internal int Orientation => orientation;
 
-		internal bool InvertedCmyk => currentQuery;
+		internal bool HasAdobeMarker => adobeMarker;
 
 		internal JpegDecoder(Stream firstWindow)
 		{
-			firstAddress = firstWindow;
-			activeWrapper = -1;
+			input = firstWindow;
+			adobeTransform = -1;
 			this.firstWindow = (variableMap = false);
-			wrapperHeader = (parentTimer = 0);
-			optionsHandle = 1;
+			width = (height = 0);
+			orientation = 1;
 			idInitialized = (propStoreSet = 0);
-			variableCache = 0;
+			numComponents = 0;
 			pathCollection = 0;
 			activeOutput = (previousId = (messageHandle = 0));
 			filterAvailable[0] = new int[32][];
 			filterAvailable[1] = new int[32][];
 			filterAvailable[2] = new int[32][];
 			filterAvailable[3] = new int[32][];
-			managerDisposed[0] = new short[64];
-			managerDisposed[1] = new short[64];
-			managerDisposed[2] = new short[64];
-			managerDisposed[3] = new short[64];
-			firstUrl[0] = new AssemblyOptions();
-			firstUrl[1] = new AssemblyOptions();
-			firstUrl[2] = new AssemblyOptions();
-			firstUrl[3] = new AssemblyOptions();
-			childVariable[0] = new AssemblyOptions();
-			childVariable[1] = new AssemblyOptions();
-			childVariable[2] = new AssemblyOptions();
-			childVariable[3] = new AssemblyOptions();
+			quantizationTables[0] = new short[64];
+			quantizationTables[1] = new short[64];
+			quantizationTables[2] = new short[64];
+			quantizationTables[3] = new short[64];
+			dcTables[0] = new JpegHuffmanTable();
+			dcTables[1] = new JpegHuffmanTable();
+			dcTables[2] = new JpegHuffmanTable();
+			dcTables[3] = new JpegHuffmanTable();
+			acTables[0] = new JpegHuffmanTable();
+			acTables[1] = new JpegHuffmanTable();
+			acTables[2] = new JpegHuffmanTable();
+			acTables[3] = new JpegHuffmanTable();
 			int i;
 			for (i = 0; i < 4; i++)
 			{
@@ -184,67 +184,67 @@ namespace Mivoza.Pdf.NetStandard {
 
 		internal void BeginDecode(bool cmyk)
 		{
-			versionEnabled = cmyk;
+			cmykOutput = cmyk;
 			this.firstWindow = (variableMap = false);
-			wrapperHeader = (parentTimer = 0);
-			variableCache = 0;
+			width = (height = 0);
+			numComponents = 0;
 			currentManager = 0;
 			addressCollection = 0;
 			firstVersion = 0;
-			rootCancel = false;
-			currentQuery = false;
-			containerInstance = 0;
+			jfifMarker = false;
+			adobeMarker = false;
+			restartInterval = 0;
 			if (!ReadHeaders())
 			{
-				previousId = parentTimer;
+				previousId = height;
 				return;
 			}
-			if (variableCache == 1)
+			if (numComponents == 1)
 			{
-				nameCollection[0].variableMap = (nameCollection[0].idInitialized = 1);
+				frameComponents[0].HorizontalSampling = (frameComponents[0].VerticalSampling = 1);
 			}
-			idInitialized = nameCollection[0].variableMap;
-			propStoreSet = nameCollection[0].idInitialized;
-			for (int i = 1; i < variableCache; i++)
+			idInitialized = frameComponents[0].HorizontalSampling;
+			propStoreSet = frameComponents[0].VerticalSampling;
+			for (int i = 1; i < numComponents; i++)
 			{
-				if (nameCollection[i].variableMap > idInitialized)
+				if (frameComponents[i].HorizontalSampling > idInitialized)
 				{
-					idInitialized = nameCollection[i].variableMap;
+					idInitialized = frameComponents[i].HorizontalSampling;
 				}
-				if (nameCollection[i].idInitialized > propStoreSet)
+				if (frameComponents[i].VerticalSampling > propStoreSet)
 				{
-					propStoreSet = nameCollection[i].idInitialized;
+					propStoreSet = frameComponents[i].VerticalSampling;
 				}
 			}
 			idInitialized *= 8;
 			propStoreSet *= 8;
-			if (activeWrapper == -1)
+			if (adobeTransform == -1)
 			{
-				if (variableCache == 3)
+				if (numComponents == 3)
 				{
-					if (rootCancel)
+					if (jfifMarker)
 					{
-						activeWrapper = 1;
+						adobeTransform = 1;
 					}
-					else if (nameCollection[0].firstWindow == 82 && nameCollection[1].firstWindow == 71 && nameCollection[2].firstWindow == 66)
+					else if (frameComponents[0].Id == 82 && frameComponents[1].Id == 71 && frameComponents[2].Id == 66)
 					{
-						activeWrapper = 0;
+						adobeTransform = 0;
 					}
 					else
 					{
-						activeWrapper = 1;
+						adobeTransform = 1;
 					}
 				}
 				else
 				{
-					activeWrapper = 0;
+					adobeTransform = 0;
 				}
 			}
 			if (this.firstWindow || !variableMap)
 			{
-				windowDisposed = (wrapperHeader + idInitialized - 1) / idInitialized * idInitialized;
-				sessionHeader = (parentTimer + propStoreSet - 1) / propStoreSet * propStoreSet;
-				for (int i = 0; i < variableCache; i++)
+				windowDisposed = (width + idInitialized - 1) / idInitialized * idInitialized;
+				sessionHeader = (height + propStoreSet - 1) / propStoreSet * propStoreSet;
+				for (int i = 0; i < numComponents; i++)
 				{
 					syncObjectID[i] = new int[windowDisposed * sessionHeader];
 				}
@@ -259,8 +259,8 @@ namespace Mivoza.Pdf.NetStandard {
 				pathCollection = (activeOutput = (previousId = 0));
 				return;
 			}
-			windowDisposed = (wrapperHeader + idInitialized - 1) / idInitialized * idInitialized;
-			for (int i = 0; i < variableCache; i++)
+			windowDisposed = (width + idInitialized - 1) / idInitialized * idInitialized;
+			for (int i = 0; i < numComponents; i++)
 			{
 				for (int j = 0; j < propStoreSet; j++)
 				{
@@ -275,18 +275,18 @@ namespace Mivoza.Pdf.NetStandard {
 
 		internal void DecodeTo(Stream output, bool toArgb)
 		{
-			int componentCount = ((variableCache == 3 && versionEnabled) ? 4 : variableCache);
+			int componentCount = ((numComponents == 3 && cmykOutput) ? 4 : numComponents);
 			if (toArgb)
 			{
 				byte[] pixel = new byte[componentCount];
 				int[] buffer = ((object)output as PdfArgbStream).Buffer;
-				if (versionEnabled)
+				if (cmykOutput)
 				{
 					double red = 0.0;
 					double green = 0.0;
 					double blue = 0.0;
 					double[] cmyk = new double[4];
-					for (int i = 0; i < wrapperHeader * parentTimer; i++)
+					for (int i = 0; i < width * height; i++)
 					{
 						ReadPixel(pixel, 0);
 						cmyk[0] = pixel[0] / 255.0;
@@ -301,18 +301,18 @@ namespace Mivoza.Pdf.NetStandard {
 					}
 					return;
 				}
-				for (int i = 0; i < wrapperHeader * parentTimer; i++)
+				for (int i = 0; i < width * height; i++)
 				{
 					ReadPixel(pixel, 0);
 					buffer[i] = -16777216 + (pixel[0] << 16) + (pixel[1] << 8) + pixel[2];
 				}
 				return;
 			}
-			byte[] row = new byte[componentCount * wrapperHeader];
-			for (int y = 0; y < parentTimer; y++)
+			byte[] row = new byte[componentCount * width];
+			for (int y = 0; y < height; y++)
 			{
 				int offset = 0;
-				for (int x = 0; x < wrapperHeader; x++)
+				for (int x = 0; x < width; x++)
 				{
 					ReadPixel(row, offset);
 					offset += componentCount;
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.NetStandard {
 
 		internal int FormatOutline()
 		{
-			if (previousId >= parentTimer)
+			if (previousId >= height)
 			{
 				return -1;
 			}
@@ -343,10 +343,10 @@ namespace Mivoza.Pdf.NetStandard {
 			if (firstWindow || !variableMap)
 			{
 				value = syncObjectID[pathCollection][previousId * windowDisposed + activeOutput];
-				if (++pathCollection == variableCache)
+				if (++pathCollection == numComponents)
 				{
 					pathCollection = 0;
-					if (++activeOutput == wrapperHeader)
+					if (++activeOutput == width)
 					{
 						activeOutput = 0;
 						previousId++;
@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.NetStandard {
 				{
 					if (!InsertDisk())
 					{
-						previousId = parentTimer;
+						previousId = height;
 						return -1;
 					}
 					pathCollection = 0;
@@ -367,17 +367,17 @@ namespace Mivoza.Pdf.NetStandard {
 					messageHandle = 0;
 				}
 				value = filterAvailable[pathCollection][messageHandle][activeOutput];
-				if (++pathCollection == variableCache)
+				if (++pathCollection == numComponents)
 				{
 					pathCollection = 0;
-					if (++activeOutput == wrapperHeader)
+					if (++activeOutput == width)
 					{
 						activeOutput = 0;
 						previousId++;
 						messageHandle++;
-						if (previousId == parentTimer)
+						if (previousId == height)
 						{
-							OrderNode();
+							ReadEndOfImage();
 						}
 					}
 				}
@@ -387,18 +387,18 @@ namespace Mivoza.Pdf.NetStandard {
 
 		internal void ReadPixel(byte[] firstWindow, int variableMap)
 		{
-			if (previousId >= parentTimer)
+			if (previousId >= height)
 			{
 				return;
 			}
 			if (this.firstWindow || !this.variableMap)
 			{
-				for (int i = 0; i < variableCache; i++)
+				for (int i = 0; i < numComponents; i++)
 				{
 					firstWindow[i + variableMap] = (byte)syncObjectID[i][previousId * windowDisposed + activeOutput];
 				}
 				pathCollection = 0;
-				if (++activeOutput == wrapperHeader)
+				if (++activeOutput == width)
 				{
 					activeOutput = 0;
 					previousId++;
@@ -409,33 +409,33 @@ namespace Mivoza.Pdf.NetStandard {
 			{
 				if (!InsertDisk())
 				{
-					previousId = parentTimer;
+					previousId = height;
 					return;
 				}
 				pathCollection = 0;
 				activeOutput = 0;
 				messageHandle = 0;
 			}
-			for (int i = 0; i < variableCache; i++)
+			for (int i = 0; i < numComponents; i++)
 			{
 				firstWindow[i + variableMap] = (byte)filterAvailable[i][messageHandle][activeOutput];
 			}
 			pathCollection = 0;
-			if (++activeOutput == wrapperHeader)
+			if (++activeOutput == width)
 			{
 				activeOutput = 0;
 				previousId++;
 				messageHandle++;
-				if (previousId == parentTimer)
+				if (previousId == height)
 				{
-					OrderNode();
+					ReadEndOfImage();
 				}
 			}
 		}
 
 		private int EditMenu()
 		{
-			if (previousId >= parentTimer)
+			if (previousId >= height)
 			{
 				return -1;
 			}
@@ -447,7 +447,7 @@ namespace Mivoza.Pdf.NetStandard {
 			{
 				if (!InsertDisk())
 				{
-					previousId = parentTimer;
+					previousId = height;
 					return -1;
 				}
 				pathCollection = 0;
@@ -460,10 +460,10 @@ namespace Mivoza.Pdf.NetStandard {
 		private void CleanPath()
 		{
 			reasonHandle = 0;
-			firstLog = containerInstance;
-			for (int i = 0; i < variableCache; i++)
+			firstLog = restartInterval;
+			for (int i = 0; i < numComponents; i++)
 			{
-				nameCollection[i].windowDisposed = 0;
+				frameComponents[i].DcPredictor = 0;
 			}
 			outputEnabled = 0;
 		}
@@ -472,11 +472,11 @@ namespace Mivoza.Pdf.NetStandard {
 		{
 			int[] coefficients = new int[64];
 			int[] samples = new int[64];
-			for (int x = 0; x < wrapperHeader; x += idInitialized)
+			for (int x = 0; x < width; x += idInitialized)
 			{
-				if (containerInstance > 0 && firstLog == 0)
+				if (restartInterval > 0 && firstLog == 0)
 				{
-					if (IncreaseResource() != variableDisposed)
+					if (ReadMarker() != variableDisposed)
 					{
 						return false;
 					}
@@ -486,21 +486,21 @@ namespace Mivoza.Pdf.NetStandard {
 					}
 					CleanPath();
 				}
-				for (int component = 0; component < variableCache; component++)
+				for (int component = 0; component < numComponents; component++)
 				{
-					int blockWidth = idInitialized / nameCollection[component].variableMap;
-					int blockHeight = propStoreSet / nameCollection[component].idInitialized;
+					int blockWidth = idInitialized / frameComponents[component].HorizontalSampling;
+					int blockHeight = propStoreSet / frameComponents[component].VerticalSampling;
 					int scaleX = blockWidth / 8;
 					int scaleY = blockHeight / 8;
 					for (int row = 0; row < propStoreSet; row += blockHeight)
 					{
 						for (int column = 0; column < idInitialized; column += blockWidth)
 						{
-							if (!BatchBuildImage(firstUrl[propStoreHeader.idInitialized[component]], childVariable[propStoreHeader.propStoreSet[component]], ref nameCollection[component].windowDisposed, coefficients))
+							if (!BatchBuildImage(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
 							{
 								return false;
 							}
-							SearchDockingPane(managerDisposed[nameCollection[component].propStoreSet], coefficients, samples);
+							SearchDockingPane(quantizationTables[frameComponents[component].QuantizationTable], coefficients, samples);
 							int offset = x + column;
 							if (scaleX == 1 && scaleY == 1)
 							{
@@ -547,9 +547,9 @@ namespace Mivoza.Pdf.NetStandard {
 					}
 				}
 				firstLog--;
-				if (activeWrapper != 0)
+				if (adobeTransform != 0)
 				{
-					if (variableCache == 3)
+					if (numComponents == 3)
 					{
 						for (int row = 0; row < propStoreSet; row++)
 						{
@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.NetStandard {
 							}
 						}
 					}
-					else if (variableCache == 4)
+					else if (numComponents == 4)
 					{
 						for (int row = 0; row < propStoreSet; row++)
 						{
@@ -596,30 +596,30 @@ namespace Mivoza.Pdf.NetStandard {
 			int stepX;
 			int stepY;
 			int component;
-			if (propStoreHeader.variableMap == 1)
+			if (scan.ComponentCount == 1)
 			{
-				for (component = 0; component < variableCache; component++)
+				for (component = 0; component < numComponents; component++)
 				{
-					if (propStoreHeader.firstWindow[component])
+					if (scan.InScan[component])
 					{
 						break;
 					}
 				}
-				stepX = idInitialized / nameCollection[component].variableMap;
-				stepY = propStoreSet / nameCollection[component].idInitialized;
+				stepX = idInitialized / frameComponents[component].HorizontalSampling;
+				stepY = propStoreSet / frameComponents[component].VerticalSampling;
 			}
 			else
 			{
 				stepX = idInitialized;
 				stepY = propStoreSet;
 			}
-			for (int y = 0; y < parentTimer; y += stepY)
+			for (int y = 0; y < height; y += stepY)
 			{
-				for (int x = 0; x < wrapperHeader; x += stepX)
+				for (int x = 0; x < width; x += stepX)
 				{
-					if (containerInstance > 0 && firstLog == 0)
+					if (restartInterval > 0 && firstLog == 0)
 					{
-						if (IncreaseResource() != variableDisposed)
+						if (ReadMarker() != variableDisposed)
 						{
 							return;
 						}
@@ -629,14 +629,14 @@ namespace Mivoza.Pdf.NetStandard {
 						}
 						CleanPath();
 					}
-					for (component = 0; component < variableCache; component++)
+					for (component = 0; component < numComponents; component++)
 					{
-						if (!propStoreHeader.firstWindow[component])
+						if (!scan.InScan[component])
 						{
 							continue;
 						}
-						int blockWidth = idInitialized / nameCollection[component].variableMap;
-						int blockHeight = propStoreSet / nameCollection[component].idInitialized;
+						int blockWidth = idInitialized / frameComponents[component].HorizontalSampling;
+						int blockHeight = propStoreSet / frameComponents[component].VerticalSampling;
 						int scaleY = blockHeight / 8;
 						for (int row = 0; row < stepY; row += blockHeight)
 						{
@@ -654,12 +654,12 @@ namespace Mivoza.Pdf.NetStandard {
 								}
 								if (firstWindow)
 								{
-									if (!HideTreeNode(firstUrl[propStoreHeader.idInitialized[component]], childVariable[propStoreHeader.propStoreSet[component]], ref nameCollection[component].windowDisposed, coefficients))
+									if (!HideTreeNode(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
 									{
 										return;
 									}
 								}
-								else if (!BatchBuildImage(firstUrl[propStoreHeader.idInitialized[component]], childVariable[propStoreHeader.propStoreSet[component]], ref nameCollection[component].windowDisposed, coefficients))
+								else if (!BatchBuildImage(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
 								{
 									return;
 								}
@@ -681,9 +681,9 @@ namespace Mivoza.Pdf.NetStandard {
 			}
 		}
 
-		private bool BatchBuildImage(AssemblyOptions firstWindow, AssemblyOptions variableMap, ref int idInitialized, int[] propStoreSet)
+		private bool BatchBuildImage(JpegHuffmanTable firstWindow, JpegHuffmanTable variableMap, ref int idInitialized, int[] propStoreSet)
 		{
-			int size = OpenPath(firstWindow);
+			int size = DecodeHuffman(firstWindow);
 			if (size == 9999)
 			{
 				return false;
@@ -691,7 +691,7 @@ namespace Mivoza.Pdf.NetStandard {
 			int value;
 			if (size > 0)
 			{
-				value = DeletePackage(size);
+				value = ReadBits(size);
 				if (value == 9999)
 				{
 					return false;
@@ -710,11 +710,11 @@ namespace Mivoza.Pdf.NetStandard {
 			while (index < 64)
 			{
 				int run = 0;
-				int symbol = OpenPath(variableMap);
+				int symbol = DecodeHuffman(variableMap);
 				while (symbol == 240 && run < 48)
 				{
 					run += 16;
-					symbol = OpenPath(variableMap);
+					symbol = DecodeHuffman(variableMap);
 				}
 				if (symbol == 9999)
 				{
@@ -726,7 +726,7 @@ namespace Mivoza.Pdf.NetStandard {
 				}
 				run += symbol >> 4 & 15;
 				size = symbol & 15;
-				value = DeletePackage(size);
+				value = ReadBits(size);
 				if (value == 9999)
 				{
 					return false;
@@ -741,26 +741,26 @@ namespace Mivoza.Pdf.NetStandard {
 			return true;
 		}
 
-		private bool HideTreeNode(AssemblyOptions firstWindow, AssemblyOptions variableMap, ref int idInitialized, int[] propStoreSet)
+		private bool HideTreeNode(JpegHuffmanTable firstWindow, JpegHuffmanTable variableMap, ref int idInitialized, int[] propStoreSet)
 		{
 			int size;
 			int value;
 			int bit;
 			int position;
 			int count;
-			int index = propStoreHeader.windowDisposed;
+			int index = scan.SpectralStart;
 			if (index == 0)
 			{
-				if (propStoreHeader.nameCollection == 0)
+				if (scan.SuccessiveHigh == 0)
 				{
-					size = OpenPath(firstWindow);
+					size = DecodeHuffman(firstWindow);
 					if (size == 9999)
 					{
 						return false;
 					}
 					if (size > 0)
 					{
-						value = DeletePackage(size);
+						value = ReadBits(size);
 						if (value == 9999)
 						{
 							return false;
@@ -770,47 +770,47 @@ namespace Mivoza.Pdf.NetStandard {
 					{
 						value = 0;
 					}
-					propStoreSet[0] += (idInitialized = idInitialized + value) << propStoreHeader.propStoreHeader;
+					propStoreSet[0] += (idInitialized = idInitialized + value) << scan.SuccessiveLow;
 				}
 				else
 				{
-					bit = ViewNetwork();
+					bit = ReadBit();
 					if (bit == -1)
 					{
 						return false;
 					}
-					propStoreSet[0] += bit << propStoreHeader.propStoreHeader;
+					propStoreSet[0] += bit << scan.SuccessiveLow;
 				}
 				index++;
 			}
-			if (propStoreHeader.sessionHeader == 0)
+			if (scan.SpectralEnd == 0)
 			{
 				return true;
 			}
 			if (outputEnabled > 0)
 			{
-				while (index <= propStoreHeader.sessionHeader)
+				while (index <= scan.SpectralEnd)
 				{
 					position = uriCount[index++];
 					if (propStoreSet[position] != 0)
 					{
-						bit = ViewNetwork();
+						bit = ReadBit();
 						if (bit == -1)
 						{
 							return false;
 						}
 						if (bit != 0)
 						{
-							propStoreSet[position] += 1 << propStoreHeader.propStoreHeader;
+							propStoreSet[position] += 1 << scan.SuccessiveLow;
 						}
 					}
 				}
 				outputEnabled--;
 				return true;
 			}
-			while (index <= propStoreHeader.sessionHeader)
+			while (index <= scan.SpectralEnd)
 			{
-				int symbol = OpenPath(variableMap);
+				int symbol = DecodeHuffman(variableMap);
 				if (symbol == 9999)
 				{
 					return false;
@@ -831,14 +831,14 @@ namespace Mivoza.Pdf.NetStandard {
 						}
 						else
 						{
-							bit = ViewNetwork();
+							bit = ReadBit();
 							if (bit == -1)
 							{
 								return false;
 							}
 							if (bit != 0)
 							{
-								propStoreSet[position] += 1 << propStoreHeader.propStoreHeader;
+								propStoreSet[position] += 1 << scan.SuccessiveLow;
 							}
 						}
 					}
@@ -849,7 +849,7 @@ namespace Mivoza.Pdf.NetStandard {
 					outputEnabled = 0;
 					for (count = 0; count < run; count++)
 					{
-						bit = ViewNetwork();
+						bit = ReadBit();
 						if (bit == -1)
 						{
 							return false;
@@ -857,19 +857,19 @@ namespace Mivoza.Pdf.NetStandard {
 						outputEnabled = outputEnabled << 1 | bit;
 					}
 					outputEnabled += 1 << run;
-					while (index <= propStoreHeader.sessionHeader)
+					while (index <= scan.SpectralEnd)
 					{
 						position = uriCount[index++];
 						if (propStoreSet[position] != 0)
 						{
-							bit = ViewNetwork();
+							bit = ReadBit();
 							if (bit == -1)
 							{
 								return false;
 							}
 							if (bit != 0)
 							{
-								propStoreSet[position] += 1 << propStoreHeader.propStoreHeader;
+								propStoreSet[position] += 1 << scan.SuccessiveLow;
 							}
 						}
 					}
@@ -880,7 +880,7 @@ namespace Mivoza.Pdf.NetStandard {
 				{
 					int run = symbol >> 4 & 15;
 					size = symbol & 15;
-					value = DeletePackage(size);
+					value = ReadBits(size);
 					if (value == 9999)
 					{
 						return false;
@@ -895,14 +895,14 @@ namespace Mivoza.Pdf.NetStandard {
 						position = uriCount[index++];
 						while (propStoreSet[position] != 0)
 						{
-							bit = ViewNetwork();
+							bit = ReadBit();
 							if (bit == -1)
 							{
 								return false;
 							}
 							if (bit != 0)
 							{
-								propStoreSet[position] += 1 << propStoreHeader.propStoreHeader;
+								propStoreSet[position] += 1 << scan.SuccessiveLow;
 							}
 							if (index > 63)
 							{
@@ -913,7 +913,7 @@ namespace Mivoza.Pdf.NetStandard {
 						count++;
 					}
 					while (count <= run);
-					propStoreSet[position] = value << propStoreHeader.propStoreHeader;
+					propStoreSet[position] = value << scan.SuccessiveLow;
 				}
 			}
 			return true;
@@ -927,11 +927,11 @@ namespace Mivoza.Pdf.NetStandard {
 			{
 				for (int x = 0; x < windowDisposed; x += idInitialized)
 				{
-					for (int component = 0; component < variableCache; component++)
+					for (int component = 0; component < numComponents; component++)
 					{
-						short[] table = managerDisposed[nameCollection[component].propStoreSet];
-						int blockWidth = idInitialized / nameCollection[component].variableMap;
-						int blockHeight = propStoreSet / nameCollection[component].idInitialized;
+						short[] table = quantizationTables[frameComponents[component].QuantizationTable];
+						int blockWidth = idInitialized / frameComponents[component].HorizontalSampling;
+						int blockHeight = propStoreSet / frameComponents[component].VerticalSampling;
 						int scaleX = blockWidth / 8;
 						int scaleY = blockHeight / 8;
 						for (int row = 0; row < propStoreSet; row += blockHeight)
@@ -999,9 +999,9 @@ namespace Mivoza.Pdf.NetStandard {
 							}
 						}
 					}
-					if (activeWrapper != 0)
+					if (adobeTransform != 0)
 					{
-						if (variableCache == 3)
+						if (numComponents == 3)
 						{
 							for (int row = 0; row < propStoreSet; row++)
 							{
@@ -1023,7 +1023,7 @@ namespace Mivoza.Pdf.NetStandard {
 								}
 							}
 						}
-						else if (variableCache == 4)
+						else if (numComponents == 4)
 						{
 							for (int row = 0; row < propStoreSet; row++)
 							{
@@ -1183,36 +1183,36 @@ namespace Mivoza.Pdf.NetStandard {
 			}
 		}
 
-		private int OpenPath(AssemblyOptions firstWindow)
+		private int DecodeHuffman(JpegHuffmanTable firstWindow)
 		{
 			short code = 0;
 			int bit;
 			int length = 0;
 			do
 			{
-				if ((bit = ViewNetwork()) == -1)
+				if ((bit = ReadBit()) == -1)
 				{
 					return 9999;
 				}
 				code = (short)((code << 1) + bit);
 				length++;
-				if (code - firstWindow.variableMap[length] < firstWindow.idInitialized[length])
+				if (code - firstWindow.FirstCodes[length] < firstWindow.CodeCounts[length])
 				{
-					code -= firstWindow.variableMap[length];
-					return firstWindow.propStoreSet[firstWindow.firstWindow[length] + code];
+					code -= firstWindow.FirstCodes[length];
+					return firstWindow.Values[firstWindow.ValueOffsets[length] + code];
 				}
 			}
 			while (length < 16);
 			return 9999;
 		}
 
-		private int DeletePackage(int firstWindow)
+		private int ReadBits(int firstWindow)
 		{
 			int value = 0;
 			for (int i = 0; i < firstWindow; i++)
 			{
 				int bit;
-				if ((bit = ViewNetwork()) == -1)
+				if ((bit = ReadBit()) == -1)
 				{
 					return 9999;
 				}
@@ -1225,12 +1225,12 @@ namespace Mivoza.Pdf.NetStandard {
 			return value;
 		}
 
-		private int ViewNetwork()
+		private int ReadBit()
 		{
 			if (reasonHandle == 0)
 			{
 				int value;
-				if ((value = FormatPath()) == -1)
+				if ((value = ReadByte()) == -1)
 				{
 					return -1;
 				}
@@ -1239,7 +1239,7 @@ namespace Mivoza.Pdf.NetStandard {
 					int next;
 					do
 					{
-						next = FormatPath();
+						next = ReadByte();
 					}
 					while (next == 255);
 					if (next != 0)
@@ -1260,26 +1260,26 @@ namespace Mivoza.Pdf.NetStandard {
 			bool scanFound = false;
 			while (!scanFound)
 			{
-				int marker = IncreaseResource();
+				int marker = ReadMarker();
 				switch (marker)
 				{
 				case -1:
 					return false;
 				case 192:
 				case 193:
-					if (!RebuildForm())
+					if (!ReadBaselineFrame())
 					{
 						return false;
 					}
 					break;
 				case 194:
-					if (!ToggleDrive())
+					if (!ReadProgressiveFrame())
 					{
 						return false;
 					}
 					break;
 				case 196:
-					if (!ResolvePciture())
+					if (!ReadHuffmanTables())
 					{
 						return false;
 					}
@@ -1289,35 +1289,35 @@ namespace Mivoza.Pdf.NetStandard {
 				case 217:
 					return false;
 				case 218:
-					if (!ToggleCondition())
+					if (!ReadScanHeader())
 					{
 						return false;
 					}
 					scanFound = true;
 					break;
 				case 219:
-					if (!DisposeBitmap())
+					if (!ReadQuantizationTables())
 					{
 						return false;
 					}
 					break;
 				case 221:
-					if (!DetachVector())
+					if (!ReadRestartInterval())
 					{
 						return false;
 					}
 					break;
 				case 224:
-					if (!ConnectNetwork())
+					if (!ReadJfifSegment())
 					{
 						return false;
 					}
 					break;
 				case 225:
-					AttachStub();
+					ReadExifOrientation();
 					break;
 				case 238:
-					if (!CopyMemory())
+					if (!ReadAdobeSegment())
 					{
 						return false;
 					}
@@ -1325,10 +1325,10 @@ namespace Mivoza.Pdf.NetStandard {
 				default:
 					if (marker >= 224)
 					{
-						int length = ShowXmlFile() - 2;
+						int length = ReadWord() - 2;
 						for (int i = 0; i < length; i++)
 						{
-							FormatPath();
+							ReadByte();
 						}
 					}
 					else
@@ -1341,31 +1341,31 @@ namespace Mivoza.Pdf.NetStandard {
 			return true;
 		}
 
-		private bool RebuildForm()
+		private bool ReadBaselineFrame()
 		{
-			ShowXmlFile();
-			int precision = FormatPath();
-			parentTimer = ShowXmlFile();
-			wrapperHeader = ShowXmlFile();
-			variableCache = FormatPath();
-			if (variableCache <= 0 || variableCache > 4)
+			ReadWord();
+			int precision = ReadByte();
+			height = ReadWord();
+			width = ReadWord();
+			numComponents = ReadByte();
+			if (numComponents <= 0 || numComponents > 4)
 			{
-				variableCache = 0;
+				numComponents = 0;
 				return false;
 			}
 			if (precision != 8)
 			{
 				return false;
 			}
-			for (int i = 0; i < variableCache; i++)
+			for (int i = 0; i < numComponents; i++)
 			{
-				nameCollection[i] = new TemplateInvoker();
-				nameCollection[i].firstWindow = FormatPath();
-				int sampling = FormatPath();
-				nameCollection[i].variableMap = sampling >> 4 & 15;
-				nameCollection[i].idInitialized = sampling & 15;
-				nameCollection[i].propStoreSet = FormatPath();
-				if (nameCollection[i].variableMap < 1 || nameCollection[i].variableMap > 4 || nameCollection[i].idInitialized < 1 || nameCollection[i].idInitialized > 4 || nameCollection[i].propStoreSet < 0 || nameCollection[i].propStoreSet >= 4)
+				frameComponents[i] = new JpegComponent();
+				frameComponents[i].Id = ReadByte();
+				int sampling = ReadByte();
+				frameComponents[i].HorizontalSampling = sampling >> 4 & 15;
+				frameComponents[i].VerticalSampling = sampling & 15;
+				frameComponents[i].QuantizationTable = ReadByte();
+				if (frameComponents[i].HorizontalSampling < 1 || frameComponents[i].HorizontalSampling > 4 || frameComponents[i].VerticalSampling < 1 || frameComponents[i].VerticalSampling > 4 || frameComponents[i].QuantizationTable < 0 || frameComponents[i].QuantizationTable >= 4)
 				{
 					return false;
 				}
@@ -1374,31 +1374,31 @@ namespace Mivoza.Pdf.NetStandard {
 			return true;
 		}
 
-		private bool ToggleDrive()
+		private bool ReadProgressiveFrame()
 		{
-			ShowXmlFile();
-			int precision = FormatPath();
-			parentTimer = ShowXmlFile();
-			wrapperHeader = ShowXmlFile();
-			variableCache = FormatPath();
-			if (variableCache <= 0 || variableCache > 4)
+			ReadWord();
+			int precision = ReadByte();
+			height = ReadWord();
+			width = ReadWord();
+			numComponents = ReadByte();
+			if (numComponents <= 0 || numComponents > 4)
 			{
-				variableCache = 0;
+				numComponents = 0;
 				return false;
 			}
 			if (precision != 8)
 			{
 				return false;
 			}
-			for (int i = 0; i < variableCache; i++)
+			for (int i = 0; i < numComponents; i++)
 			{
-				nameCollection[i] = new TemplateInvoker();
-				nameCollection[i].firstWindow = FormatPath();
-				int sampling = FormatPath();
-				nameCollection[i].variableMap = sampling >> 4 & 15;
-				nameCollection[i].idInitialized = sampling & 15;
-				nameCollection[i].propStoreSet = FormatPath();
-				if (nameCollection[i].variableMap < 1 || nameCollection[i].variableMap > 4 || nameCollection[i].idInitialized < 1 || nameCollection[i].idInitialized > 4 || nameCollection[i].propStoreSet < 0 || nameCollection[i].propStoreSet >= 4)
+				frameComponents[i] = new JpegComponent();
+				frameComponents[i].Id = ReadByte();
+				int sampling = ReadByte();
+				frameComponents[i].HorizontalSampling = sampling >> 4 & 15;
+				frameComponents[i].VerticalSampling = sampling & 15;
+				frameComponents[i].QuantizationTable = ReadByte();
+				if (frameComponents[i].HorizontalSampling < 1 || frameComponents[i].HorizontalSampling > 4 || frameComponents[i].VerticalSampling < 1 || frameComponents[i].VerticalSampling > 4 || frameComponents[i].QuantizationTable < 0 || frameComponents[i].QuantizationTable >= 4)
 				{
 					return false;
 				}
@@ -1407,79 +1407,79 @@ namespace Mivoza.Pdf.NetStandard {
 			return true;
 		}
 
-		private bool ToggleCondition()
+		private bool ReadScanHeader()
 		{
-			int length = ShowXmlFile() - 2;
-			propStoreHeader.variableMap = FormatPath();
-			if (propStoreHeader.variableMap <= 0 || propStoreHeader.variableMap > 4)
+			int length = ReadWord() - 2;
+			scan.ComponentCount = ReadByte();
+			if (scan.ComponentCount <= 0 || scan.ComponentCount > 4)
 			{
-				propStoreHeader.variableMap = 0;
+				scan.ComponentCount = 0;
 				return false;
 			}
-			if (propStoreHeader.variableMap > variableCache)
+			if (scan.ComponentCount > numComponents)
 			{
 				return false;
 			}
 			length--;
-			if (length != 2 * propStoreHeader.variableMap + 3)
+			if (length != 2 * scan.ComponentCount + 3)
 			{
 				return false;
 			}
-			variableMap = propStoreHeader.variableMap == variableCache;
+			variableMap = scan.ComponentCount == numComponents;
 			int component;
 			int tables;
-			for (component = 0; component < variableCache; component++)
+			for (component = 0; component < numComponents; component++)
 			{
-				propStoreHeader.firstWindow[component] = false;
+				scan.InScan[component] = false;
 			}
-			for (int i = 0; i < propStoreHeader.variableMap; i++)
+			for (int i = 0; i < scan.ComponentCount; i++)
 			{
-				int id = FormatPath();
-				if (id == nameCollection[i].firstWindow)
+				int id = ReadByte();
+				if (id == frameComponents[i].Id)
 				{
 					component = i;
 				}
 				else
 				{
-					for (component = 0; component < variableCache; component++)
+					for (component = 0; component < numComponents; component++)
 					{
-						if (id == nameCollection[component].firstWindow)
+						if (id == frameComponents[component].Id)
 						{
 							break;
 						}
 					}
-					if (component == variableCache)
+					if (component == numComponents)
 					{
 						return false;
 					}
 				}
-				propStoreHeader.firstWindow[component] = true;
-				tables = FormatPath();
-				propStoreHeader.idInitialized[component] = tables >> 4 & 15;
-				propStoreHeader.propStoreSet[component] = tables & 15;
-				if (propStoreHeader.idInitialized[component] >= 4 || propStoreHeader.propStoreSet[component] >= 4)
+				scan.InScan[component] = true;
+				tables = ReadByte();
+				scan.DcTable[component] = tables >> 4 & 15;
+				scan.AcTable[component] = tables & 15;
+				if (scan.DcTable[component] >= 4 || scan.AcTable[component] >= 4)
 				{
 					return false;
 				}
 			}
-			propStoreHeader.windowDisposed = FormatPath();
-			propStoreHeader.sessionHeader = FormatPath();
-			if (propStoreHeader.windowDisposed > 63 || propStoreHeader.sessionHeader > 63)
+			scan.SpectralStart = ReadByte();
+			scan.SpectralEnd = ReadByte();
+			if (scan.SpectralStart > 63 || scan.SpectralEnd > 63)
 			{
 				return false;
 			}
-			tables = FormatPath();
-			propStoreHeader.nameCollection = tables >> 4 & 15;
-			propStoreHeader.propStoreHeader = tables & 15;
+			tables = ReadByte();
+			scan.SuccessiveHigh = tables >> 4 & 15;
+			scan.SuccessiveLow = tables & 15;
 			return true;
 		}
 
-		private bool DisposeBitmap()
+		private bool ReadQuantizationTables()
 		{
-			int length = ShowXmlFile() - 2;
+			int length = ReadWord() - 2;
 			while (length > 0)
 			{
-				int info = FormatPath();
+				int info = ReadByte();
 				int precision = info >> 4 & 15;
 				int table = info & 15;
 				if (precision > 1 || table >= 4)
@@ -1494,11 +1494,11 @@ namespace Mivoza.Pdf.NetStandard {
 				{
 					if (precision != 0)
 					{
-						managerDisposed[table][uriCount[i]] = (short)ShowXmlFile();
+						quantizationTables[table][uriCount[i]] = (short)ReadWord();
 					}
 					else
 					{
-						managerDisposed[table][uriCount[i]] = (short)FormatPath();
+						quantizationTables[table][uriCount[i]] = (short)ReadByte();
 					}
 				}
 				if (precision != 0)
@@ -1513,18 +1513,18 @@ namespace Mivoza.Pdf.NetStandard {
 			return true;
 		}
 
-		private bool ResolvePciture()
+		private bool ReadHuffmanTables()
 		{
-			int length = ShowXmlFile() - 2;
+			int length = ReadWord() - 2;
 			while (length > 0)
 			{
-				int info = FormatPath();
+				int info = ReadByte();
 				length--;
 				if ((info & 15) >= 4)
 				{
 					return false;
 				}
-				AssemblyOptions table;
+				JpegHuffmanTable table;
 				if ((info & 16) != 0)
 				{
 					info &= 15;
@@ -1532,7 +1532,7 @@ namespace Mivoza.Pdf.NetStandard {
 					{
 						firstVersion = info + 1;
 					}
-					table = childVariable[info];
+					table = acTables[info];
 				}
 				else
 				{
@@ -1541,54 +1541,54 @@ namespace Mivoza.Pdf.NetStandard {
 					{
 						addressCollection = info + 1;
 					}
-					table = firstUrl[info];
+					table = dcTables[info];
 				}
 				int total = 0;
 				short code = 0;
 				for (int bits = 1; bits <= 16; bits++)
 				{
-					int count = FormatPath();
-					table.firstWindow[bits] = total;
-					table.variableMap[bits] = code;
-					table.idInitialized[bits] = (short)count;
+					int count = ReadByte();
+					table.ValueOffsets[bits] = total;
+					table.FirstCodes[bits] = code;
+					table.CodeCounts[bits] = (short)count;
 					total += count;
 					code = (short)(code + count << 1);
 				}
 				length -= 16;
-				if (total > table.propStoreSet.Length)
+				if (total > table.Values.Length)
 				{
 					return false;
 				}
 				for (int i = 0; i < total; i++)
 				{
-					table.propStoreSet[i] = FormatPath();
+					table.Values[i] = ReadByte();
 				}
 				length -= total;
 			}
 			return true;
 		}
 
-		private bool DetachVector()
+		private bool ReadRestartInterval()
 		{
-			if (ShowXmlFile() != 4)
+			if (ReadWord() != 4)
 			{
 				return false;
 			}
-			containerInstance = ShowXmlFile();
+			restartInterval = ReadWord();
 			return true;
 		}
 
-		private bool ConnectNetwork()
+		private bool ReadJfifSegment()
 		{
 			char[] identifier = new char[5];
-			int length = ShowXmlFile();
+			int length = ReadWord();
 			length -= 2;
 			if (length >= 5)
 			{
 				for (int i = 0; i < 5; i++)
 				{
 					int value;
-					if ((value = FormatPath()) == -1)
+					if ((value = ReadByte()) == -1)
 					{
 						return false;
 					}
@@ -1597,12 +1597,12 @@ namespace Mivoza.Pdf.NetStandard {
 				length -= 5;
 				if (identifier[0] == 'J' && identifier[1] == 'F' && identifier[2] == 'I' && identifier[3] == 'F' && identifier[4] == 0)
 				{
-					rootCancel = true;
+					jfifMarker = true;
 				}
 			}
 			while (length > 0)
 			{
-				if (FormatPath() == -1)
+				if (ReadByte() == -1)
 				{
 					return false;
 				}
@@ -1611,10 +1611,10 @@ namespace Mivoza.Pdf.NetStandard {
 			return true;
 		}
 
-		private bool CopyMemory()
+		private bool ReadAdobeSegment()
 		{
 			char[] identifier = new char[12];
-			int length = ShowXmlFile();
+			int length = ReadWord();
 			if (length < 14)
 			{
 				return false;
@@ -1622,7 +1622,7 @@ namespace Mivoza.Pdf.NetStandard {
 			for (int i = 0; i < 12; i++)
 			{
 				int value;
-				if ((value = FormatPath()) == -1)
+				if ((value = ReadByte()) == -1)
 				{
 					return false;
 				}
@@ -1633,11 +1633,11 @@ namespace Mivoza.Pdf.NetStandard {
 			{
 				return false;
 			}
-			activeWrapper = identifier[11];
-			currentQuery = true;
+			adobeTransform = identifier[11];
+			adobeMarker = true;
 			for (int i = 14; i < length; i++)
 			{
-				if (FormatPath() == -1)
+				if (ReadByte() == -1)
 				{
 					return false;
 				}
@@ -1645,16 +1645,16 @@ namespace Mivoza.Pdf.NetStandard {
 			return true;
 		}
 
-		private void AttachStub()
+		private void ReadExifOrientation()
 		{
 			byte[] header = new byte[64];
-			int dataLength = PdfNumberReader.ReadUShort(firstAddress, header) - 2;
+			int dataLength = PdfNumberReader.ReadUShort(input, header) - 2;
 			if (dataLength < 0)
 			{
 				return;
 			}
 			byte[] data = new byte[dataLength];
-			firstAddress.Read(data, 0, data.Length);
+			input.Read(data, 0, data.Length);
 			MemoryStream stream = new MemoryStream(data);
 			stream.Read(header, 0, 4);
 			if (header[0] != 69 || header[1] != 120 || header[2] != 105 || header[3] != 102)
@@ -1671,32 +1671,32 @@ namespace Mivoza.Pdf.NetStandard {
 			TiffEntry entry = null;
 			if (directories.Directories[0].Entries.TryGetValue(TiffTag.Orientation, out entry))
 			{
-				optionsHandle = (int)entry.Value;
+				orientation = (int)entry.Value;
 			}
 		}
 
-		private bool OrderNode()
+		private bool ReadEndOfImage()
 		{
-			if (IncreaseResource() != 217)
+			if (ReadMarker() != 217)
 			{
 				return false;
 			}
 			return true;
 		}
 
-		private int IncreaseResource()
+		private int ReadMarker()
 		{
 			int marker;
 			while (true)
 			{
-				marker = FormatPath();
+				marker = ReadByte();
 				if (marker != 255 && marker != -1)
 				{
 					continue;
 				}
 				do
 				{
-					marker = FormatPath();
+					marker = ReadByte();
 				}
 				while (marker == 255);
 				if (marker != 0)
@@ -1707,24 +1707,24 @@ namespace Mivoza.Pdf.NetStandard {
 			return marker;
 		}
 
-		private int ShowXmlFile()
+		private int ReadWord()
 		{
 			int high;
-			if ((high = FormatPath()) == -1)
+			if ((high = ReadByte()) == -1)
 			{
 				return -1;
 			}
 			int low;
-			if ((low = FormatPath()) == -1)
+			if ((low = ReadByte()) == -1)
 			{
 				return -1;
 			}
 			return (high << 8) + low;
 		}
 
-		private int FormatPath()
+		private int ReadByte()
 		{
-			return firstAddress.ReadByte();
+			return input.ReadByte();
 		}
 	}
 }
