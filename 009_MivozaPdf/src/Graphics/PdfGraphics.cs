@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void DrawFormattedContent(PdfFormattedContent content, double x, double y)
         {
-            ContextStack lines = content.ReplaceComponent;
+            WrappedLineCollection lines = content.ReplaceComponent;
             if (lines == null)
             {
                 content.Wrap(0);

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 	{
 		private PdfFormattedParagraphCollection paragraphs;
 
-		private ContextStack lines;
+		private WrappedLineCollection lines;
 
 		private double wrapWidth;
 
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal ContextStack ReplaceComponent => lines;
+		internal WrappedLineCollection ReplaceComponent => lines;
 
 		internal double ConnectPage => wrapWidth;
 
@@ -172,12 +172,12 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			{
 				return null;
 			}
-			ContextStack contextStack = new ContextStack();
+			WrappedLineCollection fittingLines = new WrappedLineCollection();
 			int num = ReplaceServer(height);
 			for (int i = 0; i < num; i++)
 			{
 				// Always takes from the front, so the removed lines keep their order.
-				contextStack.Add(lines[0]);
+				fittingLines.Add(lines[0]);
 				lines.RemoveAt(0);
 			}
 			if (updateParagraphs)
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				UpdateParagraphs();
 			}
 			PdfFormattedContent pdfFormattedContent = new PdfFormattedContent();
-			pdfFormattedContent.BatchBuildPlugin(contextStack, width);
+			pdfFormattedContent.BatchBuildPlugin(fittingLines, width);
 			// Marks the result as a piece produced by a split.
 			pdfFormattedContent.isSplit = true;
 			return pdfFormattedContent;
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal void BatchBuildPlugin(ContextStack wrappedLines, double width)
+		internal void BatchBuildPlugin(WrappedLineCollection wrappedLines, double width)
 		{
 			lines = wrappedLines;
 			wrapWidth = width;
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// Breaks paragraphs into lines for the width and computes each block's placement width; a
 		/// zero width reuses the previous width or falls back to 999999.
 		/// </summary>
-		internal ContextStack ConnectCondition(double width)
+		internal WrappedLineCollection ConnectCondition(double width)
 		{
 			if (width == 0.0)
 			{
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			int num = 0;
 			double num2 = width;
 			double num3 = num2;
-			lines = new ContextStack();
+			lines = new WrappedLineCollection();
 			bool flag = true;
 			System.Collections.Generic.List<EditorSite> list = null;
 			EditorSite editorSite = null;

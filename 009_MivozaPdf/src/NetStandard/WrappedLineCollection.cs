@@ -3,12 +3,12 @@ using System.Collections.ObjectModel;
 namespace Mivoza.Pdf.NetStandard
 {
 	/// <summary>
-	/// List of wrapped lines; RegisterGroup sums their natural heights without any paragraph
+	/// List of wrapped lines; TotalHeight sums their natural heights without any paragraph
 	/// spacing.
 	/// </summary>
-	internal class ContextStack : Collection<MethodType>
+	internal class WrappedLineCollection : Collection<MethodType>
 	{
-		internal double RegisterGroup
+		internal double TotalHeight
 		{
 			get
 			{
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal ContextStack()
+		internal WrappedLineCollection()
 		{
 		}
 	}
