@@ -638,13 +638,13 @@ namespace Mivoza.Pdf.NetStandard
 								fillOrder = (int)this.Entries[TiffTag.FillOrder].Value;
 							}
 
-							ActionEditor decoder = new ActionEditor(compression,
+							TiffFaxDecoder decoder = new TiffFaxDecoder(compression,
 																	this.Width,
 																	this.Height,
 																	rowsPerStrip,
 																	this.strips,
 																	fillOrder);
-                            attributes = decoder.ReduceTemplate();
+                            attributes = decoder.Decode();
 						}
 						else
 						{

@@ -2,114 +2,114 @@ using Mivoza.Pdf.Core;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal partial class ActionEditor
+    internal partial class TiffFaxDecoder
     {
-        private static readonly int[] logCollection;
-        private static readonly int[] uriCount;
-        private static readonly int[] wrapperHeader;
-        private static readonly byte[] parentTimer;
-        private static readonly byte[] variableCache;
-        private static readonly byte[] optionsHandle;
-        internal PdfBlockStream ReduceTemplate()
+        private static readonly int[] MainTable;
+        private static readonly int[] WhiteTable;
+        private static readonly int[] BlackTable;
+        private static readonly byte[] FillMasks;
+        private static readonly byte[] SameBitOrder;
+        private static readonly byte[] ReversedBitOrder;
+        internal PdfBlockStream Decode()
         {
             PdfBlockStream result = new PdfBlockStream();
-            byte[] workrow = new byte[sessionHeader];
+            byte[] workrow = new byte[rowBytes];
             int idx = -1;
-            for(int i = 0; i < variableMap; i++)
+            for(int i = 0; i < height; i++)
             {
-                int ft = this.idInitialized != 0 ? i / this.idInitialized : 0;
+                int ft = this.rowsPerStrip != 0 ? i / this.rowsPerStrip : 0;
                 if (ft != idx)
                 {
-                    this.uriHandle = this.propStoreSet[ft];
-                    this.parentFilter = 0;
-                    this.logLength = this.uriHandle.Length;
-                    bool isInit = this.ViewNetwork();
-                    this.ChangeImage(0);
+                    this.data = this.strips[ft];
+                    this.dataPos = 0;
+                    this.dataLength = this.data.Length;
+                    bool isInit = this.SetupState();
+                    this.PreDecode(0);
                     idx = ft;
                 }
-                CheckImage(workrow, 0, sessionHeader, 0);
-                result.Write(workrow, 0, sessionHeader);
+                DecodeRow(workrow, 0, rowBytes, 0);
+                result.Write(workrow, 0, rowBytes);
             }
             return result;
         }
         internal bool CopyBookmark()
         {
-            bool result = ViewNetwork();
+            bool result = SetupState();
             return result;
         }
-        internal bool ChangeImage(short choke)
+        internal bool PreDecode(short choke)
         {
-            this.messageHandle = 0;
-            this.previousId = 0;
-            this.firstLog = 0;
-            this.nameCollection = (this.windowDisposed != 1 ? optionsHandle : variableCache);
-            if (this.outputEnabled >= 0)
+            this.bitCount = 0;
+            this.bitBuffer = 0;
+            this.eolCount = 0;
+            this.bitOrderTable = (this.fillOrder != 1 ? ReversedBitOrder : SameBitOrder);
+            if (this.refRunsStart >= 0)
             {
-                this.variableDisposed[this.outputEnabled] = this.firstWindow;
-                this.variableDisposed[this.outputEnabled + 1] = 0;
+                this.runs[this.refRunsStart] = this.width;
+                this.runs[this.refRunsStart + 1] = 0;
             }
-            this.lastCaption = 0;
+            this.row = 0;
             return true;
         }
-        internal bool CheckImage(byte[] buffer, int offset, int pixels, short choke)
+        internal bool DecodeRow(byte[] buffer, int offset, int pixels, short choke)
         {
-            switch (this.uriInstance)
+            switch (this.compression)
             {
                 case TiffCompression.CcittRle:
-                    return this.HideEditor(buffer, offset, pixels);
+                    return this.DecodeRle(buffer, offset, pixels);
                 case TiffCompression.CcittGroup3Fax:
-                    return this.RebuildForm(buffer, offset, pixels);
+                    return this.DecodeGroup3(buffer, offset, pixels);
                 case TiffCompression.CcittGroup4Fax:
-                    return this.ConnectNetwork(buffer, offset, pixels);
+                    return this.DecodeGroup4(buffer, offset, pixels);
                 default:
                     return false;
             }
         }
         internal bool AllocateClient(byte[] buffer, int offset, int pixels, short choke)
         {
-            return CheckImage(buffer, offset, pixels, choke);
+            return DecodeRow(buffer, offset, pixels, choke);
         }
         internal bool ViewQueue(byte[] buffer, int offset, int pixels, short choke)
         {
-            return CheckImage(buffer, offset, pixels, choke);
+            return DecodeRow(buffer, offset, pixels, choke);
         }
-        private void FindTextFile(ref int x)
+        private void AdvanceReferenceRuns(ref int x)
         {
-            if (activeManager != versionEnabled)
+            if (runPos != rowRunsStart)
             {
-                while (x <= reasonHandle && x < this.firstWindow && this.firstLock >= 0 && this.firstLock + 1 < this.variableDisposed.Length)
+                while (x <= a0 && x < this.width && this.refRunPos >= 0 && this.refRunPos + 1 < this.runs.Length)
                 {
-                    x += (variableDisposed[firstLock] + variableDisposed[firstLock + 1]);
-                    this.firstLock += 2;
+                    x += (runs[refRunPos] + runs[refRunPos + 1]);
+                    this.refRunPos += 2;
                 }
             }
         }
         private int GetRunLimit()
         {
-            int size = this.outputEnabled >= 0 ? this.variableDisposed.Length / 2 : this.variableDisposed.Length;
-            return this.versionEnabled + size;
+            int size = this.refRunsStart >= 0 ? this.runs.Length / 2 : this.runs.Length;
+            return this.rowRunsStart + size;
         }
         private int GetReferenceRun(int index)
         {
-            return index >= 0 && index < this.variableDisposed.Length ? this.variableDisposed[index] : 0;
+            return index >= 0 && index < this.runs.Length ? this.runs[index] : 0;
         }
-        private static void CheckDirectory(ref int a, ref int b)
+        private static void Swap(ref int a, ref int b)
         {
             int t = a;
             a = b;
             b = t;
         }
-        private static bool FormatOutline(int count)
+        private static bool IsMultipleOf4(int count)
         {
             bool result = count % 4 == 0;
             return result;
         }
-        private static bool AttachTemplate(int count)
+        private static bool IsMultipleOf2(int count)
         {
             bool result = count % 2 == 0;
             return result;
         }
-        private static void EditMenu(int count, byte[] buffer, ref int pixelPos, byte color)
+        private static void FillBytes(int count, byte[] buffer, ref int pixelPos, byte color)
         {
             if(count <= 7)
             {
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
         }
-        private static void CleanPath(byte[] buffer, int offset, int[] pixels, int pos, int posEnd, int pixelsCount)
+        private static void FillRuns(byte[] buffer, int offset, int[] pixels, int pos, int posEnd, int pixelsCount)
         {
             if((posEnd - pos) % 2 != 0)
             {
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             if (byteValue / 4 > 1)
                             {
-                                while (byteValue != 0 && !FormatOutline(subPixelPos))
+                                while (byteValue != 0 && !IsMultipleOf4(subPixelPos))
                                 {
                                     buffer[subPixelPos] = 0;
                                     subPixelPos++;
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.NetStandard
                                 for (int e = sum + subPixelPos; subPixelPos < e; subPixelPos++)
                                     buffer[subPixelPos] = 0;
                             }
-                            EditMenu(byteValue, buffer, ref subPixelPos, 0);
+                            FillBytes(byteValue, buffer, ref subPixelPos, 0);
                             runValue &= 7;
                         }
 
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else // runValue <= 8 - firstBit
                     {
-                        buffer[subPixelPos] &= (byte)~(parentTimer[runValue] >> first);
+                        buffer[subPixelPos] &= (byte)~(FillMasks[runValue] >> first);
                     }
                     pixelsCur += pixels[pos];
                 }
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             if (byteValue / 4 > 1)
                             {
-                                while (byteValue != 0 && !FormatOutline(subPixelPos))
+                                while (byteValue != 0 && !IsMultipleOf4(subPixelPos))
                                 {
                                     buffer[subPixelPos] = 255;
                                     subPixelPos++;
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.NetStandard
                                 for (int e = sum + subPixelPos; subPixelPos < e; subPixelPos++)
                                     buffer[subPixelPos] = 255;
                             }
-                            EditMenu(byteValue, buffer, ref subPixelPos, 255);
+                            FillBytes(byteValue, buffer, ref subPixelPos, 255);
                             runValue &= 7;
                         }
 
@@ -230,151 +230,151 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else // runValue <= 8 - firstBit
                     {
-                        buffer[subPixelPos] |= (byte)(parentTimer[runValue] >> first);
+                        buffer[subPixelPos] |= (byte)(FillMasks[runValue] >> first);
                     }
                     pixelsCur += pixels[pos + 1];
                 }
             }
         }
-        private bool InsertDisk()
+        private bool EndOfData()
         {
-            return parentFilter >= logLength;
+            return dataPos >= dataLength;
         }
-        private int ExtractDatabase(int n)
+        private int GetBits(int n)
         {
-            return previousId & ((1 << n) - 1);
+            return bitBuffer & ((1 << n) - 1);
         }
-        private void BatchBuildImage(int n)
+        private void ClearBits(int n)
         {
-            this.messageHandle -= n;
-            this.previousId >>= n;
+            this.bitCount -= n;
+            this.bitBuffer >>= n;
         }
-        private bool HideTreeNode(int n)
+        private bool NeedBits8(int n)
         {
-            if (this.messageHandle < n)
+            if (this.bitCount < n)
             {
-                if (this.InsertDisk())
+                if (this.EndOfData())
                 {
-                    if (this.messageHandle == 0)
+                    if (this.bitCount == 0)
                     {
                         return false;
                     }
-                    this.messageHandle = n;
+                    this.bitCount = n;
                 }
                 else
                 {
-                    this.previousId |= this.nameCollection[(int)this.uriHandle[this.parentFilter]] << this.messageHandle;
-                    this.parentFilter++;
-                    this.messageHandle += 8;
+                    this.bitBuffer |= this.bitOrderTable[(int)this.data[this.dataPos]] << this.bitCount;
+                    this.dataPos++;
+                    this.bitCount += 8;
                 }
             }
             return true;
         }
-        private bool QuoteIcon(int n)
+        private bool NeedBits16(int n)
         {
-            if (this.messageHandle < n)
+            if (this.bitCount < n)
             {
-                if (this.InsertDisk())
+                if (this.EndOfData())
                 {
-                    if (this.messageHandle == 0)
+                    if (this.bitCount == 0)
                     {
                         return false;
                     }
-                    this.messageHandle = n;
+                    this.bitCount = n;
                 }
                 else
                 {
-                    this.previousId |= this.nameCollection[(int)this.uriHandle[this.parentFilter]] << this.messageHandle;
-                    this.parentFilter++;
-                    this.messageHandle += 8;
-                    if (this.messageHandle < n)
+                    this.bitBuffer |= this.bitOrderTable[(int)this.data[this.dataPos]] << this.bitCount;
+                    this.dataPos++;
+                    this.bitCount += 8;
+                    if (this.bitCount < n)
                     {
-                        if (this.InsertDisk())
+                        if (this.EndOfData())
                         {
-                            this.messageHandle = n;
+                            this.bitCount = n;
                         }
                         else
                         {
-                            this.previousId |= this.nameCollection[(int)this.uriHandle[this.parentFilter]] << this.messageHandle;
-                            this.parentFilter++;
-                            this.messageHandle += 8;
+                            this.bitBuffer |= this.bitOrderTable[(int)this.data[this.dataPos]] << this.bitCount;
+                            this.dataPos++;
+                            this.bitCount += 8;
                         }
                     }
                 }
             }
             return true;
         }
-        private bool SearchDockingPane(out ConfigEventArgs vw, int n)
+        private bool LookUp8(out TableEntry vw, int n)
         {
-            if (!this.HideTreeNode(n))
+            if (!this.NeedBits8(n))
             {
-                vw = default(ConfigEventArgs);
+                vw = default(TableEntry);
                 return false;
             }
-            vw = ConfigEventArgs.DeployAspect(logCollection, this.ExtractDatabase(n));
-            this.BatchBuildImage(vw._y);
+            vw = TableEntry.FromTable(MainTable, this.GetBits(n));
+            this.ClearBits(vw.Width);
             return true;
         }
-        private bool OpenPath(out ConfigEventArgs vw, int n, bool backwards)
+        private bool LookUp16(out TableEntry vw, int n, bool backwards)
         {
-            if (!this.QuoteIcon(n))
+            if (!this.NeedBits16(n))
             {
-                vw = default(ConfigEventArgs);
+                vw = default(TableEntry);
                 return false;
             }
             if (backwards)
             {
-                vw = ConfigEventArgs.DeployAspect(wrapperHeader, this.ExtractDatabase(n));
+                vw = TableEntry.FromTable(BlackTable, this.GetBits(n));
             }
             else
             {
-                vw = ConfigEventArgs.DeployAspect(uriCount, this.ExtractDatabase(n));
+                vw = TableEntry.FromTable(WhiteTable, this.GetBits(n));
             }
-            this.BatchBuildImage(vw._y);
+            this.ClearBits(vw.Width);
             return true;
         }
-        private bool DeletePackage()
+        private bool SyncEol()
         {
-            if (this.firstLog == 0)
+            if (this.eolCount == 0)
             {
                 while (true)
                 {
-                    if (!this.QuoteIcon(11))
+                    if (!this.NeedBits16(11))
                     {
                         return false;
                     }
-                    if (this.ExtractDatabase(11) == 0)
+                    if (this.GetBits(11) == 0)
                     {
                         break;
                     }
-                    this.BatchBuildImage(1);
+                    this.ClearBits(1);
                 }
             }
             while (true)
             {
-                if (!this.HideTreeNode(8))
+                if (!this.NeedBits8(8))
                 {
                     return false;
                 }
-                if (this.ExtractDatabase(8) != 0)
+                if (this.GetBits(8) != 0)
                 {
                     break;
                 }
-                this.BatchBuildImage(8);
+                this.ClearBits(8);
             }
-            while (this.ExtractDatabase(1) == 0)
+            while (this.GetBits(1) == 0)
             {
-                this.BatchBuildImage(1);
+                this.ClearBits(1);
             }
-            this.BatchBuildImage(1);
-            this.firstLog = 0;
+            this.ClearBits(1);
+            this.eolCount = 0;
             return true;
         }
-        private bool ViewNetwork()
+        private bool SetupState()
         {
-            bool forceInit = this.uriInstance == TiffCompression.CcittGroup3Fax || this.uriInstance == TiffCompression.CcittGroup4Fax;
-            this.variableDisposed = null;
-            int bufferSizeP = (this.firstWindow + 31) / 32 * 32;
+            bool forceInit = this.compression == TiffCompression.CcittGroup3Fax || this.compression == TiffCompression.CcittGroup4Fax;
+            this.runs = null;
+            int bufferSizeP = (this.width + 31) / 32 * 32;
             if (forceInit)
             {
                 long num = bufferSizeP * 2L;
@@ -388,284 +388,284 @@ namespace Mivoza.Pdf.NetStandard
             {
                 return false;
             }
-            this.variableDisposed = new int[2 * bufferSizeP];
-            this.colorAvailable = 0;
+            this.runs = new int[2 * bufferSizeP];
+            this.curRunsStart = 0;
             if (forceInit)
             {
-                this.outputEnabled = bufferSizeP;
+                this.refRunsStart = bufferSizeP;
             }
             else
             {
-                this.outputEnabled = -1;
+                this.refRunsStart = -1;
             }
-            if (this.uriInstance == TiffCompression.CcittGroup3Fax)
+            if (this.compression == TiffCompression.CcittGroup3Fax)
             {
                 this.activeOutput = ClientType.Normal;
             }
             if (forceInit)
             {
-                this.idToken = new byte[this.sessionHeader + 1];
+                this.referenceLine = new byte[this.rowBytes + 1];
             }
             else
             {
-                this.idToken = null;
+                this.referenceLine = null;
             }
             return true;
         }
-        private bool HideEditor(byte[] buffer, int offset, int pixels)
+        private bool DecodeRle(byte[] buffer, int offset, int pixels)
         {
-            this.versionEnabled = this.colorAvailable;
+            this.rowRunsStart = this.curRunsStart;
             while (pixels > 0)
             {
-                this.reasonHandle = 0;
-                this.firstAddress = 0;
-                this.activeManager = this.versionEnabled;
-                if (!this.DeletePackage())
+                this.a0 = 0;
+                this.runLength = 0;
+                this.runPos = this.rowRunsStart;
+                if (!this.SyncEol())
                 {
-                    this.ToggleCondition("Fax3Decode1D");
-                    CleanPath(buffer, offset, this.variableDisposed, this.versionEnabled, this.activeManager, this.firstWindow);
+                    this.CleanUpRuns("Fax3Decode1D");
+                    FillRuns(buffer, offset, this.runs, this.rowRunsStart, this.runPos, this.width);
                     return false;
                 }
-                if (!this.ResolvePciture("Fax3Decode1D"))
+                if (!this.Expand1D("Fax3Decode1D"))
                 {
-                    CleanPath(buffer, offset, this.variableDisposed, this.versionEnabled, this.activeManager, this.firstWindow);
+                    FillRuns(buffer, offset, this.runs, this.rowRunsStart, this.runPos, this.width);
                     return false;
                 }
-                CleanPath(buffer, offset, this.variableDisposed, this.versionEnabled, this.activeManager, this.firstWindow);
-                offset += this.sessionHeader;
-                pixels -= this.sessionHeader;
-                this.lastCaption++;
+                FillRuns(buffer, offset, this.runs, this.rowRunsStart, this.runPos, this.width);
+                offset += this.rowBytes;
+                pixels -= this.rowBytes;
+                this.row++;
             }
             return true;
         }
-        private bool RebuildForm(byte[] buffer, int offset, int pixels)
+        private bool DecodeGroup3(byte[] buffer, int offset, int pixels)
         {
             while (pixels > 0)
             {
-                this.reasonHandle = 0;
-                this.firstAddress = 0;
-                this.activeManager = this.colorAvailable;
-                this.versionEnabled = this.colorAvailable;
+                this.a0 = 0;
+                this.runLength = 0;
+                this.runPos = this.curRunsStart;
+                this.rowRunsStart = this.curRunsStart;
                 bool handled = false;
-                if (!this.DeletePackage())
+                if (!this.SyncEol())
                 {
                     handled = true;
                 }
                 if (!handled)
                 {
-                    if (!this.HideTreeNode(1))
+                    if (!this.NeedBits8(1))
                     {
                         handled = true;
                     }
                 }
                 if (!handled)
                 {
-                    int bit = this.ExtractDatabase(1);
-                    this.BatchBuildImage(1);
-                    this.firstLock = this.outputEnabled;
-                    int count = this.variableDisposed[this.firstLock];
-                    this.firstLock++;
+                    int bit = this.GetBits(1);
+                    this.ClearBits(1);
+                    this.refRunPos = this.refRunsStart;
+                    int count = this.runs[this.refRunPos];
+                    this.refRunPos++;
                     bool flag2 = false;
                     if (bit != 0)
                     {
-                        flag2 = this.ResolvePciture("Fax3Decode2D");
+                        flag2 = this.Expand1D("Fax3Decode2D");
                     }
                     else
                     {
-                        flag2 = this.DetachVector("Fax3Decode2D", count);
+                        flag2 = this.Expand2D("Fax3Decode2D", count);
                     }
                     if (!flag2)
                     {
-                        CleanPath(buffer, offset, this.variableDisposed, this.versionEnabled, this.activeManager, this.firstWindow);
+                        FillRuns(buffer, offset, this.runs, this.rowRunsStart, this.runPos, this.width);
                         return false;
                     }
-                    CleanPath(buffer, offset, this.variableDisposed, this.versionEnabled, this.activeManager, this.firstWindow);
-                    this.ToggleDrive(0);
-                    CheckDirectory(ref this.colorAvailable, ref this.outputEnabled);
-                    offset += this.sessionHeader;
-                    pixels -= this.sessionHeader;
-                    this.lastCaption++;
+                    FillRuns(buffer, offset, this.runs, this.rowRunsStart, this.runPos, this.width);
+                    this.AddRun(0);
+                    Swap(ref this.curRunsStart, ref this.refRunsStart);
+                    offset += this.rowBytes;
+                    pixels -= this.rowBytes;
+                    this.row++;
                 }
                 else
                 {
-                    this.ToggleCondition("Fax3Decode2D");
-                    CleanPath(buffer, offset, this.variableDisposed, this.versionEnabled, this.activeManager, this.firstWindow);
+                    this.CleanUpRuns("Fax3Decode2D");
+                    FillRuns(buffer, offset, this.runs, this.rowRunsStart, this.runPos, this.width);
                     return false;
                 }
             }
             return true;
         }
-        private void ToggleDrive(int delta)
+        private void AddRun(int delta)
         {
-            if (this.activeManager >= 0 && this.activeManager < this.GetRunLimit())
+            if (this.runPos >= 0 && this.runPos < this.GetRunLimit())
             {
-                this.variableDisposed[this.activeManager] = this.firstAddress + delta;
-                this.activeManager++;
+                this.runs[this.runPos] = this.runLength + delta;
+                this.runPos++;
             }
-            this.reasonHandle += delta;
-            this.firstAddress = 0;
+            this.a0 += delta;
+            this.runLength = 0;
         }
-        private void ToggleCondition(string current)
+        private void CleanUpRuns(string current)
         {
-            if (this.firstAddress != 0)
+            if (this.runLength != 0)
             {
-                this.ToggleDrive(0);
+                this.AddRun(0);
             }
-            if (this.reasonHandle != this.firstWindow)
+            if (this.a0 != this.width)
             {
-                while (this.reasonHandle > this.firstWindow && this.activeManager > this.versionEnabled)
+                while (this.a0 > this.width && this.runPos > this.rowRunsStart)
                 {
-                    this.activeManager--;
-                    this.reasonHandle -= this.variableDisposed[this.activeManager];
+                    this.runPos--;
+                    this.a0 -= this.runs[this.runPos];
                 }
-                if (this.reasonHandle < this.firstWindow)
+                if (this.a0 < this.width)
                 {
-                    if (this.reasonHandle < 0)
+                    if (this.a0 < 0)
                     {
-                        this.reasonHandle = 0;
+                        this.a0 = 0;
                     }
-                    if ((this.activeManager - this.versionEnabled) % 2 != 0)
+                    if ((this.runPos - this.rowRunsStart) % 2 != 0)
                     {
-                        this.ToggleDrive(0);
+                        this.AddRun(0);
                     }
-                    this.ToggleDrive(this.firstWindow - this.reasonHandle);
+                    this.AddRun(this.width - this.a0);
                     return;
                 }
-                if (this.reasonHandle > this.firstWindow)
+                if (this.a0 > this.width)
                 {
-                    this.ToggleDrive(this.firstWindow);
-                    this.ToggleDrive(0);
+                    this.AddRun(this.width);
+                    this.AddRun(0);
                     return;
                 }
             }
         }
         private void DisposeBitmap(string current)
         {
-            this.ToggleCondition(current);
+            this.CleanUpRuns(current);
         }
-        private bool ResolvePciture(string current)
+        private bool Expand1D(string current)
         {
             for (; ; )
             {
-                ConfigEventArgs vw;
-                if (!this.OpenPath(out vw, 12, false))
+                TableEntry vw;
+                if (!this.LookUp16(out vw, 12, false))
                 {
-                    this.ToggleCondition(current);
+                    this.CleanUpRuns(current);
                     return false;
                 }
                 bool flag2 = false;
-                switch (vw._x)
+                switch (vw.State)
                 {
                     case 12:
-                        this.firstLog = 1;
-                        this.ToggleCondition(current);
+                        this.eolCount = 1;
+                        this.CleanUpRuns(current);
                         return true;
                     case 7:
-                        this.ToggleDrive(vw._len);
+                        this.AddRun(vw.Length);
                         flag2 = true;
                         break;
                     case 9:
                     case 11:
-                        this.reasonHandle += vw._len;
-                        this.firstAddress += vw._len;
+                        this.a0 += vw.Length;
+                        this.runLength += vw.Length;
                         break;
                     default:
-                        this.ToggleCondition(current);
+                        this.CleanUpRuns(current);
                         return true;
                 }
                 if (flag2)
                 {
-                    if (this.reasonHandle >= this.firstWindow)
+                    if (this.a0 >= this.width)
                     {
-                        this.ToggleCondition(current);
+                        this.CleanUpRuns(current);
                         return true;
                     }
                     bool flag5;
                     do
                     {
-                        if (!this.OpenPath(out vw, 13, true))
+                        if (!this.LookUp16(out vw, 13, true))
                         {
-                            this.ToggleCondition(current);
+                            this.CleanUpRuns(current);
                             return false;
                         }
                         flag5 = false;
-                        switch (vw._x)
+                        switch (vw.State)
                         {
                             case 12:
-                                this.firstLog = 1;
-                                this.ToggleCondition(current);
+                                this.eolCount = 1;
+                                this.CleanUpRuns(current);
                                 return true;
                             case 8:
-                                this.ToggleDrive(vw._len);
+                                this.AddRun(vw.Length);
                                 flag5 = true;
                                 break;
                             case 10:
                             case 11:
-                                this.reasonHandle += vw._len;
-                                this.firstAddress += vw._len;
+                                this.a0 += vw.Length;
+                                this.runLength += vw.Length;
                                 break;
                             default:
-                                this.ToggleCondition(current);
+                                this.CleanUpRuns(current);
                                 return true;
                         }
                     }
                     while (!flag5);
-                    if (this.reasonHandle >= this.firstWindow)
+                    if (this.a0 >= this.width)
                     {
-                        this.ToggleCondition(current);
+                        this.CleanUpRuns(current);
                         return true;
                     }
-                    if (variableDisposed[activeManager - 1] == 0 && variableDisposed[activeManager - 2] == 0)
+                    if (runs[runPos - 1] == 0 && runs[runPos - 2] == 0)
                     {
-                        activeManager -= 2;
+                        runPos -= 2;
                     }
                 }
             }
         }
-        private bool DetachVector(string current, int count)
+        private bool Expand2D(string current, int count)
         {
             bool flag = false;
-            while (this.reasonHandle < this.firstWindow)
+            while (this.a0 < this.width)
             {
-                ConfigEventArgs vw;
-                if (!this.SearchDockingPane(out vw, 7))
+                TableEntry vw;
+                if (!this.LookUp8(out vw, 7))
                 {
                     this.DisposeBitmap(current);
                     return false;
                 }
-                switch (vw._x)
+                switch (vw.State)
                 {
                     case 1:
-                        this.FindTextFile(ref count);
-                        count += this.GetReferenceRun(firstLock);
-                        this.firstLock++;
-                        this.firstAddress += count - this.reasonHandle;
-                        this.reasonHandle = count;
-                        count += this.GetReferenceRun(firstLock);
-                        this.firstLock++;
+                        this.AdvanceReferenceRuns(ref count);
+                        count += this.GetReferenceRun(refRunPos);
+                        this.refRunPos++;
+                        this.runLength += count - this.a0;
+                        this.a0 = count;
+                        count += this.GetReferenceRun(refRunPos);
+                        this.refRunPos++;
                         break;
                     case 2:
-                        if (((this.activeManager - this.versionEnabled) & 1) != 0)
+                        if (((this.runPos - this.rowRunsStart) & 1) != 0)
                         {
                             bool condition;
                             do
                             {
-                                if (!this.OpenPath(out vw, 13, true))
+                                if (!this.LookUp16(out vw, 13, true))
                                 {
                                     this.DisposeBitmap(current);
                                     return false;
                                 }
                                 condition = false;
-                                switch (vw._x)
+                                switch (vw.State)
                                 {
                                     case 8:
-                                        this.ToggleDrive(vw._len);
+                                        this.AddRun(vw.Length);
                                         condition = true;
                                         break;
                                     case 10:
                                     case 11:
-                                        this.reasonHandle += vw._len;
-                                        this.firstAddress += vw._len;
+                                        this.a0 += vw.Length;
+                                        this.runLength += vw.Length;
                                         break;
                                     default:
                                         flag = true;
@@ -679,22 +679,22 @@ namespace Mivoza.Pdf.NetStandard
                             bool flag3;
                             do
                             {
-                                if (!this.OpenPath(out vw, 12, false))
+                                if (!this.LookUp16(out vw, 12, false))
                                 {
                                     this.DisposeBitmap(current);
                                     return false;
                                 }
                                 flag3 = false;
-                                switch (vw._x)
+                                switch (vw.State)
                                 {
                                     case 7:
-                                        this.ToggleDrive(vw._len);
+                                        this.AddRun(vw.Length);
                                         flag3 = true;
                                         break;
                                     case 9:
                                     case 11:
-                                        this.reasonHandle += vw._len;
-                                        this.firstAddress += vw._len;
+                                        this.a0 += vw.Length;
+                                        this.runLength += vw.Length;
                                         break;
                                     default:
                                         flag = true;
@@ -708,22 +708,22 @@ namespace Mivoza.Pdf.NetStandard
                             bool flag2;
                             do
                             {
-                                if (!this.OpenPath(out vw, 12, false))
+                                if (!this.LookUp16(out vw, 12, false))
                                 {
                                     this.DisposeBitmap(current);
                                     return false;
                                 }
                                 flag2 = false;
-                                switch (vw._x)
+                                switch (vw.State)
                                 {
                                     case 7:
-                                        this.ToggleDrive(vw._len);
+                                        this.AddRun(vw.Length);
                                         flag2 = true;
                                         break;
                                     case 9:
                                     case 11:
-                                        this.reasonHandle += vw._len;
-                                        this.firstAddress += vw._len;
+                                        this.a0 += vw.Length;
+                                        this.runLength += vw.Length;
                                         break;
                                     default:
                                         flag = true;
@@ -737,22 +737,22 @@ namespace Mivoza.Pdf.NetStandard
                             bool condition2;
                             do
                             {
-                                if (!this.OpenPath(out vw, 13, true))
+                                if (!this.LookUp16(out vw, 13, true))
                                 {
                                     this.DisposeBitmap(current);
                                     return false;
                                 }
                                 condition2 = false;
-                                switch (vw._x)
+                                switch (vw.State)
                                 {
                                     case 8:
-                                        this.ToggleDrive(vw._len);
+                                        this.AddRun(vw.Length);
                                         condition2 = true;
                                         break;
                                     case 10:
                                     case 11:
-                                        this.reasonHandle += vw._len;
-                                        this.firstAddress += vw._len;
+                                        this.a0 += vw.Length;
+                                        this.runLength += vw.Length;
                                         break;
                                     default:
                                         flag = true;
@@ -762,49 +762,49 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         if (!flag)
                         {
-                            this.FindTextFile(ref count);
+                            this.AdvanceReferenceRuns(ref count);
                         }
                         break;
                     case 3:
-                        this.FindTextFile(ref count);
-                        this.ToggleDrive(count - this.reasonHandle);
-                        count += this.GetReferenceRun(firstLock);
-                        this.firstLock++;
+                        this.AdvanceReferenceRuns(ref count);
+                        this.AddRun(count - this.a0);
+                        count += this.GetReferenceRun(refRunPos);
+                        this.refRunPos++;
                         break;
                     case 4:
-                        this.FindTextFile(ref count);
-                        this.ToggleDrive(count - this.reasonHandle + vw._len);
-                        count += this.GetReferenceRun(firstLock);
-                        this.firstLock++;
+                        this.AdvanceReferenceRuns(ref count);
+                        this.AddRun(count - this.a0 + vw.Length);
+                        count += this.GetReferenceRun(refRunPos);
+                        this.refRunPos++;
                         break;
                     case 5:
-                        this.FindTextFile(ref count);
-                        this.ToggleDrive(count - this.reasonHandle - vw._len);
-                        this.firstLock--;
-                        count -= this.GetReferenceRun(firstLock);
+                        this.AdvanceReferenceRuns(ref count);
+                        this.AddRun(count - this.a0 - vw.Length);
+                        this.refRunPos--;
+                        count -= this.GetReferenceRun(refRunPos);
                         break;
                     case 6:
-                        if (this.activeManager >= 0 && this.activeManager < this.GetRunLimit())
+                        if (this.runPos >= 0 && this.runPos < this.GetRunLimit())
                         {
-                            this.variableDisposed[this.activeManager] = this.firstWindow - this.reasonHandle;
-                            this.activeManager++;
+                            this.runs[this.runPos] = this.width - this.a0;
+                            this.runPos++;
                         }
                         flag = true;
                         break;
                     case 12:
-                        if (this.activeManager >= 0 && this.activeManager < this.GetRunLimit())
+                        if (this.runPos >= 0 && this.runPos < this.GetRunLimit())
                         {
-                            this.variableDisposed[this.activeManager] = this.firstWindow - this.reasonHandle;
-                            this.activeManager++;
+                            this.runs[this.runPos] = this.width - this.a0;
+                            this.runPos++;
                         }
-                        if (!this.HideTreeNode(4))
+                        if (!this.NeedBits8(4))
                         {
                             this.DisposeBitmap(current);
                             return false;
                         }
-                        this.ExtractDatabase(4);
-                        this.BatchBuildImage(4);
-                        this.firstLog = 1;
+                        this.GetBits(4);
+                        this.ClearBits(4);
+                        this.eolCount = 1;
                         flag = true;
                         break;
                     default:
@@ -812,83 +812,83 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                 }
             }
-            if (!flag && this.firstAddress != 0)
+            if (!flag && this.runLength != 0)
             {
-                if (this.firstAddress + this.reasonHandle < this.firstWindow)
+                if (this.runLength + this.a0 < this.width)
                 {
-                    if (!this.HideTreeNode(1))
+                    if (!this.NeedBits8(1))
                     {
                         this.DisposeBitmap(current);
                         return false;
                     }
-                    if (this.ExtractDatabase(1) == 0)
+                    if (this.GetBits(1) == 0)
                     {
                         flag = true;
                     }
                     if (!flag)
                     {
-                        this.BatchBuildImage(1);
+                        this.ClearBits(1);
                     }
                 }
                 if (!flag)
                 {
-                    this.ToggleDrive(0);
+                    this.AddRun(0);
                 }
             }
-            this.ToggleCondition(current);
+            this.CleanUpRuns(current);
             return true;
         }
-        private bool ConnectNetwork(byte[] buffer, int offset, int pixels)
+        private bool DecodeGroup4(byte[] buffer, int offset, int pixels)
         {
             while (pixels > 0)
             {
-                this.reasonHandle = 0;
-                this.firstAddress = 0;
-                this.versionEnabled = this.colorAvailable;
-                this.activeManager = this.colorAvailable;
-                this.firstLock = this.outputEnabled;
-                int count = this.variableDisposed[this.firstLock];
-                this.firstLock++;
-                bool flag = this.DetachVector("Fax4Decode", count);
-                if (flag && this.firstLog != 0)
+                this.a0 = 0;
+                this.runLength = 0;
+                this.rowRunsStart = this.curRunsStart;
+                this.runPos = this.curRunsStart;
+                this.refRunPos = this.refRunsStart;
+                int count = this.runs[this.refRunPos];
+                this.refRunPos++;
+                bool flag = this.Expand2D("Fax4Decode", count);
+                if (flag && this.eolCount != 0)
                 {
                     flag = false;
                 }
                 if (flag)
                 {
-                    CleanPath(buffer, offset, this.variableDisposed, this.versionEnabled, this.activeManager, this.firstWindow);
-                    this.ToggleDrive(0);
-                    CheckDirectory(ref this.colorAvailable, ref this.outputEnabled);
-                    offset += this.sessionHeader;
-                    pixels -= this.sessionHeader;
-                    this.lastCaption++;
+                    FillRuns(buffer, offset, this.runs, this.rowRunsStart, this.runPos, this.width);
+                    this.AddRun(0);
+                    Swap(ref this.curRunsStart, ref this.refRunsStart);
+                    offset += this.rowBytes;
+                    pixels -= this.rowBytes;
+                    this.row++;
                 }
                 else
                 {
-                    this.QuoteIcon(13);
-                    this.BatchBuildImage(13);
-                    CleanPath(buffer, offset, this.variableDisposed, this.versionEnabled, this.activeManager, this.firstWindow);
+                    this.NeedBits16(13);
+                    this.ClearBits(13);
+                    FillRuns(buffer, offset, this.runs, this.rowRunsStart, this.runPos, this.width);
                     return false;
                 }
             }
             return true;
         }
 
-        private struct ConfigEventArgs
+        private struct TableEntry
         {
-            internal byte _x;
-            internal byte _y;
-            internal int _len;
-            internal ConfigEventArgs(byte x, byte y, int len)
+            internal byte State;
+            internal byte Width;
+            internal int Length;
+            internal TableEntry(byte x, byte y, int len)
             {
-                _x = x;
-                _y = y;
-                _len = len;
+                State = x;
+                Width = y;
+                Length = len;
             }
-            internal static ConfigEventArgs DeployAspect(int[] a, int i)
+            internal static TableEntry FromTable(int[] a, int i)
             {
                 int num = i * 3;
-                return new ConfigEventArgs((byte)a[num], (byte)a[num+1], a[num+2]);
+                return new TableEntry((byte)a[num], (byte)a[num+1], a[num+2]);
             }
         }
 
