@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			ranges.Sort(CodeRange.CompareByFirst);
 			int num = 0;
 			int num2 = 1;
-			CodeRange diskSite2 = ranges[num2];
+			CodeRange range = ranges[num2];
 			while (num2 < ranges.Count)
 			{
 				if (ranges[num2].Kind == CodeRangeKind.MultiValue)
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		internal static CMap Identity(bool horizontal, int byteLength)
 		{
-			CMap groupScope = new CMap();
+			CMap cmap = new CMap();
 			string obj2 = "Identity-";
 			string text;
 			if (!horizontal)
@@ -323,18 +323,18 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				text = "H";
 			}
-			groupScope.Name = obj2 + text;
-			groupScope.IsHorizontal = horizontal;
-			groupScope.CodespaceRanges.Add(new CodespaceRange((ushort)byteLength, 0, ushort.MaxValue));
-			groupScope.AddMapping(0, ushort.MaxValue, 0);
-			groupScope.Compact();
-			return groupScope;
+			cmap.Name = obj2 + text;
+			cmap.IsHorizontal = horizontal;
+			cmap.CodespaceRanges.Add(new CodespaceRange((ushort)byteLength, 0, ushort.MaxValue));
+			cmap.AddMapping(0, ushort.MaxValue, 0);
+			cmap.Compact();
+			return cmap;
 		}
 
 		internal static CMap Parse(Mivoza.Pdf.Core.Cos.PdfCosStream stream)
 		{
-			CMap groupScope = new CMap();
-			groupScope.IsHorizontal = true;
+			CMap cmap = new CMap();
+			cmap.IsHorizontal = true;
 			byte[] array = new byte[16384];
 			bool flag = false;
 			bool flag2 = false;
@@ -344,11 +344,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num = 0;
 			int num2 = 0;
 			ushort[] array2 = new ushort[128];
-			PdfTokenizer bookmarkInfo = new PdfTokenizer(pdfBlockStream);
+			PdfTokenizer tokenizer = new PdfTokenizer(pdfBlockStream);
 			PdfTokenKind tokenKind = PdfTokenKind.EndOfFile;
 			while (!flag4)
 			{
-				num = bookmarkInfo.ReadTokenData(array, out tokenKind);
+				num = tokenizer.ReadTokenData(array, out tokenKind);
 				if (num < 0 || tokenKind == PdfTokenKind.EndOfFile)
 				{
 					flag4 = true;
@@ -394,7 +394,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					array2[num2++] = (ushort)num;
 					if (num2 == 4)
 					{
-						groupScope.CodespaceRanges.Add(new CodespaceRange(array2[1], array2[0], array2[2]));
+						cmap.CodespaceRanges.Add(new CodespaceRange(array2[1], array2[0], array2[2]));
 						num2 = 0;
 					}
 					continue;
@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					if (flag)
 					{
-						groupScope.AddRange(array2[0], array2[0], CodeRangeKind.Single, array2[2]);
+						cmap.AddRange(array2[0], array2[0], CodeRangeKind.Single, array2[2]);
 						num2 = 0;
 					}
 					else if (!flag2)
@@ -428,13 +428,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					if (flag2)
 					{
-						groupScope.AddRange(array2[0], array2[2], CodeRangeKind.Range, array2[4]);
+						cmap.AddRange(array2[0], array2[2], CodeRangeKind.Range, array2[4]);
 					}
 					num2 = 0;
 				}
 			}
-			groupScope.Compact();
-			return groupScope;
+			cmap.Compact();
+			return cmap;
 		}
 
 		private static int ReadToken(Stream stream, byte[] buffer)

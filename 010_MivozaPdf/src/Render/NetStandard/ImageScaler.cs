@@ -202,9 +202,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal static PdfRenderingSurface Scale(PdfRenderingSurface firstWindow, double variableMap, double idInitialized, double propStoreSet, double windowDisposed, bool sessionHeader)
 		{
-			ResamplingFilter commandLoader = ResamplingFilter.HermiteFilter;
-			ContributionList registryLoader1 = null;
-			ContributionList registryLoader2 = null;
+			ResamplingFilter filter = ResamplingFilter.HermiteFilter;
+			ContributionList rowContributions = null;
+			ContributionList columnContributions = null;
 			PdfRenderingSurface toInsert = null;
 			double v;
 			int[] numArray1 = null;
@@ -256,24 +256,24 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// built, and the pixel is replicated instead.
 			if (firstWindow.Width == 1)
 			{
-				registryLoader2 = null;
+				columnContributions = null;
 			}
 			else
 			{
-				registryLoader2 = ContributionList.Build(firstWindow.Width, variableMap, propStoreSet, commandLoader, 0, num4, firstWindow.ChannelCount, flag1);
-				if (registryLoader2 == null)
+				columnContributions = ContributionList.Build(firstWindow.Width, variableMap, propStoreSet, filter, 0, num4, firstWindow.ChannelCount, flag1);
+				if (columnContributions == null)
 				{
 					return null;
 				}
 			}
 			if (firstWindow.Height == 1)
 			{
-				registryLoader1 = null;
+				rowContributions = null;
 			}
 			else
 			{
-				registryLoader1 = ContributionList.Build(firstWindow.Height, idInitialized, windowDisposed, commandLoader, 1, num5, firstWindow.ChannelCount, flag2);
-				if (registryLoader1 == null)
+				rowContributions = ContributionList.Build(firstWindow.Height, idInitialized, windowDisposed, filter, 1, num5, firstWindow.ChannelCount, flag2);
+				if (rowContributions == null)
 				{
 					return null;
 				}
@@ -282,28 +282,28 @@ namespace Mivoza.Pdf.Render.NetStandard
 			toInsert = firstWindow.CreateCompatibleSurface(num1, num2, num4, num5);
 			// Four cases: a 1x1 source is a flat fill, and filtering along only one axis uses a
 			// single pass. Filtering along both axes needs the intermediate int buffer.
-			if (registryLoader1 == null)
+			if (rowContributions == null)
 			{
-				if (registryLoader2 == null)
+				if (columnContributions == null)
 				{
 					FillWithFirstPixel(toInsert, firstWindow, num4, num5);
 				}
 				else
 				{
-					FilterRowsOnly(toInsert, firstWindow, registryLoader2, firstWindow.Width, num5);
+					FilterRowsOnly(toInsert, firstWindow, columnContributions, firstWindow.Width, num5);
 				}
 			}
-			else if (registryLoader2 == null)
+			else if (columnContributions == null)
 			{
-				FilterColumnsOnly(toInsert, firstWindow, registryLoader1, firstWindow.Height, num4, flag2);
+				FilterColumnsOnly(toInsert, firstWindow, rowContributions, firstWindow.Height, num4, flag2);
 			}
 			else
 			{
 				RowResampler toolbarEventArgs = null;
 				// num6 is the int count of one horizontally filtered row. num7 is the number of
 				// rows the buffer keeps; rows are stored cyclically (row index modulo num7).
-				num6 = registryLoader2.RowIndex * firstWindow.ChannelCount;
-				num7 = registryLoader1.WindowSize;
+				num6 = columnContributions.RowIndex * firstWindow.ChannelCount;
+				num7 = rowContributions.WindowSize;
 				if (num6 > 0)
 				{
 					// Guards num6 * num7 against int overflow. When the product would overflow,
@@ -333,17 +333,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 						// For each destination row, source rows are filtered horizontally up to
 						// the last one its vertical taps reach. num3 carries over, so a source row
 						// shared by neighbouring destination rows is filtered only once.
-						while (num8 < registryLoader1.RowIndex)
+						while (num8 < rowContributions.RowIndex)
 						{
-							int num9 = registryLoader1.Entries[num8];
-							int num10 = registryLoader1.Entries[num9++];
-							int num11 = registryLoader1.Entries[num9++];
+							int num9 = rowContributions.Entries[num8];
+							int num10 = rowContributions.Entries[num9++];
+							int num11 = rowContributions.Entries[num9++];
 							for (; num3 < num10 + num11; num3++)
 							{
 								// With a vertical mirror, source rows are read from the bottom up.
-								toolbarEventArgs.Invoke(numArray1, num6 * (num3 % num7), firstWindow, (flag2 ? firstWindow.Height - 1 - num3 : num3) * firstWindow.Width, registryLoader2);
+								toolbarEventArgs.Invoke(numArray1, num6 * (num3 % num7), firstWindow, (flag2 ? firstWindow.Height - 1 - num3 : num3) * firstWindow.Width, columnContributions);
 							}
-							ResampleColumn(toInsert, num8 * toInsert.Width, numArray1, registryLoader1, num6, num8, sessionHeader);
+							ResampleColumn(toInsert, num8 * toInsert.Width, numArray1, rowContributions, num6, num8, sessionHeader);
 							num8++;
 						}
 					}

@@ -59,10 +59,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// device units. For example, a scale of 2 gives a tolerance of 0.15 in user space.
 			var num = MatrixHelper.MatrixScale(matrix);
 			var num2 = 0.3 / num;
-			var graphicPathProcessor = new PathEdgeBuilder();
+			var edgeBuilder = new PathEdgeBuilder();
 			// The clip box is very large, so in practice no segment is clipped away during
 			// flattening.
-			graphicPathProcessor.Begin(new BoundingBox(-999999, -999999, 999999, 999999));
+			edgeBuilder.Begin(new BoundingBox(-999999, -999999, 999999, 999999));
 			if (stroke)
 			{
 				var num3 = state.LineWidth;
@@ -77,22 +77,22 @@ namespace Mivoza.Pdf.Render.NetStandard
 				// A null dash pattern and an empty one are treated alike, as a solid line.
 				if (state.DashPattern != null && state.DashPattern.Length != 0)
 				{
-					graphicPathProcessor.AddDashedStroke(path.Start, state, matrix, num2, num3);
+					edgeBuilder.AddDashedStroke(path.Start, state, matrix, num2, num3);
 				}
 				else
 				{
-					graphicPathProcessor.AddStroke(path.Start, state, matrix, num2, num3);
+					edgeBuilder.AddStroke(path.Start, state, matrix, num2, num3);
 				}
 			}
 			else
 			{
-				graphicPathProcessor.AddFill(path.Start, matrix, num2);
+				edgeBuilder.AddFill(path.Start, matrix, num2);
 			}
 
 			// The builder is finished before its output is read, so the returned array holds the
 			// complete outline.
-			graphicPathProcessor.End();
-			return graphicPathProcessor.Bounds.ToArray();
+			edgeBuilder.End();
+			return edgeBuilder.Bounds.ToArray();
 		}
 
 		/// <summary>
