@@ -103,11 +103,11 @@ namespace JALVORO.Engine
 
 
 			// "TRANSID" abarbeitung
-			var transId = AddNewItem("TRANSID");
+			var transIdTable = AddNewItem("TRANSID");
 			// Gets the highest activity id below the upper bound (BIS) of the given range,
 			// together with the current transaction.
-			transId.SqlSelect = "SELECT MAX(ID), CURRENT_TRANSACTION FROM LOG_ACTIVITIES\r\n                            WHERE ID < (Select BIS FROM GetRange(@Idrange))";
-			transId.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
+			transIdTable.SqlSelect = "SELECT MAX(ID), CURRENT_TRANSACTION FROM LOG_ACTIVITIES\r\n                            WHERE ID < (Select BIS FROM GetRange(@Idrange))";
+			transIdTable.Parameters.Add(new SqlParameterData("@Idrange", System.Data.DbType.Int32));
 
 			// REWRITESTATUS
 			var rewriteStatus = AddNewItem("REWRITESTATUS");
