@@ -178,7 +178,7 @@ namespace QuaneNo.Base {
 				Ditem.Stiege = reader.IsDBNull(index) ? null : reader.GetString(index);
 				return true;
 			case "GESCHOSS":
-				Ditem.Geschoss = reader.IsDBNull(index) ? null : reader.GetString(index); ;
+				Ditem.Geschoss = reader.IsDBNull(index) ? null : reader.GetString(index);
 				return true;
 			case "SORTWGSNR":
 				Ditem.Sortwgsnr = reader.IsDBNull(index) ? null : reader.GetString(index);

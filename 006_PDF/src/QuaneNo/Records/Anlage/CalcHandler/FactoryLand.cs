@@ -33,7 +33,7 @@ namespace QuaneNo.Records.Anlage.CalcHandler
                 case 10: //TG
                     return new EmissionGrenzHandlerSbg(eRec);
                 default:
-                    return new EmissionGrenzHandler(eRec); ;
+                    return new EmissionGrenzHandler(eRec);
             }
         }
     }

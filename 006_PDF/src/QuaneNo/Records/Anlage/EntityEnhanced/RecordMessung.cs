@@ -236,9 +236,9 @@ namespace QuaneNo.Records.Anlage.EntityEnhanced
                 }
                 else if (Einheit == 1)
                 {
-                    float? wert = (float?)value;
+                    float? wert = value;
                     float umrechnungsfaktor = 1.25f;
-                    return wert != null ? (float?)((float)wert * umrechnungsfaktor) : null; ;
+                    return wert != null ? (float?)((float)wert * umrechnungsfaktor) : null;
                 }
                 else if (Einheit == 2)
                 {
@@ -255,10 +255,10 @@ namespace QuaneNo.Records.Anlage.EntityEnhanced
                         float o2umrechnung = o2bezug - (float)Em_o2;
                         float o2bezugsfaktor = o2bezug / o2umrechnung;
 
-                        float? wert = (float?)value;
+                        float? wert = value;
                         float umrechnungsfaktor = 1.25f;
 
-                        return (wert != null) && (o2bezugsfaktor != null) ? (float?)((float)wert * umrechnungsfaktor * (float)o2bezugsfaktor) : null; ;
+                        return (wert != null) && (o2bezugsfaktor != null) ? (float?)((float)wert * umrechnungsfaktor * o2bezugsfaktor) : null;
                     }
                 }
             }
