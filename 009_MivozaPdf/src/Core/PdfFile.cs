@@ -187,13 +187,13 @@ namespace Mivoza.Pdf.Core
 			// structure, give null.
 			if (objectNumber < m_FileReader.EditDrive.Length)
 			{
-				XmlFileDictionary fileStructure = m_FileReader.EditDrive[(int)objectNumber];
+				XrefEntry fileStructure = m_FileReader.EditDrive[(int)objectNumber];
 
 				if (fileStructure != null)
 				{
-					if (fileStructure.BatchBuildPlugin != null)
+					if (fileStructure.CosObject != null)
 					{
-						PdfCosObject dereferencedObject = fileStructure.BatchBuildPlugin;
+						PdfCosObject dereferencedObject = fileStructure.CosObject;
 						result = dereferencedObject;
 					}
 					else
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Core
 						// Generation 0 is always assumed when a number is resolved.
 						PdfCosReference fileReference = new PdfCosReference((int)objectNumber, 0);
 						result = m_FileReader.FindTextFile(fileReference, m_SecurityHandler);
-						fileStructure.BatchBuildPlugin = result;
+						fileStructure.CosObject = result;
 					}
 				}
 			}

@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.propStoreHeader = new PdfCatalog(rootDictionary);
 			this.propStoreHeader.DeletePackage = rootDictionary.DeletePackage;
 			this.propStoreHeader.OriginalObjectNumber = rootDictionary.DeletePackage;
-			this.currentQuery[rootDictionary.DeletePackage].BatchBuildPlugin = this.propStoreHeader;
+			this.currentQuery[rootDictionary.DeletePackage].CosObject = this.propStoreHeader;
 		}
 
 		internal void ShowActivator()
@@ -391,15 +391,15 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			for (int i = 0; i < this.currentQuery.Length; i++)
 			{
-				if (this.currentQuery[i] != null && this.currentQuery[i].BatchBuildPlugin == null)
+				if (this.currentQuery[i] != null && this.currentQuery[i].CosObject == null)
 				{
-					switch (this.currentQuery[i].OrderCondition)
+					switch (this.currentQuery[i].EntryType)
 					{
 					case 'n':
 					{
-						this.firstWindow.Seek(this.currentQuery[i].ReplaceComponent, SeekOrigin.Begin);
-						this.currentQuery[i].BatchBuildPlugin = this.variableMap.ReplaceServer(this.firstUrl);
-						PdfCosStream stream = this.currentQuery[i].BatchBuildPlugin as PdfCosStream;
+						this.firstWindow.Seek(this.currentQuery[i].Number, SeekOrigin.Begin);
+						this.currentQuery[i].CosObject = this.variableMap.ReplaceServer(this.firstUrl);
+						PdfCosStream stream = this.currentQuery[i].CosObject as PdfCosStream;
 						if (stream != null && stream.DisposeBitmap > 0L && stream.InternalStream == null)
 						{
 							PdfCosReference lengthReference = stream[PdfNames.Length] as PdfCosReference;
@@ -420,13 +420,13 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					case 'o':
 					{
-						PdfCosReference streamReference = new PdfCosReference((int)this.currentQuery[i].ReplaceComponent, 0);
+						PdfCosReference streamReference = new PdfCosReference((int)this.currentQuery[i].Number, 0);
 						PdfCosStream objectStream = this.FindTextFile(streamReference, this.idInitialized) as PdfCosStream;
 						this.CheckDirectory(objectStream, i);
 						break;
 					}
 					case 'f':
-						this.currentQuery[i].BatchBuildPlugin = PdfCosNull.RebuildForm;
+						this.currentQuery[i].CosObject = PdfCosNull.RebuildForm;
 						break;
 					}
 				}
@@ -621,7 +621,7 @@ namespace Mivoza.Pdf.NetStandard
 							contents = this.FindTextFile(contentsReference, this.idInitialized);
 							if (contents.Type == PdfCosObjectType.Cos)
 							{
-								this.currentQuery[objectNumber].BatchBuildPlugin = null;
+								this.currentQuery[objectNumber].CosObject = null;
 								PdfCosArray contentsArray = new PdfCosArray();
 								contentsArray.Add(contentsReference);
 								page[PdfNames.Contents] = contentsArray;
@@ -683,15 +683,15 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				throw new ArgumentOutOfRangeException("pageNumber");
 			}
-			XmlFileDictionary[] savedEntries = this.currentQuery;
+			XrefEntry[] savedEntries = this.currentQuery;
 			if (copyPage && !shareObjects)
 			{
-				XmlFileDictionary[] entries = new XmlFileDictionary[this.currentQuery.Length];
+				XrefEntry[] entries = new XrefEntry[this.currentQuery.Length];
 				for (int i = 0; i < entries.Length; i++)
 				{
 					if (this.currentQuery[i] != null)
 					{
-						entries[i] = new XmlFileDictionary(this.currentQuery[i]);
+						entries[i] = new XrefEntry(this.currentQuery[i]);
 					}
 				}
 				this.currentQuery = entries;
@@ -724,12 +724,12 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosReference parentReference = page[PdfNames.Parent] as PdfCosReference;
 					while (parentReference != null)
 					{
-						XmlFileDictionary parentEntry = this.FindEntry(parentReference.ObjectNumber);
+						XrefEntry parentEntry = this.FindEntry(parentReference.ObjectNumber);
 						if (parentEntry == null)
 						{
 							break;
 						}
-						PdfCosDictionary parent = parentEntry.BatchBuildPlugin as PdfCosDictionary;
+						PdfCosDictionary parent = parentEntry.CosObject as PdfCosDictionary;
 						if (parent == null)
 						{
 							break;
@@ -750,16 +750,16 @@ namespace Mivoza.Pdf.NetStandard
 							PdfCosReference boxReference = parentDictionary[boxName] as PdfCosReference;
 							if (boxReference != null)
 							{
-								XmlFileDictionary boxEntry = this.FindEntry(boxReference.ObjectNumber);
+								XrefEntry boxEntry = this.FindEntry(boxReference.ObjectNumber);
 								if (boxEntry == null)
 								{
 									break;
 								}
-								if (boxEntry.BatchBuildPlugin == null)
+								if (boxEntry.CosObject == null)
 								{
-									boxEntry.BatchBuildPlugin = this.FindTextFile(boxReference, this.idInitialized) as PdfCosArray;
+									boxEntry.CosObject = this.FindTextFile(boxReference, this.idInitialized) as PdfCosArray;
 								}
-								box = boxEntry.BatchBuildPlugin as PdfCosArray;
+								box = boxEntry.CosObject as PdfCosArray;
 							}
 						}
 						if (box != null)
@@ -786,12 +786,12 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosReference parentReference = page[PdfNames.Parent] as PdfCosReference;
 					while (parentReference != null)
 					{
-						XmlFileDictionary parentEntry = this.FindEntry(parentReference.ObjectNumber);
+						XrefEntry parentEntry = this.FindEntry(parentReference.ObjectNumber);
 						if (parentEntry == null)
 						{
 							break;
 						}
-						PdfCosDictionary parent = parentEntry.BatchBuildPlugin as PdfCosDictionary;
+						PdfCosDictionary parent = parentEntry.CosObject as PdfCosDictionary;
 						if (parent == null)
 						{
 							break;
@@ -906,7 +906,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal XmlFileDictionary[] EditDrive
+		internal XrefEntry[] EditDrive
 		{
 			get
 			{
@@ -949,7 +949,7 @@ namespace Mivoza.Pdf.NetStandard
 					result = true;
 					for (int i = 0; i < this.currentQuery.Length; i++)
 					{
-						if (this.currentQuery[i] != null && this.currentQuery[i].OrderCondition == 'n' && (this.currentQuery[i].ReplaceComponent < 0L || this.currentQuery[i].ReplaceComponent >= this.firstWindow.Length))
+						if (this.currentQuery[i] != null && this.currentQuery[i].EntryType == 'n' && (this.currentQuery[i].Number < 0L || this.currentQuery[i].Number >= this.firstWindow.Length))
 						{
 							result = false;
 							break;
@@ -960,7 +960,7 @@ namespace Mivoza.Pdf.NetStandard
 			return result;
 		}
 
-		private XmlFileDictionary FindEntry(long objectNumber)
+		private XrefEntry FindEntry(long objectNumber)
 		{
 			if (objectNumber < 0L || objectNumber >= (long)this.currentQuery.Length)
 			{
@@ -977,12 +977,12 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			if (this.currentQuery == null)
 			{
-				this.currentQuery = new XmlFileDictionary[adressCollection];
+				this.currentQuery = new XrefEntry[adressCollection];
 				return;
 			}
 			if (adressCollection > (long)this.currentQuery.Length)
 			{
-				XmlFileDictionary[] destinationArray = new XmlFileDictionary[adressCollection];
+				XrefEntry[] destinationArray = new XrefEntry[adressCollection];
 				Array.Copy(this.currentQuery, 0, destinationArray, 0, this.currentQuery.Length);
 				this.currentQuery = destinationArray;
 			}
@@ -1164,7 +1164,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					if (this.currentQuery[i] == null)
 					{
-						this.currentQuery[i] = new XmlFileDictionary(num6, generation, orderCondition);
+						this.currentQuery[i] = new XrefEntry(num6, generation, orderCondition);
 					}
 				}
 			}
@@ -1285,7 +1285,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					long column = (secondLength != 0) ? ((long)num2) : 0L;
 					int generation = (thirdLength != 0) ? num3 : 0;
-					this.currentQuery[i] = new XmlFileDictionary(column, generation, orderCondition);
+					this.currentQuery[i] = new XrefEntry(column, generation, orderCondition);
 				}
 			}
 			return true;
@@ -1297,16 +1297,16 @@ namespace Mivoza.Pdf.NetStandard
 			long disconnectPage = properties.ObjectNumber;
 			if (disconnectPage > 0L && disconnectPage < (long)this.currentQuery.Length)
 			{
-				XmlFileDictionary xmlFileDictionary = this.currentQuery[(int)disconnectPage];
-				if (xmlFileDictionary != null)
+				XrefEntry xrefEntry = this.currentQuery[(int)disconnectPage];
+				if (xrefEntry != null)
 				{
-					result = xmlFileDictionary.BatchBuildPlugin;
+					result = xrefEntry.CosObject;
 					if (result == null)
 					{
-						switch (xmlFileDictionary.OrderCondition)
+						switch (xrefEntry.EntryType)
 						{
 						case 'n':
-							this.firstWindow.Seek(xmlFileDictionary.ReplaceComponent, SeekOrigin.Begin);
+							this.firstWindow.Seek(xrefEntry.Number, SeekOrigin.Begin);
 							result = this.variableMap.ReplaceServer(this.firstUrl);
 							if (result is PdfCosStream)
 							{
@@ -1328,10 +1328,10 @@ namespace Mivoza.Pdf.NetStandard
 							break;
 						case 'o':
 						{
-							PdfCosReference properties2 = new PdfCosReference((int)xmlFileDictionary.ReplaceComponent, 0);
+							PdfCosReference properties2 = new PdfCosReference((int)xrefEntry.Number, 0);
 							PdfCosStream streamContainingObject = this.FindTextFile(properties2, securityHandler) as PdfCosStream;
 							this.CheckDirectory(streamContainingObject, (int)disconnectPage);
-							result = this.currentQuery[(int)disconnectPage].BatchBuildPlugin;
+							result = this.currentQuery[(int)disconnectPage].CosObject;
 							PdfCosDictionary pdfCosDictionary = result as PdfCosDictionary;
 							if (pdfCosDictionary != null)
 							{
@@ -1340,7 +1340,7 @@ namespace Mivoza.Pdf.NetStandard
 									DeletePackage = disconnectPage,
 									OriginalObjectNumber = disconnectPage
 								};
-								this.currentQuery[(int)disconnectPage].BatchBuildPlugin = value;
+								this.currentQuery[(int)disconnectPage].CosObject = value;
 								result = value;
 							}
 							break;
@@ -1349,7 +1349,7 @@ namespace Mivoza.Pdf.NetStandard
 							result = PdfCosNull.RebuildForm;
 							break;
 						}
-						xmlFileDictionary.BatchBuildPlugin = result;
+						xrefEntry.CosObject = result;
 					}
 				}
 			}
@@ -1394,9 +1394,9 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				locatedEditor.Seek((long)(num2 + array2[j]), SeekOrigin.Begin);
 				PdfCosObject pdfCosObject = controlScope.ConnectCondition(this.firstUrl, array[j]);
-				if (this.currentQuery[array[j]].OrderCondition == 'o' && this.currentQuery[array[j]].ReplaceComponent == streamContainingObject.DeletePackage)
+				if (this.currentQuery[array[j]].EntryType == 'o' && this.currentQuery[array[j]].Number == streamContainingObject.DeletePackage)
 				{
-					this.currentQuery[array[j]].BatchBuildPlugin = pdfCosObject;
+					this.currentQuery[array[j]].CosObject = pdfCosObject;
 				}
 			}
 		}
@@ -1405,16 +1405,16 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			for (int i = 0; i < this.currentQuery.Length; i++)
 			{
-				if (this.currentQuery[i] != null && this.currentQuery[i].BatchBuildPlugin != null)
+				if (this.currentQuery[i] != null && this.currentQuery[i].CosObject != null)
 				{
-					PdfCosObjectType type = this.currentQuery[i].BatchBuildPlugin.Type;
+					PdfCosObjectType type = this.currentQuery[i].CosObject.Type;
 					if (type == PdfCosObjectType.Dictionary || type == PdfCosObjectType.Cos)
 					{
-						this.AttachTemplate(this.currentQuery[i].BatchBuildPlugin as PdfCosDictionary);
+						this.AttachTemplate(this.currentQuery[i].CosObject as PdfCosDictionary);
 					}
 					else if (type == PdfCosObjectType.Array)
 					{
-						this.EditMenu(this.currentQuery[i].BatchBuildPlugin as PdfCosArray);
+						this.EditMenu(this.currentQuery[i].CosObject as PdfCosArray);
 					}
 				}
 			}
@@ -1761,10 +1761,10 @@ namespace Mivoza.Pdf.NetStandard
 				num6 = resolveEditor[2];
 				if (num3 >= 0L && num3 < (long)this.currentQuery.Length)
 				{
-					this.currentQuery[(int)num3] = new XmlFileDictionary(num6, (int)num5, 'n');
+					this.currentQuery[(int)num3] = new XrefEntry(num6, (int)num5, 'n');
 				}
 			}
-			this.currentQuery[0] = new XmlFileDictionary(0L, 65536, 'f');
+			this.currentQuery[0] = new XrefEntry(0L, 65536, 'f');
 			return true;
 		}
 
@@ -1870,12 +1870,12 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosReference rootReference = this.nameCollection[0][PdfNames.Root] as PdfCosReference;
 			if (rootReference != null)
 			{
-				XmlFileDictionary xmlFileDictionary = this.FindEntry(rootReference.ObjectNumber);
-				if (xmlFileDictionary == null)
+				XrefEntry xrefEntry = this.FindEntry(rootReference.ObjectNumber);
+				if (xrefEntry == null)
 				{
 					throw new PdfInvalidDataException("Root object is missing in Pdf file.");
 				}
-				this.propStoreHeader = new PdfCatalog(xmlFileDictionary.BatchBuildPlugin as PdfCosDictionary);
+				this.propStoreHeader = new PdfCatalog(xrefEntry.CosObject as PdfCosDictionary);
 			}
 		}
 
@@ -1901,7 +1901,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private PdfCosDictionaryContainer rootCancel;
 
-		private XmlFileDictionary[] currentQuery;
+		private XrefEntry[] currentQuery;
 
 		private List<PdfCosObject> containerInstance;
 
