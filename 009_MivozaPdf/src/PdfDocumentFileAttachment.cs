@@ -19,8 +19,8 @@ namespace Mivoza.Pdf
             PdfEmbeddedFile fileAttachmentParams = new PdfEmbeddedFile();
             PdfFileSpecification fileSpec = new PdfFileSpecification();
             fileSpec.EmbeddedFile = fileAttachmentParams;
-            fileSpecification = new VectorList();
-            fileSpecification.ConnectPage = fileSpec;
+            fileSpecification = new FileSpecification();
+            fileSpecification.EmbeddedFiles = fileSpec;
             RelationshipToOwner = PdfFileAttachmentRelationship.Unspecified;
             attachmentName = new PdfCosString();
             DateTime tmpDate = DateTime.Now;
@@ -35,8 +35,8 @@ namespace Mivoza.Pdf
         internal PdfDocumentFileAttachment(PdfCosDictionary theFileSpec)
         {
             attachmentName = new PdfCosString();
-            fileSpecification = new VectorList(theFileSpec);
-            if (fileSpecification.ConnectPage == null || fileSpecification.ConnectPage.EmbeddedFile == null)
+            fileSpecification = new FileSpecification(theFileSpec);
+            if (fileSpecification.EmbeddedFiles == null || fileSpecification.EmbeddedFiles.EmbeddedFile == null)
             {
                 DateTime tmpDate = DateTime.Now;
                 CreationDate = tmpDate;
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf
             Payload = fileData;
         }
 
-        internal VectorList InsertEditor
+        internal FileSpecification InsertEditor
         {
             get
             {
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf
             {
                 PdfFileAttachmentRelationship relationship = PdfFileAttachmentRelationship.Unspecified;
                 // A missing or unrecognised /AFRelationship value reads as Unspecified.
-                string name = fileSpecification.InsertEditor.CleanPath("/AFRelationship", "/Unspecified");
+                string name = fileSpecification.Dictionary.CleanPath("/AFRelationship", "/Unspecified");
                 if (name == "/Source")
                 {
                     relationship = PdfFileAttachmentRelationship.Source;
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf
             set
             {
                 // Writes the enum member name as a PDF name, for example Source becomes /Source.
-                fileSpecification.InsertEditor["/AFRelationship"] = new PdfCosName("/" + value.ToString());
+                fileSpecification.Dictionary["/AFRelationship"] = new PdfCosName("/" + value.ToString());
             }
         }
 
@@ -117,11 +117,11 @@ namespace Mivoza.Pdf
                 byte[] data = null;
                 if (fileSpecification != null)
                 {
-                    if (fileSpecification.ConnectPage != null)
+                    if (fileSpecification.EmbeddedFiles != null)
                     {
-                        if (fileSpecification.ConnectPage.EmbeddedFile != null)
+                        if (fileSpecification.EmbeddedFiles.EmbeddedFile != null)
                         {
-                            data = fileSpecification.ConnectPage.EmbeddedFile.Data;
+                            data = fileSpecification.EmbeddedFiles.EmbeddedFile.Data;
                         }
                     }
                 }
@@ -135,19 +135,19 @@ namespace Mivoza.Pdf
                 }
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new VectorList();
+                    fileSpecification = new FileSpecification();
                 }
-                if (fileSpecification.ConnectPage == null)
+                if (fileSpecification.EmbeddedFiles == null)
                 {
-                    fileSpecification.ConnectPage = new PdfFileSpecification();
+                    fileSpecification.EmbeddedFiles = new PdfFileSpecification();
                 }
-                if (fileSpecification.ConnectPage.EmbeddedFile == null)
+                if (fileSpecification.EmbeddedFiles.EmbeddedFile == null)
                 {
-                    fileSpecification.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+                    fileSpecification.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
                 }
-                fileSpecification.ConnectPage.EmbeddedFile.Data = value;
-                fileSpecification.ConnectPage.EmbeddedFile.CreationDate = DateTime.Now;
-                fileSpecification.ConnectPage.EmbeddedFile.ModificationDate = DateTime.Now;
+                fileSpecification.EmbeddedFiles.EmbeddedFile.Data = value;
+                fileSpecification.EmbeddedFiles.EmbeddedFile.CreationDate = DateTime.Now;
+                fileSpecification.EmbeddedFiles.EmbeddedFile.ModificationDate = DateTime.Now;
             }
         }
 
@@ -159,13 +159,13 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return fileSpecification.DeployAspect;
+                return fileSpecification.FileName;
             }
             set
             {
                 if (value != FileName)
                 {
-                    fileSpecification.DeployAspect = value;
+                    fileSpecification.FileName = value;
                     attachmentName.Value = value;
                 }
             }
@@ -178,11 +178,11 @@ namespace Mivoza.Pdf
                 string mimeType = null;
                 if (fileSpecification != null)
                 {
-                    if (fileSpecification.ConnectPage != null)
+                    if (fileSpecification.EmbeddedFiles != null)
                     {
-                        if (fileSpecification.ConnectPage.EmbeddedFile != null)
+                        if (fileSpecification.EmbeddedFiles.EmbeddedFile != null)
                         {
-                            mimeType = fileSpecification.ConnectPage.EmbeddedFile.MimeType;
+                            mimeType = fileSpecification.EmbeddedFiles.EmbeddedFile.MimeType;
                         }
                     }
                 }
@@ -192,18 +192,18 @@ namespace Mivoza.Pdf
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new VectorList();
+                    fileSpecification = new FileSpecification();
                 }
-                if (fileSpecification.ConnectPage == null)
+                if (fileSpecification.EmbeddedFiles == null)
                 {
-                    fileSpecification.ConnectPage = new PdfFileSpecification();
+                    fileSpecification.EmbeddedFiles = new PdfFileSpecification();
                 }
-                if (fileSpecification.ConnectPage.EmbeddedFile == null)
+                if (fileSpecification.EmbeddedFiles.EmbeddedFile == null)
                 {
-                    fileSpecification.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+                    fileSpecification.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
                 }
-                fileSpecification.ConnectPage.EmbeddedFile.MimeType = value;
-                fileSpecification.ConnectPage.EmbeddedFile.ModificationDate = DateTime.Now;
+                fileSpecification.EmbeddedFiles.EmbeddedFile.MimeType = value;
+                fileSpecification.EmbeddedFiles.EmbeddedFile.ModificationDate = DateTime.Now;
             }
         }
 
@@ -211,11 +211,11 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return fileSpecification.ReplaceComponent;
+                return fileSpecification.Description;
             }
             set
             {
-                fileSpecification.ReplaceComponent = value;
+                fileSpecification.Description = value;
                 // Changing the description also updates the modify date.
                 ModifyDate = DateTime.Now;
             }
@@ -232,11 +232,11 @@ namespace Mivoza.Pdf
                 DateTime creationDate = DateTime.MinValue;
                 if (fileSpecification != null)
                 {
-                    if (fileSpecification.ConnectPage != null)
+                    if (fileSpecification.EmbeddedFiles != null)
                     {
-                        if (fileSpecification.ConnectPage.EmbeddedFile != null)
+                        if (fileSpecification.EmbeddedFiles.EmbeddedFile != null)
                         {
-                            creationDate = fileSpecification.ConnectPage.EmbeddedFile.CreationDate;
+                            creationDate = fileSpecification.EmbeddedFiles.EmbeddedFile.CreationDate;
                         }
                     }
                 }
@@ -246,17 +246,17 @@ namespace Mivoza.Pdf
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new VectorList();
+                    fileSpecification = new FileSpecification();
                 }
-                if (fileSpecification.ConnectPage == null)
+                if (fileSpecification.EmbeddedFiles == null)
                 {
-                    fileSpecification.ConnectPage = new PdfFileSpecification();
+                    fileSpecification.EmbeddedFiles = new PdfFileSpecification();
                 }
-                if (fileSpecification.ConnectPage.EmbeddedFile == null)
+                if (fileSpecification.EmbeddedFiles.EmbeddedFile == null)
                 {
-                    fileSpecification.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+                    fileSpecification.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
                 }
-                fileSpecification.ConnectPage.EmbeddedFile.CreationDate = value;
+                fileSpecification.EmbeddedFiles.EmbeddedFile.CreationDate = value;
             }
         }
 
@@ -267,11 +267,11 @@ namespace Mivoza.Pdf
                 DateTime modDate = DateTime.MinValue;
                 if (fileSpecification != null)
                 {
-                    if (fileSpecification.ConnectPage != null)
+                    if (fileSpecification.EmbeddedFiles != null)
                     {
-                        if (fileSpecification.ConnectPage.EmbeddedFile != null)
+                        if (fileSpecification.EmbeddedFiles.EmbeddedFile != null)
                         {
-                            modDate = fileSpecification.ConnectPage.EmbeddedFile.ModificationDate;
+                            modDate = fileSpecification.EmbeddedFiles.EmbeddedFile.ModificationDate;
                         }
                     }
                 }
@@ -281,21 +281,21 @@ namespace Mivoza.Pdf
             {
                 if (fileSpecification == null)
                 {
-                    fileSpecification = new VectorList();
+                    fileSpecification = new FileSpecification();
                 }
-                if (fileSpecification.ConnectPage == null)
+                if (fileSpecification.EmbeddedFiles == null)
                 {
-                    fileSpecification.ConnectPage = new PdfFileSpecification();
+                    fileSpecification.EmbeddedFiles = new PdfFileSpecification();
                 }
-                if (fileSpecification.ConnectPage.EmbeddedFile == null)
+                if (fileSpecification.EmbeddedFiles.EmbeddedFile == null)
                 {
-                    fileSpecification.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+                    fileSpecification.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
                 }
-                fileSpecification.ConnectPage.EmbeddedFile.ModificationDate = value;
+                fileSpecification.EmbeddedFiles.EmbeddedFile.ModificationDate = value;
             }
         }
 
-        private VectorList fileSpecification;
+        private FileSpecification fileSpecification;
 
         private PdfCosString attachmentName;
     }

@@ -118,12 +118,12 @@ namespace Mivoza.Pdf
                     newItem.DeployAspect.Value = DateTime.Now.Ticks.ToString() + Count.ToString();
                 }
                 namesArray.Insert(index * 2, newItem.DeployAspect);
-                namesArray.Insert(index * 2 + 1, newItem.InsertEditor.InsertEditor);
+                namesArray.Insert(index * 2 + 1, newItem.InsertEditor.Dictionary);
                 if (affArray != null)
                 {
-                    if (affArray.IndexOf(newItem.InsertEditor.InsertEditor) == -1)
+                    if (affArray.IndexOf(newItem.InsertEditor.Dictionary) == -1)
                     {
-                        affArray.Add(newItem.InsertEditor.InsertEditor);
+                        affArray.Add(newItem.InsertEditor.Dictionary);
                     }
                 }
             }
@@ -133,12 +133,12 @@ namespace Mivoza.Pdf
         {
             base.SetItem(index, newItem);
             namesArray[index * 2] = newItem.DeployAspect;
-            namesArray[index * 2 + 1] = newItem.InsertEditor.InsertEditor;
+            namesArray[index * 2 + 1] = newItem.InsertEditor.Dictionary;
             if (affArray != null)
             {
-                if (affArray.IndexOf(newItem.InsertEditor.InsertEditor) == -1)
+                if (affArray.IndexOf(newItem.InsertEditor.Dictionary) == -1)
                 {
-                    affArray.Add(newItem.InsertEditor.InsertEditor);
+                    affArray.Add(newItem.InsertEditor.Dictionary);
                 }
             }
         }
@@ -152,9 +152,9 @@ namespace Mivoza.Pdf
             namesArray.RemoveAt(index * 2);
             if (affArray != null)
             {
-                if (affArray.IndexOf(item.InsertEditor.InsertEditor) != -1)
+                if (affArray.IndexOf(item.InsertEditor.Dictionary) != -1)
                 {
-                    affArray.Remove(item.InsertEditor.InsertEditor);
+                    affArray.Remove(item.InsertEditor.Dictionary);
                 }
             }
         }

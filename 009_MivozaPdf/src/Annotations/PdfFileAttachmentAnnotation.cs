@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 fileAttachment = value;
-                DetachVector[PdfNames.FS] = value != null ? value.InsertEditor.InsertEditor : null;
+                DetachVector[PdfNames.FS] = value != null ? value.InsertEditor.Dictionary : null;
             }
         }
 

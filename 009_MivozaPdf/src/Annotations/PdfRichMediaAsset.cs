@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class PdfRichMediaAsset
     {
-        private VectorList cosDictionary;
+        private FileSpecification cosDictionary;
 
         #region Constructors
 
@@ -21,10 +21,10 @@ namespace Mivoza.Pdf.Annotations
         {
             // Builds an empty asset whose nested holders exist up front, so the data and MIME type
             // setters can write without null checks.
-            cosDictionary = new VectorList();
+            cosDictionary = new FileSpecification();
 
-            cosDictionary.ConnectPage = new PdfFileSpecification();
-            cosDictionary.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+            cosDictionary.EmbeddedFiles = new PdfFileSpecification();
+            cosDictionary.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         internal PdfRichMediaAsset(string assetName, PdfCosDictionary assetDictionary)
         {
-            cosDictionary = new VectorList(assetDictionary);
+            cosDictionary = new FileSpecification(assetDictionary);
 
             AssetName = assetName;
         }
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Properties
 
-        internal VectorList InsertPath
+        internal FileSpecification InsertPath
         {
             get
             {
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return cosDictionary.DeployAspect;
+                return cosDictionary.FileName;
             }
             set
             {
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException("AssetName cannot be empty.");
                 }
 
-                cosDictionary.DeployAspect = value;
+                cosDictionary.FileName = value;
             }
         }
 
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return cosDictionary.ConnectPage.EmbeddedFile.Data;
+                return cosDictionary.EmbeddedFiles.EmbeddedFile.Data;
             }
             set
             {
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException();
                 }
 
-                cosDictionary.ConnectPage.EmbeddedFile.Data = value;
+                cosDictionary.EmbeddedFiles.EmbeddedFile.Data = value;
             }
         }
 
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return cosDictionary.ConnectPage.EmbeddedFile.MimeType;
+                return cosDictionary.EmbeddedFiles.EmbeddedFile.MimeType;
             }
             set
             {
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException("MimeType", "MimeType cannot be null or empty.");
                 }
 
-                cosDictionary.ConnectPage.EmbeddedFile.MimeType = value;
+                cosDictionary.EmbeddedFiles.EmbeddedFile.MimeType = value;
             }
         }
 

@@ -28,9 +28,9 @@ namespace Mivoza.Pdf.Annotations
 
             renditionAction.ConnectDatabase = new ToolbarProvider();
             renditionAction.ConnectDatabase.ReplaceComponent = new MediaClipData();
-            renditionAction.ConnectDatabase.ReplaceComponent.Data = new VectorList();
-            renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage = new PdfFileSpecification();
-            renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+            renditionAction.ConnectDatabase.ReplaceComponent.Data = new FileSpecification();
+            renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles = new PdfFileSpecification();
+            renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
 
             // The action dictionary becomes the annotation's /A entry, so later changes made
             // through the chain end up in this annotation.
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    payload = renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile.Data;
+                    payload = renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile.Data;
                 }
 
                 return payload;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile.Data = value;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile.Data = value;
                 }
             }
         }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    mimeType = renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile.MimeType;
+                    mimeType = renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile.MimeType;
                 }
 
                 return mimeType;
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Annotations
                     // same value.
                     renditionAction.ConnectDatabase.ReplaceComponent.ContentType = value;
 
-                    renditionAction.ConnectDatabase.ReplaceComponent.Data.ConnectPage.EmbeddedFile.MimeType = value;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile.MimeType = value;
                 }
             }
         }
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    movieFile = renditionAction.ConnectDatabase.ReplaceComponent.Data.DeployAspect;
+                    movieFile = renditionAction.ConnectDatabase.ReplaceComponent.Data.FileName;
                 }
 
                 return movieFile;
@@ -325,7 +325,7 @@ namespace Mivoza.Pdf.Annotations
 
                     // The same file name is written to three places in the chain so that all of
                     // them stay consistent.
-                    renditionAction.ConnectDatabase.ReplaceComponent.Data.DeployAspect = movieFile;
+                    renditionAction.ConnectDatabase.ReplaceComponent.Data.FileName = movieFile;
 
                     renditionAction.ConnectDatabase.DeployAspect = movieFile;
 

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
     internal class MediaClipData
     {
         private PdfCosDictionaryContainer cosDictionaryContainer;
-        private VectorList associatedNumberList;
+        private FileSpecification associatedNumberList;
 
         internal MediaClipData()
         {
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.NetStandard
         /// The list object and the /D entry are kept in step: assigning null clears /D as well as
         /// the field.
         /// </summary>
-        internal VectorList Data
+        internal FileSpecification Data
         {
             get
             {
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.NetStandard
                 associatedNumberList = value;
                 if (associatedNumberList != null)
                 {
-                    cosDictionaryContainer[PdfNames.D] = associatedNumberList.InsertEditor;
+                    cosDictionaryContainer[PdfNames.D] = associatedNumberList.Dictionary;
                 }
                 else
                 {

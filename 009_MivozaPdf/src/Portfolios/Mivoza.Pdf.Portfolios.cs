@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Portfolios
                 // The startup file is matched by comparing file specification dictionaries by
                 // reference, and its rebuilt name is written to /D so the startup entry follows
                 // any renaming.
-                if (items.InsertPath[i + 1] == collectionDictionary.BatchBuildPlugin.ReplaceComponent.InsertEditor)
+                if (items.InsertPath[i + 1] == collectionDictionary.BatchBuildPlugin.ReplaceComponent.Dictionary)
                 {
 
                   collectionDictionary.ConnectPage[PdfNames.D] = pdfCosString;

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Portfolios
     /// </summary>
     public class PdfPortfolioItem
     {
-        VectorList m_VectorList;
+        FileSpecification m_FileSpecification;
         PdfCosString m_Name;
         PdfPortfolioItemAttributes m_Attributes;
         PdfPortfolioFolder m_Folder;
@@ -25,8 +25,8 @@ namespace Mivoza.Pdf.Portfolios
             PdfFileSpecification members = new PdfFileSpecification();
             members.EmbeddedFile = bookmark;
 
-            m_VectorList = new NetStandard.VectorList();
-            m_VectorList.ConnectPage = members;
+            m_FileSpecification = new NetStandard.FileSpecification();
+            m_FileSpecification.EmbeddedFiles = members;
 
             m_Name = new PdfCosString();
 
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Portfolios
         internal PdfPortfolioItem(PdfCosDictionary dictionary)
         {
             m_Name = new PdfCosString();
-            m_VectorList = new NetStandard.VectorList(dictionary);
+            m_FileSpecification = new NetStandard.FileSpecification(dictionary);
 
             PdfCosDictionary attributes = dictionary[PdfNames.CI] as PdfCosDictionary;
 
@@ -66,11 +66,11 @@ namespace Mivoza.Pdf.Portfolios
             this.Payload = raw;
         }
 
-        internal VectorList ReplaceComponent
+        internal FileSpecification ReplaceComponent
         {
-            get { return m_VectorList; }
+            get { return m_FileSpecification; }
 
-            set { m_VectorList = value; }
+            set { m_FileSpecification = value; }
         }
 
         internal PdfCosString ConnectPage
@@ -92,9 +92,9 @@ namespace Mivoza.Pdf.Portfolios
                 byte[] raw = null;
 
                 // Returns null when any part of the embedded-file chain is absent.
-                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.EmbeddedFile != null)
+                if (m_FileSpecification != null && m_FileSpecification.EmbeddedFiles != null && m_FileSpecification.EmbeddedFiles.EmbeddedFile != null)
                 {
-                    raw = m_VectorList.ConnectPage.EmbeddedFile.Data;
+                    raw = m_FileSpecification.EmbeddedFiles.EmbeddedFile.Data;
                 }
 
                 return raw; 
@@ -107,20 +107,20 @@ namespace Mivoza.Pdf.Portfolios
                 if (value == null)
                     throw new ArgumentNullException("Data");
 
-                if (m_VectorList == null)
-                    m_VectorList = new NetStandard.VectorList();
+                if (m_FileSpecification == null)
+                    m_FileSpecification = new NetStandard.FileSpecification();
 
-                if (m_VectorList.ConnectPage == null)
-                    m_VectorList.ConnectPage = new PdfFileSpecification();
+                if (m_FileSpecification.EmbeddedFiles == null)
+                    m_FileSpecification.EmbeddedFiles = new PdfFileSpecification();
 
-                if (m_VectorList.ConnectPage.EmbeddedFile == null)
-                    m_VectorList.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+                if (m_FileSpecification.EmbeddedFiles.EmbeddedFile == null)
+                    m_FileSpecification.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
 
-                m_VectorList.ConnectPage.EmbeddedFile.Data = value;
+                m_FileSpecification.EmbeddedFiles.EmbeddedFile.Data = value;
 
                 //sets datetimes
-                m_VectorList.ConnectPage.EmbeddedFile.CreationDate = DateTime.Now;
-                m_VectorList.ConnectPage.EmbeddedFile.ModificationDate = DateTime.Now;
+                m_FileSpecification.EmbeddedFiles.EmbeddedFile.CreationDate = DateTime.Now;
+                m_FileSpecification.EmbeddedFiles.EmbeddedFile.ModificationDate = DateTime.Now;
             }
         }
 
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             get 
             {
-                return m_VectorList.DeployAspect; 
+                return m_FileSpecification.FileName; 
             }
 
             set 
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Portfolios
                 // for lookup and sorting.
                 if (value != this.FileName)
                 {
-                    m_VectorList.DeployAspect = value;
+                    m_FileSpecification.FileName = value;
                     m_Name.Value = value;
                 }
             }
@@ -155,27 +155,27 @@ namespace Mivoza.Pdf.Portfolios
             {
                 string mimeType = null;
 
-                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.EmbeddedFile != null)
+                if (m_FileSpecification != null && m_FileSpecification.EmbeddedFiles != null && m_FileSpecification.EmbeddedFiles.EmbeddedFile != null)
                 {
-                    mimeType = m_VectorList.ConnectPage.EmbeddedFile.MimeType;
+                    mimeType = m_FileSpecification.EmbeddedFiles.EmbeddedFile.MimeType;
                 }
 
                 return mimeType; 
             }
             set 
             {
-                if (m_VectorList == null)
-                    m_VectorList = new NetStandard.VectorList();
+                if (m_FileSpecification == null)
+                    m_FileSpecification = new NetStandard.FileSpecification();
 
-                if (m_VectorList.ConnectPage == null)
-                    m_VectorList.ConnectPage = new PdfFileSpecification();
+                if (m_FileSpecification.EmbeddedFiles == null)
+                    m_FileSpecification.EmbeddedFiles = new PdfFileSpecification();
 
-                if (m_VectorList.ConnectPage.EmbeddedFile == null)
-                    m_VectorList.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+                if (m_FileSpecification.EmbeddedFiles.EmbeddedFile == null)
+                    m_FileSpecification.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
 
-                m_VectorList.ConnectPage.EmbeddedFile.MimeType = value;
+                m_FileSpecification.EmbeddedFiles.EmbeddedFile.MimeType = value;
                 // Changing the MIME type also updates the stored modification date.
-                m_VectorList.ConnectPage.EmbeddedFile.ModificationDate = DateTime.Now;
+                m_FileSpecification.EmbeddedFiles.EmbeddedFile.ModificationDate = DateTime.Now;
             }
         }
 
@@ -184,10 +184,10 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         public string Description
         {
-            get { return m_VectorList.ReplaceComponent; }
+            get { return m_FileSpecification.Description; }
             set 
             {
-                m_VectorList.ReplaceComponent = value;
+                m_FileSpecification.Description = value;
                 this.ModifyDate = DateTime.Now;
             }
         }
@@ -202,25 +202,25 @@ namespace Mivoza.Pdf.Portfolios
                 DateTime date = DateTime.MinValue;
                 
                 // Returns DateTime.MinValue when the date cannot be reached, not an exception.
-                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.EmbeddedFile != null)
+                if (m_FileSpecification != null && m_FileSpecification.EmbeddedFiles != null && m_FileSpecification.EmbeddedFiles.EmbeddedFile != null)
                 {
-                    date = m_VectorList.ConnectPage.EmbeddedFile.CreationDate; 
+                    date = m_FileSpecification.EmbeddedFiles.EmbeddedFile.CreationDate; 
                 }
 
                 return date;
             }
             set 
             {
-                if (m_VectorList == null)
-                    m_VectorList = new NetStandard.VectorList();
+                if (m_FileSpecification == null)
+                    m_FileSpecification = new NetStandard.FileSpecification();
 
-                if (m_VectorList.ConnectPage == null)
-                    m_VectorList.ConnectPage = new PdfFileSpecification();
+                if (m_FileSpecification.EmbeddedFiles == null)
+                    m_FileSpecification.EmbeddedFiles = new PdfFileSpecification();
 
-                if (m_VectorList.ConnectPage.EmbeddedFile == null)
-                    m_VectorList.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+                if (m_FileSpecification.EmbeddedFiles.EmbeddedFile == null)
+                    m_FileSpecification.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
 
-                m_VectorList.ConnectPage.EmbeddedFile.CreationDate = value;
+                m_FileSpecification.EmbeddedFiles.EmbeddedFile.CreationDate = value;
             }
         }
 
@@ -233,9 +233,9 @@ namespace Mivoza.Pdf.Portfolios
             {
                 DateTime date = DateTime.MinValue;
                 
-                if (m_VectorList != null && m_VectorList.ConnectPage != null && m_VectorList.ConnectPage.EmbeddedFile != null)
+                if (m_FileSpecification != null && m_FileSpecification.EmbeddedFiles != null && m_FileSpecification.EmbeddedFiles.EmbeddedFile != null)
                 {
-                    date = m_VectorList.ConnectPage.EmbeddedFile.ModificationDate; 
+                    date = m_FileSpecification.EmbeddedFiles.EmbeddedFile.ModificationDate; 
                 }
 
                 return date;
@@ -243,16 +243,16 @@ namespace Mivoza.Pdf.Portfolios
 
             set 
             {
-                if (m_VectorList == null)
-                    m_VectorList = new NetStandard.VectorList();
+                if (m_FileSpecification == null)
+                    m_FileSpecification = new NetStandard.FileSpecification();
 
-                if (m_VectorList.ConnectPage == null)
-                    m_VectorList.ConnectPage = new PdfFileSpecification();
+                if (m_FileSpecification.EmbeddedFiles == null)
+                    m_FileSpecification.EmbeddedFiles = new PdfFileSpecification();
 
-                if (m_VectorList.ConnectPage.EmbeddedFile == null)
-                    m_VectorList.ConnectPage.EmbeddedFile = new PdfEmbeddedFile();
+                if (m_FileSpecification.EmbeddedFiles.EmbeddedFile == null)
+                    m_FileSpecification.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
 
-                m_VectorList.ConnectPage.EmbeddedFile.ModificationDate = value;
+                m_FileSpecification.EmbeddedFiles.EmbeddedFile.ModificationDate = value;
             }
         }
 
@@ -272,11 +272,11 @@ namespace Mivoza.Pdf.Portfolios
                     {
                         // This uses InsertEditor of the vector list, not the null-guarded path
                         // used by the date and data setters.
-                        m_VectorList.InsertEditor[PdfNames.CI] = m_Attributes.InsertPath;
+                        m_FileSpecification.Dictionary[PdfNames.CI] = m_Attributes.InsertPath;
                     }
                     else
                     {
-                        m_VectorList.InsertEditor[PdfNames.CI] = null;
+                        m_FileSpecification.Dictionary[PdfNames.CI] = null;
                     }
                 }
             }

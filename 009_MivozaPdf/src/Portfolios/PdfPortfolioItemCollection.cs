@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Portfolios
             
             int i=index * 2;
             m_Names.Insert(i, newItem.ConnectPage);//name
-            m_Names.Insert(i+1, newItem.ReplaceComponent.InsertEditor);//value
+            m_Names.Insert(i+1, newItem.ReplaceComponent.Dictionary);//value
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Portfolios
 
             int i = index * 2;
             m_Names[i] = newItem.ConnectPage;//name
-            m_Names[i + 1] = newItem.ReplaceComponent.InsertEditor;//value
+            m_Names[i + 1] = newItem.ReplaceComponent.Dictionary;//value
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Wraps a file specification dictionary.
     /// </summary>
-    internal class VectorList
+    internal class FileSpecification
     {
         private PdfCosDictionary dictionary;
         private PdfFileSpecification embeddedFiles;
@@ -15,17 +15,17 @@ namespace Mivoza.Pdf.NetStandard
         /// A new file specification gets its /Type set here; the wrapping constructor leaves an
         /// existing dictionary's /Type untouched.
         /// </summary>
-        internal VectorList() : this(new PdfCosDictionaryContainer())
+        internal FileSpecification() : this(new PdfCosDictionaryContainer())
         {
             dictionary[PdfNames.Type] = PdfNames.Filespec;
         }
 
-        internal VectorList(PdfCosDictionary dictionary)
+        internal FileSpecification(PdfCosDictionary dictionary)
         {
             this.dictionary = dictionary;
 
             // The /EF entry is optional, so embedded files stay null until this dictionary carries
-            // one or ConnectPage is set.
+            // one or EmbeddedFiles is set.
             PdfCosDictionary embeddedFilesDictionary = dictionary[PdfNames.EF] as PdfCosDictionary;
 
             if (embeddedFilesDictionary != null)
@@ -34,9 +34,9 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfCosDictionary InsertEditor { get { return dictionary; } }
+        internal PdfCosDictionary Dictionary { get { return dictionary; } }
 
-        internal string DeployAspect
+        internal string FileName
         {
             get
             {
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string ReplaceComponent
+        internal string Description
         {
             get
             {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfFileSpecification ConnectPage
+        internal PdfFileSpecification EmbeddedFiles
         {
             get
             {
