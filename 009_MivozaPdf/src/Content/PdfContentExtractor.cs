@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Content
 
             if(contentsArray != null)
             {
-                DatabaseToken visualContentParser = new DatabaseToken();
+                VisualContentParser visualContentParser = new VisualContentParser();
 
                 context.GraphicsExtractionContext.Resources = m_page.ContentStreamContainer;
                 context.GraphicsExtractionContext.Encodings = m_encodings;
@@ -164,9 +164,9 @@ namespace Mivoza.Pdf.Content
 
                 visualContentParser.ParseContent(memoryStream, true, true);
 
-                this.TransformToPageSpace(visualContentParser.ShowXmlFile);
+                this.TransformToPageSpace(visualContentParser.VisualObjects);
 
-                visualObjects = new PdfVisualObjectCollection(visualContentParser.ShowXmlFile);
+                visualObjects = new PdfVisualObjectCollection(visualContentParser.VisualObjects);
             }
 
             return visualObjects;

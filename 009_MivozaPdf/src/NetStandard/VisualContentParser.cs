@@ -10,19 +10,19 @@ using Mivoza.Pdf.Graphics.Operators;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class DatabaseToken : PdfContentParser
+    internal class VisualContentParser : PdfContentParser
     {
         private XmlFileTable textParser;
 		private List<PdfPathItem> currentPath;
 		private List<PdfVisualObject> visualObjects;
 		private List<object> activeForms = new List<object>();
 
-		internal DatabaseToken()
+		internal VisualContentParser()
 			: this(new PdfGraphicsState())
 		{
 		}
 
-		internal DatabaseToken(PdfGraphicsState initialState)
+		internal VisualContentParser(PdfGraphicsState initialState)
 			: base(initialState)
 		{
 			visualObjects = new List<PdfVisualObject>();
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
 			currentPath = new List<PdfPathItem>();
 		}
 
-		internal List<PdfVisualObject> ShowXmlFile => visualObjects;
+		internal List<PdfVisualObject> VisualObjects => visualObjects;
 
 		public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
 		{
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.NetStandard
 
 						// The nested parser starts from the state as the form is invoked (CTM,
 						// colours, clip and alpha). Any q/Q it runs applies only to its own stack.
-						var databaseToken = new DatabaseToken(item);
+						var databaseToken = new VisualContentParser(item);
 						databaseToken.activeForms = activeForms;
 						// The forms list is shared with the nested parser, so a form that draws
 						// itself, directly or through other forms, is skipped by IsFormActive
@@ -322,9 +322,9 @@ namespace Mivoza.Pdf.NetStandard
 
 							var list2 = new List<PdfVisualObject>();
 
-							for (var i = 0; i < databaseToken.ShowXmlFile.Count; i++)
+							for (var i = 0; i < databaseToken.VisualObjects.Count; i++)
 							{
-								list2.Add(databaseToken.ShowXmlFile[i]);
+								list2.Add(databaseToken.VisualObjects[i]);
 							}
 
 							var pdfFormXObjectVisualObject = new PdfFormXObjectVisualObject();
@@ -349,9 +349,9 @@ namespace Mivoza.Pdf.NetStandard
 						}
 						else
 						{
-							for (var i = 0; i < databaseToken.ShowXmlFile.Count; i++)
+							for (var i = 0; i < databaseToken.VisualObjects.Count; i++)
 							{
-								visualObjects.Add(databaseToken.ShowXmlFile[i]);
+								visualObjects.Add(databaseToken.VisualObjects[i]);
 							}
 						}
 					}
