@@ -127,8 +127,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             bool withPercent = false;
             bool withHeightPercent = false;
-            double width = FormProvider.RemoveSolution(node, xmlNameCache.GetName("width"), 0, out withPercent);
-            double height = FormProvider.RemoveSolution(node, xmlNameCache.GetName("height"), 0, out withHeightPercent);
+            double width = SvgValueReader.GetLength(node, xmlNameCache.GetName("width"), 0, out withPercent);
+            double height = SvgValueReader.GetLength(node, xmlNameCache.GetName("height"), 0, out withHeightPercent);
 
             string viewBoxOriginal = "";
             bool hasViewbox = node.Attributes.TryGetValue(xmlNameCache.GetName("viewBox"), out viewBoxOriginal);
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             {
                 // A use element is replaced by the node it refers to, which is then drawn as if it
                 // stood here. If no target is found, nothing is drawn.
-                node = FormProvider.RegisterGroup(node, this.xmlNameCache.GetName("xlink:href"));
+                node = SvgValueReader.GetHrefReference(node, this.xmlNameCache.GetName("xlink:href"));
             }
 
             if (node != null)
@@ -359,14 +359,14 @@ namespace Mivoza.Pdf.Graphics.Svg
         {
             graphics.SaveGraphicsState();
 
-            PdfMatrix matrix = FormProvider.ResolveDisk(node, this.xmlNameCache.GetName("transform"));
+            PdfMatrix matrix = SvgValueReader.GetTransform(node, this.xmlNameCache.GetName("transform"));
 
             if (matrix != null)
             {
                 graphics.MultiplyTransform(matrix.M11, matrix.M12, matrix.M21, matrix.M22, matrix.TX, matrix.TY);
             }
 
-            XmlNode clipPath = FormProvider.InsertPath(node, this.xmlNameCache.GetName("clip-path"));
+            XmlNode clipPath = SvgValueReader.GetUrlReference(node, this.xmlNameCache.GetName("clip-path"));
 
             if (clipPath != null)
             {
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Graphics.Svg
         {
             graphics.SaveGraphicsState();
 
-            XmlNode clipPath = FormProvider.InsertPath(node, this.xmlNameCache.GetName("clip-path"));
+            XmlNode clipPath = SvgValueReader.GetUrlReference(node, this.xmlNameCache.GetName("clip-path"));
 
             if (clipPath != null)
             {
@@ -401,8 +401,8 @@ namespace Mivoza.Pdf.Graphics.Svg
         /// </summary>
         private void DrawSvg(PdfGraphics graphics, XmlNode node)
         {
-            double width = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("width"), 0);
-            double height = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("height"), 0);
+            double width = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("width"), 0);
+            double height = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("height"), 0);
 
             PdfPath rect = new PdfPath();
             rect.AddRectangle(0, 0, width, height);
@@ -627,19 +627,19 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void DrawRectangle(PdfGraphics graphics, XmlNode node)
         {
-            double x = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("x"), 0);
-            double y = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("y"), 0);
-            double width = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("width"), 0);
-            double height = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("height"), 0);
-            double radius1 = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("rx"), 0);
-            double radius2 = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("ry"), 0);
+            double x = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("x"), 0);
+            double y = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("y"), 0);
+            double width = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("width"), 0);
+            double height = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("height"), 0);
+            double radius1 = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("rx"), 0);
+            double radius2 = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("ry"), 0);
 
             PdfPen pen;
             PdfBrush brush;
             // Stroke and fill are resolved against the element's bounding box, presumably so that
             // bounding-box relative paints can be sized. That box is built even when width or
             // height is zero, although nothing is drawn then.
-            FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, width, height), out pen, out brush);
+            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, width, height), out pen, out brush);
 
             if (width > 0 && height > 0)
             {
@@ -691,15 +691,15 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void DrawCircle(PdfGraphics graphics, XmlNode node)
         {
-            double x = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("cx"), 0);
-            double y = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("cy"), 0);
-            double radius = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("r"), 0);
+            double x = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("cx"), 0);
+            double y = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("cy"), 0);
+            double radius = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("r"), 0);
 
             PdfPen pen;
             PdfBrush brush;
             // The bounding box of a circle is its center minus the radius on each side. For
             // example, cx 10, cy 10, r 5 gives (5,5,10,10).
-            FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle((x - radius), (y - radius), (2 * radius), (2 * radius)), out pen, out brush);
+            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle((x - radius), (y - radius), (2 * radius), (2 * radius)), out pen, out brush);
 
             if (radius > 0)
             {
@@ -719,14 +719,14 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void DrawEllipse(PdfGraphics graphics, XmlNode node)
         {
-            double x = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("cx"), 0);
-            double y = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("cy"), 0);
-            double radiusW = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("rx"), 0);
-            double radiusH = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("ry"), 0);
+            double x = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("cx"), 0);
+            double y = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("cy"), 0);
+            double radiusW = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("rx"), 0);
+            double radiusH = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("ry"), 0);
 
             PdfPen pen;
             PdfBrush brush;
-            FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle((x - radiusW), (y - radiusH), (2 * radiusW), (2 * radiusH)), out pen, out brush);
+            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle((x - radiusW), (y - radiusH), (2 * radiusW), (2 * radiusH)), out pen, out brush);
 
             if (radiusW > 0)
             {
@@ -746,10 +746,10 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void DrawLineElement(PdfGraphics graphics, XmlNode node)
         {
-            double x1 = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("x1"), 0);
-            double y1 = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("y1"), 0);
-            double x2 = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("x2"), 0);
-            double y2 = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("y2"), 0);
+            double x1 = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("x1"), 0);
+            double y1 = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("y1"), 0);
+            double x2 = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("x2"), 0);
+            double y2 = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("y2"), 0);
 
             // The bounding box is made from the ends sorted by coordinate, so a line drawn right
             // to left still gets a positive width and height.
@@ -760,7 +760,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen;
             PdfBrush brush;
-            FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, (x12 - x), (y12 - y)), out pen, out brush);
+            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, (x12 - x), (y12 - y)), out pen, out brush);
 
             graphics.DrawLine(pen, x1, y1, x2, y2);
         }
@@ -824,7 +824,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen;
             PdfBrush brush;
-            FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), path.ReplaceServer, out pen, out brush);
+            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), path.ReplaceServer, out pen, out brush);
 
             graphics.DrawPath(pen, brush, path);
         }
@@ -860,7 +860,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             
             PdfPen pen;
             PdfBrush brush;
-            FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), path.ReplaceServer, out pen, out brush);
+            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), path.ReplaceServer, out pen, out brush);
 
             graphics.DrawPath(pen, brush, path);
         }
@@ -1260,7 +1260,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                                 point.Y = path.ConnectCondition.Y + point.Y;
                             }
 
-                            values = FormProvider.ShowActivator(path.ConnectCondition, point, radiusX, radiusY, xAxisRotation, largeArcFlag, sweepFlag);
+                            values = SvgValueReader.ArcToCenter(path.ConnectCondition, point, radiusX, radiusY, xAxisRotation, largeArcFlag, sweepFlag);
 
                             // Here values[0] and values[1] are taken as radii and values[2] and
                             // values[3] as the center, so x and y become the top-left corner of
@@ -1322,8 +1322,8 @@ namespace Mivoza.Pdf.Graphics.Svg
         /// </summary>
         private void DrawText(PdfGraphics graphics, XmlNode node)
         {
-            double x = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("x"), 0);
-            double y = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("y"), 0);
+            double x = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("x"), 0);
+            double y = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("y"), 0);
 
             PdfSize textSize = new PdfSize(0, 0);
 
@@ -1342,7 +1342,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private PdfSize DrawTextSpan(PdfGraphics graphics, XmlNode node, double x, double y)
         {
-            PdfMatrix matrix = FormProvider.ResolveDisk(node, this.xmlNameCache.GetName("transform"));
+            PdfMatrix matrix = SvgValueReader.GetTransform(node, this.xmlNameCache.GetName("transform"));
 
             if (matrix != null)
             {
@@ -1355,23 +1355,23 @@ namespace Mivoza.Pdf.Graphics.Svg
             PdfSize size = new PdfSize(0, 0);
             // A span's own x and y replace the inherited position. Otherwise the position from the
             // text element or the previous span is used, and dx and dy are added on top.
-            x = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("x"), x);
-            y = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("y"), y);
+            x = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("x"), x);
+            y = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("y"), y);
 
-            double dx = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("dx"), 0);
-            double dy = FormProvider.RemoveSolution(node, this.xmlNameCache.GetName("dy"), 0);
+            double dx = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("dx"), 0);
+            double dy = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("dy"), 0);
 
             x += dx;
             y += dy;
 
-            string sizeValue = FormProvider.RegisterOptions(node, this.xmlNameCache.GetName("font-size"));
+            string sizeValue = SvgValueReader.GetProperty(node, this.xmlNameCache.GetName("font-size"));
             double fontSize = 0;
 
             // A span without a resolved font-size greater than zero draws nothing and returns a
             // zero size. It still shifts nothing for the following spans.
             if (sizeValue.Length > 0)
             {
-                fontSize = FormProvider.TestBitmap(sizeValue, fontSize);
+                fontSize = SvgValueReader.ParseLength(sizeValue, fontSize);
             }
 
             if (fontSize > 0)
@@ -1379,7 +1379,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 PdfStringHorizontalAlign horizontalAlign = PdfStringHorizontalAlign.Left;
                 PdfStringVerticalAlign verticalAlign = PdfStringVerticalAlign.Bottom;
 
-                string textAnchor = FormProvider.RegisterOptions(node, this.xmlNameCache.GetName("text-anchor"));
+                string textAnchor = SvgValueReader.GetProperty(node, this.xmlNameCache.GetName("text-anchor"));
                 switch (textAnchor)
                 {
                     case "start":
@@ -1394,9 +1394,9 @@ namespace Mivoza.Pdf.Graphics.Svg
                 }
 
                 PdfFont font = this.regularFont;
-                string fontStyle = FormProvider.RegisterOptions(node, this.xmlNameCache.GetName("font-style"));
+                string fontStyle = SvgValueReader.GetProperty(node, this.xmlNameCache.GetName("font-style"));
                 bool itallic = fontStyle == "italic" || fontStyle == "oblique";
-                string fontWeight = FormProvider.RegisterOptions(node, this.xmlNameCache.GetName("font-weight"));
+                string fontWeight = SvgValueReader.GetProperty(node, this.xmlNameCache.GetName("font-weight"));
                 bool bold = fontWeight == "bold" || fontWeight == "bolder" || fontWeight == "600" || fontWeight == "700" || fontWeight == "800" || fontWeight == "900";
 
                 if (bold && itallic)
@@ -1419,7 +1419,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 font.Size = fontSize;
 
-                string textDecoration = FormProvider.RegisterOptions(node, this.xmlNameCache.GetName("text-decoration"));
+                string textDecoration = SvgValueReader.GetProperty(node, this.xmlNameCache.GetName("text-decoration"));
                 switch (textDecoration)
                 {
                     case "underline":
@@ -1432,7 +1432,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 PdfPen pen;
                 PdfBrush brush;
-                FormProvider.ConnectDatabase(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, font.GetTextWidth(node.Content), fontSize), out pen, out brush);
+                SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), new PdfVisualRectangle(x, y, font.GetTextWidth(node.Content), fontSize), out pen, out brush);
 
                 PdfStringLayoutOptions options = new PdfStringLayoutOptions();
                 options.X = x;
@@ -1482,8 +1482,8 @@ namespace Mivoza.Pdf.Graphics.Svg
         /// </summary>
         private void ApplyTransformAndClip(PdfGraphics graphics, XmlNode node)
         {
-            PdfMatrix matrix = FormProvider.ResolveDisk(node, this.xmlNameCache.GetName("transform"));
-            XmlNode clipPath = FormProvider.InsertPath(node, this.xmlNameCache.GetName("clip-path"));
+            PdfMatrix matrix = SvgValueReader.GetTransform(node, this.xmlNameCache.GetName("transform"));
+            XmlNode clipPath = SvgValueReader.GetUrlReference(node, this.xmlNameCache.GetName("clip-path"));
 
             // The state is saved once, even when both a transform and a clip apply, because
             // RestoreElementState restores exactly once per recorded node.
@@ -1544,12 +1544,12 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 if (child.Name.Value == "rect")
                 {
-                    double x = FormProvider.RemoveSolution(child, this.xmlNameCache.GetName("x"), 0);
-                    double y = FormProvider.RemoveSolution(child, this.xmlNameCache.GetName("y"), 0);
-                    double width = FormProvider.RemoveSolution(child, this.xmlNameCache.GetName("width"), 0);
-                    double height = FormProvider.RemoveSolution(child, this.xmlNameCache.GetName("height"), 0);
-                    double radius1 = FormProvider.RemoveSolution(child, this.xmlNameCache.GetName("rx"), 0);
-                    double radius2 = FormProvider.RemoveSolution(child, this.xmlNameCache.GetName("ry"), 0);
+                    double x = SvgValueReader.GetLength(child, this.xmlNameCache.GetName("x"), 0);
+                    double y = SvgValueReader.GetLength(child, this.xmlNameCache.GetName("y"), 0);
+                    double width = SvgValueReader.GetLength(child, this.xmlNameCache.GetName("width"), 0);
+                    double height = SvgValueReader.GetLength(child, this.xmlNameCache.GetName("height"), 0);
+                    double radius1 = SvgValueReader.GetLength(child, this.xmlNameCache.GetName("rx"), 0);
+                    double radius2 = SvgValueReader.GetLength(child, this.xmlNameCache.GetName("ry"), 0);
 
                     if (width > 0 && height > 0)
                     {
@@ -1598,7 +1598,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             if (mode == null)
             {
-                mode = FormProvider.RegisterOptions(node, this.xmlNameCache.GetName("clip-rule"));
+                mode = SvgValueReader.GetProperty(node, this.xmlNameCache.GetName("clip-rule"));
             }
 
             // Only the exact value "evenodd" selects even-odd filling. Anything else, including an

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.NetStandard
     /// attribute, attribute, CSS rule, then the parent elements), paints, transforms, references
     /// to other elements and the elliptical arc parameters.
     /// </summary>
-    internal static class FormProvider
+    internal static class SvgValueReader
     {
         /// <summary>
         /// Properties that an element takes from its parent when it does not set them.
@@ -44,17 +44,17 @@ namespace Mivoza.Pdf.NetStandard
         /// Returns the length the attribute gives, in user units, or defaultValue when it is
         /// missing or not a number. A percentage gives its number.
         /// </summary>
-        internal static double RemoveSolution(XmlNode node, XmlName name, double defaultValue)
+        internal static double GetLength(XmlNode node, XmlName name, double defaultValue)
         {
             bool percent;
-            return RemoveSolution(node, name, defaultValue, out percent);
+            return GetLength(node, name, defaultValue, out percent);
         }
 
         /// <summary>
-        /// As RemoveSolution above; percent tells whether the value was a percentage (then the
+        /// As GetLength above; percent tells whether the value was a percentage (then the
         /// number itself is returned, 50 for "50%").
         /// </summary>
-        internal static double RemoveSolution(XmlNode node, XmlName name, double defaultValue, out bool percent)
+        internal static double GetLength(XmlNode node, XmlName name, double defaultValue, out bool percent)
         {
             percent = false;
             string value;
@@ -72,14 +72,14 @@ namespace Mivoza.Pdf.NetStandard
             {
                 percent = true;
             }
-            return TestBitmap(value, defaultValue);
+            return ParseLength(value, defaultValue);
         }
 
         /// <summary>
         /// Parses a length with an optional unit (px, pt, pc, mm, cm, in, em, %) into user units
         /// (CSS pixels), or returns defaultValue.
         /// </summary>
-        internal static double TestBitmap(string value, double defaultValue)
+        internal static double ParseLength(string value, double defaultValue)
         {
             if (string.IsNullOrEmpty(value))
             {
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.NetStandard
         /// attribute, then a CSS rule for the element's id, classes or name; inherited properties
         /// are then looked up on the parents. Returns "" when it is not set anywhere.
         /// </summary>
-        internal static string RegisterOptions(XmlNode node, XmlName name)
+        internal static string GetProperty(XmlNode node, XmlName name)
         {
             bool inherited = InheritedProperties.Contains(name.Value);
             for (XmlNode current = node; current != null; current = current.ParentNode)
@@ -141,51 +141,51 @@ namespace Mivoza.Pdf.NetStandard
         /// missing stroke none; "none" gives null. A gradient or pattern reference paints with
         /// its first stop colour. bounds is the element's bounding box.
         /// </summary>
-        internal static void ConnectDatabase(XmlNode node, XmlName strokeName, XmlName fillName, PdfVisualRectangle bounds, out PdfPen pen, out PdfBrush brush)
+        internal static void GetPenAndBrush(XmlNode node, XmlName strokeName, XmlName fillName, PdfVisualRectangle bounds, out PdfPen pen, out PdfBrush brush)
         {
             pen = null;
             brush = null;
 
-            string fill = RegisterOptions(node, fillName);
+            string fill = GetProperty(node, fillName);
             PdfColor fillColor = fill.Length == 0 ? new PdfRgbColor(0, 0, 0) : ParsePaint(node, fill);
             if (fillColor != null)
             {
                 brush = new PdfBrush(fillColor);
             }
 
-            string stroke = RegisterOptions(node, strokeName);
+            string stroke = GetProperty(node, strokeName);
             PdfColor strokeColor = stroke.Length == 0 ? null : ParsePaint(node, stroke);
             if (strokeColor != null)
             {
-                double width = TestBitmap(RegisterOptions(node, new XmlName("stroke-width")), 1);
+                double width = ParseLength(GetProperty(node, new XmlName("stroke-width")), 1);
                 pen = new PdfPen(strokeColor, width);
 
-                switch (RegisterOptions(node, new XmlName("stroke-linecap")))
+                switch (GetProperty(node, new XmlName("stroke-linecap")))
                 {
                     case "round": pen.LineCap = PdfLineCap.Round; break;
                     case "square": pen.LineCap = PdfLineCap.Square; break;
                 }
 
-                switch (RegisterOptions(node, new XmlName("stroke-linejoin")))
+                switch (GetProperty(node, new XmlName("stroke-linejoin")))
                 {
                     case "round": pen.LineJoin = PdfLineJoin.Round; break;
                     case "bevel": pen.LineJoin = PdfLineJoin.Bevel; break;
                 }
 
-                string miter = RegisterOptions(node, new XmlName("stroke-miterlimit"));
+                string miter = GetProperty(node, new XmlName("stroke-miterlimit"));
                 if (miter.Length > 0)
                 {
-                    pen.MiterLimit = TestBitmap(miter, 4);
+                    pen.MiterLimit = ParseLength(miter, 4);
                 }
 
-                string dashes = RegisterOptions(node, new XmlName("stroke-dasharray"));
+                string dashes = GetProperty(node, new XmlName("stroke-dasharray"));
                 if (dashes.Length > 0 && dashes != "none")
                 {
                     double[] pattern = ParseNumbers(dashes);
                     if (pattern.Length > 0)
                     {
                         pen.DashPattern = pattern;
-                        pen.DashOffset = TestBitmap(RegisterOptions(node, new XmlName("stroke-dashoffset")), 0);
+                        pen.DashOffset = ParseLength(GetProperty(node, new XmlName("stroke-dashoffset")), 0);
                     }
                 }
             }
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns the element that the attribute's url(#id) names, or null.
         /// </summary>
-        internal static XmlNode InsertPath(XmlNode node, XmlName name)
+        internal static XmlNode GetUrlReference(XmlNode node, XmlName name)
         {
             string value = OwnValue(node, name);
             if (string.IsNullOrEmpty(value))
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns the element that the href attribute ("#id") names, or null.
         /// </summary>
-        internal static XmlNode RegisterGroup(XmlNode node, XmlName name)
+        internal static XmlNode GetHrefReference(XmlNode node, XmlName name)
         {
             string value;
             if (!node.Attributes.TryGetValue(name, out value) && !node.Attributes.TryGetValue(new XmlName("href"), out value))
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Parses the transform attribute (matrix, translate, scale, rotate, skewX, skewY; the
         /// rightmost applies first) into one matrix, or returns null when there is none.
         /// </summary>
-        internal static PdfMatrix ResolveDisk(XmlNode node, XmlName name)
+        internal static PdfMatrix GetTransform(XmlNode node, XmlName name)
         {
             string value;
             if (!node.Attributes.TryGetValue(name, out value) || string.IsNullOrWhiteSpace(value))
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.NetStandard
         /// F.6.5 and F.6.6). Returns rx, ry (enlarged when too small), cx, cy, the start angle and
         /// the sweep, both in degrees in the unrotated ellipse.
         /// </summary>
-        internal static double[] ShowActivator(PdfPoint start, PdfPoint end, double radiusX, double radiusY, double xAxisRotation, bool largeArcFlag, bool sweepFlag)
+        internal static double[] ArcToCenter(PdfPoint start, PdfPoint end, double radiusX, double radiusY, double xAxisRotation, bool largeArcFlag, bool sweepFlag)
         {
             double rx = Math.Abs(radiusX);
             double ry = Math.Abs(radiusY);
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             if (paint == "currentColor")
             {
-                string color = RegisterOptions(node, new XmlName("color"));
+                string color = GetProperty(node, new XmlName("color"));
                 return color.Length == 0 || color == "currentColor" ? new PdfRgbColor(0, 0, 0) : ParsePaint(node, color);
             }
             if (paint.StartsWith("url(", StringComparison.Ordinal))
