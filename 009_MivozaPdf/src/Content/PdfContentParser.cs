@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Content
         protected Stack<PdfGraphicsState> graphicsState;
 
         /// <summary>The stream lexer</summary>
-        internal ComponentScope reasonHandle;
+        internal PdfObjectParser reasonHandle;
 
         /// <summary>The cancel</summary>
         private volatile bool cancel = false;
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Content
 
             PdfCosObject obj = null;
 
-            reasonHandle = new ComponentScope(stream);
+            reasonHandle = new PdfObjectParser(stream);
 
             while (!endOfPage)
             {
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Content
 
                 // workBuffer is reused for every token, so any token text that must outlive this
                 // iteration has to be copied out of it.
-                tokenLen = reasonHandle.ReplaceComponent.ReadToken(workBuffer, out token);
+                tokenLen = reasonHandle.Lexer.ReadToken(workBuffer, out token);
 
 
                 // A negative length from the lexer means the token could not be read, and the
@@ -140,13 +140,13 @@ namespace Mivoza.Pdf.Content
                         break;
 
                     case PdfTokenKind.ArrayStart:
-                        obj = reasonHandle.OrderCondition(workBuffer, 0, 0);
+                        obj = reasonHandle.ReadArray(workBuffer, 0, 0);
                         objectOperands.Add(obj);
 
                         break;
 
                     case PdfTokenKind.DictionaryStart:
-                        obj = reasonHandle.BatchBuildPlugin(workBuffer, 0, 0);
+                        obj = reasonHandle.ReadDictionary(workBuffer, 0, 0);
                         objectOperands.Add(obj);
 
                         break;
@@ -961,21 +961,21 @@ namespace Mivoza.Pdf.Content
             {
                 // With no dictionary passed in, the image parameters are read here from the
                 // lexer's current position as a dictionary token.
-                imageDictionary = reasonHandle.BatchBuildPlugin(workBuffer, 0, 0);
+                imageDictionary = reasonHandle.ReadDictionary(workBuffer, 0, 0);
             }
 
-            int b = reasonHandle.DeployAspect.Peek();
+            int b = reasonHandle.Stream.Peek();
 
             // One whitespace byte after the image-data keyword separates it from the data. A CR
             // followed by LF is consumed as a single separator, so the data starts at the first
             // byte after them.
             if (b == 13 || b == 10 || b == 32)
             {
-                reasonHandle.DeployAspect.ReadByte();
+                reasonHandle.Stream.ReadByte();
 
-                if (reasonHandle.DeployAspect.Peek() == 10)
+                if (reasonHandle.Stream.Peek() == 10)
                 {
-                    b = reasonHandle.DeployAspect.ReadByte();
+                    b = reasonHandle.Stream.ReadByte();
                 }
             }
 
@@ -1051,20 +1051,20 @@ namespace Mivoza.Pdf.Content
 
             if (decodeImageData)
             {
-                stream.InternalStream = reasonHandle.DeployAspect;
+                stream.InternalStream = reasonHandle.Stream;
                 stream.ToggleCondition = true;
-                long a1 = reasonHandle.DeployAspect.Position;
+                long a1 = reasonHandle.Stream.Position;
                 visualImage = PdfImageDecoder.Decode(stream, true, true, null);
-                long a2 = reasonHandle.DeployAspect.Position;
+                long a2 = reasonHandle.Stream.Position;
 
                 // If decoding left the stream position unchanged, the raw data is skipped by the
                 // length of the decoded image stream so the end-marker scan starts after the data.
                 if (a1 == a2)
                 {
-                    reasonHandle.DeployAspect.Position += visualImage.ImageStream.Length;
+                    reasonHandle.Stream.Position += visualImage.ImageStream.Length;
                 }
 
-                b = reasonHandle.DeployAspect.Peek();
+                b = reasonHandle.Stream.Peek();
 
                 // If the next byte is 'I', the 'E' is taken as already consumed. b is set to 'E'
                 // and prevB to a space so that the loop below accepts the 'I' at once.
@@ -1077,7 +1077,7 @@ namespace Mivoza.Pdf.Content
                     // When the next byte is 'E', it is consumed here, and b keeps the peeked 'E'
                     // value. The loop then reads the following byte and checks it against 'I'.
                     prevB = 32;
-                    int c = reasonHandle.DeployAspect.ReadByte();
+                    int c = reasonHandle.Stream.ReadByte();
                 }
             }
             else
@@ -1108,7 +1108,7 @@ namespace Mivoza.Pdf.Content
                         case 8: bpl = wd * cc; break;
                     }
 
-                    reasonHandle.DeployAspect.Position += ht * bpl;
+                    reasonHandle.Stream.Position += ht * bpl;
                     // A space is set as the current byte so the scan starts fresh after the
                     // skipped data.
                     b = 32;
@@ -1123,11 +1123,11 @@ namespace Mivoza.Pdf.Content
             {
                 if (b == 69)
                 {
-                    b = reasonHandle.DeployAspect.ReadByte();
+                    b = reasonHandle.Stream.ReadByte();
 
                     if (b == 73)
                     {
-                        if (PdfSyntax.IsWhiteSpace(reasonHandle.DeployAspect.Peek()))
+                        if (PdfSyntax.IsWhiteSpace(reasonHandle.Stream.Peek()))
                         {
                             if (PdfSyntax.IsWhiteSpace(prevB) || prevB == '>' || prevB == '~')
                             {
@@ -1138,7 +1138,7 @@ namespace Mivoza.Pdf.Content
                 }
 
                 prevB = b;
-                b = reasonHandle.DeployAspect.ReadByte();
+                b = reasonHandle.Stream.ReadByte();
             }
 
             return visualImage;

@@ -113,15 +113,15 @@ namespace Mivoza.Pdf.NetStandard
 
       if (op == PdfContentStreamOperatorType.BeginImage)
       {
-        PdfCosDictionary dictionary = reasonHandle.BatchBuildPlugin(workBuffer, 0L, 0);
+        PdfCosDictionary dictionary = reasonHandle.ReadDictionary(workBuffer, 0L, 0);
         // A CR directly followed by LF after the image dictionary counts as one line break before
         // the image data.
-        int val = reasonHandle.DeployAspect.ReadByte();
+        int val = reasonHandle.Stream.ReadByte();
         if (val == 13)
         {
-          if (reasonHandle.DeployAspect.Peek() == 10)
+          if (reasonHandle.Stream.Peek() == 10)
           {
-            val = reasonHandle.DeployAspect.ReadByte();
+            val = reasonHandle.Stream.ReadByte();
           }
         }
 
@@ -130,10 +130,10 @@ namespace Mivoza.Pdf.NetStandard
         {
           if (val == 'E')
           {
-            val = reasonHandle.DeployAspect.ReadByte();
+            val = reasonHandle.Stream.ReadByte();
             // EI ends inline image data only when followed by a delimiter and preceded by a
             // delimiter, '>' or '~', so those bytes inside the data are skipped.
-            if (val == 'I' && PdfSyntax.IsWhiteSpace(reasonHandle.DeployAspect.Peek()))
+            if (val == 'I' && PdfSyntax.IsWhiteSpace(reasonHandle.Stream.Peek()))
             {
               if (PdfSyntax.IsWhiteSpace(prevValue) || prevValue == '>' || prevValue == '~')
               {
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.NetStandard
           }
 
           prevValue = val;
-          val = reasonHandle.DeployAspect.ReadByte();
+          val = reasonHandle.Stream.ReadByte();
         }
 
         // Reaching end of stream without EI simply ends the scan.

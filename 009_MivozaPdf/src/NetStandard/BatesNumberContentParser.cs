@@ -115,14 +115,14 @@ namespace Mivoza.Pdf.NetStandard
             {
                 // Inline image data is skipped by hand up to an EI that has qualifying bytes
                 // before and after it, so image bytes are not read as operators.
-                reasonHandle.BatchBuildPlugin(workBuffer, 0L, 0);
-                int currentChar = reasonHandle.DeployAspect.ReadByte();
+                reasonHandle.ReadDictionary(workBuffer, 0L, 0);
+                int currentChar = reasonHandle.Stream.ReadByte();
 
                 // A CR LF after the image start counts as one line break before the data.
                 if (currentChar == '\r')
                 {
-                    if (reasonHandle.DeployAspect.Peek() == '\n')
-                        currentChar = reasonHandle.DeployAspect.ReadByte();
+                    if (reasonHandle.Stream.Peek() == '\n')
+                        currentChar = reasonHandle.Stream.ReadByte();
                 }
 
                 int previousChar = 0;
@@ -131,10 +131,10 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (currentChar == 'E')
                     {
-                        currentChar = reasonHandle.DeployAspect.ReadByte();
+                        currentChar = reasonHandle.Stream.ReadByte();
                         if (currentChar == 'I')
                         {
-                            if (PdfSyntax.IsWhiteSpace(reasonHandle.DeployAspect.Peek()))
+                            if (PdfSyntax.IsWhiteSpace(reasonHandle.Stream.Peek()))
                             {
                                 if (PdfSyntax.IsWhiteSpace(previousChar) || previousChar == '>' || previousChar == '~')
                                 {
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     previousChar = currentChar;
-                    currentChar = reasonHandle.DeployAspect.ReadByte();
+                    currentChar = reasonHandle.Stream.ReadByte();
                 }
             }
             else if (op == PdfContentStreamOperatorType.BeginMarkedContentPropertyList)
@@ -214,12 +214,12 @@ namespace Mivoza.Pdf.NetStandard
 
                     // This moves the source position back to the operator's start so its original
                     // bytes can be copied.
-                    reasonHandle.DeployAspect.Position = operatorStartIndex;
+                    reasonHandle.Stream.Position = operatorStartIndex;
 
                     while (packageLength > 0)
                     {
                         int read = (int)Math.Min(packageLength, _CopyBuffer.Length);
-                        read = reasonHandle.DeployAspect.Read(_CopyBuffer, 0, read);
+                        read = reasonHandle.Stream.Read(_CopyBuffer, 0, read);
                         _OutputStream.Write(_CopyBuffer, 0, read);
                         packageLength -= read;
                     }

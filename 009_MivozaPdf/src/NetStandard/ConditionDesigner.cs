@@ -141,7 +141,7 @@ internal class ConditionDesigner : PdfContentParser
         }
         else if (op == PdfContentStreamOperatorType.BeginImage)
         {
-            PdfCosDictionary imageDictionary = this.reasonHandle.BatchBuildPlugin(this.workBuffer, 0, 0);
+            PdfCosDictionary imageDictionary = this.reasonHandle.ReadDictionary(this.workBuffer, 0, 0);
             PdfVisualImage image = new PdfVisualImage();
             image.ImageID = null;
             PdfPoint[] corners = new PdfPoint[] { new PdfPoint(0, 0), new PdfPoint(1, 0), new PdfPoint(1, 1), new PdfPoint(0, 1) };
@@ -171,11 +171,11 @@ internal class ConditionDesigner : PdfContentParser
 
             // Skips the whitespace after the ID operator. If it is CR followed by LF, both bytes
             // are consumed. One byte is always consumed.
-            if (this.reasonHandle.DeployAspect.ReadByte() == 13)
+            if (this.reasonHandle.Stream.ReadByte() == 13)
             {
-                if (this.reasonHandle.DeployAspect.Peek() == 10)
+                if (this.reasonHandle.Stream.Peek() == 10)
                 {
-                    int bt = this.reasonHandle.DeployAspect.ReadByte();
+                    int bt = this.reasonHandle.Stream.ReadByte();
                 }
             }
 

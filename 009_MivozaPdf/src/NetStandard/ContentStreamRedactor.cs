@@ -103,11 +103,11 @@ namespace Mivoza.Pdf.NetStandard
 						// Rewind to the start of this operator and copy its bytes in 16 KB chunks;
 						// for example a 40000-byte inline image takes three reads (16384, 16384,
 						// 7232).
-						reasonHandle.DeployAspect.Position = operatorStartIndex;
+						reasonHandle.Stream.Position = operatorStartIndex;
 						while (l > 0)
 						{
 							int n = (int)System.Math.Min(l, copyBuffer.Length);
-							n = reasonHandle.DeployAspect.Read(copyBuffer, 0, n);
+							n = reasonHandle.Stream.Read(copyBuffer, 0, n);
 							outputStream.Write(copyBuffer, 0, n);
 							l -= n;
 						}
@@ -142,13 +142,13 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			else
 			{
-				reasonHandle.DeployAspect.Position = operatorStartIndex;
+				reasonHandle.Stream.Position = operatorStartIndex;
 				long l = operatorEndIndex - operatorStartIndex;
 
 				while (l > 0)
 				{
 					int n = (int)System.Math.Min(l, copyBuffer.Length);
-					n = reasonHandle.DeployAspect.Read(copyBuffer, 0, n);
+					n = reasonHandle.Stream.Read(copyBuffer, 0, n);
 					outputStream.Write(copyBuffer, 0, n);
 					l -= n;
 				}

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal MenuItemLayout(Stream stream)
 		{
 			this.firstWindow = new CommandScope(stream);
-			this.variableMap = new ComponentScope(this.firstWindow);
+			this.variableMap = new PdfObjectParser(this.firstWindow);
 			this.nameCollection = new List<PdfCosStream>();
 			this.containerInstance = new List<PdfCosObject>();
 			this.managerDisposed = new List<long>();
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.NetStandard
 						fileId = (idArray[0] as PdfCosString).BinaryValue;
 					}
 					this.idInitialized = PdfStandardSecurityHandler.NewClass(encryptDictionary, fileId, password);
-					this.variableMap.ConnectPage = this.idInitialized;
+					this.variableMap.SecurityHandler = this.idInitialized;
 				}
 			}
 		}
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.NetStandard
 					case 'n':
 					{
 						this.firstWindow.Seek(this.currentQuery[i].Number, SeekOrigin.Begin);
-						this.currentQuery[i].CosObject = this.variableMap.ReplaceServer(this.firstUrl);
+						this.currentQuery[i].CosObject = this.variableMap.ReadIndirectObject(this.firstUrl);
 						PdfCosStream stream = this.currentQuery[i].CosObject as PdfCosStream;
 						if (stream != null && stream.DisposeBitmap > 0L && stream.InternalStream == null)
 						{
@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.NetStandard
 									length = new PdfCosNumber((double)(width * height * 3));
 								}
 								this.firstWindow.Seek(stream.DisposeBitmap, SeekOrigin.Begin);
-								stream.InternalStream = this.variableMap.TestBitmap((int)length.Value, (int)stream.DeletePackage, (int)stream.DisableReference, this.idInitialized, this.firstUrl);
+								stream.InternalStream = this.variableMap.ReadStreamData((int)length.Value, (int)stream.DeletePackage, (int)stream.DisableReference, this.idInitialized, this.firstUrl);
 							}
 						}
 						break;
@@ -842,7 +842,7 @@ namespace Mivoza.Pdf.NetStandard
 			return form;
 		}
 
-		internal ComponentScope EnableQueue
+		internal PdfObjectParser EnableQueue
 		{
 			get
 			{
@@ -1119,19 +1119,19 @@ namespace Mivoza.Pdf.NetStandard
 			int num2;
 			while (true)
 			{
-				this.variableMap.ReplaceComponent.SkipWhiteSpace();
+				this.variableMap.Lexer.SkipWhiteSpace();
 				int num3 = this.firstWindow.Peek();
 				if (num3 < 48 || num3 > 57)
 				{
 					break;
 				}
-				num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
+				num2 = this.variableMap.Lexer.ReadToken(buffer, out tokenKind);
 				if (tokenKind != PdfTokenKind.Integer)
 				{
 					return false;
 				}
 				int num4 = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
-				num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
+				num2 = this.variableMap.Lexer.ReadToken(buffer, out tokenKind);
 				if (tokenKind != PdfTokenKind.Integer)
 				{
 					return false;
@@ -1144,19 +1144,19 @@ namespace Mivoza.Pdf.NetStandard
 				this.CleanRegistry((long)num4 + (long)num5);
 				for (int i = num4; i < num4 + num5; i++)
 				{
-					num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
+					num2 = this.variableMap.Lexer.ReadToken(buffer, out tokenKind);
 					if (tokenKind != PdfTokenKind.Integer)
 					{
 						return false;
 					}
 					long num6 = (long)PdfStringHelper.ParseNumber(buffer, 0, num2);
-					num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
+					num2 = this.variableMap.Lexer.ReadToken(buffer, out tokenKind);
 					if (tokenKind != PdfTokenKind.Integer)
 					{
 						return false;
 					}
 					int generation = (int)PdfStringHelper.ParseNumber(buffer, 0, num2);
-					num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
+					num2 = this.variableMap.Lexer.ReadToken(buffer, out tokenKind);
 					char orderCondition = (char)buffer[0];
 					if (num6 == 0L && generation == 65535 && orderCondition == 'f' && i == 1)
 					{
@@ -1168,17 +1168,17 @@ namespace Mivoza.Pdf.NetStandard
 					}
 				}
 			}
-			num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
+			num2 = this.variableMap.Lexer.ReadToken(buffer, out tokenKind);
 			if (tokenKind != PdfTokenKind.Trailer)
 			{
 				return false;
 			}
-			num2 = this.variableMap.ReplaceComponent.ReadToken(buffer, out tokenKind);
+			num2 = this.variableMap.Lexer.ReadToken(buffer, out tokenKind);
 			if (tokenKind != PdfTokenKind.DictionaryStart)
 			{
 				return false;
 			}
-			PdfCosDictionary pdfCosDictionary = this.variableMap.BatchBuildPlugin(buffer, 0L, 0);
+			PdfCosDictionary pdfCosDictionary = this.variableMap.ReadDictionary(buffer, 0L, 0);
 			if (pdfCosDictionary == null)
 			{
 				return false;
@@ -1191,7 +1191,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal bool AllocateClient(byte[] buffer)
 		{
 			bool result = false;
-			PdfCosStream pdfCosStream = this.variableMap.ReplaceServer(buffer) as PdfCosStream;
+			PdfCosStream pdfCosStream = this.variableMap.ReadIndirectObject(buffer) as PdfCosStream;
 			if (pdfCosStream != null)
 			{
 				this.sessionHeader = true;
@@ -1307,7 +1307,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 						case 'n':
 							this.firstWindow.Seek(xrefEntry.Number, SeekOrigin.Begin);
-							result = this.variableMap.ReplaceServer(this.firstUrl);
+							result = this.variableMap.ReadIndirectObject(this.firstUrl);
 							if (result is PdfCosStream)
 							{
 								PdfCosStream pdfCosStream = result as PdfCosStream;
@@ -1320,7 +1320,7 @@ namespace Mivoza.Pdf.NetStandard
 										if (length != null)
 										{
 											long column = this.firstWindow.Seek(pdfCosStream.DisposeBitmap, SeekOrigin.Begin);
-											pdfCosStream.InternalStream = this.variableMap.TestBitmap((int)length.Value, (int)pdfCosStream.DeletePackage, (int)pdfCosStream.DisableReference, securityHandler, this.firstUrl);
+											pdfCosStream.InternalStream = this.variableMap.ReadStreamData((int)length.Value, (int)pdfCosStream.DeletePackage, (int)pdfCosStream.DisableReference, securityHandler, this.firstUrl);
 										}
 									}
 								}
@@ -1371,16 +1371,16 @@ namespace Mivoza.Pdf.NetStandard
 			int[] array = new int[num];
 			int[] array2 = new int[num];
 			PdfBlockStream locatedEditor = streamContainingObject.DecodedStream as PdfBlockStream;
-			ComponentScope controlScope = new ComponentScope(locatedEditor);
+			PdfObjectParser controlScope = new PdfObjectParser(locatedEditor);
 			PdfTokenKind tokenKind = PdfTokenKind.Integer;
 			for (int i = 0; i < num; i++)
 			{
-				int num3 = controlScope.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
+				int num3 = controlScope.Lexer.ReadToken(this.firstUrl, out tokenKind);
 				if (tokenKind == PdfTokenKind.Integer)
 				{
 					array[i] = (int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num3);
 				}
-				num3 = controlScope.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
+				num3 = controlScope.Lexer.ReadToken(this.firstUrl, out tokenKind);
 				if (tokenKind == PdfTokenKind.Integer)
 				{
 					array2[i] = (int)PdfStringHelper.ParseNumber(this.firstUrl, 0, num3);
@@ -1393,7 +1393,7 @@ namespace Mivoza.Pdf.NetStandard
 					throw new PdfInvalidDataException(string.Format("Object {0} is out of range (1..{1})", array[j], this.currentQuery.Length - 1));
 				}
 				locatedEditor.Seek((long)(num2 + array2[j]), SeekOrigin.Begin);
-				PdfCosObject pdfCosObject = controlScope.ConnectCondition(this.firstUrl, array[j]);
+				PdfCosObject pdfCosObject = controlScope.ReadValue(this.firstUrl, array[j]);
 				if (this.currentQuery[array[j]].EntryType == 'o' && this.currentQuery[array[j]].Number == streamContainingObject.DeletePackage)
 				{
 					this.currentQuery[array[j]].CosObject = pdfCosObject;
@@ -1656,7 +1656,7 @@ namespace Mivoza.Pdf.NetStandard
 			do
 			{
 				num2 = this.firstWindow.Position;
-				int num8 = this.variableMap.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
+				int num8 = this.variableMap.Lexer.ReadToken(this.firstUrl, out tokenKind);
 				if (tokenKind == PdfTokenKind.Integer)
 				{
 					num6 = num7;
@@ -1712,7 +1712,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				if (tokenKind == PdfTokenKind.DictionaryStart)
 				{
-					PdfCosDictionary pdfCosDictionary2 = this.variableMap.BatchBuildPlugin(this.firstUrl, 0L, 0);
+					PdfCosDictionary pdfCosDictionary2 = this.variableMap.ReadDictionary(this.firstUrl, 0L, 0);
 					if (pdfCosDictionary2[PdfNames.Encrypt] != null)
 					{
 						pdfCosObject = pdfCosDictionary2[PdfNames.Encrypt];
@@ -1774,10 +1774,10 @@ namespace Mivoza.Pdf.NetStandard
 			long num2 = 0L;
 			PdfCosDictionary pdfCosDictionary = null;
 			PdfTokenKind tokenKind;
-			this.variableMap.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
+			this.variableMap.Lexer.ReadToken(this.firstUrl, out tokenKind);
 			if (tokenKind == PdfTokenKind.DictionaryStart)
 			{
-				pdfCosDictionary = this.variableMap.BatchBuildPlugin(this.firstUrl, 0L, 0);
+				pdfCosDictionary = this.variableMap.ReadDictionary(this.firstUrl, 0L, 0);
 				if (pdfCosDictionary == null)
 				{
 					throw new PdfInvalidDataException("Cannot parse dictionary.");
@@ -1801,7 +1801,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			while (tokenKind != PdfTokenKind.Stream && tokenKind != PdfTokenKind.EndObj && tokenKind != PdfTokenKind.Invalid && tokenKind != PdfTokenKind.EndOfFile)
 			{
-				this.variableMap.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
+				this.variableMap.Lexer.ReadToken(this.firstUrl, out tokenKind);
 			}
 			if (tokenKind == PdfTokenKind.Stream)
 			{
@@ -1818,7 +1818,7 @@ namespace Mivoza.Pdf.NetStandard
 				if (num > 0L)
 				{
 					this.firstWindow.Position = num2 + num;
-					this.variableMap.ReplaceComponent.ReadToken(this.firstUrl, out tokenKind);
+					this.variableMap.Lexer.ReadToken(this.firstUrl, out tokenKind);
 					if (tokenKind != PdfTokenKind.EndStream)
 					{
 						this.firstWindow.Position = num2;
@@ -1881,7 +1881,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private CommandScope firstWindow;
 
-		private ComponentScope variableMap;
+		private PdfObjectParser variableMap;
 
 		private PdfSecurityHandler idInitialized;
 

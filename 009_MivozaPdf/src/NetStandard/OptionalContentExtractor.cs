@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.NetStandard
                 // Inline image data is raw bytes that the tokenizer cannot parse, so this branch
                 // reads the bytes itself up to EI and copies them through unchanged when inside
                 // the layer.
-                var imageDictionary = reasonHandle.BatchBuildPlugin(workBuffer, 0L, 0);
+                var imageDictionary = reasonHandle.ReadDictionary(workBuffer, 0L, 0);
                 bool addedEndInfo = false;
                 if (_ocgContentLevel > 0)
                 {
@@ -263,16 +263,16 @@ namespace Mivoza.Pdf.NetStandard
 
                 // Exactly one whitespace byte follows ID, or CR LF counted as one, before the
                 // binary data begins.
-                int nextByte = reasonHandle.DeployAspect.ReadByte();
+                int nextByte = reasonHandle.Stream.ReadByte();
                 if (addedEndInfo)
                 {
                     _contentBuffer.WriteByte((byte)nextByte);
                 }
                 if (nextByte == '\r')
                 {
-                    if (reasonHandle.DeployAspect.Peek() == '\n')
+                    if (reasonHandle.Stream.Peek() == '\n')
                     {
-                        nextByte = reasonHandle.DeployAspect.ReadByte();
+                        nextByte = reasonHandle.Stream.ReadByte();
                         if (addedEndInfo)
                         {
                             _contentBuffer.WriteByte((byte)nextByte);
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.NetStandard
                     byte[] imageData = new byte[(int)Math.Min(imageDataBytesToRead, 4096UL)];
                     while (imageDataBytesToRead > 0)
                     {
-                        int read = reasonHandle.DeployAspect.Read(imageData, 0, (int)Math.Min(imageDataBytesToRead, (ulong)imageData.Length));
+                        int read = reasonHandle.Stream.Read(imageData, 0, (int)Math.Min(imageDataBytesToRead, (ulong)imageData.Length));
                         if (read <= 0)
                         {
                             break;
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    nextByte = reasonHandle.DeployAspect.ReadByte();
+                    nextByte = reasonHandle.Stream.ReadByte();
                     if (addedEndInfo)
                     {
                         _contentBuffer.WriteByte((byte)nextByte);
@@ -357,14 +357,14 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (nextByte == 'E')
                     {
-                        nextByte = reasonHandle.DeployAspect.ReadByte();
+                        nextByte = reasonHandle.Stream.ReadByte();
                         if (addedEndInfo)
                         {
                             _contentBuffer.WriteByte((byte)nextByte);
                         }
                         if (nextByte == 'I')
                         {
-                            if (PdfCharacterClassifier.IsDelimiter(reasonHandle.DeployAspect.Peek()))
+                            if (PdfCharacterClassifier.IsDelimiter(reasonHandle.Stream.Peek()))
                             {
                                 if (PdfCharacterClassifier.IsDelimiter(prevByte) || prevByte == '>' || prevByte == '~')
                                 {
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     prevByte = nextByte;
-                    nextByte = reasonHandle.DeployAspect.ReadByte();
+                    nextByte = reasonHandle.Stream.ReadByte();
                     if (addedEndInfo)
                     {
                         _contentBuffer.WriteByte((byte)nextByte);

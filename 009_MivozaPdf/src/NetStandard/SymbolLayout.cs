@@ -182,8 +182,8 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         private PdfContentStreamOperator ReadInlineImage()
         {
-            PdfCosDictionary imageDictionary = reasonHandle.BatchBuildPlugin(workBuffer, 0, 0);
-            PdfStream input = reasonHandle.DeployAspect;
+            PdfCosDictionary imageDictionary = reasonHandle.ReadDictionary(workBuffer, 0, 0);
+            PdfStream input = reasonHandle.Stream;
 
             int nextByte = input.ReadByte();
             if (nextByte == '\r' && input.Peek() == '\n')

@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			else if (op == PdfContentStreamOperatorType.BeginImage)
 			{
-				var cosDictionary2 = reasonHandle.BatchBuildPlugin(workBuffer, 0L, 0);
+				var cosDictionary2 = reasonHandle.ReadDictionary(workBuffer, 0L, 0);
 				var pdfVisualImage2 = new PdfVisualImage();
 				pdfVisualImage2.ImageID = null;
 

@@ -5,40 +5,40 @@ using Mivoza.Pdf.Core.Security;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class ComponentScope
+    internal class PdfObjectParser
     {
-        private PdfStream firstWindow;
+        private PdfStream stream;
 
-        private PdfLexer variableMap;
+        private PdfLexer lexer;
 
-        private PdfSecurityHandler idInitialized;
+        private PdfSecurityHandler securityHandler;
 
-        internal ComponentScope(PdfStream firstWindow)
+        internal PdfObjectParser(PdfStream stream)
         {
-            this.firstWindow = firstWindow;
+            this.stream = stream;
 
-            variableMap = new PdfLexer(firstWindow);
+            lexer = new PdfLexer(stream);
             // A default handler is set up so strings and streams can be processed before the
-            // document's real security handler is assigned through ConnectPage.
-            idInitialized = (PdfSecurityHandler)new PassThroughSecurityHandler();
+            // document's real security handler is assigned through SecurityHandler.
+            securityHandler = (PdfSecurityHandler)new PassThroughSecurityHandler();
         }
 
-        internal PdfStream DeployAspect =>
-            firstWindow;
+        internal PdfStream Stream =>
+            stream;
 
-        internal PdfLexer ReplaceComponent =>
-            variableMap;
+        internal PdfLexer Lexer =>
+            lexer;
 
-        internal PdfSecurityHandler ConnectPage
+        internal PdfSecurityHandler SecurityHandler
         {
             set
             {
-                idInitialized = value;
+                securityHandler = value;
             }
 
             get
             {
-                return idInitialized;
+                return securityHandler;
             }
         }
 
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
         /// token or unterminated reference.
         /// </summary>
         internal PdfCosArray
-        OrderCondition(byte[]  firstWindow, long variableMap, int idInitialized)
+        ReadArray(byte[]  buffer, long objectNumber, int generation)
         {
             int dataContractSerializer = 0;
             int maxArrayLength = 0;
@@ -63,10 +63,10 @@ namespace Mivoza.Pdf.NetStandard
 
             while (true)
             {
-                // ReplaceServer writes the token bytes into the buffer and returns their length. A
+                // ReadToken writes the token bytes into the buffer and returns their length. A
                 // negative length means the read failed, and every caller gives up with null.
                 idInitialized1 =
-                    this.variableMap.ReadToken(firstWindow, out BXmlCommandState_1);
+                    this.lexer.ReadToken(buffer, out BXmlCommandState_1);
 
                 if (idInitialized1 < 0)
                 {
@@ -138,13 +138,13 @@ namespace Mivoza.Pdf.NetStandard
                         if (recoverBoundary == 0)
                         {
                             dataContractSerializer =
-                                (int)PdfStringHelper.ParseNumber(firstWindow, 0, idInitialized1);
+                                (int)PdfStringHelper.ParseNumber(buffer, 0, idInitialized1);
                         }
 
                         if (recoverBoundary == 1)
                         {
                             maxArrayLength =
-                                (int)PdfStringHelper.ParseNumber(firstWindow, 0, idInitialized1);
+                                (int)PdfStringHelper.ParseNumber(buffer, 0, idInitialized1);
                         }
 
                         // The integer is only held here. Whether it becomes a number or part of a
@@ -176,8 +176,8 @@ namespace Mivoza.Pdf.NetStandard
                         // Nested arrays recurse with the same object and generation numbers, so
                         // their strings decrypt with the same key.
                         var registryBackend =
-                            OrderCondition(firstWindow,
-                                variableMap, idInitialized);
+                            ReadArray(buffer,
+                                objectNumber, generation);
 
                         if (registryBackend == null)
                         {
@@ -192,8 +192,8 @@ namespace Mivoza.Pdf.NetStandard
                         : //< (dictionary " << ")
                     {
                         var engine =
-                            BatchBuildPlugin(firstWindow, variableMap,
-                                idInitialized);
+                            ReadDictionary(buffer, objectNumber,
+                                generation);
 
                         if (engine == null)
                         {
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         variableMap1.Add(
                             PdfNames.GetMatchingName(
-                                "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0,
+                                "/" + WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0,
                                     idInitialized1)));
 
                         continue;
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         variableMap1.Add(
                             new PdfCosNumber(
-                                PdfStringHelper.ParseNumber(firstWindow, 0, idInitialized1)));
+                                PdfStringHelper.ParseNumber(buffer, 0, idInitialized1)));
 
                         continue;
                     }
@@ -227,15 +227,15 @@ namespace Mivoza.Pdf.NetStandard
                         var idInitialized2 =
                             new byte[idInitialized1];
 
-                        System.Array.Copy(firstWindow, idInitialized2,
+                        System.Array.Copy(buffer, idInitialized2,
                             idInitialized1);
 
                         // Strings are decrypted with the owning object's number and generation. A
                         // null result is stored as an empty string and not dropped, so item
                         // positions in the array stay the same.
                         idInitialized2 =
-                            this.idInitialized.ToggleEmulator(
-                                idInitialized2, (int)variableMap, idInitialized);
+                            this.securityHandler.ToggleEmulator(
+                                idInitialized2, (int)objectNumber, generation);
 
                         if (idInitialized2 == null)
                         {
@@ -283,10 +283,10 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         internal PdfCosDictionary
-        BatchBuildPlugin(byte[] firstWindow, long variableMap, int idInitialized)
+        ReadDictionary(byte[] buffer, long objectNumber, int generation)
         {
             return new PdfCosDictionary(
-                ConnectDatabase(firstWindow, variableMap, idInitialized));
+                ReadDictionaryEntries(buffer, objectNumber, generation));
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal
             Dictionary<PdfCosName, PdfCosObject>
-            ConnectDatabase(byte[] firstWindow, long variableMap, int idInitialized)
+            ReadDictionaryEntries(byte[] buffer, long objectNumber, int generation)
         {
             PdfTokenKind BXmlCommandState_1;
 
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.NetStandard
             while (true)
             {
                 transformList =
-                    this.variableMap.ReadToken(firstWindow, out BXmlCommandState_1);
+                    this.lexer.ReadToken(buffer, out BXmlCommandState_1);
 
                 if (transformList < 0)
                 {
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.NetStandard
                     // lets parsing stop there when no closing token comes first.
                     if (BXmlCommandState_1 == PdfTokenKind.Keyword &&
                         transformList == 2 &&
-                        firstWindow[0] == 73 && firstWindow[1] == 68)
+                        buffer[0] == 73 && buffer[1] == 68)
                     {
                         return engine;
                     }
@@ -350,10 +350,10 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     dsAccess =
-                        WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, transformList);
+                        WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, transformList);
 
                     transformList =
-                        this.variableMap.ReadToken(firstWindow, out BXmlCommandState_1);
+                        this.lexer.ReadToken(buffer, out BXmlCommandState_1);
 
                     if (transformList < 0)
                     {
@@ -364,8 +364,8 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         case PdfTokenKind.ArrayStart:
                             registryBackend =
-                                OrderCondition(firstWindow,
-                                    variableMap, idInitialized);
+                                ReadArray(buffer,
+                                    objectNumber, generation);
 
                             if (registryBackend == null)
                             {
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.NetStandard
                         case PdfTokenKind.DictionaryStart:
 
                             registryBackend =
-                                BatchBuildPlugin(firstWindow, variableMap, idInitialized);
+                                ReadDictionary(buffer, objectNumber, generation);
 
                             if (registryBackend == null)
                             {
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.NetStandard
                         case PdfTokenKind.Name:
                             registryBackend =
                                 PdfNames.GetMatchingName(
-                                    "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, transformList));
+                                    "/" + WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, transformList));
 
                             break;
                         case PdfTokenKind.Real
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             registryBackend =
                                 new PdfCosNumber(
-                                    PdfStringHelper.ParseNumber(firstWindow, 0, transformList));
+                                    PdfStringHelper.ParseNumber(buffer, 0, transformList));
 
                             break;
                         }
@@ -405,16 +405,16 @@ namespace Mivoza.Pdf.NetStandard
                             var idInitialized2
                                 = new byte[transformList];
 
-                            System.Array.Copy(firstWindow, idInitialized2,
+                            System.Array.Copy(buffer, idInitialized2,
                                 transformList);
 
                             idInitialized2 =
-                                this.idInitialized.ToggleEmulator(
-                                    idInitialized2, (int)variableMap,
-                                    idInitialized);
+                                this.securityHandler.ToggleEmulator(
+                                    idInitialized2, (int)objectNumber,
+                                    generation);
 
                             // A failed decryption gives an empty string here, while the top-level
-                            // reader in ReplaceServer stores null in that case.
+                            // reader in ReadIndirectObject stores null in that case.
                             if (idInitialized2 != null)
                             {
                                 registryBackend =
@@ -452,10 +452,10 @@ namespace Mivoza.Pdf.NetStandard
                         case PdfTokenKind.Integer:
                         {
                             var engine1 =
-                                (long)PdfStringHelper.ParseNumber(firstWindow, 0, transformList);
+                                (long)PdfStringHelper.ParseNumber(buffer, 0, transformList);
 
                             transformList =
-                                this.variableMap.ReadToken(firstWindow,
+                                this.lexer.ReadToken(buffer,
                                     out BXmlCommandState_1);
 
                             if (transformList < 0)
@@ -470,8 +470,8 @@ namespace Mivoza.Pdf.NetStandard
                                 BXmlCommandState_1 == PdfTokenKind.Name ||
                                 (BXmlCommandState_1 == PdfTokenKind.Keyword &&
                                  transformList == 2 &&
-                                 firstWindow[0] == 73 &&
-                                 firstWindow[1] == 68))
+                                 buffer[0] == 73 &&
+                                 buffer[1] == 68))
                             {
                                 var pdfCosName =
                                     PdfNames.GetMatchingName("/" + dsAccess);
@@ -491,10 +491,10 @@ namespace Mivoza.Pdf.NetStandard
                             }
 
                             var dataContractSerializer = (int)PdfStringHelper
-                                .ParseNumber(firstWindow, 0, transformList);
+                                .ParseNumber(buffer, 0, transformList);
 
                             transformList =
-                                this.variableMap.ReadToken(firstWindow,
+                                this.lexer.ReadToken(buffer,
                                     out BXmlCommandState_1);
 
                             if (transformList < 0)
@@ -544,13 +544,13 @@ namespace Mivoza.Pdf.NetStandard
         /// dictionary is wrapped in a container stamped with the given object number.
         /// </summary>
         internal PdfCosObject
-        ConnectCondition(byte[] firstWindow, int variableMap)
+        ReadValue(byte[] buffer, int objectNumber)
         {
             PdfTokenKind idInitialized;
             PdfCosObject propStoreSet = null;
 
             int defineItem =
-                this.variableMap.ReadToken(firstWindow, out idInitialized);
+                this.lexer.ReadToken(buffer, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -561,7 +561,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 case PdfTokenKind.ArrayStart: // [ (start array)
                 {
-                    propStoreSet = OrderCondition(firstWindow, 0, 0);
+                    propStoreSet = ReadArray(buffer, 0, 0);
 
                     if (propStoreSet == null)
                     {
@@ -574,7 +574,7 @@ namespace Mivoza.Pdf.NetStandard
                     .DictionaryStart: // < (dictionary " << ")
                 {
                     var windowDisposed =
-                        ConnectDatabase(firstWindow, 0, 0);
+                        ReadDictionaryEntries(buffer, 0, 0);
 
                     if (windowDisposed == null)
                     {
@@ -584,8 +584,8 @@ namespace Mivoza.Pdf.NetStandard
                     propStoreSet =
                         new PdfCosDictionaryContainer(windowDisposed)
                         {
-                            DeletePackage = variableMap,
-                            OriginalObjectNumber = variableMap
+                            DeletePackage = objectNumber,
+                            OriginalObjectNumber = objectNumber
                         };
 
                     break;
@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         PdfNames.GetMatchingName(
-                            "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, defineItem));
+                            "/" + WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, defineItem));
 
                     break;
                 }
@@ -606,7 +606,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         new PdfCosNumber(
-                            PdfStringHelper.ParseNumber(firstWindow, 0, defineItem));
+                            PdfStringHelper.ParseNumber(buffer, 0, defineItem));
 
                     break;
                 }
@@ -614,7 +614,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         new PdfCosString(
-                            PdfStringHelper.DecodeTextString(firstWindow, 0, defineItem));
+                            PdfStringHelper.DecodeTextString(buffer, 0, defineItem));
 
                     break;
                 }
@@ -648,7 +648,7 @@ namespace Mivoza.Pdf.NetStandard
         /// These two numbers are the key used to decrypt every string and stream inside the object.
         /// </summary>
         internal PdfCosObject
-        ReplaceServer(byte[] firstWindow)
+        ReadIndirectObject(byte[] buffer)
         {
             PdfCosObject propStoreSet = null;
 
@@ -663,7 +663,7 @@ namespace Mivoza.Pdf.NetStandard
 
             PdfBlockStream recoverTransformation = null;
 
-            defineItem = this.variableMap.ReadToken(firstWindow, out idInitialized);
+            defineItem = this.lexer.ReadToken(buffer, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -679,10 +679,10 @@ namespace Mivoza.Pdf.NetStandard
                 // The object number is cast through int, so numbers beyond the int range wrap
                 // before they are widened back to long.
                 variableMap1 =
-                    (int)PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
+                    (int)PdfStringHelper.ParseNumber(buffer, 0, defineItem);
             }
 
-            defineItem = this.variableMap.ReadToken(firstWindow, out idInitialized);
+            defineItem = this.lexer.ReadToken(buffer, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -696,10 +696,10 @@ namespace Mivoza.Pdf.NetStandard
             else
             {
                 reference1 =
-                    (int)PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
+                    (int)PdfStringHelper.ParseNumber(buffer, 0, defineItem);
             }
 
-            defineItem = this.variableMap.ReadToken(firstWindow, out idInitialized);
+            defineItem = this.lexer.ReadToken(buffer, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -712,7 +712,7 @@ namespace Mivoza.Pdf.NetStandard
                 return null;
             }
 
-            defineItem = this.variableMap.ReadToken(firstWindow, out idInitialized);
+            defineItem = this.lexer.ReadToken(buffer, out idInitialized);
 
             if (defineItem < 0)
             {
@@ -726,7 +726,7 @@ namespace Mivoza.Pdf.NetStandard
                 case PdfTokenKind.ArrayStart: // [ (start array)
                 {
                     propStoreSet =
-                        OrderCondition(firstWindow, variableMap1, reference1);
+                        ReadArray(buffer, variableMap1, reference1);
 
                     if (propStoreSet == null)
                     {
@@ -738,7 +738,7 @@ namespace Mivoza.Pdf.NetStandard
                 case PdfTokenKind.DictionaryStart: // < (dictionary " << ")
                 {
                     propStoreSet =
-                        BatchBuildPlugin(firstWindow, variableMap1, reference1);
+                        ReadDictionary(buffer, variableMap1, reference1);
 
                     if (propStoreSet == null)
                     {
@@ -752,7 +752,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         PdfNames.GetMatchingName(
-                            "/" + WinAnsiEncoding.Instance.ConnectDatabase(firstWindow, 0, defineItem));
+                            "/" + WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, defineItem));
 
                     break;
                 }
@@ -760,7 +760,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         new PdfCosNumber(
-                            PdfStringHelper.ParseNumber(firstWindow,
+                            PdfStringHelper.ParseNumber(buffer,
                                 0, defineItem));
 
                     break;
@@ -769,10 +769,10 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     var idInitialized2 = new byte[defineItem];
 
-                    System.Array.Copy(firstWindow, idInitialized2, defineItem);
+                    System.Array.Copy(buffer, idInitialized2, defineItem);
 
                     idInitialized2 =
-                        this.idInitialized.ToggleEmulator(
+                        this.securityHandler.ToggleEmulator(
                             idInitialized2, (int)variableMap1,
                             reference1);
 
@@ -811,10 +811,10 @@ namespace Mivoza.Pdf.NetStandard
                 case PdfTokenKind.Integer:
                 {
                     int engine = (int)
-                        PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
+                        PdfStringHelper.ParseNumber(buffer, 0, defineItem);
 
                     defineItem =
-                        this.variableMap.ReadToken(firstWindow, out idInitialized);
+                        this.lexer.ReadToken(buffer, out idInitialized);
 
                     if (defineItem < 0)
                     {
@@ -832,10 +832,10 @@ namespace Mivoza.Pdf.NetStandard
                     else if (idInitialized == PdfTokenKind.Integer)
                     {
                         var reference = (int)
-                            PdfStringHelper.ParseNumber(firstWindow, 0, defineItem);
+                            PdfStringHelper.ParseNumber(buffer, 0, defineItem);
 
                         defineItem =
-                            this.variableMap.ReadToken(firstWindow, out idInitialized);
+                            this.lexer.ReadToken(buffer, out idInitialized);
 
                         if (defineItem < 0)
                         {
@@ -873,7 +873,7 @@ namespace Mivoza.Pdf.NetStandard
             if (!done)
             {
                 defineItem =
-                    this.variableMap.ReadToken(firstWindow, out idInitialized);
+                    this.lexer.ReadToken(buffer, out idInitialized);
 
                 if (defineItem < 0)
                 {
@@ -885,25 +885,25 @@ namespace Mivoza.Pdf.NetStandard
             // consumed, so the recorded position points at the first data byte.
             if (idInitialized == PdfTokenKind.Stream)
             {
-                int caption = this.firstWindow.ReadByte();
+                int caption = this.stream.ReadByte();
 
                 while (caption == (int)' ')
                 {
-                    caption = this.firstWindow.ReadByte();
+                    caption = this.stream.ReadByte();
                 }
 
                 // Peek is used so that a lone CR does not swallow the first data byte.
                 if (caption == (int)'\r')
                 {
-                    caption = this.firstWindow.Peek();
+                    caption = this.stream.Peek();
 
                     if (caption == '\n')
                     {
-                        caption = this.firstWindow.ReadByte();
+                        caption = this.stream.ReadByte();
                     }
                 }
 
-                reserveList = this.firstWindow.Position;
+                reserveList = this.stream.Position;
 
                 // The stream value is cast to a dictionary here. A non-dictionary value followed
                 // by the stream keyword would make this cast throw. If Length is missing (-1),
@@ -914,8 +914,8 @@ namespace Mivoza.Pdf.NetStandard
                 if (parameterList >= 0)
                 {
                     recoverTransformation =
-                        TestBitmap(parameterList, (int)variableMap1, reference1, this.idInitialized,
-                            firstWindow);
+                        ReadStreamData(parameterList, (int)variableMap1, reference1, this.securityHandler,
+                            buffer);
                 }
             }
             else if (idInitialized == PdfTokenKind.EndObj)
@@ -963,12 +963,12 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Copies up to firstWindow bytes from the underlying stream, using the buffer
-        /// windowDisposed as scratch space, then decrypts the whole copy. For example, with Length
+        /// Copies up to length bytes from the underlying stream, using
+        /// buffer as scratch space, then decrypts the whole copy. For example, with Length
         /// 10000 and a 4096-byte buffer the reads are 4096, 4096 and 1808.
         /// </summary>
-        internal PdfBlockStream TestBitmap(int firstWindow, int variableMap, int idInitialized,
-            PdfSecurityHandler propStoreSet, byte[] windowDisposed)
+        internal PdfBlockStream ReadStreamData(int length, int objectNumber, int generation,
+            PdfSecurityHandler handler, byte[] buffer)
         {
             int activeOutput,
                 syncObjectID;
@@ -978,24 +978,24 @@ namespace Mivoza.Pdf.NetStandard
             do
             {
                 activeOutput =
-                    windowDisposed.Length < firstWindow
-                        ? windowDisposed.Length
-                        : firstWindow;
+                    buffer.Length < length
+                        ? buffer.Length
+                        : length;
 
                 syncObjectID =
-                    this.firstWindow.Read(windowDisposed, 0, activeOutput)
+                    this.stream.Read(buffer, 0, activeOutput)
                     ;
 
-                buildForm.Write(windowDisposed, 0,
+                buildForm.Write(buffer, 0,
                     syncObjectID);
 
-                firstWindow -= syncObjectID;
-            } while (firstWindow > 0 && activeOutput == syncObjectID);
+                length -= syncObjectID;
+            } while (length > 0 && activeOutput == syncObjectID);
 
             // The position is rewound and the whole copy is decrypted into a new stream.
             buildForm.Position = 0;
 
-            byte[] decrypted = propStoreSet.ToggleEmulator(buildForm.ResolveDisk(), variableMap, idInitialized);
+            byte[] decrypted = handler.ToggleEmulator(buildForm.ResolveDisk(), objectNumber, generation);
             buildForm = new PdfBlockStream();
             buildForm.Write(decrypted, 0, decrypted.Length);
             buildForm.Position = 0;
