@@ -302,9 +302,9 @@ namespace Mivoza.Pdf.Imaging
                     case "/LZW":
                     case "/LZWDecode":
                         {
-                            DirectoryResolver directoryResolver = new DirectoryResolver(pdfCosArray2[j] as PdfCosDictionary);
-                            directoryResolver.ConnectCondition();
-                            directoryResolver.ReplaceServer((Stream)pdfBlockStream, (Stream)pdfBlockStream2);
+                            LzwDecoder lzwDecoder = new LzwDecoder(pdfCosArray2[j] as PdfCosDictionary);
+                            lzwDecoder.Reset();
+                            lzwDecoder.Decode((Stream)pdfBlockStream, (Stream)pdfBlockStream2);
                             break;
                         }
                 }

@@ -129,11 +129,11 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         else if (filterName == "/LZWDecode" || filterName == "/LZW")
                         {
-                            DirectoryResolver lzwDecoder = new DirectoryResolver(decodeParameters[index] as PdfCosDictionary);
-                            lzwDecoder.ConnectCondition();
+                            LzwDecoder lzwDecoder = new LzwDecoder(decodeParameters[index] as PdfCosDictionary);
+                            lzwDecoder.Reset();
                             try
                             {
-                                lzwDecoder.ReplaceServer(source, target);
+                                lzwDecoder.Decode(source, target);
                             }
                             catch
                             {

@@ -588,11 +588,11 @@ namespace Mivoza.Pdf.NetStandard
 						decodeParams[PdfNames.Columns] = stream[PdfNames.Width];
 						decodeParams[PdfNames.Predictor] = new PdfCosNumber(2d);
 
-                        DirectoryResolver decodeFilter = new DirectoryResolver(null);
+                        LzwDecoder decodeFilter = new LzwDecoder(null);
 						for(int index = 0; index < this.strips.Count; index++)
 						{
-							decodeFilter.BatchBuildPlugin(null, false);
-                            PdfBlockStream packedStream = decodeFilter.ReplaceServer(new MemoryStream(this.strips[index]));
+							decodeFilter.Initialize(null, false);
+                            PdfBlockStream packedStream = decodeFilter.Decode(new MemoryStream(this.strips[index]));
 							if(samplesPerPixel == 2)
 							{
 								PdfBlockStream unpackedStream = new PdfBlockStream();
@@ -907,7 +907,7 @@ namespace Mivoza.Pdf.NetStandard
 
 					MemoryStream temp = new MemoryStream(readBuffer);
 					PdfMemoryStream decoded = new PdfMemoryStream(128 * 65536);
-					DirectoryResolver decoder = new DirectoryResolver(null, true);
+					LzwDecoder decoder = new LzwDecoder(null, true);
 
 					int[] previous = new int[4];
 					int rowPosition = 0, sampleIndex = 0;
@@ -938,8 +938,8 @@ namespace Mivoza.Pdf.NetStandard
 						rowPosition = 0;
 						sampleIndex = 0;
 
-						decoder.BatchBuildPlugin(null, true);
-						decoder.ConnectCondition();
+						decoder.Initialize(null, true);
+						decoder.Reset();
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
 						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
@@ -948,8 +948,8 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							temp.Position = 0;
 							decoded.Position = 0;
-							decoder.ConnectDatabase();
-							decoder.ReplaceServer(temp, decoded);
+							decoder.ClearEndOfData();
+							decoder.Decode(temp, decoded);
 							unpacked = decoded.Buffer;
 							unpackedLength = decoded.Position;
 							if(this.samplesPerPixel == 2)
@@ -1123,7 +1123,7 @@ namespace Mivoza.Pdf.NetStandard
 				case TiffCompression.Lzw:
 					MemoryStream input = new MemoryStream(readBuffer);
 					PdfMemoryStream decoded = new PdfMemoryStream(128 * 65536);
-					DirectoryResolver decoder = new DirectoryResolver(null, true);
+					LzwDecoder decoder = new LzwDecoder(null, true);
 					int[] origPredictor = new int[4];
 					int rowPosition = 0, sampleIndex = 0;
 					int sampleCount = 3;
@@ -1142,8 +1142,8 @@ namespace Mivoza.Pdf.NetStandard
 						rowPosition = 0;
 						sampleIndex = 0;
 
-						decoder.BatchBuildPlugin(null, true);
-						decoder.ConnectCondition();
+						decoder.Initialize(null, true);
+						decoder.Reset();
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
 						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
@@ -1152,7 +1152,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							input.Position = 0;
 							decoded.Position = 0;
-							decoder.ReplaceServer(input, decoded);
+							decoder.Decode(input, decoded);
 							unpacked = decoded.Buffer;
 							unpackedLength = decoded.Position;
 

@@ -3,7 +3,7 @@ using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.NetStandard {
-	internal class DirectoryResolver
+	internal class LzwDecoder
 	{
 		private AspectQueue decoderState;
 		private BitStreamReader bitReader;
@@ -17,16 +17,16 @@ namespace Mivoza.Pdf.NetStandard {
 		private int nextCode;
 		private int sequenceLength;
 
-		internal DirectoryResolver(PdfCosDictionary decodeParms) : this(decodeParms, false)
+		internal LzwDecoder(PdfCosDictionary decodeParms) : this(decodeParms, false)
 		{
 		}
 
-		internal DirectoryResolver(PdfCosDictionary decodeParms, bool useAlternateReader)
+		internal LzwDecoder(PdfCosDictionary decodeParms, bool useAlternateReader)
 		{
-			BatchBuildPlugin(decodeParms, useAlternateReader);
+			Initialize(decodeParms, useAlternateReader);
 		}
 
-		internal void BatchBuildPlugin(PdfCosDictionary decodeParms, bool useAlternateReader)
+		internal void Initialize(PdfCosDictionary decodeParms, bool useAlternateReader)
 		{
 			if (this.decoderState == null) this.decoderState = new AspectQueue();
 
@@ -64,12 +64,12 @@ namespace Mivoza.Pdf.NetStandard {
 			}
 		}
 
-		internal void ConnectDatabase()
+		internal void ClearEndOfData()
 		{
 			decoderState.ReplaceServer = false;
 		}
 
-		internal void ConnectCondition()
+		internal void Reset()
 		{
 			codeLength = decoderState.RemoveSolution;
 			code = decoderState.ReplaceEditor;
@@ -78,17 +78,17 @@ namespace Mivoza.Pdf.NetStandard {
 			sequenceLength = 0;
 		}
 
-		internal PdfBlockStream ReplaceServer(Stream input)
+		internal PdfBlockStream Decode(Stream input)
 		{
-			ConnectCondition();
+			Reset();
 			var output = new PdfBlockStream();
-			ReplaceServer(input, output);
+			Decode(input, output);
 			// Rewound so the caller reads the decoded bytes from the start.
 			output.Position = 0;
 			return output;
 		}
 
-		internal void ReplaceServer(Stream input, Stream output)
+		internal void Decode(Stream input, Stream output)
 		{
 			this.bitReader.DeployAspect(input);
 
