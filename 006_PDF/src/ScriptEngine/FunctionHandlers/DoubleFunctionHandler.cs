@@ -102,7 +102,7 @@ namespace ScriptEngine.FunctionHandlers
       try
       {
         if (values == null || values.Length == 0)
-          return (double?)null;
+          return null;
 
 
         total = System.Convert.ToDouble(values[0]);
