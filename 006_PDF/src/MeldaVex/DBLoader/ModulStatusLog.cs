@@ -47,22 +47,22 @@ namespace MeldaVex.DBLoader
             // fields with no part stay null.
             if (!string.IsNullOrEmpty(clientMess.Message) && clientMess.Message.Contains("*"))
             {
-                var nmes = clientMess.Message.Split('*');
-                if (nmes.Length >= 1)
+                var parts = clientMess.Message.Split('*');
+                if (parts.Length >= 1)
                 {
-                    entry.Objekt = nmes[0];
+                    entry.Objekt = parts[0];
                 }
-                if (nmes.Length >= 2)
+                if (parts.Length >= 2)
                 {
-                    entry.Name = nmes[1];
+                    entry.Name = parts[1];
                 }
-                if (nmes.Length >= 3)
+                if (parts.Length >= 3)
                 {
-                    entry.Adresse = nmes[2];
+                    entry.Adresse = parts[2];
                 }
-                if (nmes.Length >= 4)
+                if (parts.Length >= 4)
                 {
-                    entry.Bearbeitung = nmes[3];
+                    entry.Bearbeitung = parts[3];
                 }
             }
             else
