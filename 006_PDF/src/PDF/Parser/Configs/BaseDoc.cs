@@ -121,8 +121,8 @@ namespace PDF.Parser.Configs
         public void PresetTypes()
         {
             if (Template == null) return;
-            var fso = Template.GetAllFields();
-            foreach (var p in fso)
+            var fields = Template.GetAllFields();
+            foreach (var p in fields)
             {
                 // Only the main config (position 0) is consulted, and only types that are still
                 // Undefined are filled in.
@@ -142,8 +142,8 @@ namespace PDF.Parser.Configs
             if (Tabs == null)
                 return;
 
-            var lnew = new BindingList<TemplatePage>();
-            var bpnew = new TemplatePage(0, "Standard Page");
+            var newPages = new BindingList<TemplatePage>();
+            var newPage = new TemplatePage(0, "Standard Page");
             // Without stored template pages, the single page is built only from the parsed tabs.
             // Fields whose names start with RBT_ are skipped (trimmed, ignoring case).
             if (MainConfig?.TemplatePages == null || MainConfig.TemplatePages.Count == 0)
@@ -158,9 +158,9 @@ namespace PDF.Parser.Configs
                         var tf = new TemplateField(f.FieldName, f.FieldType);
                         // Names are compared trimmed and in upper case; the first field with a
                         // given name wins.
-                        if (bpnew.TemplateFields.FirstOrDefault(
+                        if (newPage.TemplateFields.FirstOrDefault(
                             x => x.TemplateName.ToUpper().Trim().Equals(tf.TemplateName.ToUpper().Trim())) == null)
-                            bpnew.TemplateFields.Add(tf);
+                            newPage.TemplateFields.Add(tf);
                     }
                 }
             }
@@ -173,9 +173,9 @@ namespace PDF.Parser.Configs
                         // precedence over fields newly found in the tabs.
                         foreach (var item in pages.TemplateFields.Where(x =>!x.TemplateName.ToUpper().Trim().StartsWith("RBT_")))
                         {
-                            if (bpnew.TemplateFields.FirstOrDefault(
+                            if (newPage.TemplateFields.FirstOrDefault(
                                 x => x.TemplateName.ToUpper().Trim().Equals(item.TemplateName.ToUpper().Trim())) == null)
-                                bpnew.TemplateFields.Add(item);
+                                newPage.TemplateFields.Add(item);
                         }
                     }
 
@@ -185,17 +185,17 @@ namespace PDF.Parser.Configs
                     select x)
                 {
                     var tf = new TemplateField(f.FieldName, f.FieldType);
-                    if (bpnew.TemplateFields.FirstOrDefault(
+                    if (newPage.TemplateFields.FirstOrDefault(
                         x => x.TemplateName.ToUpper().Trim().Equals(tf.TemplateName.ToUpper().Trim())) == null)
-                        bpnew.TemplateFields.Add(tf);
+                        newPage.TemplateFields.Add(tf);
                 }
             }
 
             // All pages collapse into one page, number 0. That page replaces the stored pages, and
             // the result is dropped when there is no main config.
-            lnew.Add(bpnew);
+            newPages.Add(newPage);
             if (MainConfig != null)
-                MainConfig.TemplatePages = lnew;
+                MainConfig.TemplatePages = newPages;
         }
     }
 }
