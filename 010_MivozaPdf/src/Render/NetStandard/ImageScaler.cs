@@ -140,33 +140,33 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Fits a source surface to a transform. An axis-aligned matrix (only M11 and M22 non-zero)
 		/// scales directly, and a swapped matrix (only M12 and M21 non-zero) scales with the axes
-		/// exchanged. Any other matrix falls back to a plain scale to windowDisposed by
-		/// sessionHeader. Returns null when that size is not positive or when filtering fails.
+		/// exchanged. Any other matrix falls back to a plain scale to width by
+		/// height. Returns null when that size is not positive or when filtering fails.
 		/// </summary>
-		internal static PdfRenderingSurface ScaleToMatrix(PdfRenderingSurface firstWindow, Mivoza.Pdf.Graphics.PdfMatrix variableMap, int idInitialized, int propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
+		internal static PdfRenderingSurface ScaleToMatrix(PdfRenderingSurface source, Mivoza.Pdf.Graphics.PdfMatrix matrix, int idInitialized, int propStoreSet, int width, int height, bool nameCollection)
 		{
 			PdfRenderingSurface toInsert = null;
 			// Entries below 1e-8 count as zero, so rounding noise in the matrix does not block the
 			// axis-aligned paths.
-			bool flag1 = System.Math.Abs(variableMap.M11) < 0.00000001;
-			bool flag2 = System.Math.Abs(variableMap.M12) < 0.00000001;
-			bool flag3 = System.Math.Abs(variableMap.M21) < 0.00000001;
-			bool flag4 = System.Math.Abs(variableMap.M22) < 0.00000001;
+			bool flag1 = System.Math.Abs(matrix.M11) < 0.00000001;
+			bool flag2 = System.Math.Abs(matrix.M12) < 0.00000001;
+			bool flag3 = System.Math.Abs(matrix.M21) < 0.00000001;
+			bool flag4 = System.Math.Abs(matrix.M22) < 0.00000001;
 			if (!flag1 & flag2 & flag3)
 			{
 				if (!flag4)
 				{
-					toInsert = Scale(firstWindow, variableMap.TX, variableMap.TY, variableMap.M11, variableMap.M22, nameCollection);
+					toInsert = Scale(source, matrix.TX, matrix.TY, matrix.M11, matrix.M22, nameCollection);
 					if (toInsert == null)
 					{
 						return null;
 					}
 					// After a scale, the matrix entries are overwritten with the result's integer
 					// size and origin.
-					variableMap.M11 = toInsert.Width;
-					variableMap.M22 = toInsert.Height;
-					variableMap.TX = toInsert.X;
-					variableMap.TY = toInsert.Y;
+					matrix.M11 = toInsert.Width;
+					matrix.M22 = toInsert.Height;
+					matrix.TX = toInsert.X;
+					matrix.TY = toInsert.Y;
 					return toInsert;
 				}
 			}
@@ -174,33 +174,33 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				// Swapped case: TY feeds the horizontal offset and TX the vertical one. The
 				// results are written back to the swapped entries the same way.
-				toInsert = Scale(firstWindow, variableMap.TY, variableMap.TX, variableMap.M12, variableMap.M21, nameCollection);
+				toInsert = Scale(source, matrix.TY, matrix.TX, matrix.M12, matrix.M21, nameCollection);
 				if (toInsert == null)
 				{
 					return null;
 				}
-				variableMap.M12 = toInsert.Width;
-				variableMap.M21 = toInsert.Height;
-				variableMap.TY = toInsert.X;
-				variableMap.TX = toInsert.Y;
+				matrix.M12 = toInsert.Width;
+				matrix.M21 = toInsert.Height;
+				matrix.TY = toInsert.X;
+				matrix.TX = toInsert.Y;
 				return toInsert;
 			}
 			// Either bound zero or negative means there is nothing to render, and toInsert is
 			// still null here.
-			if (windowDisposed <= 0 | sessionHeader <= 0)
+			if (width <= 0 | height <= 0)
 			{
 				return toInsert;
 			}
-			toInsert = Scale(firstWindow, 0.0, 0.0, windowDisposed, sessionHeader, nameCollection);
+			toInsert = Scale(source, 0.0, 0.0, width, height, nameCollection);
 			return toInsert;
 		}
 
 		/// <summary>
-		/// Scales the source to a destination extent starting at (variableMap, idInitialized),
-		/// sized propStoreSet by windowDisposed in destination units. A negative extent mirrors
+		/// Scales the source to a destination extent starting at (x, y),
+		/// sized width by height in destination units. A negative extent mirrors
 		/// that axis. The result covers the whole pixels touched, from floor(start) to ceil(end).
 		/// </summary>
-		internal static PdfRenderingSurface Scale(PdfRenderingSurface firstWindow, double variableMap, double idInitialized, double propStoreSet, double windowDisposed, bool sessionHeader)
+		internal static PdfRenderingSurface Scale(PdfRenderingSurface source, double x, double y, double width, double height, bool sessionHeader)
 		{
 			ResamplingFilter filter = ResamplingFilter.HermiteFilter;
 			ContributionList rowContributions = null;
@@ -216,93 +216,93 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num6;
 			int num7;
 			int num8;
-			bool flag1 = propStoreSet < 0.0;
+			bool flag1 = width < 0.0;
 			// Mirrored axis: the covered span runs from start minus extent up to start. The
 			// sub-pixel phase passed on is measured from the right edge, ceil(start) - start.
 			// Example: start 10.2, extent -4 gives num1 = floor(6.2) = 6, v = 11, phase 0.8 and
 			// width 11 - 6 = 5.
 			if (flag1)
 			{
-				propStoreSet = -propStoreSet;
-				num1 = (int)System.Math.Floor(variableMap - propStoreSet);
-				v = System.Math.Ceiling(variableMap);
+				width = -width;
+				num1 = (int)System.Math.Floor(x - width);
+				v = System.Math.Ceiling(x);
 				num4 = (int)v;
-				variableMap = v - variableMap;
+				x = v - x;
 				num4 -= num1;
 			}
 			else
 			{
-				num1 = (int)System.Math.Floor(variableMap);
-				variableMap -= num1;
-				num4 = (int)System.Math.Ceiling(variableMap + propStoreSet);
+				num1 = (int)System.Math.Floor(x);
+				x -= num1;
+				num4 = (int)System.Math.Ceiling(x + width);
 			}
-			bool flag2 = windowDisposed < 0.0;
+			bool flag2 = height < 0.0;
 			if (flag2)
 			{
-				windowDisposed = -windowDisposed;
-				num2 = (int)System.Math.Floor(idInitialized - windowDisposed);
-				num5 = (int)System.Math.Ceiling(idInitialized) - num2;
+				height = -height;
+				num2 = (int)System.Math.Floor(y - height);
+				num5 = (int)System.Math.Ceiling(y) - num2;
 			}
 			else
 			{
-				num2 = (int)System.Math.Floor(idInitialized);
-				idInitialized += windowDisposed;
-				num5 = (int)System.Math.Ceiling(idInitialized) - num2;
+				num2 = (int)System.Math.Floor(y);
+				y += height;
+				num5 = (int)System.Math.Ceiling(y) - num2;
 			}
 			// Vertical phase is measured from the ceiling of the bottom edge in the unmirrored
 			// case, or of the start in the mirrored case.
-			idInitialized = System.Math.Ceiling(idInitialized) - idInitialized;
+			y = System.Math.Ceiling(y) - y;
 			// A single-pixel source has nothing to interpolate along that axis. No filter is
 			// built, and the pixel is replicated instead.
-			if (firstWindow.Width == 1)
+			if (source.Width == 1)
 			{
 				columnContributions = null;
 			}
 			else
 			{
-				columnContributions = ContributionList.Build(firstWindow.Width, variableMap, propStoreSet, filter, 0, num4, firstWindow.ChannelCount, flag1);
+				columnContributions = ContributionList.Build(source.Width, x, width, filter, 0, num4, source.ChannelCount, flag1);
 				if (columnContributions == null)
 				{
 					return null;
 				}
 			}
-			if (firstWindow.Height == 1)
+			if (source.Height == 1)
 			{
 				rowContributions = null;
 			}
 			else
 			{
-				rowContributions = ContributionList.Build(firstWindow.Height, idInitialized, windowDisposed, filter, 1, num5, firstWindow.ChannelCount, flag2);
+				rowContributions = ContributionList.Build(source.Height, y, height, filter, 1, num5, source.ChannelCount, flag2);
 				if (rowContributions == null)
 				{
 					return null;
 				}
 			}
 			// Destination surface placed at the integer origin with the covered pixel size.
-			toInsert = firstWindow.CreateCompatibleSurface(num1, num2, num4, num5);
+			toInsert = source.CreateCompatibleSurface(num1, num2, num4, num5);
 			// Four cases: a 1x1 source is a flat fill, and filtering along only one axis uses a
 			// single pass. Filtering along both axes needs the intermediate int buffer.
 			if (rowContributions == null)
 			{
 				if (columnContributions == null)
 				{
-					FillWithFirstPixel(toInsert, firstWindow, num4, num5);
+					FillWithFirstPixel(toInsert, source, num4, num5);
 				}
 				else
 				{
-					FilterRowsOnly(toInsert, firstWindow, columnContributions, firstWindow.Width, num5);
+					FilterRowsOnly(toInsert, source, columnContributions, source.Width, num5);
 				}
 			}
 			else if (columnContributions == null)
 			{
-				FilterColumnsOnly(toInsert, firstWindow, rowContributions, firstWindow.Height, num4, flag2);
+				FilterColumnsOnly(toInsert, source, rowContributions, source.Height, num4, flag2);
 			}
 			else
 			{
 				RowResampler toolbarEventArgs = null;
 				// num6 is the int count of one horizontally filtered row. num7 is the number of
 				// rows the buffer keeps; rows are stored cyclically (row index modulo num7).
-				num6 = columnContributions.RowIndex * firstWindow.ChannelCount;
+				num6 = columnContributions.RowIndex * source.ChannelCount;
 				num7 = rowContributions.WindowSize;
 				if (num6 > 0)
 				{
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						numArray1 = new int[num6 * num7];
 						// Specialised horizontal passes for 1, 2 and 4 bytes per pixel. Any other
 						// pixel size uses the generic per-byte pass.
-						switch (firstWindow.ChannelCount)
+						switch (source.ChannelCount)
 						{
 							case 1:
 							toolbarEventArgs = new RowResampler(ResampleRow1);
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							for (; num3 < num10 + num11; num3++)
 							{
 								// With a vertical mirror, source rows are read from the bottom up.
-								toolbarEventArgs.Invoke(numArray1, num6 * (num3 % num7), firstWindow, (flag2 ? firstWindow.Height - 1 - num3 : num3) * firstWindow.Width, columnContributions);
+								toolbarEventArgs.Invoke(numArray1, num6 * (num3 % num7), source, (flag2 ? source.Height - 1 - num3 : num3) * source.Width, columnContributions);
 							}
 							ResampleColumn(toInsert, num8 * toInsert.Width, numArray1, rowContributions, num6, num8, sessionHeader);
 							num8++;
@@ -353,20 +353,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Fills the whole idInitialized by propStoreSet destination area with pixel (0,0) of the
+		/// Fills the whole width by height destination area with pixel (0,0) of the
 		/// source. This is only reached for a 1x1 source.
 		/// </summary>
-		private static void FillWithFirstPixel(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, int idInitialized, int propStoreSet)
+		private static void FillWithFirstPixel(PdfRenderingSurface destination, PdfRenderingSurface source, int width, int height)
 		{
-			byte[] dibBitsDestOffs = new byte[variableMap.ChannelCount];
-			int num1 = variableMap.GetPixel(0, 0, dibBitsDestOffs, 0);
+			byte[] dibBitsDestOffs = new byte[source.ChannelCount];
+			int num1 = source.GetPixel(0, 0, dibBitsDestOffs, 0);
 			int num2 = 0;
-			for (; num2 < propStoreSet; num2++)
+			for (; num2 < height; num2++)
 			{
 				int left = 0;
-				for (; left < idInitialized; left++)
+				for (; left < width; left++)
 				{
-					firstWindow.SetPixel(left, num2, dibBitsDestOffs, 0);
+					destination.SetPixel(left, num2, dibBitsDestOffs, 0);
 				}
 			}
 		}
@@ -375,12 +375,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Horizontal-only filtering. Only row 0 is filtered from the source, and it is then copied
 		/// into every other row. This relies on the source being one pixel high.
 		/// </summary>
-		private static void FilterRowsOnly(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, ContributionList idInitialized, int propStoreSet, int windowDisposed)
+		private static void FilterRowsOnly(PdfRenderingSurface destination, PdfRenderingSurface source, ContributionList contributions, int sourceWidth, int height)
 		{
 			// Filter table layout: entry 0 is the index where the records begin. Each destination
 			// pixel has a record made of a first source index, a tap count and that many weights.
-			int[] numArray = idInitialized.Entries;
-			int num1 = idInitialized.Entries[0];
+			int[] numArray = contributions.Entries;
+			int num1 = contributions.Entries[0];
 			int num2;
 			int num3;
 			int num4;
@@ -388,15 +388,15 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num5;
 			// Per-byte accumulators; a pixel may be at most 32 bytes.
 			int[] numArray2 = new int[32];
-			int num7 = idInitialized.Tag;
+			int num7 = contributions.Tag;
 			byte[] dibBitsSrcOffs = new byte[num7];
 			int num8 = 0;
 			// Mirrored: destination pixels are written from the last index down to 0, so the first
 			// record lands rightmost.
-			if (idInitialized.Flag)
+			if (contributions.Flag)
 			{
-				num8 += idInitialized.RowIndex - 1;
-				num4 = idInitialized.RowIndex;
+				num8 += contributions.RowIndex - 1;
+				num4 = contributions.RowIndex;
 				for (; num4 > 0; num4--)
 				{
 					num2 = numArray[num1];
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					while (num3-- > 0)
 					{
-						int pixel = variableMap.GetNthPixel(num2, dibBitsSrcOffs, 0);
+						int pixel = source.GetNthPixel(num2, dibBitsSrcOffs, 0);
 						index = 0;
 						for (; index < num7; index++)
 						{
@@ -436,14 +436,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 						dibBitsSrcOffs[index] = (byte)num5;
 					}
-					firstWindow.SetNthPixel(num8, dibBitsSrcOffs, 0);
+					destination.SetNthPixel(num8, dibBitsSrcOffs, 0);
 					num8--;
 				}
 				num8++;
 			}
 			else
 			{
-				num4 = idInitialized.RowIndex;
+				num4 = contributions.RowIndex;
 				for (; num4 > 0; num4--)
 				{
 					num2 = numArray[num1];
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					while (num3-- > 0)
 					{
-						int pixel = variableMap.GetNthPixel(num2, dibBitsSrcOffs, 0);
+						int pixel = source.GetNthPixel(num2, dibBitsSrcOffs, 0);
 						index = 0;
 						for (; index < num7; index++)
 						{
@@ -480,51 +480,51 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 						dibBitsSrcOffs[index] = (byte)num5;
 					}
-					firstWindow.SetNthPixel(num8, dibBitsSrcOffs, 0);
+					destination.SetNthPixel(num8, dibBitsSrcOffs, 0);
 					num8++;
 				}
 			}
-			byte[] dibBitsDestOffs = new byte[firstWindow.Width * firstWindow.ChannelCount];
-			firstWindow.GetSpan(0, 0, firstWindow.Width, dibBitsDestOffs, 0);
-			// Copies the filtered row 0 into rows windowDisposed-1 down to 1. A height of 1 copies
+			byte[] dibBitsDestOffs = new byte[destination.Width * destination.ChannelCount];
+			destination.GetSpan(0, 0, destination.Width, dibBitsDestOffs, 0);
+			// Copies the filtered row 0 into rows height-1 down to 1. A height of 1 copies
 			// nothing.
-			while ((windowDisposed -= 1) > 0)
+			while ((height -= 1) > 0)
 			{
-				firstWindow.SetSpan(0, windowDisposed, firstWindow.Width, dibBitsDestOffs, 0);
+				destination.SetSpan(0, height, destination.Width, dibBitsDestOffs, 0);
 			}
 		}
 
 		/// <summary>
 		/// Vertical-only filtering of a one-pixel-wide source. Each filtered pixel is then
-		/// replicated across the destination row, windowDisposed - 1 more times.
+		/// replicated across the destination row, width - 1 more times.
 		/// </summary>
-		private static void FilterColumnsOnly(PdfRenderingSurface firstWindow, PdfRenderingSurface variableMap, ContributionList idInitialized, int propStoreSet, int windowDisposed, bool sessionHeader)
+		private static void FilterColumnsOnly(PdfRenderingSurface destination, PdfRenderingSurface source, ContributionList contributions, int sourceHeight, int width, bool mirrored)
 		{
-			int[] numArray1 = idInitialized.Entries;
-			int num1 = idInitialized.Entries[0];
+			int[] numArray1 = contributions.Entries;
+			int num1 = contributions.Entries[0];
 			int num2;
 			int num3;
 			int num4;
 			int index;
 			int num5;
 			int[] numArray2 = new int[32];
-			int numBytes = variableMap.ChannelCount;
+			int numBytes = source.ChannelCount;
 			byte[] dibBitsSrcOffs = new byte[numBytes];
 			int num6 = 0;
-			if (sessionHeader)
+			if (mirrored)
 			{
 				// Mirrored case: the record's start index is reflected about the last source row,
-				// propStoreSet - 1.
-				propStoreSet -= 1;
-				windowDisposed -= 1;
-				num4 = idInitialized.RowIndex;
+				// sourceHeight - 1.
+				sourceHeight -= 1;
+				width -= 1;
+				num4 = contributions.RowIndex;
 				for (; num4 > 0; num4--)
 				{
 					num2 = numArray1[num1];
 					num1 += 1;
 					num3 = numArray1[num1];
 					num1 += 1;
-					num2 = propStoreSet - num2;
+					num2 = sourceHeight - num2;
 					index = 0;
 					for (; index < numBytes; index++)
 					{
@@ -532,7 +532,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					while (num3-- > 0)
 					{
-						int pixel = variableMap.GetNthPixel(num2, dibBitsSrcOffs, 0);
+						int pixel = source.GetNthPixel(num2, dibBitsSrcOffs, 0);
 						index = 0;
 						for (; index < numBytes; index++)
 						{
@@ -555,23 +555,23 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 						dibBitsSrcOffs[index] = (byte)num5;
 					}
-					firstWindow.SetNthPixel(num6, dibBitsSrcOffs, 0);
+					destination.SetNthPixel(num6, dibBitsSrcOffs, 0);
 					num6++;
-					index = windowDisposed;
+					index = width;
 					for (; index > 0; index--)
 					{
 						// Copies the pixel just written into the next slot, so each row ends up a
 						// single repeated colour.
-						int num7 = firstWindow.GetNthPixel(num6 - 1, dibBitsSrcOffs, 0);
-						firstWindow.SetNthPixel(num6, dibBitsSrcOffs, 0);
+						int num7 = destination.GetNthPixel(num6 - 1, dibBitsSrcOffs, 0);
+						destination.SetNthPixel(num6, dibBitsSrcOffs, 0);
 						num6++;
 					}
 				}
 			}
 			else
 			{
-				windowDisposed -= 1;
-				num4 = idInitialized.RowIndex;
+				width -= 1;
+				num4 = contributions.RowIndex;
 				for (; num4 > 0; num4--)
 				{
 					num2 = numArray1[num1];
@@ -585,7 +585,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 					while (num3-- > 0)
 					{
-						int pixel = variableMap.GetNthPixel(num2, dibBitsSrcOffs, 0);
+						int pixel = source.GetNthPixel(num2, dibBitsSrcOffs, 0);
 						index = 0;
 						for (; index < numBytes; index++)
 						{
@@ -608,13 +608,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 						}
 						dibBitsSrcOffs[index] = (byte)num5;
 					}
-					firstWindow.SetNthPixel(num6, dibBitsSrcOffs, 0);
+					destination.SetNthPixel(num6, dibBitsSrcOffs, 0);
 					num6++;
-					index = windowDisposed;
+					index = width;
 					for (; index > 0; index--)
 					{
-						int num8 = firstWindow.GetNthPixel(num6 - 1, dibBitsSrcOffs, 0);
-						firstWindow.SetNthPixel(num6, dibBitsSrcOffs, 0);
+						int num8 = destination.GetNthPixel(num6 - 1, dibBitsSrcOffs, 0);
+						destination.SetNthPixel(num6, dibBitsSrcOffs, 0);
 						num6++;
 					}
 				}
@@ -623,23 +623,23 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		/// <summary>
 		/// Generic horizontal pass for any pixel size. It writes unnormalised per-byte sums, still
-		/// scaled by the weights, into firstWindow starting at variableMap. Mirroring writes pixels
+		/// scaled by the weights, into buffer starting at offset. Mirroring writes pixels
 		/// from the row end backwards.
 		/// </summary>
-		private static void ResampleRow(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
+		private static void ResampleRow(int[] buffer, int offset, PdfRenderingSurface surface, int row, ContributionList weights)
 		{
-			int[] numArray = windowDisposed.Entries;
-			int num1 = windowDisposed.Entries[0];
+			int[] numArray = weights.Entries;
+			int num1 = weights.Entries[0];
 			int num2;
 			int num3;
 			int num4;
-			int numBytes = windowDisposed.Tag;
+			int numBytes = weights.Tag;
 			int num5;
 			byte[] dibBitsSrcOffs = new byte[numBytes];
-			if (windowDisposed.Flag)
+			if (weights.Flag)
 			{
-				variableMap += (windowDisposed.RowIndex - 1) * numBytes;
-				num3 = windowDisposed.RowIndex;
+				offset += (weights.RowIndex - 1) * numBytes;
+				num3 = weights.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num5 = numArray[num1++];
@@ -647,29 +647,29 @@ namespace Mivoza.Pdf.Render.NetStandard
 					num4 = 0;
 					for (; num4 < numBytes; num4++)
 					{
-						firstWindow[variableMap + num4] = 0;
+						buffer[offset + num4] = 0;
 					}
 					while (num2-- > 0)
 					{
-						int pixel = idInitialized.GetNthPixel(propStoreSet + num5, dibBitsSrcOffs, 0);
+						int pixel = surface.GetNthPixel(row + num5, dibBitsSrcOffs, 0);
 						num4 = numBytes;
 						for (; num4 > 0; num4--)
 						{
 							// The write index walks forward through the pixel's bytes. It is
 							// stepped back after each tap so that every tap adds into the same
 							// pixel.
-							firstWindow[variableMap++] += (int)dibBitsSrcOffs[numBytes - num4] * numArray[num1];
+							buffer[offset++] += (int)dibBitsSrcOffs[numBytes - num4] * numArray[num1];
 						}
 						num5++;
-						variableMap -= numBytes;
+						offset -= numBytes;
 						num1++;
 					}
-					variableMap -= numBytes;
+					offset -= numBytes;
 				}
 			}
 			else
 			{
-				num3 = windowDisposed.RowIndex;
+				num3 = weights.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num5 = numArray[num1++];
@@ -677,21 +677,21 @@ namespace Mivoza.Pdf.Render.NetStandard
 					num4 = 0;
 					for (; num4 < numBytes; num4++)
 					{
-						firstWindow[variableMap + num4] = 0;
+						buffer[offset + num4] = 0;
 					}
 					while (num2-- > 0)
 					{
-						int pixel = idInitialized.GetNthPixel(propStoreSet + num5, dibBitsSrcOffs, 0);
+						int pixel = surface.GetNthPixel(row + num5, dibBitsSrcOffs, 0);
 						num4 = numBytes;
 						for (; num4 > 0; num4--)
 						{
-							firstWindow[variableMap++] += (int)dibBitsSrcOffs[numBytes - num4] * numArray[num1];
+							buffer[offset++] += (int)dibBitsSrcOffs[numBytes - num4] * numArray[num1];
 						}
 						num5++;
-						variableMap -= numBytes;
+						offset -= numBytes;
 						num1++;
 					}
-					variableMap += numBytes;
+					offset += numBytes;
 				}
 			}
 		}
@@ -700,52 +700,52 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// One byte per pixel. The source run is read with GetNthPixels into a buffer that holds
 		/// one full source row.
 		/// </summary>
-		private static void ResampleRow1(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
+		private static void ResampleRow1(int[] buffer, int offset, PdfRenderingSurface surface, int row, ContributionList weights)
 		{
-			int[] numArray = windowDisposed.Entries;
-			int num1 = windowDisposed.Entries[0];
+			int[] numArray = weights.Entries;
+			int num1 = weights.Entries[0];
 			int num2;
 			int num3;
 			int num4;
 			int num5;
-			byte[] dibSrcOffs = new byte[windowDisposed.Tag];
+			byte[] dibSrcOffs = new byte[weights.Tag];
 			int num6;
-			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
-			if (windowDisposed.Flag)
+			byte[] dibBitsSrcOffs = new byte[surface.ChannelCount * surface.Width];
+			if (weights.Flag)
 			{
-				variableMap += windowDisposed.RowIndex;
-				num3 = windowDisposed.RowIndex;
+				offset += weights.RowIndex;
+				num3 = weights.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num6 = 0;
 					num4 = 0;
 					num5 = numArray[num1++];
 					num2 = numArray[num1++];
-					idInitialized.GetNthPixels(propStoreSet + num5, num2, dibBitsSrcOffs, 0);
+					surface.GetNthPixels(row + num5, num2, dibBitsSrcOffs, 0);
 					for (; num4 < num2; num4++)
 					{
 						num6 += (int)dibBitsSrcOffs[num4] * numArray[num1++];
 					}
-					variableMap--;
-					firstWindow[variableMap] = num6;
+					offset--;
+					buffer[offset] = num6;
 				}
 			}
 			else
 			{
-				num3 = windowDisposed.RowIndex;
+				num3 = weights.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num6 = 0;
 					num4 = 0;
 					num5 = numArray[num1++];
 					num2 = numArray[num1++];
-					idInitialized.GetNthPixels(propStoreSet + num5, num2, dibBitsSrcOffs, 0);
+					surface.GetNthPixels(row + num5, num2, dibBitsSrcOffs, 0);
 					while (num2-- > 0)
 					{
 						num6 += (int)dibBitsSrcOffs[num4] * numArray[num1++];
 						num4++;
 					}
-					firstWindow[variableMap++] = num6;
+					buffer[offset++] = num6;
 				}
 			}
 		}
@@ -754,24 +754,24 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// Two bytes per pixel, accumulated as two separate channel sums. The read buffer holds one
 		/// full source row.
 		/// </summary>
-		private static void ResampleRow2(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
+		private static void ResampleRow2(int[] buffer, int offset, PdfRenderingSurface surface, int row, ContributionList weights)
 		{
-			int[] numArray = windowDisposed.Entries;
-			int num1 = windowDisposed.Entries[0];
+			int[] numArray = weights.Entries;
+			int num1 = weights.Entries[0];
 			int num2;
 			int num3;
 			int num4;
 			int num5;
-			byte[] dibSrcOffs = new byte[windowDisposed.Tag];
+			byte[] dibSrcOffs = new byte[weights.Tag];
 			int num6;
 			int num7;
-			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
-			if (windowDisposed.Flag)
+			byte[] dibBitsSrcOffs = new byte[surface.ChannelCount * surface.Width];
+			if (weights.Flag)
 			{
 				// Mirrored: the output starts past the row end and moves backwards, two ints per
 				// pixel, with the second channel stored first.
-				variableMap += 2 * windowDisposed.RowIndex;
-				num3 = windowDisposed.RowIndex;
+				offset += 2 * weights.RowIndex;
+				num3 = weights.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num6 = 0;
@@ -779,22 +779,22 @@ namespace Mivoza.Pdf.Render.NetStandard
 					num4 = 0;
 					num5 = numArray[num1++];
 					num2 = numArray[num1++];
-					idInitialized.GetNthPixels(propStoreSet + num5, num2, dibBitsSrcOffs, 0);
+					surface.GetNthPixels(row + num5, num2, dibBitsSrcOffs, 0);
 					for (; num4 < num2; num4++)
 					{
 						num6 += (int)dibBitsSrcOffs[2 * num4] * numArray[num1];
 						num7 += (int)dibBitsSrcOffs[(2 * num4) + 1] * numArray[num1];
 						num1++;
 					}
-					variableMap--;
-					firstWindow[variableMap] = num7;
-					variableMap--;
-					firstWindow[variableMap] = num6;
+					offset--;
+					buffer[offset] = num7;
+					offset--;
+					buffer[offset] = num6;
 				}
 			}
 			else
 			{
-				num3 = windowDisposed.RowIndex;
+				num3 = weights.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num6 = 0;
@@ -802,7 +802,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					num4 = 0;
 					num5 = numArray[num1++];
 					num2 = numArray[num1++];
-					idInitialized.GetNthPixels(propStoreSet + num5, num2, dibBitsSrcOffs, 0);
+					surface.GetNthPixels(row + num5, num2, dibBitsSrcOffs, 0);
 					while (num2-- > 0)
 					{
 						num6 += (int)dibBitsSrcOffs[2 * num4] * numArray[num1];
@@ -810,8 +810,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 						num1++;
 						num4++;
 					}
-					firstWindow[variableMap++] = num6;
-					firstWindow[variableMap++] = num7;
+					buffer[offset++] = num6;
+					buffer[offset++] = num7;
 				}
 			}
 		}
@@ -819,10 +819,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Four bytes per pixel with four channel sums. The read buffer holds one full source row.
 		/// </summary>
-		private static void ResampleRow4(int[] firstWindow, int variableMap, PdfRenderingSurface idInitialized, int propStoreSet, ContributionList windowDisposed)
+		private static void ResampleRow4(int[] buffer, int offset, PdfRenderingSurface surface, int row, ContributionList weights)
 		{
-			int[] numArray = windowDisposed.Entries;
-			int num1 = windowDisposed.Entries[0];
+			int[] numArray = weights.Entries;
+			int num1 = weights.Entries[0];
 			int num2;
 			int num3;
 			int num4;
@@ -831,14 +831,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num7;
 			int num8;
 			int num9;
-			int numBytes = windowDisposed.Tag;
+			int numBytes = weights.Tag;
 			int num10;
 			byte[] dibSrcOffs = new byte[numBytes];
-			byte[] dibBitsSrcOffs = new byte[idInitialized.ChannelCount * idInitialized.Width];
-			if (windowDisposed.Flag)
+			byte[] dibBitsSrcOffs = new byte[surface.ChannelCount * surface.Width];
+			if (weights.Flag)
 			{
-				variableMap += 4 * windowDisposed.RowIndex;
-				num3 = windowDisposed.RowIndex;
+				offset += 4 * weights.RowIndex;
+				num3 = weights.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num9 = 0;
@@ -848,7 +848,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					num4 = 0;
 					num10 = numArray[num1++];
 					num2 = numArray[num1++];
-					idInitialized.GetNthPixels(propStoreSet + num10, num2, dibBitsSrcOffs, 0);
+					surface.GetNthPixels(row + num10, num2, dibBitsSrcOffs, 0);
 					for (; num4 < num2; num4++)
 					{
 						num6 += (int)dibBitsSrcOffs[num4 * numBytes] * numArray[num1];
@@ -857,19 +857,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 						num9 += (int)dibBitsSrcOffs[(num4 * numBytes) + 3] * numArray[num1];
 						num1++;
 					}
-					variableMap--;
-					firstWindow[variableMap] = num9;
-					variableMap--;
-					firstWindow[variableMap] = num8;
-					variableMap--;
-					firstWindow[variableMap] = num7;
-					variableMap--;
-					firstWindow[variableMap] = num6;
+					offset--;
+					buffer[offset] = num9;
+					offset--;
+					buffer[offset] = num8;
+					offset--;
+					buffer[offset] = num7;
+					offset--;
+					buffer[offset] = num6;
 				}
 			}
 			else
 			{
-				num3 = windowDisposed.RowIndex;
+				num3 = weights.RowIndex;
 				for (; num3 > 0; num3--)
 				{
 					num9 = 0;
@@ -879,7 +879,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					num4 = 0;
 					num10 = numArray[num1++];
 					num2 = numArray[num1++];
-					idInitialized.GetNthPixels(propStoreSet + num10, num2, dibBitsSrcOffs, 0);
+					surface.GetNthPixels(row + num10, num2, dibBitsSrcOffs, 0);
 					for (; num4 < num2; num4++)
 					{
 						num6 += (int)dibBitsSrcOffs[num4 * numBytes] * numArray[num1];
@@ -888,36 +888,36 @@ namespace Mivoza.Pdf.Render.NetStandard
 						num9 += (int)dibBitsSrcOffs[(num4 * numBytes) + 3] * numArray[num1];
 						num1++;
 					}
-					firstWindow[variableMap++] = num6;
-					firstWindow[variableMap++] = num7;
-					firstWindow[variableMap++] = num8;
-					firstWindow[variableMap++] = num9;
+					buffer[offset++] = num6;
+					buffer[offset++] = num7;
+					buffer[offset++] = num8;
+					buffer[offset++] = num9;
 				}
 			}
 		}
 
 		/// <summary>
-		/// Vertical pass over the buffered horizontal sums, producing destination row
-		/// sessionHeader. windowDisposed is the int count of one row. Each output byte combines the
-		/// same column from the tap rows, which lie windowDisposed ints apart.
+		/// Vertical pass over the buffered horizontal sums, producing the destination row with
+		/// index row. rowLength is the int count of one row. Each output byte combines the
+		/// same column from the tap rows, which lie rowLength ints apart.
 		/// </summary>
-		private static void ResampleColumn(PdfRenderingSurface firstWindow, int variableMap, int[] idInitialized, ContributionList propStoreSet, int windowDisposed, int sessionHeader, bool nameCollection)
+		private static void ResampleColumn(PdfRenderingSurface destination, int firstPixel, int[] sums, ContributionList contributions, int rowLength, int row, bool nameCollection)
 		{
-			int[] numArray = propStoreSet.Entries;
-			int switchCommand = propStoreSet.Entries[sessionHeader];
+			int[] numArray = contributions.Entries;
+			int switchCommand = contributions.Entries[row];
 			int num1 = 0;
 			int length;
 			int num2;
-			byte[] dibBitsDestOffs = new byte[windowDisposed];
+			byte[] dibBitsDestOffs = new byte[rowLength];
 			int num3 = 0;
 			// Skips the record's start index (the rows are already addressed through the row
 			// buffer) and reads the tap count; switchCommand then points at the first weight.
 			switchCommand++;
 			length = numArray[switchCommand];
 			switchCommand++;
-			for (num2 = windowDisposed; num2 > 0; num2--)
+			for (num2 = rowLength; num2 > 0; num2--)
 			{
-				int[] numArray2 = idInitialized;
+				int[] numArray2 = sums;
 				int num4 = num1;
 				int num5 = 0;
 				int num6 = length;
@@ -927,7 +927,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				{
 					num5 += numArray2[num4] * numArray3[num7];
 					num7++;
-					num4 += windowDisposed;
+					num4 += rowLength;
 				}
 				// Both passes multiply by 8-bit fixed weights, so the sum carries 16 fractional
 				// bits. Adding 32768 before shifting by 16 rounds to nearest before the clamp to
@@ -946,7 +946,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				num1++;
 			}
 			// The byte count is divided by bytes per pixel to give the number of pixels written.
-			firstWindow.SetNthPixels(variableMap, windowDisposed / firstWindow.ChannelCount, dibBitsDestOffs, 0);
+			destination.SetNthPixels(firstPixel, rowLength / destination.ChannelCount, dibBitsDestOffs, 0);
 		}
 	}
 }
