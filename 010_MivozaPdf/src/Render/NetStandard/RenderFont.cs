@@ -113,11 +113,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <summary>
 		/// Same range search as GetWidth over the same table, with the same fallback.
 		/// </summary>
-		internal void ChangeForm(int firstWindow, double[] variableMap)
+		internal void ChangeForm(int code, double[] width)
 		{
 			if (this.widths == null)
 			{
-				Array.Copy(this.defaultWidth, variableMap, 3);
+				Array.Copy(this.defaultWidth, width, 3);
 				return;
 			}
 			var flag = false;
@@ -126,24 +126,24 @@ namespace Mivoza.Pdf.Render.NetStandard
 			while (left <= right)
 			{
 				var index = left + right >> 1;
-				if (firstWindow < this.widths[3 * index])
+				if (code < this.widths[3 * index])
 				{
 					right = index - 1;
 				}
-				else if (firstWindow > this.widths[3 * index + 1])
+				else if (code > this.widths[3 * index + 1])
 				{
 					left = index + 1;
 				}
 				else
 				{
-					Array.Copy(this.widths, 3 * index, variableMap, 0, 3);
+					Array.Copy(this.widths, 3 * index, width, 0, 3);
 					flag = true;
 					break;
 				}
 			}
 			if(!flag)
 			{
-				Array.Copy(this.defaultWidth, variableMap, 3);
+				Array.Copy(this.defaultWidth, width, 3);
 			}
 		}
 
