@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				RowResampler toolbarEventArgs = null;
+				RowResampler rowResampler = null;
 				// num6 is the int count of one horizontally filtered row. num7 is the number of
 				// rows the buffer keeps; rows are stored cyclically (row index modulo num7).
 				num6 = columnContributions.RowIndex * source.ChannelCount;
@@ -316,16 +316,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 						switch (source.ChannelCount)
 						{
 							case 1:
-							toolbarEventArgs = new RowResampler(ResampleRow1);
+							rowResampler = new RowResampler(ResampleRow1);
 							break;
 							case 2:
-							toolbarEventArgs = new RowResampler(ResampleRow2);
+							rowResampler = new RowResampler(ResampleRow2);
 							break;
 							case 4:
-							toolbarEventArgs = new RowResampler(ResampleRow4);
+							rowResampler = new RowResampler(ResampleRow4);
 							break;
 							default:
-							toolbarEventArgs = new RowResampler(ResampleRow);
+							rowResampler = new RowResampler(ResampleRow);
 							break;
 						}
 						num3 = 0;
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 							for (; num3 < num10 + num11; num3++)
 							{
 								// With a vertical mirror, source rows are read from the bottom up.
-								toolbarEventArgs.Invoke(numArray1, num6 * (num3 % num7), source, (flag2 ? source.Height - 1 - num3 : num3) * source.Width, columnContributions);
+								rowResampler.Invoke(numArray1, num6 * (num3 % num7), source, (flag2 ? source.Height - 1 - num3 : num3) * source.Width, columnContributions);
 							}
 							ResampleColumn(toInsert, num8 * toInsert.Width, numArray1, rowContributions, num6, num8, sessionHeader);
 							num8++;

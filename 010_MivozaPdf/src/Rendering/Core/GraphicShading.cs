@@ -697,12 +697,12 @@ namespace Mivoza.Pdf.Rendering.Core
 				}
 				if (emitPatch)
 				{
-					CoonsPatch pathOptions = BuildPatch(6, points);
+					CoonsPatch patch = BuildPatch(6, points);
 					for (int i = 0; i < 4; i++)
 					{
-						Array.Copy(colors[i], pathOptions.colors[i], componentCount);
+						Array.Copy(colors[i], patch.colors[i], componentCount);
 					}
-					SubdivideFirstDirection(cb, pathOptions, 3, 3);
+					SubdivideFirstDirection(cb, patch, 3, 3);
 					for (int i = 0; i < 12; i++)
 					{
 						previousPoints[i] = points[i];
@@ -807,12 +807,12 @@ namespace Mivoza.Pdf.Rendering.Core
 				}
 				if (emitPatch)
 				{
-					CoonsPatch pathOptions = BuildPatch(7, points);
+					CoonsPatch patch = BuildPatch(7, points);
 					for (int i = 0; i < 4; i++)
 					{
-						Array.Copy(colors[i], pathOptions.colors[i], componentCount);
+						Array.Copy(colors[i], patch.colors[i], componentCount);
 					}
-					SubdivideFirstDirection(cb, pathOptions, 3, 3);
+					SubdivideFirstDirection(cb, patch, 3, 3);
 					for (int i = 0; i < 16; i++)
 					{
 						previousPoints[i] = points[i];
