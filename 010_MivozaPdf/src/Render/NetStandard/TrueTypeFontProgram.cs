@@ -740,7 +740,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             {
                 DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Glyf];
                 byte[] glyphData = new byte[directory.Length];
-                stream.Seek((long)directory.Offset, SeekOrigin.Begin);
+                stream.Seek(directory.Offset, SeekOrigin.Begin);
                 stream.Read(glyphData, 0, glyphData.Length);
 
                 glyfStream = new MemoryStream(glyphData);
@@ -757,8 +757,8 @@ namespace Mivoza.Pdf.Render.NetStandard
                 DirectoryEntry directory = tableDirectory[PdfTrueTypeTags.Cff];
 
                 cffData = new byte[directory.Length];
-                ulong offset = (ulong)stream.Seek((long)directory.Offset, SeekOrigin.Begin);
-                int read = stream.Read(cffData, 0, cffData.Length);
+                stream.Seek(directory.Offset, SeekOrigin.Begin);
+                stream.Read(cffData, 0, cffData.Length);
             }
 
             return cffData;

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					// returned.
 					if (glyphLength > 10)
 					{
-						this.fontData.GlyfStream.Seek((long)this.fontData.GlyphOffsets[glyphIndex], SeekOrigin.Begin);
+						this.fontData.GlyfStream.Seek(this.fontData.GlyphOffsets[glyphIndex], SeekOrigin.Begin);
 						short contourCount = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
 						// Scales font units down by UnitsPerEm. For example, with UnitsPerEm
 						// 2048 a coordinate of 1024 becomes 0.5.
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 						// box.
 						if (contourCount > 0)
 						{
-							long position = this.fontData.GlyfStream.Seek(-2L, SeekOrigin.Current);
+							this.fontData.GlyfStream.Seek(-2L, SeekOrigin.Current);
 							this.ReadSimpleGlyph(glyphIndex, glyphDefinition, null);
 						}
 						else
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				return;
 			}
-			this.fontData.GlyfStream.Seek((long)this.fontData.GlyphOffsets[glyphIndex], SeekOrigin.Begin);
+			this.fontData.GlyfStream.Seek(this.fontData.GlyphOffsets[glyphIndex], SeekOrigin.Begin);
 			short contourCount = PdfNumberReader.ReadShort(this.fontData.GlyfStream, this.buffer);
 			if (contourCount <= 0)
 			{
@@ -101,9 +101,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 				endPoints[i] = PdfNumberReader.ReadUShort(stream, this.buffer);
 				i++;
 			}
-			int instructionLength = (int)PdfNumberReader.ReadUShort(stream, this.buffer);
+			int instructionLength = PdfNumberReader.ReadUShort(stream, this.buffer);
 			// The hinting instructions are skipped, not interpreted.
-			long position = stream.Seek((long)instructionLength, SeekOrigin.Current);
+			stream.Seek(instructionLength, SeekOrigin.Current);
 			// The point count comes from the last contour's end index. Four extra slots hold the
 			// phantom points.
 			int pointCount = (int)(endPoints[endPoints.Length - 1] + 1);
