@@ -230,7 +230,7 @@ namespace Mivoza.Pdf
             while (enumerator.MoveNext())
             {
                 KeyValuePair<PdfCosName, PdfCosObject> pair = (KeyValuePair<PdfCosName, PdfCosObject>)enumerator.Current;
-                if (pair.Value == graphicState.InsertPath)
+                if (pair.Value == graphicState.DictionaryContainer)
                 {
                     resourceName = pair.Key.Value;
                     break;
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf
                     index++;
                     resourceName = String.Format("/GS{0}", index);
                 }
-                categoryResources[resourceName] = graphicState.InsertPath;
+                categoryResources[resourceName] = graphicState.DictionaryContainer;
             }
 
             return resourceName;
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf
             while (enumerator.MoveNext())
             {
                 KeyValuePair<PdfCosName, PdfCosObject> pair = (KeyValuePair<PdfCosName, PdfCosObject>)enumerator.Current;
-                if (pair.Value == shading.ConnectPage)
+                if (pair.Value == shading.CosDictionary)
                 {
                     resourceName = pair.Key.Value;
                     break;
@@ -338,7 +338,7 @@ namespace Mivoza.Pdf
                     index++;
                     resourceName = String.Format("/SH{0}", index);
                 }
-                categoryResources[resourceName] = shading.ConnectPage;
+                categoryResources[resourceName] = shading.CosDictionary;
             }
 
             return resourceName;

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    pdfFile.DocumentCatalog[PdfNames.DSS] = documentSecurityStore.ReplaceComponent;
+                    pdfFile.DocumentCatalog[PdfNames.DSS] = documentSecurityStore.CosDictionary;
                 }
             }
         }

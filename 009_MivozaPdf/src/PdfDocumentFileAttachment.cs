@@ -62,7 +62,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfCosString DeployAspect
+        internal PdfCosString CosName
         {
             get
             {

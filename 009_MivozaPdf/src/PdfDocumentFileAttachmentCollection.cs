@@ -36,7 +36,7 @@ namespace Mivoza.Pdf
             while (i < namesArray.Length)
             {
                 PdfDocumentFileAttachment fileAttachment = new PdfDocumentFileAttachment(namesArray[i + 1] as PdfCosDictionary);
-                fileAttachment.DeployAspect = namesArray[i] as PdfCosString;
+                fileAttachment.CosName = namesArray[i] as PdfCosString;
                 // base.InsertItem is called so the pairs are not inserted into the list a second
                 // time.
                 base.InsertItem(i / 2, fileAttachment);
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfCosArray InsertEditor
+        internal PdfCosArray NamesArray
         {
             get
             {
@@ -113,11 +113,11 @@ namespace Mivoza.Pdf
             if (IndexOf(newItem) == -1)
             {
                 base.InsertItem(index, newItem);
-                if (string.IsNullOrEmpty(newItem.DeployAspect.Value))
+                if (string.IsNullOrEmpty(newItem.CosName.Value))
                 {
-                    newItem.DeployAspect.Value = DateTime.Now.Ticks.ToString() + Count.ToString();
+                    newItem.CosName.Value = DateTime.Now.Ticks.ToString() + Count.ToString();
                 }
-                namesArray.Insert(index * 2, newItem.DeployAspect);
+                namesArray.Insert(index * 2, newItem.CosName);
                 namesArray.Insert(index * 2 + 1, newItem.InsertEditor.Dictionary);
                 if (affArray != null)
                 {
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf
         protected override void SetItem(int index, PdfDocumentFileAttachment newItem)
         {
             base.SetItem(index, newItem);
-            namesArray[index * 2] = newItem.DeployAspect;
+            namesArray[index * 2] = newItem.CosName;
             namesArray[index * 2 + 1] = newItem.InsertEditor.Dictionary;
             if (affArray != null)
             {
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf
             int i;
             for (i = 0; i < Count; i++)
             {
-                this[i].DeployAspect.Value = readCache.ConnectDatabase(readCache.BatchBuildPlugin(this[i].DeployAspect.Value));
+                this[i].CosName.Value = readCache.ConnectDatabase(readCache.BatchBuildPlugin(this[i].CosName.Value));
             }
 
             overlap = false;
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf
                 overlap = true;
                 for (i = 0; i < Count - 1; i++)
                 {
-                    if (string.CompareOrdinal(this[i].DeployAspect.Value, this[i + 1].DeployAspect.Value) > 0)
+                    if (string.CompareOrdinal(this[i].CosName.Value, this[i + 1].CosName.Value) > 0)
                     {
                         PdfDocumentFileAttachment temp = this[i];
                         this[i] = this[i + 1];
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf
                 int i = 0;
                 while (i < Count)
                 {
-                    if (this[i].DeployAspect.Value == name)
+                    if (this[i].CosName.Value == name)
                     {
                         embeddedFile = this[i];
                         break;

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf
             cosDictionary = dict;
         }
 
-        internal PdfCosDictionaryContainer InsertPath
+        internal PdfCosDictionaryContainer DictionaryContainer
         {
             get
             {

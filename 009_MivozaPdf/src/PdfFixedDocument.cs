@@ -152,7 +152,7 @@ namespace Mivoza.Pdf
             set
             {
                 documentInformation = value;
-                pdfFile.DocumentInformationDictionary = value != null ? value.InsertPath : null;
+                pdfFile.DocumentInformationDictionary = value != null ? value.DictionaryContainer : null;
             }
         }
 
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf
             set
             {
                 xmpMetadata = value;
-                Catalog[PdfNames.Metadata] = value != null ? value.ConnectPage : null;
+                Catalog[PdfNames.Metadata] = value != null ? value.MetadataStream : null;
             }
         }
 
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf
             set
             {
                 outputIntents = value;
-                Catalog[PdfNames.OutputIntents] = value != null ? value.InsertPath : null;
+                Catalog[PdfNames.OutputIntents] = value != null ? value.CosArray : null;
             }
         }
 
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf
             set
             {
                 optionalContentProperties = value;
-                Catalog[PdfNames.OCProperties] = value != null ? value.OrderCondition : null;
+                Catalog[PdfNames.OCProperties] = value != null ? value.CosDictionary : null;
             }
         }
 
@@ -425,11 +425,11 @@ namespace Mivoza.Pdf
                 names = new PdfCosDictionary();
             }
             javaScriptBlocks.ReplaceComponent();
-            names[PdfNames.JavaScript] = NameTree(javaScriptBlocks.InsertPath);
+            names[PdfNames.JavaScript] = NameTree(javaScriptBlocks.NamesArray);
             fileAttachments.ConnectPage();
-            names[PdfNames.EmbeddedFiles] = NameTree(fileAttachments.InsertEditor);
+            names[PdfNames.EmbeddedFiles] = NameTree(fileAttachments.NamesArray);
             namedDestinations.ConnectPage();
-            names[PdfNames.Dests] = NameTree(namedDestinations.InsertEditor);
+            names[PdfNames.Dests] = NameTree(namedDestinations.NamesArray);
             Catalog[PdfNames.Names] = names.Count > 0 ? names : null;
         }
 

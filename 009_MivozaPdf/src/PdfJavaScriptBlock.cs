@@ -72,7 +72,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfCosDictionary InsertEditor
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfCosString DeployAspect
+        internal PdfCosString CosName
         {
             get
             {

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf
             for (int i = 0; i < this.namesArray.Length; i += 2)
             {
                 PdfJavaScriptBlock jsBlock = new PdfJavaScriptBlock(this.namesArray[i + 1] as PdfCosDictionary);
-                jsBlock.DeployAspect = this.namesArray[i] as PdfCosString;
+                jsBlock.CosName = this.namesArray[i] as PdfCosString;
 
                 // base.InsertItem is used because the array already holds these pairs and the
                 // override would add them again.
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Gets the array of script names and script dictionaries.
         /// </summary>
-        internal PdfCosArray InsertPath
+        internal PdfCosArray NamesArray
         {
             get
             {
@@ -126,20 +126,20 @@ namespace Mivoza.Pdf
                 {
                     // An unnamed block gets a name made from the current tick count and the item
                     // count.
-                    newItem.DeployAspect = new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString());
+                    newItem.CosName = new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString());
                 }
 
-                namesArray.Insert(index * 2, newItem.DeployAspect);
+                namesArray.Insert(index * 2, newItem.CosName);
 
-                namesArray.Insert(index * 2 + 1, newItem.InsertEditor);
+                namesArray.Insert(index * 2 + 1, newItem.CosDictionary);
             }
         }
 
         protected override void SetItem(int index, PdfJavaScriptBlock newItem)
         {
             base.SetItem(index, newItem);
-            namesArray[index * 2] = newItem.DeployAspect;
-            namesArray[index * 2 + 1] = newItem.InsertEditor;
+            namesArray[index * 2] = newItem.CosName;
+            namesArray[index * 2 + 1] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)

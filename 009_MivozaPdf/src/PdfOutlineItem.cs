@@ -84,7 +84,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Gets or sets Cos stream used as PDF document outline item.
         /// </summary>
-        internal PdfCosDictionary ConnectPage
+        internal PdfCosDictionary Dictionary
         {
             get
             {
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf
 
                     if (parent != null)
                     {
-                        dictionary[PdfNames.Parent] = parent.ConnectPage;
+                        dictionary[PdfNames.Parent] = parent.Dictionary;
                     }
                     else
                     {
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf
                         }
                         else
                         {
-                            dictionary[PdfNames.Dest] = destination.ConnectPage;
+                            dictionary[PdfNames.Dest] = destination.DestinationArray;
                         }
                         dictionary[PdfNames.A] = null;
                         action = null;

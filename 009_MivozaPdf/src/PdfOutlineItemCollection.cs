@@ -84,7 +84,7 @@ namespace Mivoza.Pdf
 
                 if (documentOutlines != null)
                 {
-                    newItem.ConnectPage[PdfNames.Parent] = documentOutlines;
+                    newItem.Dictionary[PdfNames.Parent] = documentOutlines;
                 }
             }
             // Linking runs after base.InsertItem, since LinkItem reads neighbours and Count from
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf
 
             if (parentItem != null)
             {
-                container = parentItem.ConnectPage;
+                container = parentItem.Dictionary;
             }
             else
             {
@@ -131,8 +131,8 @@ namespace Mivoza.Pdf
             // The replaced item is detached from its siblings and parent before the new one takes
             // its slot.
             PdfOutlineItem setItem = Items[index];
-            setItem.ConnectPage[PdfNames.Prev] = null;
-            setItem.ConnectPage[PdfNames.Next] = null;
+            setItem.Dictionary[PdfNames.Prev] = null;
+            setItem.Dictionary[PdfNames.Next] = null;
             setItem.Parent = null;
 
             base.SetItem(index, newItem);
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf
 
                 if (documentOutlines != null)
                 {
-                    newItem.ConnectPage[PdfNames.Parent] = documentOutlines;
+                    newItem.Dictionary[PdfNames.Parent] = documentOutlines;
                 }
             }
 
@@ -160,14 +160,14 @@ namespace Mivoza.Pdf
 
             // Neighbour links are read from the removed item's dictionary, which still holds them
             // after base.RemoveItem.
-            PdfCosDictionary previousItem = removeItem.ConnectPage[PdfNames.Prev] as PdfCosDictionary;
+            PdfCosDictionary previousItem = removeItem.Dictionary[PdfNames.Prev] as PdfCosDictionary;
 
             if (previousItem != null)
             {
                 previousItem[PdfNames.Next] = null;
             }
 
-            PdfCosDictionary nextItem = removeItem.ConnectPage[PdfNames.Next] as PdfCosDictionary;
+            PdfCosDictionary nextItem = removeItem.Dictionary[PdfNames.Next] as PdfCosDictionary;
 
             if (nextItem != null)
             {
@@ -178,18 +178,18 @@ namespace Mivoza.Pdf
             // other.
             if (previousItem != null && nextItem != null)
             {
-                previousItem[PdfNames.Next] = removeItem.ConnectPage[PdfNames.Next];
-                nextItem[PdfNames.Prev] = removeItem.ConnectPage[PdfNames.Prev];
+                previousItem[PdfNames.Next] = removeItem.Dictionary[PdfNames.Next];
+                nextItem[PdfNames.Prev] = removeItem.Dictionary[PdfNames.Prev];
             }
 
-            removeItem.ConnectPage[PdfNames.Prev] = null;
-            removeItem.ConnectPage[PdfNames.Next] = null;
+            removeItem.Dictionary[PdfNames.Prev] = null;
+            removeItem.Dictionary[PdfNames.Next] = null;
 
             PdfCosDictionary container = null;
 
             if (parentItem != null)
             {
-                container = parentItem.ConnectPage;
+                container = parentItem.Dictionary;
             }
             else
             {
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf
 
                 if (Count > 0)
                 {
-                    container[PdfNames.First] = Items[0].ConnectPage;
+                    container[PdfNames.First] = Items[0].Dictionary;
                 }
             }
 
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf
 
                 if (Count > 0)
                 {
-                    container[PdfNames.Last] = Items[Count - 1].ConnectPage;
+                    container[PdfNames.Last] = Items[Count - 1].Dictionary;
                 }
             }
 
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf
 
             if (parentItem != null)
             {
-                container = parentItem.ConnectPage;
+                container = parentItem.Dictionary;
             }
             else
             {
@@ -267,73 +267,73 @@ namespace Mivoza.Pdf
             // sibling.
             if (index == 0)//not check for emptyness of this.Items because the item was already added
             {
-                item.ConnectPage[PdfNames.Prev] = null;
+                item.Dictionary[PdfNames.Prev] = null;
 
                 if (Count > 1)//connect to the next only if there's another item in collection
                 {
-                    item.ConnectPage[PdfNames.Next] = Items[1].ConnectPage;
+                    item.Dictionary[PdfNames.Next] = Items[1].Dictionary;
 
-                    Items[1].ConnectPage[PdfNames.Prev] = item.ConnectPage;
-                    Items[1].ConnectPage.CleanRegistry = false;
+                    Items[1].Dictionary[PdfNames.Prev] = item.Dictionary;
+                    Items[1].Dictionary.CleanRegistry = false;
                 }
                 else
                 {
-                    item.ConnectPage[PdfNames.Next] = null;
+                    item.Dictionary[PdfNames.Next] = null;
                 }
 
                 PdfCosDictionary container = null;
 
                 if (this.parentItem != null)
                 {
-                    container = this.parentItem.ConnectPage;
+                    container = this.parentItem.Dictionary;
                 }
                 else
                 {
                     container = this.document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
                 }
-                container[PdfNames.First] = item.ConnectPage;
+                container[PdfNames.First] = item.Dictionary;
             }
 
             // A lone item is both first and last and goes through both branches.
             if (index == Count - 1)//not check for emptyness of this.Items because the item was already added
             {
-                item.ConnectPage[PdfNames.Next] = null;
+                item.Dictionary[PdfNames.Next] = null;
 
                 if (Count > 1)//connect to the previous only if there's another item in collection
                 {
-                    item.ConnectPage[PdfNames.Prev] = Items[index - 1].ConnectPage;
+                    item.Dictionary[PdfNames.Prev] = Items[index - 1].Dictionary;
 
-                    Items[index - 1].ConnectPage[PdfNames.Next] = item.ConnectPage;
-                    Items[index - 1].ConnectPage.CleanRegistry = false;
+                    Items[index - 1].Dictionary[PdfNames.Next] = item.Dictionary;
+                    Items[index - 1].Dictionary.CleanRegistry = false;
                 }
                 else
                 {
-                    item.ConnectPage[PdfNames.Prev] = null;
+                    item.Dictionary[PdfNames.Prev] = null;
                 }
 
                 PdfCosDictionary container = null;
 
                 if (this.parentItem != null)
                 {
-                    container = this.parentItem.ConnectPage;
+                    container = this.parentItem.Dictionary;
                 }
                 else
                 {
                     container = this.document.QuotePlugin.DocumentCatalog[PdfNames.Outlines] as PdfCosDictionary;
                 }
-                container[PdfNames.Last] = item.ConnectPage;
+                container[PdfNames.Last] = item.Dictionary;
             }
 
             // A middle item is linked on both sides; first and last items were handled above.
             if (index > 0 && index < Count - 1)
             {
-                item.ConnectPage[PdfNames.Prev] = Items[index - 1].ConnectPage;
-                Items[index - 1].ConnectPage[PdfNames.Next] = item.ConnectPage;
-                Items[index - 1].ConnectPage.CleanRegistry = false;
+                item.Dictionary[PdfNames.Prev] = Items[index - 1].Dictionary;
+                Items[index - 1].Dictionary[PdfNames.Next] = item.Dictionary;
+                Items[index - 1].Dictionary.CleanRegistry = false;
 
-                item.ConnectPage[PdfNames.Next] = Items[index + 1].ConnectPage;
-                Items[index + 1].ConnectPage[PdfNames.Prev] = item.ConnectPage;
-                Items[index + 1].ConnectPage.CleanRegistry = false;
+                item.Dictionary[PdfNames.Next] = Items[index + 1].Dictionary;
+                Items[index + 1].Dictionary[PdfNames.Prev] = item.Dictionary;
+                Items[index + 1].Dictionary.CleanRegistry = false;
             }
         }
     }

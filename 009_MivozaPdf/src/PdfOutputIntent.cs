@@ -44,7 +44,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// The dictionary that the owning collection inserts into the output intents array.
         /// </summary>
-        internal Mivoza.Pdf.Core.Cos.PdfCosDictionary InsertEditor
+        internal Mivoza.Pdf.Core.Cos.PdfCosDictionary CosDictionary
         {
             get
             {
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf
                 {
                     // Element 1 of the ICCBased array is the profile stream itself; element 0 is
                     // the /ICCBased name.
-                    this.dictionary[Mivoza.Pdf.Core.PdfNames.DestOutputProfile] = this.destinationOutputProfile.NavigateDockingPane[1];
+                    this.dictionary[Mivoza.Pdf.Core.PdfNames.DestOutputProfile] = this.destinationOutputProfile.CosArray[1];
                 }
             }
         }

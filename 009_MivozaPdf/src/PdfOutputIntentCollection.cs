@@ -36,7 +36,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal Mivoza.Pdf.Core.Cos.PdfCosArray InsertPath
+        internal Mivoza.Pdf.Core.Cos.PdfCosArray CosArray
         {
             get
             {
@@ -57,14 +57,14 @@ namespace Mivoza.Pdf
                 // The list and the array are changed at the same index, keeping item i paired with
                 // array element i.
                 base.InsertItem(index, newItem);
-                this.array.Insert(index, newItem.InsertEditor);
+                this.array.Insert(index, newItem.CosDictionary);
             }
         }
 
         protected override void SetItem(int index, PdfOutputIntent newItem)
         {
             base.SetItem(index, newItem);
-            this.array[index] = newItem.InsertEditor;
+            this.array[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)

@@ -321,8 +321,8 @@ namespace Mivoza.Pdf {
 
 		internal void UpdateFields() {
 			for (int i = 0; i < _annotations.Count; i++) {
-				if (_annotations[i].DetachVector.GetNameValue("/Subtype", "") == "/Widget") {
-					PdfCosDictionary annotationDictionary = FormFieldHelper.ResolveInherited(_annotations[i].DetachVector);
+				if (_annotations[i].AnnotationDictionary.GetNameValue("/Subtype", "") == "/Widget") {
+					PdfCosDictionary annotationDictionary = FormFieldHelper.ResolveInherited(_annotations[i].AnnotationDictionary);
 
 					if (annotationDictionary != null) {
 						PdfField field = FormFieldHelper.CreateField(annotationDictionary, true);
@@ -762,7 +762,7 @@ namespace Mivoza.Pdf {
 				_viewports = value;
 
 				if (_viewports != null) {
-					CosDictionary[PdfNames.VP] = _viewports.InsertPath;
+					CosDictionary[PdfNames.VP] = _viewports.CosArray;
 				} else {
 					CosDictionary[PdfNames.VP] = null;
 				}

@@ -87,7 +87,7 @@ namespace Mivoza.Pdf
                     for (int i = 0; i < newItem.OptionalContentGroups.Count; i++)
                     {
                         Mivoza.Pdf.Graphics.OptionalContent.PdfOptionalContentGroup foundOCG =
-                            _document.OptionalContentProperties.OptionalContentGroups.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].ReplaceComponent);
+                            _document.OptionalContentProperties.OptionalContentGroups.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].CosDictionary);
                         if (foundOCG == null)
                         {
                             _document.OptionalContentProperties.OptionalContentGroups.Add(newItem.OptionalContentGroups[i]);

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf
             this.dictionary = dictionary;
         }
 
-        internal Mivoza.Pdf.Core.Cos.PdfCosDictionary InsertEditor
+        internal Mivoza.Pdf.Core.Cos.PdfCosDictionary CosDictionary
         {
             get
             {

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf
                 for (int i = 0; i < this.Count; i++)
                 {
                     flatNums.Insert(2 * i, new Mivoza.Pdf.Core.Cos.PdfCosNumber(this[i].DocumentPageNumber));
-                    flatNums.Insert(2 * i + 1, this[i].InsertEditor);
+                    flatNums.Insert(2 * i + 1, this[i].CosDictionary);
                 }
                 pageLabelsDictionary = new Mivoza.Pdf.Core.Cos.PdfCosDictionaryContainer();
                 pageLabelsDictionary[Mivoza.Pdf.Core.PdfNames.Nums] = flatNums;
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf
             // Item i lives at array slots 2i and 2i+1. Example: inserting at index 1 writes slots
             // 2 and 3 and shifts later pairs by two.
             editMenu.Insert(2 * index, new Mivoza.Pdf.Core.Cos.PdfCosNumber(newItem.DocumentPageNumber));
-            editMenu.Insert(2 * index + 1, newItem.InsertEditor);
+            editMenu.Insert(2 * index + 1, newItem.CosDictionary);
         }
 
         protected override void SetItem(int index, PdfPageLabelingRange newItem)
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf
             // The page number is rewritten from the new item, because it is held outside the label
             // dictionary.
             editMenu[2 * index] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(newItem.DocumentPageNumber);
-            editMenu[2 * index + 1] = newItem.InsertEditor;
+            editMenu[2 * index + 1] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)

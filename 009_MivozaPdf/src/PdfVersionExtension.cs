@@ -39,7 +39,7 @@ namespace Mivoza.Pdf
             this.developerId = new Mivoza.Pdf.Core.Cos.PdfCosName("/ADBE");
         }
 
-        internal Mivoza.Pdf.Core.Cos.PdfCosDictionary InsertEditor
+        internal Mivoza.Pdf.Core.Cos.PdfCosDictionary CosDictionary
         {
             get
             {

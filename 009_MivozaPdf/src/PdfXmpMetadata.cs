@@ -702,7 +702,7 @@ namespace Mivoza.Pdf
 
         #region Properties
 
-        internal PdfCosStream ConnectPage
+        internal PdfCosStream MetadataStream
         {
             get { return _metadataStream; }
         }

@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Actions
                     }
                     else
                     {
-                        CosAction[PdfNames.D] = destination.ConnectPage;
+                        CosAction[PdfNames.D] = destination.DestinationArray;
                     }
                 }
             }
@@ -606,7 +606,7 @@ namespace Mivoza.Pdf.NetStandard
             set
             {
                 // There is no null check on the value, so assigning null throws.
-                CosAction[PdfNames.AN] = value.DetachVector;
+                CosAction[PdfNames.AN] = value.AnnotationDictionary;
             }
         }
 

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Actions
                 this.nextActions = value;
                 if (value != null)
                 {
-                    this.cosDictionary[PdfNames.Next] = value.InsertPath;
+                    this.cosDictionary[PdfNames.Next] = value.CosArray;
                 }
                 else
                 {
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Actions
             }
         }
 
-        internal PdfCosArray InsertPath
+        internal PdfCosArray CosArray
         {
             get { return cosArray; }
         }
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Actions
                 this.view = value;
                 if (value != null)
                 {
-                    this.CosAction[PdfNames.V] = value.BatchBuildPlugin;
+                    this.CosAction[PdfNames.V] = value.CosDictionary;
                 }
                 else
                 {
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Actions
                 this.targetAnnotation = value;
                 if (targetAnnotation != null)
                 {
-                    this.CosAction[PdfNames.TA] = targetAnnotation.DetachVector;
+                    this.CosAction[PdfNames.TA] = targetAnnotation.AnnotationDictionary;
                 }
                 else
                 {
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Actions
                         }
                         else
                         {
-                            CosAction[PdfNames.D] = destination.ConnectPage;
+                            CosAction[PdfNames.D] = destination.DestinationArray;
                         }
                     }
 

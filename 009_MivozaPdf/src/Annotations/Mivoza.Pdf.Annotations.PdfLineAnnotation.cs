@@ -20,10 +20,10 @@ namespace Mivoza.Pdf.Annotations
 			// A new annotation gets a red line colour and a unit line, and /L and /Rect are kept
 			// consistent. Its appearance is built at once so it displays before any property is
 			// set.
-			this.DetachVector[PdfNames.Subtype] = PdfNames.Line;
-			this.DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
-			this.DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-			this.DetachVector[PdfNames.L] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+			this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Line;
+			this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
+			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+			this.AnnotationDictionary[PdfNames.L] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
 			this.annotationType = PdfAnnotationType.Line;
 			this.FormatOutline();
 		}
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor result = null;
-				PdfCosArray color = this.DetachVector[PdfNames.IC] as PdfCosArray;
+				PdfCosArray color = this.AnnotationDictionary[PdfNames.IC] as PdfCosArray;
 
 				if(color != null)
 				{
@@ -85,13 +85,13 @@ namespace Mivoza.Pdf.Annotations
 						}
 
 						double[] vertices = value.Components;
-						this.DetachVector[PdfNames.IC] = new PdfCosArray(vertices);
+						this.AnnotationDictionary[PdfNames.IC] = new PdfCosArray(vertices);
 					}
 					else
 					{
 						// Removing /IC makes the getter return null, and the line is then drawn
 						// without fill.
-						this.DetachVector[PdfNames.IC] = null;
+						this.AnnotationDictionary[PdfNames.IC] = null;
 					}
 
 					this.FormatOutline();
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Annotations
       get
       {
         PdfColor result = null;
-        PdfCosArray color = this.DetachVector[PdfNames.C] as PdfCosArray;
+        PdfCosArray color = this.AnnotationDictionary[PdfNames.C] as PdfCosArray;
 				
 				if(color != null)
 				{
@@ -142,11 +142,11 @@ namespace Mivoza.Pdf.Annotations
 					}
 
 					double[] vertices = value.Components;
-					this.DetachVector[PdfNames.C] = new PdfCosArray(vertices);
+					this.AnnotationDictionary[PdfNames.C] = new PdfCosArray(vertices);
 				}
 				else
 				{
-					this.DetachVector[PdfNames.C] = null;
+					this.AnnotationDictionary[PdfNames.C] = null;
 				}
 
 				this.FormatOutline();
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				double d = 1;
-				PdfCosDictionary bs = this.DetachVector[PdfNames.BS] as PdfCosDictionary;
+				PdfCosDictionary bs = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 				if(bs != null)
 				{
@@ -179,18 +179,18 @@ namespace Mivoza.Pdf.Annotations
 
 				if(value != this.LineWidth)
 				{
-					PdfCosDictionary bs = this.DetachVector[PdfNames.BS] as PdfCosDictionary;
+					PdfCosDictionary bs = this.AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 					if(bs == null)
 					{
 						bs = new PdfCosDictionary();
-						this.DetachVector[PdfNames.BS] = bs;
+						this.AnnotationDictionary[PdfNames.BS] = bs;
 						bs[PdfNames.S] = PdfNames.S;
 					}
 
 					bs[PdfNames.W] = new PdfCosNumber(value);
 
-					PdfCosArray pathVertices = this.DetachVector[PdfNames.L] as PdfCosArray;
+					PdfCosArray pathVertices = this.AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
 					if(pathVertices != null)
 					{
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Annotations
 							// The rectangle is padded by five line widths on every side so the end
 							// symbols, which are at most five widths long, stay inside it.
 							// Example: width 2 with points (10,10) and (50,20) gives [0,0,60,30].
-							this.DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] {
+							this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] {
 								Math.Min(x1, x2) - (borderWidth * 5),
 								Math.Min(y1, y2) - (borderWidth * 5),
 								Math.Max(x1, x2) + (borderWidth * 5),
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfLineEndSymbol les = PdfLineEndSymbol.None;
-				PdfCosArray le = this.DetachVector.CheckDirectory("/LE", null);
+				PdfCosArray le = this.AnnotationDictionary.CheckDirectory("/LE", null);
 
 				if(le != null)
 				{
@@ -253,14 +253,14 @@ namespace Mivoza.Pdf.Annotations
 			{
 				if(value != this.StartLineSymbol)
 				{
-					PdfCosArray le = this.DetachVector[PdfNames.LE] as PdfCosArray;
+					PdfCosArray le = this.AnnotationDictionary[PdfNames.LE] as PdfCosArray;
 
 					if(le == null)
 					{
 						le = new PdfCosArray();
 						le.Add(new PdfCosName("/None"));
 						le.Add(new PdfCosName("/None"));
-						this.DetachVector[PdfNames.LE] = le;
+						this.AnnotationDictionary[PdfNames.LE] = le;
 					}
 
 					// The stored name is built from the enum's member name, so the members must
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfLineEndSymbol le = PdfLineEndSymbol.None;
-				PdfCosArray les = this.DetachVector.CheckDirectory("/LE", null);
+				PdfCosArray les = this.AnnotationDictionary.CheckDirectory("/LE", null);
 
 				if(les != null)
 				{
@@ -301,14 +301,14 @@ namespace Mivoza.Pdf.Annotations
 			{
 				if(value != this.EndLineSymbol)
 				{
-					PdfCosArray le = this.DetachVector[PdfNames.LE] as PdfCosArray;
+					PdfCosArray le = this.AnnotationDictionary[PdfNames.LE] as PdfCosArray;
 
 					if(le == null)
 					{
 						le = new PdfCosArray();
 						le.Add(new PdfCosName("/None"));
 						le.Add(new PdfCosName("/None"));
-						this.DetachVector[PdfNames.LE] = le;
+						this.AnnotationDictionary[PdfNames.LE] = le;
 					}
 
 					le[1] = new PdfCosName("/" + value.ToString());
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfPoint point = null;
-				PdfCosArray pathVertices = this.DetachVector[PdfNames.L] as PdfCosArray;
+				PdfCosArray pathVertices = this.AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
 				if(pathVertices != null)
 				{
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new ArgumentNullException("StartPoint");
 				}
 
-				PdfCosArray pathVertices = this.DetachVector[PdfNames.L] as PdfCosArray;
+				PdfCosArray pathVertices = this.AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
 				// A missing or malformed /L is replaced with the unit line, so the other endpoint
 				// defaults to (1,1).
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Annotations
 					pathVertices.Add(new PdfCosNumber(0));
 					pathVertices.Add(new PdfCosNumber(1));
 					pathVertices.Add(new PdfCosNumber(1));
-					this.DetachVector[PdfNames.L] = pathVertices;
+					this.AnnotationDictionary[PdfNames.L] = pathVertices;
 				}
 
 				// The point is converted back into the stored page space before it is written to
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Annotations
 
 				double borderWidth = this.LineWidth;
 
-				this.DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] {
+				this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] {
 					Math.Min(value.X, x) - (borderWidth * 5),
 					Math.Min(value.Y, y) - (borderWidth * 5),
 					Math.Max(value.X, x) + (borderWidth * 5),
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfPoint point = null;
-				PdfCosArray pathVertices = this.DetachVector[PdfNames.L] as PdfCosArray;
+				PdfCosArray pathVertices = this.AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
 				if(pathVertices != null)
 				{
@@ -449,7 +449,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new ArgumentNullException("EndPoint");
 				}
 
-				PdfCosArray pathVertices = this.DetachVector[PdfNames.L] as PdfCosArray;
+				PdfCosArray pathVertices = this.AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
 				if(pathVertices == null || pathVertices.Length != 4)
 				{
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Annotations
 					pathVertices.Add(new PdfCosNumber(0));
 					pathVertices.Add(new PdfCosNumber(1));
 					pathVertices.Add(new PdfCosNumber(1));
-					this.DetachVector[PdfNames.L] = pathVertices;
+					this.AnnotationDictionary[PdfNames.L] = pathVertices;
 				}
 
 				value = PdfPageHelper.ConvertVisualPointToStandard(value, this.Page);
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.Annotations
 
 				double borderWidth = this.LineWidth;
 
-				this.DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] {
+				this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] {
 					Math.Min(value.X, x) - (borderWidth * 5),
 					Math.Min(value.Y, y) - (borderWidth * 5),
 					Math.Max(value.X, x) + (borderWidth * 5),
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfTokenWriter.WriteString(stream.InternalStream, "w\n");
 			}
 
-			PdfCosArray pathVertices = this.DetachVector[PdfNames.L] as PdfCosArray;
+			PdfCosArray pathVertices = this.AnnotationDictionary[PdfNames.L] as PdfCosArray;
 
 			if(pathVertices != null)
 			{
@@ -604,7 +604,7 @@ namespace Mivoza.Pdf.Annotations
 
 			PdfCosDictionary appDict = new PdfCosDictionary();
 			appDict[PdfNames.N] = stream;
-			this.DetachVector[PdfNames.AP] = appDict;
+			this.AnnotationDictionary[PdfNames.AP] = appDict;
 
 			this.appearance = new PdfAnnotationAppearance(stream);
 		}

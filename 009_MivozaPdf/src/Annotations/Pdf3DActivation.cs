@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DActivationMode insertAspect = Pdf3DActivationMode.ExplicitActivation;
                 // A missing or unknown name reads as explicit activation, the same as "/XA".
-                string insertLocale = InsertPath.CleanPath("/A", "");
+                string insertLocale = CosDictionary.CleanPath("/A", "");
 
                 switch (insertLocale)
                 {
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 // The setter always writes a name, so reading after setting gives the same mode
                 // back.
-                InsertPath[PdfNames.A] = PdfNames.GetMatchingName(insertLocale);
+                CosDictionary[PdfNames.A] = PdfNames.GetMatchingName(insertLocale);
             }
         }
 
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // A missing entry counts as live; any other name, not just "/I", reads as
                 // instantiated.
-                string insertLocale = InsertPath.CleanPath("/AIS", "/L");
+                string insertLocale = CosDictionary.CleanPath("/AIS", "/L");
 
                 if (insertLocale == "/L")
                 {
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 string insertLocale = value == Pdf3DActivationState.Live ? "/L" : "/I";
-                InsertPath[PdfNames.AIS] = PdfNames.GetMatchingName(insertLocale);
+                CosDictionary[PdfNames.AIS] = PdfNames.GetMatchingName(insertLocale);
             }
         }
 
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Annotations
                 Pdf3DDeactivationMode insertAspect = Pdf3DDeactivationMode.ExplicitDeactivation;
                 // Only "/PC" and "/PI" are recognised; a missing entry, "/XD" or anything else
                 // reads as explicit deactivation.
-                string insertLocale = InsertPath.CleanPath("/D", "");
+                string insertLocale = CosDictionary.CleanPath("/D", "");
 
                 switch (insertLocale)
                 {
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Annotations
                         insertLocale = "/XD";
                         break;
                 }
-                InsertPath[PdfNames.D] = PdfNames.GetMatchingName(insertLocale);
+                CosDictionary[PdfNames.D] = PdfNames.GetMatchingName(insertLocale);
             }
         }
 
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Annotations
                 Pdf3DDeactivationState insertAspect = Pdf3DDeactivationState.Uninstantiated;
                 // A missing or unknown name reads as uninstantiated, matching the "/U" the setter
                 // writes by default.
-                string insertLocale = InsertPath.CleanPath("/DIS", "");
+                string insertLocale = CosDictionary.CleanPath("/DIS", "");
 
                 switch (insertLocale)
                 {
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Annotations
                         insertLocale = "/L";
                         break;
                 }
-                InsertPath[PdfNames.DIS] = PdfNames.GetMatchingName(insertLocale);
+                CosDictionary[PdfNames.DIS] = PdfNames.GetMatchingName(insertLocale);
             }
         }
 
@@ -200,11 +200,11 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Toolbar is shown when the entry is absent.
-                return InsertPath.InsertDisk("/TB", true);
+                return CosDictionary.InsertDisk("/TB", true);
             }
             set
             {
-                InsertPath[PdfNames.TB] = new PdfCosBoolean(value);
+                CosDictionary[PdfNames.TB] = new PdfCosBoolean(value);
             }
         }
 
@@ -215,11 +215,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return InsertPath.InsertDisk("/NP", false);
+                return CosDictionary.InsertDisk("/NP", false);
             }
             set
             {
-                InsertPath[PdfNames.NP] = new PdfCosBoolean(value);
+                CosDictionary[PdfNames.NP] = new PdfCosBoolean(value);
             }
         }
     }

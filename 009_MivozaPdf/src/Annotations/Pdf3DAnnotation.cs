@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
         public Pdf3DAnnotation()
             : base()
         {
-            DetachVector[PdfNames.Subtype] = PdfNames._3D;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames._3D;
             annotationType = PdfAnnotationType._3D;
         }
 
@@ -30,14 +30,14 @@ namespace Mivoza.Pdf.Annotations
         {
             // Only built when the entry is a dictionary; otherwise the property stays null while
             // the raw entry stays in place.
-            PdfCosDictionary _3dStreamDict = DetachVector[PdfNames._3DD] as PdfCosDictionary;
+            PdfCosDictionary _3dStreamDict = AnnotationDictionary[PdfNames._3DD] as PdfCosDictionary;
 
             if (_3dStreamDict != null)
             {
                 childVariable = new Pdf3DStream(_3dStreamDict);
             }
 
-            PdfCosDictionary _3dActivationDict = DetachVector[PdfNames._3DA] as PdfCosDictionary;
+            PdfCosDictionary _3dActivationDict = AnnotationDictionary[PdfNames._3DA] as PdfCosDictionary;
 
             if (_3dActivationDict != null)
             {
@@ -61,12 +61,12 @@ namespace Mivoza.Pdf.Annotations
                 childVariable = value;
                 if (childVariable != null)
                 {
-                    DetachVector[PdfNames._3DD] = childVariable.ConnectPage;
+                    AnnotationDictionary[PdfNames._3DD] = childVariable.CosDictionary;
                 }
                 else
                 {
                     // Assigning null removes the 3DD link along with the cached wrapper.
-                    DetachVector[PdfNames._3DD] = null;
+                    AnnotationDictionary[PdfNames._3DD] = null;
                 }
             }
         }
@@ -85,12 +85,12 @@ namespace Mivoza.Pdf.Annotations
                 addressCollection = value;
                 if (addressCollection != null)
                 {
-                    DetachVector[PdfNames._3DA] = addressCollection.InsertPath;
+                    AnnotationDictionary[PdfNames._3DA] = addressCollection.CosDictionary;
                 }
                 else
                 {
                     // Assigning null removes the 3DA entry.
-                    DetachVector[PdfNames._3DA] = null;
+                    AnnotationDictionary[PdfNames._3DA] = null;
                 }
             }
         }

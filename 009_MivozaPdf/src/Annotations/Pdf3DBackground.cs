@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
             this.firstWindow = firstWindow;
         }
 
-        internal PdfCosDictionary InsertPath
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

@@ -53,10 +53,10 @@ namespace Mivoza.Pdf.Annotations
             }
             // A plane whose dictionary is already in SA is silently ignored, so neither list gets
             // a duplicate.
-            if (insertUtil.IndexOf(newItem.InsertPath) == -1)
+            if (insertUtil.IndexOf(newItem.CosDictionary) == -1)
             {
                 base.InsertItem(index, newItem);
-                insertUtil.Insert(index, newItem.InsertPath);
+                insertUtil.Insert(index, newItem.CosDictionary);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
             // Replaces the array slot by index with no duplicate check, unlike InsertItem.
             base.SetItem(index, newItem);
 
-            insertUtil[index] = newItem.InsertPath;
+            insertUtil[index] = newItem.CosDictionary;
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Annotations
             PdfCosArray insertUtil = firstWindow[PdfNames.SA] as PdfCosArray;
             if (insertUtil != null)
             {
-                insertUtil.Remove(removedItem.InsertPath);
+                insertUtil.Remove(removedItem.CosDictionary);
                 if (insertUtil.Length == 0)
                 {
                     firstWindow[PdfNames.SA] = null;

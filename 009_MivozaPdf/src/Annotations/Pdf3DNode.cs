@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Annotations
             this.firstWindow = firstWindow;
         }
 
-        internal PdfCosDictionary InsertPath
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

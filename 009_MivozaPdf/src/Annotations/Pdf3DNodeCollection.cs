@@ -52,12 +52,12 @@ namespace Mivoza.Pdf.Annotations
 
             // A node whose dictionary is already in /NA is ignored entirely, so Add of a duplicate
             // leaves both the collection and the array unchanged.
-            if (nodesCosArray.IndexOf(newItem.InsertPath) == -1)
+            if (nodesCosArray.IndexOf(newItem.CosDictionary) == -1)
             {
                 // The collection and /NA are kept index-aligned, so both inserts use the same
                 // index; a skipped non-dictionary element in /NA would shift this alignment.
                 base.InsertItem(index, newItem);
-                nodesCosArray.Insert(index, newItem.InsertPath);
+                nodesCosArray.Insert(index, newItem.CosDictionary);
             }
         }
 
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Annotations
             // The base call runs first so an out-of-range index throws before the array is
             // touched.
             base.SetItem(index, newItem);
-            nodesCosArray[index] = newItem.InsertPath;
+            nodesCosArray[index] = newItem.CosDictionary;
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Annotations
             PdfCosArray nodesCosArray = m_view.CheckDirectory("/NA", null);
             if (nodesCosArray != null)
             {
-                nodesCosArray.Remove(removedItem.InsertPath);
+                nodesCosArray.Remove(removedItem.CosDictionary);
                 // An empty /NA is removed from the view rather than written out as an empty array.
                 if (nodesCosArray.Length == 0)
                 {

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Annotations
             m_cosDic = p_cosDic;
         }
 
-        internal PdfCosDictionary InsertPath
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

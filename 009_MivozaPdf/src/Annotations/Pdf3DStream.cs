@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal PdfCosDictionary ConnectPage
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The stream keeps only the /JS dictionary of the script block, not the
                     // block's own dictionary.
-                    PdfCosDictionary jsDic = m_onInstantiate.InsertEditor[PdfNames.JS] as PdfCosDictionary;
+                    PdfCosDictionary jsDic = m_onInstantiate.CosDictionary[PdfNames.JS] as PdfCosDictionary;
                     m_cosDic[PdfNames.OnInstantiate] = jsDic;
                 }
                 else
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Annotations
                 m_defaultView = value;
                 if (m_defaultView != null)
                 {
-                    m_cosDic[PdfNames.DV] = m_defaultView.BatchBuildPlugin;
+                    m_cosDic[PdfNames.DV] = m_defaultView.CosDictionary;
                 }
                 else
                 {
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Annotations
                 m_animation = value;
                 if (m_animation != null)
                 {
-                    m_cosDic[PdfNames.AN] = m_animation.InsertPath;
+                    m_cosDic[PdfNames.AN] = m_animation.CosDictionary;
                 }
                 else
                 {

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Annotations
                 m_lightingScheme = new Pdf3DLightingScheme(lsDic);
             }
         }
-        internal PdfCosDictionary BatchBuildPlugin
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Annotations
                 m_projection = value;
                 if (m_projection != null)
                 {
-                    m_cosDic[PdfNames.P] = m_projection.InsertPath;
+                    m_cosDic[PdfNames.P] = m_projection.CosDictionary;
                 }
                 else
                 {
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Annotations
                 m_background = value;
                 if (m_background != null)
                 {
-                    m_cosDic[PdfNames.BG] = m_background.InsertPath;
+                    m_cosDic[PdfNames.BG] = m_background.CosDictionary;
                 }
                 else
                 {
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Annotations
                 m_renderMode = value;
                 if (m_renderMode != null)
                 {
-                    m_cosDic[PdfNames.RM] = m_renderMode.InsertPath;
+                    m_cosDic[PdfNames.RM] = m_renderMode.CosDictionary;
                 }
                 else
                 {
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Annotations
                 m_lightingScheme = value;
                 if (m_lightingScheme != null)
                 {
-                    m_cosDic[PdfNames.LS] = m_lightingScheme.InsertPath;
+                    m_cosDic[PdfNames.LS] = m_lightingScheme.CosDictionary;
                 }
                 else
                 {

@@ -36,10 +36,10 @@ namespace Mivoza.Pdf.Annotations
         {
             // A view whose dictionary is already in the array is silently ignored, so the same
             // view cannot be listed twice.
-            if (this._viewsArray.IndexOf(newItem.BatchBuildPlugin) == -1)
+            if (this._viewsArray.IndexOf(newItem.CosDictionary) == -1)
             {
                 base.InsertItem(index, newItem);
-                this._viewsArray.Insert(index, newItem.BatchBuildPlugin);
+                this._viewsArray.Insert(index, newItem.CosDictionary);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             base.SetItem(index, newItem);
             // Overwrites the array slot at the same index, which assumes collection and array
             // indexes line up.
-            this._viewsArray[index] = newItem.BatchBuildPlugin;
+            this._viewsArray[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Annotations
             base.RemoveItem(index);
             // Removes by value rather than by index, so it still finds the right entry when
             // indexes differ.
-            this._viewsArray.Remove(removedItem.BatchBuildPlugin);
+            this._viewsArray.Remove(removedItem.CosDictionary);
         }
 
         protected override void ClearItems()

@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal PdfCosDictionary DetachVector
+        internal PdfCosDictionary AnnotationDictionary
         {
             get
             {

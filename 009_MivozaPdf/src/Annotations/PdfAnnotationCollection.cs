@@ -33,10 +33,10 @@ namespace Mivoza.Pdf.Annotations
 				// The Annots array can already hold this dictionary, for example when it was
 				// loaded from the file, so it is only inserted when absent. Its position follows
 				// the list index, which assumes both sequences stay in step.
-				if (array.IndexOf(newItem.DetachVector) == -1)
+				if (array.IndexOf(newItem.AnnotationDictionary) == -1)
 				{
-					array.Insert(index, newItem.DetachVector);
-					newItem.DetachVector[PdfNames.P] = page.ContentStreamContainer;
+					array.Insert(index, newItem.AnnotationDictionary);
+					newItem.AnnotationDictionary[PdfNames.P] = page.ContentStreamContainer;
 				}
 			}
 		}
@@ -54,8 +54,8 @@ namespace Mivoza.Pdf.Annotations
 				array = new PdfCosArray();
 				page.ContentStreamContainer[PdfNames.Annots] = array;
 			}
-			array[index] = newItem.DetachVector;
-			newItem.DetachVector[PdfNames.P] = page.ContentStreamContainer;
+			array[index] = newItem.AnnotationDictionary;
+			newItem.AnnotationDictionary[PdfNames.P] = page.ContentStreamContainer;
 		}
 
 		protected override void RemoveItem(int index)
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Annotations
 			// removed from the page.
 			for (int index = Count - 1; index >= 0; index--)
 			{
-				base[index].DetachVector[PdfNames.P] = null;
+				base[index].AnnotationDictionary[PdfNames.P] = null;
 			}
 			page.ContentStreamContainer[PdfNames.Annots] = null;
 			base.ClearItems();

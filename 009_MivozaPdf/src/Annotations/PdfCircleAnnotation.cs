@@ -10,11 +10,11 @@ namespace Mivoza.Pdf.Annotations
         public PdfCircleAnnotation() : base ()
         {
 
-            DetachVector[PdfNames.Subtype] = PdfNames.Circle;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Circle;
             // A 1x1 rectangle and a red border colour give a new annotation a visible default
             // before any size is set.
-            DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
 
             annotationType = PdfAnnotationType.Circle;
             FormatOutline();
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray IC = DetachVector[PdfNames.IC] as PdfCosArray;
+                PdfCosArray IC = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
                 if (IC != null)
                 {
                     // One component means gray, three mean RGB and four mean CMYK; any other count
@@ -61,11 +61,11 @@ namespace Mivoza.Pdf.Annotations
                             throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                         }
                         double[] codes = value.Components;
-                        DetachVector[PdfNames.IC] = new PdfCosArray(codes);
+                        AnnotationDictionary[PdfNames.IC] = new PdfCosArray(codes);
                     }
                     else
                     {
-                        DetachVector[PdfNames.IC] = null;
+                        AnnotationDictionary[PdfNames.IC] = null;
                     }
                     FormatOutline();
                 }
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray C = DetachVector[PdfNames.C] as PdfCosArray;
+                PdfCosArray C = AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (C != null)
                 {
                     double[] codes = C.CheckImage();
@@ -102,11 +102,11 @@ namespace Mivoza.Pdf.Annotations
                         throw new System.ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
                     double[] codes = value.Components;
-                    DetachVector[PdfNames.C] = new PdfCosArray(codes);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(codes);
                 }
                 else
                 {
-                    DetachVector[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
                 FormatOutline();
             }
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Without a /BS dictionary, or a /W entry in it, the width is taken as 1.
                 double width = 1;
-                PdfCosDictionary BS = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary BS = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (BS != null)
                 {
                        width = BS.AttachTemplate("/W", 1);
@@ -135,11 +135,11 @@ namespace Mivoza.Pdf.Annotations
                 }
                 if (value != BorderWidth)
                 {
-                    PdfCosDictionary BS = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary BS = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                     if (BS == null)
                     {
                          BS = new PdfCosDictionary();
-                         DetachVector[PdfNames.BS] = BS;
+                         AnnotationDictionary[PdfNames.BS] = BS;
                          BS[PdfNames.S] = PdfNames.S;
                     }
                     BS[PdfNames.W] = new PdfCosNumber(value);
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Annotations
 
                 PdfCosDictionary AP = new PdfCosDictionary();
                 AP[PdfNames.N] = content;
-                DetachVector[PdfNames.AP] = AP;
+                AnnotationDictionary[PdfNames.AP] = AP;
 
                 appearance = new PdfAnnotationAppearance(content);
             }

@@ -13,9 +13,9 @@ namespace Mivoza.Pdf.Annotations
 
         public PdfFileAttachmentAnnotation()
         {
-            DetachVector[PdfNames.Subtype] = new PdfCosName("/FileAttachment");
-            DetachVector[PdfNames.Name] = new PdfCosName("/PushPin");
-            DetachVector[PdfNames.Rect] = new PdfCosArray(new[] { 0.0, 0.0, 20.0, 20.0 });
+            AnnotationDictionary[PdfNames.Subtype] = new PdfCosName("/FileAttachment");
+            AnnotationDictionary[PdfNames.Name] = new PdfCosName("/PushPin");
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new[] { 0.0, 0.0, 20.0, 20.0 });
             annotationType = PdfAnnotationType.FileAttachment;
         }
 
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 fileAttachment = value;
-                DetachVector[PdfNames.FS] = value != null ? value.InsertEditor.Dictionary : null;
+                AnnotationDictionary[PdfNames.FS] = value != null ? value.InsertEditor.Dictionary : null;
             }
         }
 
@@ -47,8 +47,8 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public string IconName
         {
-            get { return DetachVector.CleanPath("/Name", "/PushPin").Substring(1); }
-            set { DetachVector[PdfNames.Name] = new PdfCosName("/" + value); }
+            get { return AnnotationDictionary.CleanPath("/Name", "/PushPin").Substring(1); }
+            set { AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value); }
         }
     }
 }

@@ -21,8 +21,8 @@ namespace Mivoza.Pdf.Annotations
         public PdfFreeTextAnnotation()
         {
             // A new note starts as 12-point Courier in black with a black 1-unit border.
-            DetachVector[PdfNames.Subtype] = PdfNames.FreeText;
-            DetachVector[PdfNames.DA] = new PdfCosString("/Courier 12 Tf 0 0 0 rg");
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.FreeText;
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString("/Courier 12 Tf 0 0 0 rg");
             BorderColor = new PdfRgbColor(0, 0, 0);
             BorderWidth = 1;
             Font = new PdfStandardFont(PdfStandardFontFace.Courier, 12);
@@ -59,11 +59,11 @@ namespace Mivoza.Pdf.Annotations
                 {
                     if (value != null)
                     {
-                        DetachVector[PdfNames.Contents] = new PdfCosString(value);
+                        AnnotationDictionary[PdfNames.Contents] = new PdfCosString(value);
                     }
                     else
                     {
-                        DetachVector[PdfNames.Contents] = null;
+                        AnnotationDictionary[PdfNames.Contents] = null;
                     }
                     FormatOutline();
                 }
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                PdfCosArray colorArray = DetachVector[PdfNames.C] as PdfCosArray;
+                PdfCosArray colorArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (colorArray != null)
                 {
                     // The colour type follows the number of components: 1 is gray, 3 is RGB and 4
@@ -108,11 +108,11 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                     }
                     double[] colorArray = value.Components;
-                    DetachVector[PdfNames.C] = new PdfCosArray(colorArray);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(colorArray);
                 }
                 else
                 {
-                    DetachVector[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
                 FormatOutline();
             }
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // Without a BS dictionary, or a W entry in it, the width defaults to 1.
                 double result = 1;
-                PdfCosDictionary bs = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (bs != null)
                 {
                     result = bs.AttachTemplate("/W", 1.0);
@@ -168,11 +168,11 @@ namespace Mivoza.Pdf.Annotations
                 // Setting the current value again is a no-op and skips the redraw.
                 if (value != BorderWidth)
                 {
-                    PdfCosDictionary bs = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary bs = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                     if (bs == null)
                     {
                         bs = new PdfCosDictionary();
-                        DetachVector[PdfNames.BS] = bs;
+                        AnnotationDictionary[PdfNames.BS] = bs;
                         // A new BS dictionary also gets the style entry, so the width is not left
                         // without a style.
                         bs[PdfNames.S] = PdfNames.S;
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor color = null;
-                string resultString = FormFieldHelper.FindDefaultAppearance(DetachVector);
+                string resultString = FormFieldHelper.FindDefaultAppearance(AnnotationDictionary);
                 if (resultString != "")
                 {
                     string[] tokens = resultString.Split(" \n\r".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Annotations
             base.CheckDirectory();
             string fontName = "";
             double fontSize = 0.0d;
-            var resultString = FormFieldHelper.FindDefaultAppearance(DetachVector);
+            var resultString = FormFieldHelper.FindDefaultAppearance(AnnotationDictionary);
             if (resultString != "")
             {
                 // Splitting on '/' as well removes the slash from the font name, so it is added
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The font is used only if a resource can be found for the name in DA. Otherwise
                 // the font field keeps its previous value.
-                PdfCosDictionary fontResource = FormFieldHelper.FindFontResource(DetachVector, fontName);
+                PdfCosDictionary fontResource = FormFieldHelper.FindFontResource(AnnotationDictionary, fontName);
                 if (fontResource != null)
                 {
                     font = PdfFont.CreateFromDictionary(fontResource);
@@ -362,15 +362,15 @@ namespace Mivoza.Pdf.Annotations
         private void UpdateDefaultAppearance(PdfFont font, PdfColor color)
         {
             string fontTemplate = BuildDefaultAppearance(font, color);
-            DetachVector[PdfNames.DA] = new PdfCosString(fontTemplate);
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString(fontTemplate);
 
             if (font != null)
             {
-                PdfCosDictionary dr = DetachVector[PdfNames.DR] as PdfCosDictionary;
+                PdfCosDictionary dr = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
                 if (dr == null)
                 {
                     dr = new PdfCosDictionary();
-                    DetachVector[PdfNames.DR] = dr;
+                    AnnotationDictionary[PdfNames.DR] = dr;
                 }
                 PdfCosDictionary fontDict = new PdfCosDictionary();
                 fontDict[font.FontName] = font.FontDictionary;
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Annotations
                     resources[PdfNames.ExtGState] = dict;
                     // The named state is applied before the border, background and text are
                     // written, so it affects everything drawn after it.
-                    PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "/Opacity gs\r\n");
+                    PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Opacity gs\r\n");
                 }
             }
 
@@ -487,8 +487,8 @@ namespace Mivoza.Pdf.Annotations
             // This rectangle lies inside the border: it is the full form reduced by the border
             // width on each side. For example, on a 100 x 50 form with width 1 it is 1,1 to 98 x
             // 48.
-            ContentStreamWriter.Rectangle(appearance.Graphics.OrderCondition.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
-            ContentStreamWriter.ClipNonZero(appearance.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.Rectangle(appearance.Graphics.ContentStream.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
+            ContentStreamWriter.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             var interiorColor = InteriorColor;
             if (interiorColor != null)
@@ -503,11 +503,11 @@ namespace Mivoza.Pdf.Annotations
                 return;
             }
 
-            PdfCosDictionary dr = DetachVector[PdfNames.DR] as PdfCosDictionary;
+            PdfCosDictionary dr = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
             if (dr == null)
             {
                 dr = new PdfCosDictionary();
-                DetachVector[PdfNames.DR] = dr;
+                AnnotationDictionary[PdfNames.DR] = dr;
             }
 
             PdfCosDictionary originalFontDict = new PdfCosDictionary();
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Annotations
             string fontTemplate = BuildDefaultAppearance(Font, TextColor);
             // DA is rewritten on every redraw so that it matches the font and colour used in the
             // appearance stream.
-            DetachVector[PdfNames.DA] = new PdfCosString(fontTemplate);
+            AnnotationDictionary[PdfNames.DA] = new PdfCosString(fontTemplate);
 
             string resultString = Contents;
             PdfFont pdfFont = FormFieldHelper.SelectFontForText(Font, resultString, null);
@@ -538,12 +538,12 @@ namespace Mivoza.Pdf.Annotations
 
             // The text is wrapped in a Tx marked-content section and a BT/ET text object. Both are
             // closed together after the loop.
-            PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
+            PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
             string textColor = BuildDefaultAppearance(pdfFont, TextColor);
-            PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, textColor);
+            PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, textColor);
 
-            PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "\n");
+            PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
             List<string> textLines = null;
 
@@ -578,14 +578,14 @@ namespace Mivoza.Pdf.Annotations
                 // Td moves relative to the start of the previous line. The first move goes to (x,
                 // yCoord). Later lines move by x - prevX, which is 0 here, and by yCoord, which is
                 // reset below to one line height downward.
-                PdfTokenWriter.WriteNumbers(appearance.Graphics.OrderCondition.InternalStream, new double[] { x - prevX, yCoord });
-                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+                PdfTokenWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, new double[] { x - prevX, yCoord });
+                PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
                 // Line breaks left by the wrapping are removed so they are not encoded into the
                 // shown string.
                 var lineBytes = pdfFont.EncodePdfString(textLines[i].TrimEnd('\r', '\n'));
-                appearance.Graphics.OrderCondition.InternalStream.Write(lineBytes, 0, lineBytes.Length);
-                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+                appearance.Graphics.ContentStream.InternalStream.Write(lineBytes, 0, lineBytes.Length);
+                PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
                 prevX = x;
                 // After the first line, yCoord holds a relative step, not an absolute position.
@@ -593,7 +593,7 @@ namespace Mivoza.Pdf.Annotations
                 yCoord = -pdfFont.Size * lineVal;
             }
 
-            PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+            PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
             appearance.Graphics.CompressAndClose();
         }
@@ -620,17 +620,17 @@ namespace Mivoza.Pdf.Annotations
                     double formHeight = appearance.Height;
 
                     //Rectangle representing the border.
-                    ContentStreamWriter.MoveTo(appearance.Graphics.OrderCondition.InternalStream, width / 2, width / 2);
-                    ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, formWidth - (width / 2), width / 2);
-                    ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, formWidth - (width / 2), formHeight - (width / 2));
-                    ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, width / 2, formHeight - (width / 2));
-                    ContentStreamWriter.ClosePath(appearance.Graphics.OrderCondition.InternalStream);
+                    ContentStreamWriter.MoveTo(appearance.Graphics.ContentStream.InternalStream, width / 2, width / 2);
+                    ContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, formWidth - (width / 2), width / 2);
+                    ContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, formWidth - (width / 2), formHeight - (width / 2));
+                    ContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, width / 2, formHeight - (width / 2));
+                    ContentStreamWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
 
-                    ContentStreamWriter.SetStrokeColorSpace(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace.ResourceName);
+                    ContentStreamWriter.SetStrokeColorSpace(appearance.Graphics.ContentStream.InternalStream, color.ColorSpace.ResourceName);
                     int strokeComponentCount = color.GetComponents(doubleBuffer, 0);
-                    ContentStreamWriter.SetStrokeColor(appearance.Graphics.OrderCondition.InternalStream, color.ColorSpace, doubleBuffer, 0, strokeComponentCount);
-                    ContentStreamWriter.SetLineWidth(appearance.Graphics.OrderCondition.InternalStream, width);
-                    ContentStreamWriter.Stroke(appearance.Graphics.OrderCondition.InternalStream);
+                    ContentStreamWriter.SetStrokeColor(appearance.Graphics.ContentStream.InternalStream, color.ColorSpace, doubleBuffer, 0, strokeComponentCount);
+                    ContentStreamWriter.SetLineWidth(appearance.Graphics.ContentStream.InternalStream, width);
+                    ContentStreamWriter.Stroke(appearance.Graphics.ContentStream.InternalStream);
 
                     bwTop = bwBottom = bwLeft = bwRight = width;
                 }
@@ -647,16 +647,16 @@ namespace Mivoza.Pdf.Annotations
             double formHeight = appearance.Height;
 
             //Rectangle representing the background.
-            ContentStreamWriter.MoveTo(appearance.Graphics.OrderCondition.InternalStream, 0, 0);
-            ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, formWidth, 0);
-            ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, formWidth, formHeight);
-            ContentStreamWriter.LineTo(appearance.Graphics.OrderCondition.InternalStream, 0, formHeight);
-            ContentStreamWriter.ClosePath(appearance.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.MoveTo(appearance.Graphics.ContentStream.InternalStream, 0, 0);
+            ContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, formWidth, 0);
+            ContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, formWidth, formHeight);
+            ContentStreamWriter.LineTo(appearance.Graphics.ContentStream.InternalStream, 0, formHeight);
+            ContentStreamWriter.ClosePath(appearance.Graphics.ContentStream.InternalStream);
 
-            ContentStreamWriter.SetFillColorSpace(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace.ResourceName);
+            ContentStreamWriter.SetFillColorSpace(appearance.Graphics.ContentStream.InternalStream, interiorColor.ColorSpace.ResourceName);
             int fillComponentCount = interiorColor.GetComponents(doubleBuffer, 0);
-            ContentStreamWriter.SetFillColor(appearance.Graphics.OrderCondition.InternalStream, interiorColor.ColorSpace, doubleBuffer, 0, fillComponentCount);
-            ContentStreamWriter.Fill(appearance.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.SetFillColor(appearance.Graphics.ContentStream.InternalStream, interiorColor.ColorSpace, doubleBuffer, 0, fillComponentCount);
+            ContentStreamWriter.Fill(appearance.Graphics.ContentStream.InternalStream);
         }
     }
 }

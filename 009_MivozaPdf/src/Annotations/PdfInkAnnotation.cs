@@ -14,13 +14,13 @@ namespace Mivoza.Pdf.Annotations
 	{
 		public PdfInkAnnotation()
 		{
-			DetachVector[PdfNames.Subtype] = PdfNames.Ink;
-			DetachVector[PdfNames.InkList] = new PdfCosArray();
+			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Ink;
+			AnnotationDictionary[PdfNames.InkList] = new PdfCosArray();
 			// Placeholder 1x1 rectangle; the Points setter replaces it once at least one point is
 			// stored.
-			DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1.0, 1.0 });
+			AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1.0, 1.0 });
 			// Default ink color is red (RGB 1,0,0).
-			DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 1.0, 0, 0 });
+			AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1.0, 0, 0 });
 			annotationType = PdfAnnotationType.Ink;
 		}
 
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				PdfPoint[][] points = null;
 
-				PdfCosArray inkList = DetachVector[PdfNames.InkList] as PdfCosArray;
+				PdfCosArray inkList = AnnotationDictionary[PdfNames.InkList] as PdfCosArray;
 
 				if (inkList != null)
 				{
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					// Setting null removes /InkList but leaves /Rect and the appearance as they
 					// were, because FormatOutline is not called.
-					DetachVector[PdfNames.InkList] = null;
+					AnnotationDictionary[PdfNames.InkList] = null;
 					return;
 				}
 
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Annotations
 				bool pointsValid = false;
 
 				PdfCosArray inkList = new PdfCosArray();
-				DetachVector[PdfNames.InkList] = inkList;
+				AnnotationDictionary[PdfNames.InkList] = inkList;
 
 				for (int i = 0; i < value.Length; i++)
 				{
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					// A 25-unit margin on each side keeps the stroke width inside the bounds; for
 					// example, points spanning x 100..200 give a Rect from x 75 to x 225.
-					DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { minX - 25, minY - 25, maxX + 25, maxY + 25 });
+					AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { minX - 25, minY - 25, maxX + 25, maxY + 25 });
 				}
 
 				FormatOutline();
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				PdfColor color = null;
 
-				PdfCosArray cosColors = DetachVector[PdfNames.C] as PdfCosArray;
+				PdfCosArray cosColors = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
 				if (cosColors != null)
 				{
@@ -222,11 +222,11 @@ namespace Mivoza.Pdf.Annotations
 					}
 
 					double[] colors = value.Components;
-					DetachVector[PdfNames.C] = new PdfCosArray(colors);
+					AnnotationDictionary[PdfNames.C] = new PdfCosArray(colors);
 				}
 				else
 				{
-					DetachVector[PdfNames.C] = null;
+					AnnotationDictionary[PdfNames.C] = null;
 				}
 
 				FormatOutline();
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				double borderWidth = 1;
 
-				PdfCosDictionary cosBorderStyle = DetachVector[PdfNames.BS] as PdfCosDictionary;
+				PdfCosDictionary cosBorderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 				if (cosBorderStyle != null)
 				{
@@ -262,12 +262,12 @@ namespace Mivoza.Pdf.Annotations
 				// An unchanged width skips the appearance rebuild.
 				if (value != InkWidth)
 				{
-					PdfCosDictionary cosBorderStyle = DetachVector[PdfNames.BS] as PdfCosDictionary;
+					PdfCosDictionary cosBorderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 					if (cosBorderStyle == null)
 					{
 						cosBorderStyle = new PdfCosDictionary();
-						DetachVector[PdfNames.BS] = cosBorderStyle;
+						AnnotationDictionary[PdfNames.BS] = cosBorderStyle;
 						// The border style entry is set as S, meaning solid.
 						cosBorderStyle[PdfNames.S] = PdfNames.S;
 					}
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfTokenWriter.WriteNumbers(cosStream.InternalStream, new double[] { lineWidth });
 				PdfTokenWriter.WriteString(cosStream.InternalStream, "w\n");
 
-				PdfCosArray inkList = DetachVector[PdfNames.InkList] as PdfCosArray;
+				PdfCosArray inkList = AnnotationDictionary[PdfNames.InkList] as PdfCosArray;
 
 				if (inkList != null)
 				{
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Annotations
 			normalAppSet[PdfNames.N] = cosStream;
 
 			// Only a normal appearance is written, and it replaces any existing /AP.
-			DetachVector[PdfNames.AP] = normalAppSet;
+			AnnotationDictionary[PdfNames.AP] = normalAppSet;
 			appearance = new PdfAnnotationAppearance(cosStream);
 		}
 	}

@@ -26,13 +26,13 @@ namespace Mivoza.Pdf.Annotations
 		public PdfLinkAnnotation()
 		{
 			//Create annotation dictionary.
-			DetachVector[PdfNames.Subtype] = PdfNames.Link;
+			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Link;
 
 			//Initialize default property values.
-			DetachVector[PdfNames.H] = PdfNames.I;
+			AnnotationDictionary[PdfNames.H] = PdfNames.I;
 			// A 1x1 rectangle at the origin gives the appearance a non-empty box until a real
 			// rectangle is assigned.
-			DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0.0, 0.0, 1.0, 1.0 });
+			AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0.0, 0.0, 1.0, 1.0 });
 
 			annotationType = PdfAnnotationType.Link;
 		}
@@ -45,13 +45,13 @@ namespace Mivoza.Pdf.Annotations
 		{
 			// Entries of the wrong type are ignored, so the action or destination stays null
 			// instead of throwing.
-			PdfCosDictionary cosAction = DetachVector[PdfNames.A] as PdfCosDictionary;
+			PdfCosDictionary cosAction = AnnotationDictionary[PdfNames.A] as PdfCosDictionary;
 			if (cosAction != null)
 			{
 				m_pdfAction = PdfAction.CreateAction(cosAction);
 			}
 
-			PdfCosArray cosDestinationArray = DetachVector[PdfNames.Dest] as PdfCosArray;
+			PdfCosArray cosDestinationArray = AnnotationDictionary[PdfNames.Dest] as PdfCosArray;
 			if (cosDestinationArray != null)
 			{
 				// A number in the first slot means the page is given by index; anything else is
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A named destination may be stored as a string or as a name; both are handled the
 				// same way.
-				PdfCosString destinationName = DetachVector[PdfNames.Dest] as PdfCosString;
+				PdfCosString destinationName = AnnotationDictionary[PdfNames.Dest] as PdfCosString;
 				if (destinationName != null)
 				{
 					m_pdfDestination = new PdfNamedDestination();
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 				else
 				{
-					PdfCosName destinationNameEx = DetachVector[PdfNames.Dest] as PdfCosName;
+					PdfCosName destinationNameEx = AnnotationDictionary[PdfNames.Dest] as PdfCosName;
 					if (destinationNameEx != null)
 					{
 						m_pdfDestination = new PdfNamedDestination();
@@ -108,14 +108,14 @@ namespace Mivoza.Pdf.Annotations
 					{
 						// Writing an action removes any /Dest entry, so the dictionary never holds
 						// both.
-						DetachVector[PdfNames.A] = m_pdfAction.CosAction;
-						DetachVector[PdfNames.Dest] = null;
+						AnnotationDictionary[PdfNames.A] = m_pdfAction.CosAction;
+						AnnotationDictionary[PdfNames.Dest] = null;
 						m_pdfDestination = null;
 					}
 					else
 					{
 						// Clearing the action leaves an existing destination in place.
-						DetachVector[PdfNames.A] = null;
+						AnnotationDictionary[PdfNames.A] = null;
 					}
 				}
 			}
@@ -138,13 +138,13 @@ namespace Mivoza.Pdf.Annotations
 					m_pdfDestination = value;
 					if (m_pdfDestination == null)
 					{
-						DetachVector[PdfNames.Dest] = null;
+						AnnotationDictionary[PdfNames.Dest] = null;
 					}
 					else
 					{
 						// Writing a destination removes any /A entry and drops the cached action.
-						DetachVector[PdfNames.Dest] = m_pdfDestination.ConnectPage;
-						DetachVector[PdfNames.A] = null;
+						AnnotationDictionary[PdfNames.Dest] = m_pdfDestination.DestinationArray;
+						AnnotationDictionary[PdfNames.A] = null;
 						m_pdfAction = null;
 					}
 				}
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A missing or unknown /H value reads back as None.
 				PdfLinkAnnotationHighlightStyle highlightStyle = PdfLinkAnnotationHighlightStyle.None;
-				string hStyle = DetachVector.CleanPath("/H", "");
+				string hStyle = AnnotationDictionary.CleanPath("/H", "");
 				switch (hStyle)
 				{
 					case "/I":
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// The first letter of the enum name becomes the PDF name, e.g. Invert gives "/I"
 				// and Outline gives "/O"; None gives "/N".
-				DetachVector[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
+				AnnotationDictionary[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
 			}
 		}
 
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfColor borderColor = null;
-				PdfCosArray cosColor = DetachVector[PdfNames.C] as PdfCosArray;
+				PdfCosArray cosColor = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
 				if (cosColor != null)
 				{
@@ -231,11 +231,11 @@ namespace Mivoza.Pdf.Annotations
 				if (value != null)
 				{
 					double[] colorComponents = value.Components;
-					DetachVector[PdfNames.C] = new PdfCosArray(colorComponents);
+					AnnotationDictionary[PdfNames.C] = new PdfCosArray(colorComponents);
 				}
 				else
 				{
-					DetachVector[PdfNames.C] = null;
+					AnnotationDictionary[PdfNames.C] = null;
 				}
 
 				// The appearance is rebuilt so the new colour is drawn at once.
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				// A missing /BS dictionary or /W entry reads as width 1.
 				double lineWidth = 1;
-				PdfCosDictionary cosBorderStyle = DetachVector[PdfNames.BS] as PdfCosDictionary;
+				PdfCosDictionary cosBorderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
 				if (cosBorderStyle != null)
 				{
@@ -273,11 +273,11 @@ namespace Mivoza.Pdf.Annotations
 				// An unchanged width leaves the dictionary and appearance as they are.
 				if (value != BorderWidth)
 				{
-					PdfCosDictionary cosBorderStyle = DetachVector[PdfNames.BS] as PdfCosDictionary;
+					PdfCosDictionary cosBorderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 					if (cosBorderStyle == null)
 					{
 						cosBorderStyle = new PdfCosDictionary();
-						DetachVector[PdfNames.BS] = cosBorderStyle;
+						AnnotationDictionary[PdfNames.BS] = cosBorderStyle;
 
 						// A newly created border style is set to the solid style /S.
 						cosBorderStyle[PdfNames.S] = PdfNames.S;
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.Annotations
 			PdfCosDictionary appearanceDictionary = new PdfCosDictionary();
 			appearanceDictionary[PdfNames.N] = cosStream;
 
-			DetachVector[PdfNames.AP] = appearanceDictionary;
+			AnnotationDictionary[PdfNames.AP] = appearanceDictionary;
 			appearance = new PdfAnnotationAppearance(cosStream);
 		}
 	}

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Annotations
 		protected PdfMarkupAnnotation()
 		{
 			// New markup annotations are stamped with the current local time.
-			DetachVector[PdfNames.CreationDate] = new PdfCosString(PdfStringHelper.FormatPdfDate(DateTime.Now));
+			AnnotationDictionary[PdfNames.CreationDate] = new PdfCosString(PdfStringHelper.FormatPdfDate(DateTime.Now));
 			// The subject defaults to the name of the concrete runtime type.
 			Subject = this.GetType().Name;
 		}
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				// A stored /CA outside 0 to 1 is clamped on read, with 1 when missing.
-				double opacity = DetachVector.AttachTemplate("/CA", 1.0);
+				double opacity = AnnotationDictionary.AttachTemplate("/CA", 1.0);
 
 				if (opacity > 1)
 				{
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Annotations
 						value = 0;
 					}
 
-					DetachVector[PdfNames.CA] = new PdfCosNumber(value);
+					AnnotationDictionary[PdfNames.CA] = new PdfCosNumber(value);
 					// The appearance is rebuilt so the new opacity shows.
 					FormatOutline();
 				}
@@ -88,14 +88,14 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return DetachVector.CleanPath("/T", "");
+				return AnnotationDictionary.CleanPath("/T", "");
 			}
 
 			set
 			{
 				if (value != Author)
 				{
-					DetachVector[PdfNames.T] = new PdfCosString(value);
+					AnnotationDictionary[PdfNames.T] = new PdfCosString(value);
 				}
 			}
 		}
@@ -107,14 +107,14 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return DetachVector.CleanPath("/Subj", "");
+				return AnnotationDictionary.CleanPath("/Subj", "");
 			}
 
 			set
 			{
 				if (value != Subject)
 				{
-					DetachVector[PdfNames.Subj] = new PdfCosString(value);
+					AnnotationDictionary[PdfNames.Subj] = new PdfCosString(value);
 				}
 			}
 		}
@@ -136,27 +136,27 @@ namespace Mivoza.Pdf.Annotations
 					m_inReplyTo = value;
 					if (m_inReplyTo == null)
 					{
-						DetachVector[PdfNames.IRT] = null;
+						AnnotationDictionary[PdfNames.IRT] = null;
 						// Removing the parent also removes the reply type.
-						DetachVector[PdfNames.RT] = null;
+						AnnotationDictionary[PdfNames.RT] = null;
 					}
 					else
 					{
-						DetachVector[PdfNames.IRT] = value.DetachVector;
+						AnnotationDictionary[PdfNames.IRT] = value.AnnotationDictionary;
 						// A reply is hidden because it is displayed through its parent.
 						Hidden = true;
 
 						// An existing reply type is kept; /R is used only when none is set.
-						if (DetachVector[PdfNames.RT] == null)
+						if (AnnotationDictionary[PdfNames.RT] == null)
 						{
-							DetachVector[PdfNames.RT] = PdfNames.R;
+							AnnotationDictionary[PdfNames.RT] = PdfNames.R;
 						}
 
-						if (DetachVector[PdfNames.Rect] == null)
+						if (AnnotationDictionary[PdfNames.Rect] == null)
 						{
 							// A reply without its own rectangle takes the parent's rectangle
 							// entry.
-							DetachVector[PdfNames.Rect] = m_inReplyTo.DetachVector[PdfNames.Rect];
+							AnnotationDictionary[PdfNames.Rect] = m_inReplyTo.AnnotationDictionary[PdfNames.Rect];
 						}
 					}
 				}

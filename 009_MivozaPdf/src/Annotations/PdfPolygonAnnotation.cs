@@ -14,12 +14,12 @@ namespace Mivoza.Pdf.Annotations
 		public PdfPolygonAnnotation()
 		{
 			//Create annotation dictionary.
-			DetachVector[PdfNames.Subtype] = PdfNames.Polygon;
+			AnnotationDictionary[PdfNames.Subtype] = PdfNames.Polygon;
 
 			//Initialize default property values.
-			DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0.0, 0.0, 1.0, 1.0 });
+			AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0.0, 0.0, 1.0, 1.0 });
 			// The default colour is pure red in RGB.
-			DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
+			AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
 
 			annotationType = PdfAnnotationType.Polygon;
 			// The appearance is built right away so the new annotation is visible without further

@@ -21,9 +21,9 @@ namespace Mivoza.Pdf.Annotations
         {
             // Defaults: a placeholder 1x1 Rect and a red line color, so a new annotation draws a
             // visible appearance right away.
-            DetachVector[PdfNames.Subtype] = PdfNames.PolyLine;
-            DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.PolyLine;
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
             annotationType = PdfAnnotationType.Polyline;
             FormatOutline();
         }
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfPoint[] points = null;
 
-                PdfCosArray verticesArray = DetachVector[PdfNames.Vertices] as PdfCosArray;
+                PdfCosArray verticesArray = AnnotationDictionary[PdfNames.Vertices] as PdfCosArray;
 
                 if (verticesArray != null)
                 {
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Annotations
                 // Rect.
                 if (value == null)
                 {
-                    DetachVector[PdfNames.Vertices] = null;
+                    AnnotationDictionary[PdfNames.Vertices] = null;
                     return;
                 }
 
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Annotations
                 bool pointAdded = false;
 
                 PdfCosArray verticesArray = new PdfCosArray();
-                DetachVector[PdfNames.Vertices] = verticesArray;
+                AnnotationDictionary[PdfNames.Vertices] = verticesArray;
 
                 for (int i = 0; i < value.Length; i++)
                 {
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Annotations
                     // Rect is the bounding box of the points grown by 25 units on each side.
                     // Points from (100,100) to (200,150) give [75, 75, 225, 175], which leaves
                     // room for the stroke width.
-                    DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { minX - 25, minY - 25, maxX + 25, maxY + 25 });
+                    AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { minX - 25, minY - 25, maxX + 25, maxY + 25 });
                 }
 
                 // Rebuilt after Rect changes, because the appearance offsets use Rect's lower-left
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor color = null;
 
-                PdfCosArray iColorArray = DetachVector[PdfNames.IC] as PdfCosArray;
+                PdfCosArray iColorArray = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
 
                 if (iColorArray != null)
                 {
@@ -237,11 +237,11 @@ namespace Mivoza.Pdf.Annotations
                         }
 
                         double[] iColor = value.Components;
-                        DetachVector[PdfNames.IC] = new PdfCosArray(iColor);
+                        AnnotationDictionary[PdfNames.IC] = new PdfCosArray(iColor);
                     }
                     else
                     {
-                        DetachVector[PdfNames.IC] = null;
+                        AnnotationDictionary[PdfNames.IC] = null;
                     }
 
                     FormatOutline();
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor color = null;
 
-                PdfCosArray lColorArray = DetachVector[PdfNames.C] as PdfCosArray;
+                PdfCosArray lColorArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
                 if (lColorArray != null)
                 {
@@ -310,11 +310,11 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     double[] lColor = value.Components;
-                    DetachVector[PdfNames.C] = new PdfCosArray(lColor);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(lColor);
                 }
                 else
                 {
-                    DetachVector[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
 
                 FormatOutline();
@@ -330,7 +330,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // When there is no BS dictionary or no W entry, the width defaults to 1.
                 double lineWidth = 1;
-                PdfCosDictionary bsDictionary = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary bsDictionary = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
                 if (bsDictionary != null)
                 {
@@ -349,14 +349,14 @@ namespace Mivoza.Pdf.Annotations
 
                 if (value != LineWidth)
                 {
-                    PdfCosDictionary bsDictionary = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary bsDictionary = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
 
                     // The BS dictionary is created on first use with a style entry, then its width
                     // is set.
                     if (bsDictionary == null)
                     {
                         bsDictionary = new PdfCosDictionary();
-                        DetachVector[PdfNames.BS] = bsDictionary;
+                        AnnotationDictionary[PdfNames.BS] = bsDictionary;
                         bsDictionary[PdfNames.S] = PdfNames.S;
                     }
 
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfTokenWriter.WriteString(appearanceStream.InternalStream, "w\n");
             }
 
-            PdfCosArray verticesArray = DetachVector[PdfNames.Vertices] as PdfCosArray;
+            PdfCosArray verticesArray = AnnotationDictionary[PdfNames.Vertices] as PdfCosArray;
 
             if (verticesArray != null)
             {
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Annotations
 
             PdfCosDictionary ap = new PdfCosDictionary();
             ap[PdfNames.N] = appearanceStream;
-            DetachVector[PdfNames.AP] = ap;
+            AnnotationDictionary[PdfNames.AP] = ap;
             // The normal appearance entry and the cached appearance object are replaced together
             // on every rebuild.
             appearance = new PdfAnnotationAppearance(appearanceStream);

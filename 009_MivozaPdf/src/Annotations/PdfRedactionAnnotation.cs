@@ -24,13 +24,13 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
     /// </summary>
     public PdfRedactionAnnotation() : base()
     {
-        DetachVector[PdfNames.Subtype] = PdfNames.Redact;
+        AnnotationDictionary[PdfNames.Subtype] = PdfNames.Redact;
         // A one-unit placeholder rectangle so the first FormatOutline call has a width and height
         // to work with.
-        DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+        AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
         // Three zero components give black in RGB for both the border and the overlay fill.
-        DetachVector[PdfNames.C] = new PdfCosArray(new double[3]);
-        DetachVector[PdfNames.IC] = new PdfCosArray(new double[3]);
+        AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3]);
+        AnnotationDictionary[PdfNames.IC] = new PdfCosArray(new double[3]);
         annotationType = PdfAnnotationType.Redaction;
         FormatOutline();
     }//PdfRedactionAnnotation()
@@ -61,7 +61,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         get
         {
             PdfRgbColor color = null;
-            PdfCosArray ic = DetachVector[PdfNames.IC] as PdfCosArray;
+            PdfCosArray ic = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
             if (ic != null)
             {
                 // Components run from 0 to 1. A single component is treated as gray and copied to
@@ -96,11 +96,11 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
                     // Any change rebuilds both appearances, because the overlay stream fills with
                     // this color.
-                    DetachVector[PdfNames.IC] = new PdfCosArray(c);
+                    AnnotationDictionary[PdfNames.IC] = new PdfCosArray(c);
                 }
                 else
                 {
-                    DetachVector[PdfNames.IC] = null;
+                    AnnotationDictionary[PdfNames.IC] = null;
                 }
 
                 FormatOutline();
@@ -116,7 +116,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         get
         {
             PdfColor color = null;
-            PdfCosArray c = DetachVector[PdfNames.C] as PdfCosArray;
+            PdfCosArray c = AnnotationDictionary[PdfNames.C] as PdfCosArray;
             if (c != null)
             {
                 double[] array = c.CheckImage();
@@ -153,11 +153,11 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
                 double[] c = value.Components;
 
-                DetachVector[PdfNames.C] = new PdfCosArray(c);
+                AnnotationDictionary[PdfNames.C] = new PdfCosArray(c);
             }
             else
             {
-                DetachVector[PdfNames.C] = null;
+                AnnotationDictionary[PdfNames.C] = null;
             }
 
             FormatOutline();
@@ -173,7 +173,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         {
             // When there is no BS dictionary or no W entry, the width defaults to 1.
             double width = 1;
-            PdfCosDictionary borderStyle = DetachVector[PdfNames.BS] as PdfCosDictionary;
+            PdfCosDictionary borderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
             if (borderStyle != null)
             {
                 width = borderStyle.AttachTemplate("/W", 1);
@@ -191,13 +191,13 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
             if (value != BorderWidth)
             {
-                PdfCosDictionary borderStyle = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary borderStyle = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 // The BS dictionary is created lazily, and its style is set only when this code
                 // creates it.
                 if (borderStyle == null)
                 {
                     borderStyle = new PdfCosDictionary();
-                    DetachVector[PdfNames.BS] = borderStyle;
+                    AnnotationDictionary[PdfNames.BS] = borderStyle;
                     borderStyle[PdfNames.S] = PdfNames.S;
                 }
 
@@ -223,11 +223,11 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
             overlayAppearance = value;
             if (overlayAppearance != null)
             {
-                DetachVector[PdfNames.RO] = overlayAppearance.ContentStreamContainer;
+                AnnotationDictionary[PdfNames.RO] = overlayAppearance.ContentStreamContainer;
             }
             else
             {
-                DetachVector[PdfNames.RO] = null;
+                AnnotationDictionary[PdfNames.RO] = null;
             }
         }
     }//OverlayAppearance
@@ -349,7 +349,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         apDic[PdfNames.R] = rnd;
         apDic[PdfNames.D] = rnd;
 
-        DetachVector[PdfNames.AP] = apDic;
+        AnnotationDictionary[PdfNames.AP] = apDic;
 
         appearance = new PdfAnnotationAppearance(contentStream);
 

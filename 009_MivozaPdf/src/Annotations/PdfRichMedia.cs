@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal PdfCosDictionary InsertPath
+        internal PdfCosDictionary CosDictionary
         {
             get { return cosDictionary; }
         }
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Annotations
             this.instances = new PdfRichMediaInstanceCollection(this, assets);
         }
 
-        internal PdfCosDictionary InsertEditor
+        internal PdfCosDictionary CosDictionary
         {
             get { return cosDictionary; }
             set { cosDictionary = value; }
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Annotations
         }
 
 
-        internal PdfCosDictionary DeployAspect
+        internal PdfCosDictionary CosDictionary
         {
             get { return cosDictionary; }
             set { cosDictionary = value; }
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Annotations
                 this.assets = value;
                 if (assets != null)
                 {
-                    this.cosDictionary[PdfNames.Assets] = assets.InsertPath;
+                    this.cosDictionary[PdfNames.Assets] = assets.CosDictionary;
                 }
                 else
                 {
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Annotations
 
         }
 
-        internal PdfCosDictionary DeployAspect
+        internal PdfCosDictionary CosDictionary
         {
             get { return cosDictionary; }
             set { cosDictionary = value; }
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Annotations
                 this.parameters = value;
                 if (parameters != null)
                 {
-                    this.cosDictionary[PdfNames.Params] = parameters.InsertPath;
+                    this.cosDictionary[PdfNames.Params] = parameters.CosDictionary;
                 }
                 else
                 {
@@ -425,7 +425,7 @@ namespace Mivoza.Pdf.Annotations
             this.cosDictionary = cosDictionary;
         }
 
-        internal PdfCosDictionary InsertPath
+        internal PdfCosDictionary CosDictionary
         {
             get { return cosDictionary; }
             set { cosDictionary = value; }
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal PdfCosDictionary DeployAspect
+        internal PdfCosDictionary CosDictionary
         {
             get { return cosDictionary; }
             set { cosDictionary = value; }
@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Annotations
             internal set
             {
                 activation = value;
-                cosDictionary[PdfNames.Activation] = activation != null ? activation.InsertEditor : null;
+                cosDictionary[PdfNames.Activation] = activation != null ? activation.CosDictionary : null;
             }
         }
 
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Annotations
             internal set
             {
                 deactivation = value;
-                cosDictionary[PdfNames.Deactivation] = deactivation != null ? deactivation.InsertPath : null;
+                cosDictionary[PdfNames.Deactivation] = deactivation != null ? deactivation.CosDictionary : null;
             }
         }
     }

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Properties
 
-        internal PdfCosDictionary InsertEditor
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Annotations
                 // Assigning null removes the /Configuration entry. The wrapper object is
                 // remembered separately, so the getter does not rebuild it from the dictionary. It
                 // returns null for a dictionary that was loaded from a file.
-                cosDictionary[PdfNames.Configuration] = configuration != null ? configuration.InsertEditor : null;
+                cosDictionary[PdfNames.Configuration] = configuration != null ? configuration.CosDictionary : null;
             }
         }
 

@@ -23,17 +23,17 @@ public class PdfRichMediaAnnotation : PdfAnnotation
     /// </summary>
     public PdfRichMediaAnnotation() : base()
     {
-        DetachVector[PdfNames.Subtype] = PdfNames.RichMedia;
+        AnnotationDictionary[PdfNames.Subtype] = PdfNames.RichMedia;
 
         annotationType = PdfAnnotationType.RichMedia;
 
         richMediaContent = new PdfRichMediaContent();
-        DetachVector[PdfNames.RichMediaContent] = richMediaContent.DeployAspect;
+        AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.CosDictionary;
 
         // Settings are always created and linked into the dictionary, so a new annotation never
         // has null settings.
         settings = new();
-        DetachVector[PdfNames.RichMediaSettings] = settings.DeployAspect;
+        AnnotationDictionary[PdfNames.RichMediaSettings] = settings.CosDictionary;
     }//PdfRichMediaAnnotation()
 
 
@@ -43,7 +43,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
 
         // When RichMediaSettings is missing, a default is attached, so the settings are not null
         // after loading.
-        var richMediaSettings = DetachVector[PdfNames.RichMediaSettings] as PdfCosDictionary;
+        var richMediaSettings = AnnotationDictionary[PdfNames.RichMediaSettings] as PdfCosDictionary;
         if (richMediaSettings != null)
         {
             settings = new PdfRichMediaSettings(richMediaSettings);
@@ -51,11 +51,11 @@ public class PdfRichMediaAnnotation : PdfAnnotation
         else
         {
             settings = new();
-            DetachVector[PdfNames.RichMediaSettings] = settings.DeployAspect;
+            AnnotationDictionary[PdfNames.RichMediaSettings] = settings.CosDictionary;
         }
 
 
-        var richMediaContentDictionary= DetachVector[PdfNames.RichMediaContent] as PdfCosDictionary;
+        var richMediaContentDictionary= AnnotationDictionary[PdfNames.RichMediaContent] as PdfCosDictionary;
         if (richMediaContentDictionary != null)
         {
             // Content stays null if the dictionary has no RichMediaContent entry. FlashPayload
@@ -63,7 +63,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             richMediaContent = new PdfRichMediaContent(richMediaContentDictionary);
         }
 
-        var pdfCosDictionary = DetachVector[PdfNames.MK] as PdfCosDictionary;
+        var pdfCosDictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
         if (pdfCosDictionary != null)
         {
             var pdfCosStream = pdfCosDictionary[PdfNames.I] as PdfCosStream;
@@ -98,7 +98,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
         internal set
         {
             settings = value;
-            DetachVector[PdfNames.RichMediaSettings] = settings?.DeployAspect;
+            AnnotationDictionary[PdfNames.RichMediaSettings] = settings?.CosDictionary;
         }
     }//Settings
 
@@ -158,7 +158,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             if (richMediaContent == null)
             {
                 richMediaContent = new PdfRichMediaContent();
-                DetachVector[PdfNames.RichMediaContent] = richMediaContent.DeployAspect;
+                AnnotationDictionary[PdfNames.RichMediaContent] = richMediaContent.CosDictionary;
             }
 
             PdfRichMediaAsset asset = new("FlashData", value);
@@ -208,7 +208,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             if (settings == null)
             {
                 settings = new();
-                DetachVector[PdfNames.RichMediaSettings] = settings.DeployAspect;
+                AnnotationDictionary[PdfNames.RichMediaSettings] = settings.CosDictionary;
             }
 
             // This assumes MediaActivation is not null; the getter checks for null but the setter
@@ -238,7 +238,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             if (settings == null)
             {
                 settings = new();
-                DetachVector[PdfNames.RichMediaSettings] = settings.DeployAspect;
+                AnnotationDictionary[PdfNames.RichMediaSettings] = settings.CosDictionary;
             }
 
             settings.MediaDeactivation.DeactivationCondition = value;
@@ -262,11 +262,11 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                 placeholder = value;
                 if (placeholder != null)
                 {
-                    PdfCosDictionary appearanceWrapper = DetachVector[PdfNames.MK] as PdfCosDictionary;
+                    PdfCosDictionary appearanceWrapper = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
                     if (appearanceWrapper == null)
                     {
                         appearanceWrapper = new PdfCosDictionary();
-                        DetachVector[PdfNames.MK] = appearanceWrapper;
+                        AnnotationDictionary[PdfNames.MK] = appearanceWrapper;
                     }
 
                     appearanceWrapper[PdfNames.I] = placeholder.ContentStreamContainer;
@@ -275,13 +275,13 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                 {
                     // Clearing the placeholder removes I, then drops MK entirely once it is empty,
                     // so no empty dictionary is left behind.
-                    if (DetachVector[PdfNames.MK] is PdfCosDictionary appearanceWrapper)
+                    if (AnnotationDictionary[PdfNames.MK] is PdfCosDictionary appearanceWrapper)
                     {
                         appearanceWrapper[PdfNames.I] = null;
 
                         if (appearanceWrapper.Count == 0)
                         {
-                            DetachVector[PdfNames.MK] = null;
+                            AnnotationDictionary[PdfNames.MK] = null;
                         }
                     }
                 }

@@ -22,13 +22,13 @@ namespace Mivoza.Pdf.Annotations
         {
             this.content = content;
 
-            PdfCosArray configurationsArray = content.DeployAspect[PdfNames.Configurations] as PdfCosArray;
+            PdfCosArray configurationsArray = content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 
             if (configurationsArray == null)
             {
                 configurationsArray = new PdfCosArray();
 
-                content.DeployAspect[PdfNames.Configurations] = configurationsArray;
+                content.CosDictionary[PdfNames.Configurations] = configurationsArray;
             }
 
             int index = 0;
@@ -63,17 +63,17 @@ namespace Mivoza.Pdf.Annotations
             // is inserted into the array at the same index the list uses.
             if (IndexOf(newItem) == -1)
             {
-                PdfCosArray configurationsArray = content.DeployAspect[PdfNames.Configurations] as PdfCosArray;
+                PdfCosArray configurationsArray = content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 
                 if (configurationsArray == null)
                 {
                     configurationsArray = new PdfCosArray();
 
-                    content.DeployAspect[PdfNames.Configurations] = configurationsArray;
+                    content.CosDictionary[PdfNames.Configurations] = configurationsArray;
                 }
 
                 base.InsertItem(index, newItem);
-                configurationsArray.Insert(index, newItem.InsertEditor);
+                configurationsArray.Insert(index, newItem.CosDictionary);
             }
         }
 
@@ -86,18 +86,18 @@ namespace Mivoza.Pdf.Annotations
         {
             base.SetItem(index, newItem);
 
-            PdfCosArray configurationsArray = content.DeployAspect[PdfNames.Configurations] as PdfCosArray;
+            PdfCosArray configurationsArray = content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 
             if (configurationsArray == null)
             {
                 configurationsArray = new PdfCosArray();
 
-                content.DeployAspect[PdfNames.Configurations] = configurationsArray;
+                content.CosDictionary[PdfNames.Configurations] = configurationsArray;
             }
 
             // This uses the list index as the array index, which assumes the two line up one to
             // one.
-            configurationsArray[index] = newItem.InsertEditor;
+            configurationsArray[index] = newItem.CosDictionary;
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
         {
             base.RemoveItem(index);
 
-            PdfCosArray configurationsArray = content.DeployAspect[PdfNames.Configurations] as PdfCosArray;
+            PdfCosArray configurationsArray = content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
             // Removes by the same index in the array. The array must still exist at this point,
             // because the code does not check for a missing one.
             configurationsArray.RemoveAt(index);
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Annotations
         {
             // Clearing removes the array entry itself, not just its elements. The next insert
             // creates a new array.
-            content.DeployAspect[PdfNames.Configurations] = null;
+            content.CosDictionary[PdfNames.Configurations] = null;
 
             base.ClearItems();
         }

@@ -22,13 +22,13 @@ namespace Mivoza.Pdf.Annotations
         {
             this.configuration = configuration;
 
-            PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
+            PdfCosArray instancesArray = configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 
             if (instancesArray == null)
             {
                 instancesArray = new PdfCosArray();
 
-                configuration.InsertEditor[PdfNames.Instances] = instancesArray;
+                configuration.CosDictionary[PdfNames.Instances] = instancesArray;
             }
 
             int index = 0;
@@ -63,26 +63,26 @@ namespace Mivoza.Pdf.Annotations
             // is placed in the array before the dictionary of the item it precedes in the list.
             if (IndexOf(newItem) == -1)
             {
-                PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
+                PdfCosArray instancesArray = configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 
                 if (instancesArray == null)
                 {
                     instancesArray = new PdfCosArray();
 
-                    configuration.InsertEditor[PdfNames.Instances] = instancesArray;
+                    configuration.CosDictionary[PdfNames.Instances] = instancesArray;
                 }
 
-                int arrayIndex = index < Count ? instancesArray.IndexOf(this[index].DeployAspect) : -1;
+                int arrayIndex = index < Count ? instancesArray.IndexOf(this[index].CosDictionary) : -1;
 
                 base.InsertItem(index, newItem);
 
                 if (arrayIndex < 0)
                 {
-                    instancesArray.Add(newItem.DeployAspect);
+                    instancesArray.Add(newItem.CosDictionary);
                 }
                 else
                 {
-                    instancesArray.Insert(arrayIndex, newItem.DeployAspect);
+                    instancesArray.Insert(arrayIndex, newItem.CosDictionary);
                 }
             }
         }
@@ -98,25 +98,25 @@ namespace Mivoza.Pdf.Annotations
 
             base.SetItem(index, newItem);
 
-            PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
+            PdfCosArray instancesArray = configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 
             if (instancesArray == null)
             {
                 instancesArray = new PdfCosArray();
 
-                configuration.InsertEditor[PdfNames.Instances] = instancesArray;
+                configuration.CosDictionary[PdfNames.Instances] = instancesArray;
             }
 
             // This replaces the array entry that holds the old item's dictionary.
-            int arrayIndex = instancesArray.IndexOf(oldItem.DeployAspect);
+            int arrayIndex = instancesArray.IndexOf(oldItem.CosDictionary);
 
             if (arrayIndex >= 0)
             {
-                instancesArray[arrayIndex] = newItem.DeployAspect;
+                instancesArray[arrayIndex] = newItem.CosDictionary;
             }
             else
             {
-                instancesArray.Add(newItem.DeployAspect);
+                instancesArray.Add(newItem.CosDictionary);
             }
         }
 
@@ -130,10 +130,10 @@ namespace Mivoza.Pdf.Annotations
 
             base.RemoveItem(index);
 
-            PdfCosArray instancesArray = configuration.InsertEditor[PdfNames.Instances] as PdfCosArray;
+            PdfCosArray instancesArray = configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
             // Removes the item's dictionary rather than the entry at the list index. The array
             // must still exist at this point, because the code does not check for a missing one.
-            instancesArray.Remove(oldItem.DeployAspect);
+            instancesArray.Remove(oldItem.CosDictionary);
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Annotations
         protected override void ClearItems()
         {
             // Clearing removes the /Instances entry itself. The next insert creates a new array.
-            configuration.InsertEditor[PdfNames.Instances] = null;
+            configuration.CosDictionary[PdfNames.Instances] = null;
 
             base.ClearItems();
         }

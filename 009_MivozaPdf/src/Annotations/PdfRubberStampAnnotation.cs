@@ -14,13 +14,13 @@ namespace Mivoza.Pdf.Annotations
         {
             // A new stamp starts as a Draft stamp in a 1x1 rectangle with the colour array set to
             // red (1, 0, 0), so it can be drawn before any property is set.
-            DetachVector[PdfNames.Subtype] = PdfNames.Stamp;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Stamp;
 
-            DetachVector[PdfNames.Name] = PdfNames.Draft;
+            AnnotationDictionary[PdfNames.Name] = PdfNames.Draft;
 
-            DetachVector[PdfNames.Rect] = new PdfCosArray(new[] { 0.0, 0.0, 1.0, 1.0 });
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new[] { 0.0, 0.0, 1.0, 1.0 });
 
-            DetachVector[PdfNames.C] = new PdfCosArray(new[] { 1.0, 0.0, 0.0 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new[] { 1.0, 0.0, 0.0 });
 
             annotationType = PdfAnnotationType.RubberStamp;
         }
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Annotations
             PdfCosDictionary appearanceDictionary = new PdfCosDictionary();
             appearanceDictionary[PdfNames.N] = appearanceStream;
 
-            DetachVector[PdfNames.AP] = appearanceDictionary;
+            AnnotationDictionary[PdfNames.AP] = appearanceDictionary;
 
             appearance = new PdfAnnotationAppearance(appearanceStream);
         }
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Annotations
         public string StampName
         {
             // The /Name value is read with its leading slash removed by Substring(1).
-            get { return PdfSyntax.UnescapeName(DetachVector.CleanPath("/Name", "/").Substring(1)); }
+            get { return PdfSyntax.UnescapeName(AnnotationDictionary.CleanPath("/Name", "/").Substring(1)); }
             set
             {
                 // An empty name is rejected too, with ArgumentNullException, not only null.
@@ -203,13 +203,13 @@ namespace Mivoza.Pdf.Annotations
                     // converted form, and the existing appearance is left unchanged.
                     if (PdfRubberStampAnnotationName.RegisterGroup(value))
                     {
-                        DetachVector[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
+                        AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
 
                         FormatOutline();
                     }
                     else
                     {
-                        DetachVector[PdfNames.Name] = PdfNames.GetMatchingName("/" + PdfSyntax.EscapeName(value));
+                        AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + PdfSyntax.EscapeName(value));
                     }
                 }
             }
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor color = null;
 
-                PdfCosArray colorArray = DetachVector[PdfNames.C] as PdfCosArray;
+                PdfCosArray colorArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
                 if (colorArray != null)
                 {
@@ -290,11 +290,11 @@ namespace Mivoza.Pdf.Annotations
 
                     double[] components = value.Components;
 
-                    DetachVector[PdfNames.C] = new PdfCosArray(components);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(components);
                 }
                 else
                 {
-                    DetachVector[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
 
                 // The redraw runs even when the colour is cleared or set to the same value.

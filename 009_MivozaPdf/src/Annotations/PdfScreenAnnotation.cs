@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfScreenAnnotation() 
         {
-            DetachVector[PdfNames.Subtype] = PdfNames.Screen;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Screen;
 
             annotationType = PdfAnnotationType.Screen;
 
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Annotations
 
             // The action dictionary becomes the annotation's /A entry, so later changes made
             // through the chain end up in this annotation.
-            DetachVector[PdfNames.A] = renditionAction.CosAction;
+            AnnotationDictionary[PdfNames.A] = renditionAction.CosAction;
         }
 
         /// <summary>
@@ -77,16 +77,16 @@ namespace Mivoza.Pdf.Annotations
         {
 
             // A missing /T is read as an empty string, never null.
-            get { return DetachVector.CleanPath("/T", ""); }
+            get { return AnnotationDictionary.CleanPath("/T", ""); }
             set
             {
                 if (value != null)
                 {
-                    DetachVector[PdfNames.T] = new PdfCosString(value);
+                    AnnotationDictionary[PdfNames.T] = new PdfCosString(value);
                 }
                 else
                 {
-                    DetachVector[PdfNames.T] = null;
+                    AnnotationDictionary[PdfNames.T] = null;
                 }
             }
 
@@ -170,20 +170,20 @@ namespace Mivoza.Pdf.Annotations
 
                     if (placeholderForm != null)
                     {
-                        PdfCosDictionary characteristics = DetachVector[PdfNames.MK] as PdfCosDictionary;
+                        PdfCosDictionary characteristics = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
                         if (characteristics == null)
                         {
                             characteristics = new PdfCosDictionary();
 
-                            DetachVector[PdfNames.MK] = characteristics;
+                            AnnotationDictionary[PdfNames.MK] = characteristics;
                         }
 
                         characteristics[PdfNames.I] = placeholderForm.ContentStreamContainer;
                     }
                     else
                     {
-                        PdfCosDictionary characteristics = DetachVector[PdfNames.MK] as PdfCosDictionary;
+                        PdfCosDictionary characteristics = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 
                         if (characteristics != null)
                         {
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Annotations
                             // completely, rather than being kept as an empty entry.
                             if (characteristics.Count == 0)
                             {
-                                DetachVector[PdfNames.MK] = null;
+                                AnnotationDictionary[PdfNames.MK] = null;
                             }
                         }
                     }

@@ -19,15 +19,15 @@ namespace Mivoza.Pdf.Annotations
         {
             // A new annotation is a Sound subtype with the Note icon name, a 20 by 20 rectangle
             // and a black color array, so the first FormatOutline call has values to draw from.
-            DetachVector[PdfNames.Subtype] = PdfNames.Sound;
-            DetachVector[PdfNames.Name] = PdfNames.Note;
-            DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 20, 20 });
-            DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 0, 0, 0 });
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Sound;
+            AnnotationDictionary[PdfNames.Name] = PdfNames.Note;
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 20, 20 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 0, 0, 0 });
             // The sound stream is kept in a field and also stored under /Sound. Later property
             // setters write into this same object, so the dictionary entry and the field stay in
             // step.
             soundStream = new PdfCosStream();
-            DetachVector[PdfNames.Sound] = soundStream;
+            AnnotationDictionary[PdfNames.Sound] = soundStream;
             soundStream[PdfNames.Type] = PdfNames.Sound;
             annotationType = PdfAnnotationType.Sound;
             // A fixed-size icon that does not zoom or rotate with the page, and is printed.
@@ -48,11 +48,11 @@ namespace Mivoza.Pdf.Annotations
             // A loaded dictionary may have no /Sound entry, or one that is not a stream. In that
             // case an empty stream is attached so that the sound properties never meet a null
             // field.
-            soundStream = DetachVector[PdfNames.Sound] as PdfCosStream;
+            soundStream = AnnotationDictionary[PdfNames.Sound] as PdfCosStream;
             if (soundStream == null)
             {
                 soundStream = new PdfCosStream();
-                DetachVector[PdfNames.Sound] = soundStream;
+                AnnotationDictionary[PdfNames.Sound] = soundStream;
             }
             // /Type is written again on load, so a loaded stream always carries the Sound type.
             soundStream[PdfNames.Type] = PdfNames.Sound;
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The stored name comes back with its leading slash, and Substring(1) drops it. A
                 // missing /Name falls back to "/", which gives an empty string before ConnectPage.
-                return PdfSyntax.UnescapeName((DetachVector.CleanPath("/Name" , "/")).Substring(1));
+                return PdfSyntax.UnescapeName((AnnotationDictionary.CleanPath("/Name" , "/")).Substring(1));
             }
             set
             {
@@ -87,10 +87,10 @@ namespace Mivoza.Pdf.Annotations
                     // appearance is left as it was.
                     if (!PdfTextAnnotationName.RegisterGroup(value))
                     {
-                        DetachVector[PdfNames.Name] = new PdfCosName("/" + PdfSyntax.EscapeName(value));
+                        AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + PdfSyntax.EscapeName(value));
                         return;
                     }
-                    DetachVector[PdfNames.Name] = new PdfCosName("/" + value);
+                    AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value);
                     FormatOutline();
                 }
             }
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor result = null;
-                PdfCosArray cca = DetachVector[PdfNames.C] as PdfCosArray;
+                PdfCosArray cca = AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (cca != null)
                 {
                     // The number of components decides the color space: 1 is gray, 3 is RGB and 4
@@ -150,11 +150,11 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                     }
                     double[] colorComponents = value.Components;
-                    DetachVector[PdfNames.C] = new PdfCosArray(colorComponents);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(colorComponents);
                 }
                 else
                 {
-                    DetachVector[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
                 // The appearance is rebuilt after every set, even when the value has not changed.
                 FormatOutline();
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Annotations
                 // When the custom "/XFPDF:OC" entry is missing or has an unsupported count, the
                 // result defaults to black RGB rather than null.
                 PdfColor result = new PdfRgbColor(0, 0, 0);
-                PdfCosArray pdfCosArray = DetachVector["/XFPDF:OC"] as PdfCosArray;
+                PdfCosArray pdfCosArray = AnnotationDictionary["/XFPDF:OC"] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
                     double[] components = pdfCosArray.CheckImage();
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentOutOfRangeException("OutlineColor", "OutlineColor must be Gray, RGB or CMYK.");
                 }
                 double[] colorComponents = value.Components;
-                DetachVector["/XFPDF:OC"] = new PdfCosArray(colorComponents);
+                AnnotationDictionary["/XFPDF:OC"] = new PdfCosArray(colorComponents);
                 FormatOutline();
             }
         }
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         PdfCosDictionary pdfCosDictionary = new PdfCosDictionary();
                         pdfCosDictionary[PdfNames.N] = appearance.ContentStreamContainer;
-                        DetachVector[PdfNames.AP] = pdfCosDictionary;
+                        AnnotationDictionary[PdfNames.AP] = pdfCosDictionary;
                         // A custom appearance clears the standard-appearance flag.
                         isStandardAppearance = false;
                         PdfVisualRectangle visualRectangle = VisualRectangle;
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Annotations
                             if (page != null)
                             {
                                 PdfStandardRectangle pdfStandardRectangle = PdfPageHelper.ConvertVisualRectangleToStandard(visualRectangle, page);
-                                DetachVector[PdfNames.Rect] = pdfStandardRectangle.InsertPath;
+                                AnnotationDictionary[PdfNames.Rect] = pdfStandardRectangle.InsertPath;
                                 return;
                             }
                         }
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Annotations
                     else
                     {
                         // Setting null removes /AP entirely.
-                        DetachVector[PdfNames.AP] = null;
+                        AnnotationDictionary[PdfNames.AP] = null;
                     }
                 }
             }

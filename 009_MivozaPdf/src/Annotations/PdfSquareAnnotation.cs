@@ -16,11 +16,11 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfSquareAnnotation()
         {
-            DetachVector[PdfNames.Subtype] = PdfNames.Square;
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Square;
             // A new square starts with a 1 by 1 rectangle and a red border in /C. It has no
             // interior color, so the first appearance is drawn as a stroke only.
-            DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
             annotationType = PdfAnnotationType.Square;
             FormatOutline();
         }
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor result = null;
                 // The interior fill is read from /IC, while the border color is read from /C.
-                PdfCosArray pdfCosArray = DetachVector[PdfNames.IC] as PdfCosArray;
+                PdfCosArray pdfCosArray = AnnotationDictionary[PdfNames.IC] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
                     double[] components = pdfCosArray.CheckImage();
@@ -87,11 +87,11 @@ namespace Mivoza.Pdf.Annotations
                             throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                         }
                         double[] colorComponents = value.Components;
-                        DetachVector[PdfNames.IC] = new PdfCosArray(colorComponents);
+                        AnnotationDictionary[PdfNames.IC] = new PdfCosArray(colorComponents);
                     }
                     else
                     {
-                        DetachVector[PdfNames.IC] = null;
+                        AnnotationDictionary[PdfNames.IC] = null;
                     }
                     FormatOutline();
                 }
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfColor result = null;
-                PdfCosArray pdfCosArray = DetachVector[PdfNames.C] as PdfCosArray;
+                PdfCosArray pdfCosArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
                     double[] components = pdfCosArray.CheckImage();
@@ -145,11 +145,11 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
                     double[] colorComponents = value.Components;
-                    DetachVector[PdfNames.C] = new PdfCosArray(colorComponents);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(colorComponents);
                 }
                 else
                 {
-                    DetachVector[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
                 FormatOutline();
             }
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 double result = 1.0;
-                PdfCosDictionary pdfCosDictionary = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                PdfCosDictionary pdfCosDictionary = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                 if (pdfCosDictionary != null)
                 {
                     result = pdfCosDictionary.AttachTemplate("/W", 1.0);
@@ -184,13 +184,13 @@ namespace Mivoza.Pdf.Annotations
                 // Only a real change writes /BS and redraws.
                 if (value != BorderWidth)
                 {
-                    PdfCosDictionary pdfCosDictionary = DetachVector[PdfNames.BS] as PdfCosDictionary;
+                    PdfCosDictionary pdfCosDictionary = AnnotationDictionary[PdfNames.BS] as PdfCosDictionary;
                     if (pdfCosDictionary == null)
                     {
                         // A new border-style dictionary gets /S set to S, which is the solid
                         // style.
                         pdfCosDictionary = new PdfCosDictionary();
-                        DetachVector[PdfNames.BS] = pdfCosDictionary;
+                        AnnotationDictionary[PdfNames.BS] = pdfCosDictionary;
                         pdfCosDictionary[PdfNames.S] = PdfNames.S;
                     }
                     pdfCosDictionary[PdfNames.W] = new PdfCosNumber(value);
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf.Annotations
             pdfCosStream[PdfNames.Filter] = PdfNames.FlateDecode;
             PdfCosDictionary pdfCosDictionary4 = new PdfCosDictionary();
             pdfCosDictionary4[PdfNames.N] = pdfCosStream;
-            DetachVector[PdfNames.AP] = pdfCosDictionary4;
+            AnnotationDictionary[PdfNames.AP] = pdfCosDictionary4;
             // /AP is replaced on every call, and the cached appearance points at the same stream.
             appearance = new PdfAnnotationAppearance(pdfCosStream);
         }

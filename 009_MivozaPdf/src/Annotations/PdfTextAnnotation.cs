@@ -10,9 +10,9 @@ namespace Mivoza.Pdf.Annotations
     {
         public PdfTextAnnotation()
         {
-            DetachVector[PdfNames.Subtype] = PdfNames.Text;
-            DetachVector[PdfNames.Name] = new PdfCosName("/" + PdfTextAnnotationName.Note);
-            DetachVector[PdfNames.Rect] = new PdfCosArray(new[] { 0.0, 0.0, 20.0, 20.0 });
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Text;
+            AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + PdfTextAnnotationName.Note);
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new[] { 0.0, 0.0, 20.0, 20.0 });
             annotationType = PdfAnnotationType.Text;
         }
 
@@ -26,8 +26,8 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public string IconName
         {
-            get { return DetachVector.CleanPath("/Name", "/" + PdfTextAnnotationName.Note).Substring(1); }
-            set { DetachVector[PdfNames.Name] = new PdfCosName("/" + value); }
+            get { return AnnotationDictionary.CleanPath("/Name", "/" + PdfTextAnnotationName.Note).Substring(1); }
+            set { AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value); }
         }
 
         /// <summary>
@@ -35,8 +35,8 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public bool Open
         {
-            get { return DetachVector.InsertDisk("/Open", false); }
-            set { DetachVector["/Open"] = new PdfCosBoolean(value); }
+            get { return AnnotationDictionary.InsertDisk("/Open", false); }
+            set { AnnotationDictionary["/Open"] = new PdfCosBoolean(value); }
         }
     }
 }

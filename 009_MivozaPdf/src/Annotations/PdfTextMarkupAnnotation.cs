@@ -22,9 +22,9 @@ namespace Mivoza.Pdf.Annotations
         {
             // New annotations start as a yellow highlight over a 1x1 rectangle. The appearance is
             // built last because it reads the subtype, rectangle and color set here.
-            DetachVector[PdfNames.Subtype] = PdfNames.Highlight as PdfCosObject;
-            DetachVector[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            DetachVector[PdfNames.C] = new PdfCosArray(new double[] { 1, 1, 0 });
+            AnnotationDictionary[PdfNames.Subtype] = PdfNames.Highlight as PdfCosObject;
+            AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 1, 0 });
 
             annotationType = PdfAnnotationType.TextMarkup;
 
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Annotations
                 // is then drawn as a highlight as well.
                 PdfTextMarkupAnnotationType type = PdfTextMarkupAnnotationType.Highlight;
 
-                string subtype = DetachVector.CleanPath("/Subtype", "");
+                string subtype = AnnotationDictionary.CleanPath("/Subtype", "");
 
                 if (subtype == "/Highlight")
                 {
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Annotations
                 // must match the PDF subtype names.
                 if (value != TextMarkupType)
                 {
-                    DetachVector[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
+                    AnnotationDictionary[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
 
                     FormatOutline();
                 }
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Annotations
                 // Keeps QuadPoints equal to the single rectangle, in the order upper-left,
                 // upper-right, lower-left, lower-right. For example, LLX=10, LLY=20, URX=110,
                 // URY=35 gives [10 35 110 35 10 20 110 20].
-                DetachVector[PdfNames.QuadPoints] = new PdfCosArray(new double[] { value.LLX, value.URY, value.URX, value.URY, value.LLX, value.LLY, value.URX, value.LLY });
+                AnnotationDictionary[PdfNames.QuadPoints] = new PdfCosArray(new double[] { value.LLX, value.URY, value.URX, value.URY, value.LLX, value.LLY, value.URX, value.LLY });
 
                 FormatOutline();
             }
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor color = null;
 
-                PdfCosArray cArray = DetachVector[PdfNames.C] as PdfCosArray;
+                PdfCosArray cArray = AnnotationDictionary[PdfNames.C] as PdfCosArray;
 
                 if (cArray != null)
                 {
@@ -162,13 +162,13 @@ namespace Mivoza.Pdf.Annotations
 
                     double[] colorValues = value.Components;
 
-                    DetachVector[PdfNames.C] = new PdfCosArray(colorValues);
+                    AnnotationDictionary[PdfNames.C] = new PdfCosArray(colorValues);
                 }
                 else
                 {
                     // A null color removes /C. The rebuilt appearance then has no drawing
                     // commands, only the graphics-state prefix, if any.
-                    DetachVector[PdfNames.C] = null;
+                    AnnotationDictionary[PdfNames.C] = null;
                 }
 
                 FormatOutline();
@@ -349,7 +349,7 @@ namespace Mivoza.Pdf.Annotations
             PdfCosDictionary apDictionary = new PdfCosDictionary();
             apDictionary[PdfNames.N] = appearanceStream;
 
-            DetachVector[PdfNames.AP] = apDictionary;
+            AnnotationDictionary[PdfNames.AP] = apDictionary;
 
             // Keeps the cached appearance object pointing at the same stream that is stored in the
             // dictionary.

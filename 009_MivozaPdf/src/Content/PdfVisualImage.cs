@@ -78,7 +78,7 @@ public class PdfVisualImage
         }
     }
 
-    internal PdfCosStream ResolveDisk
+    internal PdfCosStream CosStream
     {
         get { return _imageDictionary; }
         set { _imageDictionary = value; }

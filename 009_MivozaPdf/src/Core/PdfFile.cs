@@ -432,15 +432,15 @@ namespace Mivoza.Pdf.Core
 						// A page destination that points to an indirect page object is rewritten
 						// to a page number. It is left unchanged if the reader cannot map it (a
 						// negative result).
-						PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
+						PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 						if (reference != null)
 						{
 							int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 							if (pageNumber >= 0)
 							{
-								pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
+								pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
 
-								PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.ConnectPage);
+								PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.DestinationArray);
 								linkAnnotation.Destination = destination;
 								pageDestination = null;
 							}
@@ -454,15 +454,15 @@ namespace Mivoza.Pdf.Core
 							pageDestination = (action.Destination as PdfPageDirectDestination);
 							if (pageDestination != null)
 							{
-								PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
+								PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 								if (reference != null)
 								{
 									int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 									if (pageNumber >= 0)
 									{
-										pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
+										pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
 
-										PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.ConnectPage);
+										PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.DestinationArray);
 										action.Destination = destination;
 										pageDestination = null;
 									}
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Core
 
 				if (pageDestination != null)
 				{
-					PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
+					PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 
 					if (reference != null)
 					{
@@ -510,9 +510,9 @@ namespace Mivoza.Pdf.Core
 
 						if (pageNumber >= 0)
 						{
-							pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
+							pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
 
-							PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.ConnectPage);
+							PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.DestinationArray);
 							namedDestinations[i].Destination = destination;
 							pageDestination = null;
 						}
@@ -567,16 +567,16 @@ namespace Mivoza.Pdf.Core
 				PdfPageDirectDestination pageDestination = (outlineItem.Destination as PdfPageDirectDestination);
 				if (pageDestination != null)
 				{
-					PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
+					PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 					if (reference != null)
 					{
 						int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 
 						if (pageNumber >= 0)
 						{
-							pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
+							pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
 
-							PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.ConnectPage);
+							PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.DestinationArray);
 							outlineItem.Destination = destination;
 							pageDestination = null;
 						}
@@ -590,15 +590,15 @@ namespace Mivoza.Pdf.Core
 						pageDestination = (action.Destination as PdfPageDirectDestination);
 						if (pageDestination != null)
 						{
-							PdfCosReference reference = (pageDestination.ConnectPage[0] as PdfCosReference);
+							PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 							if (reference != null)
 							{
 								int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
 								if (pageNumber >= 0)
 								{
-									pageDestination.ConnectPage[0] = new PdfCosNumber(pageNumber);
+									pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
 
-									PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.ConnectPage);
+									PdfPageNumberDestination destination = new PdfPageNumberDestination(pageDestination.DestinationArray);
 									action.Destination = destination;
 									pageDestination = null;
 								}

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Destinations
         /// <summary>
         /// The destination array: page, fit type and its parameters.
         /// </summary>
-        internal PdfCosArray ConnectPage
+        internal PdfCosArray DestinationArray
         {
             get { return destinationArray; }
             set { destinationArray = value; }

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Destinations
             PdfCosArray array = value[PdfNames.D] as PdfCosArray;
             if (array != null && array.Length > 0)
             {
-                ConnectPage = array;
+                DestinationArray = array;
                 if (array[0] is PdfCosNumber)
                 {
                     destination = new PdfPageNumberDestination(array);
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Destinations
             set
             {
                 destination = value;
-                this.value[PdfNames.D] = value != null ? value.ConnectPage : null;
+                this.value[PdfNames.D] = value != null ? value.DestinationArray : null;
             }
         }
 

@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Destinations
 
         #region Properties
 
-        internal PdfCosArray InsertEditor
+        internal PdfCosArray NamesArray
         {
             get
             {

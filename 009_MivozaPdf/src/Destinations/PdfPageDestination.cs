@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Destinations
             {
                 var zoomMode = PdfDestinationZoomMode.XYZ;
                 // Element 0 holds the page, element 1 the fit type.
-                PdfCosName keys = ConnectPage[1] as PdfCosName;
+                PdfCosName keys = DestinationArray[1] as PdfCosName;
 
                 if (keys != null)
                 {
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Destinations
                 // After the name changes, the array is resized to the length the new mode expects.
                 if (value != ZoomMode)
                 {
-                    (ConnectPage[1] as PdfCosName).Value = "/" + value.ToString();
+                    (DestinationArray[1] as PdfCosName).Value = "/" + value.ToString();
                     NormalizeParameters();
                 }
             }
@@ -69,14 +69,14 @@ namespace Mivoza.Pdf.Destinations
                 switch (ZoomMode)
                 {
                     case PdfDestinationZoomMode.XYZ:
-                        top = ConnectPage.GetElementAsNumber(3);
+                        top = DestinationArray.GetElementAsNumber(3);
                         break;
                     case PdfDestinationZoomMode.FitH:
                     case PdfDestinationZoomMode.FitBH:
-                        top = ConnectPage.GetElementAsNumber(2);
+                        top = DestinationArray.GetElementAsNumber(2);
                         break;
                     case PdfDestinationZoomMode.FitR:
-                        top = ConnectPage.GetElementAsNumber(5);
+                        top = DestinationArray.GetElementAsNumber(5);
                         break;
                 }
 
@@ -87,14 +87,14 @@ namespace Mivoza.Pdf.Destinations
                 switch (ZoomMode)
                 {
                     case PdfDestinationZoomMode.XYZ:
-                        ConnectPage[3] = new PdfCosNumber(value);
+                        DestinationArray[3] = new PdfCosNumber(value);
                         break;
                     case PdfDestinationZoomMode.FitH:
                     case PdfDestinationZoomMode.FitBH:
-                        ConnectPage[2] = new PdfCosNumber(value);
+                        DestinationArray[2] = new PdfCosNumber(value);
                         break;
                     case PdfDestinationZoomMode.FitR:
-                        ConnectPage[5] = new PdfCosNumber(value);
+                        DestinationArray[5] = new PdfCosNumber(value);
                         break;
                 }
             }
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Destinations
                     case PdfDestinationZoomMode.FitV:
                     case PdfDestinationZoomMode.FitBV:
                     case PdfDestinationZoomMode.FitR:
-                        left = ConnectPage.GetElementAsNumber(2);
+                        left = DestinationArray.GetElementAsNumber(2);
                         break;
                 }
 
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Destinations
                     case PdfDestinationZoomMode.FitV:
                     case PdfDestinationZoomMode.FitBV:
                     case PdfDestinationZoomMode.FitR:
-                        ConnectPage[2] = new PdfCosNumber(value);
+                        DestinationArray[2] = new PdfCosNumber(value);
                         break;
                 }
             }
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Destinations
                 switch (ZoomMode)
                 {
                     case PdfDestinationZoomMode.FitR:
-                        bottom = ConnectPage.GetElementAsNumber(3);
+                        bottom = DestinationArray.GetElementAsNumber(3);
                         break;
                 }
 
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Destinations
                 switch (ZoomMode)
                 {
                     case PdfDestinationZoomMode.FitR:
-                        ConnectPage[3] = new PdfCosNumber(value);
+                        DestinationArray[3] = new PdfCosNumber(value);
                         break;
                 }
             }
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Destinations
                 switch (ZoomMode)
                 {
                     case PdfDestinationZoomMode.FitR:
-                        right = ConnectPage.GetElementAsNumber(4);
+                        right = DestinationArray.GetElementAsNumber(4);
                         break;
                 }
 
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Destinations
                 switch (ZoomMode)
                 {
                     case PdfDestinationZoomMode.FitR:
-                        ConnectPage[4] = new PdfCosNumber(value);
+                        DestinationArray[4] = new PdfCosNumber(value);
                         break;
                 }
             }
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Destinations
                 switch (ZoomMode)
                 {
                     case PdfDestinationZoomMode.XYZ:
-                        zoom = ConnectPage.GetElementAsNumber(4);
+                        zoom = DestinationArray.GetElementAsNumber(4);
                         break;
                 }
 
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Destinations
                 switch (ZoomMode)
                 {
                     case PdfDestinationZoomMode.XYZ:
-                        ConnectPage[4] = new PdfCosNumber(value / 100);
+                        DestinationArray[4] = new PdfCosNumber(value / 100);
                         break;
                 }
             }
@@ -241,22 +241,22 @@ namespace Mivoza.Pdf.Destinations
             switch (ZoomMode)
             {
                 case PdfDestinationZoomMode.XYZ:
-                    while (ConnectPage.Length > 5) ConnectPage.RemoveAt(ConnectPage.Length - 1);
-                    while (ConnectPage.Length < 5) ConnectPage.Add(new PdfCosNumber(0));
+                    while (DestinationArray.Length > 5) DestinationArray.RemoveAt(DestinationArray.Length - 1);
+                    while (DestinationArray.Length < 5) DestinationArray.Add(new PdfCosNumber(0));
                     break;
                 case PdfDestinationZoomMode.Fit:
                 case PdfDestinationZoomMode.FitB:
-                    while (ConnectPage.Length > 2) ConnectPage.RemoveAt(ConnectPage.Length - 1);
+                    while (DestinationArray.Length > 2) DestinationArray.RemoveAt(DestinationArray.Length - 1);
                     break;
                 case PdfDestinationZoomMode.FitH:
                 case PdfDestinationZoomMode.FitV:
                 case PdfDestinationZoomMode.FitBH:
                 case PdfDestinationZoomMode.FitBV:
-                    while (ConnectPage.Length > 3) ConnectPage.RemoveAt(ConnectPage.Length - 1);
-                    while (ConnectPage.Length < 3) ConnectPage.Add(new PdfCosNumber(0));
+                    while (DestinationArray.Length > 3) DestinationArray.RemoveAt(DestinationArray.Length - 1);
+                    while (DestinationArray.Length < 3) DestinationArray.Add(new PdfCosNumber(0));
                     break;
                 case PdfDestinationZoomMode.FitR:
-                    while (ConnectPage.Length < 6) ConnectPage.Add(new PdfCosNumber(0));
+                    while (DestinationArray.Length < 6) DestinationArray.Add(new PdfCosNumber(0));
                     break;
             }
         }

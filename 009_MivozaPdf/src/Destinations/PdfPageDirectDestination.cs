@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Destinations
 
         internal PdfPageDirectDestination(PdfCosArray array)
         {
-            ConnectPage = array;
+            DestinationArray = array;
             this.type = PdfDestinationType.PageDestination;
         }
 
@@ -47,9 +47,9 @@ namespace Mivoza.Pdf.Destinations
 
                     // A null page is written as a PDF null so that slot 0 stays present.
                     if (page == null)
-                        ConnectPage[0] = new PdfCosNull();
+                        DestinationArray[0] = new PdfCosNull();
                     else
-                        ConnectPage[0] = page.ContentStreamContainer;
+                        DestinationArray[0] = page.ContentStreamContainer;
                 }
             }
         }

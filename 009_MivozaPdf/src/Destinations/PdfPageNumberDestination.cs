@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Destinations
 
         internal PdfPageNumberDestination(PdfCosArray array)
         {
-            ConnectPage = array;
+            DestinationArray = array;
             this.type = PdfDestinationType.PageNumberDestination;
         }
 
@@ -33,21 +33,21 @@ namespace Mivoza.Pdf.Destinations
         {
             get
             {
-                return (int)(ConnectPage[0] as PdfCosNumber).Value;
+                return (int)(DestinationArray[0] as PdfCosNumber).Value;
             }
             set
             {
                 if (value < 0)
                     throw new ArgumentOutOfRangeException("PageNumber", "PageNumber cannot be less than 0.");
 
-                var number = ConnectPage[0] as PdfCosNumber;
+                var number = DestinationArray[0] as PdfCosNumber;
 
                 // Slot 0 is replaced with a new number when it holds something else, such as a
                 // page reference.
                 if (number == null)
                 {
                     number = new PdfCosNumber();
-                    ConnectPage[0] = number;
+                    DestinationArray[0] = number;
                 }
 
                 number.Value = value;

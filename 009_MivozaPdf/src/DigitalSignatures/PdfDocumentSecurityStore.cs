@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		#region Internal properties(ReadWrite)
 
-		internal PdfCosDictionary ReplaceComponent
+		internal PdfCosDictionary CosDictionary
 		{
 			get { return cosDictionary; }
 		}
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 					return;
 				}
 
-				cosDictionary[PdfNames.Certs] = certificates.InsertPath;
+				cosDictionary[PdfNames.Certs] = certificates.CosArray;
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 					return;
 				}
 
-				cosDictionary[PdfNames.OCSPs] = ocsps.InsertPath;
+				cosDictionary[PdfNames.OCSPs] = ocsps.CosArray;
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 					return;
 				}
 
-				cosDictionary[PdfNames.CRLs] = crls.InsertPath;
+				cosDictionary[PdfNames.CRLs] = crls.CosArray;
 			}
 		}
 

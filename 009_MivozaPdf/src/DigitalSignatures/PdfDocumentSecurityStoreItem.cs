@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		#region Internal properties
 
-		internal PdfCosStream InsertPath
+		internal PdfCosStream CosStream
 		{
 			get { return cosStream; }
 		}

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		#region Internal property
 
-		internal PdfCosArray InsertPath
+		internal PdfCosArray CosArray
 		{
 			get { return cosArray; }
 		}
@@ -55,14 +55,14 @@ namespace Mivoza.Pdf.DigitalSignatures
 			if (IndexOf(newItem) == -1)
 			{
 				base.InsertItem(index, newItem);
-				cosArray.Insert(index, newItem.InsertPath);
+				cosArray.Insert(index, newItem.CosStream);
 			}
 		}
 
 		protected override void SetItem(int index, PdfDocumentSecurityStoreItem newItem)
 		{
 			base.SetItem(index, newItem);
-			cosArray[index] = newItem.InsertPath;
+			cosArray[index] = newItem.CosStream;
 		}
 
 		protected override void RemoveItem(int index)

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Forms
             // Create widget appearance dictionary.
             widget[PdfNames.AP] = apDictionary;
 
-            ResolveDisk = FormFieldHelper.SplitDottedName(widget);
+            ParentFieldDictionary = FormFieldHelper.SplitDottedName(widget);
 
             DisposeDockingPane();
 
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Forms
             if (fieldInfo)
             {
                 this.name = name;
-                ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
+                ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
             }
 
             DisposeDockingPane();

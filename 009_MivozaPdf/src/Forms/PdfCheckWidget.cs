@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Forms
 			exportValue = "Yes";
 			optionIndex = -1;
 
-			PdfCosDictionary ap = this.DetachVector[PdfNames.AP] as PdfCosDictionary;
+			PdfCosDictionary ap = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (ap != null)
 			{
 				PdfCosDictionary n = ap[PdfNames.N] as PdfCosDictionary;
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Forms
 
 						this.exportValue = PdfSyntax.UnescapeName(key.Substring(1));
 
-						PdfCosDictionary parent = this.DetachVector[PdfNames.Parent] as PdfCosDictionary;
+						PdfCosDictionary parent = this.AnnotationDictionary[PdfNames.Parent] as PdfCosDictionary;
 						if (parent == null) break;
 
 						this.options = parent[PdfNames.Opt] as PdfCosArray;
@@ -104,16 +104,16 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		internal string QuoteIcon
 		{
-			get => this.DetachVector.CleanPath("/AS", "/Off");
+			get => this.AnnotationDictionary.CleanPath("/AS", "/Off");
 			set
 			{
 				if (value != this.QuoteIcon)
 				{
-					this.DetachVector[PdfNames.AS] = new PdfCosName(value);
+					this.AnnotationDictionary[PdfNames.AS] = new PdfCosName(value);
 
-					if (this.DetachVector.CleanPath("/V", "") != "")
+					if (this.AnnotationDictionary.CleanPath("/V", "") != "")
 					{
-						this.DetachVector[PdfNames.V] = new PdfCosName(value);
+						this.AnnotationDictionary[PdfNames.V] = new PdfCosName(value);
 					}
 				}
 			}
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				PdfCheckStyle retVal = PdfCheckStyle.Unknown;
-				PdfCosDictionary mk = this.DetachVector[PdfNames.MK] as PdfCosDictionary;
+				PdfCosDictionary mk = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (mk != null)
 				{
 					string ca = mk.CleanPath("/CA", "");
@@ -172,11 +172,11 @@ namespace Mivoza.Pdf.Forms
 			{
 				if (value != PdfCheckStyle.Unknown)
 				{
-					PdfCosDictionary mk = this.DetachVector[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary mk = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (mk == null)
 					{
 						mk = new PdfCosDictionary();
-						this.DetachVector[PdfNames.MK] = mk;
+						this.AnnotationDictionary[PdfNames.MK] = mk;
 					}
 
 					// Any style not matched below keeps this first value.
@@ -210,13 +210,13 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-					PdfCosDictionary mk = this.DetachVector[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary mk = this.AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (mk != null)
 					{
 						mk[PdfNames.CA] = null;
 						if (mk.Count == 0)
 						{
-							this.DetachVector[PdfNames.MK] = null;
+							this.AnnotationDictionary[PdfNames.MK] = null;
 						}
 					}
 				}
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Forms
 
 					this.exportValue = value;
 
-					PdfCosDictionary ap = this.DetachVector[PdfNames.AP] as PdfCosDictionary;
+					PdfCosDictionary ap = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 					if (ap != null)
 					{
 						PdfCosDictionary n = ap[PdfNames.N] as PdfCosDictionary;
@@ -463,11 +463,11 @@ namespace Mivoza.Pdf.Forms
 
 			if (stateAppearance != null)
 			{
-				PdfCosDictionary ap = this.DetachVector[PdfNames.AP] as PdfCosDictionary;
+				PdfCosDictionary ap = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 				if (ap == null)
 				{
 					ap = new PdfCosDictionary();
-					this.DetachVector[PdfNames.AP] = ap;
+					this.AnnotationDictionary[PdfNames.AP] = ap;
 				}
 				PdfCosDictionary ff = ap[appearanceKey] as PdfCosDictionary;
 				if (ff == null)
@@ -479,7 +479,7 @@ namespace Mivoza.Pdf.Forms
 			}
 			else
 			{
-				PdfCosDictionary ap = this.DetachVector[PdfNames.AP] as PdfCosDictionary;
+				PdfCosDictionary ap = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 				if (ap != null)
 				{
 					PdfCosDictionary ff = ap[appearanceKey] as PdfCosDictionary;
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		internal override void CheckDirectory()
 		{
-			PdfCosDictionary ap = this.DetachVector[PdfNames.AP] as PdfCosDictionary;
+			PdfCosDictionary ap = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (ap != null)
 			{
 				PdfCosDictionary n = ap[PdfNames.N] as PdfCosDictionary;
@@ -654,10 +654,10 @@ namespace Mivoza.Pdf.Forms
 				// The color components are written into doubleBuffer, and componentCount tells the
 				// operators how many of them to use.
 				int componentCount = textColor.GetComponents(this.doubleBuffer, 0);
-				ContentStreamWriter.SetFillColorSpace(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace.ResourceName);
-				ContentStreamWriter.SetFillColor(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
-				ContentStreamWriter.SetStrokeColorSpace(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace.ResourceName);
-				ContentStreamWriter.SetStrokeColor(stateAppearance.Graphics.OrderCondition.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
+				ContentStreamWriter.SetFillColorSpace(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace.ResourceName);
+				ContentStreamWriter.SetFillColor(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
+				ContentStreamWriter.SetStrokeColorSpace(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace.ResourceName);
+				ContentStreamWriter.SetStrokeColor(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, componentCount);
 
 				// Unknown and any other style fall to the default case and emit no path here.
 				switch (this.CheckStyle)
@@ -669,10 +669,10 @@ namespace Mivoza.Pdf.Forms
 						// The path below uses fixed coordinates. These transforms move the origin
 						// to the top-left of rect, scale the path box to rect, shift by the path's
 						// own offset, and flip y. A rect 11.83 wide gives a horizontal scale of 1.
-						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, rect.LLX, rect.URY);
-						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, rect.Width / 11.83, 0, 0, rect.Height / 11.426, 0, 0);
-						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, -1.3007813, 1.4000387);
-						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1, 0, 0, 1, rect.LLX, rect.URY);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, rect.Width / 11.83, 0, 0, rect.Height / 11.426, 0, 0);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1, 0, 0, 1, -1.3007813, 1.4000387);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1, 0, 0, -1, 0, 0);
 
 						string checkContent = "12.867188 1.4000387 m 13.130859 1.85707 l 11.414063 3.0699606 9.8232422 4.6051168 8.3583984 6.4625387 c " +
 							"6.8935547 8.3199606 5.8359375 10.139297 5.1855469 11.920547 c 4.7988281 12.175429 l " +
@@ -681,43 +681,43 @@ namespace Mivoza.Pdf.Forms
 							"1.9790039 8.6026754 1.6523438 8.3697653 1.3007813 8.334609 c 1.7753906 7.9010153 2.1884766 7.6842184 2.5400391 7.6842184 c " +
 							"3.0263672 7.6842184 3.5595703 8.3375387 4.1396484 9.6441793 c 4.4560547 10.347304 l " +
 							"5.4931641 8.4898825 6.7456055 6.778945 8.2133789 5.2144918 c 9.6811523 3.6500387 11.232422 2.3785543 12.867188 1.4000387 c f ";
-						PdfTokenWriter.WriteString(stateAppearance.Graphics.OrderCondition.InternalStream, checkContent);
+						PdfTokenWriter.WriteString(stateAppearance.Graphics.ContentStream.InternalStream, checkContent);
 						break;
 					case PdfCheckStyle.Circle:
-						ContentStreamWriter.Ellipse(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
-						ContentStreamWriter.Fill(stateAppearance.Graphics.OrderCondition.InternalStream);
+						ContentStreamWriter.Ellipse(stateAppearance.Graphics.ContentStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
+						ContentStreamWriter.Fill(stateAppearance.Graphics.ContentStream.InternalStream);
 						break;
 					case PdfCheckStyle.Cross:
-						ContentStreamWriter.SetLineWidth(stateAppearance.Graphics.OrderCondition.InternalStream, 1);
+						ContentStreamWriter.SetLineWidth(stateAppearance.Graphics.ContentStream.InternalStream, 1);
 						// Two diagonals corner to corner are stroked with a line width of 1.
-						ContentStreamWriter.Line(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY);
-						ContentStreamWriter.Line(stateAppearance.Graphics.OrderCondition.InternalStream,
+						ContentStreamWriter.Line(stateAppearance.Graphics.ContentStream.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY);
+						ContentStreamWriter.Line(stateAppearance.Graphics.ContentStream.InternalStream,
 							rect.LLX, rect.URY, rect.URX, rect.LLY);
-						ContentStreamWriter.Stroke(stateAppearance.Graphics.OrderCondition.InternalStream);
+						ContentStreamWriter.Stroke(stateAppearance.Graphics.ContentStream.InternalStream);
 						break;
 					case PdfCheckStyle.Diamond:
 						// The four vertices are the midpoints of the rect's sides, starting at the
 						// left.
-						ContentStreamWriter.MoveTo(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY + rect.Height / 2);
-						ContentStreamWriter.LineTo(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX + rect.Width / 2, rect.URY);
-						ContentStreamWriter.LineTo(stateAppearance.Graphics.OrderCondition.InternalStream, rect.URX, rect.LLY + rect.Height / 2);
-						ContentStreamWriter.LineTo(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX + rect.Width / 2, rect.LLY);
-						ContentStreamWriter.Fill(stateAppearance.Graphics.OrderCondition.InternalStream);
+						ContentStreamWriter.MoveTo(stateAppearance.Graphics.ContentStream.InternalStream, rect.LLX, rect.LLY + rect.Height / 2);
+						ContentStreamWriter.LineTo(stateAppearance.Graphics.ContentStream.InternalStream, rect.LLX + rect.Width / 2, rect.URY);
+						ContentStreamWriter.LineTo(stateAppearance.Graphics.ContentStream.InternalStream, rect.URX, rect.LLY + rect.Height / 2);
+						ContentStreamWriter.LineTo(stateAppearance.Graphics.ContentStream.InternalStream, rect.LLX + rect.Width / 2, rect.LLY);
+						ContentStreamWriter.Fill(stateAppearance.Graphics.ContentStream.InternalStream);
 						break;
 					case PdfCheckStyle.Square:
-						ContentStreamWriter.Rectangle(stateAppearance.Graphics.OrderCondition.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
-						ContentStreamWriter.Fill(stateAppearance.Graphics.OrderCondition.InternalStream);
+						ContentStreamWriter.Rectangle(stateAppearance.Graphics.ContentStream.InternalStream, rect.LLX, rect.LLY, rect.Width, rect.Height, 0);
+						ContentStreamWriter.Fill(stateAppearance.Graphics.ContentStream.InternalStream);
 						break;
 					case PdfCheckStyle.Star:
 						// The star uses the same transform sequence as the check, with the scale
 						// and offset of its own path box.
-						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, rect.LLX, rect.URY);
-						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, rect.Width / 11.9, 0, 0, rect.Height / 11.324, 0, 0);
-						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, 1, -1.7688802, 3.052578);
-						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1, 0, 0, 1, rect.LLX, rect.URY);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, rect.Width / 11.9, 0, 0, rect.Height / 11.324, 0, 0);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1, 0, 0, 1, -1.7688802, 3.052578);
+						ContentStreamWriter.ConcatMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1, 0, 0, -1, 0, 0);
 
 						string starContent = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
-						PdfTokenWriter.WriteString(stateAppearance.Graphics.OrderCondition.InternalStream, starContent);
+						PdfTokenWriter.WriteString(stateAppearance.Graphics.ContentStream.InternalStream, starContent);
 						break;
 				}
 			}

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Forms
 
             // The parent dictionary is built from the field dictionary only after all entries
             // above are set.
-            ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
+            ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
             // Runs after Type is set, because the widget class is picked from the field type; with
             // Subtype Widget this adds exactly one widget, which the next lines use as Widgets[0].
             DisposeDockingPane();
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Forms
             if (nameInitialized)
             {
                 this.name = name;
-                ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
+                ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
             }
 
             DisposeDockingPane();

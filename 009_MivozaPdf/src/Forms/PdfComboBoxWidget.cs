@@ -77,8 +77,8 @@ namespace Mivoza.Pdf.Forms
 
             // The clip box is the appearance box less its margins, e.g. width 100 with left and
             // right margins of 1 leaves 98.
-            ContentStreamWriter.Rectangle(appearance.Graphics.OrderCondition.InternalStream, margin[0], margin[1], width - margin[0] - margin[2], height - margin[1] - margin[3], 0);
-            ContentStreamWriter.ClipNonZero(appearance.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.Rectangle(appearance.Graphics.ContentStream.InternalStream, margin[0], margin[1], width - margin[0] - margin[2], height - margin[1] - margin[3], 0);
+            ContentStreamWriter.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             if (Font != null)
             {
@@ -89,11 +89,11 @@ namespace Mivoza.Pdf.Forms
 					return;
 				}
 
-                PdfCosDictionary dr = (DetachVector[PdfNames.DR]) as PdfCosDictionary;
+                PdfCosDictionary dr = (AnnotationDictionary[PdfNames.DR]) as PdfCosDictionary;
                 if (dr == null)
 				{
 					dr = new PdfCosDictionary();
-					DetachVector[PdfNames.DR] = dr;
+					AnnotationDictionary[PdfNames.DR] = dr;
 				}
 
                 PdfCosDictionary fontDR = new PdfCosDictionary();
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Forms
                 fontDR[Font.FontName] = Font.FontDictionary;
 
                 string drVariableMap = AttachTemplate(Font, TextColor);
-                DetachVector[PdfNames.DA] = new PdfCosString(drVariableMap);
+                AnnotationDictionary[PdfNames.DA] = new PdfCosString(drVariableMap);
 
                 PdfCosDictionary r = (appearance.ContentStreamContainer[PdfNames.Resources]) as PdfCosDictionary;
 
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Forms
 
                 // The text is wrapped in a Tx marked-content block as viewers expect for variable
                 // text.
-                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
                 string var = AttachTemplate(Font, TextColor);
                 
@@ -146,8 +146,8 @@ namespace Mivoza.Pdf.Forms
                     Font.Size = 0;
                 }
 
-                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, var);
-                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, var);
+                PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
                 // Centres the text vertically, e.g. a height of 20 and a font value of 12 give 4;
                 // when the font is taller than the box, 1 is used instead.
@@ -161,15 +161,15 @@ namespace Mivoza.Pdf.Forms
 				// The text starts at twice the left margin, and at least 2 units in.
 				double translateX = Math.Max(margin[0] * 2.0, 2.0);
 
-                PdfTokenWriter.WriteNumbers(appearance.Graphics.OrderCondition.InternalStream, new double[] { translateX, translateY });
-                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+                PdfTokenWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, new double[] { translateX, translateY });
+                PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
                 // The selected item's name is encoded by the font before being written as the Tj
                 // string.
                 byte[] txt = Font.EncodePdfString(ComboBoxField.SelectedItem.Name);
-                appearance.Graphics.OrderCondition.InternalStream.Write(txt, 0, txt.Length);
+                appearance.Graphics.ContentStream.InternalStream.Write(txt, 0, txt.Length);
 
-                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
-                PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
+                PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
                 appearance.Graphics.CompressAndClose();
             }

@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal PdfCosDictionary ResolveDisk
+		internal PdfCosDictionary ParentFieldDictionary
 		{
 			get
 			{
@@ -539,7 +539,7 @@ namespace Mivoza.Pdf.Forms
 				PdfCosDictionary nlist = FormFieldHelper.SplitWidget(fieldDictionary);
 				if (nlist != null)
 				{
-					widgets[0].DetachVector = nlist;
+					widgets[0].AnnotationDictionary = nlist;
 
 					if (index != -1)
 					{

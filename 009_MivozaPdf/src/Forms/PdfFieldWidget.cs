@@ -74,7 +74,7 @@ public class PdfFieldWidget : PdfAnnotation
             PdfColor result = null;
             // Returns null when there is no MK dictionary, no /BC entry, or an array whose length
             // is not 1, 3 or 4.
-            if (DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary && pdfCosDictionary.CheckDirectory("/BC", null) is PdfCosArray pdfCosArray)
+            if (AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary && pdfCosDictionary.CheckDirectory("/BC", null) is PdfCosArray pdfCosArray)
             {
                 double[] array = pdfCosArray.CheckImage();
                 switch (array.Length)
@@ -103,22 +103,22 @@ public class PdfFieldWidget : PdfAnnotation
                     throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                 }
                 // The MK dictionary is created only when first needed.
-                if (!(DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary))
+                if (!(AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary))
                 {
                     pdfCosDictionary = new PdfCosDictionary();
-                    DetachVector[PdfNames.MK] = pdfCosDictionary;
+                    AnnotationDictionary[PdfNames.MK] = pdfCosDictionary;
                 }
                 PdfCosArray value2 = new PdfCosArray(value.Components);
                 pdfCosDictionary[PdfNames.BC] = value2;
             }
-            else if (DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary2)
+            else if (AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary2)
             {
                 pdfCosDictionary2[PdfNames.BC] = null;
                 // An MK dictionary left empty after clearing BC is removed so no empty entry stays
                 // in the widget.
                 if (pdfCosDictionary2.Count == 0)
                 {
-                    DetachVector[PdfNames.MK] = null;
+                    AnnotationDictionary[PdfNames.MK] = null;
                 }
             }
             // The appearance is rebuilt after every change, including clearing.
@@ -132,7 +132,7 @@ public class PdfFieldWidget : PdfAnnotation
         {
             // A missing BS dictionary or /W entry reads as a 1 point border.
             double num = 1.0;
-            if (DetachVector[PdfNames.BS] is PdfCosDictionary pdfCosDictionary)
+            if (AnnotationDictionary[PdfNames.BS] is PdfCosDictionary pdfCosDictionary)
             {
                 num = pdfCosDictionary.AttachTemplate("/W", 1.0);
             }
@@ -147,10 +147,10 @@ public class PdfFieldWidget : PdfAnnotation
             // Setting the current width is a no-op, so the appearance is not rebuilt needlessly.
             if (value != BorderWidth)
             {
-                if (!(DetachVector[PdfNames.BS] is PdfCosDictionary pdfCosDictionary))
+                if (!(AnnotationDictionary[PdfNames.BS] is PdfCosDictionary pdfCosDictionary))
                 {
                     pdfCosDictionary = new PdfCosDictionary();
-                    DetachVector[PdfNames.BS] = pdfCosDictionary;
+                    AnnotationDictionary[PdfNames.BS] = pdfCosDictionary;
                     // A new border style dictionary gets /S as its style entry, matching the
                     // default set in the parameterless constructor.
                     pdfCosDictionary[PdfNames.S] = PdfNames.S;
@@ -166,7 +166,7 @@ public class PdfFieldWidget : PdfAnnotation
         get
         {
             PdfColor result = null;
-            if (DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary && pdfCosDictionary.CheckDirectory("/BG", null) is PdfCosArray pdfCosArray)
+            if (AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary && pdfCosDictionary.CheckDirectory("/BG", null) is PdfCosArray pdfCosArray)
             {
                 double[] array = pdfCosArray.CheckImage();
                 switch (array.Length)
@@ -193,20 +193,20 @@ public class PdfFieldWidget : PdfAnnotation
                 {
                     throw new ArgumentOutOfRangeException("BackgroundColor", "BackgroundColor must be Gray, RGB or CMYK.");
                 }
-                if (!(DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary))
+                if (!(AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary))
                 {
                     pdfCosDictionary = new PdfCosDictionary();
-                    DetachVector[PdfNames.MK] = pdfCosDictionary;
+                    AnnotationDictionary[PdfNames.MK] = pdfCosDictionary;
                 }
                 PdfCosArray value2 = new PdfCosArray(value.Components);
                 pdfCosDictionary[PdfNames.BG] = value2;
             }
-            else if (DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary2)
+            else if (AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary2)
             {
                 pdfCosDictionary2[PdfNames.BG] = null;
                 if (pdfCosDictionary2.Count == 0)
                 {
-                    DetachVector[PdfNames.MK] = null;
+                    AnnotationDictionary[PdfNames.MK] = null;
                 }
             }
             FormatOutline();
@@ -220,7 +220,7 @@ public class PdfFieldWidget : PdfAnnotation
             PdfColor result = null;
             // The colour is read from the default appearance string by scanning operators from the
             // end, so the last colour operator set wins.
-            string text = FormFieldHelper.FindDefaultAppearance(DetachVector);
+            string text = FormFieldHelper.FindDefaultAppearance(AnnotationDictionary);
             if (text != "")
             {
                 string[] array = text.Split(new char[3] { ' ', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
@@ -306,7 +306,7 @@ public class PdfFieldWidget : PdfAnnotation
         get
         {
             int result = 0;
-            if (DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary)
+            if (AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary)
             {
                 // A missing MK dictionary or /R entry reads as 0.
                 result = pdfCosDictionary.EditMenu("/R", 0);
@@ -322,10 +322,10 @@ public class PdfFieldWidget : PdfAnnotation
             }
             if (value != Rotation)
             {
-                if (!(DetachVector[PdfNames.MK] is PdfCosDictionary pdfCosDictionary))
+                if (!(AnnotationDictionary[PdfNames.MK] is PdfCosDictionary pdfCosDictionary))
                 {
                     pdfCosDictionary = new PdfCosDictionary();
-                    DetachVector[PdfNames.MK] = pdfCosDictionary;
+                    AnnotationDictionary[PdfNames.MK] = pdfCosDictionary;
                 }
                 pdfCosDictionary[PdfNames.R] = new PdfCosNumber((double)value);
                 FormatOutline();
@@ -396,7 +396,7 @@ public class PdfFieldWidget : PdfAnnotation
         {
             // The enum value is written straight as the annotation flags, replacing any other
             // flags.
-            DetachVector[PdfNames.F] = new PdfCosNumber((double)(int)value);
+            AnnotationDictionary[PdfNames.F] = new PdfCosNumber((double)(int)value);
         }
     }
 
@@ -482,11 +482,11 @@ public class PdfFieldWidget : PdfAnnotation
     {
         // New widgets start with a solid 1 point border so BorderWidth reads 1 before any setter
         // runs.
-        DetachVector[PdfNames.Subtype] = PdfNames.Widget;
+        AnnotationDictionary[PdfNames.Subtype] = PdfNames.Widget;
         PdfCosDictionary pdfCosDictionary = new PdfCosDictionary();
         pdfCosDictionary[PdfNames.S] = PdfNames.S;
         pdfCosDictionary[PdfNames.W] = new PdfCosNumber(1.0);
-        DetachVector[PdfNames.BS] = pdfCosDictionary;
+        AnnotationDictionary[PdfNames.BS] = pdfCosDictionary;
         annotationType = PdfAnnotationType.Widget;
     }
 
@@ -528,7 +528,7 @@ public class PdfFieldWidget : PdfAnnotation
         base.CheckDirectory();
         string text = "";
         double num = 0.0;
-        string text2 = FormFieldHelper.FindDefaultAppearance(DetachVector);
+        string text2 = FormFieldHelper.FindDefaultAppearance(AnnotationDictionary);
         if (text2 != "")
         {
             string[] array = text2.Split(new char[1] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -551,7 +551,7 @@ public class PdfFieldWidget : PdfAnnotation
         {
             return;
         }
-        PdfCosDictionary pdfCosDictionary = FormFieldHelper.FindFontResource(DetachVector, text);
+        PdfCosDictionary pdfCosDictionary = FormFieldHelper.FindFontResource(AnnotationDictionary, text);
         if (pdfCosDictionary != null)
         {
             currentQuery = PdfFont.CreateFromDictionary(pdfCosDictionary);
@@ -565,7 +565,7 @@ public class PdfFieldWidget : PdfAnnotation
     internal override void EditMenu()
     {
         base.EditMenu();
-        if (DetachVector[PdfNames.AA] is PdfCosDictionary dictionary)
+        if (AnnotationDictionary[PdfNames.AA] is PdfCosDictionary dictionary)
         {
             InitAdditionalAction(dictionary, "/Fo", ref activeWrapper);
             InitAdditionalAction(dictionary, "/Bl", ref rootCancel);
@@ -610,15 +610,15 @@ public class PdfFieldWidget : PdfAnnotation
         string value = AttachTemplate(firstWindow, variableMap);
         // The DA string is always replaced, so a null font drops Tf and a null colour drops the
         // colour operator.
-        DetachVector[PdfNames.DA] = new PdfCosString(value);
+        AnnotationDictionary[PdfNames.DA] = new PdfCosString(value);
         if (firstWindow == null)
         {
             return;
         }
-        if (!(DetachVector[PdfNames.DR] is PdfCosDictionary pdfCosDictionary))
+        if (!(AnnotationDictionary[PdfNames.DR] is PdfCosDictionary pdfCosDictionary))
         {
             pdfCosDictionary = new PdfCosDictionary();
-            DetachVector[PdfNames.DR] = pdfCosDictionary;
+            AnnotationDictionary[PdfNames.DR] = pdfCosDictionary;
         }
         PdfCosDictionary pdfCosDictionary2 = new PdfCosDictionary();
         pdfCosDictionary2[firstWindow.FontName] = firstWindow.FontDictionary;
@@ -635,15 +635,15 @@ public class PdfFieldWidget : PdfAnnotation
         {
             double width = firstWindow.Width;
             double height = firstWindow.Height;
-            ContentStreamWriter.MoveTo(firstWindow.Graphics.OrderCondition.InternalStream, 0.0, 0.0);
-            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width, 0.0);
-            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width, height);
-            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, 0.0, height);
-            ContentStreamWriter.ClosePath(firstWindow.Graphics.OrderCondition.InternalStream);
-            ContentStreamWriter.SetFillColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace.ResourceName);
+            ContentStreamWriter.MoveTo(firstWindow.Graphics.ContentStream.InternalStream, 0.0, 0.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.ContentStream.InternalStream, width, 0.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.ContentStream.InternalStream, width, height);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.ContentStream.InternalStream, 0.0, height);
+            ContentStreamWriter.ClosePath(firstWindow.Graphics.ContentStream.InternalStream);
+            ContentStreamWriter.SetFillColorSpace(firstWindow.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace.ResourceName);
             int num = backgroundColor.GetComponents(doubleBuffer, 0);
-            ContentStreamWriter.SetFillColor(firstWindow.Graphics.OrderCondition.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, num);
-            ContentStreamWriter.Fill(firstWindow.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.SetFillColor(firstWindow.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, num);
+            ContentStreamWriter.Fill(firstWindow.Graphics.ContentStream.InternalStream);
         }
     }
 
@@ -665,16 +665,16 @@ public class PdfFieldWidget : PdfAnnotation
             double height = firstWindow.Height;
             // The path is inset by half the width so the stroke stays inside the box, e.g. width 2
             // on 100x20 runs from (1,1) to (99,19).
-            ContentStreamWriter.MoveTo(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth / 2.0, borderWidth / 2.0);
-            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width - borderWidth / 2.0, borderWidth / 2.0);
-            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, width - borderWidth / 2.0, height - borderWidth / 2.0);
-            ContentStreamWriter.LineTo(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth / 2.0, height - borderWidth / 2.0);
-            ContentStreamWriter.ClosePath(firstWindow.Graphics.OrderCondition.InternalStream);
-            ContentStreamWriter.SetStrokeColorSpace(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace.ResourceName);
+            ContentStreamWriter.MoveTo(firstWindow.Graphics.ContentStream.InternalStream, borderWidth / 2.0, borderWidth / 2.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.ContentStream.InternalStream, width - borderWidth / 2.0, borderWidth / 2.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.ContentStream.InternalStream, width - borderWidth / 2.0, height - borderWidth / 2.0);
+            ContentStreamWriter.LineTo(firstWindow.Graphics.ContentStream.InternalStream, borderWidth / 2.0, height - borderWidth / 2.0);
+            ContentStreamWriter.ClosePath(firstWindow.Graphics.ContentStream.InternalStream);
+            ContentStreamWriter.SetStrokeColorSpace(firstWindow.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.ResourceName);
             int num5 = borderColor.GetComponents(doubleBuffer, 0);
-            ContentStreamWriter.SetStrokeColor(firstWindow.Graphics.OrderCondition.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, num5);
-            ContentStreamWriter.SetLineWidth(firstWindow.Graphics.OrderCondition.InternalStream, borderWidth);
-            ContentStreamWriter.Stroke(firstWindow.Graphics.OrderCondition.InternalStream);
+            ContentStreamWriter.SetStrokeColor(firstWindow.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, num5);
+            ContentStreamWriter.SetLineWidth(firstWindow.Graphics.ContentStream.InternalStream, borderWidth);
+            ContentStreamWriter.Stroke(firstWindow.Graphics.ContentStream.InternalStream);
             double num6 = borderWidth;
             num4 = num6;
             num3 = num6;

@@ -57,10 +57,10 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
                 throw new ArgumentException("A PdfRadioButtonItem can be added only to a PdfRadioButtonListField.");
             }
             // Radio items are linked into Kids here when the field already has a Kids array.
-            if (firstWindow.UpdateBuilder[PdfNames.Kids] is PdfCosArray pdfCosArray && pdfCosArray.IndexOf(newItem.DetachVector) == -1)
+            if (firstWindow.UpdateBuilder[PdfNames.Kids] is PdfCosArray pdfCosArray && pdfCosArray.IndexOf(newItem.AnnotationDictionary) == -1)
             {
-                pdfCosArray.Add(newItem.DetachVector);
-                newItem.DetachVector[PdfNames.Parent] = firstWindow.UpdateBuilder;
+                pdfCosArray.Add(newItem.AnnotationDictionary);
+                newItem.AnnotationDictionary[PdfNames.Parent] = firstWindow.UpdateBuilder;
             }
         }
         if (IndexOf(newItem) != -1)
@@ -69,13 +69,13 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
         }
         // A widget that is the field's own dictionary is merged and needs no Kids entry; otherwise
         // the field is first split so Kids exists.
-        if (newItem.DetachVector != firstWindow.UpdateBuilder)
+        if (newItem.AnnotationDictionary != firstWindow.UpdateBuilder)
         {
             firstWindow.InsertStream();
-            if (((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).IndexOf(newItem.DetachVector) == -1)
+            if (((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).IndexOf(newItem.AnnotationDictionary) == -1)
             {
-                ((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).Add(newItem.DetachVector);
-                newItem.DetachVector[PdfNames.Parent] = firstWindow.UpdateBuilder;
+                ((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).Add(newItem.AnnotationDictionary);
+                newItem.AnnotationDictionary[PdfNames.Parent] = firstWindow.UpdateBuilder;
             }
         }
         base.InsertItem(index, newItem);
@@ -102,8 +102,8 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
         // The field is split into Kids form before the widget's dictionary is removed from Kids.
         pdfFieldWidget.Field.InsertStream();
         pdfFieldWidget.Field = null;
-        ((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).Remove(pdfFieldWidget.DetachVector);
-        pdfFieldWidget.DetachVector[PdfNames.Parent] = null;
+        ((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).Remove(pdfFieldWidget.AnnotationDictionary);
+        pdfFieldWidget.AnnotationDictionary[PdfNames.Parent] = null;
         // A removed widget also leaves its page's annotation list.
         if (pdfFieldWidget.Page != null)
         {

@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Forms
                         PdfCosArray annotsArray = _document.Pages[p].ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
                         if (annotsArray != null)
                         {
-                            if (annotsArray.IndexOf(field.Widgets[j].DetachVector) != -1)
+                            if (annotsArray.IndexOf(field.Widgets[j].AnnotationDictionary) != -1)
                             {
                                 pageIndex = p;
                                 break;

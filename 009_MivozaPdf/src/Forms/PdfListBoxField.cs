@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Forms
             border[PdfNames.W] = new PdfCosNumber(1);
             UpdateBuilder[PdfNames.BS] = border;
 
-            ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
+            ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
 
             DisposeDockingPane();
 
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Forms
             {
                 this.name = name;
 
-                ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
+                ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
             }
 
             DisposeDockingPane();

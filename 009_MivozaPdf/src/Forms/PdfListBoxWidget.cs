@@ -64,21 +64,21 @@ namespace Mivoza.Pdf.Forms
 
 			double[] borderWidth = InsertDisk(appearance, false);
 
-			ContentStreamWriter.Rectangle(appearance.Graphics.OrderCondition.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2],
+			ContentStreamWriter.Rectangle(appearance.Graphics.ContentStream.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2],
 				height - borderWidth[1] - borderWidth[3], 0.0);
 
-			ContentStreamWriter.ClipNonZero(appearance.Graphics.OrderCondition.InternalStream);
+			ContentStreamWriter.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
 			// Without a font only the border and background are drawn; no text or resources are
 			// written.
 			if (Font == null)
 				return;
 
-			PdfCosDictionary dr = DetachVector[PdfNames.DR] as PdfCosDictionary;
+			PdfCosDictionary dr = AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
 			if (dr == null)
 			{
 				dr = new PdfCosDictionary();
-				DetachVector[PdfNames.DR] = dr;
+				AnnotationDictionary[PdfNames.DR] = dr;
 			}
 
 			// The font entry under DR is replaced with a dictionary holding only this font.
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Forms
 			drFont[Font.FontName] = Font.FontDictionary;
 
 			string daStr = AttachTemplate(Font, TextColor);
-			DetachVector[PdfNames.DA] = new PdfCosString(daStr);
+			AnnotationDictionary[PdfNames.DA] = new PdfCosString(daStr);
 
 			PdfCosDictionary apResources = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (apResources == null)
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Forms
 					to = visibleItems - 1;
 			}
 
-			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\n");
+			PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\n");
 
 			if (ListField.SelectedIndex != -1)
 			{
@@ -156,12 +156,12 @@ namespace Mivoza.Pdf.Forms
 				appearance.Graphics.DrawRectangle(highlightBrush, 0, selectionBoundsTop, width, fontHeight);
 			}
 
-			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "BT\n");
+			PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "BT\n");
 
 			string acroForm = AttachTemplate(Font, TextColor);
 
-			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, acroForm);
-			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "\n");
+			PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, acroForm);
+			PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
 			double vert = fontStartPosition;
 			double horiz = Math.Max(borderWidth[0] * 2.0f, 2.0f);
@@ -170,16 +170,16 @@ namespace Mivoza.Pdf.Forms
 			// line, with no horizontal shift.
 			for (int i = from; i <= to; ++i)
 			{
-				PdfTokenWriter.WriteNumbers(appearance.Graphics.OrderCondition.InternalStream, new[] { horiz, vert });
-				PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+				PdfTokenWriter.WriteNumbers(appearance.Graphics.ContentStream.InternalStream, new[] { horiz, vert });
+				PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 				byte[] temp = Font.EncodePdfString(ListField.Items[i].Name);
-				appearance.Graphics.OrderCondition.InternalStream.Write(temp, 0, temp.Length);
-				PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+				appearance.Graphics.ContentStream.InternalStream.Write(temp, 0, temp.Length);
+				PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 				horiz = 0.0f;
 				vert = -Font.Size * fontMultiplier;
 			}
 
-			PdfTokenWriter.WriteString(appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+			PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
 			appearance.Graphics.CompressAndClose();
 		}

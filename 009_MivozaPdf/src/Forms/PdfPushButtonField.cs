@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Forms
 
 			UpdateBuilder[PdfNames.BS] = bs;
 
-			ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
+			ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
 
 			DisposeDockingPane();
 
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Forms
 			if (fullName)
 			{
 				this.name = name;
-				ResolveDisk = FormFieldHelper.SplitDottedName(UpdateBuilder);
+				ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
 			}
 
 			DisposeDockingPane();

@@ -64,11 +64,11 @@ namespace Mivoza.Pdf.Forms
 					rolloverAppearance = value;
 					if (rolloverAppearance != null)
 					{
-						PdfCosDictionary dictionary = DetachVector[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (dictionary == null)
 						{
 							dictionary = new PdfCosDictionary();
-							DetachVector[PdfNames.AP] = dictionary;
+							AnnotationDictionary[PdfNames.AP] = dictionary;
 						}
 						// The rollover look is stored under /R in the /AP dictionary, next to the
 						// normal /N and down /D entries.
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Forms
 					}
 					else
 					{
-						PdfCosDictionary dictionary2 = DetachVector[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary dictionary2 = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (dictionary2 != null)
 						{
 							dictionary2[PdfNames.R] = null;
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Forms
 							// dropped instead of being left behind empty.
 							if (dictionary2.Count == 0)
 							{
-								DetachVector[PdfNames.AP] = null;
+								AnnotationDictionary[PdfNames.AP] = null;
 							}
 						}
 					}
@@ -109,11 +109,11 @@ namespace Mivoza.Pdf.Forms
 					downAppearance = value;
 					if (downAppearance != null)
 					{
-						PdfCosDictionary dictionary = DetachVector[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (dictionary == null)
 						{
 							dictionary = new PdfCosDictionary();
-							DetachVector[PdfNames.AP] = dictionary;
+							AnnotationDictionary[PdfNames.AP] = dictionary;
 						}
 						// The down look is stored under /D in the /AP dictionary; the
 						// empty-dictionary cleanup below works the same way as for rollover.
@@ -121,13 +121,13 @@ namespace Mivoza.Pdf.Forms
 					}
 					else
 					{
-						PdfCosDictionary dictionary2 = DetachVector[PdfNames.AP] as PdfCosDictionary;
+						PdfCosDictionary dictionary2 = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 						if (dictionary2 != null)
 						{
 							dictionary2[PdfNames.D] = null;
 							if (dictionary2.Count == 0)
 							{
-								DetachVector[PdfNames.AP] = null;
+								AnnotationDictionary[PdfNames.AP] = null;
 							}
 						}
 					}
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				PdfPushButtonHighlightMode result = PdfPushButtonHighlightMode.None;
 				string highlight;
-				highlight = DetachVector.CleanPath("/H", "");
+				highlight = AnnotationDictionary.CleanPath("/H", "");
 				// The stored name keeps its leading slash, so the values compared here are "/I",
 				// "/O" and "/P". Any other value, or a missing one, reads back as None.
 				if (highlight == "/I")
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Forms
 				// Only the first letter of the enum name is written, so Invert becomes /I, Outline
 				// /O and Push /P. This only round-trips if each member name starts with a
 				// different letter.
-				DetachVector[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
+				AnnotationDictionary[PdfNames.H] = new PdfCosName("/" + value.ToString().Substring(0, 1));
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				string result = "";
-				PdfCosDictionary dictionary = DetachVector[PdfNames.MK] as PdfCosDictionary;
+				PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (dictionary != null)
 				{
 					result = dictionary.CleanPath("/CA", "");
@@ -198,23 +198,23 @@ namespace Mivoza.Pdf.Forms
 				// appearance is redrawn either way.
 				if (!string.IsNullOrEmpty(value))
 				{
-					PdfCosDictionary dictionary = DetachVector[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (dictionary == null)
 					{
 						dictionary = new PdfCosDictionary();
-						DetachVector[PdfNames.MK] = dictionary;
+						AnnotationDictionary[PdfNames.MK] = dictionary;
 					}
 					dictionary[PdfNames.CA] = new PdfCosString(value);
 				}
 				else
 				{
-					PdfCosDictionary dictionary = DetachVector[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (dictionary != null)
 					{
 						dictionary[PdfNames.CA] = null;
 						if (dictionary.Count == 0)
 						{
-							DetachVector[PdfNames.MK] = null;
+							AnnotationDictionary[PdfNames.MK] = null;
 						}
 					}
 				}
@@ -244,23 +244,23 @@ namespace Mivoza.Pdf.Forms
 						{
 							iconSize = new PdfSize(icon.Width, icon.Height);
 						}
-						PdfCosDictionary dictionary = DetachVector[PdfNames.MK] as PdfCosDictionary;
+						PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 						if (dictionary == null)
 						{
 							dictionary = new PdfCosDictionary();
-							DetachVector[PdfNames.MK] = dictionary;
+							AnnotationDictionary[PdfNames.MK] = dictionary;
 						}
 						dictionary[PdfNames.I] = value.ContentStreamContainer;
 					}
 					else
 					{
-						PdfCosDictionary dictionary = DetachVector[PdfNames.MK] as PdfCosDictionary;
+						PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 						if (dictionary != null)
 						{
 							dictionary[PdfNames.I] = null;
 							if (dictionary.Count == 0)
 							{
-								DetachVector[PdfNames.MK] = null;
+								AnnotationDictionary[PdfNames.MK] = null;
 							}
 						}
 					}
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				PdfPushButtonIconLayout result = PdfPushButtonIconLayout.NoIcon;
-				PdfCosDictionary dictionary = DetachVector[PdfNames.MK] as PdfCosDictionary;
+				PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 				if (dictionary != null)
 				{
 					// A missing /TP entry reads as 0, and so does a missing /MK dictionary, which
@@ -313,11 +313,11 @@ namespace Mivoza.Pdf.Forms
 				// neither writes /TP nor triggers a redraw.
 				if (IconLayout != value)
 				{
-					PdfCosDictionary dictionary = DetachVector[PdfNames.MK] as PdfCosDictionary;
+					PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 					if (dictionary == null)
 					{
 						dictionary = new PdfCosDictionary();
-						DetachVector[PdfNames.MK] = dictionary;
+						AnnotationDictionary[PdfNames.MK] = dictionary;
 					}
 					dictionary[PdfNames.TP] = new PdfCosNumber((int)value);
 					FormatOutline();
@@ -333,13 +333,13 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				// A missing /Q entry defaults to 1.
-				return (PdfStringHorizontalAlign)DetachVector.EditMenu("/Q", 1);
+				return (PdfStringHorizontalAlign)AnnotationDictionary.EditMenu("/Q", 1);
 			}
 			set
 			{
 				if (value != Align)
 				{
-					DetachVector[PdfNames.Q] = new PdfCosNumber((int)value);
+					AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((int)value);
 					FormatOutline();
 				}
 			}
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Forms
 		internal override void CheckDirectory()
 		{
 			base.CheckDirectory();
-			PdfCosDictionary dictionary = DetachVector[PdfNames.AP] as PdfCosDictionary;
+			PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (dictionary != null)
 			{
 				PdfCosStream v = dictionary[PdfNames.N] as PdfCosStream;
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Forms
 					downAppearance = new PdfAnnotationAppearance(v3);
 				}
 			}
-			PdfCosDictionary dictionary2 = DetachVector[PdfNames.MK] as PdfCosDictionary;
+			PdfCosDictionary dictionary2 = AnnotationDictionary[PdfNames.MK] as PdfCosDictionary;
 			if (dictionary2 != null)
 			{
 				PdfCosStream v = dictionary2[PdfNames.I] as PdfCosStream;
@@ -424,8 +424,8 @@ namespace Mivoza.Pdf.Forms
 			// Returns the border insets in the order left, bottom, right, top. The flag requests
 			// the pressed (/D) variant of the border.
 			double[] border = InsertDisk(targetAppearance, appearanceName == "/D");
-			ContentStreamWriter.Rectangle(targetAppearance.Graphics.OrderCondition.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
-			ContentStreamWriter.ClipNonZero(targetAppearance.Graphics.OrderCondition.InternalStream);
+			ContentStreamWriter.Rectangle(targetAppearance.Graphics.ContentStream.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
+			ContentStreamWriter.ClipNonZero(targetAppearance.Graphics.ContentStream.InternalStream);
 			string text = Caption;
 			// Without a font or caption, only the border and background are drawn. Text resources,
 			// icon and Graphics.CompressAndClose are all skipped.
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.Forms
 				procset.Add(PdfNames.ImageB);
 				procset.Add(PdfNames.ImageI);
 				resources[PdfNames.ProcSet] = procset;
-				PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, "BT\n");
+				PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "BT\n");
 				string fontString = AttachTemplate(fontToUse, TextColor);
 				// A font size of 0 means auto size. Here it is fixed at 10 and the font string is
 				// rebuilt, so the stream never carries a zero size.
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.Forms
 					fontToUse.Size = 10;
 					fontString = AttachTemplate(fontToUse, TextColor);
 				}
-				PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, fontString + "\n");
+				PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, fontString + "\n");
 				// Vertical centring uses Font, not fontToUse. For a height of 20 and a value of 8,
 				// y = 6. A negative result is clamped to 1.
 				double y = (height - Font.ScaledAscent)/2;
@@ -573,12 +573,12 @@ namespace Mivoza.Pdf.Forms
 				// this case no ET follows it.
 				if (IconLayout != PdfPushButtonIconLayout.IconOnly)
 				{
-					PdfTokenWriter.WriteNumbers(targetAppearance.Graphics.OrderCondition.InternalStream, new double[2]{x, y});
-					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, "Td\n");
+					PdfTokenWriter.WriteNumbers(targetAppearance.Graphics.ContentStream.InternalStream, new double[2]{x, y});
+					PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "Td\n");
 					byte[] selection = fontToUse.EncodePdfString(text);
-					targetAppearance.Graphics.OrderCondition.InternalStream.Write(selection, 0, selection.Length);
-					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, " Tj\n");
-					PdfTokenWriter.WriteString(targetAppearance.Graphics.OrderCondition.InternalStream, "ET\n");
+					targetAppearance.Graphics.ContentStream.InternalStream.Write(selection, 0, selection.Length);
+					PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, " Tj\n");
+					PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "ET\n");
 				}
 				targetAppearance.Graphics.CompressAndClose();
 			}

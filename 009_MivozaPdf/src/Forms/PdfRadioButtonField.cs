@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Forms
 			// Flag bit 16 (value 32768) marks the button field as a radio group rather than a
 			// checkbox. The value starts as /Off, meaning nothing is selected.
 			this.UpdateBuilder[PdfNames.Ff] = new PdfCosNumber(32768);
-			this.ResolveDisk = UpdateBuilder.OrderCondition();
+			this.ParentFieldDictionary = UpdateBuilder.OrderCondition();
 		}
 
 		internal PdfRadioButtonField(string fieldName, PdfCosDictionary dictionary, bool initializeName)
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Forms
 			if (initializeName)
 			{
 				this.name = fieldName;
-				this.ResolveDisk = UpdateBuilder.OrderCondition();
+				this.ParentFieldDictionary = UpdateBuilder.OrderCondition();
 			}
 			this.DisposeDockingPane();
 		}

@@ -16,17 +16,17 @@ namespace Mivoza.Pdf.Forms
 	{
 		public PdfRadioButtonWidget()
 		{
-			this.DetachVector[PdfNames.Type] = PdfNames.Annot;
-			this.DetachVector[PdfNames.Subtype] = PdfNames.Widget;
-			this.DetachVector[PdfNames.H] = PdfNames.I;
-			this.DetachVector[PdfNames.AS] = PdfNames.Off;
-			this.DetachVector[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
-			this.DetachVector[PdfNames.F] = new PdfCosNumber((Int32)PdfAnnotationFlags.Print);
+			this.AnnotationDictionary[PdfNames.Type] = PdfNames.Annot;
+			this.AnnotationDictionary[PdfNames.Subtype] = PdfNames.Widget;
+			this.AnnotationDictionary[PdfNames.H] = PdfNames.I;
+			this.AnnotationDictionary[PdfNames.AS] = PdfNames.Off;
+			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			this.AnnotationDictionary[PdfNames.F] = new PdfCosNumber((Int32)PdfAnnotationFlags.Print);
 			PdfCosDictionary choices = new PdfCosDictionary();
 			choices[PdfNames.Yes] = PdfCosNull.RebuildForm;
 			PdfCosDictionary appearanceDictionary = new PdfCosDictionary();
 			appearanceDictionary[PdfNames.N] = choices;
-			this.DetachVector[PdfNames.AP] = appearanceDictionary;
+			this.AnnotationDictionary[PdfNames.AP] = appearanceDictionary;
 			// Size 1 here is a placeholder; both appearances below start at 1x1 to match the
 			// default Rect.
 			this.Font = new PdfStandardFont(PdfStandardFontFace.ZapfDingbats, 1);

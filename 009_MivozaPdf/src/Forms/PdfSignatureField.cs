@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Forms
 
 			// The state snapshot is taken after all default entries are set, so it reflects the
 			// finished dictionary.
-			this.ResolveDisk = this.UpdateBuilder.OrderCondition();
+			this.ParentFieldDictionary = this.UpdateBuilder.OrderCondition();
 			this.DisposeDockingPane();
 		}
 
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Forms
 
 			if (initializeState)
 			{
-				this.ResolveDisk = this.UpdateBuilder.OrderCondition();
+				this.ParentFieldDictionary = this.UpdateBuilder.OrderCondition();
 			}
 
 			PdfCosDictionary signatureDictionary = this.UpdateBuilder[PdfNames.V] as PdfCosDictionary;
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-					this.UpdateBuilder[PdfNames.Lock] = this.lockFieldAction.InsertPath;
+					this.UpdateBuilder[PdfNames.Lock] = this.lockFieldAction.CosDictionary;
 				}
 			}
 		}

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Forms
 			this.dictionary = dictionary;
 		}
 
-		internal PdfCosDictionary InsertPath
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

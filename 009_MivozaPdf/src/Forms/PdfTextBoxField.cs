@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Forms
 			this.ReadOnly = false;
 			// The snapshot is taken after flags are set, and the widget font and color are set
 			// only after the widget exists.
-			this.ResolveDisk = this.UpdateBuilder.OrderCondition();
+			this.ParentFieldDictionary = this.UpdateBuilder.OrderCondition();
 			this.DisposeDockingPane();
 
 			this.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				// The name is assigned only when state is initialized from the dictionary.
 				this.name = fieldName;
-				this.ResolveDisk = this.UpdateBuilder.OrderCondition();
+				this.ParentFieldDictionary = this.UpdateBuilder.OrderCondition();
 			}
 
 			this.DisposeDockingPane();

@@ -49,8 +49,8 @@ namespace Mivoza.Pdf.Forms
       {
         // Alignment is inherited: the widget's own Q value wins, then each Parent dictionary is
         // searched upward until one has Q; -1 marks "not set".
-        PdfCosDictionary test = this.DetachVector[PdfNames.Parent] as PdfCosDictionary;
-        int result = this.DetachVector.EditMenu(PdfNames.Q, -1);
+        PdfCosDictionary test = this.AnnotationDictionary[PdfNames.Parent] as PdfCosDictionary;
+        int result = this.AnnotationDictionary.EditMenu(PdfNames.Q, -1);
         while (result == -1 && test != null)
         {
           result = test.EditMenu(PdfNames.Q, -1);
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Forms
         // change.
         if (value != this.Align)
         {
-          this.DetachVector[PdfNames.Q] = new PdfCosNumber((int)value);
+          this.AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((int)value);
           this.FormatOutline();
         }
       }
@@ -115,8 +115,8 @@ namespace Mivoza.Pdf.Forms
       this.CleanPath(this.appearance);
       double[] borderwidths = this.InsertDisk(this.appearance, false);
 
-      ContentStreamWriter.Rectangle(this.appearance.Graphics.OrderCondition.InternalStream, borderwidths[0], borderwidths[1], width - borderwidths[0] - borderwidths[2], height - borderwidths[1] - borderwidths[3], 0);
-      ContentStreamWriter.ClipNonZero(this.appearance.Graphics.OrderCondition.InternalStream);
+      ContentStreamWriter.Rectangle(this.appearance.Graphics.ContentStream.InternalStream, borderwidths[0], borderwidths[1], width - borderwidths[0] - borderwidths[2], height - borderwidths[1] - borderwidths[3], 0);
+      ContentStreamWriter.ClipNonZero(this.appearance.Graphics.ContentStream.InternalStream);
 
       double charsWidth = 0;
       if (this.ResolvePciture.Comb == true)
@@ -145,11 +145,11 @@ namespace Mivoza.Pdf.Forms
       else
       {
         // select font
-        PdfCosDictionary dr = this.DetachVector[PdfNames.DR] as PdfCosDictionary;
+        PdfCosDictionary dr = this.AnnotationDictionary[PdfNames.DR] as PdfCosDictionary;
         if (dr == null)
         {
           dr = new PdfCosDictionary();
-          this.DetachVector[PdfNames.DR] = dr;
+          this.AnnotationDictionary[PdfNames.DR] = dr;
         }
 
         // The DR font dictionary is replaced each time, so it holds only the current field font.
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Forms
 
         string daString = this.AttachTemplate(this.Font, this.TextColor);
 
-        this.DetachVector[PdfNames.DA] = new PdfCosString(daString);
+        this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(daString);
 
         string text = this.ResolvePciture.Text ?? "";
 
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Forms
 
         resources[PdfNames.ProcSet] = procset;
 
-        PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "/Tx BMC\nBT\n");
+        PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
         string text1 = this.AttachTemplate(textFont, this.TextColor);
 
@@ -264,8 +264,8 @@ namespace Mivoza.Pdf.Forms
           text1 = this.AttachTemplate(textFont, this.TextColor);
         }
 
-        PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, text1);
-        PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "\n");
+        PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, text1);
+        PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "\n");
 
         bool xfa = this.Field.Form != null && this.Field.Form.Dictionary[PdfNames.XFA] != null;
 
@@ -334,12 +334,12 @@ namespace Mivoza.Pdf.Forms
 
             // Td moves relative to the previous line start, so the x offset is the difference from
             // the last x, and y after the first line is one negative line step.
-            PdfTokenWriter.WriteNumbers(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { x - tx, y });
-            PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+            PdfTokenWriter.WriteNumbers(this.appearance.Graphics.ContentStream.InternalStream, new double[] { x - tx, y });
+            PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "Td\n");
             byte[] bytes = textFont.EncodePdfString(lines[i].TrimEnd(new char[] { '\r', '\n' }));
 
-            this.appearance.Graphics.OrderCondition.InternalStream.Write(bytes, 0, bytes.Length);
-            PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+            this.appearance.Graphics.ContentStream.InternalStream.Write(bytes, 0, bytes.Length);
+            PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, " Tj\n");
             tx = x;
             y = -textFont.Size * linespace;
           }
@@ -372,13 +372,13 @@ namespace Mivoza.Pdf.Forms
             // within the cell; dx is taken from the previous character because Td is relative.
             double charX = ((tstart + i) * charsWidth) + ((charsWidth - charWidth) / 2);
             double dx = (charX - prevCharX);
-            PdfTokenWriter.WriteNumbers(this.appearance.Graphics.OrderCondition.InternalStream, new double[] { dx, y });
-            PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "Td\n");
+            PdfTokenWriter.WriteNumbers(this.appearance.Graphics.ContentStream.InternalStream, new double[] { dx, y });
+            PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
             byte[] bytes = textFont.EncodePdfString(text.Substring(i, 1));
 
-            this.appearance.Graphics.OrderCondition.InternalStream.Write(bytes, 0, bytes.Length);
-            PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, " Tj\n");
+            this.appearance.Graphics.ContentStream.InternalStream.Write(bytes, 0, bytes.Length);
+            PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, " Tj\n");
             prevCharX = charX;
             y = 0;
           }
@@ -394,7 +394,7 @@ namespace Mivoza.Pdf.Forms
           }
         }
 
-        PdfTokenWriter.WriteString(this.appearance.Graphics.OrderCondition.InternalStream, "ET\nEMC\n");
+        PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
         this.appearance.Graphics.CompressAndClose();
       }
     }

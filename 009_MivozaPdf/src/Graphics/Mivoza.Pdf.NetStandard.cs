@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics
 
         public void WriteByte(byte b)
         {
-            this.graphics.OrderCondition.InternalStream.WriteByte(b);
+            this.graphics.ContentStream.InternalStream.WriteByte(b);
         }
 
         public void WriteBytes(byte[] buffer)
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // The operator writes itself to the underlying stream, so it is responsible for its
             // own operand order and separators.
-            op.WriteTo(this.graphics.OrderCondition.InternalStream);
+            op.WriteTo(this.graphics.ContentStream.InternalStream);
         }
 
         public void Clear()
@@ -64,19 +64,19 @@ namespace Mivoza.Pdf.Graphics
 
         public void WriteBytes(byte[] buffer, int offset, int count)
         {
-            this.graphics.OrderCondition.InternalStream.Write(buffer, offset, count);
+            this.graphics.ContentStream.InternalStream.Write(buffer, offset, count);
         }
 
         public void CloseFillNonZeroStroke(PdfFillMode fillMode)
         {
             // Non-zero winding selects the plain operator; any other fill mode selects the
             // even-odd variant with the asterisk.
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
         }
 
         public void FillNonZeroStroke(PdfFillMode fillMode)
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
         }
 
         public void BeginMarkedContentWithPropertyList(PdfCosName tag, PdfCosObject properties)
@@ -102,19 +102,19 @@ namespace Mivoza.Pdf.Graphics
             // The writer is built fresh on the same stream so the tag and property list are
             // serialized in COS syntax directly ahead of the operator; with a leading space before
             // BDC the operands stay separated from the keyword.
-            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new PassThroughSecurityHandler(), false);
+            SaveContext writer = new SaveContext(0, this.graphics.ContentStream.InternalStream, new PassThroughSecurityHandler(), false);
 
             // Order matters: content-stream operators take their operands first, so the tag must
             // precede the property list, and both must precede BDC.
             tag.Save(writer, 0);
             properties.Save(writer, 0);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, " BDC ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, " BDC ");
         }
 
         public void BeginInlineImage()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "BI ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "BI ");
         }
 
         public void BeginMarkedContent(PdfCosName tag)
@@ -129,29 +129,29 @@ namespace Mivoza.Pdf.Graphics
             // from a PdfCosName is emitted in the form the stream expects rather than as stored.
             tagName = PdfSyntax.EscapeName(tagName, true);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, tagName + " BMC ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, tagName + " BMC ");
         }
 
         public void BeginText()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "BT ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "BT ");
         }
 
         public void BeginCompatibilitySection()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "BX ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "BX ");
         }
 
         public void CCurveTo(double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "c ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "c ");
         }
 
         public void ConcatenateMatrix(double a, double b, double c, double d, double e, double f)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { a, b, c, d, e, f });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "cm ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "cm ");
         }
 
         public void SetFillColorSpace(PdfColorSpace colorSpace)
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Graphics
             // name appears in the stream.
             string name = this.graphics.ConnectPage.GenerateOptions(colorSpace);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " cs ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " cs ");
         }
 
         public void SetStrokeColorSpace(PdfColorSpace colorSpace)
@@ -177,26 +177,26 @@ namespace Mivoza.Pdf.Graphics
 
             string name = this.graphics.ConnectPage.GenerateOptions(colorSpace);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " CS ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " CS ");
         }
 
         public void SetLineDashPattern(double dashPhase, double[] dashPattern)
         {
             // The brackets are always written, so a null or empty pattern yields "[] phase d",
             // which is the solid-line form; only non-empty arrays contribute numbers.
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "[");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "[");
 
             if (dashPattern != null && dashPattern.Length != 0)
             {
-                PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, dashPattern);
+                PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, dashPattern);
             }
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "]");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "]");
             // The phase follows the closing bracket because the d operator takes the array first
             // and the phase second.
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { dashPhase });
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { dashPhase });
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "d ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "d ");
         }
 
         public void ShowImage(PdfImage image)
@@ -204,14 +204,14 @@ namespace Mivoza.Pdf.Graphics
             // The image dictionary is registered as a page XObject and drawn by its resource name.
             string name = this.graphics.ConnectPage.TestMenuItem(image.CosDictionary);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " Do ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " Do ");
         }
 
         public void ShowFormXObject(PdfFormXObject xObject)
         {
             string name = this.graphics.ConnectPage.TestMenuItem(xObject.CosDictionary);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " Do ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " Do ");
         }
 
         public void DefineMarkedContentPointWithPropertyList(PdfCosName tag, PdfCosObject properties)
@@ -234,37 +234,37 @@ namespace Mivoza.Pdf.Graphics
 
             // Same serialization pattern as the BDC case: tag, then property list, then the DP
             // keyword, each separated by whitespace.
-            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new PassThroughSecurityHandler(), false);
+            SaveContext writer = new SaveContext(0, this.graphics.ContentStream.InternalStream, new PassThroughSecurityHandler(), false);
 
             tag.Save(writer, 0);
             properties.Save(writer, 0);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, " DP ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, " DP ");
         }
 
         public void EndInlineImage()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "EI ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "EI ");
         }
 
         public void EndMarkedContent()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "EMC ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "EMC ");
         }
 
         public void EndText()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "ET ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "ET ");
         }
 
         public void EndCompatibilitySection()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "EX ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "EX ");
         }
 
         public void FillPath(PdfFillMode fillMode)
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
         }
 
         public void SetGrayFillColor(double g)
@@ -272,27 +272,27 @@ namespace Mivoza.Pdf.Graphics
             // Gray levels are clamped to the 0..1 range; for example -0.2 is written as 0 and 1.5
             // as 1.
             g = g < 0.0 ? 0.0 : g > 1.0 ? 1.0 : g;
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { g });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "g ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { g });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "g ");
         }
 
         public void SetGrayStrokeColor(double g)
         {
             // Same clamping as the fill gray: values outside 0..1 are pinned to the nearest bound.
             g = g < 0.0 ? 0.0 : g > 1.0 ? 1.0 : g;
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { g });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "G ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { g });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "G ");
         }
 
         public void SetExtendedGraphicsState(PdfExtendedGraphicState gs)
         {
             string txt = this.graphics.ConnectPage.ChangeForm(gs);
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, txt + " gs ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, txt + " gs ");
         }
 
         public void CloseSubpath()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "h ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "h ");
         }
 
         public void SetFlatnessTolerance(double flatness)
@@ -300,59 +300,59 @@ namespace Mivoza.Pdf.Graphics
             // Flatness is clamped to 0..100; for example 150 is written as 100 and a negative
             // value as 0.
             flatness = flatness < 0.0 ? 0.0 : flatness > 100.0 ? 100.0 : flatness;
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { flatness });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "i ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { flatness });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "i ");
         }
 
         public void BeginInlineImageData()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "ID ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "ID ");
         }
 
         public void SetLineJoin(PdfLineJoin lineJoin)
         {
             // The enum's integer value is the operand, so the PdfLineJoin members must keep values
             // matching the numbers the j operator expects.
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { (int)lineJoin });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "j ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { (int)lineJoin });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "j ");
         }
 
         public void SetLineCap(PdfLineCap lineCap)
         {
             // As with line join, the PdfLineCap integer values are written directly as the J
             // operand.
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { (int)lineCap });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "J ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { (int)lineCap });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "J ");
         }
 
         public void SetCmykFillColor(double c, double m, double y, double k)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { c, m, y, k });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "k ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { c, m, y, k });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "k ");
         }
 
         public void SetCmykStrokeColor(double c, double m, double y, double k)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { c, m, y, k });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "K ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { c, m, y, k });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "K ");
         }
 
         public void LineTo(double x, double y)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x, y });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "l ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { x, y });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "l ");
         }
 
         public void MoveTo(double x, double y)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x, y });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "m ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { x, y });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "m ");
         }
 
         public void SetMiterLimit(double miterLimit)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { miterLimit });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "M ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { miterLimit });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "M ");
         }
 
         public void DefineMarkedContentPoint(PdfCosName tag)
@@ -367,62 +367,62 @@ namespace Mivoza.Pdf.Graphics
             // identically.
             tagName = PdfSyntax.EscapeName(tagName, true);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, tagName + " MP ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, tagName + " MP ");
         }
 
         public void EndPath()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "n ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "n ");
         }
 
         public void SaveGraphicsState()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "q ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "q ");
         }
 
         public void RestoreGraphicsState()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Q ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Q ");
         }
 
         public void Rectangle(double x, double y, double width, double height)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x, y, width, height });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "re ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { x, y, width, height });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "re ");
         }
 
         public void SetRgbFillColor(double r, double g, double b)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { r, g, b });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "rg ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { r, g, b });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "rg ");
         }
 
         public void SetRgbStrokeColor(double r, double g, double b)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { r, g, b });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "RG ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { r, g, b });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "RG ");
         }
 
         public void CloseAndStrokePath()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "s ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "s ");
         }
 
         public void StrokePath()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "S ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "S ");
         }
 
         public void SetFillColor(double[] color)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, color);
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "sc ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, color);
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "sc ");
         }
 
         public void SetStrokeColor(double[] color)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, color);
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "SC ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, color);
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "SC ");
         }
 
         public void SetFillColorN(double[] color)
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Graphics
             // its last operand; with neither given, a bare "scn" is written.
             if (color != null)
             {
-                PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, color);
+                PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, color);
             }
 
             if (pattern != null)
@@ -450,10 +450,10 @@ namespace Mivoza.Pdf.Graphics
                 // name, so the same page must own the resources this stream is drawn with.
                 string name = this.graphics.ConnectPage.EnableQueue(pattern);
 
-                PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " ");
+                PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " ");
             }
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "scn ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "scn ");
         }
 
         public void SetStrokeColorN(double[] color)
@@ -471,17 +471,17 @@ namespace Mivoza.Pdf.Graphics
             // Mirrors SetFillColorN: components first, pattern name last, then SCN.
             if (color != null)
             {
-                PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, color);
+                PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, color);
             }
 
             if (pattern != null)
             {
                 string name = this.graphics.ConnectPage.EnableQueue(pattern);
 
-                PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " ");
+                PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " ");
             }
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "SCN ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "SCN ");
         }
 
         public void ShowShading(PdfShading sh)
@@ -492,30 +492,30 @@ namespace Mivoza.Pdf.Graphics
             }
 
             string txt = this.graphics.ConnectPage.QuotePlugin(sh);
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, txt + " sh ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, txt + " sh ");
         }
 
         public void MoveToStartOfNextTextLine()
         {
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "T* ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "T* ");
         }
 
         public void SetCharacterSpacing(double characterSpacing)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { characterSpacing });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tc ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { characterSpacing });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tc ");
         }
 
         public void MoveTextPosition(double tx, double ty)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { tx, ty });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Td ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { tx, ty });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Td ");
         }
 
         public void MoveTextPositionAndSetLeading(double tx, double ty)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { tx, ty });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "TD ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { tx, ty });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "TD ");
         }
 
         public void SetTextFontAndSize(PdfFont font, double size)
@@ -528,10 +528,10 @@ namespace Mivoza.Pdf.Graphics
             // The font is added to the page resources and referenced by name; the name is written
             // before the size because Tf takes name then size.
             string name = this.graphics.ConnectPage.ConnectEditor(font);
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, name + " ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " ");
 
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { size });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tf ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { size });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tf ");
         }
 
         public void ShowText(PdfCosBinaryString text)
@@ -541,11 +541,11 @@ namespace Mivoza.Pdf.Graphics
                 throw new System.ArgumentNullException("text");
             }
 
-            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new PassThroughSecurityHandler(), false);
+            SaveContext writer = new SaveContext(0, this.graphics.ContentStream.InternalStream, new PassThroughSecurityHandler(), false);
 
             text.Save(writer, 0);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tj ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tj ");
         }
 
         public void ShowTextArray(PdfCosArray textArray)
@@ -555,74 +555,74 @@ namespace Mivoza.Pdf.Graphics
                 throw new System.ArgumentNullException("textArray");
             }
 
-            SaveContext writer = new SaveContext(0, this.graphics.OrderCondition.InternalStream, new PassThroughSecurityHandler(), false);
+            SaveContext writer = new SaveContext(0, this.graphics.ContentStream.InternalStream, new PassThroughSecurityHandler(), false);
 
             textArray.Save(writer, 0);
 
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "TJ ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "TJ ");
         }
 
         public void SetTextLeading(double textLeading)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { textLeading });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "TL ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { textLeading });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "TL ");
         }
 
         public void SetTextMatrix(double a, double b, double c, double d, double e, double f)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { a, b, c, d, e, f });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tm ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tm ");
         }
 
         public void SetTextRendering(PdfTextRenderingMode textRenderingMode)
         {
             // The rendering mode is written as an integer rather than a double so the operand
             // appears without a fractional part.
-            PdfTokenWriter.WriteInteger(this.graphics.OrderCondition.InternalStream, new long[] { (int)textRenderingMode });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tr ");
+            PdfTokenWriter.WriteInteger(this.graphics.ContentStream.InternalStream, new long[] { (int)textRenderingMode });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tr ");
         }
 
         public void SetTextRise(double textRise)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { textRise });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Ts ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { textRise });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Ts ");
         }
 
         public void SetWordSpacing(double wordSpacing)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { wordSpacing });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tw ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { wordSpacing });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tw ");
         }
 
         public void SetTextHorizontalScaling(double horizontalScaling)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { horizontalScaling });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "Tz ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { horizontalScaling });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "Tz ");
         }
 
         public void VCurveTo(double x2, double y2, double x3, double y3)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x2, y2, x3, y3 });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "v ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { x2, y2, x3, y3 });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "v ");
         }
 
         public void SetLineWidth(double lineWidth)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { lineWidth });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "w ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { lineWidth });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "w ");
         }
 
         public void SetClipPath(PdfFillMode fillMode)
         {
             // The clip operator only marks the current path as a clip; a path-painting operator
             // such as EndPath must still follow to end the path.
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
         }
 
         public void YCurveTo(double x1, double y1, double x3, double y3)
         {
-            PdfTokenWriter.WriteNumbers(this.graphics.OrderCondition.InternalStream, new double[] { x1, y1, x3, y3 });
-            PdfTokenWriter.WriteString(this.graphics.OrderCondition.InternalStream, "y ");
+            PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { x1, y1, x3, y3 });
+            PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, "y ");
         }
     }
 }
@@ -648,7 +648,7 @@ namespace Mivoza.Pdf.Graphics
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionaryContainer InsertPath
+        internal PdfCosDictionaryContainer DictionaryContainer
         {
             get { return this.dictionary; }
             set { this.dictionary = value; }

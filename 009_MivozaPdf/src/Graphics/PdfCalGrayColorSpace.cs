@@ -26,8 +26,8 @@ namespace Mivoza.Pdf.Graphics
         {
             // The order is fixed: name at index 0, parameters dictionary at index 1. All accessors
             // index position 1.
-            this.RegisterOptions.Add(PdfNames.CalGray);
-            this.RegisterOptions.Add(new PdfCosDictionary());
+            this.CosArray.Add(PdfNames.CalGray);
+            this.CosArray.Add(new PdfCosDictionary());
 
             // The WhitePoint entry is always written by this constructor, which the conversion
             // methods rely on. Arrays passed to the internal constructor may lack it, and the
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics
             this.type = PdfColorSpaceType.CalGray;
         }
 
-        internal PdfCosArray RegisterOptions
+        internal PdfCosArray CosArray
         {
             get { return this.CosObject as PdfCosArray; }
         }
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 double[] array = null;
-                PdfCosArray dataBuffer = (this.RegisterOptions[1] as PdfCosDictionary)[PdfNames.WhitePoint] as PdfCosArray;
+                PdfCosArray dataBuffer = (this.CosArray[1] as PdfCosDictionary)[PdfNames.WhitePoint] as PdfCosArray;
                 if (dataBuffer != null)
                 {
                     array = dataBuffer.CheckImage();
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new System.ArgumentOutOfRangeException("WhitePoint", "WhitePoint array must have 3 elements.");
                 }
 
-                (this.RegisterOptions[1] as PdfCosDictionary)[PdfNames.WhitePoint] = new PdfCosArray(value);
+                (this.CosArray[1] as PdfCosDictionary)[PdfNames.WhitePoint] = new PdfCosArray(value);
             }
         }
 
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 double[] array = null;
-                PdfCosArray dataBuffer = (this.RegisterOptions[1] as PdfCosDictionary)[PdfNames.BlackPoint] as PdfCosArray;
+                PdfCosArray dataBuffer = (this.CosArray[1] as PdfCosDictionary)[PdfNames.BlackPoint] as PdfCosArray;
                 if (dataBuffer != null)
                 {
                     array = dataBuffer.CheckImage();
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
 
-                PdfCosDictionary dictionary = this.RegisterOptions[1] as PdfCosDictionary;
+                PdfCosDictionary dictionary = this.CosArray[1] as PdfCosDictionary;
                 if (value != null)
                 {
                     dictionary[PdfNames.BlackPoint] = new PdfCosArray(value);
@@ -128,12 +128,12 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 // Falls back to 1 when the Gamma entry is absent.
-                return (this.RegisterOptions[1] as PdfCosDictionary).AttachTemplate("/Gamma", 1);
+                return (this.CosArray[1] as PdfCosDictionary).AttachTemplate("/Gamma", 1);
             }
 
             set
             {
-                (this.RegisterOptions[1] as PdfCosDictionary)[PdfNames.Gamma] = new PdfCosNumber(value);
+                (this.CosArray[1] as PdfCosDictionary)[PdfNames.Gamma] = new PdfCosNumber(value);
             }
         }
 

@@ -45,13 +45,13 @@ namespace Mivoza.Pdf.Graphics
             resources[PdfNames.ProcSet] = procSetArray;
             contentStreamContainer[PdfNames.Resources] = resources;
             _graphics = new PdfGraphics(this);
-            _graphics.OrderCondition = (PdfCosStream)contentStreamContainer;
+            _graphics.ContentStream = (PdfCosStream)contentStreamContainer;
             // A fresh block stream replaces any existing content, so the form starts empty before
             // the editor is attached.
-            _graphics.OrderCondition.InternalStream = new PdfBlockStream();
+            _graphics.ContentStream.InternalStream = new PdfBlockStream();
             // Binds the editor to the new stream with the form's full extent as its clip area; the
             // last argument is 0.
-            ContentStreamWriter.PageRotationTransform(_graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
+            ContentStreamWriter.PageRotationTransform(_graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
             // Resources are left as found.
             contentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
             _graphics = new PdfGraphics(this);
-            _graphics.OrderCondition = (PdfCosStream)contentStreamContainer;
+            _graphics.ContentStream = (PdfCosStream)contentStreamContainer;
             // Only a Group entry that is a dictionary is wrapped; any other value leaves
             // TransparencyGroup null.
             PdfCosDictionary groupDict = contentStreamContainer[PdfNames.Group] as PdfCosDictionary;
@@ -97,9 +97,9 @@ namespace Mivoza.Pdf.Graphics
             resources[PdfNames.ProcSet] = procSetArray;
             contentStreamContainer[PdfNames.Resources] = resources;
             _graphics = new PdfGraphics(this);
-            _graphics.OrderCondition = (PdfCosStream)contentStreamContainer;
-            _graphics.OrderCondition.InternalStream = new PdfBlockStream();
-            ContentStreamWriter.PageRotationTransform(_graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
+            _graphics.ContentStream = (PdfCosStream)contentStreamContainer;
+            _graphics.ContentStream.InternalStream = new PdfBlockStream();
+            ContentStreamWriter.PageRotationTransform(_graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
             // The image's orientation is saved and cleared while drawing, so DrawImage does not
             // apply it a second time; it is restored afterwards.
             ExifOrientation rotation = image.Rotation;
@@ -167,8 +167,8 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override void InsertStub()
         {
-            ContentStreamWriter.ConcatMatrix(_graphics.OrderCondition.InternalStream, 1, 0, 0, 1, 0, Height);
-            ContentStreamWriter.ConcatMatrix(_graphics.OrderCondition.InternalStream, 1, 0, 0, -1, 0, 0);
+            ContentStreamWriter.ConcatMatrix(_graphics.ContentStream.InternalStream, 1, 0, 0, 1, 0, Height);
+            ContentStreamWriter.ConcatMatrix(_graphics.ContentStream.InternalStream, 1, 0, 0, -1, 0, 0);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Graphics
             double right = bbox.GetElementAsNumber(2);
             double top = bbox.GetElementAsNumber(3);
 
-            ContentStreamWriter.PageRotationTransform(_graphics.OrderCondition.InternalStream, left, bottom, right, top, 0);
+            ContentStreamWriter.PageRotationTransform(_graphics.ContentStream.InternalStream, left, bottom, right, top, 0);
         }
 
 

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The content stream the operators are written to.
         /// </summary>
-        internal PdfCosStream OrderCondition
+        internal PdfCosStream ContentStream
         {
             get { return contentStream; }
             set { contentStream = value; }

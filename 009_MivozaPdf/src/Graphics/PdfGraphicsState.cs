@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Graphics
 						// index 1 of the pattern space's GenerateContext. This changes the colour
 						// space object itself, so every pen or brush sharing it sees the new base.
 						colorSpaceGenerationStream = container.GenerateOptions(pen.Color.ColorSpace);
-						(pen.Color.ColorSpace as PdfPatternColorSpace).GenerateContext[1] = new PdfCosName(baseColorSpaceGenerationStream);
+						(pen.Color.ColorSpace as PdfPatternColorSpace).CosArray[1] = new PdfCosName(baseColorSpaceGenerationStream);
 					}
 					else
 					{
@@ -571,7 +571,7 @@ namespace Mivoza.Pdf.Graphics
 					patternPaintColor = patternBrush.UncoloredPatternPaintColor.Components;
 					string baseColorSpaceGenerationStream = container.GenerateOptions(patternBrush.UncoloredPatternPaintColor.ColorSpace);
 					colorSpaceGenerationStream = container.GenerateOptions(brush.Color.ColorSpace);
-					(brush.Color.ColorSpace as PdfPatternColorSpace).GenerateContext[1] = new PdfCosName(baseColorSpaceGenerationStream);
+					(brush.Color.ColorSpace as PdfPatternColorSpace).CosArray[1] = new PdfCosName(baseColorSpaceGenerationStream);
 				}
 				else
 				{

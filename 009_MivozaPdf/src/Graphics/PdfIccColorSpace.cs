@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary>
 		/// The [/ICCBased stream] array; element 1 is the profile stream.
 		/// </summary>
-		internal PdfCosArray NavigateDockingPane
+		internal PdfCosArray CosArray
 		{
 			get { return _cosArray; }
 		}

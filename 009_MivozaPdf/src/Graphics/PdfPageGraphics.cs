@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
             begin.ToggleDrive = true;
             start.ToggleDrive = true;
             end.ToggleDrive = true;
-            OrderCondition = start;
+            ContentStream = start;
         }
 
         internal PdfCosStream Begin

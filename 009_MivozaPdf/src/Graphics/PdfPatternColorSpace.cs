@@ -14,15 +14,15 @@ namespace Mivoza.Pdf.Graphics
 			: base(new PdfCosArray())
 		{
 			this.pattern = pattern;
-			GenerateContext.Add(new PdfCosName("/Pattern"));
-			GenerateContext.Add(new PdfCosName("/DeviceRGB"));
+			CosArray.Add(new PdfCosName("/Pattern"));
+			CosArray.Add(new PdfCosName("/DeviceRGB"));
 			type = PdfColorSpaceType.Pattern;
 		}
 
 		/// <summary>
 		/// The colour space array [/Pattern base]; the base space is set for an uncoloured pattern.
 		/// </summary>
-		internal PdfCosArray GenerateContext
+		internal PdfCosArray CosArray
 		{
 			get { return _cosObject as PdfCosArray; }
 		}

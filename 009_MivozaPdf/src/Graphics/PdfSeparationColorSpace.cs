@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 			m_tintTransformFunction.Domain = new double[] { 0, 1 };
 			m_tintTransformFunction.Range = new double[] { 0, 1, 0, 1, 0, 1, 0, 1 };
 			(m_tintTransformFunction as PdfPostScriptFunction).PostScript = NetStandard.WinAnsiEncoding.Instance.BatchBuildPlugin("{dup dup dup}");
-			m_cosArray.Add(m_tintTransformFunction.ConnectPage);
+			m_cosArray.Add(m_tintTransformFunction.CosDictionary);
 			type = PdfColorSpaceType.Separation;
 			strokeOperator = "SCN";
 			fillOperator = "scn";
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
 				m_tintTransformFunction = value;
 				// Keeps the stored array in step with the new function so what is written matches
 				// what is used for conversion.
-				m_cosArray[3] = m_tintTransformFunction.ConnectPage;
+				m_cosArray[3] = m_tintTransformFunction.CosDictionary;
 			}
 		}
 

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The shading dictionary named in the resources.
         /// </summary>
-        internal PdfCosDictionaryContainer ConnectPage
+        internal PdfCosDictionaryContainer CosDictionary
         {
             get { return dictionary; }
         }

@@ -65,22 +65,22 @@ namespace Mivoza.Pdf.Graphics
                 bbox = new PdfStandardRectangle();
 
             m_Graphics = new PdfGraphics(this);
-            m_Graphics.OrderCondition = contentStreamContainer as PdfCosStream;
-            m_Graphics.OrderCondition.InternalStream = new PdfBlockStream();
+            m_Graphics.ContentStream = contentStreamContainer as PdfCosStream;
+            m_Graphics.ContentStream.InternalStream = new PdfBlockStream();
 
             if (coloredGlyph)
             {
-                PdfTokenWriter.WriteNumbers(m_Graphics.OrderCondition.InternalStream, new double[] { size.Width });
-                PdfTokenWriter.WriteString(m_Graphics.OrderCondition.InternalStream, " 0 d0\n");
+                PdfTokenWriter.WriteNumbers(m_Graphics.ContentStream.InternalStream, new double[] { size.Width });
+                PdfTokenWriter.WriteString(m_Graphics.ContentStream.InternalStream, " 0 d0\n");
             }
             else
             {
-                PdfTokenWriter.WriteNumbers(m_Graphics.OrderCondition.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
-                PdfTokenWriter.WriteString(m_Graphics.OrderCondition.InternalStream, " d1\n");
+                PdfTokenWriter.WriteNumbers(m_Graphics.ContentStream.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
+                PdfTokenWriter.WriteString(m_Graphics.ContentStream.InternalStream, " d1\n");
             }
 
             // Runs after the d0 or d1 operator, which must come first in a glyph stream.
-            ContentStreamWriter.PageRotationTransform(m_Graphics.OrderCondition.InternalStream, 0, 0, size.Width, size.Height, 0);
+            ContentStreamWriter.PageRotationTransform(m_Graphics.ContentStream.InternalStream, 0, 0, size.Width, size.Height, 0);
         }
 
         internal byte Code

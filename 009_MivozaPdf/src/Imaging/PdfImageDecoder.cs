@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Imaging
 			}
 
 			PdfVisualImage pdfVisualImage = new PdfVisualImage();
-			pdfVisualImage.ResolveDisk = imageObject;
+			pdfVisualImage.CosStream = imageObject;
 			pdfVisualImage.ImageFormat = imageFormat;
 			if (pdfBlockStream != null)
 			{

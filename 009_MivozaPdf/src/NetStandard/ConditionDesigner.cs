@@ -85,7 +85,7 @@ internal class ConditionDesigner : PdfContentParser
                             image.ColorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpace);
                         }
                         image.IsImageMask = xobject.GetKeyValueAsBool(PdfNames.ImageMask, false);
-                        image.ResolveDisk = xobject;
+                        image.CosStream = xobject;
                     }
                     image.ImageID = name.Value;
                     // An image fills the unit square of user space, so mapping its four corners

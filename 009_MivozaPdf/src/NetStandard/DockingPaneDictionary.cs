@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     if(m_SortInformation!=null)
                     {
-                        m_Dictionary[PdfNames.Sort] = m_SortInformation.InsertPath;
+                        m_Dictionary[PdfNames.Sort] = m_SortInformation.CosDictionary;
                     }
                     else
                     {
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     if (m_AttributeDefinitions != null)
                     {
-                        m_Dictionary[PdfNames.Schema] = m_AttributeDefinitions.InsertEditor;
+                        m_Dictionary[PdfNames.Schema] = m_AttributeDefinitions.CosDictionary;
                     }
                     else
                     {
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     if (m_Folder != null)
                     {
-                        m_Dictionary[PdfNames.Folders] = m_Folder.ConnectPage;
+                        m_Dictionary[PdfNames.Folders] = m_Folder.CosDictionary;
                     }
                     else
                     {

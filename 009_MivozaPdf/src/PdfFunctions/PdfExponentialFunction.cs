@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             // FunctionType 2 marks an exponential function. Domain is not set, and Calculate needs
             // it.
-            ConnectPage[PdfNames.FunctionType] = new PdfCosNumber(2.0);
+            CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(2.0);
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.PdfFunctions
             Range = new double[] { 0, 1, 0, 1, 0, 1, 0, 1 };
             Exponent = 1.0;
             C0 = new double[] { 0, 0, 0, 0 };
-            ConnectPage[PdfNames.FunctionType] = new PdfCosNumber(2.0);
+            CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(2.0);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.PdfFunctions
             C1 = c1;
             // The exponent is an int here, so this constructor cannot give fractional exponents.
             Exponent = exponent;
-            ConnectPage[PdfNames.FunctionType] = new PdfCosNumber(2.0);
+            CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(2.0);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 double[] c0 = null;
                 PdfCosArray cosC0;
-                cosC0 = ConnectPage[PdfNames.C0] as PdfCosArray;
+                cosC0 = CosDictionary[PdfNames.C0] as PdfCosArray;
                 if (cosC0 != null)
                 {
                     // A new copy of the stored numbers, so changing the returned array does not
@@ -88,12 +88,12 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value != null)
                 {
-                    ConnectPage[PdfNames.C0] = new PdfCosArray(value);
+                    CosDictionary[PdfNames.C0] = new PdfCosArray(value);
                 }
                 else
                 {
                     // Assigning null removes C0, and Calculate then uses zeros.
-                    ConnectPage[PdfNames.C0] = null;
+                    CosDictionary[PdfNames.C0] = null;
                 }
             }
         }
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 double[] c1 = null;
                 PdfCosArray cosC1;
-                cosC1 = ConnectPage[PdfNames.C1] as PdfCosArray;
+                cosC1 = CosDictionary[PdfNames.C1] as PdfCosArray;
                 if (cosC1 != null)
                 {
                     c1 = cosC1.CheckImage();
@@ -121,11 +121,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value != null)
                 {
-                    ConnectPage[PdfNames.C1] = new PdfCosArray(value);
+                    CosDictionary[PdfNames.C1] = new PdfCosArray(value);
                 }
                 else
                 {
-                    ConnectPage[PdfNames.C1] = null;
+                    CosDictionary[PdfNames.C1] = null;
                 }
 
             }
@@ -144,11 +144,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 // A missing N reads as 0. Pow then gives 1 for every input, so the output is
                 // always C1.
-                return ConnectPage.AttachTemplate("/N", 0.0);
+                return CosDictionary.AttachTemplate("/N", 0.0);
             }
             set
             {
-                ConnectPage[PdfNames.N] = new PdfCosNumber(value);
+                CosDictionary[PdfNames.N] = new PdfCosNumber(value);
             }
         }
 

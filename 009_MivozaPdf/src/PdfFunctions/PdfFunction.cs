@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.PdfFunctions
             m_cosFunction = new PdfCosDictionaryContainer();
         }
 
-        internal PdfCosDictionary ConnectPage
+        internal PdfCosDictionary CosDictionary
         {
             get { return m_cosFunction; }
             set { m_cosFunction = value; }
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 double[] domain = null;
                 PdfCosArray cosDomain;
-                cosDomain = ConnectPage[PdfNames.Domain] as PdfCosArray;
+                cosDomain = CosDictionary[PdfNames.Domain] as PdfCosArray;
                 if (cosDomain != null)
                 {
                     domain = cosDomain.CheckImage();
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.PdfFunctions
                     // of removing the entry.
                     throw new ArgumentNullException("Domain");
                 }
-                ConnectPage[PdfNames.Domain] = new PdfCosArray(value);
+                CosDictionary[PdfNames.Domain] = new PdfCosArray(value);
             }
         }
 
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 double[] range = null;
                 PdfCosArray cosRange;
-                cosRange = ConnectPage[PdfNames.Range] as PdfCosArray;
+                cosRange = CosDictionary[PdfNames.Range] as PdfCosArray;
                 if (cosRange != null)
                 {
                     range = cosRange.CheckImage();
@@ -110,11 +110,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value != null)
                 {
-                    ConnectPage[PdfNames.Range] = new PdfCosArray(value);
+                    CosDictionary[PdfNames.Range] = new PdfCosArray(value);
                 }
                 else
                 {
-                    ConnectPage[PdfNames.Range] = null;
+                    CosDictionary[PdfNames.Range] = null;
                 }
             }
         }

@@ -47,16 +47,16 @@ namespace Mivoza.Pdf.PdfFunctions
             base.InsertItem(index, newItem);
             // An item is inserted into the array only when its dictionary is not there yet, so the
             // same dictionary is not stored twice.
-            if (m_cosFunctions.IndexOf(newItem.ConnectPage) == -1)
+            if (m_cosFunctions.IndexOf(newItem.CosDictionary) == -1)
             {
-                m_cosFunctions.Insert(index, newItem.ConnectPage);
+                m_cosFunctions.Insert(index, newItem.CosDictionary);
             }
         }
 
         protected override void SetItem(int index, PdfFunction newItem)
         {
             base.SetItem(index, newItem);
-            m_cosFunctions[index] = newItem.ConnectPage;
+            m_cosFunctions[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.PdfFunctions
             base.RemoveItem(index);
             // Removes the item by its dictionary instead of by index, so the removal is correct
             // even when indices drift.
-            m_cosFunctions.Remove(function.ConnectPage);
+            m_cosFunctions.Remove(function.CosDictionary);
         }
 
         protected override void ClearItems()

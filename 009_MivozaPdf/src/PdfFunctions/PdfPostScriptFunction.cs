@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.PdfFunctions
         public PdfPostScriptFunction()
             : base(new PdfCosStream())
         {
-            ConnectPage[PdfNames.FunctionType] = new PdfCosNumber(4.0);
+            CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(4.0);
         }
 
         /// <summary>
@@ -33,12 +33,12 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                PdfCosStream stream = ConnectPage as PdfCosStream;
+                PdfCosStream stream = CosDictionary as PdfCosStream;
                 return stream != null ? (stream.DecodedStream as PdfBlockStream).ResolveDisk() : null;
             }
             set
             {
-                PdfCosStream stream = ConnectPage as PdfCosStream;
+                PdfCosStream stream = CosDictionary as PdfCosStream;
                 stream.Stream = value;
                 stream.RemoveKey("/Filter");
             }

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// </summary>
         public PdfSampleFunction()
         {
-            ConnectPage[PdfNames.FunctionType] = new PdfCosNumber(0d);
+            CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(0d);
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (ConnectPage as PdfCosStream).Stream;
+                return (CosDictionary as PdfCosStream).Stream;
             }
             set
             {
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 {
                     throw new ArgumentNullException("Samples");
                 }
-                (ConnectPage as PdfCosStream).Stream = value;
+                (CosDictionary as PdfCosStream).Stream = value;
             }
         }
 
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 int[] returnValue = null;
-                PdfCosArray sizeArray = ConnectPage[PdfNames.Size] as PdfCosArray;
+                PdfCosArray sizeArray = CosDictionary[PdfNames.Size] as PdfCosArray;
                 if (sizeArray != null)
                 {
                     returnValue = sizeArray.ToIntArray();
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 {
                     throw new ArgumentNullException("Size");
                 }
-                ConnectPage[PdfNames.Size] = new PdfCosArray(value);
+                CosDictionary[PdfNames.Size] = new PdfCosArray(value);
             }
         }
 
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] returnValue = null;
-                PdfCosArray encodeArray = ConnectPage[PdfNames.Encode] as PdfCosArray;
+                PdfCosArray encodeArray = CosDictionary[PdfNames.Encode] as PdfCosArray;
                 if (encodeArray != null)
                 {
                     returnValue = encodeArray.ToDoubleArray();
@@ -108,11 +108,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value == null)
                 {
-                    ConnectPage[PdfNames.Encode] = null;
+                    CosDictionary[PdfNames.Encode] = null;
                 }
                 else
                 {
-                    ConnectPage[PdfNames.Encode] = new PdfCosArray(value);
+                    CosDictionary[PdfNames.Encode] = new PdfCosArray(value);
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] returnValue = null;
-                PdfCosArray decodeArray = ConnectPage[PdfNames.Decode] as PdfCosArray;
+                PdfCosArray decodeArray = CosDictionary[PdfNames.Decode] as PdfCosArray;
                 if (decodeArray != null)
                 {
                     returnValue = decodeArray.ToDoubleArray();
@@ -136,11 +136,11 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 if (value == null)
                 {
-                    ConnectPage[PdfNames.Decode] = null;
+                    CosDictionary[PdfNames.Decode] = null;
                 }
                 else
                 {
-                    ConnectPage[PdfNames.Decode] = new PdfCosArray(value);
+                    CosDictionary[PdfNames.Decode] = new PdfCosArray(value);
                 }
             }
         }
@@ -152,11 +152,11 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (ConnectPage.GetValue("/BitsPerSample", 0));
+                return (CosDictionary.GetValue("/BitsPerSample", 0));
             }
             set
             {
-                ConnectPage[PdfNames.BitsPerSample] = new PdfCosNumber((double)value);
+                CosDictionary[PdfNames.BitsPerSample] = new PdfCosNumber((double)value);
             }
         }
 
@@ -167,11 +167,11 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (PdfFunctionInterpolationMode)(ConnectPage.GetValue("/Order", 1));
+                return (PdfFunctionInterpolationMode)(CosDictionary.GetValue("/Order", 1));
             }
             set
             {
-                ConnectPage[PdfNames.Order] = new PdfCosNumber((double)(int)value);
+                CosDictionary[PdfNames.Order] = new PdfCosNumber((double)(int)value);
             }
         }
 
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.PdfFunctions
             }
             numberOfSamples = (int)totalSamples;
 
-            PdfCosStream stream = ConnectPage as PdfCosStream;
+            PdfCosStream stream = CosDictionary as PdfCosStream;
             Stream data = stream.DecodedStream;
             int bitsPerSample = BitsPerSample;
 

@@ -15,11 +15,11 @@ namespace Mivoza.Pdf.PdfFunctions
             : base(baseObject)
         {
             // Make sure that "/Functions" array exists. Create it if needed.
-            PdfCosArray array = ConnectPage[PdfNames.Functions] as PdfCosArray;
+            PdfCosArray array = CosDictionary[PdfNames.Functions] as PdfCosArray;
             if (array == null)
             {
                 array = new PdfCosArray();
-                ConnectPage[PdfNames.Functions] = array;
+                CosDictionary[PdfNames.Functions] = array;
             }
             functions = new PdfFunctionCollection(array);
         }
@@ -31,9 +31,9 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             // Create the "/Functions" array.
             PdfCosArray array = new PdfCosArray();
-            ConnectPage[PdfNames.Functions] = array;
+            CosDictionary[PdfNames.Functions] = array;
             functions = new PdfFunctionCollection(array);
-            ConnectPage[PdfNames.FunctionType] = new PdfCosNumber(3d);
+            CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(3d);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] returnValue = null;
-                PdfCosArray boundsArray = ConnectPage[PdfNames.Bounds] as PdfCosArray;
+                PdfCosArray boundsArray = CosDictionary[PdfNames.Bounds] as PdfCosArray;
                 if (boundsArray != null)
                 {
                     returnValue = boundsArray.ToDoubleArray();
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 {
                     throw new ArgumentNullException("Bounds");
                 }
-                ConnectPage[PdfNames.Bounds] = new PdfCosArray(value);
+                CosDictionary[PdfNames.Bounds] = new PdfCosArray(value);
             }
         }
 
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 double[] returnValue = null;
-                PdfCosArray encodeArray = ConnectPage[PdfNames.Encode] as PdfCosArray;
+                PdfCosArray encodeArray = CosDictionary[PdfNames.Encode] as PdfCosArray;
                 if (encodeArray != null)
                 {
                     returnValue = encodeArray.ToDoubleArray();
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 {
                     throw new ArgumentNullException("Encode");
                 }
-                ConnectPage[PdfNames.Encode] = new PdfCosArray(value);
+                CosDictionary[PdfNames.Encode] = new PdfCosArray(value);
             }
         }
 

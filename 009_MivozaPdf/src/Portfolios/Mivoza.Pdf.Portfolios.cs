@@ -177,13 +177,13 @@ namespace Mivoza.Pdf.Portfolios
               // If there is no /ADBE entry yet, the extension's own dictionary is stored.
               // Otherwise only its two values are copied into the dictionary that is already
               // there.
-              pdfCosDictionary[PdfNames.ADBE] = versionExtension.InsertEditor;
+              pdfCosDictionary[PdfNames.ADBE] = versionExtension.CosDictionary;
             }
             else
             {
 
-              pdfCosDictionary2[PdfNames.ExtensionLevel] = versionExtension.InsertEditor[PdfNames.ExtensionLevel];
-              pdfCosDictionary2[PdfNames.BaseVersion] = versionExtension.InsertEditor[PdfNames.BaseVersion];
+              pdfCosDictionary2[PdfNames.ExtensionLevel] = versionExtension.CosDictionary[PdfNames.ExtensionLevel];
+              pdfCosDictionary2[PdfNames.BaseVersion] = versionExtension.CosDictionary[PdfNames.BaseVersion];
             }
           }
           else
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Portfolios
           // Each item takes two slots in InsertPath, a name string then its file specification, so
           // i steps by 2 and i / 2 is the item index. Three items give a six-slot array and i runs
           // 0, 2, 4.
-          for (; i < items.InsertPath.Length; i += 2)
+          for (; i < items.NamesArray.Length; i += 2)
           {
 
             string text = string.Empty;
@@ -325,8 +325,8 @@ namespace Mivoza.Pdf.Portfolios
             }
 
             PdfCosString pdfCosString = new PdfCosString(text + items[i / 2].FileName);
-            items[i / 2].ConnectPage = pdfCosString;
-            items.InsertPath[i] = pdfCosString;
+            items[i / 2].CosName = pdfCosString;
+            items.NamesArray[i] = pdfCosString;
 
             if (collectionDictionary != null)
             {
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Portfolios
                 // The startup file is matched by comparing file specification dictionaries by
                 // reference, and its rebuilt name is written to /D so the startup entry follows
                 // any renaming.
-                if (items.InsertPath[i + 1] == collectionDictionary.BatchBuildPlugin.ReplaceComponent.Dictionary)
+                if (items.NamesArray[i + 1] == collectionDictionary.BatchBuildPlugin.ReplaceComponent.Dictionary)
                 {
 
                   collectionDictionary.ConnectPage[PdfNames.D] = pdfCosString;
@@ -349,7 +349,7 @@ namespace Mivoza.Pdf.Portfolios
           // This runs after every name slot has been rewritten, so it sees the final names before
           // the array is stored under /EmbeddedFiles /Names.
           items.ReplaceComponent();
-          pdfCosDictionary2[PdfNames.Names] = items.InsertPath;
+          pdfCosDictionary2[PdfNames.Names] = items.NamesArray;
         }
       }
     }
@@ -435,10 +435,10 @@ namespace Mivoza.Pdf.Portfolios
         if (text != string.Empty)
         {
 
-          for (int i = 0; i < items.InsertPath.Length; i += 2)
+          for (int i = 0; i < items.NamesArray.Length; i += 2)
           {
 
-            if (items.InsertPath[i] is PdfCosString pdfCosString)
+            if (items.NamesArray[i] is PdfCosString pdfCosString)
             {
 
               if (pdfCosString.Value == text)
@@ -452,10 +452,10 @@ namespace Mivoza.Pdf.Portfolios
         if (collectionDictionary.ReplaceServer != null)
         {
 
-          for (int j = 0; j < items.InsertPath.Length; j += 2)
+          for (int j = 0; j < items.NamesArray.Length; j += 2)
           {
 
-            if (items.InsertPath[j] is PdfCosString pdfCosString2)
+            if (items.NamesArray[j] is PdfCosString pdfCosString2)
             {
 
               string value = pdfCosString2.Value;
@@ -529,7 +529,7 @@ namespace Mivoza.Pdf.Portfolios
 
     private PdfCosDictionary dictionary;
 
-    internal PdfCosDictionary InsertEditor
+    internal PdfCosDictionary CosDictionary
     {
       get
       {
@@ -689,7 +689,7 @@ namespace Mivoza.Pdf.Portfolios
 
     private Dictionary<string, PdfPortfolioAttributeDefinition> definitions;
 
-    internal PdfCosDictionary InsertEditor
+    internal PdfCosDictionary CosDictionary
     {
       get
       {
@@ -748,7 +748,7 @@ namespace Mivoza.Pdf.Portfolios
           if (value != null)
           {
 
-            dictionary[key] = value.InsertEditor;
+            dictionary[key] = value.CosDictionary;
             definitions[key] = value;
           }
           else if (definitions.ContainsKey(key))
@@ -842,7 +842,7 @@ namespace Mivoza.Pdf.Portfolios
 
     private PdfCosDictionary dictionary;
 
-    internal PdfCosDictionary ConnectPage
+    internal PdfCosDictionary CosDictionary
     {
       get
       {
@@ -1002,7 +1002,7 @@ namespace Mivoza.Pdf.Portfolios
         if (parent != null)
         {
 
-          dictionary[PdfNames.Parent] = parent.ConnectPage;
+          dictionary[PdfNames.Parent] = parent.CosDictionary;
         }
         else
         {
@@ -1047,7 +1047,7 @@ namespace Mivoza.Pdf.Portfolios
         if (portfolioAttributes != null)
         {
 
-          dictionary[PdfNames.CI] = portfolioAttributes.InsertPath;
+          dictionary[PdfNames.CI] = portfolioAttributes.CosDictionary;
         }
         else
         {

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Portfolios
             m_Parent=parent;
             int index = 0;
 
-            PdfCosDictionary child = m_Parent.ConnectPage[PdfNames.Child] as PdfCosDictionary;
+            PdfCosDictionary child = m_Parent.CosDictionary[PdfNames.Child] as PdfCosDictionary;
 
             while (child != null)
             {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Portfolios
 
             // The previous sibling is looked up by walking the current chain, so this must run
             // before the new item replaces the old one in Items.
-            PdfCosDictionary prev = FindPrevious(oldItem.ConnectPage);
+            PdfCosDictionary prev = FindPrevious(oldItem.CosDictionary);
 
             if (prev != null)
             {
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Portfolios
 
             // Detaching the old folder's Next keeps it from still pointing into this chain after
             // it is replaced.
-            oldItem.ConnectPage[PdfNames.Next] = null;
+            oldItem.CosDictionary[PdfNames.Next] = null;
             oldItem.Parent = null;
 
             base.SetItem(index, newItem);
@@ -117,14 +117,14 @@ namespace Mivoza.Pdf.Portfolios
 
             // The folder is already gone from Items here, but the Child and Next chain still holds
             // it, so FindPrevious can still find its predecessor.
-            PdfCosDictionary prevNext = FindPrevious(folder.ConnectPage);
+            PdfCosDictionary prevNext = FindPrevious(folder.CosDictionary);
 
             if (prevNext!=null)
             {
                 prevNext[PdfNames.Next]=null;
             }
 
-            PdfCosDictionary nextNext = folder.ConnectPage[PdfNames.Next] as PdfCosDictionary;
+            PdfCosDictionary nextNext = folder.CosDictionary[PdfNames.Next] as PdfCosDictionary;
 
             // If the removed folder was first, prevNext is null and the Child entry is repaired
             // below instead.
@@ -136,17 +136,17 @@ namespace Mivoza.Pdf.Portfolios
                 }
             }
 
-            folder.ConnectPage[PdfNames.Next] = null;
+            folder.CosDictionary[PdfNames.Next] = null;
 
             // Removing the first folder moves the parent's Child entry to the new first folder, or
             // clears it when the collection is now empty.
             if (index == 0)
             {
-                m_Parent.ConnectPage[PdfNames.Child] = null;
+                m_Parent.CosDictionary[PdfNames.Child] = null;
 
                 if (this.Count > 0)
                 {
-                    m_Parent.ConnectPage[PdfNames.Child] = Items[0].ConnectPage;
+                    m_Parent.CosDictionary[PdfNames.Child] = Items[0].CosDictionary;
                 }
             }
 
@@ -160,12 +160,12 @@ namespace Mivoza.Pdf.Portfolios
         {
             // Each folder's own subfolders are cleared recursively, and the Next links between the
             // top-level folders are cleared here.
-            m_Parent.ConnectPage[PdfNames.Child] = null;
+            m_Parent.CosDictionary[PdfNames.Child] = null;
 
             foreach (PdfPortfolioFolder folder in this.Items)
             {
                 folder.Folders.Clear();
-                folder.ConnectPage[PdfNames.Next] = null;
+                folder.CosDictionary[PdfNames.Next] = null;
                 folder.Parent = null;
             }
 
@@ -183,24 +183,24 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (this.Count > 1)
                 {
-                    newItem.ConnectPage[PdfNames.Next] = Items[1].ConnectPage;
+                    newItem.CosDictionary[PdfNames.Next] = Items[1].CosDictionary;
                 }
 
-                m_Parent.ConnectPage[PdfNames.Child] = newItem.ConnectPage;
+                m_Parent.CosDictionary[PdfNames.Child] = newItem.CosDictionary;
             }
             else if (index == this.Count - 1)
             {
-                newItem.ConnectPage[PdfNames.Next] = null;
+                newItem.CosDictionary[PdfNames.Next] = null;
 
                 if (this.Count > 1)
                 {
-                    Items[index - 1].ConnectPage[PdfNames.Next] = newItem.ConnectPage;
+                    Items[index - 1].CosDictionary[PdfNames.Next] = newItem.CosDictionary;
                 }
             }
             else
             {
-                Items[index - 1].ConnectPage[PdfNames.Next] = newItem.ConnectPage;
-                newItem.ConnectPage[PdfNames.Next] = Items[index + 1].ConnectPage;
+                Items[index - 1].CosDictionary[PdfNames.Next] = newItem.CosDictionary;
+                newItem.CosDictionary[PdfNames.Next] = Items[index + 1].CosDictionary;
             }
         }
 
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Portfolios
         private PdfCosDictionary FindPrevious(PdfCosDictionary item)
         {
             PdfCosDictionary prev = null;
-            PdfCosDictionary child = this.m_Parent.ConnectPage[PdfNames.Child] as PdfCosDictionary;
+            PdfCosDictionary child = this.m_Parent.CosDictionary[PdfNames.Child] as PdfCosDictionary;
 
             while (child != null && child != item)
             {

@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Portfolios
             set { m_FileSpecification = value; }
         }
 
-        internal PdfCosString ConnectPage
+        internal PdfCosString CosName
         {
             get { return m_Name;}
 
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Portfolios
                     {
                         // This uses InsertEditor of the vector list, not the null-guarded path
                         // used by the date and data setters.
-                        m_FileSpecification.Dictionary[PdfNames.CI] = m_Attributes.InsertPath;
+                        m_FileSpecification.Dictionary[PdfNames.CI] = m_Attributes.CosDictionary;
                     }
                     else
                     {

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Portfolios
             m_PdfCosDictionary = dictionary;
         }
 
-        internal PdfCosDictionary InsertPath
+        internal PdfCosDictionary CosDictionary
         {
             get { return m_PdfCosDictionary; }
         }

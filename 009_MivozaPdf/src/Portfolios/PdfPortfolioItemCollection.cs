@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Portfolios
             for (int i = 0; i < m_Names.Length; i += 2)
             {
                 PdfPortfolioItem item = new PdfPortfolioItem(m_Names[i + 1] as PdfCosDictionary);
-                item.ConnectPage = m_Names[i] as PdfCosString;
+                item.CosName = m_Names[i] as PdfCosString;
 
                 // The base insert is used so the pairs already in m_Names are not added a second
                 // time.
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Portfolios
         /// <summary>
         /// Gets array that represents this collection.
         /// </summary>
-        internal PdfCosArray InsertPath
+        internal PdfCosArray NamesArray
         {
             get { return m_Names; }
         }
@@ -137,15 +137,15 @@ namespace Mivoza.Pdf.Portfolios
 
             base.InsertItem(index, newItem);
 
-            if (string.IsNullOrEmpty(newItem.ConnectPage.Value))
+            if (string.IsNullOrEmpty(newItem.CosName.Value))
             {
                 // An empty name gets a generated one made from the current ticks plus the count,
                 // so each pair has a non-empty key.
-                newItem.ConnectPage.Value = DateTime.Now.Ticks.ToString() + this.Count.ToString();
+                newItem.CosName.Value = DateTime.Now.Ticks.ToString() + this.Count.ToString();
             }
             
             int i=index * 2;
-            m_Names.Insert(i, newItem.ConnectPage);//name
+            m_Names.Insert(i, newItem.CosName);//name
             m_Names.Insert(i+1, newItem.ReplaceComponent.Dictionary);//value
         }
 
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Portfolios
             base.SetItem(index, newItem);
 
             int i = index * 2;
-            m_Names[i] = newItem.ConnectPage;//name
+            m_Names[i] = newItem.CosName;//name
             m_Names[i + 1] = newItem.ReplaceComponent.Dictionary;//value
         }
 
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Portfolios
             //Update all names
             for (int i = 0; i < this.Count; i++)
             {
-                this[i].ConnectPage.Value=encoding.ConnectDatabase(encoding.BatchBuildPlugin(this[i].ConnectPage.Value));
+                this[i].CosName.Value=encoding.ConnectDatabase(encoding.BatchBuildPlugin(this[i].CosName.Value));
             }
 
             bool sorted = false;
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Portfolios
 
                 for (int i = 0; i < this.Count - 1; i++)
                 {
-                    if (string.CompareOrdinal(this[i].ConnectPage.Value, this[i + 1].ConnectPage.Value) > 0)
+                    if (string.CompareOrdinal(this[i].CosName.Value, this[i + 1].CosName.Value) > 0)
                     {
                         PdfPortfolioItem temp = this[i];
                         this[i] = this[i + 1];
@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Portfolios
                 for (int i = 0; i < this.Count; i++)
                 {
                     // Returns the first item whose name matches exactly, or null if there is none.
-                    if(this[i].ConnectPage.Value==name)
+                    if(this[i].CosName.Value==name)
                     {
                         item = this[i];
                         break;

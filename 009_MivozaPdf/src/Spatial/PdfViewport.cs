@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Spatial
 		/// The dictionary this viewport reads and writes; the collection uses it to keep its array
 		/// in step.
 		/// </summary>
-		internal PdfCosDictionary ReplaceComponent
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

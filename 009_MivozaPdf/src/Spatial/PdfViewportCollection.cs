@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Spatial
 			}
 		}
 
-		internal PdfCosArray InsertPath
+		internal PdfCosArray CosArray
 		{
 			get
 			{
@@ -69,9 +69,9 @@ namespace Mivoza.Pdf.Spatial
 
 			// Skips the array insert when the dictionary is already there, so a viewport added
 			// twice appears twice in the list but once in the array.
-			if (_viewportArray.IndexOf(newViewport.ReplaceComponent) == -1)
+			if (_viewportArray.IndexOf(newViewport.CosDictionary) == -1)
 			{
-				_viewportArray.Insert(index, newViewport.ReplaceComponent);
+				_viewportArray.Insert(index, newViewport.CosDictionary);
 			}
 		}
 
@@ -83,17 +83,17 @@ namespace Mivoza.Pdf.Spatial
 		protected override void SetItem(int index, PdfViewport viewport)
 		{
 			// The old viewport's dictionary in the array is replaced by the new one.
-			int arrayIndex = _viewportArray.IndexOf(this[index].ReplaceComponent);
+			int arrayIndex = _viewportArray.IndexOf(this[index].CosDictionary);
 
 			base.SetItem(index, viewport);
 
 			if (arrayIndex == -1)
 			{
-				_viewportArray.Add(viewport.ReplaceComponent);
+				_viewportArray.Add(viewport.CosDictionary);
 			}
 			else
 			{
-				_viewportArray[arrayIndex] = viewport.ReplaceComponent;
+				_viewportArray[arrayIndex] = viewport.CosDictionary;
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Spatial
 			base.RemoveItem(index);
 
 			// Removes by value, not by index, so the list and the array can differ in order.
-			_viewportArray.Remove(viewport.ReplaceComponent);
+			_viewportArray.Remove(viewport.CosDictionary);
 		}
 
 		/// <summary>

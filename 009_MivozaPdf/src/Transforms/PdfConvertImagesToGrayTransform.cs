@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 // Calibrated gray samples are already single-channel, so the data is copied
                 // through and only the color space is relabelled as DeviceGray.
-                grayImage = new PdfCosStream(image.ResolveDisk.QuoteIcon);
+                grayImage = new PdfCosStream(image.CosStream.QuoteIcon);
                 // The filter is set to Flate because the data is recompressed here rather than
                 // kept in its original encoding.
                 grayImage[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Transforms
 
             // BitsPerComponent is forced to 8 because exactly one gray byte per pixel was written,
             // whatever the source depth.
-            PdfCosStream newStream = new PdfCosStream(image.ResolveDisk.QuoteIcon)
+            PdfCosStream newStream = new PdfCosStream(image.CosStream.QuoteIcon)
                 {
                     [PdfNames.Filter] = PdfNames.FlateDecode,
                     [PdfNames.ColorSpace] = PdfNames.DeviceGray,
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Transforms
             indexcs.ColorCount = gray.Length;
             indexcs.ColorTable = gray;
 
-            PdfCosStream newStream = new PdfCosStream(image.ResolveDisk.QuoteIcon)
+            PdfCosStream newStream = new PdfCosStream(image.CosStream.QuoteIcon)
             {
                 [PdfNames.Filter] = PdfNames.FlateDecode,
                 [PdfNames.ColorSpace] = indexcs.CosObject,
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Transforms
             // Rewinds the buffer so compression reads the gray bytes from the start.
             workStream.Position = 0;
 
-            PdfCosStream newStream = new PdfCosStream(image.ResolveDisk.QuoteIcon)
+            PdfCosStream newStream = new PdfCosStream(image.CosStream.QuoteIcon)
             {
                 [PdfNames.Filter] = PdfNames.FlateDecode,
                 [PdfNames.ColorSpace] = PdfNames.DeviceGray,

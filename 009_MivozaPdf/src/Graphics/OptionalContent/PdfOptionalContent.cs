@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
             if (m_group != null)
             {
-                retValue.Add(m_group.ReplaceComponent);
+                retValue.Add(m_group.CosDictionary);
 
                 // Without children no empty array is written, so a childless group adds exactly
                 // one item.
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
         #region Properties
 
-        internal PdfCosDictionary ReplaceComponent
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -944,17 +944,17 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                 base.InsertItem(index, newItem);
             }
 
-            if (cosOCGArray.IndexOf(newItem.ReplaceComponent) == -1)
+            if (cosOCGArray.IndexOf(newItem.CosDictionary) == -1)
             {
                 // An index past the end of the COS array falls back to appending, since the two
                 // arrays can differ in length.
                 if (index > cosOCGArray.Length)
                 {
-                    cosOCGArray.Add(newItem.ReplaceComponent);
+                    cosOCGArray.Add(newItem.CosDictionary);
                 }
                 else
                 {
-                    cosOCGArray.Insert(index, newItem.ReplaceComponent);
+                    cosOCGArray.Insert(index, newItem.CosDictionary);
                 }
             }
         }
@@ -968,7 +968,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         {
             base.SetItem(index, newItem);
 
-            cosOCGArray[index] = newItem.ReplaceComponent;
+            cosOCGArray[index] = newItem.CosDictionary;
         }
 
         /// <summary>
@@ -1127,21 +1127,21 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             {
                 // /OFF is checked after /ON, so a group listed in both ends up with DefaultState
                 // Off, although it stays in the ON list.
-                if (onArray.IndexOf(m_groups[i].ReplaceComponent) != -1 || firstTimeParsing == true)
+                if (onArray.IndexOf(m_groups[i].CosDictionary) != -1 || firstTimeParsing == true)
                 {
                     m_groups[i].DefaultState = PdfOptionalContentGroupDefaultState.On;
 
                     m_onGroups.Add(m_groups[i]);
                 }
 
-                if (offArray.IndexOf(m_groups[i].ReplaceComponent) != -1)
+                if (offArray.IndexOf(m_groups[i].CosDictionary) != -1)
                 {
                     m_groups[i].DefaultState = PdfOptionalContentGroupDefaultState.Off;
 
                     m_offGroups.Add(m_groups[i]);
                 }
 
-                if (lockArray.IndexOf(m_groups[i].ReplaceComponent) != -1)
+                if (lockArray.IndexOf(m_groups[i].CosDictionary) != -1)
                 {
                     m_groups[i].Locked = true;
 
@@ -1166,7 +1166,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
         #region Properties
 
-        internal PdfCosDictionary OrderCondition
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

@@ -173,8 +173,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                 // real size is known only after the root is read. The constructor uses a 1 by 1
                 // placeholder.
                 this.contentStreamContainer[PdfNames.BBox] = bboxCos;
-                this.Graphics.OrderCondition.InternalStream = new PdfBlockStream();
-                ContentStreamWriter.PageRotationTransform(this.Graphics.OrderCondition.InternalStream, 0, 0, width, height, 0);
+                this.Graphics.ContentStream.InternalStream = new PdfBlockStream();
+                ContentStreamWriter.PageRotationTransform(this.Graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
                 PdfGraphics graphics = this.Graphics;
 
                 if (viewBoxMaxX - viewBoxMinX > 0 && viewBoxMaxY - viewBoxMinY > 0)
