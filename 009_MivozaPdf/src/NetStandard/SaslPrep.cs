@@ -4,7 +4,7 @@ using System.Text;
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Prepares a password string by checking it against the character tables in PageService. Each
+    /// Prepares a password string by checking it against the character tables in StringPrepTables. Each
     /// check throws ArgumentException on failure; otherwise the prepared text is returned.
     /// </summary>
     internal class SaslPrep
@@ -27,14 +27,14 @@ namespace Mivoza.Pdf.NetStandard
             // The unassigned-codepoint check runs on the raw input, before anything is removed or
             // mapped. A rejected character therefore cannot slip through by being deleted in a
             // later step.
-            if (ContainsAny(text, PageService.firstWindow))
+            if (ContainsAny(text, StringPrepTables.Unassigned))
             {
                 throw new ArgumentException("Password contains unassigned codepoints.");
             }
 
-            // Every character listed in PageService.variableMap is deleted outright. This can
+            // Every character listed in StringPrepTables.MappedToNothing is deleted outright. This can
             // shrink the text, even down to an empty string.
-            RemoveAll(text, PageService.variableMap);
+            RemoveAll(text, StringPrepTables.MappedToNothing);
 
             bool hasLeftToRight;
 
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.NetStandard
             // or valid input would be rejected.
             for (int i = 0; i < text.Length; i++)
             {
-                if (Array.IndexOf(PageService.propStoreHeader, text[i]) != -1)
+                if (Array.IndexOf(StringPrepTables.NonAsciiSpaces, text[i]) != -1)
                 {
                     text[i] = ' ';
                 }
@@ -57,15 +57,15 @@ namespace Mivoza.Pdf.NetStandard
             // Any hit from any of these tables rejects the whole password. Because of the ||
             // operators, the tables are tested in order and testing stops at the first one that
             // matches.
-            if (ContainsAny(text, PageService.propStoreHeader)
-                || ContainsAny(text, PageService.activeWrapper)
-                || ContainsAny(text, PageService.rootCancel)
-                || ContainsAny(text, PageService.currentQuery)
-                || ContainsAny(text, PageService.containerInstance)
-                || ContainsAny(text, PageService.managerDisposed)
-                || ContainsAny(text, PageService.currentManager)
-                || ContainsAny(text, PageService.firstUrl)
-                || ContainsAny(text, PageService.childVariable))
+            if (ContainsAny(text, StringPrepTables.NonAsciiSpaces)
+                || ContainsAny(text, StringPrepTables.AsciiControls)
+                || ContainsAny(text, StringPrepTables.NonAsciiControls)
+                || ContainsAny(text, StringPrepTables.PrivateUse)
+                || ContainsAny(text, StringPrepTables.NonCharacters)
+                || ContainsAny(text, StringPrepTables.Surrogates)
+                || ContainsAny(text, StringPrepTables.InappropriateForPlainText)
+                || ContainsAny(text, StringPrepTables.InappropriateForCanonical)
+                || ContainsAny(text, StringPrepTables.ChangeDisplayOrDeprecated))
             {
                 throw new ArgumentException("Password contains prohibited characters.");
             }
@@ -73,9 +73,9 @@ namespace Mivoza.Pdf.NetStandard
             // The addressCollection and firstVersion tables are the two direction classes used by
             // the rule below. A password may contain characters from either class, but not from
             // both.
-            bool hasRightToLeft = ContainsAny(text, PageService.addressCollection);
+            bool hasRightToLeft = ContainsAny(text, StringPrepTables.RandALCat);
 
-            hasLeftToRight = ContainsAny(text, PageService.firstVersion);
+            hasLeftToRight = ContainsAny(text, StringPrepTables.LCat);
 
             if (hasRightToLeft && hasLeftToRight)
             {
@@ -87,8 +87,8 @@ namespace Mivoza.Pdf.NetStandard
             // has at least one character.
             if (hasRightToLeft)
             {
-                if (!ContainsAny(text[0], PageService.addressCollection)
-                    || !ContainsAny(text[text.Length - 1], PageService.addressCollection))
+                if (!ContainsAny(text[0], StringPrepTables.RandALCat)
+                    || !ContainsAny(text[text.Length - 1], StringPrepTables.RandALCat))
                 {
                     throw new ArgumentException("Password contains an invalid combination or LTR and RTL characters.");
                 }

@@ -12,13 +12,13 @@ namespace Mivoza.Pdf.NetStandard
     /// presentation forms less marks, digits and format characters, and LCat as the letters and
     /// spacing marks outside them.
     /// </summary>
-    internal static class PageService
+    internal static class StringPrepTables
     {
         /// <summary>A.1: unassigned code points.</summary>
-        internal static readonly char[][] firstWindow;
+        internal static readonly char[][] Unassigned;
 
         /// <summary>B.1: commonly mapped to nothing.</summary>
-        internal static readonly char[] variableMap =
+        internal static readonly char[] MappedToNothing =
         {
             '\u00AD', '\u034F', '\u1806', '\u180B', '\u180C', '\u180D', '\u200B', '\u200C', '\u200D', '\u2060',
             '\uFE00', '\uFE01', '\uFE02', '\uFE03', '\uFE04', '\uFE05', '\uFE06', '\uFE07', '\uFE08', '\uFE09',
@@ -26,17 +26,17 @@ namespace Mivoza.Pdf.NetStandard
         };
 
         /// <summary>C.1.2: non-ASCII space characters.</summary>
-        internal static readonly char[] propStoreHeader =
+        internal static readonly char[] NonAsciiSpaces =
         {
             '\u00A0', '\u1680', '\u2000', '\u2001', '\u2002', '\u2003', '\u2004', '\u2005', '\u2006', '\u2007',
             '\u2008', '\u2009', '\u200A', '\u200B', '\u202F', '\u205F', '\u3000'
         };
 
         /// <summary>C.2.1: ASCII control characters.</summary>
-        internal static readonly char[][] activeWrapper = { new[] { '\u0000', '\u001F' }, new[] { '\u007F' } };
+        internal static readonly char[][] AsciiControls = { new[] { '\u0000', '\u001F' }, new[] { '\u007F' } };
 
         /// <summary>C.2.2: non-ASCII control characters.</summary>
-        internal static readonly char[][] rootCancel =
+        internal static readonly char[][] NonAsciiControls =
         {
             new[] { '\u0080', '\u009F' }, new[] { '\u06DD' }, new[] { '\u070F' }, new[] { '\u180E' }, new[] { '\u200C' },
             new[] { '\u200D' }, new[] { '\u2028' }, new[] { '\u2029' }, new[] { '\u2060', '\u2063' },
@@ -44,34 +44,34 @@ namespace Mivoza.Pdf.NetStandard
         };
 
         /// <summary>C.3: private use.</summary>
-        internal static readonly char[][] currentQuery = { new[] { '\uE000', '\uF8FF' } };
+        internal static readonly char[][] PrivateUse = { new[] { '\uE000', '\uF8FF' } };
 
         /// <summary>C.4: non-character code points.</summary>
-        internal static readonly char[][] containerInstance = { new[] { '\uFDD0', '\uFDEF' }, new[] { '\uFFFE', '\uFFFF' } };
+        internal static readonly char[][] NonCharacters = { new[] { '\uFDD0', '\uFDEF' }, new[] { '\uFFFE', '\uFFFF' } };
 
         /// <summary>C.5: surrogate codes.</summary>
-        internal static readonly char[][] managerDisposed = { new[] { '\uD800', '\uDFFF' } };
+        internal static readonly char[][] Surrogates = { new[] { '\uD800', '\uDFFF' } };
 
         /// <summary>C.6: inappropriate for plain text.</summary>
-        internal static readonly char[][] currentManager = { new[] { '\uFFF9', '\uFFFD' } };
+        internal static readonly char[][] InappropriateForPlainText = { new[] { '\uFFF9', '\uFFFD' } };
 
         /// <summary>C.7: inappropriate for canonical representation.</summary>
-        internal static readonly char[][] firstUrl = { new[] { '\u2FF0', '\u2FFB' } };
+        internal static readonly char[][] InappropriateForCanonical = { new[] { '\u2FF0', '\u2FFB' } };
 
         /// <summary>C.8: change display properties or deprecated.</summary>
-        internal static readonly char[][] childVariable =
+        internal static readonly char[][] ChangeDisplayOrDeprecated =
         {
             new[] { '\u0340' }, new[] { '\u0341' }, new[] { '\u200E' }, new[] { '\u200F' }, new[] { '\u202A', '\u202E' },
             new[] { '\u206A', '\u206F' }
         };
 
         /// <summary>D.1: characters with bidirectional property R or AL.</summary>
-        internal static readonly char[][] addressCollection;
+        internal static readonly char[][] RandALCat;
 
         /// <summary>D.2: characters with bidirectional property L.</summary>
-        internal static readonly char[][] firstVersion;
+        internal static readonly char[][] LCat;
 
-        static PageService()
+        static StringPrepTables()
         {
             List<char[]> unassigned = new List<char[]>();
             List<char[]> rightToLeft = new List<char[]>();
@@ -92,9 +92,9 @@ namespace Mivoza.Pdf.NetStandard
                     Add(leftToRight, (char)c);
                 }
             }
-            firstWindow = unassigned.ToArray();
-            addressCollection = rightToLeft.ToArray();
-            firstVersion = leftToRight.ToArray();
+            Unassigned = unassigned.ToArray();
+            RandALCat = rightToLeft.ToArray();
+            LCat = leftToRight.ToArray();
         }
 
         private static bool IsRightToLeftBlock(int c)
