@@ -9,11 +9,11 @@ namespace Mivoza.Pdf.Core
     /// </summary>
     internal class FlateWriter
     {
-        private PcitureSettings deflater;
+        private ZlibStreamCodec deflater;
 
         internal FlateWriter(Stream output)
         {
-            deflater = new PcitureSettings(output, FlateMode.Deflate, FlateCompressionLevel.Default);
+            deflater = new ZlibStreamCodec(output, FlateMode.Deflate, FlateCompressionLevel.Default);
         }
 
         /// <summary>
@@ -25,14 +25,14 @@ namespace Mivoza.Pdf.Core
             int count;
             while ((count = input.Read(buffer, 0, buffer.Length)) > 0)
             {
-                deflater.RemoveSolution(buffer, 0, count);
+                deflater.Write(buffer, 0, count);
             }
         }
 
         internal void Close()
         {
-            deflater.ReplaceEditor();
-            deflater.CloneDevice();
+            deflater.Finish();
+            deflater.End();
         }
     }
 }

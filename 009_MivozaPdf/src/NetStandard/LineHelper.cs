@@ -7,13 +7,13 @@ namespace Mivoza.Pdf.NetStandard
     internal class LineHelper
     {
         private Stream output;
-        private PcitureSettings compressor;
+        private ZlibStreamCodec compressor;
         byte[] buffer = new byte[0x4000];
 
         internal LineHelper(Stream output)
         {
             this.output = output;
-            compressor = new PcitureSettings(output, FlateMode.Deflate, FlateCompressionLevel.Default);
+            compressor = new ZlibStreamCodec(output, FlateMode.Deflate, FlateCompressionLevel.Default);
         }
 
         internal void DeployAspect(Stream input)
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.NetStandard
                 int count = input.Read(buffer, 0, buffer.Length);
                 while (count > 0)
                 {
-                    int result = compressor.RemoveSolution(buffer, 0, count);
+                    int result = compressor.Write(buffer, 0, count);
                     count = input.Read(buffer, 0, buffer.Length);
                 }
             }
@@ -30,8 +30,8 @@ namespace Mivoza.Pdf.NetStandard
 
         internal void ReplaceComponent()
         {
-            compressor.ReplaceEditor();
-            compressor.CloneDevice();
+            compressor.Finish();
+            compressor.End();
             output.Position = 0;
         }
     }

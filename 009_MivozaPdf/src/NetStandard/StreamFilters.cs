@@ -356,18 +356,18 @@ namespace Mivoza.Pdf.NetStandard
             int bufferSize = 4096;
             byte[] buffer = new byte[bufferSize];
 
-            PcitureSettings inflater = new PcitureSettings(output, mode, FlateCompressionLevel.Default);
+            ZlibStreamCodec inflater = new ZlibStreamCodec(output, mode, FlateCompressionLevel.Default);
             try
             {
                 int count = input.Read(buffer, 0, bufferSize);
                 while (count > 0)
                 {
-                    int result = inflater.RemoveSolution(buffer, 0, count);
+                    int result = inflater.Write(buffer, 0, count);
 
                     count = input.Read(buffer, 0, bufferSize);
                 }
-                inflater.ReplaceEditor();
-                inflater.CloneDevice();
+                inflater.Finish();
+                inflater.End();
             }
             catch
             { }
@@ -381,12 +381,12 @@ namespace Mivoza.Pdf.NetStandard
             int remaining = 0;
             byte[] buffer = new byte[bufferSize];
 
-            PcitureSettings inflater = new PcitureSettings(output, FlateMode.Inflate, FlateCompressionLevel.Default);
+            ZlibStreamCodec inflater = new ZlibStreamCodec(output, FlateMode.Inflate, FlateCompressionLevel.Default);
             {
                 int count = input.Read(buffer, 0, bufferSize);
                 while (count > 0)
                 {
-                    remaining = inflater.RemoveSolution(buffer, 0, count);
+                    remaining = inflater.Write(buffer, 0, count);
                     if (remaining > 0)
                     {
                         input.Position = input.Position - remaining;
@@ -398,8 +398,8 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            inflater.ReplaceEditor();
-            inflater.CloneDevice();
+            inflater.Finish();
+            inflater.End();
 
             output.Position = 0;
         }

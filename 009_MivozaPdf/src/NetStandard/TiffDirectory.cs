@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.NetStandard
 			byte[] colorBuffer = new byte[1 << 20];
 			byte[] outputBuffer = new byte[5 << 20];
 			MemoryStream output = new MemoryStream(outputBuffer);
-			PcitureSettings compressor = new PcitureSettings(output, FlateMode.Deflate, FlateCompressionLevel.Default);
+			ZlibStreamCodec compressor = new ZlibStreamCodec(output, FlateMode.Deflate, FlateCompressionLevel.Default);
 			int colorLength = 0, readLength = 0;
 			switch(this.compression)
 			{
@@ -792,13 +792,13 @@ namespace Mivoza.Pdf.NetStandard
 								}
 								output.Position = 0;
 
-                                compressor.RemoveSolution(colorBuffer, 0, colorLength);
+                                compressor.Write(colorBuffer, 0, colorLength);
 								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
-                                compressor.RemoveSolution(readBuffer, 0, readLength);
+                                compressor.Write(readBuffer, 0, readLength);
 								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
@@ -806,8 +806,8 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					output.Position = 0;
-					compressor.ReplaceEditor();
-					compressor.CloneDevice();
+					compressor.Finish();
+					compressor.End();
 					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
@@ -817,7 +817,7 @@ namespace Mivoza.Pdf.NetStandard
 					byte[] unpacked = null;
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
-					PcitureSettings decompressor = new PcitureSettings(inflated, FlateMode.Inflate, FlateCompressionLevel.Default);
+					ZlibStreamCodec decompressor = new ZlibStreamCodec(inflated, FlateMode.Inflate, FlateCompressionLevel.Default);
 					pointers.SecurityHandler.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
@@ -827,7 +827,7 @@ namespace Mivoza.Pdf.NetStandard
 						while(readLength > 0)
 						{
 							inflated.Position = 0;
-							decompressor.RemoveSolution(readBuffer, 0, readLength);
+							decompressor.Write(readBuffer, 0, readLength);
 							unpacked = inflated.Buffer;
 							unpackedLength = inflated.Position;
 							if(this.managerDisposed != null)
@@ -847,22 +847,22 @@ namespace Mivoza.Pdf.NetStandard
 								}
 								output.Position = 0;
 
-                                compressor.RemoveSolution(colorBuffer, 0, colorLength);
+                                compressor.Write(colorBuffer, 0, colorLength);
 								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
 
-                                compressor.RemoveSolution(unpacked, 0, (int)unpackedLength);
+                                compressor.Write(unpacked, 0, (int)unpackedLength);
 								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 
 						inflated.Position = 0;
-						decompressor.ReplaceEditor();
-						decompressor.CloneDevice();
+						decompressor.Finish();
+						decompressor.End();
 						unpacked = inflated.Buffer;
 						unpackedLength = inflated.Position;
 						if(unpackedLength > 0)
@@ -884,21 +884,21 @@ namespace Mivoza.Pdf.NetStandard
 								}
 								output.Position = 0;
 
-                                compressor.RemoveSolution(colorBuffer, 0, colorLength);
+                                compressor.Write(colorBuffer, 0, colorLength);
 								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
 
-                                compressor.RemoveSolution(unpacked, 0, (int)unpackedLength);
+                                compressor.Write(unpacked, 0, (int)unpackedLength);
 								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 						}
 					}
 					output.Position = 0;
-					compressor.ReplaceEditor();
-					compressor.CloneDevice();
+					compressor.Finish();
+					compressor.End();
 					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
@@ -986,13 +986,13 @@ namespace Mivoza.Pdf.NetStandard
 									}
 								}
 								output.Position = 0;
-                                compressor.RemoveSolution(colorBuffer, 0, colorLength);
+                                compressor.Write(colorBuffer, 0, colorLength);
 								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
-                                compressor.RemoveSolution(unpacked, 0, (int)unpackedLength);
+                                compressor.Write(unpacked, 0, (int)unpackedLength);
 								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
@@ -1000,8 +1000,8 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					output.Position = 0;
-					compressor.ReplaceEditor();
-					compressor.CloneDevice();
+					compressor.Finish();
+					compressor.End();
 					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
@@ -1026,7 +1026,7 @@ namespace Mivoza.Pdf.NetStandard
 			int alphaLength = 0;
 			byte[] outputBuffer = new byte[90000];
 			MemoryStream output = new MemoryStream(outputBuffer);
-			PcitureSettings compressor = new PcitureSettings(output, FlateMode.Deflate, FlateCompressionLevel.Default);
+			ZlibStreamCodec compressor = new ZlibStreamCodec(output, FlateMode.Deflate, FlateCompressionLevel.Default);
 			switch(this.compression)
 			{
 				case TiffCompression.None:
@@ -1046,14 +1046,14 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							output.Position = 0;
-                            compressor.RemoveSolution(alphaBuffer, 0, alphaLength);
+                            compressor.Write(alphaBuffer, 0, alphaLength);
 							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 					}
 					output.Position = 0;
-					compressor.ReplaceEditor();
-					compressor.CloneDevice();
+					compressor.Finish();
+					compressor.End();
 					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
@@ -1063,7 +1063,7 @@ namespace Mivoza.Pdf.NetStandard
 					byte[] unpacked = null;
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
-					PcitureSettings decompressor = new PcitureSettings(inflated, FlateMode.Inflate, FlateCompressionLevel.Default);
+					ZlibStreamCodec decompressor = new ZlibStreamCodec(inflated, FlateMode.Inflate, FlateCompressionLevel.Default);
 					pointers.SecurityHandler.GenerateContext((int)position, 0);
 					for(int strip = 0; strip < stripOffsets.Length; strip++)
 					{
@@ -1073,7 +1073,7 @@ namespace Mivoza.Pdf.NetStandard
 						while(readLength > 0)
 						{
 							inflated.Position = 0;
-							decompressor.RemoveSolution(readBuffer, 0, readLength);
+							decompressor.Write(readBuffer, 0, readLength);
 							unpacked = inflated.Buffer;
 							unpackedLength = inflated.Position;
 							alphaLength = 0;
@@ -1086,14 +1086,14 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							output.Position = 0;
-                            compressor.RemoveSolution(alphaBuffer, 0, alphaLength);
+                            compressor.Write(alphaBuffer, 0, alphaLength);
 							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 
 						inflated.Position = 0;
-						decompressor.ReplaceEditor();
-						decompressor.CloneDevice();
+						decompressor.Finish();
+						decompressor.End();
 						unpacked = inflated.Buffer;
 						unpackedLength = inflated.Position;
 						if(unpackedLength > 0)
@@ -1108,14 +1108,14 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							output.Position = 0;
-                            compressor.RemoveSolution(alphaBuffer, 0, alphaLength);
+                            compressor.Write(alphaBuffer, 0, alphaLength);
 							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 						}
 					}
 
 					output.Position = 0;
-					compressor.ReplaceEditor();
-					compressor.CloneDevice();
+					compressor.Finish();
+					compressor.End();
 					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;
@@ -1184,14 +1184,14 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							output.Position = 0;
-                            compressor.RemoveSolution(alphaBuffer, 0, alphaLength);
+                            compressor.Write(alphaBuffer, 0, alphaLength);
 							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 					}
 					output.Position = 0;
-					compressor.ReplaceEditor();
-					compressor.CloneDevice();
+					compressor.Finish();
+					compressor.End();
 					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
 					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
 					break;

@@ -4,11 +4,11 @@ using System.IO;
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Wraps a stream with a codec: TestBitmap pulls stream bytes through it and RemoveSolution
+    /// Wraps a stream with a codec: Read pulls stream bytes through it and Write
     /// pushes caller bytes through it to the stream. Mode 0 uses Inflate and any other
     /// mode uses Deflate.
     /// </summary>
-    internal class PcitureSettings
+    internal class ZlibStreamCodec
     {
         private const int StatusOk = 0;
         private const int StatusStreamEnd = 1;
@@ -25,18 +25,18 @@ namespace Mivoza.Pdf.NetStandard
         private Stream stream;
         private FlateStrategy strategy;
 
-        internal PcitureSettings(Stream reader, FlateMode readMode, FlateCompressionLevel bufferMode)
+        internal ZlibStreamCodec(Stream reader, FlateMode readMode, FlateCompressionLevel bufferMode)
         {
             stream = reader;
             mode = readMode;
             level = bufferMode;
-            // Reading Codec here creates the codec. TestBitmap depends on that, because it uses
+            // Reading Codec here creates the codec. Read depends on that, because it uses
             // the field directly.
             Codec.InputAvailable = 0;
         }
 
         /// <summary>
-        /// The codec is created on first use, and again after CloneDevice drops it.
+        /// The codec is created on first use, and again after End drops it.
         /// </summary>
         private ZlibCodec Codec
         {
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.NetStandard
 
         private byte[] WorkBuffer => workBuffer ?? (workBuffer = new byte[bufferSize]);
 
-        internal int TestBitmap(byte[] buffer, int offset, int count)
+        internal int Read(byte[] buffer, int offset, int count)
         {
             // This returns before the argument checks, so a null buffer with a zero count does not
             // throw.
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.NetStandard
             return result;
         }
 
-        internal int RemoveSolution(byte[] buffer, int offset, int count)
+        internal int Write(byte[] buffer, int offset, int count)
         {
             if (count == 0)
             {
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.NetStandard
             return codec.InputAvailable;
         }
 
-        internal void ReplaceEditor()
+        internal void Finish()
         {
             // There is nothing to flush if no codec was ever created.
             if (codec == null)
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.NetStandard
             } while (!batchMode);
         }
 
-        internal void CloneDevice()
+        internal void End()
         {
             if (Codec == null)
             {
