@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics {
 	/// Represents the TrueType font.
 	/// </summary>
 	public class PdfTrueTypeFont : PdfFont {
-		private AddinResolver m_ttfImplementation;
+		private TrueTypeFontData m_ttfImplementation;
 		private ushort[] m_fontWidths;
 		protected bool enableTextCopy;
 		private bool embeddedFlag;
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Graphics {
 				// present. Otherwise it comes from /BaseFont.
 				if (fontFile2 != null && embedded) {
 					m_ttfImplementation = new FileEditor (fontFile2.DecodedStream);
-					m_fontName = m_ttfImplementation.ListEmulator;
+					m_fontName = m_ttfImplementation.FontName;
 				}
 				else {
 					m_fontName = fontDictionary.CleanPath ("/BaseFont", "/").Substring (1);
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics {
 			((m_ttfImplementation as FileEditor)).QuoteIcon = subtype;
 			QuotePlugin (embedded, unicode);
 		}
-		internal AddinResolver ChangeForm {
+		internal TrueTypeFontData ChangeForm {
 			get { return m_ttfImplementation; }
 			set { m_ttfImplementation = value; }
 		}
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics {
 				// do nothing.
 				if (embeddedFlag) {
 					embeddedFlag = value;
-					m_ttfImplementation.DisconnectDrive = embeddedFlag;
+					m_ttfImplementation.Subset = embeddedFlag;
 					if (!embeddedFlag) {
 						// When embedding is turned off, the subset tag before "+" is removed so
 						// that the name refers to the full font.
@@ -144,9 +144,9 @@ namespace Mivoza.Pdf.Graphics {
 			enableTextCopy = true;
 			encoding = WinAnsiEncoding.Instance;
 			// EnableQueue runs before ListEmulator and ChangeForm read from the font program.
-			m_ttfImplementation.EnableQueue ();
-			m_fontName = m_ttfImplementation.ListEmulator;
-			FontDictionary = m_ttfImplementation.ChangeForm (embedded, random);
+			m_ttfImplementation.Load ();
+			m_fontName = m_ttfImplementation.FontName;
+			FontDictionary = m_ttfImplementation.CreateFontDictionary (embedded, random);
 			UncheckCommand ();
 		}
 		private void UncheckCommand () {
@@ -256,12 +256,12 @@ namespace Mivoza.Pdf.Graphics {
 					PdfCosStream fontFile2 = fontDescriptor [PdfNames.FontFile2] as PdfCosStream;
 					if (fontFile2 != null) {
 						m_ttfImplementation = new FileEditor (fontFile2.DecodedStream);
-						m_ttfImplementation.EnableQueue ();
+						m_ttfImplementation.Load ();
 					} else {
-						Stream ttfStream = AddinResolver.HideTreeNode (FontName, 0);
+						Stream ttfStream = TrueTypeFontData.FindInstalledFont (FontName, 0);
 						if (ttfStream != null) {
 							m_ttfImplementation = new FileEditor (ttfStream);
-							m_ttfImplementation.EnableQueue ();
+							m_ttfImplementation.Load ();
 						}
 					}
 				}
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Graphics {
 				// metrics are then rebuilt from that dictionary.
 				retVal = new PdfTrueTypeFont (FontDictionary, false);
 				retVal.ChangeForm = m_ttfImplementation;
-				retVal.FontDictionary = m_ttfImplementation.ChangeForm (true, true);
+				retVal.FontDictionary = m_ttfImplementation.CreateFontDictionary (true, true);
 				retVal.Size = Size;
 				retVal.UncheckCommand ();
 			}
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Graphics {
 			else if (m_ttfImplementation != null) {
 				encodedText = new byte[text.Length * 2];
 				for (int i = 0, j = text.Length; i < j; ++i) {
-					int chid = m_ttfImplementation.ViewQueue (text [i]);
+					int chid = m_ttfImplementation.GetGlyph (text [i]);
 					// Characters without a glyph leave their two bytes as zero, so the output
 					// length is always twice the text length.
 					if (chid >= 0) {
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Graphics {
 				StringBuilder result = new StringBuilder ("<");
 				if (m_ttfImplementation != null) {
 					for (int i = 0, j = escapedString.Length; i < j; ++i) {
-						int chid = m_ttfImplementation.ViewQueue (escapedString [i]);
+						int chid = m_ttfImplementation.GetGlyph (escapedString [i]);
 						// Characters without a glyph are dropped from the hex string, so the
 						// string can be shorter than the input.
 						if (chid >= 0) {
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Graphics {
 						}
 						continue;
 					}
-					int chid = m_ttfImplementation.ViewQueue (line [i]);
+					int chid = m_ttfImplementation.GetGlyph (line [i]);
 					// Unmapped characters fall back to glyph 0 so that every character still takes
 					// up two hex bytes in the string.
 					if (chid == -1) {
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Graphics {
 			return encodedText;
 		}
 		internal void FindConnection (int[] glyphIndices) {
-			m_ttfImplementation.QuotePlugin (glyphIndices);
+			m_ttfImplementation.MarkUsed (glyphIndices);
 			if (!IsEmbedded) {
 				// Every glyph in the subset needs an entry in the descendant font's /W array. Only
 				// glyphs not yet covered by a range or a group are added, each as "glyph [width]",
@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Graphics {
 							y++;
 						}
 						if (!found) {
-							double width = m_ttfImplementation.CheckImage (glyph);
+							double width = m_ttfImplementation.GetGlyphWidth (glyph);
 							PdfCosArray numbers = new PdfCosArray (new double [] { width });
 							fw.Add (new PdfCosNumber ((double)glyph));
 							fw.Add (numbers);
@@ -450,7 +450,7 @@ namespace Mivoza.Pdf.Graphics {
 			if (m_ttfImplementation != null) {
 				List<int> glyphs = new List<int> ();
 				for (int x = 0, y = line.Length; x < y; ++x) {
-					int glyphIndex = m_ttfImplementation.ViewQueue (line [x]);
+					int glyphIndex = m_ttfImplementation.GetGlyph (line [x]);
 					if (glyphIndex >= 0) {
 						glyphs.Add (glyphIndex);					
 					}
@@ -459,7 +459,7 @@ namespace Mivoza.Pdf.Graphics {
 				// The characters themselves are only passed on when text copy is enabled. The
 				// glyphs are always added to the subset.
 				if (enableTextCopy) {
-					m_ttfImplementation.QuotePlugin (line);
+					m_ttfImplementation.MarkUsed (line);
 				}
 			}
 		}
@@ -509,8 +509,8 @@ namespace Mivoza.Pdf.Graphics {
 		internal override double GetGlyphWidth (char c) {
 			double width = 0;
 			if (m_ttfImplementation != null) {
-				int glyph = m_ttfImplementation.ViewQueue (c);
-				width = m_ttfImplementation.CheckImage (glyph);
+				int glyph = m_ttfImplementation.GetGlyph (c);
+				width = m_ttfImplementation.GetGlyphWidth (glyph);
 			}
 			else {
 				if (m_fontWidths != null) {

@@ -6,7 +6,7 @@ using Mivoza.Pdf.Graphics.Fonts.TrueType;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class FileEditor : AddinResolver
+    internal class FileEditor : TrueTypeFontData
     {
         /// <summary>
         ///     Create new <see cref="FileEditor">FontReader</see> instance.
@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="fontReader"> Stream</param>
         internal FileEditor(Stream fontReader)
         {
-            variableMap = fontReader;
+            fontStream = fontReader;
         }
 
         private int fontIndex;
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         ///     Read font tables.
         /// </summary>
-        protected override void UncheckRegistry()
+        protected override void ReadDirectory()
         {
             const uint oTTO = 0x4F54544F;
             const uint true1 = 0x74727565;
@@ -35,15 +35,15 @@ namespace Mivoza.Pdf.NetStandard
 
             bool fileValid = true;
 
-            if (variableMap != null)
+            if (fontStream != null)
             {
-                idInitialized = new BinaryReader(variableMap);
+                tableReader = new BinaryReader(fontStream);
                 uint tagValue;
-                tagValue = EditMenu(idInitialized);
+                tagValue = ReadUInt32(tableReader);
                 if (tagValue == ttcf)
                 {
-                    uint version = EditMenu(idInitialized);
-                    uint numFonts = EditMenu(idInitialized);
+                    uint version = ReadUInt32(tableReader);
+                    uint numFonts = ReadUInt32(tableReader);
 
                     if (fontIndex < 0 || fontIndex >= numFonts)
                     {
@@ -53,34 +53,34 @@ namespace Mivoza.Pdf.NetStandard
                     uint[] offsetTables = new uint[numFonts];
                     for (int i = 0; i < numFonts; i++)
                     {
-                        offsetTables[i] = EditMenu(idInitialized);
+                        offsetTables[i] = ReadUInt32(tableReader);
                     }
 
-                    idInitialized.BaseStream.Seek(offsetTables[fontIndex], SeekOrigin.Begin);
-                    tagValue = EditMenu(idInitialized);
+                    tableReader.BaseStream.Seek(offsetTables[fontIndex], SeekOrigin.Begin);
+                    tagValue = ReadUInt32(tableReader);
                 }
 
-                sessionHeader = new OffsetTable();
-                sessionHeader.SfntVersion = (float)tagValue / 65536;
+                offsetTable = new OffsetTable();
+                offsetTable.SfntVersion = (float)tagValue / 65536;
 
-                if (sessionHeader.SfntVersion == 1f || tagValue == true1 || tagValue == oTTO)
+                if (offsetTable.SfntVersion == 1f || tagValue == true1 || tagValue == oTTO)
                 {
-                    sessionHeader.NumTables = ExtractDatabase(idInitialized);
-                    sessionHeader.SearchRange = ExtractDatabase(idInitialized);
-                    sessionHeader.EntryRange = ExtractDatabase(idInitialized);
-                    sessionHeader.RangeShift = ExtractDatabase(idInitialized);
+                    offsetTable.NumTables = ReadUInt16(tableReader);
+                    offsetTable.SearchRange = ReadUInt16(tableReader);
+                    offsetTable.EntryRange = ReadUInt16(tableReader);
+                    offsetTable.RangeShift = ReadUInt16(tableReader);
 
-                    activeWrapper = new Dictionary<string, DirectoryEntry>();
-                    for (int i = 0; i < sessionHeader.NumTables; i++)
+                    tableDirectory = new Dictionary<string, DirectoryEntry>();
+                    for (int i = 0; i < offsetTable.NumTables; i++)
                     {
                         var d = new DirectoryEntry();
 
-                        d.Tag = EditMenu(idInitialized);
-                        d.CheckSum = EditMenu(idInitialized);
-                        d.Offset = EditMenu(idInitialized);
-                        d.Length = EditMenu(idInitialized);
+                        d.Tag = ReadUInt32(tableReader);
+                        d.CheckSum = ReadUInt32(tableReader);
+                        d.Offset = ReadUInt32(tableReader);
+                        d.Length = ReadUInt32(tableReader);
 
-                        ToggleEmulator[d.TagName] = d;
+                        TableDirectory[d.TagName] = d;
                     }
                 }
                 else
@@ -91,18 +91,18 @@ namespace Mivoza.Pdf.NetStandard
 
             if (fileValid)
             {
-                FindConnection();
-                idInitialized = null;
+                ReadTables();
+                tableReader = null;
             }
         }
 
-        protected override DirectoryEntry DisposeDockingPane(string tag)
+        protected override DirectoryEntry GetTableEntry(string tag)
         {
             DirectoryEntry d = null;
 
-            if (ToggleEmulator.ContainsKey(tag))
+            if (TableDirectory.ContainsKey(tag))
             {
-                d = ToggleEmulator[tag];
+                d = TableDirectory[tag];
             }
 
             return d;

@@ -494,7 +494,7 @@ namespace Mivoza.Pdf.NetStandard
                                 }
                                 else
                                 {
-                                    System.IO.Stream stream = AddinResolver.HideTreeNode(font, 0);
+                                    System.IO.Stream stream = TrueTypeFontData.FindInstalledFont(font, 0);
                                     // If no font stream is found, the original font is kept.
                                     if (stream != null)
                                     {

@@ -359,16 +359,16 @@ namespace Mivoza.Pdf.NetStandard
                         DockingPaneInfo item = ab["/XFPDF:P"] as DockingPaneInfo;
                         if (item != null)
                         {
-                            AddinResolver b = item.Value as AddinResolver;
+                            TrueTypeFontData b = item.Value as TrueTypeFontData;
                             // Only Identity-H encoded fonts get a generated ToUnicode map.
                             if (ab.CleanPath("/Encoding", "") == "/Identity-H")
                             {
-                                ab["/ToUnicode"] = b.ConnectEditor();
+                                ab["/ToUnicode"] = b.CreateToUnicode();
                             }
 
-                            Mivoza.Pdf.Core.PdfBlockStream stream = b.GenerateOptions();
-                            bool flag = b.DisconnectDrive;
-                            Mivoza.Pdf.Core.PdfBlockStream stream2 = b.SearchResource;
+                            Mivoza.Pdf.Core.PdfBlockStream stream = b.CreateFontFile();
+                            bool flag = b.Subset;
+                            Mivoza.Pdf.Core.PdfBlockStream stream2 = b.CidSet;
                             string b2 = ab.CleanPath("/BaseFont", "");
 
                             if (!flag)

@@ -15,19 +15,19 @@ namespace Mivoza.Pdf.NetStandard
     /// (Type0, Identity-H) font dictionary. When the document is saved the whole font program is
     /// embedded as FontFile2 with a ToUnicode map of the characters drawn.
     /// </summary>
-    internal abstract class AddinResolver
+    internal abstract class TrueTypeFontData
     {
         /// <summary>The font file.</summary>
-        protected Stream variableMap;
+        protected Stream fontStream;
 
         /// <summary>Reader of the font file while the tables are read.</summary>
-        protected BinaryReader idInitialized;
+        protected BinaryReader tableReader;
 
         /// <summary>The offset table.</summary>
-        protected OffsetTable sessionHeader;
+        protected OffsetTable offsetTable;
 
         /// <summary>The table directory by tag.</summary>
-        protected Dictionary<string, DirectoryEntry> activeWrapper = new Dictionary<string, DirectoryEntry>();
+        protected Dictionary<string, DirectoryEntry> tableDirectory = new Dictionary<string, DirectoryEntry>();
 
         private bool loaded;
         private byte[] fontData;
@@ -46,30 +46,30 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The table directory by tag.
         /// </summary>
-        protected Dictionary<string, DirectoryEntry> ToggleEmulator
+        protected Dictionary<string, DirectoryEntry> TableDirectory
         {
-            get { return activeWrapper; }
+            get { return tableDirectory; }
         }
 
         /// <summary>
         /// Reads the offset table and the table directory.
         /// </summary>
-        protected abstract void UncheckRegistry();
+        protected abstract void ReadDirectory();
 
         /// <summary>
         /// The directory entry of a table, or null.
         /// </summary>
-        protected abstract DirectoryEntry DisposeDockingPane(string tag);
+        protected abstract DirectoryEntry GetTableEntry(string tag);
 
         /// <summary>Reads a big-endian 32-bit number.</summary>
-        protected static uint EditMenu(BinaryReader reader)
+        protected static uint ReadUInt32(BinaryReader reader)
         {
             byte[] b = reader.ReadBytes(4);
             return (uint)(b[0] << 24 | b[1] << 16 | b[2] << 8 | b[3]);
         }
 
         /// <summary>Reads a big-endian 16-bit number.</summary>
-        protected static ushort ExtractDatabase(BinaryReader reader)
+        protected static ushort ReadUInt16(BinaryReader reader)
         {
             byte[] b = reader.ReadBytes(2);
             return (ushort)(b[0] << 8 | b[1]);
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Whether the font name is written with a subset tag.
         /// </summary>
-        internal bool DisconnectDrive
+        internal bool Subset
         {
             get { return subset; }
             set { subset = value; }
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The PostScript name of the font.
         /// </summary>
-        internal string ListEmulator
+        internal string FontName
         {
             get { return fontName; }
         }
@@ -95,42 +95,42 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads the font once.
         /// </summary>
-        internal void EnableQueue()
+        internal void Load()
         {
             if (loaded)
             {
                 return;
             }
             loaded = true;
-            if (variableMap.CanSeek)
+            if (fontStream.CanSeek)
             {
-                variableMap.Position = 0;
+                fontStream.Position = 0;
             }
             MemoryStream copy = new MemoryStream();
-            variableMap.CopyTo(copy);
+            fontStream.CopyTo(copy);
             fontData = copy.ToArray();
-            variableMap = new MemoryStream(fontData);
-            UncheckRegistry();
+            fontStream = new MemoryStream(fontData);
+            ReadDirectory();
         }
 
         /// <summary>
         /// Reads the tables listed in the directory.
         /// </summary>
-        protected void FindConnection()
+        protected void ReadTables()
         {
-            BinaryReader reader = idInitialized;
+            BinaryReader reader = tableReader;
             DirectoryEntry entry = Seek(reader, "head");
             if (entry != null)
             {
                 reader.BaseStream.Seek(entry.Offset + 18, SeekOrigin.Begin);
-                head.UnitsPerEm = ExtractDatabase(reader);
+                head.UnitsPerEm = ReadUInt16(reader);
                 reader.BaseStream.Seek(entry.Offset + 36, SeekOrigin.Begin);
                 for (int i = 0; i < 4; i++)
                 {
-                    bbox[i] = (short)ExtractDatabase(reader);
+                    bbox[i] = (short)ReadUInt16(reader);
                 }
                 reader.BaseStream.Seek(entry.Offset + 44, SeekOrigin.Begin);
-                head.MacStyle = ExtractDatabase(reader);
+                head.MacStyle = ReadUInt16(reader);
             }
             if (head.UnitsPerEm == 0)
             {
@@ -140,18 +140,18 @@ namespace Mivoza.Pdf.NetStandard
             if (Seek(reader, "hhea") != null)
             {
                 reader.ReadBytes(4);
-                hhea.Ascender = (short)ExtractDatabase(reader);
-                hhea.Descender = (short)ExtractDatabase(reader);
-                hhea.LineGap = (short)ExtractDatabase(reader);
-                hhea.AdvanceWidthMax = ExtractDatabase(reader);
+                hhea.Ascender = (short)ReadUInt16(reader);
+                hhea.Descender = (short)ReadUInt16(reader);
+                hhea.LineGap = (short)ReadUInt16(reader);
+                hhea.AdvanceWidthMax = ReadUInt16(reader);
                 reader.ReadBytes(22);
-                hhea.NumberOfHMetrics = ExtractDatabase(reader);
+                hhea.NumberOfHMetrics = ReadUInt16(reader);
             }
 
             if (Seek(reader, "maxp") != null)
             {
                 reader.ReadBytes(4);
-                maxp.NumGlyphs = ExtractDatabase(reader);
+                maxp.NumGlyphs = ReadUInt16(reader);
             }
 
             hmtx.AdvanceWidth = new ushort[Math.Max(hhea.NumberOfHMetrics, 1)];
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 for (int i = 0; i < hhea.NumberOfHMetrics; i++)
                 {
-                    hmtx.AdvanceWidth[i] = ExtractDatabase(reader);
+                    hmtx.AdvanceWidth[i] = ReadUInt16(reader);
                     reader.ReadBytes(2);
                 }
             }
@@ -168,26 +168,26 @@ namespace Mivoza.Pdf.NetStandard
             if (entry != null)
             {
                 reader.ReadBytes(4);
-                post.ItalicAngle = (int)EditMenu(reader) / 65536.0;
+                post.ItalicAngle = (int)ReadUInt32(reader) / 65536.0;
                 reader.ReadBytes(4);
-                post.IsFixedPitch = EditMenu(reader);
+                post.IsFixedPitch = ReadUInt32(reader);
             }
 
             entry = Seek(reader, "OS/2");
             if (entry != null)
             {
                 os2 = new OS2Table();
-                ushort version = ExtractDatabase(reader);
-                os2.AvgCharWidth = (short)ExtractDatabase(reader);
-                os2.WeightClass = ExtractDatabase(reader);
+                ushort version = ReadUInt16(reader);
+                os2.AvgCharWidth = (short)ReadUInt16(reader);
+                os2.WeightClass = ReadUInt16(reader);
                 reader.BaseStream.Seek(entry.Offset + 68, SeekOrigin.Begin);
-                os2.TypoAscender = (short)ExtractDatabase(reader);
-                os2.TypoDescender = (short)ExtractDatabase(reader);
+                os2.TypoAscender = (short)ReadUInt16(reader);
+                os2.TypoDescender = (short)ReadUInt16(reader);
                 if (version >= 2 && entry.Length >= 90)
                 {
                     reader.BaseStream.Seek(entry.Offset + 86, SeekOrigin.Begin);
-                    os2.XHeight = (short)ExtractDatabase(reader);
-                    os2.CapHeight = (short)ExtractDatabase(reader);
+                    os2.XHeight = (short)ReadUInt16(reader);
+                    os2.CapHeight = (short)ReadUInt16(reader);
                 }
             }
 
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.NetStandard
 
         private DirectoryEntry Seek(BinaryReader reader, string tag)
         {
-            DirectoryEntry entry = DisposeDockingPane(tag);
+            DirectoryEntry entry = GetTableEntry(tag);
             if (entry != null)
             {
                 reader.BaseStream.Seek(entry.Offset, SeekOrigin.Begin);
@@ -216,14 +216,14 @@ namespace Mivoza.Pdf.NetStandard
                 return;
             }
             reader.ReadBytes(2);
-            int count = ExtractDatabase(reader);
+            int count = ReadUInt16(reader);
             long best = -1;
             int bestScore = -1;
             for (int i = 0; i < count; i++)
             {
-                int platform = ExtractDatabase(reader);
-                int encodingId = ExtractDatabase(reader);
-                uint offset = EditMenu(reader);
+                int platform = ReadUInt16(reader);
+                int encodingId = ReadUInt16(reader);
+                uint offset = ReadUInt32(reader);
                 int score = platform == 3 && encodingId == 10 ? 3 : platform == 3 && encodingId == 1 ? 2 : platform == 0 ? 1 : platform == 3 && encodingId == 0 ? 0 : -1;
                 if (score > bestScore)
                 {
@@ -238,12 +238,12 @@ namespace Mivoza.Pdf.NetStandard
                 return;
             }
             reader.BaseStream.Seek(best, SeekOrigin.Begin);
-            cmap.Format = ExtractDatabase(reader);
+            cmap.Format = ReadUInt16(reader);
             bool symbol = cmap.PlatformID == 3 && cmap.EncodingID == 0;
             if (cmap.Format == 4)
             {
                 reader.ReadBytes(4);
-                int segments = ExtractDatabase(reader) / 2;
+                int segments = ReadUInt16(reader) / 2;
                 reader.ReadBytes(6);
                 int[] ends = ReadArray(reader, segments);
                 reader.ReadBytes(2);
@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.NetStandard
                         else
                         {
                             reader.BaseStream.Seek(rangeStart + 2 * s + ranges[s] + 2 * (c - starts[s]), SeekOrigin.Begin);
-                            glyph = ExtractDatabase(reader);
+                            glyph = ReadUInt16(reader);
                             if (glyph != 0)
                             {
                                 glyph = (glyph + deltas[s]) & 0xFFFF;
@@ -283,12 +283,12 @@ namespace Mivoza.Pdf.NetStandard
             else if (cmap.Format == 12)
             {
                 reader.ReadBytes(10);
-                uint groups = EditMenu(reader);
+                uint groups = ReadUInt32(reader);
                 for (uint g = 0; g < groups; g++)
                 {
-                    uint start = EditMenu(reader);
-                    uint end = EditMenu(reader);
-                    uint glyph = EditMenu(reader);
+                    uint start = ReadUInt32(reader);
+                    uint end = ReadUInt32(reader);
+                    uint glyph = ReadUInt32(reader);
                     for (uint c = start; c <= end && c <= 0xFFFF; c++)
                     {
                         cmap.EncodingMap[(char)c] = (int)(glyph + c - start);
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.NetStandard
             int[] values = new int[count];
             for (int i = 0; i < count; i++)
             {
-                values[i] = ExtractDatabase(reader);
+                values[i] = ReadUInt16(reader);
             }
             return values;
         }
@@ -318,17 +318,17 @@ namespace Mivoza.Pdf.NetStandard
                 return;
             }
             reader.ReadBytes(2);
-            int count = ExtractDatabase(reader);
-            int storage = ExtractDatabase(reader);
+            int count = ReadUInt16(reader);
+            int storage = ReadUInt16(reader);
             string found = null;
             int foundId = 0;
             for (int i = 0; i < count; i++)
             {
-                int platform = ExtractDatabase(reader);
+                int platform = ReadUInt16(reader);
                 reader.ReadBytes(4);
-                int nameId = ExtractDatabase(reader);
-                int length = ExtractDatabase(reader);
-                int offset = ExtractDatabase(reader);
+                int nameId = ReadUInt16(reader);
+                int length = ReadUInt16(reader);
+                int offset = ReadUInt16(reader);
                 if ((nameId == 6 || nameId == 4) && (found == null || (nameId == 6 && foundId != 6)))
                 {
                     long position = reader.BaseStream.Position;
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The glyph of a character, or -1 when the font has none.
         /// </summary>
-        internal int ViewQueue(char c)
+        internal int GetGlyph(char c)
         {
             int glyph;
             return cmap.EncodingMap.TryGetValue(c, out glyph) ? glyph : -1;
@@ -357,7 +357,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The advance width of a glyph in 1/1000 of the font size.
         /// </summary>
-        internal double CheckImage(int glyph)
+        internal double GetGlyphWidth(int glyph)
         {
             if (glyph < 0)
             {
@@ -370,24 +370,24 @@ namespace Mivoza.Pdf.NetStandard
 
         internal ushort AllocateClient(int glyph)
         {
-            return (ushort)CheckImage(glyph);
+            return (ushort)GetGlyphWidth(glyph);
         }
 
         /// <summary>
         /// Marks glyphs as used (the whole font program is embedded, so nothing else is kept).
         /// </summary>
-        internal void QuotePlugin(int[] glyphs)
+        internal void MarkUsed(int[] glyphs)
         {
         }
 
         /// <summary>
         /// Records the characters drawn, for the ToUnicode map.
         /// </summary>
-        internal void QuotePlugin(string text)
+        internal void MarkUsed(string text)
         {
             foreach (char c in text)
             {
-                int glyph = ViewQueue(c);
+                int glyph = GetGlyph(c);
                 if (glyph >= 0 && !usedText.ContainsKey(glyph))
                 {
                     usedText[glyph] = c.ToString();
@@ -404,7 +404,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Builds the Type0 font dictionary (Identity-H) with its CIDFontType2 descendant and font
         /// descriptor; the descendant's W array grows as text is drawn.
         /// </summary>
-        internal PdfCosDictionaryContainer ChangeForm(bool embedded, bool random)
+        internal PdfCosDictionaryContainer CreateFontDictionary(bool embedded, bool random)
         {
             string baseFont = "/" + PdfSyntax.EscapeName(fontName);
             if (embedded && subset)
@@ -448,7 +448,7 @@ namespace Mivoza.Pdf.NetStandard
             systemInfo[PdfNames.Supplement] = new PdfCosNumber(0);
             descendant[PdfNames.CIDSystemInfo] = systemInfo;
             descendant[PdfNames.FontDescriptor] = descriptor;
-            descendant[PdfNames.DW] = new PdfCosNumber(CheckImage(0));
+            descendant[PdfNames.DW] = new PdfCosNumber(GetGlyphWidth(0));
             descendant[PdfNames.W] = new PdfCosArray();
             descendant["/CIDToGIDMap"] = new PdfCosName("/Identity");
 
@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The font program written as FontFile2.
         /// </summary>
-        internal PdfBlockStream GenerateOptions()
+        internal PdfBlockStream CreateFontFile()
         {
             PdfBlockStream stream = new PdfBlockStream();
             stream.Write(fontData, 0, fontData.Length);
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The CIDSet stream; none is written, as the whole font program is embedded.
         /// </summary>
-        internal PdfBlockStream SearchResource
+        internal PdfBlockStream CidSet
         {
             get { return null; }
         }
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The ToUnicode CMap of the glyphs drawn.
         /// </summary>
-        internal PdfCosStream ConnectEditor()
+        internal PdfCosStream CreateToUnicode()
         {
             StringBuilder cmapText = new StringBuilder();
             cmapText.Append("/CIDInit /ProcSet findresource begin\n12 dict begin\nbegincmap\n");
@@ -524,7 +524,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Finds the file of an installed font by name (font file names without spaces, case
         /// ignored), or null.
         /// </summary>
-        internal static Stream HideTreeNode(string fontName, int index)
+        internal static Stream FindInstalledFont(string fontName, int index)
         {
             if (string.IsNullOrEmpty(fontName))
             {
