@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.NetStandard
     /// WinAnsiEncoding (Windows code page 1252), the encoding of the standard fonts and of text
     /// strings that need no Unicode; Instance is the shared instance.
     /// </summary>
-    internal class WinAnsiEncoding : StreamSettings
+    internal class WinAnsiEncoding : SingleByteEncoding
     {
         private static WinAnsiEncoding instance;
 
@@ -12,10 +12,10 @@ namespace Mivoza.Pdf.NetStandard
 
         internal WinAnsiEncoding()
         {
-            propStoreSet = characters;
+            charTable = characters;
             for (int i = 0; i < 256; i++)
             {
-                windowDisposed[i] = (byte)i;
+                codes[i] = (byte)i;
             }
         }
 

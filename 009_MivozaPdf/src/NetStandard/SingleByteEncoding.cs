@@ -6,32 +6,32 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Encapsulates a single byte encoding.
     /// </summary>
-    internal class StreamSettings : PdfEncoding
+    internal class SingleByteEncoding : PdfEncoding
     {
         /// <summary>
-        /// The character at index i of propStoreSet encodes as the byte windowDisposed[i]. The two
+        /// The character at index i of charTable encodes as the byte codes[i]. The two
         /// must stay aligned.
         /// </summary>
-        protected string propStoreSet;
-        protected byte[] windowDisposed;
+        protected string charTable;
+        protected byte[] codes;
 
-        internal StreamSettings()
+        internal SingleByteEncoding()
         {
             // One slot per byte value.
-            windowDisposed = new byte[256];
+            codes = new byte[256];
         }
 
         internal override void ConnectCondition(int range, string value)
         {
             // Replaces the character at the first slot holding this byte. Bytes not in the table
             // are ignored. The value must be one character, or later characters shift out of line
-            // with windowDisposed.
-            int position = Array.IndexOf<byte>(windowDisposed, (byte)range);
+            // with codes.
+            int position = Array.IndexOf<byte>(codes, (byte)range);
             if (position != -1)
             {
-                string head = propStoreSet.Substring(0, position);
-                string tail = propStoreSet.Substring(position + 1);
-                propStoreSet = head + value + tail;
+                string head = charTable.Substring(0, position);
+                string tail = charTable.Substring(position + 1);
+                charTable = head + value + tail;
             }
         }
 
@@ -39,14 +39,14 @@ namespace Mivoza.Pdf.NetStandard
         {
             // Returns an index into the table, not the byte. It is -1 when the character is not in
             // the table.
-            return propStoreSet.IndexOf(value);
+            return charTable.IndexOf(value);
         }
 
         internal override char[] OrderCondition(int value)
         {
-            // The byte must be present in windowDisposed.
-            int position = Array.IndexOf<byte>(windowDisposed, (byte)value);
-            return new char[] { propStoreSet[position] };
+            // The byte must be present in codes.
+            int position = Array.IndexOf<byte>(codes, (byte)value);
+            return new char[] { charTable[position] };
         }
 
         internal override Byte[] BatchBuildPlugin(string toBytes)
@@ -85,9 +85,9 @@ namespace Mivoza.Pdf.NetStandard
             char[] chars = new char[length];
             for (int i = 0; i < length; i++)
             {
-                // Every input byte must appear in windowDisposed.
-                int position = Array.IndexOf<byte>(windowDisposed, buffer[offset + i]);
-                chars[i] = propStoreSet[position];
+                // Every input byte must appear in codes.
+                int position = Array.IndexOf<byte>(codes, buffer[offset + i]);
+                chars[i] = charTable[position];
             }
             return new string(chars);
         }
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.NetStandard
 
             foreach (char c in toString)
             {
-                if (propStoreSet.IndexOf(c) == -1)
+                if (charTable.IndexOf(c) == -1)
                     return false;
             }
             return true;
@@ -114,9 +114,9 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         private Byte EncodeChar(char value)
         {
-            int position = propStoreSet.IndexOf(value);
+            int position = charTable.IndexOf(value);
             if (position >= 0)
-                return windowDisposed[position];
+                return codes[position];
             if (value <= 255)
                 return (Byte)value;
             return (Byte)32;
