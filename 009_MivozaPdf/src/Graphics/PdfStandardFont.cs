@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 embeddedFont = new PdfType0Font(fontFace, Size);
                 fontDictionary = embeddedFont.FontDictionary as PdfCosDictionaryContainer;
-                encoding = new WindowInvoker();
+                encoding = new IdentityHEncoding();
             }
             UpdateMetrics();
             return fontDictionary;

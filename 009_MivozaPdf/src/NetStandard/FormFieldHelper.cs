@@ -529,9 +529,9 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                     case 2:
                         {
-                            // Fonts whose OrderStore is already a WindowInvoker are kept; others
+                            // Fonts whose OrderStore is already a IdentityHEncoding are kept; others
                             // are replaced by a shared cached PdfType0Font of the same size.
-                            if (currentFont.FontEncoding is WindowInvoker)
+                            if (currentFont.FontEncoding is IdentityHEncoding)
                             {
                                 ret_val = currentFont;
                             }
@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                     case 3:
                         {
-                            if (currentFont.FontEncoding is WindowInvoker)
+                            if (currentFont.FontEncoding is IdentityHEncoding)
                             {
                                 ret_val = currentFont;
                             }
@@ -571,7 +571,7 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                     case 4:
                         {
-                            if (currentFont.FontEncoding is WindowInvoker)
+                            if (currentFont.FontEncoding is IdentityHEncoding)
                             {
                                 ret_val = currentFont;
                             }

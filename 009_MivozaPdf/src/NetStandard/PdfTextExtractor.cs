@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
 
-            if (m_encoding is StreamSettings)
+            if (m_encoding is SingleByteEncoding)
             {
                 for (int i = 0; i < data.Length; i++)
                 {
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.NetStandard
                     glyphs.Add(glyph);
                 }
             }
-            else if (m_encoding is WindowInvoker)
+            else if (m_encoding is IdentityHEncoding)
             {
                 for (int i = 0; i < data.Length/2; i++)
                 {
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             else if (encodingName.Value == "/UniGB-UCS2-H" || encodingName.Value == "/UniGB-UCS2-V" || encodingName.Value == "/UniCNS-UCS2-H" || encodingName.Value == "/UniCNS-UCS2-V" || encodingName.Value == "/UniJIS-UCS2-H" || encodingName.Value == "/UniJIS-UCS2-V" || encodingName.Value == "/UniKS-UCS2-H" || encodingName.Value == "/UniKS-UCS2-V" || encodingName.Value == "/Identity-H" || encodingName.Value == "/Identity-V")
             {
-                m_encoding = WindowInvoker.TestBitmap;
+                m_encoding = IdentityHEncoding.Instance;
             }
         }
 

@@ -78,14 +78,14 @@ namespace Mivoza.Pdf.Core.Encodings
                 case "/MacRomanEncoding":
                     encoding = new MacRomanEncoding();
                     break;
-                // These names all get the two-byte WindowInvoker encoding.
+                // These names all get the two-byte IdentityHEncoding encoding.
                 case "/Identity-H":
                 case "/UniJIS-UCS2-H":
                 case "/UniJIS-UTF16-H":
                 case "/UniKS-UCS2-H":
                 case "/UniCNS-UCS2-H":
                 case "/UniGB-UCS2-H":
-                    encoding = new WindowInvoker();
+                    encoding = new IdentityHEncoding();
                     break;
             }
 

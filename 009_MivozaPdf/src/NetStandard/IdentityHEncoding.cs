@@ -7,16 +7,16 @@ using Mivoza.Pdf.Core.Encodings;
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Encapsulates CID based fonts.
+    /// The Identity-H encoding of CID fonts: each character is its two-byte big-endian code.
     /// </summary>
-    internal class WindowInvoker : ReferenceStream
+    internal class IdentityHEncoding : ReferenceStream
     {
         /// <summary>
-        /// Shared instance, exposed through TestBitmap.
+        /// Shared instance, exposed through Instance.
         /// </summary>
-        static WindowInvoker s_default = new WindowInvoker();
+        static IdentityHEncoding s_default = new IdentityHEncoding();
 
-        public WindowInvoker()
+        public IdentityHEncoding()
         {
         }
 
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.NetStandard
             return null;
         }
 
-        internal static WindowInvoker TestBitmap
+        internal static IdentityHEncoding Instance
         {
             get
             {
