@@ -285,8 +285,8 @@ namespace Mivoza.Pdf.Imaging
                     case "/JBIG2":
                     case "/JBIG2Decode":
                         {
-                            WindowLoader windowLoader = new WindowLoader(pdfCosArray2[j] as PdfCosDictionary);
-                            windowLoader.InsertPath(pdfBlockStream, pdfBlockStream2);
+                            Jbig2Decoder jbig2Decoder = new Jbig2Decoder(pdfCosArray2[j] as PdfCosDictionary);
+                            jbig2Decoder.Decode(pdfBlockStream, pdfBlockStream2);
                             break;
                         }
                     case "/DCT":

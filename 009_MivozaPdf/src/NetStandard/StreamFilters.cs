@@ -100,8 +100,8 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             try
                             {
-                                WindowLoader jbig2Decoder = new WindowLoader(decodeParameters[index] as PdfCosDictionary);
-                                jbig2Decoder.InsertPath(source, target);
+                                Jbig2Decoder jbig2Decoder = new Jbig2Decoder(decodeParameters[index] as PdfCosDictionary);
+                                jbig2Decoder.Decode(source, target);
                             }
                             catch
                             {

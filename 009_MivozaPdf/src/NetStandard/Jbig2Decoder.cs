@@ -4,14 +4,14 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class WindowLoader
+    internal class Jbig2Decoder
     {
         private DeviceService globals;
         /// <summary>
-        /// The JBIG2Globals stream is decoded once here, so every page decoded by InsertPath shares
+        /// The JBIG2Globals stream is decoded once here, so every page decoded by Decode shares
         /// the same global segments.
         /// </summary>
-        internal WindowLoader(PdfCosDictionary decodeParameters)
+        internal Jbig2Decoder(PdfCosDictionary decodeParameters)
         {
             this.globals = null;
 
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal void InsertPath(Stream input, PdfBlockStream output)
+        internal void Decode(Stream input, PdfBlockStream output)
         {
             // Input is read in one call sized by Length, so the stream must be seekable and report
             // its length.
