@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.Content
                 throw new ArgumentNullException("context");
             }
 
-            return this.ExtractTextFragments<XmlFileTable>(context);
+            return this.ExtractTextFragments<StyledTextCollector>(context);
         }
 
         private PdfTextFragmentCollection ExtractTextFragments<TParser>(PdfContentExtractionContext context) where TParser : ContextDesigner, new()

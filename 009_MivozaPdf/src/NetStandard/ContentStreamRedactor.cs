@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
 	/// into OutputStream or re-emitted in redacted form, so the output keeps the original operator
 	/// order.
 	/// </summary>
-	class ContentStreamRedactor : XmlFileTable
+	class ContentStreamRedactor : StyledTextCollector
 	{
 		private PdfContentStreamOperatorType lastOperator;
 		private byte[] copyBuffer;

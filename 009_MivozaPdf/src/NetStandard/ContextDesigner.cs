@@ -12,7 +12,7 @@ using Mivoza.Pdf.Graphics.Text;
 namespace Mivoza.Pdf.NetStandard {
 	/// <summary>
 	/// Collects text fragments from a content stream, following text position and font state;
-	/// nested form drawings are parsed by a fresh XmlFileTable whose fragments are appended here.
+	/// nested form drawings are parsed by a fresh StyledTextCollector whose fragments are appended here.
 	/// </summary>
 	internal class ContextDesigner : PdfContentParser {
 		protected List<PdfTextFragment> firstLock;
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.NetStandard {
 				if (xobject != null && !openForms.Contains(xobject)) {
 					if (xobject.CleanPath("/Subtype", "") == "/Form") {
 						PdfCosArray matrixArray = xobject[PdfNames.Matrix] as PdfCosArray;
-						XmlFileTable formParser;
+						StyledTextCollector formParser;
 						PdfMatrix formMatrix;
 						if (matrixArray != null) {
 							formMatrix = new PdfMatrix(matrixArray.CheckImage());
@@ -90,9 +90,9 @@ namespace Mivoza.Pdf.NetStandard {
 							state = new PdfGraphicsState(state);
 							state.CTM.Multiply(formMatrix);
 						}
-						// Nested parsing uses XmlFileTable so colour operators inside the form are
+						// Nested parsing uses StyledTextCollector so colour operators inside the form are
 						// tracked too.
-						formParser = new XmlFileTable(state);
+						formParser = new StyledTextCollector(state);
 						ContextDesigner nestedParser = formParser;
 						nestedParser.openForms = openForms;
 						// The form's resources are pointed at the caller's resources as parent
@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.NetStandard {
 			}
 		}
 		/// <summary>
-		/// Hook called for each new fragment after it is added; does nothing here, and XmlFileTable
+		/// Hook called for each new fragment after it is added; does nothing here, and StyledTextCollector
 		/// uses it for colours.
 		/// </summary>
 		protected virtual void CheckDirectory(PdfTextFragment fragment, PdfGraphicsState state) {

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class VisualContentParser : PdfContentParser
     {
-        private XmlFileTable textParser;
+        private StyledTextCollector textParser;
 		private List<PdfPathItem> currentPath;
 		private List<PdfVisualObject> visualObjects;
 		private List<object> activeForms = new List<object>();
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
 			: base(initialState)
 		{
 			visualObjects = new List<PdfVisualObject>();
-			textParser = new XmlFileTable(initialState);
+			textParser = new StyledTextCollector(initialState);
 			currentPath = new List<PdfPathItem>();
 		}
 

@@ -7,10 +7,10 @@ namespace Mivoza.Pdf.NetStandard {
 	/// Adds colour, line width, cap and join tracking to text extraction, so fragments can record
 	/// their fill brush and stroke pen.
 	/// </summary>
-	internal class XmlFileTable : ContextDesigner {
-		public XmlFileTable() {
+	internal class StyledTextCollector : ContextDesigner {
+		public StyledTextCollector() {
 		}
-		internal XmlFileTable(PdfGraphicsState state) : base(state) {
+		internal StyledTextCollector(PdfGraphicsState state) : base(state) {
 		}
 		/// <summary>
 		/// Colour and line operators are handled here and return at once; every other operator goes
