@@ -81,10 +81,10 @@ namespace Mivoza.Pdf.Render.NetStandard
                 PdfPoint a = pdfMatrix.TransformPoint(bbox[0], bbox[1]);
                 PdfPoint d = pdfMatrix.TransformPoint(bbox[2], bbox[3]);
 
-                bbox[0] = (double)a.X;
-                bbox[1] = (double)a.Y;
-                bbox[2] = (double)d.X;
-                bbox[3] = (double)d.Y;
+                bbox[0] = a.X;
+                bbox[1] = a.Y;
+                bbox[2] = d.X;
+                bbox[3] = d.Y;
 
                 return;
             }

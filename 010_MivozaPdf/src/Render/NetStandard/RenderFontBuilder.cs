@@ -538,7 +538,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					renFont.Widths [3 * i] = (ushort)(i + firstChar);
 					renFont.Widths [3 * i + 1] = (ushort)(i + firstChar);
-					renFont.Widths [3 * i + 2] = (ushort)width;
+					renFont.Widths [3 * i + 2] = width;
 				}
 
 			} else { //no widths in the PDF, use AFM widths.

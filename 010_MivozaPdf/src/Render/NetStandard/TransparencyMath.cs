@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				else
 				{
-					t0 = (int)(1 << 16);
+					t0 = 1 << 16;
 				}
 
 				if (max2 > 255)
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				else
 				{
-					t1 = (int)(1 << 16);
+					t1 = 1 << 16;
 				}
 				scale = Math.Min(t0, t1);
 				r = lum + (((r - lum) * scale + (1 << 15)) >> 16);

@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                                         for (int k = 0; k < subHeadersKeys.Length; k++)
                                         {
                                             subHeadersKeys[k] = PdfNumberReader.ReadUShort(stream, this.buffer);
-                                            maxSubHeadersNumber = (int)Math.Max(maxSubHeadersNumber, subHeadersKeys[k] / 8);
+                                            maxSubHeadersNumber = Math.Max(maxSubHeadersNumber, subHeadersKeys[k] / 8);
                                         }
 
                                         ushort[] firstCodes = new ushort[maxSubHeadersNumber + 1];
@@ -670,7 +670,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                 long pos = stream.Seek(16, SeekOrigin.Current);
                 os2.VendorID = new byte[4];
 
-                val = (int)stream.Read(os2.VendorID, 0, 4);
+                val = stream.Read(os2.VendorID, 0, 4);
 
                 os2.Selection = PdfNumberReader.ReadUShort(stream, this.buffer);
                 os2.FirstCharIndex = PdfNumberReader.ReadUShort(stream, this.buffer);

@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			stream.Seek(instructionLength, SeekOrigin.Current);
 			// The point count comes from the last contour's end index. Four extra slots hold the
 			// phantom points.
-			int pointCount = (int)(endPoints[endPoints.Length - 1] + 1);
+			int pointCount = endPoints[endPoints.Length - 1] + 1;
 			PdfPoint[] points = new PdfPoint[pointCount + 4];
 			byte[] flags = new byte[pointCount + 4];
 			i = 0;
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				PdfMatrix transform = new PdfMatrix(xScale, scale01, scale10, yScale, x, y);
 				// Each component is decoded as a simple glyph, and its path is added to the same
 				// definition.
-				this.ReadSimpleGlyph((int)component.GlyphIndex, glyph, transform);
+				this.ReadSimpleGlyph(component.GlyphIndex, glyph, transform);
 			}
 		}
 
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				// The index is reset from the end list because the start handling may have shifted
 				// current.
-				current = (int)(endPoints[contour] + 1);
+				current = endPoints[contour] + 1;
 			}
 			path.AddPoly();
 			path.RemoveMove();

@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                     buf[i - offset - r] = (byte)(eexecData[i] ^ (key >> 8));
                 }
 
-                key = ((byte)eexecData[i] + key) * c2 + c;
+                key = (eexecData[i] + key) * c2 + c;
             }
 
             return buf;

@@ -32,15 +32,15 @@ namespace Mivoza.Pdf.Rendering.Core
 		/// </summary>
 		internal const int Ordinary = (int)0;
 
-		internal const int EndPoly1 = (int)(0x10);
+		internal const int EndPoly1 = 0x10;
 
-		internal const int EndPoly2 = (int)(0x20);
+		internal const int EndPoly2 = 0x20;
 
-		internal const int CloseP = (int)(0x40);
+		internal const int CloseP = 0x40;
 
-		internal const int PolyFlgCW = (int)(0x80);
+		internal const int PolyFlgCW = 0x80;
 
-		internal const int OrientationMask = (int)(0xf0);
+		internal const int OrientationMask = 0xf0;
 
 		private byte itemCommand;
 		private double[] points;

@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 			if (dict[PdfNames.Function] is PdfCosDictionary)
 			{
-				PdfFunction item = PdfFunction.CreateFromCosFunction((PdfCosDictionary)((PdfCosDictionary)dict)[PdfNames.Function]);
+				PdfFunction item = PdfFunction.CreateFromCosFunction((PdfCosDictionary)dict[PdfNames.Function]);
 				functions.Add(item);
 			}
 			else if (dict[PdfNames.Function] is PdfCosArray)

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
                     {
                         // As in the other surfaces, x and y are made local by
                         // subtracting Bounds.X1/Y1.
-                        p = 3 * ((j + y - (int) Bounds.Y1) * pixelWidth + (i + x - (int) Bounds.X1));
+                        p = 3 * ((j + y - Bounds.Y1) * pixelWidth + (i + x - Bounds.X1));
                         q = (j * width + i) * 4;
 
                         surface.Bitmap[q] = bitmap[p];
