@@ -405,15 +405,15 @@ namespace Mivoza.Pdf {
 		}
 
 		internal override void InsertStub() {
-			ExecutionContext.RemoveData(_drawingContext.Start.InternalStream);
+			PageVisualTransforms.RemoveData(_drawingContext.Start.InternalStream);
 		}
 
 		internal override void UncheckCommand() {
-			ExecutionContext.AddData(_drawingContext.Start.InternalStream);
+			PageVisualTransforms.AddData(_drawingContext.Start.InternalStream);
 			PdfStandardRectangle box = _cropBox != null ? _cropBox : _mediaBox;
 			// The crop box, or the media box when none is set, and the rotation are passed so
 			// drawing is mapped to the visible area.
-			ExecutionContext.SetPageData(_drawingContext.Start.InternalStream, box.LLX, box.LLY, box.URX, box.URY, Rotation);
+			PageVisualTransforms.SetPageData(_drawingContext.Start.InternalStream, box.LLX, box.LLY, box.URX, box.URY, Rotation);
 		}
 
 		void RemoveImages(PdfCosDictionary resources) {

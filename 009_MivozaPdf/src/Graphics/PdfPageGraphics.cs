@@ -56,8 +56,8 @@ namespace Mivoza.Pdf.Graphics
         {
             begin.InternalStream = new PdfBlockStream();
             FileWriter.WriteString(begin.InternalStream, "q\n");
-            ExecutionContext.SetPageData(begin.InternalStream, box.LLX, box.LLY, box.URX, box.URY, page.Rotation);
-            ExecutionContext.AddData(start.InternalStream);
+            PageVisualTransforms.SetPageData(begin.InternalStream, box.LLX, box.LLY, box.URX, box.URY, page.Rotation);
+            PageVisualTransforms.AddData(start.InternalStream);
         }
     }
 }

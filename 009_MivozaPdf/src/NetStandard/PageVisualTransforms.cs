@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     /// the page box, so that drawing can switch to PDF coordinates (RemoveData writes the inverse
     /// transform) and back (SetPageData writes it again).
     /// </summary>
-    internal static class ExecutionContext
+    internal static class PageVisualTransforms
     {
         private static ConditionalWeakTable<Stream, PdfMatrix> transforms = new ConditionalWeakTable<Stream, PdfMatrix>();
         private static PdfMatrix lastTransform;
