@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.NetStandard
                     
                     if (ab != null)
                     {
-                        DockingPaneInfo item = ab["/XFPDF:P"] as DockingPaneInfo;
+                        PdfCosValueHolder item = ab["/XFPDF:P"] as PdfCosValueHolder;
                         if (item != null)
                         {
                             TrueTypeFontData b = item.Value as TrueTypeFontData;

@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.NetStandard
             if (embedded)
             {
                 // Read when the document is saved: the font program and ToUnicode are added then.
-                font["/XFPDF:P"] = new DockingPaneInfo(this);
+                font["/XFPDF:P"] = new PdfCosValueHolder(this);
             }
             return font;
         }

@@ -6,15 +6,15 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// A proxy object that holds a value and is saved as the PDF null object.
     /// </summary>
-    internal class DockingPaneInfo : PdfCosObject
+    internal class PdfCosValueHolder : PdfCosObject
     {
         private object m_value;
 
-        internal DockingPaneInfo() { }
+        internal PdfCosValueHolder() { }
 
 
 
-        internal DockingPaneInfo(object value)
+        internal PdfCosValueHolder(object value)
         {
             m_value = value;
         }
