@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Graphics {
 				// The name is read from the font program only when it is embedded and FontFile2 is
 				// present. Otherwise it comes from /BaseFont.
 				if (fontFile2 != null && embedded) {
-					m_ttfImplementation = new FileEditor (fontFile2.DecodedStream);
+					m_ttfImplementation = new TrueTypeFontFileReader (fontFile2.DecodedStream);
 					m_fontName = m_ttfImplementation.FontName;
 				}
 				else {
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics {
 		internal PdfTrueTypeFont (Stream stream, double size, bool embedded) : this (stream, size, embedded, false) { }
 		internal PdfTrueTypeFont (Stream stream, double size, bool embedded, bool random) {
 			Size = size;
-			m_ttfImplementation = new FileEditor (stream);
+			m_ttfImplementation = new TrueTypeFontFileReader (stream);
 			QuotePlugin (embedded, random);
 		}
 		internal PdfTrueTypeFont(PdfTrueTypeFont source) {
@@ -67,8 +67,8 @@ namespace Mivoza.Pdf.Graphics {
 		}
 		internal PdfTrueTypeFont (Stream stream, int subtype, double size, bool embedded, bool unicode) {
 			Size = size;
-			m_ttfImplementation = new FileEditor (stream);
-			((m_ttfImplementation as FileEditor)).QuoteIcon = subtype;
+			m_ttfImplementation = new TrueTypeFontFileReader (stream);
+			((m_ttfImplementation as TrueTypeFontFileReader)).FontIndex = subtype;
 			QuotePlugin (embedded, unicode);
 		}
 		internal TrueTypeFontData ChangeForm {
@@ -255,12 +255,12 @@ namespace Mivoza.Pdf.Graphics {
 				if (fontDescriptor != null) {
 					PdfCosStream fontFile2 = fontDescriptor [PdfNames.FontFile2] as PdfCosStream;
 					if (fontFile2 != null) {
-						m_ttfImplementation = new FileEditor (fontFile2.DecodedStream);
+						m_ttfImplementation = new TrueTypeFontFileReader (fontFile2.DecodedStream);
 						m_ttfImplementation.Load ();
 					} else {
 						Stream ttfStream = TrueTypeFontData.FindInstalledFont (FontName, 0);
 						if (ttfStream != null) {
-							m_ttfImplementation = new FileEditor (ttfStream);
+							m_ttfImplementation = new TrueTypeFontFileReader (ttfStream);
 							m_ttfImplementation.Load ();
 						}
 					}

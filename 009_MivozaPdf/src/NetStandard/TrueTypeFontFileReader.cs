@@ -6,13 +6,13 @@ using Mivoza.Pdf.Graphics.Fonts.TrueType;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class FileEditor : TrueTypeFontData
+    internal class TrueTypeFontFileReader : TrueTypeFontData
     {
         /// <summary>
-        ///     Create new <see cref="FileEditor">FontReader</see> instance.
+        ///     Create new <see cref="TrueTypeFontFileReader">FontReader</see> instance.
         /// </summary>
         /// <param name="fontReader"> Stream</param>
-        internal FileEditor(Stream fontReader)
+        internal TrueTypeFontFileReader(Stream fontReader)
         {
             fontStream = fontReader;
         }
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         ///     Gets or sets index of installed font to read.
         /// </summary>
-        internal int QuoteIcon { get { return fontIndex; } set { fontIndex = value; } }
+        internal int FontIndex { get { return fontIndex; } set { fontIndex = value; } }
 
         /// <summary>
         ///     Read font tables.
