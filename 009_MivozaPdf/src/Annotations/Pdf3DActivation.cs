@@ -29,8 +29,8 @@ namespace Mivoza.Pdf.Annotations
         /// Wraps an existing dictionary and writes no defaults, so missing keys fall back to the
         /// getter defaults.
         /// </summary>
-        internal Pdf3DActivation(PdfCosDictionary firstWindow)
-            : base(firstWindow)
+        internal Pdf3DActivation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
 
         }

@@ -12,34 +12,34 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Backing dictionary; each property reads and writes it directly, with no cached copy.
         /// </summary>
-        private PdfCosDictionary firstWindow;
+        private PdfCosDictionary cosDictionary;
 
         /// <summary>
         /// Creates new instance of Pdf3DAnimation class.
         /// </summary>
         public Pdf3DAnimation()
         {
-            firstWindow = new PdfCosDictionaryContainer();
+            cosDictionary = new PdfCosDictionaryContainer();
             // A new style starts with no animation and a time multiplier of 1.
-            firstWindow[PdfNames.Type] = PdfNames._3DAnimationStyle;
-            firstWindow[PdfNames.Subtype] = PdfNames.None;
-            firstWindow[PdfNames.TM] = new PdfCosNumber(1);
+            cosDictionary[PdfNames.Type] = PdfNames._3DAnimationStyle;
+            cosDictionary[PdfNames.Subtype] = PdfNames.None;
+            cosDictionary[PdfNames.TM] = new PdfCosNumber(1);
         }
 
-        internal Pdf3DAnimation(PdfCosDictionary firstWindow)
+        internal Pdf3DAnimation(PdfCosDictionary dictionary)
         {
-            this.firstWindow = firstWindow;
+            this.cosDictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return firstWindow;
+                return cosDictionary;
             }
             set
             {
-                firstWindow = value;
+                cosDictionary = value;
             }
         }
 
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Annotations
                 Pdf3DAnimationStyle style = Pdf3DAnimationStyle.None;
 
                 // A missing Subtype reads as None; unknown names also fall back to None.
-                string subtype = firstWindow.CleanPath("/Subtype", "/None");
+                string subtype = cosDictionary.CleanPath("/Subtype", "/None");
 
                 if (subtype == "/None")
                 {
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The enum member name becomes the PDF name, for example Linear gives "/Linear",
                 // so renaming a member changes the output.
-                firstWindow[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
+                cosDictionary[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
             }
         }
 
@@ -86,11 +86,11 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Defaults to 0 when the entry is absent.
-                return firstWindow.EditMenu("/PC", 0);
+                return cosDictionary.EditMenu("/PC", 0);
             }
             set
             {
-                firstWindow[PdfNames.PC] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.PC] = new PdfCosNumber(value);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return firstWindow.AttachTemplate("/TM", 1);
+                return cosDictionary.AttachTemplate("/TM", 1);
             }
             set
             {
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     value = 1;
                 }
-                firstWindow[PdfNames.TM] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.TM] = new PdfCosNumber(value);
             }
         }
     }

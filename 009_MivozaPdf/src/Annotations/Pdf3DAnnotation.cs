@@ -25,8 +25,8 @@ namespace Mivoza.Pdf.Annotations
             annotationType = PdfAnnotationType._3D;
         }
 
-        internal Pdf3DAnnotation(PdfCosDictionary firstWindow)
-            : base(firstWindow)
+        internal Pdf3DAnnotation(PdfCosDictionary dictionary)
+            : base(dictionary)
         {
             // Only built when the entry is a dictionary; otherwise the property stays null while
             // the raw entry stays in place.

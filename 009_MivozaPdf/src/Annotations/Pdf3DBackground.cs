@@ -10,40 +10,40 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DBackground
     {
-        private PdfCosDictionary firstWindow;
+        private PdfCosDictionary cosDictionary;
 
         /// <summary>
         /// Creates new instance of Pdf3DBackground class.
         /// </summary>
         public Pdf3DBackground()
         {
-            firstWindow = new PdfCosDictionaryContainer();
+            cosDictionary = new PdfCosDictionaryContainer();
             // A new background is a single colour in DeviceRGB, white, with EA false.
-            firstWindow[PdfNames.Subtype] = PdfNames.SC;
-            firstWindow[PdfNames.Type] = PdfNames._3DBG;
-            firstWindow[PdfNames.CS] = PdfNames.DeviceRGB;
-            firstWindow[PdfNames.EA] = new PdfCosBoolean(false);
+            cosDictionary[PdfNames.Subtype] = PdfNames.SC;
+            cosDictionary[PdfNames.Type] = PdfNames._3DBG;
+            cosDictionary[PdfNames.CS] = PdfNames.DeviceRGB;
+            cosDictionary[PdfNames.EA] = new PdfCosBoolean(false);
             // The default array holds the colour-space name first, giving 4 entries. The Color
             // getter only accepts 3 entries, so it returns null until Color is assigned.
             PdfCosArray defaultColor = new PdfCosArray(new double[] { 1, 1, 1 });
             defaultColor.Insert(0, PdfNames.DeviceRGB);
-            firstWindow[PdfNames.C] = defaultColor;
+            cosDictionary[PdfNames.C] = defaultColor;
         }
 
-        internal Pdf3DBackground(PdfCosDictionary firstWindow)
+        internal Pdf3DBackground(PdfCosDictionary dictionary)
         {
-            this.firstWindow = firstWindow;
+            this.cosDictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return firstWindow;
+                return cosDictionary;
             }
             set
             {
-                firstWindow = value;
+                cosDictionary = value;
             }
         }
 
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfRgbColor insertCache = null;
 
-                PdfCosArray insertUtil = firstWindow[PdfNames.C] as PdfCosArray;
+                PdfCosArray insertUtil = cosDictionary[PdfNames.C] as PdfCosArray;
 
                 if (insertUtil != null)
                 {
@@ -83,12 +83,12 @@ namespace Mivoza.Pdf.Annotations
                     defaultColor.Add(new PdfCosNumber(value.R / 255.0));
                     defaultColor.Add(new PdfCosNumber(value.G / 255.0));
                     defaultColor.Add(new PdfCosNumber(value.B / 255.0));
-                    firstWindow[PdfNames.C] = defaultColor;
+                    cosDictionary[PdfNames.C] = defaultColor;
                 }
                 else
                 {
                     // Null removes the entry, after which the getter returns null.
-                    firstWindow[PdfNames.C] = null;
+                    cosDictionary[PdfNames.C] = null;
                 }
             }
         }
@@ -100,11 +100,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return firstWindow.InsertDisk("/EA", false);
+                return cosDictionary.InsertDisk("/EA", false);
             }
             set
             {
-                firstWindow[PdfNames.EA] = new PdfCosBoolean(value);
+                cosDictionary[PdfNames.EA] = new PdfCosBoolean(value);
             }
         }
     }

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DCrossSection
     {
-        private PdfCosDictionary firstWindow;
+        private PdfCosDictionary cosDictionary;
 
         /// <summary>
         /// Creates new instance of Pdf3DCrossSection class.
@@ -18,25 +18,25 @@ namespace Mivoza.Pdf.Annotations
         public Pdf3DCrossSection()
         {
             // New planes start at 50% opacity, with the intersection line hidden.
-            firstWindow = new PdfCosDictionaryContainer();
-            firstWindow[PdfNames.PO] = new PdfCosNumber(0.5);
-            firstWindow[PdfNames.IV] = new PdfCosBoolean(false);
+            cosDictionary = new PdfCosDictionaryContainer();
+            cosDictionary[PdfNames.PO] = new PdfCosNumber(0.5);
+            cosDictionary[PdfNames.IV] = new PdfCosBoolean(false);
         }
 
-        internal Pdf3DCrossSection(PdfCosDictionary firstWindow)
+        internal Pdf3DCrossSection(PdfCosDictionary dictionary)
         {
-            this.firstWindow = firstWindow;
+            this.cosDictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return firstWindow;
+                return cosDictionary;
             }
             set
             {
-                firstWindow = value;
+                cosDictionary = value;
             }
         }
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 double[] insertCow = null;
-                PdfCosArray center = firstWindow[PdfNames.C] as PdfCosArray;
+                PdfCosArray center = cosDictionary[PdfNames.C] as PdfCosArray;
                 if (center != null)
                 {
                     // Returns whatever length the stored array has; only the setter requires 3
@@ -67,11 +67,11 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("Center", "Center array must have 3 elements.");
                     }
                     PdfCosArray matrix = new PdfCosArray(value);
-                    firstWindow[PdfNames.C] = matrix;
+                    cosDictionary[PdfNames.C] = matrix;
                 }
                 else
                 {
-                    firstWindow[PdfNames.C] = null;
+                    cosDictionary[PdfNames.C] = null;
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Annotations
                 // Each entry is either a double or null. A PDF null marks an axis left free, so
                 // nulls are kept rather than turned into 0.
                 object[] inserters = null;
-                PdfCosArray orientation = firstWindow[PdfNames.O] as PdfCosArray;
+                PdfCosArray orientation = cosDictionary[PdfNames.O] as PdfCosArray;
                 if (orientation != null)
                 {
                     inserters = new object[orientation.Length];
@@ -126,11 +126,11 @@ namespace Mivoza.Pdf.Annotations
                             orientation.Add(new PdfCosNumber((double)value[insertDisk]));
                         }
                     }
-                    firstWindow[PdfNames.O] = orientation;
+                    cosDictionary[PdfNames.O] = orientation;
                 }
                 else
                 {
-                    firstWindow[PdfNames.O] = null;
+                    cosDictionary[PdfNames.O] = null;
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Opacity ranges from 0 to 1 and defaults to 0.5 when the entry is absent.
-                return firstWindow.AttachTemplate("/PO", 0.5);
+                return cosDictionary.AttachTemplate("/PO", 0.5);
             }
             set
             {
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     value = 1;
                 }
-                firstWindow[PdfNames.PO] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.PO] = new PdfCosNumber(value);
             }
         }
 
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfRgbColor insertCache = null;
 
-                PdfCosArray insertUtil = firstWindow[PdfNames.PC] as PdfCosArray;
+                PdfCosArray insertUtil = cosDictionary[PdfNames.PC] as PdfCosArray;
 
                 if (insertUtil != null)
                 {
@@ -197,11 +197,11 @@ namespace Mivoza.Pdf.Annotations
                     center.Add(new PdfCosNumber(value.R / 255.0));
                     center.Add(new PdfCosNumber(value.G / 255.0));
                     center.Add(new PdfCosNumber(value.B / 255.0));
-                    firstWindow[PdfNames.PC] = center;
+                    cosDictionary[PdfNames.PC] = center;
                 }
                 else
                 {
-                    firstWindow[PdfNames.PC] = null;
+                    cosDictionary[PdfNames.PC] = null;
                 }
             }
         }
@@ -213,11 +213,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return firstWindow.InsertDisk("/IV", false);
+                return cosDictionary.InsertDisk("/IV", false);
             }
             set
             {
-                firstWindow[PdfNames.IV] = new PdfCosBoolean(value);
+                cosDictionary[PdfNames.IV] = new PdfCosBoolean(value);
             }
         }
 
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfRgbColor insertCache = null;
 
-                PdfCosArray insertUtil = firstWindow[PdfNames.IC] as PdfCosArray;
+                PdfCosArray insertUtil = cosDictionary[PdfNames.IC] as PdfCosArray;
 
                 // Same 4-entry layout as the plane colour: the name at index 0, then R, G, B.
                 if (insertUtil != null && insertUtil.Length == 4)
@@ -252,11 +252,11 @@ namespace Mivoza.Pdf.Annotations
                     center.Add(new PdfCosNumber(value.R / 255.0));
                     center.Add(new PdfCosNumber(value.G / 255.0));
                     center.Add(new PdfCosNumber(value.B / 255.0));
-                    firstWindow[PdfNames.IC] = center;
+                    cosDictionary[PdfNames.IC] = center;
                 }
                 else
                 {
-                    firstWindow[PdfNames.IC] = null;
+                    cosDictionary[PdfNames.IC] = null;
                 }
             }
         }

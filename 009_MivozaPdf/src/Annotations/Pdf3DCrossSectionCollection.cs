@@ -14,15 +14,15 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// The owning dictionary's SA array mirrors this list and is updated in each override.
         /// </summary>
-        private PdfCosDictionary firstWindow;
+        private PdfCosDictionary cosDictionary;
 
-        internal Pdf3DCrossSectionCollection(PdfCosDictionary firstWindow)
+        internal Pdf3DCrossSectionCollection(PdfCosDictionary dictionary)
         {
-            this.firstWindow = firstWindow;
+            this.cosDictionary = dictionary;
 
             // Non-dictionary entries in SA are skipped, so list indexes can drift from array
             // indexes when SA holds other objects.
-            PdfCosArray array = firstWindow.CheckDirectory("/SA", null);
+            PdfCosArray array = dictionary.CheckDirectory("/SA", null);
 
             if (array != null)
             {
@@ -45,11 +45,11 @@ namespace Mivoza.Pdf.Annotations
         /// <param name="newItem"></param>
         protected override void InsertItem(int index, Pdf3DCrossSection newItem)
         {
-            PdfCosArray insertUtil = firstWindow.CheckDirectory("/SA", null);
+            PdfCosArray insertUtil = cosDictionary.CheckDirectory("/SA", null);
             if (insertUtil == null)
             {
                 insertUtil = new PdfCosArray();
-                firstWindow[PdfNames.SA] = insertUtil;
+                cosDictionary[PdfNames.SA] = insertUtil;
             }
             // A plane whose dictionary is already in SA is silently ignored, so neither list gets
             // a duplicate.
@@ -67,11 +67,11 @@ namespace Mivoza.Pdf.Annotations
         /// <param name="newItem"></param>
         protected override void SetItem(int index, Pdf3DCrossSection newItem)
         {
-            PdfCosArray insertUtil = firstWindow.CheckDirectory("/SA", null);
+            PdfCosArray insertUtil = cosDictionary.CheckDirectory("/SA", null);
             if (insertUtil == null)
             {
                 insertUtil = new PdfCosArray();
-                firstWindow[PdfNames.SA] = insertUtil;
+                cosDictionary[PdfNames.SA] = insertUtil;
             }
 
             // Replaces the array slot by index with no duplicate check, unlike InsertItem.
@@ -90,13 +90,13 @@ namespace Mivoza.Pdf.Annotations
             base.RemoveItem(index);
             // Removal is by dictionary identity. An empty array is dropped so SA is not left empty
             // in the file.
-            PdfCosArray insertUtil = firstWindow[PdfNames.SA] as PdfCosArray;
+            PdfCosArray insertUtil = cosDictionary[PdfNames.SA] as PdfCosArray;
             if (insertUtil != null)
             {
                 insertUtil.Remove(removedItem.CosDictionary);
                 if (insertUtil.Length == 0)
                 {
-                    firstWindow[PdfNames.SA] = null;
+                    cosDictionary[PdfNames.SA] = null;
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
         {
             base.ClearItems();
             // Clears the whole SA entry instead of emptying the array.
-            firstWindow[PdfNames.SA] = null;
+            cosDictionary[PdfNames.SA] = null;
         }
     }
 }

@@ -12,30 +12,30 @@ namespace Mivoza.Pdf.Annotations
         /// Base for 3D objects that keep all their state in one dictionary. The public constructor
         /// starts with an empty one.
         /// </summary>
-        private PdfCosDictionary firstWindow;
+        private PdfCosDictionary cosDictionary;
 
         /// <summary>
         /// Creates Pdf3DEntity instance.
         /// </summary>
         public Pdf3DEntity()
         {
-            firstWindow = new PdfCosDictionaryContainer();
+            cosDictionary = new PdfCosDictionaryContainer();
         }
 
-        internal Pdf3DEntity(PdfCosDictionary firstWindow)
+        internal Pdf3DEntity(PdfCosDictionary dictionary)
         {
-            this.firstWindow = firstWindow;
+            this.cosDictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return firstWindow;
+                return cosDictionary;
             }
             set
             {
-                firstWindow = value;
+                cosDictionary = value;
             }
         }
     }

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DLightingScheme
     {
-        private PdfCosDictionary firstWindow;
+        private PdfCosDictionary cosDictionary;
 
         /// <summary>
         /// Creates new instance of Pdf3DLightingScheme class.
@@ -17,25 +17,25 @@ namespace Mivoza.Pdf.Annotations
         {
             // Uses a plain PdfCosDictionary where the other 3D style classes use
             // PdfCosDictionaryContainer.
-            firstWindow = new PdfCosDictionary();
+            cosDictionary = new PdfCosDictionary();
             // Writes Subtype right away, so a new scheme always has an explicit style.
             Style = Pdf3DLightingStyle.Artwork;
         }
 
-        internal Pdf3DLightingScheme(PdfCosDictionary firstWindow)
+        internal Pdf3DLightingScheme(PdfCosDictionary dictionary)
         {
-            this.firstWindow = firstWindow;
+            this.cosDictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return firstWindow;
+                return cosDictionary;
             }
             set
             {
-                firstWindow = value;
+                cosDictionary = value;
             }
         }
 
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Annotations
                 Pdf3DLightingStyle style = Pdf3DLightingStyle.Artwork;
 
                 // A missing Subtype reads as Artwork, and so does any unrecognised name.
-                string subtype = firstWindow.CleanPath("/Subtype", "/Artwork");
+                string subtype = cosDictionary.CleanPath("/Subtype", "/Artwork");
 
                 if (subtype == "/Artwork")
                 {
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 // The enum member name becomes the PDF name, so member names must match the PDF
                 // names the getter recognises. For example CAD gives "/CAD".
-                firstWindow[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
+                cosDictionary[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
             }
         }
     }

@@ -9,32 +9,32 @@ namespace Mivoza.Pdf.Annotations
     /// </summary>
     public class Pdf3DNode
     {
-        private PdfCosDictionary firstWindow;
+        private PdfCosDictionary cosDictionary;
 
         /// <summary>
         /// Creates new instance of Pdf3DNode class.
         /// </summary>
         public Pdf3DNode()
         {
-            firstWindow = new PdfCosDictionaryContainer();
+            cosDictionary = new PdfCosDictionaryContainer();
             // The setter clamps to 0..1, so 100 is stored as 1, which is fully opaque.
             Opacity = 100;
         }
 
-        internal Pdf3DNode(PdfCosDictionary firstWindow)
+        internal Pdf3DNode(PdfCosDictionary dictionary)
         {
-            this.firstWindow = firstWindow;
+            this.cosDictionary = dictionary;
         }
 
         internal PdfCosDictionary CosDictionary
         {
             get
             {
-                return firstWindow;
+                return cosDictionary;
             }
             set
             {
-                firstWindow = value;
+                cosDictionary = value;
             }
         }
 
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Returns null when the node has no name.
-                return firstWindow.CleanPath("/N", null);
+                return cosDictionary.CleanPath("/N", null);
             }
             set
             {
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     throw new ArgumentNullException("Name", "Name cannot be null or empty.");
                 }
-                firstWindow[PdfNames.N] = new PdfCosString(value);
+                cosDictionary[PdfNames.N] = new PdfCosString(value);
             }
         }
 
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Absent means fully opaque, 1.
-                return firstWindow.AttachTemplate("/O", 1);
+                return cosDictionary.AttachTemplate("/O", 1);
             }
             set
             {
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     value = 1;
                 }
-                firstWindow[PdfNames.O] = new PdfCosNumber(value);
+                cosDictionary[PdfNames.O] = new PdfCosNumber(value);
             }
         }
 
@@ -92,12 +92,12 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 // Absent means visible.
-                return firstWindow.InsertDisk("/V", true);
+                return cosDictionary.InsertDisk("/V", true);
             }
             set
             {
 
-                firstWindow[PdfNames.V] = new PdfCosBoolean(value);
+                cosDictionary[PdfNames.V] = new PdfCosBoolean(value);
             }
         }
 
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 double[] insertSize = null;
-                PdfCosArray matrix = firstWindow[PdfNames.M] as PdfCosArray;
+                PdfCosArray matrix = cosDictionary[PdfNames.M] as PdfCosArray;
                 if (matrix != null)
                 {
                     insertSize = matrix.CheckImage();
@@ -127,11 +127,11 @@ namespace Mivoza.Pdf.Annotations
                         throw new ArgumentOutOfRangeException("Matrix", "Matrix array must have 12 elements.");
                     }
                     PdfCosArray matrix = new PdfCosArray(value);
-                    firstWindow[PdfNames.M] = matrix;
+                    cosDictionary[PdfNames.M] = matrix;
                 }
                 else
                 {
-                    firstWindow[PdfNames.M] = null;
+                    cosDictionary[PdfNames.M] = null;
                 }
             }
         }

@@ -11,11 +11,11 @@ namespace Mivoza.Pdf.Forms;
 /// </summary>
 public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
 {
-    private PdfField firstWindow;
+    private PdfField field;
 
-    internal PdfFieldWidgetCollection(PdfField firstWindow)
+    internal PdfFieldWidgetCollection(PdfField ownerField)
     {
-        this.firstWindow = firstWindow;
+        this.field = ownerField;
     }
 
     protected override void InsertItem(int index, PdfFieldWidget newItem)
@@ -23,44 +23,44 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
         // A widget may belong to one field only, and only once.
         if (newItem.Field != null)
         {
-            if (newItem.Field == firstWindow)
+            if (newItem.Field == field)
             {
                 throw new ArgumentException("The field widget cannot be added twice to the same field");
             }
             throw new ArgumentException("The field widget already belongs to another field. First remove the widget from the first field and then add it to this field.");
         }
         // Each widget kind is accepted only by the field of its own type.
-        if (firstWindow.Type != PdfFieldType.Signature && newItem is PdfSignatureWidget)
+        if (field.Type != PdfFieldType.Signature && newItem is PdfSignatureWidget)
         {
             throw new ArgumentException("A PdfSignatureWidget can be added only to a PdfSignatureField.");
         }
-        if (firstWindow.Type != PdfFieldType.TextBox && newItem is PdfTextBoxWidget)
+        if (field.Type != PdfFieldType.TextBox && newItem is PdfTextBoxWidget)
         {
             throw new ArgumentException("A PdfTextBoxWidget can be added only to a PdfTextBoxField.");
         }
-        if (firstWindow.Type != PdfFieldType.PushButton && newItem is PdfPushButtonWidget)
+        if (field.Type != PdfFieldType.PushButton && newItem is PdfPushButtonWidget)
         {
             throw new ArgumentException("A PdfPushButtonWidget can be added only to a PdfPushButtonField.");
         }
-        if (firstWindow.Type != PdfFieldType.ComboBox && newItem is PdfComboBoxWidget)
+        if (field.Type != PdfFieldType.ComboBox && newItem is PdfComboBoxWidget)
         {
             throw new ArgumentException("A PdfDropDownListWidget can be added only to a PdfDropDownListField.");
         }
-        if (firstWindow.Type != PdfFieldType.CheckBox && newItem is PdfCheckBoxWidget)
+        if (field.Type != PdfFieldType.CheckBox && newItem is PdfCheckBoxWidget)
         {
             throw new ArgumentException("A PdfCheckBoxWidget can be added only to a PdfCheckBoxField.");
         }
         if (newItem is PdfRadioButtonWidget)
         {
-            if (firstWindow.Type != PdfFieldType.RadioButton)
+            if (field.Type != PdfFieldType.RadioButton)
             {
                 throw new ArgumentException("A PdfRadioButtonItem can be added only to a PdfRadioButtonListField.");
             }
             // Radio items are linked into Kids here when the field already has a Kids array.
-            if (firstWindow.UpdateBuilder[PdfNames.Kids] is PdfCosArray pdfCosArray && pdfCosArray.IndexOf(newItem.AnnotationDictionary) == -1)
+            if (field.UpdateBuilder[PdfNames.Kids] is PdfCosArray pdfCosArray && pdfCosArray.IndexOf(newItem.AnnotationDictionary) == -1)
             {
                 pdfCosArray.Add(newItem.AnnotationDictionary);
-                newItem.AnnotationDictionary[PdfNames.Parent] = firstWindow.UpdateBuilder;
+                newItem.AnnotationDictionary[PdfNames.Parent] = field.UpdateBuilder;
             }
         }
         if (IndexOf(newItem) != -1)
@@ -69,17 +69,17 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
         }
         // A widget that is the field's own dictionary is merged and needs no Kids entry; otherwise
         // the field is first split so Kids exists.
-        if (newItem.AnnotationDictionary != firstWindow.UpdateBuilder)
+        if (newItem.AnnotationDictionary != field.UpdateBuilder)
         {
-            firstWindow.InsertStream();
-            if (((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).IndexOf(newItem.AnnotationDictionary) == -1)
+            field.InsertStream();
+            if (((PdfCosArray)field.UpdateBuilder[PdfNames.Kids]).IndexOf(newItem.AnnotationDictionary) == -1)
             {
-                ((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).Add(newItem.AnnotationDictionary);
-                newItem.AnnotationDictionary[PdfNames.Parent] = firstWindow.UpdateBuilder;
+                ((PdfCosArray)field.UpdateBuilder[PdfNames.Kids]).Add(newItem.AnnotationDictionary);
+                newItem.AnnotationDictionary[PdfNames.Parent] = field.UpdateBuilder;
             }
         }
         base.InsertItem(index, newItem);
-        newItem.Field = firstWindow;
+        newItem.Field = field;
         // Reading NormalAppearance makes the appearance exist now that the field is set.
         _ = newItem.NormalAppearance;
     }
@@ -102,7 +102,7 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
         // The field is split into Kids form before the widget's dictionary is removed from Kids.
         pdfFieldWidget.Field.InsertStream();
         pdfFieldWidget.Field = null;
-        ((PdfCosArray)firstWindow.UpdateBuilder[PdfNames.Kids]).Remove(pdfFieldWidget.AnnotationDictionary);
+        ((PdfCosArray)field.UpdateBuilder[PdfNames.Kids]).Remove(pdfFieldWidget.AnnotationDictionary);
         pdfFieldWidget.AnnotationDictionary[PdfNames.Parent] = null;
         // A removed widget also leaves its page's annotation list.
         if (pdfFieldWidget.Page != null)
