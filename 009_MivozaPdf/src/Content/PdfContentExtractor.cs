@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.Content
             return this.ExtractTextFragments<StyledTextCollector>(context);
         }
 
-        private PdfTextFragmentCollection ExtractTextFragments<TParser>(PdfContentExtractionContext context) where TParser : ContextDesigner, new()
+        private PdfTextFragmentCollection ExtractTextFragments<TParser>(PdfContentExtractionContext context) where TParser : TextFragmentParser, new()
         {
             PdfTextFragmentCollection textFragments = new PdfTextFragmentCollection(new List<PdfTextFragment>());
 
@@ -444,18 +444,18 @@ namespace Mivoza.Pdf.Content
                         // With extraction bounds set, the parser can leave fragments with no
                         // glyphs, and those are dropped. The loop runs backwards so removals are
                         // safe.
-                        for (int index = visualContentParser.CopyMemory.Count - 1; index >= 0; index--)
+                        for (int index = visualContentParser.Fragments.Count - 1; index >= 0; index--)
                         {
-                            if (visualContentParser.CopyMemory[index].Glyphs.Count == 0)
+                            if (visualContentParser.Fragments[index].Glyphs.Count == 0)
                             {
-                                visualContentParser.CopyMemory.RemoveAt(index);
+                                visualContentParser.Fragments.RemoveAt(index);
                             }
                         }
                     }
                 }
 
 
-                textFragments = new PdfTextFragmentCollection(visualContentParser.CopyMemory);
+                textFragments = new PdfTextFragmentCollection(visualContentParser.Fragments);
 
                 // The crop box is preferred and the media box is the fallback. Together with the
                 // rotation, it gives the frame for converting glyph corners into page space.
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Content
 
             StringBuilder sb = new StringBuilder();
 
-            PdfTextFragmentCollection textFragments = this.ExtractTextFragments<ContextDesigner>(context);
+            PdfTextFragmentCollection textFragments = this.ExtractTextFragments<TextFragmentParser>(context);
 
             for (int index = 0; index < textFragments.Count; ++index)
             {

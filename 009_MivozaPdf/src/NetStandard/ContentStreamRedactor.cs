@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.NetStandard
 			if (op == PdfContentStreamOperatorType.ShowText || op == PdfContentStreamOperatorType.ShowText3 || op == PdfContentStreamOperatorType.ShowText4)
 			{
 				// These show operators are written out by the base handler, which ends in
-				// FindTextFile below; nothing is copied here, or the text would appear twice.
+				// HandleText below; nothing is copied here, or the text would appear twice.
 				base.HandleOperator(op, doubleOperands, objectOperands);
 			}
 			else
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.NetStandard
 			lastOperator = op;
 		}
 
-		protected internal override void FindTextFile(PdfGraphicsState state, ContentParserContext helper, PdfCosString text, PdfContentStreamOperatorType operatorType)
+		protected internal override void HandleText(PdfGraphicsState state, ContentParserContext helper, PdfCosString text, PdfContentStreamOperatorType operatorType)
 		{
 			// A null result means no glyph of this string falls in a text area, so the original
 			// operator bytes are copied unchanged.
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.NetStandard
 				if (helper.FontMetrics.ContainsKey(state.FontDictionary))
 				{
 					PdfFontMetrics fontMetrics = helper.FontMetrics[state.FontDictionary];
-					AttachStub(textFragment, state, fontMetrics, null);
+					LayOutGlyphs(textFragment, state, fontMetrics, null);
 
 					// Walks backwards so removing an entry does not shift the indexes still to be
 					// visited.

@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard {
 	/// Adds colour, line width, cap and join tracking to text extraction, so fragments can record
 	/// their fill brush and stroke pen.
 	/// </summary>
-	internal class StyledTextCollector : ContextDesigner {
+	internal class StyledTextCollector : TextFragmentParser {
 		public StyledTextCollector() {
 		}
 		internal StyledTextCollector(PdfGraphicsState state) : base(state) {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard {
 		/// Fill modes set the brush and stroke modes set the pen; fill-and-stroke modes set both.
 		/// Invisible and clip-only text gets neither.
 		/// </summary>
-		protected override void CheckDirectory(Mivoza.Pdf.Content.PdfTextFragment fragment, PdfGraphicsState state) {
+		protected override void OnFragmentAdded(Mivoza.Pdf.Content.PdfTextFragment fragment, PdfGraphicsState state) {
 			if (state.TextRenderingMode == PdfTextRenderingMode.FillText || (state.TextRenderingMode == PdfTextRenderingMode.FillAndClipText || (state.TextRenderingMode == PdfTextRenderingMode.FillStrokeText || state.TextRenderingMode == PdfTextRenderingMode.FillStrokeAndClipText))) {
 				if (state.FillColorSpace != null && state.FillColor != null) {
 					if (state.FillColorSpace.Type == PdfColorSpaceType.Pattern) {

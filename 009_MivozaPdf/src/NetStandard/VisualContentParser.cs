@@ -574,9 +574,9 @@ namespace Mivoza.Pdf.NetStandard
 
 				// Every run the text parser produced for this operator becomes a text object
 				// holding a snapshot of the CTM, text matrix, spacing and font.
-				for (var i = 0; i < textParser.CopyMemory.Count; i++)
+				for (var i = 0; i < textParser.Fragments.Count; i++)
 				{
-					var pdfTextVisualObject = new PdfTextVisualObject(textParser.CopyMemory[i]);
+					var pdfTextVisualObject = new PdfTextVisualObject(textParser.Fragments[i]);
 					pdfTextVisualObject.RenderingMode = item.TextRenderingMode;
 					pdfTextVisualObject.CTM = new PdfMatrix(item.CTM);
 					pdfTextVisualObject.TextMatrix = new PdfMatrix(item.Tm);
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 
 				// The runs are cleared so the next show operator does not emit them again.
-				textParser.CopyMemory.Clear();
+				textParser.Fragments.Clear();
 			}
 		}
 

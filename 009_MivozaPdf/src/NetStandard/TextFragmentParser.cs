@@ -14,25 +14,25 @@ namespace Mivoza.Pdf.NetStandard {
 	/// Collects text fragments from a content stream, following text position and font state;
 	/// nested form drawings are parsed by a fresh StyledTextCollector whose fragments are appended here.
 	/// </summary>
-	internal class ContextDesigner : PdfContentParser {
-		protected List<PdfTextFragment> firstLock;
+	internal class TextFragmentParser : PdfContentParser {
+		protected List<PdfTextFragment> fragments;
 		private PdfContentStreamOperatorType lastOperator;
 		/// <summary>
 		/// Shared by reference with every nested parser, so a form that draws itself, directly or
 		/// through another form, is skipped instead of recursing without end.
 		/// </summary>
 		private HashSet<PdfCosStream> openForms = new HashSet<PdfCosStream>();
-		public ContextDesigner() {
-			firstLock = new List<PdfTextFragment>();
+		public TextFragmentParser() {
+			fragments = new List<PdfTextFragment>();
 			lastOperator = PdfContentStreamOperatorType.Stroke;
 		}
-		internal ContextDesigner(PdfGraphicsState state) : base(state) {
-			firstLock = new List<PdfTextFragment>();
+		internal TextFragmentParser(PdfGraphicsState state) : base(state) {
+			fragments = new List<PdfTextFragment>();
 			lastOperator = PdfContentStreamOperatorType.Stroke;
 		}
-		internal List<PdfTextFragment> CopyMemory {
+		internal List<PdfTextFragment> Fragments {
 			get {
-				return firstLock;
+				return fragments;
 			}
 		}
 		public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands) {
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.NetStandard {
 						// Nested parsing uses StyledTextCollector so colour operators inside the form are
 						// tracked too.
 						formParser = new StyledTextCollector(state);
-						ContextDesigner nestedParser = formParser;
+						TextFragmentParser nestedParser = formParser;
 						nestedParser.openForms = openForms;
 						// The form's resources are pointed at the caller's resources as parent
 						// while it is parsed and unlinked afterwards, so names the form does not
@@ -114,8 +114,8 @@ namespace Mivoza.Pdf.NetStandard {
 						xobject[PdfNames.Parent] = null;
 						helper.Resources = resources;
 						int index = 0;
-						while (index < formParser.CopyMemory.Count) {
-							firstLock.Add(formParser.CopyMemory[index]);
+						while (index < formParser.Fragments.Count) {
+							fragments.Add(formParser.Fragments[index]);
 							index++;
 						}
 					}
@@ -143,17 +143,17 @@ namespace Mivoza.Pdf.NetStandard {
 				}
 			} else if (op == PdfContentStreamOperatorType.ShowText) {
 				PdfCosString text = objectOperands[0] as PdfCosString;
-				FindTextFile(state, context as ContentParserContext, text, op);
+				HandleText(state, context as ContentParserContext, text, op);
 			} else if (op == PdfContentStreamOperatorType.ShowText3) {
 				HandleMoveStartNextTextLine(state);
 				PdfCosString text = objectOperands[0] as PdfCosString;
-				FindTextFile(state, context as ContentParserContext, text, op);
+				HandleText(state, context as ContentParserContext, text, op);
 			} else if (op == PdfContentStreamOperatorType.ShowText4) {
 				state.WordSpacing = doubleOperands[1];
 				state.CharacterSpacing = doubleOperands[2];
 				HandleMoveStartNextTextLine(state);
 				PdfCosString text = objectOperands[0] as PdfCosString;
-				FindTextFile(state, context as ContentParserContext, text, op);
+				HandleText(state, context as ContentParserContext, text, op);
 			} else if (op == PdfContentStreamOperatorType.ShowText2) {
 				PdfCosArray textArray = objectOperands[0] as PdfCosArray;
 				helper = context as ContentParserContext;
@@ -200,11 +200,11 @@ namespace Mivoza.Pdf.NetStandard {
 						fragment.PostScriptFontName = state.EditDrive();
 						fragment.Font = state.FontDictionary;
 						fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
-						firstLock.Add(fragment);
-						CheckDirectory(fragment, state);
+						fragments.Add(fragment);
+						OnFragmentAdded(fragment, state);
 						if (helper.FontMetrics.ContainsKey(state.FontDictionary)) {
 							PdfFontMetrics metrics = helper.FontMetrics[state.FontDictionary];
-							AttachStub(fragment, state, metrics, helper.Options);
+							LayOutGlyphs(fragment, state, metrics, helper.Options);
 						}
 						// AttachStub advances Tlm only to the end of the last glyph, so
 						// adjustments after it are applied here. Adjustments are subtracted: 200
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.NetStandard {
 		/// Decodes one string in the current font into a fragment. Nothing is recorded when no font
 		/// is set or no decoder was made for it.
 		/// </summary>
-		protected internal virtual void FindTextFile(PdfGraphicsState state, ContentParserContext helper, PdfCosString text, PdfContentStreamOperatorType op) {
+		protected internal virtual void HandleText(PdfGraphicsState state, ContentParserContext helper, PdfCosString text, PdfContentStreamOperatorType op) {
 			byte[] bytes = text.BinaryValue;
 			if (state.FontDictionary != null) {
 				if (helper.FontDecoders.ContainsKey(state.FontDictionary)) {
@@ -235,11 +235,11 @@ namespace Mivoza.Pdf.NetStandard {
 					fragment.PostScriptFontName = state.EditDrive();
 					fragment.Font = state.FontDictionary;
 					fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
-					firstLock.Add(fragment);
-					CheckDirectory(fragment, state);
+					fragments.Add(fragment);
+					OnFragmentAdded(fragment, state);
 					if (helper.FontMetrics.ContainsKey(state.FontDictionary)) {
 						PdfFontMetrics metrics = helper.FontMetrics[state.FontDictionary];
-						AttachStub(fragment, state, metrics, helper.Options);
+						LayOutGlyphs(fragment, state, metrics, helper.Options);
 					}
 				}
 			}
@@ -248,13 +248,13 @@ namespace Mivoza.Pdf.NetStandard {
 		/// Hook called for each new fragment after it is added; does nothing here, and StyledTextCollector
 		/// uses it for colours.
 		/// </summary>
-		protected virtual void CheckDirectory(PdfTextFragment fragment, PdfGraphicsState state) {
+		protected virtual void OnFragmentAdded(PdfTextFragment fragment, PdfGraphicsState state) {
 		}
 		/// <summary>
 		/// Lays out glyph boxes in page space, advances the text line matrix by the run width,
 		/// filters by area if asked, and builds the fragment text with inserted spaces.
 		/// </summary>
-		protected void AttachStub(PdfTextFragment fragment, PdfGraphicsState state, PdfFontMetrics metrics, PdfTextExtractionOptions options) {
+		protected void LayOutGlyphs(PdfTextFragment fragment, PdfGraphicsState state, PdfFontMetrics metrics, PdfTextExtractionOptions options) {
 			PdfTextGlyphCollection glyphs = fragment.Glyphs;
 			double position = 0d;
 			double width = 0d;
