@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Content
     public class PdfContentExtractionContext
     {
         private ContentParserContext _textExtractionContext;
-        private ServerDesigner _graphicsExtractionContext;
+        private GraphicsExtractionContext _graphicsExtractionContext;
 
         /// <summary>
         /// Initializes a new instance of the PdfContentExtractionContext class.
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Content
             // Both contexts are created with no argument, so TextExtractionOptions can be read or
             // set right away; it stays tied to whatever the text context holds.
             _textExtractionContext = new ContentParserContext(null);
-            _graphicsExtractionContext = new ServerDesigner(null);
+            _graphicsExtractionContext = new GraphicsExtractionContext(null);
         }
 
         internal ContentParserContext TextExtractionContext
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Content
             set { _textExtractionContext.Options = value; }
         }
 
-        internal ServerDesigner GraphicsExtractionContext
+        internal GraphicsExtractionContext GraphicsExtractionContext
         {
             get { return _graphicsExtractionContext; }
         }

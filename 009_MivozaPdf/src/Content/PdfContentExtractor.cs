@@ -132,8 +132,8 @@ namespace Mivoza.Pdf.Content
 
                 context.GraphicsExtractionContext.Resources = m_page.ContentStreamContainer;
                 context.GraphicsExtractionContext.Encodings = m_encodings;
-                context.GraphicsExtractionContext.ResolveDisk = includeImageData;
-                context.GraphicsExtractionContext.RegisterOptions = keepGraphicContainers;
+                context.GraphicsExtractionContext.IncludeImageData = includeImageData;
+                context.GraphicsExtractionContext.KeepGraphicContainers = keepGraphicContainers;
 
                 visualContentParser.Context = context.GraphicsExtractionContext;
 

@@ -36,8 +36,8 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			// The context is read on every operator and passed to the text parser, so nested
 			// parsers that share it see the same resources.
-			var serverDesigner = context as ServerDesigner;
-			textParser.Context = serverDesigner;
+			var extractionContext = context as GraphicsExtractionContext;
+			textParser.Context = extractionContext;
 
 			var item = graphicsState.Peek();
 
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.NetStandard
 				var cosName = objectOperands[0] as PdfCosName;
 				item.FindPciture = cosName.Value;
 
-				var globalState = FindExtGStateInResources((context as ServerDesigner).Resources, cosName);
+				var globalState = FindExtGStateInResources((context as GraphicsExtractionContext).Resources, cosName);
 
 				if (globalState != null)
 				{
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.NetStandard
 			else if (op == PdfContentStreamOperatorType.DisplayXObject)
 			{
 				var cosName2 = objectOperands[0] as PdfCosName;
-				var pdfCosStream = FindXObjectInResources(serverDesigner.Resources, cosName2);
+				var pdfCosStream = FindXObjectInResources(extractionContext.Resources, cosName2);
 
 				if (pdfCosStream != null)
 				{
@@ -193,9 +193,9 @@ namespace Mivoza.Pdf.NetStandard
 
 					if (text == "/Image")
 					{
-						// When ResolveDisk is false, no pixel data is decoded. The image object
+						// When IncludeImageData is false, no pixel data is decoded. The image object
 						// carries only the ID, size, placement and colour space.
-						var pdfVisualImage = serverDesigner.ResolveDisk ? PdfImageDecoder.Decode(pdfCosStream, false, true, null) : new PdfVisualImage();
+						var pdfVisualImage = extractionContext.IncludeImageData ? PdfImageDecoder.Decode(pdfCosStream, false, true, null) : new PdfVisualImage();
 						pdfVisualImage.ImageID = cosName2.Value;
 
 						// The unit square mapped through the CTM gives the four corners where the
@@ -267,10 +267,10 @@ namespace Mivoza.Pdf.NetStandard
 						// Parent and TestBitmap are pointed at the form while it is parsed, so
 						// resource lookups inside the form start from its own resources. Both are
 						// put back once parsing returns.
-						pdfCosStream[PdfNames.Parent] = serverDesigner.Resources;
-						var pdfCosStream2 = serverDesigner.Resources;
-						serverDesigner.Resources = pdfCosStream;
-						databaseToken.Context = serverDesigner;
+						pdfCosStream[PdfNames.Parent] = extractionContext.Resources;
+						var pdfCosStream2 = extractionContext.Resources;
+						extractionContext.Resources = pdfCosStream;
+						databaseToken.Context = extractionContext;
 						try
 						{
 							databaseToken.ParseContent(pdfCosStream.DecodedStream, true, true);
@@ -283,12 +283,12 @@ namespace Mivoza.Pdf.NetStandard
 							activeForms.RemoveAt(activeForms.Count - 1);
 						}
 						pdfCosStream[PdfNames.Parent] = null;
-						serverDesigner.Resources = pdfCosStream2;
+						extractionContext.Resources = pdfCosStream2;
 
-						// With RegisterOptions set, the form's objects are wrapped in a single
+						// With KeepGraphicContainers set, the form's objects are wrapped in a single
 						// form object with its corners and size. Without it, they are copied
 						// straight into this list, as if drawn inline.
-						if (serverDesigner.RegisterOptions)
+						if (extractionContext.KeepGraphicContainers)
 						{
 							PdfPoint[] array = null;
 							var num = 0.0;
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				// Pixel data, colour space and bit depth come from the inline image handler. When
 				// it returns null, the object still carries size and placement.
-				var pdfVisualImage3 = HandleInlineImage(new PdfContentStreamContainer(serverDesigner.Resources as PdfCosDictionaryContainer), cosDictionary2, serverDesigner.ResolveDisk);
+				var pdfVisualImage3 = HandleInlineImage(new PdfContentStreamContainer(extractionContext.Resources as PdfCosDictionaryContainer), cosDictionary2, extractionContext.IncludeImageData);
 
 				if (pdfVisualImage3 != null)
 				{
@@ -421,11 +421,11 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			else if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
 			{
-				HandleSetStrokeColorSpace(item, serverDesigner.Resources, objectOperands[0] as PdfCosName);
+				HandleSetStrokeColorSpace(item, extractionContext.Resources, objectOperands[0] as PdfCosName);
 			}
 			else if (op == PdfContentStreamOperatorType.SetFillColorSpace)
 			{
-				HandleSetFillColorSpace(item, serverDesigner.Resources, objectOperands[0] as PdfCosName);
+				HandleSetFillColorSpace(item, extractionContext.Resources, objectOperands[0] as PdfCosName);
 			}
 			else if (op == PdfContentStreamOperatorType.SetStrokeColor)
 			{
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.NetStandard
 
 					// A shading name that does not resolve to a dictionary is ignored, and nothing
 					// is drawn.
-					if (FindShadingInResources(serverDesigner.Resources, pdfCosName5) is PdfCosDictionaryContainer shading)
+					if (FindShadingInResources(extractionContext.Resources, pdfCosName5) is PdfCosDictionaryContainer shading)
 					{
 						PdfShading pdfShading = new PdfShading(shading);
 						var pdfShadingVisualObject = new PdfShadingVisualObject();
