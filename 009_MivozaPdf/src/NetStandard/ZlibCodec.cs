@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Decodes: takes all input, and hands out what the data decoded so far holds beyond what
         /// was handed out before.
         /// </summary>
-        internal int Inflate(TextFileContext flush)
+        internal int Inflate(FlushType flush)
         {
             TakeInput();
             byte[] data = input.ToArray();
@@ -81,17 +81,17 @@ namespace Mivoza.Pdf.NetStandard
             {
                 output = decoded.ToArray();
             }
-            return HandOut(flush == TextFileContext.windowDisposed);
+            return HandOut(flush == FlushType.Finish);
         }
 
         /// <summary>
         /// Encodes: input is collected until the finishing call, which compresses it all and hands
         /// out the zlib data (header, deflate data, Adler-32).
         /// </summary>
-        internal int Deflate(TextFileContext flush)
+        internal int Deflate(FlushType flush)
         {
             TakeInput();
-            if (flush == TextFileContext.windowDisposed && !finished)
+            if (flush == FlushType.Finish && !finished)
             {
                 finished = true;
                 byte[] data = input.ToArray();

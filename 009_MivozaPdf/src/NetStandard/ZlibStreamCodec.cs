@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard
         private ZlibCodec codec;
         private bool endOfInput = false;
 
-        private TextFileContext flushMode = TextFileContext.firstWindow;
+        private FlushType flushMode = FlushType.None;
         private FlateMode mode;
         private FlateCompressionLevel level;
         private byte[] workBuffer;
@@ -142,10 +142,10 @@ namespace Mivoza.Pdf.NetStandard
             if (codec.OutputAvailable > 0)
             {
                 // If space is left and input is exhausted, one more call with
-                // TextFileContext.windowDisposed drains what the codec still holds.
+                // FlushType.Finish drains what the codec still holds.
                 if (endOfInput && mode == 0)
                 {
-                    result = codec.Inflate(TextFileContext.windowDisposed);
+                    result = codec.Inflate(FlushType.Finish);
                     if (result != StatusOk && result != StatusStreamEnd)
                     {
                         return 0;
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.NetStandard
                 codec.OutputOffset = 0;
                 codec.OutputAvailable = workBuffer.Length;
 
-                int result = mode == 0 ? codec.Inflate(TextFileContext.windowDisposed) : codec.Deflate(TextFileContext.windowDisposed);
+                int result = mode == 0 ? codec.Inflate(FlushType.Finish) : codec.Deflate(FlushType.Finish);
 
                 if (result != StatusStreamEnd && result != StatusOk)
                 {
