@@ -310,7 +310,7 @@ namespace Mivoza.Pdf {
 					}
 
 					if (annotation == null) {
-						annotation = PdfAnnotation.ConnectNetwork(annotationDictionary);
+						annotation = PdfAnnotation.CreateFromDictionary(annotationDictionary);
 					}
 
 					_annotations.Add(annotation);
@@ -370,7 +370,7 @@ namespace Mivoza.Pdf {
 						// Only visible widgets are drawn into the fields layer; every widget is
 						// removed from the annotations whether drawn or not.
 						if (widget.Visibility == PdfFieldWidgetVisibility.Visible) {
-							widget.AttachStub(contentStream.InternalStream);
+							widget.WriteAppearance(contentStream.InternalStream);
 							addFieldIteration = true;
 						}
 
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf {
 
 			if (_annotations != null) {
 				for (int i = 0; i < _annotations.Count; i++) {
-					_annotations[i].FormatOutline();
+					_annotations[i].CreateAppearance();
 				}
 			}
 		}

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
 			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
 			this.AnnotationDictionary[PdfNames.L] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
 			this.annotationType = PdfAnnotationType.Line;
-			this.FormatOutline();
+			this.CreateAppearance();
 		}
 
     /// <summary>
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Annotations
 						this.AnnotationDictionary[PdfNames.IC] = null;
 					}
 
-					this.FormatOutline();
+					this.CreateAppearance();
 				}
 			}
 		}
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Annotations
 					this.AnnotationDictionary[PdfNames.C] = null;
 				}
 
-				this.FormatOutline();
+				this.CreateAppearance();
       }
     }
 
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Annotations
 						}
 					}
 
-					this.FormatOutline();
+					this.CreateAppearance();
 				}
 			}
 		}
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Annotations
 					// The stored name is built from the enum's member name, so the members must
 					// match the PDF line-ending names.
 					le[0] = new PdfCosName("/" + value.ToString());
-					this.FormatOutline();
+					this.CreateAppearance();
 				}
 			}
 		}
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Annotations
 					}
 
 					le[1] = new PdfCosName("/" + value.ToString());
-					this.FormatOutline();
+					this.CreateAppearance();
 				}
 			}
 		}
@@ -407,7 +407,7 @@ namespace Mivoza.Pdf.Annotations
 					Math.Min(value.Y, y) - (borderWidth * 5),
 					Math.Max(value.X, x) + (borderWidth * 5),
 					Math.Max(value.Y, y) + (borderWidth * 5) });
-				this.FormatOutline();
+				this.CreateAppearance();
 			}
 		}
 
@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Annotations
 					Math.Min(value.Y, y) - (borderWidth * 5),
 					Math.Max(value.X, x) + (borderWidth * 5),
 					Math.Max(value.Y, y) + (borderWidth * 5) });
-				this.FormatOutline();
+				this.CreateAppearance();
 			}
 		}
 
@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.Annotations
 		/// points, and replaces /AP. Every property setter calls this, so a change shows up at
 		/// once.
 		/// </summary>
-		internal override void FormatOutline()
+		internal override void CreateAppearance()
 		{
 			PdfCosStream stream = new PdfCosStream();
 			stream[PdfNames.Type] = PdfNames.XObject;
@@ -520,7 +520,7 @@ namespace Mivoza.Pdf.Annotations
 			stream.InternalStream = new PdfBlockStream();
 			PdfTokenWriter.WriteString(stream.InternalStream, opacity);
 
-			PdfStandardRectangle vr = this.ExtractDatabase;
+			PdfStandardRectangle vr = this.AnnotationRectangle;
 			double width = vr.Width;
 			double height = vr.Height;
 			int rotation = this.Rotation;

@@ -61,8 +61,8 @@ namespace Mivoza.Pdf.Annotations
             doubleBuffer = new double[32];
             // Appearance is loaded before the actions; both only read from the dictionary that was
             // just stored.
-            CheckDirectory();
-            EditMenu();
+            LoadAppearance();
+            LoadActions();
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Annotations
                 this.mouseEnterAction = value;
                 // Passing null removes the "/E" entry, and also the whole "/AA" dictionary once it
                 // is empty.
-                CopyMemory("/E", mouseEnterAction);
+                SetAdditionalAction("/E", mouseEnterAction);
             }
         }
         /// <summary>
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.mouseLeaveAction = value;
-                CopyMemory("/X", this.mouseLeaveAction);
+                SetAdditionalAction("/X", this.mouseLeaveAction);
             }
         }
         /// <summary>
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.mouseDownAction = value;
-                CopyMemory("/D", this.mouseDownAction);
+                SetAdditionalAction("/D", this.mouseDownAction);
             }
         }
         /// <summary>
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.mouseUpAction = value;
-                CopyMemory("/U", this.mouseUpAction);
+                SetAdditionalAction("/U", this.mouseUpAction);
                 // The "/A" entry is cleared because the constructor reads "/A" into the mouse-up
                 // action; leaving it would let the old action come back when the dictionary is
                 // read again.
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.pageOpenAction = value;
-                CopyMemory("/PO", this.pageOpenAction);
+                SetAdditionalAction("/PO", this.pageOpenAction);
             }
         }
         /// <summary>
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.pageCloseAction = value;
-                CopyMemory("/PC", this.pageCloseAction);
+                SetAdditionalAction("/PC", this.pageCloseAction);
             }
         }
         /// <summary>
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.pageVisibleAction = value;
-                CopyMemory("/PV", this.pageVisibleAction);
+                SetAdditionalAction("/PV", this.pageVisibleAction);
             }
         }
         /// <summary>
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 this.pageInvisibleAction = value;
-                CopyMemory("/PI", this.pageInvisibleAction);
+                SetAdditionalAction("/PI", this.pageInvisibleAction);
             }
         }
         /// <summary>
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         // The rectangle held while there was no page is converted into page
                         // coordinates only now that the page is known.
-                        ExtractDatabase = PdfPageHelper.ConvertVisualRectangleToStandard(visualRectangle, this.page);
+                        AnnotationRectangle = PdfPageHelper.ConvertVisualRectangleToStandard(visualRectangle, this.page);
                     }
                     // An annotation with no rotation of its own takes the page rotation, but only
                     // when it has no "/P" entry.
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(1, value);
+                SetFlag(1, value);
             }
         }
 
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(2, value);
+                SetFlag(2, value);
             }
         }
 
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(4, value);
+                SetFlag(4, value);
             }
         }
 
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(8, value);
+                SetFlag(8, value);
             }
         }
 
@@ -423,7 +423,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(16, value);
+                SetFlag(16, value);
             }
         }
 
@@ -435,7 +435,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(32, value);
+                SetFlag(32, value);
             }
         }
 
@@ -447,7 +447,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(64, value);
+                SetFlag(64, value);
             }
         }
 
@@ -459,7 +459,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(128, value);
+                SetFlag(128, value);
             }
         }
 
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(256, value);
+                SetFlag(256, value);
             }
         }
 
@@ -483,11 +483,11 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                FindAspect(512, value);
+                SetFlag(512, value);
             }
         }
 
-        internal virtual PdfStandardRectangle ExtractDatabase
+        internal virtual PdfStandardRectangle AnnotationRectangle
         {
             get
             {
@@ -539,7 +539,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 else
                 {
-                    visualRectangle = PdfPageHelper.ConvertStandardRectangleToVisual(ExtractDatabase, Page);
+                    visualRectangle = PdfPageHelper.ConvertStandardRectangleToVisual(AnnotationRectangle, Page);
                 }
                 return visualRectangle;
             }
@@ -548,7 +548,7 @@ namespace Mivoza.Pdf.Annotations
                 this.visualRectangle = value;
                 if (page != null)
                 {
-                    ExtractDatabase = PdfPageHelper.ConvertVisualRectangleToStandard(value, this.page);
+                    AnnotationRectangle = PdfPageHelper.ConvertVisualRectangleToStandard(value, this.page);
                 }
             }
         }
@@ -608,7 +608,7 @@ namespace Mivoza.Pdf.Annotations
                 stream.InternalStream = new PdfBlockStream();
             }
 
-            AttachStub(stream.InternalStream);
+            WriteAppearance(stream.InternalStream);
             bool done = Page.Annotations.Remove(this);
             // The stream is added only when it was created here, after drawing, so an existing
             // layer is never added twice.
@@ -621,7 +621,7 @@ namespace Mivoza.Pdf.Annotations
         /// Builds the subclass that matches "/Subtype"; unknown or missing subtypes fall back to
         /// the base class. All four text-markup subtypes share one class.
         /// </summary>
-        internal static PdfAnnotation ConnectNetwork(PdfCosDictionary annotationDictionary)
+        internal static PdfAnnotation CreateFromDictionary(PdfCosDictionary annotationDictionary)
         {
             PdfAnnotation annotation = null;
             string subtype = annotationDictionary.CleanPath("/Subtype", "");
@@ -711,7 +711,7 @@ namespace Mivoza.Pdf.Annotations
             }
             return annotation;
         }
-        internal virtual PdfCosStream BatchBuildImage()
+        internal virtual PdfCosStream GetNormalAppearanceStream()
         {
             PdfCosStream stream = null;
             PdfCosDictionary dictionary = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
@@ -719,7 +719,7 @@ namespace Mivoza.Pdf.Annotations
             // is read again.
             if (dictionary == null)
             {
-                FormatOutline();
+                CreateAppearance();
                 dictionary = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             }
 
@@ -739,12 +739,12 @@ namespace Mivoza.Pdf.Annotations
             return stream;
         }
 
-        internal virtual void FormatOutline()
+        internal virtual void CreateAppearance()
         {
             //override in subclasses
         }
 
-        internal virtual void CheckDirectory()
+        internal virtual void LoadAppearance()
         {
             PdfCosDictionary dictionary = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             if (dictionary != null)
@@ -759,7 +759,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal virtual void EditMenu()
+        internal virtual void LoadActions()
         {
             PdfCosDictionary AAdictionary = this.annotationDictionary[PdfNames.AA] as PdfCosDictionary;
             if (AAdictionary != null)
@@ -789,7 +789,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal void CopyMemory(string actionKey, PdfAction action)
+        internal void SetAdditionalAction(string actionKey, PdfAction action)
         {
             if (action != null)
             {
@@ -822,15 +822,15 @@ namespace Mivoza.Pdf.Annotations
         /// Appends the appearance to the stream, scaled into the rectangle. Nothing is written when
         /// there is no appearance or the rectangle has zero width or height.
         /// </summary>
-        internal void AttachStub(Stream stream)
+        internal void WriteAppearance(Stream stream)
         {
-            PdfStandardRectangle rect = ExtractDatabase;
+            PdfStandardRectangle rect = AnnotationRectangle;
             double left = Math.Min(rect.LLX, rect.URX);
             double bottom = Math.Min(rect.LLY, rect.URY);
             double width = rect.Width;
             double height = rect.Height;
 
-            PdfCosStream appearanceStream = BatchBuildImage();
+            PdfCosStream appearanceStream = GetNormalAppearanceStream();
             if (appearanceStream != null && width > 0 && height > 0)
             {
                 double[] values = null;
@@ -904,7 +904,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal void OrderNode()
+        internal void FinishAppearanceFonts()
         {
             PdfCosDictionary dictionary = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
             if (dictionary != null)
@@ -926,7 +926,7 @@ namespace Mivoza.Pdf.Annotations
         /// size so the result stays in positive space. Rotation is never negative here, so the
         /// negative cases do not come up.
         /// </summary>
-        internal PdfCosArray IncreaseResource()
+        internal PdfCosArray GetRotationMatrix()
         {
             PdfCosArray matrixArray = new PdfCosArray(new double[] { 1, 0, 0, 1, 0, 0 });
 
@@ -935,15 +935,15 @@ namespace Mivoza.Pdf.Annotations
             {
                 case 90:
                 case -270:
-                    matrixArray = new PdfCosArray(new double[] { 0, 1, -1, 0, ExtractDatabase.Width, 0 });
+                    matrixArray = new PdfCosArray(new double[] { 0, 1, -1, 0, AnnotationRectangle.Width, 0 });
                     break;
                 case 180:
                 case -180:
-                    matrixArray = new PdfCosArray(new double[] { -1, 0, 0, -1, ExtractDatabase.Width, ExtractDatabase.Height });
+                    matrixArray = new PdfCosArray(new double[] { -1, 0, 0, -1, AnnotationRectangle.Width, AnnotationRectangle.Height });
                     break;
                 case 270:
                 case -90:
-                    matrixArray = new PdfCosArray(new double[] { 0, -1, 1, 0, 0, ExtractDatabase.Height });
+                    matrixArray = new PdfCosArray(new double[] { 0, -1, 1, 0, 0, AnnotationRectangle.Height });
                     break;
             }
 
@@ -996,7 +996,7 @@ namespace Mivoza.Pdf.Annotations
             return ((flags & flag) == flag);
         }
 
-        internal void FindAspect(int flag, bool value)
+        internal void SetFlag(int flag, bool value)
         {
             PdfCosNumber flagsNumber = this.annotationDictionary[PdfNames.F] as PdfCosNumber;
             if (flagsNumber == null)

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Annotations
             AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
 
             annotationType = PdfAnnotationType.Circle;
-            FormatOutline();
+            CreateAppearance();
         }
 
         internal PdfCircleAnnotation(PdfCosDictionary container) : base(container)
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         AnnotationDictionary[PdfNames.IC] = null;
                     }
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     AnnotationDictionary[PdfNames.C] = null;
                 }
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -143,23 +143,23 @@ namespace Mivoza.Pdf.Annotations
                          BS[PdfNames.S] = PdfNames.S;
                     }
                     BS[PdfNames.W] = new PdfCosNumber(value);
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
         
-        internal override PdfStandardRectangle ExtractDatabase
+        internal override PdfStandardRectangle AnnotationRectangle
         {
-            get { return base.ExtractDatabase; }
+            get { return base.AnnotationRectangle; }
             // Changing the rectangle resizes the ellipse, so the appearance is rebuilt.
-            set { base.ExtractDatabase = value; FormatOutline(); }
+            set { base.AnnotationRectangle = value; CreateAppearance(); }
         }
 
         /// <summary>
         /// Builds a Form XObject as the normal appearance stream (/AP /N), so viewers draw the
         /// ellipse from this stream instead of generating their own.
         /// </summary>
-        internal override void FormatOutline()
+        internal override void CreateAppearance()
         {
             PdfCosStream content = new PdfCosStream();
             content[PdfNames.Type] = PdfNames.XObject;
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Annotations
 
                 content[PdfNames.Resources] = Resources;
 
-                PdfStandardRectangle rect = ExtractDatabase;
+                PdfStandardRectangle rect = AnnotationRectangle;
                 double width = rect.Width;
                 double height = rect.Height;
 

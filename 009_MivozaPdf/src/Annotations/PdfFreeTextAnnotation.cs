@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
 
             // An annotation read from an existing dictionary takes its font from its existing DA
             // string.
-            CheckDirectory();
+            LoadAppearance();
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         AnnotationDictionary[PdfNames.Contents] = null;
                     }
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     AnnotationDictionary[PdfNames.C] = null;
                 }
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Annotations
                         bs[PdfNames.S] = PdfNames.S;
                     }
                     bs[PdfNames.W] = new PdfCosNumber(value);
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Annotations
                 font = value;
                 // DA and DR are updated together so the named font always has a resource entry.
                 UpdateDefaultAppearance(font, TextColor);
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -291,31 +291,31 @@ namespace Mivoza.Pdf.Annotations
                 }
                 // The current font is kept while only the colour part of DA changes.
                 UpdateDefaultAppearance(font, value);
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
         /// <summary>
         /// Gets an rectangle describing the location of the annotation on the page.
         /// </summary>
-        internal override PdfStandardRectangle ExtractDatabase
+        internal override PdfStandardRectangle AnnotationRectangle
         {
             get
             {
-                return base.ExtractDatabase;
+                return base.AnnotationRectangle;
             }
             set
             {
                 // The appearance depends on the rectangle's size, so it is rebuilt on every
                 // change.
-                base.ExtractDatabase = value;
-                FormatOutline();
+                base.AnnotationRectangle = value;
+                CreateAppearance();
             }
         }
 
-        internal override void CheckDirectory()
+        internal override void LoadAppearance()
         {
-            base.CheckDirectory();
+            base.LoadAppearance();
             string fontName = "";
             double fontSize = 0.0d;
             var resultString = FormFieldHelper.FindDefaultAppearance(AnnotationDictionary);
@@ -411,13 +411,13 @@ namespace Mivoza.Pdf.Annotations
             return fontTemplate + fontColor;
         }
 
-        internal override void FormatOutline()
+        internal override void CreateAppearance()
         {
-            if (ExtractDatabase.DeployAspect)
+            if (AnnotationRectangle.DeployAspect)
             {
                 return;
             }
-            PdfStandardRectangle rect = ExtractDatabase;
+            PdfStandardRectangle rect = AnnotationRectangle;
 
             int rotation = Rotation;
             double width = rect.Width;
@@ -437,7 +437,7 @@ namespace Mivoza.Pdf.Annotations
 
             NormalAppearance.Graphics.ReplaceComponent();
 
-            PdfCosArray matrix = IncreaseResource();
+            PdfCosArray matrix = GetRotationMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
             PdfCosDictionary resources = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;

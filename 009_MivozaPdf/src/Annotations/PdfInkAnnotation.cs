@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Annotations
 					AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { minX - 25, minY - 25, maxX + 25, maxY + 25 });
 				}
 
-				FormatOutline();
+				CreateAppearance();
 			}
 		}
 
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Annotations
 					AnnotationDictionary[PdfNames.C] = null;
 				}
 
-				FormatOutline();
+				CreateAppearance();
 			}
 		}
 
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Annotations
 
 					cosBorderStyle[PdfNames.W] = new PdfCosNumber(value);
 
-					FormatOutline();
+					CreateAppearance();
 				}
 			}
 		}
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 		}
 
-		internal override void FormatOutline()
+		internal override void CreateAppearance()
 		{
 			PdfCosStream cosStream = new PdfCosStream();
 			cosStream[PdfNames.Type] = PdfNames.XObject;
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Annotations
 
 			PdfTokenWriter.WriteString(cosStream.InternalStream, outlineOperators);
 
-			PdfStandardRectangle stdRectangle = this.ExtractDatabase;
+			PdfStandardRectangle stdRectangle = this.AnnotationRectangle;
 
 			double width = stdRectangle.Width;
 			double height = stdRectangle.Height;

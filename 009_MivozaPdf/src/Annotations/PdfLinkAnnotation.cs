@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 
 				// The appearance is rebuilt so the new colour is drawn at once.
-				FormatOutline();
+				CreateAppearance();
 			}
 		}
 
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Annotations
 					}
 
 					cosBorderStyle[PdfNames.W] = new PdfCosNumber(value);
-					FormatOutline();
+					CreateAppearance();
 				}
 			}
 		}
@@ -292,26 +292,26 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Gets or sets the actual annotation rectangle
 		/// </summary>
-		internal override PdfStandardRectangle ExtractDatabase
+		internal override PdfStandardRectangle AnnotationRectangle
 		{
 			get
 			{
-				return base.ExtractDatabase;
+				return base.AnnotationRectangle;
 			}
 
 			set
 			{
-				base.ExtractDatabase = value;
+				base.AnnotationRectangle = value;
 				// The appearance is sized from the rectangle, so it is rebuilt whenever the
 				// rectangle changes.
-				FormatOutline();
+				CreateAppearance();
 			}
 		}
 
 		/// <summary>
 		/// Changes the appearance stream of this annotation.
 		/// </summary>
-		internal override void FormatOutline()
+		internal override void CreateAppearance()
 		{
 			PdfCosStream cosStream = new PdfCosStream();
 			cosStream[PdfNames.Type] = PdfNames.XObject;
@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Annotations
 			cosStream[PdfNames.Resources] = resources;
 
 			//Calculate form geometry.
-			PdfStandardRectangle rectangle = ExtractDatabase;
+			PdfStandardRectangle rectangle = AnnotationRectangle;
 			double xPivot = rectangle.Width;
 			double yPivot = rectangle.Height;
 

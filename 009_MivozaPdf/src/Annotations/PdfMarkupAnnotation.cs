@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Annotations
 
 					AnnotationDictionary[PdfNames.CA] = new PdfCosNumber(value);
 					// The appearance is rebuilt so the new opacity shows.
-					FormatOutline();
+					CreateAppearance();
 				}
 			}
 		}

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Annotations
 			annotationType = PdfAnnotationType.Polygon;
 			// The appearance is built right away so the new annotation is visible without further
 			// setup.
-			FormatOutline();
+			CreateAppearance();
 		}
 
 		/// <summary>

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
             AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
             AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
             annotationType = PdfAnnotationType.Polyline;
-            FormatOutline();
+            CreateAppearance();
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Annotations
 
                 // Rebuilt after Rect changes, because the appearance offsets use Rect's lower-left
                 // corner.
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -244,7 +244,7 @@ namespace Mivoza.Pdf.Annotations
                         AnnotationDictionary[PdfNames.IC] = null;
                     }
 
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Annotations
                     AnnotationDictionary[PdfNames.C] = null;
                 }
 
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -362,12 +362,12 @@ namespace Mivoza.Pdf.Annotations
 
                     bsDictionary[PdfNames.W] = new PdfCosNumber(value);
 
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
 
-        internal override void FormatOutline()
+        internal override void CreateAppearance()
         {
             PdfCosStream appearanceStream = new PdfCosStream();
             appearanceStream[PdfNames.Type] = PdfNames.XObject;
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Annotations
             appearanceStream.InternalStream = new PdfBlockStream();
             PdfTokenWriter.WriteString(appearanceStream.InternalStream, extGraphics);
 
-            PdfStandardRectangle rect = ExtractDatabase;
+            PdfStandardRectangle rect = AnnotationRectangle;
             double w = rect.Width;
             double h = rect.Height;
             int angle = Rotation;

@@ -32,7 +32,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[3]);
         AnnotationDictionary[PdfNames.IC] = new PdfCosArray(new double[3]);
         annotationType = PdfAnnotationType.Redaction;
-        FormatOutline();
+        CreateAppearance();
     }//PdfRedactionAnnotation()
 
 
@@ -103,7 +103,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
                     AnnotationDictionary[PdfNames.IC] = null;
                 }
 
-                FormatOutline();
+                CreateAppearance();
             }
         }
     }//OverlayInteriorColor
@@ -160,7 +160,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
                 AnnotationDictionary[PdfNames.C] = null;
             }
 
-            FormatOutline();
+            CreateAppearance();
         }
     }//BorderColor
 
@@ -202,7 +202,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
                 }
 
                 borderStyle[PdfNames.W] = new PdfCosNumber(value);
-                FormatOutline();
+                CreateAppearance();
             }
         }
     }//BorderWidth
@@ -232,18 +232,18 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         }
     }//OverlayAppearance
 
-    internal override PdfStandardRectangle ExtractDatabase
+    internal override PdfStandardRectangle AnnotationRectangle
     {
         get
         {
-            return base.ExtractDatabase;
+            return base.AnnotationRectangle;
         }
         set
         {
-            base.ExtractDatabase = value;
+            base.AnnotationRectangle = value;
             // Every rectangle change regenerates the appearance so the BBox and matrix follow the
             // new size.
-            FormatOutline();
+            CreateAppearance();
         }
     }//ExtractDatabase
 
@@ -251,7 +251,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
     #region ======================================================= Methods ==================================================
 
-    internal override void FormatOutline()
+    internal override void CreateAppearance()
     {
         PdfCosStream contentStream = new PdfCosStream();
         contentStream[PdfNames.Type] = PdfNames.XObject;
@@ -284,7 +284,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
         contentStream[PdfNames.Resources] = resourcesDictionary;
 
-        var rect = ExtractDatabase;
+        var rect = AnnotationRectangle;
 
         double w = rect.Width, h = rect.Height;
 
@@ -371,7 +371,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
         contentStream[PdfNames.Resources] = resourcesDictionary;
 
-        var rect = ExtractDatabase;
+        var rect = AnnotationRectangle;
 
         double w = rect.Width, h = rect.Height;
 

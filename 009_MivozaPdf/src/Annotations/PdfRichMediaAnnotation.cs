@@ -288,7 +288,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                 // Assigning a placeholder replaces any loaded custom appearance with a generated
                 // one.
                 isStandardAppearance = true;
-                FormatOutline();
+                CreateAppearance();
             }
         }
     }//Placeholder
@@ -297,7 +297,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
 
     #region ======================================================= Methods ==================================================
 
-    internal override void FormatOutline()
+    internal override void CreateAppearance()
     {
         if (isStandardAppearance)
         {
@@ -306,10 +306,10 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                 double w = 0, h = 0;
                 // The size comes from ExtractDatabase first, then from VisualRectangle. With
                 // neither, a 0x0 appearance is built.
-                if (ExtractDatabase != null)
+                if (AnnotationRectangle != null)
                 {
-                    w = ExtractDatabase.Width;
-                    h = ExtractDatabase.Height;
+                    w = AnnotationRectangle.Width;
+                    h = AnnotationRectangle.Height;
                 }
                 else if (VisualRectangle != null)
                 {
@@ -332,7 +332,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
         else
         {
             // A custom appearance only has its Matrix refreshed; its content is left untouched.
-            PdfCosArray matrix = IncreaseResource();
+            PdfCosArray matrix = GetRotationMatrix();
 
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
         }

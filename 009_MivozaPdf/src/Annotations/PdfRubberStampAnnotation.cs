@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
         /// form. That form is then scaled into the annotation rectangle and framed with a rounded
         /// border in the stamp colour.
         /// </summary>
-        internal override void FormatOutline()
+        internal override void CreateAppearance()
         {
             string stampName = StampName;
             // A missing name becomes a single space, so ToUpper and the text layout always get a
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Annotations
 
             PdfTokenWriter.WriteString(appearanceStream.InternalStream, contentPrefix);
 
-            double[] rect = ExtractDatabase.InsertEditor();
+            double[] rect = AnnotationRectangle.InsertEditor();
 
             // The BBox takes the rectangle's size with its origin at 0,0. Abs keeps it positive
             // when the corners are stored reversed. For example, a rect of (100, 200, 50, 260)
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
 
-                        FormatOutline();
+                        CreateAppearance();
                     }
                     else
                     {
@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Annotations
 
                     if (PdfRubberStampAnnotationName.RegisterGroup(StampName))
                     {
-                        FormatOutline();
+                        CreateAppearance();
                     }
                 }
             }
@@ -298,22 +298,22 @@ namespace Mivoza.Pdf.Annotations
                 }
 
                 // The redraw runs even when the colour is cleared or set to the same value.
-                FormatOutline();
+                CreateAppearance();
             }
         }
-        internal override PdfStandardRectangle ExtractDatabase
+        internal override PdfStandardRectangle AnnotationRectangle
         {
             get
             {
-                return base.ExtractDatabase;
+                return base.AnnotationRectangle;
             }
             // Changing the rectangle always redraws the stamp, because BBox and Matrix come from
             // its size.
             set
             {
-                base.ExtractDatabase = value;
+                base.AnnotationRectangle = value;
 
-                FormatOutline();
+                CreateAppearance();
             }
         }
     }

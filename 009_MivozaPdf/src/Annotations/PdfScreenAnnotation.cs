@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Annotations
                     // annotations loaded with their own appearance.
                     isStandardAppearance = true;
 
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal override void FormatOutline()
+        internal override void CreateAppearance()
         {
             if (isStandardAppearance)
             {
@@ -265,10 +265,10 @@ namespace Mivoza.Pdf.Annotations
 
                     // The size comes from ExtractDatabase first and VisualRectangle second. If
                     // both are null, the appearance is 0x0.
-                    if (ExtractDatabase != null)
+                    if (AnnotationRectangle != null)
                     {
-                        width = ExtractDatabase.Width;
-                        height = ExtractDatabase.Height;
+                        width = AnnotationRectangle.Width;
+                        height = AnnotationRectangle.Height;
                     }
                     else if (VisualRectangle != null)
                     {
@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.Annotations
             }
             else
             {
-                PdfCosArray matrix = IncreaseResource();
+                PdfCosArray matrix = GetRotationMatrix();
 
                 appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
             }

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Annotations
             NoZoom = true;
             NoRotate = true;
             Print = true;
-            FormatOutline();
+            CreateAppearance();
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Annotations
                         return;
                     }
                     AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + value);
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Annotations
                     AnnotationDictionary[PdfNames.C] = null;
                 }
                 // The appearance is rebuilt after every set, even when the value has not changed.
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 double[] colorComponents = value.Components;
                 AnnotationDictionary["/XFPDF:OC"] = new PdfCosArray(colorComponents);
-                FormatOutline();
+                CreateAppearance();
             }
         }
 

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Annotations
             AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
             AnnotationDictionary[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
             annotationType = PdfAnnotationType.Square;
-            FormatOutline();
+            CreateAppearance();
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         AnnotationDictionary[PdfNames.IC] = null;
                     }
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     AnnotationDictionary[PdfNames.C] = null;
                 }
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Annotations
                         pdfCosDictionary[PdfNames.S] = PdfNames.S;
                     }
                     pdfCosDictionary[PdfNames.W] = new PdfCosNumber(value);
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -205,22 +205,22 @@ namespace Mivoza.Pdf.Annotations
         /// <value>
         /// The annotation rectangle.
         /// </value>
-        internal override PdfStandardRectangle ExtractDatabase
+        internal override PdfStandardRectangle AnnotationRectangle
         {
             get
             {
-                return base.ExtractDatabase;
+                return base.AnnotationRectangle;
             }
             set
             {
                 // Moving or resizing the annotation rectangle must redraw the appearance, because
                 // the box size comes from this rectangle.
-                base.ExtractDatabase = value;
-                FormatOutline();
+                base.AnnotationRectangle = value;
+                CreateAppearance();
             }
         }
 
-        internal override void FormatOutline()
+        internal override void CreateAppearance()
         {
             PdfCosStream pdfCosStream = new PdfCosStream();
             pdfCosStream[PdfNames.Type] = PdfNames.XObject;
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Annotations
                 opacityOperator = "/Opacity gs\r\n";
             }
             pdfCosStream[PdfNames.Resources] = pdfCosDictionary;
-            PdfStandardRectangle extractDatabase = ExtractDatabase;
+            PdfStandardRectangle extractDatabase = AnnotationRectangle;
             double width = extractDatabase.Width;
             double height = extractDatabase.Height;
             int rotation = Rotation;

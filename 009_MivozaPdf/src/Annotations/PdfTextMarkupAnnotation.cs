@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Annotations
 
             annotationType = PdfAnnotationType.TextMarkup;
 
-            FormatOutline();
+            CreateAppearance();
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     AnnotationDictionary[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
 
-                    FormatOutline();
+                    CreateAppearance();
                 }
             }
         }
@@ -94,22 +94,22 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Gets or sets the annotation rectangle including left, right, top and bottom coordinates in the default coordinate system.
         /// </summary>
-        internal override PdfStandardRectangle ExtractDatabase
+        internal override PdfStandardRectangle AnnotationRectangle
         {
             get
             {
-                return base.ExtractDatabase;
+                return base.AnnotationRectangle;
             }
             set
             {
-                base.ExtractDatabase = value;
+                base.AnnotationRectangle = value;
 
                 // Keeps QuadPoints equal to the single rectangle, in the order upper-left,
                 // upper-right, lower-left, lower-right. For example, LLX=10, LLY=20, URX=110,
                 // URY=35 gives [10 35 110 35 10 20 110 20].
                 AnnotationDictionary[PdfNames.QuadPoints] = new PdfCosArray(new double[] { value.LLX, value.URY, value.URX, value.URY, value.LLX, value.LLY, value.URX, value.LLY });
 
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Annotations
                     AnnotationDictionary[PdfNames.C] = null;
                 }
 
-                FormatOutline();
+                CreateAppearance();
             }
         }
 
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Annotations
         /// the rectangle's size, swapped for quarter-turn rotations. The rotation matrix maps it
         /// back onto the page.
         /// </summary>
-        internal override void FormatOutline()
+        internal override void CreateAppearance()
         {
             PdfCosStream appearanceStream = new PdfCosStream();
 
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream[PdfNames.Resources] = appearanceResourceDictionary;
 
-            PdfStandardRectangle rect = ExtractDatabase;
+            PdfStandardRectangle rect = AnnotationRectangle;
 
             double width = rect.Width;
             double height = rect.Height;

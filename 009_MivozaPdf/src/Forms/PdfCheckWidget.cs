@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Forms
 					}
 				}
 
-				this.FormatOutline();
+				this.CreateAppearance();
 			}
 		}
 
@@ -503,7 +503,7 @@ namespace Mivoza.Pdf.Forms
 		/// counts as the checked state, so if several exist, the last one enumerated wins.
 		/// CleanRegistry is set to false on each loaded stream.
 		/// </summary>
-		internal override void CheckDirectory()
+		internal override void LoadAppearance()
 		{
 			PdfCosDictionary ap = this.AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (ap != null)
@@ -584,11 +584,11 @@ namespace Mivoza.Pdf.Forms
 		/// <summary>
 		/// Nothing is regenerated while DeployAspect is set on the rectangle.
 		/// </summary>
-		internal override void FormatOutline()
+		internal override void CreateAppearance()
 		{
-			if (this.ExtractDatabase.DeployAspect == true) return;
+			if (this.AnnotationRectangle.DeployAspect == true) return;
 
-			PdfStandardRectangle rectangle = this.ExtractDatabase;
+			PdfStandardRectangle rectangle = this.AnnotationRectangle;
 			int rotation = this.Rotation;
 
 			double a = rectangle.Width;
@@ -608,7 +608,7 @@ namespace Mivoza.Pdf.Forms
 			this.CheckedStateNormalAppearance = new PdfAnnotationAppearance(a, b);
 			this.CheckedStateNormalAppearance.Graphics.ReplaceComponent();
 
-			PdfCosArray matrix = this.IncreaseResource();
+			PdfCosArray matrix = this.GetRotationMatrix();
 
 			// Both normal appearances share the same matrix array. Only /N streams are generated
 			// here, and the /R and /D streams are left as they are.

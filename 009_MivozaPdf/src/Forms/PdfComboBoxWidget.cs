@@ -33,15 +33,15 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void FormatOutline()
+        internal override void CreateAppearance()
         {
             // Nothing is drawn when the bounding rectangle gives no room.
-            if (ExtractDatabase.DeployAspect)
+            if (AnnotationRectangle.DeployAspect)
 			{
 				return;
 			}
 
-            PdfStandardRectangle bbox = ExtractDatabase;
+            PdfStandardRectangle bbox = AnnotationRectangle;
 
             int rot = Rotation;
 
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Forms
 
             NormalAppearance.Graphics.ReplaceComponent();
 
-            PdfCosArray matrix = IncreaseResource();
+            PdfCosArray matrix = GetRotationMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
             CleanPath(appearance);

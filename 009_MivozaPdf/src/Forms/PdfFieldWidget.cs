@@ -49,7 +49,7 @@ public class PdfFieldWidget : PdfAnnotation
             activeWrapper = value;
             // The action is written into the additional-actions entry under /Fo at once, so the
             // dictionary and the cached field always agree.
-            CopyMemory("/Fo", activeWrapper);
+            SetAdditionalAction("/Fo", activeWrapper);
         }
     }
 
@@ -63,7 +63,7 @@ public class PdfFieldWidget : PdfAnnotation
         {
             rootCancel = value;
             // Same as Focus, stored under /Bl.
-            CopyMemory("/Bl", rootCancel);
+            SetAdditionalAction("/Bl", rootCancel);
         }
     }
 
@@ -122,7 +122,7 @@ public class PdfFieldWidget : PdfAnnotation
                 }
             }
             // The appearance is rebuilt after every change, including clearing.
-            FormatOutline();
+            CreateAppearance();
         }
     }
 
@@ -156,7 +156,7 @@ public class PdfFieldWidget : PdfAnnotation
                     pdfCosDictionary[PdfNames.S] = PdfNames.S;
                 }
                 pdfCosDictionary[PdfNames.W] = new PdfCosNumber(value);
-                FormatOutline();
+                CreateAppearance();
             }
         }
     }
@@ -209,7 +209,7 @@ public class PdfFieldWidget : PdfAnnotation
                     AnnotationDictionary[PdfNames.MK] = null;
                 }
             }
-            FormatOutline();
+            CreateAppearance();
         }
     }
 
@@ -297,7 +297,7 @@ public class PdfFieldWidget : PdfAnnotation
             // The default appearance is rewritten with the current font so setting the colour
             // keeps the font.
             RebuildForm(currentQuery, value);
-            FormatOutline();
+            CreateAppearance();
         }
     }
 
@@ -328,7 +328,7 @@ public class PdfFieldWidget : PdfAnnotation
                     AnnotationDictionary[PdfNames.MK] = pdfCosDictionary;
                 }
                 pdfCosDictionary[PdfNames.R] = new PdfCosNumber((double)value);
-                FormatOutline();
+                CreateAppearance();
             }
         }
     }
@@ -350,7 +350,7 @@ public class PdfFieldWidget : PdfAnnotation
             }
             // The current text colour is read back first so changing the font keeps it.
             RebuildForm(currentQuery, TextColor);
-            FormatOutline();
+            CreateAppearance();
         }
     }
 
@@ -495,7 +495,7 @@ public class PdfFieldWidget : PdfAnnotation
     {
         annotationType = PdfAnnotationType.Widget;
         // Reads the Focus and Blur actions from an existing dictionary.
-        EditMenu();
+        LoadActions();
     }
 
     /// <summary>
@@ -523,9 +523,9 @@ public class PdfFieldWidget : PdfAnnotation
     /// <summary>
     /// Overridden. Reads the widget font from its default appearance.
     /// </summary>
-    internal override void CheckDirectory()
+    internal override void LoadAppearance()
     {
-        base.CheckDirectory();
+        base.LoadAppearance();
         string text = "";
         double num = 0.0;
         string text2 = FormFieldHelper.FindDefaultAppearance(AnnotationDictionary);
@@ -562,9 +562,9 @@ public class PdfFieldWidget : PdfAnnotation
         }
     }
 
-    internal override void EditMenu()
+    internal override void LoadActions()
     {
-        base.EditMenu();
+        base.LoadActions();
         if (AnnotationDictionary[PdfNames.AA] is PdfCosDictionary dictionary)
         {
             InitAdditionalAction(dictionary, "/Fo", ref activeWrapper);

@@ -31,13 +31,13 @@ namespace Mivoza.Pdf.Forms
 		/// Rebuilds the normal appearance from the stored rectangle, the border and the list items,
 		/// showing only the rows that fit and keeping the selected row in view.
 		/// </summary>
-		internal override void FormatOutline()
+		internal override void CreateAppearance()
 		{
-			if (ExtractDatabase.DeployAspect)
+			if (AnnotationRectangle.DeployAspect)
 			{
 				return;
 			}
-			PdfStandardRectangle storedRect = ExtractDatabase;
+			PdfStandardRectangle storedRect = AnnotationRectangle;
 
 			double width = storedRect.Width;
 			double height = storedRect.Height;
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Forms
 			NormalAppearance = new PdfAnnotationAppearance(width, height);
 			NormalAppearance.Graphics.ReplaceComponent();
 
-			PdfCosArray matrix = IncreaseResource();
+			PdfCosArray matrix = GetRotationMatrix();
 
 			appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 

@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Forms
 
 					int count = Widgets.Count;
 					for (int i = 0; i < count; ++i)
-						Widgets[i].FormatOutline();
+						Widgets[i].CreateAppearance();
 				}
 			}
 		}

@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Forms
 						}
 					}
 				}
-				FormatOutline();
+				CreateAppearance();
 			}
 		}
 
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Forms
 							}
 						}
 					}
-					FormatOutline();
+					CreateAppearance();
 				}
 			}
 		}
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Forms
 				if (iconSize != value)
 				{
 					iconSize = value;
-					FormatOutline();
+					CreateAppearance();
 				}
 			}
 		}
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Forms
 						AnnotationDictionary[PdfNames.MK] = dictionary;
 					}
 					dictionary[PdfNames.TP] = new PdfCosNumber((int)value);
-					FormatOutline();
+					CreateAppearance();
 				}
 			}
 		}
@@ -340,7 +340,7 @@ namespace Mivoza.Pdf.Forms
 				if (value != Align)
 				{
 					AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((int)value);
-					FormatOutline();
+					CreateAppearance();
 				}
 			}
 		}
@@ -349,9 +349,9 @@ namespace Mivoza.Pdf.Forms
 		/// Rebuilds the cached appearance and icon wrappers from the /AP and /MK streams of a
 		/// loaded dictionary. Only stream entries are wrapped; anything else is left unset.
 		/// </summary>
-		internal override void CheckDirectory()
+		internal override void LoadAppearance()
 		{
-			base.CheckDirectory();
+			base.LoadAppearance();
 			PdfCosDictionary dictionary = AnnotationDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (dictionary != null)
 			{
@@ -382,14 +382,14 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void FormatOutline()
+		internal override void CreateAppearance()
 		{
 			// No appearance is generated while this flag on the rectangle is set.
-			if (ExtractDatabase.DeployAspect)
+			if (AnnotationRectangle.DeployAspect)
 			{
 				return;
 			}
-			PdfStandardRectangle rect = ExtractDatabase;
+			PdfStandardRectangle rect = AnnotationRectangle;
 			int angle = Rotation;
 			double width = rect.Width;
 			double height = rect.Height;
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Forms
 			}
 			NormalAppearance = new PdfAnnotationAppearance(width, height);
 			NormalAppearance.Graphics.ReplaceComponent();
-			PdfCosArray matrix = IncreaseResource();
+			PdfCosArray matrix = GetRotationMatrix();
 			// The matrix has to be attached before drawing so the content fits the rotated box.
 			appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 			DrawAppearance(appearance, "/N");

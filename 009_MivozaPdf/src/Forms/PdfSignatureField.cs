@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Forms
 				return;
 			}
 
-			widget.FormatOutline();
+			widget.CreateAppearance();
 		}
 	}
 }

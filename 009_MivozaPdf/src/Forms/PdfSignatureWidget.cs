@@ -36,14 +36,14 @@ namespace Mivoza.Pdf.Forms
 		/// Builds a text appearance listing signer, reason, location and signing date; does nothing
 		/// while the field is unsigned.
 		/// </summary>
-		internal override void FormatOutline()
+		internal override void CreateAppearance()
 		{
 			if (this.DisposeBitmap.Signature == null)
 			{
 				return;
 			}
 
-			PdfStandardRectangle bounds = this.ExtractDatabase;
+			PdfStandardRectangle bounds = this.AnnotationRectangle;
 			int rotation = this.Rotation;
 
 			double width = bounds.Width;
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			this.NormalAppearance = new Annotations.PdfAnnotationAppearance(width, height);
-			PdfCosArray matrix = this.IncreaseResource();
+			PdfCosArray matrix = this.GetRotationMatrix();
 			this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 			PdfStandardFont font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
 			PdfBrush brush = new PdfBrush(this.TextColor != null ? this.TextColor : new PdfRgbColor(0, 0, 0));

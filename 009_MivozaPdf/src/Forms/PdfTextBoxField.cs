@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Forms
 
 				for (int i = 0; i < this.Widgets.Count; i++)
 				{
-					this.Widgets[i].FormatOutline();
+					this.Widgets[i].CreateAppearance();
 				}
 			}
 		}

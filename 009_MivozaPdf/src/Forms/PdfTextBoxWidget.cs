@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Forms
         if (value != this.Align)
         {
           this.AnnotationDictionary[PdfNames.Q] = new PdfCosNumber((int)value);
-          this.FormatOutline();
+          this.CreateAppearance();
         }
       }
     }
@@ -84,18 +84,18 @@ namespace Mivoza.Pdf.Forms
 
     #region Methods
 
-    internal override void FormatOutline()
+    internal override void CreateAppearance()
     {
       // When the rectangle's DeployAspect flag is set, no appearance is generated and any existing
       // one stays.
-      if (this.ExtractDatabase.DeployAspect == true)
+      if (this.AnnotationRectangle.DeployAspect == true)
       {
         return;
       }
 
       // The appearance box is built from the widget rectangle, with width and height swapped below
       // when the widget is turned a quarter turn either way.
-      PdfStandardRectangle rect = this.ExtractDatabase;
+      PdfStandardRectangle rect = this.AnnotationRectangle;
       int rotation = this.Rotation;
       double width = rect.Width;
       double height = rect.Height;
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Forms
 
       this.NormalAppearance = new PdfAnnotationAppearance(width, height);
       this.NormalAppearance.Graphics.ReplaceComponent();
-      PdfCosArray matrix = this.IncreaseResource();
+      PdfCosArray matrix = this.GetRotationMatrix();
       this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
       this.CleanPath(this.appearance);

@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Redaction
 
 				if (redactionAnnotation != null)
 				{
-					areas.Add(redactionAnnotation.ExtractDatabase);
+					areas.Add(redactionAnnotation.AnnotationRectangle);
 					colors.Add(null);
 					contentRedactTypes.Add(PdfContentRedactType.Text | PdfContentRedactType.Image);
 					redactions.Add(redactionAnnotation);
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Redaction
 			}
 
 			List<PdfStandardRectangle> areas = new List<PdfStandardRectangle>();
-			areas.Add(redactionAnnotation.ExtractDatabase);
+			areas.Add(redactionAnnotation.AnnotationRectangle);
 			List<PdfColor> colors = new List<PdfColor>();
 			colors.Add(null);
 			List<PdfContentRedactType> contentRedactTypes = new List<PdfContentRedactType>();
