@@ -49,8 +49,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             double tx = matrixArray.GetElementAsNumber(4);
             double ty = matrixArray.GetElementAsNumber(5);
 
-            var matrix = new PdfMatrix(a, b, c, d, tx, ty);
-            return matrix;
+            return new PdfMatrix(a, b, c, d, tx, ty);
         }
 
         /// <summary>
