@@ -335,102 +335,102 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			CMap cmap = new CMap();
 			cmap.IsHorizontal = true;
-			byte[] array = new byte[16384];
-			bool flag = false;
-			bool flag2 = false;
-			bool flag3 = false;
+			byte[] token = new byte[16384];
+			bool inCidChar = false;
+			bool inCidRange = false;
+			bool inCodespaceRange = false;
 			Mivoza.Pdf.Core.PdfBlockStream pdfBlockStream = stream.DecodedStream as Mivoza.Pdf.Core.PdfBlockStream;
-			bool flag4 = false;
-			int num = 0;
-			int num2 = 0;
-			ushort[] array2 = new ushort[128];
+			bool done = false;
+			int tokenLength = 0;
+			int valueCount = 0;
+			ushort[] operands = new ushort[128];
 			PdfTokenizer tokenizer = new PdfTokenizer(pdfBlockStream);
 			PdfTokenKind tokenKind = PdfTokenKind.EndOfFile;
-			while (!flag4)
+			while (!done)
 			{
-				num = tokenizer.ReadTokenData(array, out tokenKind);
-				if (num < 0 || tokenKind == PdfTokenKind.EndOfFile)
+				tokenLength = tokenizer.ReadTokenData(token, out tokenKind);
+				if (tokenLength < 0 || tokenKind == PdfTokenKind.EndOfFile)
 				{
-					flag4 = true;
+					done = true;
 					break;
 				}
-				string text = Encoding.UTF8.GetString(array, 0, num).Trim();
+				string text = Encoding.UTF8.GetString(token, 0, tokenLength).Trim();
 				if (text == "begincodespacerange")
 				{
-					flag3 = true;
-					num2 = 0;
+					inCodespaceRange = true;
+					valueCount = 0;
 					continue;
 				}
 				if (text == "endcodespacerange")
 				{
-					flag3 = false;
+					inCodespaceRange = false;
 					continue;
 				}
 				if (text == "begincidchar")
 				{
-					flag = true;
-					num2 = 0;
+					inCidChar = true;
+					valueCount = 0;
 					continue;
 				}
 				if (text == "begincidrange")
 				{
-					flag2 = true;
-					num2 = 0;
+					inCidRange = true;
+					valueCount = 0;
 					continue;
 				}
 				if (text == "endcidchar")
 				{
-					flag = false;
+					inCidChar = false;
 					continue;
 				}
 				if (text == "endcidrange")
 				{
-					flag2 = false;
+					inCidRange = false;
 					continue;
 				}
-				if (flag3)
+				if (inCodespaceRange)
 				{
-					array2[num2++] = ToUInt16(array, num);
-					array2[num2++] = (ushort)num;
-					if (num2 == 4)
+					operands[valueCount++] = ToUInt16(token, tokenLength);
+					operands[valueCount++] = (ushort)tokenLength;
+					if (valueCount == 4)
 					{
-						cmap.CodespaceRanges.Add(new CodespaceRange(array2[1], array2[0], array2[2]));
-						num2 = 0;
+						cmap.CodespaceRanges.Add(new CodespaceRange(operands[1], operands[0], operands[2]));
+						valueCount = 0;
 					}
 					continue;
 				}
-				if (!flag && !flag2)
+				if (!inCidChar && !inCidRange)
 				{
 					continue;
 				}
 				if (tokenKind == PdfTokenKind.String)
 				{
-					array2[num2++] = ToUInt16(array, num);
+					operands[valueCount++] = ToUInt16(token, tokenLength);
 				}
 				else
 				{
-					array2[num2++] = (ushort)ParseDecimal(array, num);
+					operands[valueCount++] = (ushort)ParseDecimal(token, tokenLength);
 				}
-				array2[num2++] = (ushort)num;
-				if (num2 == 4)
+				operands[valueCount++] = (ushort)tokenLength;
+				if (valueCount == 4)
 				{
-					if (flag)
+					if (inCidChar)
 					{
-						cmap.AddRange(array2[0], array2[0], CodeRangeKind.Single, array2[2]);
-						num2 = 0;
+						cmap.AddRange(operands[0], operands[0], CodeRangeKind.Single, operands[2]);
+						valueCount = 0;
 					}
-					else if (!flag2)
+					else if (!inCidRange)
 					{
-						num2 = 0;
+						valueCount = 0;
 					}
 				}
-				if (num2 == 6)
+				if (valueCount == 6)
 				{
-					if (flag2)
+					if (inCidRange)
 					{
-						cmap.AddRange(array2[0], array2[2], CodeRangeKind.Range, array2[4]);
+						cmap.AddRange(operands[0], operands[2], CodeRangeKind.Range, operands[4]);
 					}
-					num2 = 0;
+					valueCount = 0;
 				}
 			}
 			cmap.Compact();
