@@ -103,16 +103,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		internal void AddMapping(ushort first, ushort last, ushort value)
 		{
-			CodeRangeKind num;
+			CodeRangeKind kind;
 			if (last - first != 0)
 			{
-				num = CodeRangeKind.Range;
+				kind = CodeRangeKind.Range;
 			}
 			else
 			{
-				num = CodeRangeKind.Single;
+				kind = CodeRangeKind.Single;
 			}
-			AddRange(first, last, num, value);
+			AddRange(first, last, kind, value);
 		}
 
 		internal void Compact()
@@ -122,95 +122,95 @@ namespace Mivoza.Pdf.Render.NetStandard
 				return;
 			}
 			ranges.Sort(CodeRange.CompareByFirst);
-			int num = 0;
-			int num2 = 1;
-			CodeRange range = ranges[num2];
-			while (num2 < ranges.Count)
+			int last = 0;
+			int next = 1;
+			CodeRange range = ranges[next];
+			while (next < ranges.Count)
 			{
-				if (ranges[num2].Kind == CodeRangeKind.MultiValue)
+				if (ranges[next].Kind == CodeRangeKind.MultiValue)
 				{
-					ranges[++num] = ranges[num2];
+					ranges[++last] = ranges[next];
 				}
-				else if (ranges[num].Last + 1 == ranges[num2].First)
+				else if (ranges[last].Last + 1 == ranges[next].First)
 				{
-					if (ranges[num].Last - ranges[num].First + ranges[num].Value + 1 == ranges[num2].Value)
+					if (ranges[last].Last - ranges[last].First + ranges[last].Value + 1 == ranges[next].Value)
 					{
-						if ((ranges[num].Kind == CodeRangeKind.Single || ranges[num].Kind == CodeRangeKind.Range) && ranges[num2].Last - ranges[num].First <= 16383)
+						if ((ranges[last].Kind == CodeRangeKind.Single || ranges[last].Kind == CodeRangeKind.Range) && ranges[next].Last - ranges[last].First <= 16383)
 						{
-							ranges[num].Kind = CodeRangeKind.Range;
-							ranges[num].Length = (ushort)(ranges[num2].Last - ranges[num].First);
+							ranges[last].Kind = CodeRangeKind.Range;
+							ranges[last].Length = (ushort)(ranges[next].Last - ranges[last].First);
 						}
-						else if (ranges[num].Kind == CodeRangeKind.Indexed && ranges[num2].Kind == CodeRangeKind.Single && ranges[num2].Last - ranges[num].First <= 16383)
+						else if (ranges[last].Kind == CodeRangeKind.Indexed && ranges[next].Kind == CodeRangeKind.Single && ranges[next].Last - ranges[last].First <= 16383)
 						{
-							if (AddValue(ranges[num2].Value))
+							if (AddValue(ranges[next].Value))
 							{
-								ranges[num].Length = (ushort)(ranges[num2].Last - ranges[num].First);
+								ranges[last].Length = (ushort)(ranges[next].Last - ranges[last].First);
 							}
 							else
 							{
-								ranges[++num] = ranges[num2];
+								ranges[++last] = ranges[next];
 							}
 						}
-						else if (ranges[num].Kind == CodeRangeKind.Indexed && ranges[num2].Kind == CodeRangeKind.Range)
+						else if (ranges[last].Kind == CodeRangeKind.Indexed && ranges[next].Kind == CodeRangeKind.Range)
 						{
-							ranges[++num] = ranges[num2];
+							ranges[++last] = ranges[next];
 						}
 						else
 						{
-							ranges[++num] = ranges[num2];
+							ranges[++last] = ranges[next];
 						}
 					}
-					else if (ranges[num].Kind == CodeRangeKind.Single && ranges[num2].Kind == CodeRangeKind.Single)
+					else if (ranges[last].Kind == CodeRangeKind.Single && ranges[next].Kind == CodeRangeKind.Single)
 					{
-						if (!AddValue(ranges[num].Value) | !AddValue(ranges[num2].Value))
+						if (!AddValue(ranges[last].Value) | !AddValue(ranges[next].Value))
 						{
-							ranges[++num] = ranges[num2];
+							ranges[++last] = ranges[next];
 						}
 						else
 						{
-							ranges[num].Kind = CodeRangeKind.Indexed;
-							ranges[num].Length = (ushort)(ranges[num2].Last - ranges[num].First);
-							ranges[num].Value = (ushort)(values.Count - 2);
+							ranges[last].Kind = CodeRangeKind.Indexed;
+							ranges[last].Length = (ushort)(ranges[next].Last - ranges[last].First);
+							ranges[last].Value = (ushort)(values.Count - 2);
 						}
 					}
-					else if (ranges[num].Kind == CodeRangeKind.Indexed && ranges[num2].Kind == CodeRangeKind.Single && ranges[num2].Last - ranges[num].First <= 16383)
+					else if (ranges[last].Kind == CodeRangeKind.Indexed && ranges[next].Kind == CodeRangeKind.Single && ranges[next].Last - ranges[last].First <= 16383)
 					{
-						if (!AddValue(ranges[num2].Value))
+						if (!AddValue(ranges[next].Value))
 						{
-							ranges[++num] = ranges[num2];
+							ranges[++last] = ranges[next];
 						}
 						else
 						{
-							ranges[num].Length = (ushort)(ranges[num2].Last - ranges[num].First);
+							ranges[last].Length = (ushort)(ranges[next].Last - ranges[last].First);
 						}
 					}
 					else
 					{
-						ranges[++num] = ranges[num2];
+						ranges[++last] = ranges[next];
 					}
 				}
 				else
 				{
-					ranges[++num] = ranges[num2];
+					ranges[++last] = ranges[next];
 				}
-				num2++;
+				next++;
 			}
-			ranges.RemoveRange(num + 1, ranges.Count - num - 1);
+			ranges.RemoveRange(last + 1, ranges.Count - last - 1);
 		}
 
 		internal int ReadCode(byte[] bytes, int offset, out int length)
 		{
-			int num = 0;
-			int num2 = Math.Min(bytes.Length - offset, 4);
-			for (int i = 0; i < num2; i++)
+			int code = 0;
+			int maxLength = Math.Min(bytes.Length - offset, 4);
+			for (int i = 0; i < maxLength; i++)
 			{
-				num = (num << 8) | bytes[i + offset];
+				code = (code << 8) | bytes[i + offset];
 				for (int j = 0; j < codespaceRanges.Count; j++)
 				{
-					if (codespaceRanges[j].ByteLength == i + 1 && num >= codespaceRanges[j].Low && num <= codespaceRanges[j].High)
+					if (codespaceRanges[j].ByteLength == i + 1 && code >= codespaceRanges[j].Low && code <= codespaceRanges[j].High)
 					{
 						length = i + 1;
-						return num;
+						return code;
 					}
 				}
 			}
@@ -220,35 +220,35 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		internal int Lookup(int code)
 		{
-			int num = 0;
-			int num2 = ranges.Count - 1;
-			while (num <= num2)
+			int low = 0;
+			int high = ranges.Count - 1;
+			while (low <= high)
 			{
-				int num3 = (num + num2) >> 1;
-				if (code < ranges[num3].First)
+				int middle = (low + high) >> 1;
+				if (code < ranges[middle].First)
 				{
-					num2 = num3 - 1;
+					high = middle - 1;
 				}
-				else if (code > ranges[num3].Last)
+				else if (code > ranges[middle].Last)
 				{
-					num = num3 + 1;
+					low = middle + 1;
 				}
 				else
 				{
-					int num4 = code - ranges[num3].First + ranges[num3].Value;
-					if (ranges[num3].Kind == CodeRangeKind.Indexed)
+					int mapped = code - ranges[middle].First + ranges[middle].Value;
+					if (ranges[middle].Kind == CodeRangeKind.Indexed)
 					{
-						if (num4 >= values.Count)
+						if (mapped >= values.Count)
 						{
 							return -1;
 						}
-						return values[num4];
+						return values[mapped];
 					}
-					if (ranges[num3].Kind == CodeRangeKind.MultiValue)
+					if (ranges[middle].Kind == CodeRangeKind.MultiValue)
 					{
 						return -1;
 					}
-					return num4;
+					return mapped;
 				}
 			}
 			if (useCMap != null)
@@ -260,47 +260,47 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		internal int LookupValues(int code, int[] result)
 		{
-			int num = 0;
-			int num2 = ranges.Count - 1;
-			while (num <= num2)
+			int low = 0;
+			int high = ranges.Count - 1;
+			while (low <= high)
 			{
-				int num3 = (num + num2) >> 1;
-				if (code < ranges[num3].First)
+				int middle = (low + high) >> 1;
+				if (code < ranges[middle].First)
 				{
-					num2 = num3 - 1;
+					high = middle - 1;
 				}
-				else if (code > ranges[num3].Last)
+				else if (code > ranges[middle].Last)
 				{
-					num = num3 + 1;
+					low = middle + 1;
 				}
 				else
 				{
-					int num4 = code - ranges[num3].First + ranges[num3].Value;
-					if (ranges[num3].Kind == CodeRangeKind.Indexed)
+					int mapped = code - ranges[middle].First + ranges[middle].Value;
+					if (ranges[middle].Kind == CodeRangeKind.Indexed)
 					{
-						if (num4 >= values.Count)
+						if (mapped >= values.Count)
 						{
 							return 0;
 						}
-						result[0] = values[num4];
+						result[0] = values[mapped];
 						return 1;
 					}
-					if (ranges[num3].Kind != CodeRangeKind.MultiValue)
+					if (ranges[middle].Kind != CodeRangeKind.MultiValue)
 					{
-						result[0] = num4;
+						result[0] = mapped;
 						return 1;
 					}
-					int connectDatabase = ranges[num3].Value;
-					if (connectDatabase >= values.Count)
+					int valueIndex = ranges[middle].Value;
+					if (valueIndex >= values.Count)
 					{
 						return 0;
 					}
-					int num5 = Math.Min(values[connectDatabase], Math.Min(values.Count - connectDatabase - 1, result.Length));
-					for (int i = 0; i < num5; i++)
+					int count = Math.Min(values[valueIndex], Math.Min(values.Count - valueIndex - 1, result.Length));
+					for (int i = 0; i < count; i++)
 					{
-						result[i] = values[connectDatabase + i + 1];
+						result[i] = values[valueIndex + i + 1];
 					}
-					return num5;
+					return count;
 				}
 			}
 			if (this.useCMap != null)
@@ -439,33 +439,33 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		private static int ReadToken(Stream stream, byte[] buffer)
 		{
-			int num = 0;
-			int num2 = 0;
-			bool num3 = false;
-			while (num < buffer.Length)
+			int length = 0;
+			int c = 0;
+			bool started = false;
+			while (length < buffer.Length)
 			{
-				num2 = stream.ReadByte();
-				if (num2 == -1)
+				c = stream.ReadByte();
+				if (c == -1)
 				{
 					break;
 				}
-				if (num2 == 32 || num2 == 10 || num2 == 13 || num2 == 9)
+				if (c == 32 || c == 10 || c == 13 || c == 9)
 				{
-					if (num3)
+					if (started)
 					{
 						break;
 					}
 					continue;
 				}
-				buffer[num++] = (byte)num2;
-				num3 = true;
+				buffer[length++] = (byte)c;
+				started = true;
 			}
-			return num;
+			return length;
 		}
 
 		private static ushort ToUInt16(byte[] bytes, int length)
 		{
-			ushort num = 0;
+			ushort result = 0;
 			if (length == 1)
 			{
 				return bytes[0];
@@ -474,19 +474,19 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				return (ushort)((bytes[0] << 8) | bytes[1]);
 			}
-			return num;
+			return result;
 		}
 
 		private static int ParseDecimal(byte[] digits, int length)
 		{
-			int num = 0;
-			int num2 = 1;
-			for (int num3 = length - 1; num3 >= 0; num3--)
+			int value = 0;
+			int scale = 1;
+			for (int i = length - 1; i >= 0; i--)
 			{
-				num += (digits[num3] - 48) * num2;
-				num2 *= 10;
+				value += (digits[i] - 48) * scale;
+				scale *= 10;
 			}
-			return num;
+			return value;
 		}
 
 		internal static CMap Predefined(string name)
