@@ -144,12 +144,12 @@ namespace Mivoza.Pdf.NetStandard
       XmlDocument xmldoc = new XmlDocument();
       xmldoc.Load(stream);
 
-      FormEventArgs oi = new FormEventArgs(xmldoc);
-      oi.ConnectPage();
+      XfdfReader oi = new XfdfReader(xmldoc);
+      oi.Read();
 
       // get data
-      this.dynamicGroups = oi.DeployAspect;
-      this.templateFile = oi.ReplaceComponent;
+      this.dynamicGroups = oi.Fields;
+      this.templateFile = oi.TemplateFile;
     }
 
     #endregion

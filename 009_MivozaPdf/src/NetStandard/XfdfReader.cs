@@ -6,13 +6,13 @@ namespace Mivoza.Pdf.NetStandard
     /// Reads an XFDF document: the fields (name, value, child fields) and the file the data
     /// belongs to (the href of the f element).
     /// </summary>
-    internal class FormEventArgs
+    internal class XfdfReader
     {
         private XmlDocument document;
         private DatabaseStack fields;
         private string templateFile = "";
 
-        internal FormEventArgs(XmlDocument document)
+        internal XfdfReader(XmlDocument document)
         {
             this.document = document;
         }
@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The fields read.
         /// </summary>
-        internal DatabaseStack DeployAspect
+        internal DatabaseStack Fields
         {
             get { return fields; }
         }
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The file name the data belongs to.
         /// </summary>
-        internal string ReplaceComponent
+        internal string TemplateFile
         {
             get { return templateFile; }
         }
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads the document.
         /// </summary>
-        internal void ConnectPage()
+        internal void Read()
         {
             fields = new DatabaseStack(null);
             XmlNode root = document.Root;
