@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Portfolios
   public class PdfPortfolio : PdfDocument
   {
     private PdfVersionExtension versionExtension;
-    private DockingPaneDictionary collectionDictionary;
+    private PdfCollectionDictionary collectionDictionary;
 
     private PdfPortfolioItemCollection items;
 
@@ -218,12 +218,12 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return collectionDictionary.OrderCondition;
+        return collectionDictionary.DisplayMode;
       }
       set
       {
 
-        collectionDictionary.OrderCondition = value;
+        collectionDictionary.DisplayMode = value;
       }
     }
 
@@ -231,12 +231,12 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return collectionDictionary.BatchBuildPlugin;
+        return collectionDictionary.InitialView;
       }
       set
       {
 
-        collectionDictionary.BatchBuildPlugin = value;
+        collectionDictionary.InitialView = value;
       }
     }
 
@@ -244,12 +244,12 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return collectionDictionary.ConnectDatabase;
+        return collectionDictionary.SortInformation;
       }
       set
       {
 
-        collectionDictionary.ConnectDatabase = value;
+        collectionDictionary.SortInformation = value;
       }
     }
 
@@ -257,12 +257,12 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return collectionDictionary.ConnectCondition;
+        return collectionDictionary.AttributeDefinitions;
       }
       set
       {
 
-        collectionDictionary.ConnectCondition = value;
+        collectionDictionary.AttributeDefinitions = value;
       }
     }
 
@@ -272,20 +272,20 @@ namespace Mivoza.Pdf.Portfolios
       {
         // This throws if the collection has no root folder, because ReplaceServer is used without
         // a null check.
-        return collectionDictionary.ReplaceServer.Folders;
+        return collectionDictionary.Folder.Folders;
       }
     }
 
     protected override void UpdateFileAttachments()
     {
 
-      if (collectionDictionary.ReplaceServer != null)
+      if (collectionDictionary.Folder != null)
       {
 
         // Folder IDs are renumbered depth-first from 0 before names are built, so the "<id>"
         // prefixes written below match the IDs stored in the folder dictionaries.
         int id = 0;
-        collectionDictionary.ReplaceServer.ConnectDatabase(ref id);
+        collectionDictionary.Folder.ConnectDatabase(ref id);
       }
 
       if (items != null)
@@ -331,16 +331,16 @@ namespace Mivoza.Pdf.Portfolios
             if (collectionDictionary != null)
             {
 
-              if (collectionDictionary.BatchBuildPlugin != null)
+              if (collectionDictionary.InitialView != null)
               {
 
                 // The startup file is matched by comparing file specification dictionaries by
                 // reference, and its rebuilt name is written to /D so the startup entry follows
                 // any renaming.
-                if (items.NamesArray[i + 1] == collectionDictionary.BatchBuildPlugin.ReplaceComponent.Dictionary)
+                if (items.NamesArray[i + 1] == collectionDictionary.InitialView.ReplaceComponent.Dictionary)
                 {
 
-                  collectionDictionary.ConnectPage[PdfNames.D] = pdfCosString;
+                  collectionDictionary.CosDictionary[PdfNames.D] = pdfCosString;
                 }
               }
             }
@@ -428,10 +428,10 @@ namespace Mivoza.Pdf.Portfolios
       if (pdfFile.DocumentCatalog[PdfNames.Collection] is PdfCosDictionary pdfCosDictionary)
       {
 
-        collectionDictionary = new DockingPaneDictionary(pdfCosDictionary);
+        collectionDictionary = new PdfCollectionDictionary(pdfCosDictionary);
         // /D holds the startup file's name string. The startup item is found by comparing that
         // string with each name slot. If several names match, the last one wins.
-        string text = collectionDictionary.ConnectPage.CleanPath("/D", "");
+        string text = collectionDictionary.CosDictionary.CleanPath("/D", "");
         if (text != string.Empty)
         {
 
@@ -444,12 +444,12 @@ namespace Mivoza.Pdf.Portfolios
               if (pdfCosString.Value == text)
               {
 
-                collectionDictionary.BatchBuildPlugin = items[i / 2];
+                collectionDictionary.InitialView = items[i / 2];
               }
             }
           }
         }
-        if (collectionDictionary.ReplaceServer != null)
+        if (collectionDictionary.Folder != null)
         {
 
           for (int j = 0; j < items.NamesArray.Length; j += 2)
@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Portfolios
 
                   // ConnectCondition returns null when no folder in the tree has this ID, so an
                   // unknown ID sets the item's folder to null.
-                  items[j / 2].Folder = collectionDictionary.ReplaceServer.ConnectCondition(index);
+                  items[j / 2].Folder = collectionDictionary.Folder.ConnectCondition(index);
                 }
               }
             }
@@ -488,9 +488,9 @@ namespace Mivoza.Pdf.Portfolios
 
         // A document with no /Collection gets a new collection in Details mode, and it is put in
         // the catalog at once, so later setters write straight into the saved structure.
-        collectionDictionary = new DockingPaneDictionary();
-        collectionDictionary.OrderCondition = PdfPortfolioDisplayMode.Details;
-        pdfFile.DocumentCatalog[PdfNames.Collection] = collectionDictionary.ConnectPage;
+        collectionDictionary = new PdfCollectionDictionary();
+        collectionDictionary.DisplayMode = PdfPortfolioDisplayMode.Details;
+        pdfFile.DocumentCatalog[PdfNames.Collection] = collectionDictionary.CosDictionary;
       }
     }
   }

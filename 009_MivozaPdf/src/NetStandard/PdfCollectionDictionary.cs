@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     /// Wraps the document's Collection dictionary. Each setter below writes its wrapped dictionary
     /// into it, or removes the key when set to null.
     /// </summary>
-    internal class DockingPaneDictionary
+    internal class PdfCollectionDictionary
     {
         PdfCosDictionary m_Dictionary;
         PdfPortfolioItem m_InitialView;
@@ -17,16 +17,16 @@ namespace Mivoza.Pdf.NetStandard
         PdfPortfolioAttributeDefinitions m_AttributeDefinitions;
         PdfPortfolioFolder m_Folder;
 
-        internal DockingPaneDictionary()
+        internal PdfCollectionDictionary()
         {
             m_Dictionary = new PdfCosDictionary();
             m_Dictionary[PdfNames.Type] = PdfNames.Collection;
             // The property setter is used so the Folders key is written into the dictionary as
             // well.
-            this.ReplaceServer = new PdfPortfolioFolder();
+            this.Folder = new PdfPortfolioFolder();
         }
 
-        internal DockingPaneDictionary(PdfCosDictionary dictionary)
+        internal PdfCollectionDictionary(PdfCosDictionary dictionary)
         { 
             m_Dictionary=dictionary;
 
@@ -54,16 +54,16 @@ namespace Mivoza.Pdf.NetStandard
             }
             else
             {
-                this.ReplaceServer = new PdfPortfolioFolder();
+                this.Folder = new PdfPortfolioFolder();
             }
         }
 
-        internal PdfCosDictionary ConnectPage
+        internal PdfCosDictionary CosDictionary
         {
             get { return m_Dictionary; }
         }
 
-        internal PdfPortfolioDisplayMode OrderCondition
+        internal PdfPortfolioDisplayMode DisplayMode
         {
             get 
             {
@@ -98,13 +98,13 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfPortfolioItem BatchBuildPlugin
+        internal PdfPortfolioItem InitialView
         {
             get { return m_InitialView; }
             set { m_InitialView = value; }
         }
 
-        internal PdfPortfolioSortInformation ConnectDatabase
+        internal PdfPortfolioSortInformation SortInformation
         {
             get { return m_SortInformation; }
             set 
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfPortfolioAttributeDefinitions ConnectCondition
+        internal PdfPortfolioAttributeDefinitions AttributeDefinitions
         {
             get { return m_AttributeDefinitions; }
             set 
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfPortfolioFolder ReplaceServer
+        internal PdfPortfolioFolder Folder
         {
             get { return m_Folder; }
             set 
