@@ -268,8 +268,8 @@ namespace Mivoza.Pdf.Content
 
             if(contentsArray != null)
             {
-                ConditionDesigner imageParser = new ConditionDesigner();
-                imageParser.RebuildForm = includeImageData;
+                VisualImageCollector imageParser = new VisualImageCollector();
+                imageParser.ExtractImageData = includeImageData;
                 imageParser.Context = m_page.ContentStreamContainer;
 
                 int index = 0;
@@ -291,15 +291,15 @@ namespace Mivoza.Pdf.Content
 
                 imageParser.HandleEndParsing();
 
-                for (index = 0; index < imageParser.ToggleDrive.Count; ++index)
+                for (index = 0; index < imageParser.Images.Count; ++index)
                 { 
-                    for (int cornerIndex = 0; cornerIndex < imageParser.ToggleDrive[index].ImageCorners.Length; ++cornerIndex)
+                    for (int cornerIndex = 0; cornerIndex < imageParser.Images[index].ImageCorners.Length; ++cornerIndex)
                     {
-                        imageParser.ToggleDrive[index].ImageCorners[cornerIndex] = PdfPageHelper.ConvertStandardPointToVisual(imageParser.ToggleDrive[index].ImageCorners[cornerIndex], m_page);
+                        imageParser.Images[index].ImageCorners[cornerIndex] = PdfPageHelper.ConvertStandardPointToVisual(imageParser.Images[index].ImageCorners[cornerIndex], m_page);
                     }
                 }
 
-                images = new PdfVisualImageCollection(imageParser.ToggleDrive);
+                images = new PdfVisualImageCollection(imageParser.Images);
             }
 
             return images;

@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Standards
 
             // One monitor is shared by all content streams of the page, and HandleEndParsing is
             // called once after the last stream, so the parse state carries across streams.
-            ActivatorEditor monitor = new ActivatorEditor();
+            ColorModelMonitor monitor = new ColorModelMonitor();
             monitor.Context = page;
 
             for (int i = 0; i < contents.Length; i++)
@@ -353,9 +353,9 @@ namespace Mivoza.Pdf.Standards
                 }
                 // The colour usage flags are ORed across streams; one stream using RGB is enough
                 // to flag the whole page.
-                rgbColorsUsed = rgbColorsUsed || monitor.FormatOutline;
-                cmykColorsUsed = cmykColorsUsed || monitor.AttachTemplate;
-                grayColorsUsed = grayColorsUsed || monitor.EditMenu;
+                rgbColorsUsed = rgbColorsUsed || monitor.HasRgb;
+                cmykColorsUsed = cmykColorsUsed || monitor.HasCmyk;
+                grayColorsUsed = grayColorsUsed || monitor.HasGray;
             }
             monitor.HandleEndParsing();
             // Fails when RGB and CMYK are both used, or when the colours used have no matching

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
   /// Records which device colour models the content uses, recursing into form XObjects drawn from
   /// it.
   /// </summary>
-  class ActivatorEditor : PdfContentParser
+  class ColorModelMonitor : PdfContentParser
   {
     private bool hasRgb;
     private bool hasCmyk;
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     private List<PdfCosStream> openForms = new List<PdfCosStream>();
 
-    internal ActivatorEditor()
+    internal ColorModelMonitor()
     {
     }
 
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Gets bool value indicating whether parsed content stream contains rgb color operations.
     /// </summary>
-    internal bool FormatOutline
+    internal bool HasRgb
     {
       get
       {
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Gets bool value indicating whether parsed content stream contains cmyk color operations.
     /// </summary>
-    internal bool AttachTemplate
+    internal bool HasCmyk
     {
       get
       {
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Gets bool value indicating whether parsed content stream contains gray color operations.
     /// </summary>
-    internal bool EditMenu
+    internal bool HasGray
     {
       get
       {
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.NetStandard
 
         if (xObjectContent != null && xObjectContent.CleanPath("/Subtype", "") == "/Form" && !IsOpenForm(xObjectContent))
         {
-          ActivatorEditor editor = new ActivatorEditor();
+          ColorModelMonitor editor = new ColorModelMonitor();
           // The child shares this list, so the form added next is visible to every nested level.
           editor.openForms = openForms;
           openForms.Add(xObjectContent);
@@ -103,9 +103,9 @@ namespace Mivoza.Pdf.NetStandard
           }
 
           // Flags only accumulate; a form can add colour models but never clear them.
-          hasRgb = hasRgb || editor.FormatOutline;
-          hasCmyk = hasCmyk || editor.AttachTemplate;
-          hasGray = hasGray || editor.EditMenu;
+          hasRgb = hasRgb || editor.HasRgb;
+          hasCmyk = hasCmyk || editor.HasCmyk;
+          hasGray = hasGray || editor.HasGray;
         }
 
         return;

@@ -12,28 +12,28 @@ namespace Mivoza.Pdf.NetStandard;
 /// Walks a content stream, tracks the current transformation matrix and collects every image drawn:
 /// XObject images, images inside nested forms, and inline images.
 /// </summary>
-internal class ConditionDesigner : PdfContentParser
+internal class VisualImageCollector : PdfContentParser
 {
     private bool _toExtractImageData;
     private List<PdfVisualImage> _images;
 
-    internal ConditionDesigner()
+    internal VisualImageCollector()
     {
         _images = new List<PdfVisualImage>();
     }
 
-    internal ConditionDesigner(PdfGraphicsState initialGraphicsState) : base(initialGraphicsState)
+    internal VisualImageCollector(PdfGraphicsState initialGraphicsState) : base(initialGraphicsState)
     {
         _images = new List<PdfVisualImage>();
     }
 
-    internal bool RebuildForm
+    internal bool ExtractImageData
     {
         get { return _toExtractImageData; }
         set { _toExtractImageData = value; }
     }
 
-    internal List<PdfVisualImage> ToggleDrive
+    internal List<PdfVisualImage> Images
     {
         get { return _images; }
     }
@@ -121,20 +121,20 @@ internal class ConditionDesigner : PdfContentParser
                         gs.CTM.Multiply(m);
                     }
 
-                    ConditionDesigner parser = new ConditionDesigner(gs);
+                    VisualImageCollector parser = new VisualImageCollector(gs);
                     // /Parent is set only while the form is parsed, letting resource lookup reach
                     // the enclosing context, and is removed afterwards.
                     xobject[PdfNames.Parent] = context as PdfCosDictionary;
                     parser.Context = xobject;
-                    parser.RebuildForm = _toExtractImageData;
+                    parser.ExtractImageData = _toExtractImageData;
                     parser.ParseContent(xobject.DecodedStream, false, true);
                     xobject[PdfNames.Parent] = null;
 
                     // Images from the form are added in drawing order, after the images found
                     // before it.
-                    for (int i = 0; i < parser.ToggleDrive.Count; i++)
+                    for (int i = 0; i < parser.Images.Count; i++)
                     {
-                        _images.Add(parser.ToggleDrive[i]);
+                        _images.Add(parser.Images[i]);
                     }
                 }
             }
