@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics
             if (fontStream != null)
             {
                 int[] chunks = new int[3];
-                var pdfStream = WindowFactory.RegisterGroup(fontStream, out chunks);
+                var pdfStream = PfbReader.ReadSegments(fontStream, out chunks);
                 PdfCosStream cs = new PdfCosStream();
                 cs.InternalStream = StreamFilters.FlateEncode(pdfStream);
                 pdfStream.Dispose();

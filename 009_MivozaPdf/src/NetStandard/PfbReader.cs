@@ -5,9 +5,9 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class WindowFactory
+    internal class PfbReader
     {
-        internal static PdfBlockStream RegisterGroup(Stream fontStream, out int[] chunkSizes)
+        internal static PdfBlockStream ReadSegments(Stream fontStream, out int[] chunkSizes)
         {
             int streamLen = (int)fontStream.Length;
             int chunkLen = 0;
