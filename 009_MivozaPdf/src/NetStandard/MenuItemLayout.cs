@@ -701,7 +701,7 @@ namespace Mivoza.Pdf.NetStandard
 			if (copyPage)
 			{
 				long objectNumber = (page as PdfCosDictionaryContainer).OriginalObjectNumber;
-				page = WindowProvider.RegisterGroup(page);
+				page = PageCopier.CopyPage(page);
 				(page as PdfCosDictionaryContainer).OriginalObjectNumber = objectNumber;
 				this.ExtractDatabase(page, true);
 			}

@@ -5,39 +5,39 @@ using Mivoza.Pdf.Graphics;
 
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class WindowProvider
+	internal class PageCopier
 	{
-		public WindowProvider()
+		public PageCopier()
 		{
 		}
 
-		internal static PdfCosDictionary RegisterGroup(PdfCosDictionary firstWindow)
+		internal static PdfCosDictionary CopyPage(PdfCosDictionary page)
 		{
 			// Works on a shallow copy: top-level entries are copied and nested objects are shared
 			// with the source.
-			firstWindow = InsertPath(firstWindow);
+			page = CopyDictionary(page);
 
 			// The annotation array and inline annotation dictionaries are replaced, so edits to
 			// the copy leave the source's annotations alone.
-			InsertEditor(firstWindow);
+			CopyAnnotations(page);
 
 			// Only the contents array is replaced; the streams inside are shared.
-			DeployAspect(firstWindow);
+			CopyContents(page);
 
-			return firstWindow;
+			return page;
 		}
 
-		internal static PdfCosDictionary InsertPath(PdfCosDictionary firstWindow)
+		internal static PdfCosDictionary CopyDictionary(PdfCosDictionary dictionary)
 		{
 			PdfCosDictionary newPage;
 
 			// Keeps the source's dictionary subtype in the copy.
-			if (firstWindow is PdfCosDictionaryContainer)
+			if (dictionary is PdfCosDictionaryContainer)
 				newPage = new PdfCosDictionaryContainer();
 			else
 				newPage = new PdfCosDictionary();
 
-			foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in firstWindow.QuoteIcon)
+			foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in dictionary.QuoteIcon)
 			{
 				newPage[pair.Key] = pair.Value;
 			}
@@ -45,9 +45,9 @@ namespace Mivoza.Pdf.NetStandard
 			return newPage;
 		}
 
-		internal static void InsertEditor(PdfCosDictionary firstWindow)
+		internal static void CopyAnnotations(PdfCosDictionary page)
 		{
-			PdfCosArray annots = firstWindow[PdfNames.Annots] as PdfCosArray;
+			PdfCosArray annots = page[PdfNames.Annots] as PdfCosArray;
 
 			if (annots != null)
 			{
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.NetStandard
 					// Inline annotations are shallow-copied; references are kept as they are.
 					if (annot != null)
 					{
-						annot = InsertPath(annot);
+						annot = CopyDictionary(annot);
 
 						newAnnots.Add(annot);
 					}
@@ -77,13 +77,13 @@ namespace Mivoza.Pdf.NetStandard
 					}
 				}
 
-				firstWindow[PdfNames.Annots] = newAnnots;
+				page[PdfNames.Annots] = newAnnots;
 			}
 		}
 
-		internal static void DeployAspect(PdfCosDictionary firstWindow)
+		internal static void CopyContents(PdfCosDictionary page)
 		{
-			PdfCosArray contents = firstWindow[PdfNames.Contents] as PdfCosArray;
+			PdfCosArray contents = page[PdfNames.Contents] as PdfCosArray;
 
 			// A single content stream that is not an array is left shared.
 			if (contents != null)
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.NetStandard
 					newContents.Add(contents[i]);
 				}
 
-				firstWindow[PdfNames.Contents] = newContents;
+				page[PdfNames.Contents] = newContents;
 			}
 		}
 
