@@ -114,8 +114,8 @@ namespace Mivoza.Pdf.NetStandard
             // in that block has class 0.
             int firstDecomChar = ch >> 8;
             int lowChar = ch & 0xff;
-            int tableIndex = XmlFileService.variableMap[firstDecomChar];
-            if (tableIndex > -1) return XmlFileService.firstWindow[tableIndex, lowChar];
+            int tableIndex = CanonicalCombiningClasses.BlockRows[firstDecomChar];
+            if (tableIndex > -1) return CanonicalCombiningClasses.Classes[tableIndex, lowChar];
             return 0;
         }
 

@@ -4,19 +4,19 @@ using System.Text;
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Canonical combining classes of the Basic Multilingual Plane, by high byte (variableMap: the
-    /// row of firstWindow, or -1 where every character of the block is a starter) and low byte.
+    /// Canonical combining classes of the Basic Multilingual Plane, by high byte (BlockRows: the
+    /// row of Classes, or -1 where every character of the block is a starter) and low byte.
     /// The platform's Unicode data gives the order of the marks, not their numbers, so each class
     /// is stored as its rank: starters 0, the others from 1 upwards in the order canonical
     /// ordering puts them. Normalization compares classes only, so ranks serve alike.
     /// </summary>
-    internal static class XmlFileService
+    internal static class CanonicalCombiningClasses
     {
-        internal static readonly int[] variableMap = new int[256];
+        internal static readonly int[] BlockRows = new int[256];
 
-        internal static readonly int[,] firstWindow;
+        internal static readonly int[,] Classes;
 
-        static XmlFileService()
+        static CanonicalCombiningClasses()
         {
             List<char> marks = new List<char>();
             for (int c = 0; c <= 0xFFFF; c++)
@@ -38,20 +38,20 @@ namespace Mivoza.Pdf.NetStandard
             }
             marks.Sort(Compare);
 
-            for (int i = 0; i < variableMap.Length; i++)
+            for (int i = 0; i < BlockRows.Length; i++)
             {
-                variableMap[i] = -1;
+                BlockRows[i] = -1;
             }
             List<int> rows = new List<int>();
             foreach (char mark in marks)
             {
-                if (variableMap[mark >> 8] == -1)
+                if (BlockRows[mark >> 8] == -1)
                 {
-                    variableMap[mark >> 8] = rows.Count;
+                    BlockRows[mark >> 8] = rows.Count;
                     rows.Add(mark >> 8);
                 }
             }
-            firstWindow = new int[rows.Count, 256];
+            Classes = new int[rows.Count, 256];
             int rank = 0;
             for (int i = 0; i < marks.Count; i++)
             {
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     rank++;
                 }
-                firstWindow[variableMap[marks[i] >> 8], marks[i] & 0xFF] = rank;
+                Classes[BlockRows[marks[i] >> 8], marks[i] & 0xFF] = rank;
             }
         }
 
