@@ -280,7 +280,7 @@ public class PdfVisualImage
             {
                 // The stored JPEG bytes are compressed, so Raw, TIFF and PNG output work from a
                 // decoded stream. That decoded stream is not kept between calls.
-                imageStream = PdfImageDecoder.RegisterGroup(_imageDictionary, true).ImageStream;
+                imageStream = PdfImageDecoder.Decode(_imageDictionary, true).ImageStream;
             }
 
             switch (imageSaveFormat)

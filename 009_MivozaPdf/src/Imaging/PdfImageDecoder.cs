@@ -13,9 +13,9 @@ namespace Mivoza.Pdf.Imaging
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public class PdfImageDecoder
 	{
-		internal static PdfVisualImage RegisterGroup(PdfCosStream firstWindow, bool variableMap)
+		internal static PdfVisualImage Decode(PdfCosStream imageObject, bool forceJpegDecoding)
 		{
-			return Decode(firstWindow, variableMap, decodeMask: false, null);
+			return Decode(imageObject, forceJpegDecoding, decodeMask: false, null);
 		}
 
 		/// <summary>
@@ -46,20 +46,20 @@ namespace Mivoza.Pdf.Imaging
 				num4 = pdfColorSpace.ColorComponentCount;
 			}
 
-			double[] decodeArray = InsertEditor(imageObject, pdfColorSpace, num4, num3);
-			int[] array = DeployAspect(imageObject, num4);
+			double[] decodeArray = GetDecodeArray(imageObject, pdfColorSpace, num4, num3);
+			int[] array = GetChromaKeyMask(imageObject, num4);
 			PdfVisualImageFormat imageFormat = PdfVisualImageFormat.Raw;
 			PdfBlockStream pdfBlockStream = null;
 			PdfArgbStream imageStream = null;
-			if (context != null && context.DecodeForRendering && BatchBuildPlugin(imageObject))
+			if (context != null && context.DecodeForRendering && IsRgbOrCmykDctImage(imageObject))
 			{
-				imageStream = OrderCondition(imageObject, num, num2);
+				imageStream = DecodeDctToArgb(imageObject, num, num2);
 			}
 			else
 			{
 				int num5 = checked((num * num4 * num3 + 7) / 8);
 				int num7 = checked(num2 * num5);
-				pdfBlockStream = (forceJpegDecoding ? (imageObject.DecodedStream as PdfBlockStream) : InsertPath(imageObject, ref imageFormat));
+				pdfBlockStream = (forceJpegDecoding ? (imageObject.DecodedStream as PdfBlockStream) : ApplyFilters(imageObject, ref imageFormat));
 				if (pdfBlockStream != null && pdfBlockStream.Length == 0L)
 				{
 					pdfBlockStream = null;
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Imaging
 						pdfColorSpace = new PdfCmykColorSpace();
 					}
 
-					decodeArray = InsertEditor(imageObject, pdfColorSpace, num4, num3);
+					decodeArray = GetDecodeArray(imageObject, pdfColorSpace, num4, num3);
 				}
 
 				if (imageFormat == PdfVisualImageFormat.Raw && pdfBlockStream != null)
@@ -110,11 +110,11 @@ namespace Mivoza.Pdf.Imaging
 
 					if (pdfColorSpace != null && pdfColorSpace.Type == PdfColorSpaceType.Indexed)
 					{
-						ReplaceComponent(pdfBlockStream, decodeArray, (1 << num3) - 1);
+						DecodeIndexedSamples(pdfBlockStream, decodeArray, (1 << num3) - 1);
 					}
 					else
 					{
-						ConnectPage(pdfBlockStream, decodeArray, num4);
+						DecodeSamples(pdfBlockStream, decodeArray, num4);
 					}
 				}
 			}
@@ -171,27 +171,27 @@ namespace Mivoza.Pdf.Imaging
         /// <summary>
         /// Apply any stream filters specified in the dictionary.
         /// </summary>
-        /// <param name="firstWindow"></param>
-        /// <param name="variableMap"></param>
+        /// <param name="imageObject"></param>
+        /// <param name="imageFormat"></param>
         /// <returns></returns>
-        private static PdfBlockStream InsertPath(PdfCosStream firstWindow, ref PdfVisualImageFormat variableMap)
+        private static PdfBlockStream ApplyFilters(PdfCosStream imageObject, ref PdfVisualImageFormat imageFormat)
         {
             bool useNew = false;
-            PdfCosArray pdfCosArray = firstWindow[PdfNames.Filter] as PdfCosArray;
+            PdfCosArray pdfCosArray = imageObject[PdfNames.Filter] as PdfCosArray;
             if (pdfCosArray == null)
             {
                 pdfCosArray = new PdfCosArray();
-                PdfCosName pdfCosName = firstWindow[PdfNames.Filter] as PdfCosName;
+                PdfCosName pdfCosName = imageObject[PdfNames.Filter] as PdfCosName;
                 if (pdfCosName != null)
                 {
                     pdfCosArray.Add(pdfCosName);
                 }
             }
 
-            PdfCosArray pdfCosArray2 = firstWindow[PdfNames.DecodeParms] as PdfCosArray;
+            PdfCosArray pdfCosArray2 = imageObject[PdfNames.DecodeParms] as PdfCosArray;
             if (pdfCosArray2 == null)
             {
-                PdfCosDictionary pdfCosDictionary = firstWindow[PdfNames.DecodeParms] as PdfCosDictionary;
+                PdfCosDictionary pdfCosDictionary = imageObject[PdfNames.DecodeParms] as PdfCosDictionary;
                 if (pdfCosDictionary != null)
                 {
                     pdfCosArray2 = new PdfCosArray();
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Imaging
                 }
             }
 
-            PdfStream pdfStream = firstWindow.InternalStream;
+            PdfStream pdfStream = imageObject.InternalStream;
             pdfStream.Position = 0L;
             PdfBlockStream pdfBlockStream = pdfStream as PdfBlockStream;
             PdfBlockStream pdfBlockStream2 = new PdfBlockStream();
@@ -292,12 +292,12 @@ namespace Mivoza.Pdf.Imaging
                     case "/DCT":
                     case "/DCTDecode":
                         pdfBlockStream2 = pdfBlockStream;
-                        variableMap = PdfVisualImageFormat.Jpeg;
+                        imageFormat = PdfVisualImageFormat.Jpeg;
                         break;
                     case "/JPX":
                     case "/JPXDecode":
                         pdfBlockStream2 = pdfBlockStream;
-                        variableMap = PdfVisualImageFormat.Jpeg2000;
+                        imageFormat = PdfVisualImageFormat.Jpeg2000;
                         break;
                     case "/LZW":
                     case "/LZWDecode":
@@ -319,14 +319,14 @@ namespace Mivoza.Pdf.Imaging
             return pdfStream as PdfBlockStream;
         }
 
-        private static double[] InsertEditor(PdfCosStream firstWindow, PdfColorSpace variableMap, int idInitialized, int propStoreSet)
+        private static double[] GetDecodeArray(PdfCosStream imageObject, PdfColorSpace colorSpace, int componentCount, int bitsPerComponent)
         {
             double[] array = new double[64];
-            PdfCosArray pdfCosArray = firstWindow[PdfNames.Decode] as PdfCosArray;
+            PdfCosArray pdfCosArray = imageObject[PdfNames.Decode] as PdfCosArray;
             if (pdfCosArray != null)
             {
                 double[] array2 = pdfCosArray.CheckImage();
-                int num = Math.Min(idInitialized * 2, array2.Length);
+                int num = Math.Min(componentCount * 2, array2.Length);
                 for (int i = 0; i < num; i++)
                 {
                     array[i] = array2[i];
@@ -335,16 +335,16 @@ namespace Mivoza.Pdf.Imaging
             else
             {
                 double num2 ;
-                if (variableMap == null || variableMap.Type != PdfColorSpaceType.Indexed)
+                if (colorSpace == null || colorSpace.Type != PdfColorSpaceType.Indexed)
                 {
                     num2 = 1.0;
                 }
                 else
                 {
-                    num2 = (1 << propStoreSet) - 1;
+                    num2 = (1 << bitsPerComponent) - 1;
                 }
 
-                for (int j = 0; j < idInitialized * 2; j++)
+                for (int j = 0; j < componentCount * 2; j++)
                 {
                     array[j] = ((j & 1) == 1) ? num2 : 0.0;
                 }
@@ -353,15 +353,15 @@ namespace Mivoza.Pdf.Imaging
             return array;
         }
 
-        private static int[] DeployAspect(PdfCosStream firstWindow, int variableMap)
+        private static int[] GetChromaKeyMask(PdfCosStream imageObject, int componentCount)
         {
             int[] array = null;
-            PdfCosArray pdfCosArray = firstWindow[PdfNames.Mask] as PdfCosArray;
+            PdfCosArray pdfCosArray = imageObject[PdfNames.Mask] as PdfCosArray;
             if (pdfCosArray != null)
             {
                 int[] array2 = pdfCosArray.ChangeImage();
-                int num = Math.Min(array2.Length, variableMap * 2);
-                array = new int[variableMap * 2];
+                int num = Math.Min(array2.Length, componentCount * 2);
+                array = new int[componentCount * 2];
                 for (int i = 0; i < num; i++)
                 {
                     array[i] = array2[i];
@@ -371,35 +371,35 @@ namespace Mivoza.Pdf.Imaging
             return array;
         }
 
-        private static void ReplaceComponent(PdfBlockStream firstWindow, double[] variableMap, int idInitialized)
+        private static void DecodeIndexedSamples(PdfBlockStream stream, double[] decodeArray, int maxIndex)
         {
             int num = 0;
             int num2 = 0;
-            int num3 = (int)variableMap[0] * 256;
-            int num4 = (int)variableMap[1] * 256;
+            int num3 = (int)decodeArray[0] * 256;
+            int num4 = (int)decodeArray[1] * 256;
             num = num3;
-            num2 = (num4 - num3) / idInitialized;
-            if (num3 != 0 || num4 != idInitialized * 256)
+            num2 = (num4 - num3) / maxIndex;
+            if (num3 != 0 || num4 != maxIndex * 256)
             {
-                for (int i = 0; i < firstWindow.UpdateBuilder.Count; i++)
+                for (int i = 0; i < stream.UpdateBuilder.Count; i++)
                 {
-                    for (int j = 0; j < firstWindow.UpdateBuilder[i].Length; j++)
+                    for (int j = 0; j < stream.UpdateBuilder[i].Length; j++)
                     {
-                        firstWindow.UpdateBuilder[i][j] = (byte)(num + ((firstWindow.UpdateBuilder[i][j] << 8) * num2 >> 8) >> 8);
+                        stream.UpdateBuilder[i][j] = (byte)(num + ((stream.UpdateBuilder[i][j] << 8) * num2 >> 8) >> 8);
                     }
                 }
             }
         }
 
-        private static void ConnectPage(PdfBlockStream firstWindow, double[] variableMap, int idInitialized)
+        private static void DecodeSamples(PdfBlockStream stream, double[] decodeArray, int componentCount)
         {
             int[] array = new int[32];
             int[] array2 = new int[32];
             bool flag = false;
-            for (int i = 0; i < idInitialized; i++)
+            for (int i = 0; i < componentCount; i++)
             {
-                int num = (int)(variableMap[i * 2] *  255.0);
-                int num2 = (int)(variableMap[i * 2 + 1] *  255.0);
+                int num = (int)(decodeArray[i * 2] *  255.0);
+                int num2 = (int)(decodeArray[i * 2 + 1] *  255.0);
                 array[i] = num;
                 array2[i] = num2 - num;
                 flag = (flag || num != 0 || num2 != 255);
@@ -408,38 +408,38 @@ namespace Mivoza.Pdf.Imaging
             if (flag)
             {
                 int num3 = 0;
-                long position = firstWindow.Position;
-                while (firstWindow.Peek() != -1)
+                long position = stream.Position;
+                while (stream.Peek() != -1)
                 {
-                    for (int j = 0; j < idInitialized; j++)
+                    for (int j = 0; j < componentCount; j++)
                     {
-                        num3 = firstWindow.Peek();
+                        num3 = stream.Peek();
                         num3 = array[j] + PdfMath.MultiplyNormalized(num3, array2[j]);
-                        firstWindow.WriteByte((byte)num3);
+                        stream.WriteByte((byte)num3);
                     }
                 }
 
-                firstWindow.Position = position;
+                stream.Position = position;
             }
         }
 
-        private static PdfArgbStream OrderCondition(PdfCosStream firstWindow, int variableMap, int idInitialized)
+        private static PdfArgbStream DecodeDctToArgb(PdfCosStream imageObject, int width, int height)
         {
-            PdfArgbStream pdfArgbStream = new PdfArgbStream(checked(variableMap * idInitialized));
-            (firstWindow.InternalStream as PdfStream).Position = 0L;
+            PdfArgbStream pdfArgbStream = new PdfArgbStream(checked(width * height));
+            (imageObject.InternalStream as PdfStream).Position = 0L;
 
-            DctDecodeFilter dctFilter = new DctDecodeFilter(firstWindow) { ExtractOnly = false };
-            dctFilter.Decode(firstWindow.InternalStream, pdfArgbStream, true);
+            DctDecodeFilter dctFilter = new DctDecodeFilter(imageObject) { ExtractOnly = false };
+            dctFilter.Decode(imageObject.InternalStream, pdfArgbStream, true);
             return pdfArgbStream;
         }
 
-        private static bool BatchBuildPlugin(PdfCosStream firstWindow)
+        private static bool IsRgbOrCmykDctImage(PdfCosStream imageObject)
         {
-            int num = firstWindow.EditMenu(PdfNames.BitsPerComponent, 0);
-            string keyValueAsString = firstWindow.GetKeyValueAsString(PdfNames.ColorSpace, "");
-            PdfCosArray pdfCosArray = firstWindow[PdfNames.Filter] as PdfCosArray;
+            int num = imageObject.EditMenu(PdfNames.BitsPerComponent, 0);
+            string keyValueAsString = imageObject.GetKeyValueAsString(PdfNames.ColorSpace, "");
+            PdfCosArray pdfCosArray = imageObject[PdfNames.Filter] as PdfCosArray;
             bool flag = false;
-            if (pdfCosArray == null && firstWindow[PdfNames.Filter] is PdfCosName pdfCosName)
+            if (pdfCosArray == null && imageObject[PdfNames.Filter] is PdfCosName pdfCosName)
             {
                 pdfCosArray = new PdfCosArray { pdfCosName };
             }

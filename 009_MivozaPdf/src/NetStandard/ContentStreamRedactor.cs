@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.NetStandard
 						state.CTM.InverseTransformPoints(intersectionPolygon);
 						if (image == null)
 						{
-							image = Imaging.PdfImageDecoder.RegisterGroup(imageStream, true);
+							image = Imaging.PdfImageDecoder.Decode(imageStream, true);
 							if (image.ImageFormat == Content.PdfVisualImageFormat.Jpeg2000)
 							{
 								// JPEG 2000 images are returned from unchanged.

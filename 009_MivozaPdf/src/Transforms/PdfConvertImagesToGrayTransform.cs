@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Transforms
                             // left untouched.
                             if (cs != "" && cs != "/DeviceGray")
                             {
-                                PdfVisualImage pdfimg = PdfImageDecoder.RegisterGroup(image, true);
+                                PdfVisualImage pdfimg = PdfImageDecoder.Decode(image, true);
                                 PdfCosStream newImage = ConvertToGray(pdfimg);
 
                                 // Replacing the entry under the same name makes every use of this

@@ -425,7 +425,7 @@ namespace Mivoza.Pdf.Transforms
 			else
 			{
 				/* decompress it first */
-				PdfVisualImage visualImage = PdfImageDecoder.RegisterGroup(imageStream, true);
+				PdfVisualImage visualImage = PdfImageDecoder.Decode(imageStream, true);
 				if (visualImage.BitsPerComponent != 8)
 				{
 					/* Only 8 bit per component images are converted; others are kept as they are */

@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Transforms
             }
             else
             {
-                PdfVisualImage visualImage = PdfImageDecoder.RegisterGroup(image, true);
+                PdfVisualImage visualImage = PdfImageDecoder.Decode(image, true);
                 if (visualImage.BitsPerComponent == 8)
                 {
                     image = CreateGrayImage(visualImage, compress);

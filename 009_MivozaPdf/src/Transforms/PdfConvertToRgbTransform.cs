@@ -366,7 +366,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 // Every other space is decoded and resampled into a new 8-bit RGB image; images of
                 // another depth are kept as they are.
-                PdfVisualImage image = PdfImageDecoder.RegisterGroup(imageStream, true);
+                PdfVisualImage image = PdfImageDecoder.Decode(imageStream, true);
                 if (image.BitsPerComponent == 8)
                 {
                     imageStream = CreateRgbImage(image, compress);

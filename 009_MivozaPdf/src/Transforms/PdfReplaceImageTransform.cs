@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Transforms
             PdfCosStream imageXObject = xObjects[displayImageOperator.ImageID] as PdfCosStream;
             // The old image is decoded only when DecodeOldImage is set; handlers receive null as
             // the source image when the XObject is not a stream.
-            PdfVisualImage sourceImage = imageXObject != null ? PdfImageDecoder.RegisterGroup(imageXObject, decodeOldImage) : null;
+            PdfVisualImage sourceImage = imageXObject != null ? PdfImageDecoder.Decode(imageXObject, decodeOldImage) : null;
             if (replaceImageHandler != null)
             {
               PdfReplaceImageEventArgs eventArgs = new PdfReplaceImageEventArgs(sourceImage, displayImageOperator.ImageID);

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             {
                 // The image is decoded once and cached. Setting ImageID later does not refresh it.
                 if (visualImage == (PdfVisualImage)null)
-                    visualImage = PdfImageDecoder.RegisterGroup(imageStream, false);
+                    visualImage = PdfImageDecoder.Decode(imageStream, false);
                 return visualImage;
             }
         }
