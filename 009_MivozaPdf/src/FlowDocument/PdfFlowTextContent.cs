@@ -17,9 +17,9 @@ namespace Mivoza.Pdf.FlowDocument
 			if (formattedContent == null) throw new ArgumentNullException("formattedContent");
 
 			this.formattedContent = formattedContent;
-			// Word-wrap state is cleared unless OrderCondition is set, so that a later Wrap call
+			// Word-wrap state is cleared unless IsSplit is set, so that a later Wrap call
 			// lays the text out again for the new width.
-			if (!formattedContent.OrderCondition) formattedContent.ClearWordWrapState();
+			if (!formattedContent.IsSplit) formattedContent.ClearWordWrapState();
 
 			this.layoutPassCount = 0;
 		}
@@ -92,9 +92,9 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					// The spacing after the last piece of the leading part is dropped, so no gap
 					// is left at the page break.
-					if (second.ReplaceComponent[second.ReplaceComponent.Count - 1].ReplaceEditor)
+					if (second.Lines[second.Lines.Count - 1].ReplaceEditor)
 					{
-						second.ReplaceComponent[second.ReplaceComponent.Count - 1].CloneDevice.SpacingAfter = 0;
+						second.Lines[second.Lines.Count - 1].CloneDevice.SpacingAfter = 0;
 					}
 
 					splitResult[0] = new PdfFlowTextContent(second);
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.FlowDocument
 			else
 			{
 				double splitContentHeight = 0;
-				if (this.formattedContent.ReplaceServer(otherHeight, out splitContentHeight) > 0)
+				if (this.formattedContent.CountFittingLines(otherHeight, out splitContentHeight) > 0)
 				{
 					sizes[0].Height = splitContentHeight;
 					sizes[1].Height = otherHeight + firstTopMargin;

@@ -437,11 +437,11 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void DrawFormattedContent(PdfFormattedContent content, double x, double y)
         {
-            WrappedLineCollection lines = content.ReplaceComponent;
+            WrappedLineCollection lines = content.Lines;
             if (lines == null)
             {
                 content.Wrap(0);
-                lines = content.ReplaceComponent;
+                lines = content.Lines;
             }
             double top = y;
             for (int i = 0; i < lines.Count; i++)

@@ -124,11 +124,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal WrappedLineCollection ReplaceComponent => lines;
+		internal WrappedLineCollection Lines => lines;
 
-		internal double ConnectPage => wrapWidth;
+		internal double WrapWidth => wrapWidth;
 
-		internal bool OrderCondition => isSplit;
+		internal bool IsSplit => isSplit;
 
 		public PdfFormattedContent()
 		{
@@ -167,13 +167,13 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// </summary>
 		public PdfFormattedContent SplitByBox(double width, double height, bool updateParagraphs)
 		{
-			lines = ConnectCondition(width);
+			lines = WrapLines(width);
 			if (lines.Count == 0)
 			{
 				return null;
 			}
 			WrappedLineCollection fittingLines = new WrappedLineCollection();
-			int num = ReplaceServer(height);
+			int num = CountFittingLines(height);
 			for (int i = 0; i < num; i++)
 			{
 				// Always takes from the front, so the removed lines keep their order.
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				UpdateParagraphs();
 			}
 			PdfFormattedContent pdfFormattedContent = new PdfFormattedContent();
-			pdfFormattedContent.BatchBuildPlugin(fittingLines, width);
+			pdfFormattedContent.SetLines(fittingLines, width);
 			// Marks the result as a piece produced by a split.
 			pdfFormattedContent.isSplit = true;
 			return pdfFormattedContent;
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			// Rewrapping is skipped when the width is unchanged.
 			if (wrapWidth != width)
 			{
-				lines = ConnectCondition(width);
+				lines = WrapLines(width);
 			}
 		}
 
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			}
 		}
 
-		internal void BatchBuildPlugin(WrappedLineCollection wrappedLines, double width)
+		internal void SetLines(WrappedLineCollection wrappedLines, double width)
 		{
 			lines = wrappedLines;
 			wrapWidth = width;
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		/// Breaks paragraphs into lines for the width and computes each block's placement width; a
 		/// zero width reuses the previous width or falls back to 999999.
 		/// </summary>
-		internal WrappedLineCollection ConnectCondition(double width)
+		internal WrappedLineCollection WrapLines(double width)
 		{
 			if (width == 0.0)
 			{
@@ -325,7 +325,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				lines[lines.Count - 1].ResolveDisk = num3;
 				flag = true;
 				pdfStringLayoutOptions.HorizontalAlign = paragraphs[i].HorizontalAlign;
-				list = paragraphs[i].RemoveSolution;
+				list = paragraphs[i].Words;
 				// An empty paragraph still gets a line holding a single space so it has a height.
 				if (list.Count == 0)
 				{
@@ -420,17 +420,17 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			return lines;
 		}
 
-		internal int ReplaceServer(double height)
+		internal int CountFittingLines(double height)
 		{
 			double usedHeight = 0.0;
-			return ReplaceServer(height, out usedHeight);
+			return CountFittingLines(height, out usedHeight);
 		}
 
 		/// <summary>
 		/// Counts how many leading lines fit the height and reports the height they use; spacing
 		/// after a line is counted only toward later lines.
 		/// </summary>
-		internal int ReplaceServer(double height, out double usedHeight)
+		internal int CountFittingLines(double height, out double usedHeight)
 		{
 			int num = 0;
 			usedHeight = 0.0;

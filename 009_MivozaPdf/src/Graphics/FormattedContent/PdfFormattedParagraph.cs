@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// join pieces from neighbouring blocks with different styles. Every block is cast to
         /// PdfFormattedTextBlock, so a block of any other type gives a null reference here.
         /// </summary>
-        internal List<EditorSite> RemoveSolution
+        internal List<EditorSite> Words
         {
             get
             {
