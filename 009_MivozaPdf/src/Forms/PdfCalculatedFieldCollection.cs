@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Forms
                     baseForm.Dictionary[PdfNames.CO] = array;
                 }
                 base.InsertItem(index, newItem);
-                array.Insert(index, newItem.UpdateBuilder);
+                array.Insert(index, newItem.FieldDictionary);
             }
         }
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Forms
                 array = new PdfCosArray();
                 baseForm.Dictionary[PdfNames.CO] = array;
             }
-            array[index] = newItem.UpdateBuilder;
+            array[index] = newItem.FieldDictionary;
         }
 
         protected override void RemoveItem(int index)

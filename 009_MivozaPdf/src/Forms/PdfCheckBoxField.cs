@@ -19,12 +19,12 @@ namespace Mivoza.Pdf.Forms
         public PdfCheckBoxField(string name)
             : base(name)
         {
-            this.UncheckRegistry(name);
+            this.ValidateName(name);
 
             Type = PdfFieldType.CheckBox;
 
             // Set field dictionary entries.
-            PdfCosDictionary widget = UpdateBuilder;
+            PdfCosDictionary widget = FieldDictionary;
             widget[PdfNames.FT] = PdfNames.Btn;
             widget[PdfNames.Type] = PdfNames.Annot;
             widget[PdfNames.Subtype] = PdfNames.Widget;
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Forms
 
             ParentFieldDictionary = FormFieldHelper.SplitDottedName(widget);
 
-            DisposeDockingPane();
+            LoadWidgets();
 
             // Set default appearance string.
             Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10d);
@@ -64,15 +64,15 @@ namespace Mivoza.Pdf.Forms
             : base(name)
         {
             Type = PdfFieldType.CheckBox;
-            UpdateBuilder = dictionary;
+            FieldDictionary = dictionary;
 
             if (fieldInfo)
             {
                 this.name = name;
-                ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
+                ParentFieldDictionary = FormFieldHelper.SplitDottedName(FieldDictionary);
             }
 
-            DisposeDockingPane();
+            LoadWidgets();
         }
 
         /// <summary>
@@ -145,12 +145,12 @@ namespace Mivoza.Pdf.Forms
             if (value != Value)
             {
                 string svalue = value != null ? value.ToString() : "";
-                UpdateBuilder[PdfNames.DV] = new PdfCosName(svalue);
+                FieldDictionary[PdfNames.DV] = new PdfCosName(svalue);
             }
         }
 
         // Reads the check box value from form data format file (fdf) field dictionary.
-        internal override void RemoveSolution(FdfFieldData fdfField)
+        internal override void ImportFdfData(FdfFieldData fdfField)
         {
             bool readOnly = ReadOnly;
             ReadOnly = false;
@@ -160,11 +160,11 @@ namespace Mivoza.Pdf.Forms
                 Value = fdfField.Value.Substring(i);
             }
             ReadOnly = readOnly;
-            base.RemoveSolution(fdfField);
+            base.ImportFdfData(fdfField);
         }
 
         // Reads the check box value from xfdf field dictionary.
-        internal override void ReplaceEditor(PluginDictionary xfdfField)
+        internal override void ImportDataPacket(PluginDictionary xfdfField)
         {
             bool readOnly = ReadOnly;
             ReadOnly = false;

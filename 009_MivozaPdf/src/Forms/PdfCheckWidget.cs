@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				// A dictionary without /T is treated as a bare widget, and its parent is used as
 				// the field that holds /V.
-				PdfCosDictionary parentFieldBuilder = this.Field.UpdateBuilder;
+				PdfCosDictionary parentFieldBuilder = this.Field.FieldDictionary;
 
 				if (parentFieldBuilder.CleanPath("/T", "") == "")
 					parentFieldBuilder = parentFieldBuilder[PdfNames.Parent] as PdfCosDictionary;

@@ -20,41 +20,41 @@ namespace Mivoza.Pdf.Forms
         {
             // Throws for a null or empty name, or a name with an empty segment between dots,
             // before any dictionary entries are written.
-            UncheckRegistry(name);
+            ValidateName(name);
             Type = PdfFieldType.ComboBox;
 
-            UncheckRegistry(name);
+            ValidateName(name);
             Type = PdfFieldType.ComboBox;
             // Field type Ch with bit value 131072 set in Ff marks a choice field as a combo box
             // rather than a list box.
-            UpdateBuilder[PdfNames.FT] = PdfNames.Ch;
-            UpdateBuilder[PdfNames.Ff] = new PdfCosNumber(131072); //combobox
+            FieldDictionary[PdfNames.FT] = PdfNames.Ch;
+            FieldDictionary[PdfNames.Ff] = new PdfCosNumber(131072); //combobox
 
             // The field dictionary doubles as its own widget annotation, so the widget entries sit
             // in the same dictionary.
-            UpdateBuilder[PdfNames.Type] = (PdfNames.Annot);
-            UpdateBuilder[PdfNames.Subtype] = (PdfNames.Widget);
+            FieldDictionary[PdfNames.Type] = (PdfNames.Annot);
+            FieldDictionary[PdfNames.Subtype] = (PdfNames.Widget);
 
             //min rect
-            UpdateBuilder[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
+            FieldDictionary[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
             // Annotation flag 4 makes the widget print.
-            UpdateBuilder[PdfNames.F] = new PdfCosNumber(4); //print (annot)
-            UpdateBuilder[PdfNames.T] = new PdfCosString(name);
+            FieldDictionary[PdfNames.F] = new PdfCosNumber(4); //print (annot)
+            FieldDictionary[PdfNames.T] = new PdfCosString(name);
 
-            UpdateBuilder[PdfNames.Opt] = new PdfCosArray();
+            FieldDictionary[PdfNames.Opt] = new PdfCosArray();
 
             PdfCosDictionary bs = new PdfCosDictionary();
             bs[PdfNames.S] = PdfNames.S; //style solid
             bs[PdfNames.W] = new PdfCosNumber(1); //border width
 
-            UpdateBuilder[PdfNames.BS] = bs;
+            FieldDictionary[PdfNames.BS] = bs;
 
             // The parent dictionary is built from the field dictionary only after all entries
             // above are set.
-            ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
+            ParentFieldDictionary = FormFieldHelper.SplitDottedName(FieldDictionary);
             // Runs after Type is set, because the widget class is picked from the field type; with
             // Subtype Widget this adds exactly one widget, which the next lines use as Widgets[0].
-            DisposeDockingPane();
+            LoadWidgets();
 
             Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -77,15 +77,15 @@ namespace Mivoza.Pdf.Forms
 
             // Setting UpdateBuilder rebuilds the name from the T entries up the Parent chain and
             // loads the script actions.
-            UpdateBuilder = fieldDictionary;
+            FieldDictionary = fieldDictionary;
             // When true, the name passed in replaces the one built from the dictionaries.
             if (nameInitialized)
             {
                 this.name = name;
-                ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
+                ParentFieldDictionary = FormFieldHelper.SplitDottedName(FieldDictionary);
             }
 
-            DisposeDockingPane();
+            LoadWidgets();
             PopulateField();
         }
 
@@ -97,11 +97,11 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 // Ff bit 262144 is the editable flag.
-                return (ShowActivator & 262144) == 262144;
+                return (FieldFlags & 262144) == 262144;
             }
             set
             {
-                int flags = ShowActivator;
+                int flags = FieldFlags;
 
                 if (value)
                 {
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Forms
                     flags = flags & ~262144;
                 }
 
-                ShowActivator = (flags);
+                FieldFlags = (flags);
                 // The cached field is refreshed from the flags just written.
                 edit = Editable;
             }
@@ -127,11 +127,11 @@ namespace Mivoza.Pdf.Forms
             {
 				// Bit 4194304 in Ff turns spell checking off, so the property is true when the bit
 				// is clear.
-				return (ShowActivator & 4194304) != 4194304;
+				return (FieldFlags & 4194304) != 4194304;
             }
             set
             {
-				int flags = ShowActivator;
+				int flags = FieldFlags;
 
                 if (value)
                 {
@@ -142,11 +142,11 @@ namespace Mivoza.Pdf.Forms
 					flags = flags | 4194304;
                 }
 
-				ShowActivator = (flags);
+				FieldFlags = (flags);
             }
         }
 
-        internal override void RemoveSolution(FdfFieldData lt)
+        internal override void ImportFdfData(FdfFieldData lt)
         {
             // ReadOnly is cleared only for the duration of the value assignment and then restored.
             bool ro = ReadOnly;
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Forms
             StoredValue = lt.Value;
             ReadOnly = ro;
 
-            base.RemoveSolution(lt);
+            base.ImportFdfData(lt);
 
             // long.MaxValue means the entry was not given; a full flag set takes precedence over
             // the set-bits and clear-bits entries.

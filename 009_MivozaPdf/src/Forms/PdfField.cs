@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Forms
 			fieldDictionary = new PdfCosDictionaryContainer();
 		}
 
-		internal PdfCosDictionary UpdateBuilder
+		internal PdfCosDictionary FieldDictionary
 		{
 			get
 			{
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Forms
 				name = fn;
 
 				// Script actions are loaded from the new dictionary's AA entry.
-				ListEmulator();
+				LoadScriptActions();
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Forms
 		/// Lists this dictionary and its parents, outermost first, stopping at a parent that has a
 		/// Fields array.
 		/// </summary>
-		internal List<PdfCosDictionary> RegisterOptions
+		internal List<PdfCosDictionary> DictionaryHierarchy
 		{
 			get
 			{
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal int ShowActivator
+		internal int FieldFlags
 		{
 			get
 			{
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal bool SelectAssembly
+		internal bool UpdateInProgress
 		{
 			get
 			{
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Forms
             {
 				// The name is checked before the form is touched, so an invalid name leaves
 				// everything unchanged.
-				UncheckRegistry(value);
+				ValidateName(value);
 
                 if (Form != null)
                 {
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Forms
                     Form.RemoveField(this);
                 }
 
-				UpdateBuilder[PdfNames.T] = new PdfCosString(value);
+				FieldDictionary[PdfNames.T] = new PdfCosString(value);
 				// The parent dictionary is rebuilt after T is written, so it reflects the new
 				// name.
 				parentFieldDictionary = FormFieldHelper.SplitDottedName(fieldDictionary);
@@ -340,11 +340,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (ShowActivator & 1) == 1;
+                return (FieldFlags & 1) == 1;
             }
             set
             {
-                int flags = ShowActivator;
+                int flags = FieldFlags;
 
                 if (value)
                 {
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Forms
                     flags = flags & ~1;
                 }
 
-                ShowActivator = (flags);
+                FieldFlags = (flags);
             }
         }
 
@@ -366,11 +366,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (ShowActivator & 2) == 2;
+                return (FieldFlags & 2) == 2;
             }
             set
             {
-                int flags = ShowActivator;
+                int flags = FieldFlags;
 
                 if (value)
                 {
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Forms
                     flags = flags & ~2;
                 }
 
-                ShowActivator = (flags);
+                FieldFlags = (flags);
             }
         }
 
@@ -393,11 +393,11 @@ namespace Mivoza.Pdf.Forms
             get
             {
                 // Ff bit 4 means no export, so Export is true when the bit is clear.
-                return (ShowActivator & 4) != 4;
+                return (FieldFlags & 4) != 4;
             }
             set
             {
-                int flags = ShowActivator;
+                int flags = FieldFlags;
 
                 if (value)
                 {
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Forms
                     flags = flags | 4;
                 }
 
-                ShowActivator = (flags);
+                FieldFlags = (flags);
             }
         }
 
@@ -425,7 +425,7 @@ namespace Mivoza.Pdf.Forms
             {
                 keyPressAction = value;
                 // A null action removes the K entry from the field's additional actions.
-                DisconnectDrive("/K", keyPressAction);
+                SetAdditionalAction("/K", keyPressAction);
             }
         }
 
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.Forms
             set
             {
                 formatAction = value;
-                DisconnectDrive("/F", formatAction);
+                SetAdditionalAction("/F", formatAction);
             }
         }
 
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Forms
             set
             {
                 validateAction = value;
-                DisconnectDrive("/V", validateAction);
+                SetAdditionalAction("/V", validateAction);
             }
         }
 
@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Forms
             set
             {
                 calculateAction = value;
-                DisconnectDrive("/C", calculateAction);
+                SetAdditionalAction("/C", calculateAction);
             }
         }
 
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Forms
 		{
 		}
 
-		internal void InsertStream()
+		internal void SplitWidgetDictionary()
 		{
 			// Only applies when the field and its widget share one dictionary.
 			if (fieldDictionary.CleanPath("/Subtype", "") == "/Widget")
@@ -549,7 +549,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-        internal void UncheckRegistry(string name)
+        internal void ValidateName(string name)
         {
             if (string.IsNullOrEmpty(name))
             {
@@ -569,13 +569,13 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void DisposeDockingPane()
+        internal void LoadWidgets()
         {
             // A dictionary that is also a widget gives a single widget; otherwise each Kids entry
             // becomes one widget.
             if (fieldDictionary.CleanPath("/Subtype", "") == "/Widget")
             {
-                PdfFieldWidget widget = NavigateDockingPane(fieldDictionary);
+                PdfFieldWidget widget = CreateWidget(fieldDictionary);
                 widgets.Add(widget);
             }
             else
@@ -587,7 +587,7 @@ namespace Mivoza.Pdf.Forms
                     for (int i = 0; i < kids.Length; i++)
                     {
                         PdfCosDictionary widgetDictionary = (kids[i]) as PdfCosDictionary;
-                        PdfFieldWidget widget = NavigateDockingPane(widgetDictionary);
+                        PdfFieldWidget widget = CreateWidget(widgetDictionary);
 
                         widgets.Add(widget);
                     }
@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        private PdfFieldWidget NavigateDockingPane(PdfCosDictionary dictionary)
+        private PdfFieldWidget CreateWidget(PdfCosDictionary dictionary)
         {
             PdfFieldWidget field = null;
 
@@ -632,9 +632,9 @@ namespace Mivoza.Pdf.Forms
             return field;
         }
 
-        private void ListEmulator()
+        private void LoadScriptActions()
         {
-            PdfCosDictionary aaDictionary = UpdateBuilder[PdfNames.AA] as PdfCosDictionary;
+            PdfCosDictionary aaDictionary = FieldDictionary[PdfNames.AA] as PdfCosDictionary;
 
             if (aaDictionary != null)
             {
@@ -667,16 +667,16 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// Stores the action under the given key in AA, creating AA when needed.
         /// </summary>
-        private void DisconnectDrive(string name, PdfAction action)
+        private void SetAdditionalAction(string name, PdfAction action)
         {
             if (action != null)
             {
-                PdfCosDictionary aaDictionary = UpdateBuilder[PdfNames.AA] as PdfCosDictionary;
+                PdfCosDictionary aaDictionary = FieldDictionary[PdfNames.AA] as PdfCosDictionary;
 
                 if (aaDictionary == null)
                 {
                     aaDictionary = new PdfCosDictionary();
-                    UpdateBuilder[PdfNames.AA] = aaDictionary;
+                    FieldDictionary[PdfNames.AA] = aaDictionary;
                 }
 
                 aaDictionary[name] = action.CosAction;
@@ -685,19 +685,19 @@ namespace Mivoza.Pdf.Forms
             }
 
             // A null action removes its key, and an AA dictionary left empty is removed as well.
-            PdfCosDictionary adic = UpdateBuilder[PdfNames.AA] as PdfCosDictionary;
+            PdfCosDictionary adic = FieldDictionary[PdfNames.AA] as PdfCosDictionary;
 
             if (adic != null)
             {
                 adic[name] = null;
                 if (adic.Count == 0)
                 {
-                    UpdateBuilder[PdfNames.AA] = null;
+                    FieldDictionary[PdfNames.AA] = null;
                 }
             }
         }
 
-		internal virtual void RemoveSolution(FdfFieldData lt)
+		internal virtual void ImportFdfData(FdfFieldData lt)
 		{
 			// long.MaxValue marks an entry that was not given; a full flag set overrides both the
 			// set-bits and clear-bits entries.
@@ -727,12 +727,12 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal virtual void ReplaceEditor(PluginDictionary fieldName)
+		internal virtual void ImportDataPacket(PluginDictionary fieldName)
 		{
 			Value = fieldName.ReplaceComponent;
 		} 
 
-		internal virtual void CloneDevice(string fieldValue)
+		internal virtual void ImportXmlValue(string fieldValue)
 		{
 			Value = fieldValue;
 		}

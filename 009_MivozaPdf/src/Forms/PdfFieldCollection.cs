@@ -89,8 +89,8 @@ namespace Mivoza.Pdf.Forms
             // field and the new field itself is never listed.
             if (this[newItem.Name] != null)
             {
-                newItem.InsertStream();
-                this[newItem.Name].InsertStream();
+                newItem.SplitWidgetDictionary();
+                this[newItem.Name].SplitWidgetDictionary();
 
                 for (int i = 0; i < newItem.Widgets.Count; i++)
                 {
@@ -107,8 +107,8 @@ namespace Mivoza.Pdf.Forms
                 PdfField commonField = _page.Document.Form.Fields[newItem.Name];
                 if (commonField != null)
                 {
-                    newItem.InsertStream();
-                    commonField.InsertStream();
+                    newItem.SplitWidgetDictionary();
+                    commonField.SplitWidgetDictionary();
 
                     for (int i = 0; i < newItem.Widgets.Count; i++)
                     {

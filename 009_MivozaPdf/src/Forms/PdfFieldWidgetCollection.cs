@@ -57,10 +57,10 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
                 throw new ArgumentException("A PdfRadioButtonItem can be added only to a PdfRadioButtonListField.");
             }
             // Radio items are linked into Kids here when the field already has a Kids array.
-            if (field.UpdateBuilder[PdfNames.Kids] is PdfCosArray pdfCosArray && pdfCosArray.IndexOf(newItem.AnnotationDictionary) == -1)
+            if (field.FieldDictionary[PdfNames.Kids] is PdfCosArray pdfCosArray && pdfCosArray.IndexOf(newItem.AnnotationDictionary) == -1)
             {
                 pdfCosArray.Add(newItem.AnnotationDictionary);
-                newItem.AnnotationDictionary[PdfNames.Parent] = field.UpdateBuilder;
+                newItem.AnnotationDictionary[PdfNames.Parent] = field.FieldDictionary;
             }
         }
         if (IndexOf(newItem) != -1)
@@ -69,13 +69,13 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
         }
         // A widget that is the field's own dictionary is merged and needs no Kids entry; otherwise
         // the field is first split so Kids exists.
-        if (newItem.AnnotationDictionary != field.UpdateBuilder)
+        if (newItem.AnnotationDictionary != field.FieldDictionary)
         {
-            field.InsertStream();
-            if (((PdfCosArray)field.UpdateBuilder[PdfNames.Kids]).IndexOf(newItem.AnnotationDictionary) == -1)
+            field.SplitWidgetDictionary();
+            if (((PdfCosArray)field.FieldDictionary[PdfNames.Kids]).IndexOf(newItem.AnnotationDictionary) == -1)
             {
-                ((PdfCosArray)field.UpdateBuilder[PdfNames.Kids]).Add(newItem.AnnotationDictionary);
-                newItem.AnnotationDictionary[PdfNames.Parent] = field.UpdateBuilder;
+                ((PdfCosArray)field.FieldDictionary[PdfNames.Kids]).Add(newItem.AnnotationDictionary);
+                newItem.AnnotationDictionary[PdfNames.Parent] = field.FieldDictionary;
             }
         }
         base.InsertItem(index, newItem);
@@ -100,9 +100,9 @@ public class PdfFieldWidgetCollection : Collection<PdfFieldWidget>
     {
         PdfFieldWidget pdfFieldWidget = Items[index];
         // The field is split into Kids form before the widget's dictionary is removed from Kids.
-        pdfFieldWidget.Field.InsertStream();
+        pdfFieldWidget.Field.SplitWidgetDictionary();
         pdfFieldWidget.Field = null;
-        ((PdfCosArray)field.UpdateBuilder[PdfNames.Kids]).Remove(pdfFieldWidget.AnnotationDictionary);
+        ((PdfCosArray)field.FieldDictionary[PdfNames.Kids]).Remove(pdfFieldWidget.AnnotationDictionary);
         pdfFieldWidget.AnnotationDictionary[PdfNames.Parent] = null;
         // A removed widget also leaves its page's annotation list.
         if (pdfFieldWidget.Page != null)

@@ -153,8 +153,8 @@ namespace Mivoza.Pdf.Forms
             if (_fields[name] != null)
             {
                 PdfField existField = _fields[name];
-                existField.InsertStream();
-                field.InsertStream();
+                existField.SplitWidgetDictionary();
+                field.SplitWidgetDictionary();
                 for (int i = 0; i < field.Widgets.Count; i++)
                 {
                     // Clearing the widget's field link first keeps the widget from pointing at the
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Forms
                 // searched at the current depth.
                 PdfCosArray kids = _form[PdfNames.Fields] as PdfCosArray;
 
-                List<PdfCosDictionary> names = field.RegisterOptions;
+                List<PdfCosDictionary> names = field.DictionaryHierarchy;
 
                 // A field dictionary already present at the top level is not added again, so
                 // registering twice does not duplicate it.
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal void RemoveField(PdfField field)
         {
-            PdfCosDictionary currentParent = field.UpdateBuilder;
+            PdfCosDictionary currentParent = field.FieldDictionary;
             PdfCosDictionary parent = currentParent[PdfNames.Parent] as PdfCosDictionary;
 
             while (parent != null)
@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.Forms
                     // imports.
                     try
                     {
-                        field.RemoveSolution(packet);
+                        field.ImportFdfData(packet);
                     }
                     catch
                     {
@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Forms
                     {
                         try
                         {
-                            field.ReplaceEditor(dataPackets[i]);
+                            field.ImportDataPacket(dataPackets[i]);
                         }
                         catch
                         {
@@ -532,7 +532,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     try
                     {
-                        field.CloneDevice(value);
+                        field.ImportXmlValue(value);
                     }
                     catch
                     {

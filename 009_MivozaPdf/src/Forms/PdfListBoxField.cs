@@ -24,30 +24,30 @@ namespace Mivoza.Pdf.Forms
         /// </param>
         public PdfListBoxField(string name) : base(name)
         {
-            UncheckRegistry(name);
+            ValidateName(name);
 
             Type = PdfFieldType.ListBox;
 
             // The dictionary is both field and widget annotation, so it carries the widget keys as
             // well.
-            UpdateBuilder[PdfNames.FT] = PdfNames.Ch; // field type - ListBox
-            UpdateBuilder[PdfNames.Type] = PdfNames.Annot; // for widget
-            UpdateBuilder[PdfNames.Subtype] = PdfNames.Widget; // for widget
-            UpdateBuilder[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 }); // for widget
+            FieldDictionary[PdfNames.FT] = PdfNames.Ch; // field type - ListBox
+            FieldDictionary[PdfNames.Type] = PdfNames.Annot; // for widget
+            FieldDictionary[PdfNames.Subtype] = PdfNames.Widget; // for widget
+            FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 }); // for widget
             // Annotation flag 4 makes the widget print.
-            UpdateBuilder[PdfNames.F] = new PdfCosNumber(4);
-            UpdateBuilder[PdfNames.T] = new PdfCosString(name);
-            UpdateBuilder[PdfNames.Opt] = new PdfCosArray();
+            FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
+            FieldDictionary[PdfNames.T] = new PdfCosString(name);
+            FieldDictionary[PdfNames.Opt] = new PdfCosArray();
 
             PdfCosDictionary border = new PdfCosDictionary();
             // A solid border 1 unit wide.
             border[PdfNames.S] = PdfNames.S;
             border[PdfNames.W] = new PdfCosNumber(1);
-            UpdateBuilder[PdfNames.BS] = border;
+            FieldDictionary[PdfNames.BS] = border;
 
-            ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
+            ParentFieldDictionary = FormFieldHelper.SplitDottedName(FieldDictionary);
 
-            DisposeDockingPane();
+            LoadWidgets();
 
             Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -69,23 +69,23 @@ namespace Mivoza.Pdf.Forms
                 dictionary[PdfNames.Opt] = options;
             }
 
-            UpdateBuilder = dictionary;
+            FieldDictionary = dictionary;
 
             if (isNew)
             {
                 this.name = name;
 
-                ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
+                ParentFieldDictionary = FormFieldHelper.SplitDottedName(FieldDictionary);
             }
 
-            DisposeDockingPane();
+            LoadWidgets();
             PopulateField();
         }
 
         /// <summary>
         /// Parses widget flags.
         /// </summary>
-        internal override void RemoveSolution(FdfFieldData fieldProcessingData)
+        internal override void ImportFdfData(FdfFieldData fieldProcessingData)
         {
             // Read-only is lifted briefly so the imported value can be assigned, then restored.
             bool originalReadOnlyFlag = ReadOnly;
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Forms
 
             ReadOnly = originalReadOnlyFlag;
 
-            base.RemoveSolution(fieldProcessingData);
+            base.ImportFdfData(fieldProcessingData);
 
             // long.MaxValue marks a flag entry as absent. When the first entry is present its bits
             // set Sort and CommitOnSelectionChange.

@@ -50,11 +50,11 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return (ShowActivator & (int)PdfFieldCharacteristics.Sort) == (int)PdfFieldCharacteristics.Sort;
+				return (FieldFlags & (int)PdfFieldCharacteristics.Sort) == (int)PdfFieldCharacteristics.Sort;
 			}
 			set
 			{
-				int v = ShowActivator;
+				int v = FieldFlags;
 				if (value)
 				{
 					v |= (int)PdfFieldCharacteristics.Sort;
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Forms
 				{
 					v &= ~(int)PdfFieldCharacteristics.Sort;
 				}
-				ShowActivator = v;
+				FieldFlags = v;
 			}
 		}
 
@@ -74,11 +74,11 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return (ShowActivator & (int)PdfFieldCharacteristics.CommitOnSelChange) == (int)PdfFieldCharacteristics.CommitOnSelChange;
+				return (FieldFlags & (int)PdfFieldCharacteristics.CommitOnSelChange) == (int)PdfFieldCharacteristics.CommitOnSelChange;
 			}
 			set
 			{
-				int v = ShowActivator;
+				int v = FieldFlags;
 				if (value)
 				{
 					v |= (int)PdfFieldCharacteristics.CommitOnSelChange;
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Forms
 				{
 					v &= ~(int)PdfFieldCharacteristics.CommitOnSelChange;
 				}
-				ShowActivator = v;
+				FieldFlags = v;
 			}
 		}
 
@@ -235,7 +235,7 @@ namespace Mivoza.Pdf.Forms
 					spot = new PdfCosArray(new double[] { selectedIndex });
 				}
 
-				UpdateBuilder[PdfNames.I] = spot;
+				FieldDictionary[PdfNames.I] = spot;
 			}
 
 
@@ -279,14 +279,14 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		protected internal void PopulateField()
 		{
-			string vs = UpdateBuilder.CleanPath("/V", null);
+			string vs = FieldDictionary.CleanPath("/V", null);
 
-			edit = (ShowActivator & (int)PdfFieldCharacteristics.Edit) == (int)PdfFieldCharacteristics.Edit;
+			edit = (FieldFlags & (int)PdfFieldCharacteristics.Edit) == (int)PdfFieldCharacteristics.Edit;
 
 			items.InsertEditor = true;
 
 			// Items loading from PDF stream
-			PdfCosArray opt = UpdateBuilder[PdfNames.Opt] as PdfCosArray;
+			PdfCosArray opt = FieldDictionary[PdfNames.Opt] as PdfCosArray;
 			if (opt != null)
 			{
 				for (int i = 0; i < opt.Length; i++)
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void ReplaceEditor(PluginDictionary verifier)
+		internal override void ImportDataPacket(PluginDictionary verifier)
 		{
 			bool ro = ReadOnly;
 			ReadOnly = false;

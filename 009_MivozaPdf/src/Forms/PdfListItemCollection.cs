@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			if (!insertEditor)
 			{
-				PdfCosArray opt = field.UpdateBuilder[PdfNames.Opt] as PdfCosArray;
+				PdfCosArray opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
 				PdfCosArray newItemArray = new PdfCosArray();
 				newItemArray.Add(new PdfCosString(newItem.Value));
 				newItemArray.Add(new PdfCosString(newItem.Name));
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			if (!insertEditor)
 			{
-				PdfCosArray opt = field.UpdateBuilder[PdfNames.Opt] as PdfCosArray;
+				PdfCosArray opt = field.FieldDictionary[PdfNames.Opt] as PdfCosArray;
 				PdfCosArray newItemArray = new PdfCosArray();
 				newItemArray.Add(new PdfCosString(newItem.Value));
 				newItemArray.Add(new PdfCosString(newItem.Name));
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			if (!insertEditor)
 			{
-				(field.UpdateBuilder[PdfNames.Opt] as PdfCosArray).RemoveAt(index);
+				(field.FieldDictionary[PdfNames.Opt] as PdfCosArray).RemoveAt(index);
 			}
 
 			base.RemoveItem(index);
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		protected override void ClearItems()
 		{
-			(field.UpdateBuilder[PdfNames.Opt] as PdfCosArray).Clear();
+			(field.FieldDictionary[PdfNames.Opt] as PdfCosArray).Clear();
 
 			base.ClearItems();
 		}

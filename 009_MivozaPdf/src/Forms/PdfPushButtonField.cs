@@ -22,25 +22,25 @@ namespace Mivoza.Pdf.Forms
 		{
 			// The new field is built as a merged field and widget in one dictionary: a push button
 			// with a one-unit placeholder rectangle, print flag and solid 1 pt border.
-			UncheckRegistry(name);
+			ValidateName(name);
 
 			Type = PdfFieldType.PushButton;
 
-			UpdateBuilder[PdfNames.FT] = PdfNames.Btn;
+			FieldDictionary[PdfNames.FT] = PdfNames.Btn;
 
-			UpdateBuilder[PdfNames.Ff] = new PdfCosNumber((int)PdfFieldCharacteristics.PushButton);
+			FieldDictionary[PdfNames.Ff] = new PdfCosNumber((int)PdfFieldCharacteristics.PushButton);
 
-			UpdateBuilder[PdfNames.Type] = PdfNames.Annot;
+			FieldDictionary[PdfNames.Type] = PdfNames.Annot;
 
-			UpdateBuilder[PdfNames.Subtype] = PdfNames.Widget;
+			FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
 
-			UpdateBuilder[PdfNames.H] = PdfNames.I;
+			FieldDictionary[PdfNames.H] = PdfNames.I;
 
-			UpdateBuilder[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+			FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
 
-			UpdateBuilder[PdfNames.F] = new PdfCosNumber((int)PdfAnnotationFlags.Print);
+			FieldDictionary[PdfNames.F] = new PdfCosNumber((int)PdfAnnotationFlags.Print);
 
-			UpdateBuilder[PdfNames.T] = new PdfCosString(name);
+			FieldDictionary[PdfNames.T] = new PdfCosString(name);
 
 			PdfCosDictionary bs = new PdfCosDictionary();
 
@@ -48,11 +48,11 @@ namespace Mivoza.Pdf.Forms
 
 			bs[PdfNames.W] = new PdfCosNumber(1);
 
-			UpdateBuilder[PdfNames.BS] = bs;
+			FieldDictionary[PdfNames.BS] = bs;
 
-			ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
+			ParentFieldDictionary = FormFieldHelper.SplitDottedName(FieldDictionary);
 
-			DisposeDockingPane();
+			LoadWidgets();
 
 			// Default caption styling is 10 pt Helvetica in black on the first widget.
 			Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
@@ -69,15 +69,15 @@ namespace Mivoza.Pdf.Forms
 		{
 			Type = PdfFieldType.PushButton;
 
-			UpdateBuilder = dictionary;
+			FieldDictionary = dictionary;
 
 			if (fullName)
 			{
 				this.name = name;
-				ParentFieldDictionary = FormFieldHelper.SplitDottedName(UpdateBuilder);
+				ParentFieldDictionary = FormFieldHelper.SplitDottedName(FieldDictionary);
 			}
 
-			DisposeDockingPane();
+			LoadWidgets();
 		}
 
 		#endregion Constructors

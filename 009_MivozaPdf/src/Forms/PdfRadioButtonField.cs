@@ -21,30 +21,30 @@ namespace Mivoza.Pdf.Forms
 		public PdfRadioButtonField(string name)
 			: base(name)
 		{
-			UncheckRegistry(name);
+			ValidateName(name);
 			this.Type = PdfFieldType.RadioButton;
-			this.UpdateBuilder[PdfNames.FT] = PdfNames.Btn;
-			this.UpdateBuilder[PdfNames.T] = new PdfCosString(name);
-			this.UpdateBuilder[PdfNames.V] = PdfNames.Off;
-			this.UpdateBuilder[PdfNames.Kids] = new PdfCosArray();
+			this.FieldDictionary[PdfNames.FT] = PdfNames.Btn;
+			this.FieldDictionary[PdfNames.T] = new PdfCosString(name);
+			this.FieldDictionary[PdfNames.V] = PdfNames.Off;
+			this.FieldDictionary[PdfNames.Kids] = new PdfCosArray();
 			// Flag bit 16 (value 32768) marks the button field as a radio group rather than a
 			// checkbox. The value starts as /Off, meaning nothing is selected.
-			this.UpdateBuilder[PdfNames.Ff] = new PdfCosNumber(32768);
-			this.ParentFieldDictionary = UpdateBuilder.OrderCondition();
+			this.FieldDictionary[PdfNames.Ff] = new PdfCosNumber(32768);
+			this.ParentFieldDictionary = FieldDictionary.OrderCondition();
 		}
 
 		internal PdfRadioButtonField(string fieldName, PdfCosDictionary dictionary, bool initializeName)
 			: base(fieldName)
 		{
-			UncheckRegistry(fieldName);
+			ValidateName(fieldName);
 			this.Type = PdfFieldType.RadioButton;
-			this.UpdateBuilder = dictionary;
+			this.FieldDictionary = dictionary;
 			if (initializeName)
 			{
 				this.name = fieldName;
-				this.ParentFieldDictionary = UpdateBuilder.OrderCondition();
+				this.ParentFieldDictionary = FieldDictionary.OrderCondition();
 			}
-			this.DisposeDockingPane();
+			this.LoadWidgets();
 		}
 
 		/// <summary>
@@ -57,11 +57,11 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				// 15th bit is set.
-				return (this.ShowActivator & 16384) == 16384; 
+				return (this.FieldFlags & 16384) == 16384; 
 			}
 			set
 			{
-				int ff = this.ShowActivator;
+				int ff = this.FieldFlags;
 				if (value) 
 				{
 					// turn on bit 15
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Forms
 					// turn off bit 15
 					ff &= ~16384; 
 				}
-				this.ShowActivator = ff;
+				this.FieldFlags = ff;
 			}
 		}
 
@@ -89,11 +89,11 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				// 26th bit is set.
-				return (this.ShowActivator & 33554432) == 33554432; 
+				return (this.FieldFlags & 33554432) == 33554432; 
 			}
 			set
 			{
-				int ff = this.ShowActivator;
+				int ff = this.FieldFlags;
 				if (value)
 				{
 					// turn on bit 26
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Forms
 					// turn off bit 26
 					ff &= ~33554432; 
 				}
-				this.ShowActivator = ff;
+				this.FieldFlags = ff;
 			}
 		}
 
@@ -271,10 +271,10 @@ namespace Mivoza.Pdf.Forms
 			if (value != Value)
 			{
 				string valueString = (value != null ? value.ToString() : "");
-				this.UpdateBuilder[PdfNames.DV] = new PdfCosName(valueString);
+				this.FieldDictionary[PdfNames.DV] = new PdfCosName(valueString);
 			}
 		}
-		internal override void RemoveSolution(FdfFieldData data)
+		internal override void ImportFdfData(FdfFieldData data)
 		{
 			// ReadOnly is lifted for the import so imported data can set the value, then restored
 			// before the base import runs.
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.Forms
 				this.GenerateContext = value;
 			}
 			this.ReadOnly = readOnly;
-			base.RemoveSolution(data);
+			base.ImportFdfData(data);
 			// Int64.MaxValue marks a flag source as absent. When the first source is present it
 			// alone decides NoToggleToOff. Otherwise, each of the later sources that is present
 			// overrides the one before it, and the last one inverts the bit.
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Forms
 				this.NoToggleToOff = (data.ClearFieldFlags & 16384) != 16384;
 			}
 		}
-		internal override void ReplaceEditor(PluginDictionary data)
+		internal override void ImportDataPacket(PluginDictionary data)
 		{
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;

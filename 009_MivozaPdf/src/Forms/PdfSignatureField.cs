@@ -16,24 +16,24 @@ namespace Mivoza.Pdf.Forms
 			: base(name)
 		{
 			// Runs before any dictionary entries are written, on the raw name.
-			this.UncheckRegistry(name);
+			this.ValidateName(name);
 
 			this.Type = PdfFieldType.Signature;
-			this.UpdateBuilder[PdfNames.FT] = PdfNames.Sig;
-			this.UpdateBuilder[PdfNames.T] = new PdfCosString(name);
-			this.UpdateBuilder[PdfNames.Type] = PdfNames.Annot;
-			this.UpdateBuilder[PdfNames.Subtype] = PdfNames.Widget;
-			this.UpdateBuilder[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
-			this.UpdateBuilder[PdfNames.F] = new PdfCosNumber((Int32)PdfAnnotationFlags.Print);
+			this.FieldDictionary[PdfNames.FT] = PdfNames.Sig;
+			this.FieldDictionary[PdfNames.T] = new PdfCosString(name);
+			this.FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+			this.FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+			this.FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			this.FieldDictionary[PdfNames.F] = new PdfCosNumber((Int32)PdfAnnotationFlags.Print);
 			PdfCosDictionary borderStyle = new PdfCosDictionary();
 			borderStyle[PdfNames.S] = PdfNames.S;
 			borderStyle[PdfNames.W] = new PdfCosNumber(1);
-			this.UpdateBuilder[PdfNames.BS] = borderStyle;
+			this.FieldDictionary[PdfNames.BS] = borderStyle;
 
 			// The state snapshot is taken after all default entries are set, so it reflects the
 			// finished dictionary.
-			this.ParentFieldDictionary = this.UpdateBuilder.OrderCondition();
-			this.DisposeDockingPane();
+			this.ParentFieldDictionary = this.FieldDictionary.OrderCondition();
+			this.LoadWidgets();
 		}
 
 		/// <summary>
@@ -44,8 +44,8 @@ namespace Mivoza.Pdf.Forms
 			: base(name)
 		{
 			this.Type = PdfFieldType.Signature;
-			this.UpdateBuilder = dictionary;
-			PdfCosDictionary lockDictionary = this.UpdateBuilder[PdfNames.Lock] as PdfCosDictionary;
+			this.FieldDictionary = dictionary;
+			PdfCosDictionary lockDictionary = this.FieldDictionary[PdfNames.Lock] as PdfCosDictionary;
 			if (lockDictionary != null)
 			{
 				this.lockFieldAction = new PdfSignatureLockFieldAction(lockDictionary);
@@ -53,16 +53,16 @@ namespace Mivoza.Pdf.Forms
 
 			if (initializeState)
 			{
-				this.ParentFieldDictionary = this.UpdateBuilder.OrderCondition();
+				this.ParentFieldDictionary = this.FieldDictionary.OrderCondition();
 			}
 
-			PdfCosDictionary signatureDictionary = this.UpdateBuilder[PdfNames.V] as PdfCosDictionary;
+			PdfCosDictionary signatureDictionary = this.FieldDictionary[PdfNames.V] as PdfCosDictionary;
 			if (signatureDictionary != null)
 			{
 				this.signature = new PdfDigitalSignature(signatureDictionary);
 			}
 
-			this.DisposeDockingPane();
+			this.LoadWidgets();
 		}
 
 		PdfDigitalSignature signature = null;
@@ -82,11 +82,11 @@ namespace Mivoza.Pdf.Forms
 				// widget never shows a stale signature.
 				if (this.signature == null)
 				{
-					this.UpdateBuilder[PdfNames.V] = null;
+					this.FieldDictionary[PdfNames.V] = null;
 				}
 				else
 				{
-					this.UpdateBuilder[PdfNames.V] = this.signature.EnableQueue;
+					this.FieldDictionary[PdfNames.V] = this.signature.EnableQueue;
 				}
 
 				this.CreateAppearance();
@@ -110,11 +110,11 @@ namespace Mivoza.Pdf.Forms
 				// later edits to the action show up in the field.
 				if (this.lockFieldAction == null)
 				{
-					this.UpdateBuilder[PdfNames.Lock] = null;
+					this.FieldDictionary[PdfNames.Lock] = null;
 				}
 				else
 				{
-					this.UpdateBuilder[PdfNames.Lock] = this.lockFieldAction.CosDictionary;
+					this.FieldDictionary[PdfNames.Lock] = this.lockFieldAction.CosDictionary;
 				}
 			}
 		}

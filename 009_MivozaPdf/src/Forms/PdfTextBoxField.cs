@@ -15,27 +15,27 @@ namespace Mivoza.Pdf.Forms
 		public PdfTextBoxField(string name)
 			: base(name)
 		{
-			this.UncheckRegistry(name);
+			this.ValidateName(name);
 
 			this.Type = PdfFieldType.TextBox;
-			this.UpdateBuilder[PdfNames.FT] = PdfNames.Tx;
-			this.UpdateBuilder[PdfNames.Type] = PdfNames.Annot;
-			this.UpdateBuilder[PdfNames.Subtype] = PdfNames.Widget;
-			this.UpdateBuilder[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
-			this.UpdateBuilder[PdfNames.F] = new PdfCosNumber((Int32)PdfAnnotationFlags.Print);
-			this.UpdateBuilder[PdfNames.T] = new PdfCosString(name);
+			this.FieldDictionary[PdfNames.FT] = PdfNames.Tx;
+			this.FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+			this.FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+			this.FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
+			this.FieldDictionary[PdfNames.F] = new PdfCosNumber((Int32)PdfAnnotationFlags.Print);
+			this.FieldDictionary[PdfNames.T] = new PdfCosString(name);
 			PdfCosDictionary borderStyle = new PdfCosDictionary();
 			borderStyle[PdfNames.S] = PdfNames.S;
 			borderStyle[PdfNames.W] = new PdfCosNumber(1);
-			this.UpdateBuilder[PdfNames.BS] = borderStyle;
+			this.FieldDictionary[PdfNames.BS] = borderStyle;
 
 			// Scroll set true clears the do-not-scroll bit so new text boxes scroll.
 			this.Scroll = true;
 			this.ReadOnly = false;
 			// The snapshot is taken after flags are set, and the widget font and color are set
 			// only after the widget exists.
-			this.ParentFieldDictionary = this.UpdateBuilder.OrderCondition();
-			this.DisposeDockingPane();
+			this.ParentFieldDictionary = this.FieldDictionary.OrderCondition();
+			this.LoadWidgets();
 
 			this.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
 			this.Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -45,23 +45,23 @@ namespace Mivoza.Pdf.Forms
 			: base(fieldName)
 		{
 			this.Type = PdfFieldType.TextBox;
-			this.UpdateBuilder = dictionary;
+			this.FieldDictionary = dictionary;
 
 			if (initializeState)
 			{
 				// The name is assigned only when state is initialized from the dictionary.
 				this.name = fieldName;
-				this.ParentFieldDictionary = this.UpdateBuilder.OrderCondition();
+				this.ParentFieldDictionary = this.FieldDictionary.OrderCondition();
 			}
 
-			this.DisposeDockingPane();
+			this.LoadWidgets();
 		}
 
 		public string Text
 		{
 			get
 			{
-				return this.UpdateBuilder.CleanPath("/V");
+				return this.FieldDictionary.CleanPath("/V");
 			}
 
 			set
@@ -74,12 +74,12 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return (this.ShowActivator & (Int32)PdfTextBoxFieldFlagMasks.Multiline) == (Int32)PdfTextBoxFieldFlagMasks.Multiline;
+				return (this.FieldFlags & (Int32)PdfTextBoxFieldFlagMasks.Multiline) == (Int32)PdfTextBoxFieldFlagMasks.Multiline;
 			}
 
 			set
 			{
-				Int32 flags = this.ShowActivator;
+				Int32 flags = this.FieldFlags;
 				if (value)
 				{
 					flags |= (Int32)PdfTextBoxFieldFlagMasks.Multiline;
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Forms
 					flags &= (Int32)(~PdfTextBoxFieldFlagMasks.Multiline);
 				}
 
-				this.ShowActivator = flags;
+				this.FieldFlags = flags;
 
 				// Turning multiline on clears password and comb, which cannot be combined with it.
 				if (Multiline)
@@ -106,12 +106,12 @@ namespace Mivoza.Pdf.Forms
 			{
 				// The flag stores the negative, so the property is true while DoNotScroll is
 				// clear.
-				return !((this.ShowActivator & (Int32)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int32)PdfTextBoxFieldFlagMasks.DoNotScroll);
+				return !((this.FieldFlags & (Int32)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int32)PdfTextBoxFieldFlagMasks.DoNotScroll);
 			}
 
 			set
 			{
-				Int32 flags = this.ShowActivator;
+				Int32 flags = this.FieldFlags;
 				if (value)
 				{
 					flags &= (Int32)(~PdfTextBoxFieldFlagMasks.DoNotScroll);
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Forms
 					flags |= (Int32)PdfTextBoxFieldFlagMasks.DoNotScroll;
 				}
 
-				this.ShowActivator = flags;
+				this.FieldFlags = flags;
 			}
 		}
 
@@ -129,12 +129,12 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return !((this.ShowActivator & (Int32)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int32)PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
+				return !((this.FieldFlags & (Int32)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int32)PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
 			}
 
 			set
 			{
-				Int32 flags = this.ShowActivator;
+				Int32 flags = this.FieldFlags;
 				if (value)
 				{
 					flags &= (Int32)(~PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Forms
 					flags |= (Int32)PdfTextBoxFieldFlagMasks.DoNotSpellCheck;
 				}
 
-				this.ShowActivator = flags;
+				this.FieldFlags = flags;
 			}
 		}
 
@@ -152,12 +152,12 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return (this.ShowActivator & (Int32)PdfTextBoxFieldFlagMasks.Password) == (Int32)PdfTextBoxFieldFlagMasks.Password;
+				return (this.FieldFlags & (Int32)PdfTextBoxFieldFlagMasks.Password) == (Int32)PdfTextBoxFieldFlagMasks.Password;
 			}
 
 			set
 			{
-				Int32 flags = this.ShowActivator;
+				Int32 flags = this.FieldFlags;
 				if (value)
 				{
 					flags |= (Int32)PdfTextBoxFieldFlagMasks.Password;
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Forms
 					flags &= (Int32)(~PdfTextBoxFieldFlagMasks.Password);
 				}
 
-				this.ShowActivator = flags;
+				this.FieldFlags = flags;
 				// Password and multiline clear each other; recursion stops because each only
 				// clears the other when itself is true.
 				if (Password)
@@ -182,12 +182,12 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return (this.ShowActivator & (Int32)PdfTextBoxFieldFlagMasks.Comb) == (Int32)PdfTextBoxFieldFlagMasks.Comb;
+				return (this.FieldFlags & (Int32)PdfTextBoxFieldFlagMasks.Comb) == (Int32)PdfTextBoxFieldFlagMasks.Comb;
 			}
 
 			set
 			{
-				Int32 flags = this.ShowActivator;
+				Int32 flags = this.FieldFlags;
 				if (value)
 				{
 					flags |= (Int32)PdfTextBoxFieldFlagMasks.Comb;
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Forms
 					flags &= (Int32)(~PdfTextBoxFieldFlagMasks.Comb);
 				}
 
-				this.ShowActivator = flags;
+				this.FieldFlags = flags;
 
 				// Comb clears multiline and password; those setters only touch Comb when they are
 				// set on, so no loop occurs.
@@ -213,12 +213,12 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return (this.ShowActivator & (Int32)PdfTextBoxFieldFlagMasks.FileSelect) == (Int32)PdfTextBoxFieldFlagMasks.FileSelect;
+				return (this.FieldFlags & (Int32)PdfTextBoxFieldFlagMasks.FileSelect) == (Int32)PdfTextBoxFieldFlagMasks.FileSelect;
 			}
 
 			set
 			{
-				Int32 flags = this.ShowActivator;
+				Int32 flags = this.FieldFlags;
 				if (value)
 				{
 					flags |= (Int32)PdfTextBoxFieldFlagMasks.FileSelect;
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Forms
 					flags &= (Int32)(~PdfTextBoxFieldFlagMasks.FileSelect);
 				}
 
-				this.ShowActivator = flags;
+				this.FieldFlags = flags;
 
 				// File select forces spell check off, scrolling on, and password and multiline
 				// off.
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return this.UpdateBuilder.CleanPath("/DV");
+				return this.FieldDictionary.CleanPath("/DV");
 			}
 
 			set
@@ -254,11 +254,11 @@ namespace Mivoza.Pdf.Forms
 				// Null removes DV instead of storing an empty string.
 				if (value == null)
 				{
-					this.UpdateBuilder[PdfNames.DV] = null;
+					this.FieldDictionary[PdfNames.DV] = null;
 					return;
 				}
 
-				this.UpdateBuilder[PdfNames.DV] = new PdfCosString(value);
+				this.FieldDictionary[PdfNames.DV] = new PdfCosString(value);
 			}
 		}
 
@@ -266,12 +266,12 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return (this.ShowActivator & (Int32)PdfTextBoxFieldFlagMasks.RichText) == (Int32)PdfTextBoxFieldFlagMasks.RichText;
+				return (this.FieldFlags & (Int32)PdfTextBoxFieldFlagMasks.RichText) == (Int32)PdfTextBoxFieldFlagMasks.RichText;
 			}
 
 			set
 			{
-				Int32 flags = this.ShowActivator;
+				Int32 flags = this.FieldFlags;
 				if (value)
 				{
 					flags |= (Int32)PdfTextBoxFieldFlagMasks.RichText;
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.Forms
 					flags &= (Int32)(~PdfTextBoxFieldFlagMasks.RichText);
 				}
 
-				this.ShowActivator = flags;
+				this.FieldFlags = flags;
 			}
 		}
 
@@ -289,7 +289,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			get
 			{
-				return this.UpdateBuilder.EditMenu("/MaxLen");
+				return this.FieldDictionary.EditMenu("/MaxLen");
 			}
 
 			set
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.Forms
 				// and setting the same value adds nothing.
 				if (this.MaxLength != value)
 				{
-					this.UpdateBuilder[PdfNames.MaxLen] = new PdfCosNumber(value);
+					this.FieldDictionary[PdfNames.MaxLen] = new PdfCosNumber(value);
 				}
 			}
 		}
@@ -311,11 +311,11 @@ namespace Mivoza.Pdf.Forms
 			{
 				if (value != null)
 				{
-					this.UpdateBuilder[PdfNames.V] = new PdfCosString(value.ToString());
+					this.FieldDictionary[PdfNames.V] = new PdfCosString(value.ToString());
 				}
 				else
 				{
-					this.UpdateBuilder[PdfNames.V] = null;
+					this.FieldDictionary[PdfNames.V] = null;
 				}
 
 				for (int i = 0; i < this.Widgets.Count; i++)
@@ -325,7 +325,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void RemoveSolution(FdfFieldData fieldData)
+		internal override void ImportFdfData(FdfFieldData fieldData)
 		{
 			// Read-only is lifted for the import so the value can be written, then restored.
 			bool readOnly = this.ReadOnly;
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Forms
 
 			this.ReadOnly = readOnly;
 
-			base.RemoveSolution(fieldData);
+			base.ImportFdfData(fieldData);
 
 			// long.MaxValue means the flag set is absent; a full flag set replaces the options and
 			// skips the other two.
@@ -370,7 +370,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void ReplaceEditor(PluginDictionary fieldValues)
+		internal override void ImportDataPacket(PluginDictionary fieldValues)
 		{
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;

@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Forms
         // cells; a MaxLength of 0 gives an infinite cell width.
         charsWidth = width / this.ResolvePciture.MaxLength;
 
-        if (this.ResolvePciture.UpdateBuilder["/XFld"] != null && borderwidths[0] > 0)
+        if (this.ResolvePciture.FieldDictionary["/XFld"] != null && borderwidths[0] > 0)
         {
           PdfPen pen = new PdfPen(this.BorderColor, 1);
           // Divider lines go only between cells, so MaxLength cells need MaxLength - 1 lines.
