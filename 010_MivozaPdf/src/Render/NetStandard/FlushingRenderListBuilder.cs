@@ -41,17 +41,17 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        internal override void AddFillPath(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool flag)
+        internal override void AddFillPath(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool isText)
         {
-            base.AddFillPath(path, state, matrix, fillMode, flag);
+            base.AddFillPath(path, state, matrix, fillMode, isText);
             this.tileRenderer.ProcessCommands(this.tail, this.settings);
             this.tail = this.head;
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        internal override void AddClipPath(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool flag)
+        internal override void AddClipPath(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool isText)
         {
-            base.AddClipPath(path, state, matrix, fillMode, flag);
+            base.AddClipPath(path, state, matrix, fillMode, isText);
             this.tileRenderer.ProcessCommands(this.tail, this.settings);
             this.tail = this.head;
         }
@@ -129,9 +129,9 @@ namespace Mivoza.Pdf.Render.NetStandard
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
-        internal override void AddRenderPattern(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, bool flag)
+        internal override void AddRenderPattern(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, bool useStrokePattern)
         {
-            base.AddRenderPattern(path, state, matrix, flag);
+            base.AddRenderPattern(path, state, matrix, useStrokePattern);
             this.tileRenderer.ProcessCommands(this.tail, this.settings);
             this.tail = this.head;
         }

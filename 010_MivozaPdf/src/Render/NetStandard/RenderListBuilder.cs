@@ -57,36 +57,36 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			// The scale factor of the transform is used to pick a flattening tolerance of 0.3
 			// device units. For example, a scale of 2 gives a tolerance of 0.15 in user space.
-			var num = MatrixHelper.MatrixScale(matrix);
-			var num2 = 0.3 / num;
+			var scale = MatrixHelper.MatrixScale(matrix);
+			var flatness = 0.3 / scale;
 			var edgeBuilder = new PathEdgeBuilder();
 			// The clip box is very large, so in practice no segment is clipped away during
 			// flattening.
 			edgeBuilder.Begin(new BoundingBox(-999999, -999999, 999999, 999999));
 			if (stroke)
 			{
-				var num3 = state.LineWidth;
+				var lineWidth = state.LineWidth;
 				// A line whose width would come out under 0.3 device units is widened to one
 				// device unit. This keeps hairlines visible. For example, a width of 0.1 at scale
 				// 2 is 0.2 device units, so it becomes 1/2 = 0.5 in user space.
-				if (num3 * num < 0.3)
+				if (lineWidth * scale < 0.3)
 				{
-					num3 = 1.0 / num;
+					lineWidth = 1.0 / scale;
 				}
 
 				// A null dash pattern and an empty one are treated alike, as a solid line.
 				if (state.DashPattern != null && state.DashPattern.Length != 0)
 				{
-					edgeBuilder.AddDashedStroke(path.Start, state, matrix, num2, num3);
+					edgeBuilder.AddDashedStroke(path.Start, state, matrix, flatness, lineWidth);
 				}
 				else
 				{
-					edgeBuilder.AddStroke(path.Start, state, matrix, num2, num3);
+					edgeBuilder.AddStroke(path.Start, state, matrix, flatness, lineWidth);
 				}
 			}
 			else
 			{
-				edgeBuilder.AddFill(path.Start, matrix, num2);
+				edgeBuilder.AddFill(path.Start, matrix, flatness);
 			}
 
 			// The builder is finished before its output is read, so the returned array holds the
@@ -106,11 +106,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			path.ComputeBBbox(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
 			// The half width is added in user space, before the transform, so the margin scales
 			// along with the path.
-			var num = state.LineWidth / 2.0;
-			pdfRenderNode.LLX -= num;
-			pdfRenderNode.LLY -= num;
-			pdfRenderNode.URX += num;
-			pdfRenderNode.URY += num;
+			var halfWidth = state.LineWidth / 2.0;
+			pdfRenderNode.LLX -= halfWidth;
+			pdfRenderNode.LLY -= halfWidth;
+			pdfRenderNode.URX += halfWidth;
+			pdfRenderNode.URY += halfWidth;
 			// Only two opposite corners are transformed. Under rotation or skew the resulting box
 			// can be smaller than the true page-space extent.
 			var pdfPoint = state.CTM.TransformPoint(pdfRenderNode.LLX, pdfRenderNode.LLY);
@@ -153,11 +153,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Appends a fill step. The flag bits are 1 for the boolean argument and 2 for the even-odd
+		/// Appends a fill step. The flag bits are 1 for isText and 2 for the even-odd
 		/// rule; the two bits are independent.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal virtual void AddFillPath(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool flag)
+		internal virtual void AddFillPath(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool isText)
 		{
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.FillPath);
 			path.ComputeBBbox(ref pdfRenderNode.LLX, ref pdfRenderNode.LLY, ref pdfRenderNode.URX, ref pdfRenderNode.URY);
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.BlendMode = state.BlendMode;
 			pdfRenderNode.SoftMask = state.SoftMask;
 			pdfRenderNode.Flags = 0u;
-			if (flag)
+			if (isText)
 			{
 				pdfRenderNode.Flags++;
 			}
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// matched by an EndClip step.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal virtual void AddClipPath(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool flag)
+		internal virtual void AddClipPath(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, PdfFillMode fillMode, bool isText)
 		{
 			state.ClipDepth++;
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.ClipPath);
@@ -218,11 +218,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// When the boolean argument is set, bit 1 is set and the low 8 bits of
 			// DisableReference go into bits 24 to 31. For example, a value of 0x1234 stores 0x34
 			// << 24.
-			if (flag)
+			if (isText)
 			{
 				pdfRenderNode.Flags++;
-				var num = (uint)(state.PageBlankCount & 0xFF);
-				pdfRenderNode.Flags += num << 24;
+				var groupId = (uint)(state.PageBlankCount & 0xFF);
+				pdfRenderNode.Flags += groupId << 24;
 			}
 
 			this.tail.Next = pdfRenderNode;
@@ -310,12 +310,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pdfRenderNode.CTM = new PdfMatrix(matrix);
 			// These are the corners of the unit square, which is the image space. All four corners
 			// are transformed, so the box covers any rotation or skew.
-			var array = new double[8] { 0.0, 0.0, 1.0, 0.0, 1.0, 1.0, 0.0, 1.0 };
-			matrix.TransformPoints(array);
-			pdfRenderNode.LLX = Math.Min(Math.Min(array[0], array[2]), Math.Min(array[4], array[6]));
-			pdfRenderNode.LLY = Math.Min(Math.Min(array[1], array[3]), Math.Min(array[5], array[7]));
-			pdfRenderNode.URX = Math.Max(Math.Max(array[0], array[2]), Math.Max(array[4], array[6]));
-			pdfRenderNode.URY = Math.Max(Math.Max(array[1], array[3]), Math.Max(array[5], array[7]));
+			var corners = new double[8] { 0.0, 0.0, 1.0, 0.0, 1.0, 1.0, 0.0, 1.0 };
+			matrix.TransformPoints(corners);
+			pdfRenderNode.LLX = Math.Min(Math.Min(corners[0], corners[2]), Math.Min(corners[4], corners[6]));
+			pdfRenderNode.LLY = Math.Min(Math.Min(corners[1], corners[3]), Math.Min(corners[5], corners[7]));
+			pdfRenderNode.URX = Math.Max(Math.Max(corners[0], corners[2]), Math.Max(corners[4], corners[6]));
+			pdfRenderNode.URY = Math.Max(Math.Max(corners[1], corners[3]), Math.Max(corners[5], corners[7]));
 			pdfRenderNode.RenderingMatrix = new PdfMatrix(state.CTM);
 			pdfRenderNode.Alpha = state.FillAlpha;
 			pdfRenderNode.BlendMode = state.BlendMode;
@@ -399,19 +399,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		internal virtual void AddRenderPattern(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, bool flag)
+		internal virtual void AddRenderPattern(GraphicPath path, PdfRenderingGraphicsState state, PdfMatrix matrix, bool useStrokePattern)
 		{
 			// The display item is a pair of the path and the pattern. The stroke pattern is chosen
 			// when bit 8 is set, and the fill pattern otherwise.
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.RenderPattern);
-			var pdfRenderNode2 = pdfRenderNode;
 			var obj = new object[2] { path, null };
-			var num = 1;
-			obj[num] = flag ? state.StrokePattern : state.FillPattern;
-			pdfRenderNode2.DisplayItem = obj;
+			obj[1] = useStrokePattern ? state.StrokePattern : state.FillPattern;
+			pdfRenderNode.DisplayItem = obj;
 			pdfRenderNode.RenderingMatrix = matrix;
 			pdfRenderNode.CTM = new PdfMatrix(state.CTM);
-			pdfRenderNode.Flags = (uint)(flag ? 8 : 0);
+			pdfRenderNode.Flags = (uint)(useStrokePattern ? 8 : 0);
 			pdfRenderNode.StrokeCtx = new StrokeContext();
 			pdfRenderNode.StrokeCtx.LineWidth = state.LineWidth;
 			pdfRenderNode.StrokeCtx.MiterLimit = state.MiterLimit;
@@ -462,7 +460,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal virtual void AddBeginGroup(double[] color, PdfRenderingGraphicsState state)
 		{
-			var flag = false;
+			var needed = false;
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.BeginGroup);
 			pdfRenderNode.RenderingMatrix = new PdfMatrix();
 			pdfRenderNode.CTM = new PdfMatrix(state.CTM);
@@ -470,17 +468,17 @@ namespace Mivoza.Pdf.Render.NetStandard
 			if (state.SoftMask != null)
 			{
 				pdfRenderNode.SoftMask = state.SoftMask;
-				flag = true;
+				needed = true;
 			}
 
 			// Both the zero value of the enum and Normal count as no blending.
 			if (state.BlendMode != 0 && state.BlendMode != PdfBlendMode.Normal)
 			{
 				pdfRenderNode.BlendMode = state.BlendMode;
-				flag = true;
+				needed = true;
 			}
 
-			if (flag)
+			if (needed)
 			{
 				this.tail.Next = pdfRenderNode;
 				this.tail = pdfRenderNode;
@@ -494,23 +492,23 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		internal virtual void AddEndGroup(PdfRenderingGraphicsState state)
 		{
-			var flag = false;
+			var needed = false;
 			var pdfRenderNode = new PdfRenderNode(PdfRenderCommand.EndGroup);
 			pdfRenderNode.RenderingMatrix = new PdfMatrix();
 			pdfRenderNode.CTM = new PdfMatrix(state.CTM);
 			if (state.SoftMask != null)
 			{
 				pdfRenderNode.SoftMask = state.SoftMask;
-				flag = true;
+				needed = true;
 			}
 
 			if (state.BlendMode != 0 && state.BlendMode != PdfBlendMode.Normal)
 			{
 				pdfRenderNode.BlendMode = state.BlendMode;
-				flag = true;
+				needed = true;
 			}
 
-			if (flag)
+			if (needed)
 			{
 				tail.Next = pdfRenderNode;
 				tail = pdfRenderNode;
