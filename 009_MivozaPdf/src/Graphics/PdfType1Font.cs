@@ -13,10 +13,10 @@ namespace Mivoza.Pdf.Graphics
         {
             this.Size = size;
 
-            PcitureSerializer afm;
+            AfmFontMetrics afm;
             if (afmStream)
             {
-                afm = NodeContext.RegisterGroup(metricsStream);
+                afm = AfmParser.Parse(metricsStream);
             }
             else
             {
@@ -69,31 +69,31 @@ namespace Mivoza.Pdf.Graphics
             return new PdfType1Font(metricsStream, false, fontStream, size, embed);
         }
 
-        private PdfCosDictionaryContainer CreateFontDictionary(PcitureSerializer afm, Stream fontStream)
+        private PdfCosDictionaryContainer CreateFontDictionary(AfmFontMetrics afm, Stream fontStream)
         {
             glyphWidths = new double[256];
             for (int i = 0; i < 256; i++)
             {
-                if (afm.ReducePane.ContainsKey(i))
+                if (afm.Widths.ContainsKey(i))
                 {
-                    glyphWidths[i] = afm.ReducePane[i];
+                    glyphWidths[i] = afm.Widths[i];
                 }
                 else
                 {
-                    glyphWidths[i] = afm.FindConnection;
+                    glyphWidths[i] = afm.SpaceWidth;
                 }
             }
 
             var fontDescriptor = new PdfCosDictionaryContainer();
             fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.DisposeDockingPane));
-            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(afm.GenerateOptions);
-            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(afm.ChangeForm);
-            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(afm.EnableQueue);
-            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(afm.ToggleEmulator);
-            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(afm.RebuildWindow);
-            fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(afm.UncheckCommand);
-            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(afm.DisconnectPackage);
+            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.FontName));
+            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(afm.CapHeight);
+            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(afm.Ascender);
+            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(afm.Descender);
+            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(afm.ItalicAngle);
+            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(afm.StdVW);
+            fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(afm.FontBBox);
+            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(afm.Flags);
 
             if (fontStream != null)
             {
@@ -115,8 +115,8 @@ namespace Mivoza.Pdf.Graphics
                 [PdfNames.Type] = PdfNames.Font,
                 [PdfNames.Subtype] = PdfNames.Type1
             };
-            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.DisposeDockingPane));
-            fontDictionary[PdfNames.Name] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.DisposeDockingPane));
+            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.FontName));
+            fontDictionary[PdfNames.Name] = new PdfCosName("/" + PdfSyntax.EscapeName(afm.FontName));
             fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
             fontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
             fontDictionary[PdfNames.LastChar] = new PdfCosNumber(255);

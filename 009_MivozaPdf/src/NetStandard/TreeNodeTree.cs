@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// width reads seek to; each later read repositions the stream itself, so their order does
 		/// not depend on the previous read ending in the right place.
 		/// </summary>
-		internal PcitureSerializer InsertPath(Stream buffer)
+		internal AfmFontMetrics InsertPath(Stream buffer)
 		{
 			LittleEndianDataReader bufferCopy = new LittleEndianDataReader(buffer);
 			StoreDesigner header = ReadHeader(bufferCopy);
@@ -41,32 +41,32 @@ namespace Mivoza.Pdf.NetStandard
 				name = fileName.Substring(dotPos, dotPosEx - dotPos);
 			}
 			offsets = ReadWidths(bufferCopy, (long)header.activeManager, header.pathCollection, header.activeOutput);
-			PcitureSerializer immage = new PcitureSerializer();
-			immage.DisposeDockingPane = name;
-			immage.GenerateContext = ((header.firstVersion & 1) == 1 || header.filterAvailable == header.syncObjectID);
-			immage.ChangeForm = header.propStoreHeader;
-			immage.GenerateOptions = extension.idInitialized;
-			immage.EnableQueue = extension.sessionHeader;
+			AfmFontMetrics immage = new AfmFontMetrics();
+			immage.FontName = name;
+			immage.IsFixedPitch = ((header.firstVersion & 1) == 1 || header.filterAvailable == header.syncObjectID);
+			immage.Ascender = header.propStoreHeader;
+			immage.CapHeight = extension.idInitialized;
+			immage.Descender = extension.sessionHeader;
 			// The bounding box is derived from header and extension values, e.g. an extension
 			// value of 700 gives a second entry of -705.
-			immage.UncheckCommand = new double[] { (immage.GenerateContext ? -20 : -100), -(extension.sessionHeader + 5), header.syncObjectID + 10, header.propStoreHeader + 5 };
-			immage.ToggleEmulator = extension.nameCollection / 10f;
-			immage.RebuildWindow = 80;
-			immage.ConnectEditor = extension.propStoreSet;
-			immage.CopyConnection = header.pathCollection;
-			immage.EditDrive = header.activeOutput;
+			immage.FontBBox = new double[] { (immage.IsFixedPitch ? -20 : -100), -(extension.sessionHeader + 5), header.syncObjectID + 10, header.propStoreHeader + 5 };
+			immage.ItalicAngle = extension.nameCollection / 10f;
+			immage.StdVW = 80;
+			immage.XHeight = extension.propStoreSet;
+			immage.FirstChar = header.pathCollection;
+			immage.LastChar = header.activeOutput;
 			double replyServer = 0;
 			// The width table covers codes from the first to the last character inclusive, so
 			// offsets index from zero at the first character.
 			for (int index = header.pathCollection; index <= header.activeOutput; index++)
 			{
-				immage.ReducePane[index] = (double)offsets[index - header.pathCollection];
+				immage.Widths[index] = (double)offsets[index - header.pathCollection];
 				// The width of code 32 is kept separately; it stays 0 when 32 lies outside the
 				// character range.
 				if (index == 32)
 					replyServer = offsets[index - header.pathCollection];
 			}
-			immage.FindConnection = replyServer;
+			immage.SpaceWidth = replyServer;
 			return immage;
 		}
 

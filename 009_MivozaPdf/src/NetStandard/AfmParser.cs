@@ -5,11 +5,11 @@ using System.Text;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class NodeContext
+    internal class AfmParser
     {
         // 注释：实现AFM字库载入机制
 
-        internal static PcitureSerializer RegisterGroup(Stream metricsStream)
+        internal static AfmFontMetrics Parse(Stream metricsStream)
         {
             var reader = new StreamReader(metricsStream, Encoding.UTF8);
             String line = reader.ReadLine();
@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.NetStandard
                 throw new Exception("The AFM Stream is not valid because it does not starts with StartFontMetrics tag.");
             }
 
-            PcitureSerializer afm = new PcitureSerializer();
+            AfmFontMetrics afm = new AfmFontMetrics();
             bool startCharMetricsAvailable = false;
             string[] strs;
             string tag;
@@ -42,58 +42,58 @@ namespace Mivoza.Pdf.NetStandard
                     switch (tag)
                     {
                         case "FontName":
-                            afm.DisposeDockingPane = strs[1];
+                            afm.FontName = strs[1];
                             break;
                         case "FullName":
-                            afm.NavigateDockingPane = strs[1];
+                            afm.FullName = strs[1];
                             break;
                         case "FamilyName":
-                            afm.ListEmulator = strs[1];
+                            afm.FamilyName = strs[1];
                             break;
                         case "Weight":
-                            afm.DisconnectDrive = strs[1];
+                            afm.Weight = strs[1];
                             break;
                         case "FontBBox":
-                            afm.UncheckCommand = new[] { double.Parse(strs[1], CultureInfo.InvariantCulture), double.Parse(strs[2], CultureInfo.InvariantCulture), double.Parse(strs[3], CultureInfo.InvariantCulture), double.Parse(strs[4], CultureInfo.InvariantCulture) };
+                            afm.FontBBox = new[] { double.Parse(strs[1], CultureInfo.InvariantCulture), double.Parse(strs[2], CultureInfo.InvariantCulture), double.Parse(strs[3], CultureInfo.InvariantCulture), double.Parse(strs[4], CultureInfo.InvariantCulture) };
                             break;
                         case "EncodingScheme":
-                            afm.TestMenuItem = strs[1];
+                            afm.EncodingScheme = strs[1];
                             break;
                         case "CharacterSet":
-                            afm.InsertStub = strs[1];
+                            afm.CharacterSet = strs[1];
                             break;
                         case "CapHeight":
-                            afm.GenerateOptions = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.CapHeight = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "Ascender":
-                            afm.ChangeForm = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.Ascender = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "Descender":
-                            afm.EnableQueue = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.Descender = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "StdVW":
-                            afm.RebuildWindow = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.StdVW = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "UnderlinePosition":
-                            afm.OrderStore = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.UnderlinePosition = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "UnderlineThickness":
-                            afm.SearchResource = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.UnderlineThickness = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "ItalicAngle":
-                            afm.ToggleEmulator = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.ItalicAngle = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "XHeight":
-                            afm.ConnectEditor = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.XHeight = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         case "IsFixedPitch":
-                            afm.GenerateContext = strs[1] == "true";
+                            afm.IsFixedPitch = strs[1] == "true";
                             break;
                         case "StartCharMetrics":
                             startCharMetricsAvailable = true;
                             break;
                         case "StdHW":
-                            afm.QuotePlugin = double.Parse(strs[1], CultureInfo.InvariantCulture);
+                            afm.StdHW = double.Parse(strs[1], CultureInfo.InvariantCulture);
                             break;
                         default:
                             break;
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.NetStandard
                             charCode = int.Parse(parts[i + 1]);
                             break;
                         case "WX":
-                            afm.ReducePane[charCode] = double.Parse(parts[i + 1], CultureInfo.InvariantCulture);
+                            afm.Widths[charCode] = double.Parse(parts[i + 1], CultureInfo.InvariantCulture);
                             exitFor = true;
                             break;
                     }
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (charCode == 32)
                     {
-                        spaceGlyphWidth = afm.ReducePane[charCode];
+                        spaceGlyphWidth = afm.Widths[charCode];
                     }
 
                     if (charCode < minCharCode)
@@ -162,17 +162,17 @@ namespace Mivoza.Pdf.NetStandard
                         maxCharCode = charCode;
                     }
 
-                    if (afm.ReducePane[charCode] > maxWidth)
+                    if (afm.Widths[charCode] > maxWidth)
                     {
-                        maxWidth = afm.ReducePane[charCode];
+                        maxWidth = afm.Widths[charCode];
                     }
                 }
             }
 
-            afm.FindConnection = spaceGlyphWidth;
-            afm.CopyConnection = minCharCode;
-            afm.EditDrive = maxCharCode;
-            afm.FindPciture = maxWidth;
+            afm.SpaceWidth = spaceGlyphWidth;
+            afm.FirstChar = minCharCode;
+            afm.LastChar = maxCharCode;
+            afm.MaxWidth = maxWidth;
 
             if (!endCharMetricsAvailable)
             {
