@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.NetStandard
 {
-	internal abstract class StreamSerializer : PackageOptions
+	internal abstract class StreamSerializer : IccCurveTable
 	{
 		internal int propStoreSet;
 
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			if (source.count == 1)
 			{
-				return new PageDictionary(source, count, scale);
+				return new IccIntGammaCurveTable(source, count, scale);
 			}
 			return new LineList(source, count, scale);
 		}

@@ -2,9 +2,9 @@ namespace Mivoza.Pdf.NetStandard
 {
 	using System;
 	
-	internal class PageDictionary : StreamSerializer
+	internal class IccIntGammaCurveTable : StreamSerializer
 	{
-		internal PageDictionary(IccCurveTag source, int count, int scale) : base(source, count, scale)
+		internal IccIntGammaCurveTable(IccCurveTag source, int count, int scale) : base(source, count, scale)
 		{
 			double gamma = IccCurveTag.FromU8Fixed8(source.GetEntry(0));
 			for (int i = 0; i < count; i++)
