@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Graphics
             // A null background means only the background fill is skipped; the same value is still
             // passed to the text drawer.
             if (backgroundColor != null)
-                managerEnabled.DeployAspect(left, lastCaption, width, height, backgroundColor);
+                managerEnabled.DrawBar(left, lastCaption, width, height, backgroundColor);
             height -= (DisconnectLine + BuildDirectory) * xDimension;
             double realBarHeight = height;
 
@@ -283,7 +283,7 @@ namespace Mivoza.Pdf.Graphics
                     barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
                 // The text box spans the full width, quiet zones included, and the area below the
                 // top quiet zone.
-                managerEnabled.ReplaceComponent(barcodeText, font, left, lastCaption + DisconnectLine * xDimension, barcodeWidth, height, 
+                managerEnabled.DrawText(barcodeText, font, left, lastCaption + DisconnectLine * xDimension, barcodeWidth, height, 
                     textHeight, vAlign, textColor, backgroundColor);
             }
         }
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Graphics
                         // become zero or negative is skipped, but its full width still advances x.
                         if (encodingData.Bars[i] * barWidth - barWidthReduction > 0)
                         {
-                            managerEnabled.DeployAspect(x + barWidthReduction / 2, y, 
+                            managerEnabled.DrawBar(x + barWidthReduction / 2, y, 
                                 encodingData.Bars[i] * barWidth - barWidthReduction, barHeight, barColor);
                         }
                     }

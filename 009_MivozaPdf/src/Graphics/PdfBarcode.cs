@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets the graphics the barcode is drawn on.
         /// </summary>
-        internal PdfGraphics LoadDevice { get => managerEnabled.InsertPath; set => managerEnabled.InsertPath = value; }
+        internal PdfGraphics LoadDevice { get => managerEnabled.Graphics; set => managerEnabled.Graphics = value; }
 
         /// <summary>
         /// Gets the left quiet zone (in X dimensions) of the bar code.
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Draws the barcode elements.
         /// </summary>
-        internal DriveEventArgs managerEnabled;
+        internal BarcodePainter managerEnabled;
 
         /// <summary>
         /// Specifies X coordinate of the upper left corner of the bar code.
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
             backgroundColor = new PdfRgbColor(255, 255, 255);
             barColor = new PdfRgbColor(0, 0, 0);
             textColor = new PdfRgbColor(0, 0, 0);
-            managerEnabled = new DriveEventArgs();
+            managerEnabled = new BarcodePainter();
             xDimension = 0.864;
             yDimension = 50;
             quietZones = new PdfBarcodeQuietZones();
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Graphics
             for (int i = 0; i < bars.Length; i++)
             {
                 if (isBar)
-                    managerEnabled.DeployAspect(left, top, bars[i] * barWidth, barHeight, barColor);
+                    managerEnabled.DrawBar(left, top, bars[i] * barWidth, barHeight, barColor);
                 left += bars[i] * barWidth;
                 isBar = !isBar;
             }

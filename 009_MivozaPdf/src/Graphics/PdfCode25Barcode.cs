@@ -140,12 +140,12 @@ namespace Mivoza.Pdf.Graphics
                             // The bar is moved right by half the reduction and narrowed by the
                             // full reduction, so it stays centred in its slot. x still moves by
                             // the full slot width.
-                            managerEnabled.DeployAspect(x + barWidthReduction / 2, y, (narrowBarWidth * wideToNarrowRatio) - barWidthReduction, height, barColor);
+                            managerEnabled.DrawBar(x + barWidthReduction / 2, y, (narrowBarWidth * wideToNarrowRatio) - barWidthReduction, height, barColor);
                             x += narrowBarWidth * wideToNarrowRatio;
                         }
                         else
                         {
-                            managerEnabled.DeployAspect(x + barWidthReduction / 2, y, narrowBarWidth - barWidthReduction, height, barColor);
+                            managerEnabled.DrawBar(x + barWidthReduction / 2, y, narrowBarWidth - barWidthReduction, height, barColor);
                             x += narrowBarWidth;
                         }
                     }

@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Graphics
 			// Painted first so every bar drawn afterwards lies on top of it.
 			if (backgroundColor != null)
 			{
-				managerEnabled.DeployAspect(x, y, Width, Height, backgroundColor);
+				managerEnabled.DrawBar(x, y, Width, Height, backgroundColor);
 			}
 
 			x = x + (IncreaseServer * xDimension);
@@ -445,15 +445,15 @@ namespace Mivoza.Pdf.Graphics
 				for (int x1 = 0; x1 < dimensions.HorizontalRegions; x1++)
 				{
 					// Solid left column and solid bottom row of the region.
-					managerEnabled.DeployAspect(x + (x1 * regionWidth), y + (y1 * regionHeight), module, regionHeight, barColor);
-					managerEnabled.DeployAspect(x + (x1 * regionWidth), y + (y1 * regionHeight) + regionHeight - outerModule, regionWidth, outerModule, barColor);
+					managerEnabled.DrawBar(x + (x1 * regionWidth), y + (y1 * regionHeight), module, regionHeight, barColor);
+					managerEnabled.DrawBar(x + (x1 * regionWidth), y + (y1 * regionHeight) + regionHeight - outerModule, regionWidth, outerModule, barColor);
 
 					for (int y2 = 0; y2 < dimensions.RegionWidth; y2++)
 					{
 						if ((y2 % 2) == 1)
 						{
 							// Top row alternates, dark on odd module offsets.
-							managerEnabled.DeployAspect(x + (x1 * regionWidth) + module + (y2 * module), y + (y1 * regionHeight), module, outerModule, barColor);
+							managerEnabled.DrawBar(x + (x1 * regionWidth) + module + (y2 * module), y + (y1 * regionHeight), module, outerModule, barColor);
 						}
 					}
 
@@ -462,7 +462,7 @@ namespace Mivoza.Pdf.Graphics
 						if ((x2 % 2) == 1)
 						{
 							// Right column alternates, dark on odd module offsets.
-							managerEnabled.DeployAspect(x + (x1 * regionWidth) + regionWidth - module, y + (y1 * regionHeight) + (x2 * outerModule), module, outerModule, barColor);
+							managerEnabled.DrawBar(x + (x1 * regionWidth) + regionWidth - module, y + (y1 * regionHeight) + (x2 * outerModule), module, outerModule, barColor);
 						}
 					}
 				}
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Graphics
 
 						if (value == 1)
 						{
-							managerEnabled.DeployAspect(xx, yy, module, outerModule, barColor);
+							managerEnabled.DrawBar(xx, yy, module, outerModule, barColor);
 						}
 						else
 						{
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Graphics
 							// bitCol 8 by 0.
 							if ((((byte)(code[bitRow] >> (8 - bitCol))) & 1) == 1)
 							{
-								managerEnabled.DeployAspect(xx, yy, module, outerModule, barColor);
+								managerEnabled.DrawBar(xx, yy, module, outerModule, barColor);
 							}
 						}
 					}

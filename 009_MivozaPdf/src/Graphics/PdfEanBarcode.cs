@@ -422,7 +422,7 @@ namespace Mivoza.Pdf.Graphics
             double y = lastCaption + DisconnectLine * moduleWidth;
 
             if (backgroundColor != null)
-                managerEnabled.DeployAspect(left, lastCaption, width, height, backgroundColor);
+                managerEnabled.DrawBar(left, lastCaption, width, height, backgroundColor);
 
             height -= (DisconnectLine + BuildDirectory) * moduleWidth;
 
@@ -462,7 +462,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 double textY = firstDigitOnSameBaseline ? y : y + fontSize / 2;
                 double textHeight = firstDigitOnSameBaseline ? height : height - fontSize;
-                managerEnabled.ReplaceComponent(GetFirstDigit(), font, left + IncreaseServer * moduleWidth, textY, firstDigitWidth, textHeight, firstDigitWidth, PdfStringHorizontalAlign.Left, align, textColor, (PdfColor)null);
+                managerEnabled.DrawText(GetFirstDigit(), font, left + IncreaseServer * moduleWidth, textY, firstDigitWidth, textHeight, firstDigitWidth, PdfStringHorizontalAlign.Left, align, textColor, (PdfColor)null);
             }
 
             double guardWidth = 3 * moduleWidth;
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Graphics
 
                 string firstGroup = barcodeText.Substring(startIndex, groupDisplayCount);
                 textWidth = font.GetTextWidth(firstGroup);
-                managerEnabled.ReplaceComponent(firstGroup, font, left + IncreaseServer * moduleWidth + firstDigitWidth + guardWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
+                managerEnabled.DrawText(firstGroup, font, left + IncreaseServer * moduleWidth + firstDigitWidth + guardWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
 
                 string secondGroup = barcodeText.Substring(groupDisplayCount + startIndex);
                 if (separateCheckDigit)
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Graphics
                 textWidth = font.GetTextWidth(secondGroup);
                 // The second group starts after the start guard, the first group and the 5-module
                 // middle guard (3 modules plus 1 plus the extra moduleWidth).
-                managerEnabled.ReplaceComponent(secondGroup, font, left + IncreaseServer * moduleWidth + firstDigitWidth + guardWidth + groupWidth + guardWidth + moduleWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
+                managerEnabled.DrawText(secondGroup, font, left + IncreaseServer * moduleWidth + firstDigitWidth + guardWidth + groupWidth + guardWidth + moduleWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
             }
             else
             {
@@ -493,7 +493,7 @@ namespace Mivoza.Pdf.Graphics
                     text = text.Substring(1);
                 if (separateCheckDigit)
                     text = text.Substring(0, text.Length - 1);
-                managerEnabled.ReplaceComponent(text, font, left + IncreaseServer * moduleWidth + firstDigitWidth + 1 + guardWidth, y, textWidth, height, textWidth, align, textColor, (PdfColor)null);
+                managerEnabled.DrawText(text, font, left + IncreaseServer * moduleWidth + firstDigitWidth + 1 + guardWidth, y, textWidth, height, textWidth, align, textColor, (PdfColor)null);
             }
 
             if (separateCheckDigit)
@@ -501,7 +501,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfStringVerticalAlign checkDigitAlign = barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
                 double barsWidth = base.GetActualWidth() - (IncreaseServer + HidePane) * moduleWidth;
                 string checkDigit = barcodeText.Substring(barcodeText.Length - 1);
-                managerEnabled.ReplaceComponent(checkDigit, font, left + IncreaseServer * moduleWidth + firstDigitWidth + barsWidth, y + fontSize / 2, checkDigitWidth, height - fontSize, checkDigitWidth, PdfStringHorizontalAlign.Right, checkDigitAlign, textColor, (PdfColor)null);
+                managerEnabled.DrawText(checkDigit, font, left + IncreaseServer * moduleWidth + firstDigitWidth + barsWidth, y + fontSize / 2, checkDigitWidth, height - fontSize, checkDigitWidth, PdfStringHorizontalAlign.Right, checkDigitAlign, textColor, (PdfColor)null);
             }
 
             RenderSupplement(height, fontSize);
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Graphics
                     // Even indices are bars; a bar that would have zero or negative width after
                     // barWidthReduction is skipped, but its space is still advanced.
                     if (i % 2 == 0 && pattern.Bars[i] * moduleWidth - barWidthReduction > 0)
-                        managerEnabled.DeployAspect(x + barWidthReduction / 2, y, pattern.Bars[i] * moduleWidth - barWidthReduction - correction, height, barColor);
+                        managerEnabled.DrawBar(x + barWidthReduction / 2, y, pattern.Bars[i] * moduleWidth - barWidthReduction - correction, height, barColor);
 
                     // A zero-length entry does not flip the direction, which keeps the
                     // leading-space patterns in phase.
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     PdfStringVerticalAlign align = supplementTextPosition == PdfBarcodeTextPosition.TopEmbedded || supplementTextPosition == PdfBarcodeTextPosition.Top ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
                     double textWidth = font.GetTextWidth(supplement);
-                    managerEnabled.ReplaceComponent(supplement, font, left + Width - supplementWidth, textY, supplementWidth, supplementHeight, textWidth, align, textColor, (PdfColor)null);
+                    managerEnabled.DrawText(supplement, font, left + Width - supplementWidth, textY, supplementWidth, supplementHeight, textWidth, align, textColor, (PdfColor)null);
                 }
             }
         }

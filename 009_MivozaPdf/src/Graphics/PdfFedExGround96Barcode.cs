@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             if (backgroundColor != null)
-                managerEnabled.DeployAspect(left, lastCaption, width, height, backgroundColor);
+                managerEnabled.DrawBar(left, lastCaption, width, height, backgroundColor);
 
             double x = IncreaseServer * xDimension;
             for (int i = 0; i < symbols.Length; i++)
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
                 PdfStringVerticalAlign align = barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-                managerEnabled.ReplaceComponent(name, font, left, lastCaption + DisconnectLine * xDimension, Width, height - (DisconnectLine + BuildDirectory) * xDimension, textWidth, align, textColor, backgroundColor);
+                managerEnabled.DrawText(name, font, left, lastCaption + DisconnectLine * xDimension, Width, height - (DisconnectLine + BuildDirectory) * xDimension, textWidth, align, textColor, backgroundColor);
             }
         }
 
@@ -150,19 +150,19 @@ namespace Mivoza.Pdf.Graphics
                 for (int i = 0; i < vHelper.Bars.Length; i++)
                 {
                     if (vHelper.Bars[i] == 1)
-                        managerEnabled.DeployAspect(x + barWidthReduction / 2, y + height / 2, moduleWidth - barWidthReduction, height / 2, barColor);
+                        managerEnabled.DrawBar(x + barWidthReduction / 2, y + height / 2, moduleWidth - barWidthReduction, height / 2, barColor);
 
                     if (vHelper.Bars[i] == 2)
-                        managerEnabled.DeployAspect(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, height, barColor);
+                        managerEnabled.DrawBar(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, height, barColor);
 
                     if (vHelper.Bars[i] == 3)
-                        managerEnabled.DeployAspect(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, 0.625 * height, barColor);
+                        managerEnabled.DrawBar(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, 0.625 * height, barColor);
 
                     if (vHelper.Bars[i] == 0)
-                        managerEnabled.DeployAspect(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.25 * height, barColor);
+                        managerEnabled.DrawBar(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.25 * height, barColor);
 
                     if (vHelper.Bars[i] == 6)
-                        managerEnabled.DeployAspect(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.625 * height, barColor);
+                        managerEnabled.DrawBar(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.625 * height, barColor);
 
                     x += moduleWidth;
 

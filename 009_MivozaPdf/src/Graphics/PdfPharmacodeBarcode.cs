@@ -66,12 +66,12 @@ namespace Mivoza.Pdf.Graphics
 			// and the spacing comes from the intercharacter gap.
 			if (info.Bars[0] > 1) // Wide bars
 			{
-				this.managerEnabled.DeployAspect(x_offset + (this.barWidthReduction / 2), y_offset, barWidth * this.wideToNarrowRatio - this.barWidthReduction, height, this.barColor);
+				this.managerEnabled.DrawBar(x_offset + (this.barWidthReduction / 2), y_offset, barWidth * this.wideToNarrowRatio - this.barWidthReduction, height, this.barColor);
 				x_offset += barWidth * this.wideToNarrowRatio;
 			}
 			else // Narrow bars
 			{
-				this.managerEnabled.DeployAspect(x_offset + (this.barWidthReduction / 2), y_offset, barWidth - this.barWidthReduction, height, this.barColor);
+				this.managerEnabled.DrawBar(x_offset + (this.barWidthReduction / 2), y_offset, barWidth - this.barWidthReduction, height, this.barColor);
 				x_offset += barWidth;
 			}
 			// Returns only the width advanced, since the left margin was added just for drawing.

@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (backgroundColor != null)
             {
-                managerEnabled.DeployAspect(left, lastCaption, barcodelWidth,
+                managerEnabled.DrawBar(left, lastCaption, barcodelWidth,
                     barcodeHeight, backgroundColor);
             }
 
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // Each symbol becomes a horizontal bar yDimension wide and xDimension tall, with a
                 // one-unit gap before the next bar.
-                managerEnabled.DeployAspect(x, originY, yDimension, xDimension, barColor);
+                managerEnabled.DrawBar(x, originY, yDimension, xDimension, barColor);
                 originY += 2 * xDimension;
             }
 
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
                     barcodeTextPosition != PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Bottom :
                     PdfStringVerticalAlign.Top;
 
-                managerEnabled.ReplaceComponent(barcodeText, font, left,
+                managerEnabled.DrawText(barcodeText, font, left,
                     lastCaption + DisconnectLine * xDimension, actualWidth, barcodeHeight,
                     rotatedTextHeight, vAlign, textColor, backgroundColor);
             }

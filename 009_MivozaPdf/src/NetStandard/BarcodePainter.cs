@@ -1,23 +1,23 @@
 using Mivoza.Pdf.Graphics;
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class DriveEventArgs
+	internal class BarcodePainter
 	{
 		private PdfGraphics graphics = null;
-		internal DriveEventArgs ()
+		internal BarcodePainter ()
 		{
 		}
-		internal PdfGraphics InsertPath
+		internal PdfGraphics Graphics
 		{
 			get { return  graphics; }
 			set { graphics = value; }
 		}
-		internal void InsertEditor (double x1, double  y1, double  x2, double y2, PdfColor color)
+		internal void DrawLine (double x1, double  y1, double  x2, double y2, PdfColor color)
 		{
 			PdfPen pen = new PdfPen(color, 0.3f);
 			this.graphics.DrawLine(pen, x1, y1, x2, y2);
 		}
-		internal void DeployAspect (double x, double  y, double  width, double height, PdfColor color)
+		internal void DrawBar (double x, double  y, double  width, double height, PdfColor color)
 		{
 			if (width == 0)
 			{
@@ -27,11 +27,11 @@ namespace Mivoza.Pdf.NetStandard
 			this.graphics.DrawRectangle(null, brush, x, y, width, height, 0);
 		}
 
-		internal void ReplaceComponent (string text, PdfFont font, double  x, double  y, double  width, double  height, double  backgroundWidth, PdfStringVerticalAlign verticalAlign, PdfColor textColor, PdfColor backgroundColor)
+		internal void DrawText (string text, PdfFont font, double  x, double  y, double  width, double  height, double  backgroundWidth, PdfStringVerticalAlign verticalAlign, PdfColor textColor, PdfColor backgroundColor)
 		{
-			ReplaceComponent(text, font, x, y, width, height, backgroundWidth, PdfStringHorizontalAlign.Center, verticalAlign, textColor, backgroundColor);
+			DrawText(text, font, x, y, width, height, backgroundWidth, PdfStringHorizontalAlign.Center, verticalAlign, textColor, backgroundColor);
 		}
-		internal void ReplaceComponent (string text, PdfFont font, double  x, double  y, double  width, double  height, double  backgroundWidth, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, PdfColor textColor, PdfColor backgroundColor)
+		internal void DrawText (string text, PdfFont font, double  x, double  y, double  width, double  height, double  backgroundWidth, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, PdfColor textColor, PdfColor backgroundColor)
 		{
 			PdfBrush textBrush = new PdfBrush(textColor);
 			PdfBrush backgroundBrush = null;
