@@ -50,14 +50,14 @@ namespace Mivoza.Pdf.NetStandard
 			case PdfStringHorizontalAlign.Right: layout.X = x + width; break;
 			default: layout.X = x; break;
 			}
-			if ((int)verticalAlign == 0)
+			if (verticalAlign == PdfStringVerticalAlign.Top)
 			{
-				this.graphics.DrawRectangle((PdfPen)(null), backgroundBrush, x + width / 2 - backgroundWidth / 2, y, backgroundWidth, fontSize, 0);
+				this.graphics.DrawRectangle(null, backgroundBrush, x + width / 2 - backgroundWidth / 2, y, backgroundWidth, fontSize, 0);
 				layout.Y = y;
 			}
 			if (verticalAlign == PdfStringVerticalAlign.Bottom)
 			{
-				this.graphics.DrawRectangle((PdfPen)(null), backgroundBrush, x + width / 2 - backgroundWidth / 2, y + height - fontSize, backgroundWidth, fontSize, 0);
+				this.graphics.DrawRectangle(null, backgroundBrush, x + width / 2 - backgroundWidth / 2, y + height - fontSize, backgroundWidth, fontSize, 0);
 				layout.Y = y + height - fontSize * 0.1;
 			}
 			this.graphics.DrawString(text, appearance, layout);
