@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
 	{
 		internal MenuItemLayout(Stream stream)
 		{
-			this.firstWindow = new CommandScope(stream);
+			this.firstWindow = new BufferedPdfStream(stream);
 			this.variableMap = new PdfObjectParser(this.firstWindow);
 			this.nameCollection = new List<PdfCosStream>();
 			this.containerInstance = new List<PdfCosObject>();
@@ -1110,7 +1110,7 @@ namespace Mivoza.Pdf.NetStandard
 				101,
 				102
 			};
-			int num = this.firstWindow.ShowActivator(buffer);
+			int num = this.firstWindow.ReadLine(buffer);
 			if (PdfSyntax.IndexOf(buffer, 0, navigateServer) == -1)
 			{
 				return false;
@@ -1879,7 +1879,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		private CommandScope firstWindow;
+		private BufferedPdfStream firstWindow;
 
 		private PdfObjectParser variableMap;
 

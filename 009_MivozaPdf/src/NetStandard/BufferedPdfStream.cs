@@ -6,34 +6,34 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Represents PDF referenced stream.
     /// </summary>
-    internal class CommandScope : Core.PdfStream
+    internal class BufferedPdfStream : Core.PdfStream
     {
-        private Stream m_NextStream;
+        private Stream m_BaseStream;
         private byte[] m_Buffer;
         private int m_Length;
         private int m_Position;
-        private long m_Number;
+        private long m_WindowStart;
 
-        internal CommandScope(Stream stream)
+        internal BufferedPdfStream(Stream stream)
         {
-            m_NextStream = stream;
+            m_BaseStream = stream;
             m_Position = 0;
             // The buffer start is taken from the wrapped stream's current position, not from 0.
-            m_Number = stream.Position;
+            m_WindowStart = stream.Position;
             m_Buffer = new byte[65536];
             m_Length = stream.Read(m_Buffer, 0, m_Buffer.Length);
         }
 
         public override long Length
         {
-            get { return m_NextStream.Length; }
+            get { return m_BaseStream.Length; }
         }
 
         public override long Position
         {
             get
             {
-                return m_Number + m_Position;
+                return m_WindowStart + m_Position;
             }
 
             set
@@ -42,37 +42,37 @@ namespace Mivoza.Pdf.NetStandard
                 // is reloaded from the new position.
                 if (value != this.Position)
                 {
-                    if (value == m_Number)
+                    if (value == m_WindowStart)
                     {
                         m_Position = 0;
                     }
                     else
                     {
-                        if (value < m_Number)
+                        if (value < m_WindowStart)
                         {
-                            m_NextStream.Position = value;
+                            m_BaseStream.Position = value;
 
-                            m_Number = m_NextStream.Position;
+                            m_WindowStart = m_BaseStream.Position;
 
                             m_Position = 0;
 
-                            m_Length = m_NextStream.Read(m_Buffer, 0, m_Buffer.Length);
+                            m_Length = m_BaseStream.Read(m_Buffer, 0, m_Buffer.Length);
                         }
                         else
                         {
-                            if (value - m_Number < m_Length)
+                            if (value - m_WindowStart < m_Length)
                             {
-                                m_Position = (int)(value - m_Number);
+                                m_Position = (int)(value - m_WindowStart);
                             }
                             else
                             {
-                                m_NextStream.Position = value;
+                                m_BaseStream.Position = value;
 
-                                m_Number = m_NextStream.Position;
+                                m_WindowStart = m_BaseStream.Position;
 
                                 m_Position = 0;
 
-                                m_Length = m_NextStream.Read(m_Buffer, 0, m_Buffer.Length);
+                                m_Length = m_BaseStream.Read(m_Buffer, 0, m_Buffer.Length);
                             }
                         }
                     }
@@ -82,17 +82,17 @@ namespace Mivoza.Pdf.NetStandard
 
         public override bool CanRead
         {
-            get { return m_NextStream.CanRead; }
+            get { return m_BaseStream.CanRead; }
         }
 
         public override bool CanWrite
         {
-            get { return m_NextStream.CanWrite; }
+            get { return m_BaseStream.CanWrite; }
         }
 
         public override bool CanSeek
         {
-            get { return m_NextStream.CanSeek; }
+            get { return m_BaseStream.CanSeek; }
         }
 
         public override int Read(byte[] buffer, int offset, int count)
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 // The direct read leaves the wrapped stream past the returned data, so the window
                 // is reloaded from there.
-                read += m_NextStream.Read(buffer, offset, count);
+                read += m_BaseStream.Read(buffer, offset, count);
 
                 refresh = true;
             }
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.NetStandard
                 if (m_Position == m_Length)
                 {
                     // load next buffer from file
-                    m_NextStream.Position = m_Number + m_Length;
+                    m_BaseStream.Position = m_WindowStart + m_Length;
 
                     refresh = true;
                 }
@@ -133,12 +133,12 @@ namespace Mivoza.Pdf.NetStandard
             // refresh block
             if (refresh)
             {
-                m_Number = m_NextStream.Position;
+                m_WindowStart = m_BaseStream.Position;
 
                 m_Position = 0;
 
                 // load buffer from stream
-                m_Length = m_NextStream.Read(m_Buffer, 0, m_Buffer.Length);
+                m_Length = m_BaseStream.Read(m_Buffer, 0, m_Buffer.Length);
             }
 
             return read;
@@ -150,15 +150,15 @@ namespace Mivoza.Pdf.NetStandard
             // zero-length refill returns -1 at end of stream.
             if (m_Position == m_Length)
             {
-                m_Number += m_Length;
+                m_WindowStart += m_Length;
 
                 // load next buffer from file
-                m_NextStream.Position = m_Number;
+                m_BaseStream.Position = m_WindowStart;
 
                 m_Position = 0;
 
                 // load buffer from stream
-                m_Length = m_NextStream.Read(m_Buffer, 0, m_Buffer.Length);
+                m_Length = m_BaseStream.Read(m_Buffer, 0, m_Buffer.Length);
             }
 
             if (m_Position < m_Length)
@@ -174,22 +174,22 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         public override void Write(byte[] buffer, int offset, int count)
         {
-            m_NextStream.Write(buffer, offset, count);
+            m_BaseStream.Write(buffer, offset, count);
         }
 
         public override void WriteByte(byte value)
         {
-            m_NextStream.WriteByte(value);
+            m_BaseStream.WriteByte(value);
         }
 
         public override void SetLength(long value)
         {
-            m_NextStream.SetLength(value);
+            m_BaseStream.SetLength(value);
         }
 
         public override void Flush()
         {
-            m_NextStream.Flush();
+            m_BaseStream.Flush();
         }
 
         public override long Seek(long offset, SeekOrigin origin)
@@ -204,14 +204,14 @@ namespace Mivoza.Pdf.NetStandard
                     break;
                 case SeekOrigin.End:
                     // From End, the offset is subtracted from the wrapped stream's length.
-                    this.Position = m_NextStream.Length - offset;
+                    this.Position = m_BaseStream.Length - offset;
                     break;
             }
 
             return this.Position;
         }
 
-        internal int ShowActivator(byte[] buffer)
+        internal int ReadLine(byte[] buffer)
         {
             int bytesRead = 0;
 
@@ -267,13 +267,13 @@ namespace Mivoza.Pdf.NetStandard
             {
                 // Past the buffer it peeks the wrapped stream and restores its position, so the
                 // window state is unchanged.
-                long position = m_NextStream.Position;
+                long position = m_BaseStream.Position;
 
-                result = m_NextStream.ReadByte();
+                result = m_BaseStream.ReadByte();
 
                 if (result != -1)
                 {
-                    m_NextStream.Position = position;
+                    m_BaseStream.Position = position;
                 }
             }
 
@@ -286,9 +286,9 @@ namespace Mivoza.Pdf.NetStandard
         public override void WriteTo(Stream stream)
         {
             long position = Position;
-            m_NextStream.Position = 0;
-            m_NextStream.CopyTo(stream);
-            m_NextStream.Position = m_Number + m_Length;
+            m_BaseStream.Position = 0;
+            m_BaseStream.CopyTo(stream);
+            m_BaseStream.Position = m_WindowStart + m_Length;
             Position = position;
         }
 
@@ -298,9 +298,9 @@ namespace Mivoza.Pdf.NetStandard
         public override Core.PdfStream Clone()
         {
             long position = Position;
-            m_NextStream.Position = position;
-            CommandScope clone = new CommandScope(m_NextStream);
-            m_NextStream.Position = m_Number + m_Length;
+            m_BaseStream.Position = position;
+            BufferedPdfStream clone = new BufferedPdfStream(m_BaseStream);
+            m_BaseStream.Position = m_WindowStart + m_Length;
             return clone;
         }
     }
