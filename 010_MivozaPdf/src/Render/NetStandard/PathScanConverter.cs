@@ -15,23 +15,23 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         internal static void ScanConvert(PathEdgeBuilder path, Mivoza.Pdf.Graphics.PdfFillMode fillMode, Mivoza.Pdf.Rendering.Core.BoundingBox clip, Mivoza.Pdf.Rendering.RenderingSurfaces.PdfRenderingSurface surface, byte[] mask, bool fillSolid)
         {
-            int i; // current reference Y coordinate
-            int temp2;
-            byte[] row2 = new byte[65536];
+            int pixelRow; // current reference Y coordinate
+            int subsampleRow;
+            byte[] scratch = new byte[65536];
 
             // Floor division by 17, the horizontal subsample count per pixel: plain C# division
             // truncates toward zero, so -1 would give 0; here it gives -1. E.g. X1 = -20 gives
             // (-20-16)/17 = -2.
-            var begmget = path.subsampleBox.X1 < 0 ? (path.subsampleBox.X1 - (17) + 1) / (17) : path.subsampleBox.X1 / (17);
+            var firstColumn = path.subsampleBox.X1 < 0 ? (path.subsampleBox.X1 - (17) + 1) / (17) : path.subsampleBox.X1 / (17);
             // One past the floor column of X2, so the accumulator has a slot for the delta written
             // just right of the last span.
-            var endmget = (path.subsampleBox.X2 < 0 ? (path.subsampleBox.X2 - (17) + 1) / (17) : path.subsampleBox.X2 / (17)) + 1;
+            var endColumn = (path.subsampleBox.X2 < 0 ? (path.subsampleBox.X2 - (17) + 1) / (17) : path.subsampleBox.X2 / (17)) + 1;
 
-            var bl_offset = (begmget * 17);
+            var firstSubsample = (firstColumn * 17);
 
-            // Column of the clip's left edge inside the accumulation arrays, counted from begmget.
-            var bl_topgap = clip.X1 - begmget; // offset in accumulation array
-            var bl_width = clip.X2 - clip.X1;
+            // Column of the clip's left edge inside the accumulation arrays, counted from firstColumn.
+            var clipOffset = clip.X1 - firstColumn; // offset in accumulation array
+            var clipWidth = clip.X2 - clip.X1;
 
             // Nothing to scan; return before allocating the row buffers.
             if (path.edges.Count == 0)
@@ -39,47 +39,47 @@ namespace Mivoza.Pdf.Render.NetStandard
                 return;
             }
 
-            byte[] bl_data = new byte[endmget - begmget + 1];
-            int[] dataacm = new int[endmget - begmget + 1];
+            byte[] coverage = new byte[endColumn - firstColumn + 1];
+            int[] accumulator = new int[endColumn - firstColumn + 1];
 
-            var i2 = 0;
+            var nextEdge = 0;
 
-            temp2 = path.edges[0].startRow;
+            subsampleRow = path.edges[0].startRow;
             // Rows are subsampled 15 times per pixel; the same floor division maps a subsample Y
             // to its pixel row.
-            i = temp2 < 0 ? (temp2 - (15) + 1) / (15) : temp2 / (15);
+            pixelRow = subsampleRow < 0 ? (subsampleRow - (15) + 1) / (15) : subsampleRow / (15);
 
-            // Runs while edges are active or edges remain to be activated; temp2 steps one
+            // Runs while edges are active or edges remain to be activated; subsampleRow steps one
             // subsample row at a time.
-            while (path.crossings.Count > 0 || i2 < path.edges.Count)
+            while (path.crossings.Count > 0 || nextEdge < path.edges.Count)
             {
-                int y2 = temp2 < 0 ? (temp2 - (15) + 1) / (15) : temp2 / (15);
+                int subsamplePixelRow = subsampleRow < 0 ? (subsampleRow - (15) + 1) / (15) : subsampleRow / (15);
                 // A pixel row is emitted only when the scan has left it and it lies inside the
                 // clip, so every subsample row of that pixel is summed first.
-                if (y2 != i
-                    && i >= clip.Y1
-                    && i < clip.Y2)
+                if (subsamplePixelRow != pixelRow
+                    && pixelRow >= clip.Y1
+                    && pixelRow < clip.Y2)
                 {
-                    ToCoverage(bl_data, dataacm, bl_topgap + bl_width, fillSolid);
-                    DrawRow(surface, (begmget) + bl_topgap, i, bl_data, bl_topgap, bl_width, mask, row2);
+                    ToCoverage(coverage, accumulator, clipOffset + clipWidth, fillSolid);
+                    DrawRow(surface, (firstColumn) + clipOffset, pixelRow, coverage, clipOffset, clipWidth, mask, scratch);
                     // Only the used prefix is cleared; the next pixel row starts its deltas from
                     // zero.
-                    System.Array.Clear(dataacm, 0, bl_topgap + bl_width);
+                    System.Array.Clear(accumulator, 0, clipOffset + clipWidth);
                 }
 
-                i = y2;
+                pixelRow = subsamplePixelRow;
 
-                path.BeginRow(temp2, ref i2);
+                path.BeginRow(subsampleRow, ref nextEdge);
 
-                if (i >= clip.Y1 && i < clip.Y2)
+                if (pixelRow >= clip.Y1 && pixelRow < clip.Y2)
                 {
                     if (fillMode == Mivoza.Pdf.Graphics.PdfFillMode.EvenOdd)
                     {
-                        AccumulateEvenOdd(path, dataacm, bl_offset);
+                        AccumulateEvenOdd(path, accumulator, firstSubsample);
                     }
                     else
                     {
-                        AccumulateNonZero(path, dataacm, bl_offset);
+                        AccumulateNonZero(path, accumulator, firstSubsample);
                     }
                 }
 
@@ -89,20 +89,20 @@ namespace Mivoza.Pdf.Render.NetStandard
                 {
                     // Active edges remain, so advance to the next subsample row; otherwise jump
                     // straight to the next edge's start row.
-                    temp2++;
+                    subsampleRow++;
                 }
-                else if (i2 < path.edges.Count)
+                else if (nextEdge < path.edges.Count)
                 {
-                    temp2 = path.edges[i2].startRow;
+                    subsampleRow = path.edges[nextEdge].startRow;
                 }
             }
 
             // The last pixel row is never followed by a row change inside the loop, so it is
             // flushed here.
-            if (i >= clip.Y1 && i < clip.Y2)
+            if (pixelRow >= clip.Y1 && pixelRow < clip.Y2)
             {
-                ToCoverage(bl_data, dataacm, bl_topgap + bl_width, fillSolid);
-                DrawRow(surface, (begmget) + bl_topgap, i, bl_data, bl_topgap, bl_width, mask, row2);
+                ToCoverage(coverage, accumulator, clipOffset + clipWidth, fillSolid);
+                DrawRow(surface, (firstColumn) + clipOffset, pixelRow, coverage, clipOffset, clipWidth, mask, scratch);
             }
         }
 
@@ -114,21 +114,21 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             int lv_ti;
             int e1x = 0;
-            var flag1 = 0;
+            var winding = 0;
             int i, j, k, w;
 
             for (lv_ti = 0; lv_ti < path.crossings.Count; lv_ti++)
             {
-                if (flag1 == 0)
+                if (winding == 0)
                 {
-                    if (flag1 + path.crossings[lv_ti].direction != 0)
+                    if (winding + path.crossings[lv_ti].direction != 0)
                     {
                         e1x = path.crossings[lv_ti].x;
                     }
                 }
-                if (flag1 != 0)
+                if (winding != 0)
                 {
-                    if (flag1 + path.crossings[lv_ti].direction == 0)
+                    if (winding + path.crossings[lv_ti].direction == 0)
                     {
                         var y1 = e1x - offset;
                         var y2 = path.crossings[lv_ti].x - offset;
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                         }
                     }
                 }
-                flag1 += path.crossings[lv_ti].direction;
+                winding += path.crossings[lv_ti].direction;
             }
         }
 
@@ -171,12 +171,12 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             int lv_ti;
             int e1x = 0;
-            bool flag1 = false;
+            bool inside = false;
             int i, j, k, w;
 
             for (lv_ti = 0; lv_ti < path.crossings.Count; lv_ti++)
             {
-                if (flag1 == false)
+                if (inside == false)
                 {
                     e1x = path.crossings[lv_ti].x;
                 }
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Render.NetStandard
                         }
                     }
                 }
-                flag1 = !flag1;
+                inside = !inside;
             }
         }
 

@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				Array.Copy(this.defaultWidth, width, 3);
 				return;
 			}
-			var flag = false;
+			var found = false;
 			var left = 0;
 			// Entries are flat triples of start, end and width, sorted by start and
 			// non-overlapping; 9 values give triples 0 to 2, so right starts at 2.
@@ -98,13 +98,13 @@ namespace Mivoza.Pdf.Render.NetStandard
 				else
 				{
 					Array.Copy(this.widths, 3 * index, width, 0, 3);
-					flag = true;
+					found = true;
 					break;
 				}
 			}
 			// A code in a gap between ranges, or any code when the table is empty, gets the
 			// fallback triple.
-			if (!flag)
+			if (!found)
 			{
 				Array.Copy(this.defaultWidth, width, 3);
 			}
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				Array.Copy(this.defaultWidth, width, 3);
 				return;
 			}
-			var flag = false;
+			var found = false;
 			var left = 0;
 			var right = (this.widths.Length) / 3 - 1;
 			while (left <= right)
@@ -137,11 +137,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 				else
 				{
 					Array.Copy(this.widths, 3 * index, width, 0, 3);
-					flag = true;
+					found = true;
 					break;
 				}
 			}
-			if(!flag)
+			if(!found)
 			{
 				Array.Copy(this.defaultWidth, width, 3);
 			}
