@@ -205,49 +205,49 @@ namespace Mivoza.Pdf.Render.NetStandard
 			ResamplingFilter filter = ResamplingFilter.HermiteFilter;
 			ContributionList rowContributions = null;
 			ContributionList columnContributions = null;
-			PdfRenderingSurface toInsert = null;
+			PdfRenderingSurface result = null;
 			double v;
-			int[] numArray1 = null;
-			int num1;
-			int num2;
-			int num3;
-			int num4;
-			int num5;
-			int num6;
-			int num7;
-			int num8;
-			bool flag1 = width < 0.0;
+			int[] sums = null;
+			int left;
+			int top;
+			int sourceRow;
+			int resultWidth;
+			int resultHeight;
+			int rowLength;
+			int bufferedRows;
+			int resultRow;
+			bool mirrorX = width < 0.0;
 			// Mirrored axis: the covered span runs from start minus extent up to start. The
 			// sub-pixel phase passed on is measured from the right edge, ceil(start) - start.
-			// Example: start 10.2, extent -4 gives num1 = floor(6.2) = 6, v = 11, phase 0.8 and
+			// Example: start 10.2, extent -4 gives left = floor(6.2) = 6, v = 11, phase 0.8 and
 			// width 11 - 6 = 5.
-			if (flag1)
+			if (mirrorX)
 			{
 				width = -width;
-				num1 = (int)System.Math.Floor(x - width);
+				left = (int)System.Math.Floor(x - width);
 				v = System.Math.Ceiling(x);
-				num4 = (int)v;
+				resultWidth = (int)v;
 				x = v - x;
-				num4 -= num1;
+				resultWidth -= left;
 			}
 			else
 			{
-				num1 = (int)System.Math.Floor(x);
-				x -= num1;
-				num4 = (int)System.Math.Ceiling(x + width);
+				left = (int)System.Math.Floor(x);
+				x -= left;
+				resultWidth = (int)System.Math.Ceiling(x + width);
 			}
-			bool flag2 = height < 0.0;
-			if (flag2)
+			bool mirrorY = height < 0.0;
+			if (mirrorY)
 			{
 				height = -height;
-				num2 = (int)System.Math.Floor(y - height);
-				num5 = (int)System.Math.Ceiling(y) - num2;
+				top = (int)System.Math.Floor(y - height);
+				resultHeight = (int)System.Math.Ceiling(y) - top;
 			}
 			else
 			{
-				num2 = (int)System.Math.Floor(y);
+				top = (int)System.Math.Floor(y);
 				y += height;
-				num5 = (int)System.Math.Ceiling(y) - num2;
+				resultHeight = (int)System.Math.Ceiling(y) - top;
 			}
 			// Vertical phase is measured from the ceiling of the bottom edge in the unmirrored
 			// case, or of the start in the mirrored case.
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				columnContributions = ContributionList.Build(source.Width, x, width, filter, 0, num4, source.ChannelCount, flag1);
+				columnContributions = ContributionList.Build(source.Width, x, width, filter, 0, resultWidth, source.ChannelCount, mirrorX);
 				if (columnContributions == null)
 				{
 					return null;
@@ -272,45 +272,45 @@ namespace Mivoza.Pdf.Render.NetStandard
 			}
 			else
 			{
-				rowContributions = ContributionList.Build(source.Height, y, height, filter, 1, num5, source.ChannelCount, flag2);
+				rowContributions = ContributionList.Build(source.Height, y, height, filter, 1, resultHeight, source.ChannelCount, mirrorY);
 				if (rowContributions == null)
 				{
 					return null;
 				}
 			}
 			// Destination surface placed at the integer origin with the covered pixel size.
-			toInsert = source.CreateCompatibleSurface(num1, num2, num4, num5);
+			result = source.CreateCompatibleSurface(left, top, resultWidth, resultHeight);
 			// Four cases: a 1x1 source is a flat fill, and filtering along only one axis uses a
 			// single pass. Filtering along both axes needs the intermediate int buffer.
 			if (rowContributions == null)
 			{
 				if (columnContributions == null)
 				{
-					FillWithFirstPixel(toInsert, source, num4, num5);
+					FillWithFirstPixel(result, source, resultWidth, resultHeight);
 				}
 				else
 				{
-					FilterRowsOnly(toInsert, source, columnContributions, source.Width, num5);
+					FilterRowsOnly(result, source, columnContributions, source.Width, resultHeight);
 				}
 			}
 			else if (columnContributions == null)
 			{
-				FilterColumnsOnly(toInsert, source, rowContributions, source.Height, num4, flag2);
+				FilterColumnsOnly(result, source, rowContributions, source.Height, resultWidth, mirrorY);
 			}
 			else
 			{
 				RowResampler rowResampler = null;
-				// num6 is the int count of one horizontally filtered row. num7 is the number of
-				// rows the buffer keeps; rows are stored cyclically (row index modulo num7).
-				num6 = columnContributions.RowIndex * source.ChannelCount;
-				num7 = rowContributions.WindowSize;
-				if (num6 > 0)
+				// rowLength is the int count of one horizontally filtered row. bufferedRows is the number of
+				// rows the buffer keeps; rows are stored cyclically (row index modulo bufferedRows).
+				rowLength = columnContributions.RowIndex * source.ChannelCount;
+				bufferedRows = rowContributions.WindowSize;
+				if (rowLength > 0)
 				{
-					// Guards num6 * num7 against int overflow. When the product would overflow,
+					// Guards rowLength * bufferedRows against int overflow. When the product would overflow,
 					// nothing is filtered and the surface comes back unfilled.
-					if (num7 < int.MaxValue / num6)
+					if (bufferedRows < int.MaxValue / rowLength)
 					{
-						numArray1 = new int[num6 * num7];
+						sums = new int[rowLength * bufferedRows];
 						// Specialised horizontal passes for 1, 2 and 4 bytes per pixel. Any other
 						// pixel size uses the generic per-byte pass.
 						switch (source.ChannelCount)
@@ -328,28 +328,28 @@ namespace Mivoza.Pdf.Render.NetStandard
 							rowResampler = new RowResampler(ResampleRow);
 							break;
 						}
-						num3 = 0;
-						num8 = 0;
+						sourceRow = 0;
+						resultRow = 0;
 						// For each destination row, source rows are filtered horizontally up to
-						// the last one its vertical taps reach. num3 carries over, so a source row
+						// the last one its vertical taps reach. sourceRow carries over, so a source row
 						// shared by neighbouring destination rows is filtered only once.
-						while (num8 < rowContributions.RowIndex)
+						while (resultRow < rowContributions.RowIndex)
 						{
-							int num9 = rowContributions.Entries[num8];
-							int num10 = rowContributions.Entries[num9++];
-							int num11 = rowContributions.Entries[num9++];
-							for (; num3 < num10 + num11; num3++)
+							int entry = rowContributions.Entries[resultRow];
+							int firstTap = rowContributions.Entries[entry++];
+							int tapCount = rowContributions.Entries[entry++];
+							for (; sourceRow < firstTap + tapCount; sourceRow++)
 							{
 								// With a vertical mirror, source rows are read from the bottom up.
-								rowResampler.Invoke(numArray1, num6 * (num3 % num7), source, (flag2 ? source.Height - 1 - num3 : num3) * source.Width, columnContributions);
+								rowResampler.Invoke(sums, rowLength * (sourceRow % bufferedRows), source, (mirrorY ? source.Height - 1 - sourceRow : sourceRow) * source.Width, columnContributions);
 							}
-							ResampleColumn(toInsert, num8 * toInsert.Width, numArray1, rowContributions, num6, num8, sessionHeader);
-							num8++;
+							ResampleColumn(result, resultRow * result.Width, sums, rowContributions, rowLength, resultRow, sessionHeader);
+							resultRow++;
 						}
 					}
 				}
 			}
-			return toInsert;
+			return result;
 		}
 
 		/// <summary>
