@@ -486,10 +486,10 @@ namespace Mivoza.Pdf.Graphics
 
         private void DrawBlock(PdfFormattedBlock block, double x, double baseline)
         {
-            EditorSite group = block as EditorSite;
+            PdfFormattedWord group = block as PdfFormattedWord;
             if (group != null)
             {
-                foreach (PdfFormattedTextBlock part in group.DisconnectDrive)
+                foreach (PdfFormattedTextBlock part in group.TextBlocks)
                 {
                     DrawBlock(part, x, baseline);
                     x += part.Width;

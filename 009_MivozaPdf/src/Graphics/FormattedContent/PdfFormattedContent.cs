@@ -301,8 +301,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			double num3 = num2;
 			lines = new WrappedLineCollection();
 			bool flag = true;
-			System.Collections.Generic.List<EditorSite> list = null;
-			EditorSite editorSite = null;
+			System.Collections.Generic.List<PdfFormattedWord> list = null;
+			PdfFormattedWord word = null;
 			PdfStringLayoutOptions pdfStringLayoutOptions = new PdfStringLayoutOptions();
 			for (int i = 0; i < paragraphs.Count; i++)
 			{
@@ -335,10 +335,10 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				bool flag2 = false;
 				for (num = 0; num < list.Count; num++)
 				{
-					editorSite = list[num];
+					word = list[num];
 					// A new line starts when the chunk does not fit, except as the first chunk on
 					// a line, or after a chunk ending in a line break.
-					if ((editorSite.Width > num3 && num > 0) || flag2)
+					if ((word.Width > num3 && num > 0) || flag2)
 					{
 						lines.Add(new MethodType());
 						lines[lines.Count - 1].CloneDevice = paragraphs[i];
@@ -349,8 +349,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 						}
 						lines[lines.Count - 1].ResolveDisk = num3;
 					}
-					PdfFormattedTextBlock pdfFormattedTextBlock = editorSite.DisconnectDrive[0];
-					PdfFormattedTextBlock pdfFormattedTextBlock2 = editorSite.DisconnectDrive[editorSite.DisconnectDrive.Count - 1];
+					PdfFormattedTextBlock pdfFormattedTextBlock = word.TextBlocks[0];
+					PdfFormattedTextBlock pdfFormattedTextBlock2 = word.TextBlocks[word.TextBlocks.Count - 1];
 					flag2 = pdfFormattedTextBlock2.Text.EndsWith("\n");
 					// Trailing whitespace and line breaks are stripped from the paragraph's last
 					// chunk, leading whitespace from its first.
@@ -362,13 +362,13 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					{
 						pdfFormattedTextBlock.Text = pdfFormattedTextBlock.Text.TrimStart('\r', '\n', ' ', '\t');
 					}
-					num3 -= editorSite.Width;
+					num3 -= word.Width;
 					flag = false;
 					MethodType methodType = lines[lines.Count - 1];
 					methodType.CloneDevice = paragraphs[i];
-					for (int j = 0; j < editorSite.DisconnectDrive.Count; j++)
+					for (int j = 0; j < word.TextBlocks.Count; j++)
 					{
-						methodType.BatchBuildPlugin.Add(editorSite.DisconnectDrive[j]);
+						methodType.BatchBuildPlugin.Add(word.TextBlocks[j]);
 					}
 					methodType.TestBitmap = flag2;
 				}

@@ -226,15 +226,15 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         }
 
         /// <summary>
-        /// Splits every block into word pieces and groups them into EditorSite words. A word can
+        /// Splits every block into word pieces and groups them into PdfFormattedWord words. A word can
         /// join pieces from neighbouring blocks with different styles. Every block is cast to
         /// PdfFormattedTextBlock, so a block of any other type gives a null reference here.
         /// </summary>
-        internal List<EditorSite> Words
+        internal List<PdfFormattedWord> Words
         {
             get
             {
-                List<EditorSite> lineBlocks = new List<EditorSite>();
+                List<PdfFormattedWord> lineBlocks = new List<PdfFormattedWord>();
                 if (m_Blocks.Count > 0)
                 {
                     for (int i = 0; i < m_Blocks.Count; i++)
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                             // neither side has a space or newline at the join.
                             if (lineBlocks.Count > 0)
                             {
-                                string old_text = lineBlocks[lineBlocks.Count - 1].DisconnectDrive[lineBlocks[lineBlocks.Count - 1].DisconnectDrive.Count - 1].Text;
+                                string old_text = lineBlocks[lineBlocks.Count - 1].TextBlocks[lineBlocks[lineBlocks.Count - 1].TextBlocks.Count - 1].Text;
                                 // The end of the previous piece is tested for space or newline
                                 // only. The start of the new piece is also tested for '\r'.
                                 bool old_text_has_end_space = old_text.EndsWith(" ") || old_text.EndsWith("\n");
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                                 bool new_test_has_start_space = new_test.StartsWith(" ") || new_test.StartsWith("\n") || new_test.StartsWith("\r");
                                 if (!old_text_has_end_space && !new_test_has_start_space)
                                 {
-                                    lineBlocks[lineBlocks.Count - 1].DisconnectDrive.Add(splitBlocks[0]);
+                                    lineBlocks[lineBlocks.Count - 1].TextBlocks.Add(splitBlocks[0]);
                                     // The first piece has been merged into the previous word, so
                                     // the loop below starts at the second piece.
                                     ++j;
@@ -266,9 +266,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
                             // Each remaining piece starts a new word holding one piece.
                             for (; j < splitBlocks.Count; ++j)
                             {
-                                EditorSite lineBlock = new EditorSite();
+                                PdfFormattedWord lineBlock = new PdfFormattedWord();
                                 lineBlocks.Add(lineBlock);
-                                lineBlock.DisconnectDrive.Add(splitBlocks[j]);
+                                lineBlock.TextBlocks.Add(splitBlocks[j]);
                             }
                         }
                     }

@@ -7,21 +7,21 @@ namespace Mivoza.Pdf.NetStandard
     /// One word of a line. It can be made of several styled text pieces whose text is joined with
     /// no separator between them.
     /// </summary>
-    internal class EditorSite : PdfFormattedBlock
+    internal class PdfFormattedWord : PdfFormattedBlock
     {
         private List<PdfFormattedTextBlock> m_TextBlocks;
 
-        internal EditorSite()
+        internal PdfFormattedWord()
         {
             m_TextBlocks = new List<PdfFormattedTextBlock>();
         }
 
-        internal List<PdfFormattedTextBlock> DisconnectDrive
+        internal List<PdfFormattedTextBlock> TextBlocks
         {
             get { return m_TextBlocks; }
         }
 
-        internal string ToggleEmulator
+        internal string Text
         {
             get
             {
@@ -59,9 +59,9 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        public virtual string ShowActivator()
+        public virtual string GetText()
         {
-            return this.ToggleEmulator;
+            return this.Text;
         }
     }
 }
