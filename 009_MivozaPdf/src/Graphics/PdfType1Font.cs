@@ -20,8 +20,8 @@ namespace Mivoza.Pdf.Graphics
             }
             else
             {
-                TreeNodeTree tree = new TreeNodeTree("");
-                afm = tree.InsertPath(metricsStream);
+                PfmReader pfmReader = new PfmReader("");
+                afm = pfmReader.Read(metricsStream);
             }
             this.FontDictionary = this.CreateFontDictionary(afm, embed ? fontStream : null);
 
