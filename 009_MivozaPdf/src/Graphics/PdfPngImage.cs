@@ -19,9 +19,9 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadImage(Stream stream)
         {
-            ComponentManager pngFileReader = new ComponentManager();
-            pngFileReader.BatchBuildPlugin(stream);
-            CosStream = pngFileReader.ConnectDatabase();
+            PngFileReader pngFileReader = new PngFileReader();
+            pngFileReader.Read(stream);
+            CosStream = pngFileReader.CreateImageStream();
             // GUID-based name keeps image resource names unique within a document.
             string guid = Guid.NewGuid().ToString("N").ToUpper();
             CosStream[PdfNames.Name] = new PdfCosName("/Image_" + guid);

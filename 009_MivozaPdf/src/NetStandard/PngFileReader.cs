@@ -5,7 +5,7 @@ using System;
 using System.IO;
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class ComponentManager
+    internal class PngFileReader
     {
         private int width;
         private int height;
@@ -15,12 +15,12 @@ namespace Mivoza.Pdf.NetStandard
         private PdfBlockStream transparencyData;
         private PdfBlockStream imageData;
 
-        internal ComponentManager()
+        internal PngFileReader()
         {
             imageData = new PdfBlockStream();
         }
 
-        internal void BatchBuildPlugin(Stream reader)
+        internal void Read(Stream reader)
         {
             byte[] buffer = new byte[1024];
 
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal Core.Cos.PdfCosStream ConnectDatabase()
+        internal Core.Cos.PdfCosStream CreateImageStream()
         {
             PdfCosStream imageStream = new PdfCosStream();
             imageStream[PdfNames.Subtype] = PdfNames.Image;
