@@ -160,7 +160,7 @@ namespace Mivoza.Pdf {
 				if (properties != null) {
 					// IsLoading is raised while groups read from the file are added and lowered
 					// only after the loop, so an exception inside leaves it set.
-					_optionalContentGroups.InsertPath = true;
+					_optionalContentGroups.AllowChanges = true;
 
 					foreach (string key in properties.Keys) {
 						PdfCosDictionaryContainer container = properties[key] as PdfCosDictionaryContainer;
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf {
 						}
 					}
 
-					_optionalContentGroups.InsertPath = false;
+					_optionalContentGroups.AllowChanges = false;
 				}
 			}
 		}

@@ -97,9 +97,9 @@ namespace Mivoza.Pdf
                             // The delayed-operation flag is set while swapping in the document's
                             // existing group for the same dictionary, so that one group object is
                             // shared.
-                            newItem.OptionalContentGroups.InsertPath = true;
+                            newItem.OptionalContentGroups.AllowChanges = true;
                             newItem.OptionalContentGroups[i] = foundOCG;
-                            newItem.OptionalContentGroups.InsertPath = false;
+                            newItem.OptionalContentGroups.AllowChanges = false;
                         }
                     }
                 }

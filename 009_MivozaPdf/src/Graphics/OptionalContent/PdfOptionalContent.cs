@@ -112,9 +112,9 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         /// Flattens the top-level nodes into one order array, the inverse of the parsing
         /// constructor.
         /// </summary>
-        internal PdfCosArray InsertPath()
+        internal PdfCosArray ToOrderArray()
         {
-            return m_nodes.RegisterGroup();
+            return m_nodes.ToOrderArray();
         }
     }
 
@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         /// nested array [label, child...], with the label first. For a bare label it gives just the
         /// string.
         /// </summary>
-        internal PdfCosArray DeployAspect()
+        internal PdfCosArray GetOrderItems()
         {
             PdfCosArray retValue = new PdfCosArray();
 
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                 // one item.
                 if (m_nodes.Count > 0)
                 {
-                    retValue.Add(m_nodes.RegisterGroup());
+                    retValue.Add(m_nodes.ToOrderArray());
                 }
             }
             else if (m_nodes.Count > 0)
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
                 PdfCosArray labelArray = new PdfCosArray();
                 labelArray.Add(new PdfCosString(m_label));
 
-                PdfCosArray childGroupOrderLine = m_nodes.RegisterGroup();
+                PdfCosArray childGroupOrderLine = m_nodes.ToOrderArray();
 
                 for (int i = 0; i < childGroupOrderLine.Length; i++)
                 {
@@ -398,16 +398,16 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
         #endregion
 
         /// <summary>
-        /// Joins what each node returns from DeployAspect, in collection order, into one flat
+        /// Joins what each node returns from GetOrderItems, in collection order, into one flat
         /// array; an empty collection gives an empty array.
         /// </summary>
-        internal PdfCosArray RegisterGroup()
+        internal PdfCosArray ToOrderArray()
         {
             PdfCosArray retValue = new PdfCosArray();
 
             for (int i = 0; i < Count; i++)
             {
-                PdfCosArray itemOrderLine = this[i].DeployAspect();
+                PdfCosArray itemOrderLine = this[i].GetOrderItems();
 
                 for (int i1 = 0; i1 < itemOrderLine.Length; i1++)
                 {
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             }
         }
 
-        internal string ConnectPage
+        internal string ResourceName
         {
             get
             {
@@ -789,7 +789,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
         #region Properties
 
-        internal bool InsertPath
+        internal bool AllowChanges
         {
             get
             {
@@ -1178,7 +1178,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             }
         }
 
-        internal PdfOptionalContentGroupList BatchBuildPlugin
+        internal PdfOptionalContentGroupList Groups
         {
             get
             {
@@ -1186,7 +1186,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             }
         }
 
-        internal PdfOptionalContentGroupList ConnectDatabase
+        internal PdfOptionalContentGroupList OnGroups
         {
             get
             {
@@ -1194,7 +1194,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             }
         }
 
-        internal PdfOptionalContentGroupList ConnectCondition
+        internal PdfOptionalContentGroupList OffGroups
         {
             get
             {
@@ -1202,7 +1202,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
             }
         }
 
-        internal PdfOptionalContentGroupList ReplaceServer
+        internal PdfOptionalContentGroupList LockedGroups
         {
             get
             {
