@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        // This throws if the collection has no root folder, because ReplaceServer is used without
+        // This throws if the collection has no root folder, because Folder is used without
         // a null check.
         return collectionDictionary.Folder.Folders;
       }
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Portfolios
         // Folder IDs are renumbered depth-first from 0 before names are built, so the "<id>"
         // prefixes written below match the IDs stored in the folder dictionaries.
         int id = 0;
-        collectionDictionary.Folder.ConnectDatabase(ref id);
+        collectionDictionary.Folder.AssignIds(ref id);
       }
 
       if (items != null)
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Portfolios
             pdfCosDictionary[PdfNames.EmbeddedFiles] = pdfCosDictionary2;
           }
           int i = 0;
-          // Each item takes two slots in InsertPath, a name string then its file specification, so
+          // Each item takes two slots in NamesArray, a name string then its file specification, so
           // i steps by 2 and i / 2 is the item index. Three items give a six-slot array and i runs
           // 0, 2, 4.
           for (; i < items.NamesArray.Length; i += 2)
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Portfolios
               // A foldered item's name is prefixed with the folder ID in angle brackets, so folder
               // 3 and "a.pdf" give "<3>a.pdf". LoadCollection parses this prefix back into a
               // folder, so the two formats must stay in step.
-              text = string.Concat(new object[] { "<", items[i / 2].Folder.OrderCondition, ">" });
+              text = string.Concat(new object[] { "<", items[i / 2].Folder.Id, ">" });
             }
 
             PdfCosString pdfCosString = new PdfCosString(text + items[i / 2].FileName);
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Portfolios
                 // The startup file is matched by comparing file specification dictionaries by
                 // reference, and its rebuilt name is written to /D so the startup entry follows
                 // any renaming.
-                if (items.NamesArray[i + 1] == collectionDictionary.InitialView.ReplaceComponent.Dictionary)
+                if (items.NamesArray[i + 1] == collectionDictionary.InitialView.FileSpecification.Dictionary)
                 {
 
                   collectionDictionary.CosDictionary[PdfNames.D] = pdfCosString;
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Portfolios
 
           // This runs after every name slot has been rewritten, so it sees the final names before
           // the array is stored under /EmbeddedFiles /Names.
-          items.ReplaceComponent();
+          items.EncodeAndSortNames();
           pdfCosDictionary2[PdfNames.Names] = items.NamesArray;
         }
       }
@@ -474,9 +474,9 @@ namespace Mivoza.Pdf.Portfolios
                 if (int.TryParse(text2, global::System.Globalization.NumberStyles.Integer, global::System.Globalization.CultureInfo.InvariantCulture, out index))
                 {
 
-                  // ConnectCondition returns null when no folder in the tree has this ID, so an
+                  // FindFolder returns null when no folder in the tree has this ID, so an
                   // unknown ID sets the item's folder to null.
-                  items[j / 2].Folder = collectionDictionary.Folder.ConnectCondition(index);
+                  items[j / 2].Folder = collectionDictionary.Folder.FindFolder(index);
                 }
               }
             }
@@ -714,8 +714,8 @@ namespace Mivoza.Pdf.Portfolios
         if (!string.IsNullOrEmpty(key))
         {
 
-          // Lookups and stores both build the same "/"-prefixed key after ReplaceComponent, and
-          // Keys reverses this with ConnectPage after removing the "/".
+          // Lookups and stores both build the same "/"-prefixed key after EscapeName, and
+          // Keys reverses this with UnescapeName after removing the "/".
           key = "/" + PdfSyntax.EscapeName(key);
           if (definitions.ContainsKey(key))
           {
@@ -859,7 +859,7 @@ namespace Mivoza.Pdf.Portfolios
     /// Gets or sets the folder ID. This property must be set for all folders in the portfolio. Folder ID has to be unique.
     /// </summary>
     /// <returns>Folder ID. Folder ID has to be unique.</returns>
-    internal int OrderCondition
+    internal int Id
     {
       get
       {
@@ -1120,21 +1120,21 @@ namespace Mivoza.Pdf.Portfolios
     /// Finds all folders ids and updates folder collections item indexes.
     /// </summary>
     /// <returns>Next available unused folder ID for child folders.</returns>
-    internal int BatchBuildPlugin()
+    internal int GetMaxId()
     {
 
       // This returns the largest ID in this subtree, or -1 if every ID there is -1 or missing.
       int num = -1;
-      if (num < OrderCondition)
+      if (num < Id)
       {
 
-        num = OrderCondition;
+        num = Id;
       }
 
       for (int i = 0; i < folders.Count; i++)
       {
 
-        int num2 = folders[i].BatchBuildPlugin();
+        int num2 = folders[i].GetMaxId();
         if (num < num2)
         {
 
@@ -1148,17 +1148,17 @@ namespace Mivoza.Pdf.Portfolios
     /// Updates folders ids.
     /// </summary>
     /// <param name="nextId">Next available unused folder ID for child folders.</param>
-    internal void ConnectDatabase(ref int nextId)
+    internal void AssignIds(ref int nextId)
     {
 
       // IDs are given depth-first before children: a root with two childless children gets 0, 1
       // and 2, and nextId ends at 3.
-      OrderCondition = nextId;
+      Id = nextId;
       nextId++;
       for (int i = 0; i < folders.Count; i++)
       {
 
-        folders[i].ConnectDatabase(ref nextId);
+        folders[i].AssignIds(ref nextId);
       }
     }
     /// <summary>
@@ -1166,12 +1166,12 @@ namespace Mivoza.Pdf.Portfolios
     /// </summary>
     /// <param name="id">Folder ID</param>
     /// <returns>Folder with specified ID otherwise null.</returns>
-    internal PdfPortfolioFolder ConnectCondition(int id)
+    internal PdfPortfolioFolder FindFolder(int id)
     {
       PdfPortfolioFolder result = null;
       // The search is depth-first, and this folder comes first. If IDs repeat, the first match in
       // that order is returned.
-      if (OrderCondition == id)
+      if (Id == id)
       {
 
         result = this;
@@ -1182,7 +1182,7 @@ namespace Mivoza.Pdf.Portfolios
         for (int i = 0; i < folders.Count; i++)
         {
 
-          result = folders[i].ConnectCondition(id);
+          result = folders[i].FindFolder(id);
           if (result != null)
           {
 

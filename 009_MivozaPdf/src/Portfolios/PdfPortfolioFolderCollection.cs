@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Portfolios
     public class PdfPortfolioFolderCollection:Collection<PdfPortfolioFolder>
     {
         PdfPortfolioFolder m_Parent;
-        PdfPortfolio m_InsertEditor;
+        PdfPortfolio m_Portfolio;
 
         /// <summary>
         /// Loads existing child folders by walking the parent's Child entry and then each folder's
@@ -47,10 +47,10 @@ namespace Mivoza.Pdf.Portfolios
         /// <summary>
         /// Gets or sets portfolio that owns this collection.
         /// </summary>
-        internal PdfPortfolio InsertEditor
+        internal PdfPortfolio Portfolio
         {
-            get { return m_InsertEditor; }
-            set { m_InsertEditor = value; }
+            get { return m_Portfolio; }
+            set { m_Portfolio = value; }
         }
 
         /// <summary>

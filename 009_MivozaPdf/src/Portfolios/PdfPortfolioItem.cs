@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Portfolios
             this.Payload = raw;
         }
 
-        internal FileSpecification ReplaceComponent
+        internal FileSpecification FileSpecification
         {
             get { return m_FileSpecification; }
 
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Portfolios
 
                     if (m_Attributes != null)
                     {
-                        // This uses InsertEditor of the vector list, not the null-guarded path
+                        // This uses the file specification's Dictionary, not the null-guarded path
                         // used by the date and data setters.
                         m_FileSpecification.Dictionary[PdfNames.CI] = m_Attributes.CosDictionary;
                     }

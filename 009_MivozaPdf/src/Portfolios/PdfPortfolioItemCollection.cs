@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Portfolios
             
             int i=index * 2;
             m_Names.Insert(i, newItem.CosName);//name
-            m_Names.Insert(i+1, newItem.ReplaceComponent.Dictionary);//value
+            m_Names.Insert(i+1, newItem.FileSpecification.Dictionary);//value
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Portfolios
 
             int i = index * 2;
             m_Names[i] = newItem.CosName;//name
-            m_Names[i + 1] = newItem.ReplaceComponent.Dictionary;//value
+            m_Names[i + 1] = newItem.FileSpecification.Dictionary;//value
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Portfolios
         /// Re-encodes every name, then bubble-sorts items by ordinal name comparison. Each swap
         /// goes through SetItem, so m_Names is reordered along with the items.
         /// </summary>
-        internal void ReplaceComponent()
+        internal void EncodeAndSortNames()
         {
             WinAnsiEncoding encoding = WinAnsiEncoding.Instance;
             
