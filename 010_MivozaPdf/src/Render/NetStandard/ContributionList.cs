@@ -11,9 +11,9 @@ namespace Mivoza.Pdf.Render.NetStandard
     {
         private int rowIndex; 
         private int windowSize; 
-        private int tag;
+        private int bytesPerPixel;
 
-        private bool flag;
+        private bool mirrored;
 
         private int pendingStart;
 
@@ -35,16 +35,16 @@ namespace Mivoza.Pdf.Render.NetStandard
             set { windowSize = value; }
         }
 
-        internal int Tag
+        internal int BytesPerPixel
         {
-            get { return tag; }
-            set { tag = value; }
+            get { return bytesPerPixel; }
+            set { bytesPerPixel = value; }
         }
 
-        internal bool Flag
+        internal bool Mirrored
         {
-            get { return flag; }
-            set { flag = value; }
+            get { return mirrored; }
+            set { mirrored = value; }
         }
 
         internal int PendingStart
@@ -64,8 +64,8 @@ namespace Mivoza.Pdf.Render.NetStandard
             int sourceSize,
             double destinationSize,
             int count,
-            int tagValue,
-            bool flagValue)
+            int bytesPerPixel,
+            bool mirrored)
         {
             int size;
             if (sourceSize > destinationSize)
@@ -92,9 +92,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             list.Entries[0] = count;
 
-            list.Tag = tagValue;
+            list.BytesPerPixel = bytesPerPixel;
 
-            list.Flag = flagValue;
+            list.Mirrored = mirrored;
             return list;
         }
 
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             }
         }
 
-        internal static ContributionList Build(int sourceSize, double offset, double destinationSize, ResamplingFilter filter, int wrap, int count, int tagValue, bool flagValue)
+        internal static ContributionList Build(int sourceSize, double offset, double destinationSize, ResamplingFilter filter, int wrap, int count, int bytesPerPixel, bool mirrored)
         {
             ContributionList list;
             double weightScale, distanceScale;
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
             // Downscaling by 2 with support 1 gives a radius of 2 source pixels.
             double radius = filter.Support / weightScale;
-            list = Create(filter, sourceSize, destinationSize, count, tagValue, flagValue);
+            list = Create(filter, sourceSize, destinationSize, count, bytesPerPixel, mirrored);
 
             if (list == null)
             {

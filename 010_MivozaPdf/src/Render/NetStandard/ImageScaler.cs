@@ -388,12 +388,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num5;
 			// Per-byte accumulators; a pixel may be at most 32 bytes.
 			int[] numArray2 = new int[32];
-			int num7 = contributions.Tag;
+			int num7 = contributions.BytesPerPixel;
 			byte[] dibBitsSrcOffs = new byte[num7];
 			int num8 = 0;
 			// Mirrored: destination pixels are written from the last index down to 0, so the first
 			// record lands rightmost.
-			if (contributions.Flag)
+			if (contributions.Mirrored)
 			{
 				num8 += contributions.RowIndex - 1;
 				num4 = contributions.RowIndex;
@@ -633,10 +633,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num2;
 			int num3;
 			int num4;
-			int numBytes = weights.Tag;
+			int numBytes = weights.BytesPerPixel;
 			int num5;
 			byte[] dibBitsSrcOffs = new byte[numBytes];
-			if (weights.Flag)
+			if (weights.Mirrored)
 			{
 				offset += (weights.RowIndex - 1) * numBytes;
 				num3 = weights.RowIndex;
@@ -708,10 +708,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num3;
 			int num4;
 			int num5;
-			byte[] dibSrcOffs = new byte[weights.Tag];
+			byte[] dibSrcOffs = new byte[weights.BytesPerPixel];
 			int num6;
 			byte[] dibBitsSrcOffs = new byte[surface.ChannelCount * surface.Width];
-			if (weights.Flag)
+			if (weights.Mirrored)
 			{
 				offset += weights.RowIndex;
 				num3 = weights.RowIndex;
@@ -762,11 +762,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num3;
 			int num4;
 			int num5;
-			byte[] dibSrcOffs = new byte[weights.Tag];
+			byte[] dibSrcOffs = new byte[weights.BytesPerPixel];
 			int num6;
 			int num7;
 			byte[] dibBitsSrcOffs = new byte[surface.ChannelCount * surface.Width];
-			if (weights.Flag)
+			if (weights.Mirrored)
 			{
 				// Mirrored: the output starts past the row end and moves backwards, two ints per
 				// pixel, with the second channel stored first.
@@ -831,11 +831,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			int num7;
 			int num8;
 			int num9;
-			int numBytes = weights.Tag;
+			int numBytes = weights.BytesPerPixel;
 			int num10;
 			byte[] dibSrcOffs = new byte[numBytes];
 			byte[] dibBitsSrcOffs = new byte[surface.ChannelCount * surface.Width];
-			if (weights.Flag)
+			if (weights.Mirrored)
 			{
 				offset += 4 * weights.RowIndex;
 				num3 = weights.RowIndex;
