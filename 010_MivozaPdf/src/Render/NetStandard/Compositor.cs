@@ -380,11 +380,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Two-channel composite with the source scaled by opacity opacity first.
+		/// Two-channel composite with the source scaled by the opacity first.
 		/// </summary>
 		internal static void CompositeRow2WithOpacity(PdfRenderingSurface destination, int x, int y, byte[] source, int offset, int width, int opacity, byte[] buffer)
 		{
-			// Opacity is converted once to the weight form used by InsertPath and ConnectPage
+			// Opacity is converted once to the weight form used by ScaleByAlpha and Interpolate
 			// below.
 			opacity = TransparencyMath.AlphaTo256(opacity);
 

@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 						// For example, Rect [100 200 150 220] with BBox [0 0 50 20] gives scale 1
 						// by 1 and a translation of (100, 200). The BBox corner used is the one
-						// after DeployAspect.
+						// after DeterminePointOrder.
 						double translateX = llx - bbox[0] * scaleX;
 						double translateY = lly - bbox[1] * scaleY;
 
@@ -543,7 +543,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					PdfTransparencyGroup transparencyGroup = container.TransparencyGroup as PdfTransparencyGroup;
 					if (transparencyGroup != null)
 					{
-						// DeployAspect is applied to the bounds only once. With a non-normal blend
+						// DeterminePointOrder is applied to the bounds only once. With a non-normal blend
 						// or a soft mask it has already run in the layer branch.
 						if (state.BlendMode == PdfBlendMode.Normal && state.SoftMask == null)
 						{
@@ -892,7 +892,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfMatrix pathMatrix = new PdfMatrix(state.CTM);
 			pathMatrix.Multiply(this.pageMatrix, true); 
 
-			// The bounds are copied so the caller's array is not changed by DeployAspect.
+			// The bounds are copied so the caller's array is not changed by DeterminePointOrder.
 			double[] darkArea = new double[bounds.Length];
 			Array.Copy(bounds, darkArea, bounds.Length);
 			MatrixHelper.DeterminePointOrder(this.pageMatrix, darkArea);
@@ -907,7 +907,7 @@ namespace Mivoza.Pdf.Render.NetStandard
         /*------------------------------------------------------------------------------------*/
         private void BeginLayer(double[] bounds, PdfRenderingGraphicsState state)
         {
-            // The bounds are copied so the caller's array is not changed by DeployAspect.
+            // The bounds are copied so the caller's array is not changed by DeterminePointOrder.
             double[] newClipBoundingBox = new double[bounds.Length];
             Array.Copy(bounds, newClipBoundingBox, bounds.Length);
             MatrixHelper.DeterminePointOrder(this.pageMatrix, newClipBoundingBox);

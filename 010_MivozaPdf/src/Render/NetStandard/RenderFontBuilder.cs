@@ -123,8 +123,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				if (substitution.Mappings.ContainsKey (baseFontName)) {
 
-					// A substituted program is loaded once per key and cached in InsertEditor;
-					// later fonts share its ListEmulator and are marked as not embedded.
+					// A substituted program is loaded once per key and cached in FontCache;
+					// later fonts share its FontFile and are marked as not embedded.
 					if (substitution.FontCache.ContainsKey (baseFontName)) {
 
 						renFont.FontFile = substitution.FontCache [baseFontName].FontFile;
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 					LoadFontProgram (renFont, name, fontSubtype, substitution.Mappings [baseFontName], false, isCidFont);
 
 					// The first font to load a mapping becomes the cache entry, so its
-					// ListEmulator is the one reused for every later font with the same key.
+					// FontFile is the one reused for every later font with the same key.
 					substitution.FontCache [baseFontName] = renFont;
 
 					return;
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Chooses a cmap record and builds the 256-entry code-to-glyph table in OrderStore. Glyph
+		/// Chooses a cmap record and builds the 256-entry code-to-glyph table in CidToGidMap. Glyph
 		/// names come from the Encoding name, from BaseEncoding plus Differences, or from a
 		/// built-in fallback.
 		/// </summary>
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		static void LoadWidths (RenderFont renFont, PdfCosDictionary fontDictionary, double widthScale)
 		{
-			// The MissingWidth slot is written before TestMenuItem may be replaced below, so it is
+			// The MissingWidth slot is written before DefaultWidth may be replaced below, so it is
 			// lost on the no-Widths path.
 			renFont.DefaultWidth[2] = (ushort)renFont.MissingWidth;
 
@@ -681,7 +681,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 			}
 
-			// Assumes GenerateContext was set above; an encoding that is neither a name nor a
+			// Assumes EncodingCMap was set above; an encoding that is neither a name nor a
 			// stream leaves it null.
 			RenFont.IsHorizontal = RenFont.EncodingCMap.IsHorizontal;
 

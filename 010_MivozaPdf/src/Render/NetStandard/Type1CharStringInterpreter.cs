@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
         /// <summary>
         /// Every decoded number is pushed and every operator consumes its operands. When the bytes
-        /// end partway through a number, the stack is reset with ConnectCondition and that number
+        /// end partway through a number, the stack is reset with Clear and that number
         /// is dropped, so a damaged charstring yields a partial path rather than an index error.
         /// </summary>
         private void Interpret(byte[] charString, int depth, OperandStack stack, OperandStack psStack, GraphicPath path, Dictionary<int, int> visited)

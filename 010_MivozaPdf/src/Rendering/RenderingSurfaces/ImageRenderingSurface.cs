@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Rendering.RenderingSurfaces
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public ImageRenderingSurface Copy()
 		{
-			// BatchBuildPlugin is passed where the constructor expects the mask flag.
+			// IsMask is passed where the constructor expects the mask flag.
 			return new ImageRenderingSurface(new PdfVisualImage(this.pixelProvider.Image), this.pixelProvider.IsMask);
 		}
 	}
