@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		CMap encodingCMap;
 		CMap containerInstance;
 		CMap unicodeCMap;
-		ushort[] cidToGidMap;
+		ushort[] codeToGlyphMap;
 		ushort[] firstUrl;
 		ushort[] defaultWidth;
 		ushort[] widths;
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		internal CMap UnicodeCMap { get => unicodeCMap; set => unicodeCMap = value; }
 
-		internal UInt16[] CidToGidMap { get => cidToGidMap; set => cidToGidMap = value; }
+		internal UInt16[] CodeToGlyphMap { get => codeToGlyphMap; set => codeToGlyphMap = value; }
 
 		internal UInt16[] SearchResource { get => firstUrl; set => firstUrl = value; }
 
@@ -163,9 +163,9 @@ namespace Mivoza.Pdf.Render.NetStandard
 				}
 				// A table lookup happens only for an index in bounds; otherwise the mapped code is
 				// returned unchanged.
-				if (this.cidToGidMap != null && code < this.cidToGidMap.Length && code >= 0)
+				if (this.codeToGlyphMap != null && code < this.codeToGlyphMap.Length && code >= 0)
 				{
-					return this.cidToGidMap[code];
+					return this.codeToGlyphMap[code];
 				}
 				return code;
 			}

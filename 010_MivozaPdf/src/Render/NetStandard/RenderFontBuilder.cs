@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		}
 
 		/// <summary>
-		/// Chooses a cmap record and builds the 256-entry code-to-glyph table in CidToGidMap. Glyph
+		/// Chooses a cmap record and builds the 256-entry code-to-glyph table in CodeToGlyphMap. Glyph
 		/// names come from the Encoding name, from BaseEncoding plus Differences, or from a
 		/// built-in fallback.
 		/// </summary>
@@ -482,7 +482,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 			fontLoader.GlyphNames = names;
 
-			renFont.CidToGidMap = indexes;
+			renFont.CodeToGlyphMap = indexes;
 
 			renFont.EncodingCMap = CMap.Identity (true, 1);
 
@@ -641,10 +641,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 				// CIDToGIDMap stores big-endian 16-bit glyph ids indexed by CID; an odd trailing
 				// byte is ignored.
-				RenFont.CidToGidMap = new ushort[stream.Length / 2];
+				RenFont.CodeToGlyphMap = new ushort[stream.Length / 2];
 
-				for (int i = 0; i < RenFont.CidToGidMap.Length; i++) {
-					RenFont.CidToGidMap [i] = (ushort)((stream.ReadByte () << 8) + stream.ReadByte ());
+				for (int i = 0; i < RenFont.CodeToGlyphMap.Length; i++) {
+					RenFont.CodeToGlyphMap [i] = (ushort)((stream.ReadByte () << 8) + stream.ReadByte ());
 				}
 
 			} else if (!RenFont.IsEmbedded) {
@@ -695,10 +695,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 					PdfStream stream = cidMap.DecodedStream;
 
-					RenFont.CidToGidMap = new ushort[stream.Length / 2];
+					RenFont.CodeToGlyphMap = new ushort[stream.Length / 2];
 
-					for (int i = 0; i < RenFont.CidToGidMap.Length; i++) {
-						RenFont.CidToGidMap [i] = PdfNumberReader.ReadUShort (stream, buffer);
+					for (int i = 0; i < RenFont.CodeToGlyphMap.Length; i++) {
+						RenFont.CodeToGlyphMap [i] = PdfNumberReader.ReadUShort (stream, buffer);
 					}
 				}
 			}
