@@ -164,11 +164,11 @@ namespace Mivoza.Pdf.Forms
         }
 
         // Reads the check box value from xfdf field dictionary.
-        internal override void ImportDataPacket(PluginDictionary xfdfField)
+        internal override void ImportDataPacket(XfdfField xfdfField)
         {
             bool readOnly = ReadOnly;
             ReadOnly = false;
-            Value = xfdfField.ReplaceComponent;
+            Value = xfdfField.Value;
             ReadOnly = readOnly;
         }
     }

@@ -727,9 +727,9 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal virtual void ImportDataPacket(PluginDictionary fieldName)
+		internal virtual void ImportDataPacket(XfdfField fieldName)
 		{
-			Value = fieldName.ReplaceComponent;
+			Value = fieldName.Value;
 		} 
 
 		internal virtual void ImportXmlValue(string fieldValue)

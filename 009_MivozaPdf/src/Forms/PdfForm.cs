@@ -421,8 +421,8 @@ namespace Mivoza.Pdf.Forms
 
             if (dataFormat == PdfFormDataFormat.XFDF)
             {
-                OptionsTree optionsTree = OptionsTree.BatchBuildPlugin(stream);
-                ImportFieldData(optionsTree);
+                XfdfDocument xfdfDocument = XfdfDocument.Load(stream);
+                ImportFieldData(xfdfDocument);
             }
 
             if (dataFormat == PdfFormDataFormat.XML)
@@ -454,14 +454,14 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void ImportFieldData(OptionsTree optionDocument)
+        internal void ImportFieldData(XfdfDocument optionDocument)
         {
-            DatabaseStack dataPackets = optionDocument.OrderCondition;
+            XfdfFieldList dataPackets = optionDocument.Fields;
             if (dataPackets != null)
             {
                 for (int i = 0; i < dataPackets.Count; i++)
                 {
-                    PdfField field = _fields[dataPackets[i].DeployAspect];
+                    PdfField field = _fields[dataPackets[i].Name];
                     if (field != null)
                     {
                         try

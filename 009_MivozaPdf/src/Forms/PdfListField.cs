@@ -382,11 +382,11 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void ImportDataPacket(PluginDictionary verifier)
+		internal override void ImportDataPacket(XfdfField verifier)
 		{
 			bool ro = ReadOnly;
 			ReadOnly = false;
-			StoredValue = verifier.ReplaceComponent;
+			StoredValue = verifier.Value;
 			ReadOnly = ro;
 		}
 	}

@@ -306,11 +306,11 @@ namespace Mivoza.Pdf.Forms
 				this.NoToggleToOff = (data.ClearFieldFlags & 16384) != 16384;
 			}
 		}
-		internal override void ImportDataPacket(PluginDictionary data)
+		internal override void ImportDataPacket(XfdfField data)
 		{
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;
-			this.GenerateContext = data.ReplaceComponent;
+			this.GenerateContext = data.Value;
 			this.ReadOnly = readOnly;
 		}
 	}

@@ -370,13 +370,13 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void ImportDataPacket(PluginDictionary fieldValues)
+		internal override void ImportDataPacket(XfdfField fieldValues)
 		{
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;
 
-			this.Value = fieldValues.ReplaceComponent;
-			this.Text = fieldValues.ReplaceComponent;
+			this.Value = fieldValues.Value;
+			this.Text = fieldValues.Value;
 
 			this.ReadOnly = readOnly;
 		}

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     internal class XfdfReader
     {
         private XmlDocument document;
-        private DatabaseStack fields;
+        private XfdfFieldList fields;
         private string templateFile = "";
 
         internal XfdfReader(XmlDocument document)
@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The fields read.
         /// </summary>
-        internal DatabaseStack Fields
+        internal XfdfFieldList Fields
         {
             get { return fields; }
         }
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal void Read()
         {
-            fields = new DatabaseStack(null);
+            fields = new XfdfFieldList(null);
             XmlNode root = document.Root;
             if (root == null)
             {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Adds the field elements under node with their full names (parent.child); a field's
         /// value is the text of its value element.
         /// </summary>
-        private static void ReadFields(XmlNode node, string parentName, DatabaseStack target)
+        private static void ReadFields(XmlNode node, string parentName, XfdfFieldList target)
         {
             foreach (XmlNode child in node.ChildNodes)
             {
@@ -96,14 +96,14 @@ namespace Mivoza.Pdf.NetStandard
                         value = valueNode.Content;
                     }
                 }
-                PluginDictionary field = new PluginDictionary(fullName, value);
-                field.ConnectPage = new DatabaseStack(null);
-                ReadFields(child, fullName, field.ConnectPage);
+                XfdfField field = new XfdfField(fullName, value);
+                field.Children = new XfdfFieldList(null);
+                ReadFields(child, fullName, field.Children);
                 if (value != null)
                 {
                     target.Add(field);
                 }
-                target.AddRange(field.ConnectPage);
+                target.AddRange(field.Children);
             }
         }
     }

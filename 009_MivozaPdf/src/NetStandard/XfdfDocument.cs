@@ -2,18 +2,18 @@ namespace Mivoza.Pdf.NetStandard
 {
   using System.IO;
   using Mivoza.Pdf.Core.Xml;
-  #region OptionsTree
+  #region XfdfDocument
 
   /// <summary>
   /// Represents an Acrobat XML form.
   /// </summary>
-  internal class OptionsTree
+  internal class XfdfDocument
   {
     #region Fields
 
     private string dataFile;
     private string templateFile;
-    private DatabaseStack dynamicGroups;
+    private XfdfFieldList fields;
     private bool verified = true;
 
     #endregion
@@ -21,22 +21,22 @@ namespace Mivoza.Pdf.NetStandard
     #region Constructors
 
     /// <summary>
-    /// Initializes new instance of the OptionsTree.
+    /// Initializes new instance of the XfdfDocument.
     /// </summary>
-    internal OptionsTree()
+    internal XfdfDocument()
     {
-      // The data file starts as an empty string, not null, so the comparison in ConnectCondition
+      // The data file starts as an empty string, not null, so the comparison in Verify
       // works on a new instance.
       this.dataFile = "";
     }
 
     /// <summary>
-    /// Initializes new instance of the OptionsTree from the specified stream.
+    /// Initializes new instance of the XfdfDocument from the specified stream.
     /// </summary>
-    internal OptionsTree(Stream stream)
+    internal XfdfDocument(Stream stream)
     {
       this.dataFile = "";
-      this.ReplaceServer(stream);
+      this.Read(stream);
     }
 
     #endregion
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Get or sets the data file.
     /// </summary>
-    internal string ReplaceComponent
+    internal string DataFile
     {
       get
       {
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Gets the template file.
     /// </summary>
-    internal string ConnectPage
+    internal string TemplateFile
     {
       get
       {
@@ -73,11 +73,11 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Gets the dynamic groups.
     /// </summary>
-    internal DatabaseStack OrderCondition
+    internal XfdfFieldList Fields
     {
       get
       {
-        return this.dynamicGroups;
+        return this.fields;
       }
     }
 
@@ -89,17 +89,17 @@ namespace Mivoza.Pdf.NetStandard
     /// The one-argument overload passes an empty path, which is not null, so the stream is always
     /// disposed.
     /// </summary>
-    internal static OptionsTree BatchBuildPlugin(Stream stream)
+    internal static XfdfDocument Load(Stream stream)
     {
-      return BatchBuildPlugin("", stream);
+      return Load("", stream);
     }
 
-    internal static OptionsTree BatchBuildPlugin(string path, Stream stream)
+    internal static XfdfDocument Load(string path, Stream stream)
     {
-      OptionsTree form = new OptionsTree();
+      XfdfDocument form = new XfdfDocument();
       try
       {
-        form.ReplaceServer(stream);
+        form.Read(stream);
       }
       catch
       {
@@ -118,12 +118,12 @@ namespace Mivoza.Pdf.NetStandard
       return form;
     }
 
-    public void ConnectDatabase()
+    public void Verify()
     {
-      this.ConnectCondition(true);
+      this.Verify(true);
     }
 
-    protected void ConnectCondition(bool append)
+    protected void Verify(bool append)
     {
       // Because verified starts true and is only ever set to true, this check never changes state.
       if (this.verified == false)
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.NetStandard
     /// Loading replaces the dynamic groups and template file with those from the parsed document;
     /// XML errors propagate to the caller.
     /// </summary>
-    protected void ReplaceServer(Stream stream)
+    protected void Read(Stream stream)
     {
       XmlDocument xmldoc = new XmlDocument();
       xmldoc.Load(stream);
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.NetStandard
       oi.Read();
 
       // get data
-      this.dynamicGroups = oi.Fields;
+      this.fields = oi.Fields;
       this.templateFile = oi.TemplateFile;
     }
 

@@ -3,32 +3,32 @@ namespace Mivoza.Pdf.NetStandard
   #region XmlForms
 
   /// <summary>
-  /// A named XML form node with its namespace and an optional child list; the children stay null
+  /// A named XFDF form field with its value and an optional child list; the children stay null
   /// until they are assigned.
   /// </summary>
-  internal class PluginDictionary
+  internal class XfdfField
   {
     #region Fields
 
     private string name;
-    private string namespaceName;
-    private DatabaseStack children;
+    private string value;
+    private XfdfFieldList children;
 
     #endregion
 
     #region Constructors
 
-    internal PluginDictionary(string name, string @namespace)
+    internal XfdfField(string name, string value)
     {
       this.name = name;
-      this.namespaceName = @namespace;
+      this.value = value;
     }
 
     #endregion
 
     #region Properties
 
-    public string DeployAspect
+    public string Name
     {
       get
       {
@@ -41,20 +41,20 @@ namespace Mivoza.Pdf.NetStandard
       }
     }
 
-    public string ReplaceComponent
+    public string Value
     {
       get
       {
-        return this.namespaceName;
+        return this.value;
       }
 
       internal set
       {
-        this.namespaceName = value;
+        this.value = value;
       }
     }
 
-    internal DatabaseStack ConnectPage
+    internal XfdfFieldList Children
     {
       get
       {
@@ -70,14 +70,14 @@ namespace Mivoza.Pdf.NetStandard
     #endregion
   }
 
-  internal sealed class DatabaseStack : System.Collections.Generic.List<PluginDictionary>
+  internal sealed class XfdfFieldList : System.Collections.Generic.List<XfdfField>
   {
     #region Constructors
 
     /// <summary>
     /// The form argument is not stored, so the list keeps no reference to its owning form.
     /// </summary>
-    internal DatabaseStack(OptionsTree form)
+    internal XfdfFieldList(XfdfDocument form)
     {
     }
 
