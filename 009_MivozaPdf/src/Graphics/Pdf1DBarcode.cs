@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Contains the list of encoding symbols.
         /// </summary>
-        internal Dictionary<char, BarcodeSymbol> wrapperList;
+        internal Dictionary<char, BarcodeSymbol> symbolTable;
 
         /// <summary>
         /// Initializes new instance of the base 1D barcode abstract class.
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Graphics
             startSymbol = '\0';
             stopSymbol = '\0';
             allowedSymbols = "";
-            wrapperList = new Dictionary<char, BarcodeSymbol>();
+            symbolTable = new Dictionary<char, BarcodeSymbol>();
             barWidthReduction = 0;
             Initialize();
         }
@@ -128,32 +128,32 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Contains the data length requirements for the barcode.
         /// </summary>
-        internal int[] UpdatePciture { get => requiredLength; set => requiredLength = value; }
+        internal int[] RequiredLength { get => requiredLength; set => requiredLength = value; }
 
         /// <summary>
         /// Contains the last start symbol or zero if not set.
         /// </summary>
-        internal char sessionHeader { get => startSymbol; set => startSymbol = value; }
+        internal char StartSymbol { get => startSymbol; set => startSymbol = value; }
 
         /// <summary>
         /// Contains the last stop symbol or zero if not set.
         /// </summary>
-        internal char nameCollection { get => stopSymbol; set => stopSymbol = value; }
+        internal char StopSymbol { get => stopSymbol; set => stopSymbol = value; }
 
         /// <summary>
         /// Gets or sets the distance between two barcode symbols. Distance is measured in X dimensions.
         /// </summary>
-        internal double AddImage { get => intercharacterGapSize; set => intercharacterGapSize = value; }
+        internal double IntercharacterGapSize { get => intercharacterGapSize; set => intercharacterGapSize = value; }
 
         /// <summary>
         /// Contains the list of allowed symbols.
         /// </summary>
-        internal string ChangeActivity { get => allowedSymbols; set => allowedSymbols = value; }
+        internal string AllowedSymbols { get => allowedSymbols; set => allowedSymbols = value; }
 
         /// <summary>
         /// Contains the list of encoding symbols.
         /// </summary>
-        internal Dictionary<char, BarcodeSymbol> FindActivity { get => wrapperList; set => wrapperList = value; }
+        internal Dictionary<char, BarcodeSymbol> SymbolTable { get => symbolTable; set => symbolTable = value; }
 
         /// <summary>
         /// Initializes all needed properties before rendering. Used in inherited classes only.
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Top and bottom quiet zones are in X dimensions, so they scale with xDimension and
             // not with yDimension.
-            double height = yDimension + (DisconnectLine + BuildDirectory) * xDimension;
+            double height = yDimension + (TopQuietZone + BottomQuietZone) * xDimension;
 
             // Only Top and Bottom reserve extra height for text; the other positions add none.
             if (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.Bottom)
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Graphics
             double textHeight = 0, textHeightWithPadding = 0;
             double height = Height;
             double width = Width;
-            double barStartY = lastCaption + DisconnectLine * xDimension;
+            double barStartY = top + TopQuietZone * xDimension;
             string barcodeText = GetBarcodeText();
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
@@ -249,8 +249,8 @@ namespace Mivoza.Pdf.Graphics
             // A null background means only the background fill is skipped; the same value is still
             // passed to the text drawer.
             if (backgroundColor != null)
-                managerEnabled.DrawBar(left, lastCaption, width, height, backgroundColor);
-            height -= (DisconnectLine + BuildDirectory) * xDimension;
+                renderer.DrawBar(left, top, width, height, backgroundColor);
+            height -= (TopQuietZone + BottomQuietZone) * xDimension;
             double realBarHeight = height;
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
@@ -268,10 +268,10 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // This is relative to left, because ChangeImage adds left itself.
-            double barStartX = IncreaseServer * xDimension;
+            double barStartX = LeftQuietZone * xDimension;
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
-                double symbolWidth = ChangeImage(barcodeSymbols[i], barStartX, barStartY, realBarHeight, xDimension);
+                double symbolWidth = RenderSymbol(barcodeSymbols[i], barStartX, barStartY, realBarHeight, xDimension);
                 // The gap follows every symbol, including the last, but the position after the
                 // loop is not used.
                 barStartX += symbolWidth + intercharacterGapSize * xDimension;
@@ -283,7 +283,7 @@ namespace Mivoza.Pdf.Graphics
                     barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
                 // The text box spans the full width, quiet zones included, and the area below the
                 // top quiet zone.
-                managerEnabled.DrawText(barcodeText, font, left, lastCaption + DisconnectLine * xDimension, barcodeWidth, height, 
+                renderer.DrawText(barcodeText, font, left, top + TopQuietZone * xDimension, barcodeWidth, height, 
                     textHeight, vAlign, textColor, backgroundColor);
             }
         }
@@ -294,11 +294,11 @@ namespace Mivoza.Pdf.Graphics
         /// <returns>
         /// The width of the rendered symbol.
         ///</returns>
-        internal override double ChangeImage(char symbol, double x, double y, double barHeight, double barWidth)
+        internal override double RenderSymbol(char symbol, double x, double y, double barHeight, double barWidth)
         {
             // The dictionary indexer throws KeyNotFoundException for a symbol without an encoding,
             // so every emitted symbol needs an entry.
-            BarcodeSymbol encodingData = wrapperList[symbol];
+            BarcodeSymbol encodingData = symbolTable[symbol];
             double left0 = x;
             x = left + x;
             if (encodingData != null)
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Graphics
                         // become zero or negative is skipped, but its full width still advances x.
                         if (encodingData.Bars[i] * barWidth - barWidthReduction > 0)
                         {
-                            managerEnabled.DrawBar(x + barWidthReduction / 2, y, 
+                            renderer.DrawBar(x + barWidthReduction / 2, y, 
                                 encodingData.Bars[i] * barWidth - barWidthReduction, barHeight, barColor);
                         }
                     }
@@ -329,9 +329,9 @@ namespace Mivoza.Pdf.Graphics
         /// <returns>
         /// The symbol width.
         ///</returns>
-        internal virtual double CheckImage(char symbol)
+        internal virtual double GetSymbolWidth(char symbol)
         {
-            BarcodeSymbol encodingData = wrapperList[symbol];
+            BarcodeSymbol encodingData = symbolTable[symbol];
             if (encodingData == null)
                 return 0;
             return encodingData.GetWidth(1);
@@ -343,18 +343,18 @@ namespace Mivoza.Pdf.Graphics
         /// <returns>Width of barcode.</returns>
         protected internal virtual double GetBarcodeWidth()
         {
-            double width = IncreaseServer;
+            double width = LeftQuietZone;
             string barcodeSymbols = GetBarcodeSymbols();
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
                 // Widths come from CheckImage in X dimensions. Gaps fall only between symbols, so
                 // n symbols add n - 1 gaps. Codabar "1" gives 2 + 10 + 1 + 9 + 1 + 10 + 2 = 35,
                 // which is 30.24 points at 0.864.
-                width += CheckImage(barcodeSymbols[i]);
+                width += GetSymbolWidth(barcodeSymbols[i]);
                 if (i != barcodeSymbols.Length - 1)
                     width += intercharacterGapSize;
             }
-            width += HidePane;
+            width += RightQuietZone;
             return width;
         }
 
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Returns the first match in dictionary enumeration order. If several symbols share a
             // value, which one is returned is not fixed by this code.
-            foreach (System.Collections.Generic.KeyValuePair<char, BarcodeSymbol> keyValuePair in wrapperList)
+            foreach (System.Collections.Generic.KeyValuePair<char, BarcodeSymbol> keyValuePair in symbolTable)
             {
                 if (keyValuePair.Value.Value == checkValue)
                     return keyValuePair.Value.Symbol;

@@ -11,42 +11,42 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets the graphics the barcode is drawn on.
         /// </summary>
-        internal PdfGraphics LoadDevice { get => managerEnabled.Graphics; set => managerEnabled.Graphics = value; }
+        internal PdfGraphics TargetGraphics { get => renderer.Graphics; set => renderer.Graphics = value; }
 
         /// <summary>
         /// Gets the left quiet zone (in X dimensions) of the bar code.
         /// </summary>
-        internal double IncreaseServer => quietZones.Left;
+        internal double LeftQuietZone => quietZones.Left;
 
         /// <summary>
         /// Gets the right quiet zone (in X dimensions) of the bar code.
         /// </summary>
-        internal double HidePane => quietZones.Right;
+        internal double RightQuietZone => quietZones.Right;
 
         /// <summary>
         /// Gets the top quiet zone (in X dimensions) of the bar code.
         /// </summary>
-        internal double DisconnectLine => quietZones.Top;
+        internal double TopQuietZone => quietZones.Top;
 
         /// <summary>
         /// Gets the bottom quiet zone (in X dimensions) of the bar code.
         /// </summary>
-        internal double BuildDirectory => quietZones.Bottom;
+        internal double BottomQuietZone => quietZones.Bottom;
 
         /// <summary>
         /// Contains the X coordinate of the upper left corner of the barcode.
         /// </summary>
-        internal double SortAssistant { get => left; set => left = value; }
+        internal double Left { get => left; set => left = value; }
 
         /// <summary>
         /// Contains the Y coordinate of the upper left corner of the barcode.
         /// </summary>
-        internal double ClearStream { get => lastCaption; set => lastCaption = value; }
+        internal double Top { get => top; set => top = value; }
 
         /// <summary>
         /// Draws the barcode elements.
         /// </summary>
-        internal BarcodePainter managerEnabled;
+        internal BarcodePainter renderer;
 
         /// <summary>
         /// Specifies X coordinate of the upper left corner of the bar code.
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Specifies Y coordinate of the upper left corner of the bar code.
         /// </summary>
-        internal double lastCaption;
+        internal double top;
 
         /// <summary>
         /// Specifies the background color of the barcode. If set to null no background is drawn.
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
             backgroundColor = new PdfRgbColor(255, 255, 255);
             barColor = new PdfRgbColor(0, 0, 0);
             textColor = new PdfRgbColor(0, 0, 0);
-            managerEnabled = new BarcodePainter();
+            renderer = new BarcodePainter();
             xDimension = 0.864;
             yDimension = 50;
             quietZones = new PdfBarcodeQuietZones();
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Renders a single barcode symbol and returns its width.
         /// </summary>
-        internal virtual double ChangeImage(char symbol, double x, double y, double barHeight, double barWidth)
+        internal virtual double RenderSymbol(char symbol, double x, double y, double barHeight, double barWidth)
         {
             return 0;
         }
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Graphics
             for (int i = 0; i < bars.Length; i++)
             {
                 if (isBar)
-                    managerEnabled.DrawBar(left, top, bars[i] * barWidth, barHeight, barColor);
+                    renderer.DrawBar(left, top, bars[i] * barWidth, barHeight, barColor);
                 left += bars[i] * barWidth;
                 isBar = !isBar;
             }

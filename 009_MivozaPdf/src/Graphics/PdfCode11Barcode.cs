@@ -33,24 +33,24 @@ namespace Mivoza.Pdf.Graphics
             stopSymbol = 'B';
             allowedSymbols = "0123456789-$:/.+";
 
-            wrapperList['0'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('0', 0, new byte[] { 1, 1, 1, 1, 1, 2, 2 });
-            wrapperList['1'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('1', 0, new byte[] { 1, 1, 1, 1, 2, 2, 1 });
-            wrapperList['2'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('2', 0, new byte[] { 1, 1, 1, 2, 1, 1, 2 });
-            wrapperList['3'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('3', 0, new byte[] { 2, 2, 1, 1, 1, 1, 1 });
-            wrapperList['4'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('4', 0, new byte[] { 1, 1, 2, 1, 1, 2, 1 });
-            wrapperList['5'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('5', 0, new byte[] { 2, 1, 1, 1, 1, 2, 1 });
-            wrapperList['6'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('6', 0, new byte[] { 1, 2, 1, 1, 1, 1, 2 });
-            wrapperList['7'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('7', 0, new byte[] { 1, 2, 1, 1, 2, 1, 1 });
-            wrapperList['8'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('8', 0, new byte[] { 1, 2, 2, 1, 1, 1, 1 });
-            wrapperList['9'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('9', 0, new byte[] { 2, 1, 1, 2, 1, 1, 1 });
-            wrapperList['-'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('-', 0, new byte[] { 1, 1, 1, 2, 2, 1, 1 });
-            wrapperList['$'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('$', 0, new byte[] { 1, 1, 2, 2, 1, 1, 1 });
-            wrapperList[':'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol(':', 0, new byte[] { 2, 1, 1, 1, 2, 1, 2 });
-            wrapperList['/'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('/', 0, new byte[] { 2, 1, 2, 1, 1, 1, 2 });
-            wrapperList['.'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });
-            wrapperList['+'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });
-            wrapperList['A'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });
-            wrapperList['B'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('B', 0, new byte[] { 1, 2, 1, 2, 1, 1, 2 });
+            symbolTable['0'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('0', 0, new byte[] { 1, 1, 1, 1, 1, 2, 2 });
+            symbolTable['1'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('1', 0, new byte[] { 1, 1, 1, 1, 2, 2, 1 });
+            symbolTable['2'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('2', 0, new byte[] { 1, 1, 1, 2, 1, 1, 2 });
+            symbolTable['3'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('3', 0, new byte[] { 2, 2, 1, 1, 1, 1, 1 });
+            symbolTable['4'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('4', 0, new byte[] { 1, 1, 2, 1, 1, 2, 1 });
+            symbolTable['5'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('5', 0, new byte[] { 2, 1, 1, 1, 1, 2, 1 });
+            symbolTable['6'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('6', 0, new byte[] { 1, 2, 1, 1, 1, 1, 2 });
+            symbolTable['7'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('7', 0, new byte[] { 1, 2, 1, 1, 2, 1, 1 });
+            symbolTable['8'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('8', 0, new byte[] { 1, 2, 2, 1, 1, 1, 1 });
+            symbolTable['9'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('9', 0, new byte[] { 2, 1, 1, 2, 1, 1, 1 });
+            symbolTable['-'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('-', 0, new byte[] { 1, 1, 1, 2, 2, 1, 1 });
+            symbolTable['$'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('$', 0, new byte[] { 1, 1, 2, 2, 1, 1, 1 });
+            symbolTable[':'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol(':', 0, new byte[] { 2, 1, 1, 1, 2, 1, 2 });
+            symbolTable['/'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('/', 0, new byte[] { 2, 1, 2, 1, 1, 1, 2 });
+            symbolTable['.'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });
+            symbolTable['+'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });
+            symbolTable['A'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });
+            symbolTable['B'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('B', 0, new byte[] { 1, 2, 1, 2, 1, 1, 2 });
         }
 
     }
@@ -89,19 +89,19 @@ namespace Mivoza.Pdf.Graphics
             // it.
             enableCheckSum = true;
 
-            wrapperList['0'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('0', 0, new byte[] { 1, 1, 1, 1, 2 });
-            wrapperList['1'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('1', 1, new byte[] { 2, 1, 1, 1, 2 });
-            wrapperList['2'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('2', 2, new byte[] { 1, 2, 1, 1, 2 });
-            wrapperList['3'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('3', 3, new byte[] { 2, 2, 1, 1, 1 });
-            wrapperList['4'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('4', 4, new byte[] { 1, 1, 2, 1, 2 });
-            wrapperList['5'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('5', 5, new byte[] { 2, 1, 2, 1, 1 });
-            wrapperList['6'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-            wrapperList['7'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('7', 7, new byte[] { 1, 1, 1, 2, 2 });
-            wrapperList['8'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-            wrapperList['9'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('9', 9, new byte[] { 2, 1, 1, 1, 1 });
-            wrapperList['-'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('-', 10, new byte[] { 1, 1, 2, 1, 1 });
+            symbolTable['0'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('0', 0, new byte[] { 1, 1, 1, 1, 2 });
+            symbolTable['1'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('1', 1, new byte[] { 2, 1, 1, 1, 2 });
+            symbolTable['2'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('2', 2, new byte[] { 1, 2, 1, 1, 2 });
+            symbolTable['3'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('3', 3, new byte[] { 2, 2, 1, 1, 1 });
+            symbolTable['4'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('4', 4, new byte[] { 1, 1, 2, 1, 2 });
+            symbolTable['5'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('5', 5, new byte[] { 2, 1, 2, 1, 1 });
+            symbolTable['6'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+            symbolTable['7'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('7', 7, new byte[] { 1, 1, 1, 2, 2 });
+            symbolTable['8'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+            symbolTable['9'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('9', 9, new byte[] { 2, 1, 1, 1, 1 });
+            symbolTable['-'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('-', 10, new byte[] { 1, 1, 2, 1, 1 });
             // '*' is start and stop only; it shares value 0 with '0'.
-            wrapperList['*'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('*', 0, new byte[] { 1, 1, 2, 2, 1 });
+            symbolTable['*'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('*', 0, new byte[] { 1, 1, 2, 2, 1 });
         }
         
         /// <summary>
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics
                     if (weight == 0)
                         weight = 10;
 
-                    var encoding = wrapperList[dataWithFirst[i]];
+                    var encoding = symbolTable[dataWithFirst[i]];
                     if (encoding != null)
                         checkSum += encoding.Value * weight;
                 }
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Graphics
                         if (weight == 0)
                             weight = 9;
 
-                        var encoding = wrapperList[dataWithFirst[i]];
+                        var encoding = symbolTable[dataWithFirst[i]];
                         if (encoding != null)
                             checkSum += encoding.Value * weight;
                     }

@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics
                 // checksumSymbolOffset, so it must run before the lookups below.
                 string dataToEncode = GetDataToEncode(data);
 
-                Mivoza.Pdf.NetStandard.BarcodeSymbol wrapper = wrapperList[startSymbol];
+                Mivoza.Pdf.NetStandard.BarcodeSymbol wrapper = symbolTable[startSymbol];
 
                 // The checksum starts with the start symbol's value, which has weight 1. Each data
                 // symbol is then weighted by its 1-based position. For example, start 103 with
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
 
                 for (int index = 0; index < dataToEncode.Length; ++index)
                 {
-                    wrapperList.TryGetValue(dataToEncode[index], out wrapper);
+                    symbolTable.TryGetValue(dataToEncode[index], out wrapper);
                     // Characters missing from the table are skipped, but they still take up a
                     // position, so the weights of later characters stay the same.
                     if (wrapper != null)
@@ -129,16 +129,16 @@ namespace Mivoza.Pdf.Graphics
             PdfCode128CBarcode barCodeC = new PdfCode128CBarcode();
             // Clears the table so that unique keys from an earlier encoding cannot collide with
             // this one or leave old patterns behind.
-            wrapperList.Clear();
+            symbolTable.Clear();
             if (string.IsNullOrEmpty(originalData))
             {
                 // Empty or null data: only the subset A start, the stop and the '\0' entry are
                 // registered, and an empty string is returned.
-                startSymbol = barCodeA.sessionHeader;
-                wrapperList[barCodeA.sessionHeader] = barCodeA.FindActivity[barCodeA.sessionHeader];
-                stopSymbol = barCodeA.nameCollection;
-                wrapperList[barCodeA.nameCollection] = barCodeA.FindActivity[barCodeA.nameCollection];
-                wrapperList['\0'] = barCodeA.FindActivity['\0'];
+                startSymbol = barCodeA.StartSymbol;
+                symbolTable[barCodeA.StartSymbol] = barCodeA.SymbolTable[barCodeA.StartSymbol];
+                stopSymbol = barCodeA.StopSymbol;
+                symbolTable[barCodeA.StopSymbol] = barCodeA.SymbolTable[barCodeA.StopSymbol];
+                symbolTable['\0'] = barCodeA.SymbolTable['\0'];
                 return "";
             }
             if (originalData.Length == 1)
@@ -146,34 +146,34 @@ namespace Mivoza.Pdf.Graphics
                 // A single character from the subset A alphabet uses start A. Any other single
                 // character uses start B. The check value is (start + value) mod 103, for example
                 // 103 + 33 for 'A' gives 136 mod 103 = 33.
-                if (barCodeA.ChangeActivity.IndexOf(originalData[0]) != -1)
+                if (barCodeA.AllowedSymbols.IndexOf(originalData[0]) != -1)
                 {
                     // This local sum is only used to register the pattern of the check symbol. The
                     // checksum that is drawn is computed again in GetCheckSumSymbols.
                     checksum = 103;
-                    startSymbol = barCodeA.sessionHeader;
-                    wrapperList[barCodeA.sessionHeader] = barCodeA.FindActivity[barCodeA.sessionHeader];
-                    stopSymbol = barCodeA.nameCollection;
-                    wrapperList[barCodeA.nameCollection] = barCodeA.FindActivity[barCodeA.nameCollection];
-                    wrapperList[originalData[0]] = barCodeA.FindActivity[originalData[0]];
-                    wrapper = barCodeA.FindActivity[originalData[0]];
+                    startSymbol = barCodeA.StartSymbol;
+                    symbolTable[barCodeA.StartSymbol] = barCodeA.SymbolTable[barCodeA.StartSymbol];
+                    stopSymbol = barCodeA.StopSymbol;
+                    symbolTable[barCodeA.StopSymbol] = barCodeA.SymbolTable[barCodeA.StopSymbol];
+                    symbolTable[originalData[0]] = barCodeA.SymbolTable[originalData[0]];
+                    wrapper = barCodeA.SymbolTable[originalData[0]];
                     checksum = (checksum + wrapper.Value) % 103;
                     char symbolByValue = barCodeA.GetSymbolByValue(checksum);
-                    wrapperList[symbolByValue] = barCodeA.FindActivity[symbolByValue];
+                    symbolTable[symbolByValue] = barCodeA.SymbolTable[symbolByValue];
                     return originalData;
                 }
                 else
                 {
                     checksum = 104;
-                    startSymbol = barCodeB.sessionHeader;
-                    wrapperList[barCodeB.sessionHeader] = barCodeB.FindActivity[barCodeB.sessionHeader];
-                    stopSymbol = barCodeB.nameCollection;
-                    wrapperList[barCodeB.nameCollection] = barCodeB.FindActivity[barCodeB.nameCollection];
-                    wrapperList[originalData[0]] = barCodeB.FindActivity[originalData[0]];
-                    wrapper = barCodeB.FindActivity[originalData[0]];
+                    startSymbol = barCodeB.StartSymbol;
+                    symbolTable[barCodeB.StartSymbol] = barCodeB.SymbolTable[barCodeB.StartSymbol];
+                    stopSymbol = barCodeB.StopSymbol;
+                    symbolTable[barCodeB.StopSymbol] = barCodeB.SymbolTable[barCodeB.StopSymbol];
+                    symbolTable[originalData[0]] = barCodeB.SymbolTable[originalData[0]];
+                    wrapper = barCodeB.SymbolTable[originalData[0]];
                     checksum = (checksum + wrapper.Value) % 103;
                     char symbolByValue = barCodeB.GetSymbolByValue(checksum);
-                    wrapperList[symbolByValue] = barCodeB.FindActivity[symbolByValue];
+                    symbolTable[symbolByValue] = barCodeB.SymbolTable[symbolByValue];
                     return originalData;
                 }
             }
@@ -195,8 +195,8 @@ namespace Mivoza.Pdf.Graphics
                         {
                             codeSet = "C";
                             checksum = 105;
-                            startSymbol = barCodeC.sessionHeader;
-                            wrapperList[barCodeC.sessionHeader] = barCodeC.FindActivity[barCodeC.sessionHeader];
+                            startSymbol = barCodeC.StartSymbol;
+                            symbolTable[barCodeC.StartSymbol] = barCodeC.SymbolTable[barCodeC.StartSymbol];
                             // Packs two digit characters into one char holding their numeric
                             // value, 0 to 99. For example "47" gives (52-48)·10 + (55-48) = 47.
                             char digitPair = (char)((originalData[0] - 48) * 10 + (originalData[1] - 48));
@@ -204,63 +204,63 @@ namespace Mivoza.Pdf.Graphics
                             // packed pair like 65 then cannot overwrite the entry for 'A' or
                             // another subset's pattern under the same key.
                             stringBuilder.Append(GetUniqueSymbol(digitPair));
-                            wrapperList[GetUniqueSymbol(digitPair)] = barCodeC.FindActivity[digitPair];
+                            symbolTable[GetUniqueSymbol(digitPair)] = barCodeC.SymbolTable[digitPair];
                             startIndex += 2;
-                            wrapper = barCodeC.FindActivity[digitPair];
+                            wrapper = barCodeC.SymbolTable[digitPair];
                             checksum += wrapper.Value * position;
                             ++position;
                         }
-                        else if (barCodeB.ChangeActivity.IndexOf(originalData[0]) != -1 && barCodeB.ChangeActivity.IndexOf(originalData[1]) != -1)
+                        else if (barCodeB.AllowedSymbols.IndexOf(originalData[0]) != -1 && barCodeB.AllowedSymbols.IndexOf(originalData[1]) != -1)
                         {
                             codeSet = "B";
                             checksum = 104;
-                            startSymbol = barCodeB.sessionHeader;
-                            wrapperList[barCodeB.sessionHeader] = barCodeB.FindActivity[barCodeB.sessionHeader];
+                            startSymbol = barCodeB.StartSymbol;
+                            symbolTable[barCodeB.StartSymbol] = barCodeB.SymbolTable[barCodeB.StartSymbol];
                             char symbol1 = GetUniqueSymbol(originalData[0]);
                             stringBuilder.Append(symbol1);
-                            wrapperList[symbol1] = barCodeB.FindActivity[originalData[0]];
+                            symbolTable[symbol1] = barCodeB.SymbolTable[originalData[0]];
                             char symbol2 = GetUniqueSymbol(originalData[1]);
                             stringBuilder.Append(symbol2);
-                            wrapperList[symbol2] = barCodeB.FindActivity[originalData[1]];
+                            symbolTable[symbol2] = barCodeB.SymbolTable[originalData[1]];
                             startIndex += 2;
-                            wrapper = barCodeB.FindActivity[originalData[0]];
+                            wrapper = barCodeB.SymbolTable[originalData[0]];
                             checksum += wrapper.Value * position;
                             ++position;
-                            wrapper = barCodeB.FindActivity[originalData[1]];
+                            wrapper = barCodeB.SymbolTable[originalData[1]];
                             checksum += wrapper.Value * position;
                             ++position;
                         }
-                        else if (barCodeA.ChangeActivity.IndexOf(originalData[0]) != -1 && barCodeA.ChangeActivity.IndexOf(originalData[1]) != -1)
+                        else if (barCodeA.AllowedSymbols.IndexOf(originalData[0]) != -1 && barCodeA.AllowedSymbols.IndexOf(originalData[1]) != -1)
                         {
                             codeSet = "A";
                             checksum = 103;
-                            startSymbol = barCodeA.sessionHeader;
-                            wrapperList[barCodeA.sessionHeader] = barCodeA.FindActivity[barCodeA.sessionHeader];
+                            startSymbol = barCodeA.StartSymbol;
+                            symbolTable[barCodeA.StartSymbol] = barCodeA.SymbolTable[barCodeA.StartSymbol];
                             char symbol1 = GetUniqueSymbol(originalData[0]);
                             stringBuilder.Append(symbol1);
-                            wrapperList[symbol1] = barCodeA.FindActivity[originalData[0]];
+                            symbolTable[symbol1] = barCodeA.SymbolTable[originalData[0]];
                             char symbol2 = GetUniqueSymbol(originalData[1]);
                             stringBuilder.Append(symbol2);
-                            wrapperList[symbol2] = barCodeA.FindActivity[originalData[1]];
+                            symbolTable[symbol2] = barCodeA.SymbolTable[originalData[1]];
                             startIndex += 2;
-                            wrapper = barCodeA.FindActivity[originalData[0]];
+                            wrapper = barCodeA.SymbolTable[originalData[0]];
                             checksum += wrapper.Value * position;
                             ++position;
-                            wrapper = barCodeA.FindActivity[originalData[1]];
+                            wrapper = barCodeA.SymbolTable[originalData[1]];
                             checksum += wrapper.Value * position;
                             ++position;
                         }
-                        else if (barCodeB.ChangeActivity.IndexOf(originalData[0]) != -1)
+                        else if (barCodeB.AllowedSymbols.IndexOf(originalData[0]) != -1)
                         {
                             codeSet = "B";
                             checksum = 104;
-                            startSymbol = barCodeB.sessionHeader;
-                            wrapperList[barCodeB.sessionHeader] = barCodeB.FindActivity[barCodeB.sessionHeader];
+                            startSymbol = barCodeB.StartSymbol;
+                            symbolTable[barCodeB.StartSymbol] = barCodeB.SymbolTable[barCodeB.StartSymbol];
                             char symbol = GetUniqueSymbol(originalData[0]);
                             stringBuilder.Append(symbol);
-                            wrapperList[symbol] = barCodeB.FindActivity[originalData[0]];
+                            symbolTable[symbol] = barCodeB.SymbolTable[originalData[0]];
                             ++startIndex;
-                            wrapper = barCodeB.FindActivity[originalData[0]];
+                            wrapper = barCodeB.SymbolTable[originalData[0]];
                             checksum += wrapper.Value * position;
                             ++position;
                         }
@@ -268,13 +268,13 @@ namespace Mivoza.Pdf.Graphics
                         {
                             codeSet = "A";
                             checksum = 103;
-                            startSymbol = barCodeA.sessionHeader;
-                            wrapperList[barCodeA.sessionHeader] = barCodeA.FindActivity[barCodeA.sessionHeader];
+                            startSymbol = barCodeA.StartSymbol;
+                            symbolTable[barCodeA.StartSymbol] = barCodeA.SymbolTable[barCodeA.StartSymbol];
                             char symbol = GetUniqueSymbol(originalData[0]);
                             stringBuilder.Append(symbol);
-                            wrapperList[symbol] = barCodeA.FindActivity[originalData[0]];
+                            symbolTable[symbol] = barCodeA.SymbolTable[originalData[0]];
                             ++startIndex;
-                            wrapper = barCodeA.FindActivity[originalData[0]];
+                            wrapper = barCodeA.SymbolTable[originalData[0]];
                             checksum += wrapper.Value * position;
                             ++position;
                         }
@@ -299,47 +299,47 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 codeSet = "C";
                                 stringBuilder.Append(PdfCode128ABarcode.CodeCSymbol);
-                                wrapperList[PdfCode128ABarcode.CodeCSymbol] = barCodeA.FindActivity[PdfCode128ABarcode.CodeCSymbol];
-                                wrapper = barCodeA.FindActivity[PdfCode128ABarcode.CodeCSymbol];
+                                symbolTable[PdfCode128ABarcode.CodeCSymbol] = barCodeA.SymbolTable[PdfCode128ABarcode.CodeCSymbol];
+                                wrapper = barCodeA.SymbolTable[PdfCode128ABarcode.CodeCSymbol];
                                 checksum += wrapper.Value * position;
                                 ++position;
                                 break;
                             }
-                            if (barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            if (barCodeA.AllowedSymbols.IndexOf(originalData[startIndex]) != -1)
                             {
                                 char symbol = GetUniqueSymbol(originalData[startIndex]);
                                 stringBuilder.Append(symbol);
-                                wrapperList[symbol] = barCodeA.FindActivity[originalData[startIndex]];
-                                wrapper = barCodeA.FindActivity[originalData[startIndex]];
+                                symbolTable[symbol] = barCodeA.SymbolTable[originalData[startIndex]];
+                                wrapper = barCodeA.SymbolTable[originalData[startIndex]];
                                 checksum += wrapper.Value * position;
                                 ++position;
                                 ++startIndex;
                             }
-                            else if (barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            else if (barCodeB.AllowedSymbols.IndexOf(originalData[startIndex]) != -1)
                             {
                                 // If the next character also needs subset B, a full switch is
                                 // used. A single character gets a shift instead, and the current
                                 // subset is kept.
-                                if (startIndex + 1 < originalData.Length && barCodeB.ChangeActivity.IndexOf(originalData[startIndex + 1]) != -1)
+                                if (startIndex + 1 < originalData.Length && barCodeB.AllowedSymbols.IndexOf(originalData[startIndex + 1]) != -1)
                                 {
                                     codeSet = "B";
                                     stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
-                                    wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeA.FindActivity[PdfCode128ABarcode.CodeBSymbol];
-                                    wrapper = barCodeA.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                    symbolTable[PdfCode128ABarcode.CodeBSymbol] = barCodeA.SymbolTable[PdfCode128ABarcode.CodeBSymbol];
+                                    wrapper = barCodeA.SymbolTable[PdfCode128ABarcode.CodeBSymbol];
                                     checksum += wrapper.Value * position;
                                     ++position;
                                 }
                                 else
                                 {
                                     stringBuilder.Append(PdfCode128ABarcode.ShiftSymbol);
-                                    wrapperList[PdfCode128ABarcode.ShiftSymbol] = barCodeA.FindActivity[PdfCode128ABarcode.ShiftSymbol];
+                                    symbolTable[PdfCode128ABarcode.ShiftSymbol] = barCodeA.SymbolTable[PdfCode128ABarcode.ShiftSymbol];
                                     char symbol = GetUniqueSymbol(originalData[startIndex]);
                                     stringBuilder.Append(symbol);
-                                    wrapperList[symbol] = barCodeB.FindActivity[originalData[startIndex]];
-                                    wrapper = barCodeA.FindActivity[PdfCode128ABarcode.ShiftSymbol];
+                                    symbolTable[symbol] = barCodeB.SymbolTable[originalData[startIndex]];
+                                    wrapper = barCodeA.SymbolTable[PdfCode128ABarcode.ShiftSymbol];
                                     checksum += wrapper.Value * position;
                                     ++position;
-                                    wrapper = barCodeB.FindActivity[originalData[startIndex]];
+                                    wrapper = barCodeB.SymbolTable[originalData[startIndex]];
                                     checksum += wrapper.Value * position;
                                     ++position;
                                     ++startIndex;
@@ -355,46 +355,46 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 codeSet = "C";
                                 stringBuilder.Append(PdfCode128ABarcode.CodeCSymbol);
-                                wrapperList[PdfCode128ABarcode.CodeCSymbol] = barCodeB.FindActivity[PdfCode128ABarcode.CodeCSymbol];
-                                wrapper = barCodeB.FindActivity[PdfCode128ABarcode.CodeCSymbol];
+                                symbolTable[PdfCode128ABarcode.CodeCSymbol] = barCodeB.SymbolTable[PdfCode128ABarcode.CodeCSymbol];
+                                wrapper = barCodeB.SymbolTable[PdfCode128ABarcode.CodeCSymbol];
                                 checksum += wrapper.Value * position;
                                 ++position;
                                 break;
                             }
-                            if (barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            if (barCodeB.AllowedSymbols.IndexOf(originalData[startIndex]) != -1)
                             {
                                 char symbol = GetUniqueSymbol(originalData[startIndex]);
                                 stringBuilder.Append(symbol);
-                                wrapperList[symbol] = barCodeB.FindActivity[originalData[startIndex]];
-                                wrapper = barCodeB.FindActivity[originalData[startIndex]];
+                                symbolTable[symbol] = barCodeB.SymbolTable[originalData[startIndex]];
+                                wrapper = barCodeB.SymbolTable[originalData[startIndex]];
                                 checksum += wrapper.Value * position;
                                 ++position;
                                 ++startIndex;
                             }
-                            else if (barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            else if (barCodeA.AllowedSymbols.IndexOf(originalData[startIndex]) != -1)
                             {
-                                if (startIndex + 1 < originalData.Length && barCodeA.ChangeActivity.IndexOf(originalData[startIndex + 1]) != -1)
+                                if (startIndex + 1 < originalData.Length && barCodeA.AllowedSymbols.IndexOf(originalData[startIndex + 1]) != -1)
                                 {
                                     codeSet = "A";
                                     // 'ú' is the switch to subset A. It is read from the subset B
                                     // and subset C tables, so it has no named constant here.
                                     stringBuilder.Append('ú');
-                                    wrapperList['ú'] = barCodeB.FindActivity['ú'];
-                                    wrapper = barCodeB.FindActivity['ú'];
+                                    symbolTable['ú'] = barCodeB.SymbolTable['ú'];
+                                    wrapper = barCodeB.SymbolTable['ú'];
                                     checksum += wrapper.Value * position;
                                     ++position;
                                 }
                                 else
                                 {
                                     stringBuilder.Append(PdfCode128ABarcode.ShiftSymbol);
-                                    wrapperList[PdfCode128ABarcode.ShiftSymbol] = barCodeB.FindActivity[PdfCode128ABarcode.ShiftSymbol];
+                                    symbolTable[PdfCode128ABarcode.ShiftSymbol] = barCodeB.SymbolTable[PdfCode128ABarcode.ShiftSymbol];
                                     char symbol = GetUniqueSymbol(originalData[startIndex]);
                                     stringBuilder.Append(symbol);
-                                    wrapperList[symbol] = barCodeA.FindActivity[originalData[startIndex]];
-                                    wrapper = barCodeB.FindActivity[PdfCode128ABarcode.ShiftSymbol];
+                                    symbolTable[symbol] = barCodeA.SymbolTable[originalData[startIndex]];
+                                    wrapper = barCodeB.SymbolTable[PdfCode128ABarcode.ShiftSymbol];
                                     checksum += wrapper.Value * position;
                                     ++position;
-                                    wrapper = barCodeA.FindActivity[originalData[startIndex]];
+                                    wrapper = barCodeA.SymbolTable[originalData[startIndex]];
                                     checksum += wrapper.Value * position;
                                     ++position;
                                     ++startIndex;
@@ -409,37 +409,37 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 char digitPair = (char)((originalData[startIndex] - 48) * 10 + (originalData[startIndex + 1] - 48));
                                 char symbol = GetUniqueSymbol(digitPair);
-                                wrapperList[symbol] = barCodeC.FindActivity[digitPair];
+                                symbolTable[symbol] = barCodeC.SymbolTable[digitPair];
                                 stringBuilder.Append(symbol);
                                 startIndex += 2;
-                                wrapper = barCodeC.FindActivity[digitPair];
+                                wrapper = barCodeC.SymbolTable[digitPair];
                                 checksum += wrapper.Value * position;
                                 ++position;
                             }
-                            else if (startIndex + 1 < originalData.Length && barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1 && barCodeB.ChangeActivity.IndexOf(originalData[startIndex + 1]) != -1)
+                            else if (startIndex + 1 < originalData.Length && barCodeB.AllowedSymbols.IndexOf(originalData[startIndex]) != -1 && barCodeB.AllowedSymbols.IndexOf(originalData[startIndex + 1]) != -1)
                             {
                                 codeSet = "B";
                                 stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
-                                wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
-                                wrapper = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                symbolTable[PdfCode128ABarcode.CodeBSymbol] = barCodeC.SymbolTable[PdfCode128ABarcode.CodeBSymbol];
+                                wrapper = barCodeC.SymbolTable[PdfCode128ABarcode.CodeBSymbol];
                                 checksum += wrapper.Value * position;
                                 ++position;
                             }
-                            else if (startIndex + 1 < originalData.Length && barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1 && barCodeA.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            else if (startIndex + 1 < originalData.Length && barCodeA.AllowedSymbols.IndexOf(originalData[startIndex]) != -1 && barCodeA.AllowedSymbols.IndexOf(originalData[startIndex]) != -1)
                             {
                                 codeSet = "A";
                                 stringBuilder.Append('ú');
-                                wrapperList['ú'] = barCodeC.FindActivity['ú'];
-                                wrapper = barCodeC.FindActivity['ú'];
+                                symbolTable['ú'] = barCodeC.SymbolTable['ú'];
+                                wrapper = barCodeC.SymbolTable['ú'];
                                 checksum += wrapper.Value * position;
                                 ++position;
                             }
-                            else if (barCodeB.ChangeActivity.IndexOf(originalData[startIndex]) != -1)
+                            else if (barCodeB.AllowedSymbols.IndexOf(originalData[startIndex]) != -1)
                             {
                                 codeSet = "B";
                                 stringBuilder.Append(PdfCode128ABarcode.CodeBSymbol);
-                                wrapperList[PdfCode128ABarcode.CodeBSymbol] = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
-                                wrapper = barCodeC.FindActivity[PdfCode128ABarcode.CodeBSymbol];
+                                symbolTable[PdfCode128ABarcode.CodeBSymbol] = barCodeC.SymbolTable[PdfCode128ABarcode.CodeBSymbol];
+                                wrapper = barCodeC.SymbolTable[PdfCode128ABarcode.CodeBSymbol];
                                 checksum += wrapper.Value * position;
                                 ++position;
                             }
@@ -447,8 +447,8 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 codeSet = "A";
                                 stringBuilder.Append('ú');
-                                wrapperList['ú'] = barCodeC.FindActivity['ú'];
-                                wrapper = barCodeC.FindActivity['ú'];
+                                symbolTable['ú'] = barCodeC.SymbolTable['ú'];
+                                wrapper = barCodeC.SymbolTable['ú'];
                                 checksum += wrapper.Value * position;
                                 ++position;
                             }
@@ -465,9 +465,9 @@ namespace Mivoza.Pdf.Graphics
                 checksumSymbolOffset = checksumSymbol - symbolValue;
                 // The pattern always comes from the subset A table, since check values are drawn
                 // the same way whatever subset is in use.
-                wrapperList[checksumSymbol] = barCodeA.FindActivity[checksumValueSymbol];
-                stopSymbol = barCodeA.nameCollection;
-                wrapperList[barCodeA.nameCollection] = barCodeA.FindActivity[barCodeA.nameCollection];
+                symbolTable[checksumSymbol] = barCodeA.SymbolTable[checksumValueSymbol];
+                stopSymbol = barCodeA.StopSymbol;
+                symbolTable[barCodeA.StopSymbol] = barCodeA.SymbolTable[barCodeA.StopSymbol];
                 return stringBuilder.ToString();
             }
         }
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         private char GetUniqueSymbol(char symbol)
         {
-            while (wrapperList.ContainsKey(symbol))
+            while (symbolTable.ContainsKey(symbol))
                 symbol += (char)256;
             return symbol;
         }

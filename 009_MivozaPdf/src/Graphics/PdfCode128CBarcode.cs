@@ -43,119 +43,119 @@ namespace Mivoza.Pdf.Graphics
             // Each key from char 0 to char 99 has a value equal to its own code. This lets the
             // checksum and GetDataToEncode turn a two-digit pair straight into a key with
             // (char)pair.
-            wrapperList['\0'] = new NetStandard.BarcodeSymbol('\0', 0, new byte[] { 0x2, 0x1, 0x2, 0x2, 0x2, 0x2 });
-            wrapperList[(char)1] = new NetStandard.BarcodeSymbol((char)1, 1, new byte[] { 0x2, 0x2, 0x2, 0x1, 0x2, 0x2 });
-            wrapperList[(char)2] = new NetStandard.BarcodeSymbol((char)2, 2, new byte[] { 0x2, 0x2, 0x2, 0x2, 0x2, 0x1 });
-            wrapperList[(char)3] = new NetStandard.BarcodeSymbol((char)3, 3, new byte[] { 0x1, 0x2, 0x1, 0x2, 0x2, 0x3 });
-            wrapperList[(char)4] = new NetStandard.BarcodeSymbol((char)4, 4, new byte[] { 0x1, 0x2, 0x1, 0x3, 0x2, 0x2 });
-            wrapperList[(char)5] = new NetStandard.BarcodeSymbol((char)5, 5, new byte[] { 0x1, 0x3, 0x1, 0x2, 0x2, 0x2 });
-            wrapperList[(char)6] = new NetStandard.BarcodeSymbol((char)6, 6, new byte[] { 0x1, 0x2, 0x2, 0x2, 0x1, 0x3 });
-            wrapperList[(char)7] = new NetStandard.BarcodeSymbol((char)7, 7, new byte[] { 0x1, 0x2, 0x2, 0x3, 0x1, 0x2 });
-            wrapperList[(char)8] = new NetStandard.BarcodeSymbol((char)8, 8, new byte[] { 0x1, 0x3, 0x2, 0x2, 0x1, 0x2 });
-            wrapperList[(char)9] = new NetStandard.BarcodeSymbol((char)9, 9, new byte[] { 0x2, 0x2, 0x1, 0x2, 0x1, 0x3 });
-            wrapperList[(char)10] = new NetStandard.BarcodeSymbol((char)10, 10, new byte[] { 0x2, 0x2, 0x1, 0x3, 0x1, 0x2 });
-            wrapperList[(char)11] = new NetStandard.BarcodeSymbol((char)11, 11, new byte[] { 0x2, 0x3, 0x1, 0x2, 0x1, 0x2 });
-            wrapperList[(char)12] = new NetStandard.BarcodeSymbol((char)12, 12, new byte[] { 0x1, 0x1, 0x2, 0x2, 0x3, 0x2 });
-            wrapperList[(char)13] = new NetStandard.BarcodeSymbol((char)13, 13, new byte[] { 0x1, 0x2, 0x2, 0x1, 0x3, 0x2 });
-            wrapperList[(char)14] = new NetStandard.BarcodeSymbol((char)14, 14, new byte[] { 0x1, 0x2, 0x2, 0x2, 0x3, 0x1 });
-            wrapperList[(char)15] = new NetStandard.BarcodeSymbol((char)15, 15, new byte[] { 0x1, 0x1, 0x3, 0x2, 0x2, 0x2 });
-            wrapperList[(char)16] = new NetStandard.BarcodeSymbol((char)16, 16, new byte[] { 0x1, 0x2, 0x3, 0x1, 0x2, 0x2 });
-            wrapperList[(char)17] = new NetStandard.BarcodeSymbol((char)17, 17, new byte[] { 0x1, 0x2, 0x3, 0x2, 0x2, 0x1 });
-            wrapperList[(char)18] = new NetStandard.BarcodeSymbol((char)18, 18, new byte[] { 0x2, 0x2, 0x3, 0x2, 0x1, 0x1 });
-            wrapperList[(char)19] = new NetStandard.BarcodeSymbol((char)19, 19, new byte[] { 0x2, 0x2, 0x1, 0x1, 0x3, 0x2 });
-            wrapperList[(char)20] = new NetStandard.BarcodeSymbol((char)20, 20, new byte[] { 0x2, 0x2, 0x1, 0x2, 0x3, 0x1 });
-            wrapperList[(char)21] = new NetStandard.BarcodeSymbol((char)21, 21, new byte[] { 0x2, 0x1, 0x3, 0x2, 0x1, 0x2 });
-            wrapperList[(char)22] = new NetStandard.BarcodeSymbol((char)22, 22, new byte[] { 0x2, 0x2, 0x3, 0x1, 0x1, 0x2 });
-            wrapperList[(char)23] = new NetStandard.BarcodeSymbol((char)23, 23, new byte[] { 0x3, 0x1, 0x2, 0x1, 0x3, 0x1 });
-            wrapperList[(char)24] = new NetStandard.BarcodeSymbol((char)24, 24, new byte[] { 0x3, 0x1, 0x1, 0x2, 0x2, 0x2 });
-            wrapperList[(char)25] = new NetStandard.BarcodeSymbol((char)25, 25, new byte[] { 0x3, 0x2, 0x1, 0x1, 0x2, 0x2 });
-            wrapperList[(char)26] = new NetStandard.BarcodeSymbol((char)26, 26, new byte[] { 0x3, 0x2, 0x1, 0x2, 0x2, 0x1 });
-            wrapperList[(char)27] = new NetStandard.BarcodeSymbol((char)27, 27, new byte[] { 0x3, 0x1, 0x2, 0x2, 0x1, 0x2 });
-            wrapperList[(char)28] = new NetStandard.BarcodeSymbol((char)28, 28, new byte[] { 0x3, 0x2, 0x2, 0x1, 0x1, 0x2 });
-            wrapperList[(char)29] = new NetStandard.BarcodeSymbol((char)29, 29, new byte[] { 0x3, 0x2, 0x2, 0x2, 0x1, 0x1 });
-            wrapperList[(char)30] = new NetStandard.BarcodeSymbol((char)30, 30, new byte[] { 0x2, 0x1, 0x2, 0x1, 0x2, 0x3 });
-            wrapperList[(char)31] = new NetStandard.BarcodeSymbol((char)31, 31, new byte[] { 0x2, 0x1, 0x2, 0x3, 0x2, 0x1 });
+            symbolTable['\0'] = new NetStandard.BarcodeSymbol('\0', 0, new byte[] { 0x2, 0x1, 0x2, 0x2, 0x2, 0x2 });
+            symbolTable[(char)1] = new NetStandard.BarcodeSymbol((char)1, 1, new byte[] { 0x2, 0x2, 0x2, 0x1, 0x2, 0x2 });
+            symbolTable[(char)2] = new NetStandard.BarcodeSymbol((char)2, 2, new byte[] { 0x2, 0x2, 0x2, 0x2, 0x2, 0x1 });
+            symbolTable[(char)3] = new NetStandard.BarcodeSymbol((char)3, 3, new byte[] { 0x1, 0x2, 0x1, 0x2, 0x2, 0x3 });
+            symbolTable[(char)4] = new NetStandard.BarcodeSymbol((char)4, 4, new byte[] { 0x1, 0x2, 0x1, 0x3, 0x2, 0x2 });
+            symbolTable[(char)5] = new NetStandard.BarcodeSymbol((char)5, 5, new byte[] { 0x1, 0x3, 0x1, 0x2, 0x2, 0x2 });
+            symbolTable[(char)6] = new NetStandard.BarcodeSymbol((char)6, 6, new byte[] { 0x1, 0x2, 0x2, 0x2, 0x1, 0x3 });
+            symbolTable[(char)7] = new NetStandard.BarcodeSymbol((char)7, 7, new byte[] { 0x1, 0x2, 0x2, 0x3, 0x1, 0x2 });
+            symbolTable[(char)8] = new NetStandard.BarcodeSymbol((char)8, 8, new byte[] { 0x1, 0x3, 0x2, 0x2, 0x1, 0x2 });
+            symbolTable[(char)9] = new NetStandard.BarcodeSymbol((char)9, 9, new byte[] { 0x2, 0x2, 0x1, 0x2, 0x1, 0x3 });
+            symbolTable[(char)10] = new NetStandard.BarcodeSymbol((char)10, 10, new byte[] { 0x2, 0x2, 0x1, 0x3, 0x1, 0x2 });
+            symbolTable[(char)11] = new NetStandard.BarcodeSymbol((char)11, 11, new byte[] { 0x2, 0x3, 0x1, 0x2, 0x1, 0x2 });
+            symbolTable[(char)12] = new NetStandard.BarcodeSymbol((char)12, 12, new byte[] { 0x1, 0x1, 0x2, 0x2, 0x3, 0x2 });
+            symbolTable[(char)13] = new NetStandard.BarcodeSymbol((char)13, 13, new byte[] { 0x1, 0x2, 0x2, 0x1, 0x3, 0x2 });
+            symbolTable[(char)14] = new NetStandard.BarcodeSymbol((char)14, 14, new byte[] { 0x1, 0x2, 0x2, 0x2, 0x3, 0x1 });
+            symbolTable[(char)15] = new NetStandard.BarcodeSymbol((char)15, 15, new byte[] { 0x1, 0x1, 0x3, 0x2, 0x2, 0x2 });
+            symbolTable[(char)16] = new NetStandard.BarcodeSymbol((char)16, 16, new byte[] { 0x1, 0x2, 0x3, 0x1, 0x2, 0x2 });
+            symbolTable[(char)17] = new NetStandard.BarcodeSymbol((char)17, 17, new byte[] { 0x1, 0x2, 0x3, 0x2, 0x2, 0x1 });
+            symbolTable[(char)18] = new NetStandard.BarcodeSymbol((char)18, 18, new byte[] { 0x2, 0x2, 0x3, 0x2, 0x1, 0x1 });
+            symbolTable[(char)19] = new NetStandard.BarcodeSymbol((char)19, 19, new byte[] { 0x2, 0x2, 0x1, 0x1, 0x3, 0x2 });
+            symbolTable[(char)20] = new NetStandard.BarcodeSymbol((char)20, 20, new byte[] { 0x2, 0x2, 0x1, 0x2, 0x3, 0x1 });
+            symbolTable[(char)21] = new NetStandard.BarcodeSymbol((char)21, 21, new byte[] { 0x2, 0x1, 0x3, 0x2, 0x1, 0x2 });
+            symbolTable[(char)22] = new NetStandard.BarcodeSymbol((char)22, 22, new byte[] { 0x2, 0x2, 0x3, 0x1, 0x1, 0x2 });
+            symbolTable[(char)23] = new NetStandard.BarcodeSymbol((char)23, 23, new byte[] { 0x3, 0x1, 0x2, 0x1, 0x3, 0x1 });
+            symbolTable[(char)24] = new NetStandard.BarcodeSymbol((char)24, 24, new byte[] { 0x3, 0x1, 0x1, 0x2, 0x2, 0x2 });
+            symbolTable[(char)25] = new NetStandard.BarcodeSymbol((char)25, 25, new byte[] { 0x3, 0x2, 0x1, 0x1, 0x2, 0x2 });
+            symbolTable[(char)26] = new NetStandard.BarcodeSymbol((char)26, 26, new byte[] { 0x3, 0x2, 0x1, 0x2, 0x2, 0x1 });
+            symbolTable[(char)27] = new NetStandard.BarcodeSymbol((char)27, 27, new byte[] { 0x3, 0x1, 0x2, 0x2, 0x1, 0x2 });
+            symbolTable[(char)28] = new NetStandard.BarcodeSymbol((char)28, 28, new byte[] { 0x3, 0x2, 0x2, 0x1, 0x1, 0x2 });
+            symbolTable[(char)29] = new NetStandard.BarcodeSymbol((char)29, 29, new byte[] { 0x3, 0x2, 0x2, 0x2, 0x1, 0x1 });
+            symbolTable[(char)30] = new NetStandard.BarcodeSymbol((char)30, 30, new byte[] { 0x2, 0x1, 0x2, 0x1, 0x2, 0x3 });
+            symbolTable[(char)31] = new NetStandard.BarcodeSymbol((char)31, 31, new byte[] { 0x2, 0x1, 0x2, 0x3, 0x2, 0x1 });
             // From here on the keys are written as printable characters, but the code and value
             // are still the same number, for example ' ' is 32.
-            wrapperList[' '] = new NetStandard.BarcodeSymbol((char)32, 32, new byte[] { 0x2, 0x3, 0x2, 0x1, 0x2, 0x1 });
-            wrapperList['!'] = new NetStandard.BarcodeSymbol((char)33, 33, new byte[] { 0x1, 0x1, 0x1, 0x3, 0x2, 0x3 });
-            wrapperList['"'] = new NetStandard.BarcodeSymbol((char)34, 34, new byte[] { 0x1, 0x3, 0x1, 0x1, 0x2, 0x3 });
-            wrapperList['#'] = new NetStandard.BarcodeSymbol((char)35, 35, new byte[] { 0x1, 0x3, 0x1, 0x3, 0x2, 0x1 });
-            wrapperList['$'] = new NetStandard.BarcodeSymbol((char)36, 36, new byte[] { 0x1, 0x1, 0x2, 0x3, 0x1, 0x3 });
-            wrapperList['%'] = new NetStandard.BarcodeSymbol((char)37, 37, new byte[] { 0x1, 0x3, 0x2, 0x1, 0x1, 0x3 });
-            wrapperList['&'] = new NetStandard.BarcodeSymbol((char)38, 38, new byte[] { 0x1, 0x3, 0x2, 0x3, 0x1, 0x1 });
-            wrapperList['\''] = new NetStandard.BarcodeSymbol((char)39, 39, new byte[] { 0x2, 0x1, 0x1, 0x3, 0x1, 0x3 });
-            wrapperList['('] = new NetStandard.BarcodeSymbol((char)40, 40, new byte[] { 0x2, 0x3, 0x1, 0x1, 0x1, 0x3 });
-            wrapperList[')'] = new NetStandard.BarcodeSymbol((char)41, 41, new byte[] { 0x2, 0x3, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList['*'] = new NetStandard.BarcodeSymbol((char)42, 42, new byte[] { 0x1, 0x1, 0x2, 0x1, 0x3, 0x3 });
-            wrapperList['+'] = new NetStandard.BarcodeSymbol((char)43, 43, new byte[] { 0x1, 0x1, 0x2, 0x3, 0x3, 0x1 });
-            wrapperList[','] = new NetStandard.BarcodeSymbol((char)44, 44, new byte[] { 0x1, 0x3, 0x2, 0x1, 0x3, 0x1 });
-            wrapperList['-'] = new NetStandard.BarcodeSymbol((char)45, 45, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x2, 0x3 });
-            wrapperList['.'] = new NetStandard.BarcodeSymbol((char)46, 46, new byte[] { 0x1, 0x1, 0x3, 0x3, 0x2, 0x1 });
-            wrapperList['/'] = new NetStandard.BarcodeSymbol((char)47, 47, new byte[] { 0x1, 0x3, 0x3, 0x1, 0x2, 0x1 });
-            wrapperList['0'] = new NetStandard.BarcodeSymbol((char)48, 48, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x2, 0x1 });
-            wrapperList['1'] = new NetStandard.BarcodeSymbol((char)49, 49, new byte[] { 0x2, 0x1, 0x1, 0x3, 0x3, 0x1 });
-            wrapperList['2'] = new NetStandard.BarcodeSymbol((char)50, 50, new byte[] { 0x2, 0x3, 0x1, 0x1, 0x3, 0x1 });
-            wrapperList['3'] = new NetStandard.BarcodeSymbol((char)51, 51, new byte[] { 0x2, 0x1, 0x3, 0x1, 0x1, 0x3 });
-            wrapperList['4'] = new NetStandard.BarcodeSymbol((char)52, 52, new byte[] { 0x2, 0x1, 0x3, 0x3, 0x1, 0x1 });
-            wrapperList['5'] = new NetStandard.BarcodeSymbol((char)53, 53, new byte[] { 0x2, 0x1, 0x3, 0x1, 0x3, 0x1 });
-            wrapperList['6'] = new NetStandard.BarcodeSymbol((char)54, 54, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x2, 0x3 });
-            wrapperList['7'] = new NetStandard.BarcodeSymbol((char)55, 55, new byte[] { 0x3, 0x1, 0x1, 0x3, 0x2, 0x1 });
-            wrapperList['8'] = new NetStandard.BarcodeSymbol((char)56, 56, new byte[] { 0x3, 0x3, 0x1, 0x1, 0x2, 0x1 });
-            wrapperList['9'] = new NetStandard.BarcodeSymbol((char)57, 57, new byte[] { 0x3, 0x1, 0x2, 0x1, 0x1, 0x3 });
-            wrapperList[':'] = new NetStandard.BarcodeSymbol((char)58, 58, new byte[] { 0x3, 0x1, 0x2, 0x3, 0x1, 0x1 });
-            wrapperList[';'] = new NetStandard.BarcodeSymbol((char)59, 59, new byte[] { 0x3, 0x3, 0x2, 0x1, 0x1, 0x1 });
-            wrapperList['<'] = new NetStandard.BarcodeSymbol((char)60, 60, new byte[] { 0x3, 0x1, 0x4, 0x1, 0x1, 0x1 });
-            wrapperList['='] = new NetStandard.BarcodeSymbol((char)61, 61, new byte[] { 0x2, 0x2, 0x1, 0x4, 0x1, 0x1 });
-            wrapperList['>'] = new NetStandard.BarcodeSymbol((char)62, 62, new byte[] { 0x4, 0x3, 0x1, 0x1, 0x1, 0x1 });
-            wrapperList['?'] = new NetStandard.BarcodeSymbol((char)63, 63, new byte[] { 0x1, 0x1, 0x1, 0x2, 0x2, 0x4 });
-            wrapperList['@'] = new NetStandard.BarcodeSymbol((char)64, 64, new byte[] { 0x1, 0x1, 0x1, 0x4, 0x2, 0x2 });
-            wrapperList['A'] = new NetStandard.BarcodeSymbol((char)65, 65, new byte[] { 0x1, 0x2, 0x1, 0x1, 0x2, 0x4 });
-            wrapperList['B'] = new NetStandard.BarcodeSymbol((char)66, 66, new byte[] { 0x1, 0x2, 0x1, 0x4, 0x2, 0x1 });
-            wrapperList['C'] = new NetStandard.BarcodeSymbol((char)67, 67, new byte[] { 0x1, 0x4, 0x1, 0x1, 0x2, 0x2 });
-            wrapperList['D'] = new NetStandard.BarcodeSymbol((char)68, 68, new byte[] { 0x1, 0x4, 0x1, 0x2, 0x2, 0x1 });
-            wrapperList['E'] = new NetStandard.BarcodeSymbol((char)69, 69, new byte[] { 0x1, 0x1, 0x2, 0x2, 0x1, 0x4 });
-            wrapperList['F'] = new NetStandard.BarcodeSymbol((char)70, 70, new byte[] { 0x1, 0x1, 0x2, 0x4, 0x1, 0x2 });
-            wrapperList['G'] = new NetStandard.BarcodeSymbol((char)71, 71, new byte[] { 0x1, 0x2, 0x2, 0x1, 0x1, 0x4 });
-            wrapperList['H'] = new NetStandard.BarcodeSymbol((char)72, 72, new byte[] { 0x1, 0x2, 0x2, 0x4, 0x1, 0x1 });
-            wrapperList['I'] = new NetStandard.BarcodeSymbol((char)73, 73, new byte[] { 0x1, 0x4, 0x2, 0x1, 0x1, 0x2 });
-            wrapperList['J'] = new NetStandard.BarcodeSymbol((char)74, 74, new byte[] { 0x1, 0x4, 0x2, 0x2, 0x1, 0x1 });
-            wrapperList['K'] = new NetStandard.BarcodeSymbol((char)75, 75, new byte[] { 0x2, 0x4, 0x1, 0x2, 0x1, 0x1 });
-            wrapperList['L'] = new NetStandard.BarcodeSymbol((char)76, 76, new byte[] { 0x2, 0x2, 0x1, 0x1, 0x1, 0x4 });
-            wrapperList['M'] = new NetStandard.BarcodeSymbol((char)77, 77, new byte[] { 0x4, 0x1, 0x3, 0x1, 0x1, 0x1 });
-            wrapperList['N'] = new NetStandard.BarcodeSymbol((char)78, 78, new byte[] { 0x2, 0x4, 0x1, 0x1, 0x1, 0x2 });
-            wrapperList['O'] = new NetStandard.BarcodeSymbol((char)79, 79, new byte[] { 0x1, 0x3, 0x4, 0x1, 0x1, 0x1 });
-            wrapperList['P'] = new NetStandard.BarcodeSymbol((char)80, 80, new byte[] { 0x1, 0x1, 0x1, 0x2, 0x4, 0x2 });
-            wrapperList['Q'] = new NetStandard.BarcodeSymbol((char)81, 81, new byte[] { 0x1, 0x2, 0x1, 0x1, 0x4, 0x2 });
-            wrapperList['R'] = new NetStandard.BarcodeSymbol((char)82, 82, new byte[] { 0x1, 0x2, 0x1, 0x2, 0x4, 0x1 });
-            wrapperList['S'] = new NetStandard.BarcodeSymbol((char)83, 83, new byte[] { 0x1, 0x1, 0x4, 0x2, 0x1, 0x2 });
-            wrapperList['T'] = new NetStandard.BarcodeSymbol((char)84, 84, new byte[] { 0x1, 0x2, 0x4, 0x1, 0x1, 0x2 });
-            wrapperList['U'] = new NetStandard.BarcodeSymbol((char)85, 85, new byte[] { 0x1, 0x2, 0x4, 0x2, 0x1, 0x1 });
-            wrapperList['V'] = new NetStandard.BarcodeSymbol((char)86, 86, new byte[] { 0x4, 0x1, 0x1, 0x2, 0x1, 0x2 });
-            wrapperList['W'] = new NetStandard.BarcodeSymbol((char)87, 87, new byte[] { 0x4, 0x2, 0x1, 0x1, 0x1, 0x2 });
-            wrapperList['X'] = new NetStandard.BarcodeSymbol((char)88, 88, new byte[] { 0x4, 0x2, 0x1, 0x2, 0x1, 0x1 });
-            wrapperList['Y'] = new NetStandard.BarcodeSymbol((char)89, 89, new byte[] { 0x2, 0x1, 0x2, 0x1, 0x4, 0x1 });
-            wrapperList['Z'] = new NetStandard.BarcodeSymbol((char)90, 90, new byte[] { 0x2, 0x1, 0x4, 0x1, 0x2, 0x1 });
-            wrapperList['['] = new NetStandard.BarcodeSymbol((char)91, 91, new byte[] { 0x4, 0x1, 0x2, 0x1, 0x2, 0x1 });
-            wrapperList['\\'] = new NetStandard.BarcodeSymbol((char)92, 92, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x4, 0x3 });
-            wrapperList[']'] = new NetStandard.BarcodeSymbol((char)93, 93, new byte[] { 0x1, 0x1, 0x1, 0x3, 0x4, 0x1 });
-            wrapperList['^'] = new NetStandard.BarcodeSymbol((char)94, 94, new byte[] { 0x1, 0x3, 0x1, 0x1, 0x4, 0x1 });
-            wrapperList['_'] = new NetStandard.BarcodeSymbol((char)95, 95, new byte[] { 0x1, 0x1, 0x4, 0x1, 0x1, 0x3 });
-            wrapperList['`'] = new NetStandard.BarcodeSymbol((char)96, 96, new byte[] { 0x1, 0x1, 0x4, 0x3, 0x1, 0x1 });
+            symbolTable[' '] = new NetStandard.BarcodeSymbol((char)32, 32, new byte[] { 0x2, 0x3, 0x2, 0x1, 0x2, 0x1 });
+            symbolTable['!'] = new NetStandard.BarcodeSymbol((char)33, 33, new byte[] { 0x1, 0x1, 0x1, 0x3, 0x2, 0x3 });
+            symbolTable['"'] = new NetStandard.BarcodeSymbol((char)34, 34, new byte[] { 0x1, 0x3, 0x1, 0x1, 0x2, 0x3 });
+            symbolTable['#'] = new NetStandard.BarcodeSymbol((char)35, 35, new byte[] { 0x1, 0x3, 0x1, 0x3, 0x2, 0x1 });
+            symbolTable['$'] = new NetStandard.BarcodeSymbol((char)36, 36, new byte[] { 0x1, 0x1, 0x2, 0x3, 0x1, 0x3 });
+            symbolTable['%'] = new NetStandard.BarcodeSymbol((char)37, 37, new byte[] { 0x1, 0x3, 0x2, 0x1, 0x1, 0x3 });
+            symbolTable['&'] = new NetStandard.BarcodeSymbol((char)38, 38, new byte[] { 0x1, 0x3, 0x2, 0x3, 0x1, 0x1 });
+            symbolTable['\''] = new NetStandard.BarcodeSymbol((char)39, 39, new byte[] { 0x2, 0x1, 0x1, 0x3, 0x1, 0x3 });
+            symbolTable['('] = new NetStandard.BarcodeSymbol((char)40, 40, new byte[] { 0x2, 0x3, 0x1, 0x1, 0x1, 0x3 });
+            symbolTable[')'] = new NetStandard.BarcodeSymbol((char)41, 41, new byte[] { 0x2, 0x3, 0x1, 0x3, 0x1, 0x1 });
+            symbolTable['*'] = new NetStandard.BarcodeSymbol((char)42, 42, new byte[] { 0x1, 0x1, 0x2, 0x1, 0x3, 0x3 });
+            symbolTable['+'] = new NetStandard.BarcodeSymbol((char)43, 43, new byte[] { 0x1, 0x1, 0x2, 0x3, 0x3, 0x1 });
+            symbolTable[','] = new NetStandard.BarcodeSymbol((char)44, 44, new byte[] { 0x1, 0x3, 0x2, 0x1, 0x3, 0x1 });
+            symbolTable['-'] = new NetStandard.BarcodeSymbol((char)45, 45, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x2, 0x3 });
+            symbolTable['.'] = new NetStandard.BarcodeSymbol((char)46, 46, new byte[] { 0x1, 0x1, 0x3, 0x3, 0x2, 0x1 });
+            symbolTable['/'] = new NetStandard.BarcodeSymbol((char)47, 47, new byte[] { 0x1, 0x3, 0x3, 0x1, 0x2, 0x1 });
+            symbolTable['0'] = new NetStandard.BarcodeSymbol((char)48, 48, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x2, 0x1 });
+            symbolTable['1'] = new NetStandard.BarcodeSymbol((char)49, 49, new byte[] { 0x2, 0x1, 0x1, 0x3, 0x3, 0x1 });
+            symbolTable['2'] = new NetStandard.BarcodeSymbol((char)50, 50, new byte[] { 0x2, 0x3, 0x1, 0x1, 0x3, 0x1 });
+            symbolTable['3'] = new NetStandard.BarcodeSymbol((char)51, 51, new byte[] { 0x2, 0x1, 0x3, 0x1, 0x1, 0x3 });
+            symbolTable['4'] = new NetStandard.BarcodeSymbol((char)52, 52, new byte[] { 0x2, 0x1, 0x3, 0x3, 0x1, 0x1 });
+            symbolTable['5'] = new NetStandard.BarcodeSymbol((char)53, 53, new byte[] { 0x2, 0x1, 0x3, 0x1, 0x3, 0x1 });
+            symbolTable['6'] = new NetStandard.BarcodeSymbol((char)54, 54, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x2, 0x3 });
+            symbolTable['7'] = new NetStandard.BarcodeSymbol((char)55, 55, new byte[] { 0x3, 0x1, 0x1, 0x3, 0x2, 0x1 });
+            symbolTable['8'] = new NetStandard.BarcodeSymbol((char)56, 56, new byte[] { 0x3, 0x3, 0x1, 0x1, 0x2, 0x1 });
+            symbolTable['9'] = new NetStandard.BarcodeSymbol((char)57, 57, new byte[] { 0x3, 0x1, 0x2, 0x1, 0x1, 0x3 });
+            symbolTable[':'] = new NetStandard.BarcodeSymbol((char)58, 58, new byte[] { 0x3, 0x1, 0x2, 0x3, 0x1, 0x1 });
+            symbolTable[';'] = new NetStandard.BarcodeSymbol((char)59, 59, new byte[] { 0x3, 0x3, 0x2, 0x1, 0x1, 0x1 });
+            symbolTable['<'] = new NetStandard.BarcodeSymbol((char)60, 60, new byte[] { 0x3, 0x1, 0x4, 0x1, 0x1, 0x1 });
+            symbolTable['='] = new NetStandard.BarcodeSymbol((char)61, 61, new byte[] { 0x2, 0x2, 0x1, 0x4, 0x1, 0x1 });
+            symbolTable['>'] = new NetStandard.BarcodeSymbol((char)62, 62, new byte[] { 0x4, 0x3, 0x1, 0x1, 0x1, 0x1 });
+            symbolTable['?'] = new NetStandard.BarcodeSymbol((char)63, 63, new byte[] { 0x1, 0x1, 0x1, 0x2, 0x2, 0x4 });
+            symbolTable['@'] = new NetStandard.BarcodeSymbol((char)64, 64, new byte[] { 0x1, 0x1, 0x1, 0x4, 0x2, 0x2 });
+            symbolTable['A'] = new NetStandard.BarcodeSymbol((char)65, 65, new byte[] { 0x1, 0x2, 0x1, 0x1, 0x2, 0x4 });
+            symbolTable['B'] = new NetStandard.BarcodeSymbol((char)66, 66, new byte[] { 0x1, 0x2, 0x1, 0x4, 0x2, 0x1 });
+            symbolTable['C'] = new NetStandard.BarcodeSymbol((char)67, 67, new byte[] { 0x1, 0x4, 0x1, 0x1, 0x2, 0x2 });
+            symbolTable['D'] = new NetStandard.BarcodeSymbol((char)68, 68, new byte[] { 0x1, 0x4, 0x1, 0x2, 0x2, 0x1 });
+            symbolTable['E'] = new NetStandard.BarcodeSymbol((char)69, 69, new byte[] { 0x1, 0x1, 0x2, 0x2, 0x1, 0x4 });
+            symbolTable['F'] = new NetStandard.BarcodeSymbol((char)70, 70, new byte[] { 0x1, 0x1, 0x2, 0x4, 0x1, 0x2 });
+            symbolTable['G'] = new NetStandard.BarcodeSymbol((char)71, 71, new byte[] { 0x1, 0x2, 0x2, 0x1, 0x1, 0x4 });
+            symbolTable['H'] = new NetStandard.BarcodeSymbol((char)72, 72, new byte[] { 0x1, 0x2, 0x2, 0x4, 0x1, 0x1 });
+            symbolTable['I'] = new NetStandard.BarcodeSymbol((char)73, 73, new byte[] { 0x1, 0x4, 0x2, 0x1, 0x1, 0x2 });
+            symbolTable['J'] = new NetStandard.BarcodeSymbol((char)74, 74, new byte[] { 0x1, 0x4, 0x2, 0x2, 0x1, 0x1 });
+            symbolTable['K'] = new NetStandard.BarcodeSymbol((char)75, 75, new byte[] { 0x2, 0x4, 0x1, 0x2, 0x1, 0x1 });
+            symbolTable['L'] = new NetStandard.BarcodeSymbol((char)76, 76, new byte[] { 0x2, 0x2, 0x1, 0x1, 0x1, 0x4 });
+            symbolTable['M'] = new NetStandard.BarcodeSymbol((char)77, 77, new byte[] { 0x4, 0x1, 0x3, 0x1, 0x1, 0x1 });
+            symbolTable['N'] = new NetStandard.BarcodeSymbol((char)78, 78, new byte[] { 0x2, 0x4, 0x1, 0x1, 0x1, 0x2 });
+            symbolTable['O'] = new NetStandard.BarcodeSymbol((char)79, 79, new byte[] { 0x1, 0x3, 0x4, 0x1, 0x1, 0x1 });
+            symbolTable['P'] = new NetStandard.BarcodeSymbol((char)80, 80, new byte[] { 0x1, 0x1, 0x1, 0x2, 0x4, 0x2 });
+            symbolTable['Q'] = new NetStandard.BarcodeSymbol((char)81, 81, new byte[] { 0x1, 0x2, 0x1, 0x1, 0x4, 0x2 });
+            symbolTable['R'] = new NetStandard.BarcodeSymbol((char)82, 82, new byte[] { 0x1, 0x2, 0x1, 0x2, 0x4, 0x1 });
+            symbolTable['S'] = new NetStandard.BarcodeSymbol((char)83, 83, new byte[] { 0x1, 0x1, 0x4, 0x2, 0x1, 0x2 });
+            symbolTable['T'] = new NetStandard.BarcodeSymbol((char)84, 84, new byte[] { 0x1, 0x2, 0x4, 0x1, 0x1, 0x2 });
+            symbolTable['U'] = new NetStandard.BarcodeSymbol((char)85, 85, new byte[] { 0x1, 0x2, 0x4, 0x2, 0x1, 0x1 });
+            symbolTable['V'] = new NetStandard.BarcodeSymbol((char)86, 86, new byte[] { 0x4, 0x1, 0x1, 0x2, 0x1, 0x2 });
+            symbolTable['W'] = new NetStandard.BarcodeSymbol((char)87, 87, new byte[] { 0x4, 0x2, 0x1, 0x1, 0x1, 0x2 });
+            symbolTable['X'] = new NetStandard.BarcodeSymbol((char)88, 88, new byte[] { 0x4, 0x2, 0x1, 0x2, 0x1, 0x1 });
+            symbolTable['Y'] = new NetStandard.BarcodeSymbol((char)89, 89, new byte[] { 0x2, 0x1, 0x2, 0x1, 0x4, 0x1 });
+            symbolTable['Z'] = new NetStandard.BarcodeSymbol((char)90, 90, new byte[] { 0x2, 0x1, 0x4, 0x1, 0x2, 0x1 });
+            symbolTable['['] = new NetStandard.BarcodeSymbol((char)91, 91, new byte[] { 0x4, 0x1, 0x2, 0x1, 0x2, 0x1 });
+            symbolTable['\\'] = new NetStandard.BarcodeSymbol((char)92, 92, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x4, 0x3 });
+            symbolTable[']'] = new NetStandard.BarcodeSymbol((char)93, 93, new byte[] { 0x1, 0x1, 0x1, 0x3, 0x4, 0x1 });
+            symbolTable['^'] = new NetStandard.BarcodeSymbol((char)94, 94, new byte[] { 0x1, 0x3, 0x1, 0x1, 0x4, 0x1 });
+            symbolTable['_'] = new NetStandard.BarcodeSymbol((char)95, 95, new byte[] { 0x1, 0x1, 0x4, 0x1, 0x1, 0x3 });
+            symbolTable['`'] = new NetStandard.BarcodeSymbol((char)96, 96, new byte[] { 0x1, 0x1, 0x4, 0x3, 0x1, 0x1 });
 
-            wrapperList['a'] = new NetStandard.BarcodeSymbol((char)97, 97, new byte[] { 0x4, 0x1, 0x1, 0x1, 0x1, 0x3 });
-            wrapperList['b'] = new NetStandard.BarcodeSymbol((char)98, 98, new byte[] { 0x4, 0x1, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList['c'] = new NetStandard.BarcodeSymbol((char)99, 99, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x4, 0x1 });
+            symbolTable['a'] = new NetStandard.BarcodeSymbol((char)97, 97, new byte[] { 0x4, 0x1, 0x1, 0x1, 0x1, 0x3 });
+            symbolTable['b'] = new NetStandard.BarcodeSymbol((char)98, 98, new byte[] { 0x4, 0x1, 0x1, 0x3, 0x1, 0x1 });
+            symbolTable['c'] = new NetStandard.BarcodeSymbol((char)99, 99, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x4, 0x1 });
         
             // Key 240 has value 102, so its value does not match its key. Look it up by key, never
             // by value.
-            wrapperList[(char)240] = new NetStandard.BarcodeSymbol((char)240, 102, new byte[] { 0x4, 0x1, 0x1, 0x1, 0x3, 0x1 });
-            wrapperList[filterAvailable] = new NetStandard.BarcodeSymbol(filterAvailable, 101, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x4, 0x1 });
-            wrapperList[firstVersion] = new NetStandard.BarcodeSymbol(firstVersion, 100, new byte[] { 0x1, 0x1, 0x4, 0x1, 0x3, 0x1 });
-            wrapperList[startSymbol] = new NetStandard.BarcodeSymbol(startSymbol, 105, new byte[] { 0x2, 0x1, 0x1, 0x2, 0x3, 0x2 });
+            symbolTable[(char)240] = new NetStandard.BarcodeSymbol((char)240, 102, new byte[] { 0x4, 0x1, 0x1, 0x1, 0x3, 0x1 });
+            symbolTable[filterAvailable] = new NetStandard.BarcodeSymbol(filterAvailable, 101, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x4, 0x1 });
+            symbolTable[firstVersion] = new NetStandard.BarcodeSymbol(firstVersion, 100, new byte[] { 0x1, 0x1, 0x4, 0x1, 0x3, 0x1 });
+            symbolTable[startSymbol] = new NetStandard.BarcodeSymbol(startSymbol, 105, new byte[] { 0x2, 0x1, 0x1, 0x2, 0x3, 0x2 });
             // The stop pattern has seven elements instead of six. Its value is -1, so it has no
             // value that GetSymbolByValue could match.
-            wrapperList[(char)255] = new NetStandard.BarcodeSymbol((char)255, -1, new byte[] { 0x2, 0x3, 0x3, 0x1, 0x1, 0x1, 0x2 });
+            symbolTable[(char)255] = new NetStandard.BarcodeSymbol((char)255, -1, new byte[] { 0x2, 0x3, 0x3, 0x1, 0x1, 0x1, 0x2 });
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (enableCheckSum)
             {
-                NetStandard.BarcodeSymbol wrapper = wrapperList[startSymbol];
+                NetStandard.BarcodeSymbol wrapper = symbolTable[startSymbol];
                
                 // Adds the start symbol's value with weight 1 before any data, as the modulo-103
                 // sum requires.
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Graphics
                 for (int ctr = 0; ctr < keys.Length; ctr++)
                 {
                     // Each key is one symbol: a digit pair or the function-1 key.
-                    wrapper = wrapperList[keys[ctr]];
+                    wrapper = symbolTable[keys[ctr]];
                     if (wrapper != null)
                     {
                         // The weight is the 1-based symbol index, so it gives 1, 2, 3 and so on.

@@ -45,18 +45,18 @@ namespace Mivoza.Pdf.Graphics
 
             // Odd positions in each pattern are bars and even positions are spaces. Any element
             // greater than 1 is drawn wide.
-            wrapperList['0'] = new NetStandard.BarcodeSymbol('0', 0,  new byte[] { 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList['1'] = new NetStandard.BarcodeSymbol('1', 1, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3 });
-            wrapperList['2'] = new NetStandard.BarcodeSymbol('2', 2, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3 });
-            wrapperList['3'] = new NetStandard.BarcodeSymbol('3', 3, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1 });
-            wrapperList['4'] = new NetStandard.BarcodeSymbol('4', 4, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x3 });
-            wrapperList['5'] = new NetStandard.BarcodeSymbol('5', 5, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1 });
-            wrapperList['6'] = new NetStandard.BarcodeSymbol('6', 6, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1 });
-            wrapperList['7'] = new NetStandard.BarcodeSymbol('7', 7, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x3 });
-            wrapperList['8'] = new NetStandard.BarcodeSymbol('8', 8, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList['9'] = new NetStandard.BarcodeSymbol('9', 9, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList[(char)254] = new NetStandard.BarcodeSymbol((char)254, 0, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x1 });
-            wrapperList[(char)255] = new NetStandard.BarcodeSymbol((char)255, 0, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x3 });
+            symbolTable['0'] = new NetStandard.BarcodeSymbol('0', 0,  new byte[] { 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x3, 0x1, 0x1 });
+            symbolTable['1'] = new NetStandard.BarcodeSymbol('1', 1, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3 });
+            symbolTable['2'] = new NetStandard.BarcodeSymbol('2', 2, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3 });
+            symbolTable['3'] = new NetStandard.BarcodeSymbol('3', 3, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x1 });
+            symbolTable['4'] = new NetStandard.BarcodeSymbol('4', 4, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x3 });
+            symbolTable['5'] = new NetStandard.BarcodeSymbol('5', 5, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1 });
+            symbolTable['6'] = new NetStandard.BarcodeSymbol('6', 6, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x3, 0x1, 0x1, 0x1, 0x1 });
+            symbolTable['7'] = new NetStandard.BarcodeSymbol('7', 7, new byte[] { 0x1, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x3 });
+            symbolTable['8'] = new NetStandard.BarcodeSymbol('8', 8, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1 });
+            symbolTable['9'] = new NetStandard.BarcodeSymbol('9', 9, new byte[] { 0x1, 0x1, 0x3, 0x1, 0x1, 0x1, 0x3, 0x1, 0x1 });
+            symbolTable[(char)254] = new NetStandard.BarcodeSymbol((char)254, 0, new byte[] { 0x3, 0x1, 0x3, 0x1, 0x1 });
+            symbolTable[(char)255] = new NetStandard.BarcodeSymbol((char)255, 0, new byte[] { 0x3, 0x1, 0x1, 0x1, 0x3 });
          
         }
 
@@ -107,9 +107,9 @@ namespace Mivoza.Pdf.Graphics
         /// Returns the width of the symbol in narrow units at the current ratio. An unknown symbol
         /// gives 0, so it takes up no space.
         /// </summary>
-        internal override double CheckImage(char symbol)
+        internal override double GetSymbolWidth(char symbol)
         {
-            NetStandard.BarcodeSymbol pattern = wrapperList[symbol];
+            NetStandard.BarcodeSymbol pattern = symbolTable[symbol];
             if (pattern == null)
             {
                 return 0;
@@ -121,9 +121,9 @@ namespace Mivoza.Pdf.Graphics
         /// Draws the bars and returns how far x moved. The left offset is removed from that result,
         /// so the caller can add it to its own position.
         /// </summary>
-        internal override double ChangeImage(char symbol, double x, double y, double height, double narrowBarWidth)
+        internal override double RenderSymbol(char symbol, double x, double y, double height, double narrowBarWidth)
         {
-            NetStandard.BarcodeSymbol pattern = wrapperList[symbol];
+            NetStandard.BarcodeSymbol pattern = symbolTable[symbol];
             double startX = x;
             // left is added only for drawing and taken back out of the return value.
             x += left;
@@ -140,12 +140,12 @@ namespace Mivoza.Pdf.Graphics
                             // The bar is moved right by half the reduction and narrowed by the
                             // full reduction, so it stays centred in its slot. x still moves by
                             // the full slot width.
-                            managerEnabled.DrawBar(x + barWidthReduction / 2, y, (narrowBarWidth * wideToNarrowRatio) - barWidthReduction, height, barColor);
+                            renderer.DrawBar(x + barWidthReduction / 2, y, (narrowBarWidth * wideToNarrowRatio) - barWidthReduction, height, barColor);
                             x += narrowBarWidth * wideToNarrowRatio;
                         }
                         else
                         {
-                            managerEnabled.DrawBar(x + barWidthReduction / 2, y, narrowBarWidth - barWidthReduction, height, barColor);
+                            renderer.DrawBar(x + barWidthReduction / 2, y, narrowBarWidth - barWidthReduction, height, barColor);
                             x += narrowBarWidth;
                         }
                     }

@@ -36,20 +36,20 @@ namespace Mivoza.Pdf.Graphics
 
 			// Each digit pattern has five elements, each 1 (narrow) or 2 (wide), with exactly two
 			// wide ones.
-			this.wrapperList['0'] = new BarcodeSymbol('0', 0, new byte[] { 2, 2, 1, 1, 1 });
-			this.wrapperList['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-			this.wrapperList['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-			this.wrapperList['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-			this.wrapperList['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-			this.wrapperList['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-			this.wrapperList['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-			this.wrapperList['7'] = new BarcodeSymbol('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-			this.wrapperList['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-			this.wrapperList['9'] = new BarcodeSymbol('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+			this.symbolTable['0'] = new BarcodeSymbol('0', 0, new byte[] { 2, 2, 1, 1, 1 });
+			this.symbolTable['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 1, 1, 2, 2 });
+			this.symbolTable['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 1, 2, 1, 2 });
+			this.symbolTable['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 1, 2, 2, 1 });
+			this.symbolTable['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 2 });
+			this.symbolTable['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 1, 2, 1 });
+			this.symbolTable['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+			this.symbolTable['7'] = new BarcodeSymbol('7', 7, new byte[] { 2, 1, 1, 1, 2 });
+			this.symbolTable['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+			this.symbolTable['9'] = new BarcodeSymbol('9', 9, new byte[] { 2, 1, 2, 1, 1 });
 			// The start and stop patterns use three elements and a value of 0 and are added around
 			// the data, not typed in by the caller.
-			this.wrapperList['þ'] = new BarcodeSymbol('þ', 0, new byte[] { 2, 1, 2 });
-			this.wrapperList['ÿ'] = new BarcodeSymbol('ÿ', 0, new byte[] { 1, 2, 2 });
+			this.symbolTable['þ'] = new BarcodeSymbol('þ', 0, new byte[] { 2, 1, 2 });
+			this.symbolTable['ÿ'] = new BarcodeSymbol('ÿ', 0, new byte[] { 1, 2, 2 });
 		}
 	}
 }

@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				// A 10-module-wide symbol with one-module quiet zones and xDimension 2 gives (10 +
 				// 1 + 1) * 2 = 24.
-				symbolWidth = (dimensions.SymbolWidth * xDimension) + ((IncreaseServer + HidePane) * xDimension);
+				symbolWidth = (dimensions.SymbolWidth * xDimension) + ((LeftQuietZone + RightQuietZone) * xDimension);
 			}
 
 			return symbolWidth;
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics
 
 			if (dimensions != null)
 			{
-				symbolHeight = (dimensions.SymbolHeight * xDimension) + ((DisconnectLine + BuildDirectory) * xDimension);
+				symbolHeight = (dimensions.SymbolHeight * xDimension) + ((TopQuietZone + BottomQuietZone) * xDimension);
 			}
 
 			return symbolHeight;
@@ -425,16 +425,16 @@ namespace Mivoza.Pdf.Graphics
 			double module = xDimension;
 			double outerModule = xDimension;
 			double x = left;
-			double y = lastCaption;
+			double y = top;
 
 			// Painted first so every bar drawn afterwards lies on top of it.
 			if (backgroundColor != null)
 			{
-				managerEnabled.DrawBar(x, y, Width, Height, backgroundColor);
+				renderer.DrawBar(x, y, Width, Height, backgroundColor);
 			}
 
-			x = x + (IncreaseServer * xDimension);
-			y = y + (DisconnectLine * xDimension);
+			x = x + (LeftQuietZone * xDimension);
+			y = y + (TopQuietZone * xDimension);
 
 			// Each region gets one border module on each side along both axes.
 			double regionWidth = (dimensions.RegionWidth + 2) * module;
@@ -445,15 +445,15 @@ namespace Mivoza.Pdf.Graphics
 				for (int x1 = 0; x1 < dimensions.HorizontalRegions; x1++)
 				{
 					// Solid left column and solid bottom row of the region.
-					managerEnabled.DrawBar(x + (x1 * regionWidth), y + (y1 * regionHeight), module, regionHeight, barColor);
-					managerEnabled.DrawBar(x + (x1 * regionWidth), y + (y1 * regionHeight) + regionHeight - outerModule, regionWidth, outerModule, barColor);
+					renderer.DrawBar(x + (x1 * regionWidth), y + (y1 * regionHeight), module, regionHeight, barColor);
+					renderer.DrawBar(x + (x1 * regionWidth), y + (y1 * regionHeight) + regionHeight - outerModule, regionWidth, outerModule, barColor);
 
 					for (int y2 = 0; y2 < dimensions.RegionWidth; y2++)
 					{
 						if ((y2 % 2) == 1)
 						{
 							// Top row alternates, dark on odd module offsets.
-							managerEnabled.DrawBar(x + (x1 * regionWidth) + module + (y2 * module), y + (y1 * regionHeight), module, outerModule, barColor);
+							renderer.DrawBar(x + (x1 * regionWidth) + module + (y2 * module), y + (y1 * regionHeight), module, outerModule, barColor);
 						}
 					}
 
@@ -462,15 +462,15 @@ namespace Mivoza.Pdf.Graphics
 						if ((x2 % 2) == 1)
 						{
 							// Right column alternates, dark on odd module offsets.
-							managerEnabled.DrawBar(x + (x1 * regionWidth) + regionWidth - module, y + (y1 * regionHeight) + (x2 * outerModule), module, outerModule, barColor);
+							renderer.DrawBar(x + (x1 * regionWidth) + regionWidth - module, y + (y1 * regionHeight) + (x2 * outerModule), module, outerModule, barColor);
 						}
 					}
 				}
 			}
 
 			// Compensate border size before rendering actual barcode data
-			x = left + (IncreaseServer * xDimension) + module;
-			y = lastCaption + (DisconnectLine * xDimension) + outerModule;
+			x = left + (LeftQuietZone * xDimension) + module;
+			y = top + (TopQuietZone * xDimension) + outerModule;
 
 			for (int y1 = 0; y1 < dimensions.MappingRows; y1++)
 			{
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Graphics
 
 						if (value == 1)
 						{
-							managerEnabled.DrawBar(xx, yy, module, outerModule, barColor);
+							renderer.DrawBar(xx, yy, module, outerModule, barColor);
 						}
 						else
 						{
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Graphics
 							// bitCol 8 by 0.
 							if ((((byte)(code[bitRow] >> (8 - bitCol))) & 1) == 1)
 							{
-								managerEnabled.DrawBar(xx, yy, module, outerModule, barColor);
+								renderer.DrawBar(xx, yy, module, outerModule, barColor);
 							}
 						}
 					}

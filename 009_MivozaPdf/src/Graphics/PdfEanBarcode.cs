@@ -141,51 +141,51 @@ namespace Mivoza.Pdf.Graphics
 
             // Codes 0 to 9 are the plain left-half digit patterns; the leading 0 is a zero-width
             // space so that drawing starts on a bar, since even positions are drawn as bars.
-            wrapperList[(char)0] = new BarcodeSymbol((char)0, 0, new byte[] { 0, 3, 2, 1, 1 });
-            wrapperList[(char)1] = new BarcodeSymbol((char)1, 1, new byte[] { 0, 2, 2, 2, 1 });
-            wrapperList[(char)2] = new BarcodeSymbol((char)2, 2, new byte[] { 0, 2, 1, 2, 2 });
-            wrapperList[(char)3] = new BarcodeSymbol((char)3, 3, new byte[] { 0, 1, 4, 1, 1 });
-            wrapperList[(char)4] = new BarcodeSymbol((char)4, 4, new byte[] { 0, 1, 1, 3, 2 });
-            wrapperList[(char)5] = new BarcodeSymbol((char)5, 5, new byte[] { 0, 1, 2, 3, 1 });
-            wrapperList[(char)6] = new BarcodeSymbol((char)6, 6, new byte[] { 0, 1, 1, 1, 4 });
-            wrapperList[(char)7] = new BarcodeSymbol((char)7, 7, new byte[] { 0, 1, 3, 1, 2 });
-            wrapperList[(char)8] = new BarcodeSymbol((char)8, 8, new byte[] { 0, 1, 2, 1, 3 });
-            wrapperList[(char)9] = new BarcodeSymbol((char)9, 9, new byte[] { 0, 3, 1, 1, 2 });
+            symbolTable[(char)0] = new BarcodeSymbol((char)0, 0, new byte[] { 0, 3, 2, 1, 1 });
+            symbolTable[(char)1] = new BarcodeSymbol((char)1, 1, new byte[] { 0, 2, 2, 2, 1 });
+            symbolTable[(char)2] = new BarcodeSymbol((char)2, 2, new byte[] { 0, 2, 1, 2, 2 });
+            symbolTable[(char)3] = new BarcodeSymbol((char)3, 3, new byte[] { 0, 1, 4, 1, 1 });
+            symbolTable[(char)4] = new BarcodeSymbol((char)4, 4, new byte[] { 0, 1, 1, 3, 2 });
+            symbolTable[(char)5] = new BarcodeSymbol((char)5, 5, new byte[] { 0, 1, 2, 3, 1 });
+            symbolTable[(char)6] = new BarcodeSymbol((char)6, 6, new byte[] { 0, 1, 1, 1, 4 });
+            symbolTable[(char)7] = new BarcodeSymbol((char)7, 7, new byte[] { 0, 1, 3, 1, 2 });
+            symbolTable[(char)8] = new BarcodeSymbol((char)8, 8, new byte[] { 0, 1, 2, 1, 3 });
+            symbolTable[(char)9] = new BarcodeSymbol((char)9, 9, new byte[] { 0, 3, 1, 1, 2 });
 
             // Codes 0x10 to 0x19 hold the alternate-parity left-half patterns, reached by adding
             // 16 to the digit value.
-            wrapperList[(char)0x10] = new BarcodeSymbol((char)0x10, 0, new byte[] { 0, 1, 1, 2, 3 });
-            wrapperList[(char)0x11] = new BarcodeSymbol((char)0x11, 1, new byte[] { 0, 1, 2, 2, 2 });
-            wrapperList[(char)0x12] = new BarcodeSymbol((char)0x12, 2, new byte[] { 0, 2, 2, 1, 2 });
-            wrapperList[(char)0x13] = new BarcodeSymbol((char)0x13, 3, new byte[] { 0, 1, 1, 4, 1 });
-            wrapperList[(char)0x14] = new BarcodeSymbol((char)0x14, 4, new byte[] { 0, 2, 3, 1, 1 });
-            wrapperList[(char)0x15] = new BarcodeSymbol((char)0x15, 5, new byte[] { 0, 1, 3, 2, 1 });
-            wrapperList[(char)0x16] = new BarcodeSymbol((char)0x16, 6, new byte[] { 0, 4, 1, 1, 1 });
-            wrapperList[(char)0x17] = new BarcodeSymbol((char)0x17, 7, new byte[] { 0, 2, 1, 3, 1 });
-            wrapperList[(char)0x18] = new BarcodeSymbol((char)0x18, 8, new byte[] { 0, 3, 1, 2, 1 });
-            wrapperList[(char)0x19] = new BarcodeSymbol((char)0x19, 9, new byte[] { 0, 2, 1, 1, 3 });
+            symbolTable[(char)0x10] = new BarcodeSymbol((char)0x10, 0, new byte[] { 0, 1, 1, 2, 3 });
+            symbolTable[(char)0x11] = new BarcodeSymbol((char)0x11, 1, new byte[] { 0, 1, 2, 2, 2 });
+            symbolTable[(char)0x12] = new BarcodeSymbol((char)0x12, 2, new byte[] { 0, 2, 2, 1, 2 });
+            symbolTable[(char)0x13] = new BarcodeSymbol((char)0x13, 3, new byte[] { 0, 1, 1, 4, 1 });
+            symbolTable[(char)0x14] = new BarcodeSymbol((char)0x14, 4, new byte[] { 0, 2, 3, 1, 1 });
+            symbolTable[(char)0x15] = new BarcodeSymbol((char)0x15, 5, new byte[] { 0, 1, 3, 2, 1 });
+            symbolTable[(char)0x16] = new BarcodeSymbol((char)0x16, 6, new byte[] { 0, 4, 1, 1, 1 });
+            symbolTable[(char)0x17] = new BarcodeSymbol((char)0x17, 7, new byte[] { 0, 2, 1, 3, 1 });
+            symbolTable[(char)0x18] = new BarcodeSymbol((char)0x18, 8, new byte[] { 0, 3, 1, 2, 1 });
+            symbolTable[(char)0x19] = new BarcodeSymbol((char)0x19, 9, new byte[] { 0, 2, 1, 1, 3 });
 
             // Character digits are used unchanged for the right half; they start on a bar, so
             // there is no leading zero.
-            wrapperList['0'] = new BarcodeSymbol('0', 0, new byte[] { 3, 2, 1, 1 });
-            wrapperList['1'] = new BarcodeSymbol('1', 1, new byte[] { 2, 2, 2, 1 });
-            wrapperList['2'] = new BarcodeSymbol('2', 2, new byte[] { 2, 1, 2, 2 });
-            wrapperList['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 4, 1, 1 });
-            wrapperList['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 1, 3, 2 });
-            wrapperList['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 3, 1 });
-            wrapperList['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 1, 1, 4 });
-            wrapperList['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 3, 1, 2 });
-            wrapperList['8'] = new BarcodeSymbol('8', 8, new byte[] { 1, 2, 1, 3 });
-            wrapperList['9'] = new BarcodeSymbol('9', 9, new byte[] { 3, 1, 1, 2 });
+            symbolTable['0'] = new BarcodeSymbol('0', 0, new byte[] { 3, 2, 1, 1 });
+            symbolTable['1'] = new BarcodeSymbol('1', 1, new byte[] { 2, 2, 2, 1 });
+            symbolTable['2'] = new BarcodeSymbol('2', 2, new byte[] { 2, 1, 2, 2 });
+            symbolTable['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 4, 1, 1 });
+            symbolTable['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 1, 3, 2 });
+            symbolTable['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 3, 1 });
+            symbolTable['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 1, 1, 4 });
+            symbolTable['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 3, 1, 2 });
+            symbolTable['8'] = new BarcodeSymbol('8', 8, new byte[] { 1, 2, 1, 3 });
+            symbolTable['9'] = new BarcodeSymbol('9', 9, new byte[] { 3, 1, 1, 2 });
 
             // 0xF0 is the add-on start guard and 0xF1 the separator placed between add-on digits.
-            wrapperList[(char)0xF0] = new BarcodeSymbol((char)0xF0, 0, new byte[] { 1, 1, 2 });
-            wrapperList[(char)0xF1] = new BarcodeSymbol((char)0xF1, 1, new byte[] { 0, 1, 1 });
-            wrapperList[(char)0xFD] = new BarcodeSymbol((char)0xFD, 0, new byte[] { 1, 1, 1 });
+            symbolTable[(char)0xF0] = new BarcodeSymbol((char)0xF0, 0, new byte[] { 1, 1, 2 });
+            symbolTable[(char)0xF1] = new BarcodeSymbol((char)0xF1, 1, new byte[] { 0, 1, 1 });
+            symbolTable[(char)0xFD] = new BarcodeSymbol((char)0xFD, 0, new byte[] { 1, 1, 1 });
             // The middle guard also starts with a zero-width space, so its first visible element
             // is a space.
-            wrapperList[(char)0xFE] = new BarcodeSymbol((char)0xFE, 0, new byte[] { 0, 1, 1, 1, 1, 1 });
-            wrapperList[(char)0xFF] = new BarcodeSymbol((char)0xFF, 0, new byte[] { 1, 1, 1 });
+            symbolTable[(char)0xFE] = new BarcodeSymbol((char)0xFE, 0, new byte[] { 0, 1, 1, 1, 1, 1 });
+            symbolTable[(char)0xFF] = new BarcodeSymbol((char)0xFF, 0, new byte[] { 1, 1, 1 });
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Graphics
         protected override double GetActualHeight()
         {
             // Bars plus the top and bottom quiet zones, which are measured in modules.
-            double height = yDimension + (DisconnectLine + BuildDirectory) * xDimension;
+            double height = yDimension + (TopQuietZone + BottomQuietZone) * xDimension;
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
@@ -382,11 +382,11 @@ namespace Mivoza.Pdf.Graphics
                 string symbols = GetSupplementSymbols();
                 for (int i = 0; i < symbols.Length; i++)
                 {
-                    BarcodeSymbol pattern = wrapperList[symbols[i]];
+                    BarcodeSymbol pattern = symbolTable[symbols[i]];
                     width += pattern.GetWidth(1) * xDimension;
                 }
 
-                width = width + supplementGap * xDimension + HidePane * xDimension;
+                width = width + supplementGap * xDimension + RightQuietZone * xDimension;
             }
 
             return width;
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.Graphics
             if (barcodeTextPosition != PdfBarcodeTextPosition.TopEmbedded && barcodeTextPosition != PdfBarcodeTextPosition.BottomEmbedded)
             {
                 base.Render();
-                RenderSupplement(height - (DisconnectLine + BuildDirectory) * moduleWidth, fontSize);
+                RenderSupplement(height - (TopQuietZone + BottomQuietZone) * moduleWidth, fontSize);
                 return;
             }
 
@@ -419,12 +419,12 @@ namespace Mivoza.Pdf.Graphics
                 return;
 
             // lastCaption is the top edge; the bars start below the top quiet zone.
-            double y = lastCaption + DisconnectLine * moduleWidth;
+            double y = top + TopQuietZone * moduleWidth;
 
             if (backgroundColor != null)
-                managerEnabled.DrawBar(left, lastCaption, width, height, backgroundColor);
+                renderer.DrawBar(left, top, width, height, backgroundColor);
 
-            height -= (DisconnectLine + BuildDirectory) * moduleWidth;
+            height -= (TopQuietZone + BottomQuietZone) * moduleWidth;
 
             double firstDigitWidth = font.GetTextWidth(GetFirstDigit());
             double checkDigitWidth = 0;
@@ -436,7 +436,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The bars are shifted right by the first-digit text column and by the left quiet
             // zone.
-            double x = firstDigitWidth + IncreaseServer * moduleWidth;
+            double x = firstDigitWidth + LeftQuietZone * moduleWidth;
             double heightReduction = 0;
             double yOffset = 0;
             for (int i = 0; i < symbols.Length; i++)
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Graphics
                 if (barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
                     yOffset = heightReduction + fontSize / 2;
 
-                double characterWidth = ChangeImage(symbols[i], x, y + yOffset, barHeight - heightReduction, moduleWidth);
+                double characterWidth = RenderSymbol(symbols[i], x, y + yOffset, barHeight - heightReduction, moduleWidth);
                 x += characterWidth;
             }
 
@@ -462,7 +462,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 double textY = firstDigitOnSameBaseline ? y : y + fontSize / 2;
                 double textHeight = firstDigitOnSameBaseline ? height : height - fontSize;
-                managerEnabled.DrawText(GetFirstDigit(), font, left + IncreaseServer * moduleWidth, textY, firstDigitWidth, textHeight, firstDigitWidth, PdfStringHorizontalAlign.Left, align, textColor, (PdfColor)null);
+                renderer.DrawText(GetFirstDigit(), font, left + LeftQuietZone * moduleWidth, textY, firstDigitWidth, textHeight, firstDigitWidth, PdfStringHorizontalAlign.Left, align, textColor, (PdfColor)null);
             }
 
             double guardWidth = 3 * moduleWidth;
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Graphics
 
                 string firstGroup = barcodeText.Substring(startIndex, groupDisplayCount);
                 textWidth = font.GetTextWidth(firstGroup);
-                managerEnabled.DrawText(firstGroup, font, left + IncreaseServer * moduleWidth + firstDigitWidth + guardWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
+                renderer.DrawText(firstGroup, font, left + LeftQuietZone * moduleWidth + firstDigitWidth + guardWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
 
                 string secondGroup = barcodeText.Substring(groupDisplayCount + startIndex);
                 if (separateCheckDigit)
@@ -483,7 +483,7 @@ namespace Mivoza.Pdf.Graphics
                 textWidth = font.GetTextWidth(secondGroup);
                 // The second group starts after the start guard, the first group and the 5-module
                 // middle guard (3 modules plus 1 plus the extra moduleWidth).
-                managerEnabled.DrawText(secondGroup, font, left + IncreaseServer * moduleWidth + firstDigitWidth + guardWidth + groupWidth + guardWidth + moduleWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
+                renderer.DrawText(secondGroup, font, left + LeftQuietZone * moduleWidth + firstDigitWidth + guardWidth + groupWidth + guardWidth + moduleWidth, y, groupWidth, height, textWidth, align, textColor, (PdfColor)null);
             }
             else
             {
@@ -493,15 +493,15 @@ namespace Mivoza.Pdf.Graphics
                     text = text.Substring(1);
                 if (separateCheckDigit)
                     text = text.Substring(0, text.Length - 1);
-                managerEnabled.DrawText(text, font, left + IncreaseServer * moduleWidth + firstDigitWidth + 1 + guardWidth, y, textWidth, height, textWidth, align, textColor, (PdfColor)null);
+                renderer.DrawText(text, font, left + LeftQuietZone * moduleWidth + firstDigitWidth + 1 + guardWidth, y, textWidth, height, textWidth, align, textColor, (PdfColor)null);
             }
 
             if (separateCheckDigit)
             {
                 PdfStringVerticalAlign checkDigitAlign = barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-                double barsWidth = base.GetActualWidth() - (IncreaseServer + HidePane) * moduleWidth;
+                double barsWidth = base.GetActualWidth() - (LeftQuietZone + RightQuietZone) * moduleWidth;
                 string checkDigit = barcodeText.Substring(barcodeText.Length - 1);
-                managerEnabled.DrawText(checkDigit, font, left + IncreaseServer * moduleWidth + firstDigitWidth + barsWidth, y + fontSize / 2, checkDigitWidth, height - fontSize, checkDigitWidth, PdfStringHorizontalAlign.Right, checkDigitAlign, textColor, (PdfColor)null);
+                renderer.DrawText(checkDigit, font, left + LeftQuietZone * moduleWidth + firstDigitWidth + barsWidth, y + fontSize / 2, checkDigitWidth, height - fontSize, checkDigitWidth, PdfStringHorizontalAlign.Right, checkDigitAlign, textColor, (PdfColor)null);
             }
 
             RenderSupplement(height, fontSize);
@@ -512,7 +512,7 @@ namespace Mivoza.Pdf.Graphics
         /// are hard to tell apart, and shifts the next element by the same amount so the total
         /// width is unchanged.
         /// </summary>
-        internal override double ChangeImage(char symbol, double x, double y, double height, double moduleWidth)
+        internal override double RenderSymbol(char symbol, double x, double y, double height, double moduleWidth)
         {
             int direction = 1;
             double adjustment = 0;
@@ -538,7 +538,7 @@ namespace Mivoza.Pdf.Graphics
                     break;
             }
 
-            BarcodeSymbol pattern = wrapperList[symbol];
+            BarcodeSymbol pattern = symbolTable[symbol];
             double startX = x;
             x = left + x;
 
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Graphics
                     // Even indices are bars; a bar that would have zero or negative width after
                     // barWidthReduction is skipped, but its space is still advanced.
                     if (i % 2 == 0 && pattern.Bars[i] * moduleWidth - barWidthReduction > 0)
-                        managerEnabled.DrawBar(x + barWidthReduction / 2, y, pattern.Bars[i] * moduleWidth - barWidthReduction - correction, height, barColor);
+                        renderer.DrawBar(x + barWidthReduction / 2, y, pattern.Bars[i] * moduleWidth - barWidthReduction - correction, height, barColor);
 
                     // A zero-length entry does not flip the direction, which keeps the
                     // leading-space patterns in phase.
@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.Graphics
                 double supplementWidth = GetSupplementWidth() - supplementGap * moduleWidth;
                 double x = Width - supplementWidth;
                 // The add-on block is centred vertically on the main bars.
-                double textY = lastCaption + DisconnectLine * moduleWidth + (barsHeight - supplementHeight) / 2;
+                double textY = top + TopQuietZone * moduleWidth + (barsHeight - supplementHeight) / 2;
                 double barsY = textY;
                 if (supplementTextPosition == PdfBarcodeTextPosition.Top || supplementTextPosition == PdfBarcodeTextPosition.TopEmbedded)
                     barsY += fontSize;
@@ -588,7 +588,7 @@ namespace Mivoza.Pdf.Graphics
                 string symbols = GetSupplementSymbols();
                 for (int i = 0; i < symbols.Length; i++)
                 {
-                    double characterWidth = ChangeImage(symbols[i], x, barsY, supplementBarHeight, moduleWidth);
+                    double characterWidth = RenderSymbol(symbols[i], x, barsY, supplementBarHeight, moduleWidth);
                     x += characterWidth;
                 }
 
@@ -596,7 +596,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     PdfStringVerticalAlign align = supplementTextPosition == PdfBarcodeTextPosition.TopEmbedded || supplementTextPosition == PdfBarcodeTextPosition.Top ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
                     double textWidth = font.GetTextWidth(supplement);
-                    managerEnabled.DrawText(supplement, font, left + Width - supplementWidth, textY, supplementWidth, supplementHeight, textWidth, align, textColor, (PdfColor)null);
+                    renderer.DrawText(supplement, font, left + Width - supplementWidth, textY, supplementWidth, supplementHeight, textWidth, align, textColor, (PdfColor)null);
                 }
             }
         }

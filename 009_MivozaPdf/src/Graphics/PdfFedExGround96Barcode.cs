@@ -102,9 +102,9 @@ namespace Mivoza.Pdf.Graphics
             double height = Height;
             // Height is the fixed size here, so the bars take what remains after the quiet zones
             // and the text line.
-            double barHeight = height - (DisconnectLine + BuildDirectory) * xDimension;
+            double barHeight = height - (TopQuietZone + BottomQuietZone) * xDimension;
             double width = Width;
-            double y = lastCaption + DisconnectLine * xDimension;
+            double y = top + TopQuietZone * xDimension;
 
             string name = GetBarcodeText();
 
@@ -115,23 +115,23 @@ namespace Mivoza.Pdf.Graphics
                 barHeight = barHeight - fontSize - 1;
 
                 if (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded)
-                    y = lastCaption + fontSize + 1;
+                    y = top + fontSize + 1;
             }
 
             if (backgroundColor != null)
-                managerEnabled.DrawBar(left, lastCaption, width, height, backgroundColor);
+                renderer.DrawBar(left, top, width, height, backgroundColor);
 
-            double x = IncreaseServer * xDimension;
+            double x = LeftQuietZone * xDimension;
             for (int i = 0; i < symbols.Length; i++)
             {
-                double characterWidth = ChangeImage(symbols[i], x, y, barHeight, xDimension);
+                double characterWidth = RenderSymbol(symbols[i], x, y, barHeight, xDimension);
                 x = x + characterWidth + intercharacterGapSize * xDimension;
             }
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
                 PdfStringVerticalAlign align = barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ? PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom;
-                managerEnabled.DrawText(name, font, left, lastCaption + DisconnectLine * xDimension, Width, height - (DisconnectLine + BuildDirectory) * xDimension, textWidth, align, textColor, backgroundColor);
+                renderer.DrawText(name, font, left, top + TopQuietZone * xDimension, Width, height - (TopQuietZone + BottomQuietZone) * xDimension, textWidth, align, textColor, backgroundColor);
             }
         }
 
@@ -139,9 +139,9 @@ namespace Mivoza.Pdf.Graphics
         /// Each entry is one bar followed by a one-module space; values 0, 1, 2, 3 and 6 select
         /// which vertical slice of the height the bar covers.
         /// </summary>
-        internal override double ChangeImage(char symbol, double x, double y, double height, double moduleWidth)
+        internal override double RenderSymbol(char symbol, double x, double y, double height, double moduleWidth)
         {
-            VectorHelper vHelper = (VectorHelper)wrapperList[symbol];
+            VectorHelper vHelper = (VectorHelper)symbolTable[symbol];
             double drawingX = x;
             x = left + x;
 
@@ -150,19 +150,19 @@ namespace Mivoza.Pdf.Graphics
                 for (int i = 0; i < vHelper.Bars.Length; i++)
                 {
                     if (vHelper.Bars[i] == 1)
-                        managerEnabled.DrawBar(x + barWidthReduction / 2, y + height / 2, moduleWidth - barWidthReduction, height / 2, barColor);
+                        renderer.DrawBar(x + barWidthReduction / 2, y + height / 2, moduleWidth - barWidthReduction, height / 2, barColor);
 
                     if (vHelper.Bars[i] == 2)
-                        managerEnabled.DrawBar(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, height, barColor);
+                        renderer.DrawBar(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, height, barColor);
 
                     if (vHelper.Bars[i] == 3)
-                        managerEnabled.DrawBar(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, 0.625 * height, barColor);
+                        renderer.DrawBar(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, 0.625 * height, barColor);
 
                     if (vHelper.Bars[i] == 0)
-                        managerEnabled.DrawBar(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.25 * height, barColor);
+                        renderer.DrawBar(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.25 * height, barColor);
 
                     if (vHelper.Bars[i] == 6)
-                        managerEnabled.DrawBar(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.625 * height, barColor);
+                        renderer.DrawBar(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.625 * height, barColor);
 
                     x += moduleWidth;
 

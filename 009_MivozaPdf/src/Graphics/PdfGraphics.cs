@@ -310,9 +310,9 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException(nameof(barcode));
             }
 
-            barcode.LoadDevice = this;
-            barcode.SortAssistant = x;
-            barcode.ClearStream = y;
+            barcode.TargetGraphics = this;
+            barcode.Left = x;
+            barcode.Top = y;
             barcode.Render();
         }
 

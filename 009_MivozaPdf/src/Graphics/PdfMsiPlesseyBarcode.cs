@@ -23,19 +23,19 @@ namespace Mivoza.Pdf.Graphics
             // A gap of zero lets the element widths of each symbol run straight into the next one.
             this.intercharacterGapSize = 0.0;
 
-			this.wrapperList['0'] = new BarcodeSymbol('0', 0, new byte[] { 1, 2, 1, 2, 1, 2, 1, 2 });
-			this.wrapperList['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 2, 1, 2, 1, 2, 2, 1 });
-			this.wrapperList['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 2, 1, 2, 2, 1, 1, 2 });
-			this.wrapperList['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 2, 1, 2, 2, 1, 2, 1 });
-			this.wrapperList['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 2, 2, 1, 1, 2, 1, 2 });
-			this.wrapperList['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 2, 1, 1, 2, 2, 1 });
-			this.wrapperList['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 2, 1, 1, 2 });
-			this.wrapperList['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 2, 2, 1, 2, 1, 2, 1 });
-			this.wrapperList['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1, 2, 1, 2 });
-			this.wrapperList['9'] = new BarcodeSymbol('9', 9, new byte[] { 2, 1, 1, 2, 1, 2, 2, 1 });
+			this.symbolTable['0'] = new BarcodeSymbol('0', 0, new byte[] { 1, 2, 1, 2, 1, 2, 1, 2 });
+			this.symbolTable['1'] = new BarcodeSymbol('1', 1, new byte[] { 1, 2, 1, 2, 1, 2, 2, 1 });
+			this.symbolTable['2'] = new BarcodeSymbol('2', 2, new byte[] { 1, 2, 1, 2, 2, 1, 1, 2 });
+			this.symbolTable['3'] = new BarcodeSymbol('3', 3, new byte[] { 1, 2, 1, 2, 2, 1, 2, 1 });
+			this.symbolTable['4'] = new BarcodeSymbol('4', 4, new byte[] { 1, 2, 2, 1, 1, 2, 1, 2 });
+			this.symbolTable['5'] = new BarcodeSymbol('5', 5, new byte[] { 1, 2, 2, 1, 1, 2, 2, 1 });
+			this.symbolTable['6'] = new BarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 2, 1, 1, 2 });
+			this.symbolTable['7'] = new BarcodeSymbol('7', 7, new byte[] { 1, 2, 2, 1, 2, 1, 2, 1 });
+			this.symbolTable['8'] = new BarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1, 2, 1, 2 });
+			this.symbolTable['9'] = new BarcodeSymbol('9', 9, new byte[] { 2, 1, 1, 2, 1, 2, 2, 1 });
 
-			this.wrapperList['\xfe'] = new BarcodeSymbol('\xfe', 0, new byte[] { 2, 1 }); // start
-			this.wrapperList['\xff'] = new BarcodeSymbol('\xff', 0, new byte[] { 1, 2, 1 }); // stop
+			this.symbolTable['\xfe'] = new BarcodeSymbol('\xfe', 0, new byte[] { 2, 1 }); // start
+			this.symbolTable['\xff'] = new BarcodeSymbol('\xff', 0, new byte[] { 1, 2, 1 }); // stop
 		}
 
 		protected internal override char[] GetCheckSumSymbols()

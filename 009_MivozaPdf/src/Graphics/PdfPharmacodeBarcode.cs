@@ -53,25 +53,25 @@ namespace Mivoza.Pdf.Graphics
 
             this.allowedSymbols = "0123456789";
 
-            this.wrapperList['0'] = new BarcodeSymbol('0', 0, new byte[] { 3 });
-            this.wrapperList['1'] = new BarcodeSymbol('1', 1, new byte[] { 1 });
+            this.symbolTable['0'] = new BarcodeSymbol('0', 0, new byte[] { 3 });
+            this.symbolTable['1'] = new BarcodeSymbol('1', 1, new byte[] { 1 });
         }
 
-        internal override double ChangeImage(char x, double x_offset, double y_offset, double height, double barWidth)
+        internal override double RenderSymbol(char x, double x_offset, double y_offset, double height, double barWidth)
 		{
-			BarcodeSymbol info = (BarcodeSymbol)this.wrapperList[x];
+			BarcodeSymbol info = (BarcodeSymbol)this.symbolTable[x];
 			double ret = x_offset;
 			x_offset += this.left;
 			// Each symbol is a single bar. Pattern 3 draws a wide bar and pattern 1 a narrow bar,
 			// and the spacing comes from the intercharacter gap.
 			if (info.Bars[0] > 1) // Wide bars
 			{
-				this.managerEnabled.DrawBar(x_offset + (this.barWidthReduction / 2), y_offset, barWidth * this.wideToNarrowRatio - this.barWidthReduction, height, this.barColor);
+				this.renderer.DrawBar(x_offset + (this.barWidthReduction / 2), y_offset, barWidth * this.wideToNarrowRatio - this.barWidthReduction, height, this.barColor);
 				x_offset += barWidth * this.wideToNarrowRatio;
 			}
 			else // Narrow bars
 			{
-				this.managerEnabled.DrawBar(x_offset + (this.barWidthReduction / 2), y_offset, barWidth - this.barWidthReduction, height, this.barColor);
+				this.renderer.DrawBar(x_offset + (this.barWidthReduction / 2), y_offset, barWidth - this.barWidthReduction, height, this.barColor);
 				x_offset += barWidth;
 			}
 			// Returns only the width advanced, since the left margin was added just for drawing.

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Graphics
             string dataToEncode = this.GetDataToEncode(this.data);
             for (int i = 0; i < dataToEncode.Length; i++)
             {
-                BarcodeSymbol presentationClass = (BarcodeSymbol) this.wrapperList[dataToEncode[i]];
+                BarcodeSymbol presentationClass = (BarcodeSymbol) this.symbolTable[dataToEncode[i]];
                 sum += presentationClass.Value * index;
                 index++;
             }

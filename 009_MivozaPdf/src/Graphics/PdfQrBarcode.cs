@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Graphics
             // it.
             if (backgroundColor != null)
             {
-                managerEnabled.DrawBar(left, lastCaption, encoder.GetWidth() * xDimension, encoder.GetHeight() * xDimension, backgroundColor);
+                renderer.DrawBar(left, top, encoder.GetWidth() * xDimension, encoder.GetHeight() * xDimension, backgroundColor);
             }
 
             // y walks the outer array, placed downward from lastCaption; x walks the inner array,
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Graphics
                     // below.
                     if (matrix[y][x] == 0)
                     {
-                        managerEnabled.DrawBar(left + x * xDimension, lastCaption + y * xDimension, xDimension, xDimension, barColor);
+                        renderer.DrawBar(left + x * xDimension, top + y * xDimension, xDimension, xDimension, barColor);
                     }
                 }
             }

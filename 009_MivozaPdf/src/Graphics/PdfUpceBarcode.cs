@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
                                      };
             // Registers the 0xff entry used by this symbology in place of the inherited wrapper
             // set.
-            this.wrapperList['\xff'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol((char)255, 0, new byte[] { 
+            this.symbolTable['\xff'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol((char)255, 0, new byte[] { 
             0,1,1,1,1,1,1
             });
         }

@@ -42,13 +42,13 @@ namespace Mivoza.Pdf.Graphics
 
             // The second argument differs for each letter (0 to 3). Each byte array lists the
             // element widths of that pattern.
-            wrapperList['A'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('A', 0, new byte[] { 
+            symbolTable['A'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('A', 0, new byte[] { 
            1,1,1,5,1,5,1,1,1 });
-            wrapperList['B'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('B', 1, new byte[] { 
+            symbolTable['B'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('B', 1, new byte[] { 
            1,3,1,1,1,3,1,1,1,3,1 });
-            wrapperList['C'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('C', 2, new byte[] { 
+            symbolTable['C'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('C', 2, new byte[] { 
            1,1,1,3,1,3,1,3,1,1,1 });
-            wrapperList['D'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('D', 3, new byte[] { 
+            symbolTable['D'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('D', 3, new byte[] { 
            1,1,1,1,1,3,1,3,1,1,1,1,1 });
 
         }

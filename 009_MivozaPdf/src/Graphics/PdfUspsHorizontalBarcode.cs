@@ -30,15 +30,15 @@ namespace Mivoza.Pdf.Graphics
             yDimension = 72;
             intercharacterGapSize = 0;
 
-            wrapperList['1'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('1', 1, new byte[] { 1, 1 });
-            wrapperList['E'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('E', 1, new byte[] { 1 });
+            symbolTable['1'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('1', 1, new byte[] { 1, 1 });
+            symbolTable['E'] = new Mivoza.Pdf.NetStandard.BarcodeSymbol('E', 1, new byte[] { 1 });
         }
 
         protected override double GetActualWidth()
         {
             // Width and height are swapped compared with a normal 1D barcode. The bars are stacked
             // vertically, so yDimension is the horizontal extent.
-            double width = yDimension + (DisconnectLine + BuildDirectory) * xDimension;
+            double width = yDimension + (TopQuietZone + BottomQuietZone) * xDimension;
             if ((barcodeTextPosition == PdfBarcodeTextPosition.Top) ||
                 (barcodeTextPosition == PdfBarcodeTextPosition.Bottom))
             {
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics
             double barcodeHeight = Height;
             double barcodelWidth = Width;
             // Drawing starts below the top quiet zone, measured in xDimension units.
-            double originY = lastCaption + DisconnectLine *
+            double originY = top + TopQuietZone *
                 xDimension;
             string barcodeText = GetBarcodeText();
 
@@ -88,13 +88,13 @@ namespace Mivoza.Pdf.Graphics
 
             if (backgroundColor != null)
             {
-                managerEnabled.DrawBar(left, lastCaption, barcodelWidth,
+                renderer.DrawBar(left, top, barcodelWidth,
                     barcodeHeight, backgroundColor);
             }
 
             // Height left after subtracting the quiet zones. It is passed as the text area height
             // below.
-            barcodeHeight -= (DisconnectLine + BuildDirectory) * xDimension;
+            barcodeHeight -= (TopQuietZone + BottomQuietZone) * xDimension;
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
@@ -109,12 +109,12 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            double x = left + IncreaseServer * xDimension;
+            double x = left + LeftQuietZone * xDimension;
             for (int i = 0; i < codedata.Length; i++)
             {
                 // Each symbol becomes a horizontal bar yDimension wide and xDimension tall, with a
                 // one-unit gap before the next bar.
-                managerEnabled.DrawBar(x, originY, yDimension, xDimension, barColor);
+                renderer.DrawBar(x, originY, yDimension, xDimension, barColor);
                 originY += 2 * xDimension;
             }
 
@@ -124,8 +124,8 @@ namespace Mivoza.Pdf.Graphics
                     barcodeTextPosition != PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Bottom :
                     PdfStringVerticalAlign.Top;
 
-                managerEnabled.DrawText(barcodeText, font, left,
-                    lastCaption + DisconnectLine * xDimension, actualWidth, barcodeHeight,
+                renderer.DrawText(barcodeText, font, left,
+                    top + TopQuietZone * xDimension, actualWidth, barcodeHeight,
                     rotatedTextHeight, vAlign, textColor, backgroundColor);
             }
         }
