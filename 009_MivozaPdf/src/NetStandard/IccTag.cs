@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.NetStandard
 					item = new IccXyzTag(tag, data, offset, offset + size);
 					break;
 				case 0x64657363: // 'desc'
-					item = new LineEventArgs(tag, data, offset, offset + size);
+					item = new IccTextDescriptionTag(tag, data, offset, offset + size);
 					break;
 				case 0x74657874: // 'text'
 					item = new RegistryAttribute(tag, data, offset, offset + size);
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.NetStandard
 					item = new IccMeasurementTag(tag, data, offset);
 					break;
 				case 0x76696577: // 'view'
-					item = new IconProvider(tag, data, offset);
+					item = new IccViewingConditionsTag(tag, data, offset);
 					break;
 				case 0x73696720: // 'sig '
 					item = new IccSignatureTag(tag, data, offset);

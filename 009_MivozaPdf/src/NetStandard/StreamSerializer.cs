@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				return new IccIntGammaCurveTable(source, count, scale);
 			}
-			return new LineList(source, count, scale);
+			return new IccIntSampledCurveTable(source, count, scale);
 		}
 		
 		internal int BatchBuildPlugin(int index)

@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class IconProvider : IccTag
+	internal class IccViewingConditionsTag : IccTag
 	{
 		internal IccXyzNumber nameHandle;
 		
@@ -8,14 +8,14 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal int activeWrapper;
 		
-		internal int idInitialized;
+		internal int reserved;
 
-		internal int propStoreSet;
+		internal int typeSignature;
 		
-		protected internal IconProvider(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
+		protected internal IccViewingConditionsTag(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
 		{
-			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
-			this.idInitialized = IccByteConverter.ReadInt32(data, offset + 4);
+			this.typeSignature = IccByteConverter.ReadInt32(data, offset);
+			this.reserved = IccByteConverter.ReadInt32(data, offset + 4);
 			this.nameHandle = IccByteConverter.ReadXyzNumber(data, offset + 4);
 			this.firstWrapper = IccByteConverter.ReadXyzNumber(data, offset + 12);
 			this.activeWrapper = IccByteConverter.ReadInt32(data, offset + 12);

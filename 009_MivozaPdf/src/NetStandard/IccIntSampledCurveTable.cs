@@ -2,9 +2,9 @@ namespace Mivoza.Pdf.NetStandard
 {
 	using System;
 	
-	internal class LineList : StreamSerializer
+	internal class IccIntSampledCurveTable : StreamSerializer
 	{
-		internal LineList(IccCurveTag source, int count, int scale) : base(source, count, scale)
+		internal IccIntSampledCurveTable(IccCurveTag source, int count, int scale) : base(source, count, scale)
 		{
 			int lower, upper;
 			
