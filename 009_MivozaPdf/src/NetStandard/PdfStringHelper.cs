@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.NetStandard
             // value's own time zone offset.
             string result = value.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
 
-            TimeSpan span = ContextTree.RegisterGroup(value);
+            TimeSpan span = TimeZoneHelper.GetUtcOffset(value);
             
             string sign = span.Ticks < 0 ? "-" : "+";
 
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.NetStandard
             // PDF date form D:YYYYMMDDHHmmSS followed by an offset such as +01'00'.
             string result = "D:" + value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
 
-            TimeSpan span = ContextTree.RegisterGroup(value);
+            TimeSpan span = TimeZoneHelper.GetUtcOffset(value);
 
             string sign = span.Ticks < 0 ? "-" : "+";
 

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.NetStandard
                     glyphs.Add(glyph);
                 }
             }
-            else if (m_encoding is AddinDictionary)
+            else if (m_encoding is ToUnicodeCMap)
             {
                 for (int i = 0; i < data.Length; i++)
                 {

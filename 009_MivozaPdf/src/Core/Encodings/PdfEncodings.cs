@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// </summary>
         public static PdfEncoding CreateEncoding(Stream stream)
         {
-            AddinDictionary info = new AddinDictionary();
+            ToUnicodeCMap info = new ToUnicodeCMap();
 
             Byte[] buffer = new Byte[32];
 

@@ -6,11 +6,11 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Encapsulates a code to Unicode CMap.
     /// </summary>
-    internal class AddinDictionary : ReferenceStream
+    internal class ToUnicodeCMap : ReferenceStream
     {
         Dictionary<int, string> m_codeToUnicode;
 
-        internal AddinDictionary()
+        internal ToUnicodeCMap()
         {
             m_codeToUnicode = new Dictionary<int, string>();
         }

@@ -5,12 +5,12 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Time zone helper for PDF and XMP dates.
     /// </summary>
-    internal static class ContextTree
+    internal static class TimeZoneHelper
     {
         /// <summary>
         /// The offset from UTC of the local time zone at the given time.
         /// </summary>
-        internal static TimeSpan RegisterGroup(DateTime value)
+        internal static TimeSpan GetUtcOffset(DateTime value)
         {
             if (value.Kind == DateTimeKind.Utc)
             {
