@@ -107,28 +107,28 @@ namespace Mivoza.Pdf.Render.NetStandard
 	{
 		internal SavedStateStack() : base()
 		{
-			firstWindow = new Stack<SavedState>();
+			states = new Stack<SavedState>();
 		}
 
-		internal int Count => firstWindow.Count;
+		internal int Count => states.Count;
 
-		internal void Push(SavedState firstWindow)
+		internal void Push(SavedState state)
 		{
-			this.firstWindow.Push(firstWindow);
+			this.states.Push(state);
 		}
 
 		internal SavedState Pop()
 		{
 			// Stack.Pop and Peek throw InvalidOperationException when nothing has been saved.
-			return firstWindow.Pop();
+			return states.Pop();
 		}
 
 		internal SavedState Peek()
 		{
-			return firstWindow.Peek();
+			return states.Peek();
 		}
 
-		private Stack<SavedState> firstWindow;
+		private Stack<SavedState> states;
 	}
 
 	internal class ImageScaler
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// </summary>
 		internal static PdfRenderingSurface ScaleToMatrix(PdfRenderingSurface source, Mivoza.Pdf.Graphics.PdfMatrix matrix, int idInitialized, int propStoreSet, int width, int height, bool nameCollection)
 		{
-			PdfRenderingSurface toInsert = null;
+			PdfRenderingSurface result = null;
 			// Entries below 1e-8 count as zero, so rounding noise in the matrix does not block the
 			// axis-aligned paths.
 			bool flag1 = System.Math.Abs(matrix.M11) < 0.00000001;
@@ -156,43 +156,43 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				if (!flag4)
 				{
-					toInsert = Scale(source, matrix.TX, matrix.TY, matrix.M11, matrix.M22, nameCollection);
-					if (toInsert == null)
+					result = Scale(source, matrix.TX, matrix.TY, matrix.M11, matrix.M22, nameCollection);
+					if (result == null)
 					{
 						return null;
 					}
 					// After a scale, the matrix entries are overwritten with the result's integer
 					// size and origin.
-					matrix.M11 = toInsert.Width;
-					matrix.M22 = toInsert.Height;
-					matrix.TX = toInsert.X;
-					matrix.TY = toInsert.Y;
-					return toInsert;
+					matrix.M11 = result.Width;
+					matrix.M22 = result.Height;
+					matrix.TX = result.X;
+					matrix.TY = result.Y;
+					return result;
 				}
 			}
 			if (flag1 & flag4 & !flag2 & !flag3)
 			{
 				// Swapped case: TY feeds the horizontal offset and TX the vertical one. The
 				// results are written back to the swapped entries the same way.
-				toInsert = Scale(source, matrix.TY, matrix.TX, matrix.M12, matrix.M21, nameCollection);
-				if (toInsert == null)
+				result = Scale(source, matrix.TY, matrix.TX, matrix.M12, matrix.M21, nameCollection);
+				if (result == null)
 				{
 					return null;
 				}
-				matrix.M12 = toInsert.Width;
-				matrix.M21 = toInsert.Height;
-				matrix.TY = toInsert.X;
-				matrix.TX = toInsert.Y;
-				return toInsert;
+				matrix.M12 = result.Width;
+				matrix.M21 = result.Height;
+				matrix.TY = result.X;
+				matrix.TX = result.Y;
+				return result;
 			}
 			// Either bound zero or negative means there is nothing to render, and toInsert is
 			// still null here.
 			if (width <= 0 | height <= 0)
 			{
-				return toInsert;
+				return result;
 			}
-			toInsert = Scale(source, 0.0, 0.0, width, height, nameCollection);
-			return toInsert;
+			result = Scale(source, 0.0, 0.0, width, height, nameCollection);
+			return result;
 		}
 
 		/// <summary>
