@@ -13,20 +13,20 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		internal BoundingBox Bounds
 		{
-			get => this.firstWindow;
-			set => this.firstWindow = value;
+			get => this.bounds;
+			set => this.bounds = value;
 		}
 
 		internal PdfRenderingSurface Surface
 		{
-			get => this.variableMap;
-			set => this.variableMap = value;
+			get => this.surface;
+			set => this.surface = value;
 		}
 
 		internal PdfRenderingSurface Mask
 		{
-			get => this.idInitialized;
-			set => this.idInitialized = value;
+			get => this.mask;
+			set => this.mask = value;
 		}
 
 		internal Mivoza.Pdf.Graphics.PdfBlendMode CloneDevice
@@ -67,8 +67,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		internal int ClipGroupId
 		{
-			get => this.rootCancel;
-			set => this.rootCancel = value;
+			get => this.clipGroupId;
+			set => this.clipGroupId = value;
 		}
 
 		internal object UncheckRegistry
@@ -77,11 +77,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			set => this.currentQuery = value;
 		}
 
-		private BoundingBox firstWindow;
+		private BoundingBox bounds;
 
-		private PdfRenderingSurface variableMap;
+		private PdfRenderingSurface surface;
 
-		private PdfRenderingSurface idInitialized;
+		private PdfRenderingSurface mask;
 
 		private Mivoza.Pdf.Graphics.PdfBlendMode propStoreSet;
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 
 		private double activeWrapper;
 
-		private int rootCancel;
+		private int clipGroupId;
 
 		private object currentQuery;
 	}
