@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 {
 	class FontFile
 	{
-		FontProgram firstWindow;
+		FontProgram program;
 		bool variableMap;
 		bool idInitialized;
 		bool propStoreSet;
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		BoundingBox[] nameCollection;
 		int[] propStoreHeader;
 
-		internal FontProgram Program { get => firstWindow; set => firstWindow = value; }
+		internal FontProgram Program { get => program; set => program = value; }
 
 		internal bool ConnectCondition { get => variableMap; set => variableMap = value; }
 
