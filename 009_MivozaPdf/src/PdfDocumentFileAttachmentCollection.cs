@@ -180,7 +180,7 @@ namespace Mivoza.Pdf
             int i;
             for (i = 0; i < Count; i++)
             {
-                this[i].CosName.Value = readCache.ConnectDatabase(readCache.BatchBuildPlugin(this[i].CosName.Value));
+                this[i].CosName.Value = readCache.GetString(readCache.GetBytes(this[i].CosName.Value));
             }
 
             overlap = false;

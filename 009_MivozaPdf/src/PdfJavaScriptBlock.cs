@@ -135,7 +135,7 @@ namespace Mivoza.Pdf
                 }
 
                 // Any existing /JS stream is reused, and only its content and filter change.
-                byte[] scriptBin = WinAnsiEncoding.Instance.BatchBuildPlugin(value);
+                byte[] scriptBin = WinAnsiEncoding.Instance.GetBytes(value);
                 
                 PdfBlockStream scriptStream = new PdfBlockStream();
                 scriptStream.Write(scriptBin, 0, scriptBin.Length);

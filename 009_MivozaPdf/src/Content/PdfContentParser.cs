@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Content
                         // Name tokens arrive without their leading slash, so it is added back
                         // before the name is looked up.
                         obj = PdfNames.GetMatchingName("/" +
-                                                       WinAnsiEncoding.Instance.ConnectDatabase(workBuffer, 0, tokenLen));
+                                                       WinAnsiEncoding.Instance.GetString(workBuffer, 0, tokenLen));
                         objectOperands.Add(obj);
 
                         break;

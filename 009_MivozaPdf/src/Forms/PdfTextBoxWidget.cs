@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Forms
                 break;
               }
             }
-            if (isExtended == true || (ttf.FontEncoding.ReplaceServer(text) == false))
+            if (isExtended == true || (ttf.FontEncoding.CanEncode(text) == false))
             {
               textFont = ttf.ReducePane();
               textFont.MarkUsedCharacters(text);

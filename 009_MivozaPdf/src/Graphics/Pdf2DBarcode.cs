@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
             if (binaryData != null)
                 return binaryData;
             if (data != null)
-                return WinAnsiEncoding.Instance.BatchBuildPlugin(data);
+                return WinAnsiEncoding.Instance.GetBytes(data);
             return null;
         }
 

@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 			text = "(" + text + ")";
 
-			return WinAnsiEncoding.Instance.BatchBuildPlugin(text);
+			return WinAnsiEncoding.Instance.GetBytes(text);
 		}
 
 		internal virtual string EscapeString(string text)

@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Graphics
                                 Dictionary<char, int> charWidths = StandardFontMetrics.GetWidths(faceIndex);
                                 for (int code = 0; code < 256; code++)
                                 {
-                                    char[] chars = encoding.OrderCondition(code);
+                                    char[] chars = encoding.GetChars(code);
                                     if (chars != null && chars.Length != 0 && charWidths.ContainsKey(chars[0]))
                                     {
                                         standardMetrics.UpdateBuilder[code] = charWidths[chars[0]];

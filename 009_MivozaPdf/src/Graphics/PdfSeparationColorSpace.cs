@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
 			// CMYK components of the alternate space.
 			m_tintTransformFunction.Domain = new double[] { 0, 1 };
 			m_tintTransformFunction.Range = new double[] { 0, 1, 0, 1, 0, 1, 0, 1 };
-			(m_tintTransformFunction as PdfPostScriptFunction).PostScript = NetStandard.WinAnsiEncoding.Instance.BatchBuildPlugin("{dup dup dup}");
+			(m_tintTransformFunction as PdfPostScriptFunction).PostScript = NetStandard.WinAnsiEncoding.Instance.GetBytes("{dup dup dup}");
 			m_cosArray.Add(m_tintTransformFunction.CosDictionary);
 			type = PdfColorSpaceType.Separation;
 			strokeOperator = "SCN";

@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (embeddedFont == null)
             {
-                byte[] bytes = WinAnsiEncoding.Instance.BatchBuildPlugin(c.ToString());
+                byte[] bytes = WinAnsiEncoding.Instance.GetBytes(c.ToString());
                 return StandardFontMetrics.Widths[(int)fontFace][bytes[0]];
             }
             return embeddedFont.GetCharWidth(c);
@@ -432,7 +432,7 @@ namespace Mivoza.Pdf.Graphics
             if (embeddedFont == null)
             {
                 text = "(" + EscapeString(text) + ")";
-                return WinAnsiEncoding.Instance.BatchBuildPlugin(text);
+                return WinAnsiEncoding.Instance.GetBytes(text);
             }
             return embeddedFont.EncodePdfString(text);
         }

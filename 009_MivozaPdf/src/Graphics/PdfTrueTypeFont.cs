@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics {
 			// A missing encoding, whether given as a name or as /BaseEncoding in a dictionary, is
 			// passed on as an empty value.
 			string m_encodingValue = encodingName != null ? encodingName.Value : "";
-			encoding = PdfEncoding.UpdateBuilder (m_encodingValue);
+			encoding = PdfEncoding.CreateFromName (m_encodingValue);
 			enableTextCopy = true;
 			UncheckCommand ();
 		}
@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.Graphics {
 				// A simple TrueType font takes single-byte literal text. Other fonts take two
 				// bytes per glyph id, with the high byte first.
 				text = EscapeString (text);
-				encodedText = encoding.BatchBuildPlugin (text);
+				encodedText = encoding.GetBytes (text);
 			}
 			else if (m_ttfImplementation != null) {
 				encodedText = new byte[text.Length * 2];
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Graphics {
 				}
 			}
 			else {
-				encodedText = encoding.BatchBuildPlugin (text);
+				encodedText = encoding.GetBytes (text);
 			}
 			return encodedText;
 		}
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Graphics {
 			byte[] encodedText = null;
 			if (IsEmbedded) {
 				escapedString = "(" + EscapeString (escapedString) + ")";
-				encodedText = encoding.BatchBuildPlugin (escapedString);
+				encodedText = encoding.GetBytes (escapedString);
 			}
 			else {
 				StringBuilder result = new StringBuilder ("<");
@@ -328,13 +328,13 @@ namespace Mivoza.Pdf.Graphics {
 						}
 					}
 				} else {
-					encodedText = encoding.BatchBuildPlugin (escapedString);
+					encodedText = encoding.GetBytes (escapedString);
 					for (int i = 0; i < encodedText.Length; i++) {
 						result.AppendFormat (CultureInfo.InvariantCulture, "{0:X02}", encodedText [i]);
 					}
 				}
 				result.Append (">");
-				encodedText = WinAnsiEncoding.Instance.BatchBuildPlugin (result.ToString ());
+				encodedText = WinAnsiEncoding.Instance.GetBytes (result.ToString ());
 			}
 			return encodedText;
 		}
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Graphics {
 				}
 			}
 			result.Append (">");
-			return WinAnsiEncoding.Instance.BatchBuildPlugin (result.ToString ());
+			return WinAnsiEncoding.Instance.GetBytes (result.ToString ());
 		}
 		internal override byte[] EncodeJustifiedPdfString (string line, double wordSpacing) {
 			byte[] encodedText = null;
@@ -376,7 +376,7 @@ namespace Mivoza.Pdf.Graphics {
 						result.Append (space);
 					}
 					if (m_ttfImplementation == null) {
-						foreach (byte b in encoding.BatchBuildPlugin (line [i].ToString ())) {
+						foreach (byte b in encoding.GetBytes (line [i].ToString ())) {
 							result.AppendFormat (CultureInfo.InvariantCulture, "{0:X02}", b);
 						}
 						continue;
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Graphics {
 					result.AppendFormat (CultureInfo.InvariantCulture, "{0:X02}{1:X02}", chid >> 8 & 255, chid & 255);
 				}
 				result.Append (">");				
-				encodedText = WinAnsiEncoding.Instance.BatchBuildPlugin (result.ToString ());
+				encodedText = WinAnsiEncoding.Instance.GetBytes (result.ToString ());
 			}
 			return encodedText;
 		}

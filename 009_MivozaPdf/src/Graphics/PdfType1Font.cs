@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            this.encoding = PdfEncoding.ResolveDisk(fontDictionary[PdfNames.Encoding]);
+            this.encoding = PdfEncoding.CreateFromCosObject(fontDictionary[PdfNames.Encoding]);
 
             LoadFontMetrics();
         }
@@ -192,12 +192,12 @@ namespace Mivoza.Pdf.Graphics
         internal override byte[] EncodePdfString(string text)
         {
             text = "(" + this.EscapeString(text)+ ")";
-            return encoding.BatchBuildPlugin(text);
+            return encoding.GetBytes(text);
         }
 
         internal override double GetGlyphWidth(char ch)
         {
-            byte[] ba = encoding.BatchBuildPlugin(ch.ToString());
+            byte[] ba = encoding.GetBytes(ch.ToString());
             double retVal = 0;
             if (glyphWidths != null && ba[0] < glyphWidths.Length)
             {

@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Graphics
         {
             // Text is escaped and wrapped in parentheses to form a string operand.
             text = "(" + EscapeString(text) + ")";
-            return Mivoza.Pdf.NetStandard.WinAnsiEncoding.Instance.BatchBuildPlugin(text);
+            return Mivoza.Pdf.NetStandard.WinAnsiEncoding.Instance.GetBytes(text);
         }
 
         /// <summary>

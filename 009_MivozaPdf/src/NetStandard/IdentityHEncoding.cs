@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Encoding a single character to an index is not supported here.
         /// </summary>
-        internal override int ConnectPage(char value)
+        internal override int GetCode(char value)
         {
             return -1;
         }
@@ -31,13 +31,13 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Identity mapping: code n decodes to the character n.
         /// </summary>
-        internal override char[] OrderCondition(int value)
+        internal override char[] GetChars(int value)
         {
             return new char[] {(char)value};
 
         }
 
-        internal override byte[] BatchBuildPlugin(string toBytes)
+        internal override byte[] GetBytes(string toBytes)
         {
             byte[] result = null;
 
@@ -45,13 +45,13 @@ namespace Mivoza.Pdf.NetStandard
             {
                 // Two bytes per character.
                 result = new byte[toBytes.Length * 2];
-                BatchBuildPlugin(toBytes, result);
+                GetBytes(toBytes, result);
             }
 
             return result;
         }
 
-        internal override int BatchBuildPlugin(string toBytes, byte[] buffer)
+        internal override int GetBytes(string toBytes, byte[] buffer)
         {
             int length = 0;
 
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.NetStandard
             return length;
         }
 
-        internal override string ConnectDatabase(byte[] buffer, int offset, int length)
+        internal override string GetString(byte[] buffer, int offset, int length)
         {
             return null;
         }

@@ -1003,7 +1003,7 @@ namespace Mivoza.Pdf.NetStandard
 			int num = PdfSyntax.IndexOf(this.firstUrl, 0, navigateServer);
 			if (num >= 0)
 			{
-				this.propStoreSet = WinAnsiEncoding.Instance.ConnectDatabase(this.firstUrl, num + 5, 3);
+				this.propStoreSet = WinAnsiEncoding.Instance.GetString(this.firstUrl, num + 5, 3);
 			}
 			return num >= 0;
 		}

@@ -58,18 +58,18 @@ namespace Mivoza.Pdf.NetStandard
             m_codeType[range] = type;
         }
 
-        internal override void ConnectCondition(int range, string value)
+        internal override void SetMapping(int range, string value)
         {
             // A duplicate code replaces the earlier string.
             m_codeToUnicode[range] = value;
         }
 
-        internal override int ConnectPage(char value)
+        internal override int GetCode(char value)
         {
             return -1;
         }
 
-        internal override char[] OrderCondition(int value)
+        internal override char[] GetChars(int value)
         {
             string result = "";
             if (m_codeToUnicode.ContainsKey(value))
@@ -80,17 +80,17 @@ namespace Mivoza.Pdf.NetStandard
             return result.ToCharArray();
         }
 
-        internal override Byte[] BatchBuildPlugin(string toBytes)
+        internal override Byte[] GetBytes(string toBytes)
         {
             return null;
         }
 
-        internal override int BatchBuildPlugin(string toBytes, Byte[] buffer)
+        internal override int GetBytes(string toBytes, Byte[] buffer)
         {
             return 0;
         }
 
-        internal override string ConnectDatabase(Byte[] buffer, int offset, int length)
+        internal override string GetString(Byte[] buffer, int offset, int length)
         {
             return null;
         }

@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         variableMap1.Add(
                             PdfNames.GetMatchingName(
-                                "/" + WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0,
+                                "/" + WinAnsiEncoding.Instance.GetString(buffer, 0,
                                     idInitialized1)));
 
                         continue;
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     dsAccess =
-                        WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, transformList);
+                        WinAnsiEncoding.Instance.GetString(buffer, 0, transformList);
 
                     transformList =
                         this.lexer.ReadToken(buffer, out BXmlCommandState_1);
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.NetStandard
                         case PdfTokenKind.Name:
                             registryBackend =
                                 PdfNames.GetMatchingName(
-                                    "/" + WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, transformList));
+                                    "/" + WinAnsiEncoding.Instance.GetString(buffer, 0, transformList));
 
                             break;
                         case PdfTokenKind.Real
@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         PdfNames.GetMatchingName(
-                            "/" + WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, defineItem));
+                            "/" + WinAnsiEncoding.Instance.GetString(buffer, 0, defineItem));
 
                     break;
                 }
@@ -752,7 +752,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     propStoreSet =
                         PdfNames.GetMatchingName(
-                            "/" + WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, defineItem));
+                            "/" + WinAnsiEncoding.Instance.GetString(buffer, 0, defineItem));
 
                     break;
                 }

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (value != null)
             {
-                if (Core.Encodings.PdfEncoding.ShowActivator(value))
+                if (Core.Encodings.PdfEncoding.HasNonWinAnsiCharacters(value))
                 {
                     // Two bytes per char plus two for the byte order mark; "ab" gives 6 bytes.
                     result = new byte[value.Length*2+2];
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    result = WinAnsiEncoding.Instance.BatchBuildPlugin(value);
+                    result = WinAnsiEncoding.Instance.GetBytes(value);
                 }
             }
 
@@ -66,10 +66,10 @@ namespace Mivoza.Pdf.NetStandard
                             }
                         }
 
-                        return WinAnsiEncoding.Instance.ConnectDatabase(value, startIndex, count);
+                        return WinAnsiEncoding.Instance.GetString(value, startIndex, count);
                     }
 
-                    return WinAnsiEncoding.Instance.ConnectDatabase(value, startIndex, count);
+                    return WinAnsiEncoding.Instance.GetString(value, startIndex, count);
                 }
             }
 

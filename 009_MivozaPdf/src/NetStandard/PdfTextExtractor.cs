@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     PdfTextGlyph glyph = new PdfTextGlyph();
                     glyph.CharCode = data[i];
-                    glyph.Text = new string(m_encoding.OrderCondition(data[i]));
+                    glyph.Text = new string(m_encoding.GetChars(data[i]));
 
                     glyphs.Add(glyph);
                 }
@@ -65,13 +65,13 @@ namespace Mivoza.Pdf.NetStandard
                     if (data[i] < 128 || i + 1 >= data.Length)
                     {
                         glyph.CharCode = data[i];
-                        glyph.Text = new string(m_encoding.OrderCondition(data[i]));
+                        glyph.Text = new string(m_encoding.GetChars(data[i]));
                     }
                     else
                     {
                         glyph.CharCode = data[i] * 256 + data[i + 1];
                         glyph.CharCodeLength = 2;
-                        glyph.Text = new string(m_encoding.OrderCondition(glyph.CharCode));
+                        glyph.Text = new string(m_encoding.GetChars(glyph.CharCode));
                         i++;
                     }
                     glyphs.Add(glyph);
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                     }
 
-                    chars = m_encoding.OrderCondition(glyph.CharCode);
+                    chars = m_encoding.GetChars(glyph.CharCode);
 
                     if (chars != null)
                     {
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     glyph.CharCodeLength = 2;
                     glyph.CharCode = (data[2 * i] << 8) + data[2 * i + 1];
-                    glyph.Text = new string(m_encoding.OrderCondition(glyph.CharCode));
+                    glyph.Text = new string(m_encoding.GetChars(glyph.CharCode));
 
                     glyphs.Add(glyph);
                 }
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         for (int i = 0; i < fontEncodings.Count; i++)
                         {
-                            if (encodingName.Value == fontEncodings[i].RegisterOptions)
+                            if (encodingName.Value == fontEncodings[i].CMapName)
                             {
                                 m_encoding = fontEncodings[i];
                                 break;
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         if ((ch = (char)PdfAdobeGlyphList.LookupGlyphCode(s)) != 0)
                         {
-                            m_encoding.ConnectCondition(lastCharCode, ch.ToString());
+                            m_encoding.SetMapping(lastCharCode, ch.ToString());
                         }
                         else if (s.StartsWith("uni"))
                         {
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.NetStandard
 
                                 if (int.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out c))
                                 {
-                                    m_encoding.ConnectCondition(lastCharCode, ((char)c).ToString());
+                                    m_encoding.SetMapping(lastCharCode, ((char)c).ToString());
                                 }
                             }
                         }
@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.NetStandard
                         break;
 
                     case PdfTokenType.Keyword:
-                        string keyword = WinAnsiEncoding.Instance.ConnectDatabase(token, 0, length);
+                        string keyword = WinAnsiEncoding.Instance.GetString(token, 0, length);
 
                         if (keyword == "beginbfchar")
                         {
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.NetStandard
                 for (int i = key[0]; i <= key[1]; i++)
                 {
                     string str = new string(chrs.ToArray());
-                    m_encoding.ConnectCondition(i, str);
+                    m_encoding.SetMapping(i, str);
                     ((MenuSet)m_encoding).CloneDevice(i, mapCharCount[0]);
                     lastChar++;
 
@@ -553,7 +553,7 @@ namespace Mivoza.Pdf.NetStandard
             for (int i = key[0]; i <= key[1] && i - key[0] < mappedChars.Count; i++)
             {
                 string str = new string(mappedChars[i - key[0]].ToArray());
-                m_encoding.ConnectCondition(i, str);
+                m_encoding.SetMapping(i, str);
                 ((MenuSet)m_encoding).CloneDevice(i, mapCharCount[0]);
             }
         }
@@ -624,7 +624,7 @@ namespace Mivoza.Pdf.NetStandard
             if (mappedChars.Count == 1)
             {
                 string tdeneme = new string(mappedChars[0].ToArray());
-                m_encoding.ConnectCondition(key[0], tdeneme);
+                m_encoding.SetMapping(key[0], tdeneme);
                 ((MenuSet)m_encoding).CloneDevice(key[0], keyLenght[0]);
             }
         }

@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			sb.Append(">");
 
-			return WinAnsiEncoding.Instance.BatchBuildPlugin(sb.ToString());
+			return WinAnsiEncoding.Instance.GetBytes(sb.ToString());
 		}
 
 		internal override byte[] EncodeJustifiedPdfString(string text, double width)
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			sb.Append(">");
 
-			return WinAnsiEncoding.Instance.BatchBuildPlugin(sb.ToString());
+			return WinAnsiEncoding.Instance.GetBytes(sb.ToString());
 		}
     }
 }

@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 				len++;
 			}
-			return WinAnsiEncoding.Instance.ConnectDatabase(bytes, 0, len);
+			return WinAnsiEncoding.Instance.GetString(bytes, 0, len);
 		}
 
 		/// <summary>

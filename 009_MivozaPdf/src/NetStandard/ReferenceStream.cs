@@ -18,31 +18,31 @@ namespace Mivoza.Pdf.NetStandard
         /// Every member is a no-op or returns -1, null or 0. The CMap classes derive from this and
         /// override what they support.
         /// </summary>
-        internal override void ConnectCondition(int range, string value)
+        internal override void SetMapping(int range, string value)
         {
         }
 
-        internal override int ConnectPage(char value)
+        internal override int GetCode(char value)
         {
             return -1;
         }
 
-        internal override char[] OrderCondition(int value)
+        internal override char[] GetChars(int value)
         {
             return null;
         }
 
-        internal override Byte[] BatchBuildPlugin(string toBytes)
+        internal override Byte[] GetBytes(string toBytes)
         {
             return null;
         }
 
-        internal override int BatchBuildPlugin(string toBytes, Byte[] checkType)
+        internal override int GetBytes(string toBytes, Byte[] checkType)
         {
             return 0;
         }
 
-        internal override string ConnectDatabase(Byte[] buffer, int offset, int length)
+        internal override string GetString(Byte[] buffer, int offset, int length)
         {
             return null;
         }

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
             codes = new byte[256];
         }
 
-        internal override void ConnectCondition(int range, string value)
+        internal override void SetMapping(int range, string value)
         {
             // Replaces the character at the first slot holding this byte. Bytes not in the table
             // are ignored. The value must be one character, or later characters shift out of line
@@ -35,21 +35,21 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal override int ConnectPage(char value)
+        internal override int GetCode(char value)
         {
             // Returns an index into the table, not the byte. It is -1 when the character is not in
             // the table.
             return charTable.IndexOf(value);
         }
 
-        internal override char[] OrderCondition(int value)
+        internal override char[] GetChars(int value)
         {
             // The byte must be present in codes.
             int position = Array.IndexOf<byte>(codes, (byte)value);
             return new char[] { charTable[position] };
         }
 
-        internal override Byte[] BatchBuildPlugin(string toBytes)
+        internal override Byte[] GetBytes(string toBytes)
         {
             if (toBytes == null)
                 return null;
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.NetStandard
             return result;
         }
 
-        internal override int BatchBuildPlugin(string toBytes, Byte[] buffer)
+        internal override int GetBytes(string toBytes, Byte[] buffer)
         {
             if (string.IsNullOrEmpty(toBytes))
                 return 0;
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.NetStandard
             return count;
         }
 
-        internal override string ConnectDatabase(Byte[] buffer, int offset, int length)
+        internal override string GetString(Byte[] buffer, int offset, int length)
         {
             if (buffer == null)
                 return null;
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Null counts as encodable. A single character missing from the table gives false.
         /// </summary>
-        internal override bool ReplaceServer(string toString)
+        internal override bool CanEncode(string toString)
         {
             if (toString == null)
                 return true;

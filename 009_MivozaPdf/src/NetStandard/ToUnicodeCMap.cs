@@ -18,17 +18,17 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// A duplicate code replaces the earlier string.
         /// </summary>
-        internal override void ConnectCondition(int range, string value)
+        internal override void SetMapping(int range, string value)
         {
             m_codeToUnicode[range] = value;
         }
 
-        internal override int ConnectPage(char value)
+        internal override int GetCode(char value)
         {
             return -1;
         }
 
-        internal override char[] OrderCondition(int value)
+        internal override char[] GetChars(int value)
         {
             string result = "";
             // Unmapped codes yield an empty array, never null.
@@ -40,17 +40,17 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// This map only decodes. The encoding members return null or 0.
         /// </summary>
-        internal override Byte[] BatchBuildPlugin(string toBytes)
+        internal override Byte[] GetBytes(string toBytes)
         {
             return null;
         }
 
-        internal override int BatchBuildPlugin(string toBytes, Byte[] buffer)
+        internal override int GetBytes(string toBytes, Byte[] buffer)
         {
             return 0;
         }
 
-        internal override string ConnectDatabase(Byte[] buffer, int offset, int length)
+        internal override string GetString(Byte[] buffer, int offset, int length)
         {
             return null;
         }

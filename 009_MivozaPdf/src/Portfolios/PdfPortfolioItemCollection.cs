@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Portfolios
             //Update all names
             for (int i = 0; i < this.Count; i++)
             {
-                this[i].CosName.Value=encoding.ConnectDatabase(encoding.BatchBuildPlugin(this[i].CosName.Value));
+                this[i].CosName.Value=encoding.GetString(encoding.GetBytes(this[i].CosName.Value));
             }
 
             bool sorted = false;

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Core.Encodings
             // The last byte read before the newline is left out. Math.Max keeps the length at 0
             // for an empty first line. The name has to be taken now because the record loop reuses
             // the buffer.
-            info.RegisterOptions = WinAnsiEncoding.Instance.ConnectDatabase(buffer, 0, Math.Max(index - 1, 0));
+            info.CMapName = WinAnsiEncoding.Instance.GetString(buffer, 0, Math.Max(index - 1, 0));
             int iFrom = 0;
             int iTo = 0;
 
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Core.Encodings
             {
                 iFrom = buffer[0] * 256 + buffer[1];
                 iTo = buffer[2] * 256 + buffer[3];
-                info.ConnectCondition(iFrom, ((char)iTo).ToString());
+                info.SetMapping(iFrom, ((char)iTo).ToString());
             }
 
             return info;
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Names not listed, including /WinAnsiEncoding, keep the WinAnsiEncoding instance.
         /// </summary>
-        internal static PdfEncoding UpdateBuilder(String name)
+        internal static PdfEncoding CreateFromName(String name)
         {
             PdfEncoding encoding = new WinAnsiEncoding();
 
@@ -96,14 +96,14 @@ namespace Mivoza.Pdf.Core.Encodings
         /// Accepts a name or a dictionary. Any other object, including null, yields the shared
         /// WinAnsiEncoding.Instance.
         /// </summary>
-        internal static PdfEncoding ResolveDisk(PdfCosObject obj)
+        internal static PdfEncoding CreateFromCosObject(PdfCosObject obj)
         {
             PdfEncoding encoding = WinAnsiEncoding.Instance;
 
             PdfCosName name = obj as PdfCosName;
             if (name != null)
             {
-                encoding = UpdateBuilder(name.Value);
+                encoding = CreateFromName(name.Value);
             }
             else
             {
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Core.Encodings
                     {
                         // BaseEncoding is resolved first, so the Differences below are applied to
                         // it.
-                        encoding = UpdateBuilder(name.Value);
+                        encoding = CreateFromName(name.Value);
                     }
                     PdfCosArray array = dictionary[PdfNames.Differences] as PdfCosArray;
                     if (array != null)
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Core.Encodings
                                     // An unmatched glyph name gives code point 0 and is registered
                                     // as "\0".
                                     char c = (char)PdfAdobeGlyphList.LookupGlyphCode(name.Value.Substring(1));
-                                    encoding.ConnectCondition(pos, c.ToString());
+                                    encoding.SetMapping(pos, c.ToString());
                                 }
                                 pos++;
                             }
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Core.Encodings
             return encoding;
         }
 
-        internal string RegisterOptions
+        internal string CMapName
         {
             get 
             { 
@@ -165,39 +165,39 @@ namespace Mivoza.Pdf.Core.Encodings
             }
         }
 
-        internal virtual void ConnectCondition(int iFrom, string toString)
+        internal virtual void SetMapping(int iFrom, string toString)
         {
         }
 
-        internal virtual int ConnectPage(Char value)
+        internal virtual int GetCode(Char value)
         {
             return -1;
         }
 
-        internal virtual char[] OrderCondition(int value)
+        internal virtual char[] GetChars(int value)
         {
             return null;
         }
 
-        internal virtual Byte[] BatchBuildPlugin(string value)
+        internal virtual Byte[] GetBytes(string value)
         {
             return null;
         }
 
-        internal virtual int BatchBuildPlugin(string value, Byte[] toBytes)
+        internal virtual int GetBytes(string value, Byte[] toBytes)
         {
             return 0;
         }
 
-        internal string ConnectDatabase(Byte[] buffer)
+        internal string GetString(Byte[] buffer)
         {
             if (buffer == null)
                 return null;
 
-            return ConnectDatabase(buffer, 0, buffer.Length);
+            return GetString(buffer, 0, buffer.Length);
         }
 
-        internal virtual string ConnectDatabase(Byte[] buffer, int offset, int length)
+        internal virtual string GetString(Byte[] buffer, int offset, int length)
         {
             return null;
         }
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// By default any string is accepted.
         /// </summary>
-        internal virtual bool ReplaceServer(string toString)
+        internal virtual bool CanEncode(string toString)
         {
             return true;
         }
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// Returns true when some character cannot be encoded by a fresh WinAnsiEncoding, that is, when
         /// ConnectPage returns -1. Returns false for null or when every character is found.
         /// </summary>
-        internal static bool ShowActivator(string value)
+        internal static bool HasNonWinAnsiCharacters(string value)
         {
             if (value == null) return false;
 
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Core.Encodings
 
             for (int i = 0; i < value.Length; ++i)
             {
-                if (controller.ConnectPage(value[i]) == -1) return true;
+                if (controller.GetCode(value[i]) == -1) return true;
             }
 
             return false;

@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Imaging.Png
             outputStream.WriteByte((byte)((dataLength >> 8) & 0xff));
             outputStream.WriteByte((byte)(dataLength & 0xff));
 
-            byte[] type = Instance.BatchBuildPlugin(block);
+            byte[] type = Instance.GetBytes(block);
             outputStream.Write(type, 0, type.Length);
 
             if (data != null)
