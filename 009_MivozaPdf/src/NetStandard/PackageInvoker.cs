@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Unlike the base, only a /Contents array is parsed and nothing is written back, so the
         /// container is left unchanged.
         /// </summary>
-        internal override void ConnectDatabase()
+        internal override void TransformContent()
         {
             transformedStreams.Push(new PdfBlockStream());
             outputOperators = new List<PdfContentStreamOperator>();

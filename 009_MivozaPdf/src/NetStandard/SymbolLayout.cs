@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (contentOperator != null)
             {
-                transform.UncheckRegistry(contentOperator);
+                transform.ProcessOperator(contentOperator);
             }
         }
 

@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Transforms
             context = nested;
             try
             {
-                ConnectDatabase();
+                TransformContent();
             }
             finally
             {
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Transforms
             }
         }
 
-        internal virtual void ConnectDatabase()
+        internal virtual void TransformContent()
         {
             transformedStreams.Push(new PdfBlockStream());
             // A fresh list per container, since a nested run replaces this field.
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Transforms
             CleanUp();
         }
 
-        internal void UncheckRegistry(PdfContentStreamOperator contentOperator)
+        internal void ProcessOperator(PdfContentStreamOperator contentOperator)
         {
             // Each operator is tied to the current container so resource lookups in
             // TransformOperator resolve against the right dictionary.

@@ -20,10 +20,10 @@ namespace Mivoza.Pdf.Transforms
 
         public void ApplyTransform(PdfPageTransform pageTransform)
         {
-            // The context must be set before the run, since ConnectDatabase reads resources and
+            // The context must be set before the run, since TransformContent reads resources and
             // contents from it.
             pageTransform.Context = page;
-            pageTransform.ConnectDatabase();
+            pageTransform.TransformContent();
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Transforms
             }
         }
 
-        internal bool ConnectPage
+        internal bool IsChanged
         {
             get
             {

@@ -108,9 +108,9 @@ namespace Mivoza.Pdf.Transforms
 
               replaceImageHandler(this, eventArgs);
 
-              // Without ConnectPage the operator passes through unchanged, even after handlers
+              // Without IsChanged the operator passes through unchanged, even after handlers
               // ran.
-              if (eventArgs.ConnectPage)
+              if (eventArgs.IsChanged)
               {
                 if (eventArgs.NewImage != null)
                 {
