@@ -156,11 +156,11 @@ namespace Mivoza.Pdf.PdfFunctions
         /// The output count comes from Range when it is present, else from the length of C0, else
         /// C1, else 1.
         /// </summary>
-        internal override int ReplaceComponent
+        internal override int OutputCount
         {
             get
             {
-                int rangeLength = base.ReplaceComponent;
+                int rangeLength = base.OutputCount;
                 if (rangeLength == 0)
                 {
                     double[] c0 = this.C0;
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.PdfFunctions
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
         public override double[] Calculate(double[] input)
         {
-            int n = ReplaceComponent;
+            int n = OutputCount;
             double[] c0 = C0;
             // A missing C0 is treated as all zeros and a missing C1 as all ones, in line with the
             // output count.

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.PdfFunctions
             set { m_cosFunction = value; }
         }
 
-        internal int OrderCondition
+        internal int InputCount
         {
             get
             {
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.PdfFunctions
             }
         }
 
-        internal virtual int ReplaceComponent
+        internal virtual int OutputCount
         {
             get
             {

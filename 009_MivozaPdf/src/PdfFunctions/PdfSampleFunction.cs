@@ -197,8 +197,8 @@ namespace Mivoza.Pdf.PdfFunctions
             double[] fractionals = new double[N];
             
             int[] size = Size;
-            int m = OrderCondition;
-            int n = ReplaceComponent;
+            int m = InputCount;
+            int n = OutputCount;
             double[] output = new double[n];
 
             double[] d = Domain;
@@ -307,8 +307,8 @@ namespace Mivoza.Pdf.PdfFunctions
         private void LoadSamples()
         {
             int i = 0;
-            int numberOfSamples = ReplaceComponent; // Starts with the number of output values.
-            int inputCount = OrderCondition; // Number of input values.
+            int numberOfSamples = OutputCount; // Starts with the number of output values.
+            int inputCount = InputCount; // Number of input values.
 
             int[] size = Size;
             if (size == null || size.Length < inputCount || numberOfSamples < 0)
