@@ -150,9 +150,10 @@ namespace Mivoza.Pdf.Graphics
 		}
 
 		/// <summary>
-		/// Gets value indicating whether is this font embedded font (true) or built-in font (false).
+		/// Gets whether this is a simple font whose text is written as single-byte codes (true), or a
+		/// composite Type0 font written as two-byte glyph ids (false).
 		/// </summary>
-		internal virtual bool IsEmbedded
+		internal virtual bool IsSimpleFont
 		{
 			get { throw new NotSupportedException(); }
 		}

@@ -366,7 +366,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override bool IsEmbedded
+        internal override bool IsSimpleFont
         {
             get
             {
@@ -374,7 +374,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     return true;
                 }
-                return embeddedFont.IsEmbedded;
+                return embeddedFont.IsSimpleFont;
             }
         }
 

@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics {
 				// 800 gives 9.6.
 				double ascent = 750d;
 				PdfCosDictionary descriptor = null;
-				if (IsEmbedded) {
+				if (IsSimpleFont) {
 					descriptor = FontDictionary [PdfNames.FontDescriptor] as PdfCosDictionary;
 				} else {
 					// A font that is not simple TrueType is taken to be composite, and its
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics {
 				return fontHeight;
 			}
 		}
-		internal override bool IsEmbedded { get { return FontDictionary.CleanPath ("/Subtype", "") == "/TrueType"; } }
+		internal override bool IsSimpleFont { get { return FontDictionary.CleanPath ("/Subtype", "") == "/TrueType"; } }
 		/// <summary>
 		/// Gets the font name.
 		/// </summary>
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Graphics {
 				throw new ArgumentNullException ("text");
 			}
 			byte[] encodedText = null;
-			if (IsEmbedded) {
+			if (IsSimpleFont) {
 				// A simple TrueType font takes single-byte literal text. Other fonts take two
 				// bytes per glyph id, with the high byte first.
 				text = EscapeString (text);
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Graphics {
 		}
 		internal override byte[] EncodePdfString (string escapedString) {
 			byte[] encodedText = null;
-			if (IsEmbedded) {
+			if (IsSimpleFont) {
 				escapedString = "(" + EscapeString (escapedString) + ")";
 				encodedText = encoding.GetBytes (escapedString);
 			}
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Graphics {
 		}
 		internal override byte[] EncodeJustifiedPdfString (string line, double wordSpacing) {
 			byte[] encodedText = null;
-			if (IsEmbedded) {
+			if (IsSimpleFont) {
 				encodedText = base.EncodeJustifiedPdfString (line, wordSpacing);
 			}
 			else {
@@ -396,7 +396,7 @@ namespace Mivoza.Pdf.Graphics {
 		}
 		internal void FindConnection (int[] glyphIndices) {
 			m_ttfImplementation.MarkUsed (glyphIndices);
-			if (!IsEmbedded) {
+			if (!IsSimpleFont) {
 				// Every glyph in the subset needs an entry in the descendant font's /W array. Only
 				// glyphs not yet covered by a range or a group are added, each as "glyph [width]",
 				// so repeated calls never add duplicates.

@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override bool IsEmbedded
+        internal override bool IsSimpleFont
         {
             get
             {

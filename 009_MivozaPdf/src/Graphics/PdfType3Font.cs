@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Graphics
 
         }
 
-        internal override bool IsEmbedded
+        internal override bool IsSimpleFont
         {
             get { return true; }
         }

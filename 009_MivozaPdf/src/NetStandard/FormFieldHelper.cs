@@ -510,9 +510,9 @@ namespace Mivoza.Pdf.NetStandard
                             else
                             {
                                 PdfTrueTypeFont ttf = currentFont as PdfTrueTypeFont;
-                                // For TrueType fonts only those with InsertStream set are
+                                // For TrueType fonts only simple ones (IsSimpleFont) are
                                 // replaced; the rest are returned unchanged.
-                                if (ttf != null && ttf.IsEmbedded)
+                                if (ttf != null && ttf.IsSimpleFont)
                                 {
                                     if (cache.ContainsKey("Font:" + ttf.FontName))
                                     {

@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets value indicating whether is this font embedded font (true) or built-in font (false).
         /// </summary>
-        internal override bool IsEmbedded
+        internal override bool IsSimpleFont
         {
             get { return false; }
         }
