@@ -777,7 +777,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
-						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
+						SubStream reader = new SubStream(stream, this.stripByteCounts[strip]);
 						readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -822,7 +822,7 @@ namespace Mivoza.Pdf.NetStandard
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
-						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
+						SubStream reader = new SubStream(stream, this.stripByteCounts[strip]);
 						readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -942,7 +942,7 @@ namespace Mivoza.Pdf.NetStandard
 						decoder.Reset();
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
-						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
+						SubStream reader = new SubStream(stream, this.stripByteCounts[strip]);
 						readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -1035,7 +1035,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
-						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
+						SubStream reader = new SubStream(stream, this.stripByteCounts[strip]);
 						int readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -1068,7 +1068,7 @@ namespace Mivoza.Pdf.NetStandard
 					for(int strip = 0; strip < stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)stripOffsets[strip], SeekOrigin.Begin);
-						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
+						SubStream reader = new SubStream(stream, this.stripByteCounts[strip]);
 						int readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{
@@ -1146,7 +1146,7 @@ namespace Mivoza.Pdf.NetStandard
 						decoder.Reset();
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
 
-						NetworkAttribute reader = new NetworkAttribute(stream, this.stripByteCounts[strip]);
+						SubStream reader = new SubStream(stream, this.stripByteCounts[strip]);
 						int readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						while(readLength > 0)
 						{

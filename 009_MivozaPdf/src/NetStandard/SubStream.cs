@@ -6,20 +6,20 @@ namespace Mivoza.Pdf.NetStandard
   /// Exposes the next capacity bytes of another stream, starting where that stream was positioned
   /// on construction.
   /// </summary>
-  internal class NetworkAttribute : Stream
+  internal class SubStream : Stream
   {
-    private Stream network;
+    private Stream baseStream;
     private long position;
-    private long id;
+    private long start;
     private long capacity;
 
-    internal NetworkAttribute(Stream network, long capacity)
+    internal SubStream(Stream baseStream, long capacity)
     {
-      this.network = network;
+      this.baseStream = baseStream;
       this.capacity = capacity;
       this.position = 0;
       // The window start is the underlying stream's position at construction time.
-      this.id = network.Position;
+      this.start = baseStream.Position;
     }
 
     public override long Length
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.NetStandard
 
         this.position = value;
         // The underlying stream is moved to match, offset by the window start.
-        network.Seek(this.id + this.position, System.IO.SeekOrigin.Begin);
+        baseStream.Seek(this.start + this.position, System.IO.SeekOrigin.Begin);
       }
     }
 
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.NetStandard
     {
       get
       {
-        return network.CanRead;
+        return baseStream.CanRead;
       }
     }
 
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.NetStandard
     {
       get
       {
-        return network.CanWrite;
+        return baseStream.CanWrite;
       }
     }
 
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.NetStandard
     {
       get
       {
-        return network.CanSeek;
+        return baseStream.CanSeek;
       }
     }
 
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.NetStandard
         count = (int)(this.capacity - this.position);
       }
 
-      int result = network.Read(buffer, offset, count);
+      int result = baseStream.Read(buffer, offset, count);
       // Only bytes actually returned advance position, keeping it in step with the underlying
       // stream.
       this.position += result;
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.NetStandard
       if (this.position < this.capacity)
       {
         ++this.position;
-        return network.ReadByte();
+        return baseStream.ReadByte();
       }
 
       return -1;
@@ -108,12 +108,12 @@ namespace Mivoza.Pdf.NetStandard
 
     public override void Write(byte[] buffer, int offset, int count)
     {
-      network.Write(buffer, offset, count);
+      baseStream.Write(buffer, offset, count);
     }
 
     public override void WriteByte(byte value)
     {
-      network.WriteByte(value);
+      baseStream.WriteByte(value);
     }
 
     public override void SetLength(long value)
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.NetStandard
 
     public override void Flush()
     {
-      network.Flush();
+      baseStream.Flush();
     }
 
     public override long Seek(long offset, System.IO.SeekOrigin origin)
