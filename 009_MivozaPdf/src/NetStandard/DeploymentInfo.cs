@@ -2,7 +2,7 @@ using System;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class DeploymentInfo:MemoryConverter
+    internal class DeploymentInfo:DataMatrixEncoder
     {
         internal DeploymentInfo()
         {
@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Packs each pair of ASCII digits into one codeword with value 130 plus the pair's value,
         /// so "42" gives 172. Null input returns null.
         /// </summary>
-        internal override byte[] RegisterGroup(byte[] data)
+        internal override byte[] Encode(byte[] data)
         {
             if (data == null) return null;
 

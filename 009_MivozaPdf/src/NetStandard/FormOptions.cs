@@ -1,12 +1,12 @@
 using System.IO;
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class FormOptions : MemoryConverter
+	internal class FormOptions : DataMatrixEncoder
 	{
 		internal FormOptions ()
 		{
 		}
-		internal override byte[] RegisterGroup (byte[] data)
+		internal override byte[] Encode (byte[] data)
 		{
 			if (data == null)
 			{

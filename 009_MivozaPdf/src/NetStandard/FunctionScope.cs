@@ -1,7 +1,7 @@
 using System;
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class FunctionScope : MemoryConverter
+	internal class FunctionScope : DataMatrixEncoder
 	{
 		internal FunctionScope ()
 		{
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			return (byte)((result - 256));
 		}
-		internal override byte[] RegisterGroup (byte[] data)
+		internal override byte[] Encode (byte[] data)
 		{
 			if (data == null)
 			{

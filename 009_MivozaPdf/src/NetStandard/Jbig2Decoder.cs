@@ -21,8 +21,8 @@ namespace Mivoza.Pdf.NetStandard
                 if (globalsStream != null)
                 {
                     byte[] inputBuffer = (globalsStream.DecodedStream as PdfBlockStream).ResolveDisk();
-                    this.globals = NetworkFactory.RegisterGroup(ControlService.firstWindow, null);
-                    int result = NetworkFactory.DeployAspect(this.globals, inputBuffer);
+                    this.globals = Jbig2Engine.CreateContext(ControlService.firstWindow, null);
+                    int result = Jbig2Engine.Decode(this.globals, inputBuffer);
                 }
             }
         }
@@ -33,8 +33,8 @@ namespace Mivoza.Pdf.NetStandard
             // its length.
             byte[] data = new byte[input.Length];
             int bytesRead = input.Read(data, 0, data.Length);
-            DeviceService context = NetworkFactory.RegisterGroup(ControlService.firstWindow, this.globals);
-            int decodeResult = NetworkFactory.DeployAspect(context, data);
+            DeviceService context = Jbig2Engine.CreateContext(ControlService.firstWindow, this.globals);
+            int decodeResult = Jbig2Engine.Decode(context, data);
             int pageResult = DirectoryAttribute.ReplaceEditor(context);
             ActivatorResolver image = DirectoryAttribute.ResolveDisk(context);
             for (int i = 0; i < image.propStoreSet.Length; i++)

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.NetStandard
                     // copied unchanged.
                     int tableIndex = GetDecompositionIndex(ch);
                     if (tableIndex == -1) input.Append(ch);
-                    else input.Append(NetworkStream.firstWindow[tableIndex]);
+                    else input.Append(DecompositionTable.Texts[tableIndex]);
                 }
             }
             // Remove dup
@@ -94,12 +94,12 @@ namespace Mivoza.Pdf.NetStandard
             int index = 0;
             // The table holds (character, index) pairs, so max counts pairs; the search works on
             // pair numbers and multiplies by 2 to reach a key.
-            int max = QueueLoader.firstWindow.Length / 2; // divide by 2 to make it the valid index for QueueLoader.firstWindow
+            int max = DecompositionIndex.Pairs.Length / 2; // divide by 2 to make it the valid index for DecompositionIndex.Pairs
             while (true)
             {
                 int middle = (index + max) / 2;
-                int mid_data = QueueLoader.firstWindow[middle * 2];
-                if (ch == mid_data) return QueueLoader.firstWindow[middle * 2 + 1];
+                int mid_data = DecompositionIndex.Pairs[middle * 2];
+                if (ch == mid_data) return DecompositionIndex.Pairs[middle * 2 + 1];
                 // The range has shrunk to one pair without a match, so the character is absent.
                 // Keys must be sorted ascending for the halving to be right.
                 if (middle == index) return -1;

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.NetStandard
                     throw new Imaging.Png.PngDecodeException("Invalid PNG image, missing IEND chunk.");
                 }
 
-                if (datType == ProjectType.Iend)
+                if (datType == PngChunkType.Iend)
                 {
                     end = false;
                     continue;
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 switch (datType)
                 {
-                    case ProjectType.Ihdr:
+                    case PngChunkType.Ihdr:
                         width = simpleTextReader.ReadInt32();
                         decodeParameters[PdfNames.Columns] = new PdfCosNumber(width);
                         height = simpleTextReader.ReadInt32();
@@ -94,11 +94,11 @@ namespace Mivoza.Pdf.NetStandard
                         interlace = simpleTextReader.ReadByte();
 
                         break;
-                    case ProjectType.Plte:
+                    case PngChunkType.Plte:
                         paletteData = new PdfBlockStream();
                         ReadChunkData(reader, buffer, datSize, paletteData);
                         break;
-                    case ProjectType.Idat:
+                    case PngChunkType.Idat:
                         PdfBlockStream b = new PdfBlockStream();
                         while (datSize > 0)
                         {
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         b.WriteTo(imageData);
                         break;
-                    case ProjectType.Trns:
+                    case PngChunkType.Trns:
                         transparencyData = new PdfBlockStream();
                         ReadChunkData(reader, buffer, datSize, transparencyData);
                         break;

@@ -5,17 +5,17 @@ namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
     /// The compatibility decompositions of the Basic Multilingual Plane, taken from the
-    /// platform's Unicode data when first used. firstWindow holds pairs sorted by character: the
-    /// character, then the index of its full decomposition in NetworkStream.firstWindow. Hangul
+    /// platform's Unicode data when first used. Pairs holds pairs sorted by character: the
+    /// character, then the index of its full decomposition in DecompositionTable.Texts. Hangul
     /// syllables are left out; they are decomposed by rule.
     /// </summary>
-    internal static class QueueLoader
+    internal static class DecompositionIndex
     {
-        internal static readonly int[] firstWindow;
+        internal static readonly int[] Pairs;
 
         internal static readonly string[] decompositions;
 
-        static QueueLoader()
+        static DecompositionIndex()
         {
             List<int> pairs = new List<int>();
             List<string> texts = new List<string>();
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.NetStandard
                     texts.Add(decomposed);
                 }
             }
-            firstWindow = pairs.ToArray();
+            Pairs = pairs.ToArray();
             decompositions = texts.ToArray();
         }
     }

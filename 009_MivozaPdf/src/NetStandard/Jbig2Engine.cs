@@ -1,5 +1,5 @@
 // Stand-in: part of the JBIG2 (JBIG2Decode) decoder engine, which this library does not hold.
-// It keeps the members Jbig2Decoder calls; decoding JBIG2 data is refused (see NetworkFactory).
+// It keeps the members Jbig2Decoder calls; decoding JBIG2 data is refused (see Jbig2Engine).
 using Mivoza.Pdf.Core.Exceptions;
 
 namespace Mivoza.Pdf.NetStandard
@@ -7,14 +7,14 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Creates JBIG2 decoding contexts and feeds them data.
     /// </summary>
-    internal static class NetworkFactory
+    internal static class Jbig2Engine
     {
-        internal static DeviceService RegisterGroup(ControlService kind, DeviceService globals)
+        internal static DeviceService CreateContext(ControlService kind, DeviceService globals)
         {
             throw new PdfUnsupportedDataException("JBIG2 decoding is not supported.");
         }
 
-        internal static int DeployAspect(DeviceService context, byte[] data)
+        internal static int Decode(DeviceService context, byte[] data)
         {
             return -1;
         }

@@ -1,6 +1,6 @@
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class ProjectType
+    internal class PngChunkType
     {
         internal const int Ihdr = 0x49484452;
         internal const int Plte = 0x504c5445;
@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
         internal const int Iend = 0x49454e44;
         internal const int Trns = 0x74524e53;
 
-        public ProjectType()
+        public PngChunkType()
         {
         }
     }
