@@ -5,7 +5,7 @@ using Mivoza.Pdf.Core.Cos;
 namespace Mivoza.Pdf.NetStandard {
 	internal class LzwDecoder
 	{
-		private AspectQueue decoderState;
+		private LzwDecoderState decoderState;
 		private BitStreamReader bitReader;
 
 		private int codeLength;
@@ -28,31 +28,31 @@ namespace Mivoza.Pdf.NetStandard {
 
 		internal void Initialize(PdfCosDictionary decodeParms, bool useAlternateReader)
 		{
-			if (this.decoderState == null) this.decoderState = new AspectQueue();
+			if (this.decoderState == null) this.decoderState = new LzwDecoderState();
 
-			this.decoderState.ReplaceServer = false;
-			this.decoderState.TestBitmap = decodeParms?.EditMenu("/EarlyChange", 1) ?? 1;
+			this.decoderState.EndOfData = false;
+			this.decoderState.EarlyChange = decodeParms?.EditMenu("/EarlyChange", 1) ?? 1;
 
 			for (var i = 0; i < 256; i++)
 			{
-				this.decoderState.ResolveDisk[i].OrderCondition = (byte)i;
-				this.decoderState.ResolveDisk[i].BatchBuildPlugin = (byte)i;
-				this.decoderState.ResolveDisk[i].ConnectPage = 1;
-				this.decoderState.ResolveDisk[i].ReplaceComponent = -1;
+				this.decoderState.Table[i].OrderCondition = (byte)i;
+				this.decoderState.Table[i].BatchBuildPlugin = (byte)i;
+				this.decoderState.Table[i].ConnectPage = 1;
+				this.decoderState.Table[i].ReplaceComponent = -1;
 			}
 
-			for (var i = 256; i < this.decoderState.ResolveDisk.Length; i++)
+			for (var i = 256; i < this.decoderState.Table.Length; i++)
 			{
-				this.decoderState.ResolveDisk[i].OrderCondition = 0;
-				this.decoderState.ResolveDisk[i].BatchBuildPlugin = 0;
-				this.decoderState.ResolveDisk[i].ConnectPage = 0;
-				this.decoderState.ResolveDisk[i].ReplaceComponent = -1;
+				this.decoderState.Table[i].OrderCondition = 0;
+				this.decoderState.Table[i].BatchBuildPlugin = 0;
+				this.decoderState.Table[i].ConnectPage = 0;
+				this.decoderState.Table[i].ReplaceComponent = -1;
 			}
 
-			this.decoderState.RemoveSolution = 9;
-			this.decoderState.ReplaceEditor = -1;
-			this.decoderState.UpdateBuilder = 258;
-			this.decoderState.CloneDevice = -1;
+			this.decoderState.CodeLength = 9;
+			this.decoderState.Code = -1;
+			this.decoderState.NextCode = 258;
+			this.decoderState.PreviousCode = -1;
 
 			if (useAlternateReader)
 			{
@@ -66,15 +66,15 @@ namespace Mivoza.Pdf.NetStandard {
 
 		internal void ClearEndOfData()
 		{
-			decoderState.ReplaceServer = false;
+			decoderState.EndOfData = false;
 		}
 
 		internal void Reset()
 		{
-			codeLength = decoderState.RemoveSolution;
-			code = decoderState.ReplaceEditor;
-			previousCode = decoderState.CloneDevice;
-			nextCode = decoderState.UpdateBuilder;
+			codeLength = decoderState.CodeLength;
+			code = decoderState.Code;
+			previousCode = decoderState.PreviousCode;
+			nextCode = decoderState.NextCode;
 			sequenceLength = 0;
 		}
 
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.NetStandard {
 
 			while (true)
 			{
-				if (this.decoderState.ReplaceServer)
+				if (this.decoderState.EndOfData)
 				{
 					break;
 				}
@@ -109,14 +109,14 @@ namespace Mivoza.Pdf.NetStandard {
 				{
 					if (this.bitReader.NoMoreData)
 					{
-						this.decoderState.ReplaceServer = true;
+						this.decoderState.EndOfData = true;
 						return;
 					}
 				}
 
 				if (code == 257)
 				{
-					this.decoderState.ReplaceServer = true;
+					this.decoderState.EndOfData = true;
 					return;
 				}
 
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.NetStandard {
 
 				// A code may equal nextCode but not exceed it, and the first code after a reset
 				// must be a single byte.
-				if (code < 0 || code > nextCode || code >= this.decoderState.ResolveDisk.Length || (previousCode == -1 && code > 255))
+				if (code < 0 || code > nextCode || code >= this.decoderState.Table.Length || (previousCode == -1 && code > 255))
 				{
 					break;
 				}
@@ -142,26 +142,26 @@ namespace Mivoza.Pdf.NetStandard {
 				}
 				else
 				{
-					if (nextCode >= this.decoderState.ResolveDisk.Length)
+					if (nextCode >= this.decoderState.Table.Length)
 					{
 						break;
 					}
 
 					// Each new entry is the previous sequence plus one byte, stored as a link to
 					// the previous entry with its first byte and length carried over.
-					this.decoderState.ResolveDisk[nextCode].ReplaceComponent = previousCode;
-					this.decoderState.ResolveDisk[nextCode].BatchBuildPlugin = this.decoderState.ResolveDisk[previousCode].BatchBuildPlugin;
-					this.decoderState.ResolveDisk[nextCode].ConnectPage = (ushort)(this.decoderState.ResolveDisk[previousCode].ConnectPage + 1);
+					this.decoderState.Table[nextCode].ReplaceComponent = previousCode;
+					this.decoderState.Table[nextCode].BatchBuildPlugin = this.decoderState.Table[previousCode].BatchBuildPlugin;
+					this.decoderState.Table[nextCode].ConnectPage = (ushort)(this.decoderState.Table[previousCode].ConnectPage + 1);
 
 					if (code < nextCode)
 					{
-						this.decoderState.ResolveDisk[nextCode].OrderCondition = this.decoderState.ResolveDisk[code].BatchBuildPlugin;
+						this.decoderState.Table[nextCode].OrderCondition = this.decoderState.Table[code].BatchBuildPlugin;
 					}
 					else if (code == nextCode)
 					{
 						// The code refers to the entry just built, so its last byte is the first
 						// byte of the previous sequence, copied in just above.
-						this.decoderState.ResolveDisk[nextCode].OrderCondition = this.decoderState.ResolveDisk[nextCode].BatchBuildPlugin;
+						this.decoderState.Table[nextCode].OrderCondition = this.decoderState.Table[nextCode].BatchBuildPlugin;
 					}
 
 					nextCode++;
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.NetStandard {
 					// Width grows one step early when EarlyChange is 1: at 9 bits the limit is 512
 					// - 1 - 1 = 510, so the next code is read at 10 bits once nextCode reaches 511
 					// (512 when EarlyChange is 0).
-					if (nextCode > (1 << codeLength) - this.decoderState.TestBitmap - 1)
+					if (nextCode > (1 << codeLength) - this.decoderState.EarlyChange - 1)
 					{
 						codeLength++;
 						// Width is capped at 12 bits, the largest PDF LZW allows.
@@ -185,36 +185,36 @@ namespace Mivoza.Pdf.NetStandard {
 				if (code > 255)
 				{
 					int i;
-					sequenceLength = this.decoderState.ResolveDisk[code].ConnectPage;
-					this.decoderState.ShowActivator = 0;
-					this.decoderState.SelectAssembly = sequenceLength;
-					i = this.decoderState.SelectAssembly;
+					sequenceLength = this.decoderState.Table[code].ConnectPage;
+					this.decoderState.StackPosition = 0;
+					this.decoderState.StackLength = sequenceLength;
+					i = this.decoderState.StackLength;
 
 					do
 					{
 						// Walks the link chain from the last byte back, so the buffer is filled
 						// from the end toward index 0.
-						this.decoderState.RegisterOptions[--i] = this.decoderState.ResolveDisk[code].OrderCondition;
-						if ((code = this.decoderState.ResolveDisk[code].ReplaceComponent) < 0)
+						this.decoderState.Stack[--i] = this.decoderState.Table[code].OrderCondition;
+						if ((code = this.decoderState.Table[code].ReplaceComponent) < 0)
 						{
 							break;
 						}
 					} while (i > 0);
 
-					while (this.decoderState.ShowActivator < this.decoderState.SelectAssembly)
+					while (this.decoderState.StackPosition < this.decoderState.StackLength)
 					{
-						output.WriteByte(this.decoderState.RegisterOptions[this.decoderState.ShowActivator++]);
+						output.WriteByte(this.decoderState.Stack[this.decoderState.StackPosition++]);
 					}
 				}
 				else
 				{
-					this.decoderState.RegisterOptions[0] = (byte)code;
-					this.decoderState.ShowActivator = 0;
-					this.decoderState.SelectAssembly = 1;
+					this.decoderState.Stack[0] = (byte)code;
+					this.decoderState.StackPosition = 0;
+					this.decoderState.StackLength = 1;
 
-					while (this.decoderState.ShowActivator < this.decoderState.SelectAssembly)
+					while (this.decoderState.StackPosition < this.decoderState.StackLength)
 					{
-						output.WriteByte(this.decoderState.RegisterOptions[this.decoderState.ShowActivator++]);
+						output.WriteByte(this.decoderState.Stack[this.decoderState.StackPosition++]);
 					}
 				}
 			}

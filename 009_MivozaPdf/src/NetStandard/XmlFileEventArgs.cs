@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// A mutable entry of the table that AspectQueue preallocates. It holds one int, one ushort and
+    /// A mutable entry of the table that LzwDecoderState preallocates. It holds one int, one ushort and
     /// two bytes, all zero until set, and assignments are not range-checked.
     /// </summary>
     internal class XmlFileEventArgs

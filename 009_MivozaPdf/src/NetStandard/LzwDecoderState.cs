@@ -4,22 +4,22 @@ namespace Mivoza.Pdf.NetStandard
     /// Holds a fixed table of entries, a byte stack and scalar fields that callers read and write.
     /// The class itself enforces no relation between them.
     /// </summary>
-    internal class AspectQueue
+    internal class LzwDecoderState
     {
-        private bool flag;
-        private int firstValue;
+        private bool endOfData;
+        private int earlyChange;
 
-        private int secondValue;
-        private int thirdValue;
-        private int fourthValue;
-        private int fifthValue;
+        private int codeLength;
+        private int code;
+        private int previousCode;
+        private int nextCode;
 
         private XmlFileEventArgs[] table;
         private byte[] stack;
-        private int sixthValue;
+        private int stackPosition;
 
-        private int seventhValue;
-        internal AspectQueue()
+        private int stackLength;
+        internal LzwDecoderState()
         {
             // Every slot is filled up front, so callers can write through entries without null
             // checks. The table size stays 8192.
@@ -33,75 +33,75 @@ namespace Mivoza.Pdf.NetStandard
             stack = new byte[4097];
         }
 
-        internal bool ReplaceServer
+        internal bool EndOfData
         {
             get
             {
-                return flag;
+                return endOfData;
             }
             set
             {
-                flag = value;
+                endOfData = value;
             }
         }
 
-        internal int TestBitmap
+        internal int EarlyChange
         {
             get
             {
-                return firstValue;
+                return earlyChange;
             }
             set
             {
-                firstValue = value;
+                earlyChange = value;
             }
         }
 
-        internal int RemoveSolution
+        internal int CodeLength
         {
             get
             {
-                return secondValue;
+                return codeLength;
             }
             set
             {
-                secondValue = value;
+                codeLength = value;
             }
         }
 
-        internal int ReplaceEditor
+        internal int Code
         {
             get
             {
-                return thirdValue;
+                return code;
             }
             set
             {
-                thirdValue = value;
+                code = value;
             }
         }
 
-        internal int CloneDevice
+        internal int PreviousCode
         {
             get
             {
-                return fourthValue;
+                return previousCode;
             }
             set
             {
-                fourthValue = value;
+                previousCode = value;
             }
         }
 
-        internal int UpdateBuilder
+        internal int NextCode
         {
             get
             {
-                return fifthValue;
+                return nextCode;
             }
             set
             {
-                fifthValue = value;
+                nextCode = value;
             }
         }
 
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Returns the live array, not a copy, so changes to entries are seen by every holder of
         /// this queue.
         /// </summary>
-        internal XmlFileEventArgs[] ResolveDisk
+        internal XmlFileEventArgs[] Table
         {
             get
             {
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// This is also the live array, and its length stays 4097.
         /// </summary>
-        internal byte[] RegisterOptions
+        internal byte[] Stack
         {
             get
             {
@@ -128,27 +128,27 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal int ShowActivator
+        internal int StackPosition
         {
             get
             {
-                return sixthValue;
+                return stackPosition;
             }
             set
             {
-                sixthValue = value;
+                stackPosition = value;
             }
         }
 
-        internal int SelectAssembly
+        internal int StackLength
         {
             get
             {
-                return seventhValue;
+                return stackLength;
             }
             set
             {
-                seventhValue = value;
+                stackLength = value;
             }
         }
     }
