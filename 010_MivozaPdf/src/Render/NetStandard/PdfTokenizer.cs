@@ -20,12 +20,12 @@ namespace Mivoza.Pdf.Render.NetStandard
         /// True for any hexadecimal digit in either case, not only decimal digits; used to validate
         /// the two digits after '#' in a name.
         /// </summary>
-        internal static bool IsNumber(int c) { return ((c >= '0') && (c <= '9')) || ((c >= 'A') && (c <= 'F')) || ((c >= 'a') && (c <= 'f')); }
+        internal static bool IsHexDigit(int c) { return ((c >= '0') && (c <= '9')) || ((c >= 'A') && (c <= 'F')) || ((c >= 'a') && (c <= 'f')); }
         /// <summary>
         /// Hex digit value, for example 'c' gives 12 and '7' gives 7. Any non-hex input returns 0,
-        /// so callers check IsNumber first.
+        /// so callers check IsHexDigit first.
         /// </summary>
-        internal static int ReadNumber(int c)
+        internal static int HexDigitValue(int c)
         {
             if ((c >= '0') && (c <= '9'))
                 return (c - '0');
@@ -319,14 +319,14 @@ namespace Mivoza.Pdf.Render.NetStandard
                                 break;
                             }
 
-                            if (!IsNumber(c))
+                            if (!IsHexDigit(c))
                             {
                                 this.stream.Seek(-1, SeekOrigin.Current);
                                 end = true;
                                 break;
                             }
 
-                            int high = ReadNumber(c) << 4;
+                            int high = HexDigitValue(c) << 4;
 
                             c = this.stream.ReadByte();
                             // Stream ended after one hex digit; that digit's value is stored as
@@ -338,14 +338,14 @@ namespace Mivoza.Pdf.Render.NetStandard
                                 break;
                             }
 
-                            if (!IsNumber(c))
+                            if (!IsHexDigit(c))
                             {
                                 this.stream.Seek(-1, SeekOrigin.Current);
                                 end = true;
                                 break;
                             }
 
-                            buffer[index++] = (byte)(high + ReadNumber(c));
+                            buffer[index++] = (byte)(high + HexDigitValue(c));
                             break;
                         }
                     default:
@@ -409,12 +409,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 
                         if (oddCharacter)
                         {
-                            buffer[index] = (byte)((lastValue << 4) + ReadNumber(c));
+                            buffer[index] = (byte)((lastValue << 4) + HexDigitValue(c));
                             index++;
                         }
                         else
                         {
-                            lastValue = ReadNumber(c);
+                            lastValue = HexDigitValue(c);
                         }
 
                         oddCharacter = !oddCharacter;
