@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 		/// <param name="alpha1">First alpha.</param>
 		/// <param name="color2">Second packed color.</param>
 		/// <param name="alpha2">Second alpha.</param>
-		internal static int DeployAspect(int color1, int alpha1, int color2, int alpha2)
+		internal static int AddScaledColors(int color1, int alpha1, int color2, int alpha2)
 		{
 			// Each channel sum is cut to a byte, so a sum above 255 wraps instead of saturating;
 			// callers must keep alpha1 + alpha2 within 256.
