@@ -38,14 +38,14 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Does nothing here; derived containers may override it.
         /// </summary>
-        internal virtual void InsertStub()
+        internal virtual void ResetPdfCoordinateSystem()
         {
         }
         
         /// <summary>
         /// Does nothing here; derived containers may override it.
         /// </summary>
-        internal virtual void UncheckCommand()
+        internal virtual void RestoreVisualCoordinateSystem()
         {
         }
 

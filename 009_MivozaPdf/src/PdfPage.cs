@@ -404,11 +404,11 @@ namespace Mivoza.Pdf {
 			}
 		}
 
-		internal override void InsertStub() {
+		internal override void ResetPdfCoordinateSystem() {
 			PageVisualTransforms.RemoveData(_drawingContext.Start.InternalStream);
 		}
 
-		internal override void UncheckCommand() {
+		internal override void RestoreVisualCoordinateSystem() {
 			PageVisualTransforms.AddData(_drawingContext.Start.InternalStream);
 			PdfStandardRectangle box = _cropBox != null ? _cropBox : _mediaBox;
 			// The crop box, or the media box when none is set, and the rotation are passed so

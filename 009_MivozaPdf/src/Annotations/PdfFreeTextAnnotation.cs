@@ -435,7 +435,7 @@ namespace Mivoza.Pdf.Annotations
 
             NormalAppearance = new PdfAnnotationAppearance(width, height);
 
-            NormalAppearance.Graphics.ReplaceComponent();
+            NormalAppearance.Graphics.ClearContent();
 
             PdfCosArray matrix = GetRotationMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;

@@ -606,7 +606,7 @@ namespace Mivoza.Pdf.Forms
 			// Assigning through the property also stores the new stream in /AP /N under the
 			// checked state name before it is drawn.
 			this.CheckedStateNormalAppearance = new PdfAnnotationAppearance(a, b);
-			this.CheckedStateNormalAppearance.Graphics.ReplaceComponent();
+			this.CheckedStateNormalAppearance.Graphics.ClearContent();
 
 			PdfCosArray matrix = this.GetRotationMatrix();
 
@@ -616,7 +616,7 @@ namespace Mivoza.Pdf.Forms
 			this.DrawStateAppearance(this.appearance, "/N", true);
 
 			this.UncheckedStateNormalAppearance = new PdfAnnotationAppearance(a, b);
-			this.UncheckedStateNormalAppearance.Graphics.ReplaceComponent();
+			this.UncheckedStateNormalAppearance.Graphics.ClearContent();
 
 			this.uncheckedStateNormalAppearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 			this.DrawStateAppearance(this.uncheckedStateNormalAppearance, "/N", false);

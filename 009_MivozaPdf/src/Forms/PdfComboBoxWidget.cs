@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Forms
 
             NormalAppearance = new PdfAnnotationAppearance(width, height);
 
-            NormalAppearance.Graphics.ReplaceComponent();
+            NormalAppearance.Graphics.ClearContent();
 
             PdfCosArray matrix = GetRotationMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;

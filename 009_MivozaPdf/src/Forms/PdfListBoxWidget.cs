@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			NormalAppearance = new PdfAnnotationAppearance(width, height);
-			NormalAppearance.Graphics.ReplaceComponent();
+			NormalAppearance.Graphics.ClearContent();
 
 			PdfCosArray matrix = GetRotationMatrix();
 

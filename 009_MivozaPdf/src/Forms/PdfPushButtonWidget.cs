@@ -409,7 +409,7 @@ namespace Mivoza.Pdf.Forms
 			}
 			}
 			NormalAppearance = new PdfAnnotationAppearance(width, height);
-			NormalAppearance.Graphics.ReplaceComponent();
+			NormalAppearance.Graphics.ClearContent();
 			PdfCosArray matrix = GetRotationMatrix();
 			// The matrix has to be attached before drawing so the content fits the rotated box.
 			appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;

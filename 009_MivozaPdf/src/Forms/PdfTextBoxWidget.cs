@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Forms
       }
 
       this.NormalAppearance = new PdfAnnotationAppearance(width, height);
-      this.NormalAppearance.Graphics.ReplaceComponent();
+      this.NormalAppearance.Graphics.ClearContent();
       PdfCosArray matrix = this.GetRotationMatrix();
       this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 

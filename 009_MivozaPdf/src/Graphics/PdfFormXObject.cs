@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Graphics
         /// Writes two matrices: the first shifts up by Height, the second flips the y axis.
         /// Together they map a top-down coordinate y to Height - y.
         /// </summary>
-        internal override void InsertStub()
+        internal override void ResetPdfCoordinateSystem()
         {
             ContentStreamWriter.ConcatMatrix(_graphics.ContentStream.InternalStream, 1, 0, 0, 1, 0, Height);
             ContentStreamWriter.ConcatMatrix(_graphics.ContentStream.InternalStream, 1, 0, 0, -1, 0, 0);
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Graphics
         /// Reattaches the editor using the current BBox, so later edits follow a box that has been
         /// resized.
         /// </summary>
-        internal override void UncheckCommand()
+        internal override void RestoreVisualCoordinateSystem()
         {
             // Assumes BBox exists as an array of four numbers; a missing entry makes bbox null
             // here.

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The container whose resources name what is drawn.
         /// </summary>
-        internal PdfContentStreamContainer ConnectPage
+        internal PdfContentStreamContainer Container
         {
             get { return container; }
         }
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Removes everything drawn so far.
         /// </summary>
-        internal void ReplaceComponent()
+        internal void ClearContent()
         {
             contentStream.InternalStream = new PdfBlockStream();
             contentStream.RemoveKey("/Filter");

@@ -150,9 +150,9 @@ namespace Mivoza.Pdf.Graphics
 			double width = Width;
 			double height = Height;
 			PdfGraphics g = (((color.ColorSpace) as PdfPatternColorSpace).Pattern as PdfColoredTilingPattern).Graphics;
-			g.ReplaceComponent();
+			g.ClearContent();
 
-			g.ConnectPage.UncheckCommand();
+			g.Container.RestoreVisualCoordinateSystem();
 
 			if (hatchBackgroundColorBrush != null)
 			{

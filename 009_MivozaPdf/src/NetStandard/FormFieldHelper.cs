@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         if (ret_val[key] == null)
                         {
-                            ret_val[key] = parent[key].GenerateOptions();
+                            ret_val[key] = parent[key].Copy();
                         }
                         else
                         {
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.NetStandard
                                 // Parent actions are copied over same-named triggers already in
                                 // the merged set, so an ancestor's action overrides the field's
                                 // for the same trigger.
-                                aa[aa_key] = new_aa[aa_key].GenerateOptions();
+                                aa[aa_key] = new_aa[aa_key].Copy();
                             }
                             if (aa.Count > 0)
                             {

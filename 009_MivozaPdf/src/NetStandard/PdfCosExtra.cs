@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal StreamInfo(PdfCosObject uncheckNode)
         {
-            messageHandle = PdfCosObjectType.CosContainer;
+            objectType = PdfCosObjectType.CosContainer;
             m_uncheckNode = uncheckNode;
         }
 

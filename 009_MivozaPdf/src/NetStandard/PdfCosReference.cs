@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
 
         public PdfCosReference()
         {
-            messageHandle = PdfCosObjectType.IndirectReference; 
+            objectType = PdfCosObjectType.IndirectReference; 
         }
 
         public PdfCosReference(int number, int generation) : this()

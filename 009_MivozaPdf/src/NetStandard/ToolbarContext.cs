@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 // Every value is deep copied, so changes made to the signature dictionary never
                 // reach the source dictionary.
-                this[key] = trailer[key].GenerateOptions();
+                this[key] = trailer[key].Copy();
             }
 
             PdfCosString content = trailer[PdfNames.Contents] as PdfCosString;

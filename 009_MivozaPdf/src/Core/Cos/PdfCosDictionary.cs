@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
             items = new Dictionary<PdfCosName, PdfCosObject>();
             m_isDirty = true;
-            messageHandle = PdfCosObjectType.Dictionary;
+            objectType = PdfCosObjectType.Dictionary;
         }
 
 
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Core.Cos
             m_isDirty = false;
 
             //PdfDictionary is not really a type, however keep some type for debugging convenience.
-            messageHandle = PdfCosObjectType.Dictionary;
+            objectType = PdfCosObjectType.Dictionary;
         }
 
 
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Core.Cos
         internal PdfCosDictionaryContainer BatchBuildImage() { return ToCosDictionary(); }
         internal PdfCosDictionaryContainer OrderCondition() { return ToCosDictionary(); }
         internal Dictionary<PdfCosName, PdfCosObject> QuoteIcon { get { return Items; } }
-        internal void Clear() { TestMenuItem(); }
+        internal void Clear() { Release(); }
 
         #endregion internal methods
 
@@ -650,7 +650,7 @@ namespace Mivoza.Pdf.Core.Cos
         public PdfCosDictionaryContainer()
         {
             m_linear = 0;
-            messageHandle = PdfCosObjectType.Cos;
+            objectType = PdfCosObjectType.Cos;
         }
 
 
@@ -658,7 +658,7 @@ namespace Mivoza.Pdf.Core.Cos
         internal PdfCosDictionaryContainer(Dictionary<PdfCosName, PdfCosObject> items) : base(items)
         {
             m_linear = 0;
-            messageHandle = PdfCosObjectType.Cos;
+            objectType = PdfCosObjectType.Cos;
         }
 
 
@@ -672,7 +672,7 @@ namespace Mivoza.Pdf.Core.Cos
         public PdfCosDictionaryContainer(PdfCosDictionary dictionary)
         {
             m_linear = 0;
-            messageHandle = PdfCosObjectType.Cos;
+            objectType = PdfCosObjectType.Cos;
 
             // The entries are copied into a new map, but the values are shared and not cloned.
             foreach (string key in dictionary.Keys)
@@ -727,7 +727,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Clears the <see cref="PdfCosDictionary"/>.
         /// </summary>
-        internal override void TestMenuItem()
+        internal override void Release()
         {
             this.Items.Clear();
         }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosName()
         {
-            messageHandle = PdfCosObjectType.Name;
+            objectType = PdfCosObjectType.Name;
         }
 
         public PdfCosName(string value) : this()
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Core.Cos
             return name.Value == Value;
         }
 
-        internal override PdfCosObject GenerateOptions()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosName(name);
         }

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosNull()
         {
-            messageHandle = PdfCosObjectType.Null;
+            objectType = PdfCosObjectType.Null;
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosNumber()
         {
-            messageHandle = PdfCosObjectType.Number;
+            objectType = PdfCosObjectType.Number;
         }
 
         public PdfCosNumber(double value) : this()
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Core.Cos
             return cosNumber.Value == Value;
         }
 
-        internal override PdfCosObject GenerateOptions()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosNumber(number);
         }

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Object kind, set by each subclass constructor; the base class leaves it at the default
         /// value.
         /// </summary>
-        internal PdfCosObjectType messageHandle;
+        internal PdfCosObjectType objectType;
 
         public PdfCosObject()
         {
@@ -19,14 +19,14 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosObjectType Type
         {
-            get { return messageHandle; }
+            get { return objectType; }
         }
 
         internal virtual void Save(SaveContext saveContext, long objectNumber)
         {
         }
 
-        internal virtual void TestMenuItem()
+        internal virtual void Release()
         {
 
         }
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Default copy returns the same instance; types holding mutable state override it to
         /// return a new object.
         /// </summary>
-        internal virtual PdfCosObject GenerateOptions()
+        internal virtual PdfCosObject Copy()
         {
             return this;           
         }

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Core.Cos
             // from here on.
             m_containerItems = items;
             m_isDirty = true;
-            messageHandle = PdfCosObjectType.Array;
+            objectType = PdfCosObjectType.Array;
         }
 
 
@@ -497,11 +497,11 @@ namespace Mivoza.Pdf.Core.Cos
 
 
 
-        internal override void TestMenuItem()
+        internal override void Release()
         {
             for (int i = 0; i < m_containerItems.Count; i++)
             {
-                m_containerItems[i].TestMenuItem();
+                m_containerItems[i].Release();
             }
 
             // Releases the children first and then empties this array, so the array cannot be used
@@ -511,7 +511,7 @@ namespace Mivoza.Pdf.Core.Cos
 
 
 
-        internal override PdfCosObject GenerateOptions()
+        internal override PdfCosObject Copy()
         {
             PdfCosArray newArray = new PdfCosArray();
 
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Core.Cos
             {
                 // This is a deep copy through each child's GenerateOptions. The copy goes through
                 // Add, so it is dirty, and a null element would throw.
-                newArray.Add(m_containerItems[i].GenerateOptions());
+                newArray.Add(m_containerItems[i].Copy());
             }
 
             return newArray;
@@ -608,7 +608,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         public PdfCosBinaryString()
         {
-            messageHandle = PdfCosObjectType.String;
+            objectType = PdfCosObjectType.String;
         }
 
         /// <summary>
@@ -693,7 +693,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// The copy shares the same byte array instance; only the wrapper object is new.
         /// </summary>
-        internal override PdfCosObject GenerateOptions()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosBinaryString(m_value);
         }
@@ -715,7 +715,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         public PdfCosBoolean()
         {
-            messageHandle = PdfCosObjectType.Bool;
+            objectType = PdfCosObjectType.Bool;
         }
 
         /// <summary>
@@ -783,7 +783,7 @@ namespace Mivoza.Pdf.Core.Cos
 
 
 
-        internal override PdfCosObject GenerateOptions()
+        internal override PdfCosObject Copy()
         {
             return new PdfCosBoolean(m_value);
         }

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         public PdfCosString() : base()
         {
-            messageHandle = PdfCosObjectType.String;
+            objectType = PdfCosObjectType.String;
         }
 
         public PdfCosString(string value) : this()
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Core.Cos
                 && (name.bytes == bytes || (name.bytes != null && bytes != null && name.bytes.SequenceEqual(bytes)));
         }
 
-        internal override PdfCosObject GenerateOptions()
+        internal override PdfCosObject Copy()
         {
             // The copy keeps the text and its own copy of any raw bytes.
             PdfCosString copy = new PdfCosString(text);
