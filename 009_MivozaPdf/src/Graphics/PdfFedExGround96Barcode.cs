@@ -141,32 +141,32 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal override double RenderSymbol(char symbol, double x, double y, double height, double moduleWidth)
         {
-            VectorHelper vHelper = (VectorHelper)symbolTable[symbol];
+            HeightModulatedBarcodeSymbol symbolEntry = (HeightModulatedBarcodeSymbol)symbolTable[symbol];
             double drawingX = x;
             x = left + x;
 
-            if (vHelper != null)
+            if (symbolEntry != null)
             {
-                for (int i = 0; i < vHelper.Bars.Length; i++)
+                for (int i = 0; i < symbolEntry.Bars.Length; i++)
                 {
-                    if (vHelper.Bars[i] == 1)
+                    if (symbolEntry.Bars[i] == 1)
                         renderer.DrawBar(x + barWidthReduction / 2, y + height / 2, moduleWidth - barWidthReduction, height / 2, barColor);
 
-                    if (vHelper.Bars[i] == 2)
+                    if (symbolEntry.Bars[i] == 2)
                         renderer.DrawBar(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, height, barColor);
 
-                    if (vHelper.Bars[i] == 3)
+                    if (symbolEntry.Bars[i] == 3)
                         renderer.DrawBar(x + barWidthReduction / 2, y, moduleWidth - barWidthReduction, 0.625 * height, barColor);
 
-                    if (vHelper.Bars[i] == 0)
+                    if (symbolEntry.Bars[i] == 0)
                         renderer.DrawBar(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.25 * height, barColor);
 
-                    if (vHelper.Bars[i] == 6)
+                    if (symbolEntry.Bars[i] == 6)
                         renderer.DrawBar(x + barWidthReduction / 2, y + 0.375 * height, moduleWidth - barWidthReduction, 0.625 * height, barColor);
 
                     x += moduleWidth;
 
-                    if (i != vHelper.Bars.Length - 1)
+                    if (i != symbolEntry.Bars.Length - 1)
                         x += moduleWidth;
                 }
             }

@@ -1,10 +1,10 @@
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class VectorHelper : BarcodeSymbol
+    internal class HeightModulatedBarcodeSymbol : BarcodeSymbol
     {
-        internal VectorHelper() : base() { }
+        internal HeightModulatedBarcodeSymbol() : base() { }
 
-        internal VectorHelper(char symbol, int value, byte[] bars) : base(symbol, value, bars) { }
+        internal HeightModulatedBarcodeSymbol(char symbol, int value, byte[] bars) : base(symbol, value, bars) { }
 
         /// <summary>
         /// Ignores the stored widths and the ratio; n elements count as 2n - 1 units, so 4 elements
