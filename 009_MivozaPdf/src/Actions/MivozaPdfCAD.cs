@@ -548,7 +548,7 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class ToolboxScope : PdfAction
     {
-        protected ToolbarProvider nameCollection;
+        protected MediaRendition nameCollection;
 
         /// <summary>
         /// Chains to the dictionary constructor with a fresh container, so base initialisation runs
@@ -560,7 +560,7 @@ namespace Mivoza.Pdf.NetStandard
             CosAction[PdfNames.S] = PdfNames.Rendition;
             // The setter also writes /R into the action, so the property is used here rather than
             // the field.
-            ConnectDatabase = new ToolbarProvider();
+            ConnectDatabase = new MediaRendition();
             // Writes /OP explicitly as 0, which equals the getter's default when the key is
             // missing.
             ReplaceServer = 0;
@@ -575,11 +575,11 @@ namespace Mivoza.Pdf.NetStandard
             // null.
             if (renditionDictionary != null)
             {
-                nameCollection = new ToolbarProvider(renditionDictionary);
+                nameCollection = new MediaRendition(renditionDictionary);
             }
         }
 
-        internal ToolbarProvider ConnectDatabase
+        internal MediaRendition ConnectDatabase
         {
             get
             {
@@ -592,7 +592,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (nameCollection != null)
                 {
-                    CosAction[PdfNames.R] = nameCollection.InsertEditor;
+                    CosAction[PdfNames.R] = nameCollection.Dictionary;
                 }
                 else
                 {

@@ -26,11 +26,11 @@ namespace Mivoza.Pdf.Annotations
             renditionAction = new ToolboxScope();
             renditionAction.ConnectCondition = this;
 
-            renditionAction.ConnectDatabase = new ToolbarProvider();
-            renditionAction.ConnectDatabase.ReplaceComponent = new MediaClipData();
-            renditionAction.ConnectDatabase.ReplaceComponent.Data = new FileSpecification();
-            renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles = new PdfFileSpecification();
-            renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
+            renditionAction.ConnectDatabase = new MediaRendition();
+            renditionAction.ConnectDatabase.MediaClip = new MediaClipData();
+            renditionAction.ConnectDatabase.MediaClip.Data = new FileSpecification();
+            renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles = new PdfFileSpecification();
+            renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
 
             // The action dictionary becomes the annotation's /A entry, so later changes made
             // through the chain end up in this annotation.
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    payload = renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile.Data;
+                    payload = renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile.Data;
                 }
 
                 return payload;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile.Data = value;
+                    renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile.Data = value;
                 }
             }
         }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    mimeType = renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile.MimeType;
+                    mimeType = renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile.MimeType;
                 }
 
                 return mimeType;
@@ -148,9 +148,9 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The MIME type is written to two levels of the chain so that both carry the
                     // same value.
-                    renditionAction.ConnectDatabase.ReplaceComponent.ContentType = value;
+                    renditionAction.ConnectDatabase.MediaClip.ContentType = value;
 
-                    renditionAction.ConnectDatabase.ReplaceComponent.Data.EmbeddedFiles.EmbeddedFile.MimeType = value;
+                    renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile.MimeType = value;
                 }
             }
         }
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    showUserInterface = renditionAction.ConnectDatabase.ConnectPage;
+                    showUserInterface = renditionAction.ConnectDatabase.ShowControls;
                 }
 
                 return showUserInterface;
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.ConnectPage = value;
+                    renditionAction.ConnectDatabase.ShowControls = value;
                 }
             }
         }
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    duration = renditionAction.ConnectDatabase.OrderCondition;
+                    duration = renditionAction.ConnectDatabase.Duration;
                 }
 
                 return duration;
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.OrderCondition = value;
+                    renditionAction.ConnectDatabase.Duration = value;
                 }
             }
         }
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    movieFile = renditionAction.ConnectDatabase.ReplaceComponent.Data.FileName;
+                    movieFile = renditionAction.ConnectDatabase.MediaClip.Data.FileName;
                 }
 
                 return movieFile;
@@ -325,11 +325,11 @@ namespace Mivoza.Pdf.Annotations
 
                     // The same file name is written to three places in the chain so that all of
                     // them stay consistent.
-                    renditionAction.ConnectDatabase.ReplaceComponent.Data.FileName = movieFile;
+                    renditionAction.ConnectDatabase.MediaClip.Data.FileName = movieFile;
 
-                    renditionAction.ConnectDatabase.DeployAspect = movieFile;
+                    renditionAction.ConnectDatabase.Name = movieFile;
 
-                    renditionAction.ConnectDatabase.ReplaceComponent.Name = movieFile;
+                    renditionAction.ConnectDatabase.MediaClip.Name = movieFile;
                 }
             }
         }

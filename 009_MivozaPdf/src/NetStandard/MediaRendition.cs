@@ -12,30 +12,30 @@ namespace Mivoza.Pdf.NetStandard
     /// rendition; the other wraps an existing dictionary as is and leaves the clip field null even
     /// if /C is present.
     /// </summary>
-    internal class ToolbarProvider
+    internal class MediaRendition
     {
         private PdfCosDictionaryContainer cosDictionaryContainer;
         private MediaClipData conditionType;
 
-        internal ToolbarProvider() :
+        internal MediaRendition() :
             this(new PdfCosDictionaryContainer())
         {
               cosDictionaryContainer[PdfNames.Type] = PdfNames.Rendition;
               cosDictionaryContainer[PdfNames.S] = PdfNames.MR;
 
               // Goes through the property setter so the clip's dictionary is stored under /C.
-              ReplaceComponent = new MediaClipData();
+              MediaClip = new MediaClipData();
               // Writes nothing on a fresh dictionary, because the setter skips a value equal to
               // the current one and the getter already reports false.
-              ConnectPage = false;
+              ShowControls = false;
         }
 
-        internal ToolbarProvider(PdfCosDictionaryContainer cosDictionaryContainer)
+        internal MediaRendition(PdfCosDictionaryContainer cosDictionaryContainer)
         {
             this.cosDictionaryContainer = cosDictionaryContainer;
         }
 
-        internal PdfCosDictionaryContainer InsertEditor
+        internal PdfCosDictionaryContainer Dictionary
         {
             get
             {
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string DeployAspect
+        internal string Name
         {
             get
             {
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Assigning null removes /C from the dictionary along with the field.
         /// </summary>
-        internal MediaClipData ReplaceComponent
+        internal MediaClipData MediaClip
         {
             get
             {
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads /P/BE/C; any missing level of the path reads as false.
         /// </summary>
-        internal bool ConnectPage
+        internal bool ShowControls
         {
             get
             {
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 // The comparison with the current value avoids creating empty /P and /BE
                 // dictionaries when nothing changes, as when false is set on a fresh rendition.
-                if (value != ConnectPage)
+                if (value != ShowControls)
                 {
                     PdfCosDictionary pdfCosDictionary = cosDictionaryContainer[PdfNames.P] as PdfCosDictionary;
                     if (pdfCosDictionary == null)
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Duration read from /P/BE/D: -1 means no duration entry, 0 means the player stays until
         /// dismissed (/S /F), and a positive value is the seconds under /T/V.
         /// </summary>
-        internal double OrderCondition
+        internal double Duration
         {
             get
             {
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 // Equal values return early, so setting -1 on a rendition without /P creates no
                 // empty dictionaries.
-                if (value != OrderCondition)
+                if (value != Duration)
                 {
                     PdfCosDictionary pCosDictionary = cosDictionaryContainer[PdfNames.P] as PdfCosDictionary;
                     if (pCosDictionary == null)
