@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 	{
 		#region Fields
 
-		private ToolbarContext dictionary;
+		private SignatureDictionary dictionary;
 
 		protected X509Certificate2 certificate;
 		protected PdfDigitalSignatureDigestAlgorithm digestAlgorithm;
@@ -40,13 +40,13 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		internal PdfDigitalSignature(PdfCosDictionary cosDictionary)
 		{
-			dictionary = new ToolbarContext(cosDictionary);
+			dictionary = new SignatureDictionary(cosDictionary);
 			dictionary.CleanRegistry = false;
 		}
 
 		internal PdfDigitalSignature()
 		{
-			dictionary = new ToolbarContext(this);
+			dictionary = new SignatureDictionary(this);
 			// The ByteRange placeholder is padded with spaces so the real offsets can be written
 			// in place later without shifting the bytes that follow.
 			dictionary[PdfNames.ByteRange] = new PdfCosRawString("[                                ]");
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		#region Internal properties
 
-		internal ToolbarContext EnableQueue
+		internal SignatureDictionary EnableQueue
 		{
 			get { return dictionary; }
 		}
@@ -91,17 +91,17 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		internal long RebuildWindow
 		{
-			get { return dictionary.RebuildWindow; }
+			get { return dictionary.ContentsStart; }
 		}
 
 		internal long ReducePane
 		{
-			get { return dictionary.ReducePane; }
+			get { return dictionary.ContentsEnd; }
 		}
 
 		internal long DisconnectPackage
 		{
-			get { return dictionary.DisconnectPackage; }
+			get { return dictionary.ByteRangeStart; }
 		}
 
 		#endregion

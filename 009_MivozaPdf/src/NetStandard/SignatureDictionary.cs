@@ -9,14 +9,14 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Represents a signature dictionary with placeholders for the /Contents and /ByteRange entries.
     /// </summary>
-    internal class ToolbarContext : PdfCosDictionaryContainer
+    internal class SignatureDictionary : PdfCosDictionaryContainer
     {
 
         #region Fields
 
         private PdfDigitalSignature m_signature;
         private long m_contents = 0;
-        private long m_fileLenght;
+        private long m_contentsEnd;
         private long m_byteRange;
 
         #endregion
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// m_signature is needed by Save. An instance built from a dictionary leaves it null.
         /// </summary>
-        internal ToolbarContext(PdfDigitalSignature signature)
+        internal SignatureDictionary(PdfDigitalSignature signature)
         {
             m_signature = signature;
         }
@@ -34,10 +34,10 @@ namespace Mivoza.Pdf.NetStandard
 
 
         /// <summary>
-        /// Converts <see cref="PdfCosDictionary"/> to <see cref="ToolbarContext"/>, every <see cref="PdfCosObject"/> is copied
+        /// Converts <see cref="PdfCosDictionary"/> to <see cref="SignatureDictionary"/>, every <see cref="PdfCosObject"/> is copied
         /// and the /Contents object is re-created as a placeholder.
         /// </summary>
-        internal ToolbarContext(PdfCosDictionary trailer)
+        internal SignatureDictionary(PdfCosDictionary trailer)
         {
             foreach (string key in trailer.Keys)
             {
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Properties
 
-        internal long RebuildWindow
+        internal long ContentsStart
         {
             get { return this.m_contents; }
             set { this.m_contents = value; }
@@ -71,15 +71,15 @@ namespace Mivoza.Pdf.NetStandard
 
 
 
-        internal long ReducePane
+        internal long ContentsEnd
         {
-            get { return this.m_fileLenght; }
-            set { this.m_fileLenght = value; }
+            get { return this.m_contentsEnd; }
+            set { this.m_contentsEnd = value; }
         }
 
 
 
-        internal long DisconnectPackage
+        internal long ByteRangeStart
         {
             get { return this.m_byteRange; }
             set { this.m_byteRange = value; }
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (entry.Key.Equals(PdfNames.Contents))
                 {
-                    m_fileLenght = saveContext.Stream.Position;
+                    m_contentsEnd = saveContext.Stream.Position;
                 }
             }
 
