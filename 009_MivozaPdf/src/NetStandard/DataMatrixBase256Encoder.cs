@@ -1,12 +1,12 @@
 using System;
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class FunctionScope : DataMatrixEncoder
+	internal class DataMatrixBase256Encoder : DataMatrixEncoder
 	{
-		internal FunctionScope ()
+		internal DataMatrixBase256Encoder ()
 		{
 		}
-		private byte InsertPath (int value, int position)
+		private byte Randomize (int value, int position)
 		{
 			int pseudoRandom = 149 * (position + 1) % 255 + 1;
 			int result = value + pseudoRandom;
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.NetStandard
 			System.Array.Copy(data, 0, output, 1 + lengthBytes, data.Length);
 			for (int i = 1;i < output.Length;i++)
 			{
-				output[i] = InsertPath(output[i], i);
+				output[i] = Randomize(output[i], i);
 			}
 			return output;
 		}

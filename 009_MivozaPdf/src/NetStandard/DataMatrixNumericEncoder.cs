@@ -2,9 +2,9 @@ using System;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class DeploymentInfo:DataMatrixEncoder
+    internal class DataMatrixNumericEncoder:DataMatrixEncoder
     {
-        internal DeploymentInfo()
+        internal DataMatrixNumericEncoder()
         {
         }
 

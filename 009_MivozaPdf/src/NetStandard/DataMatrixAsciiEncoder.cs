@@ -1,9 +1,9 @@
 using System.IO;
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class FormOptions : DataMatrixEncoder
+	internal class DataMatrixAsciiEncoder : DataMatrixEncoder
 	{
-		internal FormOptions ()
+		internal DataMatrixAsciiEncoder ()
 		{
 		}
 		internal override byte[] Encode (byte[] data)
