@@ -1,12 +1,12 @@
 using System;
 #pragma warning disable 1591
 namespace Mivoza.Pdf.NetStandard {
-    internal class DockingPaneConverter : StreamSerializer {
+    internal class IccIntParametricCurveTable : StreamSerializer {
         /// <summary>
         /// Builds firstWindow+1 entries; index i maps input i/firstWindow to a value offset by
         /// subtracting half of variableMap, rounded to nearest.
         /// </summary>
-        protected internal DockingPaneConverter(int firstWindow, int variableMap, double idInitialized, double propStoreSet, double windowDisposed, double sessionHeader, double nameCollection) : base(firstWindow + 1, variableMap) {
+        protected internal IccIntParametricCurveTable(int firstWindow, int variableMap, double idInitialized, double propStoreSet, double windowDisposed, double sessionHeader, double nameCollection) : base(firstWindow + 1, variableMap) {
             int i;
             double step = 1.0 / firstWindow;
             // Entries up to this index use the linear segment; e.g. idInitialized 0.5, firstWindow
@@ -27,8 +27,8 @@ namespace Mivoza.Pdf.NetStandard {
             }
         }
 
-        internal static DockingPaneConverter OrderCondition(int firstWindow, int variableMap, double idInitialized, double propStoreSet, double windowDisposed, double sessionHeader, double nameCollection) {
-            return new DockingPaneConverter(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection);
+        internal static IccIntParametricCurveTable Create(int firstWindow, int variableMap, double idInitialized, double propStoreSet, double windowDisposed, double sessionHeader, double nameCollection) {
+            return new IccIntParametricCurveTable(firstWindow, variableMap, idInitialized, propStoreSet, windowDisposed, sessionHeader, nameCollection);
         }
     }
 }

@@ -4,19 +4,19 @@ using Mivoza.Pdf.Core.Cos;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class LineHelper
+    internal class FlateCompressor
     {
         private Stream output;
         private ZlibStreamCodec compressor;
         byte[] buffer = new byte[0x4000];
 
-        internal LineHelper(Stream output)
+        internal FlateCompressor(Stream output)
         {
             this.output = output;
             compressor = new ZlibStreamCodec(output, FlateMode.Deflate, FlateCompressionLevel.Default);
         }
 
-        internal void DeployAspect(Stream input)
+        internal void Write(Stream input)
         {
             {
                 int count = input.Read(buffer, 0, buffer.Length);
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal void ReplaceComponent()
+        internal void Finish()
         {
             compressor.Finish();
             compressor.End();
