@@ -486,7 +486,7 @@ public class PdfVisualImage
                 if (_colorSpace.Type == PdfColorSpaceType.Indexed)
                 {
                     (this._colorSpace as PdfIndexedColorSpace).Init();
-                    pngEncoder.ConnectDatabase = (this._colorSpace as PdfIndexedColorSpace).RgbColorTable;
+                    pngEncoder.Palette = (this._colorSpace as PdfIndexedColorSpace).RgbColorTable;
                 }
             }
 

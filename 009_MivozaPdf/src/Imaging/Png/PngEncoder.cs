@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Imaging.Png
             bitsPerComponent = 8;
         }
 
-        internal byte[] ConnectDatabase
+        internal byte[] Palette
         {
             get { return m_palette; }
             set { m_palette = value; }

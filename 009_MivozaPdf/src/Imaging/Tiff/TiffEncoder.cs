@@ -99,24 +99,24 @@ namespace Mivoza.Pdf.Imaging.Tiff
             if (this.m_includeAlpha)
                 entryCount++;
             writerLittleEndian.Write((short)entryCount); // number of directory entries
-            this.BatchBuildPlugin(writerLittleEndian, 0x100 /*Tag.ImageWidth*/, 4 /*Types.Long*/, this.width);
-            this.BatchBuildPlugin(writerLittleEndian, 0x101 /*Tag.ImageLength*/, 4 /*Types.Long*/, this.height);
-            this.BatchBuildPlugin(writerLittleEndian, 0x102 /*Tag.BitsPerSample*/, 3 /*Types.Short*/, this.bitsPerComponent);
+            this.WriteTag(writerLittleEndian, 0x100 /*Tag.ImageWidth*/, 4 /*Types.Long*/, this.width);
+            this.WriteTag(writerLittleEndian, 0x101 /*Tag.ImageLength*/, 4 /*Types.Long*/, this.height);
+            this.WriteTag(writerLittleEndian, 0x102 /*Tag.BitsPerSample*/, 3 /*Types.Short*/, this.bitsPerComponent);
 
             if ((this.m_photometricInterpretation != 0) && (this.m_photometricInterpretation != 1))
-                this.BatchBuildPlugin(writerLittleEndian, 0x103 /*Tag.Compression*/, 3 /*Types.Short*/, 1); // Compression
+                this.WriteTag(writerLittleEndian, 0x103 /*Tag.Compression*/, 3 /*Types.Short*/, 1); // Compression
             else if (this.bitsPerComponent == 1)
-                this.BatchBuildPlugin(writerLittleEndian, 0x103 /*Tag.Compression*/, 3 /*Types.Short*/, 4); // CCITTFault4
+                this.WriteTag(writerLittleEndian, 0x103 /*Tag.Compression*/, 3 /*Types.Short*/, 4); // CCITTFault4
             else
-                this.BatchBuildPlugin(writerLittleEndian, 0x103 /*Tag.Compression*/, 3 /*Types.Short*/, 1);
+                this.WriteTag(writerLittleEndian, 0x103 /*Tag.Compression*/, 3 /*Types.Short*/, 1);
 
-            this.BatchBuildPlugin(writerLittleEndian, 0x106 /*Tag.Photometric Interpretation*/, 3 /*Types.Short*/, (short)m_photometricInterpretation); // Photometric Interpretation
-            this.BatchBuildPlugin(writerLittleEndian, 0x10A /*Tag.FillOrder*/, 3 /*Types.Short*/, 1); // FillOrder
+            this.WriteTag(writerLittleEndian, 0x106 /*Tag.Photometric Interpretation*/, 3 /*Types.Short*/, (short)m_photometricInterpretation); // Photometric Interpretation
+            this.WriteTag(writerLittleEndian, 0x10A /*Tag.FillOrder*/, 3 /*Types.Short*/, 1); // FillOrder
 
             int paletteLength = (this.m_pallete != null ? this.m_pallete.Length * 2 : 0);
             long tag9AddressFirst = (ifStart + sizeof(short) + (entryCount * 12) + 4);
             long tag9Address = tag9AddressFirst + 8 + 8 + paletteLength;
-            this.BatchBuildPlugin(writerLittleEndian, 0x111 /*Tag.StripOffsets*/, 4 /*Types.Long*/, (int)tag9Address); // StripOffsets
+            this.WriteTag(writerLittleEndian, 0x111 /*Tag.StripOffsets*/, 4 /*Types.Long*/, (int)tag9Address); // StripOffsets
 
             int samples = 1;
             switch (this.PhotometricInterpretation)
@@ -140,22 +140,22 @@ namespace Mivoza.Pdf.Imaging.Tiff
                         break;
                     }
             }
-            this.BatchBuildPlugin(writerLittleEndian, 0x115 /*Tag.SamplesPerPixel*/, 3 /*Types.Short*/, samples); // samples per pixel
+            this.WriteTag(writerLittleEndian, 0x115 /*Tag.SamplesPerPixel*/, 3 /*Types.Short*/, samples); // samples per pixel
 
             if (this.m_includeAlpha)
-                this.BatchBuildPlugin(writerLittleEndian, 0x152 /*Tag.ExtraSamples*/, 3 /*Types.Short*/, 1); // PDF always expects there is premultiplied alpha channel
+                this.WriteTag(writerLittleEndian, 0x152 /*Tag.ExtraSamples*/, 3 /*Types.Short*/, 1); // PDF always expects there is premultiplied alpha channel
 
-            this.BatchBuildPlugin(writerLittleEndian, 0x116 /*Tag.RowsPerStrip*/, 4 /*Types.Long*/, this.height); // RowsPerStrip
-            this.BatchBuildPlugin(writerLittleEndian, 0x117 /*Tag.StripByteCounts*/, 4 /*Types.Long*/, (int)this.input.Length); // StripByteCounts
-            this.BatchBuildPlugin(writerLittleEndian, 0x11A /*Tag.XResolution*/, 5 /*Types.Rational*/, (int)tag9Address - paletteLength - 4 * 4); // XResolution
-            this.BatchBuildPlugin(writerLittleEndian, 0x11B /*Tag.YResolution*/, 5 /*Types.Rational*/, (int)tag9Address - paletteLength - 4 * 2); // YResolution
+            this.WriteTag(writerLittleEndian, 0x116 /*Tag.RowsPerStrip*/, 4 /*Types.Long*/, this.height); // RowsPerStrip
+            this.WriteTag(writerLittleEndian, 0x117 /*Tag.StripByteCounts*/, 4 /*Types.Long*/, (int)this.input.Length); // StripByteCounts
+            this.WriteTag(writerLittleEndian, 0x11A /*Tag.XResolution*/, 5 /*Types.Rational*/, (int)tag9Address - paletteLength - 4 * 4); // XResolution
+            this.WriteTag(writerLittleEndian, 0x11B /*Tag.YResolution*/, 5 /*Types.Rational*/, (int)tag9Address - paletteLength - 4 * 2); // YResolution
 
-            this.BatchBuildPlugin(writerLittleEndian, 0x124 /*Tag.T4Options*/, 4 /*Types.Long*/, 0); // T4Options
-            this.BatchBuildPlugin(writerLittleEndian, 0x125 /*Tag.T6Options*/, 4 /*Types.Long*/, 0); // T6Options
-            this.BatchBuildPlugin(writerLittleEndian, 0x128 /*Tag.ResolutionUnit*/, 3 /*Types.Short*/, 2); // ResolutionUnit
+            this.WriteTag(writerLittleEndian, 0x124 /*Tag.T4Options*/, 4 /*Types.Long*/, 0); // T4Options
+            this.WriteTag(writerLittleEndian, 0x125 /*Tag.T6Options*/, 4 /*Types.Long*/, 0); // T6Options
+            this.WriteTag(writerLittleEndian, 0x128 /*Tag.ResolutionUnit*/, 3 /*Types.Short*/, 2); // ResolutionUnit
 
             if (m_pallete != null)
-                this.BatchBuildPlugin(writerLittleEndian, 0x140 /*Tag.ColorMap*/, 3 /*Types.Short*/, (int)tag9Address - paletteLength, m_pallete.Length);
+                this.WriteTag(writerLittleEndian, 0x140 /*Tag.ColorMap*/, 3 /*Types.Short*/, (int)tag9Address - paletteLength, m_pallete.Length);
 
             if ((frameType & 1 /*PdfImageTiffFrameFlags.NextFrameStub*/) == 1)
             {
@@ -193,12 +193,12 @@ namespace Mivoza.Pdf.Imaging.Tiff
             input.WriteTo(outputStream);
         }
 
-        private void BatchBuildPlugin(BinaryWriter writer, short tagId, short type, int singleValue)
+        private void WriteTag(BinaryWriter writer, short tagId, short type, int singleValue)
         {
-            this.BatchBuildPlugin(writer, tagId, type, singleValue, 1);
+            this.WriteTag(writer, tagId, type, singleValue, 1);
         }
 
-        private void BatchBuildPlugin(BinaryWriter writer, short tagId, short type, int valueOrOffset, int valueCount)
+        private void WriteTag(BinaryWriter writer, short tagId, short type, int valueOrOffset, int valueCount)
         {
             writer.Write(tagId);
             writer.Write(type);
