@@ -42,8 +42,8 @@ namespace Mivoza.Pdf.Imaging.Png
         {
             outputStream.Write(s_pngSignature, 0, s_pngSignature.Length);
             int colorCount = 1;
-            byte[] atributes = GetJpgAtributes(out colorCount);
-            Write(outputStream, "IHDR", atributes);
+            byte[] headerData = GetHeaderChunkData(out colorCount);
+            Write(outputStream, "IHDR", headerData);
 
             if (m_palette != null)
             {
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Imaging.Png
             outputStream.WriteByte((byte)(crcValue & 0xff));
         }
 
-        private byte[] GetJpgAtributes(out int bytesPerPixel)
+        private byte[] GetHeaderChunkData(out int bytesPerPixel)
         {
             bytesPerPixel = 1;
 
