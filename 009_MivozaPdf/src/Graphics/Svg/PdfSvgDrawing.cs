@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             ReadSvgDrawing(stream);
         }
 
-        internal bool ChangeNode
+        internal bool IsDrawn
         {
             get { return this.drawn; }
         }
