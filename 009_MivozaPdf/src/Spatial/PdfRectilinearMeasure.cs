@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Spatial
 
 		private PdfNumberFormatCollection _angle;
 
-		private PdfNumberFormatCollection _lope;
+		private PdfNumberFormatCollection _slope;
 
 		/// <summary>
 		/// Initializes new instance of PdfRectilinearMeasure class.
@@ -175,16 +175,16 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return _lope;
+				return _slope;
 			}
 
 			set
 			{
-				_lope = value;
+				_slope = value;
 
 				// Slope is stored under /S; null clears it.
-				if (_lope != null)
-					cosMeasure[PdfNames.S] = _lope.CosArray;
+				if (_slope != null)
+					cosMeasure[PdfNames.S] = _slope.CosArray;
 				else
 					cosMeasure[PdfNames.S] = null;
 			}
