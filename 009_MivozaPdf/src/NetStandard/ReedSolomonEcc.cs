@@ -1,8 +1,8 @@
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class ComponentCollection
+    internal class ReedSolomonEcc
     {
-        protected ComponentCollection() { }
+        protected ReedSolomonEcc() { }
 
         /// <summary>
         /// Multiplies two field elements through log and exp tables. Zero has no logarithm, so it
@@ -19,9 +19,9 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Computes error-correction symbols over the whole data array.
         /// </summary>
-        public static byte[] InsertPath(byte[] data, int eccCount, int fieldSize, int polynomial)
+        public static byte[] Compute(byte[] data, int eccCount, int fieldSize, int polynomial)
         {
-            return InsertPath(data, data.Length, eccCount, fieldSize, polynomial);
+            return Compute(data, data.Length, eccCount, fieldSize, polynomial);
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.NetStandard
         /// divided by the generator. The last entry only feeds zero into the shift and stays zero.
         /// Only the first dataLength entries of data are read.
         /// </summary>
-        public static byte[] InsertPath(byte[] data, int dataLength, int eccCount, int fieldSize, int polynomial)
+        public static byte[] Compute(byte[] data, int dataLength, int eccCount, int fieldSize, int polynomial)
         {
             int i, j, errpos;
             int[] logTable = new int[fieldSize];
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Same as the byte overload but for fields wider than 8 bits; the values must fit in a
         /// short.
         /// </summary>
-        public static short[] InsertPath(short[] data, int dataLength, int eccCount, int fieldSize, int polynomial)
+        public static short[] Compute(short[] data, int dataLength, int eccCount, int fieldSize, int polynomial)
         {
             int i, j, errpos;
             int[] logTable = new int[fieldSize];
