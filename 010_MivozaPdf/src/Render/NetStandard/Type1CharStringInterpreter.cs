@@ -1138,14 +1138,14 @@ namespace Mivoza.Pdf.Render.NetStandard
         {
             // NextDouble lies in [0, 1). Mapping 0 to 1 makes the result lie in (0, 1], which is
             // never zero.
-            double num = (float)new Random().NextDouble();
+            double value = (float)new Random().NextDouble();
 
-            if (num == 0)
+            if (value == 0)
             {
-                num = 1;
+                value = 1;
             }
 
-            stack.Push(num);
+            stack.Push(value);
         }
 
         private void Multiply(OperandStack stack)
