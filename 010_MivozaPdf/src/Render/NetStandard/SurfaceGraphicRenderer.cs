@@ -167,16 +167,16 @@ namespace Mivoza.Pdf.Render.NetStandard
 				pathRasterizer.AddStroke((node.DisplayItem as GraphicPath).Start, tmpSt, renderingMatrix, flatness, lineWidth);
 			}
 			pathRasterizer.End();
-			SavedState tmpIn = new SavedState();
-			stateStack.Push(tmpIn);
+			SavedState saved = new SavedState();
+			stateStack.Push(saved);
 			BoundingBox tmpBbx = pathRasterizer.Bounds;
 			tmpBbx = BoundingBox.Intersect(tmpBbx, currentBounds);
-			tmpIn.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
+			saved.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			PdfRenderingSurface tmpSf = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 			// Render path.
-			PathScanConverter.Fill(pathRasterizer, PdfFillMode.EvenOdd, tmpBbx, tmpIn.Mask, null, false);
-			tmpIn.Bounds = currentBounds;
-			tmpIn.Surface = currentSurface;
+			PathScanConverter.Fill(pathRasterizer, PdfFillMode.EvenOdd, tmpBbx, saved.Mask, null, false);
+			saved.Bounds = currentBounds;
+			saved.Surface = currentSurface;
 			currentBounds = tmpBbx;
 			currentSurface = tmpSf;
 		}
@@ -227,60 +227,60 @@ namespace Mivoza.Pdf.Render.NetStandard
 			pathRasterizer.AddFill((node.DisplayItem as GraphicPath).Start, renderingMatrix, flatness);
 			pathRasterizer.End();
 			BoundingBox tmpBbx = pathRasterizer.Bounds;
-			SavedState tmpIn = null;
+			SavedState saved = null;
 			if(notIsolated)
 			{
 				if(stateStack.Count > 0)
 				{
-					tmpIn = stateStack.Peek();
-					if(tmpIn.ClipGroupId == 0) tmpIn = null;
+					saved = stateStack.Peek();
+					if(saved.ClipGroupId == 0) saved = null;
 				}
 			}
 			int nextStream = (((int)node.Flags >> 24) & 255);
-			if(!notIsolated || tmpIn == null)
+			if(!notIsolated || saved == null)
 			{
-				tmpIn = new SavedState();
-				stateStack.Push(tmpIn);
-				tmpIn.ClipGroupId = notIsolated ? nextStream + 1 : 0;
-				tmpIn.Bounds = currentBounds;
+				saved = new SavedState();
+				stateStack.Push(saved);
+				saved.ClipGroupId = notIsolated ? nextStream + 1 : 0;
+				saved.Bounds = currentBounds;
 				tmpBbx = BoundingBox.Intersect(tmpBbx, currentBounds);
 				currentBounds = tmpBbx;
 				if(tmpBbx.X1 == tmpBbx.X2 || pathRasterizer.IsRectangle)
 				{
 					if(!notIsolated) return;
 				}
-				tmpIn.Surface = currentSurface;
-				tmpIn.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
+				saved.Surface = currentSurface;
+				saved.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 				currentSurface = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1, true);
 			}
 			else
 			{
-				if(tmpIn == null || tmpIn.ClipGroupId != nextStream + 1)
+				if(saved == null || saved.ClipGroupId != nextStream + 1)
 				{
-					tmpIn = new SavedState();
-					stateStack.Push(tmpIn);
-					tmpIn.ClipGroupId = nextStream + 1;
-					tmpIn.Surface = currentSurface;
-					tmpIn.Bounds = currentBounds;
+					saved = new SavedState();
+					stateStack.Push(saved);
+					saved.ClipGroupId = nextStream + 1;
+					saved.Surface = currentSurface;
+					saved.Bounds = currentBounds;
 				}
 
 				tmpBbx = BoundingBox.Union(tmpBbx, currentBounds);
 				currentBounds = tmpBbx;
-				if(tmpIn.Mask == null)
+				if(saved.Mask == null)
 				{
-					tmpIn.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
+					saved.Mask = new SingleChannelRenderingSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
 					currentSurface = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1, true);
 				}
 				else
 				{
-					tmpIn.Mask.GrowToInclude(tmpBbx);
+					saved.Mask.GrowToInclude(tmpBbx);
 					currentSurface.GrowToInclude(tmpBbx);
 				}
-				tmpBbx = BoundingBox.Intersect(pathRasterizer.Bounds, tmpIn.Bounds);
+				tmpBbx = BoundingBox.Intersect(pathRasterizer.Bounds, saved.Bounds);
 			}
 			PdfFillMode fillMode = (node.Flags & 2) == 2 ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 			// Render clipping path.
-			PathScanConverter.Fill(pathRasterizer, fillMode, tmpBbx, tmpIn.Mask, null, false);
+			PathScanConverter.Fill(pathRasterizer, fillMode, tmpBbx, saved.Mask, null, false);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -288,12 +288,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			if(stateStack.Count > 0)
 			{
-				SavedState pop = stateStack.Pop();
-				if(pop.Bounds != null)
+				SavedState restored = stateStack.Pop();
+				if(restored.Bounds != null)
 				{
-					currentBounds = pop.Bounds;
-					PdfRenderingSurface msk = pop.Mask;
-					PdfRenderingSurface tmp = pop.Surface;
+					currentBounds = restored.Bounds;
+					PdfRenderingSurface msk = restored.Mask;
+					PdfRenderingSurface tmp = restored.Surface;
 					if(msk != null && tmp != null)
 					{
 						PdfRenderingSurface src = currentSurface;
@@ -434,24 +434,24 @@ namespace Mivoza.Pdf.Render.NetStandard
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void RenderClipImageMask(PdfRenderNode node, GraphicImage imgMask, PdfMatrix renderingMatrix, PdfMatrix imageMatrix)
 		{
-			SavedState wStore = new SavedState();
-			stateStack.Push(wStore);
+			SavedState saved = new SavedState();
+			stateStack.Push(saved);
 			if(imgMask == null)
 			{
-				wStore.Bounds = currentBounds;
-				wStore.Mask = null;
-				wStore.Surface = null;
+				saved.Bounds = currentBounds;
+				saved.Mask = null;
+				saved.Surface = null;
 				currentBounds = new BoundingBox(0, 0, 0, 0);
 				return;
 			}
 			double[] bbx = imageMatrix.TransformRectangle(0, 0, 1, 1);
 			BoundingBox maskBounds = new BoundingBox(bbx[0], bbx[1], bbx[2], bbx[3]);
 			maskBounds = BoundingBox.Intersect(maskBounds, currentBounds);
-			wStore.Mask = new SingleChannelRenderingSurface(maskBounds.X1, maskBounds.Y1, maskBounds.X2 - maskBounds.X1, maskBounds.Y2 - maskBounds.Y1);
+			saved.Mask = new SingleChannelRenderingSurface(maskBounds.X1, maskBounds.Y1, maskBounds.X2 - maskBounds.X1, maskBounds.Y2 - maskBounds.Y1);
 			PdfRenderingSurface tmpSf = currentSurface.CreateCompatibleSurface(maskBounds.X1, maskBounds.Y1, maskBounds.X2 - maskBounds.X1, maskBounds.Y2 - maskBounds.Y1);
-			ImageDrawer.DrawImage(imgMask, wStore.Mask, wStore.Mask.Bounds, imageMatrix, null, 0, 255);
-			wStore.Bounds = currentBounds;
-			wStore.Surface = currentSurface;
+			ImageDrawer.DrawImage(imgMask, saved.Mask, saved.Mask.Bounds, imageMatrix, null, 0, 255);
+			saved.Bounds = currentBounds;
+			saved.Surface = currentSurface;
 			currentBounds = maskBounds;
 			currentSurface = tmpSf;
 		}
@@ -561,12 +561,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 		{
 			double[] bbx = (node.DisplayItem as GraphicPattern).Bbox;
 			bbx = renderingMatrix.TransformRectangle(bbx[0], bbx[1], bbx[2], bbx[3]);
-			SavedState wStore = new SavedState();
-			stateStack.Push(wStore);
+			SavedState saved = new SavedState();
+			stateStack.Push(saved);
 			BoundingBox tmpBbx = new BoundingBox(bbx[0], bbx[1], bbx[2], bbx[3]);
 			PdfRenderingSurface tmpSs = currentSurface.CreateCompatibleSurface(tmpBbx.X1, tmpBbx.Y1, tmpBbx.X2 - tmpBbx.X1, tmpBbx.Y2 - tmpBbx.Y1);
-			wStore.Bounds = currentBounds;
-			wStore.Surface = currentSurface;
+			saved.Bounds = currentBounds;
+			saved.Surface = currentSurface;
 			currentBounds = tmpBbx;
 			currentSurface = tmpSs;
 		}
@@ -578,12 +578,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfRenderingSurface tmp = null;
 			if(stateStack.Count > 0)
 			{
-				SavedState popVl = stateStack.Pop();
-				currentBounds = popVl.Bounds;
+				SavedState restored = stateStack.Pop();
+				currentBounds = restored.Bounds;
 				tmp = currentSurface;
-				if(popVl.Surface != null)
+				if(restored.Surface != null)
 				{
-					currentSurface = popVl.Surface;
+					currentSurface = restored.Surface;
 				}
 			}
 			gp.Tile = tmp;
@@ -654,10 +654,10 @@ namespace Mivoza.Pdf.Render.NetStandard
 				ColorConversion.Convert(bgColSpace, softMask.BackdropColor, 0, new PdfGrayColorSpace(), outV, 0);
 				tmpSf.Clear((int)(outV[0] * 255 + 0.5));
 			}
-			SavedState wStore = new SavedState();
-			stateStack.Push(wStore);
-			wStore.Bounds = currentBounds;
-			wStore.Surface = currentSurface;
+			SavedState saved = new SavedState();
+			stateStack.Push(saved);
+			saved.Bounds = currentBounds;
+			saved.Surface = currentSurface;
 			currentBounds = bgnd;
 			currentSurface = tmpSf;
 		}
@@ -669,7 +669,7 @@ namespace Mivoza.Pdf.Render.NetStandard
 			NChannelRenderingSurface tmpSf = null;
 			if(stateStack.Count > 0)
 			{
-				SavedState popVl = stateStack.Pop();
+				SavedState restored = stateStack.Pop();
 				tmpSf = currentSurface as NChannelRenderingSurface;
 				SingleChannelRenderingSurface mask = new SingleChannelRenderingSurface(tmpSf.X, tmpSf.Y, tmpSf.Width, tmpSf.Height);
 				int addr = softMask.Luminosity ? 0 : 1;
@@ -703,8 +703,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 					}
 				}
 				softMask.SoftMaskSurface = mask;
-				currentBounds = popVl.Bounds;
-				currentSurface = popVl.Surface;
+				currentBounds = restored.Bounds;
+				currentSurface = restored.Surface;
 			}
 		}
 
@@ -727,11 +727,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			// Soft Mask strictly defines transparency group.
 			if(softMask != null)
 			{
-				SavedState wStore = new SavedState();
-				stateStack.Push(wStore);
-				wStore.Bounds = currentBounds;
-				wStore.Mask = softMask.SoftMaskSurface;
-				wStore.Surface = currentSurface;
+				SavedState savedForSoftMask = new SavedState();
+				stateStack.Push(savedForSoftMask);
+				savedForSoftMask.Bounds = currentBounds;
+				savedForSoftMask.Mask = softMask.SoftMaskSurface;
+				savedForSoftMask.Surface = currentSurface;
 				BoundingBox mskBounds = softMask.SoftMaskSurface.Bounds;
 				PdfRenderingSurface tmpSs = currentSurface.CreateCompatibleSurface(mskBounds.X1, mskBounds.Y1, mskBounds.X2 - mskBounds.X1, mskBounds.Y2 - mskBounds.Y1);
 				currentBounds = mskBounds;
@@ -742,14 +742,14 @@ namespace Mivoza.Pdf.Render.NetStandard
 			{
 				// Blend mode requires to create different surface for further rendering.
 				bbox = new double[] { bbox[0] * sx, bbox[1] * sy, bbox[2] * sx, bbox[3] * sy };
-				SavedState wStore2 = new SavedState();
-				stateStack.Push(wStore2);
+				SavedState savedForBlend = new SavedState();
+				stateStack.Push(savedForBlend);
 
 				BoundingBox bgnd = new BoundingBox(bbox[0], bbox[1], bbox[2], bbox[3]);
 				bgnd = BoundingBox.Intersect(bgnd, currentBounds);
 				PdfRenderingSurface tmpSs2 = currentSurface.CreateCompatibleSurface(bgnd.X1, bgnd.Y1, bgnd.X2 - bgnd.X1, bgnd.Y2 - bgnd.Y1);
-				wStore2.Bounds = currentBounds;
-				wStore2.Surface = currentSurface;
+				savedForBlend.Bounds = currentBounds;
+				savedForBlend.Surface = currentSurface;
 				currentBounds = bgnd;
 				currentSurface = tmpSs2;
 			}
@@ -767,12 +767,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 					PdfRenderingSurface src = null;
 					if(stateStack.Count > 0)
 					{
-						SavedState pop = stateStack.Pop();
+						SavedState restored = stateStack.Pop();
 						src = currentSurface;
-						if(pop.Surface != null)
+						if(restored.Surface != null)
 						{
-							currentBounds = pop.Bounds;
-							currentSurface = pop.Surface;
+							currentBounds = restored.Bounds;
+							currentSurface = restored.Surface;
 							// Blend.
 							Compositor.CompositeBlended(currentSurface, src, (int)(src.Alpha * 255 + 0.5), colorBuffer, blendMode);
 						}
@@ -794,8 +794,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			double[] bbx = obj[1] as double[];
 			bbx = new double[] { bbx[0] * sx, bbx[1] * sy, bbx[2] * sx, bbx[3] * sy };
 
-			SavedState wStore = new SavedState();
-			stateStack.Push(wStore);
+			SavedState saved = new SavedState();
+			stateStack.Push(saved);
 
 			BoundingBox bgnd = new BoundingBox(bbx[0], bbx[1], bbx[2], bbx[3]);
 			bgnd = BoundingBox.Intersect(bgnd, currentBounds);
@@ -804,8 +804,8 @@ namespace Mivoza.Pdf.Render.NetStandard
 			tmpSs.IsIsolated = gr.Isolated;
 			tmpSs.IsKnockout = gr.Knockout;
 			tmpSs.Alpha = node.Alpha;
-			wStore.Bounds = currentBounds;
-			wStore.Surface = currentSurface;
+			saved.Bounds = currentBounds;
+			saved.Surface = currentSurface;
 			currentBounds = bgnd;
 			currentSurface = tmpSs;
 		}
@@ -816,12 +816,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			PdfRenderingSurface src = null;
 			if(stateStack.Count > 0)
 			{
-				SavedState pop = stateStack.Pop();
+				SavedState restored = stateStack.Pop();
 				src = currentSurface;
-				if(pop.Surface != null)
+				if(restored.Surface != null)
 				{
-					currentBounds = pop.Bounds;
-					currentSurface = pop.Surface;
+					currentBounds = restored.Bounds;
+					currentSurface = restored.Surface;
 					Compositor.CompositeAll(currentSurface, src, (int)(src.Alpha * 255 + 0.5), colorBuffer);
 				}
 			}
@@ -896,11 +896,11 @@ namespace Mivoza.Pdf.Render.NetStandard
 			posBox.X2++;
 			posBox.Y2++;
 
-			SavedState wStor = new SavedState();
-			stateStack.Push(wStor);
+			SavedState saved = new SavedState();
+			stateStack.Push(saved);
 			PdfRenderingSurface tmpSsf2 = new NChannelRenderingSurface(posBox.X1, posBox.Y1, posBox.X2 - posBox.X1, posBox.Y2 - posBox.Y1, 2);
-			wStor.Bounds = currentBounds;
-			wStor.Surface = currentSurface;
+			saved.Bounds = currentBounds;
+			saved.Surface = currentSurface;
 			currentBounds = posBox;
 			currentSurface = tmpSsf2;
 			return posBox.Y2 - posBox.Y1;
@@ -912,12 +912,12 @@ namespace Mivoza.Pdf.Render.NetStandard
 			NChannelRenderingSurface tmpSs = null;
 			if(stateStack.Count > 0)
 			{
-				SavedState pop = stateStack.Pop();
-				currentBounds = pop.Bounds;
+				SavedState restored = stateStack.Pop();
+				currentBounds = restored.Bounds;
 				tmpSs = currentSurface as NChannelRenderingSurface;
-				if(pop.Surface != null)
+				if(restored.Surface != null)
 				{
-					currentSurface = pop.Surface;
+					currentSurface = restored.Surface;
 				}
 				SingleChannelRenderingSurface trs = new SingleChannelRenderingSurface(tmpSs.X, tmpSs.Y, tmpSs.Width, tmpSs.Height);
 				for(int i = 0; i < trs.Bitmap.Length; i++)
