@@ -384,7 +384,7 @@ namespace Mivoza.Pdf
             string byteRange = string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0} {1} {2} {3}]", ranges[0], ranges[1], ranges[2], ranges[3]);
             stream.Position = signature.DisconnectPackage;
             FileWriter.WriteString(stream, byteRange.PadRight(34));
-            byte[] cms = signature.UncheckCommand(new ByteRangeReader(stream, ranges));
+            byte[] cms = signature.GetSignatureBytes(new ByteRangeReader(stream, ranges));
             string hex = PdfStringHelper.ToHexString(cms);
             stream.Position = contentsStart;
             FileWriter.WriteString(stream, hex.Substring(0, hex.Length - 1));

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		#region Internal methods
 
-		internal override Byte[] UncheckCommand(ByteRangeReader context)
+		internal override Byte[] GetSignatureBytes(ByteRangeReader context)
 		{
 			// Passes the collected CRL and OCSP data and the timestamp callback to the signer. Run
 			// the revocation collection first, or those lists stay empty.

@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// The base class produces no signature bytes; subclasses return the encoded signature for
 		/// the given context.
 		/// </summary>
-		internal virtual Byte[] UncheckCommand(ByteRangeReader context)
+		internal virtual Byte[] GetSignatureBytes(ByteRangeReader context)
 		{
 			return null;
 		}
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// timestamp callback is set, and each OCSP response or CRL plus 16 bytes. For example, one
 		/// 1500-byte OCSP response with a timestamp callback gives 8192 + 4096 + 1516 = 13804.
 		/// </summary>
-		internal virtual int SearchResource()
+		internal virtual int EstimateContentsLength()
 		{
 			contentsLength = 8192;
 

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// A timestamp needs only a fixed 4224-byte reservation, because no OCSP or CRL data is
 		/// embedded.
 		/// </summary>
-		internal override int SearchResource()
+		internal override int EstimateContentsLength()
 		{
 			QuotePlugin = 4224;
 			return QuotePlugin;
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// Returns only the timestamp token over the document, using the timestamp digest
 		/// algorithm.
 		/// </summary>
-		internal override byte[] UncheckCommand(ByteRangeReader context)
+		internal override byte[] GetSignatureBytes(ByteRangeReader context)
 		{
 			CmsSignatureBuilder signer = new CmsSignatureBuilder(context);
 			return signer.RequestTimestampToken(timeStampDigestAlgorithm, OnSignatureTimestampNeeded);

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// The content's own horizontal alignment in a table cell.
 		/// </summary>
-		internal virtual PdfGraphicAlign EditDrive()
+		internal virtual PdfGraphicAlign GetHorizontalAlign()
 		{
 			return PdfGraphicAlign.Near;
 		}
@@ -51,23 +51,23 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Splits the content into the part that fits the box and the rest.
 		/// </summary>
-		internal abstract PdfFlowContent[] DisconnectPackage(double width, double height);
+		internal abstract PdfFlowContent[] Split(double width, double height);
 
 		/// <summary>
 		/// Starts a new layout.
 		/// </summary>
-		internal abstract void FindConnection();
+		internal abstract void BeginLayout();
 
 		/// <summary>
 		/// Lays out the next part into the box: sizes receives the content, background and outer
 		/// rectangles, usedHeight the height taken. Returns 1 when the rest fits, 0 when a part
 		/// fits and more follows, -1 when nothing fits.
 		/// </summary>
-		internal abstract int FindPciture(double left, double top, double width, double height, PdfVisualRectangle[] sizes, ref double usedHeight);
+		internal abstract int LayoutNext(double left, double top, double width, double height, PdfVisualRectangle[] sizes, ref double usedHeight);
 
 		/// <summary>
 		/// Draws the part laid out last.
 		/// </summary>
-		internal abstract void CopyConnection(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] sizes);
+		internal abstract void DrawLaidOutPart(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] sizes);
 	}
 }

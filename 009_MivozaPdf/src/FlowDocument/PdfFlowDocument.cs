@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.FlowDocument
 			{
 				throw new ArgumentNullException("content");
 			}
-			content.FindConnection();
+			content.BeginLayout();
 			bool freshPage = false;
 			while (true)
 			{
@@ -60,16 +60,16 @@ namespace Mivoza.Pdf.FlowDocument
 				double height = currentPage.Height - margins.Bottom - currentTop;
 				PdfVisualRectangle[] sizes = { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 				double usedHeight = 0;
-				int result = content.FindPciture(left, currentTop, width, height, sizes, ref usedHeight);
+				int result = content.LayoutNext(left, currentTop, width, height, sizes, ref usedHeight);
 				if (result == 1)
 				{
-					content.CopyConnection(currentPage.Graphics, left, currentTop, width, height, sizes);
+					content.DrawLaidOutPart(currentPage.Graphics, left, currentTop, width, height, sizes);
 					currentTop += usedHeight;
 					return;
 				}
 				if (result == 0)
 				{
-					content.CopyConnection(currentPage.Graphics, left, currentTop, width, height, sizes);
+					content.DrawLaidOutPart(currentPage.Graphics, left, currentTop, width, height, sizes);
 					currentPage = null;
 					continue;
 				}

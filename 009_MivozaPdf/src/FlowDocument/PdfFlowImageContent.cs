@@ -30,23 +30,23 @@ namespace Mivoza.Pdf.FlowDocument
 		{
 			PdfVisualRectangle[] sizes = { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 			double usedHeight = 0;
-			FindPciture(0, 0, width, double.MaxValue, sizes, ref usedHeight);
+			LayoutNext(0, 0, width, double.MaxValue, sizes, ref usedHeight);
 			return usedHeight;
 		}
 
-		internal override PdfFlowContent[] DisconnectPackage(double width, double height)
+		internal override PdfFlowContent[] Split(double width, double height)
 		{
 			PdfVisualRectangle[] sizes = { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 			double usedHeight = 0;
-			bool fits = FindPciture(0, 0, width, height, sizes, ref usedHeight) == 1;
+			bool fits = LayoutNext(0, 0, width, height, sizes, ref usedHeight) == 1;
 			return fits ? new PdfFlowContent[] { this, null } : new PdfFlowContent[] { null, this };
 		}
 
-		internal override void FindConnection()
+		internal override void BeginLayout()
 		{
 		}
 
-		internal override int FindPciture(double left, double top, double width, double height, PdfVisualRectangle[] sizes, ref double usedHeight)
+		internal override int LayoutNext(double left, double top, double width, double height, PdfVisualRectangle[] sizes, ref double usedHeight)
 		{
 			double available = width - OuterMargins.Left - OuterMargins.Right - InnerMargins.Left - InnerMargins.Right;
 			double imageWidth = ImageWidth;
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return usedHeight <= height ? 1 : -1;
 		}
 
-		internal override void CopyConnection(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] sizes)
+		internal override void DrawLaidOutPart(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] sizes)
 		{
 			if (Background != null)
 			{

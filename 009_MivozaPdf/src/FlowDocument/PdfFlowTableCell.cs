@@ -268,21 +268,21 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Returns a copy of the cell.
 		/// </summary>
-		internal abstract PdfFlowTableCell InsertStub();
+		internal abstract PdfFlowTableCell Copy();
 
 		/// <summary>
 		/// Returns a copy of the cell without its content, for the part of a split row that holds
 		/// nothing of it.
 		/// </summary>
-		internal abstract PdfFlowTableCell UncheckCommand();
+		internal abstract PdfFlowTableCell CopyWithoutContent();
 
 		/// <summary>
 		/// Splits the cell into the part that fits the height and the rest; null when it cannot
 		/// be split there.
 		/// </summary>
-		internal abstract PdfFlowTableCell[] SearchResource(double width, double height);
+		internal abstract PdfFlowTableCell[] Split(double width, double height);
 
-		internal virtual double OrderStore(double width)
+		internal virtual double GetHeight(double width)
 		{
 			return cellHeight;
 		}
@@ -290,14 +290,14 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Draws nothing here; derived cells supply their own content drawing.
 		/// </summary>
-		internal virtual void TestMenuItem(Graphics.PdfGraphics graphics, int columnIndex, double x, double y, double width, double height)
+		internal virtual void DrawContent(Graphics.PdfGraphics graphics, int columnIndex, double x, double y, double width, double height)
 		{
 			//don't do anything
 		}
 
-		internal void QuotePlugin(Graphics.PdfGraphics graphics, int columnIndex, double x, double y, double width, double height)
+		internal void DrawBackground(Graphics.PdfGraphics graphics, int columnIndex, double x, double y, double width, double height)
 		{
-			Graphics.PdfBrush cellBackground = EditDrive(columnIndex);
+			Graphics.PdfBrush cellBackground = GetBackground(columnIndex);
 
 			if (cellBackground != null)
 			{
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// When all four pens are the same non-null instance, a single rectangle is drawn;
 		/// otherwise each side is drawn as its own line.
 		/// </summary>
-		internal void RebuildWindow(Graphics.PdfGraphics graphics, Graphics.PdfPen topPen, Graphics.PdfPen rightPen, Graphics.PdfPen bottomPen, Graphics.PdfPen leftPen, double x, double y, double width, double height)
+		internal void DrawBorders(Graphics.PdfGraphics graphics, Graphics.PdfPen topPen, Graphics.PdfPen rightPen, Graphics.PdfPen bottomPen, Graphics.PdfPen leftPen, double x, double y, double width, double height)
 		{
 
 			if (topPen != null &&
@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// Background order is cell, then row, then column. With a row but no table this throws,
 		/// and columnIndex must be inside Columns.
 		/// </summary>
-		internal Graphics.PdfBrush EditDrive(int columnIndex)
+		internal Graphics.PdfBrush GetBackground(int columnIndex)
 		{
 			Graphics.PdfBrush result = m_background;
 

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
         }
 
-        internal override PdfFlowTableCell InsertStub()
+        internal override PdfFlowTableCell Copy()
         {
             return new PdfFlowTableCompositeCell(this);
         }
@@ -53,9 +53,9 @@ namespace Mivoza.Pdf.FlowDocument
         /// Gives a cell with the same formatting and no content, used for the parts produced by a
         /// split.
         /// </summary>
-        internal override PdfFlowTableCell UncheckCommand()
+        internal override PdfFlowTableCell CopyWithoutContent()
         {
-            PdfFlowTableCompositeCell resultCell = InsertStub() as PdfFlowTableCompositeCell;
+            PdfFlowTableCompositeCell resultCell = Copy() as PdfFlowTableCompositeCell;
             resultCell.contents.Clear();
             return resultCell;
         }
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// The height is cached per width, so repeated calls with the same width return the stored
         /// value without measuring the blocks again.
         /// </summary>
-        internal override double OrderStore(double width)
+        internal override double GetHeight(double width)
         {
             if (widthForCellHeight != width)
             {
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.FlowDocument
                 double windowWidth = width - InnerMargins.Left - InnerMargins.Right - borderRightWidth - borderLeftWidth;
                 for (int a = 0; a < contents.Count; a++)
                 {
-                    contents[a].FindConnection();
+                    contents[a].BeginLayout();
                     cellHeight += contents[a].GetContentHeight(windowWidth);
                 }
             }
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// the rest. Either may have no content, and the second is this cell itself when nothing
         /// could be placed.
         /// </summary>
-        internal override PdfFlowTableCell[] SearchResource(double width, double height)
+        internal override PdfFlowTableCell[] Split(double width, double height)
         {
             PdfFlowTableCompositeCell resultCell = null;
             PdfFlowTableCompositeCell resultCell_ = this;
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.FlowDocument
             // all content stays in this cell.
             if (windowHeight < 0)
             {
-                resultCell = (PdfFlowTableCompositeCell)UncheckCommand();
+                resultCell = (PdfFlowTableCompositeCell)CopyWithoutContent();
                 resultCell.EnableQueue = true;
                 resultCell_ = this;
             }
@@ -136,22 +136,22 @@ namespace Mivoza.Pdf.FlowDocument
                 {
                     // Only the block that overflowed is split, into a part that fits the remaining
                     // height and a leftover part; either part may be null.
-                    PdfFlowContent[] managerContents = contents[a].DisconnectPackage(windowWidth, windowHeight - treeHeight);
+                    PdfFlowContent[] managerContents = contents[a].Split(windowWidth, windowHeight - treeHeight);
                     // If the first block cannot place anything, the cell is handled as if no
                     // height were available, so an empty first part is never produced.
                     if (managerContents[0] == null && a == 0)
                     {
-                        resultCell = (PdfFlowTableCompositeCell)UncheckCommand();
+                        resultCell = (PdfFlowTableCompositeCell)CopyWithoutContent();
                         resultCell.EnableQueue = true;
                         resultCell_ = this;
                     }
                     else
                     {
-                        resultCell = (PdfFlowTableCompositeCell)UncheckCommand();
+                        resultCell = (PdfFlowTableCompositeCell)CopyWithoutContent();
                         // The bottom margin of the first part and the top margin of the second are
                         // zeroed so the split edge adds no gap on either page.
                         resultCell.InnerMargins.Bottom = 0;
-                        resultCell_ = (PdfFlowTableCompositeCell)UncheckCommand();
+                        resultCell_ = (PdfFlowTableCompositeCell)CopyWithoutContent();
                         resultCell_.InnerMargins.Top = 0;
                         for (int b = 0; b < a; b++)
                         {
@@ -175,17 +175,17 @@ namespace Mivoza.Pdf.FlowDocument
                 {
                     // Everything fits: the first cell is a full copy and the second has no
                     // content.
-                    resultCell = (PdfFlowTableCompositeCell)InsertStub();
+                    resultCell = (PdfFlowTableCompositeCell)Copy();
                     resultCell.InnerMargins.Bottom = 0;
-                    resultCell_ = (PdfFlowTableCompositeCell)UncheckCommand();
+                    resultCell_ = (PdfFlowTableCompositeCell)CopyWithoutContent();
                 }
             }
             return new PdfFlowTableCell[] { resultCell, resultCell_ };
         }
 
-        internal override void TestMenuItem(Graphics.PdfGraphics graphics, int index, double left, double top, double width, double height)
+        internal override void DrawContent(Graphics.PdfGraphics graphics, int index, double left, double top, double width, double height)
         {
-            QuotePlugin(graphics, index, left, top, width, height);
+            DrawBackground(graphics, index, left, top, width, height);
             var borderTop = DisconnectPackage();
             double borderTopWidth = borderTop == null ? 0 : borderTop.Width / 2;
             var borderLeft = FindConnection();
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.FlowDocument
             double borderRightWidth = borderRight == null ? 0 : borderRight.Width / 2;
             double windowWidth = width - InnerMargins.Left - InnerMargins.Right - borderRightWidth - borderLeftWidth;
             double windowHeight = height - InnerMargins.Top - InnerMargins.Bottom - borderTopWidth - borderBottomWidth;
-            RebuildWindow(graphics, borderTop, borderLeft, borderBottom, borderRight, left, top, width, height);
+            DrawBorders(graphics, borderTop, borderLeft, borderBottom, borderRight, left, top, width, height);
             var contentLeft = left + InnerMargins.Left + borderRightWidth;
             var contentTop = top + InnerMargins.Top + borderTopWidth;
             switch (VerticalAlign)
@@ -204,11 +204,11 @@ namespace Mivoza.Pdf.FlowDocument
                 case Graphics.PdfGraphicAlign.Center:
                     // Centres the measured content height in the given height. For example, a
                     // height of 100 and a measured height of 60 move the content down by 20.
-                    contentTop = top + (height - OrderStore(width)) / 2 + InnerMargins.Top + borderTopWidth;
+                    contentTop = top + (height - GetHeight(width)) / 2 + InnerMargins.Top + borderTopWidth;
                     break;
                 case Graphics.PdfGraphicAlign.Far:
                     // Puts the bottom of the measured content at the bottom of the cell.
-                    contentTop = top + height - OrderStore(width) + InnerMargins.Top + borderTopWidth;
+                    contentTop = top + height - GetHeight(width) + InnerMargins.Top + borderTopWidth;
                     break;
             }
             double contentHeight = 0;
@@ -219,11 +219,11 @@ namespace Mivoza.Pdf.FlowDocument
             for (int a = 0; a < contents.Count; a++)
             {
                 contentLeft = left + InnerMargins.Left + borderRightWidth;
-                contents[a].FindConnection();
-                int result = contents[a].FindPciture(contentLeft, contentTop, windowWidth, windowHeight, rectangles, ref contentHeight);
+                contents[a].BeginLayout();
+                int result = contents[a].LayoutNext(contentLeft, contentTop, windowWidth, windowHeight, rectangles, ref contentHeight);
                 // Horizontal alignment is applied only to blocks whose own alignment is Near. It
                 // uses the width reported in the third rectangle.
-                if (contents[a].EditDrive() == Graphics.PdfGraphicAlign.Near)
+                if (contents[a].GetHorizontalAlign() == Graphics.PdfGraphicAlign.Near)
                 {
                     switch (HorizontalAlign)
                     {
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.FlowDocument
                     rectangles[1].Left = contentLeft + contents[a].OuterMargins.Left + contents[a].InnerMargins.Left;
                     rectangles[2].Left = contentLeft;
                 }
-                contents[a].CopyConnection(graphics, contentLeft, contentTop, windowWidth, windowHeight, rectangles);
+                contents[a].DrawLaidOutPart(graphics, contentLeft, contentTop, windowWidth, windowHeight, rectangles);
                 // Blocks are stacked downwards by the height each one reports.
                 contentTop += contentHeight;
             }

@@ -329,11 +329,11 @@ namespace Mivoza.Pdf.FlowDocument
 
                 // Layout state is reset first, so this measurement always starts from row 0 with
                 // part count 0.
-                FindConnection();
+                BeginLayout();
 
                 // The very large height lets the whole table fit in one part, so the measured
                 // height is the full table height including margins.
-                FindPciture(0, 0, width, 999999999.0, sectionRectangles, ref totalContentHeight);
+                LayoutNext(0, 0, width, 999999999.0, sectionRectangles, ref totalContentHeight);
 
                 // rectangles[2] holds the outer box of the part, outer margins included.
                 this.contentHeight = sectionRectangles[2].Height;
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.FlowDocument
             return this.contentHeight;
         }
 
-        internal override PdfFlowContent[] DisconnectPackage(double maxContentWidth, double maxContentHeight)
+        internal override PdfFlowContent[] Split(double maxContentWidth, double maxContentHeight)
         {
             PdfFlowContent[] result = new PdfFlowContent[2];
 
@@ -350,10 +350,10 @@ namespace Mivoza.Pdf.FlowDocument
 
             PdfVisualRectangle[] sectionRectangles = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-            FindConnection();
+            BeginLayout();
 
             //get first table part which fits on first page
-            int splitResult = FindPciture(0, 0, maxContentWidth, maxContentHeight, sectionRectangles, ref totalContentHeight);
+            int splitResult = LayoutNext(0, 0, maxContentWidth, maxContentHeight, sectionRectangles, ref totalContentHeight);
             // -1 means not even the first row fitted. The whole table is returned as the
             // remainder, to be placed in the next area.
             if (splitResult == -1)
@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.FlowDocument
             return result;
         }
 
-        internal override void FindConnection()
+        internal override void BeginLayout()
         {
             if (this.headerTable != null)
             {
@@ -440,7 +440,7 @@ namespace Mivoza.Pdf.FlowDocument
                     // part of the body.
                     this.headerTable.Background = this.Background;
                     this.headerTable.Border = this.border;
-                    this.headerTable.FindConnection();
+                    this.headerTable.BeginLayout();
                 }
             }
 
@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.FlowDocument
             this.MarkSpanCells();
         }
 
-        internal override int FindPciture(double x, double y, double contentWidth, double contentHeight, PdfVisualRectangle[] rectangles, ref double contentCurrentHeight)
+        internal override int LayoutNext(double x, double y, double contentWidth, double contentHeight, PdfVisualRectangle[] rectangles, ref double contentCurrentHeight)
         {
             double headerHeight = 0;
             double remainingHeight = contentHeight;
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.FlowDocument
                 {
                     // The header is laid out again for every part, so it repeats at the top of
                     // each page.
-                    this.headerTable.FindConnection();
+                    this.headerTable.BeginLayout();
 
                     this.headerTable.OuterMargins = new PdfFlowContentMargins(OuterMargins);
                     this.headerTable.OuterMargins.Bottom = 0;
@@ -497,7 +497,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                     // The header writes into the same rectangles. Its height is read from
                     // rectangles[2] before this table overwrites them below.
-                    this.headerTable.FindPciture(x, y, contentWidth, contentHeight, rectangles, ref contentCurrentHeight);
+                    this.headerTable.LayoutNext(x, y, contentWidth, contentHeight, rectangles, ref contentCurrentHeight);
 
                     remainingHeight -= rectangles[2].Height;
 
@@ -671,7 +671,7 @@ namespace Mivoza.Pdf.FlowDocument
             return 1; // 1 - last table part
         }
 
-        internal override void CopyConnection(PdfGraphics graphics, double x, double y, double width, double contentWidth, PdfVisualRectangle[] rectangles)
+        internal override void DrawLaidOutPart(PdfGraphics graphics, double x, double y, double width, double contentWidth, PdfVisualRectangle[] rectangles)
         {
             //draw the table background
             if (this.Background != null)
@@ -687,7 +687,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 if (this.headerTable.Rows.Count > 0)
                 {
-                    this.headerTable.CopyConnection(graphics, x, y, width, contentWidth, rectangles);
+                    this.headerTable.DrawLaidOutPart(graphics, x, y, width, contentWidth, rectangles);
                     // The header's full height minus all its margins gives the offset where body
                     // rows start.
                     headerHeight = this.headerTable.GetContentHeight(width);
@@ -727,7 +727,7 @@ namespace Mivoza.Pdf.FlowDocument
                             actualRowHeight = cellI.height;
                         }
 
-                        cell.TestMenuItem(graphics, c, cellX, cellY, actualColWidth, actualRowHeight);
+                        cell.DrawContent(graphics, c, cellX, cellY, actualColWidth, actualRowHeight);
                     }
 
                     cellX += this.columnWidths[c];
@@ -927,7 +927,7 @@ namespace Mivoza.Pdf.FlowDocument
                             cellWidth += this.columnWidths[i];
                         }
 
-                        cellHeight = cell.OrderStore(cellWidth);
+                        cellHeight = cell.GetHeight(cellWidth);
 
                         if (this.spanCells.ContainsKey(cell))
                         {
@@ -1086,12 +1086,12 @@ namespace Mivoza.Pdf.FlowDocument
                         firstHeight += this.rowHeights[r];
                     }
 
-                    PdfFlowTableCell[] splitCell = info.cell.SearchResource(info.width, firstHeight);
+                    PdfFlowTableCell[] splitCell = info.cell.Split(info.width, firstHeight);
                     // Null means the cell could not be divided at this height. UncheckCommand
                     // supplies the first half instead.
                     if (splitCell[0] == null)
                     {
-                        splitCell[0] = info.cell.UncheckCommand();
+                        splitCell[0] = info.cell.CopyWithoutContent();
                     }
 
                     SpanCellInfo firstPart = new SpanCellInfo();
@@ -1290,7 +1290,7 @@ namespace Mivoza.Pdf.FlowDocument
                     // halves.
                     if ((row.Cells[rowR] != null) && (cellI == null))
                     {
-                        rowCells = row.Cells[rowR].SearchResource(availableCellWidth, maxRowHeight);
+                        rowCells = row.Cells[rowR].Split(availableCellWidth, maxRowHeight);
                     }
                     else
                     {

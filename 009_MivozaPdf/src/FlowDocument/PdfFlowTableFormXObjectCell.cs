@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
         }
 
-        internal override PdfFlowTableCell InsertStub()
+        internal override PdfFlowTableCell Copy()
         {
             return new PdfFlowTableFormXObjectCell(this);
         }
@@ -170,9 +170,9 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Returns a copy that keeps the cell's style and spans but draws nothing.
         /// </summary>
-        internal override PdfFlowTableCell UncheckCommand()
+        internal override PdfFlowTableCell CopyWithoutContent()
         {
-            PdfFlowTableFormXObjectCell cell = InsertStub() as PdfFlowTableFormXObjectCell;
+            PdfFlowTableFormXObjectCell cell = Copy() as PdfFlowTableFormXObjectCell;
             cell.formXObject = null;
             return cell;
         }
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Returns the cell height for a given width and caches it, so repeated calls at the same
         /// width skip the size calculation.
         /// </summary>
-        internal override double OrderStore(double width)
+        internal override double GetHeight(double width)
         {
             if (widthForCellHeight != width)
             {
@@ -203,13 +203,13 @@ namespace Mivoza.Pdf.FlowDocument
         /// A drawing cannot be cut in two; it goes wholly on the part that fits and the other part
         /// is an empty placeholder marked with EnableQueue.
         /// </summary>
-        internal override PdfFlowTableCell[] SearchResource(double width, double availableHeight)
+        internal override PdfFlowTableCell[] Split(double width, double availableHeight)
         {
             PdfFlowTableFormXObjectCell cell = null;
             PdfFlowTableFormXObjectCell cell2 = this;
             // Fits only if strictly smaller than the available height; equal height moves the
             // drawing to the next part.
-            if (OrderStore(width) < availableHeight)
+            if (GetHeight(width) < availableHeight)
             {
                 cell = new PdfFlowTableFormXObjectCell(this);
                 // The first part drops its bottom margin and the second its top margin, so the
@@ -241,14 +241,14 @@ namespace Mivoza.Pdf.FlowDocument
             return new PdfFlowTableCell[] { cell, cell2 };
         }
 
-        internal override void TestMenuItem(Mivoza.Pdf.Graphics.PdfGraphics graphics, int cellIndex, double left, double top, double width, double height)
+        internal override void DrawContent(Mivoza.Pdf.Graphics.PdfGraphics graphics, int cellIndex, double left, double top, double width, double height)
         {
-            QuotePlugin(graphics, cellIndex, left, top, width, height);
+            DrawBackground(graphics, cellIndex, left, top, width, height);
             double topBorderWidth = DisconnectPackage() != null ? DisconnectPackage().Width / 2 : 0;
             double rightBorderWidth = FindConnection() != null ? FindConnection().Width / 2 : 0;
             double bottomBorderWidth = FindPciture() != null ? FindPciture().Width / 2 : 0;
             double leftBorderWidth = CopyConnection() != null ? CopyConnection().Width / 2 : 0;
-            RebuildWindow(graphics, DisconnectPackage(), FindConnection(), FindPciture(), CopyConnection(), left, top, width, height);
+            DrawBorders(graphics, DisconnectPackage(), FindConnection(), FindPciture(), CopyConnection(), left, top, width, height);
             if (formXObject != null)
             {
                 double x = left + InnerMargins.Left + leftBorderWidth;

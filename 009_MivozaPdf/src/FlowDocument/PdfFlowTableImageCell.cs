@@ -147,14 +147,14 @@ namespace Mivoza.Pdf.FlowDocument
             }
         }
 
-        internal override PdfFlowTableCell InsertStub()
+        internal override PdfFlowTableCell Copy()
         {
             return new PdfFlowTableImageCell(this);
         }
 
-        internal override PdfFlowTableCell UncheckCommand()
+        internal override PdfFlowTableCell CopyWithoutContent()
         {
-            PdfFlowTableImageCell cell = InsertStub() as PdfFlowTableImageCell;
+            PdfFlowTableImageCell cell = Copy() as PdfFlowTableImageCell;
             cell.image = null;
             return cell;
         }
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Border halves are added because each border is shared with the neighbouring cell.
         /// </summary>
-        internal override double OrderStore(double width)
+        internal override double GetHeight(double width)
         {
             if (widthForCellHeight != width)
             {
@@ -182,12 +182,12 @@ namespace Mivoza.Pdf.FlowDocument
         /// An image cannot be cut; it goes wholly to the part that fits and the other part is an
         /// empty placeholder marked with EnableQueue.
         /// </summary>
-        internal override PdfFlowTableCell[] SearchResource(double width, double availableHeight)
+        internal override PdfFlowTableCell[] Split(double width, double availableHeight)
         {
             PdfFlowTableImageCell cell = null;
             PdfFlowTableImageCell cell2 = this;
             // Fits only if strictly smaller than the available height.
-            if (OrderStore(width) < availableHeight)
+            if (GetHeight(width) < availableHeight)
             {
                 cell = new PdfFlowTableImageCell(this);
                 cell.InnerMargins.Bottom = 0;
@@ -217,14 +217,14 @@ namespace Mivoza.Pdf.FlowDocument
             return new PdfFlowTableCell[] { cell, cell2 };
         }
 
-        internal override void TestMenuItem(Mivoza.Pdf.Graphics.PdfGraphics graphics, int cellIndex, double left, double top, double width, double height)
+        internal override void DrawContent(Mivoza.Pdf.Graphics.PdfGraphics graphics, int cellIndex, double left, double top, double width, double height)
         {
-            QuotePlugin(graphics, cellIndex, left, top, width, height);
+            DrawBackground(graphics, cellIndex, left, top, width, height);
             double topBorderWidth = DisconnectPackage() != null ? DisconnectPackage().Width / 2 : 0;
             double rightBorderWidth = FindConnection() != null ? FindConnection().Width / 2 : 0;
             double bottomBorderWidth = FindPciture() != null ? FindPciture().Width / 2 : 0;
             double leftBorderWidth = CopyConnection() != null ? CopyConnection().Width / 2 : 0;
-            RebuildWindow(graphics, DisconnectPackage(), FindConnection(), FindPciture(), CopyConnection(), left, top, width, height);
+            DrawBorders(graphics, DisconnectPackage(), FindConnection(), FindPciture(), CopyConnection(), left, top, width, height);
             if (image != null)
             {
                 double x = left + InnerMargins.Left + leftBorderWidth;

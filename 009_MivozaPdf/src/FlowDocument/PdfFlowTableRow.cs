@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 if (cells[i] != null)
                 {
-                    row.Cells.Add(cells[i].InsertStub());
+                    row.Cells.Add(cells[i].Copy());
                 }
                 else
                 {

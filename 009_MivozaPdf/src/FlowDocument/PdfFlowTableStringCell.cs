@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
         }
 
-        internal override PdfFlowTableCell InsertStub()
+        internal override PdfFlowTableCell Copy()
         {
             return new PdfFlowTableStringCell(this);
         }
@@ -152,14 +152,14 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Returns a copy with the same style and spans but empty text.
         /// </summary>
-        internal override PdfFlowTableCell UncheckCommand()
+        internal override PdfFlowTableCell CopyWithoutContent()
         {
-            PdfFlowTableStringCell cell = InsertStub() as PdfFlowTableStringCell;
+            PdfFlowTableStringCell cell = Copy() as PdfFlowTableStringCell;
             cell.text = "";
             return cell;
         }
 
-        internal override double OrderStore(double width)
+        internal override double GetHeight(double width)
         {
             if (widthForCellHeight != width)
             {
@@ -186,13 +186,13 @@ namespace Mivoza.Pdf.FlowDocument
                 else
                 {
                     // Without text or font, the base class decides the height.
-                    cellHeight = base.OrderStore(width);
+                    cellHeight = base.GetHeight(width);
                 }
             }
             return cellHeight;
         }
 
-        internal override PdfFlowTableCell[] SearchResource(double width, double availableHeight)
+        internal override PdfFlowTableCell[] Split(double width, double availableHeight)
         {
             PdfFlowTableStringCell cell = null;
             PdfFlowTableStringCell cell2 = this;
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.FlowDocument
                     cell2.RowSpan = RowSpan;
                 }
             }
-            else if (OrderStore(width) < availableHeight)
+            else if (GetHeight(width) < availableHeight)
             {
                 cell = new PdfFlowTableStringCell(this);
                 cell.InnerMargins.Bottom = 0;
@@ -267,14 +267,14 @@ namespace Mivoza.Pdf.FlowDocument
             return new PdfFlowTableCell[] { cell, cell2 };
         }
 
-        internal override void TestMenuItem(PdfGraphics graphics, int cellIndex, double left, double top, double width, double height)
+        internal override void DrawContent(PdfGraphics graphics, int cellIndex, double left, double top, double width, double height)
         {
-            QuotePlugin(graphics, cellIndex, left, top, width, height);
+            DrawBackground(graphics, cellIndex, left, top, width, height);
             double topBorderWidth = DisconnectPackage() != null ? DisconnectPackage().Width / 2 : 0;
             double rightBorderWidth = FindConnection() != null ? FindConnection().Width / 2 : 0;
             double bottomBorderWidth = FindPciture() != null ? FindPciture().Width / 2 : 0;
             double leftBorderWidth = CopyConnection() != null ? CopyConnection().Width / 2 : 0;
-            RebuildWindow(graphics, DisconnectPackage(), FindConnection(), FindPciture(), CopyConnection(), left, top, width, height);
+            DrawBorders(graphics, DisconnectPackage(), FindConnection(), FindPciture(), CopyConnection(), left, top, width, height);
             if (text != null && font != null && textBrush != null)
             {
                 PdfStringAppearanceOptions appearance = new PdfStringAppearanceOptions();

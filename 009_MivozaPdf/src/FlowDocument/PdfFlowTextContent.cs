@@ -50,10 +50,10 @@ namespace Mivoza.Pdf.FlowDocument
 
 				double splitHeight = 0;
 				Pdf.Graphics.PdfVisualRectangle[] sizes = { new Pdf.Graphics.PdfVisualRectangle(), new Pdf.Graphics.PdfVisualRectangle(), new Pdf.Graphics.PdfVisualRectangle() };
-				FindConnection();
+				BeginLayout();
 				// A very large height lets the whole text fit in one layout pass. sizes[2] then
 				// holds the full outer height, including both margins.
-				int splitResult = this.FindPciture(0, 0, width, 999999999, sizes, ref splitHeight);
+				int splitResult = this.LayoutNext(0, 0, width, 999999999, sizes, ref splitHeight);
 				// The pass counter is reset so that the next real layout again treats its first
 				// pass as the top of the block.
 				this.layoutPassCount = 0;
@@ -63,15 +63,15 @@ namespace Mivoza.Pdf.FlowDocument
 			return this.contentHeight;
 		}
 
-		internal override PdfFlowContent[] DisconnectPackage(double width, double height)
+		internal override PdfFlowContent[] Split(double width, double height)
 		{
 			PdfFlowContent[] splitResult = new PdfFlowContent[2];
 
 			double splitHeight = 0;
 			Pdf.Graphics.PdfVisualRectangle[] sizes = { new Pdf.Graphics.PdfVisualRectangle(), new Pdf.Graphics.PdfVisualRectangle(), new Pdf.Graphics.PdfVisualRectangle() };
-			FindConnection();
+			BeginLayout();
 
-			int result = this.FindPciture(0, 0, width, height, sizes, ref splitHeight);
+			int result = this.LayoutNext(0, 0, width, height, sizes, ref splitHeight);
 			this.layoutPassCount = 0;
 
 			// A result of 1 means everything fits, 0 means a split was found, and -1 means nothing
@@ -108,12 +108,12 @@ namespace Mivoza.Pdf.FlowDocument
 
 		}
 
-		internal override void FindConnection()
+		internal override void BeginLayout()
 		{
 			this.layoutPassCount = 0;
 		}
 
-		internal override int FindPciture(double left, double top, double width, double height, Pdf.Graphics.PdfVisualRectangle[] sizes, ref double usedHeight)
+		internal override int LayoutNext(double left, double top, double width, double height, Pdf.Graphics.PdfVisualRectangle[] sizes, ref double usedHeight)
 		{
 			// The top margins are added only on the first pass. Each later pass lays out a
 			// continuation that starts flush at the top.
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return this.layoutResult;
 		}
 
-		internal override void CopyConnection(Pdf.Graphics.PdfGraphics graphics, double left, double top, double width, double height, Pdf.Graphics.PdfVisualRectangle[] sizes)
+		internal override void DrawLaidOutPart(Pdf.Graphics.PdfGraphics graphics, double left, double top, double width, double height, Pdf.Graphics.PdfVisualRectangle[] sizes)
 		{
 			Pdf.Graphics.FormattedContent.PdfFormattedContent second = null;
 

@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.NetStandard
             // offsets stay valid.
             if (m_signature != null)
             {
-                String cms = PdfStringHelper.ToHexString(new Byte[m_signature.SearchResource()]);
+                String cms = PdfStringHelper.ToHexString(new Byte[m_signature.EstimateContentsLength()]);
                 this[PdfNames.Contents] = new PdfCosRawString(cms);
             }
 
