@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.NetStandard {
 
 			if (useAlternateReader)
 			{
-				this.bitReader = new ToolbarResolver();
+				this.bitReader = new LzwBitReader();
 			}
 			else
 			{

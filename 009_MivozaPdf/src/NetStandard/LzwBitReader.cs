@@ -3,7 +3,7 @@ using System.IO;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class ToolbarResolver : Core.BitStreamReader
+    internal class LzwBitReader : Core.BitStreamReader
     {
         private Stream m_NextStream;
         /// <summary>
@@ -13,16 +13,16 @@ namespace Mivoza.Pdf.NetStandard
         private int m_CurrentByte;
         private int m_CurrentBitIndex;
 
-        internal ToolbarResolver()
+        internal LzwBitReader()
         {
             
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="ToolbarResolver"/> class.
+        /// Initializes a new instance of the <see cref="LzwBitReader"/> class.
         /// </summary>
         /// <param name="stream">The stream.</param>
-        public ToolbarResolver(Stream stream) : base(stream)
+        public LzwBitReader(Stream stream) : base(stream)
         {
         }
 
