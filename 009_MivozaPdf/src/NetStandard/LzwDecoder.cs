@@ -35,18 +35,18 @@ namespace Mivoza.Pdf.NetStandard {
 
 			for (var i = 0; i < 256; i++)
 			{
-				this.decoderState.Table[i].OrderCondition = (byte)i;
-				this.decoderState.Table[i].BatchBuildPlugin = (byte)i;
-				this.decoderState.Table[i].ConnectPage = 1;
-				this.decoderState.Table[i].ReplaceComponent = -1;
+				this.decoderState.Table[i].Suffix = (byte)i;
+				this.decoderState.Table[i].FirstByte = (byte)i;
+				this.decoderState.Table[i].Length = 1;
+				this.decoderState.Table[i].Prefix = -1;
 			}
 
 			for (var i = 256; i < this.decoderState.Table.Length; i++)
 			{
-				this.decoderState.Table[i].OrderCondition = 0;
-				this.decoderState.Table[i].BatchBuildPlugin = 0;
-				this.decoderState.Table[i].ConnectPage = 0;
-				this.decoderState.Table[i].ReplaceComponent = -1;
+				this.decoderState.Table[i].Suffix = 0;
+				this.decoderState.Table[i].FirstByte = 0;
+				this.decoderState.Table[i].Length = 0;
+				this.decoderState.Table[i].Prefix = -1;
 			}
 
 			this.decoderState.CodeLength = 9;
@@ -149,19 +149,19 @@ namespace Mivoza.Pdf.NetStandard {
 
 					// Each new entry is the previous sequence plus one byte, stored as a link to
 					// the previous entry with its first byte and length carried over.
-					this.decoderState.Table[nextCode].ReplaceComponent = previousCode;
-					this.decoderState.Table[nextCode].BatchBuildPlugin = this.decoderState.Table[previousCode].BatchBuildPlugin;
-					this.decoderState.Table[nextCode].ConnectPage = (ushort)(this.decoderState.Table[previousCode].ConnectPage + 1);
+					this.decoderState.Table[nextCode].Prefix = previousCode;
+					this.decoderState.Table[nextCode].FirstByte = this.decoderState.Table[previousCode].FirstByte;
+					this.decoderState.Table[nextCode].Length = (ushort)(this.decoderState.Table[previousCode].Length + 1);
 
 					if (code < nextCode)
 					{
-						this.decoderState.Table[nextCode].OrderCondition = this.decoderState.Table[code].BatchBuildPlugin;
+						this.decoderState.Table[nextCode].Suffix = this.decoderState.Table[code].FirstByte;
 					}
 					else if (code == nextCode)
 					{
 						// The code refers to the entry just built, so its last byte is the first
 						// byte of the previous sequence, copied in just above.
-						this.decoderState.Table[nextCode].OrderCondition = this.decoderState.Table[nextCode].BatchBuildPlugin;
+						this.decoderState.Table[nextCode].Suffix = this.decoderState.Table[nextCode].FirstByte;
 					}
 
 					nextCode++;
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.NetStandard {
 				if (code > 255)
 				{
 					int i;
-					sequenceLength = this.decoderState.Table[code].ConnectPage;
+					sequenceLength = this.decoderState.Table[code].Length;
 					this.decoderState.StackPosition = 0;
 					this.decoderState.StackLength = sequenceLength;
 					i = this.decoderState.StackLength;
@@ -194,8 +194,8 @@ namespace Mivoza.Pdf.NetStandard {
 					{
 						// Walks the link chain from the last byte back, so the buffer is filled
 						// from the end toward index 0.
-						this.decoderState.Stack[--i] = this.decoderState.Table[code].OrderCondition;
-						if ((code = this.decoderState.Table[code].ReplaceComponent) < 0)
+						this.decoderState.Stack[--i] = this.decoderState.Table[code].Suffix;
+						if ((code = this.decoderState.Table[code].Prefix) < 0)
 						{
 							break;
 						}

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
         private int previousCode;
         private int nextCode;
 
-        private XmlFileEventArgs[] table;
+        private LzwTableEntry[] table;
         private byte[] stack;
         private int stackPosition;
 
@@ -23,11 +23,11 @@ namespace Mivoza.Pdf.NetStandard
         {
             // Every slot is filled up front, so callers can write through entries without null
             // checks. The table size stays 8192.
-            table = new XmlFileEventArgs[8192];
+            table = new LzwTableEntry[8192];
 
             for (int i = 0; i < table.Length; i++)
             {
-                table[i] = new XmlFileEventArgs();
+                table[i] = new LzwTableEntry();
             }
 
             stack = new byte[4097];
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Returns the live array, not a copy, so changes to entries are seen by every holder of
         /// this queue.
         /// </summary>
-        internal XmlFileEventArgs[] Table
+        internal LzwTableEntry[] Table
         {
             get
             {

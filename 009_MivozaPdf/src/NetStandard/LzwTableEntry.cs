@@ -4,17 +4,17 @@ namespace Mivoza.Pdf.NetStandard
     /// A mutable entry of the table that LzwDecoderState preallocates. It holds one int, one ushort and
     /// two bytes, all zero until set, and assignments are not range-checked.
     /// </summary>
-    internal class XmlFileEventArgs
+    internal class LzwTableEntry
     {
         private int number;
         private ushort shortValue;
         private byte firstByte;
         private byte secondByte;
-        internal XmlFileEventArgs()
+        internal LzwTableEntry()
         {
         }
 
-        internal int ReplaceComponent
+        internal int Prefix
         {
             get
             {
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal ushort ConnectPage
+        internal ushort Length
         {
             get
             {
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal byte OrderCondition
+        internal byte Suffix
         {
             get
             {
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal byte BatchBuildPlugin
+        internal byte FirstByte
         {
             get
             {
