@@ -32,8 +32,8 @@ namespace Mivoza.Pdf.Graphics
             // The header is parsed from the same stream, so its position is saved and restored at
             // line 208 or the later write would start past the header.
             long position = stream.Position;
-            PartitionProvider pdfStream = new PartitionProvider(stream, disposeStream);
-            pdfStream.rootCancel += OnStreamWrite;
+            PdfCosSourceStream pdfStream = new PdfCosSourceStream(stream, disposeStream);
+            pdfStream.WriteData += OnStreamWrite;
             CosStream = pdfStream;
             CosStream[PdfNames.Subtype] = PdfNames.Image;
             CosStream[PdfNames.Filter] = PdfNames.DCTDecode;

@@ -42,10 +42,10 @@ namespace Mivoza.Pdf.NetStandard
                     // only from a stream's own dictionary is reached through this case.
                     case PdfCosObjectType.CosContainer:
                         {
-                            StreamInfo streamInfo = pdfCosObject as StreamInfo;
-                            if (!result.ContainsKey(streamInfo))
+                            PdfCosIndirectObject indirectObject = pdfCosObject as PdfCosIndirectObject;
+                            if (!result.ContainsKey(indirectObject))
                             {
-                                result[streamInfo] = true;
+                                result[indirectObject] = true;
                             }
                             break;
                         }
@@ -145,10 +145,10 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     case PdfCosObjectType.CosContainer:
                         {
-                            StreamInfo streamInfo = pdfCosObject as StreamInfo;
-                            if (!result.ContainsKey(streamInfo))
+                            PdfCosIndirectObject indirectObject = pdfCosObject as PdfCosIndirectObject;
+                            if (!result.ContainsKey(indirectObject))
                             {
-                                result[streamInfo] = true;
+                                result[indirectObject] = true;
                             }
                             break;
                         }

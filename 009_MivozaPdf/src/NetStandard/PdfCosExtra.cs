@@ -11,34 +11,34 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Encapsulates an indirectly referenced COS object.
     /// </summary>
-    internal class StreamInfo : PdfCosObject, IIndirectObject
+    internal class PdfCosIndirectObject : PdfCosObject, IIndirectObject
     {
         /// <summary>
         /// Wrapped object, written between the obj and endobj lines under this object's number.
         /// </summary>
-        PdfCosObject m_uncheckNode;
+        PdfCosObject m_value;
         long m_objectNumber;
         long m_generation;
         /// <summary>
         /// Data context identifier.
         /// </summary>
-        protected int sessionHeader;
+        protected int numberedContextId;
         /// <summary>
         /// Data context identifier.
         /// </summary>
-        protected int nameCollection;
+        protected int savedContextId;
 
-        internal StreamInfo(PdfCosObject uncheckNode)
+        internal PdfCosIndirectObject(PdfCosObject value)
         {
             objectType = PdfCosObjectType.CosContainer;
-            m_uncheckNode = uncheckNode;
+            m_value = value;
         }
 
-        internal PdfCosObject UncheckNode
+        internal PdfCosObject Value
         {
             get
             {
-                return m_uncheckNode;
+                return m_value;
             }
         }
 
@@ -48,17 +48,17 @@ namespace Mivoza.Pdf.NetStandard
         [EditorBrowsable(EditorBrowsableState.Never)]
         public long Number
         {
-            // Assignments are ignored. The number is set through DisconnectPage or ChangeForm.
+            // Assignments are ignored. The number is set through ObjectNumber or TakeObjectNumber.
             get
             {
-                return DisconnectPage;
+                return ObjectNumber;
             }
             set
             {
             }
         }
 
-        internal long DisconnectPage
+        internal long ObjectNumber
         {
             get
             {
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal long DisableReference
+        internal long Generation
         {
             get
             {
@@ -82,14 +82,14 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal long ChangeForm(SaveContext saveContext, long objectNumber)
+        internal long TakeObjectNumber(SaveContext saveContext, long objectNumber)
         {
             // A number is taken once per save context. The first call with 5 assigns 5 and returns
             // 6. A later call in the same context returns its argument unchanged, so the result is
             // always the next free number.
-            if (saveContext.ContextId != sessionHeader)
+            if (saveContext.ContextId != numberedContextId)
             {
-                sessionHeader = saveContext.ContextId;
+                numberedContextId = saveContext.ContextId;
                 m_objectNumber = objectNumber;
                 objectNumber++;
             }
@@ -102,16 +102,16 @@ namespace Mivoza.Pdf.NetStandard
         [EditorBrowsable(EditorBrowsableState.Never)]
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return ChangeForm(saveContext as SaveContext, objectNumber);
+            return TakeObjectNumber(saveContext as SaveContext, objectNumber);
         }
 
         internal override void Save(SaveContext saveContext, long objectNumber)
         {
-            // This guard is kept separate from sessionHeader, so numbering and writing each happen
+            // This guard is kept separate from numberedContextId, so numbering and writing each happen
             // at most once per context.
-            if (saveContext.ContextId != nameCollection)
+            if (saveContext.ContextId != savedContextId)
             {
-                nameCollection = saveContext.ContextId;
+                savedContextId = saveContext.ContextId;
 
                 // The offset is recorded before the header is written, so the entry points at the
                 // start of the object. The header always carries generation 0.
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.NetStandard
                 PdfTokenWriter.WriteInteger(saveContext.Stream, new long[] { m_objectNumber });
                 PdfTokenWriter.WriteString(saveContext.Stream, "0 obj\n");
 
-                UncheckNode.Save(saveContext, m_objectNumber);
+                Value.Save(saveContext, m_objectNumber);
 
                 PdfTokenWriter.WriteString(saveContext.Stream, "\nendobj\n");
             }
@@ -138,23 +138,23 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Encapsulates PDF COS stream object.
     /// </summary>
-    internal class PartitionProvider : PdfCosStream
+    internal class PdfCosSourceStream : PdfCosStream
     {
         /// <summary>
         /// Source data. After saving it is disposed only when this object owns it.
         /// </summary>
-        protected Stream propStoreHeader;
+        protected Stream sourceStream;
         private bool m_isOwner;
-        internal MethodScope rootCancel;
+        internal StreamDataWriter WriteData;
 
-        internal PartitionProvider(Stream source, bool isOwner) 
+        internal PdfCosSourceStream(Stream source, bool isOwner) 
             : base()
         {
-            propStoreHeader = source;
+            sourceStream = source;
             m_isOwner = isOwner;
             // Length is an indirect number, so its value can be filled in after the data is
             // written.
-            StreamInfo length = new StreamInfo(new PdfCosNumber());
+            PdfCosIndirectObject length = new PdfCosIndirectObject(new PdfCosNumber());
             this[PdfNames.Length] = length;
 
         }
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets or sets content stream file ownership.
         /// </summary>
-        internal bool ShowClient
+        internal bool IsOwner
         {
             get
             {
@@ -207,9 +207,9 @@ namespace Mivoza.Pdf.NetStandard
                     long beginning = saveContext.Stream.Position;
 
                     // Without a writer no data is written and Length becomes 0.
-                    if (rootCancel != null)
+                    if (WriteData != null)
                     {
-                        rootCancel(propStoreHeader, saveContext, DisconnectPage);
+                        WriteData(sourceStream, saveContext, DisconnectPage);
                     }
 
                     // The end is taken before the closing keywords, so they stay out of Length.
@@ -218,13 +218,13 @@ namespace Mivoza.Pdf.NetStandard
                     PdfTokenWriter.WriteString(saveContext.Stream, "\nendstream");
                     PdfTokenWriter.WriteString(saveContext.Stream, "\nendobj\n");
 
-                    ((this[PdfNames.Length] as StreamInfo).UncheckNode as PdfCosNumber).Value = end - beginning;
+                    ((this[PdfNames.Length] as PdfCosIndirectObject).Value as PdfCosNumber).Value = end - beginning;
 
                     // Streams the caller owns stay open. An owned source is disposed only after
                     // its data has been copied.
                     if (m_isOwner)
                     {
-                        propStoreHeader.Dispose();
+                        sourceStream.Dispose();
                     }
                 }
             }

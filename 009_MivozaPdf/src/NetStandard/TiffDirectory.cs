@@ -497,9 +497,9 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			else
 			{
-                PartitionProvider provider = new PartitionProvider(this.reader.BaseStream,
+                PdfCosSourceStream provider = new PdfCosSourceStream(this.reader.BaseStream,
 															this.managerDisposed != null ? false : ownsSource);
-                provider.rootCancel += new MethodScope(this.WriteImageData);
+                provider.WriteData += new StreamDataWriter(this.WriteImageData);
 				stream = provider;
 			}
 
@@ -681,8 +681,8 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosStream subImage = null;
 				if(this.deferData)
 				{
-                    PartitionProvider provider = new PartitionProvider(this.reader.BaseStream, ownsSource);
-                    provider.rootCancel += new MethodScope(this.WriteAlphaData);
+                    PdfCosSourceStream provider = new PdfCosSourceStream(this.reader.BaseStream, ownsSource);
+                    provider.WriteData += new StreamDataWriter(this.WriteAlphaData);
 					subImage = provider;
 				}
 				else

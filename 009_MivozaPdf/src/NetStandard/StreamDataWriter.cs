@@ -5,5 +5,5 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Writes the data of a stream object from its source while the object is saved.
     /// </summary>
-    internal delegate void MethodScope(Stream source, SaveContext saveContext, long objectNumber);
+    internal delegate void StreamDataWriter(Stream source, SaveContext saveContext, long objectNumber);
 }
