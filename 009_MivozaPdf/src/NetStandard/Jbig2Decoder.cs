@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class Jbig2Decoder
     {
-        private DeviceService globals;
+        private Jbig2Context globals;
         /// <summary>
         /// The JBIG2Globals stream is decoded once here, so every page decoded by Decode shares
         /// the same global segments.
@@ -33,10 +33,10 @@ namespace Mivoza.Pdf.NetStandard
             // its length.
             byte[] data = new byte[input.Length];
             int bytesRead = input.Read(data, 0, data.Length);
-            DeviceService context = Jbig2Engine.CreateContext(ControlService.firstWindow, this.globals);
+            Jbig2Context context = Jbig2Engine.CreateContext(ControlService.firstWindow, this.globals);
             int decodeResult = Jbig2Engine.Decode(context, data);
-            int pageResult = DirectoryAttribute.ReplaceEditor(context);
-            ActivatorResolver image = DirectoryAttribute.ResolveDisk(context);
+            int pageResult = Jbig2PageReader.ReplaceEditor(context);
+            ActivatorResolver image = Jbig2PageReader.GetPageImage(context);
             for (int i = 0; i < image.propStoreSet.Length; i++)
             {
                 image.propStoreSet[i] = (byte)(image.propStoreSet[i] ^ 0xff);

@@ -9,12 +9,12 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal static class Jbig2Engine
     {
-        internal static DeviceService CreateContext(ControlService kind, DeviceService globals)
+        internal static Jbig2Context CreateContext(ControlService kind, Jbig2Context globals)
         {
             throw new PdfUnsupportedDataException("JBIG2 decoding is not supported.");
         }
 
-        internal static int Decode(DeviceService context, byte[] data)
+        internal static int Decode(Jbig2Context context, byte[] data)
         {
             return -1;
         }

@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// JBIG2 decoding context (with the global segments it shares).
     /// </summary>
-    internal class DeviceService
+    internal class Jbig2Context
     {
     }
 }

@@ -5,14 +5,14 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Reads the decoded page of a JBIG2 context.
     /// </summary>
-    internal static class DirectoryAttribute
+    internal static class Jbig2PageReader
     {
-        internal static int ReplaceEditor(DeviceService context)
+        internal static int ReplaceEditor(Jbig2Context context)
         {
             return -1;
         }
 
-        internal static ActivatorResolver ResolveDisk(DeviceService context)
+        internal static ActivatorResolver GetPageImage(Jbig2Context context)
         {
             return new ActivatorResolver();
         }
