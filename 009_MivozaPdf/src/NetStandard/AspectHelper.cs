@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class AspectHelper : ComponentOptions
     {
-        internal AspectHelper(DriveQueue source, Partition decoderSpec, int[] bitDepths, ResourceList parameters)
+        internal AspectHelper(Jp2SampleConverter source, Partition decoderSpec, int[] bitDepths, ResourceList parameters)
         {
         }
 
@@ -21,9 +21,9 @@ namespace Mivoza.Pdf.NetStandard
 
         internal override int FindActivity { get { return 0; } }
 
-        internal override GroupSite BuildReference(GroupSite result)
+        internal override Jp2TileCount BuildReference(Jp2TileCount result)
         {
-            return result ?? new GroupSite();
+            return result ?? new Jp2TileCount();
         }
 
         internal override void SortDirectory(int x, int y)

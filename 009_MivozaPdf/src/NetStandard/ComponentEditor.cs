@@ -10,9 +10,9 @@ namespace Mivoza.Pdf.NetStandard
     {
         internal ComponentOptions containerInstance;
 
-        internal ImageTree captionSet;
+        internal Jp2ColorSpecification captionSet;
 
-        protected internal ComponentEditor(ComponentOptions source, ImageTree colorSpace)
+        protected internal ComponentEditor(ComponentOptions source, Jp2ColorSpecification colorSpace)
         {
             this.containerInstance = source;
             this.captionSet = colorSpace;
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal override int FindActivity { get { return containerInstance.FindActivity; } }
 
-        internal override GroupSite BuildReference(GroupSite result)
+        internal override Jp2TileCount BuildReference(Jp2TileCount result)
         {
             return containerInstance.BuildReference(result);
         }

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.NetStandard
         internal abstract int FindActivity { get; }
 
         /// <summary>Number of tiles across and down.</summary>
-        internal abstract GroupSite BuildReference(GroupSite result);
+        internal abstract Jp2TileCount BuildReference(Jp2TileCount result);
 
         /// <summary>Moves to a tile.</summary>
         internal abstract void SortDirectory(int x, int y);

@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
 	internal class ConfigSite : ComponentEditor
 	{
 		protected internal ConfigSite(ComponentOptions firstWindow,
-			ImageTree variableMap) :
+			Jp2ColorSpecification variableMap) :
 			base(firstWindow, variableMap)
 		{
 		}
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// one factory shape.
 		/// </summary>
 		internal static ComponentOptions ResolveFunction(
-			ComponentOptions firstWindow, ImageTree variableMap)
+			ComponentOptions firstWindow, Jp2ColorSpecification variableMap)
 		{
 			return new ConfigSite(firstWindow, variableMap);
 		}

@@ -7,14 +7,14 @@ namespace Mivoza.Pdf.NetStandard
 	internal class DomainScope : ComponentEditor
 	{
 		protected internal DomainScope(ComponentOptions firstWindow,
-			ImageTree variableMap) :
+			Jp2ColorSpecification variableMap) :
 			base(firstWindow, variableMap)
 		{
 		}
 
 
 		internal static ComponentOptions ResolveFunction(
-			ComponentOptions firstWindow, ImageTree variableMap)
+			ComponentOptions firstWindow, Jp2ColorSpecification variableMap)
 		{
 			return new DomainScope(firstWindow, variableMap);
 		}

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
 
         void Reset();
 
-        GroupSite TransformFirst(GroupSite value);
+        Jp2TileCount TransformFirst(Jp2TileCount value);
 
         int MapSixth(int value);
 
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Evaluate is overloaded by parameter, and the parameterless form returns int.
         /// </summary>
-        GroupSite Evaluate(GroupSite value);
+        Jp2TileCount Evaluate(Jp2TileCount value);
 
         int Evaluate();
 

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.NetStandard
 
         void Reset();
 
-        GroupSite TransformFirst(GroupSite value);
+        Jp2TileCount TransformFirst(Jp2TileCount value);
 
         int PairThird(int first, int second);
 
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.NetStandard
 
         int MapEighth(int value);
 
-        GroupSite Evaluate(GroupSite value);
+        Jp2TileCount Evaluate(Jp2TileCount value);
 
         int Evaluate();
 

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class ToolboxResolver
     {
-        internal ToolboxResolver(PageEventArgs input, ResourceList parameters, IconSet headerInfo)
+        internal ToolboxResolver(PageEventArgs input, ResourceList parameters, Jp2HeaderInfo headerInfo)
         {
         }
 
@@ -24,37 +24,37 @@ namespace Mivoza.Pdf.NetStandard
             return 8;
         }
 
-        internal XmlFileProvider AllocateClient(EmulatorType source, ResourceList parameters)
+        internal XmlFileProvider AllocateClient(Jp2BitstreamReader source, ResourceList parameters)
         {
             return new XmlFileProvider();
         }
 
-        internal EditorInvoker AttachTemplate(XmlFileProvider source, ResourceList parameters, Partition decoderSpec)
+        internal Jp2RoiDescaler AttachTemplate(XmlFileProvider source, ResourceList parameters, Partition decoderSpec)
         {
-            return new EditorInvoker();
+            return new Jp2RoiDescaler();
         }
 
-        internal TemplateScope SearchDockingPane(EditorInvoker source, int[] bitDepths, Partition decoderSpec)
+        internal TemplateScope SearchDockingPane(Jp2RoiDescaler source, int[] bitDepths, Partition decoderSpec)
         {
             return new TemplateScope();
         }
 
-        internal ComponentOptions FindTextFile(ComponentOptions source, ImageTree colorSpace)
+        internal ComponentOptions FindTextFile(ComponentOptions source, Jp2ColorSpecification colorSpace)
         {
             return source;
         }
 
-        internal ComponentOptions FormatOutline(ComponentOptions source, ImageTree colorSpace)
+        internal ComponentOptions FormatOutline(ComponentOptions source, Jp2ColorSpecification colorSpace)
         {
             return source;
         }
 
-        internal ComponentOptions CheckDirectory(ComponentOptions source, ImageTree colorSpace)
+        internal ComponentOptions CheckDirectory(ComponentOptions source, Jp2ColorSpecification colorSpace)
         {
             return source;
         }
 
-        internal ComponentOptions ViewQueue(ComponentOptions source, ImageTree colorSpace)
+        internal ComponentOptions ViewQueue(ComponentOptions source, Jp2ColorSpecification colorSpace)
         {
             return source;
         }

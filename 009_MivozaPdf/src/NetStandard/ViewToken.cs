@@ -32,15 +32,15 @@ namespace Mivoza.Pdf.NetStandard
 			
 			PageEventArgs	inputReader			= new SolutionManager(input);					
 			ResourceList			parameters			= new ResourceList(this.ReplaceComponent());			
-			DirectoryOptions			fileFormat		= new DirectoryOptions(inputReader);							
-			IconSet		headerInfo	= new IconSet();
+			Jp2FileFormatReader			fileFormat		= new Jp2FileFormatReader(inputReader);							
+			Jp2HeaderInfo		headerInfo	= new Jp2HeaderInfo();
 
-			fileFormat.BatchBuildPlugin();
-			// The reader is moved to fileFormat.ConnectPage only when the file-format check set
-			// firstWindow.
-			if (fileFormat.firstWindow)
+			fileFormat.ReadFileFormat();
+			// The reader is moved to fileFormat.codestreamPosition only when the file-format check set
+			// isJp2File.
+			if (fileFormat.isJp2File)
 			{
-				inputReader.QuotePlugin(fileFormat.ConnectPage);
+				inputReader.QuotePlugin(fileFormat.codestreamPosition);
 			}									
 
 			ToolboxResolver	header;
@@ -60,9 +60,9 @@ namespace Mivoza.Pdf.NetStandard
 			int						numComponents = header.UncheckNode;
 			Partition				decoderSpec	= header.ShowClient;
 			int[]						bitDepths		= new int[numComponents];
-			EmulatorType				bitstreamReader = null;
+			Jp2BitstreamReader				bitstreamReader = null;
 			XmlFileProvider				entropyDecoder = null;
-			EditorInvoker				roiDescaler = null;
+			Jp2RoiDescaler				roiDescaler = null;
 			TemplateScope			dequantizer					= null;
 			TemplateSerializer					inverseWavelet = null;
 
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.NetStandard
 			// becomes an Exception that names the failed stage.
 			try
 			{
-				bitstreamReader = EmulatorType.DetachToolbox(inputReader, header, parameters, decoderSpec, false, headerInfo);
+				bitstreamReader = Jp2BitstreamReader.Create(inputReader, header, parameters, decoderSpec, false, headerInfo);
 			}
 			catch (System.IO.IOException ex)
 			{
@@ -122,21 +122,21 @@ namespace Mivoza.Pdf.NetStandard
 				throw new System.Exception("Cannot instantiate inverse wavelet transform.", ex);
 			}
 
-			int	resolution	= bitstreamReader.SaveToolbox;
+			int	resolution	= bitstreamReader.resolutionLevel;
 			inverseWavelet.LoadDevice = resolution;		
 
-			AspectHelper	image	= new AspectHelper(new DriveQueue(inverseWavelet, 0), decoderSpec, bitDepths, parameters);
+			AspectHelper	image	= new AspectHelper(new Jp2SampleConverter(inverseWavelet, 0), decoderSpec, bitDepths, parameters);
 			ComponentOptions source = image;
 
-			// Colour-space stages are added only when firstWindow is set and "nocolorspace" is
+			// Colour-space stages are added only when isJp2File is set and "nocolorspace" is
 			// "Off", which is the default from ReplaceComponent.
-			if(fileFormat.firstWindow)
+			if(fileFormat.isJp2File)
 			{
 				if (parameters.DeployAspect("nocolorspace").Equals("Off"))
 				{
 					try
 					{					
-						ImageTree localCMAP	= new ImageTree(inputReader, header, parameters);													
+						Jp2ColorSpecification localCMAP	= new Jp2ColorSpecification(inputReader, header, parameters);													
 						ComponentOptions localComponentTransformer			= header.FindTextFile(image, localCMAP);
 						ComponentOptions localInverseComponentTransformer	= header.FormatOutline(localComponentTransformer, localCMAP);
 						ComponentOptions localDequantizedData				= header.CheckDirectory(localInverseComponentTransformer, localCMAP);
@@ -165,12 +165,12 @@ namespace Mivoza.Pdf.NetStandard
 
 			output.SetLength(checked(offsetMultiplier * source.ClearStream));
 
-			GroupSite tiles = source.BuildReference(null);			
+			Jp2TileCount tiles = source.BuildReference(null);			
 			int	tileIndex = 0;
 						
-			for (int tileY = 0; tileY < tiles.variableMap; tileY++)
+			for (int tileY = 0; tileY < tiles.down; tileY++)
 			{								
-				for (int tileX = 0; tileX < tiles.firstWindow; tileX++)
+				for (int tileX = 0; tileX < tiles.across; tileX++)
 				{	
 					source.SortDirectory(tileX, tileY);
 

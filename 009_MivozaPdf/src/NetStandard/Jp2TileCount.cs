@@ -3,9 +3,12 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Information read from the codestream headers.
+    /// A number of tiles across (firstWindow) and down (variableMap).
     /// </summary>
-    internal class IconSet
+    internal class Jp2TileCount
     {
+        internal int across;
+
+        internal int down;
     }
 }

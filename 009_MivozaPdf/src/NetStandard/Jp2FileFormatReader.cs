@@ -5,22 +5,22 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Reads the JP2 file format boxes and finds the codestream.
     /// </summary>
-    internal class DirectoryOptions
+    internal class Jp2FileFormatReader
     {
         private PageEventArgs input;
 
-        internal DirectoryOptions(PageEventArgs input)
+        internal Jp2FileFormatReader(PageEventArgs input)
         {
             this.input = input;
         }
 
         /// <summary>True when the data is a JP2 file (not a bare codestream).</summary>
-        internal bool firstWindow;
+        internal bool isJp2File;
 
         /// <summary>Position of the codestream.</summary>
-        internal int ConnectPage;
+        internal int codestreamPosition;
 
-        internal void BatchBuildPlugin()
+        internal void ReadFileFormat()
         {
         }
     }

@@ -3,12 +3,9 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Converts the wavelet output to sample blocks.
+    /// Information read from the codestream headers.
     /// </summary>
-    internal class DriveQueue
+    internal class Jp2HeaderInfo
     {
-        internal DriveQueue(TemplateSerializer source, int parameter)
-        {
-        }
     }
 }

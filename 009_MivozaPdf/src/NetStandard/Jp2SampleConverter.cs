@@ -3,9 +3,12 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Region of interest de-scaler stage.
+    /// Converts the wavelet output to sample blocks.
     /// </summary>
-    internal class EditorInvoker
+    internal class Jp2SampleConverter
     {
+        internal Jp2SampleConverter(TemplateSerializer source, int parameter)
+        {
+        }
     }
 }

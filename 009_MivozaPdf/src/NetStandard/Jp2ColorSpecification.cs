@@ -5,9 +5,9 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// The colour specification of a JP2 file.
     /// </summary>
-    internal class ImageTree
+    internal class Jp2ColorSpecification
     {
-        internal ImageTree(PageEventArgs input, ToolboxResolver header, ResourceList parameters)
+        internal Jp2ColorSpecification(PageEventArgs input, ToolboxResolver header, ResourceList parameters)
         {
         }
 

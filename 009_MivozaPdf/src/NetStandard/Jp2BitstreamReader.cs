@@ -5,14 +5,14 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Bit stream reader stage.
     /// </summary>
-    internal class EmulatorType
+    internal class Jp2BitstreamReader
     {
         /// <summary>Resolution level to decode.</summary>
-        internal int SaveToolbox;
+        internal int resolutionLevel;
 
-        internal static EmulatorType DetachToolbox(PageEventArgs input, ToolboxResolver header, ResourceList parameters, Partition decoderSpec, bool codestreamInfo, IconSet headerInfo)
+        internal static Jp2BitstreamReader Create(PageEventArgs input, ToolboxResolver header, ResourceList parameters, Partition decoderSpec, bool codestreamInfo, Jp2HeaderInfo headerInfo)
         {
-            return new EmulatorType();
+            return new Jp2BitstreamReader();
         }
     }
 }

@@ -3,12 +3,9 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// A number of tiles across (firstWindow) and down (variableMap).
+    /// Region of interest de-scaler stage.
     /// </summary>
-    internal class GroupSite
+    internal class Jp2RoiDescaler
     {
-        internal int firstWindow;
-
-        internal int variableMap;
     }
 }
