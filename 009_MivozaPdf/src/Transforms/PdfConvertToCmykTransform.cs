@@ -99,12 +99,12 @@ namespace Mivoza.Pdf.Transforms
 					this.colorSpaceCache[this.Context] = new Dictionary<PdfCosName, PdfColorSpace>();
 				}
 
-				Dictionary<PdfCosName, PdfColorSpace> propStore = this.colorSpaceCache[this.Context];
+				Dictionary<PdfCosName, PdfColorSpace> cachedColorSpaces = this.colorSpaceCache[this.Context];
 
 				/* Check if it is already cached or not */
-				if (propStore.ContainsKey(colorSpaceID))
+				if (cachedColorSpaces.ContainsKey(colorSpaceID))
 				{
-					colorSpace = propStore[colorSpaceID];
+					colorSpace = cachedColorSpaces[colorSpaceID];
 				}
 				else
 				{
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Transforms
 					}
 
 					/* keep buffered so we don't need to repeat the work */
-					propStore[colorSpaceID] = colorSpace;
+					cachedColorSpaces[colorSpaceID] = colorSpace;
 				}
 			}
 			else if (input.Type == PdfContentStreamOperatorType.SetStrokeColor)

@@ -240,10 +240,10 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				return;
 			}
 			PdfFormattedParagraph pdfFormattedParagraph = new PdfFormattedParagraph();
-			PdfFormattedParagraph cloneDevice = lines[0].CloneDevice;
+			PdfFormattedParagraph sourceParagraph = lines[0].CloneDevice;
 			for (int i = 0; i < lines.Count; i++)
 			{
-				if (lines[i].CloneDevice != cloneDevice)
+				if (lines[i].CloneDevice != sourceParagraph)
 				{
 					break;
 				}
@@ -264,17 +264,17 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			pdfFormattedParagraph.FirstLineIndent = 0.0;
 			pdfFormattedParagraph.Bullet = null;
 			pdfFormattedParagraph.SpacingBefore = 0.0;
-			pdfFormattedParagraph.LineSpacing = cloneDevice.LineSpacing;
-			pdfFormattedParagraph.LineSpacingMode = cloneDevice.LineSpacingMode;
-			pdfFormattedParagraph.SpacingAfter = cloneDevice.SpacingAfter;
-			pdfFormattedParagraph.LeftIndentation = cloneDevice.LeftIndentation;
-			pdfFormattedParagraph.RightIndentation = cloneDevice.RightIndentation;
-			pdfFormattedParagraph.HorizontalAlign = cloneDevice.HorizontalAlign;
+			pdfFormattedParagraph.LineSpacing = sourceParagraph.LineSpacing;
+			pdfFormattedParagraph.LineSpacingMode = sourceParagraph.LineSpacingMode;
+			pdfFormattedParagraph.SpacingAfter = sourceParagraph.SpacingAfter;
+			pdfFormattedParagraph.LeftIndentation = sourceParagraph.LeftIndentation;
+			pdfFormattedParagraph.RightIndentation = sourceParagraph.RightIndentation;
+			pdfFormattedParagraph.HorizontalAlign = sourceParagraph.HorizontalAlign;
 			// The bullet width is folded into the left indent so the continued text stays aligned
 			// under the bulleted text.
-			if (cloneDevice.Bullet != null)
+			if (sourceParagraph.Bullet != null)
 			{
-				pdfFormattedParagraph.LeftIndentation += cloneDevice.Bullet.LayoutWidth;
+				pdfFormattedParagraph.LeftIndentation += sourceParagraph.Bullet.LayoutWidth;
 			}
 			paragraphs.RemoveAt(0);
 			paragraphs.Insert(0, pdfFormattedParagraph);
