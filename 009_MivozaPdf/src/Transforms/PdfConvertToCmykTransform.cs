@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Transforms
 			else if (input.Type == PdfContentStreamOperatorType.SetStrokeColor)
 			{
 				// Components are resolved through the current stroke space into colorBuffer, then
-				// turned into four CMYK values. If RemoveSolution is none of Rgb, Cmyk or Gray,
+				// turned into four CMYK values. If ProcessColorSpaceType is none of Rgb, Cmyk or Gray,
 				// all four stay 0.
 				double[] rsGroup = new double[4];
 				PdfSetStrokeColorOperator setStrokeColorOperator = input as PdfSetStrokeColorOperator;

@@ -134,10 +134,10 @@ namespace Mivoza.Pdf.Transforms
                 PdfSetStrokeColorOperator ssOp = input as PdfSetStrokeColorOperator;
                 PdfColorSpace colorSpace = strokeColorSpaces[strokeColorSpaces.Count - 1];
                 // Components are mapped into the shared eight-slot buffer in the space named by
-                // RemoveSolution; only the first three or four slots are read below.
+                // ProcessColorSpaceType; only the first three or four slots are read below.
                 colorSpace.ConvertToProcessColor(ssOp.ColorComponents, 0, colorBuffer, 0);
                 double[] buff = new double[1];
-                // If RemoveSolution is none of RGB, CMYK or gray, the gray value stays 0 and the
+                // If ProcessColorSpaceType is none of RGB, CMYK or gray, the gray value stays 0 and the
                 // colour becomes black.
                 if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
                 {

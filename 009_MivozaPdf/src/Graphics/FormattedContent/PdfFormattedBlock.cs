@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 {
 	/// <summary>
 	/// Base of paragraph content blocks; defaults report zero size and no merging, and the setter
-	/// of ReplaceEditor ignores values.
+	/// of LayoutWidth ignores values.
 	/// </summary>
 	public abstract class PdfFormattedBlock
 	{
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		internal virtual bool IsStretchable => false;
 
 		/// <summary>
-		/// Subclasses return true when the given block can be merged into this one; ResolveDisk
+		/// Subclasses return true when the given block can be merged into this one; Merge
 		/// then performs the merge.
 		/// </summary>
 		internal virtual bool CanMerge(PdfFormattedBlock block)

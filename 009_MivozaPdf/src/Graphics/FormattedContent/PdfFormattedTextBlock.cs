@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
     public class PdfFormattedTextBlock : PdfFormattedBlock
     {
         /// <summary>
-        /// Layout height set from outside through ReplaceEditor. It is not computed from the font.
+        /// Layout width set from outside through LayoutWidth. It is not computed from the font.
         /// </summary>
         double m_LayoutWidth;
         protected string text;
