@@ -7,13 +7,13 @@ namespace Mivoza.Pdf.NetStandard
 {
 	internal class CipherHelper
 	{
-        private StubFactory cipher;
+        private AesCbcCipher cipher;
 
         public CipherHelper(bool forEncryption, byte[] key, byte[] iv)
         {
-            this.cipher = new StubFactory();
+            this.cipher = new AesCbcCipher();
             // arguments are passed as iv then key, the reverse of this constructor's order.
-            this.cipher.ConnectPage(forEncryption, iv, key);
+            this.cipher.Init(forEncryption, iv, key);
             if (forEncryption) {
                 byte[] array = this.Process(iv, 0, iv.Length);
             }
@@ -27,12 +27,12 @@ namespace Mivoza.Pdf.NetStandard
 		internal byte[] Process(byte[] data, int offset, int count)
 		{
 			// when the reported size is not positive, array stays null and null is returned.
-			int outputSize = this.cipher.BatchBuildPlugin(count);
+			int outputSize = this.cipher.GetUpdateOutputSize(count);
 			byte[] array = null;
 			if (outputSize > 0) {
 				array = new byte[outputSize];
 			}
-			this.cipher.ConnectCondition(data, offset, count, array, 0);
+			this.cipher.Update(data, offset, count, array, 0);
 			return array;
 		}
 
@@ -40,9 +40,9 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			// the buffer is sized first, then trimmed to the count actually written: 16 allocated
 			// with 5 written returns 5 bytes.
-			byte[] array = new byte[this.cipher.OrderCondition(0)];
+			byte[] array = new byte[this.cipher.GetFinalOutputSize(0)];
 			int num = 0;
-			num = this.cipher.ReplaceServer(array, 0);
+			num = this.cipher.DoFinal(array, 0);
 			if (num != array.Length) {
 				byte[] array2 = new byte[num];
 				Array.Copy(array, 0, array2, 0, num);

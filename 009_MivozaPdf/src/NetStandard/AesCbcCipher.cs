@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
 	/// passed on only when more data follows it: the last one is held back until the end, where
 	/// the padding is added or taken off.
 	/// </summary>
-	internal class StubFactory
+	internal class AesCbcCipher
 	{
 		private const int BlockSize = 16;
 
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private AesCipher cipher;
 
-		internal void ConnectPage(bool forEncryption, byte[] iv, byte[] key)
+		internal void Init(bool forEncryption, byte[] iv, byte[] key)
 		{
 			this.forEncryption = forEncryption;
 			this.cipher = new AesCipher();
@@ -30,9 +30,9 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary>
-		/// The number of bytes that ConnectCondition writes for count more input bytes.
+		/// The number of bytes that Update writes for count more input bytes.
 		/// </summary>
-		internal int BatchBuildPlugin(int count)
+		internal int GetUpdateOutputSize(int count)
 		{
 			int total = bufferCount + count;
 			int rest = total % BlockSize;
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.NetStandard
 			return total - rest;
 		}
 
-		internal int ConnectCondition(byte[] input, int inputOffset, int count, byte[] output, int outputOffset)
+		internal int Update(byte[] input, int inputOffset, int count, byte[] output, int outputOffset)
 		{
 			int written = 0;
 			for (int i = 0; i < count; i++)
@@ -60,15 +60,15 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 		/// <summary>
-		/// The largest number of bytes that ReplaceServer writes after count more input bytes.
+		/// The largest number of bytes that DoFinal writes after count more input bytes.
 		/// </summary>
-		internal int OrderCondition(int count)
+		internal int GetFinalOutputSize(int count)
 		{
 			int total = bufferCount + count;
 			return forEncryption ? total - (total % BlockSize) + BlockSize : total;
 		}
 
-		internal int ReplaceServer(byte[] output, int outputOffset)
+		internal int DoFinal(byte[] output, int outputOffset)
 		{
 			if (forEncryption)
 			{
