@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
             PdfCosArray contentStreams = context.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
             if (contentStreams != null)
             {
-                SymbolLayout cspf = new SymbolLayout(this);
+                PageTransformParser cspf = new PageTransformParser(this);
                 cspf.Context = context;
                 for (int i = 0; i < contentStreams.Length; i++)
                 {

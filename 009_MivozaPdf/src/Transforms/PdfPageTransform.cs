@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Transforms
             }
             if (contentStreams != null)
             {
-                SymbolLayout cspf = new SymbolLayout(this);
+                PageTransformParser cspf = new PageTransformParser(this);
                 cspf.Context = context;
                 for (int i = 0; i < contentStreams.Length; i++)
                 {

@@ -15,11 +15,11 @@ namespace Mivoza.Pdf.NetStandard
     /// one to a page transform. Context is the container (page, form or pattern) whose stream is
     /// parsed; it tells image XObjects from form XObjects.
     /// </summary>
-    internal class SymbolLayout : PdfContentParser
+    internal class PageTransformParser : PdfContentParser
     {
         private PdfPageTransform transform;
 
-        internal SymbolLayout(PdfPageTransform transform)
+        internal PageTransformParser(PdfPageTransform transform)
         {
             this.transform = transform;
         }
