@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.NetStandard
     /// Builds the placement map for a DataMatrix data region: each cell gets 10 * codeword + bit,
     /// with codewords numbered from 1 and bits from 1 to 8.
     /// </summary>
-    internal class ToolboxLayout
+    internal class DataMatrixPlacement
     {
         private int rows;
 
@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
 
         private int[] modules;
 
-        internal ToolboxLayout()
+        internal DataMatrixPlacement()
         {
         }
 
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Returns a rows * columns map of codeword and bit positions, filled by walking diagonally
         /// up-right, then down-left, from row 4, column 0.
         /// </summary>
-        internal int[] ConnectCondition(int rows, int columns)
+        internal int[] Place(int rows, int columns)
         {
             this.rows = rows;
             this.columns = columns;
