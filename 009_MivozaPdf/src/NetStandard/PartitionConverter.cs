@@ -102,12 +102,12 @@ namespace Mivoza.Pdf.NetStandard
 
 		/// <summary>
 		/// Returns true only when the chosen mask formula yields 0 for this cell. Mask numbers
-		/// rejected by SelectionDictionary.ConnectEditor, and any outside 0-7, return false. Cases
+		/// rejected by QrCodeMaskPattern.IsValid, and any outside 0-7, return false. Cases
 		/// 1 and 2 each read only one coordinate.
 		/// </summary>
 		internal static bool ReplaceComponent(int firstWindow, int variableMap, int idInitialized)
 		{
-			if (!SelectionDictionary.ConnectEditor(firstWindow))
+			if (!QrCodeMaskPattern.IsValid(firstWindow))
 			{
 				return false;
 			}
