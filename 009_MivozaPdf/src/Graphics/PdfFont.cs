@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Graphics
 							}
 							else
 							{
-								font = new DirectoryScope(fontDictionary);
+								font = new PdfCidType0Font(fontDictionary);
 							}
 						}
 					}

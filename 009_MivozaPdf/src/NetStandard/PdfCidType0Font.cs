@@ -7,9 +7,9 @@ namespace Mivoza.Pdf.NetStandard
     /// A composite font of a read file whose descendant is not a TrueType font (CIDFontType0):
     /// widths come from the descendant's W and DW entries, text is encoded by the font's CMap.
     /// </summary>
-    internal class DirectoryScope : PdfTrueTypeFont
+    internal class PdfCidType0Font : PdfTrueTypeFont
     {
-        internal DirectoryScope(PdfCosDictionary fontDictionary)
+        internal PdfCidType0Font(PdfCosDictionary fontDictionary)
             : base(fontDictionary, false)
         {
         }
