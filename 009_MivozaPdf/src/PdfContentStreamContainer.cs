@@ -276,7 +276,7 @@ namespace Mivoza.Pdf
             while (enumerator.MoveNext())
             {
                 KeyValuePair<PdfCosName, PdfCosObject> pair = (KeyValuePair<PdfCosName, PdfCosObject>)enumerator.Current;
-                if (pair.Value == pattern.InsertEditor)
+                if (pair.Value == pattern.PatternObject)
                 {
                     resourceName = pair.Key.Value;
                     break;
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf
                     index++;
                     resourceName = String.Format("/PAT{0}", index);
                 }
-                categoryResources[resourceName] = pattern.InsertEditor;
+                categoryResources[resourceName] = pattern.PatternObject;
             }
 
             return resourceName;

@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Annotations
                             if (appearance != null)
                             {
                                 // Keeps the appearance matrix in step with the new rotation.
-                                appearance.SearchResource = value;
+                                appearance.Rotation = value;
                             }
                             break;
                         }

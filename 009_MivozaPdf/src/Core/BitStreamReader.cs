@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Core
         /// <summary>
         /// Gets the number of bits left to read.
         /// </summary>
-        internal long ReplaceComponent
+        internal long BitsLeft
         {
             get
             {
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Core
             }
         }
 
-        internal virtual void DeployAspect(Stream stream)
+        internal virtual void SetStream(Stream stream)
         {
             this.stream = stream;
         }

@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.FlowDocument
                 // of any row split at the break.
                 for (int r = 0; r <= this.lastRowIndex; r++)
                 {
-                    tableFirst.Rows.Add(this.renderingRows[r].ConnectPage());
+                    tableFirst.Rows.Add(this.renderingRows[r].Copy());
                 }
 
                 // The second part drops the top margins, so the continued table starts flush in
@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.FlowDocument
                 // row. The second part is laid out again from scratch.
                 for (int r = this.lastRowIndex + 1; r < this.renderingRows.Count; r++)
                 {
-                    tableSecond.Rows.Add(this.renderingRows[r].ConnectPage());
+                    tableSecond.Rows.Add(this.renderingRows[r].Copy());
                 }
 
                 result[0] = tableFirst;
@@ -1169,7 +1169,7 @@ namespace Mivoza.Pdf.FlowDocument
                     {
                         // The row is copied before the cell is replaced, so the caller's row
                         // object keeps its original cell.
-                        PdfFlowTableRow rowCopy = this.renderingRows[info.row].ConnectPage();
+                        PdfFlowTableRow rowCopy = this.renderingRows[info.row].Copy();
                         int index = this.renderingRows[info.row].Cells.IndexOf(info.cell);
                         this.renderingRows[info.row] = rowCopy;
                         rowCopy.Cells[index] = firstPart.cell;

@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// Copies the row with copies of its cells; null slots stay null so column positions are
         /// kept.
         /// </summary>
-        internal virtual PdfFlowTableRow ConnectPage()
+        internal virtual PdfFlowTableRow Copy()
         {
             PdfFlowTableRow row = new PdfFlowTableRow();
             row.EnableRowSplit = enableRowSplit;

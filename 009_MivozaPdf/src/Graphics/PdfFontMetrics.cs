@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
             get { return boundingBox; }
         }
 
-        internal virtual int ReplaceEditor(int charCode)
+        internal virtual int GetCharWidth(int charCode)
         {
             return 0;
         }
@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.NetStandard
             set { defaultWidth = value; }
         }
 
-        internal override int ReplaceEditor(int charCode)
+        internal override int GetCharWidth(int charCode)
         {
             double width = 0d;
             if (!widths.TryGetValue(charCode, out width))
@@ -342,7 +342,7 @@ namespace Mivoza.Pdf.NetStandard
             set { widths = value; }
         }
 
-        internal override int ReplaceEditor(int charCode)
+        internal override int GetCharWidth(int charCode)
         {
             int width = 0;
             if (charCode >= 0 && charCode < widths.Length)

@@ -10,6 +10,6 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The pattern object named in the page resources.
         /// </summary>
-        internal abstract PdfCosObject InsertEditor { get; }
+        internal abstract PdfCosObject PatternObject { get; }
     }
 }

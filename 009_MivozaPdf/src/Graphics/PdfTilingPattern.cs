@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics
             set { cell = (PdfFormXObject)value; }
         }
 
-        internal override PdfCosObject InsertEditor
+        internal override PdfCosObject PatternObject
         {
             get { return cell.ContentStreamContainer; }
         }

@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
         {
         }
 
-        internal override void DeployAspect(Stream stream)
+        internal override void SetStream(Stream stream)
         {
             // The first stream given becomes the current source; a later one is held as the
             // follow-on stream.

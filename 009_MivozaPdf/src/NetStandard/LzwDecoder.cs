@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.NetStandard {
 
 		internal void Decode(Stream input, Stream output)
 		{
-			this.bitReader.DeployAspect(input);
+			this.bitReader.SetStream(input);
 
 			while (true)
 			{

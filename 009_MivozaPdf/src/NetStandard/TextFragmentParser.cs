@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.NetStandard {
 				corners = glyphs[glyphIndex].GlyphCorners;
 				// Widths are in thousandths of the font size, so character spacing is scaled up to
 				// match: spacing 0.5 at size 10 adds 50.
-				width = metrics.ReplaceEditor(glyphs[glyphIndex].CharCode) + state.CharacterSpacing * 1000d / state.FontSize;
+				width = metrics.GetCharWidth(glyphs[glyphIndex].CharCode) + state.CharacterSpacing * 1000d / state.FontSize;
 				// Word spacing applies only to single-byte code 32 that decodes to a plain space.
 				if (glyphs[glyphIndex].CharCode == 32) {
 					if (glyphs[glyphIndex].Text == " ") {
