@@ -1,7 +1,7 @@
 namespace Mivoza.Pdf.NetStandard
 {
 	/// <summary>
-	/// Adapter that runs each incoming index through captionSet.ShowActivator before handing the
+	/// Adapter that runs each incoming index through captionSet.GetComponent before handing the
 	/// call to containerInstance.
 	/// </summary>
 	internal class ConfigSite : ComponentEditor
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			return
 				containerInstance.
-				LoadAspect(firstWindow, captionSet.ShowActivator(variableMap));
+				LoadAspect(firstWindow, captionSet.GetComponent(variableMap));
 		}
 
 		internal override ReferenceFactory UpdateTemplate(
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.NetStandard
 			return
 				containerInstance.
 				UpdateTemplate(firstWindow,
-					captionSet.ShowActivator(variableMap));
+					captionSet.GetComponent(variableMap));
 		}
 
 		/// <summary>
@@ -51,56 +51,56 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			return
 				containerInstance.
-				FindAction(captionSet.ShowActivator(firstWindow));
+				FindAction(captionSet.GetComponent(firstWindow));
 		}
 
 		internal override int DisposeProcess(int firstWindow)
 		{
 			return
 				containerInstance.
-				DisposeProcess(captionSet.ShowActivator(firstWindow));
+				DisposeProcess(captionSet.GetComponent(firstWindow));
 		}
 
 		internal override int FreeMenuItem(int firstWindow)
 		{
 			return
 				containerInstance.
-				FreeMenuItem(captionSet.ShowActivator(firstWindow));
+				FreeMenuItem(captionSet.GetComponent(firstWindow));
 		}
 
 		internal override int PrintAddin(int firstWindow)
 		{
 			return
 				containerInstance.
-				PrintAddin(captionSet.ShowActivator(firstWindow));
+				PrintAddin(captionSet.GetComponent(firstWindow));
 		}
 
 		internal override int RebuildResource(int firstWindow)
 		{
 			return
 				containerInstance.
-				RebuildResource(captionSet.ShowActivator(firstWindow));
+				RebuildResource(captionSet.GetComponent(firstWindow));
 		}
 
 		internal override int AllocateToolbox(int firstWindow)
 		{
 			return
 				containerInstance.
-				AllocateToolbox(captionSet.ShowActivator(firstWindow));
+				AllocateToolbox(captionSet.GetComponent(firstWindow));
 		}
 
 		internal override int PrintQueue(int firstWindow)
 		{
 			return
 				containerInstance.
-				PrintQueue(captionSet.ShowActivator(firstWindow));
+				PrintQueue(captionSet.GetComponent(firstWindow));
 		}
 
 		internal override int FormatConnection(int firstWindow)
 		{
 			return
 				containerInstance.
-				FormatConnection(captionSet.ShowActivator(firstWindow));
+				FormatConnection(captionSet.GetComponent(firstWindow));
 		}
 
 		/// <summary>
@@ -111,14 +111,14 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			return containerInstance.
 				DisconnectFile(firstWindow,
-					captionSet.ShowActivator(variableMap));
+					captionSet.GetComponent(variableMap));
 		}
 
 		internal override int UnregisterStub(int firstWindow, int variableMap)
 		{
 			return containerInstance.
 				UnregisterStub(firstWindow,
-					captionSet.ShowActivator(variableMap));
+					captionSet.GetComponent(variableMap));
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
         /// The image component that holds the given channel; without a channel definition each
         /// channel is its own component.
         /// </summary>
-        internal int ShowActivator(int channel)
+        internal int GetComponent(int channel)
         {
             return channel;
         }
