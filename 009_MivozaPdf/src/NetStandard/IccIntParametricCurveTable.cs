@@ -1,7 +1,7 @@
 using System;
 #pragma warning disable 1591
 namespace Mivoza.Pdf.NetStandard {
-    internal class IccIntParametricCurveTable : StreamSerializer {
+    internal class IccIntParametricCurveTable : IccIntCurveTable {
         /// <summary>
         /// Builds firstWindow+1 entries; index i maps input i/firstWindow to a value offset by
         /// subtracting half of variableMap, rounded to nearest.
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard {
             propStoreSet *= variableMap;
             int half = (variableMap + 1) / 2;
             for (i = 0; i <= linearEnd; ++i) {
-                this.windowDisposed[i] = (int)(Math.Floor(propStoreSet * (i * step) + 0.5) - half);
+                this.Values[i] = (int)(Math.Floor(propStoreSet * (i * step) + 0.5) - half);
             }
             windowDisposed *= variableMap;
             nameCollection *= variableMap;
@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.NetStandard {
             for (; i <= firstWindow; ++i) {
                 // Power segment: scaled by windowDisposed, raised to sessionHeader, shifted down
                 // by nameCollection before rounding.
-                this.windowDisposed[i] = (int)(Math.Floor(windowDisposed * Math.Pow(i * step, sessionHeader) - nameCollection + 0.5) - half);
+                this.Values[i] = (int)(Math.Floor(windowDisposed * Math.Pow(i * step, sessionHeader) - nameCollection + 0.5) - half);
             }
         }
 

@@ -2,7 +2,7 @@ namespace Mivoza.Pdf.NetStandard
 {
 	using System;
 	
-	internal class IccIntSampledCurveTable : StreamSerializer
+	internal class IccIntSampledCurveTable : IccIntCurveTable
 	{
 		internal IccIntSampledCurveTable(IccCurveTag source, int count, int scale) : base(source, count, scale)
 		{
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
 					upperValue = IccCurveTag.FromUInt16Fraction(source.GetEntry(upper));
 					value = lowerValue + ((upperValue - lowerValue) * (position - floor));
 				}
-				windowDisposed[i] = (int)Math.Floor(value * scale + 0.5d);
+				Values[i] = (int)Math.Floor(value * scale + 0.5d);
 			}
 		}
 	}
