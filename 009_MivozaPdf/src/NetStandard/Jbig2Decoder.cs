@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
                 if (globalsStream != null)
                 {
                     byte[] inputBuffer = (globalsStream.DecodedStream as PdfBlockStream).ResolveDisk();
-                    this.globals = Jbig2Engine.CreateContext(ControlService.firstWindow, null);
+                    this.globals = Jbig2Engine.CreateContext(Jbig2DataKind.Embedded, null);
                     int result = Jbig2Engine.Decode(this.globals, inputBuffer);
                 }
             }
@@ -33,16 +33,16 @@ namespace Mivoza.Pdf.NetStandard
             // its length.
             byte[] data = new byte[input.Length];
             int bytesRead = input.Read(data, 0, data.Length);
-            Jbig2Context context = Jbig2Engine.CreateContext(ControlService.firstWindow, this.globals);
+            Jbig2Context context = Jbig2Engine.CreateContext(Jbig2DataKind.Embedded, this.globals);
             int decodeResult = Jbig2Engine.Decode(context, data);
             int pageResult = Jbig2PageReader.ReplaceEditor(context);
-            ActivatorResolver image = Jbig2PageReader.GetPageImage(context);
-            for (int i = 0; i < image.propStoreSet.Length; i++)
+            Jbig2Page image = Jbig2PageReader.GetPageImage(context);
+            for (int i = 0; i < image.Data.Length; i++)
             {
-                image.propStoreSet[i] = (byte)(image.propStoreSet[i] ^ 0xff);
+                image.Data[i] = (byte)(image.Data[i] ^ 0xff);
             }
 
-            output.Write(image.propStoreSet, 0, image.propStoreSet.Length);
+            output.Write(image.Data, 0, image.Data.Length);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal static class Jbig2Engine
     {
-        internal static Jbig2Context CreateContext(ControlService kind, Jbig2Context globals)
+        internal static Jbig2Context CreateContext(Jbig2DataKind kind, Jbig2Context globals)
         {
             throw new PdfUnsupportedDataException("JBIG2 decoding is not supported.");
         }

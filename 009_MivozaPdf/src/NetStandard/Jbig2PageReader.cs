@@ -12,9 +12,9 @@ namespace Mivoza.Pdf.NetStandard
             return -1;
         }
 
-        internal static ActivatorResolver GetPageImage(Jbig2Context context)
+        internal static Jbig2Page GetPageImage(Jbig2Context context)
         {
-            return new ActivatorResolver();
+            return new Jbig2Page();
         }
     }
 }

@@ -5,8 +5,8 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// A decoded JBIG2 page: one bit per pixel, rows padded to whole bytes.
     /// </summary>
-    internal class ActivatorResolver
+    internal class Jbig2Page
     {
-        internal byte[] propStoreSet = new byte[0];
+        internal byte[] Data = new byte[0];
     }
 }

@@ -3,10 +3,10 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Kind of JBIG2 data: firstWindow is the embedded stream form PDF uses.
+    /// Kind of JBIG2 data: Embedded is the embedded stream form PDF uses.
     /// </summary>
-    internal enum ControlService
+    internal enum Jbig2DataKind
     {
-        firstWindow,
+        Embedded,
     }
 }
