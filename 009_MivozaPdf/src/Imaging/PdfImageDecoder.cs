@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Imaging
 					{
 						PdfBlockStream pdfBlockStream2 = new PdfBlockStream();
 						byte[] array2 = new byte[num7];
-						int num6 = pdfBlockStream.Read(array2, 0, array2.Length);
+						pdfBlockStream.Read(array2, 0, array2.Length);
 						pdfBlockStream2.Write(array2, 0, array2.Length);
 						pdfBlockStream = pdfBlockStream2;
 						pdfBlockStream.Position = 0L;
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Imaging
                     case "/Fl":
                     case "/FlateDecode":
                         {
-                            StreamFilters.FlateDecode((Stream)pdfBlockStream, pdfBlockStream2);
+                            StreamFilters.FlateDecode(pdfBlockStream, pdfBlockStream2);
                             if (!(pdfCosArray2[j] is PdfCosDictionary decodeParms))
                             {
                                 break;
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Imaging
                         {
                             LzwDecoder lzwDecoder = new LzwDecoder(pdfCosArray2[j] as PdfCosDictionary);
                             lzwDecoder.Reset();
-                            lzwDecoder.Decode((Stream)pdfBlockStream, (Stream)pdfBlockStream2);
+                            lzwDecoder.Decode(pdfBlockStream, pdfBlockStream2);
                             break;
                         }
                 }
@@ -426,7 +426,7 @@ namespace Mivoza.Pdf.Imaging
         private static PdfArgbStream DecodeDctToArgb(PdfCosStream imageObject, int width, int height)
         {
             PdfArgbStream pdfArgbStream = new PdfArgbStream(checked(width * height));
-            (imageObject.InternalStream as PdfStream).Position = 0L;
+            imageObject.InternalStream.Position = 0L;
 
             DctDecodeFilter dctFilter = new DctDecodeFilter(imageObject) { ExtractOnly = false };
             dctFilter.Decode(imageObject.InternalStream, pdfArgbStream, true);
