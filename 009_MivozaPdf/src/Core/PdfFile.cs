@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Core
 
 		private PdfSecurityHandler m_SecurityHandler;
 
-		private MenuItemLayout m_FileReader;
+		private PdfFileReader m_FileReader;
 
 		public PdfFile(Stream stream) : this(stream, (string)null)
 		{
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Core
 			// after probing it.
 			long reference = stream.Position;
 
-			MenuItemLayout fileReader = new MenuItemLayout(stream);
+			PdfFileReader fileReader = new PdfFileReader(stream);
 
 			bool result = fileReader.ShowClient();
 			if (!result)
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Core
 
 			long reference = stream.Position;
 
-			MenuItemLayout fileReader = new MenuItemLayout(stream);
+			PdfFileReader fileReader = new PdfFileReader(stream);
 
 			bool scanResult = fileReader.ShowClient();
 			if (!scanResult)
@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Core
 			}
 		}
 	
-		internal MenuItemLayout FileReader
+		internal PdfFileReader FileReader
 		{
 			get
 			{
@@ -712,7 +712,7 @@ namespace Mivoza.Pdf.Core
 		{
 			long reference = stream.Position;
 
-			m_FileReader = new MenuItemLayout(stream);
+			m_FileReader = new PdfFileReader(stream);
 									
 			bool result = m_FileReader.ShowClient();
 			if (!result)
@@ -735,7 +735,7 @@ namespace Mivoza.Pdf.Core
 		{
 			long reference = stream.Position;
 
-			m_FileReader = new MenuItemLayout(stream);
+			m_FileReader = new PdfFileReader(stream);
 
 			long trailerReference = 0;
 

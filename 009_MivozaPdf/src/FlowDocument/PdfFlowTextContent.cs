@@ -92,9 +92,9 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					// The spacing after the last piece of the leading part is dropped, so no gap
 					// is left at the page break.
-					if (second.Lines[second.Lines.Count - 1].ReplaceEditor)
+					if (second.Lines[second.Lines.Count - 1].IsLastLine)
 					{
-						second.Lines[second.Lines.Count - 1].CloneDevice.SpacingAfter = 0;
+						second.Lines[second.Lines.Count - 1].Paragraph.SpacingAfter = 0;
 					}
 
 					splitResult[0] = new PdfFlowTextContent(second);

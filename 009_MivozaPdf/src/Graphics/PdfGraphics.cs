@@ -446,14 +446,14 @@ namespace Mivoza.Pdf.Graphics
             double top = y;
             for (int i = 0; i < lines.Count; i++)
             {
-                MethodType line = lines[i];
-                PdfFormattedParagraph paragraph = line.CloneDevice;
-                if (line.RemoveSolution)
+                WrappedLine line = lines[i];
+                PdfFormattedParagraph paragraph = line.Paragraph;
+                if (line.IsFirstLine)
                 {
                     top += paragraph.SpacingBefore;
                 }
-                double lineHeight = line.ConnectDatabase;
-                if (i > 0 && !line.RemoveSolution)
+                double lineHeight = line.Height;
+                if (i > 0 && !line.IsFirstLine)
                 {
                     if (paragraph.LineSpacingMode == PdfFormattedParagraphLineSpacing.Exact)
                     {
@@ -461,23 +461,23 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else if (paragraph.LineSpacingMode == PdfFormattedParagraphLineSpacing.Multiple)
                     {
-                        lineHeight = line.ConnectDatabase * paragraph.LineSpacing;
+                        lineHeight = line.Height * paragraph.LineSpacing;
                     }
                 }
-                double baseline = top + lineHeight - line.ConnectDatabase + line.ConnectCondition;
-                double left = x + line.UpdateBuilder;
-                if (line.RemoveSolution && paragraph.Bullet != null)
+                double baseline = top + lineHeight - line.Height + line.Ascent;
+                double left = x + line.OffsetX;
+                if (line.IsFirstLine && paragraph.Bullet != null)
                 {
                     DrawBlock(paragraph.Bullet, left - paragraph.Bullet.Width, baseline);
                 }
-                for (int j = 0; j < line.BatchBuildPlugin.Count; j++)
+                for (int j = 0; j < line.Blocks.Count; j++)
                 {
-                    PdfFormattedBlock block = line.BatchBuildPlugin[j];
+                    PdfFormattedBlock block = line.Blocks[j];
                     DrawBlock(block, left, baseline);
                     left += block.Width;
                 }
                 top += lineHeight;
-                if (line.ReplaceEditor)
+                if (line.IsLastLine)
                 {
                     top += paragraph.SpacingAfter;
                 }

@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.NetStandard
         private void Parse(System.IO.Stream stream)
         {
             long pPosition = stream.Position;
-            MenuItemLayout pReader = new MenuItemLayout(stream);
+            PdfFileReader pReader = new PdfFileReader(stream);
             bool isFDF = pReader.BatchBuildImage(pPosition);
 
             pReader.DisconnectDrive();

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
 	/// List of wrapped lines; TotalHeight sums their natural heights without any paragraph
 	/// spacing.
 	/// </summary>
-	internal class WrappedLineCollection : Collection<MethodType>
+	internal class WrappedLineCollection : Collection<WrappedLine>
 	{
 		internal double TotalHeight
 		{
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
 				double num = 0.0;
 				for (int i = 0; i < Count; i++)
 				{
-					num += base[i].ConnectDatabase;
+					num += base[i].Height;
 				}
 				return num;
 			}

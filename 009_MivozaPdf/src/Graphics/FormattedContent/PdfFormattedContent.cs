@@ -32,36 +32,36 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				for (int i = 0; i < lines.Count; i++)
 				{
 					// Spacing before is added only on a paragraph's first line.
-					if (lines[i].RemoveSolution)
+					if (lines[i].IsFirstLine)
 					{
-						num += lines[i].CloneDevice.SpacingBefore;
+						num += lines[i].Paragraph.SpacingBefore;
 					}
 					// The very first line and each paragraph's first line use natural height
 					// regardless of line spacing mode; e.g. Multiple 1.5 on a 10 high line adds 15
 					// only from the second line on.
-					if (i == 0 || lines[i].RemoveSolution)
+					if (i == 0 || lines[i].IsFirstLine)
 					{
-						num += lines[i].ConnectDatabase;
+						num += lines[i].Height;
 					}
 					else
 					{
-						switch (lines[i].CloneDevice.LineSpacingMode)
+						switch (lines[i].Paragraph.LineSpacingMode)
 						{
 						case PdfFormattedParagraphLineSpacing.Single:
-							num += lines[i].ConnectDatabase;
+							num += lines[i].Height;
 							break;
 						case PdfFormattedParagraphLineSpacing.Exact:
-							num += lines[i].CloneDevice.LineSpacing;
+							num += lines[i].Paragraph.LineSpacing;
 							break;
 						case PdfFormattedParagraphLineSpacing.Multiple:
-							num += lines[i].ConnectDatabase * lines[i].CloneDevice.LineSpacing;
+							num += lines[i].Height * lines[i].Paragraph.LineSpacing;
 							break;
 						}
 					}
 					// Spacing after is added only on a paragraph's last line.
-					if (lines[i].ReplaceEditor)
+					if (lines[i].IsLastLine)
 					{
-						num += lines[i].CloneDevice.SpacingAfter;
+						num += lines[i].Paragraph.SpacingAfter;
 					}
 				}
 				return num;
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				int slotCount = 0;
 				for (int k = 0; k < lines.Count; k++)
 				{
-					if (lines[k].RemoveSolution || k == 0)
+					if (lines[k].IsFirstLine || k == 0)
 					{
 						slotCount++;
 					}
@@ -91,33 +91,33 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				{
 					// Line 0 also opens a new paragraph slot, which matters after a split when the
 					// first line is not a paragraph's first line.
-					if (lines[i].RemoveSolution || i == 0)
+					if (lines[i].IsFirstLine || i == 0)
 					{
 						num++;
-						array[num] += lines[i].CloneDevice.SpacingBefore;
+						array[num] += lines[i].Paragraph.SpacingBefore;
 					}
-					if (lines[i].RemoveSolution || i == 0)
+					if (lines[i].IsFirstLine || i == 0)
 					{
-						array[num] += lines[i].ConnectDatabase;
+						array[num] += lines[i].Height;
 					}
 					else
 					{
-						switch (lines[i].CloneDevice.LineSpacingMode)
+						switch (lines[i].Paragraph.LineSpacingMode)
 						{
 						case PdfFormattedParagraphLineSpacing.Single:
-							array[num] += lines[i].ConnectDatabase;
+							array[num] += lines[i].Height;
 							break;
 						case PdfFormattedParagraphLineSpacing.Exact:
-							array[num] += lines[i].CloneDevice.LineSpacing;
+							array[num] += lines[i].Paragraph.LineSpacing;
 							break;
 						case PdfFormattedParagraphLineSpacing.Multiple:
-							array[num] += lines[i].ConnectDatabase * lines[i].CloneDevice.LineSpacing;
+							array[num] += lines[i].Height * lines[i].Paragraph.LineSpacing;
 							break;
 						}
 					}
-					if (lines[i].ReplaceEditor)
+					if (lines[i].IsLastLine)
 					{
-						array[num] += lines[i].CloneDevice.SpacingAfter;
+						array[num] += lines[i].Paragraph.SpacingAfter;
 					}
 				}
 				return array;
@@ -230,30 +230,30 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				paragraphs.Clear();
 				return;
 			}
-			while (paragraphs.Count > 0 && paragraphs[0] != lines[0].CloneDevice)
+			while (paragraphs.Count > 0 && paragraphs[0] != lines[0].Paragraph)
 			{
 				paragraphs.RemoveAt(0);
 			}
 			// A remaining paragraph starting at its first line is intact and needs no rebuild.
-			if (lines[0].RemoveSolution)
+			if (lines[0].IsFirstLine)
 			{
 				return;
 			}
 			PdfFormattedParagraph pdfFormattedParagraph = new PdfFormattedParagraph();
-			PdfFormattedParagraph sourceParagraph = lines[0].CloneDevice;
+			PdfFormattedParagraph sourceParagraph = lines[0].Paragraph;
 			for (int i = 0; i < lines.Count; i++)
 			{
-				if (lines[i].CloneDevice != sourceParagraph)
+				if (lines[i].Paragraph != sourceParagraph)
 				{
 					break;
 				}
-				lines[i].CloneDevice = pdfFormattedParagraph;
-				for (int j = 0; j < lines[i].BatchBuildPlugin.Count; j++)
+				lines[i].Paragraph = pdfFormattedParagraph;
+				for (int j = 0; j < lines[i].Blocks.Count; j++)
 				{
-					pdfFormattedParagraph.Blocks.Add(lines[i].BatchBuildPlugin[j]);
+					pdfFormattedParagraph.Blocks.Add(lines[i].Blocks[j]);
 					// A trailing space is appended so words of adjacent lines do not run together
 					// when rewrapped.
-					if (lines[i].BatchBuildPlugin[j] is PdfFormattedTextBlock pdfFormattedTextBlock && !pdfFormattedTextBlock.Text.EndsWith(" "))
+					if (lines[i].Blocks[j] is PdfFormattedTextBlock pdfFormattedTextBlock && !pdfFormattedTextBlock.Text.EndsWith(" "))
 					{
 						pdfFormattedTextBlock.Text += " ";
 					}
@@ -306,14 +306,14 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			PdfStringLayoutOptions pdfStringLayoutOptions = new PdfStringLayoutOptions();
 			for (int i = 0; i < paragraphs.Count; i++)
 			{
-				lines.Add(new MethodType());
-				lines[lines.Count - 1].CloneDevice = paragraphs[i];
-				lines[lines.Count - 1].RemoveSolution = true;
+				lines.Add(new WrappedLine());
+				lines[lines.Count - 1].Paragraph = paragraphs[i];
+				lines[lines.Count - 1].IsFirstLine = true;
 				num2 = width - paragraphs[i].LeftIndentation - paragraphs[i].RightIndentation;
 				if (paragraphs[i].Bullet != null)
 				{
 					num2 -= paragraphs[i].Bullet.Width;
-					lines[lines.Count - 1].BatchBuildPlugin.Add(paragraphs[i].Bullet);
+					lines[lines.Count - 1].Blocks.Add(paragraphs[i].Bullet);
 				}
 				num3 = num2;
 				// A positive first line indent narrows only the first line; a negative one
@@ -322,14 +322,14 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				{
 					num3 -= paragraphs[i].FirstLineIndent;
 				}
-				lines[lines.Count - 1].ResolveDisk = num3;
+				lines[lines.Count - 1].AvailableWidth = num3;
 				flag = true;
 				pdfStringLayoutOptions.HorizontalAlign = paragraphs[i].HorizontalAlign;
 				list = paragraphs[i].Words;
 				// An empty paragraph still gets a line holding a single space so it has a height.
 				if (list.Count == 0)
 				{
-					lines[lines.Count - 1].BatchBuildPlugin.Add(new PdfFormattedTextBlock(" "));
+					lines[lines.Count - 1].Blocks.Add(new PdfFormattedTextBlock(" "));
 					continue;
 				}
 				bool flag2 = false;
@@ -340,14 +340,14 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					// a line, or after a chunk ending in a line break.
 					if ((word.Width > num3 && num > 0) || flag2)
 					{
-						lines.Add(new MethodType());
-						lines[lines.Count - 1].CloneDevice = paragraphs[i];
+						lines.Add(new WrappedLine());
+						lines[lines.Count - 1].Paragraph = paragraphs[i];
 						num3 = num2;
 						if (paragraphs[i].FirstLineIndent < 0.0)
 						{
 							num3 += paragraphs[i].FirstLineIndent;
 						}
-						lines[lines.Count - 1].ResolveDisk = num3;
+						lines[lines.Count - 1].AvailableWidth = num3;
 					}
 					PdfFormattedTextBlock pdfFormattedTextBlock = word.TextBlocks[0];
 					PdfFormattedTextBlock pdfFormattedTextBlock2 = word.TextBlocks[word.TextBlocks.Count - 1];
@@ -364,32 +364,32 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					}
 					num3 -= word.Width;
 					flag = false;
-					MethodType methodType = lines[lines.Count - 1];
-					methodType.CloneDevice = paragraphs[i];
+					WrappedLine methodType = lines[lines.Count - 1];
+					methodType.Paragraph = paragraphs[i];
 					for (int j = 0; j < word.TextBlocks.Count; j++)
 					{
-						methodType.BatchBuildPlugin.Add(word.TextBlocks[j]);
+						methodType.Blocks.Add(word.TextBlocks[j]);
 					}
-					methodType.TestBitmap = flag2;
+					methodType.EndsWithLineBreak = flag2;
 				}
-				lines[lines.Count - 1].ReplaceEditor = true;
+				lines[lines.Count - 1].IsLastLine = true;
 			}
 			PdfFormattedBlockCollection pdfFormattedBlockCollection = null;
 			for (int k = 0; k < lines.Count; k++)
 			{
-				lines[k].ShowActivator();
-				lines[k].UpdateBuilder = MethodType.RegisterOptions(lines[k], width);
-				num3 = lines[k].ResolveDisk;
-				pdfFormattedBlockCollection = lines[k].BatchBuildPlugin;
+				lines[k].MergeBlocks();
+				lines[k].OffsetX = WrappedLine.ComputeOffsetX(lines[k], width);
+				num3 = lines[k].AvailableWidth;
+				pdfFormattedBlockCollection = lines[k].Blocks;
 				((PdfFormattedTextBlock)pdfFormattedBlockCollection[pdfFormattedBlockCollection.Count - 1]).Text = ((PdfFormattedTextBlock)pdfFormattedBlockCollection[pdfFormattedBlockCollection.Count - 1]).Text.TrimEnd(Array.Empty<char>());
 				bool[] array = new bool[pdfFormattedBlockCollection.Count];
 				double num4 = 0.0;
 				int num5 = 0;
 				// A bullet on a first line keeps its own width and is excluded from stretching.
-				if (lines[k].RemoveSolution && lines[k].CloneDevice.Bullet != null)
+				if (lines[k].IsFirstLine && lines[k].Paragraph.Bullet != null)
 				{
 					num5 = 1;
-					lines[k].BatchBuildPlugin[0].LayoutWidth = lines[k].BatchBuildPlugin[0].Width;
+					lines[k].Blocks[0].LayoutWidth = lines[k].Blocks[0].Width;
 				}
 				for (int l = num5; l < pdfFormattedBlockCollection.Count; l++)
 				{
@@ -440,26 +440,26 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			while (num4 < lines.Count)
 			{
 				num2 = 0.0;
-				if (lines[num4].RemoveSolution)
+				if (lines[num4].IsFirstLine)
 				{
-					num2 += lines[num4].CloneDevice.SpacingBefore;
+					num2 += lines[num4].Paragraph.SpacingBefore;
 				}
-				if (num4 == 0 || lines[num4].RemoveSolution)
+				if (num4 == 0 || lines[num4].IsFirstLine)
 				{
-					num2 += lines[num4].ConnectDatabase;
+					num2 += lines[num4].Height;
 				}
 				else
 				{
-					switch (lines[num4].CloneDevice.LineSpacingMode)
+					switch (lines[num4].Paragraph.LineSpacingMode)
 					{
 					case PdfFormattedParagraphLineSpacing.Single:
-						num2 += lines[num4].ConnectDatabase;
+						num2 += lines[num4].Height;
 						break;
 					case PdfFormattedParagraphLineSpacing.Exact:
-						num2 += lines[num4].CloneDevice.LineSpacing;
+						num2 += lines[num4].Paragraph.LineSpacing;
 						break;
 					case PdfFormattedParagraphLineSpacing.Multiple:
-						num2 += lines[num4].ConnectDatabase * lines[num4].CloneDevice.LineSpacing;
+						num2 += lines[num4].Height * lines[num4].Paragraph.LineSpacing;
 						break;
 					}
 				}
@@ -470,9 +470,9 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 				}
 				usedHeight = num3 + num2;
 				num++;
-				if (lines[num4].ReplaceEditor)
+				if (lines[num4].IsLastLine)
 				{
-					num2 += lines[num4].CloneDevice.SpacingAfter;
+					num2 += lines[num4].Paragraph.SpacingAfter;
 				}
 				num3 += num2;
 				num4++;

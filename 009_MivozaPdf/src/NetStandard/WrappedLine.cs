@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
 	/// One wrapped line: its blocks, paragraph, first and last line flags, x offset and remaining
 	/// width.
 	/// </summary>
-	internal class MethodType
+	internal class WrappedLine
 	{
 		private PdfFormattedBlockCollection blocks;
 
@@ -24,12 +24,12 @@ namespace Mivoza.Pdf.NetStandard
 
 		private double availableWidth;
 
-		internal PdfFormattedBlockCollection BatchBuildPlugin => blocks;
+		internal PdfFormattedBlockCollection Blocks => blocks;
 
 		/// <summary>
 		/// Line height is the tallest block.
 		/// </summary>
-		internal double ConnectDatabase
+		internal double Height
 		{
 			get
 			{
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal double ConnectCondition
+		internal double Ascent
 		{
 			get
 			{
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal double ReplaceServer
+		internal double Width
 		{
 			get
 			{
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal bool TestBitmap
+		internal bool EndsWithLineBreak
 		{
 			get
 			{
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal bool RemoveSolution
+		internal bool IsFirstLine
 		{
 			get
 			{
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal bool ReplaceEditor
+		internal bool IsLastLine
 		{
 			get
 			{
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfFormattedParagraph CloneDevice
+		internal PdfFormattedParagraph Paragraph
 		{
 			get
 			{
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal double UpdateBuilder
+		internal double OffsetX
 		{
 			get
 			{
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal double ResolveDisk
+		internal double AvailableWidth
 		{
 			get
 			{
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal MethodType()
+		internal WrappedLine()
 		{
 			blocks = new PdfFormattedBlockCollection();
 		}
@@ -149,35 +149,35 @@ namespace Mivoza.Pdf.NetStandard
 		/// Computes the x offset of the line from indents, bullet width on non first lines, and
 		/// alignment; e.g. width 100, indents 10 and 0, line 40 centered gives 10 + 25 = 35.
 		/// </summary>
-		internal static double RegisterOptions(MethodType line, double width)
+		internal static double ComputeOffsetX(WrappedLine line, double width)
 		{
-			double num = ((line.CloneDevice.Bullet == null || line.RemoveSolution) ? 0.0 : line.CloneDevice.Bullet.Width);
-			double num2 = width - line.CloneDevice.LeftIndentation - line.CloneDevice.RightIndentation - num;
-			double num3 = line.CloneDevice.LeftIndentation + num;
-			if (line.RemoveSolution && line.CloneDevice.FirstLineIndent >= 0.0)
+			double num = ((line.Paragraph.Bullet == null || line.IsFirstLine) ? 0.0 : line.Paragraph.Bullet.Width);
+			double num2 = width - line.Paragraph.LeftIndentation - line.Paragraph.RightIndentation - num;
+			double num3 = line.Paragraph.LeftIndentation + num;
+			if (line.IsFirstLine && line.Paragraph.FirstLineIndent >= 0.0)
 			{
-				num3 += line.CloneDevice.FirstLineIndent;
+				num3 += line.Paragraph.FirstLineIndent;
 			}
-			if (!line.RemoveSolution && line.CloneDevice.FirstLineIndent < 0.0)
+			if (!line.IsFirstLine && line.Paragraph.FirstLineIndent < 0.0)
 			{
-				num3 -= line.CloneDevice.FirstLineIndent;
+				num3 -= line.Paragraph.FirstLineIndent;
 			}
-			if (line.CloneDevice.HorizontalAlign == PdfStringHorizontalAlign.Center)
+			if (line.Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Center)
 			{
-				num3 += (num2 - line.ReplaceServer) / 2.0;
+				num3 += (num2 - line.Width) / 2.0;
 			}
-			else if (line.CloneDevice.HorizontalAlign == PdfStringHorizontalAlign.Right)
+			else if (line.Paragraph.HorizontalAlign == PdfStringHorizontalAlign.Right)
 			{
-				num3 = num3 + num2 - line.ReplaceServer;
+				num3 = num3 + num2 - line.Width;
 			}
 			return num3;
 		}
 
 		/// <summary>
-		/// Merges each block into its predecessor while UpdateBuilder agrees, keeping the same
+		/// Merges each block into its predecessor while CanMerge agrees, keeping the same
 		/// index to try further merges.
 		/// </summary>
-		internal void ShowActivator()
+		internal void MergeBlocks()
 		{
 			int num = 0;
 			int num2 = 1;

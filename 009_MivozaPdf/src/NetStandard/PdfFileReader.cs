@@ -8,9 +8,9 @@ using Mivoza.Pdf.Core.Security;
 
 namespace Mivoza.Pdf.NetStandard
 {
-	internal class MenuItemLayout
+	internal class PdfFileReader
 	{
-		internal MenuItemLayout(Stream stream)
+		internal PdfFileReader(Stream stream)
 		{
 			this.firstWindow = new BufferedPdfStream(stream);
 			this.variableMap = new PdfObjectParser(this.firstWindow);
