@@ -131,8 +131,8 @@ namespace Mivoza.Pdf.Graphics
                     capHeight = ascent;
                 }
 
-                DockingPaneSerializer type3Metrics = new DockingPaneSerializer(baseFont, ascent, descent, 0d, capHeight, 0d, 0d, 0d, 0d, 0d, new double[4]);
-                type3Metrics.UpdateBuilder = new int[256];
+                SimpleFontMetrics type3Metrics = new SimpleFontMetrics(baseFont, ascent, descent, 0d, capHeight, 0d, 0d, 0d, 0d, 0d, new double[4]);
+                type3Metrics.Widths = new int[256];
                 int[] widths = StandardFontMetrics.Widths[8];
                 PdfCosArray widthsArray = fontDictionary[PdfNames.Widths] as PdfCosArray;
                 if (widthsArray != null)
@@ -141,15 +141,15 @@ namespace Mivoza.Pdf.Graphics
                 }
                 int firstChar = fontDictionary.EditMenu("/FirstChar", 0);
                 int lastChar = fontDictionary.EditMenu("/LastChar", 255);
-                for (int code = 0; code < type3Metrics.UpdateBuilder.Length; code++)
+                for (int code = 0; code < type3Metrics.Widths.Length; code++)
                 {
                     if (code < firstChar || code > lastChar)
                     {
-                        type3Metrics.UpdateBuilder[code] = 500;
+                        type3Metrics.Widths[code] = 500;
                     }
                     else if (widths.Length != 0)
                     {
-                        type3Metrics.UpdateBuilder[code] = code - firstChar < widths.Length ? widths[code - firstChar] : widths[widths.Length - 1];
+                        type3Metrics.Widths[code] = code - firstChar < widths.Length ? widths[code - firstChar] : widths[widths.Length - 1];
                     }
                 }
                 metrics = type3Metrics;
@@ -186,8 +186,8 @@ namespace Mivoza.Pdf.Graphics
 
                         if (faceIndex != -1)
                         {
-                            DockingPaneSerializer standardMetrics = new DockingPaneSerializer(baseFont, StandardFontMetrics.Ascent[faceIndex], StandardFontMetrics.Descent[faceIndex], 0d, StandardFontMetrics.CapHeight[faceIndex], StandardFontMetrics.XHeight[faceIndex], 0d, 0d, StandardFontMetrics.AverageWidth[faceIndex], 0d, StandardFontMetrics.BoundingBox[faceIndex]);
-                            standardMetrics.UpdateBuilder = (int[])StandardFontMetrics.Widths[faceIndex].Clone();
+                            SimpleFontMetrics standardMetrics = new SimpleFontMetrics(baseFont, StandardFontMetrics.Ascent[faceIndex], StandardFontMetrics.Descent[faceIndex], 0d, StandardFontMetrics.CapHeight[faceIndex], StandardFontMetrics.XHeight[faceIndex], 0d, 0d, StandardFontMetrics.AverageWidth[faceIndex], 0d, StandardFontMetrics.BoundingBox[faceIndex]);
+                            standardMetrics.Widths = (int[])StandardFontMetrics.Widths[faceIndex].Clone();
                             if (faceIndex >= 0 && faceIndex < 8)
                             {
                                 Dictionary<char, int> charWidths = StandardFontMetrics.GetWidths(faceIndex);
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Graphics
                                     char[] chars = encoding.GetChars(code);
                                     if (chars != null && chars.Length != 0 && charWidths.ContainsKey(chars[0]))
                                     {
-                                        standardMetrics.UpdateBuilder[code] = charWidths[chars[0]];
+                                        standardMetrics.Widths[code] = charWidths[chars[0]];
                                     }
                                 }
                             }
@@ -208,8 +208,8 @@ namespace Mivoza.Pdf.Graphics
                         double ascent = fontDescriptor.AttachTemplate("/Ascent", 750d);
                         double descent = fontDescriptor.AttachTemplate("/Descent", -250d);
                         double capHeight = fontDescriptor.AttachTemplate("/CapHeight", 750d);
-                        DockingPaneSerializer simpleMetrics = new DockingPaneSerializer(baseFont, ascent, descent, 0d, capHeight, 0d, 0d, 0d, 0d, 0d, new double[4]);
-                        simpleMetrics.UpdateBuilder = new int[256];
+                        SimpleFontMetrics simpleMetrics = new SimpleFontMetrics(baseFont, ascent, descent, 0d, capHeight, 0d, 0d, 0d, 0d, 0d, new double[4]);
+                        simpleMetrics.Widths = new int[256];
                         int[] widths = StandardFontMetrics.Widths[0];
                         PdfCosArray widthsArray = fontDictionary[PdfNames.Widths] as PdfCosArray;
                         if (widthsArray != null)
@@ -218,15 +218,15 @@ namespace Mivoza.Pdf.Graphics
                         }
                         int firstChar = fontDictionary.EditMenu("/FirstChar", 0);
                         int lastChar = fontDictionary.EditMenu("/LastChar", 255);
-                        for (int code = 0; code < simpleMetrics.UpdateBuilder.Length; code++)
+                        for (int code = 0; code < simpleMetrics.Widths.Length; code++)
                         {
                             if (code < firstChar || code > lastChar)
                             {
-                                simpleMetrics.UpdateBuilder[code] = 500;
+                                simpleMetrics.Widths[code] = 500;
                             }
                             else if (widths.Length != 0)
                             {
-                                simpleMetrics.UpdateBuilder[code] = code - firstChar < widths.Length ? widths[code - firstChar] : widths[widths.Length - 1];
+                                simpleMetrics.Widths[code] = code - firstChar < widths.Length ? widths[code - firstChar] : widths[widths.Length - 1];
                             }
                         }
                         metrics = simpleMetrics;
@@ -239,8 +239,8 @@ namespace Mivoza.Pdf.Graphics
                     double ascent = fontDescriptor.AttachTemplate("/Ascent", 750d);
                     double descent = fontDescriptor.AttachTemplate("/Descent", -250d);
                     double capHeight = fontDescriptor.AttachTemplate("/CapHeight", 750d);
-                    ActivatorTree cidMetrics = new ActivatorTree(baseFont, ascent, descent, 0d, capHeight, 0d, 0d, 0d, 0d, 0d, new double[4]);
-                    cidMetrics.ResolveDisk = descendantFont.AttachTemplate("/DW", 1000d);
+                    CidFontMetrics cidMetrics = new CidFontMetrics(baseFont, ascent, descent, 0d, capHeight, 0d, 0d, 0d, 0d, 0d, new double[4]);
+                    cidMetrics.DefaultWidth = descendantFont.AttachTemplate("/DW", 1000d);
                     PdfCosArray widthsArray = descendantFont[PdfNames.W] as PdfCosArray;
                     if (widthsArray != null)
                     {
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Graphics
                                     double[] values = widthList.CheckImage();
                                     for (int j = 0; j < values.Length; j++)
                                     {
-                                        cidMetrics.UpdateBuilder[firstCode + j] = values[j];
+                                        cidMetrics.Widths[firstCode + j] = values[j];
                                     }
                                     i++;
                                 }
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Graphics
                                             double width = widthNumber.Value;
                                             for (int code = Math.Max(firstCode, 0); code <= lastCode; code++)
                                             {
-                                                cidMetrics.UpdateBuilder[code] = width;
+                                                cidMetrics.Widths[code] = width;
                                             }
                                             i += 2;
                                         }
@@ -292,24 +292,24 @@ namespace Mivoza.Pdf.Graphics
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class ActivatorTree : Mivoza.Pdf.Graphics.PdfFontMetrics
+    internal class CidFontMetrics : Mivoza.Pdf.Graphics.PdfFontMetrics
     {
         private Dictionary<int, double> widths;
         private double defaultWidth;
 
-        internal ActivatorTree(string name, double ascent, double descent, double leading, double capHeight, double xHeight, double stemV, double stemH, double averageWidth, double maxWidth, double[] boundingBox)
+        internal CidFontMetrics(string name, double ascent, double descent, double leading, double capHeight, double xHeight, double stemV, double stemH, double averageWidth, double maxWidth, double[] boundingBox)
             : base(name, ascent, descent, leading, capHeight, xHeight, stemV, stemH, averageWidth, maxWidth, boundingBox)
         {
             widths = new Dictionary<int, double>();
         }
 
-        internal Dictionary<int, double> UpdateBuilder
+        internal Dictionary<int, double> Widths
         {
             get { return widths; }
             set { widths = value; }
         }
 
-        internal double ResolveDisk
+        internal double DefaultWidth
         {
             get { return defaultWidth; }
             set { defaultWidth = value; }
@@ -326,17 +326,17 @@ namespace Mivoza.Pdf.NetStandard
         }
     }
 
-    internal class DockingPaneSerializer : Mivoza.Pdf.Graphics.PdfFontMetrics
+    internal class SimpleFontMetrics : Mivoza.Pdf.Graphics.PdfFontMetrics
     {
         private int[] widths;
 
-        internal DockingPaneSerializer(string name, double ascent, double descent, double leading, double capHeight, double xHeight, double stemV, double stemH, double averageWidth, double maxWidth, double[] boundingBox)
+        internal SimpleFontMetrics(string name, double ascent, double descent, double leading, double capHeight, double xHeight, double stemV, double stemH, double averageWidth, double maxWidth, double[] boundingBox)
             : base(name, ascent, descent, leading, capHeight, xHeight, stemV, stemH, averageWidth, maxWidth, boundingBox)
         {
             widths = new int[256];
         }
 
-        internal int[] UpdateBuilder
+        internal int[] Widths
         {
             get { return widths; }
             set { widths = value; }
