@@ -70,16 +70,16 @@ namespace Mivoza.Pdf.Imaging.Png
                 outputStream.Write(data, 0, data.Length);
             }
 
-            DeviceHelper crc = new DeviceHelper();
+            Crc32 crc = new Crc32();
 
-            crc.ReplaceServer(type, 0, type.Length);
+            crc.Update(type, 0, type.Length);
 
             if (data != null)
             {
-                crc.ReplaceServer(data, 0, data.Length);
+                crc.Update(data, 0, data.Length);
             }
 
-            int crcValue = crc.BatchBuildPlugin;
+            int crcValue = crc.Value;
 
             outputStream.WriteByte((byte)((crcValue >> 24) & 0xff));
             outputStream.WriteByte((byte)((crcValue >> 16) & 0xff));
@@ -117,8 +117,8 @@ namespace Mivoza.Pdf.Imaging.Png
 
             pngData.WriteTo(outputStream);
 
-            DeviceHelper crc = new DeviceHelper();
-            crc.ReplaceServer(typeBytes, 0, typeBytes.Length);
+            Crc32 crc = new Crc32();
+            crc.Update(typeBytes, 0, typeBytes.Length);
 
             pngData.Position = 0;
 
@@ -126,11 +126,11 @@ namespace Mivoza.Pdf.Imaging.Png
 
             while (readBytes > 0)
             {
-                crc.ReplaceServer(buffer, 0, readBytes);
+                crc.Update(buffer, 0, readBytes);
                 readBytes = pngData.Read(buffer, 0, buffer.Length);
             }
 
-            int crcValue = crc.BatchBuildPlugin;
+            int crcValue = crc.Value;
 
             outputStream.WriteByte((byte)((crcValue >> 24) & 0xff));
             outputStream.WriteByte((byte)((crcValue >> 16) & 0xff));

@@ -3,12 +3,12 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// CRC-32 (ISO 3309, as PNG chunks carry it), computed over the bytes added.
     /// </summary>
-    internal class DeviceHelper
+    internal class Crc32
     {
         private static uint[] table;
         private uint crc = 0xFFFFFFFF;
 
-        internal DeviceHelper()
+        internal Crc32()
         {
             if (table == null)
             {
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Adds count bytes of buffer from offset.
         /// </summary>
-        internal void ReplaceServer(byte[] buffer, int offset, int count)
+        internal void Update(byte[] buffer, int offset, int count)
         {
             for (int i = offset; i < offset + count; i++)
             {
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The CRC of the bytes added so far.
         /// </summary>
-        internal int BatchBuildPlugin
+        internal int Value
         {
             get { return (int)(crc ^ 0xFFFFFFFF); }
         }
