@@ -118,8 +118,8 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             try
                             {
-                                ViewToken jpxDecoder = new ViewToken();
-                                jpxDecoder.DeployAspect(source, target);
+                                JpxDecoder jpxDecoder = new JpxDecoder();
+                                jpxDecoder.Decode(source, target);
                             }
                             catch (Exception) 
                             {

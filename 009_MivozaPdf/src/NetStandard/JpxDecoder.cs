@@ -6,19 +6,19 @@ namespace Mivoza.Pdf.NetStandard
     /// Decodes a wavelet codestream into interleaved 8-bit samples and records how long the decode
     /// took.
     /// </summary>
-    internal class ViewToken
+    internal class JpxDecoder
 	{
 		/// <summary>
-		/// Both times start equal, so InsertEditor is zero before any decode. A decode that throws
+		/// Both times start equal, so DecodeTime is zero before any decode. A decode that throws
 		/// updates only startTime.
 		/// </summary>
 		private System.DateTime	startTime = new System.DateTime(100);
 		private System.DateTime	endTime = new System.DateTime(100);
-		public ViewToken()
+		public JpxDecoder()
 		{			
 		}
 
-		internal System.TimeSpan InsertEditor
+		internal System.TimeSpan DecodeTime
 		{
 			get
 			{				
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal void DeployAspect(System.IO.Stream input, PdfBlockStream output)
+		internal void Decode(System.IO.Stream input, PdfBlockStream output)
 		{					
 			this.startTime = System.DateTime.Now;
 			
@@ -281,7 +281,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal ResourceList ReplaceComponent()
 		{
 			// These are the default options. "nocolorspace" set to "Off" enables the colour-space
-			// path in DeployAspect.
+			// path in Decode.
 			ResourceList	defaults	= new ResourceList();
 			defaults.Add("Cverber",			"on");
 			defaults.Add("Cer",				"on");			
