@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.Graphics {
 		internal ushort FindPciture (int glyph) {
 			ushort width = 0;
 			if (m_ttfImplementation != null) {
-				width = m_ttfImplementation.AllocateClient (glyph);
+				width = m_ttfImplementation.GetGlyphWidthAsUInt16 (glyph);
 			}
 			return width;
 		}
@@ -487,7 +487,7 @@ namespace Mivoza.Pdf.Graphics {
 		public int GetGlyphEmWidth (int glyph) {
 			int width = 0;
 			if (m_ttfImplementation != null) {
-				width = m_ttfImplementation.AllocateClient (glyph);
+				width = m_ttfImplementation.GetGlyphWidthAsUInt16 (glyph);
 			}
 			return width;
 		}

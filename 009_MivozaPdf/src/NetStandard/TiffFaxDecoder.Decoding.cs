@@ -400,7 +400,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             if (this.compression == TiffCompression.CcittGroup3Fax)
             {
-                this.activeOutput = ClientType.Normal;
+                this.mode = ClientType.Normal;
             }
             if (forceInit)
             {

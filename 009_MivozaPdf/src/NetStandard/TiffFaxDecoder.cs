@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard {
         private const byte StateMakeUp = 11;
         private const byte StateEol = 12;
 
-        private ClientType activeOutput;
+        private ClientType mode;
         private int bitBuffer;
         private int bitCount;
         private int eolCount;

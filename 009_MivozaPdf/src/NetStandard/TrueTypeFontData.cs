@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.NetStandard
             return Math.Round(width * 1000.0 / head.UnitsPerEm);
         }
 
-        internal ushort AllocateClient(int glyph)
+        internal ushort GetGlyphWidthAsUInt16(int glyph)
         {
             return (ushort)GetGlyphWidth(glyph);
         }
