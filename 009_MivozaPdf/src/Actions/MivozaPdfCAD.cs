@@ -546,53 +546,53 @@ namespace Mivoza.Pdf.Actions
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class ToolboxScope : PdfAction
+    internal class RenditionAction : PdfAction
     {
-        protected MediaRendition nameCollection;
+        protected MediaRendition rendition;
 
         /// <summary>
         /// Chains to the dictionary constructor with a fresh container, so base initialisation runs
         /// before the defaults below.
         /// </summary>
-        internal ToolboxScope() : this(new PdfCosDictionaryContainer())
+        internal RenditionAction() : this(new PdfCosDictionaryContainer())
         {
             CosAction[PdfNames.Type] = PdfNames.Action;
             CosAction[PdfNames.S] = PdfNames.Rendition;
             // The setter also writes /R into the action, so the property is used here rather than
             // the field.
-            ConnectDatabase = new MediaRendition();
+            Rendition = new MediaRendition();
             // Writes /OP explicitly as 0, which equals the getter's default when the key is
             // missing.
-            ReplaceServer = 0;
+            Operation = 0;
             CosAction[PdfNames.Next] = null;
         }
 
-        internal ToolboxScope(PdfCosDictionary actionDictionary) : base(actionDictionary)
+        internal RenditionAction(PdfCosDictionary actionDictionary) : base(actionDictionary)
         {
             PdfCosDictionaryContainer renditionDictionary = actionDictionary[PdfNames.R] as PdfCosDictionaryContainer;
 
-            // /R is read only when it is a dictionary container; otherwise nameCollection stays
+            // /R is read only when it is a dictionary container; otherwise rendition stays
             // null.
             if (renditionDictionary != null)
             {
-                nameCollection = new MediaRendition(renditionDictionary);
+                rendition = new MediaRendition(renditionDictionary);
             }
         }
 
-        internal MediaRendition ConnectDatabase
+        internal MediaRendition Rendition
         {
             get
             {
-                return nameCollection;
+                return rendition;
             }
 
             set
             {
-                nameCollection = value;
+                rendition = value;
 
-                if (nameCollection != null)
+                if (rendition != null)
                 {
-                    CosAction[PdfNames.R] = nameCollection.Dictionary;
+                    CosAction[PdfNames.R] = rendition.Dictionary;
                 }
                 else
                 {
@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfScreenAnnotation ConnectCondition
+        internal PdfScreenAnnotation ScreenAnnotation
         {
             set
             {
@@ -610,7 +610,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal int ReplaceServer
+        internal int Operation
         {
             get
             {
@@ -1322,12 +1322,12 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Computes hash values.
     /// </summary>
-    internal sealed class NodeScope
+    internal sealed class HashCalculator
     {
         /// <summary>
         /// Computes 32-bit hash value by using FNV-1a algorithm.
         /// </summary>
-        internal static UInt32 DisposeVector(string text)
+        internal static UInt32 Fnv1a(string text)
         {
             // Result for a null input; a non-null input always starts from the offset basis below.
             UInt32 hash = default(UInt32);

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.Annotations
 {
     public class PdfScreenAnnotation : PdfAnnotation
     {
-        private ToolboxScope renditionAction;
+        private RenditionAction renditionAction;
 
         private PdfFormXObject placeholderForm;
 
@@ -23,14 +23,14 @@ namespace Mivoza.Pdf.Annotations
 
             annotationType = PdfAnnotationType.Screen;
 
-            renditionAction = new ToolboxScope();
-            renditionAction.ConnectCondition = this;
+            renditionAction = new RenditionAction();
+            renditionAction.ScreenAnnotation = this;
 
-            renditionAction.ConnectDatabase = new MediaRendition();
-            renditionAction.ConnectDatabase.MediaClip = new MediaClipData();
-            renditionAction.ConnectDatabase.MediaClip.Data = new FileSpecification();
-            renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles = new PdfFileSpecification();
-            renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
+            renditionAction.Rendition = new MediaRendition();
+            renditionAction.Rendition.MediaClip = new MediaClipData();
+            renditionAction.Rendition.MediaClip.Data = new FileSpecification();
+            renditionAction.Rendition.MediaClip.Data.EmbeddedFiles = new PdfFileSpecification();
+            renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.EmbeddedFile = new PdfEmbeddedFile();
 
             // The action dictionary becomes the annotation's /A entry, so later changes made
             // through the chain end up in this annotation.
@@ -47,9 +47,9 @@ namespace Mivoza.Pdf.Annotations
 
             if (actionDictionary != null)
             {
-                renditionAction = new ToolboxScope(actionDictionary);
+                renditionAction = new RenditionAction(actionDictionary);
 
-                renditionAction.ConnectCondition = this;
+                renditionAction.ScreenAnnotation = this;
             }
 
             PdfCosDictionary characteristics = dictionary[PdfNames.MK] as PdfCosDictionary;
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    payload = renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile.Data;
+                    payload = renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.EmbeddedFile.Data;
                 }
 
                 return payload;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile.Data = value;
+                    renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.EmbeddedFile.Data = value;
                 }
             }
         }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    mimeType = renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile.MimeType;
+                    mimeType = renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.EmbeddedFile.MimeType;
                 }
 
                 return mimeType;
@@ -148,9 +148,9 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // The MIME type is written to two levels of the chain so that both carry the
                     // same value.
-                    renditionAction.ConnectDatabase.MediaClip.ContentType = value;
+                    renditionAction.Rendition.MediaClip.ContentType = value;
 
-                    renditionAction.ConnectDatabase.MediaClip.Data.EmbeddedFiles.EmbeddedFile.MimeType = value;
+                    renditionAction.Rendition.MediaClip.Data.EmbeddedFiles.EmbeddedFile.MimeType = value;
                 }
             }
         }
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    showUserInterface = renditionAction.ConnectDatabase.ShowControls;
+                    showUserInterface = renditionAction.Rendition.ShowControls;
                 }
 
                 return showUserInterface;
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.ShowControls = value;
+                    renditionAction.Rendition.ShowControls = value;
                 }
             }
         }
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    duration = renditionAction.ConnectDatabase.Duration;
+                    duration = renditionAction.Rendition.Duration;
                 }
 
                 return duration;
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (renditionAction != null)
                 {
-                    renditionAction.ConnectDatabase.Duration = value;
+                    renditionAction.Rendition.Duration = value;
                 }
             }
         }
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (renditionAction != null)
                 {
-                    movieFile = renditionAction.ConnectDatabase.MediaClip.Data.FileName;
+                    movieFile = renditionAction.Rendition.MediaClip.Data.FileName;
                 }
 
                 return movieFile;
@@ -325,11 +325,11 @@ namespace Mivoza.Pdf.Annotations
 
                     // The same file name is written to three places in the chain so that all of
                     // them stay consistent.
-                    renditionAction.ConnectDatabase.MediaClip.Data.FileName = movieFile;
+                    renditionAction.Rendition.MediaClip.Data.FileName = movieFile;
 
-                    renditionAction.ConnectDatabase.Name = movieFile;
+                    renditionAction.Rendition.Name = movieFile;
 
-                    renditionAction.ConnectDatabase.MediaClip.Name = movieFile;
+                    renditionAction.Rendition.MediaClip.Name = movieFile;
                 }
             }
         }
