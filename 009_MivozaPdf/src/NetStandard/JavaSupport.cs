@@ -5,9 +5,9 @@ using System.Text;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class FormFactory
+    internal class JavaSupport
     {
-        public FormFactory()
+        public JavaSupport()
         {
         }
 
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Copies each signed byte bit for bit, so -1 becomes 255. A null input gives null rather
         /// than an empty array.
         /// </summary>
-        internal static byte[] RegisterGroup(sbyte[] data)
+        internal static byte[] ToByteArray(sbyte[] data)
         {
             byte[] result = null;
             if (data != null)
@@ -29,12 +29,12 @@ namespace Mivoza.Pdf.NetStandard
             return result;
         }
 
-        internal static byte[] RegisterGroup(string text)
+        internal static byte[] ToByteArray(string text)
         {
             return Encoding.UTF8.GetBytes(text);
         }
 
-        internal static char[] InsertPath(byte[] data)
+        internal static char[] ToCharArray(byte[] data)
         {
             return Encoding.UTF8.GetChars(data);
         }
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.NetStandard
         /// the high bits the arithmetic shift filled with ones; with bits = 1, ~bits = -2, and the
         /// shift count is masked to 30, giving 2 &lt;&lt; 30.
         /// </summary>
-        internal static int InsertEditor(int number, int bits)
+        internal static int URShift(int number, int bits)
         {
             if (number >= 0)
             {
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Long version of the unsigned shift; the shift count in 2L &lt;&lt; ~bits is masked to 6
         /// bits.
         /// </summary>
-        internal static long InsertEditor(long number, int bits)
+        internal static long URShift(long number, int bits)
         {
             if (number >= 0)
             {
@@ -76,9 +76,9 @@ namespace Mivoza.Pdf.NetStandard
         /// Splits a string into tokens separated by delimiter characters; by default these are
         /// space, tab, newline, carriage return and form feed.
         /// </summary>
-        internal class ControlSettings : IEnumerator
+        internal class Tokenizer : IEnumerator
         {
-            internal ControlSettings(string source)
+            internal Tokenizer(string source)
             {
                 this.chars = source.ToCharArray();
                 returnDelimiters = false;
@@ -86,49 +86,49 @@ namespace Mivoza.Pdf.NetStandard
 
             bool IEnumerator.MoveNext()
             {
-                return ConnectDatabase();
+                return MoveNext();
             }
 
             void IEnumerator.Reset()
             {
-                ConnectCondition();
+                Reset();
             }
 
             object IEnumerator.Current
             {
                 get
                 {
-                    return BatchBuildPlugin;
+                    return Current;
                 }
             }
 
-            internal object BatchBuildPlugin
+            internal object Current
             {
                 get
                 {
-                    return ReplaceServer();
+                    return NextToken();
                 }
             }
 
-            internal bool ConnectDatabase()
+            internal bool MoveNext()
             {
-                return TestBitmap();
+                return HasMoreTokens();
             }
 
-            internal void ConnectCondition()
+            internal void Reset()
             {
             }
 
-            internal string ReplaceServer()
+            internal string NextToken()
             {
-                return ReplaceServer(delimiters);
+                return NextToken(delimiters);
             }
 
             /// <summary>
             /// The delimiters passed here become the default for later calls. Throws
             /// ArgumentOutOfRangeException once the whole input has been consumed.
             /// </summary>
-            internal string ReplaceServer(string newDelimiters)
+            internal string NextToken(string newDelimiters)
             {
                 delimiters = newDelimiters;
                 if (position == this.chars.Length)
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    return ReplaceServer(newDelimiters.ToCharArray());
+                    return NextToken(newDelimiters.ToCharArray());
                 }
             }
 
@@ -151,12 +151,12 @@ namespace Mivoza.Pdf.NetStandard
             /// Reports whether another token exists by reading one and then restoring the position,
             /// so the read is not consumed.
             /// </summary>
-            internal bool TestBitmap()
+            internal bool HasMoreTokens()
             {
                 long savedPosition = position;
                 try
                 {
-                    string unused = ReplaceServer();
+                    string unused = NextToken();
                     return true;
                 }
                 catch (ArgumentOutOfRangeException)
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.NetStandard
             /// Skips leading delimiters, then collects characters up to the next delimiter or the
             /// end of input. If only delimiters remain, the position is restored before throwing.
             /// </summary>
-            private string ReplaceServer(char[] delimiterChars)
+            private string NextToken(char[] delimiterChars)
             {
                 string symbol = "";
                 long savedPosition = position;
