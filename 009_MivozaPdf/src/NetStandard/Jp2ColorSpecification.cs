@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class Jp2ColorSpecification
     {
-        internal Jp2ColorSpecification(PageEventArgs input, ToolboxResolver header, ResourceList parameters)
+        internal Jp2ColorSpecification(PageEventArgs input, Jp2MainHeader header, ResourceList parameters)
         {
         }
 

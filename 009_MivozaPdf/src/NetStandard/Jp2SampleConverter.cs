@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class Jp2SampleConverter
     {
-        internal Jp2SampleConverter(TemplateSerializer source, int parameter)
+        internal Jp2SampleConverter(Jp2InverseWavelet source, int parameter)
         {
         }
     }

@@ -43,12 +43,12 @@ namespace Mivoza.Pdf.NetStandard
 				inputReader.QuotePlugin(fileFormat.codestreamPosition);
 			}									
 
-			ToolboxResolver	header;
+			Jp2MainHeader	header;
 			
 
 			try 
 			{
-				header = new ToolboxResolver(inputReader, parameters, headerInfo);
+				header = new Jp2MainHeader(inputReader, parameters, headerInfo);
 			} 
 			catch (System.IO.EndOfStreamException	e)
 			{
@@ -57,18 +57,18 @@ namespace Mivoza.Pdf.NetStandard
 
 			// Bit depths are collected before the stage chain is built, because the dequantizer
 			// takes them.
-			int						numComponents = header.UncheckNode;
-			Partition				decoderSpec	= header.ShowClient;
+			int						numComponents = header.ComponentCount;
+			Partition				decoderSpec	= header.DecoderSpec;
 			int[]						bitDepths		= new int[numComponents];
 			Jp2BitstreamReader				bitstreamReader = null;
-			XmlFileProvider				entropyDecoder = null;
+			Jp2EntropyDecoder				entropyDecoder = null;
 			Jp2RoiDescaler				roiDescaler = null;
-			TemplateScope			dequantizer					= null;
-			TemplateSerializer					inverseWavelet = null;
+			Jp2Dequantizer			dequantizer					= null;
+			Jp2InverseWavelet					inverseWavelet = null;
 
 			for (int componentIndex = 0; componentIndex < numComponents; componentIndex++)
 			{
-				bitDepths[componentIndex] = header.BatchBuildImage(componentIndex);
+				bitDepths[componentIndex] = header.GetBitDepth(componentIndex);
 			}			
 		
 			// Each stage wraps the one built before it, so this order is fixed. An argument error
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			try
 			{
-				entropyDecoder = header.AllocateClient(bitstreamReader,	parameters);
+				entropyDecoder = header.CreateEntropyDecoder(bitstreamReader,	parameters);
 			}
 			catch (System.ArgumentException ex)
 			{
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			try
 			{
-				roiDescaler = header.AttachTemplate(entropyDecoder, parameters, decoderSpec);
+				roiDescaler = header.CreateRoiDescaler(entropyDecoder, parameters, decoderSpec);
 			}
 			catch (System.ArgumentException ex)
 			{
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			try
 			{
-				dequantizer = header.SearchDockingPane(roiDescaler, bitDepths, decoderSpec);
+				dequantizer = header.CreateDequantizer(roiDescaler, bitDepths, decoderSpec);
 			}
 			catch (System.ArgumentException ex)
 			{
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			try
 			{
-				inverseWavelet = TemplateSerializer.ResolveFunction(dequantizer, decoderSpec);
+				inverseWavelet = Jp2InverseWavelet.Create(dequantizer, decoderSpec);
 			}
 			catch (System.ArgumentException ex)
 			{
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			int	resolution	= bitstreamReader.resolutionLevel;
-			inverseWavelet.LoadDevice = resolution;		
+			inverseWavelet.ResolutionLevel = resolution;		
 
 			AspectHelper	image	= new AspectHelper(new Jp2SampleConverter(inverseWavelet, 0), decoderSpec, bitDepths, parameters);
 			ComponentOptions source = image;

@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Dequantizer stage.
     /// </summary>
-    internal class TemplateScope
+    internal class Jp2Dequantizer
     {
     }
 }

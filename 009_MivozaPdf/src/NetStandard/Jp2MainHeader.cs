@@ -6,37 +6,37 @@ namespace Mivoza.Pdf.NetStandard
     /// The decoded main header: component count and bit depths, and the factory of the decoding
     /// stages.
     /// </summary>
-    internal class ToolboxResolver
+    internal class Jp2MainHeader
     {
-        internal ToolboxResolver(PageEventArgs input, ResourceList parameters, Jp2HeaderInfo headerInfo)
+        internal Jp2MainHeader(PageEventArgs input, ResourceList parameters, Jp2HeaderInfo headerInfo)
         {
         }
 
         /// <summary>Number of components.</summary>
-        internal int UncheckNode;
+        internal int ComponentCount;
 
         /// <summary>Decoding parameters.</summary>
-        internal Partition ShowClient = new Partition();
+        internal Partition DecoderSpec = new Partition();
 
         /// <summary>Bit depth of a component.</summary>
-        internal int BatchBuildImage(int component)
+        internal int GetBitDepth(int component)
         {
             return 8;
         }
 
-        internal XmlFileProvider AllocateClient(Jp2BitstreamReader source, ResourceList parameters)
+        internal Jp2EntropyDecoder CreateEntropyDecoder(Jp2BitstreamReader source, ResourceList parameters)
         {
-            return new XmlFileProvider();
+            return new Jp2EntropyDecoder();
         }
 
-        internal Jp2RoiDescaler AttachTemplate(XmlFileProvider source, ResourceList parameters, Partition decoderSpec)
+        internal Jp2RoiDescaler CreateRoiDescaler(Jp2EntropyDecoder source, ResourceList parameters, Partition decoderSpec)
         {
             return new Jp2RoiDescaler();
         }
 
-        internal TemplateScope SearchDockingPane(Jp2RoiDescaler source, int[] bitDepths, Partition decoderSpec)
+        internal Jp2Dequantizer CreateDequantizer(Jp2RoiDescaler source, int[] bitDepths, Partition decoderSpec)
         {
-            return new TemplateScope();
+            return new Jp2Dequantizer();
         }
 
         internal ComponentOptions FindTextFile(ComponentOptions source, Jp2ColorSpecification colorSpace)

@@ -5,14 +5,14 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Inverse wavelet transform stage.
     /// </summary>
-    internal class TemplateSerializer
+    internal class Jp2InverseWavelet
     {
         /// <summary>Resolution level to reconstruct.</summary>
-        internal int LoadDevice;
+        internal int ResolutionLevel;
 
-        internal static TemplateSerializer ResolveFunction(TemplateScope source, Partition decoderSpec)
+        internal static Jp2InverseWavelet Create(Jp2Dequantizer source, Partition decoderSpec)
         {
-            return new TemplateSerializer();
+            return new Jp2InverseWavelet();
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Entropy decoder stage.
     /// </summary>
-    internal class XmlFileProvider
+    internal class Jp2EntropyDecoder
     {
     }
 }
