@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.NetStandard
             output.Position = 0;
         }
 
-        private static void Inflate(Stream input, PdfBlockStream output, FlateMode mode)
+        private static void RunFlate(Stream input, PdfBlockStream output, FlateMode mode)
         {
             int bufferSize = 4096;
             byte[] buffer = new byte[bufferSize];
@@ -407,27 +407,27 @@ namespace Mivoza.Pdf.NetStandard
         internal static PdfBlockStream FlateDecode(Stream input)
         {
             PdfBlockStream output = new PdfBlockStream();
-            Inflate(input, output, FlateMode.Inflate);
+            RunFlate(input, output, FlateMode.Inflate);
             return output;
         }
 
         internal static void FlateDecode(Stream input, PdfBlockStream output)
         {
-            Inflate(input, output, FlateMode.Inflate);
+            RunFlate(input, output, FlateMode.Inflate);
         }
 
         internal static PdfBlockStream FlateEncode(Stream input)
         {
             input.Position = 0;
             PdfBlockStream output = new PdfBlockStream();
-            Inflate(input, output, FlateMode.Deflate);
+            RunFlate(input, output, FlateMode.Deflate);
             return output;
         }
 
         internal static void FlateEncode(Stream input, PdfBlockStream output)
         {
             input.Position = 0;
-            Inflate(input, output, FlateMode.Deflate);
+            RunFlate(input, output, FlateMode.Deflate);
         }
 
         internal static void DecodePredictor(Stream input, PdfCosDictionary parameters, PdfBlockStream output)
