@@ -715,7 +715,7 @@ namespace Mivoza.Pdf.Annotations
         {
             PdfCosStream stream = null;
             PdfCosDictionary dictionary = this.annotationDictionary[PdfNames.AP] as PdfCosDictionary;
-            // With no "/AP", subclasses get a chance to build one through FormatOutline before it
+            // With no "/AP", subclasses get a chance to build one through CreateAppearance before it
             // is read again.
             if (dictionary == null)
             {

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Annotations
 {
 	/// <summary>
 	/// Freehand ink annotation: the strokes live in /InkList as flat x,y number arrays, and every
-	/// setter that changes geometry, color or width rebuilds the appearance through FormatOutline.
+	/// setter that changes geometry, color or width rebuilds the appearance through CreateAppearance.
 	/// </summary>
 	public class PdfInkAnnotation : Mivoza.Pdf.Annotations.PdfMarkupAnnotation
 	{
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Annotations
 				if (value == null)
 				{
 					// Setting null removes /InkList but leaves /Rect and the appearance as they
-					// were, because FormatOutline is not called.
+					// were, because CreateAppearance is not called.
 					AnnotationDictionary[PdfNames.InkList] = null;
 					return;
 				}

@@ -25,7 +25,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
     public PdfRedactionAnnotation() : base()
     {
         AnnotationDictionary[PdfNames.Subtype] = PdfNames.Redact;
-        // A one-unit placeholder rectangle so the first FormatOutline call has a width and height
+        // A one-unit placeholder rectangle so the first CreateAppearance call has a width and height
         // to work with.
         AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
         // Three zero components give black in RGB for both the border and the overlay fill.
@@ -219,7 +219,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
         set
         {
             // Changing the overlay does not rebuild the appearances here; the R and D streams pick
-            // it up on the next FormatOutline.
+            // it up on the next CreateAppearance.
             overlayAppearance = value;
             if (overlayAppearance != null)
             {
@@ -245,7 +245,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
             // new size.
             CreateAppearance();
         }
-    }//ExtractDatabase
+    }//AnnotationRectangle
 
     #endregion
 
@@ -353,7 +353,7 @@ public class PdfRedactionAnnotation : PdfMarkupAnnotation
 
         appearance = new PdfAnnotationAppearance(contentStream);
 
-    }//FormatOutline()
+    }//CreateAppearance()
 
 
     internal PdfCosStream CreateOverlayStream()

@@ -74,7 +74,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             }
         }
 
-        // A loaded appearance is kept as it is; FormatOutline then only updates its matrix instead
+        // A loaded appearance is kept as it is; CreateAppearance then only updates its matrix instead
         // of redrawing it.
         if(appearance != null)
         {
@@ -304,7 +304,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             if (placeholder != null)
             {
                 double w = 0, h = 0;
-                // The size comes from ExtractDatabase first, then from VisualRectangle. With
+                // The size comes from AnnotationRectangle first, then from VisualRectangle. With
                 // neither, a 0x0 appearance is built.
                 if (AnnotationRectangle != null)
                 {
@@ -336,7 +336,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
 
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
         }
-    }//FormatOutline()
+    }//CreateAppearance()
 
     #endregion
 

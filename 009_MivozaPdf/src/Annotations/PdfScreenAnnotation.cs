@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Annotations
                 }
             }
 
-            // An appearance already present in the file is kept. FormatOutline then only updates
+            // An appearance already present in the file is kept. CreateAppearance then only updates
             // its Matrix and does not redraw it.
             if (appearance != null)
             {
@@ -263,7 +263,7 @@ namespace Mivoza.Pdf.Annotations
 
                     double height = 0.0;
 
-                    // The size comes from ExtractDatabase first and VisualRectangle second. If
+                    // The size comes from AnnotationRectangle first and VisualRectangle second. If
                     // both are null, the appearance is 0x0.
                     if (AnnotationRectangle != null)
                     {

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
         public PdfSoundAnnotation()
         {
             // A new annotation is a Sound subtype with the Note icon name, a 20 by 20 rectangle
-            // and a black color array, so the first FormatOutline call has values to draw from.
+            // and a black color array, so the first CreateAppearance call has values to draw from.
             AnnotationDictionary[PdfNames.Subtype] = PdfNames.Sound;
             AnnotationDictionary[PdfNames.Name] = PdfNames.Note;
             AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 20, 20 });
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Annotations
                 if (value != IconName)
                 {
                     // A name this check does not accept is passed through ReplaceComponent before
-                    // it is stored. The method then returns without calling FormatOutline, so the
+                    // it is stored. The method then returns without calling CreateAppearance, so the
                     // appearance is left as it was.
                     if (!PdfTextAnnotationName.RegisterGroup(value))
                     {

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 			dictionary[PdfNames.SubFilter] = new PdfCosName("/adbe.pkcs7.detached");
 			dictionary[PdfNames.M] = new PdfCosString(PdfStringHelper.FormatPdfDate(DateTime.Now));
 
-			// Contents starts as a placeholder sized from contentsLength; SearchResource resizes
+			// Contents starts as a placeholder sized from contentsLength; EstimateContentsLength resizes
 			// that length before signing.
 			string defaultContents = PdfStringHelper.ToHexString(new Byte[contentsLength]);
 			dictionary[PdfNames.Contents] = new PdfCosRawString(defaultContents);
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		}
 
 		/// <summary>
-		/// Byte size reserved for the signature in Contents; SearchResource overwrites it.
+		/// Byte size reserved for the signature in Contents; EstimateContentsLength overwrites it.
 		/// </summary>
 		internal int QuotePlugin
 		{
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 				OnOcspInformationNeeded(eventData);
 				// A callback that leaves OcspResponse null adds nothing, and that response then
-				// takes no space in SearchResource.
+				// takes no space in EstimateContentsLength.
 				if (eventData.OcspResponse != null)
 					ocspInformation.Add(eventData.OcspResponse);
 			}

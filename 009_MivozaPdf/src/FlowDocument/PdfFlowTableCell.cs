@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// </summary>
 		protected double widthForCellHeight = -1;
 		/// <summary>
-		/// Height cached for widthForCellHeight; the base OrderStore returns it unchanged whatever
+		/// Height cached for widthForCellHeight; the base GetHeight returns it unchanged whatever
 		/// width is passed.
 		/// </summary>
 		protected double cellHeight = 0;

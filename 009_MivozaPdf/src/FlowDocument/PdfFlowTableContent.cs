@@ -743,7 +743,7 @@ namespace Mivoza.Pdf.FlowDocument
             this.spanCells.Clear();
 
             // Flags are sized from rows, the public collection, which matches renderingRows only
-            // right after FindConnection.
+            // right after BeginLayout.
             this.cellFlags = new List<byte[]>();
             for (int i = 0; i < this.rows.Count; i++)
             {
@@ -1087,7 +1087,7 @@ namespace Mivoza.Pdf.FlowDocument
                     }
 
                     PdfFlowTableCell[] splitCell = info.cell.Split(info.width, firstHeight);
-                    // Null means the cell could not be divided at this height. UncheckCommand
+                    // Null means the cell could not be divided at this height. CopyWithoutContent
                     // supplies the first half instead.
                     if (splitCell[0] == null)
                     {

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Forms
                 fieldDictionary[PdfNames.Opt] = opt;
             }
 
-            // Setting UpdateBuilder rebuilds the name from the T entries up the Parent chain and
+            // Setting FieldDictionary rebuilds the name from the T entries up the Parent chain and
             // loads the script actions.
             FieldDictionary = fieldDictionary;
             // When true, the name passed in replaces the one built from the dictionaries.

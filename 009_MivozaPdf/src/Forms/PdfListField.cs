@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Forms
 			}
 			set
 			{
-				// Read-only fields ignore assignments; ReplaceEditor lifts the flag briefly to
+				// Read-only fields ignore assignments; ImportDataPacket lifts the flag briefly to
 				// load values.
 				if (!ReadOnly)
 				{

@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Forms
           if (xfa == false)
           {
             // Multiline text starts one line height (1.2 times the size) below the top, with a
-            // 2-unit margin; XFA forms use a 1-unit margin and the font's ShowActivator value
+            // 2-unit margin; XFA forms use a 1-unit margin and the font's ScaledAscent value
             // instead.
             ytext = (height - 2) - textFont.Size * linespace;
           }

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics
         public Pdf1DBarcode()
         {
             // Initialize runs last, after every field is set, so derived overrides can fill
-            // wrapperList and replace these defaults. It runs before the derived constructor body.
+            // symbolTable and replace these defaults. It runs before the derived constructor body.
             enableCheckSum = false;
             xDimension = 0.864f;
             font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            // This is relative to left, because ChangeImage adds left itself.
+            // This is relative to left, because RenderSymbol adds left itself.
             double barStartX = LeftQuietZone * xDimension;
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Graphics
             string barcodeSymbols = GetBarcodeSymbols();
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
-                // Widths come from CheckImage in X dimensions. Gaps fall only between symbols, so
+                // Widths come from GetSymbolWidth in X dimensions. Gaps fall only between symbols, so
                 // n symbols add n - 1 gaps. Codabar "1" gives 2 + 10 + 1 + 9 + 1 + 10 + 2 = 35,
                 // which is 30.24 points at 0.864.
                 width += GetSymbolWidth(barcodeSymbols[i]);

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Graphics
 	public class PdfCode128BBarcode : PdfCode128Barcode
 	{
 		/// <summary>
-		/// These constants are the keys used for shift and code switches in wrapperList, so
+		/// These constants are the keys used for shift and code switches in symbolTable, so
 		/// changing one changes which data character triggers the matching bar pattern.
 		/// </summary>
 		internal const char SHIFT_SYMBOL = 'ô';
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
 			// The start symbol carries value 104, so a checksum built from symbol values starts
 			// from 104 before any data character is added.
 			startSymbol = 'ý';
-			// Every character listed here needs a wrapperList entry below, because data is passed
+			// Every character listed here needs a symbolTable entry below, because data is passed
 			// to the encoder unchanged and only these symbols are accepted as data; code switches
 			// and the start symbol are kept out of this string.
 			allowedSymbols = " !\"#$%&'()*+,-./0123456789:;<=>?@" +

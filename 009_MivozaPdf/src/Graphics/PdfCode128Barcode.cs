@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
             // Returns null when the checksum is turned off, so callers must handle a null array.
             if (enableCheckSum)
             {
-                // For the mixed type this call clears and rebuilds wrapperList and
+                // For the mixed type this call clears and rebuilds symbolTable and
                 // checksumSymbolOffset, so it must run before the lookups below.
                 string dataToEncode = GetDataToEncode(data);
 

@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Graphics
 
         /// <summary>
         /// Packs each pair of digits into one char whose code is the pair's value, so "1234"
-        /// becomes chars 12 and 34. These chars are the same keys used in wrapperList.
+        /// becomes chars 12 and 34. These chars are the same keys used in symbolTable.
         /// </summary>
         protected override string GetDataToEncode(string originalData)
         {

@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Graphics
             for (int i = 0; i < dataString.Length; i += 2)
             {
                 // A two-digit substring parses to a value from 0 to 99. Cast to a char, it becomes
-                // the key of one wrapperList entry.
+                // the key of one symbolTable entry.
                 var tt = (char)int.Parse(dataString.Substring(i, 2));
                 dataToEncode.Append(tt);
             }
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // Only the data part goes through GetDataToEncode. The start and stop symbols are
-            // already keys in wrapperList and must not be parsed as digits.
+            // already keys in symbolTable and must not be parsed as digits.
             return startSymbols + GetDataToEncode(data + checkSumSymbolsString) + stopSymbols;
         }
     }

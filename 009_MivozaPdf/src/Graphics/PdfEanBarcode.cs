@@ -418,7 +418,7 @@ namespace Mivoza.Pdf.Graphics
             if (GetBarcodeWidth() == 0)
                 return;
 
-            // lastCaption is the top edge; the bars start below the top quiet zone.
+            // top is the top edge; the bars start below the top quiet zone.
             double y = top + TopQuietZone * moduleWidth;
 
             if (backgroundColor != null)

@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Graphics
 						patternPaintColor = patternPen.UncoloredPatternPaintColor.Components;
 						string baseColorSpaceGenerationStream = container.GenerateOptions(patternPen.UncoloredPatternPaintColor.ColorSpace);
 						// The base colour space name is obtained first so it can be stored at
-						// index 1 of the pattern space's GenerateContext. This changes the colour
+						// index 1 of the pattern space's CosArray. This changes the colour
 						// space object itself, so every pen or brush sharing it sees the new base.
 						colorSpaceGenerationStream = container.GenerateOptions(pen.Color.ColorSpace);
 						(pen.Color.ColorSpace as PdfPatternColorSpace).CosArray[1] = new PdfCosName(baseColorSpaceGenerationStream);
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Graphics
 					colorSpaceGenerationStream = container.GenerateOptions(pen.Color.ColorSpace);
 				}
 
-				// When SelectAssembly accepts the current stroke colour, nothing is written and
+				// When HasComponents accepts the current stroke colour, nothing is written and
 				// the tracked colour and space stay as they were.
 				if (!pen.Color.HasComponents(strokeColor))
 				{
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Graphics
 				colorSpaceGenerationStream = container.GenerateOptions(brush.Color.ColorSpace);
 			}
 
-			// Both the fill colour and the fill space are left untouched when SelectAssembly
+			// Both the fill colour and the fill space are left untouched when HasComponents
 			// accepts the current fill colour.
 			if (!brush.Color.HasComponents(fillColor))
 			{

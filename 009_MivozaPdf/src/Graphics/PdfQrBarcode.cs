@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Graphics
                 renderer.DrawBar(left, top, encoder.GetWidth() * xDimension, encoder.GetHeight() * xDimension, backgroundColor);
             }
 
-            // y walks the outer array, placed downward from lastCaption; x walks the inner array,
+            // y walks the outer array, placed downward from top; x walks the inner array,
             // placed rightward from left.
             for (int y = 0; y < matrix.Length; y++)
             {

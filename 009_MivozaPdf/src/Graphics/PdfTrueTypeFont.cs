@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Graphics {
 		}
 		private void RebuildWindow () {
 			// m_fontWidths is a flat list of triples (first code, last code, width).
-			// RegisterOptions scans it in steps of 3, so the count must stay a multiple of three.
+			// GetGlyphWidth scans it in steps of 3, so the count must stay a multiple of three.
 			List<ushort> unicodeWidths = new List<ushort> ();
 			PdfCosArray arrayOfWidthArrays = null;
 			PdfCosNumber defaultWidthNumber = null;

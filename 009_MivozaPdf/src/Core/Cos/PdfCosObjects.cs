@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Core.Cos
 
             for (int i = 0; i < m_containerItems.Count; i++)
             {
-                // This is a deep copy through each child's GenerateOptions. The copy goes through
+                // This is a deep copy through each child's Copy. The copy goes through
                 // Add, so it is dirty, and a null element would throw.
                 newArray.Add(m_containerItems[i].Copy());
             }

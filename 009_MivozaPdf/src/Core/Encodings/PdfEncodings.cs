@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Core.Encodings
 
         /// <summary>
         /// Returns true when some character cannot be encoded by a fresh WinAnsiEncoding, that is, when
-        /// ConnectPage returns -1. Returns false for null or when every character is found.
+        /// GetCode returns -1. Returns false for null or when every character is found.
         /// </summary>
         internal static bool HasNonWinAnsiCharacters(string value)
         {
