@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
 		{					
 			this.startTime = System.DateTime.Now;
 			
-			PageEventArgs	inputReader			= new SolutionManager(input);					
+			PageEventArgs	inputReader			= new Jp2StreamReader(input);					
 			ResourceList			parameters			= new ResourceList(this.ReplaceComponent());			
 			Jp2FileFormatReader			fileFormat		= new Jp2FileFormatReader(inputReader);							
 			Jp2HeaderInfo		headerInfo	= new Jp2HeaderInfo();
