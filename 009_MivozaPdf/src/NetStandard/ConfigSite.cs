@@ -1,10 +1,10 @@
 namespace Mivoza.Pdf.NetStandard
 {
 	/// <summary>
-	/// Adapter that runs each incoming index through captionSet.GetComponent before handing the
-	/// call to containerInstance.
+	/// Adapter that runs each incoming index through colorSpace.GetComponent before handing the
+	/// call to source.
 	/// </summary>
-	internal class ConfigSite : ComponentEditor
+	internal class ConfigSite : ColorSpaceStage
 	{
 		protected internal ConfigSite(ComponentOptions firstWindow,
 			Jp2ColorSpecification variableMap) :
@@ -29,8 +29,8 @@ namespace Mivoza.Pdf.NetStandard
 			int variableMap)
 		{
 			return
-				containerInstance.
-				LoadAspect(firstWindow, captionSet.GetComponent(variableMap));
+				source.
+				LoadAspect(firstWindow, colorSpace.GetComponent(variableMap));
 		}
 
 		internal override ReferenceFactory UpdateTemplate(
@@ -38,69 +38,69 @@ namespace Mivoza.Pdf.NetStandard
 			int variableMap)
 		{
 			return
-				containerInstance.
+				source.
 				UpdateTemplate(firstWindow,
-					captionSet.GetComponent(variableMap));
+					colorSpace.GetComponent(variableMap));
 		}
 
 		/// <summary>
 		/// The inner component's result is returned as is; it is not mapped back through
-		/// captionSet.
+		/// colorSpace.
 		/// </summary>
 		internal override int FindAction(int firstWindow)
 		{
 			return
-				containerInstance.
-				FindAction(captionSet.GetComponent(firstWindow));
+				source.
+				FindAction(colorSpace.GetComponent(firstWindow));
 		}
 
 		internal override int DisposeProcess(int firstWindow)
 		{
 			return
-				containerInstance.
-				DisposeProcess(captionSet.GetComponent(firstWindow));
+				source.
+				DisposeProcess(colorSpace.GetComponent(firstWindow));
 		}
 
 		internal override int FreeMenuItem(int firstWindow)
 		{
 			return
-				containerInstance.
-				FreeMenuItem(captionSet.GetComponent(firstWindow));
+				source.
+				FreeMenuItem(colorSpace.GetComponent(firstWindow));
 		}
 
 		internal override int PrintAddin(int firstWindow)
 		{
 			return
-				containerInstance.
-				PrintAddin(captionSet.GetComponent(firstWindow));
+				source.
+				PrintAddin(colorSpace.GetComponent(firstWindow));
 		}
 
 		internal override int RebuildResource(int firstWindow)
 		{
 			return
-				containerInstance.
-				RebuildResource(captionSet.GetComponent(firstWindow));
+				source.
+				RebuildResource(colorSpace.GetComponent(firstWindow));
 		}
 
 		internal override int AllocateToolbox(int firstWindow)
 		{
 			return
-				containerInstance.
-				AllocateToolbox(captionSet.GetComponent(firstWindow));
+				source.
+				AllocateToolbox(colorSpace.GetComponent(firstWindow));
 		}
 
 		internal override int PrintQueue(int firstWindow)
 		{
 			return
-				containerInstance.
-				PrintQueue(captionSet.GetComponent(firstWindow));
+				source.
+				PrintQueue(colorSpace.GetComponent(firstWindow));
 		}
 
 		internal override int FormatConnection(int firstWindow)
 		{
 			return
-				containerInstance.
-				FormatConnection(captionSet.GetComponent(firstWindow));
+				source.
+				FormatConnection(colorSpace.GetComponent(firstWindow));
 		}
 
 		/// <summary>
@@ -109,16 +109,16 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		internal override int DisconnectFile(int firstWindow, int variableMap)
 		{
-			return containerInstance.
+			return source.
 				DisconnectFile(firstWindow,
-					captionSet.GetComponent(variableMap));
+					colorSpace.GetComponent(variableMap));
 		}
 
 		internal override int UnregisterStub(int firstWindow, int variableMap)
 		{
-			return containerInstance.
+			return source.
 				UnregisterStub(firstWindow,
-					captionSet.GetComponent(variableMap));
+					colorSpace.GetComponent(variableMap));
 		}
 	}
 }

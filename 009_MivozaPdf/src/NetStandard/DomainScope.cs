@@ -1,10 +1,10 @@
 namespace Mivoza.Pdf.NetStandard
 {
 	/// <summary>
-	/// Pass-through variant: indices reach containerInstance unchanged, with no captionSet
+	/// Pass-through variant: indices reach source unchanged, with no colorSpace
 	/// translation.
 	/// </summary>
-	internal class DomainScope : ComponentEditor
+	internal class DomainScope : ColorSpaceStage
 	{
 		protected internal DomainScope(ComponentOptions firstWindow,
 			Jp2ColorSpecification variableMap) :
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
 			int variableMap)
 		{
 			return
-				containerInstance.LoadAspect(firstWindow, variableMap);
+				source.LoadAspect(firstWindow, variableMap);
 		}
 
 		internal override ReferenceFactory UpdateTemplate(
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.NetStandard
 			int variableMap)
 		{
 			return
-				containerInstance.
+				source.
 				UpdateTemplate(firstWindow, variableMap);
 		}
 	}
