@@ -643,7 +643,7 @@ namespace Mivoza.Pdf.Content
         /// </summary>
         public PdfContentStreamOperatorCollection ExtractContentStreamOperators()
         {
-            PackageInvoker operatorExtrationContext = new PackageInvoker();
+            OperatorCollectingTransform operatorExtrationContext = new OperatorCollectingTransform();
 
             PdfPageTransformer pageTransformer = new PdfPageTransformer(m_page);
             pageTransformer.ApplyTransform(operatorExtrationContext);

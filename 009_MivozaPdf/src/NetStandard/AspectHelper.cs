@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class AspectHelper : ComponentOptions
     {
-        internal AspectHelper(Jp2SampleConverter source, Partition decoderSpec, int[] bitDepths, ResourceList parameters)
+        internal AspectHelper(Jp2SampleConverter source, Jp2DecoderSpecs decoderSpec, int[] bitDepths, Jp2DecoderParameters parameters)
         {
         }
 
@@ -70,12 +70,12 @@ namespace Mivoza.Pdf.NetStandard
             return 0;
         }
 
-        internal override ReferenceFactory UpdateTemplate(ReferenceFactory block, int component)
+        internal override Jp2DataBlock UpdateTemplate(Jp2DataBlock block, int component)
         {
             return block;
         }
 
-        internal override ReferenceFactory LoadAspect(ReferenceFactory block, int component)
+        internal override Jp2DataBlock LoadAspect(Jp2DataBlock block, int component)
         {
             return block;
         }

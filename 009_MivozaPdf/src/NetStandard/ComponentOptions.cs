@@ -49,10 +49,10 @@ namespace Mivoza.Pdf.NetStandard
         internal abstract int FindAction(int component);
 
         /// <summary>Fills the block with samples of a component.</summary>
-        internal abstract ReferenceFactory UpdateTemplate(ReferenceFactory block, int component);
+        internal abstract Jp2DataBlock UpdateTemplate(Jp2DataBlock block, int component);
 
         /// <summary>Fills the block with samples of a component, in the source's own buffer.</summary>
-        internal abstract ReferenceFactory LoadAspect(ReferenceFactory block, int component);
+        internal abstract Jp2DataBlock LoadAspect(Jp2DataBlock block, int component);
 
         /// <summary>Width and height of a component in the whole image.</summary>
         internal abstract int FreeMenuItem(int component);

@@ -24,8 +24,8 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 
-		internal override ReferenceFactory LoadAspect(
-			ReferenceFactory firstWindow,
+		internal override Jp2DataBlock LoadAspect(
+			Jp2DataBlock firstWindow,
 			int variableMap)
 		{
 			return
@@ -33,8 +33,8 @@ namespace Mivoza.Pdf.NetStandard
 				LoadAspect(firstWindow, colorSpace.GetComponent(variableMap));
 		}
 
-		internal override ReferenceFactory UpdateTemplate(
-			ReferenceFactory firstWindow,
+		internal override Jp2DataBlock UpdateTemplate(
+			Jp2DataBlock firstWindow,
 			int variableMap)
 		{
 			return

@@ -23,16 +23,16 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Only these two lookups are overridden here; every other call keeps the base behavior.
 		/// </summary>
-		internal override ReferenceFactory LoadAspect(
-			ReferenceFactory firstWindow,
+		internal override Jp2DataBlock LoadAspect(
+			Jp2DataBlock firstWindow,
 			int variableMap)
 		{
 			return
 				source.LoadAspect(firstWindow, variableMap);
 		}
 
-		internal override ReferenceFactory UpdateTemplate(
-			ReferenceFactory firstWindow,
+		internal override Jp2DataBlock UpdateTemplate(
+			Jp2DataBlock firstWindow,
 			int variableMap)
 		{
 			return

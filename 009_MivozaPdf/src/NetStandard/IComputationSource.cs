@@ -63,8 +63,8 @@ namespace Mivoza.Pdf.NetStandard
 
         int MapEighth(int value);
 
-        ReferenceFactory ShiftFirst(ReferenceFactory reference, int amount);
+        Jp2DataBlock ShiftFirst(Jp2DataBlock reference, int amount);
 
-        ReferenceFactory ShiftSecond(ReferenceFactory reference, int amount);
+        Jp2DataBlock ShiftSecond(Jp2DataBlock reference, int amount);
     }
 }

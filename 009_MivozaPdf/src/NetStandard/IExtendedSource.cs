@@ -12,8 +12,8 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         new ConnectionList GetList(int first, int second);
 
-        ReferenceFactory BuildFirst(int first, int second, int third, ConnectionList list, ReferenceFactory reference);
+        Jp2DataBlock BuildFirst(int first, int second, int third, ConnectionList list, Jp2DataBlock reference);
 
-        ReferenceFactory BuildSecond(int first, int second, int third, ConnectionList list, ReferenceFactory reference);
+        Jp2DataBlock BuildSecond(int first, int second, int third, ConnectionList list, Jp2DataBlock reference);
     }
 }

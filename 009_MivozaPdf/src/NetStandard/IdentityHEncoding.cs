@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// The Identity-H encoding of CID fonts: each character is its two-byte big-endian code.
     /// </summary>
-    internal class IdentityHEncoding : ReferenceStream
+    internal class IdentityHEncoding : CMapEncoding
     {
         /// <summary>
         /// Shared instance, exposed through Instance.

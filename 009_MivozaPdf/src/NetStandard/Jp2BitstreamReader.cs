@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>Resolution level to decode.</summary>
         internal int resolutionLevel;
 
-        internal static Jp2BitstreamReader Create(PageEventArgs input, Jp2MainHeader header, ResourceList parameters, Partition decoderSpec, bool codestreamInfo, Jp2HeaderInfo headerInfo)
+        internal static Jp2BitstreamReader Create(Jp2InputReader input, Jp2MainHeader header, Jp2DecoderParameters parameters, Jp2DecoderSpecs decoderSpec, bool codestreamInfo, Jp2HeaderInfo headerInfo)
         {
             return new Jp2BitstreamReader();
         }

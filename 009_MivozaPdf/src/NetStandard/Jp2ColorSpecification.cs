@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class Jp2ColorSpecification
     {
-        internal Jp2ColorSpecification(PageEventArgs input, Jp2MainHeader header, ResourceList parameters)
+        internal Jp2ColorSpecification(Jp2InputReader input, Jp2MainHeader header, Jp2DecoderParameters parameters)
         {
         }
 

@@ -7,9 +7,9 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class Jp2FileFormatReader
     {
-        private PageEventArgs input;
+        private Jp2InputReader input;
 
-        internal Jp2FileFormatReader(PageEventArgs input)
+        internal Jp2FileFormatReader(Jp2InputReader input)
         {
             this.input = input;
         }

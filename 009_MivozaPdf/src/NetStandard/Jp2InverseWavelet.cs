@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>Resolution level to reconstruct.</summary>
         internal int ResolutionLevel;
 
-        internal static Jp2InverseWavelet Create(Jp2Dequantizer source, Partition decoderSpec)
+        internal static Jp2InverseWavelet Create(Jp2Dequantizer source, Jp2DecoderSpecs decoderSpec)
         {
             return new Jp2InverseWavelet();
         }

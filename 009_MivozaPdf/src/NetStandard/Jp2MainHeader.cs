@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class Jp2MainHeader
     {
-        internal Jp2MainHeader(PageEventArgs input, ResourceList parameters, Jp2HeaderInfo headerInfo)
+        internal Jp2MainHeader(Jp2InputReader input, Jp2DecoderParameters parameters, Jp2HeaderInfo headerInfo)
         {
         }
 
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
         internal int ComponentCount;
 
         /// <summary>Decoding parameters.</summary>
-        internal Partition DecoderSpec = new Partition();
+        internal Jp2DecoderSpecs DecoderSpec = new Jp2DecoderSpecs();
 
         /// <summary>Bit depth of a component.</summary>
         internal int GetBitDepth(int component)
@@ -24,17 +24,17 @@ namespace Mivoza.Pdf.NetStandard
             return 8;
         }
 
-        internal Jp2EntropyDecoder CreateEntropyDecoder(Jp2BitstreamReader source, ResourceList parameters)
+        internal Jp2EntropyDecoder CreateEntropyDecoder(Jp2BitstreamReader source, Jp2DecoderParameters parameters)
         {
             return new Jp2EntropyDecoder();
         }
 
-        internal Jp2RoiDescaler CreateRoiDescaler(Jp2EntropyDecoder source, ResourceList parameters, Partition decoderSpec)
+        internal Jp2RoiDescaler CreateRoiDescaler(Jp2EntropyDecoder source, Jp2DecoderParameters parameters, Jp2DecoderSpecs decoderSpec)
         {
             return new Jp2RoiDescaler();
         }
 
-        internal Jp2Dequantizer CreateDequantizer(Jp2RoiDescaler source, int[] bitDepths, Partition decoderSpec)
+        internal Jp2Dequantizer CreateDequantizer(Jp2RoiDescaler source, int[] bitDepths, Jp2DecoderSpecs decoderSpec)
         {
             return new Jp2Dequantizer();
         }

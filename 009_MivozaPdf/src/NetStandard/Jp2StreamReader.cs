@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Reader of JPEG 2000 data from a stream.
     /// </summary>
-    internal class Jp2StreamReader : PageEventArgs
+    internal class Jp2StreamReader : Jp2InputReader
     {
         private Stream input;
 

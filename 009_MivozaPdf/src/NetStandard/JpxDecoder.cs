@@ -30,8 +30,8 @@ namespace Mivoza.Pdf.NetStandard
 		{					
 			this.startTime = System.DateTime.Now;
 			
-			PageEventArgs	inputReader			= new Jp2StreamReader(input);					
-			ResourceList			parameters			= new ResourceList(this.ReplaceComponent());			
+			Jp2InputReader	inputReader			= new Jp2StreamReader(input);					
+			Jp2DecoderParameters			parameters			= new Jp2DecoderParameters(this.ReplaceComponent());			
 			Jp2FileFormatReader			fileFormat		= new Jp2FileFormatReader(inputReader);							
 			Jp2HeaderInfo		headerInfo	= new Jp2HeaderInfo();
 
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.NetStandard
 			// Bit depths are collected before the stage chain is built, because the dequantizer
 			// takes them.
 			int						numComponents = header.ComponentCount;
-			Partition				decoderSpec	= header.DecoderSpec;
+			Jp2DecoderSpecs				decoderSpec	= header.DecoderSpec;
 			int[]						bitDepths		= new int[numComponents];
 			Jp2BitstreamReader				bitstreamReader = null;
 			Jp2EntropyDecoder				entropyDecoder = null;
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.NetStandard
 					int tileOffsetX	= source.PrintQueue(0) - (int) System.Math.Ceiling(((float) source.ChangeActivity / (float) source.RebuildResource(0)));						
 					int tileOffsetY	= source.FormatConnection(0) - (int) System.Math.Ceiling(((float) source.FindActivity / (float) source.AllocateToolbox(0)));
 					
-					MemoryInfo[] sis			= new MemoryInfo[channels];
+					Jp2IntDataBlock[] sis			= new Jp2IntDataBlock[channels];
 					int[]		offsets			= new int[channels];
 					int[]		maximums		= new int[channels];
 					int[]		minimums		= new int[channels];
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.NetStandard
 
 					for (int c = 0; c < channels; c++)
 					{
-						sis[c]			= new MemoryInfo();
+						sis[c]			= new Jp2IntDataBlock();
 						// Subtraction binds before the shift, so this is 1 << (depth - 1). Depth 8
 						// gives offset 128 and maximum 255, and component 0's depth is used for
 						// every channel.
@@ -278,11 +278,11 @@ namespace Mivoza.Pdf.NetStandard
 			this.endTime = System.DateTime.Now;
 		}
 
-		internal ResourceList ReplaceComponent()
+		internal Jp2DecoderParameters ReplaceComponent()
 		{
 			// These are the default options. "nocolorspace" set to "Off" enables the colour-space
 			// path in Decode.
-			ResourceList	defaults	= new ResourceList();
+			Jp2DecoderParameters	defaults	= new Jp2DecoderParameters();
 			defaults.Add("Cverber",			"on");
 			defaults.Add("Cer",				"on");			
 			defaults.Add("Rno_roi",			null);

@@ -77,9 +77,9 @@ namespace Mivoza.Pdf.NetStandard
                     glyphs.Add(glyph);
                 }
             }
-            else if (m_encoding is MenuSet)
+            else if (m_encoding is UnicodeMapEncoding)
             {
-                MenuSet unicodeMapEncoding = m_encoding as MenuSet;
+                UnicodeMapEncoding unicodeMapEncoding = m_encoding as UnicodeMapEncoding;
 
                 for (int i = 0; i < data.Length; i++)
                 {
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (toUnicode != null)
             {
-                m_encoding = new MenuSet();
+                m_encoding = new UnicodeMapEncoding();
 
                 UnpackToUnicodeCMap(toUnicode);
             }
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     string str = new string(chrs.ToArray());
                     m_encoding.SetMapping(i, str);
-                    ((MenuSet)m_encoding).CloneDevice(i, mapCharCount[0]);
+                    ((UnicodeMapEncoding)m_encoding).CloneDevice(i, mapCharCount[0]);
                     lastChar++;
 
                     chrs[chrs.Count - 1] = (char)lastChar;
@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 string str = new string(mappedChars[i - key[0]].ToArray());
                 m_encoding.SetMapping(i, str);
-                ((MenuSet)m_encoding).CloneDevice(i, mapCharCount[0]);
+                ((UnicodeMapEncoding)m_encoding).CloneDevice(i, mapCharCount[0]);
             }
         }
 
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 string tdeneme = new string(mappedChars[0].ToArray());
                 m_encoding.SetMapping(key[0], tdeneme);
-                ((MenuSet)m_encoding).CloneDevice(key[0], keyLenght[0]);
+                ((UnicodeMapEncoding)m_encoding).CloneDevice(key[0], keyLenght[0]);
             }
         }
 

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Encapsulates a code to Unicode CMap.
     /// </summary>
-    internal class ToUnicodeCMap : ReferenceStream
+    internal class ToUnicodeCMap : CMapEncoding
     {
         Dictionary<int, string> m_codeToUnicode;
 

@@ -8,9 +8,9 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Encapsulates a Reference CMap.
     /// </summary>
-    internal class ReferenceStream : PdfEncoding
+    internal class CMapEncoding : PdfEncoding
     {
-        public ReferenceStream()
+        public CMapEncoding()
         {
         }
 

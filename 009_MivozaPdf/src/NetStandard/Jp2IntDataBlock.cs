@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
     /// A block of integer samples: position (rootCancel, currentQuery), size (sessionHeader,
     /// windowDisposed), the samples and the offset of the first one.
     /// </summary>
-    internal class MemoryInfo : ReferenceFactory
+    internal class Jp2IntDataBlock : Jp2DataBlock
     {
         internal int rootCancel;
 

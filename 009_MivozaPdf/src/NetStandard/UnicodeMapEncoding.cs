@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Encapsulates a CMap with code space ranges.
     /// </summary>
-    internal class MenuSet : ReferenceStream
+    internal class UnicodeMapEncoding : CMapEncoding
     {
         Dictionary<int, string> m_codeToUnicode;
         /// <summary>
@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         Dictionary<int, int> m_codeType;
 
-        internal MenuSet()
+        internal UnicodeMapEncoding()
         {
             m_codeToUnicode = new Dictionary<int, string>();
             m_codeType = new Dictionary<int, int>();

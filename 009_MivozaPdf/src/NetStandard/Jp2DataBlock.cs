@@ -3,9 +3,9 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// A block of samples of one image component; MemoryInfo holds integer samples.
+    /// A block of samples of one image component; Jp2IntDataBlock holds integer samples.
     /// </summary>
-    internal abstract class ReferenceFactory
+    internal abstract class Jp2DataBlock
     {
     }
 }

@@ -7,16 +7,16 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Decoder options by name, with defaults.
     /// </summary>
-    internal class ResourceList
+    internal class Jp2DecoderParameters
     {
         private Dictionary<string, string> values = new Dictionary<string, string>();
-        private ResourceList defaults;
+        private Jp2DecoderParameters defaults;
 
-        internal ResourceList()
+        internal Jp2DecoderParameters()
         {
         }
 
-        internal ResourceList(ResourceList defaults)
+        internal Jp2DecoderParameters(Jp2DecoderParameters defaults)
         {
             this.defaults = defaults;
         }

@@ -9,11 +9,11 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// Collects every parsed operator without rewriting or storing any content stream.
     /// </summary>
-    internal class PackageInvoker : PdfPageTransform
+    internal class OperatorCollectingTransform : PdfPageTransform
     {
         private PdfContentStreamOperatorCollection operators;
 
-        internal PackageInvoker()
+        internal OperatorCollectingTransform()
         {
             operators = new PdfContentStreamOperatorCollection();
         }

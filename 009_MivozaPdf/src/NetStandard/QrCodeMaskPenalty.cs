@@ -7,9 +7,9 @@ namespace Mivoza.Pdf.NetStandard
 	/// Static penalty scoring and mask tests over a QrCodeMatrix. GetHeight()
 	/// bounds the first index and GetWidth() the second, as the loops below use them.
 	/// </summary>
-	internal sealed class PartitionConverter
+	internal sealed class QrCodeMaskPenalty
 	{
-		private PartitionConverter()
+		private QrCodeMaskPenalty()
 		{
 		}
 
@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		internal static int RegisterGroup(QrCodeMatrix firstWindow)
 		{
-			return PartitionConverter.ConnectPage(firstWindow, true) + PartitionConverter.ConnectPage(firstWindow, false);
+			return QrCodeMaskPenalty.ConnectPage(firstWindow, true) + QrCodeMaskPenalty.ConnectPage(firstWindow, false);
 		}
 
 		internal static int InsertPath(QrCodeMatrix firstWindow)
