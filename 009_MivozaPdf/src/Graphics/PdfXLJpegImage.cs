@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         private void OnStreamWrite(Stream output, SaveContext layout, long length)
         {
-            layout.SecurityHandler.OrderStore(output, layout.Stream, (int)length, 0);
+            layout.SecurityHandler.CopyEncrypted(output, layout.Stream, (int)length, 0);
         }
     }
 }

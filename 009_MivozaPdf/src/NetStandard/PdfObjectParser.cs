@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.NetStandard
                         // null result is stored as an empty string and not dropped, so item
                         // positions in the array stay the same.
                         idInitialized2 =
-                            this.securityHandler.ToggleEmulator(
+                            this.securityHandler.DecryptData(
                                 idInitialized2, (int)objectNumber, generation);
 
                         if (idInitialized2 == null)
@@ -409,7 +409,7 @@ namespace Mivoza.Pdf.NetStandard
                                 transformList);
 
                             idInitialized2 =
-                                this.securityHandler.ToggleEmulator(
+                                this.securityHandler.DecryptData(
                                     idInitialized2, (int)objectNumber,
                                     generation);
 
@@ -772,7 +772,7 @@ namespace Mivoza.Pdf.NetStandard
                     System.Array.Copy(buffer, idInitialized2, defineItem);
 
                     idInitialized2 =
-                        this.securityHandler.ToggleEmulator(
+                        this.securityHandler.DecryptData(
                             idInitialized2, (int)variableMap1,
                             reference1);
 
@@ -995,7 +995,7 @@ namespace Mivoza.Pdf.NetStandard
             // The position is rewound and the whole copy is decrypted into a new stream.
             buildForm.Position = 0;
 
-            byte[] decrypted = handler.ToggleEmulator(buildForm.ResolveDisk(), objectNumber, generation);
+            byte[] decrypted = handler.DecryptData(buildForm.ResolveDisk(), objectNumber, generation);
             buildForm = new PdfBlockStream();
             buildForm.Write(decrypted, 0, decrypted.Length);
             buildForm.Position = 0;

@@ -772,7 +772,7 @@ namespace Mivoza.Pdf.NetStandard
 			switch(this.compression)
 			{
 				case TiffCompression.None:
-					pointers.SecurityHandler.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.BeginStreamData((int)position, 0);
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
@@ -793,13 +793,13 @@ namespace Mivoza.Pdf.NetStandard
 								output.Position = 0;
 
                                 compressor.Write(colorBuffer, 0, colorLength);
-								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+								pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
                                 compressor.Write(readBuffer, 0, readLength);
-								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+								pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
@@ -808,8 +808,8 @@ namespace Mivoza.Pdf.NetStandard
 					output.Position = 0;
 					compressor.Finish();
 					compressor.End();
-					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
-					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
+					pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.EndStreamData(pointers.Stream);
 					break;
 
 				case TiffCompression.AdobeDeflate:
@@ -818,7 +818,7 @@ namespace Mivoza.Pdf.NetStandard
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
 					ZlibStreamCodec decompressor = new ZlibStreamCodec(inflated, FlateMode.Inflate, FlateCompressionLevel.Default);
-					pointers.SecurityHandler.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.BeginStreamData((int)position, 0);
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
@@ -848,14 +848,14 @@ namespace Mivoza.Pdf.NetStandard
 								output.Position = 0;
 
                                 compressor.Write(colorBuffer, 0, colorLength);
-								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+								pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
 
                                 compressor.Write(unpacked, 0, (int)unpackedLength);
-								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+								pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
@@ -885,22 +885,22 @@ namespace Mivoza.Pdf.NetStandard
 								output.Position = 0;
 
                                 compressor.Write(colorBuffer, 0, colorLength);
-								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+								pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
 
                                 compressor.Write(unpacked, 0, (int)unpackedLength);
-								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+								pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 						}
 					}
 					output.Position = 0;
 					compressor.Finish();
 					compressor.End();
-					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
-					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
+					pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.EndStreamData(pointers.Stream);
 					break;
 
 				case TiffCompression.Lzw:
@@ -930,7 +930,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					int byteWidth = this.Width;
-					pointers.SecurityHandler.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.BeginStreamData((int)position, 0);
 
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
@@ -987,13 +987,13 @@ namespace Mivoza.Pdf.NetStandard
 								}
 								output.Position = 0;
                                 compressor.Write(colorBuffer, 0, colorLength);
-								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+								pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							else
 							{
 								output.Position = 0;
                                 compressor.Write(unpacked, 0, (int)unpackedLength);
-								pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+								pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							}
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
@@ -1002,8 +1002,8 @@ namespace Mivoza.Pdf.NetStandard
 					output.Position = 0;
 					compressor.Finish();
 					compressor.End();
-					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
-					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
+					pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.EndStreamData(pointers.Stream);
 					break;
 			}
 		}
@@ -1030,7 +1030,7 @@ namespace Mivoza.Pdf.NetStandard
 			switch(this.compression)
 			{
 				case TiffCompression.None:
-					pointers.SecurityHandler.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.BeginStreamData((int)position, 0);
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)this.stripOffsets[strip], SeekOrigin.Begin);
@@ -1047,15 +1047,15 @@ namespace Mivoza.Pdf.NetStandard
 
 							output.Position = 0;
                             compressor.Write(alphaBuffer, 0, alphaLength);
-							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+							pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 					}
 					output.Position = 0;
 					compressor.Finish();
 					compressor.End();
-					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
-					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
+					pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.EndStreamData(pointers.Stream);
 					break;
 
 				case TiffCompression.AdobeDeflate:
@@ -1064,7 +1064,7 @@ namespace Mivoza.Pdf.NetStandard
 					long unpackedLength = 0;
 					PdfMemoryStream inflated = new PdfMemoryStream(128 * 65536);
 					ZlibStreamCodec decompressor = new ZlibStreamCodec(inflated, FlateMode.Inflate, FlateCompressionLevel.Default);
-					pointers.SecurityHandler.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.BeginStreamData((int)position, 0);
 					for(int strip = 0; strip < stripOffsets.Length; strip++)
 					{
 						stream.Seek((long)stripOffsets[strip], SeekOrigin.Begin);
@@ -1087,7 +1087,7 @@ namespace Mivoza.Pdf.NetStandard
 
 							output.Position = 0;
                             compressor.Write(alphaBuffer, 0, alphaLength);
-							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+							pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 
@@ -1109,15 +1109,15 @@ namespace Mivoza.Pdf.NetStandard
 
 							output.Position = 0;
                             compressor.Write(alphaBuffer, 0, alphaLength);
-							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+							pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 						}
 					}
 
 					output.Position = 0;
 					compressor.Finish();
 					compressor.End();
-					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
-					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
+					pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.EndStreamData(pointers.Stream);
 					break;
 
 				case TiffCompression.Lzw:
@@ -1134,7 +1134,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					int byteWidth = this.Width;
-					pointers.SecurityHandler.GenerateContext((int)position, 0);
+					pointers.SecurityHandler.BeginStreamData((int)position, 0);
 
 					for(int strip = 0; strip < this.stripOffsets.Length; strip++)
 					{
@@ -1185,15 +1185,15 @@ namespace Mivoza.Pdf.NetStandard
 
 							output.Position = 0;
                             compressor.Write(alphaBuffer, 0, alphaLength);
-							pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
+							pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
 							readLength = reader.Read(readBuffer, 0, readBuffer.Length);
 						}
 					}
 					output.Position = 0;
 					compressor.Finish();
 					compressor.End();
-					pointers.SecurityHandler.InsertStub(outputBuffer, 0, (int)output.Position, pointers.Stream);
-					pointers.SecurityHandler.UncheckCommand(pointers.Stream);
+					pointers.SecurityHandler.AddStreamData(outputBuffer, 0, (int)output.Position, pointers.Stream);
+					pointers.SecurityHandler.EndStreamData(pointers.Stream);
 					break;
 			}
 		}

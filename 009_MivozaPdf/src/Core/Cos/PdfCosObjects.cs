@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.Core.Cos
             // The bytes are passed through the save context's transform, keyed by the owning
             // object number and generation 0, before hex encoding. The result may differ from
             // m_value.
-            byte[] encryptedStringCopy = saveContext.SecurityHandler.DisconnectDrive(m_value, (int)objectNumber, 0);
+            byte[] encryptedStringCopy = saveContext.SecurityHandler.EncryptData(m_value, (int)objectNumber, 0);
 
             saveContext.Stream.WriteByte((byte)'<');
 

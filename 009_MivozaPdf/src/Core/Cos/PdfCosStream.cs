@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Core.Cos
                         // Bytes go through the save context's transform keyed by object number
                         // before writing, and /Length is set from the transformed length so it
                         // matches the written bytes.
-                        stream = saveContext.SecurityHandler.DisconnectDrive(stream, (int)DisconnectPage, 0) as PdfStream;
+                        stream = saveContext.SecurityHandler.EncryptData(stream, (int)DisconnectPage, 0) as PdfStream;
                         this["/Length"] = new PdfCosNumber(stream.Length);
                     }
 

@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Core.Cos
             {
                 // String bytes pass through the save context's transform keyed by the owning
                 // object number.
-                buffer = saveContext.SecurityHandler.DisconnectDrive(buffer, (int)objectNumber, 0);
+                buffer = saveContext.SecurityHandler.EncryptData(buffer, (int)objectNumber, 0);
             }
 
             ResolvePciture(saveContext.Stream, buffer);

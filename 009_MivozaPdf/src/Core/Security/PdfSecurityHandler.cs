@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Encrypts a string's bytes for the given object.
         /// </summary>
-        internal byte[] DisconnectDrive(byte[] bytes, int objectId, int generationNumber)
+        internal byte[] EncryptData(byte[] bytes, int objectId, int generationNumber)
         {
             return Encrypt(bytes, objectId, generationNumber);
         }
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Encrypts a stream's data for the given object; the result is a new stream.
         /// </summary>
-        internal Stream DisconnectDrive(Stream stream, int objectId, int generationNumber)
+        internal Stream EncryptData(Stream stream, int objectId, int generationNumber)
         {
             byte[] data = ReadAll(stream);
             byte[] result = Encrypt(data, objectId, generationNumber);
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Decrypts a string or stream data of the given object.
         /// </summary>
-        internal byte[] ToggleEmulator(byte[] bytes, int objectId, int generationNumber)
+        internal byte[] DecryptData(byte[] bytes, int objectId, int generationNumber)
         {
             return Decrypt(bytes, objectId, generationNumber);
         }
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Decrypts a stream's data for the given object; the result is a new block stream.
         /// </summary>
-        internal Stream ToggleEmulator(Stream stream, int objectId, int generationNumber)
+        internal Stream DecryptData(Stream stream, int objectId, int generationNumber)
         {
             byte[] data = ReadAll(stream);
             byte[] result = Decrypt(data, objectId, generationNumber);
@@ -115,10 +115,10 @@ namespace Mivoza.Pdf.Core.Security
         }
 
         /// <summary>
-        /// Starts the data of a stream object that is written in parts (InsertStub) and ended by
-        /// UncheckCommand.
+        /// Starts the data of a stream object that is written in parts (AddStreamData) and ended by
+        /// EndStreamData.
         /// </summary>
-        internal void GenerateContext(int objectId, int generationNumber)
+        internal void BeginStreamData(int objectId, int generationNumber)
         {
             objectNumber = objectId;
             generation = generationNumber;
@@ -126,17 +126,17 @@ namespace Mivoza.Pdf.Core.Security
         }
 
         /// <summary>
-        /// Adds a part of the data started by GenerateContext.
+        /// Adds a part of the data started by BeginStreamData.
         /// </summary>
-        internal void InsertStub(byte[] buffer, int offset, int count, Stream output)
+        internal void AddStreamData(byte[] buffer, int offset, int count, Stream output)
         {
             pending.Write(buffer, offset, count);
         }
 
         /// <summary>
-        /// Encrypts the data collected since GenerateContext and writes it to output.
+        /// Encrypts the data collected since BeginStreamData and writes it to output.
         /// </summary>
-        internal void UncheckCommand(Stream output)
+        internal void EndStreamData(Stream output)
         {
             byte[] result = Encrypt(pending.ToArray(), objectNumber, generation);
             output.Write(result, 0, result.Length);
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Core.Security
         /// <summary>
         /// Copies length bytes from source to output, encrypted for the given object.
         /// </summary>
-        internal void OrderStore(Stream source, Stream output, int length, int objectId)
+        internal void CopyEncrypted(Stream source, Stream output, int length, int objectId)
         {
             byte[] data = new byte[length];
             int read = 0;
