@@ -4,14 +4,14 @@ namespace Mivoza.Pdf.NetStandard
 	{
 		internal int windowDisposed;
 		
-		internal int idInitialized;
+		internal int reserved;
 
-		internal int propStoreSet;
+		internal int typeSignature;
 		
 		protected internal ToolboxConverter(int tag, byte[] data, int offset) : base(tag, data, offset, offset + 8)
 		{
-			this.propStoreSet = IccByteConverter.ReadInt32(data, offset);
-			this.idInitialized = IccByteConverter.ReadInt32(data, offset + 4);
+			this.typeSignature = IccByteConverter.ReadInt32(data, offset);
+			this.reserved = IccByteConverter.ReadInt32(data, offset + 4);
 			this.windowDisposed = IccByteConverter.ReadInt32(data, offset + 4);
 		}
 	}
