@@ -55,7 +55,7 @@ namespace Mivoza.Pdf
         /// dictionaries are created on demand, so the call changes the container even before
         /// anything is added.
         /// </summary>
-        internal String TestMenuItem(PdfCosDictionary xObject)
+        internal String GetXObjectName(PdfCosDictionary xObject)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf
         /// the color space and never go into the ColorSpace resources. Other kinds are found or
         /// added under a /CS name in the same way as XObjects.
         /// </summary>
-        internal String GenerateOptions(PdfColorSpace colorSpace)
+        internal String GetColorSpaceName(PdfColorSpace colorSpace)
         {
             if (colorSpace.Type == PdfColorSpaceType.Rgb ||
                 colorSpace.Type == PdfColorSpaceType.Cmyk ||
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf
         /// Finds or adds the font's object under an /F name in the Font resources. The first free
         /// name is /F0.
         /// </summary>
-        internal String ConnectEditor(PdfFont font)
+        internal String GetFontName(PdfFont font)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Finds or adds the graphic state's object under a /GS name in the ExtGState resources.
         /// </summary>
-        internal String ChangeForm(PdfExtendedGraphicState graphicState)
+        internal String GetExtGStateName(PdfExtendedGraphicState graphicState)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)
@@ -255,7 +255,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Finds or adds the pattern's object under a /PAT name in the Pattern resources.
         /// </summary>
-        internal String EnableQueue(PdfPattern pattern)
+        internal String GetPatternName(PdfPattern pattern)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Finds or adds the shading's object under an /SH name in the Shading resources.
         /// </summary>
-        internal String QuotePlugin(PdfShading shading)
+        internal String GetShadingName(PdfShading shading)
         {
             PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             if (resources == null)

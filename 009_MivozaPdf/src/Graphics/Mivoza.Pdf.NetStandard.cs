@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The colour space is registered in the page resources; only the returned resource
             // name appears in the stream.
-            string name = this.graphics.Container.GenerateOptions(colorSpace);
+            string name = this.graphics.Container.GetColorSpaceName(colorSpace);
 
             PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " cs ");
         }
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException("colorSpace");
             }
 
-            string name = this.graphics.Container.GenerateOptions(colorSpace);
+            string name = this.graphics.Container.GetColorSpaceName(colorSpace);
 
             PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " CS ");
         }
@@ -202,14 +202,14 @@ namespace Mivoza.Pdf.Graphics
         public void ShowImage(PdfImage image)
         {
             // The image dictionary is registered as a page XObject and drawn by its resource name.
-            string name = this.graphics.Container.TestMenuItem(image.CosDictionary);
+            string name = this.graphics.Container.GetXObjectName(image.CosDictionary);
 
             PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " Do ");
         }
 
         public void ShowFormXObject(PdfFormXObject xObject)
         {
-            string name = this.graphics.Container.TestMenuItem(xObject.CosDictionary);
+            string name = this.graphics.Container.GetXObjectName(xObject.CosDictionary);
 
             PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " Do ");
         }
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Graphics
 
         public void SetExtendedGraphicsState(PdfExtendedGraphicState gs)
         {
-            string txt = this.graphics.Container.ChangeForm(gs);
+            string txt = this.graphics.Container.GetExtGStateName(gs);
             PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, txt + " gs ");
         }
 
@@ -448,7 +448,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 // The pattern is registered in the page resources and referenced by the returned
                 // name, so the same page must own the resources this stream is drawn with.
-                string name = this.graphics.Container.EnableQueue(pattern);
+                string name = this.graphics.Container.GetPatternName(pattern);
 
                 PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " ");
             }
@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (pattern != null)
             {
-                string name = this.graphics.Container.EnableQueue(pattern);
+                string name = this.graphics.Container.GetPatternName(pattern);
 
                 PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " ");
             }
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException("sh");
             }
 
-            string txt = this.graphics.Container.QuotePlugin(sh);
+            string txt = this.graphics.Container.GetShadingName(sh);
             PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, txt + " sh ");
         }
 
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Graphics
 
             // The font is added to the page resources and referenced by name; the name is written
             // before the size because Tf takes name then size.
-            string name = this.graphics.Container.ConnectEditor(font);
+            string name = this.graphics.Container.GetFontName(font);
             PdfTokenWriter.WriteString(this.graphics.ContentStream.InternalStream, name + " ");
 
             PdfTokenWriter.WriteNumbers(this.graphics.ContentStream.InternalStream, new double[] { size });

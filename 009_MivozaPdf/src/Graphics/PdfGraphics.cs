@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Graphics
 
         public void DrawImage(PdfImage image, double x, double y, double width, double height, double angle, PdfFlipDirection flip)
         {
-            string name = container.TestMenuItem(image.CosDictionary);
+            string name = container.GetXObjectName(image.CosDictionary);
             int horizontal = (flip & PdfFlipDirection.HorizontalFlip) != 0 ? -1 : 1;
             int vertical = (flip & PdfFlipDirection.VerticalFlip) != 0 ? -1 : 1;
             ContentStreamWriter.DrawImage(Output, name, x, y, width, height, angle, width, height, vertical, horizontal);
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void DrawFormXObject(PdfFormXObject form, double x, double y, double width, double height)
         {
-            string name = container.TestMenuItem(form.CosDictionary);
+            string name = container.GetXObjectName(form.CosDictionary);
             double formWidth = form.Width != 0 ? form.Width : 1;
             double formHeight = form.Height != 0 ? form.Height : 1;
             SaveGraphicsState();
@@ -520,7 +520,7 @@ namespace Mivoza.Pdf.Graphics
                 return;
             }
             font.MarkUsedCharacters(text);
-            string name = container.ConnectEditor(font);
+            string name = container.GetFontName(font);
             graphicsState.CopyConnection(Output, pen, container);
             graphicsState.CopyConnection(Output, brush, container);
             ContentStreamWriter.DrawText(Output, font.EncodePdfString(text), name, font.Size, mode, x, y, angle);

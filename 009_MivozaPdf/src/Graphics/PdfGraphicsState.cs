@@ -455,11 +455,11 @@ namespace Mivoza.Pdf.Graphics
 						}
 
 						patternPaintColor = patternPen.UncoloredPatternPaintColor.Components;
-						string baseColorSpaceGenerationStream = container.GenerateOptions(patternPen.UncoloredPatternPaintColor.ColorSpace);
+						string baseColorSpaceGenerationStream = container.GetColorSpaceName(patternPen.UncoloredPatternPaintColor.ColorSpace);
 						// The base colour space name is obtained first so it can be stored at
 						// index 1 of the pattern space's CosArray. This changes the colour
 						// space object itself, so every pen or brush sharing it sees the new base.
-						colorSpaceGenerationStream = container.GenerateOptions(pen.Color.ColorSpace);
+						colorSpaceGenerationStream = container.GetColorSpaceName(pen.Color.ColorSpace);
 						(pen.Color.ColorSpace as PdfPatternColorSpace).CosArray[1] = new PdfCosName(baseColorSpaceGenerationStream);
 					}
 					else
@@ -468,11 +468,11 @@ namespace Mivoza.Pdf.Graphics
 						// used with no base space.
 						colorSpaceGenerationStream = "/Pattern";
 					}
-					patternID = container.EnableQueue(pattern);
+					patternID = container.GetPatternName(pattern);
 				}
 				else
 				{
-					colorSpaceGenerationStream = container.GenerateOptions(pen.Color.ColorSpace);
+					colorSpaceGenerationStream = container.GetColorSpaceName(pen.Color.ColorSpace);
 				}
 
 				// When HasComponents accepts the current stroke colour, nothing is written and
@@ -569,19 +569,19 @@ namespace Mivoza.Pdf.Graphics
 					}
 
 					patternPaintColor = patternBrush.UncoloredPatternPaintColor.Components;
-					string baseColorSpaceGenerationStream = container.GenerateOptions(patternBrush.UncoloredPatternPaintColor.ColorSpace);
-					colorSpaceGenerationStream = container.GenerateOptions(brush.Color.ColorSpace);
+					string baseColorSpaceGenerationStream = container.GetColorSpaceName(patternBrush.UncoloredPatternPaintColor.ColorSpace);
+					colorSpaceGenerationStream = container.GetColorSpaceName(brush.Color.ColorSpace);
 					(brush.Color.ColorSpace as PdfPatternColorSpace).CosArray[1] = new PdfCosName(baseColorSpaceGenerationStream);
 				}
 				else
 				{
 					colorSpaceGenerationStream = "/Pattern";
 				}
-				patternID = container.EnableQueue(pattern);
+				patternID = container.GetPatternName(pattern);
 			}
 			else
 			{
-				colorSpaceGenerationStream = container.GenerateOptions(brush.Color.ColorSpace);
+				colorSpaceGenerationStream = container.GetColorSpaceName(brush.Color.ColorSpace);
 			}
 
 			// Both the fill colour and the fill space are left untouched when HasComponents
