@@ -11,22 +11,22 @@ namespace Mivoza.Pdf.NetStandard
         {
         }
 
-        internal override int UpdatePciture { get { return 0; } }
+        internal override int ComponentCount { get { return 0; } }
 
-        internal override int SortAssistant { get { return 0; } }
+        internal override int ImageWidth { get { return 0; } }
 
-        internal override int ClearStream { get { return 0; } }
+        internal override int ImageHeight { get { return 0; } }
 
         internal override int ChangeActivity { get { return 0; } }
 
         internal override int FindActivity { get { return 0; } }
 
-        internal override Jp2TileCount BuildReference(Jp2TileCount result)
+        internal override Jp2TileCount GetTileCount(Jp2TileCount result)
         {
             return result ?? new Jp2TileCount();
         }
 
-        internal override void SortDirectory(int x, int y)
+        internal override void SetTile(int x, int y)
         {
         }
 
@@ -60,22 +60,22 @@ namespace Mivoza.Pdf.NetStandard
             return 1;
         }
 
-        internal override int DisposeProcess(int component)
+        internal override int GetBitDepth(int component)
         {
             return 8;
         }
 
-        internal override int FindAction(int component)
+        internal override int GetFractionBits(int component)
         {
             return 0;
         }
 
-        internal override Jp2DataBlock UpdateTemplate(Jp2DataBlock block, int component)
+        internal override Jp2DataBlock GetSamples(Jp2DataBlock block, int component)
         {
             return block;
         }
 
-        internal override Jp2DataBlock LoadAspect(Jp2DataBlock block, int component)
+        internal override Jp2DataBlock GetInternalSamples(Jp2DataBlock block, int component)
         {
             return block;
         }

@@ -18,24 +18,24 @@ namespace Mivoza.Pdf.NetStandard
             this.colorSpace = colorSpace;
         }
 
-        internal override int UpdatePciture { get { return source.UpdatePciture; } }
+        internal override int ComponentCount { get { return source.ComponentCount; } }
 
-        internal override int SortAssistant { get { return source.SortAssistant; } }
+        internal override int ImageWidth { get { return source.ImageWidth; } }
 
-        internal override int ClearStream { get { return source.ClearStream; } }
+        internal override int ImageHeight { get { return source.ImageHeight; } }
 
         internal override int ChangeActivity { get { return source.ChangeActivity; } }
 
         internal override int FindActivity { get { return source.FindActivity; } }
 
-        internal override Jp2TileCount BuildReference(Jp2TileCount result)
+        internal override Jp2TileCount GetTileCount(Jp2TileCount result)
         {
-            return source.BuildReference(result);
+            return source.GetTileCount(result);
         }
 
-        internal override void SortDirectory(int x, int y)
+        internal override void SetTile(int x, int y)
         {
-            source.SortDirectory(x, y);
+            source.SetTile(x, y);
         }
 
         internal override int DisconnectFile(int tile, int component)
@@ -68,14 +68,14 @@ namespace Mivoza.Pdf.NetStandard
             return source.AllocateToolbox(component);
         }
 
-        internal override int DisposeProcess(int component)
+        internal override int GetBitDepth(int component)
         {
-            return source.DisposeProcess(component);
+            return source.GetBitDepth(component);
         }
 
-        internal override int FindAction(int component)
+        internal override int GetFractionBits(int component)
         {
-            return source.FindAction(component);
+            return source.GetFractionBits(component);
         }
 
         internal override int FreeMenuItem(int component)

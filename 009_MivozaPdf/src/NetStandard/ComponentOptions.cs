@@ -8,13 +8,13 @@ namespace Mivoza.Pdf.NetStandard
     internal abstract class ComponentOptions
     {
         /// <summary>Number of components.</summary>
-        internal abstract int UpdatePciture { get; }
+        internal abstract int ComponentCount { get; }
 
         /// <summary>Image width.</summary>
-        internal abstract int SortAssistant { get; }
+        internal abstract int ImageWidth { get; }
 
         /// <summary>Image height.</summary>
-        internal abstract int ClearStream { get; }
+        internal abstract int ImageHeight { get; }
 
         /// <summary>Image origin on the reference grid.</summary>
         internal abstract int ChangeActivity { get; }
@@ -22,10 +22,10 @@ namespace Mivoza.Pdf.NetStandard
         internal abstract int FindActivity { get; }
 
         /// <summary>Number of tiles across and down.</summary>
-        internal abstract Jp2TileCount BuildReference(Jp2TileCount result);
+        internal abstract Jp2TileCount GetTileCount(Jp2TileCount result);
 
         /// <summary>Moves to a tile.</summary>
-        internal abstract void SortDirectory(int x, int y);
+        internal abstract void SetTile(int x, int y);
 
         /// <summary>Height and width of a component in the current tile.</summary>
         internal abstract int DisconnectFile(int tile, int component);
@@ -43,16 +43,16 @@ namespace Mivoza.Pdf.NetStandard
         internal abstract int AllocateToolbox(int component);
 
         /// <summary>Bit depth of a component.</summary>
-        internal abstract int DisposeProcess(int component);
+        internal abstract int GetBitDepth(int component);
 
         /// <summary>Fraction bits of a component's samples.</summary>
-        internal abstract int FindAction(int component);
+        internal abstract int GetFractionBits(int component);
 
         /// <summary>Fills the block with samples of a component.</summary>
-        internal abstract Jp2DataBlock UpdateTemplate(Jp2DataBlock block, int component);
+        internal abstract Jp2DataBlock GetSamples(Jp2DataBlock block, int component);
 
         /// <summary>Fills the block with samples of a component, in the source's own buffer.</summary>
-        internal abstract Jp2DataBlock LoadAspect(Jp2DataBlock block, int component);
+        internal abstract Jp2DataBlock GetInternalSamples(Jp2DataBlock block, int component);
 
         /// <summary>Width and height of a component in the whole image.</summary>
         internal abstract int FreeMenuItem(int component);

@@ -24,22 +24,22 @@ namespace Mivoza.Pdf.NetStandard
 		}
 
 
-		internal override Jp2DataBlock LoadAspect(
+		internal override Jp2DataBlock GetInternalSamples(
 			Jp2DataBlock firstWindow,
 			int variableMap)
 		{
 			return
 				source.
-				LoadAspect(firstWindow, colorSpace.GetComponent(variableMap));
+				GetInternalSamples(firstWindow, colorSpace.GetComponent(variableMap));
 		}
 
-		internal override Jp2DataBlock UpdateTemplate(
+		internal override Jp2DataBlock GetSamples(
 			Jp2DataBlock firstWindow,
 			int variableMap)
 		{
 			return
 				source.
-				UpdateTemplate(firstWindow,
+				GetSamples(firstWindow,
 					colorSpace.GetComponent(variableMap));
 		}
 
@@ -47,18 +47,18 @@ namespace Mivoza.Pdf.NetStandard
 		/// The inner component's result is returned as is; it is not mapped back through
 		/// colorSpace.
 		/// </summary>
-		internal override int FindAction(int firstWindow)
+		internal override int GetFractionBits(int firstWindow)
 		{
 			return
 				source.
-				FindAction(colorSpace.GetComponent(firstWindow));
+				GetFractionBits(colorSpace.GetComponent(firstWindow));
 		}
 
-		internal override int DisposeProcess(int firstWindow)
+		internal override int GetBitDepth(int firstWindow)
 		{
 			return
 				source.
-				DisposeProcess(colorSpace.GetComponent(firstWindow));
+				GetBitDepth(colorSpace.GetComponent(firstWindow));
 		}
 
 		internal override int FreeMenuItem(int firstWindow)

@@ -23,21 +23,21 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Only these two lookups are overridden here; every other call keeps the base behavior.
 		/// </summary>
-		internal override Jp2DataBlock LoadAspect(
+		internal override Jp2DataBlock GetInternalSamples(
 			Jp2DataBlock firstWindow,
 			int variableMap)
 		{
 			return
-				source.LoadAspect(firstWindow, variableMap);
+				source.GetInternalSamples(firstWindow, variableMap);
 		}
 
-		internal override Jp2DataBlock UpdateTemplate(
+		internal override Jp2DataBlock GetSamples(
 			Jp2DataBlock firstWindow,
 			int variableMap)
 		{
 			return
 				source.
-				UpdateTemplate(firstWindow, variableMap);
+				GetSamples(firstWindow, variableMap);
 		}
 	}
 }

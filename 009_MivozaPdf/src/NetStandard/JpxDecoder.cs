@@ -154,25 +154,25 @@ namespace Mivoza.Pdf.NetStandard
 				source = image;
 			}
 
-			int	channels	= source.UpdatePciture;
+			int	channels	= source.ComponentCount;
 
 			int sampleHeight = channels;
 
 			// Bytes per output row: SortAssistant 100 with 3 channels gives 300, and ClearStream
 			// 50 then sizes the output to 15000 bytes. checked makes an oversized image throw
 			// OverflowException instead of wrapping.
-			int offsetMultiplier	= checked(source.SortAssistant * sampleHeight);
+			int offsetMultiplier	= checked(source.ImageWidth * sampleHeight);
 
-			output.SetLength(checked(offsetMultiplier * source.ClearStream));
+			output.SetLength(checked(offsetMultiplier * source.ImageHeight));
 
-			Jp2TileCount tiles = source.BuildReference(null);			
+			Jp2TileCount tiles = source.GetTileCount(null);			
 			int	tileIndex = 0;
 						
 			for (int tileY = 0; tileY < tiles.down; tileY++)
 			{								
 				for (int tileX = 0; tileX < tiles.across; tileX++)
 				{	
-					source.SortDirectory(tileX, tileY);
+					source.SetTile(tileX, tileY);
 
 					int numTiles			= source.DisconnectFile(tileIndex, 0);
 					int bufferHeight		= source.UnregisterStub(tileIndex, 0);
@@ -193,9 +193,9 @@ namespace Mivoza.Pdf.NetStandard
 						// Subtraction binds before the shift, so this is 1 << (depth - 1). Depth 8
 						// gives offset 128 and maximum 255, and component 0's depth is used for
 						// every channel.
-						offsets[c]		= (1 << source.DisposeProcess(0) - 1);
-						maximums[c]		= (1 << source.DisposeProcess(0)) - 1;
-						minimums[c]		= source.FindAction(0);
+						offsets[c]		= (1 << source.GetBitDepth(0) - 1);
+						maximums[c]		= (1 << source.GetBitDepth(0)) - 1;
+						minimums[c]		= source.GetFractionBits(0);
 					}					
 
 					byte[]	lineBuffer	= new byte[checked(bufferHeight * sampleHeight)];
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.NetStandard
 							sis[componentCounter].sessionHeader		= bufferHeight;
 							sis[componentCounter].windowDisposed			= 1;						
 						
-							var debug = source.UpdateTemplate(sis[componentCounter], componentCounter);
+							var debug = source.GetSamples(sis[componentCounter], componentCounter);
 						}
 						
 												
@@ -236,9 +236,9 @@ namespace Mivoza.Pdf.NetStandard
 								
 								// Other depths are scaled to 0-255, so 4095 at depth 12 gives
 								// round(4095 / 4096 * 255) = 255.
-								if (source.DisposeProcess(componentCounter) != 8)
+								if (source.GetBitDepth(componentCounter) != 8)
 								{									
-									narrowedComponent[componentCounter] = (int) System.Math.Round(((double) narrowedComponent[componentCounter]) / (System.Math.Pow(2, source.DisposeProcess(componentCounter))) * 255);																	
+									narrowedComponent[componentCounter] = (int) System.Math.Round(((double) narrowedComponent[componentCounter]) / (System.Math.Pow(2, source.GetBitDepth(componentCounter))) * 255);																	
 								}
 							}																				
 							int offsetPB = lineNumInTile * sampleHeight;
