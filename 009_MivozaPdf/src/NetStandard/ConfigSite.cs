@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
 
 
 		/// <summary>
-		/// Same signature as DomainScope.ResolveFunction, so either variant can be chosen through
+		/// Same signature as Jp2PassThroughColorStage.ResolveFunction, so either variant can be chosen through
 		/// one factory shape.
 		/// </summary>
 		internal static ComponentOptions ResolveFunction(

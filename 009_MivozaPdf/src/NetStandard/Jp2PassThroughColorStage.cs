@@ -4,9 +4,9 @@ namespace Mivoza.Pdf.NetStandard
 	/// Pass-through variant: indices reach source unchanged, with no colorSpace
 	/// translation.
 	/// </summary>
-	internal class DomainScope : ColorSpaceStage
+	internal class Jp2PassThroughColorStage : ColorSpaceStage
 	{
-		protected internal DomainScope(ComponentOptions firstWindow,
+		protected internal Jp2PassThroughColorStage(ComponentOptions firstWindow,
 			Jp2ColorSpecification variableMap) :
 			base(firstWindow, variableMap)
 		{
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal static ComponentOptions ResolveFunction(
 			ComponentOptions firstWindow, Jp2ColorSpecification variableMap)
 		{
-			return new DomainScope(firstWindow, variableMap);
+			return new Jp2PassThroughColorStage(firstWindow, variableMap);
 		}
 
 
