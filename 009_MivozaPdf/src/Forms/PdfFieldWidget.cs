@@ -346,7 +346,7 @@ public class PdfFieldWidget : PdfAnnotation
             // they are written into the resources.
             if (currentQuery is PdfTrueTypeFont pdfTrueTypeFont)
             {
-                pdfTrueTypeFont.EnableQueue = false;
+                pdfTrueTypeFont.EmbedFontProgram = false;
             }
             // The current text colour is read back first so changing the font keeps it.
             RebuildForm(currentQuery, TextColor);

@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Forms
             }
             if (isExtended == true || (ttf.FontEncoding.CanEncode(text) == false))
             {
-              textFont = ttf.ReducePane();
+              textFont = ttf.LoadFontProgram();
               textFont.MarkUsedCharacters(text);
             }
           }

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics {
 		internal PdfTrueTypeFont (Stream stream, double size, bool embedded, bool random) {
 			Size = size;
 			m_ttfImplementation = new TrueTypeFontFileReader (stream);
-			QuotePlugin (embedded, random);
+			InitializeFont (embedded, random);
 		}
 		internal PdfTrueTypeFont(PdfTrueTypeFont source) {
 			Size = source.Size;
@@ -69,13 +69,13 @@ namespace Mivoza.Pdf.Graphics {
 			Size = size;
 			m_ttfImplementation = new TrueTypeFontFileReader (stream);
 			((m_ttfImplementation as TrueTypeFontFileReader)).FontIndex = subtype;
-			QuotePlugin (embedded, unicode);
+			InitializeFont (embedded, unicode);
 		}
-		internal TrueTypeFontData ChangeForm {
+		internal TrueTypeFontData FontData {
 			get { return m_ttfImplementation; }
 			set { m_ttfImplementation = value; }
 		}
-		internal bool EnableQueue {
+		internal bool EmbedFontProgram {
 			get { return embeddedFlag; }
 			set {
 				// The flag can only go from embedded to not embedded. Once it is false, later sets
@@ -139,18 +139,18 @@ namespace Mivoza.Pdf.Graphics {
 		/// Gets the font name.
 		/// </summary>
 		public string Name { get { return m_fontName; } }
-		private void QuotePlugin (bool embedded, bool random) {
+		private void InitializeFont (bool embedded, bool random) {
 			embeddedFlag = true;
 			enableTextCopy = true;
 			encoding = WinAnsiEncoding.Instance;
-			// EnableQueue runs before ListEmulator and ChangeForm read from the font program.
+			// Load runs before FontName and CreateFontDictionary read from the font program.
 			m_ttfImplementation.Load ();
 			m_fontName = m_ttfImplementation.FontName;
 			FontDictionary = m_ttfImplementation.CreateFontDictionary (embedded, random);
 			UncheckCommand ();
 		}
 		private void UncheckCommand () {
-			RebuildWindow ();
+			LoadWidths ();
 			PdfCosDictionary fontDescriptor = FontDictionary [PdfNames.FontDescriptor] as PdfCosDictionary;
 			if (fontDescriptor == null) {
 				PdfCosArray descendantFonts = FontDictionary [PdfNames.DescendantFonts] as PdfCosArray;
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Graphics {
 				fontMetrics = new PdfFontMetrics (fontName, ascent, descent, leading, capHeight, xHeight, stemv, stemh, avgWidth, maxWidth, fontBBox.CheckImage ());
 			}
 		}
-		private void RebuildWindow () {
+		private void LoadWidths () {
 			// m_fontWidths is a flat list of triples (first code, last code, width).
 			// GetGlyphWidth scans it in steps of 3, so the count must stay a multiple of three.
 			List<ushort> unicodeWidths = new List<ushort> ();
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.Graphics {
 			}
 			m_fontWidths = unicodeWidths.ToArray ();
 		}
-		internal PdfTrueTypeFont ReducePane () {
+		internal PdfTrueTypeFont LoadFontProgram () {
 			PdfTrueTypeFont retVal = this;
 			// If there is no font program, one is loaded from FontFile2 or from the stream that
 			// HideTreeNode returns. When neither exists, this same instance is returned.
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Graphics {
 				// The copy gets a newly built resource dictionary from the font program, and its
 				// metrics are then rebuilt from that dictionary.
 				retVal = new PdfTrueTypeFont (FontDictionary, false);
-				retVal.ChangeForm = m_ttfImplementation;
+				retVal.FontData = m_ttfImplementation;
 				retVal.FontDictionary = m_ttfImplementation.CreateFontDictionary (true, true);
 				retVal.Size = Size;
 				retVal.UncheckCommand ();
@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Graphics {
 			}
 			return width;
 		}
-		internal int CopyConnection (int[] glyphIndices) {
+		internal int GetGlyphsWidth (int[] glyphIndices) {
 			int width = 0;
 			for (int i = 0; i < glyphIndices.Length; i++) {
 				width += FindPciture (glyphIndices [i]);

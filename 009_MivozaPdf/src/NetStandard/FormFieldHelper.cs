@@ -520,7 +520,7 @@ namespace Mivoza.Pdf.NetStandard
                                     }
                                     else
                                     {
-                                        ret_val = ttf.ReducePane();
+                                        ret_val = ttf.LoadFontProgram();
                                         cache["Font:" + ttf.FontName] = ret_val;
                                     }
                                 }
