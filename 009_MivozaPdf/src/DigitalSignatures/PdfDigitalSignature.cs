@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 				// Only the signing certificate's own extension is read, so the same OCSP URL is
 				// used for every pair in the chain.
-				if (extension.Oid.Value == RegistryManager.firstUrl)
+				if (extension.Oid.Value == Oids.AuthorityInfoAccess)
 				{
 					accessInfoData = extension.RawData;
 					break;
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 				{
 					X509Extension extension = certificates[x].Extensions[x1];
 
-					if (extension.Oid.Value == RegistryManager.childVariable)
+					if (extension.Oid.Value == Oids.CrlDistributionPoints)
 					{
 						distributionPointsData = extension.RawData;
 						break;
