@@ -2,11 +2,11 @@ namespace Mivoza.Pdf.NetStandard
 {
 	internal class IccViewingConditionsTag : IccTag
 	{
-		internal IccXyzNumber nameHandle;
+		internal IccXyzNumber illuminant;
 		
-		internal IccXyzNumber firstWrapper;
+		internal IccXyzNumber surround;
 
-		internal int activeWrapper;
+		internal int illuminantType;
 		
 		internal int reserved;
 
@@ -16,9 +16,9 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			this.typeSignature = IccByteConverter.ReadInt32(data, offset);
 			this.reserved = IccByteConverter.ReadInt32(data, offset + 4);
-			this.nameHandle = IccByteConverter.ReadXyzNumber(data, offset + 4);
-			this.firstWrapper = IccByteConverter.ReadXyzNumber(data, offset + 12);
-			this.activeWrapper = IccByteConverter.ReadInt32(data, offset + 12);
+			this.illuminant = IccByteConverter.ReadXyzNumber(data, offset + 4);
+			this.surround = IccByteConverter.ReadXyzNumber(data, offset + 12);
+			this.illuminantType = IccByteConverter.ReadInt32(data, offset + 12);
 		}
 	}
 }
