@@ -56,6 +56,6 @@ namespace Mivoza.Pdf.NetStandard
 
         int Evaluate();
 
-        ConnectionList GetList(int first, int second);
+        CodeBlockList GetList(int first, int second);
     }
 }

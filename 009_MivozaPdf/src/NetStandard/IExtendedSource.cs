@@ -10,10 +10,10 @@ namespace Mivoza.Pdf.NetStandard
         /// This hides IDataSource.GetList, and explicit implementations may give the two members
         /// different bodies.
         /// </summary>
-        new ConnectionList GetList(int first, int second);
+        new CodeBlockList GetList(int first, int second);
 
-        Jp2DataBlock BuildFirst(int first, int second, int third, ConnectionList list, Jp2DataBlock reference);
+        Jp2DataBlock BuildFirst(int first, int second, int third, CodeBlockList list, Jp2DataBlock reference);
 
-        Jp2DataBlock BuildSecond(int first, int second, int third, ConnectionList list, Jp2DataBlock reference);
+        Jp2DataBlock BuildSecond(int first, int second, int third, CodeBlockList list, Jp2DataBlock reference);
     }
 }

@@ -5,7 +5,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// The code-blocks of one subband of a tile component.
     /// </summary>
-    internal class ConnectionList
+    internal class CodeBlockList
     {
     }
 }

@@ -4,9 +4,9 @@ namespace Mivoza.Pdf.NetStandard
 	/// Adapter that runs each incoming index through colorSpace.GetComponent before handing the
 	/// call to source.
 	/// </summary>
-	internal class ConfigSite : ColorSpaceStage
+	internal class ChannelDefinitionMapper : ColorSpaceStage
 	{
-		protected internal ConfigSite(ComponentOptions firstWindow,
+		protected internal ChannelDefinitionMapper(ComponentOptions firstWindow,
 			Jp2ColorSpecification variableMap) :
 			base(firstWindow, variableMap)
 		{
@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal static ComponentOptions ResolveFunction(
 			ComponentOptions firstWindow, Jp2ColorSpecification variableMap)
 		{
-			return new ConfigSite(firstWindow, variableMap);
+			return new ChannelDefinitionMapper(firstWindow, variableMap);
 		}
 
 
