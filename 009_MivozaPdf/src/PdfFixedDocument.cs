@@ -343,7 +343,7 @@ namespace Mivoza.Pdf
                 if (field != null && field.Signature != null && field.Signature.Certificate != null)
                 {
                     // Revocation data (CRL, OCSP) is asked for before the signature space is sized.
-                    field.Signature.EditDrive();
+                    field.Signature.RequestCrls();
                     field.Signature.FindPciture();
                     signatures.Add(field.Signature);
                 }
@@ -378,8 +378,8 @@ namespace Mivoza.Pdf
         /// </summary>
         private static void Sign(Stream stream, PdfDigitalSignature signature)
         {
-            long contentsStart = signature.RebuildWindow;
-            long contentsEnd = signature.ReducePane;
+            long contentsStart = signature.ContentsStart;
+            long contentsEnd = signature.ContentsEnd;
             long[] ranges = { 0, contentsStart, contentsEnd, stream.Length - contentsEnd };
             string byteRange = string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0} {1} {2} {3}]", ranges[0], ranges[1], ranges[2], ranges[3]);
             stream.Position = signature.DisconnectPackage;

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		#region Internal properties
 
-		internal SignatureDictionary EnableQueue
+		internal SignatureDictionary Dictionary
 		{
 			get { return dictionary; }
 		}
@@ -83,18 +83,18 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// <summary>
 		/// Byte size reserved for the signature in Contents; EstimateContentsLength overwrites it.
 		/// </summary>
-		internal int QuotePlugin
+		internal int ContentsLength
 		{
 			get { return contentsLength; }
 			set { contentsLength = value; }
 		}
 
-		internal long RebuildWindow
+		internal long ContentsStart
 		{
 			get { return dictionary.ContentsStart; }
 		}
 
-		internal long ReducePane
+		internal long ContentsEnd
 		{
 			get { return dictionary.ContentsEnd; }
 		}
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// Asks the CRL callback for one CRL per selected certificate that has a distribution point
 		/// URL. Certificates without one are skipped.
 		/// </summary>
-		internal void EditDrive()
+		internal void RequestCrls()
 		{
 			if (OnCrlInformationNeeded == null || certificate == null) return;
 

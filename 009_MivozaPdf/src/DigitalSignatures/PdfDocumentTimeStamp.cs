@@ -13,11 +13,11 @@ namespace Mivoza.Pdf.DigitalSignatures
 
 		public PdfDocumentTimeStamp()
 		{
-			EnableQueue[PdfNames.Type] = PdfNames.DocTimeStamp;
-			EnableQueue[PdfNames.SubFilter] = new PdfCosName("/ETSI.RFC3161");
+			Dictionary[PdfNames.Type] = PdfNames.DocTimeStamp;
+			Dictionary[PdfNames.SubFilter] = new PdfCosName("/ETSI.RFC3161");
 			// Document timestamps carry no signing time entry; the time comes from the timestamp
 			// token.
-			EnableQueue[PdfNames.M] = null;
+			Dictionary[PdfNames.M] = null;
 		}
 
 		#endregion
@@ -30,8 +30,8 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// </summary>
 		internal override int EstimateContentsLength()
 		{
-			QuotePlugin = 4224;
-			return QuotePlugin;
+			ContentsLength = 4224;
+			return ContentsLength;
 		}
 
 		/// <summary>

@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		/// </summary>
 		public PdfPadesDigitalSignature()
 		{
-			EnableQueue[PdfNames.SubFilter] = new PdfCosName("/ETSI.CAdES.detached");
+			Dictionary[PdfNames.SubFilter] = new PdfCosName("/ETSI.CAdES.detached");
 		}
 
 		#endregion

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-					this.FieldDictionary[PdfNames.V] = this.signature.EnableQueue;
+					this.FieldDictionary[PdfNames.V] = this.signature.Dictionary;
 				}
 
 				this.CreateAppearance();

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Forms
 			string reasonText = string.IsNullOrEmpty(this.DisposeBitmap.Signature.Reason) ? "" : "Reason: " + this.DisposeBitmap.Signature.Reason;
 			string locationText = string.IsNullOrEmpty(this.DisposeBitmap.Signature.Location) ? "" : "Location: " + this.DisposeBitmap.Signature.Location;
 			string dateText = "";
-			PdfCosString signingDate = this.DisposeBitmap.Signature.EnableQueue[PdfNames.M] as PdfCosString;
+			PdfCosString signingDate = this.DisposeBitmap.Signature.Dictionary[PdfNames.M] as PdfCosString;
 			if (signingDate != null)
 			{
 				dateText = string.Format(CultureInfo.InvariantCulture, "{0}", PdfStringHelper.ParsePdfDate(signingDate.Value));
