@@ -47,11 +47,11 @@ namespace Mivoza.Pdf.NetStandard
             while (true)
             {
                 uint ifdOffset = handler.ReadUInt32();
-                if (ifdOffset <= 0L || offset + (long)((ulong)ifdOffset) >= stream.Length || !visitedOffsets.Add(offset + (long)((ulong)ifdOffset)))
+                if (ifdOffset <= 0L || offset + ifdOffset >= stream.Length || !visitedOffsets.Add(offset + ifdOffset))
                 {
                     break;
                 }
-                long position = stream.Seek(offset + (long)((ulong)ifdOffset), SeekOrigin.Begin);
+                long position = stream.Seek(offset + ifdOffset, SeekOrigin.Begin);
                 short entryCount = handler.ReadInt16();
                 if (entryCount < 0)
                 {
