@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.NetStandard
             lexer = new PdfLexer(stream);
             // A default handler is set up so strings and streams can be processed before the
             // document's real security handler is assigned through SecurityHandler.
-            securityHandler = (PdfSecurityHandler)new PassThroughSecurityHandler();
+            securityHandler = new PassThroughSecurityHandler();
         }
 
         internal PdfStream Stream =>
