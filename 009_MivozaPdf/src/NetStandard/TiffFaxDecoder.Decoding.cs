@@ -34,8 +34,7 @@ namespace Mivoza.Pdf.NetStandard
         }
         internal bool CopyBookmark()
         {
-            bool result = SetupState();
-            return result;
+            return SetupState();
         }
         internal bool PreDecode(short choke)
         {
@@ -101,13 +100,11 @@ namespace Mivoza.Pdf.NetStandard
         }
         private static bool IsMultipleOf4(int count)
         {
-            bool result = count % 4 == 0;
-            return result;
+            return count % 4 == 0;
         }
         private static bool IsMultipleOf2(int count)
         {
-            bool result = count % 2 == 0;
-            return result;
+            return count % 2 == 0;
         }
         private static void FillBytes(int count, byte[] buffer, ref int pixelPos, byte color)
         {
