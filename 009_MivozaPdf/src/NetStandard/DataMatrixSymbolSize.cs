@@ -4,7 +4,7 @@ namespace Mivoza.Pdf.NetStandard
     /// Holds the size figures of one DataMatrix symbol: overall rows and columns, region counts,
     /// and codeword and block sizes.
     /// </summary>
-    internal class ProcessConverter
+    internal class DataMatrixSymbolSize
     {
         private int symbolRows;
         private int symbolColumns;
@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
         private int dataBlockSize;
         private int errorBlockSize;
 
-        internal ProcessConverter(int symbolRows, int symbolColumns, int horizontalRegions, int verticalRegions,
+        internal DataMatrixSymbolSize(int symbolRows, int symbolColumns, int horizontalRegions, int verticalRegions,
             int dataCodewords, int errorCodewords, int dataBlockSize,int errorBlockSize)
         {
             this.symbolRows = symbolRows;
@@ -28,66 +28,66 @@ namespace Mivoza.Pdf.NetStandard
             this.errorBlockSize = errorBlockSize;
         }
 
-        internal int ConnectDatabase
+        internal int SymbolRows
         {
             get { return symbolRows; }
         }
 
-        internal int ConnectCondition
+        internal int SymbolColumns
         {
             get { return symbolColumns; }
         }
 
-        internal int ReplaceServer
+        internal int RegionRows
         {
             // This is the rows inside one region: each vertical region loses two rows to its
             // border. Example: 16 rows in 1 region gives 14.
             get { return (symbolRows - 2 * verticalRegions) / verticalRegions; }
         }
 
-        internal int TestBitmap
+        internal int RegionColumns
         {
             // This is the columns inside one region: each horizontal region loses two columns to
             // its border. Example: 32 columns in 2 regions gives (32 - 4) / 2 = 14.
             get { return (symbolColumns - 2 * horizontalRegions) / horizontalRegions; }
         }
 
-        internal int RemoveSolution
+        internal int HorizontalRegions
         {
             get { return horizontalRegions; }
         }
 
-        internal int ReplaceEditor
+        internal int VerticalRegions
         {
             get { return verticalRegions; }
         }
 
-        internal int CloneDevice
+        internal int MappingRows
         {
             // Total data rows with the borders removed, which is the row count the placement map
             // is built for.
-            get { return (this.ReplaceServer) * verticalRegions; }
+            get { return (this.RegionRows) * verticalRegions; }
         }
 
-        internal int UpdateBuilder
+        internal int MappingColumns
         {
             // Total data columns with the borders removed, which is the column count the placement
             // map is built for.
-            get { return (this.TestBitmap) * horizontalRegions; }
+            get { return (this.RegionColumns) * horizontalRegions; }
         }
-        internal int ResolveDisk
+        internal int DataCodewords
         {
             get { return dataCodewords; }
         }
-        internal int RegisterOptions
+        internal int ErrorCodewords
         {
             get { return errorCodewords; }
         }
-        internal int ShowActivator
+        internal int DataBlockSize
         {
             get { return dataBlockSize; }
         }
-        internal int SelectAssembly
+        internal int ErrorBlockSize
         {
             get { return errorBlockSize; }
         }
