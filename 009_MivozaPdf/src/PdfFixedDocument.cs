@@ -75,7 +75,7 @@ namespace Mivoza.Pdf
             pages = new PdfPageCollection(this, true, true, true);
             form = new PdfForm(this, catalog);
             outline = new PdfOutlineItemCollection(null);
-            outline.ReplaceComponent = this;
+            outline.Document = this;
             if (file.DocumentInformationDictionary != null)
             {
                 documentInformation = new PdfDocumentInformation(file.DocumentInformationDictionary);
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf
             WriteNameTrees();
             if (xmpMetadata != null && documentInformation != null)
             {
-                xmpMetadata.ConnectCondition(documentInformation);
+                xmpMetadata.UpdateFromDocumentInformation(documentInformation);
             }
         }
 

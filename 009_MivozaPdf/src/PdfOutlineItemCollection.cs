@@ -23,7 +23,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Gets parent item.
         /// </summary>
-        internal PdfOutlineItem DeployAspect
+        internal PdfOutlineItem ParentItem
         {
             get
             {
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Gets parent document.
         /// </summary>
-        internal PdfFixedDocument ReplaceComponent
+        internal PdfFixedDocument Document
         {
             get
             {
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// When set, inserting an item leaves the container's /Count unchanged.
         /// </summary>
-        internal bool ConnectPage
+        internal bool SuppressCountUpdate
         {
             get
             {

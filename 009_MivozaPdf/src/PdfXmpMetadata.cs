@@ -135,7 +135,7 @@ namespace Mivoza.Pdf
         /// tree back into the same stream. Nodes that already exist are updated and missing ones
         /// are created, so calling this again refreshes the values rather than duplicating them.
         /// </summary>
-        internal void ConnectCondition(PdfDocumentInformation documentInformation)
+        internal void UpdateFromDocumentInformation(PdfDocumentInformation documentInformation)
         {
             var xmpDocument = new XmlDocument();
             XmlDocument loadedDocument = new XmlDocument();
@@ -707,19 +707,19 @@ namespace Mivoza.Pdf
             get { return _metadataStream; }
         }
 
-        internal bool OrderCondition
+        internal bool IsPdfA
         {
             get { return _isPdfA; }
             set { _isPdfA = value; }
         }
 
-        internal string BatchBuildPlugin
+        internal string PdfAPart
         {
             get { return _pdfAPart; }
             set { _pdfAPart = value; }
         }
 
-        internal string ConnectDatabase
+        internal string PdfAConformance
         {
             get { return _pdfAConformance; }
             set { _pdfAConformance = value; }

@@ -546,7 +546,7 @@ namespace Mivoza.Pdf.Core
 			PdfOutlineItemCollection collection = document.Outline;
 			// The collection is detached from the temporary document that was only used to hold
 			// it.
-			collection.ReplaceComponent = null;
+			collection.Document = null;
 			document = null;
 
 			return collection;

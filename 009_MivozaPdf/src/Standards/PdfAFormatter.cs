@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Standards
 			}
 
 			// check or redo the XMP part in the document.
-			document.XmpMetadata.OrderCondition = true;
+			document.XmpMetadata.IsPdfA = true;
 
 			// Sets the conformance part (1, 2 or 3) and level (A, B or U) in the metadata,
 			// matching the format checked above. For example, PdfA2u gives part "2" and level "U".
@@ -80,44 +80,44 @@ namespace Mivoza.Pdf.Standards
 			{
 				case PdfAFormat.PdfA1b:
 					{
-						document.XmpMetadata.BatchBuildPlugin = "1";
-						document.XmpMetadata.ConnectDatabase = "B";
+						document.XmpMetadata.PdfAPart = "1";
+						document.XmpMetadata.PdfAConformance = "B";
 						break;
 					}
 				case PdfAFormat.PdfA2a:
 					{
-						document.XmpMetadata.BatchBuildPlugin = "2";
-						document.XmpMetadata.ConnectDatabase = "A";
+						document.XmpMetadata.PdfAPart = "2";
+						document.XmpMetadata.PdfAConformance = "A";
 						break;
 					}
 				case PdfAFormat.PdfA2b:
 					{
-						document.XmpMetadata.BatchBuildPlugin = "2";
-						document.XmpMetadata.ConnectDatabase = "B";
+						document.XmpMetadata.PdfAPart = "2";
+						document.XmpMetadata.PdfAConformance = "B";
 						break;
 					}
 				case PdfAFormat.PdfA2u:
 					{
-						document.XmpMetadata.BatchBuildPlugin = "2";
-						document.XmpMetadata.ConnectDatabase = "U";
+						document.XmpMetadata.PdfAPart = "2";
+						document.XmpMetadata.PdfAConformance = "U";
 						break;
 					}
 				case PdfAFormat.PdfA3a:
 					{
-						document.XmpMetadata.BatchBuildPlugin = "3";
-						document.XmpMetadata.ConnectDatabase = "A";
+						document.XmpMetadata.PdfAPart = "3";
+						document.XmpMetadata.PdfAConformance = "A";
 						break;
 					}
 				case PdfAFormat.PdfA3b:
 					{
-						document.XmpMetadata.BatchBuildPlugin = "3";
-						document.XmpMetadata.ConnectDatabase = "B";
+						document.XmpMetadata.PdfAPart = "3";
+						document.XmpMetadata.PdfAConformance = "B";
 						break;
 					}
 				case PdfAFormat.PdfA3u:
 					{
-						document.XmpMetadata.BatchBuildPlugin = "3";
-						document.XmpMetadata.ConnectDatabase = "U";
+						document.XmpMetadata.PdfAPart = "3";
+						document.XmpMetadata.PdfAConformance = "U";
 						break;
 					}
 			}
