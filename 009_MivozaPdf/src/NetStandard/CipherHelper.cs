@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
             // arguments are passed as iv then key, the reverse of this constructor's order.
             this.cipher.Init(forEncryption, iv, key);
             if (forEncryption) {
-                byte[] array = this.Process(iv, 0, iv.Length);
+                this.Process(iv, 0, iv.Length);
             }
         }
 

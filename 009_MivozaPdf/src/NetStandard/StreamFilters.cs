@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.NetStandard
                 int count = input.Read(buffer, 0, bufferSize);
                 while (count > 0)
                 {
-                    int result = inflater.Write(buffer, 0, count);
+                    inflater.Write(buffer, 0, count);
 
                     count = input.Read(buffer, 0, bufferSize);
                 }

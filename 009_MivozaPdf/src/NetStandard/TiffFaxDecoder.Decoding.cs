@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.NetStandard
                     this.data = this.strips[ft];
                     this.dataPos = 0;
                     this.dataLength = this.data.Length;
-                    bool isInit = this.SetupState();
+                    this.SetupState();
                     this.PreDecode(0);
                     idx = ft;
                 }
