@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     PdfTextGlyph glyph = new PdfTextGlyph();
 
-                    if (unicodeMapEncoding.RemoveSolution(data[i]))
+                    if (unicodeMapEncoding.IsKnownCode(data[i]))
                     {
                         glyph.CharCode = data[i];
                     }
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         int charCode = (data[i] << 8) + data[i + 1];
 
-                        if (unicodeMapEncoding.RemoveSolution(charCode))
+                        if (unicodeMapEncoding.IsKnownCode(charCode))
                         {
                             i++;
                             glyph.CharCode = charCode;
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     string str = new string(chrs.ToArray());
                     m_encoding.SetMapping(i, str);
-                    ((UnicodeMapEncoding)m_encoding).CloneDevice(i, mapCharCount[0]);
+                    ((UnicodeMapEncoding)m_encoding).SetCodeLength(i, mapCharCount[0]);
                     lastChar++;
 
                     chrs[chrs.Count - 1] = (char)lastChar;
@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 string str = new string(mappedChars[i - key[0]].ToArray());
                 m_encoding.SetMapping(i, str);
-                ((UnicodeMapEncoding)m_encoding).CloneDevice(i, mapCharCount[0]);
+                ((UnicodeMapEncoding)m_encoding).SetCodeLength(i, mapCharCount[0]);
             }
         }
 
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 string tdeneme = new string(mappedChars[0].ToArray());
                 m_encoding.SetMapping(key[0], tdeneme);
-                ((UnicodeMapEncoding)m_encoding).CloneDevice(key[0], keyLenght[0]);
+                ((UnicodeMapEncoding)m_encoding).SetCodeLength(key[0], keyLenght[0]);
             }
         }
 

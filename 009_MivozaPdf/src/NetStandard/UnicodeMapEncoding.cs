@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
     {
         Dictionary<int, string> m_codeToUnicode;
         /// <summary>
-        /// Per-code type. Only the values 1 and 2 are checked, by RemoveSolution and ReplaceEditor.
+        /// Per-code type. Only the values 1 and 2 are checked, by IsKnownCode and IsTwoByteCode.
         /// </summary>
         Dictionary<int, int> m_codeType;
 
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
         /// True for a code of type 1, or for a code of any registered type that has a Unicode
         /// mapping. Unregistered codes give false.
         /// </summary>
-        internal bool RemoveSolution(int value)
+        internal bool IsKnownCode(int value)
         {
             if (m_codeType.ContainsKey(value))
             {
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// True only for codes registered with type 2.
         /// </summary>
-        internal bool ReplaceEditor(int value)
+        internal bool IsTwoByteCode(int value)
         {
             if (m_codeType.ContainsKey(value))
             {
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.NetStandard
             return false;
         }
 
-        internal void CloneDevice(int range, int type)
+        internal void SetCodeLength(int range, int type)
         {
             // A later call for the same code replaces its type.
             m_codeType[range] = type;
