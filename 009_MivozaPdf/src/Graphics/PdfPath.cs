@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// The current point (end of the last item).
         /// </summary>
-        internal PdfPoint ConnectCondition
+        internal PdfPoint CurrentPoint
         {
             get { return new PdfPoint(current.X, current.Y); }
         }
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics
         /// The bounding box of the path's points (curve control points included), or an empty
         /// rectangle at 0, 0 for a path without points.
         /// </summary>
-        internal PdfVisualRectangle ReplaceServer
+        internal PdfVisualRectangle Bounds
         {
             get
             {
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Relative move (SVG m).
         /// </summary>
-        internal void RemoveSolution(double dx, double dy)
+        internal void RelativeMoveTo(double dx, double dy)
         {
             StartSubpath(current.X + dx, current.Y + dy);
         }
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Relative line (SVG l, h, v).
         /// </summary>
-        internal void ReplaceEditor(double dx, double dy)
+        internal void RelativeLineTo(double dx, double dy)
         {
             AddLineTo(current.X + dx, current.Y + dy);
         }
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Relative cubic curve (SVG c).
         /// </summary>
-        internal void CloneDevice(double dx1, double dy1, double dx2, double dy2, double dx, double dy)
+        internal void RelativeCurveTo(double dx1, double dy1, double dx2, double dy2, double dx, double dy)
         {
             double x = current.X, y = current.Y;
             AddBezierTo(x + dx1, y + dy1, x + dx2, y + dy2, x + dx, y + dy);
@@ -156,16 +156,16 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Relative smooth cubic curve (SVG s).
         /// </summary>
-        internal void ResolveDisk(double dx2, double dy2, double dx, double dy)
+        internal void RelativeSmoothCurveTo(double dx2, double dy2, double dx, double dy)
         {
             double x = current.X, y = current.Y;
-            UpdateBuilder(x + dx2, y + dy2, x + dx, y + dy);
+            SmoothCurveTo(x + dx2, y + dy2, x + dx, y + dy);
         }
 
         /// <summary>
         /// Smooth cubic curve (SVG S): the first control point mirrors the last one.
         /// </summary>
-        internal void UpdateBuilder(double x2, double y2, double x, double y)
+        internal void SmoothCurveTo(double x2, double y2, double x, double y)
         {
             PdfPoint first = Reflected(false);
             AddBezierTo(first.X, first.Y, x2, y2, x, y);
@@ -174,16 +174,16 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Relative quadratic curve (SVG q).
         /// </summary>
-        internal void ShowActivator(double dx1, double dy1, double dx, double dy)
+        internal void RelativeQuadraticCurveTo(double dx1, double dy1, double dx, double dy)
         {
             double x = current.X, y = current.Y;
-            RegisterOptions(x + dx1, y + dy1, x + dx, y + dy);
+            QuadraticCurveTo(x + dx1, y + dy1, x + dx, y + dy);
         }
 
         /// <summary>
         /// Quadratic curve (SVG Q), written as the equal cubic curve.
         /// </summary>
-        internal void RegisterOptions(double x1, double y1, double x, double y)
+        internal void QuadraticCurveTo(double x1, double y1, double x, double y)
         {
             double x0 = current.X, y0 = current.Y;
             AddBezierTo(x0 + 2.0 / 3 * (x1 - x0), y0 + 2.0 / 3 * (y1 - y0), x + 2.0 / 3 * (x1 - x), y + 2.0 / 3 * (y1 - y), x, y);
@@ -194,18 +194,18 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Relative smooth quadratic curve (SVG t).
         /// </summary>
-        internal void InsertStream(double dx, double dy)
+        internal void RelativeSmoothQuadraticCurveTo(double dx, double dy)
         {
-            SelectAssembly(current.X + dx, current.Y + dy);
+            SmoothQuadraticCurveTo(current.X + dx, current.Y + dy);
         }
 
         /// <summary>
         /// Smooth quadratic curve (SVG T): the control point mirrors the last one.
         /// </summary>
-        internal void SelectAssembly(double x, double y)
+        internal void SmoothQuadraticCurveTo(double x, double y)
         {
             PdfPoint control = Reflected(true);
-            RegisterOptions(control.X, control.Y, x, y);
+            QuadraticCurveTo(control.X, control.Y, x, y);
         }
 
         private PdfPoint Reflected(bool quadratic)

@@ -824,7 +824,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen;
             PdfBrush brush;
-            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), path.ReplaceServer, out pen, out brush);
+            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), path.Bounds, out pen, out brush);
 
             graphics.DrawPath(pen, brush, path);
         }
@@ -860,7 +860,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             
             PdfPen pen;
             PdfBrush brush;
-            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), path.ReplaceServer, out pen, out brush);
+            SvgValueReader.GetPenAndBrush(node, this.xmlNameCache.GetName("stroke"), this.xmlNameCache.GetName("fill"), path.Bounds, out pen, out brush);
 
             graphics.DrawPath(pen, brush, path);
         }
@@ -1108,12 +1108,12 @@ namespace Mivoza.Pdf.Graphics.Svg
                 case 'm':
                     for (int i = 0; i < length - 1; i += length)
                     {
-                        path.RemoveSolution(numbers[i], numbers[i + 1]);
+                        path.RelativeMoveTo(numbers[i], numbers[i + 1]);
                     }
 
                     for (int i = 2; i < length - 1; i += 2)
                     {
-                        path.ReplaceEditor(numbers[i], numbers[i + 1]);
+                        path.RelativeLineTo(numbers[i], numbers[i + 1]);
                     }
                     break;
                 case 'M':
@@ -1132,7 +1132,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 case 'l':
                     for (int i = 0; i < length - 1; i += 2)
                     {
-                        path.ReplaceEditor(numbers[i], numbers[i + 1]);
+                        path.RelativeLineTo(numbers[i], numbers[i + 1]);
                     }
                     break;
                 case 'L':
@@ -1144,7 +1144,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 case 'h':
                     for (int i = 0; i < length; i++)
                     {
-                        path.ReplaceEditor(numbers[i], 0);
+                        path.RelativeLineTo(numbers[i], 0);
                     }
                     break;
                 case 'H':
@@ -1152,27 +1152,27 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         // Horizontal lines keep the current point's Y. Vertical lines below keep
                         // its X.
-                        path.AddLineTo(numbers[i], path.ConnectCondition.Y);
+                        path.AddLineTo(numbers[i], path.CurrentPoint.Y);
                     }
                     break;
 
                 case 'v':
                     for (int i = 0; i < length; i++)
                     {
-                        path.ReplaceEditor(0, numbers[i]);
+                        path.RelativeLineTo(0, numbers[i]);
                     }
                     break;
                 case 'V':
                     for (int i = 0; i < length; i++)
                     {
-                        path.AddLineTo(path.ConnectCondition.X, numbers[i]);
+                        path.AddLineTo(path.CurrentPoint.X, numbers[i]);
                     }
                     break;
 
                 case 'c':
                     for (int i = 0; i < length - 5; i += 6)
                     {
-                        path.CloneDevice(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3], numbers[i + 4], numbers[i + 5]);
+                        path.RelativeCurveTo(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3], numbers[i + 4], numbers[i + 5]);
                     }
                     break;
                 case 'C':
@@ -1185,39 +1185,39 @@ namespace Mivoza.Pdf.Graphics.Svg
                 case 's':
                     for (int i = 0; i < length - 3; i += 4)
                     {
-                        path.ResolveDisk(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3]);
+                        path.RelativeSmoothCurveTo(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3]);
                     }
                     break;
                 case 'S':
                     for (int i = 0; i < length - 3; i += 4)
                     {
-                        path.UpdateBuilder(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3]);
+                        path.SmoothCurveTo(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3]);
                     }
                     break;
 
                 case 'q':
                     for (int i = 0; i < length - 3; i += 4)
                     {
-                        path.ShowActivator(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3]);
+                        path.RelativeQuadraticCurveTo(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3]);
                     }
                     break;
                 case 'Q':
                     for (int i = 0; i < length - 3; i += 4)
                     {
-                        path.RegisterOptions(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3]);
+                        path.QuadraticCurveTo(numbers[i], numbers[i + 1], numbers[i + 2], numbers[i + 3]);
                     }
                     break;
 
                 case 't':
                     for (int i = 0; i < length - 1; i += 2)
                     {
-                        path.InsertStream(numbers[i], numbers[i + 1]);
+                        path.RelativeSmoothQuadraticCurveTo(numbers[i], numbers[i + 1]);
                     }
                     break;
                 case 'T':
                     for (int i = 0; i < length - 1; i += 2)
                     {
-                        path.SelectAssembly(numbers[i], numbers[i + 1]);
+                        path.SmoothQuadraticCurveTo(numbers[i], numbers[i + 1]);
                     }
                     break;
 
@@ -1256,11 +1256,11 @@ namespace Mivoza.Pdf.Graphics.Svg
                             // coordinates.
                             if (instruction == 'a')
                             {
-                                point.X = path.ConnectCondition.X + point.X;
-                                point.Y = path.ConnectCondition.Y + point.Y;
+                                point.X = path.CurrentPoint.X + point.X;
+                                point.Y = path.CurrentPoint.Y + point.Y;
                             }
 
-                            values = SvgValueReader.ArcToCenter(path.ConnectCondition, point, radiusX, radiusY, xAxisRotation, largeArcFlag, sweepFlag);
+                            values = SvgValueReader.ArcToCenter(path.CurrentPoint, point, radiusX, radiusY, xAxisRotation, largeArcFlag, sweepFlag);
 
                             // Here values[0] and values[1] are taken as radii and values[2] and
                             // values[3] as the center, so x and y become the top-left corner of
