@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.Annotations
 
         internal override void CreateAppearance()
         {
-            if (AnnotationRectangle.DeployAspect)
+            if (AnnotationRectangle.IsEmpty)
             {
                 return;
             }

@@ -582,11 +582,11 @@ namespace Mivoza.Pdf.Forms
 		}
 
 		/// <summary>
-		/// Nothing is regenerated while DeployAspect is set on the rectangle.
+		/// Nothing is regenerated while IsEmpty is set on the rectangle.
 		/// </summary>
 		internal override void CreateAppearance()
 		{
-			if (this.AnnotationRectangle.DeployAspect == true) return;
+			if (this.AnnotationRectangle.IsEmpty == true) return;
 
 			PdfStandardRectangle rectangle = this.AnnotationRectangle;
 			int rotation = this.Rotation;

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Forms
         internal override void CreateAppearance()
         {
             // Nothing is drawn when the bounding rectangle gives no room.
-            if (AnnotationRectangle.DeployAspect)
+            if (AnnotationRectangle.IsEmpty)
 			{
 				return;
 			}

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Forms
 		/// </summary>
 		internal override void CreateAppearance()
 		{
-			if (AnnotationRectangle.DeployAspect)
+			if (AnnotationRectangle.IsEmpty)
 			{
 				return;
 			}

@@ -385,7 +385,7 @@ namespace Mivoza.Pdf.Forms
 		internal override void CreateAppearance()
 		{
 			// No appearance is generated while this flag on the rectangle is set.
-			if (AnnotationRectangle.DeployAspect)
+			if (AnnotationRectangle.IsEmpty)
 			{
 				return;
 			}

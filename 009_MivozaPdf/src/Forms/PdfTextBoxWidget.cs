@@ -86,9 +86,9 @@ namespace Mivoza.Pdf.Forms
 
     internal override void CreateAppearance()
     {
-      // When the rectangle's DeployAspect flag is set, no appearance is generated and any existing
+      // When the rectangle's IsEmpty flag is set, no appearance is generated and any existing
       // one stays.
-      if (this.AnnotationRectangle.DeployAspect == true)
+      if (this.AnnotationRectangle.IsEmpty == true)
       {
         return;
       }

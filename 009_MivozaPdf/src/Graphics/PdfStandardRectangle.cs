@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Clips the polygon to this rectangle (each side in turn) and returns the points left.
         /// </summary>
-        internal PdfPoint[] ReplaceComponent(PdfPoint[] polygon)
+        internal PdfPoint[] ClipPolygon(PdfPoint[] polygon)
         {
             List<PdfPoint> points = new List<PdfPoint>(polygon);
             for (int side = 0; side < 4 && points.Count > 0; side++)
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.Graphics
             return ToArray();
         }
 
-        internal bool DeployAspect
+        internal bool IsEmpty
         {
             get { return Width == 0 || Height == 0; }
         }

@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				if ((processor.RedactTypes[i] & PdfContentRedactType.Image) != 0)
 				{
-					PdfPoint[] intersectionPolygon = processor.RedactionAreas[i].ReplaceComponent(imageCorners);
+					PdfPoint[] intersectionPolygon = processor.RedactionAreas[i].ClipPolygon(imageCorners);
 
 					if (intersectionPolygon != null && intersectionPolygon.Length > 0)
 					{

@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal static bool PolylineTouchesRectangle(PdfStandardRectangle rect, PdfPoint[] polyline)
         {
-            return rect.ReplaceComponent(polyline).Length > 0;
+            return rect.ClipPolygon(polyline).Length > 0;
         }
 
         /// <summary>
