@@ -64,7 +64,7 @@ namespace Mivoza.Pdf
                     if (nameDestination != null)
                     {
                         destination = new PdfNamedDestination();
-                        (destination as PdfNamedDestination).BatchBuildPlugin = nameDestination;
+                        (destination as PdfNamedDestination).CosName = nameDestination;
                     }
                     else
                     {
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf
                         if (nameDestinationN != null)
                         {
                             destination = new PdfNamedDestination();
-                            (destination as PdfNamedDestination).BatchBuildPlugin = new PdfCosString(nameDestinationN.Value);
+                            (destination as PdfNamedDestination).CosName = new PdfCosString(nameDestinationN.Value);
                         }
                     }
                 }
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf
                         {
                             // A named destination writes its name string to /Dest; any other
                             // destination writes its own object.
-                            dictionary[PdfNames.Dest] = namedDestination.BatchBuildPlugin;
+                            dictionary[PdfNames.Dest] = namedDestination.CosName;
                         }
                         else
                         {

@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Actions
                 if (destinationName != null)
                 {
                     destination = new PdfNamedDestination();
-                    (destination as PdfNamedDestination).BatchBuildPlugin = destinationName;
+                    (destination as PdfNamedDestination).CosName = destinationName;
                 }
             }
         }
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Actions
                         PdfNamedDestination namedDestination = destination as PdfNamedDestination;
                         if (namedDestination != null)
                         {
-                            CosAction[PdfNames.D] = namedDestination.BatchBuildPlugin;
+                            CosAction[PdfNames.D] = namedDestination.CosName;
                         }
                         else
                         {

@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Annotations
 				if (destinationName != null)
 				{
 					m_pdfDestination = new PdfNamedDestination();
-					(m_pdfDestination as PdfNamedDestination).BatchBuildPlugin = destinationName;
+					(m_pdfDestination as PdfNamedDestination).CosName = destinationName;
 				}
 				else
 				{
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
 					if (destinationNameEx != null)
 					{
 						m_pdfDestination = new PdfNamedDestination();
-						(m_pdfDestination as PdfNamedDestination).BatchBuildPlugin = new PdfCosString(destinationNameEx.Value.Substring(1));
+						(m_pdfDestination as PdfNamedDestination).CosName = new PdfCosString(destinationNameEx.Value.Substring(1));
 					}
 				}
 			}

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// The font dictionary of the text.
         /// </summary>
-        internal Core.Cos.PdfCosDictionary InsertStub
+        internal Core.Cos.PdfCosDictionary FontDictionary
         {
             get { return _dictionary; }
             set { _dictionary = value; }
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// The resource name of the font.
         /// </summary>
-        internal string GenerateContext
+        internal string FontResourceName
         {
             get { return _id; }
             set { _id = value; }

@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Destinations
         /// <summary>
         /// The name as a PDF string.
         /// </summary>
-        internal PdfCosString BatchBuildPlugin
+        internal PdfCosString CosName
         {
             get { return name; }
             set { name = value; }
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Destinations
         /// <summary>
         /// The value written in the name tree: a dictionary with the destination array in /D.
         /// </summary>
-        internal PdfCosDictionary OrderCondition
+        internal PdfCosDictionary ValueDictionary
         {
             get { return value; }
         }

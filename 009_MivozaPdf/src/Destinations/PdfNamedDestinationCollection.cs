@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Destinations
                 if (dictionary != null)
                 {
                     var namedDestination = new PdfNamedDestination(dictionary);
-                    namedDestination.BatchBuildPlugin = namesArray[i] as PdfCosString;
+                    namedDestination.CosName = namesArray[i] as PdfCosString;
                     // Calls the base insert directly so loading does not add the pair to
                     // namesArray a second time.
                     base.InsertItem(index, namedDestination);
@@ -219,13 +219,13 @@ namespace Mivoza.Pdf.Destinations
                 // count, for example ticks 638000000000000000 and count 3 give
                 // "6380000000000000003".
                 if (string.IsNullOrEmpty(newItem.Name) == true)
-                    newItem.BatchBuildPlugin = new PdfCosString(System.DateTime.Now.Ticks.ToString() + Count.ToString());
+                    newItem.CosName = new PdfCosString(System.DateTime.Now.Ticks.ToString() + Count.ToString());
 
-                namesArray.Insert(index * 2, newItem.BatchBuildPlugin);
+                namesArray.Insert(index * 2, newItem.CosName);
 
                 // Item i occupies array slots 2i and 2i+1, so the key goes first and the value
                 // after it.
-                namesArray.Insert(index * 2 + 1, newItem.OrderCondition);
+                namesArray.Insert(index * 2 + 1, newItem.ValueDictionary);
                 RefreshLookup();
             }
         }
@@ -247,8 +247,8 @@ namespace Mivoza.Pdf.Destinations
         protected override void SetItem(int index, PdfNamedDestination newItem)
         {
             base.SetItem(index, newItem);
-            namesArray[index * 2] = newItem.BatchBuildPlugin;
-            namesArray[index * 2 + 1] = newItem.OrderCondition;
+            namesArray[index * 2] = newItem.CosName;
+            namesArray[index * 2 + 1] = newItem.ValueDictionary;
             RefreshLookup();
         }
 

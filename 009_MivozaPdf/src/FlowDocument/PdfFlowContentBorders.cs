@@ -23,46 +23,46 @@ namespace Mivoza.Pdf.FlowDocument
 			Bottom = source.Bottom;
 			Left = source.Left;
 			Right = source.Right;
-			ConnectDatabase = source.ConnectDatabase;
-			ReplaceServer = source.ReplaceServer;
-			TestBitmap = source.TestBitmap;
-			ConnectCondition = source.ConnectCondition;
+			DrawTop = source.DrawTop;
+			DrawBottom = source.DrawBottom;
+			DrawLeft = source.DrawLeft;
+			DrawRight = source.DrawRight;
 		}
 
 		public PdfPen Top
 		{
 			get { return top; }
-			set { top = value; ConnectDatabase = value != null; }
+			set { top = value; DrawTop = value != null; }
 		}
 
 		public PdfPen Bottom
 		{
 			get { return bottom; }
-			set { bottom = value; ReplaceServer = value != null; }
+			set { bottom = value; DrawBottom = value != null; }
 		}
 
 		public PdfPen Left
 		{
 			get { return left; }
-			set { left = value; TestBitmap = value != null; }
+			set { left = value; DrawLeft = value != null; }
 		}
 
 		public PdfPen Right
 		{
 			get { return right; }
-			set { right = value; ConnectCondition = value != null; }
+			set { right = value; DrawRight = value != null; }
 		}
 
 		/// <summary>Whether the top border is drawn.</summary>
-		internal bool ConnectDatabase { get; set; }
+		internal bool DrawTop { get; set; }
 
 		/// <summary>Whether the bottom border is drawn.</summary>
-		internal bool ReplaceServer { get; set; }
+		internal bool DrawBottom { get; set; }
 
 		/// <summary>Whether the left border is drawn.</summary>
-		internal bool TestBitmap { get; set; }
+		internal bool DrawLeft { get; set; }
 
 		/// <summary>Whether the right border is drawn.</summary>
-		internal bool ConnectCondition { get; set; }
+		internal bool DrawRight { get; set; }
 	}
 }

@@ -417,7 +417,7 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					result = m_borders.Top;
 				}
-				else if (m_borders.Top == null && !m_borders.ConnectDatabase)
+				else if (m_borders.Top == null && !m_borders.DrawTop)
 				{
 					if (m_row != null)
 					{
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					result = m_borders.Right;
 				}
-				else if (m_borders.Right == null && !m_borders.ConnectCondition)
+				else if (m_borders.Right == null && !m_borders.DrawRight)
 				{
 					if (m_row != null && m_row.Table != null)
 					{
@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					result = m_borders.Bottom;
 				}
-				else if (m_borders.Bottom == null && !m_borders.ReplaceServer)
+				else if (m_borders.Bottom == null && !m_borders.DrawBottom)
 				{
 					if (m_row != null)
 					{
@@ -516,7 +516,7 @@ namespace Mivoza.Pdf.FlowDocument
 				{
 					result = m_borders.Left;
 				}
-				else if (m_borders.Left == null && !m_borders.TestBitmap)
+				else if (m_borders.Left == null && !m_borders.DrawLeft)
 				{
 					if (m_row != null)
 					{

@@ -300,13 +300,13 @@ namespace Mivoza.Pdf.FlowDocument
                 // without affecting DefaultCell.
                 result.Borders = new PdfFlowContentBorders();
                 result.Borders.Top = this.defaultCell.Borders.Top;
-                result.Borders.ConnectDatabase = this.defaultCell.Borders.ConnectDatabase;
+                result.Borders.DrawTop = this.defaultCell.Borders.DrawTop;
                 result.Borders.Bottom = this.defaultCell.Borders.Bottom;
-                result.Borders.ReplaceServer = this.defaultCell.Borders.ReplaceServer;
+                result.Borders.DrawBottom = this.defaultCell.Borders.DrawBottom;
                 result.Borders.Left = this.defaultCell.Borders.Left;
-                result.Borders.TestBitmap = this.defaultCell.Borders.TestBitmap;
+                result.Borders.DrawLeft = this.defaultCell.Borders.DrawLeft;
                 result.Borders.Right = this.defaultCell.Borders.Right;
-                result.Borders.ConnectCondition = this.defaultCell.Borders.ConnectCondition;
+                result.Borders.DrawRight = this.defaultCell.Borders.DrawRight;
             }
 
             return result;
@@ -1306,7 +1306,7 @@ namespace Mivoza.Pdf.FlowDocument
                                 // The bottom border of the first half and the top border of the
                                 // second half are removed so no line is drawn at the break.
                                 rowCells[0].Borders.Bottom = null;
-                                rowCells[0].Borders.ReplaceServer = false;
+                                rowCells[0].Borders.DrawBottom = false;
                             }
                         }
                     }
@@ -1318,7 +1318,7 @@ namespace Mivoza.Pdf.FlowDocument
                             if (rowCells[1].Borders.Top != null)
                             {
                                 rowCells[1].Borders.Top = null;
-                                rowCells[1].Borders.ConnectDatabase = false;
+                                rowCells[1].Borders.DrawTop = false;
                             }
                         }
                     }

@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Forms
 		/// Value keyed by export name. Null or "Off" clears the selection. An unknown non-empty
 		/// value throws; an empty string just clears.
 		/// </summary>
-		internal string GenerateContext
+		internal string SelectedValue
 		{
 			get
 			{
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Forms
 				// A leading slash is stripped, so "/Yes" imports as "Yes".
 				int index = data.Value.StartsWith("/") ? 1 : 0;
 				string value = data.Value.Substring(index);
-				this.GenerateContext = value;
+				this.SelectedValue = value;
 			}
 			this.ReadOnly = readOnly;
 			base.ImportFdfData(data);
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			bool readOnly = this.ReadOnly;
 			this.ReadOnly = false;
-			this.GenerateContext = data.Value;
+			this.SelectedValue = data.Value;
 			this.ReadOnly = readOnly;
 		}
 	}

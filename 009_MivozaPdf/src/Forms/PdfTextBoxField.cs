@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal bool InsertStub
+		internal bool RichText
 		{
 			get
 			{

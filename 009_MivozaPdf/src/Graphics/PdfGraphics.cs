@@ -178,8 +178,8 @@ namespace Mivoza.Pdf.Graphics
             {
                 return;
             }
-            graphicsState.CopyConnection(Output, pen, container);
-            graphicsState.CopyConnection(Output, brush, container);
+            graphicsState.WriteChanges(Output, pen, container);
+            graphicsState.WriteChanges(Output, brush, container);
             writePath();
             bool evenOdd = fillMode == PdfFillMode.EvenOdd;
             if (pen != null && brush != null)
@@ -521,8 +521,8 @@ namespace Mivoza.Pdf.Graphics
             }
             font.MarkUsedCharacters(text);
             string name = container.GetFontName(font);
-            graphicsState.CopyConnection(Output, pen, container);
-            graphicsState.CopyConnection(Output, brush, container);
+            graphicsState.WriteChanges(Output, pen, container);
+            graphicsState.WriteChanges(Output, brush, container);
             ContentStreamWriter.DrawText(Output, font.EncodePdfString(text), name, font.Size, mode, x, y, angle);
             if (font.Underline || font.Strikethrough)
             {

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics
 			lineJoin = PdfLineJoin.Miter;
 
 			dashPhase = 0;
-			// A null dash pattern stands for a solid line; CopyConnection passes it through
+			// A null dash pattern stands for a solid line; WriteChanges passes it through
 			// unchanged.
 			dashPattern = null;
 
@@ -425,7 +425,7 @@ namespace Mivoza.Pdf.Graphics
 		/// them so the next call compares against them. A null pen writes nothing. Miter limit,
 		/// alpha and blend mode are never touched here.
 		/// </summary>
-		internal void CopyConnection(Stream stream, PdfPen pen, PdfContentStreamContainer container)
+		internal void WriteChanges(Stream stream, PdfPen pen, PdfContentStreamContainer container)
 		{
 			if (pen == null)
 			{
@@ -544,7 +544,7 @@ namespace Mivoza.Pdf.Graphics
 		/// brush without a colour writes nothing. For an uncolored pattern the brush must be a
 		/// PdfPatternBrush.
 		/// </summary>
-		internal void CopyConnection(Stream stream, PdfBrush brush, PdfContentStreamContainer container)
+		internal void WriteChanges(Stream stream, PdfBrush brush, PdfContentStreamContainer container)
 		{
 			if (brush == null || brush.Color == null)
 			{
@@ -620,7 +620,7 @@ namespace Mivoza.Pdf.Graphics
 		/// when there is no font dictionary. "/ABCDEF+Helvetica" gives "Helvetica", as does
 		/// "/Helvetica".
 		/// </summary>
-		internal string EditDrive()
+		internal string GetBaseFontName()
 		{
 			string csFontName = string.Empty; 
 

@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.NetStandard {
 						fragment = new PdfTextFragment();
 						fragment.FontSize = state.FontSize;
 						fragment.TransformedFontSize = state.FontSize * scale.Y;
-						fragment.PostScriptFontName = state.EditDrive();
+						fragment.PostScriptFontName = state.GetBaseFontName();
 						fragment.Font = state.FontDictionary;
 						fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 						fragments.Add(fragment);
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.NetStandard {
 					PdfTextFragment fragment = new PdfTextFragment();
 					fragment.FontSize = state.FontSize;
 					fragment.TransformedFontSize = state.FontSize * scale.Y;
-					fragment.PostScriptFontName = state.EditDrive();
+					fragment.PostScriptFontName = state.GetBaseFontName();
 					fragment.Font = state.FontDictionary;
 					fragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 					fragments.Add(fragment);

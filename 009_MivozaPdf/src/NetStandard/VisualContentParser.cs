@@ -590,8 +590,8 @@ namespace Mivoza.Pdf.NetStandard
 					pdfTextVisualObject.HorizontalScaling = item.HorizontalScaling;
 					pdfTextVisualObject.TextLeading = item.TextLeading;
 					pdfTextVisualObject.TextRise = item.TextRise;
-					pdfTextVisualObject.InsertStub = item.FontDictionary;
-					pdfTextVisualObject.GenerateContext = item.FontDictionaryID;
+					pdfTextVisualObject.FontDictionary = item.FontDictionary;
+					pdfTextVisualObject.FontResourceName = item.FontDictionaryID;
 					visualObjects.Add(pdfTextVisualObject);
 				}
 
