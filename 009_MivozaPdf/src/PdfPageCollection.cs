@@ -31,11 +31,11 @@ namespace Mivoza.Pdf
             // instead of /Count.
             if (document.QuotePlugin.FileReader != null)
             {
-                pageCount = document.QuotePlugin.FileReader.UncheckNode.Count;
+                pageCount = document.QuotePlugin.FileReader.Pages.Count;
             }
             for (int i = 0; i < pageCount; i++)
             {
-                PdfPage page = new PdfPage(document.QuotePlugin.FileReader.UncheckNode[i] as
+                PdfPage page = new PdfPage(document.QuotePlugin.FileReader.Pages[i] as
                     PdfCosDictionaryContainer, loadPages, idInitialized, propStoreSet);
                 page.Document = document;
                 // Pages loaded from an existing file are marked so that their content stream

@@ -38,9 +38,9 @@ namespace Mivoza.Pdf.Core
 		{
 			InitializeValues(stream, password);
 
-			m_CatalogDictionary = m_FileReader.FindConnection;
-			m_DocumentInformationDictionary = m_FileReader.CopyConnection;
-			m_SecurityHandler = m_FileReader.QuotePlugin;
+			m_CatalogDictionary = m_FileReader.Catalog;
+			m_DocumentInformationDictionary = m_FileReader.Info;
+			m_SecurityHandler = m_FileReader.SecurityHandler;
 
 			m_Random = CreateRandom();
 		}
@@ -70,9 +70,9 @@ namespace Mivoza.Pdf.Core
 				InitializePdfFile(stream, password);
 			}
 
-			m_CatalogDictionary = m_FileReader.FindConnection;
-			m_DocumentInformationDictionary = m_FileReader.CopyConnection;
-			m_SecurityHandler = m_FileReader.QuotePlugin;
+			m_CatalogDictionary = m_FileReader.Catalog;
+			m_DocumentInformationDictionary = m_FileReader.Info;
+			m_SecurityHandler = m_FileReader.SecurityHandler;
 
 			m_Random = CreateRandom();
 		}
@@ -105,21 +105,21 @@ namespace Mivoza.Pdf.Core
 
 			stream.Position = reference;
 
-			if (fileReader.QuotePlugin != null)
+			if (fileReader.SecurityHandler != null)
 			{
-				if (fileReader.QuotePlugin is PdfNullSecurityHandler)
+				if (fileReader.SecurityHandler is PdfNullSecurityHandler)
 				{
 					algorithm = PdfEncryptionAlgorithm.None;
 				}
-				else if (fileReader.QuotePlugin is PdfRc4SecurityHandler)
+				else if (fileReader.SecurityHandler is PdfRc4SecurityHandler)
 				{
 					algorithm = PdfEncryptionAlgorithm.RC4;
-					keySize = (fileReader.QuotePlugin as PdfRc4SecurityHandler).KeySize;
+					keySize = (fileReader.SecurityHandler as PdfRc4SecurityHandler).KeySize;
 				}
-				else if (fileReader.QuotePlugin is PdfAesSecurityHandler)
+				else if (fileReader.SecurityHandler is PdfAesSecurityHandler)
 				{
 					algorithm = PdfEncryptionAlgorithm.AES;
-					keySize = (fileReader.QuotePlugin as PdfAesSecurityHandler).KeySize;
+					keySize = (fileReader.SecurityHandler as PdfAesSecurityHandler).KeySize;
 				}
 				else
 				{
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Core
 
 		public int GetCosObjectCount()
 		{
-			return m_FileReader.EditDrive.Length;
+			return m_FileReader.XrefEntries.Length;
 		}
 
 		public PdfCosObject GetCosObjectByNumber(uint objectNumber)
@@ -185,9 +185,9 @@ namespace Mivoza.Pdf.Core
 
 			// Objects are loaded lazily and cached. Numbers out of range, and entries with no
 			// structure, give null.
-			if (objectNumber < m_FileReader.EditDrive.Length)
+			if (objectNumber < m_FileReader.XrefEntries.Length)
 			{
-				XrefEntry fileStructure = m_FileReader.EditDrive[(int)objectNumber];
+				XrefEntry fileStructure = m_FileReader.XrefEntries[(int)objectNumber];
 
 				if (fileStructure != null)
 				{
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Core
 			page.GetAnnotations();
 			ChangePageReferencesInAnnotations(page);
 			page.UpdateFields();
-			page.GetOptionalContentGroupUsage(m_FileReader.FindPciture);
+			page.GetOptionalContentGroupUsage(m_FileReader.OCProperties);
 
 			return page;
 		}
@@ -669,7 +669,7 @@ namespace Mivoza.Pdf.Core
 		{
 			get
 			{
-				return m_FileReader.DisconnectPage;
+				return m_FileReader.PageCount;
 			}
 		}
 
@@ -747,8 +747,8 @@ namespace Mivoza.Pdf.Core
 
 			if (result)
 			{
-				trailerReference = m_FileReader.ReducePane;
-				if (m_FileReader.DisconnectPackage)
+				trailerReference = m_FileReader.StartXref;
+				if (m_FileReader.HasXrefStream)
 				{
 					// The offset is negated to flag a cross-reference stream source. Later writes
 					// test the sign and use Math.Abs for Prev.
@@ -765,7 +765,7 @@ namespace Mivoza.Pdf.Core
 					m_FileReader.InsertStream();
 				}
 
-				foreach (string key in m_FileReader.FindConnection.Keys)
+				foreach (string key in m_FileReader.Catalog.Keys)
 				{
 					switch (key)
 					{
@@ -826,7 +826,7 @@ namespace Mivoza.Pdf.Core
 
 				if (features.EnablePages)
 				{
-					for (int i = 0; i < m_FileReader.DisconnectPage; i++)
+					for (int i = 0; i < m_FileReader.PageCount; i++)
 					{
 						m_FileReader.SearchResource(i, features.EnablePageAnnotations, features.EnablePageGraphics);
 					}
@@ -834,7 +834,7 @@ namespace Mivoza.Pdf.Core
 
 				// Everything needed is already loaded, so on-demand loading of the catalog is
 				// turned off.
-				m_FileReader.FindConnection.LoadOnDemand = false;
+				m_FileReader.Catalog.LoadOnDemand = false;
 			}
 
 			return trailerReference;

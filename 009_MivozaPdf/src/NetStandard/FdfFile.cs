@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.NetStandard
             pReader.FormatOutline();
             pReader.QuoteIcon();
 
-            PdfCosDictionary fdf = pReader.FindConnection[PdfNames.FDF] as PdfCosDictionary;
+            PdfCosDictionary fdf = pReader.Catalog[PdfNames.FDF] as PdfCosDictionary;
             if (fdf != null)
             {
                 PdfCosArray fieldsArray = fdf[PdfNames.Fields] as PdfCosArray;

@@ -842,7 +842,7 @@ namespace Mivoza.Pdf.NetStandard
 			return form;
 		}
 
-		internal PdfObjectParser EnableQueue
+		internal PdfObjectParser Parser
 		{
 			get
 			{
@@ -850,7 +850,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfSecurityHandler QuotePlugin
+		internal PdfSecurityHandler SecurityHandler
 		{
 			get
 			{
@@ -858,7 +858,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal string RebuildWindow
+		internal string Version
 		{
 			get
 			{
@@ -866,7 +866,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal long ReducePane
+		internal long StartXref
 		{
 			get
 			{
@@ -874,7 +874,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal bool DisconnectPackage
+		internal bool HasXrefStream
 		{
 			get
 			{
@@ -882,7 +882,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfCatalog FindConnection
+		internal PdfCatalog Catalog
 		{
 			get
 			{
@@ -890,7 +890,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfCosDictionary FindPciture
+		internal PdfCosDictionary OCProperties
 		{
 			get
 			{
@@ -898,7 +898,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfCosDictionaryContainer CopyConnection
+		internal PdfCosDictionaryContainer Info
 		{
 			get
 			{
@@ -906,7 +906,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal XrefEntry[] EditDrive
+		internal XrefEntry[] XrefEntries
 		{
 			get
 			{
@@ -914,7 +914,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal List<PdfCosObject> UncheckNode
+		internal List<PdfCosObject> Pages
 		{
 			get
 			{
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal int DisconnectPage
+		internal int PageCount
 		{
 			get
 			{
@@ -930,7 +930,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal long DisableReference
+		internal long XrefEntryCount
 		{
 			get
 			{
