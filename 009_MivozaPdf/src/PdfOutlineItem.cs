@@ -313,7 +313,7 @@ namespace Mivoza.Pdf
             get
             {
                 // A negative /Count means collapsed; zero counts as expanded.
-                return OrderCondition >= 0;
+                return Count >= 0;
             }
             set
             {
@@ -321,12 +321,12 @@ namespace Mivoza.Pdf
                 {
                     // Toggling flips the sign of /Count and keeps its size; with /Count 0 the sign
                     // cannot change, so Expanded stays true.
-                    OrderCondition = -OrderCondition;
+                    Count = -Count;
                 }
             }
         }
 
-        internal int OrderCondition
+        internal int Count
         {
             get
             {
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                if (value != OrderCondition)
+                if (value != Count)
                 {
                     dictionary[PdfNames.Count] = new PdfCosNumber(value);
                 }

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.FlowDocument
 
 		#region Public properties
 
-		internal Pdf.Graphics.FormattedContent.PdfFormattedContent CleanPath
+		internal Pdf.Graphics.FormattedContent.PdfFormattedContent FormattedContent
 		{
 			get { return this.formattedContent; }
 		}

@@ -624,7 +624,7 @@ namespace Mivoza.Pdf.Forms
 
 		private void DrawStateAppearance(PdfAnnotationAppearance stateAppearance, string appearanceKey, bool isChecked)
 		{
-			this.CleanPath(stateAppearance);
+			this.DrawBackground(stateAppearance);
 
 			// The pressed flag is passed as true only for the /D key.
 			double[] borderWidths = this.InsertDisk(stateAppearance, appearanceKey == "/D");
@@ -727,9 +727,9 @@ namespace Mivoza.Pdf.Forms
 		/// When no font is given, ZapfDingbats at size 0 is put in front of the base appearance
 		/// string. In PDF, a size of 0 asks the viewer to fit the glyph to the box.
 		/// </summary>
-		internal override string AttachTemplate(PdfFont font, PdfColor color)
+		internal override string BuildDefaultAppearance(PdfFont font, PdfColor color)
 		{
-			string value = base.AttachTemplate(font, color);
+			string value = base.BuildDefaultAppearance(font, color);
 
 			if (font == null)
 			{

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosArray matrix = GetRotationMatrix();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
-            CleanPath(appearance);
+            DrawBackground(appearance);
 
             double[] margin = InsertDisk(appearance, false);
 
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Forms
                 dr[PdfNames.Font] = fontDR;
                 fontDR[Font.FontName] = Font.FontDictionary;
 
-                string drVariableMap = AttachTemplate(Font, TextColor);
+                string drVariableMap = BuildDefaultAppearance(Font, TextColor);
                 AnnotationDictionary[PdfNames.DA] = new PdfCosString(drVariableMap);
 
                 PdfCosDictionary r = (appearance.ContentStreamContainer[PdfNames.Resources]) as PdfCosDictionary;
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Forms
                 // text.
                 PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
-                string var = AttachTemplate(Font, TextColor);
+                string var = BuildDefaultAppearance(Font, TextColor);
                 
 
                 // A font size of 0 means auto size; the appearance is drawn at size 10, and 0 is
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Forms
                 if (Font.Size == 0)
                 {
                     Font.Size = 10;
-                    var = AttachTemplate(Font, TextColor);
+                    var = BuildDefaultAppearance(Font, TextColor);
                     Font.Size = 0;
                 }
 

@@ -296,7 +296,7 @@ public class PdfFieldWidget : PdfAnnotation
             }
             // The default appearance is rewritten with the current font so setting the colour
             // keeps the font.
-            RebuildForm(currentQuery, value);
+            SetDefaultAppearance(currentQuery, value);
             CreateAppearance();
         }
     }
@@ -349,7 +349,7 @@ public class PdfFieldWidget : PdfAnnotation
                 pdfTrueTypeFont.EmbedFontProgram = false;
             }
             // The current text colour is read back first so changing the font keeps it.
-            RebuildForm(currentQuery, TextColor);
+            SetDefaultAppearance(currentQuery, TextColor);
             CreateAppearance();
         }
     }
@@ -572,20 +572,20 @@ public class PdfFieldWidget : PdfAnnotation
         }
     }
 
-    internal virtual string AttachTemplate(PdfFont firstWindow, PdfColor variableMap)
+    internal virtual string BuildDefaultAppearance(PdfFont font, PdfColor color)
     {
         string text = "";
-        if (firstWindow != null)
+        if (font != null)
         {
             // Size is written with up to six decimals in invariant culture, e.g. 12.5 gives "/F1
             // 12.5 Tf " if the resource name is /F1.
-            text = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", firstWindow.FontName, firstWindow.Size);
+            text = string.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.FontName, font.Size);
         }
         string text2 = "";
-        if (variableMap != null)
+        if (color != null)
         {
             // Colours with component counts other than 1, 3 or 4 add no colour operator.
-            switch (variableMap.GetComponents(doubleBuffer, 0))
+            switch (color.GetComponents(doubleBuffer, 0))
             {
                 case 1:
                     text2 = string.Format(CultureInfo.InvariantCulture, "{0:0.######} g ", doubleBuffer[0]);
@@ -605,13 +605,13 @@ public class PdfFieldWidget : PdfAnnotation
     /// Rebuilds markup of the widget in relation to parameters of drawing it's text
     /// and adds appropriate resources to it's external resources.
     /// </summary>
-    internal void RebuildForm(PdfFont firstWindow, PdfColor variableMap)
+    internal void SetDefaultAppearance(PdfFont font, PdfColor color)
     {
-        string value = AttachTemplate(firstWindow, variableMap);
+        string value = BuildDefaultAppearance(font, color);
         // The DA string is always replaced, so a null font drops Tf and a null colour drops the
         // colour operator.
         AnnotationDictionary[PdfNames.DA] = new PdfCosString(value);
-        if (firstWindow == null)
+        if (font == null)
         {
             return;
         }
@@ -621,12 +621,12 @@ public class PdfFieldWidget : PdfAnnotation
             AnnotationDictionary[PdfNames.DR] = pdfCosDictionary;
         }
         PdfCosDictionary pdfCosDictionary2 = new PdfCosDictionary();
-        pdfCosDictionary2[firstWindow.FontName] = firstWindow.FontDictionary;
+        pdfCosDictionary2[font.FontName] = font.FontDictionary;
         // The font dictionary in DR is replaced and holds only the current font.
         pdfCosDictionary[PdfNames.Font] = pdfCosDictionary2;
     }
 
-    internal virtual void CleanPath(PdfAnnotationAppearance firstWindow)
+    internal virtual void DrawBackground(PdfAnnotationAppearance firstWindow)
     {
         // Fills the whole appearance rectangle with the background colour; nothing is drawn when
         // there is none.

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Forms
 
 			appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
-			CleanPath(appearance);
+			DrawBackground(appearance);
 
 			double[] borderWidth = InsertDisk(appearance, false);
 
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Forms
 			dr[PdfNames.Font] = drFont;
 			drFont[Font.FontName] = Font.FontDictionary;
 
-			string daStr = AttachTemplate(Font, TextColor);
+			string daStr = BuildDefaultAppearance(Font, TextColor);
 			AnnotationDictionary[PdfNames.DA] = new PdfCosString(daStr);
 
 			PdfCosDictionary apResources = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Forms
 
 			PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "BT\n");
 
-			string acroForm = AttachTemplate(Font, TextColor);
+			string acroForm = BuildDefaultAppearance(Font, TextColor);
 
 			PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, acroForm);
 			PdfTokenWriter.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");

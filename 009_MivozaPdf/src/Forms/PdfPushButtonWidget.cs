@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Forms
 		{
 			double width = targetAppearance.Width;
 			double height = targetAppearance.Height;
-			CleanPath(targetAppearance);
+			DrawBackground(targetAppearance);
 			// Returns the border insets in the order left, bottom, right, top. The flag requests
 			// the pressed (/D) variant of the border.
 			double[] border = InsertDisk(targetAppearance, appearanceName == "/D");
@@ -456,13 +456,13 @@ namespace Mivoza.Pdf.Forms
 				procset.Add(PdfNames.ImageI);
 				resources[PdfNames.ProcSet] = procset;
 				PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "BT\n");
-				string fontString = AttachTemplate(fontToUse, TextColor);
+				string fontString = BuildDefaultAppearance(fontToUse, TextColor);
 				// A font size of 0 means auto size. Here it is fixed at 10 and the font string is
 				// rebuilt, so the stream never carries a zero size.
 				if (fontToUse.Size == 0)
 				{
 					fontToUse.Size = 10;
-					fontString = AttachTemplate(fontToUse, TextColor);
+					fontString = BuildDefaultAppearance(fontToUse, TextColor);
 				}
 				PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, fontString + "\n");
 				// Vertical centring uses Font, not fontToUse. For a height of 20 and a value of 8,

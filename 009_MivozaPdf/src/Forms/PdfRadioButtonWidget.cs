@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Forms
 		/// Fills the background in the same shape as the check style, circle or rectangle; with no
 		/// background color nothing is drawn.
 		/// </summary>
-		internal override void CleanPath(PdfAnnotationAppearance appearance)
+		internal override void DrawBackground(PdfAnnotationAppearance appearance)
 		{
 			PdfColor backgroundColor = this.BackgroundColor;
 			if (backgroundColor != null)

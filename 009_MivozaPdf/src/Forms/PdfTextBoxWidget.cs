@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Forms
       PdfCosArray matrix = this.GetRotationMatrix();
       this.appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
-      this.CleanPath(this.appearance);
+      this.DrawBackground(this.appearance);
       double[] borderwidths = this.InsertDisk(this.appearance, false);
 
       ContentStreamWriter.Rectangle(this.appearance.Graphics.ContentStream.InternalStream, borderwidths[0], borderwidths[1], width - borderwidths[0] - borderwidths[2], height - borderwidths[1] - borderwidths[3], 0);
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Forms
         dr[PdfNames.Font] = drdict;
         drdict[this.Font.FontName] = this.Font.FontDictionary;
 
-        string daString = this.AttachTemplate(this.Font, this.TextColor);
+        string daString = this.BuildDefaultAppearance(this.Font, this.TextColor);
 
         this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(daString);
 
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Forms
 
         PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
-        string text1 = this.AttachTemplate(textFont, this.TextColor);
+        string text1 = this.BuildDefaultAppearance(textFont, this.TextColor);
 
         // A font size of 0 means auto-size: start at 10, then scale single-line text to fit.
         bool zeroFontSize = this.Font.Size == 0;
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Forms
           }
 
           // The DA string is rebuilt so it carries the computed size instead of 0.
-          text1 = this.AttachTemplate(textFont, this.TextColor);
+          text1 = this.BuildDefaultAppearance(textFont, this.TextColor);
         }
 
         PdfTokenWriter.WriteString(this.appearance.Graphics.ContentStream.InternalStream, text1);

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Makes the shading for a shading dictionary read from a content stream's resources.
         /// </summary>
-        internal static PdfShading OrderCondition(PdfCosDictionaryContainer dictionary)
+        internal static PdfShading CreateFromDictionary(PdfCosDictionaryContainer dictionary)
         {
             return new PdfShading(dictionary);
         }
