@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     // Only the standard names redraw the appearance. A custom name is stored in a
                     // converted form, and the existing appearance is left unchanged.
-                    if (PdfRubberStampAnnotationName.RegisterGroup(value))
+                    if (PdfRubberStampAnnotationName.IsKnownName(value))
                     {
                         AnnotationDictionary[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
 
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     base.Opacity = value;
 
-                    if (PdfRubberStampAnnotationName.RegisterGroup(StampName))
+                    if (PdfRubberStampAnnotationName.IsKnownName(StampName))
                     {
                         CreateAppearance();
                     }
@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.Annotations
         /// This is an exact, case-sensitive match against the standard names. Null and any other
         /// string return false.
         /// </summary>
-        internal static bool RegisterGroup(string stampName)
+        internal static bool IsKnownName(string stampName)
         {
             switch (stampName)
             {

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Annotations
                     // A name this check does not accept is passed through ReplaceComponent before
                     // it is stored. The method then returns without calling CreateAppearance, so the
                     // appearance is left as it was.
-                    if (!PdfTextAnnotationName.RegisterGroup(value))
+                    if (!PdfTextAnnotationName.IsKnownName(value))
                     {
                         AnnotationDictionary[PdfNames.Name] = new PdfCosName("/" + PdfSyntax.EscapeName(value));
                         return;

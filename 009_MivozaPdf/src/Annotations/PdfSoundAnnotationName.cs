@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public const string Microphone = "Microphone";
 
-        internal static bool RegisterGroup(string v)
+        internal static bool IsKnownName(string v)
         {
             // Only the two exact, case-sensitive names count as standard.
             return v == Speaker || v == Microphone;

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Annotations
         /// comparison is ordinal and case-sensitive, so "note" or "Note " is rejected. A null or
         /// empty name also returns false.
         /// </summary>
-        internal static bool RegisterGroup(string name)
+        internal static bool IsKnownName(string name)
         {
             // Keep this list in step with the constants above. A new constant that is not added
             // here will never be accepted as a known name.

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Forms
 		/// This is the checked state name. Without an option index it is "/" plus the encoded
 		/// export value. With one it is "/" plus the index, so index 2 gives "/2".
 		/// </summary>
-		internal string HideTreeNode
+		internal string CheckedStateName
 		{
 			get
 			{
@@ -102,12 +102,12 @@ namespace Mivoza.Pdf.Forms
 		/// This is the current /AS state, read as "/Off" when absent. The setter also rewrites /V,
 		/// but only when the widget already carries a non-empty /V of its own.
 		/// </summary>
-		internal string QuoteIcon
+		internal string AppearanceState
 		{
 			get => this.AnnotationDictionary.CleanPath("/AS", "/Off");
 			set
 			{
-				if (value != this.QuoteIcon)
+				if (value != this.AppearanceState)
 				{
 					this.AnnotationDictionary[PdfNames.AS] = new PdfCosName(value);
 
@@ -279,8 +279,8 @@ namespace Mivoza.Pdf.Forms
 			{
 				// The box counts as checked only when /AS equals the checked state name. That name
 				// comes from the raw export value or from the option index.
-				if (this.optionIndex == -1) return this.QuoteIcon == "/" + this.ExportValue;
-				else return this.QuoteIcon == "/" + this.optionIndex;
+				if (this.optionIndex == -1) return this.AppearanceState == "/" + this.ExportValue;
+				else return this.AppearanceState == "/" + this.optionIndex;
 			}
 			set
 			{
@@ -305,12 +305,12 @@ namespace Mivoza.Pdf.Forms
 						PdfCheckWidget widget = this.Field.Widgets[i] as PdfCheckWidget;
 						if (widget.ExportValue == this.ExportValue)
 						{
-							widget.QuoteIcon = PdfSyntax.UnescapeName(widget.HideTreeNode);
-							parentFieldBuilder[PdfNames.V] = new PdfCosName(widget.QuoteIcon);
+							widget.AppearanceState = PdfSyntax.UnescapeName(widget.CheckedStateName);
+							parentFieldBuilder[PdfNames.V] = new PdfCosName(widget.AppearanceState);
 						}
 						else
 						{
-							widget.QuoteIcon = "/Off";
+							widget.AppearanceState = "/Off";
 						}
 					}
 				}
@@ -323,12 +323,12 @@ namespace Mivoza.Pdf.Forms
 						{
 							// /V is cleared only while it still names this widget's state, so an
 							// on state set by another widget is left alone.
-							if (parentFieldBuilder.CleanPath("/V", "") == widget.QuoteIcon)
+							if (parentFieldBuilder.CleanPath("/V", "") == widget.AppearanceState)
 							{
 								parentFieldBuilder[PdfNames.V] = (PdfNames.Off);
 							}
 
-							widget.QuoteIcon = "/Off";
+							widget.AppearanceState = "/Off";
 						}
 					}
 				}
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Forms
 				if (this.appearance != value)
 				{
 					this.appearance = value;
-					this.SetStateAppearance("/N", this.HideTreeNode, this.appearance);
+					this.SetStateAppearance("/N", this.CheckedStateName, this.appearance);
 				}
 			}
 		}
@@ -384,7 +384,7 @@ namespace Mivoza.Pdf.Forms
 				if (this.checkedStateRolloverAppearance != value)
 				{
 					this.checkedStateRolloverAppearance = value;
-					this.SetStateAppearance("/R", this.HideTreeNode, this.checkedStateRolloverAppearance);
+					this.SetStateAppearance("/R", this.CheckedStateName, this.checkedStateRolloverAppearance);
 				}
 			}
 		}
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Forms
 				if (this.checkedStateDownAppearance != value)
 				{
 					this.checkedStateDownAppearance = value;
-					this.SetStateAppearance("/D", this.HideTreeNode, this.checkedStateDownAppearance);
+					this.SetStateAppearance("/D", this.CheckedStateName, this.checkedStateDownAppearance);
 				}
 			}
 		}

@@ -401,7 +401,7 @@ public class PdfFieldWidget : PdfAnnotation
     }
 
     /// <summary>Gets or sets the position of the widget among the widgets of its page.</summary>
-    internal int HideEditor
+    internal int PageWidgetIndex
     {
         get
         {
@@ -431,7 +431,7 @@ public class PdfFieldWidget : PdfAnnotation
             {
                 value = 0;
             }
-            int hideEditor = HideEditor;
+            int hideEditor = PageWidgetIndex;
             if (hideEditor == value)
             {
                 return;

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Forms
 
     #region Properties
 
-    internal PdfTextBoxField ResolvePciture
+    internal PdfTextBoxField TextBoxField
     {
       get
       {
@@ -119,17 +119,17 @@ namespace Mivoza.Pdf.Forms
       ContentStreamWriter.ClipNonZero(this.appearance.Graphics.ContentStream.InternalStream);
 
       double charsWidth = 0;
-      if (this.ResolvePciture.Comb == true)
+      if (this.TextBoxField.Comb == true)
       {
         // Comb cells split the full width evenly, e.g. width 100 and MaxLength 5 give 20-unit
         // cells; a MaxLength of 0 gives an infinite cell width.
-        charsWidth = width / this.ResolvePciture.MaxLength;
+        charsWidth = width / this.TextBoxField.MaxLength;
 
-        if (this.ResolvePciture.FieldDictionary["/XFld"] != null && borderwidths[0] > 0)
+        if (this.TextBoxField.FieldDictionary["/XFld"] != null && borderwidths[0] > 0)
         {
           PdfPen pen = new PdfPen(this.BorderColor, 1);
           // Divider lines go only between cells, so MaxLength cells need MaxLength - 1 lines.
-          for (int i = 1; i < this.ResolvePciture.MaxLength; i++)
+          for (int i = 1; i < this.TextBoxField.MaxLength; i++)
           {
             this.appearance.Graphics.DrawLine(pen, i * charsWidth, 0, i * charsWidth, height);
           }
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Forms
 
         this.AnnotationDictionary[PdfNames.DA] = new PdfCosString(daString);
 
-        string text = this.ResolvePciture.Text ?? "";
+        string text = this.TextBoxField.Text ?? "";
 
         PdfFont textFont = this.appearanceFont;
         if (textFont == null)
@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Forms
         {
           textFont.Size = 10;
 
-          if (!(this.ResolvePciture.Multiline == true))
+          if (!(this.TextBoxField.Multiline == true))
           {
             if (text != "") // no shrink for empty text
             {
@@ -273,7 +273,7 @@ namespace Mivoza.Pdf.Forms
         double ytext = 0;
         double linespace = 1.2f;
 
-        if (this.ResolvePciture.Multiline == true)
+        if (this.TextBoxField.Multiline == true)
         {
           PdfStringLayoutOptions options = new PdfStringLayoutOptions();
           options.Width = width - 4;
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Forms
         double x = borderwidths[0] * 2;
         double tx = 0;
 
-        if (this.ResolvePciture.Comb == false)
+        if (this.TextBoxField.Comb == false)
         {
           for (int i = 0; i < lines.Count; i++)
           {
@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.Forms
             {
               // Right-aligned comb text fills the last cells; text longer than MaxLength gives a
               // negative start and begins left of the box.
-              tstart = this.ResolvePciture.MaxLength - text.Length;
+              tstart = this.TextBoxField.MaxLength - text.Length;
               break;
             }
           }
@@ -366,7 +366,7 @@ namespace Mivoza.Pdf.Forms
           double prevCharX = 0;
           for (int i = 0; i < text.Length; i++)
           {
-            string chstr = this.ResolvePciture.Text.Substring(i, 1);
+            string chstr = this.TextBoxField.Text.Substring(i, 1);
             double charWidth = textFont.GetTextWidth(chstr);
             // Each character is centred in its cell, e.g. cell 20 and glyph 8 give an offset of 6
             // within the cell; dx is taken from the previous character because Td is relative.

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// RGB to CMYK: black is 1 minus the largest component, the inks take the rest.
         /// </summary>
-        internal static void RegisterGroup(double red, double green, double blue, out double cyan, out double magenta, out double yellow, out double black)
+        internal static void RgbToCmyk(double red, double green, double blue, out double cyan, out double magenta, out double yellow, out double black)
         {
             black = 1 - Math.Max(red, Math.Max(green, blue));
             if (black >= 1)

@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Transforms
 				strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToProcessColor(setStrokeColorOperator.ColorComponents, 0, this.colorBuffer, 0);
 				if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 				{
-					PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
+					PdfColorUtility.RgbToCmyk(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 				}
 				else if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 				{
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.Transforms
 				fillColorSpaces[fillColorSpaces.Count - 1].ConvertToProcessColor(setFillColorOperator.ColorComponents, 0, this.colorBuffer, 0);
 				if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 				{
-					PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
+					PdfColorUtility.RgbToCmyk(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 				}
 				else if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 				{
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Transforms
 					strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToProcessColor(setStrokeColorNOperator.ColorComponents, 0, this.colorBuffer, 0);
 					if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 					{
-						PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
+						PdfColorUtility.RgbToCmyk(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 					}
 					else if (strokeColorSpaces[strokeColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 					{
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Transforms
 					fillColorSpaces[fillColorSpaces.Count - 1].ConvertToProcessColor(setFillColorNOperator.ColorComponents, 0, this.colorBuffer, 0);
 					if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 					{
-						PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
+						PdfColorUtility.RgbToCmyk(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 					}
 					else if (fillColorSpaces[fillColorSpaces.Count - 1].ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 					{
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Transforms
 				// color set through a color space.
 				double[] rgbGroup = new double[] { setRgbStrokeOperator.R, setRgbStrokeOperator.G, setRgbStrokeOperator.B };
 				double[] rsGroup = new double[4];
-				PdfColorUtility.RegisterGroup(rgbGroup[0], rgbGroup[1], rgbGroup[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
+				PdfColorUtility.RgbToCmyk(rgbGroup[0], rgbGroup[1], rgbGroup[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 				input = new PdfSetCmykStrokeOperator(rsGroup[0], rsGroup[1], rsGroup[2], rsGroup[3]);
 			}
 			else if (input.Type == PdfContentStreamOperatorType.SetRgbFill)
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Transforms
 				PdfSetRgbFillOperator setRgbFillOperator = input as PdfSetRgbFillOperator;
 				double[] rgbGroup = new double[] { setRgbFillOperator.R, setRgbFillOperator.G, setRgbFillOperator.B};
 				double[] rsGroup = new double[4];
-				PdfColorUtility.RegisterGroup(rgbGroup[0], rgbGroup[1], rgbGroup[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
+				PdfColorUtility.RgbToCmyk(rgbGroup[0], rgbGroup[1], rgbGroup[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 				input = new PdfSetCmykFillOperator(rsGroup[0], rsGroup[1], rsGroup[2], rsGroup[3]);
 			}
 			else if (input.Type == PdfContentStreamOperatorType.BeginImageData)
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Transforms
 						byte[] cmykGroup = new byte[entryNum * 4];
 						for (int index = 0; index < entryNum; ++index)
 						{
-							PdfColorUtility.RegisterGroup(rgbGroup[3 * index], rgbGroup[3 * index + 1], rgbGroup[3 * index + 2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
+							PdfColorUtility.RgbToCmyk(rgbGroup[3 * index], rgbGroup[3 * index + 1], rgbGroup[3 * index + 2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 							// Adding 0.5 before the byte cast rounds to the nearest value: 0.5 *
 							// 255 + 0.5 = 128.0, which gives 128.
 							cmykGroup[4 * index] = (byte)((rsGroup[0] * 255) + 0.5);
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Transforms
 					image.ColorSpace.ConvertToProcessColor(rgb, 0, this.colorBuffer, 0);
 					if (image.ColorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 					{
-						PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out cmykg[0], out cmykg[1], out cmykg[2], out cmykg[3]);
+						PdfColorUtility.RgbToCmyk(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out cmykg[0], out cmykg[1], out cmykg[2], out cmykg[3]);
 					}
 					else if (image.ColorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 					{
@@ -543,7 +543,7 @@ namespace Mivoza.Pdf.Transforms
 			colorSpace.ConvertToProcessColor(image, 0, this.colorBuffer, 0);
 			if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Rgb)
 			{
-				PdfColorUtility.RegisterGroup(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
+				PdfColorUtility.RgbToCmyk(this.colorBuffer[0], this.colorBuffer[1], this.colorBuffer[2], out rsGroup[0], out rsGroup[1], out rsGroup[2], out rsGroup[3]);
 			}
 			else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
 			{
