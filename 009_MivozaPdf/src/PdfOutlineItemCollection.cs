@@ -274,7 +274,7 @@ namespace Mivoza.Pdf
                     item.Dictionary[PdfNames.Next] = Items[1].Dictionary;
 
                     Items[1].Dictionary[PdfNames.Prev] = item.Dictionary;
-                    Items[1].Dictionary.CleanRegistry = false;
+                    Items[1].Dictionary.IsDirty = false;
                 }
                 else
                 {
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf
                     item.Dictionary[PdfNames.Prev] = Items[index - 1].Dictionary;
 
                     Items[index - 1].Dictionary[PdfNames.Next] = item.Dictionary;
-                    Items[index - 1].Dictionary.CleanRegistry = false;
+                    Items[index - 1].Dictionary.IsDirty = false;
                 }
                 else
                 {
@@ -329,11 +329,11 @@ namespace Mivoza.Pdf
             {
                 item.Dictionary[PdfNames.Prev] = Items[index - 1].Dictionary;
                 Items[index - 1].Dictionary[PdfNames.Next] = item.Dictionary;
-                Items[index - 1].Dictionary.CleanRegistry = false;
+                Items[index - 1].Dictionary.IsDirty = false;
 
                 item.Dictionary[PdfNames.Next] = Items[index + 1].Dictionary;
                 Items[index + 1].Dictionary[PdfNames.Prev] = item.Dictionary;
-                Items[index + 1].Dictionary.CleanRegistry = false;
+                Items[index + 1].Dictionary.IsDirty = false;
             }
         }
     }

@@ -314,7 +314,7 @@ namespace Mivoza.Pdf {
 					}
 
 					_annotations.Add(annotation);
-					annotationDictionary.CleanRegistry = false;
+					annotationDictionary.IsDirty = false;
 				}
 			}
 		}

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf
                 page.Document = document;
                 // Pages loaded from an existing file are marked so that their content stream
                 // registry is not cleaned.
-                page.ContentStreamContainer.CleanRegistry = false;
+                page.ContentStreamContainer.IsDirty = false;
                 base.InsertItem(i, page);
             }
         }

@@ -753,8 +753,8 @@ namespace Mivoza.Pdf.Annotations
                 if (stream != null)
                 {
                     appearance = new PdfAnnotationAppearance(stream);
-                    // Appearance loaded from an existing stream has its CleanRegistry turned off.
-                    stream.CleanRegistry = false;
+                    // Appearance loaded from an existing stream has its IsDirty turned off.
+                    stream.IsDirty = false;
                 }
             }
         }

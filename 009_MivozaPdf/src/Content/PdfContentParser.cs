@@ -1052,7 +1052,7 @@ namespace Mivoza.Pdf.Content
             if (decodeImageData)
             {
                 stream.InternalStream = reasonHandle.Stream;
-                stream.ToggleCondition = true;
+                stream.KeepPosition = true;
                 long a1 = reasonHandle.Stream.Position;
                 visualImage = PdfImageDecoder.Decode(stream, true, true, null);
                 long a2 = reasonHandle.Stream.Position;

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.DigitalSignatures
 		internal PdfDigitalSignature(PdfCosDictionary cosDictionary)
 		{
 			dictionary = new SignatureDictionary(cosDictionary);
-			dictionary.CleanRegistry = false;
+			dictionary.IsDirty = false;
 		}
 
 		internal PdfDigitalSignature()

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Forms
 
             // Create normal appearance dictionary.
             PdfCosDictionary normalAppearance = new PdfCosDictionary();
-            normalAppearance[PdfNames.Yes] = PdfCosNull.RebuildForm;
+            normalAppearance[PdfNames.Yes] = PdfCosNull.Instance;
             PdfCosDictionary apDictionary = new PdfCosDictionary();
             apDictionary[PdfNames.N] = normalAppearance; // normal appearance by default
 

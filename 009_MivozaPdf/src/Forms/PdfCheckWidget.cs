@@ -501,7 +501,7 @@ namespace Mivoza.Pdf.Forms
 		/// <summary>
 		/// Existing appearance streams are loaded into the state fields. Any key other than "/Off"
 		/// counts as the checked state, so if several exist, the last one enumerated wins.
-		/// CleanRegistry is set to false on each loaded stream.
+		/// IsDirty is set to false on each loaded stream.
 		/// </summary>
 		internal override void LoadAppearance()
 		{
@@ -518,7 +518,7 @@ namespace Mivoza.Pdf.Forms
 							if (n[key] is PdfCosStream cos)
 							{
 								this.uncheckedStateNormalAppearance = new PdfAnnotationAppearance(cos);
-								this.uncheckedStateNormalAppearance.ContentStreamContainer.CleanRegistry = false;
+								this.uncheckedStateNormalAppearance.ContentStreamContainer.IsDirty = false;
 							}
 						}
 						else
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.Forms
 							if (n[key] is PdfCosStream cos)
 							{
 								this.appearance = new PdfAnnotationAppearance(cos);
-								this.appearance.ContentStreamContainer.CleanRegistry = false;
+								this.appearance.ContentStreamContainer.IsDirty = false;
 							}
 						}
 					}
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Forms
 							if (r[key] is PdfCosStream cos)
 							{
 								this.uncheckedStateRolloverAppearance = new PdfAnnotationAppearance(cos);
-								this.uncheckedStateRolloverAppearance.ContentStreamContainer.CleanRegistry = false;
+								this.uncheckedStateRolloverAppearance.ContentStreamContainer.IsDirty = false;
 							}
 						}
 						else
@@ -550,7 +550,7 @@ namespace Mivoza.Pdf.Forms
 							if (r[key] is PdfCosStream cos)
 							{
 								this.checkedStateRolloverAppearance = new PdfAnnotationAppearance(cos);
-								this.checkedStateRolloverAppearance.ContentStreamContainer.CleanRegistry = false;
+								this.checkedStateRolloverAppearance.ContentStreamContainer.IsDirty = false;
 							}
 						}
 					}
@@ -565,7 +565,7 @@ namespace Mivoza.Pdf.Forms
 							if (d[key] is PdfCosStream cos)
 							{
 								this.uncheckedStateDownAppearance = new PdfAnnotationAppearance(cos);
-								this.uncheckedStateDownAppearance.ContentStreamContainer.CleanRegistry = false;
+								this.uncheckedStateDownAppearance.ContentStreamContainer.IsDirty = false;
 							}
 						}
 						else
@@ -573,7 +573,7 @@ namespace Mivoza.Pdf.Forms
 							if (d[key] is PdfCosStream cos)
 							{
 								this.checkedStateDownAppearance = new PdfAnnotationAppearance(cos);
-								this.checkedStateDownAppearance.ContentStreamContainer.CleanRegistry = false;
+								this.checkedStateDownAppearance.ContentStreamContainer.IsDirty = false;
 							}
 						}
 					}

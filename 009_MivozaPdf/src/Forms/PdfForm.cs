@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Forms
                             item[PdfNames.Parent] = _form;
                             // This temporary parent link is marked as not registered, so it is not
                             // treated as a change of the loaded file.
-                            item.CleanRegistry = false;
+                            item.IsDirty = false;
                         }
                     }
                 }
@@ -383,7 +383,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     if (!idRegister.ContainsKey(item))
                     {
-                        item.CleanRegistry = state;
+                        item.IsDirty = state;
                         idRegister[item] = true;
 
                         PdfCosArray kids = item[PdfNames.Kids] as PdfCosArray;
@@ -395,12 +395,12 @@ namespace Mivoza.Pdf.Forms
                         PdfCosDictionary ap = item[PdfNames.AP] as PdfCosDictionary;
                         if (ap != null)
                         {
-                            ap.ChangeNode(state);
+                            ap.SetDirty(state);
                             PdfCosDictionary normal = ap[PdfNames.N] as PdfCosDictionary;
                             if (normal != null)
                             {
-                                normal.CleanRegistry = state;
-                                normal.ChangeNode(state);
+                                normal.IsDirty = state;
+                                normal.SetDirty(state);
                             }
                         }
                     }

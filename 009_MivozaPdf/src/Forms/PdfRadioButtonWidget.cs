@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Forms
 			this.AnnotationDictionary[PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
 			this.AnnotationDictionary[PdfNames.F] = new PdfCosNumber((Int32)PdfAnnotationFlags.Print);
 			PdfCosDictionary choices = new PdfCosDictionary();
-			choices[PdfNames.Yes] = PdfCosNull.RebuildForm;
+			choices[PdfNames.Yes] = PdfCosNull.Instance;
 			PdfCosDictionary appearanceDictionary = new PdfCosDictionary();
 			appearanceDictionary[PdfNames.N] = choices;
 			this.AnnotationDictionary[PdfNames.AP] = appearanceDictionary;

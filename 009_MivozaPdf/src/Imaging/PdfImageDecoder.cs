@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Imaging
                 pdfCosArray2 = new PdfCosArray();
                 for (int i = 0; i < pdfCosArray.Length; i++)
                 {
-                    pdfCosArray2.Add(PdfCosNull.RebuildForm);
+                    pdfCosArray2.Add(PdfCosNull.Instance);
                 }
             }
 

@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.NetStandard
 
             // The recursion guard is removed once every branch is done.
             array.ExtractDatabase("/SubsetInProgress");
-            array.CleanRegistry = false;
+            array.IsDirty = false;
         }
 
         /// <summary>

@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal override void Save(SaveContext saveContext, long objectNumber)
         {
-            if (CleanRegistry || !saveContext.Incremental)
+            if (IsDirty || !saveContext.Incremental)
             {
                 // Writes at most once per save context.
                 if (saveContext.ContextId != saveContextID)

@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				return;
 			}
-			node["/Visited"] = PdfCosNull.RebuildForm;
+			node["/Visited"] = PdfCosNull.Instance;
 			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
 			if (kids == null)
 			{
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.NetStandard
 							}
 						}
 					}
-					kids.CleanRegistry = false;
+					kids.IsDirty = false;
 				}
 				else
 				{
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 			}
 			node.ExtractDatabase("/Visited");
-			node.CleanRegistry = false;
+			node.IsDirty = false;
 		}
 
 		private void NavigateDockingPane(PdfCosDictionary node)
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				return;
 			}
-			node["/Visited"] = PdfCosNull.RebuildForm;
+			node["/Visited"] = PdfCosNull.Instance;
 			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
 			if (kids == null)
 			{
@@ -325,7 +325,7 @@ namespace Mivoza.Pdf.NetStandard
 						}
 					}
 				}
-				kids.CleanRegistry = false;
+				kids.IsDirty = false;
 			}
 			else
 			{
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.NetStandard
 				this.managerDisposed.Add((node as PdfCosDictionaryContainer).OriginalObjectNumber);
 			}
 			node.ExtractDatabase("/Visited");
-			node.CleanRegistry = false;
+			node.IsDirty = false;
 		}
 
 		internal void ListEmulator()
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				return;
 			}
-			node["/Visited"] = PdfCosNull.RebuildForm;
+			node["/Visited"] = PdfCosNull.Instance;
 			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
 			if (kids == null)
 			{
@@ -377,14 +377,14 @@ namespace Mivoza.Pdf.NetStandard
 						this.ListEmulator(kid as PdfCosDictionaryContainer);
 					}
 				}
-				kids.CleanRegistry = false;
+				kids.IsDirty = false;
 			}
 			else
 			{
 				this.managerDisposed.Add((node as PdfCosDictionaryContainer).OriginalObjectNumber);
 			}
 			node.ExtractDatabase("/Visited");
-			node.CleanRegistry = false;
+			node.IsDirty = false;
 		}
 
 		internal void DisconnectDrive()
@@ -426,7 +426,7 @@ namespace Mivoza.Pdf.NetStandard
 						break;
 					}
 					case 'f':
-						this.currentQuery[i].CosObject = PdfCosNull.RebuildForm;
+						this.currentQuery[i].CosObject = PdfCosNull.Instance;
 						break;
 					}
 				}
@@ -657,7 +657,7 @@ namespace Mivoza.Pdf.NetStandard
 								resourceDictionary[resourceKind] = this.FindTextFile(resourceReference, this.idInitialized);
 							}
 						}
-						resourceDictionary.CleanRegistry = false;
+						resourceDictionary.IsDirty = false;
 					}
 					break;
 				}
@@ -673,7 +673,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				}
 			}
-			page.CleanRegistry = false;
+			page.IsDirty = false;
 			return page;
 		}
 
@@ -1346,7 +1346,7 @@ namespace Mivoza.Pdf.NetStandard
 							break;
 						}
 						case 'f':
-							result = PdfCosNull.RebuildForm;
+							result = PdfCosNull.Instance;
 							break;
 						}
 						xrefEntry.CosObject = result;
@@ -1441,7 +1441,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosObject pdfCosObject = this.FindTextFile(oDict[key] as PdfCosReference, this.idInitialized);
 					if (pdfCosObject == null)
 					{
-						pdfCosObject = PdfCosNull.RebuildForm;
+						pdfCosObject = PdfCosNull.Instance;
 					}
 					oDict[key] = pdfCosObject;
 				}
@@ -1469,7 +1469,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosObject pdfCosObject = this.FindTextFile(objArray[i] as PdfCosReference, this.idInitialized);
 					if (pdfCosObject == null)
 					{
-						pdfCosObject = PdfCosNull.RebuildForm;
+						pdfCosObject = PdfCosNull.Instance;
 					}
 					objArray[i] = pdfCosObject;
 				}
@@ -1548,7 +1548,7 @@ namespace Mivoza.Pdf.NetStandard
 					if (pdfCosObject.Type == PdfCosObjectType.Cos && remove)
 					{
 						(pdfCosObject as PdfCosDictionaryContainer).DeletePackage = 0L;
-						(pdfCosObject as PdfCosDictionaryContainer).CleanRegistry = true;
+						(pdfCosObject as PdfCosDictionaryContainer).IsDirty = true;
 					}
 					PdfCosDictionary pdfCosDictionary = pdfCosObject as PdfCosDictionary;
 					string[] keys = pdfCosDictionary.Keys;
@@ -1582,7 +1582,7 @@ namespace Mivoza.Pdf.NetStandard
 							stack.Push(pdfCosObject);
 						}
 					}
-					pdfCosDictionary.CleanRegistry = false;
+					pdfCosDictionary.IsDirty = false;
 				}
 				else if (type == PdfCosObjectType.Array)
 				{
@@ -1616,7 +1616,7 @@ namespace Mivoza.Pdf.NetStandard
 							stack.Push(pdfCosObject);
 						}
 					}
-					pdfCosArray.CleanRegistry = false;
+					pdfCosArray.IsDirty = false;
 				}
 			}
 		}

@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         // Reaching the closing token ends the array normally. Any integers still
                         // held were already flushed by the default branch above.
-                        variableMap1.CleanRegistry = false;
+                        variableMap1.IsDirty = false;
 
                         return variableMap1;
                     }
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     case PdfTokenKind.Null: // null
                     {
-                        variableMap1.Add(PdfCosNull.RebuildForm);
+                        variableMap1.Add(PdfCosNull.Instance);
                         continue;
                     }
                     default:
@@ -444,7 +444,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         case PdfTokenKind.Null: // null
                         {
-                            registryBackend = PdfCosNull.RebuildForm;
+                            registryBackend = PdfCosNull.Instance;
                             break;
                         }
                         // An integer value is ambiguous: it is either a plain number or the start
@@ -785,7 +785,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        propStoreSet = PdfCosNull.RebuildForm;
+                        propStoreSet = PdfCosNull.Instance;
                     }
 
                     break;
@@ -802,7 +802,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 case PdfTokenKind.Null: // null
                 {
-                    propStoreSet = PdfCosNull.RebuildForm;
+                    propStoreSet = PdfCosNull.Instance;
                     break;
                 }
                 // A top-level integer needs lookahead. It stays a number if the object ends or a
@@ -860,7 +860,7 @@ namespace Mivoza.Pdf.NetStandard
                 // An empty object body is read as null.
                 case PdfTokenKind.EndObj:
                 {
-                    propStoreSet = PdfCosNull.RebuildForm;
+                    propStoreSet = PdfCosNull.Instance;
                     done = true;
                     break;
                 }

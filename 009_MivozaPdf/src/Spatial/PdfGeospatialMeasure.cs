@@ -195,8 +195,8 @@ namespace Mivoza.Pdf.Spatial
 				}
 				// Pads a short array with nulls so slots 0 to 2 can be assigned by index.
 				while (PDU.Length < 3)
-					PDU.Add(PdfCosNull.RebuildForm);
-				PdfCosObject temp = PdfCosNull.RebuildForm;
+					PDU.Add(PdfCosNull.Instance);
+				PdfCosObject temp = PdfCosNull.Instance;
 				if (value == PdfPreferredDisplayUnit.Metre)
 				{
 					temp = PdfNames.M;
@@ -285,8 +285,8 @@ namespace Mivoza.Pdf.Spatial
 					cosMeasure[PdfNames.PDU] = PDU;
 				}
 				while (PDU.Length < 3)
-					PDU.Add(PdfCosNull.RebuildForm);
-				PdfCosObject temp = PdfCosNull.RebuildForm;
+					PDU.Add(PdfCosNull.Instance);
+				PdfCosObject temp = PdfCosNull.Instance;
 				if (value == PdfPreferredDisplayUnit.SquareMetre)
 				{
 					temp = PdfNames.SQM;
@@ -359,8 +359,8 @@ namespace Mivoza.Pdf.Spatial
 					cosMeasure[PdfNames.PDU] = PDU;
 				}
 				while (PDU.Length < 3)
-					PDU.Add(PdfCosNull.RebuildForm);
-				PdfCosObject temp = PdfCosNull.RebuildForm;
+					PDU.Add(PdfCosNull.Instance);
+				PdfCosObject temp = PdfCosNull.Instance;
 				if (value == PdfPreferredDisplayUnit.Degree)
 				{
 					temp = PdfNames.DEG;

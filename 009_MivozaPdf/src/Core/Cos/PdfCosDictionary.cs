@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Returns true when this dictionary, a nested plain dictionary, or a nested array is
         /// dirty. Containers are skipped. The setter changes only this dictionary's own flag.
         /// </summary>
-        internal bool CleanRegistry
+        internal bool IsDirty
         {
             get
             {
@@ -364,9 +364,9 @@ namespace Mivoza.Pdf.Core.Cos
                     // indirect object and is not searched here.
                     if (currentDictionary != null && currentDictionary.Type == PdfCosObjectType.Dictionary)
                     {
-                        if (currentDictionary.CleanRegistry)
+                        if (currentDictionary.IsDirty)
                         {
-                            return currentDictionary.CleanRegistry;
+                            return currentDictionary.IsDirty;
                         }
                     }
                     else
@@ -376,9 +376,9 @@ namespace Mivoza.Pdf.Core.Cos
 
                         if (array != null)
                         {
-                            if (array.CleanRegistry)
+                            if (array.IsDirty)
                             {
-                                return array.CleanRegistry;
+                                return array.IsDirty;
                             }
                         }
                     }
@@ -515,7 +515,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// This recurses into every nested dictionary, containers included, and every nested array.
         /// </summary>
-        internal void ChangeNode(bool value)
+        internal void SetDirty(bool value)
         {
             if (m_changingNode)
             {
@@ -531,7 +531,7 @@ namespace Mivoza.Pdf.Core.Cos
 
                 if (dictionary != null)
                 {
-                    dictionary.ChangeNode(value);
+                    dictionary.SetDirty(value);
                     continue;
                 }
 
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Core.Cos
                     continue;
                 }
 
-                array.ChangeNode(value);
+                array.SetDirty(value);
             }
 
             m_changingNode = false;
@@ -682,7 +682,7 @@ namespace Mivoza.Pdf.Core.Cos
 
             // Copying the keys through the indexer marks the dictionary dirty, so the flag is
             // cleared again afterwards.
-            this.CleanRegistry = false;
+            this.IsDirty = false;
         }
 
         #endregion Constructors
@@ -804,7 +804,7 @@ namespace Mivoza.Pdf.Core.Cos
         internal override void Save(SaveContext saveContext, long objectNumber)
         {
             //if this container object already exist body do not save it again.
-            if (!this.CleanRegistry && saveContext.Incremental)
+            if (!this.IsDirty && saveContext.Incremental)
             {
                 return;
             }

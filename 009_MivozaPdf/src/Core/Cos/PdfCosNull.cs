@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Lazily created shared instance; the check is not locked, so concurrent first access may
         /// create more than one instance, which is harmless since all nulls match each other.
         /// </summary>
-        internal static PdfCosNull RebuildForm
+        internal static PdfCosNull Instance
         {
             get
             {

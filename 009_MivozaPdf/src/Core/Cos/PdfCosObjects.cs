@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Core.Cos
     public class PdfCosArray : PdfCosObject, System.Collections.IEnumerable
     {
         /// <summary>
-        /// The array counts as modified until ChangeNode or the CleanRegistry setter clears this
+        /// The array counts as modified until SetDirty or the IsDirty setter clears this
         /// flag. Every constructor starts the array as dirty.
         /// </summary>
         private bool m_isDirty = false;
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Despite its name, this returns true when the array or any nested dictionary or array is
         /// dirty. The setter changes only this array's own flag and leaves the children alone.
         /// </summary>
-        internal bool CleanRegistry
+        internal bool IsDirty
         {
             get
             {
@@ -111,9 +111,9 @@ namespace Mivoza.Pdf.Core.Cos
                     // dirty.
                     if (currentDictionary != null && currentDictionary.Type == PdfCosObjectType.Dictionary)
                     {
-                        if (currentDictionary.CleanRegistry)
+                        if (currentDictionary.IsDirty)
                         {
-                            return currentDictionary.CleanRegistry;
+                            return currentDictionary.IsDirty;
                         }
                     }
                     else
@@ -123,9 +123,9 @@ namespace Mivoza.Pdf.Core.Cos
 
                         if (array != null)
                         {
-                            if (array.CleanRegistry)
+                            if (array.IsDirty)
                             {
-                                return array.CleanRegistry;
+                                return array.IsDirty;
                             }
                         }
                     }
@@ -143,9 +143,9 @@ namespace Mivoza.Pdf.Core.Cos
 
         /// <summary>
         /// This sets the dirty flag on the array and on every dictionary and array beneath it.
-        /// Unlike CleanRegistry, it also descends into containers.
+        /// Unlike IsDirty, it also descends into containers.
         /// </summary>
-        internal void ChangeNode(bool value)
+        internal void SetDirty(bool value)
         {
             m_isDirty = value;
 
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Core.Cos
 
                 if (dictionary != null)
                 {
-                    dictionary.ChangeNode(value);
+                    dictionary.SetDirty(value);
                     // A dictionary cannot also be an array, so after handling one there is nothing
                     // else to check for this item.
                     continue;
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Core.Cos
 
                 if (array != null)
                 {
-                    array.ChangeNode(value);
+                    array.SetDirty(value);
                 }
             }
         }

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Core.Cos
             }
         }
 
-        internal bool ToggleCondition
+        internal bool KeepPosition
         {
             get
             {
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Core.Cos
                 // unused.
                 while (f < filters.Length)
                 {
-                    decodeParams.Add(PdfCosNull.RebuildForm);
+                    decodeParams.Add(PdfCosNull.Instance);
                     f++;
                 }
 
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(SaveContext saveContext, long objectNumber)
         {
-            if (CleanRegistry || !saveContext.Incremental)
+            if (IsDirty || !saveContext.Incremental)
             {
                 // The save-context ID guard writes this stream at most once per save, even when
                 // several references reach it.

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Core.Cos
                 buffer = saveContext.SecurityHandler.EncryptData(buffer, (int)objectNumber, 0);
             }
 
-            ResolvePciture(saveContext.Stream, buffer);
+            WriteLiteral(saveContext.Stream, buffer);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// and both parentheses so that unbalanced parentheses cannot end the string early; null
         /// data gives "()".
         /// </summary>
-        internal void ResolvePciture(System.IO.Stream output, byte[] data)
+        internal void WriteLiteral(System.IO.Stream output, byte[] data)
         {
             output.WriteByte((byte)'(');
 

@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// "cm" gives 0x63*256 + 0x6D = 0x636D. The cast relies on the enum values being encoded
         /// the same way.
         /// </summary>
-        internal static PdfContentStreamOperatorType HideEditor(string opCode)
+        internal static PdfContentStreamOperatorType GetOperatorType(string opCode)
         {
             int code = 0;
             int factor = 1;
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         }
 
         /// <summary>
-        /// Same packing as HideEditor, but over raw bytes. Only the first length bytes are read,
+        /// Same packing as GetOperatorType, but over raw bytes. Only the first length bytes are read,
         /// and length must not exceed the array size.
         /// </summary>
         internal static PdfContentStreamOperatorType ToggleDrive(byte[] opCode, int length)

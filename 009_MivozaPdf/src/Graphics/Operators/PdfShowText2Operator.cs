@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					// Raw bytes take priority; the text value is converted only when no binary
 					// value is set.
 					byte[] array = ((pdfCosString.BinaryValue == null) ? PdfStringHelper.EncodeTextString(pdfCosString.Value) : pdfCosString.BinaryValue);
-					pdfCosString.ResolvePciture(stream, array);
+					pdfCosString.WriteLiteral(stream, array);
 				}
 				stream.WriteByte(93);
 				base.WriteTo(stream);

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				// Binary content is preferred over the text value when both exist.
 				byte[] array = ((textValue.BinaryValue == null) ? PdfStringHelper.EncodeTextString(textValue.Value) : textValue.BinaryValue);
-				textValue.ResolvePciture(stream, array);
+				textValue.WriteLiteral(stream, array);
 				base.WriteTo(stream);
 			}
 		}

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				// operator's meaning.
 				PdfTokenWriter.WriteNumbers(stream, new double[2] { wordSpacingValue, characterSpacingValue });
 				byte[] array = ((textValue.BinaryValue == null) ? PdfStringHelper.EncodeTextString(textValue.Value) : textValue.BinaryValue);
-				textValue.ResolvePciture(stream, array);
+				textValue.WriteLiteral(stream, array);
 				base.WriteTo(stream);
 			}
 		}

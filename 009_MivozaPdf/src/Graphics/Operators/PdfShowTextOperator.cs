@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				// Uses the binary value when present, else converts the text value.
 				byte[] array = ((textValue.BinaryValue == null) ? PdfStringHelper.EncodeTextString(textValue.Value) : textValue.BinaryValue);
-				textValue.ResolvePciture(stream, array);
+				textValue.WriteLiteral(stream, array);
 				base.WriteTo(stream);
 			}
 		}
