@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Suppressed cells produce no content; subclasses may add further conditions.
 		/// </summary>
-		internal virtual bool GenerateContext
+		internal virtual bool HasContent
 		{
 			get
 			{
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// Exposes the flag that says HorizontalAlign was set explicitly; clearing it makes the
 		/// cell follow its column again.
 		/// </summary>
-		internal bool GenerateOptions
+		internal bool HorizontalAlignSet
 		{
 			get
 			{
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal bool ChangeForm
+		internal bool BordersSet
 		{
 			get
 			{
@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal bool EnableQueue
+		internal bool Suppressed
 		{
 			get
 			{
@@ -397,9 +397,9 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Throws when the cell is not in a row or the row has no table.
 		/// </summary>
-		internal int ReducePane()
+		internal int GetColumnPosition()
 		{
-			return m_row.Table.AttachTemplate(this);
+			return m_row.Table.GetColumnPosition(this);
 		}
 
 		/// <summary>
@@ -407,7 +407,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// object's flag or an explicit null Borders turns the fallback off. The other three pen
 		/// lookups follow the same order.
 		/// </summary>
-		internal Graphics.PdfPen DisconnectPackage()
+		internal Graphics.PdfPen GetTopPen()
 		{
 			Graphics.PdfPen result = null;
 
@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return result;
 		}
 
-		internal Graphics.PdfPen FindConnection()
+		internal Graphics.PdfPen GetRightPen()
 		{
 			Graphics.PdfPen result = null;
 
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return result;
 		}
 
-		internal Graphics.PdfPen FindPciture()
+		internal Graphics.PdfPen GetBottomPen()
 		{
 			Graphics.PdfPen result = null;
 
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return result;
 		}
 
-		internal Graphics.PdfPen CopyConnection()
+		internal Graphics.PdfPen GetLeftPen()
 		{
 			Graphics.PdfPen result = null;
 
@@ -591,7 +591,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return result;
 		}
 
-		internal Graphics.PdfGraphicAlign DisconnectPage(int columnIndex)
+		internal Graphics.PdfGraphicAlign GetVerticalAlign(int columnIndex)
 		{
 			Graphics.PdfGraphicAlign result = Graphics.PdfGraphicAlign.Near;
 

@@ -9,8 +9,8 @@ namespace Mivoza.Pdf.FlowDocument
         }
 
         /// <summary>
-        /// Keeps the formatting, spans and the content blocks in their existing order. ChangeForm
-        /// is taken only when the source has borders. GenerateOptions and ConnectEditor are always
+        /// Keeps the formatting, spans and the content blocks in their existing order. BordersSet
+        /// is taken only when the source has borders. HorizontalAlignSet and ConnectEditor are always
         /// reset to false.
         /// </summary>
         public PdfFlowTableCompositeCell(PdfFlowTableCompositeCell source)
@@ -21,10 +21,10 @@ namespace Mivoza.Pdf.FlowDocument
             if (source.Borders != null)
             {
                 Borders = new PdfFlowContentBorders(source.Borders);
-                ChangeForm = source.ChangeForm;
+                BordersSet = source.BordersSet;
             }
             HorizontalAlign = source.HorizontalAlign;
-            GenerateOptions = false;
+            HorizontalAlignSet = false;
             VerticalAlign = source.VerticalAlign;
             ConnectEditor = false;
             ColSpan = source.ColSpan;
@@ -70,16 +70,16 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 widthForCellHeight = width;
                 cellHeight = 0;
-                var borderTop = DisconnectPackage();
+                var borderTop = GetTopPen();
                 // Only half of each border width is taken from the cell's inside. For example, a
                 // top and a bottom border of 2 with margins of 3 and 3 add 3+3+1+1 = 8 to the
                 // height.
                 double borderTopWidth = borderTop == null ? 0 : borderTop.Width / 2;
-                var borderLeft = FindConnection();
+                var borderLeft = GetRightPen();
                 double borderLeftWidth = borderLeft == null ? 0 : borderLeft.Width / 2;
-                var borderBottom = FindPciture();
+                var borderBottom = GetBottomPen();
                 double borderBottomWidth = borderBottom == null ? 0 : borderBottom.Width / 2;
-                var borderRight = CopyConnection();
+                var borderRight = GetLeftPen();
                 double borderRightWidth = borderRight == null ? 0 : borderRight.Width / 2;
                 cellHeight += (InnerMargins.Top + InnerMargins.Bottom + borderTopWidth + borderBottomWidth);
                 double windowWidth = width - InnerMargins.Left - InnerMargins.Right - borderRightWidth - borderLeftWidth;
@@ -101,13 +101,13 @@ namespace Mivoza.Pdf.FlowDocument
         {
             PdfFlowTableCompositeCell resultCell = null;
             PdfFlowTableCompositeCell resultCell_ = this;
-            var borderTop = DisconnectPackage();
+            var borderTop = GetTopPen();
             double borderTopWidth = borderTop == null ? 0 : borderTop.Width / 2;
-            var borderLeft = FindPciture();
+            var borderLeft = GetBottomPen();
             double borderLeftWidth = borderLeft == null ? 0 : borderLeft.Width / 2;
-            var borderBottom = CopyConnection();
+            var borderBottom = GetLeftPen();
             double borderBottomWidth = borderBottom == null ? 0 : borderBottom.Width / 2;
-            var borderRight = FindConnection();
+            var borderRight = GetRightPen();
             double borderRightWidth = borderRight == null ? 0 : borderRight.Width / 2;
             double windowWidth = width - InnerMargins.Left - InnerMargins.Right - borderBottomWidth - borderRightWidth;
             double windowHeight = height - InnerMargins.Top - borderTopWidth - borderLeftWidth;
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.FlowDocument
             if (windowHeight < 0)
             {
                 resultCell = (PdfFlowTableCompositeCell)CopyWithoutContent();
-                resultCell.EnableQueue = true;
+                resultCell.Suppressed = true;
                 resultCell_ = this;
             }
             else
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.FlowDocument
                     if (managerContents[0] == null && a == 0)
                     {
                         resultCell = (PdfFlowTableCompositeCell)CopyWithoutContent();
-                        resultCell.EnableQueue = true;
+                        resultCell.Suppressed = true;
                         resultCell_ = this;
                     }
                     else
@@ -186,13 +186,13 @@ namespace Mivoza.Pdf.FlowDocument
         internal override void DrawContent(Graphics.PdfGraphics graphics, int index, double left, double top, double width, double height)
         {
             DrawBackground(graphics, index, left, top, width, height);
-            var borderTop = DisconnectPackage();
+            var borderTop = GetTopPen();
             double borderTopWidth = borderTop == null ? 0 : borderTop.Width / 2;
-            var borderLeft = FindConnection();
+            var borderLeft = GetRightPen();
             double borderLeftWidth = borderLeft == null ? 0 : borderLeft.Width / 2;
-            var borderBottom = FindPciture();
+            var borderBottom = GetBottomPen();
             double borderBottomWidth = borderBottom == null ? 0 : borderBottom.Width / 2;
-            var borderRight = CopyConnection();
+            var borderRight = GetLeftPen();
             double borderRightWidth = borderRight == null ? 0 : borderRight.Width / 2;
             double windowWidth = width - InnerMargins.Left - InnerMargins.Right - borderRightWidth - borderLeftWidth;
             double windowHeight = height - InnerMargins.Top - InnerMargins.Bottom - borderTopWidth - borderBottomWidth;

@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.FlowDocument
                 newCell.Content = stringCell.Content;
                 newCell.Font = stringCell.Font;
                 newCell.HorizontalAlign = stringCell.HorizontalAlign;
-                newCell.GenerateOptions = stringCell.GenerateOptions;
+                newCell.HorizontalAlignSet = stringCell.HorizontalAlignSet;
                 newCell.VerticalAlign = stringCell.VerticalAlign;
                 newCell.ConnectEditor = stringCell.ConnectEditor;
                 // The margins are copied into a new object, so changing them on the created cell
@@ -1225,7 +1225,7 @@ namespace Mivoza.Pdf.FlowDocument
         }
 
         //returns actual column position of the cell
-        internal int AttachTemplate(PdfFlowTableCell cell)
+        internal int GetColumnPosition(PdfFlowTableCell cell)
         {
             int c = -1;
 
@@ -1326,7 +1326,7 @@ namespace Mivoza.Pdf.FlowDocument
                     if (rowCells[0] != null)
                     {
                         // The row is split only if at least one first half has EnableQueue false.
-                        forceRowSplit = forceRowSplit || !rowCells[0].EnableQueue;
+                        forceRowSplit = forceRowSplit || !rowCells[0].Suppressed;
                     }
 
                     if (cellI != null)

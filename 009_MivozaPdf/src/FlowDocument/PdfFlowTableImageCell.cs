@@ -32,11 +32,11 @@ namespace Mivoza.Pdf.FlowDocument
             if (source.Borders != null)
             {
                 Borders = new PdfFlowContentBorders(source.Borders);
-                ChangeForm = source.ChangeForm;
+                BordersSet = source.BordersSet;
             }
 
             HorizontalAlign = source.HorizontalAlign;
-            GenerateOptions = false;
+            HorizontalAlignSet = false;
             VerticalAlign = source.VerticalAlign;
             ConnectEditor = false;
             // A fresh size object is made so that resizing the copy does not change the source.
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.FlowDocument
             RowSpan = source.RowSpan;
         }
 
-        internal override bool GenerateContext => false;
+        internal override bool HasContent => false;
 
         /// <summary>
         /// Gets or sets PdfImage to draw.
@@ -168,10 +168,10 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 widthForCellHeight = width;
                 cellHeight = 0;
-                double topBorderWidth = DisconnectPackage() != null ? DisconnectPackage().Width / 2 : 0;
-                double rightBorderWidth = FindConnection() != null ? FindConnection().Width / 2 : 0;
-                double bottomBorderWidth = FindPciture() != null ? FindPciture().Width / 2 : 0;
-                double leftBorderWidth = CopyConnection() != null ? CopyConnection().Width / 2 : 0;
+                double topBorderWidth = GetTopPen() != null ? GetTopPen().Width / 2 : 0;
+                double rightBorderWidth = GetRightPen() != null ? GetRightPen().Width / 2 : 0;
+                double bottomBorderWidth = GetBottomPen() != null ? GetBottomPen().Width / 2 : 0;
+                double leftBorderWidth = GetLeftPen() != null ? GetLeftPen().Width / 2 : 0;
                 ComputeDrawSize(width, leftBorderWidth, rightBorderWidth);
                 cellHeight = drawSize.Height + InnerMargins.Top + InnerMargins.Bottom + topBorderWidth + bottomBorderWidth;
             }
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cell2.InnerMargins.Top = 0;
                 cell2.ColSpan = ColSpan;
                 cell2.RowSpan = RowSpan;
-                cell2.EnableQueue = true;
+                cell2.Suppressed = true;
             }
             else
             {
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cell.InnerMargins.Bottom = 0;
                 cell.ColSpan = ColSpan;
                 cell.RowSpan = RowSpan;
-                cell.EnableQueue = true;
+                cell.Suppressed = true;
                 cell2 = new PdfFlowTableImageCell(this);
                 cell2.InnerMargins.Top = 0;
                 cell2.ColSpan = ColSpan;
@@ -220,11 +220,11 @@ namespace Mivoza.Pdf.FlowDocument
         internal override void DrawContent(Mivoza.Pdf.Graphics.PdfGraphics graphics, int cellIndex, double left, double top, double width, double height)
         {
             DrawBackground(graphics, cellIndex, left, top, width, height);
-            double topBorderWidth = DisconnectPackage() != null ? DisconnectPackage().Width / 2 : 0;
-            double rightBorderWidth = FindConnection() != null ? FindConnection().Width / 2 : 0;
-            double bottomBorderWidth = FindPciture() != null ? FindPciture().Width / 2 : 0;
-            double leftBorderWidth = CopyConnection() != null ? CopyConnection().Width / 2 : 0;
-            DrawBorders(graphics, DisconnectPackage(), FindConnection(), FindPciture(), CopyConnection(), left, top, width, height);
+            double topBorderWidth = GetTopPen() != null ? GetTopPen().Width / 2 : 0;
+            double rightBorderWidth = GetRightPen() != null ? GetRightPen().Width / 2 : 0;
+            double bottomBorderWidth = GetBottomPen() != null ? GetBottomPen().Width / 2 : 0;
+            double leftBorderWidth = GetLeftPen() != null ? GetLeftPen().Width / 2 : 0;
+            DrawBorders(graphics, GetTopPen(), GetRightPen(), GetBottomPen(), GetLeftPen(), left, top, width, height);
             if (image != null)
             {
                 double x = left + InnerMargins.Left + leftBorderWidth;
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.FlowDocument
                         break;
                 }
 
-                Mivoza.Pdf.Graphics.PdfGraphicAlign verticalAlign = DisconnectPage(cellIndex);
+                Mivoza.Pdf.Graphics.PdfGraphicAlign verticalAlign = GetVerticalAlign(cellIndex);
 
                 switch (verticalAlign)
                 {

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.FlowDocument
                 for (int i = 0; i < cells.Count; i++)
                 {
                     if (cells[i] != null)
-                        result = result || cells[i].GenerateContext;
+                        result = result || cells[i].HasContent;
                 }
                 return result;
             }

@@ -53,11 +53,11 @@ namespace Mivoza.Pdf.FlowDocument
             if (source.Borders != null)
             {
                 Borders = new PdfFlowContentBorders(source.Borders);
-                ChangeForm = source.ChangeForm;
+                BordersSet = source.BordersSet;
             }
 
             HorizontalAlign = source.HorizontalAlign;
-            GenerateOptions = false;
+            HorizontalAlignSet = false;
             VerticalAlign = source.VerticalAlign;
             ConnectEditor = false;
             ColSpan = source.ColSpan;
@@ -165,10 +165,10 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 widthForCellHeight = width;
                 cellHeight = 0;
-                double topBorderWidth = DisconnectPackage() != null ? DisconnectPackage().Width / 2 : 0;
-                double rightBorderWidth = FindConnection() != null ? FindConnection().Width / 2 : 0;
-                double bottomBorderWidth = FindPciture() != null ? FindPciture().Width / 2 : 0;
-                double leftBorderWidth = CopyConnection() != null ? CopyConnection().Width / 2 : 0;
+                double topBorderWidth = GetTopPen() != null ? GetTopPen().Width / 2 : 0;
+                double rightBorderWidth = GetRightPen() != null ? GetRightPen().Width / 2 : 0;
+                double bottomBorderWidth = GetBottomPen() != null ? GetBottomPen().Width / 2 : 0;
+                double leftBorderWidth = GetLeftPen() != null ? GetLeftPen().Width / 2 : 0;
                 // Single-line cells add one font size to the height regardless of width; a 10
                 // point font with margins 2 and 2 gives 14 without borders.
                 if (!string.IsNullOrEmpty(text) && font != null)
@@ -200,9 +200,9 @@ namespace Mivoza.Pdf.FlowDocument
             // rest moves on.
             if (isMultiline)
             {
-                double topBorderWidth = DisconnectPackage() != null ? DisconnectPackage().Width / 2 : 0;
-                double leftBorderWidth = CopyConnection() != null ? CopyConnection().Width / 2 : 0;
-                double rightBorderWidth = FindConnection() != null ? FindConnection().Width / 2 : 0;
+                double topBorderWidth = GetTopPen() != null ? GetTopPen().Width / 2 : 0;
+                double leftBorderWidth = GetLeftPen() != null ? GetLeftPen().Width / 2 : 0;
+                double rightBorderWidth = GetRightPen() != null ? GetRightPen().Width / 2 : 0;
                 // Only the top margin and border are subtracted from the available height, not the
                 // bottom ones.
                 string currentContent = PdfTextEngine.GetStringInBox(text, font, width - InnerMargins.Left - InnerMargins.Right - leftBorderWidth - rightBorderWidth, availableHeight - InnerMargins.Top - topBorderWidth, forceLongWordsWrap);
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.FlowDocument
                     cell.InnerMargins.Bottom = 0;
                     cell.ColSpan = ColSpan;
                     cell.RowSpan = RowSpan;
-                    cell.EnableQueue = true;
+                    cell.Suppressed = true;
 
                     cell2 = new PdfFlowTableStringCell(this);
                     cell2.InnerMargins.Top = 0;
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cell2.InnerMargins.Top = 0;
                 cell2.ColSpan = ColSpan;
                 cell2.RowSpan = RowSpan;
-                cell2.EnableQueue = true;
+                cell2.Suppressed = true;
             }
             else
             {
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.FlowDocument
                 cell.InnerMargins.Bottom = 0;
                 cell.ColSpan = ColSpan;
                 cell.RowSpan = RowSpan;
-                cell.EnableQueue = true;
+                cell.Suppressed = true;
                 cell2 = new PdfFlowTableStringCell(this);
                 cell2.InnerMargins.Top = 0;
                 cell2.ColSpan = ColSpan;
@@ -270,11 +270,11 @@ namespace Mivoza.Pdf.FlowDocument
         internal override void DrawContent(PdfGraphics graphics, int cellIndex, double left, double top, double width, double height)
         {
             DrawBackground(graphics, cellIndex, left, top, width, height);
-            double topBorderWidth = DisconnectPackage() != null ? DisconnectPackage().Width / 2 : 0;
-            double rightBorderWidth = FindConnection() != null ? FindConnection().Width / 2 : 0;
-            double bottomBorderWidth = FindPciture() != null ? FindPciture().Width / 2 : 0;
-            double leftBorderWidth = CopyConnection() != null ? CopyConnection().Width / 2 : 0;
-            DrawBorders(graphics, DisconnectPackage(), FindConnection(), FindPciture(), CopyConnection(), left, top, width, height);
+            double topBorderWidth = GetTopPen() != null ? GetTopPen().Width / 2 : 0;
+            double rightBorderWidth = GetRightPen() != null ? GetRightPen().Width / 2 : 0;
+            double bottomBorderWidth = GetBottomPen() != null ? GetBottomPen().Width / 2 : 0;
+            double leftBorderWidth = GetLeftPen() != null ? GetLeftPen().Width / 2 : 0;
+            DrawBorders(graphics, GetTopPen(), GetRightPen(), GetBottomPen(), GetLeftPen(), left, top, width, height);
             if (text != null && font != null && textBrush != null)
             {
                 PdfStringAppearanceOptions appearance = new PdfStringAppearanceOptions();
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.FlowDocument
                         break;
                 }
 
-                Mivoza.Pdf.Graphics.PdfGraphicAlign verticalAlign = DisconnectPage(cellIndex);
+                Mivoza.Pdf.Graphics.PdfGraphicAlign verticalAlign = GetVerticalAlign(cellIndex);
                 switch (verticalAlign)
                 {
                     case Mivoza.Pdf.Graphics.PdfGraphicAlign.Near:
