@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Exposes the flag that says VerticalAlign was set explicitly.
 		/// </summary>
-		internal bool ConnectEditor
+		internal bool VerticalAlignSet
 		{
 			get
 			{

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.FlowDocument
 
         /// <summary>
         /// Keeps the formatting, spans and the content blocks in their existing order. BordersSet
-        /// is taken only when the source has borders. HorizontalAlignSet and ConnectEditor are always
+        /// is taken only when the source has borders. HorizontalAlignSet and VerticalAlignSet are always
         /// reset to false.
         /// </summary>
         public PdfFlowTableCompositeCell(PdfFlowTableCompositeCell source)
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.FlowDocument
             HorizontalAlign = source.HorizontalAlign;
             HorizontalAlignSet = false;
             VerticalAlign = source.VerticalAlign;
-            ConnectEditor = false;
+            VerticalAlignSet = false;
             ColSpan = source.ColSpan;
             RowSpan = source.RowSpan;
 

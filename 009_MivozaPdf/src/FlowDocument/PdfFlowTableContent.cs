@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.FlowDocument
                 newCell.HorizontalAlign = stringCell.HorizontalAlign;
                 newCell.HorizontalAlignSet = stringCell.HorizontalAlignSet;
                 newCell.VerticalAlign = stringCell.VerticalAlign;
-                newCell.ConnectEditor = stringCell.ConnectEditor;
+                newCell.VerticalAlignSet = stringCell.VerticalAlignSet;
                 // The margins are copied into a new object, so changing them on the created cell
                 // does not change DefaultCell.
                 newCell.InnerMargins = new PdfFlowContentMargins(stringCell.InnerMargins);

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.FlowDocument
             // Copies never inherit these two flags from the source; they always start false.
             HorizontalAlignSet = false;
             VerticalAlign = source.VerticalAlign;
-            ConnectEditor = false;
+            VerticalAlignSet = false;
             drawSize = new Mivoza.Pdf.Graphics.PdfSize();
             ColSpan = source.ColSpan;
             RowSpan = source.RowSpan;

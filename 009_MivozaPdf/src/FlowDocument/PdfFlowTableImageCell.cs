@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.FlowDocument
             HorizontalAlign = source.HorizontalAlign;
             HorizontalAlignSet = false;
             VerticalAlign = source.VerticalAlign;
-            ConnectEditor = false;
+            VerticalAlignSet = false;
             // A fresh size object is made so that resizing the copy does not change the source.
             drawSize = new Mivoza.Pdf.Graphics.PdfSize(source.drawSize.Width, source.drawSize.Height);
             ColSpan = source.ColSpan;

@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.FlowDocument
             HorizontalAlign = source.HorizontalAlign;
             HorizontalAlignSet = false;
             VerticalAlign = source.VerticalAlign;
-            ConnectEditor = false;
+            VerticalAlignSet = false;
             ColSpan = source.ColSpan;
             RowSpan = source.RowSpan;
         }
