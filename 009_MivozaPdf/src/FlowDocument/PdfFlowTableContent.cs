@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.FlowDocument
         /// <summary>
         /// Returns the live array of widths from the most recent layout, not a copy.
         /// </summary>
-        internal double[] ReduceTemplate
+        internal double[] ColumnWidths
         {
             get
             {
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf.FlowDocument
                     // An unfittable first row only throws when this is a later part or after three
                     // earlier failures. Otherwise -1 is returned, so the table can try again in a
                     // fresh area.
-                    if ((k == this.firstRowIndex) && (!this.renderingRows[k].OrderCondition || !this.renderingRows[k].EnableRowSplit))
+                    if ((k == this.firstRowIndex) && (!this.renderingRows[k].HasContent || !this.renderingRows[k].EnableRowSplit))
                     {
                         if ((this.partCount > 0) || (this.failedLayoutCount > 2))
                         {
@@ -556,7 +556,7 @@ namespace Mivoza.Pdf.FlowDocument
                         {
                             // A null first element means the row could not be split, and it moves
                             // whole to the next part.
-                            PdfFlowTableRow[] splitRows = this.EditMenu(this.renderingRows[k], availableRowHeight);
+                            PdfFlowTableRow[] splitRows = this.SplitRow(this.renderingRows[k], availableRowHeight);
                             if (splitRows[0] != null)
                             {
                                 //row was split on 2 parts
@@ -1254,7 +1254,7 @@ namespace Mivoza.Pdf.FlowDocument
             return c;
         }
 
-        internal PdfFlowTableRow[] EditMenu(PdfFlowTableRow row, double maxRowHeight)
+        internal PdfFlowTableRow[] SplitRow(PdfFlowTableRow row, double maxRowHeight)
         {
             PdfFlowTableRow firstRow = new PdfFlowTableRow();
             PdfFlowTableRow secondRow = new PdfFlowTableRow();

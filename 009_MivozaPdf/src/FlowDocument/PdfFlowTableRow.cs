@@ -47,9 +47,9 @@ namespace Mivoza.Pdf.FlowDocument
         }
 
         /// <summary>
-        /// True if any non-null cell generates context; null cells are skipped.
+        /// True if any non-null cell has content; null cells are skipped.
         /// </summary>
-        internal bool OrderCondition
+        internal bool HasContent
         {
             get
             {
