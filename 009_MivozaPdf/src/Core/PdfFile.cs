@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfFileReader fileReader = new PdfFileReader(stream);
 
-			bool result = fileReader.ShowClient();
+			bool result = fileReader.ReadXref();
 			if (!result)
 			{
 				// If no header is found, the object structure is rebuilt by scanning from the
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Core
 
 			PdfFileReader fileReader = new PdfFileReader(stream);
 
-			bool scanResult = fileReader.ShowClient();
+			bool scanResult = fileReader.ReadXref();
 			if (!scanResult)
 			{
 				scanResult = fileReader.BatchBuildImage(reference);
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Core
 					{
 						// Generation 0 is always assumed when a number is resolved.
 						PdfCosReference fileReference = new PdfCosReference((int)objectNumber, 0);
-						result = m_FileReader.FindTextFile(fileReference, m_SecurityHandler);
+						result = m_FileReader.ResolveReference(fileReference, m_SecurityHandler);
 						fileStructure.CosObject = result;
 					}
 				}
@@ -435,7 +435,7 @@ namespace Mivoza.Pdf.Core
 						PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 						if (reference != null)
 						{
-							int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
+							int pageNumber = m_FileReader.GetPageIndex(reference.ObjectNumber);
 							if (pageNumber >= 0)
 							{
 								pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf.Core
 								PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 								if (reference != null)
 								{
-									int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
+									int pageNumber = m_FileReader.GetPageIndex(reference.ObjectNumber);
 									if (pageNumber >= 0)
 									{
 										pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Core
 
 					if (reference != null)
 					{
-						int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
+						int pageNumber = m_FileReader.GetPageIndex(reference.ObjectNumber);
 
 						if (pageNumber >= 0)
 						{
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Core
 		{
 			PdfFixedDocument document = new PdfFixedDocument();
 
-			PdfCosDictionary firstOutline = m_FileReader.GenerateContext();
+			PdfCosDictionary firstOutline = m_FileReader.LoadOutlines();
 			if (firstOutline != null)
 			{
 				PdfCosDictionary firstOutlineItem = (firstOutline[PdfNames.First] as PdfCosDictionary);
@@ -570,7 +570,7 @@ namespace Mivoza.Pdf.Core
 					PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 					if (reference != null)
 					{
-						int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
+						int pageNumber = m_FileReader.GetPageIndex(reference.ObjectNumber);
 
 						if (pageNumber >= 0)
 						{
@@ -593,7 +593,7 @@ namespace Mivoza.Pdf.Core
 							PdfCosReference reference = (pageDestination.DestinationArray[0] as PdfCosReference);
 							if (reference != null)
 							{
-								int pageNumber = m_FileReader.CleanPath(reference.ObjectNumber);
+								int pageNumber = m_FileReader.GetPageIndex(reference.ObjectNumber);
 								if (pageNumber >= 0)
 								{
 									pageDestination.DestinationArray[0] = new PdfCosNumber(pageNumber);
@@ -714,7 +714,7 @@ namespace Mivoza.Pdf.Core
 
 			m_FileReader = new PdfFileReader(stream);
 									
-			bool result = m_FileReader.ShowClient();
+			bool result = m_FileReader.ReadXref();
 			if (!result)
 			{
 				result = m_FileReader.BatchBuildImage(reference);
@@ -723,9 +723,9 @@ namespace Mivoza.Pdf.Core
 			if (result)
 			{
 				m_FileReader.UpdateBuilder(password);
-				m_FileReader.SelectAssembly();
-				m_FileReader.RegisterOptions();
-				m_FileReader.ShowActivator();
+				m_FileReader.LoadInfo();
+				m_FileReader.LoadCatalog();
+				m_FileReader.LoadOCProperties();
 				m_FileReader.UncheckRegistry();
 				m_FileReader.ListEmulator();
 			}
@@ -739,7 +739,7 @@ namespace Mivoza.Pdf.Core
 
 			long trailerReference = 0;
 
-			bool result = m_FileReader.ShowClient();
+			bool result = m_FileReader.ReadXref();
 			if (!result)
 			{
 				result = m_FileReader.BatchBuildImage(reference);
@@ -756,8 +756,8 @@ namespace Mivoza.Pdf.Core
 				}
 
 				m_FileReader.UpdateBuilder(password);
-				m_FileReader.SelectAssembly();
-				m_FileReader.RegisterOptions();
+				m_FileReader.LoadInfo();
+				m_FileReader.LoadCatalog();
 
 				if (features.EnablePages)
 				{

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosReference encryptReference = this.nameCollection[0]["/Encrypt"] as PdfCosReference;
 			if (encryptReference != null)
 			{
-				PdfCosDictionaryContainer encryptDictionary = this.FindTextFile(encryptReference, this.idInitialized) as PdfCosDictionaryContainer;
+				PdfCosDictionaryContainer encryptDictionary = this.ResolveReference(encryptReference, this.idInitialized) as PdfCosDictionaryContainer;
 				if (encryptDictionary != null)
 				{
 					this.ExtractDatabase(encryptDictionary, false);
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosReference encryptReference = this.nameCollection[0]["/Encrypt"] as PdfCosReference;
 			if (encryptReference != null)
 			{
-				PdfCosDictionaryContainer encryptDictionary = this.FindTextFile(encryptReference, this.idInitialized) as PdfCosDictionaryContainer;
+				PdfCosDictionaryContainer encryptDictionary = this.ResolveReference(encryptReference, this.idInitialized) as PdfCosDictionaryContainer;
 				if (encryptDictionary != null)
 				{
 					this.ExtractDatabase(encryptDictionary, false);
@@ -73,14 +73,14 @@ namespace Mivoza.Pdf.NetStandard
 			return result;
 		}
 
-		internal void RegisterOptions()
+		internal void LoadCatalog()
 		{
 			PdfCosReference rootReference = this.nameCollection[0][PdfNames.Root] as PdfCosReference;
 			if (rootReference == null)
 			{
 				throw new PdfInvalidDataException("Root entry is missing in file trailer.");
 			}
-			PdfCosDictionaryContainer rootDictionary = this.FindTextFile(rootReference, this.idInitialized) as PdfCosDictionaryContainer;
+			PdfCosDictionaryContainer rootDictionary = this.ResolveReference(rootReference, this.idInitialized) as PdfCosDictionaryContainer;
 			if (rootDictionary == null)
 			{
 				throw new PdfInvalidDataException("Root object is missing in Pdf file.");
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.currentQuery[rootDictionary.DeletePackage].CosObject = this.propStoreHeader;
 		}
 
-		internal void ShowActivator()
+		internal void LoadOCProperties()
 		{
 			this.activeWrapper = this.propStoreHeader[PdfNames.OCProperties] as PdfCosDictionary;
 			if (this.activeWrapper == null)
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosReference propertiesReference = this.propStoreHeader[PdfNames.OCProperties] as PdfCosReference;
 				if (propertiesReference != null)
 				{
-					this.activeWrapper = this.FindTextFile(propertiesReference, this.idInitialized) as PdfCosDictionary;
+					this.activeWrapper = this.ResolveReference(propertiesReference, this.idInitialized) as PdfCosDictionary;
 				}
 			}
 			if (this.activeWrapper != null)
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosReference configReference = this.activeWrapper[PdfNames.D] as PdfCosReference;
 					if (configReference != null)
 					{
-						defaultConfig = this.FindTextFile(configReference, this.idInitialized) as PdfCosDictionary;
+						defaultConfig = this.ResolveReference(configReference, this.idInitialized) as PdfCosDictionary;
 						if (defaultConfig != null)
 						{
 							this.activeWrapper[PdfNames.D] = defaultConfig;
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosReference onReference = defaultConfig[PdfNames.ON] as PdfCosReference;
 						if (onReference != null)
 						{
-							onArray = this.FindTextFile(onReference, this.idInitialized) as PdfCosArray;
+							onArray = this.ResolveReference(onReference, this.idInitialized) as PdfCosArray;
 							if (onArray != null)
 							{
 								defaultConfig[PdfNames.ON] = onArray;
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosReference offReference = defaultConfig[PdfNames.OFF] as PdfCosReference;
 						if (offReference != null)
 						{
-							offArray = this.FindTextFile(offReference, this.idInitialized) as PdfCosArray;
+							offArray = this.ResolveReference(offReference, this.idInitialized) as PdfCosArray;
 							if (offArray != null)
 							{
 								defaultConfig[PdfNames.OFF] = offArray;
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosReference lockedReference = defaultConfig[PdfNames.Locked] as PdfCosReference;
 						if (lockedReference != null)
 						{
-							lockedArray = this.FindTextFile(lockedReference, this.idInitialized) as PdfCosArray;
+							lockedArray = this.ResolveReference(lockedReference, this.idInitialized) as PdfCosArray;
 							if (lockedArray != null)
 							{
 								defaultConfig[PdfNames.Locked] = lockedArray;
@@ -162,12 +162,12 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal void SelectAssembly()
+		internal void LoadInfo()
 		{
 			PdfCosReference infoReference = this.nameCollection[0][PdfNames.Info] as PdfCosReference;
 			if (infoReference != null)
 			{
-				this.rootCancel = this.FindTextFile(infoReference, this.idInitialized) as PdfCosDictionaryContainer;
+				this.rootCancel = this.ResolveReference(infoReference, this.idInitialized) as PdfCosDictionaryContainer;
 			}
 		}
 
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.NetStandard
 				throw new PdfInvalidDataException("Pages entry is missing in document catalog.");
 			}
 			PdfCosDictionaryContainer pages = null;
-			PdfCosObject pagesObject = this.FindTextFile(pagesReference, this.idInitialized);
+			PdfCosObject pagesObject = this.ResolveReference(pagesReference, this.idInitialized);
 			if (pagesObject == null || (pagesObject.Type != PdfCosObjectType.Dictionary && pagesObject.Type != PdfCosObjectType.Cos))
 			{
 				throw new PdfInvalidDataException("Pages object is missing in Pdf file.");
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.propStoreHeader[PdfNames.Pages] = pages;
 			if (pages[PdfNames.Count] != null && pages[PdfNames.Count].Type == PdfCosObjectType.IndirectReference)
 			{
-				PdfCosObject count = this.FindTextFile(pages[PdfNames.Count] as PdfCosReference, this.idInitialized);
+				PdfCosObject count = this.ResolveReference(pages[PdfNames.Count] as PdfCosReference, this.idInitialized);
 				pages[PdfNames.Count] = count;
 			}
 			this.currentManager = pages.EditMenu("/Count", 0);
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosReference kidsReference = node[PdfNames.Kids] as PdfCosReference;
 				if (kidsReference != null)
 				{
-					kids = this.FindTextFile(kidsReference, this.idInitialized) as PdfCosArray;
+					kids = this.ResolveReference(kidsReference, this.idInitialized) as PdfCosArray;
 				}
 			}
 			int count = node.EditMenu("/Count", 0);
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosReference kidReference = kids[i] as PdfCosReference;
 						if (kidReference != null)
 						{
-							PdfCosObject kid = this.FindTextFile(kidReference, this.idInitialized);
+							PdfCosObject kid = this.ResolveReference(kidReference, this.idInitialized);
 							if (kid != null)
 							{
 								kids[i] = kid;
@@ -273,13 +273,13 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosReference kidsReference = node[PdfNames.Kids] as PdfCosReference;
 				if (kidsReference != null)
 				{
-					kids = this.FindTextFile(kidsReference, this.idInitialized) as PdfCosArray;
+					kids = this.ResolveReference(kidsReference, this.idInitialized) as PdfCosArray;
 				}
 			}
 			PdfCosReference parentReference = node[PdfNames.Parent] as PdfCosReference;
 			if (parentReference != null)
 			{
-				node[PdfNames.Parent] = this.FindTextFile(parentReference, this.idInitialized);
+				node[PdfNames.Parent] = this.ResolveReference(parentReference, this.idInitialized);
 			}
 			if (kids != null)
 			{
@@ -291,7 +291,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosReference kidReference = kids[i] as PdfCosReference;
 						if (kidReference != null)
 						{
-							kid = this.FindTextFile(kidReference, this.idInitialized) as PdfCosDictionary;
+							kid = this.ResolveReference(kidReference, this.idInitialized) as PdfCosDictionary;
 						}
 					}
 					if (kid != null)
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.NetStandard
 								PdfCosReference ancestorParentReference = ancestor[PdfNames.Parent] as PdfCosReference;
 								if (ancestorParentReference != null)
 								{
-									parent = this.FindTextFile(ancestorParentReference, this.idInitialized) as PdfCosDictionary;
+									parent = this.ResolveReference(ancestorParentReference, this.idInitialized) as PdfCosDictionary;
 								}
 							}
 							ancestor = parent;
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosReference kidsReference = node[PdfNames.Kids] as PdfCosReference;
 				if (kidsReference != null)
 				{
-					kids = this.FindTextFile(kidsReference, this.idInitialized) as PdfCosArray;
+					kids = this.ResolveReference(kidsReference, this.idInitialized) as PdfCosArray;
 				}
 			}
 			if (kids != null)
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosReference kidReference = kids[i] as PdfCosReference;
 						if (kidReference != null)
 						{
-							kid = this.FindTextFile(kidReference, this.idInitialized) as PdfCosDictionary;
+							kid = this.ResolveReference(kidReference, this.idInitialized) as PdfCosDictionary;
 						}
 					}
 					if (kid != null)
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.NetStandard
 							PdfCosReference lengthReference = stream[PdfNames.Length] as PdfCosReference;
 							if (lengthReference != null)
 							{
-								PdfCosNumber length = this.FindTextFile(lengthReference, this.idInitialized) as PdfCosNumber;
+								PdfCosNumber length = this.ResolveReference(lengthReference, this.idInitialized) as PdfCosNumber;
 								if (length == null)
 								{
 									int width = stream.EditMenu(PdfNames.Width, 0);
@@ -421,7 +421,7 @@ namespace Mivoza.Pdf.NetStandard
 					case 'o':
 					{
 						PdfCosReference streamReference = new PdfCosReference((int)this.currentQuery[i].Number, 0);
-						PdfCosStream objectStream = this.FindTextFile(streamReference, this.idInitialized) as PdfCosStream;
+						PdfCosStream objectStream = this.ResolveReference(streamReference, this.idInitialized) as PdfCosStream;
 						this.CheckDirectory(objectStream, i);
 						break;
 					}
@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosReference namesReference = this.propStoreHeader[PdfNames.Names] as PdfCosReference;
 					if (namesReference != null)
 					{
-						names = this.FindTextFile(namesReference, this.idInitialized) as PdfCosDictionary;
+						names = this.ResolveReference(namesReference, this.idInitialized) as PdfCosDictionary;
 						if (names != null)
 						{
 							this.propStoreHeader[PdfNames.Names] = names;
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			if (entry != null && entry.Type == PdfCosObjectType.IndirectReference)
 			{
-				entry = this.FindTextFile(entry as PdfCosReference, this.idInitialized);
+				entry = this.ResolveReference(entry as PdfCosReference, this.idInitialized);
 			}
 			if (entry != null)
 			{
@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfCosDictionary GenerateContext()
+		internal PdfCosDictionary LoadOutlines()
 		{
 			this.DisposeDockingPane(this.propStoreHeader[PdfNames.Pages] as PdfCosDictionary);
 			PdfCosDictionary outlines = this.propStoreHeader[PdfNames.Outlines] as PdfCosDictionary;
@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosReference outlinesReference = this.propStoreHeader[PdfNames.Outlines] as PdfCosReference;
 				if (outlinesReference != null)
 				{
-					outlines = this.FindTextFile(outlinesReference, this.idInitialized) as PdfCosDictionary;
+					outlines = this.ResolveReference(outlinesReference, this.idInitialized) as PdfCosDictionary;
 				}
 			}
 			if (outlines != null)
@@ -499,7 +499,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosReference namesReference = this.propStoreHeader[PdfNames.Names] as PdfCosReference;
 				if (namesReference != null)
 				{
-					names = this.FindTextFile(namesReference, this.idInitialized) as PdfCosDictionary;
+					names = this.ResolveReference(namesReference, this.idInitialized) as PdfCosDictionary;
 					if (names != null)
 					{
 						this.propStoreHeader[PdfNames.Names] = names;
@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosReference javaScriptReference = names[PdfNames.JavaScript] as PdfCosReference;
 					if (javaScriptReference != null)
 					{
-						javaScript = this.FindTextFile(javaScriptReference, this.idInitialized) as PdfCosDictionary;
+						javaScript = this.ResolveReference(javaScriptReference, this.idInitialized) as PdfCosDictionary;
 					}
 				}
 				if (javaScript != null)
@@ -533,7 +533,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosReference namesReference = this.propStoreHeader[PdfNames.Names] as PdfCosReference;
 				if (namesReference != null)
 				{
-					names = this.FindTextFile(namesReference, this.idInitialized) as PdfCosDictionary;
+					names = this.ResolveReference(namesReference, this.idInitialized) as PdfCosDictionary;
 					if (names != null)
 					{
 						this.propStoreHeader[PdfNames.Names] = names;
@@ -548,7 +548,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosReference embeddedFilesReference = names[PdfNames.EmbeddedFiles] as PdfCosReference;
 					if (embeddedFilesReference != null)
 					{
-						embeddedFiles = this.FindTextFile(embeddedFilesReference, this.idInitialized) as PdfCosDictionary;
+						embeddedFiles = this.ResolveReference(embeddedFilesReference, this.idInitialized) as PdfCosDictionary;
 					}
 				}
 				if (embeddedFiles != null)
@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosReference namesReference = this.propStoreHeader[PdfNames.Names] as PdfCosReference;
 				if (namesReference != null)
 				{
-					names = this.FindTextFile(namesReference, this.idInitialized) as PdfCosDictionary;
+					names = this.ResolveReference(namesReference, this.idInitialized) as PdfCosDictionary;
 					if (names != null)
 					{
 						this.propStoreHeader[PdfNames.Names] = names;
@@ -582,7 +582,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosReference destsReference = names[PdfNames.Dests] as PdfCosReference;
 					if (destsReference != null)
 					{
-						dests = this.FindTextFile(destsReference, this.idInitialized) as PdfCosDictionary;
+						dests = this.ResolveReference(destsReference, this.idInitialized) as PdfCosDictionary;
 					}
 				}
 				if (dests != null)
@@ -599,7 +599,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				throw new ArgumentOutOfRangeException("pageNumber");
 			}
-			PdfCosDictionary page = this.InsertDisk(pageNumber);
+			PdfCosDictionary page = this.FindPage(pageNumber);
 			foreach (string key in page.Keys)
 			{
 				switch (key)
@@ -618,7 +618,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							PdfCosReference contentsReference = contents as PdfCosReference;
 							long objectNumber = contentsReference.ObjectNumber;
-							contents = this.FindTextFile(contentsReference, this.idInitialized);
+							contents = this.ResolveReference(contentsReference, this.idInitialized);
 							if (contents.Type == PdfCosObjectType.Cos)
 							{
 								this.currentQuery[objectNumber].CosObject = null;
@@ -634,7 +634,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosObject resources = page[PdfNames.Resources];
 					if (resources.Type == PdfCosObjectType.IndirectReference)
 					{
-						resources = this.FindTextFile(resources as PdfCosReference, this.idInitialized);
+						resources = this.ResolveReference(resources as PdfCosReference, this.idInitialized);
 					}
 					if (resources != null)
 					{
@@ -654,7 +654,7 @@ namespace Mivoza.Pdf.NetStandard
 							PdfCosReference resourceReference = resourceDictionary[resourceKind] as PdfCosReference;
 							if (resourceReference != null)
 							{
-								resourceDictionary[resourceKind] = this.FindTextFile(resourceReference, this.idInitialized);
+								resourceDictionary[resourceKind] = this.ResolveReference(resourceReference, this.idInitialized);
 							}
 						}
 						resourceDictionary.IsDirty = false;
@@ -666,7 +666,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosObject value = page[key];
 					if (value.Type == PdfCosObjectType.IndirectReference)
 					{
-						value = this.FindTextFile(value as PdfCosReference, this.idInitialized);
+						value = this.ResolveReference(value as PdfCosReference, this.idInitialized);
 						page[key] = value;
 					}
 					break;
@@ -696,7 +696,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				this.currentQuery = entries;
 			}
-			PdfCosDictionary page = this.InsertDisk(pageNumber);
+			PdfCosDictionary page = this.FindPage(pageNumber);
 			this.ConnectEditor(page);
 			if (copyPage)
 			{
@@ -757,7 +757,7 @@ namespace Mivoza.Pdf.NetStandard
 								}
 								if (boxEntry.CosObject == null)
 								{
-									boxEntry.CosObject = this.FindTextFile(boxReference, this.idInitialized) as PdfCosArray;
+									boxEntry.CosObject = this.ResolveReference(boxReference, this.idInitialized) as PdfCosArray;
 								}
 								box = boxEntry.CosObject as PdfCosArray;
 							}
@@ -827,7 +827,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				throw new ArgumentOutOfRangeException("pageNumber");
 			}
-			PdfCosDictionary page = this.InsertDisk(pageNumber);
+			PdfCosDictionary page = this.FindPage(pageNumber);
 			this.GenerateOptions(page, PdfNames.MediaBox);
 			this.GenerateOptions(page, PdfNames.CropBox);
 			PdfCosDictionary form = new PdfCosDictionary();
@@ -938,13 +938,13 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal bool ShowClient()
+		internal bool ReadXref()
 		{
 			bool result = false;
-			if (this.ChangeNode())
+			if (this.ReadHeaderVersion())
 			{
-				this.windowDisposed = this.ReduceTemplate();
-				if (this.windowDisposed > 0L && this.CopyBookmark(this.firstUrl, this.windowDisposed))
+				this.windowDisposed = this.FindStartXref();
+				if (this.windowDisposed > 0L && this.ReadXrefChain(this.firstUrl, this.windowDisposed))
 				{
 					result = true;
 					for (int i = 0; i < this.currentQuery.Length; i++)
@@ -988,7 +988,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal bool ChangeNode()
+		internal bool ReadHeaderVersion()
 		{
 			long startPosition = this.firstWindow.Seek(0L, SeekOrigin.Begin);
 			int bytesRead = this.firstWindow.Read(this.firstUrl, 0, 1024);
@@ -1008,7 +1008,7 @@ namespace Mivoza.Pdf.NetStandard
 			return num >= 0;
 		}
 
-		internal long ReduceTemplate()
+		internal long FindStartXref()
 		{
 			byte[] data = new byte[4096];
 			long result = -1L;
@@ -1051,7 +1051,7 @@ namespace Mivoza.Pdf.NetStandard
 			return result;
 		}
 
-		internal bool CopyBookmark(byte[] buffer, long startOffset)
+		internal bool ReadXrefChain(byte[] buffer, long startOffset)
 		{
 			if (!this.xrefOffsets.Add(startOffset))
 			{
@@ -1059,16 +1059,16 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			try
 			{
-				if (this.ChangeImage(buffer, startOffset))
+				if (this.ReadXrefSection(buffer, startOffset))
 				{
 					PdfCosStream pdfCosStream = this.nameCollection[this.nameCollection.Count - 1];
 					long num = (long)pdfCosStream.AttachTemplate("/XRefStm", -1.0);
-					if (num > 0L && !this.CopyBookmark(buffer, num))
+					if (num > 0L && !this.ReadXrefChain(buffer, num))
 					{
 						return false;
 					}
 					long num2 = (long)pdfCosStream.AttachTemplate("/Prev", -1.0);
-					return num2 <= 0L || this.CopyBookmark(buffer, num2);
+					return num2 <= 0L || this.ReadXrefChain(buffer, num2);
 				}
 				return false;
 			}
@@ -1080,7 +1080,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private HashSet<long> xrefOffsets = new HashSet<long>();
 
-		internal bool ChangeImage(byte[] buffer, long startOffset)
+		internal bool ReadXrefSection(byte[] buffer, long startOffset)
 		{
 			bool result = false;
 			long currentPosition = this.firstWindow.Seek(startOffset, SeekOrigin.Begin);
@@ -1291,7 +1291,7 @@ namespace Mivoza.Pdf.NetStandard
 			return true;
 		}
 
-		internal PdfCosObject FindTextFile(PdfCosReference properties, PdfSecurityHandler securityHandler)
+		internal PdfCosObject ResolveReference(PdfCosReference properties, PdfSecurityHandler securityHandler)
 		{
 			PdfCosObject result = null;
 			long disconnectPage = properties.ObjectNumber;
@@ -1316,7 +1316,7 @@ namespace Mivoza.Pdf.NetStandard
 									PdfCosReference lengthReference = pdfCosStream[PdfNames.Length] as PdfCosReference;
 									if (lengthReference != null)
 									{
-										PdfCosNumber length = this.FindTextFile(lengthReference, securityHandler) as PdfCosNumber;
+										PdfCosNumber length = this.ResolveReference(lengthReference, securityHandler) as PdfCosNumber;
 										if (length != null)
 										{
 											long column = this.firstWindow.Seek(pdfCosStream.DisposeBitmap, SeekOrigin.Begin);
@@ -1329,7 +1329,7 @@ namespace Mivoza.Pdf.NetStandard
 						case 'o':
 						{
 							PdfCosReference properties2 = new PdfCosReference((int)xrefEntry.Number, 0);
-							PdfCosStream streamContainingObject = this.FindTextFile(properties2, securityHandler) as PdfCosStream;
+							PdfCosStream streamContainingObject = this.ResolveReference(properties2, securityHandler) as PdfCosStream;
 							this.CheckDirectory(streamContainingObject, (int)disconnectPage);
 							result = this.currentQuery[(int)disconnectPage].CosObject;
 							PdfCosDictionary pdfCosDictionary = result as PdfCosDictionary;
@@ -1438,7 +1438,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				else
 				{
-					PdfCosObject pdfCosObject = this.FindTextFile(oDict[key] as PdfCosReference, this.idInitialized);
+					PdfCosObject pdfCosObject = this.ResolveReference(oDict[key] as PdfCosReference, this.idInitialized);
 					if (pdfCosObject == null)
 					{
 						pdfCosObject = PdfCosNull.Instance;
@@ -1466,7 +1466,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 				else
 				{
-					PdfCosObject pdfCosObject = this.FindTextFile(objArray[i] as PdfCosReference, this.idInitialized);
+					PdfCosObject pdfCosObject = this.ResolveReference(objArray[i] as PdfCosReference, this.idInitialized);
 					if (pdfCosObject == null)
 					{
 						pdfCosObject = PdfCosNull.Instance;
@@ -1476,12 +1476,12 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal int CleanPath(long objectNumber)
+		internal int GetPageIndex(long objectNumber)
 		{
 			return this.managerDisposed.IndexOf(objectNumber);
 		}
 
-		internal PdfCosDictionary InsertDisk(int pageNumber)
+		internal PdfCosDictionary FindPage(int pageNumber)
 		{
 			if (pageNumber < 0 || pageNumber >= this.currentManager)
 			{
@@ -1507,7 +1507,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosArray pdfCosArray = objectDictionary[PdfNames.Kids] as PdfCosArray;
 				if (pdfCosArray == null && objectDictionary[PdfNames.Kids] is PdfCosReference)
 				{
-					pdfCosArray = (this.FindTextFile(objectDictionary[PdfNames.Kids] as PdfCosReference, this.idInitialized) as PdfCosArray);
+					pdfCosArray = (this.ResolveReference(objectDictionary[PdfNames.Kids] as PdfCosReference, this.idInitialized) as PdfCosArray);
 				}
 				if (pdfCosArray == null)
 				{
@@ -1519,7 +1519,7 @@ namespace Mivoza.Pdf.NetStandard
 					result = (pdfCosArray[i] as PdfCosDictionary);
 					if (result == null && pdfCosArray[i] is PdfCosReference)
 					{
-						result = (this.FindTextFile(pdfCosArray[i] as PdfCosReference, this.idInitialized) as PdfCosDictionary);
+						result = (this.ResolveReference(pdfCosArray[i] as PdfCosReference, this.idInitialized) as PdfCosDictionary);
 					}
 					result = this.InsertDisk(result, requestedPageNumber, ref searchPageNumber);
 					if (result != null)
@@ -1558,7 +1558,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosObjectType type2 = pdfCosObject.Type;
 						if (type2 == PdfCosObjectType.IndirectReference)
 						{
-							pdfCosObject = this.FindTextFile(pdfCosObject as PdfCosReference, this.idInitialized);
+							pdfCosObject = this.ResolveReference(pdfCosObject as PdfCosReference, this.idInitialized);
 							if (pdfCosObject != null)
 							{
 								PdfCosObject pdfCosObject2 = pdfCosDictionary[keys[i]];
@@ -1593,7 +1593,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosObjectType type3 = pdfCosObject.Type;
 						if (type3 == PdfCosObjectType.IndirectReference)
 						{
-							pdfCosObject = this.FindTextFile(pdfCosObject as PdfCosReference, this.idInitialized);
+							pdfCosObject = this.ResolveReference(pdfCosObject as PdfCosReference, this.idInitialized);
 							if (pdfCosObject != null)
 							{
 								if (pdfCosObject.Type == PdfCosObjectType.Cos)
