@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Content
             get { return m_encodings; }
         }
 
-        internal void ReplaceComponent()
+        internal void ParsePageContent()
         {
             // Only a Contents array is handled. If Contents is a single stream and not an array,
             // nothing is parsed, and the public extract methods return empty results.

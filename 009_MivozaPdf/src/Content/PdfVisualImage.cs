@@ -547,16 +547,16 @@ public class PdfVisualImage
         Array.Clear(pdfMemoryStream.Buffer, 0, pdfMemoryStream.Buffer.Length);
     }
 
-    internal void InsertStream(int fromColumn, int fromLine, int toColumn, int toLine)
+    internal void ClearRegion(int fromColumn, int fromLine, int toColumn, int toLine)
     {
         // Both line bounds are inclusive.
         for (int i = fromLine; i <= toLine; i++)
         {
-            UncheckRegistry(fromColumn, toColumn, i);
+            ClearRow(fromColumn, toColumn, i);
         }
     }
 
-    internal void UncheckRegistry(int left, int right, int y)
+    internal void ClearRow(int left, int right, int y)
     {
         // A right bound of -1 means the row has nothing to clear.
         if (right == -1)

@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Content
         /// <summary>
         /// Null when no clipping path applies.
         /// </summary>
-        private PdfPathVisualObject idInitialized;
+        private PdfPathVisualObject clippingPath;
         private string propStoreSet;
 
         internal PdfVisualObjectGraphicsState()
@@ -59,11 +59,11 @@ namespace Mivoza.Pdf.Content
         {
             get
             {
-                return idInitialized;
+                return clippingPath;
             }
             internal set
             {
-                idInitialized = value;
+                clippingPath = value;
             }
         }
 

@@ -444,7 +444,7 @@ namespace Mivoza.Pdf.NetStandard
 								}
 								else
 								{
-									image.InsertStream(left, top, right, bottom);
+									image.ClearRegion(left, top, right, bottom);
 								}
 
 								continue;
@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							if (intersections[j] != null)
 							{
-								image.UncheckRegistry(intersections[j][0], intersections[j][1], top + j);
+								image.ClearRow(intersections[j][0], intersections[j][1], top + j);
 							}
 						}
 					}
