@@ -173,7 +173,7 @@ namespace Mivoza.Pdf
         /// Rewrites every name through WinAnsiEncoding, then sorts the items by ordinal name comparison.
         /// Each swap goes through SetItem, so the pair list stays in step.
         /// </summary>
-        internal void ConnectPage()
+        internal void EncodeAndSortNames()
         {
             bool overlap;
             WinAnsiEncoding readCache = WinAnsiEncoding.Instance;

@@ -331,7 +331,7 @@ namespace Mivoza.Pdf
         /// </summary>
         public override void Save(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
         {
-            CopyConnection();
+            PrepareCatalog();
             if (securityHandler != null)
             {
                 securityHandler.DocumentId = id;
@@ -359,7 +359,7 @@ namespace Mivoza.Pdf
         /// Brings the catalog up to date before it is saved or checked: annotation appearances,
         /// name trees and the XMP metadata taken from the document information.
         /// </summary>
-        internal void CopyConnection()
+        internal void PrepareCatalog()
         {
             for (int i = 0; i < pages.Count; i++)
             {
@@ -424,11 +424,11 @@ namespace Mivoza.Pdf
             {
                 names = new PdfCosDictionary();
             }
-            javaScriptBlocks.ReplaceComponent();
+            javaScriptBlocks.SortByName();
             names[PdfNames.JavaScript] = NameTree(javaScriptBlocks.NamesArray);
-            fileAttachments.ConnectPage();
+            fileAttachments.EncodeAndSortNames();
             names[PdfNames.EmbeddedFiles] = NameTree(fileAttachments.NamesArray);
-            namedDestinations.ConnectPage();
+            namedDestinations.SortByName();
             names[PdfNames.Dests] = NameTree(namedDestinations.NamesArray);
             Catalog[PdfNames.Names] = names.Count > 0 ? names : null;
         }

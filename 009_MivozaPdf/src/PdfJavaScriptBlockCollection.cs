@@ -161,7 +161,7 @@ namespace Mivoza.Pdf
         /// A bubble sort by Name that goes through the indexer, so SetItem keeps the array pairs in
         /// the same order.
         /// </summary>
-        internal void ReplaceComponent()
+        internal void SortByName()
         {
             bool isFinished = false;
 

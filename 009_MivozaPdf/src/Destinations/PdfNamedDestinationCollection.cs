@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Destinations
         /// Bubble sorts the items by name using culture-sensitive CompareTo; each swap goes through
         /// SetItem, so namesArray is reordered along with the items.
         /// </summary>
-        internal void ConnectPage()
+        internal void SortByName()
         {
             bool flag = false;
 

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Standards
 			// A new formatter per call, so the violation list and the output profile flags always
 			// start empty and never carry over between documents.
 			PdfAFormatter converter = new PdfAFormatter();
-			document.CopyConnection();
+			document.PrepareCatalog();
             converter.CheckDocument(document.CosDictionary, format, profileName);
 			// Every check appends to exceptionList rather than throwing, so all violations are
 			// reported together in one PdfAAggregateException. When any exist, the metadata is
