@@ -50,7 +50,7 @@ namespace Mivoza.Pdf
             Payload = fileData;
         }
 
-        internal FileSpecification InsertEditor
+        internal FileSpecification FileSpec
         {
             get
             {

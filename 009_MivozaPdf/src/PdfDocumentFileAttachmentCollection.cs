@@ -118,12 +118,12 @@ namespace Mivoza.Pdf
                     newItem.CosName.Value = DateTime.Now.Ticks.ToString() + Count.ToString();
                 }
                 namesArray.Insert(index * 2, newItem.CosName);
-                namesArray.Insert(index * 2 + 1, newItem.InsertEditor.Dictionary);
+                namesArray.Insert(index * 2 + 1, newItem.FileSpec.Dictionary);
                 if (affArray != null)
                 {
-                    if (affArray.IndexOf(newItem.InsertEditor.Dictionary) == -1)
+                    if (affArray.IndexOf(newItem.FileSpec.Dictionary) == -1)
                     {
-                        affArray.Add(newItem.InsertEditor.Dictionary);
+                        affArray.Add(newItem.FileSpec.Dictionary);
                     }
                 }
             }
@@ -133,12 +133,12 @@ namespace Mivoza.Pdf
         {
             base.SetItem(index, newItem);
             namesArray[index * 2] = newItem.CosName;
-            namesArray[index * 2 + 1] = newItem.InsertEditor.Dictionary;
+            namesArray[index * 2 + 1] = newItem.FileSpec.Dictionary;
             if (affArray != null)
             {
-                if (affArray.IndexOf(newItem.InsertEditor.Dictionary) == -1)
+                if (affArray.IndexOf(newItem.FileSpec.Dictionary) == -1)
                 {
-                    affArray.Add(newItem.InsertEditor.Dictionary);
+                    affArray.Add(newItem.FileSpec.Dictionary);
                 }
             }
         }
@@ -152,9 +152,9 @@ namespace Mivoza.Pdf
             namesArray.RemoveAt(index * 2);
             if (affArray != null)
             {
-                if (affArray.IndexOf(item.InsertEditor.Dictionary) != -1)
+                if (affArray.IndexOf(item.FileSpec.Dictionary) != -1)
                 {
-                    affArray.Remove(item.InsertEditor.Dictionary);
+                    affArray.Remove(item.FileSpec.Dictionary);
                 }
             }
         }

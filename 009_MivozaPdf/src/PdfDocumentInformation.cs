@@ -52,7 +52,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                InsertEditor(PdfNames.Title, value);
+                SetString(PdfNames.Title, value);
             }
         }
 
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                InsertEditor(PdfNames.Author, value);
+                SetString(PdfNames.Author, value);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                InsertEditor(PdfNames.Subject, value);
+                SetString(PdfNames.Subject, value);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                InsertEditor(PdfNames.Keywords, value);
+                SetString(PdfNames.Keywords, value);
             }
         }
 
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                InsertEditor(PdfNames.Creator, value);
+                SetString(PdfNames.Creator, value);
             }
         }
 
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                InsertEditor(PdfNames.Producer, value);
+                SetString(PdfNames.Producer, value);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf
             {
                 // DateTime.MinValue removes the entry, which matches the getter's empty result.
                 string text = value == DateTime.MinValue ? null : PdfStringHelper.FormatPdfDate(value);
-                InsertEditor(PdfNames.CreationDate, text);
+                SetString(PdfNames.CreationDate, text);
             }
         }
 
@@ -149,14 +149,14 @@ namespace Mivoza.Pdf
             set
             {
                 string text = value == DateTime.MinValue ? null : PdfStringHelper.FormatPdfDate(value);
-                InsertEditor(PdfNames.ModDate, text);
+                SetString(PdfNames.ModDate, text);
             }
         }
 
         /// <summary>
         /// A null value removes the key instead of storing an empty string.
         /// </summary>
-        private void InsertEditor(PdfCosName key, string value)
+        private void SetString(PdfCosName key, string value)
         {
             if (value == null)
             {

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 fileAttachment = value;
-                AnnotationDictionary[PdfNames.FS] = value != null ? value.InsertEditor.Dictionary : null;
+                AnnotationDictionary[PdfNames.FS] = value != null ? value.FileSpec.Dictionary : null;
             }
         }
 

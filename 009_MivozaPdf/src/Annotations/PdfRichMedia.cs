@@ -68,12 +68,12 @@ namespace Mivoza.Pdf.Annotations
             // An asset whose dictionary is already in the array is silently not added, which keeps
             // duplicates out of the name tree. The caller gets no error, and Count does not
             // change.
-            if (names.IndexOf(newItem.InsertPath.Dictionary) == -1)
+            if (names.IndexOf(newItem.FileSpec.Dictionary) == -1)
             {
                 // The name goes in before the dictionary so that the alternating name and value
                 // layout holds at 2*index.
                 names.Insert(2 * index, new PdfCosString(newItem.AssetName));
-                names.Insert((2 * index) + 1, newItem.InsertPath.Dictionary);
+                names.Insert((2 * index) + 1, newItem.FileSpec.Dictionary);
                 base.InsertItem(index, newItem);
             }
         }
@@ -84,10 +84,10 @@ namespace Mivoza.Pdf.Annotations
 
             // Replacing an item with an asset already present in the array is ignored entirely,
             // and the old pair stays in place.
-            if (names.IndexOf(newItem.InsertPath.Dictionary) == -1)
+            if (names.IndexOf(newItem.FileSpec.Dictionary) == -1)
             {
                 names[2 * index] = new PdfCosString(newItem.AssetName);
-                names[(2 * index) + 1] = newItem.InsertPath.Dictionary;
+                names[(2 * index) + 1] = newItem.FileSpec.Dictionary;
                 base.SetItem(index, newItem);
             }
         }
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.Annotations
             // collection. If several entries match, the last one wins.
             while (i < assets.Count)
             {
-                if (Object.ReferenceEquals(assets[i].InsertPath.Dictionary, assetDictionary))
+                if (Object.ReferenceEquals(assets[i].FileSpec.Dictionary, assetDictionary))
                 {
                     asset = assets[i];
                 }
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Annotations
                 this.asset = value;
                 if (asset != null)
                 {
-                    this.cosDictionary[PdfNames.Asset] = asset.InsertPath.Dictionary;
+                    this.cosDictionary[PdfNames.Asset] = asset.FileSpec.Dictionary;
                 }
                 else
                 {

@@ -136,11 +136,11 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                 {
                     if (richMediaContent.Assets.Count > 0)
                     {
-                        if (richMediaContent.Assets[0].InsertPath.EmbeddedFiles != null)
+                        if (richMediaContent.Assets[0].FileSpec.EmbeddedFiles != null)
                         {
                             // Only the first asset is read, and it returns null when there is no
                             // content, no assets or no embedded file.
-                            data = richMediaContent.Assets[0].InsertPath.EmbeddedFiles.EmbeddedFile.Data;
+                            data = richMediaContent.Assets[0].FileSpec.EmbeddedFiles.EmbeddedFile.Data;
                         }
                     }
                 }
@@ -357,11 +357,11 @@ public class PdfRichMediaAnnotation : PdfAnnotation
             {
                 if (richMediaContent.Assets != null && richMediaContent.Assets.Count > 0)
                 {
-                    if (richMediaContent.Assets[0].InsertPath != null)
+                    if (richMediaContent.Assets[0].FileSpec != null)
                     {
-                        if (richMediaContent.Assets[0].InsertPath.EmbeddedFiles != null)
+                        if (richMediaContent.Assets[0].FileSpec.EmbeddedFiles != null)
                         {
-                            flashName = richMediaContent.Assets[0].InsertPath.FileName;
+                            flashName = richMediaContent.Assets[0].FileSpec.FileName;
                         }
                     }
                 }
@@ -384,7 +384,7 @@ public class PdfRichMediaAnnotation : PdfAnnotation
                 throw new InvalidOperationException("FlashFile requires a flash asset; set FlashPayload first.");
             }
 
-            richMediaContent.Assets[0].InsertPath.FileName = value;
+            richMediaContent.Assets[0].FileSpec.FileName = value;
             richMediaContent.Assets[0].AssetName = value;
         }
     }//FlashFile

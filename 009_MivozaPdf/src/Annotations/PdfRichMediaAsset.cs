@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Properties
 
-        internal FileSpecification InsertPath
+        internal FileSpecification FileSpec
         {
             get
             {

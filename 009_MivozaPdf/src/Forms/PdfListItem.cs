@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Forms
 			this.values = value;
 		}
 
-		internal static PdfListItem InsertEditor(string name, string value)
+		internal static PdfListItem Create(string name, string value)
 		{
 			return new PdfListItem(name, value);
 		}
