@@ -496,11 +496,11 @@ namespace Mivoza.Pdf.NetStandard {
 					{
 						for (int column = 0; column < idInitialized; column += blockWidth)
 						{
-							if (!BatchBuildImage(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
+							if (!DecodeBaselineBlock(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
 							{
 								return false;
 							}
-							SearchDockingPane(quantizationTables[frameComponents[component].QuantizationTable], coefficients, samples);
+							DequantizeAndIdct(quantizationTables[frameComponents[component].QuantizationTable], coefficients, samples);
 							int offset = x + column;
 							if (scaleX == 1 && scaleY == 1)
 							{
@@ -654,12 +654,12 @@ namespace Mivoza.Pdf.NetStandard {
 								}
 								if (firstWindow)
 								{
-									if (!HideTreeNode(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
+									if (!DecodeProgressiveBlock(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
 									{
 										return;
 									}
 								}
-								else if (!BatchBuildImage(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
+								else if (!DecodeBaselineBlock(dcTables[scan.DcTable[component]], acTables[scan.AcTable[component]], ref frameComponents[component].DcPredictor, coefficients))
 								{
 									return;
 								}
@@ -681,7 +681,7 @@ namespace Mivoza.Pdf.NetStandard {
 			}
 		}
 
-		private bool BatchBuildImage(JpegHuffmanTable firstWindow, JpegHuffmanTable variableMap, ref int idInitialized, int[] propStoreSet)
+		private bool DecodeBaselineBlock(JpegHuffmanTable firstWindow, JpegHuffmanTable variableMap, ref int idInitialized, int[] propStoreSet)
 		{
 			int size = DecodeHuffman(firstWindow);
 			if (size == 9999)
@@ -741,7 +741,7 @@ namespace Mivoza.Pdf.NetStandard {
 			return true;
 		}
 
-		private bool HideTreeNode(JpegHuffmanTable firstWindow, JpegHuffmanTable variableMap, ref int idInitialized, int[] propStoreSet)
+		private bool DecodeProgressiveBlock(JpegHuffmanTable firstWindow, JpegHuffmanTable variableMap, ref int idInitialized, int[] propStoreSet)
 		{
 			int size;
 			int value;
@@ -948,7 +948,7 @@ namespace Mivoza.Pdf.NetStandard {
 									}
 									index += windowDisposed * scaleY;
 								}
-								SearchDockingPane(table, coefficients, samples);
+								DequantizeAndIdct(table, coefficients, samples);
 								plane = syncObjectID[component];
 								index = (y + row) * windowDisposed + (x + column);
 								if (scaleX == 1 && scaleY == 1)
@@ -1050,7 +1050,7 @@ namespace Mivoza.Pdf.NetStandard {
 			}
 		}
 
-		private void SearchDockingPane(short[] firstWindow, int[] variableMap, int[] idInitialized)
+		private void DequantizeAndIdct(short[] firstWindow, int[] variableMap, int[] idInitialized)
 		{
 			int t0, t1, t2, t3, t4, t5, t6, t7, tmp;
 			for (int j = 0; j < 64; j++)
