@@ -29,14 +29,14 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The option's value, or its default, or null.
         /// </summary>
-        internal string DeployAspect(string name)
+        internal string Get(string name)
         {
             string value;
             if (values.TryGetValue(name, out value))
             {
                 return value;
             }
-            return defaults != null ? defaults.DeployAspect(name) : null;
+            return defaults != null ? defaults.Get(name) : null;
         }
     }
 }

@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.NetStandard
 			// "Off", which is the default from ReplaceComponent.
 			if(fileFormat.isJp2File)
 			{
-				if (parameters.DeployAspect("nocolorspace").Equals("Off"))
+				if (parameters.Get("nocolorspace").Equals("Off"))
 				{
 					try
 					{					
