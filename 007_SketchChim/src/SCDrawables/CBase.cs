@@ -474,8 +474,7 @@ namespace SketchChim.SCDrawables
             return base.GetsClicked(point, sel);
         }
         /// <summary>
-        /// Unlike the other overload, this one has no fallback to the base hit test. Every child
-        /// must implement ISCBaseDrawRec, or the cast throws.
+        /// Unlike the other overload, this one has no fallback to the base hit test.
         /// </summary>
         public override bool GetsClicked(SCPoint point, out ISCDrawable clickedDrawable, SELECTIONTYPE sel)
         {
