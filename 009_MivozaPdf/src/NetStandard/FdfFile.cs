@@ -253,12 +253,14 @@ namespace Mivoza.Pdf.NetStandard
                     FdfFieldData currentItem = new FdfFieldData();
                     currentItem.Name = newName;
                     currentItem.Value = multipleValueStyle.CleanPath("/V", "");
-                    currentItem.FieldFlags = (long)multipleValueStyle.AttachTemplate("/Ff", (double)Int64.MaxValue);
-                    currentItem.SetFieldFlags = (long)multipleValueStyle.AttachTemplate("/SetFf", (double)Int64.MaxValue);
-                    currentItem.ClearFieldFlags = (long)multipleValueStyle.AttachTemplate("/ClrFf", (double)Int64.MaxValue);
-                    currentItem.AnnotationFlags = (long)multipleValueStyle.AttachTemplate("/F", (double)Int64.MaxValue);
-                    currentItem.SetAnnotationFlags = (long)multipleValueStyle.AttachTemplate("/SetF", (double)Int64.MaxValue);
-                    currentItem.ClearAnnotationFlags = (long)multipleValueStyle.AttachTemplate("/ClrF", (double)Int64.MaxValue);
+                    // An absent flag entry stays Int64.MaxValue; that value given as a double default
+                    // would not convert back to it.
+                    currentItem.FieldFlags = multipleValueStyle["/Ff"] is PdfCosNumber ? (long)multipleValueStyle.AttachTemplate("/Ff", 0) : Int64.MaxValue;
+                    currentItem.SetFieldFlags = multipleValueStyle["/SetFf"] is PdfCosNumber ? (long)multipleValueStyle.AttachTemplate("/SetFf", 0) : Int64.MaxValue;
+                    currentItem.ClearFieldFlags = multipleValueStyle["/ClrFf"] is PdfCosNumber ? (long)multipleValueStyle.AttachTemplate("/ClrFf", 0) : Int64.MaxValue;
+                    currentItem.AnnotationFlags = multipleValueStyle["/F"] is PdfCosNumber ? (long)multipleValueStyle.AttachTemplate("/F", 0) : Int64.MaxValue;
+                    currentItem.SetAnnotationFlags = multipleValueStyle["/SetF"] is PdfCosNumber ? (long)multipleValueStyle.AttachTemplate("/SetF", 0) : Int64.MaxValue;
+                    currentItem.ClearAnnotationFlags = multipleValueStyle["/ClrF"] is PdfCosNumber ? (long)multipleValueStyle.AttachTemplate("/ClrF", 0) : Int64.MaxValue;
                     collection.Add(currentItem);
                 }
             }

@@ -5,6 +5,7 @@ using Mivoza.Pdf;
 using Mivoza.Pdf.Actions;
 using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Destinations;
+using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
 using Xunit;
 
@@ -116,6 +117,35 @@ namespace SketchChim.Tests.Part009
 
             Assert.Equal(new DateTime(2020, 5, 4, 3, 2, 1), loaded.CreationDate);
             Assert.Equal(new DateTime(2021, 6, 5, 4, 3, 2), loaded.ModifyDate);
+        }
+
+        private static PdfFixedDocument Load(PdfFixedDocument document)
+        {
+            return new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(PdfTestFiles.SaveToText(document))));
+        }
+
+        private static void ImportFdf(PdfFixedDocument document, string fields)
+        {
+            string fdf = "%FDF-1.2\n1 0 obj\n<< /FDF << /Fields [ " + fields + " ] >> >>\nendobj\ntrailer\n<< /Root 1 0 R >>\n%%EOF\n";
+            document.Form.ImportData(new MemoryStream(Encoding.ASCII.GetBytes(fdf)), PdfFormDataFormat.FDF);
+        }
+
+        [Fact]
+        public void ImportedFdfValuesWithoutFlagEntriesKeepTheFieldFlags()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfTextBoxField name = new PdfTextBoxField("Name");
+            page.Fields.Add(name);
+            name.ReadOnly = true;
+            name.Multiline = true;
+
+            ImportFdf(document, "<< /T (Name) /V (Huber) >>");
+
+            Assert.Equal("Huber", name.Text);
+            Assert.True(name.ReadOnly);
+            Assert.True(name.Multiline);
         }
     }
 }
