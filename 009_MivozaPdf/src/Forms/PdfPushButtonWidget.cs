@@ -378,6 +378,7 @@ namespace Mivoza.Pdf.Forms
 				if (v != null)
 				{
 					icon = new PdfFormXObject(v);
+					iconSize = new PdfSize(icon.Width, icon.Height);
 				}
 			}
 		}

@@ -147,5 +147,26 @@ namespace SketchChim.Tests.Part009
             Assert.True(name.ReadOnly);
             Assert.True(name.Multiline);
         }
+
+        [Fact]
+        public void ALoadedButtonWithAnIconIsRedrawnWhenItsCaptionChanges()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfPushButtonField button = new PdfPushButtonField("Senden");
+            page.Fields.Add(button);
+            PdfPushButtonWidget widget = button.Widgets[0] as PdfPushButtonWidget;
+            widget.VisualRectangle = new PdfVisualRectangle(50, 50, 100, 40);
+            widget.Caption = "Senden";
+            widget.IconLayout = PdfPushButtonIconLayout.IconTop;
+            widget.Icon = new PdfFormXObject(20, 20);
+
+            PdfPushButtonWidget loaded = Load(document).Form.Fields["Senden"].Widgets[0] as PdfPushButtonWidget;
+            loaded.Caption = "Abschicken";
+
+            Assert.Equal(20, loaded.IconSize.Width);
+            Assert.Equal("Abschicken", loaded.Caption);
+        }
     }
 }
