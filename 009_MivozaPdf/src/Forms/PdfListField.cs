@@ -148,17 +148,17 @@ namespace Mivoza.Pdf.Forms
 
 					if (!found)
 					{
+						// No match
+						ListSelectedIndex = -1;
+
 						// Text that matches no item is kept only when the field is editable;
-						// otherwise the selection is cleared.
+						// otherwise the selection stays cleared.
 						if (edit)
 						{
 							// Allow different value
 							isUnlistedValue = true;
 							base.SetFieldValue(value);
 						}
-
-						// No match
-						ListSelectedIndex = -1;
 					}
 				}
 			}

@@ -149,6 +149,24 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void FreeTextTypedIntoAnEditableComboBoxReplacesItsSelectedItem()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfComboBoxField stove = new PdfComboBoxField("Ofen");
+            page.Fields.Add(stove);
+            stove.Widgets[0].VisualRectangle = new PdfVisualRectangle(50, 50, 100, 20);
+            stove.Editable = true;
+            stove.Items.Add(new PdfListItem("Kachelofen", "Kachelofen"));
+            stove.Value = "Kachelofen";
+
+            stove.Value = "Kaminofen";
+
+            Assert.Equal("Kaminofen", Load(document).Form.Fields["Ofen"].Value);
+        }
+
+        [Fact]
         public void ALoadedButtonWithAnIconIsRedrawnWhenItsCaptionChanges()
         {
             PdfFixedDocument document = new PdfFixedDocument();
