@@ -170,20 +170,20 @@ namespace Mivoza.Pdf.Forms
 			{
 				if (lt.SetFieldFlags != long.MaxValue)
 				{
-					Editable = ((lt.SetFieldFlags & 262144L) == 262144L);
-					Sort = ((lt.SetFieldFlags & 524288L) == 524288L);
-					EnableSpellCheck = ((lt.SetFieldFlags & 4194304L) != 4194304L);
-					CommitOnSelectionChange = ((lt.SetFieldFlags & 67108864L) == 67108864L);
+					Editable = Editable || ((lt.SetFieldFlags & 262144L) == 262144L);
+					Sort = Sort || ((lt.SetFieldFlags & 524288L) == 524288L);
+					EnableSpellCheck = EnableSpellCheck && ((lt.SetFieldFlags & 4194304L) != 4194304L);
+					CommitOnSelectionChange = CommitOnSelectionChange || ((lt.SetFieldFlags & 67108864L) == 67108864L);
 				}
 
 				// In this entry a set bit turns its property off, except spell checking, which it
 				// turns on because that bit is inverted.
 				if (lt.ClearFieldFlags != long.MaxValue)
 				{
-					Editable = !((lt.ClearFieldFlags & 262144L) == 262144L);
-					Sort = !((lt.ClearFieldFlags & 524288L) == 524288L);
-					EnableSpellCheck = ((lt.ClearFieldFlags & 4194304L) == 4194304L);
-					CommitOnSelectionChange = !((lt.ClearFieldFlags & 67108864L) == 67108864L);
+					Editable = Editable && !((lt.ClearFieldFlags & 262144L) == 262144L);
+					Sort = Sort && !((lt.ClearFieldFlags & 524288L) == 524288L);
+					EnableSpellCheck = EnableSpellCheck || ((lt.ClearFieldFlags & 4194304L) == 4194304L);
+					CommitOnSelectionChange = CommitOnSelectionChange && !((lt.ClearFieldFlags & 67108864L) == 67108864L);
 				}
 			}
 		}

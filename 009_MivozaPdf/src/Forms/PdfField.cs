@@ -711,18 +711,18 @@ namespace Mivoza.Pdf.Forms
 			{
 				if (lt.SetFieldFlags != long.MaxValue)
 				{
-					ReadOnly = ((lt.SetFieldFlags & 1L) == 1L);
-					Required = ((lt.SetFieldFlags & 2L) == 2L);
-					Export = ((lt.SetFieldFlags & 4L) != 4L);
+					ReadOnly = ReadOnly || ((lt.SetFieldFlags & 1L) == 1L);
+					Required = Required || ((lt.SetFieldFlags & 2L) == 2L);
+					Export = Export && ((lt.SetFieldFlags & 4L) != 4L);
 				}
 
 				// The clear-bits entry runs last, so it overrides the set-bits entry, and a set
 				// bit turns its flag off.
 				if (lt.ClearFieldFlags != long.MaxValue)
 				{
-					ReadOnly = !((lt.ClearFieldFlags & 1L) == 1L);
-					Required = !((lt.ClearFieldFlags & 2L) == 2L);
-					Export = !((lt.ClearFieldFlags & 4L) != 4L);
+					ReadOnly = ReadOnly && !((lt.ClearFieldFlags & 1L) == 1L);
+					Required = Required && !((lt.ClearFieldFlags & 2L) == 2L);
+					Export = Export || !((lt.ClearFieldFlags & 4L) != 4L);
 				}
 			}
 		}

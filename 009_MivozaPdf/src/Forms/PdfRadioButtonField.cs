@@ -290,8 +290,8 @@ namespace Mivoza.Pdf.Forms
 			this.ReadOnly = readOnly;
 			base.ImportFdfData(data);
 			// Int64.MaxValue marks a flag source as absent. When the first source is present it
-			// alone decides NoToggleToOff. Otherwise, each of the later sources that is present
-			// overrides the one before it, and the last one inverts the bit.
+			// alone decides NoToggleToOff. Otherwise, its bit set in the second source turns it on
+			// and its bit set in the third turns it off.
 			if (data.FieldFlags != Int64.MaxValue)
 			{
 				this.NoToggleToOff = (data.FieldFlags & 16384) == 16384;
@@ -299,11 +299,11 @@ namespace Mivoza.Pdf.Forms
 			}
 			if (data.SetFieldFlags != Int64.MaxValue)
 			{
-				this.NoToggleToOff = (data.SetFieldFlags & 16384) == 16384;
+				this.NoToggleToOff = this.NoToggleToOff || (data.SetFieldFlags & 16384) == 16384;
 			}
 			if (data.ClearFieldFlags != Int64.MaxValue)
 			{
-				this.NoToggleToOff = (data.ClearFieldFlags & 16384) != 16384;
+				this.NoToggleToOff = this.NoToggleToOff && (data.ClearFieldFlags & 16384) != 16384;
 			}
 		}
 		internal override void ImportDataPacket(XfdfField data)

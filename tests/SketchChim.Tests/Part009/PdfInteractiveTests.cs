@@ -149,6 +149,43 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void ImportedSetAndClearFlagEntriesChangeOnlyTheirBits()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfCheckBoxField paid = new PdfCheckBoxField("Bezahlt");
+            page.Fields.Add(paid);
+            paid.ReadOnly = true;
+            paid.Required = true;
+            PdfCheckBoxField signed = new PdfCheckBoxField("Unterschrieben");
+            page.Fields.Add(signed);
+            signed.Required = true;
+            PdfComboBoxField stove = new PdfComboBoxField("Ofen");
+            page.Fields.Add(stove);
+            stove.Editable = true;
+            stove.Sort = true;
+            PdfRadioButtonField fuel = new PdfRadioButtonField("Brennstoff");
+            page.Fields.Add(fuel);
+            fuel.NoToggleToOff = true;
+
+            // ClrFf 1 and SetFf 1 touch only read-only; SetFf 2 only required.
+            ImportFdf(document, "<< /T (Bezahlt) /ClrFf 1 >> << /T (Unterschrieben) /SetFf 1 >> << /T (Ofen) /SetFf 2 /ClrFf 1 >> << /T (Brennstoff) /SetFf 2 >>");
+
+            Assert.False(paid.ReadOnly);
+            Assert.True(paid.Required);
+            Assert.True(paid.Export);
+            Assert.True(signed.ReadOnly);
+            Assert.True(signed.Required);
+            Assert.True(stove.Required);
+            Assert.True(stove.Editable);
+            Assert.True(stove.Sort);
+            Assert.False(stove.CommitOnSelectionChange);
+            Assert.True(fuel.Required);
+            Assert.True(fuel.NoToggleToOff);
+        }
+
+        [Fact]
         public void FreeTextTypedIntoAnEditableComboBoxReplacesItsSelectedItem()
         {
             PdfFixedDocument document = new PdfFixedDocument();
