@@ -108,13 +108,13 @@ namespace Mivoza.Pdf.Forms
             }
             else if (fieldProcessingData.SetFieldFlags != long.MaxValue)
             {
-                Sort = (fieldProcessingData.FieldFlags & SortFlag) == SortFlag;
-                CommitOnSelectionChange = (fieldProcessingData.FieldFlags & CommitOnSelectionChangeFlag) == CommitOnSelectionChangeFlag;
+                Sort = Sort || (fieldProcessingData.SetFieldFlags & SortFlag) == SortFlag;
+                CommitOnSelectionChange = CommitOnSelectionChange || (fieldProcessingData.SetFieldFlags & CommitOnSelectionChangeFlag) == CommitOnSelectionChangeFlag;
             }
             if (fieldProcessingData.ClearFieldFlags != long.MaxValue)
             {
-                Sort = (fieldProcessingData.FieldFlags & SortFlag) != SortFlag;
-                CommitOnSelectionChange = (fieldProcessingData.FieldFlags & CommitOnSelectionChangeFlag) != CommitOnSelectionChangeFlag;
+                Sort = Sort && (fieldProcessingData.ClearFieldFlags & SortFlag) != SortFlag;
+                CommitOnSelectionChange = CommitOnSelectionChange && (fieldProcessingData.ClearFieldFlags & CommitOnSelectionChangeFlag) != CommitOnSelectionChangeFlag;
             }
         }
     }

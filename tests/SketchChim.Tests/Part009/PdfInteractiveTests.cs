@@ -186,6 +186,26 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void ImportedFlagEntriesLeaveTheListBoxOptionsTheyDoNotName()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfListBoxField plain = new PdfListBoxField("Bezirk");
+            page.Fields.Add(plain);
+            PdfListBoxField sorted = new PdfListBoxField("Kehrtag");
+            page.Fields.Add(sorted);
+            sorted.Sort = true;
+
+            ImportFdf(document, "<< /T (Bezirk) /SetFf 1 >> << /T (Kehrtag) /ClrFf 1 >>");
+
+            Assert.True(plain.ReadOnly);
+            Assert.False(plain.Sort);
+            Assert.False(plain.CommitOnSelectionChange);
+            Assert.True(sorted.Sort);
+        }
+
+        [Fact]
         public void FreeTextTypedIntoAnEditableComboBoxReplacesItsSelectedItem()
         {
             PdfFixedDocument document = new PdfFixedDocument();
