@@ -353,20 +353,20 @@ namespace Mivoza.Pdf.Forms
 			// Only reached when no full flag set was given; applies the second flag set.
 			if (fieldData.SetFieldFlags != long.MaxValue)
 			{
-				this.Multiline = (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline;
-				this.Password = (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password;
-				this.SpellCheck = !((fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
-				this.Scroll = !((fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll);
-				this.Comb = (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb;
+				this.Multiline = this.Multiline || (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline;
+				this.Password = this.Password || (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password;
+				this.SpellCheck = this.SpellCheck && !((fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck);
+				this.Scroll = this.Scroll && !((fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll);
+				this.Comb = this.Comb || (fieldData.SetFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb;
 			}
 
 			if (fieldData.ClearFieldFlags != long.MaxValue)
 			{
-				this.Multiline = !((fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline);
-				this.Password = !((fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password);
-				this.SpellCheck = (fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck;
-				this.Scroll = (fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll;
-				this.Comb = !((fieldData.FieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb);
+				this.Multiline = this.Multiline && !((fieldData.ClearFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Multiline) == (Int64)PdfTextBoxFieldFlagMasks.Multiline);
+				this.Password = this.Password && !((fieldData.ClearFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Password) == (Int64)PdfTextBoxFieldFlagMasks.Password);
+				this.SpellCheck = this.SpellCheck || (fieldData.ClearFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck) == (Int64)PdfTextBoxFieldFlagMasks.DoNotSpellCheck;
+				this.Scroll = this.Scroll || (fieldData.ClearFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll) == (Int64)PdfTextBoxFieldFlagMasks.DoNotScroll;
+				this.Comb = this.Comb && !((fieldData.ClearFieldFlags & (Int64)PdfTextBoxFieldFlagMasks.Comb) == (Int64)PdfTextBoxFieldFlagMasks.Comb);
 			}
 		}
 

@@ -206,6 +206,32 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void ImportedFlagEntriesLeaveTheTextBoxOptionsTheyDoNotName()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfTextBoxField pin = new PdfTextBoxField("Pin");
+            page.Fields.Add(pin);
+            pin.Password = true;
+            pin.ReadOnly = true;
+            PdfTextBoxField note = new PdfTextBoxField("Notiz");
+            page.Fields.Add(note);
+            note.Multiline = true;
+            note.SpellCheck = false;
+
+            // 4194304 is the do-not-spell-check bit.
+            ImportFdf(document, "<< /T (Pin) /ClrFf 1 >> << /T (Notiz) /SetFf 2 /ClrFf 4194304 >>");
+
+            Assert.False(pin.ReadOnly);
+            Assert.True(pin.Password);
+            Assert.True(pin.Scroll);
+            Assert.True(note.Multiline);
+            Assert.True(note.SpellCheck);
+            Assert.True(note.Required);
+        }
+
+        [Fact]
         public void FreeTextTypedIntoAnEditableComboBoxReplacesItsSelectedItem()
         {
             PdfFixedDocument document = new PdfFixedDocument();
