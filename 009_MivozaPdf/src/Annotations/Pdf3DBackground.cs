@@ -23,10 +23,8 @@ namespace Mivoza.Pdf.Annotations
             cosDictionary[PdfNames.Type] = PdfNames._3DBG;
             cosDictionary[PdfNames.CS] = PdfNames.DeviceRGB;
             cosDictionary[PdfNames.EA] = new PdfCosBoolean(false);
-            // The default array holds the colour-space name first, giving 4 entries. The Color
-            // getter only accepts 3 entries, so it returns null until Color is assigned.
+            // The default array holds the 3 bare numbers of white, as the Color setter stores.
             PdfCosArray defaultColor = new PdfCosArray(new double[] { 1, 1, 1 });
-            defaultColor.Insert(0, PdfNames.DeviceRGB);
             cosDictionary[PdfNames.C] = defaultColor;
         }
 

@@ -269,5 +269,29 @@ namespace SketchChim.Tests.Part009
             Assert.Equal(20, loaded.IconSize.Width);
             Assert.Equal("Abschicken", loaded.Caption);
         }
+
+        [Fact]
+        public void ANew3DBackgroundIsWhiteInTheSavedDocument()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            Pdf3DStream model = new Pdf3DStream();
+            model.Content = new byte[] { 1, 2, 3 };
+            Pdf3DView view = new Pdf3DView();
+            view.ExternalName = "Dach";
+            view.Background = new Pdf3DBackground();
+            model.Views.Add(view);
+            Pdf3DAnnotation annotation = new Pdf3DAnnotation();
+            page.Annotations.Add(annotation);
+            annotation.VisualRectangle = new PdfVisualRectangle(50, 50, 200, 200);
+            annotation.Stream = model;
+
+            PdfRgbColor color = (Load(document).Pages[0].Annotations[0] as Pdf3DAnnotation).Stream.Views[0].Background.Color;
+
+            Assert.Equal(255, color.R);
+            Assert.Equal(255, color.G);
+            Assert.Equal(255, color.B);
+        }
     }
 }
