@@ -160,6 +160,7 @@ namespace Mivoza.Pdf.Graphics
                     checksum = (checksum + wrapper.Value) % 103;
                     char symbolByValue = barCodeA.GetSymbolByValue(checksum);
                     symbolTable[symbolByValue] = barCodeA.SymbolTable[symbolByValue];
+                    checksumSymbolOffset = symbolByValue - checksum;
                     return originalData;
                 }
                 else
@@ -174,6 +175,7 @@ namespace Mivoza.Pdf.Graphics
                     checksum = (checksum + wrapper.Value) % 103;
                     char symbolByValue = barCodeB.GetSymbolByValue(checksum);
                     symbolTable[symbolByValue] = barCodeB.SymbolTable[symbolByValue];
+                    checksumSymbolOffset = symbolByValue - checksum;
                     return originalData;
                 }
             }

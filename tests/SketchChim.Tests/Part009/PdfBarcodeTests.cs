@@ -1,7 +1,10 @@
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Rendering;
 using Xunit;
 
 namespace SketchChim.Tests.Part009
@@ -54,6 +57,27 @@ namespace SketchChim.Tests.Part009
                 .Select(m => new[] { double.Parse(m.Groups[1].Value), double.Parse(m.Groups[3].Value) }).ToArray();
             double[][] stop = bars.Skip(bars.Length - 4).ToArray();
             Assert.Equal(new double[] { 2, 2, 1 }, new[] { stop[1][0] - stop[0][1], stop[2][0] - stop[1][1], stop[3][0] - stop[2][1] });
+        }
+
+        [Fact]
+        public void Code128OfOneCharacterCarriesItsCheckSymbol()
+        {
+            // "A" takes subset A (check symbol 33), "a" subset B (check symbol (104 + 65) mod 103).
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            page.Graphics.DrawBarcode(new PdfCode128Barcode("A") { XDimension = 3 }, 50, 50);
+            page.Graphics.DrawBarcode(new PdfCode128Barcode("a") { XDimension = 3 }, 50, 250);
+            string png = Path.Combine(Path.GetTempPath(), "code128-" + Path.GetRandomFileName() + ".png");
+            using (FileStream file = File.Create(png))
+                new PdfPageRenderer(page).ConvertPageToImage(file, new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+
+            // zbarimg (zbar-tools) reads both symbols only when their check symbols are right.
+            Process zbar = Process.Start(new ProcessStartInfo("zbarimg", "-q --raw " + png) { RedirectStandardOutput = true, UseShellExecute = false });
+            string[] read = zbar.StandardOutput.ReadToEnd().Split('\n').Where(line => line != "").OrderBy(line => line, System.StringComparer.Ordinal).ToArray();
+            zbar.WaitForExit();
+            File.Delete(png);
+            Assert.Equal(new[] { "A", "a" }, read);
         }
 
         [Fact]
