@@ -142,9 +142,6 @@ namespace Mivoza.Pdf.Imaging.Tiff
             }
             this.WriteTag(writerLittleEndian, 0x115 /*Tag.SamplesPerPixel*/, 3 /*Types.Short*/, samples); // samples per pixel
 
-            if (this.m_includeAlpha)
-                this.WriteTag(writerLittleEndian, 0x152 /*Tag.ExtraSamples*/, 3 /*Types.Short*/, 1); // PDF always expects there is premultiplied alpha channel
-
             this.WriteTag(writerLittleEndian, 0x116 /*Tag.RowsPerStrip*/, 4 /*Types.Long*/, this.height); // RowsPerStrip
             this.WriteTag(writerLittleEndian, 0x117 /*Tag.StripByteCounts*/, 4 /*Types.Long*/, (int)this.input.Length); // StripByteCounts
             this.WriteTag(writerLittleEndian, 0x11A /*Tag.XResolution*/, 5 /*Types.Rational*/, (int)tag9Address - paletteLength - 4 * 4); // XResolution
@@ -156,6 +153,9 @@ namespace Mivoza.Pdf.Imaging.Tiff
 
             if (m_pallete != null)
                 this.WriteTag(writerLittleEndian, 0x140 /*Tag.ColorMap*/, 3 /*Types.Short*/, (int)tag9Address - paletteLength, m_pallete.Length);
+
+            if (this.m_includeAlpha)
+                this.WriteTag(writerLittleEndian, 0x152 /*Tag.ExtraSamples*/, 3 /*Types.Short*/, 1); // PDF always expects there is premultiplied alpha channel
 
             if ((frameType & 1 /*PdfImageTiffFrameFlags.NextFrameStub*/) == 1)
             {
