@@ -25,16 +25,16 @@ namespace Mivoza.Pdf.Graphics
             // are accepted as they stand.
             this.requiredLength = new int[] { 12, 14 };
 
-			this.symbolTable['0'] = new HeightModulatedBarcodeSymbol('0', 0, new byte[] { 2, 2, 1, 1, 1 }); // 11000
-			this.symbolTable['1'] = new HeightModulatedBarcodeSymbol('1', 1, new byte[] { 1, 1, 1, 2, 2 }); // 00011
-			this.symbolTable['2'] = new HeightModulatedBarcodeSymbol('2', 2, new byte[] { 1, 1, 2, 1, 2 }); // 00101
-			this.symbolTable['3'] = new HeightModulatedBarcodeSymbol('3', 3, new byte[] { 1, 1, 2, 2, 1 }); // 00110
-			this.symbolTable['4'] = new HeightModulatedBarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 2 }); // 01001
-			this.symbolTable['5'] = new HeightModulatedBarcodeSymbol('5', 5, new byte[] { 1, 2, 1, 2, 1 }); // 01010
-			this.symbolTable['6'] = new HeightModulatedBarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 }); // 01100
-			this.symbolTable['7'] = new HeightModulatedBarcodeSymbol('7', 7, new byte[] { 2, 1, 1, 1, 2 }); // 10001
-			this.symbolTable['8'] = new HeightModulatedBarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 }); // 10010
-			this.symbolTable['9'] = new HeightModulatedBarcodeSymbol('9', 9, new byte[] { 2, 1, 2, 1, 1 }); // 10100
+			this.symbolTable['0'] = new HeightModulatedBarcodeSymbol('0', 0, new byte[] { 1, 1, 2, 2, 2 }); // 00111
+			this.symbolTable['1'] = new HeightModulatedBarcodeSymbol('1', 1, new byte[] { 2, 2, 2, 1, 1 }); // 11100
+			this.symbolTable['2'] = new HeightModulatedBarcodeSymbol('2', 2, new byte[] { 2, 2, 1, 2, 1 }); // 11010
+			this.symbolTable['3'] = new HeightModulatedBarcodeSymbol('3', 3, new byte[] { 2, 2, 1, 1, 2 }); // 11001
+			this.symbolTable['4'] = new HeightModulatedBarcodeSymbol('4', 4, new byte[] { 2, 1, 2, 2, 1 }); // 10110
+			this.symbolTable['5'] = new HeightModulatedBarcodeSymbol('5', 5, new byte[] { 2, 1, 2, 1, 2 }); // 10101
+			this.symbolTable['6'] = new HeightModulatedBarcodeSymbol('6', 6, new byte[] { 2, 1, 1, 2, 2 }); // 10011
+			this.symbolTable['7'] = new HeightModulatedBarcodeSymbol('7', 7, new byte[] { 1, 2, 2, 2, 1 }); // 01110
+			this.symbolTable['8'] = new HeightModulatedBarcodeSymbol('8', 8, new byte[] { 1, 2, 2, 1, 2 }); // 01101
+			this.symbolTable['9'] = new HeightModulatedBarcodeSymbol('9', 9, new byte[] { 1, 2, 1, 2, 2 }); // 01011
 
 			// A single full-height bar frames the data at both ends.
 			this.symbolTable['*'] = new HeightModulatedBarcodeSymbol('*', 0, new byte[] { 2 });

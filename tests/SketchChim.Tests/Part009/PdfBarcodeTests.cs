@@ -81,6 +81,26 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void PlanetBarcodeDigitsAreThreeFullBarsAndTwoShortOnes()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfPlanetBarcode planet = new PdfPlanetBarcode("123456789012");
+            planet.XDimension = 1;
+            page.Graphics.DrawBarcode(planet, 0, 0);
+
+            // Each bar after the background is a path from its top, 3 for a full bar and lower for
+            // a short one: two frame bars and five for each of the 12 digits and the check digit.
+            string bars = string.Concat(Regex.Matches(PdfTestFiles.SaveToText(document), "\n\\d+ ([\\d.]+) m\n").Cast<Match>()
+                .Skip(1).Select(m => m.Groups[1].Value == "3" ? "1" : "0"));
+            Assert.Equal(67, bars.Length);
+            // The digits add up to 48, so the check digit is 2. PLANET digits are POSTNET's
+            // inverted: three full bars and two short ones each.
+            Assert.Equal("1" + "11100" + "11010" + "11001" + "10110" + "10101" + "10011" + "01110" + "01101" + "01011" + "00111" + "11100" + "11010" + "11010" + "1", bars);
+        }
+
+        [Fact]
         public void Code93DigitFourIsNineModulesWide()
         {
             // "4" and "5" each give their digit and a C check symbol of the same value, then a K
