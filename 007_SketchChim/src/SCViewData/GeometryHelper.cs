@@ -460,9 +460,9 @@ namespace SketchChim.SCViewData
                 t = ap_ab / ab2;
                 if (t == null)
                     return null;
-                float t_fl = (float)t;
                 if (t > 1) t = 1;
                 if (t < 0) t = 0;
+                float t_fl = (float)t;
                 return new SCPoint(a.X + ab.X * t_fl, a.Y + ab.Y * t_fl);
             }
             catch(Exception)

@@ -116,5 +116,16 @@ namespace SketchChim.Tests.Part007
             await add.InnerMenus.OfType<SCMenuFinish>().First().DoOnSelect(vm, finish);
             Assert.Equal(MENUSWITCHER.GO_UP, finish.goTo);
         }
+
+        [Fact]
+        public void ADoorTappedBeyondAWallsEndSitsOnThatEnd()
+        {
+            // The door menu places a door at the point of the nearest wall closest to the tap:
+            // for the wall (0,0)-(10,0) and a tap at (15,3) that is the wall's end (10,0), t = 1.
+            var point = GeometryHelper.ClosestPointToSegment(new SCPoint(15, 3), new SCPoint(0, 0), new SCPoint(10, 0), out float? t);
+            Assert.Equal(1, t);
+            Assert.Equal(10, point.X);
+            Assert.Equal(0, point.Y);
+        }
     }
 }
