@@ -691,8 +691,10 @@ namespace Mivoza.Pdf.NetStandard
 			formXreader.ParseContent(form.DecodedStream, true, true);
 			formXreader.OutputStream.Position = 0;
 
-			// The rewritten form is always stored Flate-encoded, whatever its filter was before.
+			// The rewritten form is always stored Flate-encoded, whatever its filter was before, and
+			// without the old filter's decode parameters.
 			form[PdfNames.Filter] = PdfNames.FlateDecode;
+			form[PdfNames.DecodeParms] = null;
 			form.InternalStream = StreamFilters.FlateEncode(formXreader.OutputStream);
 		}
 	}

@@ -133,6 +133,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 (context.ContentStreamContainer as PdfCosStream).InternalStream = newContentStream;
                 context.ContentStreamContainer[PdfNames.Filter] = filter;
+                context.ContentStreamContainer[PdfNames.DecodeParms] = null;
             }
             // CleanUp runs after the new content is stored, so subclasses see the rewritten
             // container.

@@ -12,6 +12,7 @@ using Mivoza.Pdf.Core.Exceptions;
 using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Redaction;
+using Mivoza.Pdf.Transforms;
 using Xunit;
 
 namespace SketchChim.Tests.Part009Read
@@ -277,6 +278,43 @@ namespace SketchChim.Tests.Part009Read
             Assert.Equal(62, kept[1].FragmentCorners[0].Y, 2);
             Assert.Equal(89.48, kept[2].FragmentCorners[0].X, 2);
             Assert.Equal(120, kept[2].FragmentCorners[0].Y, 2);
+        }
+
+        [Fact]
+        public void FormStoredWithAPredictorKeepsItsOtherTextWhenRedactedOrTransformed()
+        {
+            // The form's content is one PNG row (tag 0, no prediction) under Flate, as some
+            // writers store it; redaction and the gray transform both write it back plain Flate.
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add(new PdfPage());
+            PdfFormXObject form = new PdfFormXObject(250, 40);
+            PdfStandardFont font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 12);
+            form.Graphics.DrawString("Kehrbuch", font, new PdfBrush(new PdfRgbColor(255, 0, 0)), 0, 10);
+            form.Graphics.DrawString("Nord", font, new PdfBrush(new PdfRgbColor(255, 0, 0)), 150, 10);
+            PdfCosStream stream = (PdfCosStream)form.CosDictionary;
+            MemoryStream row = new MemoryStream();
+            row.WriteByte(0);
+            stream.InternalStream.Position = 0;
+            stream.InternalStream.CopyTo(row);
+            stream.InternalStream = new PdfBlockStream();
+            stream.InternalStream.Write(row.ToArray(), 0, (int)row.Length);
+            form.Graphics.CompressAndClose();
+            PdfCosDictionary parameters = new PdfCosDictionary();
+            parameters["/Predictor"] = new PdfCosNumber(12);
+            parameters["/Columns"] = new PdfCosNumber(row.Length - 1);
+            stream["/DecodeParms"] = parameters;
+            document.Pages[0].Graphics.DrawFormXObject(form, 20, 20, 250, 40);
+
+            PdfFixedDocument redacted = SaveAndLoad(document);
+            Assert.Equal("Kehrbuch Nord", new PdfContentExtractor(redacted.Pages[0]).ExtractText());
+            new PdfContentRedactor(redacted.Pages[0]).RedactArea(new PdfVisualRectangle(15, 20, 100, 40));
+            PdfFixedDocument gray = SaveAndLoad(document);
+            new PdfPageTransformer(gray.Pages[0]).ApplyTransform(new PdfConvertToGrayTransform());
+
+            string kept = new PdfContentExtractor(SaveAndLoad(redacted).Pages[0]).ExtractText();
+            Assert.DoesNotContain("Kehrbuch", kept);
+            Assert.Contains("Nord", kept);
+            Assert.Equal("Kehrbuch Nord", new PdfContentExtractor(SaveAndLoad(gray).Pages[0]).ExtractText());
         }
 
         [Fact]
