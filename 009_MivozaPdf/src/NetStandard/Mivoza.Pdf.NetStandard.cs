@@ -53,6 +53,10 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         stream.WriteByte(a);
                     }
+                    else
+                    {
+                        stream.ReadByte();
+                    }
                 }
 
                 sMask.InternalStream = StreamFilters.FlateEncode(stream);
