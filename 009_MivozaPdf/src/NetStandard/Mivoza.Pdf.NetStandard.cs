@@ -60,6 +60,8 @@ namespace Mivoza.Pdf.NetStandard
                 }
 
                 sMask.InternalStream = StreamFilters.FlateEncode(stream);
+                sMask[Mivoza.Pdf.Core.PdfNames.Filter] = Mivoza.Pdf.Core.PdfNames.FlateDecode;
+                sMask[Mivoza.Pdf.Core.PdfNames.DecodeParms] = null;
                 sMask[Mivoza.Pdf.Core.PdfNames.Length] = new Mivoza.Pdf.Core.Cos.PdfCosNumber(sMask.Stream.Length);
             }
         }
