@@ -143,9 +143,9 @@ namespace Mivoza.Pdf.Core
                     m_Position += offset;
                     break;
                 case SeekOrigin.End:
-                    // From End, the offset counts backwards from the end; the result is then
+                    // From End, the offset is added to the end; the result is then
                     // clamped into 0 to Length.
-                    m_Position = m_Buffer.Length * c_BinaryBlockSize - offset;
+                    m_Position = m_Buffer.Length * c_BinaryBlockSize + offset;
                     break;
             }
 

@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Core
                     m_Position += offset;
                     break;
                 case SeekOrigin.End:
-                    m_Position = m_Length - offset;
+                    m_Position = m_Length + offset;
                     break;
             }
 

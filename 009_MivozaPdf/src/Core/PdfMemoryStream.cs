@@ -165,8 +165,8 @@ namespace Mivoza.Pdf.Core
           this.position += offset;
           break;
         case SeekOrigin.End:
-          // From End the offset counts backward, so offset 2 on a 10-byte buffer gives position 8.
-          this.position = this.buffer.Length - offset;
+          // From End the offset is added, so offset -2 on a 10-byte buffer gives position 8.
+          this.position = this.buffer.Length + offset;
           break;
         default:
           break;

@@ -203,8 +203,8 @@ namespace Mivoza.Pdf.NetStandard
                     this.Position = this.Position + offset;
                     break;
                 case SeekOrigin.End:
-                    // From End, the offset is subtracted from the wrapped stream's length.
-                    this.Position = m_BaseStream.Length - offset;
+                    // From End, the offset is added to the wrapped stream's length.
+                    this.Position = m_BaseStream.Length + offset;
                     break;
             }
 

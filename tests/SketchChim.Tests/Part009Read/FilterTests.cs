@@ -48,6 +48,21 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void DecodedStreamSeeksBackFromItsEndByANegativeOffset()
+        {
+            // As with any Stream, e.g. for a zip reader that looks for its directory at the end.
+            PdfCosStream stream = new PdfCosStream();
+            stream.Stream = System.Text.Encoding.ASCII.GetBytes("Kehrbuch");
+            Stream decoded = stream.DecodedStream;
+            Stream memory = new Mivoza.Pdf.Core.PdfMemoryStream(stream.Stream);
+
+            Assert.Equal(6, decoded.Seek(-2, SeekOrigin.End));
+            Assert.Equal('c', decoded.ReadByte());
+            Assert.Equal(7, memory.Seek(-1, SeekOrigin.End));
+            Assert.Equal('h', memory.ReadByte());
+        }
+
+        [Fact]
         public void CcittGroup4RowsDecode()
         {
             PdfCosStream stream = new PdfCosStream();
