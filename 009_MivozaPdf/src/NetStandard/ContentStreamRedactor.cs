@@ -485,6 +485,13 @@ namespace Mivoza.Pdf.NetStandard
 						Core.Filters.CcittEncoder encoder = new Core.Filters.CcittEncoder(image.Width, image.Height, image.ImageStream);
 						imageStream.InternalStream = encoder.Encode();
 						imageStream[PdfNames.Filter] = PdfNames.CCITTFaxDecode;
+						// The encoder writes group 4 and codes 0 bits as white, while the decoded
+						// samples hold 0 for black: the old parameters give way to K -1 and BlackIs1.
+						PdfCosDictionary parameters = new PdfCosDictionary();
+						parameters[PdfNames.K] = new PdfCosNumber(-1d);
+						parameters[PdfNames.Columns] = new PdfCosNumber(image.Width);
+						parameters[PdfNames.BlackIs1] = new PdfCosBoolean(true);
+						imageStream[PdfNames.DecodeParms] = parameters;
 					}
 					else
 					{

@@ -318,6 +318,37 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void FaxImageKeepsItsPixelsOutsideTheRedactedArea()
+        {
+            // A 77 x 23 group 4 image with BlackIs1 left at false, whose top left corner is
+            // redacted: the rows below the area keep their pixels.
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add(new PdfPage());
+            PdfRawImage image = new PdfRawImage(new MemoryStream(new byte[1]));
+            image.Width = 77;
+            image.Height = 23;
+            image.BitsPerComponent = 1;
+            image.ColorSpace = new PdfGrayColorSpace();
+            PdfCosStream stream = (PdfCosStream)image.CosDictionary;
+            stream.Stream = Data("ccitt-g4.bin").ToArray();
+            stream["/Filter"] = new PdfCosName("/CCITTFaxDecode");
+            PdfCosDictionary parameters = new PdfCosDictionary();
+            parameters["/K"] = new PdfCosNumber(-1);
+            parameters["/Columns"] = new PdfCosNumber(77);
+            stream["/DecodeParms"] = parameters;
+            document.Pages[0].Graphics.DrawImage(image, 0, 0, 77, 23);
+            document = SaveAndLoad(document);
+            new PdfContentRedactor(document.Pages[0]).RedactArea(new PdfVisualRectangle(0, 0, 10, 10));
+
+            PdfCosDictionary images = (SaveAndLoad(document).Pages[0].CosDictionary["/Resources"] as PdfCosDictionary)["/XObject"] as PdfCosDictionary;
+            MemoryStream decoded = new MemoryStream();
+            (images[images.Keys.Single()] as PdfCosStream).DecodedStream.CopyTo(decoded);
+            // Rows are 10 bytes; the last 3 bits of each are padding.
+            System.Func<byte[], int[]> lowerRows = rows => rows.Select((b, i) => i % 10 == 9 ? b & 0xF8 : b).Skip(12 * 10).ToArray();
+            Assert.Equal(lowerRows(Data("ccitt-expected.bin").ToArray()), lowerRows(decoded.ToArray()));
+        }
+
+        [Fact]
         public void TextDrawnOnAPageLoadedAgainIsRedactedAndTheRedactionAnnotationRemoved()
         {
             // Saved and loaded twice, the page's content is many streams that are read joined.
