@@ -89,6 +89,7 @@ namespace Mivoza.Pdf.Transforms
                 // The filter is set to Flate because the data is recompressed here rather than
                 // kept in its original encoding.
                 grayImage[PdfNames.Filter] = PdfNames.FlateDecode;
+                grayImage[PdfNames.DecodeParms] = null;
                 grayImage[PdfNames.ColorSpace] = PdfNames.DeviceGray;
                 grayImage.InternalStream = StreamFilters.FlateEncode(image.ImageStream);
             }
@@ -171,6 +172,7 @@ namespace Mivoza.Pdf.Transforms
             PdfCosStream newStream = new PdfCosStream(image.CosStream.QuoteIcon)
                 {
                     [PdfNames.Filter] = PdfNames.FlateDecode,
+                    [PdfNames.DecodeParms] = null,
                     [PdfNames.ColorSpace] = PdfNames.DeviceGray,
                     [PdfNames.BitsPerComponent] = new PdfCosNumber(8d),
                     InternalStream = StreamFilters.FlateEncode(workStream)
@@ -203,6 +205,7 @@ namespace Mivoza.Pdf.Transforms
             PdfCosStream newStream = new PdfCosStream(image.CosStream.QuoteIcon)
             {
                 [PdfNames.Filter] = PdfNames.FlateDecode,
+                [PdfNames.DecodeParms] = null,
                 [PdfNames.ColorSpace] = indexcs.CosObject,
                 InternalStream = StreamFilters.FlateEncode(image.ImageStream)
             };
@@ -243,6 +246,7 @@ namespace Mivoza.Pdf.Transforms
             PdfCosStream newStream = new PdfCosStream(image.CosStream.QuoteIcon)
             {
                 [PdfNames.Filter] = PdfNames.FlateDecode,
+                [PdfNames.DecodeParms] = null,
                 [PdfNames.ColorSpace] = PdfNames.DeviceGray,
                 [PdfNames.BitsPerComponent] = new PdfCosNumber(8d),
                 InternalStream = StreamFilters.FlateEncode(workStream)

@@ -1,7 +1,9 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Linq;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
@@ -68,6 +70,16 @@ namespace SketchChim.Tests.Part009Read
 
             Assert.Contains("/ColorSpace /DeviceGray", content);
             Assert.DoesNotContain("/Filter", content);
+
+            // An image stored with a PNG predictor is written back in plain Flate: each of its
+            // pixels has equal red, green and blue, so each gray sample is that value.
+            document = new PdfFixedDocument(Data("predictor.pdf"));
+            new PdfPageTransformer(document.Pages[0]).ApplyTransform(new PdfConvertImagesToGrayTransform());
+
+            PdfVisualImage image = new PdfContentExtractor(new PdfFixedDocument(Saved(document)).Pages[0]).ExtractImages(true).Single();
+            MemoryStream samples = new MemoryStream();
+            image.ImageStream.CopyTo(samples);
+            Assert.Equal(new byte[] { 0, 60, 120, 180, 20, 80, 140, 200, 40, 100, 160, 220 }, samples.ToArray());
         }
 
         [Fact]
