@@ -483,8 +483,7 @@ namespace Mivoza.Pdf.Content
 
                         for (int cornerIndex = 0; cornerIndex < glyph.GlyphCorners.Length; cornerIndex++)
                         {
-                            // The return value is not kept here, unlike the other RegisterGroup
-                            // calls, which store their result.
+                            // This overload converts the point in place; it returns nothing.
                             PdfPageHelper.ConvertStandardPointToVisual(glyph.GlyphCorners[cornerIndex], llx, lly, urx, ury, pageRotation);
                         }
                     }

@@ -38,8 +38,8 @@ namespace Mivoza.Pdf.NetStandard
                 PdfCosObjectType type = pdfCosObject.Type;
                 switch (type)
                 {
-                    // Stream-typed objects are recorded but never expanded, so nothing referenced
-                    // only from a stream's own dictionary is reached through this case.
+                    // Indirect-object wrappers (such as a stream's /Length number) are recorded, not
+                    // expanded; streams are Cos containers, whose dictionaries the next case expands.
                     case PdfCosObjectType.CosContainer:
                         {
                             PdfCosIndirectObject indirectObject = pdfCosObject as PdfCosIndirectObject;
