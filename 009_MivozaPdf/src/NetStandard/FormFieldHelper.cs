@@ -590,6 +590,8 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         break;
                 }
+                // A cached font may have been built for another size, so it takes the size asked for now.
+                ret_val.Size = currentFont.Size;
             }
             return ret_val;
         }
