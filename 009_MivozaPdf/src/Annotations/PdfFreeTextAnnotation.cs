@@ -522,7 +522,7 @@ namespace Mivoza.Pdf.Annotations
             AnnotationDictionary[PdfNames.DA] = new PdfCosString(fontTemplate);
 
             string resultString = Contents;
-            PdfFont pdfFont = FormFieldHelper.SelectFontForText(Font, resultString, null);
+            PdfFont pdfFont = FormFieldHelper.SelectFontForText(Font, resultString, new Dictionary<string, object>());
             if (pdfFont != Font)
             {
                 pdfFont.MarkUsedCharacters(resultString);

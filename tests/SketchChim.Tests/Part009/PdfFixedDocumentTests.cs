@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
 using Xunit;
@@ -50,6 +51,20 @@ namespace SketchChim.Tests.Part009
             Assert.Contains(" c\n", file);
             Assert.Contains(" Do\n", file);
             Assert.EndsWith("%%EOF\r\n", file);
+        }
+
+        [Fact]
+        public void FreeTextNoteInChineseIsShownInACjkFont()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfFreeTextAnnotation note = new PdfFreeTextAnnotation();
+            page.Annotations.Add(note);
+            note.VisualRectangle = new PdfVisualRectangle(50, 50, 200, 100);
+            note.Contents = "\u70DF\u56F1";
+
+            Assert.Contains("/BaseFont /STSong-Light", PdfTestFiles.SaveToText(document));
         }
 
         [Fact]
