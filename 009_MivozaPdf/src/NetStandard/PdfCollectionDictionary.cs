@@ -101,7 +101,15 @@ namespace Mivoza.Pdf.NetStandard
         internal PdfPortfolioItem InitialView
         {
             get { return m_InitialView; }
-            set { m_InitialView = value; }
+            set
+            {
+                m_InitialView = value;
+                // Saving writes /D for the item set here; clearing it removes a /D read from the file.
+                if (m_InitialView == null)
+                {
+                    m_Dictionary[PdfNames.D] = null;
+                }
+            }
         }
 
         internal PdfPortfolioSortInformation SortInformation

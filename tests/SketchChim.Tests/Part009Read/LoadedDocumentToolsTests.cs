@@ -128,6 +128,23 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void PortfolioStartupDocumentClearedAfterLoadingStaysCleared()
+        {
+            PdfPortfolio portfolio = new PdfPortfolio();
+            PdfPortfolioItem item = new PdfPortfolioItem();
+            item.FileName = "plan.txt";
+            item.Payload = Encoding.ASCII.GetBytes("chimney plan");
+            portfolio.Items.Add(item);
+            portfolio.StartupDocument = item;
+            PdfPortfolio loaded = new PdfPortfolio(Saved(portfolio));
+            Assert.Equal("plan.txt", loaded.StartupDocument.FileName);
+
+            loaded.StartupDocument = null;
+
+            Assert.Null(new PdfPortfolio(Saved(loaded)).StartupDocument);
+        }
+
+        [Fact]
         public void LayersOfALoadedDocument()
         {
             PdfOptionalContentGroup layer = new PdfFixedDocument(Data("layers.pdf")).Pages[0].OptionalContentGroups[0];
