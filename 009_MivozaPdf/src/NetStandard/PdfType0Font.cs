@@ -192,8 +192,8 @@ namespace Mivoza.Pdf.NetStandard
         {
             get
             {
-                int fontIndex = ((int)type0Face) / 4;
-                return this.Size * CjkFontData.Metrics[fontIndex][4] / 1000;
+                // Read from the font descriptor, which a font loaded from a file also has.
+                return this.Size * fontMetrics.CapHeight / 1000;
             }
         }
 

@@ -6,6 +6,7 @@ using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.OptionalContent;
 using Mivoza.Pdf.Portfolios;
@@ -142,6 +143,29 @@ namespace SketchChim.Tests.Part009Read
             loaded.StartupDocument = null;
 
             Assert.Null(new PdfPortfolio(Saved(loaded)).StartupDocument);
+        }
+
+        [Fact]
+        public void ComboBoxOfALoadedDocumentCentresItsCjkTextByTheFontsCapHeight()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfComboBoxField stove = new PdfComboBoxField("Ofen");
+            page.Fields.Add(stove);
+            stove.Widgets[0].VisualRectangle = new PdfVisualRectangle(50, 50, 100, 20);
+            (stove.Widgets[0] as PdfFieldWidget).Font = new PdfStandardFont(PdfStandardFontFace.SinoTypeSongLight, 10);
+            stove.Items.Add(new PdfListItem("A", "A"));
+            stove.Items.Add(new PdfListItem("B", "B"));
+            stove.Value = "A";
+            PdfComboBoxField loaded = new PdfFixedDocument(Saved(document)).Form.Fields["Ofen"] as PdfComboBoxField;
+
+            loaded.Value = "B";
+
+            // STSong-Light's cap height is 880, so 10-point text sits (20 - 8.8) / 2 up.
+            MemoryStream appearance = new MemoryStream();
+            ((loaded.Widgets[0].CosDictionary["/AP"] as PdfCosDictionary)["/N"] as PdfCosStream).DecodedStream.CopyTo(appearance);
+            Assert.Contains("2 5.6 Td", Encoding.ASCII.GetString(appearance.ToArray()));
         }
 
         [Fact]
