@@ -69,11 +69,17 @@ namespace Mivoza.Pdf
                 for (int i = 0; i < newItem.Fields.Count; i++)
                 {
                     // A form field with the same name already in the document takes the place of
-                    // the page's own field, so both pages share one field.
+                    // the page's own field, so both pages share one field. As when a field is
+                    // added to a page already in the document, the page's field only gives its
+                    // widgets to the found field and is not attached to the form itself.
                     Forms.PdfField foundField = _document.Form.Fields[newItem.Fields[i].Name];
-                    _document.Form.Fields.AddField(newItem.Fields[i]);
-                    if (foundField != null)
+                    if (foundField == null)
                     {
+                        _document.Form.Fields.AddField(newItem.Fields[i]);
+                    }
+                    else
+                    {
+                        _document.Form.RegistryField(newItem.Fields[i], foundField.Name);
                         newItem.Fields.RemoveField(newItem.Fields[i]);
                         newItem.Fields.InsertNewFormField(i, foundField);
                     }

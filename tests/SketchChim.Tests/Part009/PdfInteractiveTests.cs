@@ -119,6 +119,27 @@ namespace SketchChim.Tests.Part009
             Assert.Equal(new DateTime(2021, 6, 5, 4, 3, 2), loaded.ModifyDate);
         }
 
+        [Fact]
+        public void AFieldOfAnAddedPageNamedLikeADocumentFieldStaysOutOfTheForm()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage first = new PdfPage();
+            document.Pages.Add(first);
+            first.Fields.Add(new PdfTextBoxField("Name"));
+            PdfPage second = new PdfPage();
+            PdfTextBoxField own = new PdfTextBoxField("Name");
+            second.Fields.Add(own);
+
+            document.Pages.Add(second);
+            // Its widget now belongs to the document field, so renaming it touches no form field.
+            own.Name = "Kopie";
+
+            Assert.Null(own.Form);
+            PdfField loaded = Assert.Single(Load(document).Form.Fields);
+            Assert.Equal("Name", loaded.Name);
+            Assert.Equal(2, loaded.Widgets.Count);
+        }
+
         private static PdfFixedDocument Load(PdfFixedDocument document)
         {
             return new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(PdfTestFiles.SaveToText(document))));
