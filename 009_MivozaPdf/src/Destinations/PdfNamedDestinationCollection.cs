@@ -276,10 +276,19 @@ namespace Mivoza.Pdf.Destinations
 
         /// <summary>
         /// Bubble sorts the items by name using culture-sensitive CompareTo; each swap goes through
-        /// SetItem, so namesArray is reordered along with the items.
+        /// SetItem, so namesArray is reordered along with the items. Each key is first taken from
+        /// the item's current name, so a name set or cleared after the item was added is the one
+        /// sorted and saved; a cleared name gets a generated key as in InsertItem.
         /// </summary>
         internal void SortByName()
         {
+            for (int i = 0; i < Count; i++)
+            {
+                if (this[i].Name == null)
+                    this[i].CosName = new PdfCosString(System.DateTime.Now.Ticks.ToString() + i.ToString());
+                namesArray[i * 2] = this[i].CosName;
+            }
+
             bool flag = false;
 
             while (flag == false)

@@ -140,6 +140,26 @@ namespace SketchChim.Tests.Part009
             Assert.Equal(2, loaded.Widgets.Count);
         }
 
+        [Fact]
+        public void NamedDestinationsRenamedOrClearedAfterAddingAreSavedUnderTheirNewNames()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfNamedDestination roof = new PdfNamedDestination { Name = "Dach", Destination = new PdfPageDirectDestination { Page = page } };
+            PdfNamedDestination stove = new PdfNamedDestination { Name = "Ofen", Destination = new PdfPageDirectDestination { Page = page } };
+            document.NamedDestinations.Add(roof);
+            document.NamedDestinations.Add(stove);
+
+            roof.Name = "Anhang";
+            stove.Name = null;
+            PdfNamedDestinationCollection loaded = Load(document).NamedDestinations;
+
+            Assert.Equal(2, loaded.Count);
+            Assert.Equal("Anhang", loaded[1].Name);
+            Assert.Equal(stove.Name, loaded[0].Name);
+        }
+
         private static PdfFixedDocument Load(PdfFixedDocument document)
         {
             return new PdfFixedDocument(new MemoryStream(Encoding.GetEncoding("iso-8859-1").GetBytes(PdfTestFiles.SaveToText(document))));
