@@ -504,8 +504,8 @@ namespace Mivoza.Pdf.Forms
 
 		protected virtual void SetFieldDefaultValue(object value)
 		{
-			// Checks against the current Value, not the current default value.
-			if (value != Value)
+			// Checks against the current default value, so a value equal to Value is still stored.
+			if (value != DefaultValue)
 			{
 				string val = value != null ? value.ToString() : "";
 				fieldDictionary[PdfNames.DV] = new PdfCosString(val);

@@ -120,6 +120,22 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void ADefaultValueEqualToTheCurrentValueIsStored()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfComboBoxField stove = new PdfComboBoxField("Ofen");
+            page.Fields.Add(stove);
+            stove.Items.Add(new PdfListItem("Kachelofen", "Kachelofen"));
+            stove.Value = "Kachelofen";
+
+            stove.DefaultValue = stove.Value;
+
+            Assert.Equal("Kachelofen", Load(document).Form.Fields["Ofen"].DefaultValue);
+        }
+
+        [Fact]
         public void AFieldOfAnAddedPageNamedLikeADocumentFieldStaysOutOfTheForm()
         {
             PdfFixedDocument document = new PdfFixedDocument();
