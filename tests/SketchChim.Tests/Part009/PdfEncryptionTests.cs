@@ -51,5 +51,16 @@ namespace SketchChim.Tests.Part009
             Assert.Equal("Geheim", new PdfContentExtractor(new PdfFixedDocument(new MemoryStream(file), "owner").Pages[0]).ExtractText());
             Assert.Throws<PdfInvalidPasswordException>(() => new PdfFixedDocument(new MemoryStream(file), "wrong"));
         }
+
+        [Fact]
+        public void AnAesFileWhoseStreamFilterIsNotInItsCryptFiltersIsAnEncryptionError()
+        {
+            string file = SaveEncrypted(new PdfAesSecurityHandler());
+            Encoding latin1 = Encoding.GetEncoding("iso-8859-1");
+
+            // Same-length edits: StmF names no crypt filter, or the CF dictionary is gone.
+            Assert.Throws<PdfEncryptionException>(() => new PdfFixedDocument(new MemoryStream(latin1.GetBytes(file.Replace("/StmF /StdCF", "/StmF /Other"))), "user"));
+            Assert.Throws<PdfEncryptionException>(() => new PdfFixedDocument(new MemoryStream(latin1.GetBytes(file.Replace("/CF <<", "/XX <<"))), "user"));
+        }
     }
 }

@@ -934,8 +934,12 @@ namespace Mivoza.Pdf.Core.Security
                     }
                 }
 
-                // The CFM branch may leave the handler null, so this call fails when CF or the
-                // StmF entry is missing.
+                // Without a CF entry named by StmF (no CF, or StmF /Identity for streams left
+                // unencrypted) no handler here can read the streams.
+                if (handler == null)
+                {
+                    throw new PdfEncryptionException("Unknown stream crypt filter.");
+                }
                 handler.EncryptMetadata = encryption.GetBoolValue("/EncryptMetadata", true);
             }
             else
