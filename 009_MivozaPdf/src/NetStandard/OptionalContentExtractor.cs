@@ -280,9 +280,9 @@ namespace Mivoza.Pdf.NetStandard
                     }
                 }
 
-                // When the data size can be computed, that many bytes are skipped directly so an
-                // "EI" sequence inside the binary data does not end the image early. Example: W
-                // 10, H 5, BPC 1, /Gray gives ((10+7)/8)*5 = 10 bytes.
+                // When the data size can be computed (unfiltered data only), that many bytes are
+                // skipped directly so an "EI" sequence inside the binary data does not end the
+                // image early. Example: W 10, H 5, BPC 1, /Gray gives ((10+7)/8)*5 = 10 bytes.
                 ulong imageDataBytesToRead = 0;
                 int width = imageDictionary.GetKeyValueAsInteger(PdfNames.W, 0);
                 int height = imageDictionary.GetKeyValueAsInteger(PdfNames.H, 0);
@@ -290,7 +290,7 @@ namespace Mivoza.Pdf.NetStandard
                 // A missing /CS is treated as "/Mask" so that a 1-bit image with no colour space
                 // gets the same size as a 1-bit gray image.
                 string colorSpaceName = imageDictionary.GetNameValue("/CS", "/Mask");
-                if (width > 0 && height > 0 && bitsPerComponent != 0)
+                if (width > 0 && height > 0 && bitsPerComponent != 0 && imageDictionary[PdfNames.F] == null && imageDictionary[PdfNames.Filter] == null)
                 {
                     if (bitsPerComponent == 8)
                     {

@@ -251,6 +251,20 @@ namespace SketchChim.Tests.Part009Read
             Assert.Equal(31.67, fragments[3].FragmentCorners[0].X, 2);
         }
 
+        [Theory]
+        [InlineData(1, 20)]
+        public void LayerTextIsCopiedWhereThePageShowsIt(int page, double x)
+        {
+            // Page 2 opens the layer after a Flate-compressed inline image of 10 x 10 RGB pixels.
+            PdfFixedDocument document = new PdfFixedDocument();
+            document.Pages.Add(new PdfPage());
+            document.Pages[0].Graphics.DrawFormXObject(new PdfFile(Data("layerpages.pdf")).ExtractPageOptionalContentGroup(page, "Chimneys"), 0, 0, 300, 200);
+
+            PdfTextFragment fragment = new PdfContentExtractor(SaveAndLoad(document).Pages[0]).ExtractTextFragments().Single();
+            Assert.Equal("Layer text", fragment.Text);
+            Assert.Equal(x, fragment.FragmentCorners[0].X, 1);
+        }
+
         [Fact]
         public void RedactedTextIsGoneFromTheSavedFile()
         {
