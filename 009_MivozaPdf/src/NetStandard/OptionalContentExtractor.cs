@@ -152,9 +152,9 @@ namespace Mivoza.Pdf.NetStandard
             else if (op == PdfContentStreamOperatorType.BeginText)
             {
                 _textBlock = true;
-                // BT resets the text matrix; it starts from the CTM here, and that matrix is
-                // written as Tm when the layer opens inside a text block.
-                graphicsState.Tm = new PdfMatrix(graphicsState.CTM);
+                // BT resets the text matrix to identity; it is written as Tm, after the CTM's
+                // cm, when the layer opens inside a text block.
+                this.HandleBeginText(graphicsState);
             }
             else if (op == PdfContentStreamOperatorType.EndText)
             {

@@ -252,10 +252,12 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Theory]
+        [InlineData(0, 70)]
         [InlineData(1, 20)]
         public void LayerTextIsCopiedWhereThePageShowsIt(int page, double x)
         {
-            // Page 2 opens the layer after a Flate-compressed inline image of 10 x 10 RGB pixels.
+            // Page 1 opens the layer after 20 100 Td inside BT under 1 0 0 1 50 0 cm; page 2 after
+            // a Flate-compressed inline image of 10 x 10 RGB pixels.
             PdfFixedDocument document = new PdfFixedDocument();
             document.Pages.Add(new PdfPage());
             document.Pages[0].Graphics.DrawFormXObject(new PdfFile(Data("layerpages.pdf")).ExtractPageOptionalContentGroup(page, "Chimneys"), 0, 0, 300, 200);
