@@ -489,6 +489,10 @@ namespace Mivoza.Pdf.NetStandard
                                 {
                                     this.WriteGraphicsState(_contentBuffer, graphicsStatesToSave[i]);
                                     PdfTokenWriter.WriteString(_contentBuffer, "q\n");
+                                    // Each level's CTM is written whole, so the saved one is undone
+                                    // first.
+                                    PdfMatrix inverse = graphicsStatesToSave[i].CTM.Invert();
+                                    ContentStreamWriter.ConcatMatrix(_contentBuffer, inverse.M11, inverse.M12, inverse.M21, inverse.M22, inverse.TX, inverse.TY);
                                 }
 
                                 for (int i = 0; i < graphicsStatesToSave.Count; i++)

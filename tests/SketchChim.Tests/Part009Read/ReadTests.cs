@@ -254,10 +254,12 @@ namespace SketchChim.Tests.Part009Read
         [Theory]
         [InlineData(0, 70)]
         [InlineData(1, 20)]
+        [InlineData(2, 70)]
         public void LayerTextIsCopiedWhereThePageShowsIt(int page, double x)
         {
             // Page 1 opens the layer after 20 100 Td inside BT under 1 0 0 1 50 0 cm; page 2 after
-            // a Flate-compressed inline image of 10 x 10 RGB pixels.
+            // a Flate-compressed inline image of 10 x 10 RGB pixels; page 3 under 1 0 0 1 50 0 cm
+            // and 1 0 0 1 0 10 cm, each after a q.
             PdfFixedDocument document = new PdfFixedDocument();
             document.Pages.Add(new PdfPage());
             document.Pages[0].Graphics.DrawFormXObject(new PdfFile(Data("layerpages.pdf")).ExtractPageOptionalContentGroup(page, "Chimneys"), 0, 0, 300, 200);
