@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Core
         /// <summary>
         /// Gets a value indicating whether no more data is available.
         /// </summary>
-        public bool NoMoreData
+        public virtual bool NoMoreData
         {
             get
             {
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Core
         /// <summary>
         /// Gets a value indicating whether more data is available.
         /// </summary>
-        public bool MoreData
+        public virtual bool MoreData
         {
             get
             {

@@ -7,11 +7,15 @@ namespace Mivoza.Pdf.NetStandard
     {
         private Stream m_NextStream;
         /// <summary>
-        /// These fields hide the base-class fields of the same names; the base NoMoreData and
-        /// MoreData do not see this state.
+        /// These fields hide the base-class fields of the same names, so NoMoreData and MoreData
+        /// are overridden to read this state.
         /// </summary>
         private int m_CurrentByte;
         private int m_CurrentBitIndex;
+
+        public override bool NoMoreData => m_CurrentBitIndex == 0 || m_CurrentByte == -1;
+
+        public override bool MoreData => m_CurrentBitIndex != 0 && m_CurrentByte != -1;
 
         internal LzwBitReader()
         {
