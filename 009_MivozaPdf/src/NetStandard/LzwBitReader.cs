@@ -32,15 +32,15 @@ namespace Mivoza.Pdf.NetStandard
 
         internal override void SetStream(Stream stream)
         {
-            // The first stream given becomes the current source; a later one is held as the
-            // follow-on stream.
+            // The first stream given becomes the current source; a later, other one is held as
+            // the follow-on stream (the same one again is the source refilled by the caller).
             if (this.stream == null)
             {
                 this.stream = stream;
 
                 m_NextStream = null;
             }
-            else
+            else if (stream != this.stream)
             {
                 m_NextStream = stream;
             }
@@ -69,6 +69,13 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (m_NextStream == null)
                     {
+                        // The bytes left join the held bits, so none is lost when the caller
+                        // refills this stream.
+                        while (stream.Position < stream.Length)
+                        {
+                            m_CurrentByte = ((m_CurrentByte & ((1 << m_CurrentBitIndex) - 1)) << 8) | stream.ReadByte();
+                            m_CurrentBitIndex += 8;
+                        }
                         return -1;    
                     }
                 }
