@@ -118,7 +118,7 @@ namespace DriveLibrary
                 // made by other means never show up.
                 rootrequest.Q += "appProperties has { key='App' and value='SketchChim' } and trashed = false";
                 // Pages through the listing until the service returns no continuation token; a
-                // page with no files leaves the token unchanged.
+                // page with no files still moves on to the token it returns.
                 do
                 {
                     rootrequest.PageToken = token;
@@ -162,8 +162,8 @@ namespace DriveLibrary
                                 sf.IsShared = file.Shared ?? false;
                                 listedResults.Add(sf);
                             }
-                            token = result.NextPageToken;
                         }
+                        token = result.NextPageToken;
                     }
                 } while (!String.IsNullOrEmpty(token));
                 // Root entries with no single parent are dropped unless named after the

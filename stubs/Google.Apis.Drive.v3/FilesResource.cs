@@ -58,14 +58,16 @@ namespace Google.Apis.Drive.v3
 
             public FileList Execute()
             {
-                // The page token is the number of matching items on the pages before.
+                // The page token is the number of items on the pages before. As the service says,
+                // a page may hold fewer files than its size, or none, before the end: a page is
+                // cut from all items and then filtered by the query.
                 int offset = string.IsNullOrEmpty(PageToken) ? 0 : int.Parse(PageToken);
                 const int size = 100;
-                var matching = LocalDrive.All().Where(f => DriveQuery.Matches(f, Q)).ToList();
+                var all = LocalDrive.All();
                 return new FileList
                 {
-                    Files = matching.Skip(offset).Take(size).ToList(),
-                    NextPageToken = offset + size < matching.Count ? (offset + size).ToString() : null
+                    Files = all.Skip(offset).Take(size).Where(f => DriveQuery.Matches(f, Q)).ToList(),
+                    NextPageToken = offset + size < all.Count ? (offset + size).ToString() : null
                 };
             }
 

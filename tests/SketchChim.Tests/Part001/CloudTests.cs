@@ -190,6 +190,21 @@ namespace SketchChim.Tests.Part001
          }
       }
 
+      [Fact]
+      public async Task DriveListsBeyondAPageThatHoldsNoneOfTheAppsFiles()
+      {
+         using (var s = new CloudSession())
+         {
+            var drive = await s.ConnectDrive();
+            // Behind the base folder's page, a page of trashed items only, and one more.
+            for (int i = 0; i < 200; i++)
+               File.WriteAllText(Path.Combine(s.Folder, "drive", i + ".json"), JsonConvert.SerializeObject(new Google.Apis.Drive.v3.Data.File { Id = i.ToString(), Name = "z" + i, Trashed = true }));
+            var listing = drive.DriveContent(true);
+            Assert.Same(listing, await Task.WhenAny(listing, Task.Delay(30000)));
+            Assert.Contains("SketchChim", listing.Result.Select(f => f.FilePath));
+         }
+      }
+
       /// <summary>
       /// The steps of VMCloudConnect.ImportFromDropboxDrive.
       /// </summary>
