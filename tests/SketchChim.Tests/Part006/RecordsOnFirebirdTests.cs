@@ -79,5 +79,25 @@ namespace SketchChim.Tests.Part006
             Assert.True(trans.Commit());
          }
       }
+
+      [Fact]
+      public void ATasksDetailTableLoadsItsCompletedAppointments()
+      {
+         var controller = CreateController();
+         var loader = controller.DevInfo.DbLoader;
+         using (var conn = controller.DbConnection.OpenDataConnection())
+         using (var trans = conn.GetDataTransaction())
+         {
+            int task = loader.GetNextId(trans), done = loader.GetNextId(trans);
+            Assert.True(trans.ExecuteCommand(new SqlCommand("INSERT INTO TERMINERLEDIGT (ID, OBJEKT, AUFGABENID, DATUM) VALUES (@Id, '100001', @Task, CURRENT_TIMESTAMP)")
+            { Parameters = { new SqlParameterData("@Id", System.Data.DbType.Int32, (object)done), new SqlParameterData("@Task", System.Data.DbType.Int32, (object)task) } }));
+
+            var detail = PDF.Records.TableEnhanced.TableFactoryPdf.GetTableObjAufgaben(loader.DbVersion).GetDetailTable("TERMINERLEDIGT");
+            detail.GetParameterByName("@Objekt").Value = "100001";
+            detail.GetParameterByName("@Id").Value = task;
+            Assert.Equal(new int?[] { done }, new RecordList<PDF.Records.EntityEnhanced.PTerminErledigt>(trans, detail).Select(t => t.Id));
+            trans.Rollback();
+         }
+      }
    }
 }

@@ -442,8 +442,8 @@ namespace PDF.Records.TableEnhanced
             // RefreshCondition and @Objekt parameter are inherited. Only the condition, order,
             // TableId and the extra parameters are replaced or added here.
             TableDescription table = GetTableObjErledigt( dbInfo );
-            table.SqlCondition = @"WHERE TE.Objekt=@Objekt AND TE.AufgabenID=@Id";
-            table.SqlOrder = @"ORDER BY TE.Datum DESC";
+            table.SqlCondition = @"WHERE X.Objekt=@Objekt AND X.AufgabenID=@Id";
+            table.SqlOrder = @"ORDER BY X.Datum DESC";
             // @Id carries the task id matched against AufgabenID. It is the link from a row of
             // GetTableObjAufgaben to its completed appointments.
             table.Parameters.Add( new SqlParameterData( "@Id",DbType.Int32 ) );
