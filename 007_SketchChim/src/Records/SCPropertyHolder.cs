@@ -498,6 +498,7 @@ namespace SketchChim.Records
                         if (type == null) type = typeof(string);
                         if (type == typeof(SCSlideable)) loadedProperty = new SCSlideable(propDescriptor, rec, type, index, this);
                         else if (type == typeof(SCNumericUpDown)) loadedProperty = new SCNumericUpDown(propDescriptor, rec, type, index, this);
+                        else if (type == typeof(SCSeperator)) loadedProperty = new SCSeperator(propDescriptor, rec, type, index, this);
                         else if (type == typeof(SCColorProperty)) loadedProperty = new SCColorProperty(propDescriptor, rec, type, index, this);
                         else if (type == typeof(SCNormalizeProperty)) loadedProperty = new SCNormalizeProperty(propDescriptor, rec, type, index, this);
                         else if (type == typeof(SCPicker))

@@ -27,6 +27,14 @@ namespace SketchChim.SCProperties
             Color = dummy.Color;
         }
 
+        public SCSeperator(SCPropertyDescriptor pd, IRecId dbrec, Type type, int index,
+            ISCPropertyHolder owner) : base(dbrec, pd, type, index, owner)
+        {
+            var dummy = (SCSeperatorDummy) pd.GetDummy();
+            Title = dummy.Title;
+            Color = dummy.Color;
+        }
+
         public SCSeperator(SCPropertyDescriptor pd,  Type type, ISCPropertyHolder owner) : base(pd, type, owner)
         {
             var dummy = (SCSeperatorDummy) pd.GetDummy();

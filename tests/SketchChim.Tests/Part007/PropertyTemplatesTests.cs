@@ -47,5 +47,22 @@ namespace SketchChim.Tests.Part007
                 view.BindingContext = property;
             }
         }
+
+        [Fact]
+        public void ASeparatorOfARecordFromTheDatabaseIsASeparator()
+        {
+            SketchApp.Instance.ToString();
+            var dbrh = SketchDataObjekt.Dbrh;
+            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
+            dbrh.SetMainHolder();
+            dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
+            var group = new SCRauchfangGruppeRecord(818);
+            dbrh.PopLoadType();
+            group.InitRecord();
+            Assert.False(group.IsNew);
+            var appearances = new System.Collections.ObjectModel.ObservableCollection<Appearance> { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) };
+            Assert.True(group.AddProperty(new SCPropertyDescriptor(dbrh.scpc, group.GetPropInfoType(), "Trenner", appearances, typeof(SCSeperator), new SCSeperatorDummy("Maße")), true, 0));
+            Assert.Equal("Maße", Assert.IsType<SCSeperator>(group.GetProperty("Trenner")).Title);
+        }
     }
 }
