@@ -71,7 +71,7 @@ namespace SketchChim.SCViewData {
                         if (!InPanning) {
                             // Dummy records and records shown on the UI get no bounding box here.
                             List<ISCDrawRecord> records = GetShownRecords().Where(x => !(x is ISCDummyRecord) && !x.IsOnUI()).ToList();
-                            matrix.Value.Invert();
+                            matrix = matrix.Value.Invert();
                             foreach (ISCDrawRecord record in records) {
                                 if (record == null) continue;
                                 try {
@@ -89,7 +89,7 @@ namespace SketchChim.SCViewData {
                                             // not widen the box.
                                             if (current == null) break;
                                             // Each point goes through the record's own final
-                                            // matrix and then through the canvas matrix.
+                                            // matrix and then through the inverted canvas matrix.
                                             SCPoint scrp = new(path.FinalMatrix.MapPoint(current.X, current.Y));
 
                                             SCPoint res = new(matrix.Value.MapPoint(scrp.GetSKP()));

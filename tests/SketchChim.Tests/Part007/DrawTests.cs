@@ -54,5 +54,53 @@ namespace SketchChim.Tests.Part007
                 }
             }
         }
+
+        [Fact]
+        public void BoundingBoxesAreInTheCoordinatesOfTheCanvasMatrix()
+        {
+            SketchApp.Instance.ToString();
+            var dbrh = SketchDataObjekt.Dbrh;
+            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
+            dbrh.SetMainHolder();
+            dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
+            var group = new SCRauchfangGruppeRecord(815);
+            dbrh.PopLoadType();
+            group.InitRecord();
+            group.ViewChanged(ViewType.Grundriss, new Zoom());
+            group.AddToLokalTranslation(new SCPoint(100, 100), ViewType.Grundriss);
+            using (var surface = SKSurface.Create(new SKImageInfo(800, 600)))
+                group.Draw(surface.Canvas);
+            var plan = dbrh.Views.OfType<SCGrundrissViewData>().First();
+            var canvasMatrix = VMSkiaBase.CanvasMatrix();
+            try
+            {
+                VMMain.BoundingBoxResetter.Set();
+                Calculate(SKMatrix.Identity);
+                Calculate(SKMatrix.Identity);
+                // The group's 50 x 50 drawn at (100, 100).
+                Assert.Equal(new float[] { 100, 100, 150, 150 }, Box());
+                // A canvas matrix that doubles halves the box: text drawn with it on the box
+                // lands on the group.
+                Calculate(SKMatrix.CreateScale(2, 2));
+                Assert.Equal(new float[] { 50, 50, 75, 75 }, Box());
+            }
+            finally
+            {
+                VMSkiaBase.SetCanvasMatrix(canvasMatrix);
+                VMMain.BoundingBoxResetter.Reset();
+                SCBaseViewData.BoundingBoxCounter = SCBaseViewData.PaintCounter = 0;
+            }
+
+            // One pass, with a paint after the last.
+            void Calculate(SKMatrix matrix)
+            {
+                VMSkiaBase.SetCanvasMatrix(matrix);
+                SCBaseViewData.BoundingBoxCounter = 0;
+                SCBaseViewData.PaintCounter = 1;
+                plan.CalculateBoundingBoxes();
+            }
+
+            float[] Box() => new[] { group.BoundingBox.Left, group.BoundingBox.Top, group.BoundingBox.Right, group.BoundingBox.Bottom };
+        }
     }
 }
