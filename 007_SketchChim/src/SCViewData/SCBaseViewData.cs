@@ -102,8 +102,8 @@ namespace SketchChim.SCViewData {
                                             if (res.Y < minY)
                                                 minY = res.Y;
                                         }
-                                        SCPoint scrpMin = new(path.FinalMatrix.MapPoint(minX, minY));
-                                        SCPoint scrpMax = new(path.FinalMatrix.MapPoint(maxX, maxY));
+                                        SCPoint scrpMin = new(minX, minY);
+                                        SCPoint scrpMax = new(maxX, maxY);
                                         if (record.BoundingBox == null) {
                                             record.BoundingBox = new(scrpMin.X, scrpMin.Y, scrpMax.X, scrpMax.Y);
                                         }

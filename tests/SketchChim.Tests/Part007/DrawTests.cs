@@ -76,8 +76,7 @@ namespace SketchChim.Tests.Part007
             {
                 VMMain.BoundingBoxResetter.Set();
                 Calculate(SKMatrix.Identity);
-                Calculate(SKMatrix.Identity);
-                // The group's 50 x 50 drawn at (100, 100).
+                // The group's 50 x 50 drawn at (100, 100), from the first pass on.
                 Assert.Equal(new float[] { 100, 100, 150, 150 }, Box());
                 // A canvas matrix that doubles halves the box: text drawn with it on the box
                 // lands on the group.
