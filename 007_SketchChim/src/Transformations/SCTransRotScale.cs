@@ -122,9 +122,9 @@ namespace SketchChim.Transformations
             try
             {
                 // Any other ISCTransformation fails this cast; the exception is logged and nothing
-                // changes. On success this object takes over the incoming order.
+                // changes. On success this object takes over the incoming order, after the merge,
+                // which compares the incoming components with its own order.
                 SCTransRotScale T = (SCTransRotScale)transformation;
-                this.order = T.order;
                 // A component is updated when none exists yet or the incoming one is set, so an
                 // incoming null never clears an existing one. A missing incoming component counts
                 // as Add = true.
@@ -141,7 +141,7 @@ namespace SketchChim.Transformations
                 {
                     AddToScale(T.GetScale()?.Add ?? true, T.GetScale());
                 }
-                
+                this.order = T.order;
             }
             catch (Exception ex)
             {

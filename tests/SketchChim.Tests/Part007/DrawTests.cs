@@ -6,6 +6,8 @@ using SketchChim.SCEngine;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using SkiaSharp;
+using SketchChim.SCProperties;
+using SketchChim.Transformations;
 using Xunit;
 
 namespace SketchChim.Tests.Part007
@@ -53,6 +55,14 @@ namespace SketchChim.Tests.Part007
                     left = Enumerable.Range(0, bitmap.Width).First(x => Enumerable.Range(0, bitmap.Height).Any(y => bitmap.GetPixel(x, y) != SKColors.White));
                 }
             }
+        }
+
+        [Fact]
+        public void AReverseTransformationMergedIntoAStandardOneTakesItsValuesOff()
+        {
+            var own = new SCTransRotScale(new SCTranslation(10, 4, true));
+            own.SetTransformation(new SCTransRotScale(new SCTransRotScale(new SCTranslation(3, 1)), TRANSFORMATIONORDER.REVERSE), StaticPropInfo.DUMMY_GEBAEUDE);
+            Assert.Equal(new float[] { 7, 3 }, new[] { own.Trans.X, own.Trans.Y });
         }
 
         [Fact]
