@@ -177,13 +177,14 @@ namespace DriveLibrary
                 // three removing passes plus one empty pass.
                 do
                 {
-                    // The query is deferred, so underDroppedRoots.Count() below re-evaluates it
-                    // against the already reduced listedResults and otherRootFolders; the loop ends
-                    // once no remaining entry has a dropped folder as its parent.
+                    // The entries a pass removes count as dropped folders for the next pass, so
+                    // it finds their children; the loop ends once no remaining entry has a
+                    // dropped folder as its parent.
                     underDroppedRoots = (from x in listedResults
                             where (from a in otherRootFolders where a.Id == x.ParentId select a).FirstOrDefault() != null
-                            select x);
+                            select x).ToList();
                     listedResults = listedResults.Except(underDroppedRoots).ToList();
+                    otherRootFolders = otherRootFolders.Concat(underDroppedRoots).ToList();
                 }
                 while (underDroppedRoots.Count() > 0);
                 // Paths are built only after pruning, so a parent lookup never resolves to a

@@ -205,6 +205,29 @@ namespace SketchChim.Tests.Part001
          }
       }
 
+      [Fact]
+      public async Task DriveLeavesOutAllOfATreeUnderAnotherRootFolder()
+      {
+         using (var s = new CloudSession())
+         {
+            var drive = await s.ConnectDrive();
+            // Another root folder (no parent, not the app's name) holding a/b/c.zip.
+            Item("fremd", "Fremd", null, true);
+            Item("a", "a", "fremd", true);
+            Item("b", "b", "a", true);
+            Item("c", "c.zip", "b", false);
+            Assert.Equal(new[] { "SketchChim" }, (await drive.DriveContent(true)).Select(f => f.FilePath));
+
+            void Item(string id, string name, string parent, bool folder) =>
+               File.WriteAllText(Path.Combine(s.Folder, "drive", id + ".json"), JsonConvert.SerializeObject(new Google.Apis.Drive.v3.Data.File
+               {
+                  Id = id, Name = name, Parents = parent == null ? null : new[] { parent }, Trashed = false,
+                  MimeType = folder ? "application/vnd.google-apps.folder" : "application/octet-stream",
+                  AppProperties = new System.Collections.Generic.Dictionary<string, string> { { "App", "SketchChim" } }
+               }));
+         }
+      }
+
       /// <summary>
       /// The steps of VMCloudConnect.ImportFromDropboxDrive.
       /// </summary>
