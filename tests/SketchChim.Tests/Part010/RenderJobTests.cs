@@ -137,6 +137,18 @@ namespace SketchChim.Tests.Part010
         }
 
         [Fact]
+        public void MeshShadingsArePaintedWithTheirColours()
+        {
+            // Data/meshes.pdf (made by make_meshes.py): page 1 a type 5 lattice over the square
+            // 50..150, red on the left and blue on the right.
+            var document = Data("meshes.pdf");
+            var lattice = new PdfPageRenderer(document.Pages[0]).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+            Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(lattice, 20, 100));
+            Assert.InRange(Pixel(lattice, 60, 100)[0], 220, 240);
+            Assert.InRange(Pixel(lattice, 140, 100)[2], 220, 240);
+        }
+
+        [Fact]
         public void QuarterTurnedPageIsDrawnTurned()
         {
             var document = new PdfFixedDocument();

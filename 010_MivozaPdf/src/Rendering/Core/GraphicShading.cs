@@ -503,7 +503,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			MeshVertex pdfCbVertex2 = new MeshVertex();
 			MeshVertex pdfCbVertex3 = new MeshVertex();
 			BitStreamReader bitStreamReader = new BitStreamReader(dataStream);
-			while (bitStreamReader.MoreData)
+			while (dataStream.Position < dataStream.Length)
 			{
 				MeshVertex pdfCbVertex4 = new MeshVertex();
 				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
@@ -581,7 +581,7 @@ namespace Mivoza.Pdf.Rendering.Core
 			}
 			bool firstRow = true;
 			BitStreamReader bitStreamReader = new BitStreamReader(dataStream);
-			while (bitStreamReader.MoreData)
+			while (dataStream.Position < dataStream.Length)
 			{
 				for (int j = 0; j < decode.verticesPerRow; j++)
 				{
@@ -634,7 +634,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				points[i] = new PatchPoint();
 			}
 			double[][] colors = ShadingPainter.NewJaggedArray<double>(4, 32);
-			while (bitStreamReader.MoreData)
+			while (dataStream.Position < dataStream.Length)
 			{
 				int pointStart, colorStart;
 				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
@@ -744,7 +744,7 @@ namespace Mivoza.Pdf.Rendering.Core
 				points[i] = new PatchPoint();
 			}
 			double[][] colors = ShadingPainter.NewJaggedArray<double>(4, 32);
-			while (bitStreamReader.MoreData)
+			while (dataStream.Position < dataStream.Length)
 			{
 				int pointStart, colorStart;
 				int edgeFlag = bitStreamReader.ReadBits(decode.bitsPerFlag);
