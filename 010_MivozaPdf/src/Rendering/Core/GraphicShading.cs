@@ -1092,10 +1092,10 @@ namespace Mivoza.Pdf.Rendering.Core
 
 		internal static void SplitSecondDirection(CoonsPatch p0, CoonsPatch pl, CoonsPatch pr)
 		{
-			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 4);
-			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 4);
-			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 4);
-			SplitCurve(p0.points[0], pl.points[0], pr.points[0], 4);
+			SplitCurve(Column(p0, 0), Column(pl, 0), Column(pr, 0), 1);
+			SplitCurve(Column(p0, 1), Column(pl, 1), Column(pr, 1), 1);
+			SplitCurve(Column(p0, 2), Column(pl, 2), Column(pr, 2), 1);
+			SplitCurve(Column(p0, 3), Column(pl, 3), Column(pr, 3), 1);
 			Array.Copy(p0.colors[0], pl.colors[0], p0.colors[0].Length);
 			Array.Copy(p0.colors[1], pl.colors[1], p0.colors[1].Length);
 			AverageColor(pl.colors[2], p0.colors[1], p0.colors[2]);
@@ -1104,6 +1104,15 @@ namespace Mivoza.Pdf.Rendering.Core
 			Array.Copy(pl.colors[2], pr.colors[1], pl.colors[2].Length);
 			Array.Copy(p0.colors[2], pr.colors[2], p0.colors[2].Length);
 			Array.Copy(p0.colors[3], pr.colors[3], p0.colors[3].Length);
+		}
+
+		/// <summary>
+		/// The points of one column of a patch, top to bottom. They are the patch's own objects, so
+		/// SplitCurve writes the halves into the patch.
+		/// </summary>
+		private static PatchPoint[] Column(CoonsPatch patch, int column)
+		{
+			return new PatchPoint[] { patch.points[0][column], patch.points[1][column], patch.points[2][column], patch.points[3][column] };
 		}
 
 		internal static void WritePatch(CoonsPatch pc, GraphicShading cb)
