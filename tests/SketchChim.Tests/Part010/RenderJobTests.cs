@@ -147,10 +147,12 @@ namespace SketchChim.Tests.Part010
             Assert.InRange(Pixel(lattice, 60, 100)[0], 220, 240);
             Assert.InRange(Pixel(lattice, 140, 100)[2], 220, 240);
 
-            // Page 2: Coons patches, the first red to blue over x 20..100.
+            // Page 2: two Coons patches, red to blue over x 20..100, then blue to green up to 180.
             var patches = new PdfPageRenderer(document.Pages[1]).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
             Assert.InRange(Pixel(patches, 30, 100)[0], 210, 235);
             Assert.InRange(Pixel(patches, 90, 100)[2], 210, 235);
+            Assert.InRange(Pixel(patches, 110, 100)[2], 210, 235);
+            Assert.InRange(Pixel(patches, 170, 100)[1], 210, 235);
             Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(patches, 10, 100));
         }
 

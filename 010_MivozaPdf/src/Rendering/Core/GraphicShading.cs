@@ -705,7 +705,7 @@ namespace Mivoza.Pdf.Rendering.Core
 					SubdivideFirstDirection(cb, patch, 3, 3);
 					for (int i = 0; i < 12; i++)
 					{
-						previousPoints[i] = points[i];
+						previousPoints[i] = new PatchPoint(points[i].X, points[i].Y);
 					}
 					for (int i = 0; i < 4; i++)
 					{
@@ -815,7 +815,7 @@ namespace Mivoza.Pdf.Rendering.Core
 					SubdivideFirstDirection(cb, patch, 3, 3);
 					for (int i = 0; i < 16; i++)
 					{
-						previousPoints[i] = points[i];
+						previousPoints[i] = new PatchPoint(points[i].X, points[i].Y);
 					}
 					for (int i = 0; i < 4; i++)
 					{
