@@ -157,6 +157,16 @@ namespace SketchChim.Tests.Part010
         }
 
         [Fact]
+        public void CffFlexHumpsReturnToTheirStartingHeight()
+        {
+            // Data/flex.pdf (made by make_flex.py): each glyph is a hump drawn by one flex operator
+            // over a box from x 100 to 700 and y 0 to 100 (font units, 0.1 pixel each); the box is
+            // filled only when the hump ends at the height it started from.
+            var surface = new PdfPageRenderer(Data("flex.pdf").Pages[0]).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
+            Assert.InRange(Pixel(surface, 65, 185)[0], 0, 60);
+        }
+
+        [Fact]
         public void QuarterTurnedPageIsDrawnTurned()
         {
             var document = new PdfFixedDocument();

@@ -822,7 +822,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             // hflex keeps both curves horizontal at their ends. Only the middle joint has a
             // vertical offset, and the second curve cancels that offset with its own dy.
             path.GenRelC(v, 0, u, t, s, 0);
-            path.GenRelC(r, 0, v2, 0, u2, 0);
+            path.GenRelC(r, 0, v2, -t, u2, 0);
             stack.Clear();
         }
 
