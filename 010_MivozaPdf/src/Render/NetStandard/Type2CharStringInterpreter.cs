@@ -874,7 +874,7 @@ namespace Mivoza.Pdf.Render.NetStandard
             double x2 = stack.PopBottom();
             double t = stack.PopBottom();
             path.GenRelC(s, r, s2, r1, x, 0);
-            path.GenRelC(y, 0, y2, x2, t, 0);
+            path.GenRelC(y, 0, y2, x2, t, -(r + r1 + x2));
             stack.Clear();
         }
 
