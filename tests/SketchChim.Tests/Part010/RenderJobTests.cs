@@ -165,6 +165,7 @@ namespace SketchChim.Tests.Part010
             var surface = new PdfPageRenderer(Data("flex.pdf").Pages[0]).ConvertPageToImage(new PdfRendererSettings { DpiX = 72, DpiY = 72 });
             Assert.InRange(Pixel(surface, 65, 185)[0], 0, 60);
             Assert.InRange(Pixel(surface, 65, 115)[0], 0, 60);
+            Assert.InRange(Pixel(surface, 65, 45)[0], 0, 60);
         }
 
         [Fact]

@@ -849,14 +849,16 @@ namespace Mivoza.Pdf.Render.NetStandard
             if (Math.Abs(tx) > Math.Abs(ty))
             {
                 x1 = s;
+                y1 = -ty;
             }
             else
             {
+                x1 = -tx;
                 y1 = s;
             }
 
-            // Both curves are emitted as relative curves. The sixth argument of the second curve
-            // is the single-axis end point chosen above.
+            // Both curves are emitted as relative curves. The last two arguments of the second
+            // curve are the end point chosen above.
             path.GenRelC(t1, x, t2, y, t3, x2);
             path.GenRelC(t4, y2, t5, t, x1, y1);
             stack.Clear();
