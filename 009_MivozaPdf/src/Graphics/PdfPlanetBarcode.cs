@@ -21,9 +21,9 @@ namespace Mivoza.Pdf.Graphics
 			this.enableCheckSum = true;
 
 			this.allowedSymbols = "0123456789";
-            // Eleven or thirteen digits plus the check digit give twelve or fourteen. Both lengths
-            // are accepted as they stand.
-            this.requiredLength = new int[] { 12, 14 };
+            // Eleven or thirteen digits plus the check digit give twelve or fourteen. The data is
+            // checked before the check digit is added, so eleven and thirteen are accepted.
+            this.requiredLength = new int[] { 11, 13 };
 
 			this.symbolTable['0'] = new HeightModulatedBarcodeSymbol('0', 0, new byte[] { 1, 1, 2, 2, 2 }); // 00111
 			this.symbolTable['1'] = new HeightModulatedBarcodeSymbol('1', 1, new byte[] { 2, 2, 2, 1, 1 }); // 11100

@@ -86,18 +86,20 @@ namespace SketchChim.Tests.Part009
             PdfFixedDocument document = new PdfFixedDocument();
             PdfPage page = new PdfPage();
             document.Pages.Add(page);
-            PdfPlanetBarcode planet = new PdfPlanetBarcode("123456789012");
+            PdfPlanetBarcode planet = new PdfPlanetBarcode("12345678901");
             planet.XDimension = 1;
             page.Graphics.DrawBarcode(planet, 0, 0);
 
             // Each bar after the background is a path from its top, 3 for a full bar and lower for
-            // a short one: two frame bars and five for each of the 12 digits and the check digit.
+            // a short one: two frame bars and five for each of the 11 digits and the check digit.
             string bars = string.Concat(Regex.Matches(PdfTestFiles.SaveToText(document), "\n\\d+ ([\\d.]+) m\n").Cast<Match>()
                 .Skip(1).Select(m => m.Groups[1].Value == "3" ? "1" : "0"));
-            Assert.Equal(67, bars.Length);
-            // The digits add up to 48, so the check digit is 2. PLANET digits are POSTNET's
+            Assert.Equal(62, bars.Length);
+            // The digits add up to 46, so the check digit is 4. PLANET digits are POSTNET's
             // inverted: three full bars and two short ones each.
-            Assert.Equal("1" + "11100" + "11010" + "11001" + "10110" + "10101" + "10011" + "01110" + "01101" + "01011" + "00111" + "11100" + "11010" + "11010" + "1", bars);
+            Assert.Equal("1" + "11100" + "11010" + "11001" + "10110" + "10101" + "10011" + "01110" + "01101" + "01011" + "00111" + "11100" + "10110" + "1", bars);
+            // Twelve digits would make thirteen with the check digit, which PLANET has not.
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => new PdfPlanetBarcode("123456789012"));
         }
 
         [Fact]
