@@ -309,9 +309,9 @@ namespace Mivoza.Pdf.Graphics
 								{
 									componentValues[i] = ((double)(colorTable[j * baseColorComponentCount + i])) / 255.0d;
 								}
-								// Entries are written at a step of the base count, even when a
-								// separation alternate makes the table wider.
-								this._baseColorSpace.ConvertToProcessColor(componentValues, 0, this._processColorTable, j * baseColorComponentCount);
+								// Entries are written at a step of the table's width, which a
+								// separation alternate can make wider than the base count.
+								this._baseColorSpace.ConvertToProcessColor(componentValues, 0, this._processColorTable, j * colorComponentCount);
 							}
 						}
 						break;
@@ -344,7 +344,10 @@ namespace Mivoza.Pdf.Graphics
 		internal override void ConvertToProcessColor(double[] color, int colorOffset, double[] processColor, int processColorOffset)
 		{
 			int index = (int)color[colorOffset];
-			int componentCnt = this._baseColorSpace.ColorComponentCount;
+			// Entries are process colours, so a separation or DeviceN base gives each one its
+			// alternate's width, as Init builds the table.
+			int componentCnt = (this._baseColorSpace as PdfSeparationColorSpace)?.AlternateColorSpace.ColorComponentCount ??
+				(this._baseColorSpace as PdfDeviceNColorSpace)?.AlternateColorSpace.ColorComponentCount ?? this._baseColorSpace.ColorComponentCount;
 			// The long cast keeps a large index from overflowing, and an index that is out of
 			// range writes nothing.
 			if (index < 0 || (long)componentCnt * index + componentCnt > _processColorTable.Length)

@@ -1,9 +1,12 @@
 using System.IO;
 using System.Text;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.FormattedContent;
 using Mivoza.Pdf.Graphics.Svg;
+using Mivoza.Pdf.PdfFunctions;
+using Mivoza.Pdf.Transforms;
 using Xunit;
 
 namespace SketchChim.Tests.Part009
@@ -52,6 +55,33 @@ namespace SketchChim.Tests.Part009
             Assert.Contains("(SVG Text)", file);
             // The arc is drawn as Bezier curves.
             Assert.Contains(" c\n", file);
+        }
+
+        [Fact]
+        public void CmykTransformTakesWholeColoursOfAnIndexedSeparation()
+        {
+            // The separation's tint t is RGB (t, 0, 1 - t). Entry 1 is tint 1, red; entry 2 tint
+            // 0.2, RGB 0.2 0 0.8, which is CMYK 0.75 1 0 0.2.
+            PdfSeparationColorSpace spot = new PdfSeparationColorSpace { Colorant = "Spot", AlternateColorSpace = new PdfRgbColorSpace() };
+            PdfPostScriptFunction tint = new PdfPostScriptFunction { Domain = new double[] { 0, 1 }, Range = new double[] { 0, 1, 0, 1, 0, 1 } };
+            tint.PostScript = Encoding.ASCII.GetBytes("{dup 0 exch 1 exch sub}");
+            spot.TintTransform = tint;
+            PdfIndexedColorSpace indexed = new PdfIndexedColorSpace { BaseColorSpace = spot, ColorCount = 3, ColorTable = new byte[] { 0, 255, 51 } };
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            for (int i = 1; i < 3; i++)
+                page.Graphics.DrawRectangle(new PdfBrush(new PdfIndexedColor(indexed) { ColorIndex = i }), 50 * i, 10, 40, 40);
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+            saved.Position = 0;
+            PdfFixedDocument loaded = new PdfFixedDocument(saved);
+            new PdfPageTransformer(loaded.Pages[0]).ApplyTransform(new PdfConvertToCmykTransform());
+
+            StringBuilder content = new StringBuilder();
+            foreach (PdfCosStream stream in (PdfCosArray)loaded.Pages[0].CosDictionary["/Contents"])
+                content.Append(new StreamReader(stream.DecodedStream).ReadToEnd()).Append('\n');
+            Assert.Contains("\n0 1 1 0 sc\n", content.ToString());
+            Assert.Contains("\n0.75 1 0 0.2 sc\n", content.ToString());
         }
     }
 }
