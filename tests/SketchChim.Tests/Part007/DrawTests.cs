@@ -23,13 +23,7 @@ namespace SketchChim.Tests.Part007
         public void AChimneyGroupPaintsWhereItStandsAndMovesWithItsTranslation()
         {
             var app = SketchApp.Instance;
-            var dbrh = SketchDataObjekt.Dbrh;
-            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
-            dbrh.SetMainHolder();
-            dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
-            var group = new SCRauchfangGruppeRecord(815);
-            dbrh.PopLoadType();
-            group.InitRecord();
+            var group = app.LoadGroup(815);
             group.ViewChanged(ViewType.Grundriss, new Zoom());
             group.AddToLokalTranslation(new SCPoint(100, 100), ViewType.Grundriss);
 
@@ -68,14 +62,8 @@ namespace SketchChim.Tests.Part007
         [Fact]
         public void BoundingBoxesAreInTheCoordinatesOfTheCanvasMatrix()
         {
-            SketchApp.Instance.ToString();
+            var group = SketchApp.Instance.LoadGroup(815);
             var dbrh = SketchDataObjekt.Dbrh;
-            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
-            dbrh.SetMainHolder();
-            dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
-            var group = new SCRauchfangGruppeRecord(815);
-            dbrh.PopLoadType();
-            group.InitRecord();
             group.ViewChanged(ViewType.Grundriss, new Zoom());
             group.AddToLokalTranslation(new SCPoint(100, 100), ViewType.Grundriss);
             using (var surface = SKSurface.Create(new SKImageInfo(800, 600)))

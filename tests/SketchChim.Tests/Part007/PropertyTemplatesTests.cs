@@ -21,14 +21,8 @@ namespace SketchChim.Tests.Part007
         [Fact]
         public void EveryPropertyOfARecordGetsARowFromTheTemplates()
         {
-            SketchApp.Instance.ToString();
+            var group = SketchApp.Instance.LoadGroup(818);
             var dbrh = SketchDataObjekt.Dbrh;
-            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
-            dbrh.SetMainHolder();
-            dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
-            var group = new SCRauchfangGruppeRecord(818);
-            dbrh.PopLoadType();
-            group.InitRecord();
             group.ViewChanged(ViewType.Grundriss, new Zoom());
             var panel = new SCPropertiesViewData(PropViewId.PROPERTIES_GENERAL);
             panel.RefreshConfiguration(dbrh.scpc);
@@ -51,14 +45,8 @@ namespace SketchChim.Tests.Part007
         [Fact]
         public void ASeparatorOfARecordFromTheDatabaseIsASeparator()
         {
-            SketchApp.Instance.ToString();
+            var group = SketchApp.Instance.LoadGroup(818);
             var dbrh = SketchDataObjekt.Dbrh;
-            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
-            dbrh.SetMainHolder();
-            dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
-            var group = new SCRauchfangGruppeRecord(818);
-            dbrh.PopLoadType();
-            group.InitRecord();
             Assert.False(group.IsNew);
             var appearances = new System.Collections.ObjectModel.ObservableCollection<Appearance> { new Appearance(AppearanceEnum.ON_PROPERTYVIEW) };
             Assert.True(group.AddProperty(new SCPropertyDescriptor(dbrh.scpc, group.GetPropInfoType(), "Trenner", appearances, typeof(SCSeperator), new SCSeperatorDummy("Maße")), true, 0));

@@ -1,12 +1,15 @@
 using System;
 using System.Threading.Tasks;
 using LorleVel;
+using MhEntityFramework;
 using MDPlattformAdapter;
 using MHPlattformAdapter;
 using SketchChim.FileSync;
 using SketchChim.Interfaces.IPlatformAdapters;
 using SketchChim.Menus;
 using SketchChim.PlatformAdapter;
+using SketchChim.Records;
+using SketchChim.SCEngine;
 using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using SkiaSharp.Views.Forms;
@@ -43,6 +46,22 @@ namespace SketchChim.Tests.Part007
             // What App.xaml gives the app: the view model as the "vm" resource.
             Application.Current = new Application();
             Application.Current.Resources["vm"] = Data;
+        }
+
+        /// <summary>
+        /// Chimney group record <paramref name="id"/> of object 100001, loaded from the database
+        /// and initialised, as opening the object loads its records.
+        /// </summary>
+        public SCRauchfangGruppeRecord LoadGroup(int id)
+        {
+            var dbrh = SketchDataObjekt.Dbrh;
+            dbrh.SetPreparedObjekt(new SimpleSCObjekt { Nummer = "100001" });
+            dbrh.SetMainHolder();
+            dbrh.PushLoadType(DataBaseRecordHolder.LoadingType.FROMDB);
+            var group = new SCRauchfangGruppeRecord(id);
+            dbrh.PopLoadType();
+            group.InitRecord();
+            return group;
         }
 
         /// <summary>
