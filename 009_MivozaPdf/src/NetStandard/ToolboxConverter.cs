@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			this.typeSignature = IccByteConverter.ReadInt32(data, offset);
 			this.reserved = IccByteConverter.ReadInt32(data, offset + 4);
-			this.windowDisposed = IccByteConverter.ReadInt32(data, offset + 4);
+			this.windowDisposed = IccByteConverter.ReadInt32(data, offset + 8);
 		}
 	}
 }
