@@ -99,5 +99,34 @@ namespace SketchChim.Tests.Part006
             trans.Rollback();
          }
       }
+
+      [Fact]
+      public void ARefreshedRecordTakesItsSubRecordsNewValues()
+      {
+         var controller = CreateController();
+         var loader = controller.DevInfo.DbLoader;
+         using (var conn = controller.DbConnection.OpenDataConnection())
+         using (var trans = conn.GetDataTransaction())
+         try
+         {
+            int done = loader.GetNextId(trans);
+            Assert.True(trans.ExecuteCommand(new SqlCommand("INSERT INTO TERMINTYPEN (ID, KATEGORIE) VALUES (31001, 'Kehrung')")));
+            Assert.True(trans.ExecuteCommand(new SqlCommand("INSERT INTO TERMINERLEDIGT (ID, OBJEKT, TERMINTYP, DATUM) VALUES (@Id, '100001', 31001, CURRENT_TIMESTAMP)")
+            { Parameters = { new SqlParameterData("@Id", System.Data.DbType.Int32, (object)done) } }));
+            var table = PDF.Records.TableEnhanced.TableFactoryPdf.GetTableObjErledigt(loader.DbVersion);
+            table.GetParameterByName("@Objekt").Value = "100001";
+            var erledigt = new RecordList<PDF.Records.EntityEnhanced.PTerminErledigt>(trans, table).Single(t => t.Id == done);
+
+            Assert.True(trans.ExecuteCommand(new SqlCommand("UPDATE TERMINTYPEN SET KATEGORIE = 'Messung' WHERE ID = 31001")));
+            Assert.True(erledigt.Refresh(trans));
+            Assert.Equal("Messung", erledigt.SubRecords["TERMINTYP"].GetValue("Kategorie"));
+            Assert.Same(erledigt, erledigt.STermintyp.MasterRecord);
+         }
+         finally
+         {
+            // Disposing commits, so a failed assertion must not leave the rows behind.
+            trans.Rollback();
+         }
+      }
    }
 }

@@ -508,8 +508,7 @@ namespace MeldaVex.DBConnection
     #region "INTERNAL, PRIVATE and PROTECTED"
 
     /// <summary>
-    /// A name that is already registered makes Add throw. The exception is swallowed, so the new
-    /// record is neither stored nor linked to this master.
+    /// A name that is already registered (a reload, e.g. on refresh) is replaced by the new record.
     /// </summary>
     protected virtual void RegisterSubRecord(string name, IRecBase subRec)
       {
@@ -517,7 +516,7 @@ namespace MeldaVex.DBConnection
         {
         if (subRecords == null)
           subRecords = new Dictionary<string, IRecBase>();
-        subRecords?.Add(name, subRec);
+        subRecords[name] = subRec;
         subRec.MasterRecord = this;
         subRec.UpdateState = UpdateStates.None;
         }
