@@ -380,7 +380,7 @@ namespace SketchChim.SCViewData {
         /// OnZoom was changed
         /// </summary>
         public void OnZoom() {
-            if (zoom.ShouldRefresh()) {
+            if (zoom != null && zoom.ShouldRefresh()) {
                 foreach (ISCDrawRecord rec in GetShownRecords()) {
                     rec.OnZoom(zoom, false);
                 }

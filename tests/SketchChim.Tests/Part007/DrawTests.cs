@@ -60,6 +60,15 @@ namespace SketchChim.Tests.Part007
         }
 
         [Fact]
+        public void AViewWithoutZoomTakesAWindowFactor()
+        {
+            // The parameterless constructor (as for JSON) leaves the zoom null.
+            var view = new SCGrundrissViewData();
+            view.WindowFactor = 2;
+            Assert.Equal(1, view.WindowFactor);
+        }
+
+        [Fact]
         public void BoundingBoxesAreInTheCoordinatesOfTheCanvasMatrix()
         {
             var group = SketchApp.Instance.LoadGroup(815);
