@@ -449,7 +449,7 @@ namespace SketchChim.SCViewData {
             if (ShownRecords == null) return null;
             IEnumerable<T> cachedRecords;
             lock (ShownRecords.SyncRoot) {
-                cachedRecords = ShownRecords.Where(x => x is T).Cast<T>();
+                cachedRecords = ShownRecords.Where(x => x is T).Cast<T>().ToList();
             }
             return cachedRecords;
         }
