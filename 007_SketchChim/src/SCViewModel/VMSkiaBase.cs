@@ -474,10 +474,10 @@ namespace SketchChim.SCViewModel
                     }
 
                     List<SCProperty> imageList = recordToUse.PropertyList().Where(
-                        x => x.Appearances.Any(y => y.Type.appearance == AppearanceEnum.ON_PROPSKIA_AS_IMAGE &&
+                        x => x.Appearances != null && x.Appearances.Any(y => y.Type.appearance == AppearanceEnum.ON_PROPSKIA_AS_IMAGE &&
                         y.PropertySkiaName.Equals(prop.Name.ToString()))).ToList();
                     imageList.AddRange(recordToUse.PropertyList().Where(
-                        x => x.Appearances.Any(y => y.Type.appearance == AppearanceEnum.ON_PROPSKIA_AS_IMAGEORTEXT &&
+                        x => x.Appearances != null && x.Appearances.Any(y => y.Type.appearance == AppearanceEnum.ON_PROPSKIA_AS_IMAGEORTEXT &&
                         y.PropertySkiaName.Equals(prop.Name.ToString())) &&
                         (x.Value == null || ((string)x.Value).Contains(".png"))));
 

@@ -7,6 +7,7 @@ using SketchChim.SCViewData;
 using SketchChim.SCViewModel;
 using SkiaSharp;
 using SketchChim.SCProperties;
+using SketchChim.SCProperties.Appearances;
 using SketchChim.Transformations;
 using Xunit;
 
@@ -66,6 +67,30 @@ namespace SketchChim.Tests.Part007
             var view = new SCGrundrissViewData();
             view.WindowFactor = 2;
             Assert.Equal(1, view.WindowFactor);
+        }
+
+        [Fact]
+        public void APropertyCanvasPaintsToTheEndPastAPropertyWithoutAppearances()
+        {
+            var app = SketchApp.Instance;
+            var group = app.LoadGroup(815);
+            Assert.True(group.AddProperty(new SCPropertyDescriptor(SketchDataObjekt.Dbrh.scpc, group.GetPropInfoType(), "Ohne", appearance: null), true, 0));
+            var canvasProperty = new SCProperty { Name = new SCName("Skizze"), Appearances = new System.Collections.ObjectModel.ObservableCollection<Appearance> { new SCAPropertyCanvas(AppearanceEnum.ON_PROPERTYVIEW, new SCSize(100, 100)) } };
+            var vm = app.Data.VMmain;
+            vm.PdfRecord = group;
+            try
+            {
+                using (var surface = SKSurface.Create(new SKImageInfo(100, 100)))
+                {
+                    vm.OnPropertySkiaPaint(canvasProperty, surface, 100, 100, 1);
+                    // The paint reached its Restore: of its two saves only the first is open.
+                    Assert.Equal(2, surface.Canvas.SaveCount);
+                }
+            }
+            finally
+            {
+                vm.PdfRecord = null;
+            }
         }
 
         [Fact]
