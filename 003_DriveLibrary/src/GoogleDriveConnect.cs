@@ -358,7 +358,7 @@ namespace DriveLibrary
                     }
                     // Each result overwrites retval, so the returned value reflects the last
                     // transfer, not all of them.
-                    retval = await DownloadFile(sf.Filename, localFile, transferId, ipm);
+                    retval = await DownloadFile(sf, localFile, transferId, ipm);
                 }
                 if (subfolders)
                 {
