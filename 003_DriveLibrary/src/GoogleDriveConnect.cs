@@ -344,13 +344,13 @@ namespace DriveLibrary
                 }
                 IsConnected.Wait();
 
-                // Files are looked up by their path relative to the drive root, then written
-                // directly under destination, not under the created destination/folder directory.
+                // Files are looked up by the folder's path relative to the drive root and written
+                // under the created destination/folder directory.
                 List<ServerFile> files = await GetFiles(folder);
                 Directory.CreateDirectory(Path.Combine(destination, folder));
                 foreach (ServerFile sf in files)
                 {
-                    string localFile = CombineWithinFolder(destination, sf.Filename);
+                    string localFile = CombineWithinFolder(Path.Combine(destination, folder), sf.Filename);
                     if (localFile == null)
                     {
                         retval = false;
@@ -365,7 +365,7 @@ namespace DriveLibrary
                     List<ServerFile> folders = await GetFolders(folder);
                     foreach (ServerFile sf in folders)
                     {
-                        string localFolder = CombineWithinFolder(destination, sf.Filename);
+                        string localFolder = CombineWithinFolder(Path.Combine(destination, folder), sf.Filename);
                         if (localFolder == null)
                         {
                             retval = false;
