@@ -372,9 +372,9 @@ namespace DriveLibrary
                             continue;
                         }
                         Directory.CreateDirectory(localFolder);
-                        // Recursion passes only the subfolder's name, not its full path, so
-                        // GetFiles resolves it as a top-level path.
-                        retval = await DownloadFolder(sf.Filename, destination, transferId, ipm, subfolders);
+                        // The subfolder's full path finds its files and, below the same
+                        // destination, names its local folder.
+                        retval = await DownloadFolder(sf.FilePath, destination, transferId, ipm, subfolders);
                     }
                 }
             }
