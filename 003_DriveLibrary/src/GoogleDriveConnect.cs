@@ -356,9 +356,9 @@ namespace DriveLibrary
                         retval = false;
                         continue;
                     }
-                    // Each result overwrites retval, so the returned value reflects the last
-                    // transfer, not all of them.
-                    retval = await DownloadFile(sf, localFile, transferId, ipm);
+                    // Each file's result is ANDed in, so one failed file makes the whole folder
+                    // return false while the rest still download.
+                    retval &= await DownloadFile(sf, localFile, transferId, ipm);
                 }
                 if (subfolders)
                 {
@@ -374,7 +374,7 @@ namespace DriveLibrary
                         Directory.CreateDirectory(localFolder);
                         // The subfolder's full path finds its files and, below the same
                         // destination, names its local folder.
-                        retval = await DownloadFolder(sf.FilePath, destination, transferId, ipm, subfolders);
+                        retval &= await DownloadFolder(sf.FilePath, destination, transferId, ipm, subfolders);
                     }
                 }
             }

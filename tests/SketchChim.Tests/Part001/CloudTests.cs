@@ -264,6 +264,29 @@ namespace SketchChim.Tests.Part001
       }
 
       [Fact]
+      public async Task DriveDownloadsAFolderAndItsSubfoldersInPlace()
+      {
+         using (var s = new CloudSession())
+         {
+            var drive = await s.ConnectDrive();
+            // Two files of the same name, in the folder and in its subfolder.
+            string plan = s.LocalFile("plan.txt", 10), photo = s.LocalFile("plan.txt", 20);
+            await drive.UploadFile(plan, "SketchChim/5/plan.txt");
+            await drive.UploadFile(photo, "SketchChim/5/Fotos/plan.txt");
+            await drive.UploadFile(s.LocalFile("5.zip", 30), "SketchChim/5/5.zip");
+            string local = Path.Combine(s.Folder, "down");
+            Assert.True(await drive.DownloadFolder("SketchChim/5", local, ++BaseCloudConnect.TransferId, s.Owner));
+            Assert.Equal(File.ReadAllBytes(plan), File.ReadAllBytes(Path.Combine(local, "SketchChim", "5", "plan.txt")));
+            Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(Path.Combine(local, "SketchChim", "5", "Fotos", "plan.txt")));
+            Assert.Equal(new[] { "SketchChim" }, Directory.GetFileSystemEntries(local).Select(Path.GetFileName));
+
+            // A file that fails, though the ones after it come down, fails the folder.
+            File.Delete(Path.Combine(s.Folder, "drive", (await drive.FindFile("SketchChim/5/5.zip")).Id));
+            Assert.False(await drive.DownloadFolder("SketchChim/5", local, ++BaseCloudConnect.TransferId, s.Owner));
+         }
+      }
+
+      [Fact]
       public async Task ADownloadOfAFileThatIsGoneReachesTheFailureCallback()
       {
          using (var s = new CloudSession())
