@@ -208,7 +208,7 @@ namespace DriveLibrary
 
         /// <summary>
         /// Returns the full content in a memory stream positioned at its end; callers must rewind
-        /// it before reading.
+        /// it before reading. A failed download gives null.
         /// </summary>
         protected MemoryStream DownloadFileById(ServerFile sf, string localPath, string serverPath, int? transferId = null, ICloudProgressManager ipm = null)
         {
@@ -228,8 +228,7 @@ namespace DriveLibrary
                 // Add a handler which will be notified on progress changes.
                 // It will notify on each chunk download and when the
                 // download is completed or failed.
-                request.Download(stream);
-                return stream;
+                return request.Download(stream).Status == DownloadStatus.Completed ? stream : null;
             }
             catch (AggregateException)
             {
@@ -446,7 +445,7 @@ namespace DriveLibrary
                 }
                 IsConnected.Wait();
                 // Creates or truncates the destination before the download, so a failed download
-                // leaves an empty file.
+                // (a null stream, which throws below and gives false) leaves an empty file.
                 using (Stream file = System.IO.File.Create(destination))
                 using (MemoryStream stream = DownloadFileById(serverfile, destination, serverfile.Filename, transferId, ipm))
                 {
@@ -455,17 +454,17 @@ namespace DriveLibrary
                     CopyStream(stream, file);
                     file.Close();
                     stream.Close();
-                    // Assumes a transfer id was given and registered; without one, Value or the
-                    // lookup throws and the catch reports failure even though the file was
-                    // written.
-                    ICloudTransferInfo cti = GetTransfer(transferId.Value);
+                    // Only a transfer registered with a progress manager is waited for, reported
+                    // and removed; without one the download is done once the file is written.
+                    ICloudTransferInfo cti = transferId == null ? null : GetTransfer(transferId.Value);
                     // Blocks until progress reporting signals completion of this transfer.
-                    cti.WaitForFinish.Wait();
-                    if(cti.Cpm != null)
+                    cti?.WaitForFinish.Wait();
+                    if(cti?.Cpm != null)
                     {
                         await cti.Cpm.OnFinish(CloudType.GoogleDrive, transferId.Value);
                     }
-                    Transfers.Remove((int)transferId);
+                    if (cti != null)
+                        Transfers.Remove((int)transferId);
                     return true;
                 }
             }

@@ -138,6 +138,10 @@ namespace SketchChim.Tests.Part001
             Assert.Equal(File.ReadAllBytes(zip), File.ReadAllBytes(copy));
             Assert.Equal(new[] { up, down }, s.Owner.Finished);
             Assert.Null(cloud.GetTransfer(down));
+            // Without a transfer id, as by default.
+            File.Delete(copy);
+            Assert.True(await cloud.DownloadFile(path, copy));
+            Assert.Equal(File.ReadAllBytes(zip), File.ReadAllBytes(copy));
          }
       }
 
@@ -301,6 +305,7 @@ namespace SketchChim.Tests.Part001
             Assert.False(await drive.DownloadFile(file, Path.Combine(s.Folder, "9.zip"), id, s.Owner));
             Assert.Equal(new[] { id }, s.Owner.Failed);
             Assert.Empty(s.Owner.Finished);
+            Assert.False(await drive.DownloadFile(file, Path.Combine(s.Folder, "9.zip")));
          }
       }
    }
