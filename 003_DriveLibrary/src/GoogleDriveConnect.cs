@@ -72,6 +72,11 @@ namespace DriveLibrary
                 {
                     return (await DriveContent()).Where(x => x.FileType == SERVERFILETYPE.FILE).ToList();
                 }
+                else if (filepath == "")
+                {
+                    // An empty path means the files at the top, whose path has no folder part.
+                    return (await DriveContent()).Where(x => x.FileType == SERVERFILETYPE.FILE && Path.GetFileName(x.FilePath) == x.FilePath).ToList();
+                }
                 else
                 {
                     ServerFile folder = await FindFolder(filepath);

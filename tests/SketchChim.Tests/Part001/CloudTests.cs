@@ -291,6 +291,24 @@ namespace SketchChim.Tests.Part001
       }
 
       [Fact]
+      public async Task AFileAtTheTopIsFoundAndOverwritten()
+      {
+         using (var s = new CloudSession())
+         {
+            // Drive lists a file in its top folder with that folder's id (not listed) as parent.
+            var drive = await s.ConnectDrive();
+            File.WriteAllText(Path.Combine(s.Folder, "drive", "top.json"), JsonConvert.SerializeObject(new Google.Apis.Drive.v3.Data.File
+            {
+               Id = "top", Name = "liesmich.txt", Parents = new[] { "my-drive" }, Trashed = false, MimeType = "text/plain",
+               AppProperties = new System.Collections.Generic.Dictionary<string, string> { { "App", "SketchChim" } }
+            }));
+            string text = s.LocalFile("liesmich.txt", 30), copy = Path.Combine(s.Folder, "copy.txt");
+            Assert.Equal("top", (await drive.FindFile("liesmich.txt"))?.Id);
+            Assert.Equal("top", (await drive.UploadFile(text, "liesmich.txt"))?.Id);
+         }
+      }
+
+      [Fact]
       public async Task ADownloadOfAFileThatIsGoneReachesTheFailureCallback()
       {
          using (var s = new CloudSession())
