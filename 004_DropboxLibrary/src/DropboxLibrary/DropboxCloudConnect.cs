@@ -397,8 +397,9 @@ namespace DropboxLibrary
 		public override async Task<ServerFile> FindFile(string filePath)
 		{
 			IsConnected.Wait();
-			// Lists the file's directory with a leading "/". Example: "docs/a.txt" lists "/docs".
-			var list = await GetFiles("/" + (string.IsNullOrEmpty(filePath) ? "" : Path.GetDirectoryName(filePath)));
+			// Lists the file's directory with a leading "/", or the root ("") for a file at the top.
+			// Example: "docs/a.txt" lists "/docs".
+			var list = await GetFiles(("/" + (string.IsNullOrEmpty(filePath) ? "" : Path.GetDirectoryName(filePath))).TrimEnd('/'));
 			if (list == null || filePath == null)
 				return null;
 			// Names are compared without regard to case, and the first match wins.

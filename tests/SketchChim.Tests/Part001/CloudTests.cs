@@ -305,6 +305,11 @@ namespace SketchChim.Tests.Part001
             string text = s.LocalFile("liesmich.txt", 30), copy = Path.Combine(s.Folder, "copy.txt");
             Assert.Equal("top", (await drive.FindFile("liesmich.txt"))?.Id);
             Assert.Equal("top", (await drive.UploadFile(text, "liesmich.txt"))?.Id);
+
+            var dropbox = await s.ConnectDropbox();
+            await dropbox.UploadFile(text, "liesmich.txt");
+            Assert.True(await dropbox.DownloadFile("liesmich.txt", copy));
+            Assert.Equal(File.ReadAllBytes(text), File.ReadAllBytes(copy));
          }
       }
 
