@@ -347,6 +347,9 @@ namespace DropboxLibrary
 			catch (Exception ex)
 			{
 				LogError(ex);
+				// A failed transfer is dropped, so that the next file of a folder can use its id.
+				if (transferId != null)
+					Transfers.Remove((int)transferId);
 			}
 			return false;
 		}

@@ -314,6 +314,21 @@ namespace SketchChim.Tests.Part001
       }
 
       [Fact]
+      public async Task DropboxDownloadsTheRestOfAFolderAfterAFileFails()
+      {
+         using (var s = new CloudSession())
+         {
+            var dropbox = await s.ConnectDropbox();
+            await dropbox.UploadFile(s.LocalFile("a.txt", 10), "a.txt");
+            await dropbox.UploadFile(s.LocalFile("b.txt", 20), "b.txt");
+            // A folder in the way of the first file.
+            string local = Directory.CreateDirectory(Path.Combine(s.Folder, "down", "a.txt")).Parent.FullName;
+            Assert.False(await dropbox.DownloadFolder("", local, ++BaseCloudConnect.TransferId, s.Owner));
+            Assert.True(File.Exists(Path.Combine(local, "b.txt")));
+         }
+      }
+
+      [Fact]
       public async Task ADownloadOfAFileThatIsGoneReachesTheFailureCallback()
       {
          using (var s = new CloudSession())
