@@ -77,13 +77,18 @@ namespace Mivoza.Pdf.Forms
 		}
 
 		/// <summary>
-		/// Clearing always empties /Opt, whatever InsertEditor is set to.
+		/// Clearing always empties /Opt, whatever InsertEditor is set to, and clears the selection.
 		/// </summary>
 		protected override void ClearItems()
 		{
 			(field.FieldDictionary[PdfNames.Opt] as PdfCosArray).Clear();
 
 			base.ClearItems();
+
+			if (field.SelectedIndex != -1)
+			{
+				field.SelectedIndex = -1;
+			}
 		}
 	}
 }

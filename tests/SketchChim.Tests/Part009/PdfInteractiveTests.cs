@@ -307,6 +307,27 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void TheSelectionOfAListFollowsItsItemWhenItemsAreRemovedOrCleared()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfComboBoxField stove = new PdfComboBoxField("Ofen");
+            page.Fields.Add(stove);
+            stove.Widgets[0].VisualRectangle = new PdfVisualRectangle(50, 50, 100, 20);
+            foreach (string name in new[] { "Kachelofen", "Kaminofen", "Herd" })
+            {
+                stove.Items.Add(new PdfListItem(name, name));
+            }
+            stove.SelectedIndex = 2;
+
+            stove.Items.Clear();
+
+            Assert.Null(stove.SelectedItem);
+            Assert.Equal("", Load(document).Form.Fields["Ofen"].Value);
+        }
+
+        [Fact]
         public void ALoadedButtonWithAnIconIsRedrawnWhenItsCaptionChanges()
         {
             PdfFixedDocument document = new PdfFixedDocument();
