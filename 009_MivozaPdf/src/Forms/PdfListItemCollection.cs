@@ -74,6 +74,17 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			base.RemoveItem(index);
+
+			// The selection follows its item: removing it clears the selection, removing an item
+			// before it moves the index down by one.
+			if (index == field.SelectedIndex)
+			{
+				field.SelectedIndex = -1;
+			}
+			else if (index < field.SelectedIndex)
+			{
+				field.SelectedIndex--;
+			}
 		}
 
 		/// <summary>

@@ -321,6 +321,11 @@ namespace SketchChim.Tests.Part009
             }
             stove.SelectedIndex = 2;
 
+            stove.Items.RemoveAt(0);
+            Assert.Equal("Herd", stove.SelectedItem.Value);
+            stove.Items.Remove(stove.SelectedItem);
+            Assert.Null(stove.SelectedItem);
+            stove.SelectedIndex = 0;
             stove.Items.Clear();
 
             Assert.Null(stove.SelectedItem);
