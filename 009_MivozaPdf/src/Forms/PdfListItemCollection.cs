@@ -50,6 +50,12 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			base.InsertItem(index, newItem);
+
+			// An item inserted at or before the selected one moves the index up by one.
+			if (index <= field.SelectedIndex)
+			{
+				field.SelectedIndex++;
+			}
 		}
 
 		protected override void SetItem(int index, PdfListItem newItem)

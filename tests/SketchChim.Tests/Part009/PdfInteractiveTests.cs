@@ -321,6 +321,8 @@ namespace SketchChim.Tests.Part009
             }
             stove.SelectedIndex = 2;
 
+            stove.Items.Insert(0, new PdfListItem("Backofen", "Backofen"));
+            Assert.Equal("Herd", stove.SelectedItem.Value);
             stove.Items.RemoveAt(0);
             Assert.Equal("Herd", stove.SelectedItem.Value);
             stove.Items.Remove(stove.SelectedItem);
