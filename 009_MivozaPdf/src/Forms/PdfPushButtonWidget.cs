@@ -428,9 +428,9 @@ namespace Mivoza.Pdf.Forms
 			ContentStreamWriter.Rectangle(targetAppearance.Graphics.ContentStream.InternalStream, border[0], border[1], width - border[0] - border[2], height - border[1] - border[3], 0d);
 			ContentStreamWriter.ClipNonZero(targetAppearance.Graphics.ContentStream.InternalStream);
 			string text = Caption;
-			// Without a font or caption, only the border and background are drawn. Text resources,
-			// icon and Graphics.CompressAndClose are all skipped.
-			if (Font != null && !string.IsNullOrEmpty(text))
+			// Without a font, or without both caption and icon, only the border and background are
+			// drawn. Text resources, icon and Graphics.CompressAndClose are all skipped.
+			if (Font != null && (!string.IsNullOrEmpty(text) || icon != null))
 			{
 				PdfFont fontToUse = appearanceFont ?? Font;
 				fontToUse.MarkUsedCharacters(text);

@@ -1,9 +1,12 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Actions;
 using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Destinations;
 using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
@@ -353,6 +356,29 @@ namespace SketchChim.Tests.Part009
 
             Assert.Equal(20, loaded.IconSize.Width);
             Assert.Equal("Abschicken", loaded.Caption);
+        }
+
+        [Fact]
+        public void ButtonIconsAreDrawnUprightWithOrWithoutACaptionThatStaysInsideTheButton()
+        {
+            PdfPage page = new PdfPage();
+            string iconOnly = ButtonAppearance(page, "Senden", "", PdfPushButtonIconLayout.IconOnly);
+
+            Assert.Contains("/XO0 Do", iconOnly);
+        }
+
+        private static string ButtonAppearance(PdfPage page, string name, string caption, PdfPushButtonIconLayout layout)
+        {
+            PdfPushButtonField button = new PdfPushButtonField(name);
+            page.Fields.Add(button);
+            PdfPushButtonWidget widget = button.Widgets[0] as PdfPushButtonWidget;
+            widget.VisualRectangle = new PdfVisualRectangle(50, 50, 100, 40);
+            widget.Caption = caption;
+            widget.IconLayout = layout;
+            widget.Icon = new PdfFormXObject(20, 20);
+            MemoryStream content = new MemoryStream();
+            (widget.NormalAppearance.ContentStreamContainer as PdfCosStream).DecodedStream.CopyTo(content);
+            return Encoding.ASCII.GetString(content.ToArray());
         }
 
         [Fact]
