@@ -570,8 +570,8 @@ namespace Mivoza.Pdf.Forms
 						}
 					}
 				}
-				// IconOnly suppresses the text. The BT operator was already written above, so in
-				// this case no ET follows it.
+				// IconOnly suppresses the text. The ET that closes the BT written above follows in
+				// every layout.
 				if (IconLayout != PdfPushButtonIconLayout.IconOnly)
 				{
 					PdfTokenWriter.WriteNumbers(targetAppearance.Graphics.ContentStream.InternalStream, new double[2]{x, y});
@@ -579,8 +579,8 @@ namespace Mivoza.Pdf.Forms
 					byte[] selection = fontToUse.EncodePdfString(text);
 					targetAppearance.Graphics.ContentStream.InternalStream.Write(selection, 0, selection.Length);
 					PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, " Tj\n");
-					PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "ET\n");
 				}
+				PdfTokenWriter.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "ET\n");
 				targetAppearance.Graphics.CompressAndClose();
 			}
 		}

@@ -365,6 +365,7 @@ namespace SketchChim.Tests.Part009
             string iconOnly = ButtonAppearance(page, "Senden", "", PdfPushButtonIconLayout.IconOnly);
 
             Assert.Contains("/XO0 Do", iconOnly);
+            Assert.Equal(Regex.Matches(iconOnly, @"\bBT\b").Count, Regex.Matches(iconOnly, @"\bET\b").Count);
         }
 
         private static string ButtonAppearance(PdfPage page, string name, string caption, PdfPushButtonIconLayout layout)
