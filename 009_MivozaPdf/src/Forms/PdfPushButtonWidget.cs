@@ -504,10 +504,10 @@ namespace Mivoza.Pdf.Forms
 							{
 								// Icon and text are centred as a stack. For a height of 40, text
 								// height 8 and icon height 20, iconY = 6 and the text baseline
-								// lands at 35.
+								// lands at 27, 1 above the icon.
 								double iconY = (height - Font.ScaledAscent - iconSize.Height)/2;
 								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
-								y = iconY + iconSize.Height + Font.ScaledAscent + 1;
+								y = iconY + iconSize.Height + 1;
 								break;
 							}
 							case PdfPushButtonIconLayout.IconBottom:

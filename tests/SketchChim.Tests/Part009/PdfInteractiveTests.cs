@@ -363,9 +363,11 @@ namespace SketchChim.Tests.Part009
         {
             PdfPage page = new PdfPage();
             string iconOnly = ButtonAppearance(page, "Senden", "", PdfPushButtonIconLayout.IconOnly);
+            string iconTop = ButtonAppearance(page, "Abschicken", "Abschicken", PdfPushButtonIconLayout.IconTop);
 
             Assert.Contains("/XO0 Do", iconOnly);
             Assert.Equal(Regex.Matches(iconOnly, @"\bBT\b").Count, Regex.Matches(iconOnly, @"\bET\b").Count);
+            Assert.True(double.Parse(Regex.Match(iconTop, @"(\S+) Td").Groups[1].Value, CultureInfo.InvariantCulture) + 10 <= 40);
         }
 
         private static string ButtonAppearance(PdfPage page, string name, string caption, PdfPushButtonIconLayout layout)
