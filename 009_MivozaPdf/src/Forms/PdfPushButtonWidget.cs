@@ -492,6 +492,8 @@ namespace Mivoza.Pdf.Forms
 				}
 				// The icon is drawn only when both dimensions of iconSize are positive. In the
 				// text-and-icon layouts the text position x or y is shifted to make room for it.
+				// This stream runs y up, but DrawFormXObject takes a top-down frame, so the icon is
+				// placed by its top edge with a negative height to stand upright.
 				if (icon != null)
 				{
 					if (iconSize.Width > 0)
@@ -506,14 +508,14 @@ namespace Mivoza.Pdf.Forms
 								// height 8 and icon height 20, iconY = 6 and the text baseline
 								// lands at 27, 1 above the icon.
 								double iconY = (height - Font.ScaledAscent - iconSize.Height)/2;
-								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
+								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2, iconY + iconSize.Height, iconSize.Width, -iconSize.Height);
 								y = iconY + iconSize.Height + 1;
 								break;
 							}
 							case PdfPushButtonIconLayout.IconBottom:
 							{
 								double iconY = (height - Font.ScaledAscent - iconSize.Height)/2 + Font.ScaledAscent + 1;
-								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2, iconY, iconSize.Width, iconSize.Height);
+								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2, iconY + iconSize.Height, iconSize.Width, -iconSize.Height);
 								y = iconY - Font.ScaledAscent;
 								break;
 							}
@@ -524,18 +526,18 @@ namespace Mivoza.Pdf.Forms
 								{
 								case PdfStringHorizontalAlign.Left:
 								case PdfStringHorizontalAlign.Justified:
-									targetAppearance.Graphics.DrawFormXObject(icon, x, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x, iconY + iconSize.Height, iconSize.Width, -iconSize.Height);
 									x = x + iconSize.Width + 1;
 									break;
 								case PdfStringHorizontalAlign.Center:
 									// For centred text, the icon takes half its width from the
 									// text's left edge and the text moves right by the other half
 									// plus 1.
-									targetAppearance.Graphics.DrawFormXObject(icon, x - iconSize.Width/2, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x - iconSize.Width/2, iconY + iconSize.Height, iconSize.Width, -iconSize.Height);
 									x = x + iconSize.Width/2 + 1;
 									break;
 								case PdfStringHorizontalAlign.Right:
-									targetAppearance.Graphics.DrawFormXObject(icon, x - iconSize.Width - 1, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x - iconSize.Width - 1, iconY + iconSize.Height, iconSize.Width, -iconSize.Height);
 									break;
 								}
 								break;
@@ -547,15 +549,15 @@ namespace Mivoza.Pdf.Forms
 								{
 								case PdfStringHorizontalAlign.Left:
 								case PdfStringHorizontalAlign.Justified:
-									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY + iconSize.Height, iconSize.Width, -iconSize.Height);
 									break;
 								case PdfStringHorizontalAlign.Center:
 									x = x - iconSize.Width/2;
-									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY + iconSize.Height, iconSize.Width, -iconSize.Height);
 									break;
 								case PdfStringHorizontalAlign.Right:
 									x = x - iconSize.Width;
-									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY, iconSize.Width, iconSize.Height);
+									targetAppearance.Graphics.DrawFormXObject(icon, x + Font.GetTextWidth(text) + 1, iconY + iconSize.Height, iconSize.Width, -iconSize.Height);
 									break;
 								}
 								break;
@@ -563,7 +565,7 @@ namespace Mivoza.Pdf.Forms
 							case PdfPushButtonIconLayout.IconOnly:
 							case PdfPushButtonIconLayout.IconOverlay:
 							{
-								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width)/2, (targetAppearance.Height - iconSize.Height)/2, iconSize.Width, iconSize.Height);
+								targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width)/2, (targetAppearance.Height + iconSize.Height)/2, iconSize.Width, -iconSize.Height);
 								break;
 							}
 							}

@@ -368,6 +368,7 @@ namespace SketchChim.Tests.Part009
             Assert.Contains("/XO0 Do", iconOnly);
             Assert.Equal(Regex.Matches(iconOnly, @"\bBT\b").Count, Regex.Matches(iconOnly, @"\bET\b").Count);
             Assert.True(double.Parse(Regex.Match(iconTop, @"(\S+) Td").Groups[1].Value, CultureInfo.InvariantCulture) + 10 <= 40);
+            Assert.Matches(@"1 0 0 1 \S+ \S+ cm\s+/XO0 Do", iconTop);
         }
 
         private static string ButtonAppearance(PdfPage page, string name, string caption, PdfPushButtonIconLayout layout)
