@@ -52,13 +52,18 @@ namespace Mivoza.Pdf.Spatial
 		{
 			PdfMeasure measure = null;
 
-			// Only the GEO subtype is recognised; any other subtype, or none, yields null.
-			PdfCosName subtype = cosMeasure[PdfNames.Subtype] as PdfCosName;
+			// GEO gives a geospatial measure and RL, the default when /Subtype is missing, a
+			// rectilinear one; any other subtype yields null.
+			PdfCosName subtype = cosMeasure[PdfNames.Subtype] as PdfCosName ?? PdfNames.RL;
 			if (subtype != null)
 			{
 				if (subtype.Value == PdfNames.GEO.Value)
 				{
 					measure = new PdfGeospatialMeasure(cosMeasure);
+				}
+				else if (subtype.Value == PdfNames.RL.Value)
+				{
+					measure = new PdfRectilinearMeasure(cosMeasure);
 				}
 			}
 			return measure;

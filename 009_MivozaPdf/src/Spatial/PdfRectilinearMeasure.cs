@@ -31,12 +31,18 @@ namespace Mivoza.Pdf.Spatial
 		}
 
 		/// <summary>
-		/// The collection fields stay null when wrapping an existing dictionary, so X, Y, Distance
-		/// and the others read null even if the dictionary holds those entries.
+		/// Wraps the number format arrays of an existing dictionary, so X, Y, Distance and the
+		/// others read its entries; a missing entry reads null.
 		/// </summary>
 		internal PdfRectilinearMeasure(PdfCosDictionary root)
 		{
 			cosMeasure = root;
+			_x = root[PdfNames.X] is PdfCosArray x ? new PdfNumberFormatCollection(x) : null;
+			_y = root[PdfNames.Y] is PdfCosArray y ? new PdfNumberFormatCollection(y) : null;
+			_distance = root[PdfNames.D] is PdfCosArray distance ? new PdfNumberFormatCollection(distance) : null;
+			_area = root[PdfNames.A] is PdfCosArray area ? new PdfNumberFormatCollection(area) : null;
+			_angle = root[PdfNames.T] is PdfCosArray angle ? new PdfNumberFormatCollection(angle) : null;
+			_slope = root[PdfNames.S] is PdfCosArray slope ? new PdfNumberFormatCollection(slope) : null;
 		}
 
 		/// <summary>

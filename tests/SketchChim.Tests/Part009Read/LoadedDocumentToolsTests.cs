@@ -10,6 +10,7 @@ using Mivoza.Pdf.Forms;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.OptionalContent;
 using Mivoza.Pdf.Portfolios;
+using Mivoza.Pdf.Spatial;
 using Mivoza.Pdf.Standards;
 using Mivoza.Pdf.Transforms;
 using Xunit;
@@ -166,6 +167,24 @@ namespace SketchChim.Tests.Part009Read
             MemoryStream appearance = new MemoryStream();
             ((loaded.Widgets[0].CosDictionary["/AP"] as PdfCosDictionary)["/N"] as PdfCosStream).DecodedStream.CopyTo(appearance);
             Assert.Contains("2 5.6 Td", Encoding.ASCII.GetString(appearance.ToArray()));
+        }
+
+        [Fact]
+        public void TheRectilinearMeasureOfALoadedViewportReadsItsNumberFormats()
+        {
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = new PdfPage();
+            document.Pages.Add(page);
+            PdfRectilinearMeasure measure = new PdfRectilinearMeasure();
+            measure.ScaleRatio = "1 in = 1 m";
+            measure.X = new PdfNumberFormatCollection { new PdfNumberFormat { MeasureUnit = "m", ConversionFactor = 0.0254 } };
+            measure.Distance = measure.X;
+            page.Viewports = new PdfViewportCollection { new PdfViewport { Measure = measure } };
+
+            PdfRectilinearMeasure loaded = new PdfFixedDocument(Saved(document)).Pages[0].Viewports[0].Measure as PdfRectilinearMeasure;
+
+            Assert.Equal("m", loaded.X[0].MeasureUnit);
+            Assert.Equal(0.0254, loaded.Distance[0].ConversionFactor);
         }
 
         [Fact]
