@@ -113,13 +113,18 @@ namespace Mivoza.Pdf
 
         }
 
+        /// <summary>
+        /// The new page takes the old page's place in the old page's own parent node, so nested
+        /// page trees keep their shape; a leaf replaced by a leaf changes no /Count.
+        /// </summary>
         protected override void SetItem(int index, PdfPage newItem)
         {
+            PdfCosDictionary oldPage = this[index].CosDictionary;
             base.SetItem(index, newItem);
-            PdfCosArray pageKids = _pages[PdfNames.Kids] as PdfCosArray;
-            pageKids[index] = newItem.ContentStreamContainer;
-            newItem.ContentStreamContainer[PdfNames.Parent] = _pages;
-            _pages[PdfNames.Count] = new PdfCosNumber(pageKids.Length);
+            PdfCosDictionary parentCosObject = oldPage[PdfNames.Parent] as PdfCosDictionary;
+            PdfCosArray pageKids = parentCosObject[PdfNames.Kids] as PdfCosArray;
+            pageKids[pageKids.IndexOf(oldPage)] = newItem.ContentStreamContainer;
+            newItem.ContentStreamContainer[PdfNames.Parent] = parentCosObject;
             newItem.Document = _document;
         }
 

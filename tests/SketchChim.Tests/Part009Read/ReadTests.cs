@@ -336,6 +336,24 @@ namespace SketchChim.Tests.Part009Read
         }
 
         [Fact]
+        public void PageReplacedInANestedPageTreeTakesTheOldPagesPlace()
+        {
+            // pagetree.pdf holds its page under an intermediate node; a second page joins it there.
+            PdfFixedDocument document = new PdfFixedDocument(Data("pagetree.pdf"));
+            PdfPage added = document.Pages.Add();
+            added.Graphics.DrawString("Zwei", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(new PdfRgbColor(0, 0, 0)), 20, 20);
+            PdfPage replacement = new PdfPage();
+            replacement.Graphics.DrawString("Eins", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(new PdfRgbColor(0, 0, 0)), 20, 20);
+            document.Pages[0] = replacement;
+
+            PdfFixedDocument loaded = SaveAndLoad(document);
+
+            Assert.Equal(2, loaded.Pages.Count);
+            Assert.Equal("Eins", new PdfContentExtractor(loaded.Pages[0]).ExtractText());
+            Assert.Equal("Zwei", new PdfContentExtractor(loaded.Pages[1]).ExtractText());
+        }
+
+        [Fact]
         public void FaxImageKeepsItsPixelsOutsideTheRedactedArea()
         {
             // A 77 x 23 group 4 image with BlackIs1 left at false, whose top left corner is
