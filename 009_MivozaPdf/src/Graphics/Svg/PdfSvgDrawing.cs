@@ -396,13 +396,48 @@ namespace Mivoza.Pdf.Graphics.Svg
         }
 
         /// <summary>
+        /// Reads a nested svg element's width or height. A missing one means 100%, and a
+        /// percentage is taken of the parent viewport: the viewBox size (part 2 or 3) of the
+        /// nearest enclosing svg, or that svg's own width or height when it has no viewBox.
+        /// </summary>
+        private double GetSvgLength(XmlNode node, string name, int viewBoxPart)
+        {
+            bool percent;
+            double length = SvgValueReader.GetLength(node, this.xmlNameCache.GetName(name), -1, out percent);
+            if (length >= 0 && !percent)
+            {
+                return length;
+            }
+
+            XmlNode parent = node.ParentNode;
+            while (parent != null && parent.Name.LocalName != "svg")
+            {
+                parent = parent.ParentNode;
+            }
+
+            double parentLength = 0;
+            string viewBox;
+            if (parent != null && parent.Attributes.TryGetValue(this.xmlNameCache.GetName("viewBox"), out viewBox))
+            {
+                string[] parts = viewBox.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                double.TryParse(parts[viewBoxPart], NumberStyles.Float, CultureInfo.InvariantCulture, out parentLength);
+            }
+            if (parentLength <= 0 && parent != null)
+            {
+                parentLength = GetSvgLength(parent, name, viewBoxPart);
+            }
+
+            return (length < 0 ? 100 : length) * parentLength / 100.0;
+        }
+
+        /// <summary>
         /// The nested drawing is clipped to its width by height box before any viewBox scaling, so
         /// the clip is in the parent's units.
         /// </summary>
         private void DrawSvg(PdfGraphics graphics, XmlNode node)
         {
-            double width = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("width"), 0);
-            double height = SvgValueReader.GetLength(node, this.xmlNameCache.GetName("height"), 0);
+            double width = GetSvgLength(node, "width", 2);
+            double height = GetSvgLength(node, "height", 3);
 
             PdfPath rect = new PdfPath();
             rect.AddRectangle(0, 0, width, height);
