@@ -431,13 +431,14 @@ namespace Mivoza.Pdf.Graphics.Svg
         }
 
         /// <summary>
-        /// The nested drawing is clipped to its width by height box before any viewBox scaling, so
-        /// the clip is in the parent's units.
+        /// The nested drawing is moved to its x and y and clipped to its width by height box before
+        /// any viewBox scaling, so the clip is in the parent's units.
         /// </summary>
         private void DrawSvg(PdfGraphics graphics, XmlNode node)
         {
             double width = GetSvgLength(node, "width", 2);
             double height = GetSvgLength(node, "height", 3);
+            graphics.TranslateTransform(SvgValueReader.GetLength(node, this.xmlNameCache.GetName("x"), 0), SvgValueReader.GetLength(node, this.xmlNameCache.GetName("y"), 0));
 
             PdfPath rect = new PdfPath();
             rect.AddRectangle(0, 0, width, height);
