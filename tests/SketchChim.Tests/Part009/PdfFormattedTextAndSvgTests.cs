@@ -63,7 +63,7 @@ namespace SketchChim.Tests.Part009
             PdfSvgDrawing svg = new PdfSvgDrawing(new MemoryStream(Encoding.UTF8.GetBytes(
                 "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"400\" height=\"200\" viewBox=\"0 0 200 100\">" +
                 "<svg><rect width=\"10\" height=\"10\" fill=\"blue\"/></svg>" +
-                "<g><svg x=\"30\" y=\"20\" width=\"50%\" height=\"40\"><rect width=\"10\" height=\"10\" fill=\"red\"/></svg></g></svg>")));
+                "<g><svg x=\"30\" y=\"20\" width=\"50%\" height=\"40\" viewBox=\"0 0 10 10\"><rect width=\"10\" height=\"10\" fill=\"red\"/></svg></g></svg>")));
             svg.RenderSvgDrawing();
             PdfFixedDocument document = new PdfFixedDocument();
             document.Pages.Add().Graphics.DrawFormXObject(svg, 0, 0, svg.Width, svg.Height);
@@ -72,8 +72,8 @@ namespace SketchChim.Tests.Part009
 
             // Missing sizes are 100% and percentages are taken of the parent's viewBox.
             Assert.Contains("0 0 m\n200 0 l\n200 100 l\n0 100 l\nh\nW\n", file);
-            // The second is placed at its x and y.
-            Assert.Contains("1 0 0 1 30 20 cm\n0 0 m\n100 0 l\n100 40 l\n0 40 l\nh\nW\n", file);
+            // The second is placed at its x and y, and its viewBox is fitted whole and centred.
+            Assert.Contains("1 0 0 1 30 20 cm\n0 0 m\n100 0 l\n100 40 l\n0 40 l\nh\nW\nn\n1 0 0 1 30 0 cm\n4 0 0 4 0 0 cm\n", file);
         }
 
         [Fact]

@@ -473,7 +473,11 @@ namespace Mivoza.Pdf.Graphics.Svg
                     bool defaultValue = true;
 
                     string aspectValue = "";
-                    node.Attributes.TryGetValue(this.xmlNameCache.GetName("preserveAspectRatio"), out aspectValue);
+                    if (!node.Attributes.TryGetValue(this.xmlNameCache.GetName("preserveAspectRatio"), out aspectValue))
+                    {
+                        // Without the attribute, SVG's default "xMidYMid meet" applies.
+                        aspectValue = "xMidYMid meet";
+                    }
 
                     if (aspectValue != null)
                     {
