@@ -358,10 +358,69 @@ namespace Mivoza.Pdf.Transforms
                 PdfVisualImage visualImage = PdfImageDecoder.Decode(image, true);
                 if (visualImage.BitsPerComponent == 8)
                 {
+                    // The new stream gets the soft mask and the stencil /Mask again; a colour-key
+                    // /Mask array, whose ranges fit only the source space, becomes a stencil mask.
+                    // /Decode is left out, as the decoder has already applied it to the samples.
+                    PdfCosDictionary softMask = image[PdfNames.SMask] as PdfCosDictionary;
+                    PdfCosObject mask = visualImage.ChromaKeyMask != null ? CreateColorKeyMask(visualImage) : image[PdfNames.Mask];
                     image = CreateGrayImage(visualImage, compress);
+                    image[PdfNames.SMask] = softMask;
+                    image[PdfNames.Mask] = mask;
+                    // The soft mask's Matte colour is converted to gray as well; one already
+                    // converted for another image using the same mask is left.
+                    PdfCosArray matte = softMask == null ? null : softMask[PdfNames.Matte] as PdfCosArray;
+                    if (matte != null && matte.Length == colorSpace.ColorComponentCount)
+                    {
+                        colorSpace.ConvertToProcessColor(matte.CheckImage(), 0, colorBuffer, 0);
+                        double r = colorBuffer[0], g = colorBuffer[1], b = colorBuffer[2];
+                        if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Cmyk)
+                        {
+                            PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref r, ref g, ref b);
+                        }
+                        else if (colorSpace.ProcessColorSpaceType == PdfColorSpaceType.Gray)
+                        {
+                            r = g = b = colorBuffer[0];
+                        }
+                        softMask[PdfNames.Matte] = new PdfCosArray(0.21 * r + 0.72 * g + 0.07 * b);
+                    }
                 }
             }
             return image;
+        }
+
+        /// <summary>
+        /// Builds a stencil mask (1 leaves a pixel unpainted) of the pixels whose 8-bit samples,
+        /// as stored before any /Decode, all lie in the image's colour-key ranges.
+        /// </summary>
+        internal static PdfCosStream CreateColorKeyMask(PdfVisualImage image)
+        {
+            int count = image.ColorSpace.ColorComponentCount, rowLength = (image.Width + 7) / 8;
+            int[] key = image.ChromaKeyMask;
+            byte[] pixel = new byte[count];
+            byte[] mask = new byte[rowLength * image.Height];
+            PdfStream samples = image.CosStream.DecodedStream;
+            for (int i = 0; i < image.Width * image.Height && samples.Read(pixel, 0, count) == count; i++)
+            {
+                bool keyed = true;
+                for (int k = 0; k < count; k++)
+                {
+                    keyed &= pixel[k] >= key[2 * k] && pixel[k] <= key[2 * k + 1];
+                }
+                if (keyed)
+                {
+                    mask[i / image.Width * rowLength + i % image.Width / 8] |= (byte)(0x80 >> (i % image.Width % 8));
+                }
+            }
+
+            PdfCosStream maskStream = new PdfCosStream();
+            maskStream[PdfNames.Type] = PdfNames.XObject;
+            maskStream[PdfNames.Subtype] = PdfNames.Image;
+            maskStream[PdfNames.Width] = new PdfCosNumber(image.Width);
+            maskStream[PdfNames.Height] = new PdfCosNumber(image.Height);
+            maskStream[PdfNames.ImageMask] = new PdfCosBoolean(true);
+            maskStream.InternalStream = new PdfBlockStream();
+            maskStream.InternalStream.Write(mask, 0, mask.Length);
+            return maskStream;
         }
 
         private PdfCosStream CreateGrayImage(PdfVisualImage sourceImage, bool compress)

@@ -77,6 +77,41 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void GrayTransformKeepsTheSoftMaskAndTurnsAColourKeyIntoAStencilMask()
+        {
+            // Two images of a red and a green pixel: one with a soft mask whose Matte is red, one
+            // with a colour key that masks red.
+            System.Func<byte[], PdfColorSpace, PdfRawImage> raw = (samples, space) =>
+                new PdfRawImage(new MemoryStream(samples)) { Width = 2, Height = 1, BitsPerComponent = 8, ColorSpace = space };
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfPage page = document.Pages.Add();
+            PdfRawImage soft = raw(new byte[] { 0, 255 }, new PdfGrayColorSpace());
+            PdfCosArray matte = new PdfCosArray();
+            foreach (double component in new double[] { 1, 0, 0 })
+                matte.Add(new PdfCosNumber(component));
+            soft.CosDictionary["/Matte"] = matte;
+            PdfRawImage image = raw(new byte[] { 255, 0, 0, 0, 255, 0 }, new PdfRgbColorSpace());
+            image.Mask = new PdfSoftMask(soft);
+            page.Graphics.DrawImage(image, 0, 0, 20, 10);
+            image = raw(new byte[] { 255, 0, 0, 0, 255, 0 }, new PdfRgbColorSpace());
+            image.Mask = new PdfColorMask(new PdfRgbColor(255, 0, 0), new PdfRgbColor(255, 0, 0));
+            page.Graphics.DrawImage(image, 0, 20, 20, 10);
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+            document = new PdfFixedDocument(new MemoryStream(saved.ToArray()));
+            new PdfPageTransformer(document.Pages[0]).ApplyTransform(new PdfConvertToGrayTransform());
+
+            string file = PdfTestFiles.SaveToText(document);
+
+            // The red Matte becomes its gray value; the red pixel, first in its row, is masked.
+            Assert.Contains("/Matte [0.21 ", file);
+            Assert.Contains("/ImageMask true", file);
+            PdfCosDictionary images = (PdfCosDictionary)((PdfCosDictionary)document.Pages[0].CosDictionary["/Resources"])["/XObject"];
+            Assert.NotNull(((PdfCosStream)images[images.Keys[0]])["/SMask"]);
+            Assert.Equal(0x80, ((PdfCosStream)((PdfCosStream)images[images.Keys[1]])["/Mask"]).DecodedStream.ReadByte());
+        }
+
+        [Fact]
         public void CmykTransformTakesWholeColoursOfAnIndexedSeparation()
         {
             // The separation's tint t is RGB (t, 0, 1 - t). Entry 1 is tint 1, red; entry 2 tint
