@@ -432,8 +432,12 @@ namespace Mivoza.Pdf.Transforms
 					return imageStream;
 				}
 
+				// The /Mask is carried over too; a colour-key array, whose ranges fit only the
+				// source space, becomes a stencil mask.
+				PdfCosObject mask = visualImage.ChromaKeyMask != null ? PdfConvertToGrayTransform.CreateColorKeyMask(visualImage) : imageStream[PdfNames.Mask];
 				imageStream = CreateCmykImageStream(visualImage, useFlate);
 				imageStream[PdfNames.SMask] = softMask;
+				imageStream[PdfNames.Mask] = mask;
 			}
 
 			/* If it contains matte property, we need convert it too */

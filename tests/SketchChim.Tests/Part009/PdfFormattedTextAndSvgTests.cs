@@ -77,7 +77,7 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
-        public void GrayTransformKeepsTheSoftMaskAndTurnsAColourKeyIntoAStencilMask()
+        public void ColourTransformsKeepTheSoftMaskAndTurnAColourKeyIntoAStencilMask()
         {
             // Two images of a red and a green pixel: one with a soft mask whose Matte is red, one
             // with a colour key that masks red.
@@ -108,6 +108,12 @@ namespace SketchChim.Tests.Part009
             Assert.Contains("/ImageMask true", file);
             PdfCosDictionary images = (PdfCosDictionary)((PdfCosDictionary)document.Pages[0].CosDictionary["/Resources"])["/XObject"];
             Assert.NotNull(((PdfCosStream)images[images.Keys[0]])["/SMask"]);
+            Assert.Equal(0x80, ((PdfCosStream)((PdfCosStream)images[images.Keys[1]])["/Mask"]).DecodedStream.ReadByte());
+
+            // The CMYK transform makes the same stencil mask.
+            document = new PdfFixedDocument(new MemoryStream(saved.ToArray()));
+            new PdfPageTransformer(document.Pages[0]).ApplyTransform(new PdfConvertToCmykTransform());
+            images = (PdfCosDictionary)((PdfCosDictionary)document.Pages[0].CosDictionary["/Resources"])["/XObject"];
             Assert.Equal(0x80, ((PdfCosStream)((PdfCosStream)images[images.Keys[1]])["/Mask"]).DecodedStream.ReadByte());
         }
 
