@@ -332,9 +332,11 @@ namespace Mivoza.Pdf.Transforms
 						// The data and ColorSpace entry are updated on the existing operator, so
 						// the dictionary and the bytes stay consistent.
 						beginImageDataOperator.ImageDictionary[PdfNames.ColorSpace] = convertedImage[PdfNames.ColorSpace];
-						// The data is written back decoded, so the filter entries are dropped.
+						// The data is written back decoded, so the filter entries are dropped, and
+						// /Decode goes with a converted image, whose samples already have it applied.
 						beginImageDataOperator.ImageDictionary[PdfNames.Filter] = null;
 						beginImageDataOperator.ImageDictionary[PdfNames.DecodeParms] = null;
+						beginImageDataOperator.ImageDictionary[PdfNames.Decode] = convertedImage[PdfNames.Decode];
 					}
 				}
 			}

@@ -282,9 +282,11 @@ namespace Mivoza.Pdf.Transforms
                         // The colour space is taken from the converted image: for an indexed image
                         // it stays the rewritten indexed space, otherwise it becomes DeviceGray.
                         biOp.ImageDictionary[PdfNames.ColorSpace] = gray_image[PdfNames.ColorSpace];
-                        // The data is written back decoded, so the filter entries are dropped.
+                        // The data is written back decoded, so the filter entries are dropped, and
+                        // /Decode goes with a converted image, whose samples already have it applied.
                         biOp.ImageDictionary[PdfNames.Filter] = null;
                         biOp.ImageDictionary[PdfNames.DecodeParms] = null;
+                        biOp.ImageDictionary[PdfNames.Decode] = gray_image[PdfNames.Decode];
                     }
                 }
             }

@@ -118,6 +118,36 @@ namespace SketchChim.Tests.Part009
         }
 
         [Fact]
+        public void ConvertedInlineImageDropsItsFilterAndDecodeArray()
+        {
+            // An ASCIIHex inline RGB image whose Decode array inverts it: the converted samples
+            // are written back decoded and already have the Decode array applied.
+            PdfFixedDocument document = new PdfFixedDocument();
+            PdfCosStream content = new PdfCosStream();
+            content.Stream = Encoding.GetEncoding("iso-8859-1").GetBytes(
+                "BI /Width 2 /Height 1 /ColorSpace /DeviceRGB /BitsPerComponent 8 /Decode [1 0 1 0 1 0] /Filter /ASCIIHexDecode ID ff000000ff00>\nEI");
+            PdfCosArray contents = new PdfCosArray();
+            contents.Add(content);
+            document.Pages.Add().CosDictionary["/Contents"] = contents;
+            MemoryStream saved = new MemoryStream();
+            document.Save(saved);
+
+            foreach (PdfPageTransform transform in new PdfPageTransform[] { new PdfConvertToGrayTransform(), new PdfConvertToCmykTransform() })
+            {
+                PdfFixedDocument loaded = new PdfFixedDocument(new MemoryStream(saved.ToArray()));
+                new PdfPageTransformer(loaded.Pages[0]).ApplyTransform(transform);
+                StringBuilder text = new StringBuilder();
+                foreach (PdfCosStream stream in (PdfCosArray)loaded.Pages[0].CosDictionary["/Contents"])
+                    text.Append(new StreamReader(stream.DecodedStream, Encoding.GetEncoding("iso-8859-1")).ReadToEnd());
+                // Cyan and magenta: gray 201 and 71, or CMYK 255 0 0 0 and 0 255 0 0.
+                Assert.Contains(transform is PdfConvertToGrayTransform ? "/DeviceGray" : "/DeviceCMYK", text.ToString());
+                Assert.Contains(transform is PdfConvertToGrayTransform ? "ID\n\u00c9G\n" : "ID\n\u00ff\0\0\0\0\u00ff\0\0\n", text.ToString());
+                Assert.DoesNotContain("/Decode", text.ToString());
+                Assert.DoesNotContain("/Filter", text.ToString());
+            }
+        }
+
+        [Fact]
         public void CmykTransformTakesWholeColoursOfAnIndexedSeparation()
         {
             // The separation's tint t is RGB (t, 0, 1 - t). Entry 1 is tint 1, red; entry 2 tint
