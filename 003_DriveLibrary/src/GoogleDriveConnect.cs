@@ -351,10 +351,11 @@ namespace DriveLibrary
                 // Files are looked up by the folder's path relative to the drive root and written
                 // under the created destination/folder directory.
                 List<ServerFile> files = await GetFiles(folder);
-                Directory.CreateDirectory(Path.Combine(destination, folder));
+                string localRoot = Path.Combine(destination, folder);
+                Directory.CreateDirectory(localRoot);
                 foreach (ServerFile sf in files)
                 {
-                    string localFile = CombineWithinFolder(Path.Combine(destination, folder), sf.Filename);
+                    string localFile = CombineWithinFolder(localRoot, sf.Filename);
                     if (localFile == null)
                     {
                         retval = false;
@@ -369,7 +370,7 @@ namespace DriveLibrary
                     List<ServerFile> folders = await GetFolders(folder);
                     foreach (ServerFile sf in folders)
                     {
-                        string localFolder = CombineWithinFolder(Path.Combine(destination, folder), sf.Filename);
+                        string localFolder = CombineWithinFolder(localRoot, sf.Filename);
                         if (localFolder == null)
                         {
                             retval = false;
