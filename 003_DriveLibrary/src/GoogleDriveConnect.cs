@@ -450,10 +450,10 @@ namespace DriveLibrary
                     return false;
                 }
                 IsConnected.Wait();
-                // Creates or truncates the destination before the download, so a failed download
-                // (a null stream, which throws below and gives false) leaves an empty file.
-                using (Stream file = System.IO.File.Create(destination))
+                // The destination is only created once the download has come back, so a failed
+                // download (a null stream, which throws below and gives false) leaves it as it was.
                 using (MemoryStream stream = DownloadFileById(serverfile, destination, serverfile.Filename, transferId, ipm))
+                using (Stream file = stream == null ? null : System.IO.File.Create(destination))
                 {
                     stream.Position = 0;
 

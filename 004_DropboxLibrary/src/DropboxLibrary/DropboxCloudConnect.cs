@@ -324,8 +324,10 @@ namespace DropboxLibrary
 					Transfers.Add((int)transferId, new CloudTransferInfo() { Cpm = Owner, Upload = false, LocalPath = destination, ServerPath = serverfile.Filename });
 				if (serverfile != null)
 				{
-					using (Stream file = File.Create(destination))
+					// The destination is only created once the download has come back, so a failed
+					// download (a null stream, which throws below and gives false) leaves it as it was.
 					using (var stream = DownloadFileById(serverfile, destination, serverfile.Filename, transferId, ipm))
+					using (Stream file = stream == null ? null : File.Create(destination))
 					{
 						// The copied stream is left at its end and has to be rewound before it is
 						// read.
@@ -486,8 +488,8 @@ namespace DropboxLibrary
 				var fs = new FileStream(localFilePath, FileMode.Open, FileAccess.Read);
 				try
 				{
-					// Always overwrites, whatever the overwrite argument says.
-					var task = dc.Files.UploadAsync(dropboxPath, WriteMode.Overwrite.Instance, false, null, false, null, false, null, fs);
+					// Without overwrite, an existing file makes the upload fail and return null.
+					var task = dc.Files.UploadAsync(dropboxPath, overwrite ? (WriteMode)WriteMode.Overwrite.Instance : WriteMode.Add.Instance, false, null, false, null, false, null, fs);
 					task.Wait();
 
 					var retval = new ServerFile() { Id = task.Result.Id, Filename = task.Result.Name, Size = Convert.ToInt64(task.Result.Size) };

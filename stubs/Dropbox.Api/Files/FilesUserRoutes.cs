@@ -54,7 +54,7 @@ namespace Dropbox.Api.Files
             return new ListFolderResult(entries, cursor, next < all.Count);
         }
 
-        public Task<IDownloadResponse<FileMetadata>> DownloadAsync(string path)
+        public async Task<IDownloadResponse<FileMetadata>> DownloadAsync(string path)
         {
             client.CheckSignIn();
             string relative = LocalDropbox.Relative(path);
@@ -63,7 +63,7 @@ namespace Dropbox.Api.Files
             {
                 throw new ApiException<string>("path/not_found/");
             }
-            return Task.FromResult<IDownloadResponse<FileMetadata>>(new DownloadResponse<FileMetadata>(File.ReadAllBytes(LocalDropbox.Local(relative))));
+            return new DownloadResponse<FileMetadata>(File.ReadAllBytes(LocalDropbox.Local(relative)));
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Dropbox.Api.Files
 
             string relative = LocalDropbox.Relative(path);
             string local = LocalDropbox.Local(relative);
-            if (relative.Length == 0 || Directory.Exists(local))
+            if (relative.Length == 0 || Directory.Exists(local) || (mode is WriteMode.Add && File.Exists(local)))
             {
                 throw new ApiException<string>("path/conflict/");
             }

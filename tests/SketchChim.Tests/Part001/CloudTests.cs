@@ -127,6 +127,8 @@ namespace SketchChim.Tests.Part001
             int up = ++BaseCloudConnect.TransferId;
             Assert.NotNull(await cloud.UploadFile(zip, path, up, s.Owner, true));
             Assert.Equal(new[] { up }, s.Owner.Finished);
+            // Without overwrite, the file that is there stays; the download below shows it.
+            Assert.Null(await cloud.UploadFile(s.LocalFile("12_3+4.zip", 10), path, null, null, false));
             if (cloudName == "Drive")
                Assert.Contains(s.Owner.Progress, p => p > 0 && p < 100);
             Assert.Contains("12_3+4", (await cloud.GetFolders(cloud.GetBaseDirectoryName())).Select(f => f.Filename));
@@ -329,7 +331,7 @@ namespace SketchChim.Tests.Part001
       }
 
       [Fact]
-      public async Task ADownloadOfAFileThatIsGoneReachesTheFailureCallback()
+      public async Task ADownloadOfAFileThatIsGoneReachesTheFailureCallbackAndKeepsTheLocalCopy()
       {
          using (var s = new CloudSession())
          {
@@ -338,12 +340,22 @@ namespace SketchChim.Tests.Part001
             ServerFile file = await drive.FindFile("SketchChim/9/9.zip");
             foreach (string stored in Directory.GetFiles(Path.Combine(s.Folder, "drive"), file.Id + "*"))
                File.Delete(stored);
+            string local = Path.Combine(s.Folder, "9.zip");
+            File.WriteAllText(local, "alt");
 
             int id = ++BaseCloudConnect.TransferId;
-            Assert.False(await drive.DownloadFile(file, Path.Combine(s.Folder, "9.zip"), id, s.Owner));
+            Assert.False(await drive.DownloadFile(file, local, id, s.Owner));
             Assert.Equal(new[] { id }, s.Owner.Failed);
             Assert.Empty(s.Owner.Finished);
-            Assert.False(await drive.DownloadFile(file, Path.Combine(s.Folder, "9.zip")));
+            Assert.False(await drive.DownloadFile(file, local));
+            Assert.Equal("alt", File.ReadAllText(local));
+
+            var dropbox = await s.ConnectDropbox();
+            await dropbox.UploadFile(s.LocalFile("9.zip", 100), "SketchChim/9/9.zip");
+            file = await dropbox.FindFile("SketchChim/9/9.zip");
+            File.Delete(Path.Combine(s.Folder, "dropbox", "files", "SketchChim", "9", "9.zip"));
+            Assert.False(await dropbox.DownloadFile(file, local, ++BaseCloudConnect.TransferId, s.Owner));
+            Assert.Equal("alt", File.ReadAllText(local));
          }
       }
    }
